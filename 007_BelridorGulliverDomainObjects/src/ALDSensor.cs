@@ -317,7 +317,7 @@ namespace Belridor.Gulliver.DomainObjects
             // new sensor.
             if (Device.IsPalladiomKeypad)
             {
-                preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.Keypadambientlight, PreferenceTypes.UnitPreference);
+                preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.Palladiom_ALD, PreferenceTypes.UnitPreference);
                 if (preference != null)
                 {
                     aldSetting = (bool)preference.PreferenceValue;
@@ -325,7 +325,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             else if (Device.IsPalladiomThermostat)
             {
-                preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.PalladiomTstatambientlight, PreferenceTypes.UnitPreference);
+                preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.PalladiomThermostat_ALD, PreferenceTypes.UnitPreference);
                 if (preference != null)
                 {
                     aldSetting = ((PreferenceEnumerations.PalladiomTStatAmbientLightOptions)preference.PreferenceValue) == PreferenceEnumerations.PalladiomTStatAmbientLightOptions.BasedOnAmbientLight;

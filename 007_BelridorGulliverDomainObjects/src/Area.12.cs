@@ -218,8 +218,8 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.DaylightingRegion:
 	                return ChildDaylightingRegions.AddNew();
 
-				case ObjectType.BoltAreaModes:
-				case ObjectType.EosAreaModes:
+				case ObjectType.NightLightMode:
+				case ObjectType.EmergencyMode:
 					// Both area-mode kinds go to one collection, which is told which kind to
 					// build.
 					return ChildAreaModes.AddNew(childObjectType);
@@ -666,8 +666,8 @@ namespace Belridor.Gulliver.DomainObjects
 				case ObjectType.DaylightingRegion:
                     return this.ChildDaylightingRegions.AddNew(name);
 
-				case ObjectType.BoltAreaModes:
-				case ObjectType.EosAreaModes:
+				case ObjectType.NightLightMode:
+				case ObjectType.EmergencyMode:
 					// The name is not used for area modes; only the kind is passed on.
 					return ChildAreaModes.AddNew(childObjectType);
 

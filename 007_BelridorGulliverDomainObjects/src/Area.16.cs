@@ -643,9 +643,9 @@ namespace Belridor.Gulliver.DomainObjects
 
         internal AreaMode AddNewAreaMode(ObjectType modeTypeToAdd)
         {
-            // Only value and occupancy area modes are accepted; any other type throws
+            // Only night-light and emergency area modes are accepted; any other type throws
             // BelridorInvalidArgumentException.
-            if (modeTypeToAdd != ObjectType.ValueAreaMode && modeTypeToAdd != ObjectType.OccupancyAreaMode) throw new BelridorInvalidArgumentException(I18NStringKey.DefaultAreaModeNotFoundError);
+            if (modeTypeToAdd != ObjectType.NightLightMode && modeTypeToAdd != ObjectType.EmergencyMode) throw new BelridorInvalidArgumentException(I18NStringKey.DefaultAreaModeNotFoundError);
             ICommand occupancyModeAdd = new AddNewChildCommand(this, modeTypeToAdd);
             Area parentRootArea = (Area)occupancyModeAdd.Execute();
             // The new mode is the last entry in ChildAreaModes.

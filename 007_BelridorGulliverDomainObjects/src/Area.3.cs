@@ -110,8 +110,8 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The area takes the existing modes of the night-light and emergency types found
                 // by GetModeOfThisType.
-                this.nightLightMode = (NightLightMode)GetModeOfThisType(ObjectType.NightLight);
-                this.emergencyMode = (EmergencyMode)GetModeOfThisType(ObjectType.Emergency);
+                this.nightLightMode = (NightLightMode)GetModeOfThisType(ObjectType.NightLightMode);
+                this.emergencyMode = (EmergencyMode)GetModeOfThisType(ObjectType.EmergencyMode);
             }
             // When child areas are grouped for daylighting outside a processor-system hierarchy,
             // daylighting is forced to always enabled and never to off. Otherwise both flags are

@@ -1459,10 +1459,9 @@ namespace Belridor.Gulliver.DomainObjects
         }
         private ObjectType GetSensorObjectType(ModelInfo modelInfo)
         {
-            // CommercialSensor is the default; Sensor is chosen only when the model has first
-            // sensor info whose types are occupancy or vacancy, so a model without sensor info
-            // yields CommercialSensor.
-            ObjectType sensorType = ObjectType.CommercialSensor;
+            // Sensor is the default, and the type the area's add-child switch takes; it is chosen
+            // again when the model has first sensor info whose types are occupancy or vacancy.
+            ObjectType sensorType = ObjectType.Sensor;
             if (modelInfo.FirstSensorInfo != null && modelInfo.FirstSensorInfo.SensorTypes.IsOccVacSensor())
             {
                 sensorType = ObjectType.Sensor;

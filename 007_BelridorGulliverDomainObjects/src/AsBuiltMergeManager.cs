@@ -817,12 +817,12 @@ namespace Belridor.Gulliver.DomainObjects
                     // provider that is read as a Project.
                     if (projectLoaderType == ProjectLoaderType.AcrossProcessLoader)
                     {
-                        var ldProjectInfo = ((ILDPlusDomainObjectProvider)dataProviderProxy).FetchDomainObjectDTO(ObjectType.ProjectFileInfo, 1) as ProjectInfoDTO;
+                        var ldProjectInfo = ((ILDPlusDomainObjectProvider)dataProviderProxy).FetchDomainObjectDTO(ObjectType.Project, 1) as ProjectInfoDTO;
                         newProjectInfo = ConvertProjectInfoDTOToProjectInfo(ldProjectInfo);
                     }
                     else
                     {
-                        var project = ((IQuantumDomainObjectProvider)dataProviderProxy).FetchDomainObject(ObjectType.ProjectFileInfo, 1) as Project;
+                        var project = ((IQuantumDomainObjectProvider)dataProviderProxy).FetchDomainObject(ObjectType.Project, 1) as Project;
                         newProjectInfo = GetProjectInfo(project);
                     }
                     // Only the first loaded project serves as the reference, so every later
@@ -831,7 +831,7 @@ namespace Belridor.Gulliver.DomainObjects
                     var firstQuantumDataProviderProxy = firstProvider as IQuantumDomainObjectProvider;
                     if (firstQuantumDataProviderProxy != null)
                     {
-                        var firstQuantumProject = firstQuantumDataProviderProxy.FetchDomainObject(ObjectType.ProjectFileInfo, 1) as Project;
+                        var firstQuantumProject = firstQuantumDataProviderProxy.FetchDomainObject(ObjectType.Project, 1) as Project;
                         // ProjectInfo is a struct without its own Equals, so this compares all
                         // five fields: country name, both voltages and both amperages. A
                         // difference in any one of them rejects the file.
@@ -844,7 +844,7 @@ namespace Belridor.Gulliver.DomainObjects
                         var firstLdPlusDataProviderProxy = firstProvider as ILDPlusDomainObjectProvider;
                         if (firstLdPlusDataProviderProxy != null)
                         {
-                            var firstLdProjectInfo = firstLdPlusDataProviderProxy.FetchDomainObjectDTO(ObjectType.ProjectFileInfo, 1) as ProjectInfoDTO;
+                            var firstLdProjectInfo = firstLdPlusDataProviderProxy.FetchDomainObjectDTO(ObjectType.Project, 1) as ProjectInfoDTO;
                             validate = newProjectInfo.Equals(ConvertProjectInfoDTOToProjectInfo(firstLdProjectInfo));
                         }
                     }
@@ -881,7 +881,7 @@ namespace Belridor.Gulliver.DomainObjects
             var isAthenaProject = false;
             lock (lockObject)
             {
-                var project = dataProviderProxy.FetchDomainObject(ObjectType.ProjectFileInfo, 1) as Project;
+                var project = dataProviderProxy.FetchDomainObject(ObjectType.Project, 1) as Project;
                 isAthenaProject = dataProviderProxy.GetAllDeviceTemplates().Any(template => template.ModelInfo != null && template.ModelInfo.EnclosureInfo != null &&
                                                                                         template.ModelInfo.EnclosureInfo.EnclosureType.IsAthenaProcessor());
             }

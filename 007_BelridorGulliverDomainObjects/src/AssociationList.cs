@@ -187,7 +187,7 @@ namespace Belridor.Gulliver.DomainObjects
             this.FullyMaterializedList.Remove(item);
             this.FullyMaterializedList.Insert(newIndex, item);
 
-            this.ownerOfAssociation.OnBelridorListChanged<C>(this.FullyMaterializedList.AsReadOnly(), this.listName, BelridorListChangedType.MoveItem, newIndex, oldIndex, item);
+            this.ownerOfAssociation.OnBelridorListChanged<C>(this.FullyMaterializedList.AsReadOnly(), this.listName, BelridorListChangedType.ItemMoved, newIndex, oldIndex, item);
         }
 
         /// <summary>

@@ -457,7 +457,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             if (DeviceObject != null && DeviceObject.IsPalladiomThermostat)
             {
-                PreferenceDomainObjectBase ThermostatIdleTimeoutPreference = DomainObjectBase.GetProjectPreference(PreferenceInfoType.BacklightComponentTimeout);
+                PreferenceDomainObjectBase ThermostatIdleTimeoutPreference = DomainObjectBase.GetProjectPreference(PreferenceInfoType.PalladiomThermostat_Active_BacklightTimeout);
 
                 if (ThermostatIdleTimeoutPreference != null && this.GetBacklightComponentType() == BacklightComponentType.DisplayBacklight)
                 {
@@ -466,7 +466,7 @@ namespace Belridor.Gulliver.DomainObjects
                     this.activeBacklightTimeout = Byte.Parse(ThermostatIdleTimeoutPreference.PreferenceValue.ToString());
                 }
 
-                PreferenceDomainObjectBase AmbientLightOptionPreference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.PalladiomTStatAmbientLightOption, PreferenceTypes.Project);
+                PreferenceDomainObjectBase AmbientLightOptionPreference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.PalladiomThermostat_ALD, PreferenceTypes.Project);
                 if (AmbientLightOptionPreference != null)
                 {
                     PreferenceEnumerations.PalladiomTStatAmbientLightOptions PalladiomTStatAmbientLightOption = (PreferenceEnumerations.PalladiomTStatAmbientLightOptions)AmbientLightOptionPreference.PreferenceValue;

@@ -1,7 +1,7 @@
 /*
  * Groups the basic curve step numbers into ramp-up, ramp-down and mid-step sets, and moves between
  * neighbouring steps. The membership tests all read the read-only lists. GetNextStep and
- * GetPreviousStep use IsMidStep to hop over MidStep1 and MidStep2, treating step numbers as
+ * GetPreviousStep use IsMidStep to hop over RampUpMidStepNumber and RampDownMidStepNumber, treating step numbers as
  * consecutive byte values, so stepping moves between the main ramp points.
  */
 using System.Collections.Generic;
@@ -18,19 +18,19 @@ namespace Belridor.Gulliver.DomainObjects
         /// A list of ramp up step numbers
         /// </summary>
         public static ReadOnlyCollection<BasicNaturalShowStepNumber> AllRampUpSteps { get;} =
-            new List<BasicNaturalShowStepNumber> { BasicNaturalShowStepNumber.RampUpStartStepNumber, BasicNaturalShowStepNumber.MidStep1, BasicNaturalShowStepNumber.RampUpStopStepNumber }.AsReadOnly();
+            new List<BasicNaturalShowStepNumber> { BasicNaturalShowStepNumber.RampUpStartStepNumber, BasicNaturalShowStepNumber.RampUpMidStepNumber, BasicNaturalShowStepNumber.RampUpStopStepNumber }.AsReadOnly();
 
         /// <summary>
         /// A list of ramp down steps
         /// </summary>
         public static ReadOnlyCollection<BasicNaturalShowStepNumber> AllRampDownSteps { get; } =
-            new List<BasicNaturalShowStepNumber> { BasicNaturalShowStepNumber.RampDownStartStepNumber, BasicNaturalShowStepNumber.MidStep2, BasicNaturalShowStepNumber.RampDownStopStepNumber }.AsReadOnly();
+            new List<BasicNaturalShowStepNumber> { BasicNaturalShowStepNumber.RampDownStartStepNumber, BasicNaturalShowStepNumber.RampDownMidStepNumber, BasicNaturalShowStepNumber.RampDownStopStepNumber }.AsReadOnly();
 
         /// <summary>
         /// A list of mid steps
         /// </summary>
         public static ReadOnlyCollection<BasicNaturalShowStepNumber> AllMidStepsSteps { get;} =
-            new List<BasicNaturalShowStepNumber> { BasicNaturalShowStepNumber.MidStep1, BasicNaturalShowStepNumber.MidStep2 }.AsReadOnly();
+            new List<BasicNaturalShowStepNumber> { BasicNaturalShowStepNumber.RampUpMidStepNumber, BasicNaturalShowStepNumber.RampDownMidStepNumber }.AsReadOnly();
 
         /// <summary>
         /// Max valid step number value of a basic natural show step
@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns><see langword="true"/> If step belongs to ramp up; otherwise <see langword="false"/></returns>
         public static bool IsRampUp(this BasicNaturalShowStepNumber stepNumber)
         {
-            // MidStep1 is in the ramp-up list, so ChangeTimeStandardCommand measures it from
+            // RampUpMidStepNumber is in the ramp-up list, so ChangeTimeStandardCommand measures it from
             // sunrise, like the ramp-up start and stop.
             return AllRampUpSteps.Contains(stepNumber);
         }
@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns><see langword="true"/> If step belongs to ramp down; otherwise <see langword="false"/></returns>
         public static bool IsRampDown(this BasicNaturalShowStepNumber stepNumber)
         {
-            // Every step outside the three ramp-down members, MidStep1 included, returns false
+            // Every step outside the three ramp-down members, RampUpMidStepNumber included, returns false
             // here.
             return AllRampDownSteps.Contains(stepNumber);
         }
@@ -76,7 +76,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns><see langword="true"/> If step is mid step; otherwise <see langword="false"/></returns>
         public static bool IsMidStep(this BasicNaturalShowStepNumber stepNumber)
         {
-            // Only MidStep1 and MidStep2 match; the ramp start and stop numbers never do.
+            // Only RampUpMidStepNumber and RampDownMidStepNumber match; the ramp start and stop numbers never do.
             return AllMidStepsSteps.Contains(stepNumber);
         }
 

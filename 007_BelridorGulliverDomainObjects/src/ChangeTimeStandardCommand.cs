@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.DomainObjects
                 int timeFromSunrise;
                 BelridorTime timeType;
 
-                // Ramp-up steps, MidStep1 included, are measured from sunrise; every other step is
+                // Ramp-up steps, RampUpMidStepNumber included, are measured from sunrise; every other step is
                 // measured from sunset.
                 if (BasicNaturalShowStepNumberExtenstion.IsRampUp((BasicNaturalShowStepNumber)naturalShowStep.StepNumber))
                 {

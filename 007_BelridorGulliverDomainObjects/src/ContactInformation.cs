@@ -1107,12 +1107,12 @@ namespace Belridor.Gulliver.DomainObjects
                 LoggingExtensions.LogError(Log, ex);
             }
 
-            result = ReadGlobalPreferenceValue(PreferenceInfoType.ProjectInstallerContactName);
+            result = ReadGlobalPreferenceValue(PreferenceInfoType.InstallerName);
             // Without a saved contact-name preference, the name falls back to
             // DefaultInstallerName; a matching JSON entry below overwrites either value.
             if (!string.IsNullOrEmpty(result))
             {
-                contactName = ReadGlobalPreferenceValue(PreferenceInfoType.ProjectInstallerContactName);
+                contactName = ReadGlobalPreferenceValue(PreferenceInfoType.InstallerName);
             }
             else
             {
@@ -1123,7 +1123,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // A null result sends the code to the per-field preferences. Malformed JSON lands
                 // in the catch below, and the fields set so far are kept.
-                var contactInformationMetaDatas = JsonConvert.DeserializeObject<System.Collections.Generic.List<ContactInformationMetaData>>(ReadGlobalPreferenceValue(PreferenceInfoType.ContactInformationProjectPreference));
+                var contactInformationMetaDatas = JsonConvert.DeserializeObject<System.Collections.Generic.List<ContactInformationMetaData>>(ReadGlobalPreferenceValue(PreferenceInfoType.UserContactInformation));
                 if (contactInformationMetaDatas != null)
                 {
                     // Entries match only on an exact, case-sensitive UserId equal to
@@ -1152,18 +1152,18 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     //Read existing preferences and parse as required if contact info metadata not available
                     company = ReadGlobalPreferenceValue(PreferenceInfoType.InstallerCompanyName);
-                    address = ReadGlobalPreferenceValue(PreferenceInfoType.ProjectInstallerAddress);
+                    address = ReadGlobalPreferenceValue(PreferenceInfoType.InstallerPostalAddress);
                     emailAddress = ReadGlobalPreferenceValue(PreferenceInfoType.InstallerEmailAddress);
-                    phoneNumber = ReadGlobalPreferenceValue(PreferenceInfoType.ProjectInstallerPhone);
-                    cellNumber = ReadGlobalPreferenceValue(PreferenceInfoType.ProjectInstallerCell);
-                    url = ReadGlobalPreferenceValue(PreferenceInfoType.ProjectInstallerWebsite);
+                    phoneNumber = ReadGlobalPreferenceValue(PreferenceInfoType.InstallerTelephoneNumber);
+                    cellNumber = ReadGlobalPreferenceValue(PreferenceInfoType.InstallerCellphoneNumber);
+                    url = ReadGlobalPreferenceValue(PreferenceInfoType.InstallerURL);
                     // Notes come from the miscellaneous-notes preference rather than an
                     // installer-specific one.
-                    notes = ReadGlobalPreferenceValue(PreferenceInfoType.MiscellaneousNotesTextBox);
-                    companyContactName = ReadGlobalPreferenceValue(PreferenceInfoType.CompanyContactName);
-                    companyContactJobTitle = ReadGlobalPreferenceValue(PreferenceInfoType.CompanyContactJobTitle);
-                    emergencyPhoneNumber = ReadGlobalPreferenceValue(PreferenceInfoType.EmergencyPhoneNumber);
-                    emergencyEmailAddress = ReadGlobalPreferenceValue(PreferenceInfoType.EmergencyEmailAddress);
+                    notes = ReadGlobalPreferenceValue(PreferenceInfoType.InstallerNotes);
+                    companyContactName = ReadGlobalPreferenceValue(PreferenceInfoType.InstallerCompanyContactName);
+                    companyContactJobTitle = ReadGlobalPreferenceValue(PreferenceInfoType.InstallerCompanyContactJobTitle);
+                    emergencyPhoneNumber = ReadGlobalPreferenceValue(PreferenceInfoType.InstallerEmergencyPhoneNumber);
+                    emergencyEmailAddress = ReadGlobalPreferenceValue(PreferenceInfoType.InstallerEmergencyEmailAddress);
                 }
             }
             catch(Exception ex)
@@ -1186,7 +1186,7 @@ namespace Belridor.Gulliver.DomainObjects
             System.Collections.Generic.List<ContactInformationMetaData> contactInformationMetaData = null;
             try
             {
-                contactInformationMetaData = JsonConvert.DeserializeObject<System.Collections.Generic.List<ContactInformationMetaData>>(ReadGlobalPreferenceValue(PreferenceInfoType.ContactInformationProjectPreference));
+                contactInformationMetaData = JsonConvert.DeserializeObject<System.Collections.Generic.List<ContactInformationMetaData>>(ReadGlobalPreferenceValue(PreferenceInfoType.UserContactInformation));
             }
             catch(JsonException ex)
             {
@@ -1225,7 +1225,7 @@ namespace Belridor.Gulliver.DomainObjects
                 contactInformationMetaData.Add(installer);
                 // The preference is saved only when an entry was added, so an unchanged list is
                 // never rewritten.
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ContactInformationProjectPreference,
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.UserContactInformation,
                                                                         PreferenceTypes.Project,
                                                                         JsonConvert.SerializeObject(contactInformationMetaData));
             }

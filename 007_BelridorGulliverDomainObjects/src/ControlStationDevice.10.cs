@@ -381,13 +381,13 @@ namespace Belridor.Gulliver.DomainObjects
         internal int? GetDefaultFontSize()
         {
             int? defaultFontSize;
-            if (!this.IsPalladiomKeypadWithAdvancedEngraving() || !Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.PalladiomKeypadDefaultFontSize))
+            if (!this.IsPalladiomKeypadWithAdvancedEngraving() || !Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.Palladiom_Default_Font_Size))
             {
                 defaultFontSize = null;
             }
             else
             {
-                int? palladiomButtonDefaultFontSize = (int?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.PalladiomKeypadDefaultFontSize, PreferenceTypes.PalladiomSOSKeypadEmulator);
+                int? palladiomButtonDefaultFontSize = (int?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.Palladiom_Default_Font_Size, PreferenceTypes.PalladiomSOSKeypadEmulator);
                 defaultFontSize = palladiomButtonDefaultFontSize;
             }
 

@@ -207,8 +207,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // A model-level suggestion for the current suggestion info wins and is resolved
                 // against this device's colour; otherwise an engraved device reports
-                // EngravingSuggestionUserIndividual, and an unengraved one
-                // EngravingSuggestionNone.
+                // EngravingSuggestionUserIndividual, and an unengraved one NONE.
                 ModelEngravingSuggestionInfo modelEngravingSuggestionInfo = ModelInfo.GetModelEngravingSuggestionInfo(EngravingSuggestionInfo);
                 if (modelEngravingSuggestionInfo != null)
                 {
@@ -219,7 +218,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return EngravingCodeType.EngravingSuggestionUserIndividual;
                 }
 
-                return EngravingCodeType.EngravingSuggestionNone;
+                return EngravingCodeType.NONE;
             }
         }
 

@@ -291,7 +291,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // NonStandardBlank.
                 if (ModelInfo.IsStandardEngravingPalladiomKeypad())
                 {
-                    engravingOrderStyle = EngravingOrderStyle.StandardEngraving;
+                    engravingOrderStyle = EngravingOrderStyle.Standard;
                 }
                 else if (ContainAvailableOption(AvailableOptionalModelType.KeypadBlank))
                 {
@@ -304,7 +304,7 @@ namespace Belridor.Gulliver.DomainObjects
         public void SetEngravingOrderStyle(EngravingOrderStyle newEngravingOrderStyle)
         {
             // The style is stored as the KeypadBlank option: NonStandardBlank adds it and any
-            // other requested style deletes it. Example: asking for StandardEngraving on a model
+            // other requested style deletes it. Example: asking for Standard on a model
             // that is not standard-engraving only removes the blank option, so
             // GetEngravingOrderStyle then reports NonStandardEngraving. The parent change is
             // raised on every call, even when nothing changed, and the cast throws if the parent

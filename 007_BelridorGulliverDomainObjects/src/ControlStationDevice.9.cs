@@ -295,13 +295,13 @@ namespace Belridor.Gulliver.DomainObjects
             // BACnet thermostat. It picks the available controller whose type matches the
             // preference value and otherwise falls back to the first one; with an empty list, null
             // is passed on.
-            if ((Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.DefaultFanCoilController)) &&
+            if ((Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.DefaultFanCoilUnitController)) &&
                 (modelInfo.ControlStationDeviceInfo != null &&
                 modelInfo.ControlStationDeviceInfo.ControlStationDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.ControlStationDeviceType.ThermostatBacnet))
             {
                 ModelInfo selectedFcu = AvailableFanCoilUnitControllers.FirstOrDefault(fcu =>
                     fcu.FanCoilUnitControllerInfo.FanCoilUnitControllerType == (FanCoilUnitControllerType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(
-                        PreferenceInfoType.DefaultFanCoilController));
+                        PreferenceInfoType.DefaultFanCoilUnitController));
 
                 if (selectedFcu == null)
                 {

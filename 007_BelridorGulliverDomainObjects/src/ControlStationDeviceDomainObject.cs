@@ -446,7 +446,7 @@ namespace Belridor.Gulliver.DomainObjects
                     ControlStationDevice.controlStationDeviceTypes.Add(ObjectType.SeeTouchKeypad);
                     ControlStationDevice.controlStationDeviceTypes.Add(ObjectType.HomeWorksQSKeypad);
                     ControlStationDevice.controlStationDeviceTypes.Add(ObjectType.OblaniaKeypad);
-                    ControlStationDevice.controlStationDeviceTypes.Add(ObjectType.PoEControlStationDevice);
+                    ControlStationDevice.controlStationDeviceTypes.Add(ObjectType.ControlStationDevice);
                 }
                 return ControlStationDevice.controlStationDeviceTypes.AsReadOnly();
             }

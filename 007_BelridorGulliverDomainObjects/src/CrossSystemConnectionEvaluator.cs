@@ -144,7 +144,7 @@ namespace Belridor.Gulliver.DomainObjects
                 ObjectType.DomainDevice,
                 ObjectType.Area,
                 ObjectType.Project,
-                ObjectType.SYSTEM_VARIABLE
+                ObjectType.Variable
             ];
         }
 

@@ -24,13 +24,13 @@ namespace Belridor.Gulliver.DomainObjects
         public override bool IsActivationSupported => false;
 
         private DMXControlStationDevice(string name, ModelInfo modelInfo, ControlStation belridorParent)
-            : base(name, modelInfo, belridorParent, ObjectType.DMXCstnDevice)
+            : base(name, modelInfo, belridorParent, ObjectType.DMXControlStationDevice)
         {
         }
 
         internal DMXControlStationDevice()
         {
-            ObjectType = ObjectType.DMXCstnDevice;
+            ObjectType = ObjectType.DMXControlStationDevice;
         }
 
         internal static DMXControlStationDevice Create(string name, ModelInfo modelInfo, ControlStation belridorParent)

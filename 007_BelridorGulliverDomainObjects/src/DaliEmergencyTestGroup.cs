@@ -1176,7 +1176,7 @@ namespace Belridor.Gulliver.DomainObjects
             int eventLocation = 0;
             // Every event is added at location 0 with the Weekday schedule type; the routine link
             // added below connects it to its recurring schedule.
-            TimeClockEvent timeClockEvent = daliTestFunctionTimeclock.AddNewTimeClockEvent(eventLocation, timeofDay, Belridor.Gulliver.Infrastructure.DomainObjectFramework.TimeclockEventScheduleType.Weekday);
+            TimeClockEvent timeClockEvent = daliTestFunctionTimeclock.AddNewTimeClockEvent(eventLocation, timeofDay, Belridor.Gulliver.Infrastructure.DomainObjectFramework.TimeclockEventScheduleType.ByDay);
             // A Preset programming model is requested, and the cast to
             // SingleActionProgrammingModel gives access to its Preset for the assignment.
             SingleActionProgrammingModel singleActionPM = (SingleActionProgrammingModel)timeClockEvent.CreateProgrammingModel(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.Preset);

@@ -68,7 +68,7 @@ namespace Belridor.Gulliver.DomainObjects
             ExecutionTime = (uint)(testType == DaliEmergencyTestType.Function ? ExecutionTimeForFunctionalTest : ExecutionTimeForDurationTest);
             // Every newly created schedule starts with one recurring day schedule in its
             // container; schedules loaded from the database do not get one from this path.
-            ScheduleContainer.CreateNewTimeClockEventSchedule(TimeclockEventScheduleType.RecurringDaySchedule);
+            ScheduleContainer.CreateNewTimeClockEventSchedule(TimeclockEventScheduleType.ByDay);
         }
 
         #endregion //Public Constructor

@@ -149,9 +149,7 @@ namespace Belridor.Gulliver.DomainObjects
         NLOShade,
         // members named by 007, written here; numbers not in the first commit
         ColorTuneAllLights,
-        ShadePosition,
-        // members named by 047, written here; numbers not in the first commit
-        UnresolvedItem = 55
+        ShadePosition
     }
 
     /// <summary>
@@ -292,13 +290,7 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformation(26698)]
         HyperionSensitivity,
         // members named by 047, written here; numbers not in the first commit
-        CivilTwilight = 9,
-        HyperionBehavior = 10,
-        HyperionEndBehaviour = 11,
-        HyperionEndTime = 12,
         HyperionInterimControl = 13,
-        HyperionOverrideTime = 14,
-        HyperionStartTime = 15,
         HyperionWorkingEndTime = 16,
         HyperionWorkingStartTime = 17
     }
@@ -391,11 +383,6 @@ namespace Belridor.Gulliver.DomainObjects
         RampDownMidStepNumber,
         [I18NInformation(33138)]
         RampDownStopStepNumber,
-        // members named by 007, written here; numbers not in the first commit
-        MidStep1,
-        MidStep2,
-        RampUp,
-        RampDown,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         BottomStep = 10,
         MidStep = 11,
@@ -630,7 +617,6 @@ namespace Belridor.Gulliver.DomainObjects
         NotImplemented,
         // members named by 047, written here; numbers not in the first commit
         AlreadyConnected = 6,
-        AlreadyFull = 7,
         AssociatedDeviceAlreadyConnected = 8,
         CircuitNotCompatible = 9,
         ConnectedTo = 10,
@@ -647,7 +633,6 @@ namespace Belridor.Gulliver.DomainObjects
         NotConnectable = 22,
         SameController = 24,
         SourceOrDestinationDeviceIsMissing = 25,
-        Success = 26
     }
 
     /// <summary>
@@ -922,15 +907,10 @@ namespace Belridor.Gulliver.DomainObjects
         Successful,
         Failed,
         // members named by 047, written here; numbers not in the first commit
-        Completed = 4,
-        Error = 5,
-        Failure = 6,
         None = 7,
         NotCompleted = 8,
         NotStarted = 9,
-        Pending = 10,
-        Success = 11,
-        Valid = 12
+        Pending = 10
     }
 
     /// <summary>
@@ -944,8 +924,6 @@ namespace Belridor.Gulliver.DomainObjects
         Draft,
         Invalid,
         InvalidMismatchedEnvironment,
-        // members named by 007, written here; numbers not in the first commit
-        IncompleteDraft
     }
 
     public enum AreaGroupType

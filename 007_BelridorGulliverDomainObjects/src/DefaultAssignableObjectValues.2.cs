@@ -637,7 +637,7 @@ namespace Belridor.Gulliver.DomainObjects {
         /// Builds a one-entry map from the given command group to a default "off" command, always
         /// GoToShadeLevelWithTilt. The parameters always start with ShadeLevel 0 and add a BlindsTilt chosen by
         /// stage: FadeFighter on a Venetian shade gives [ShadeLevel 0, BlindsTilt 3], on any other shade type
-        /// [ShadeLevel 0, BlindsTilt 1]; SolarStacker gives [ShadeLevel 0, BlindsTilt 0]; PrivacyProfile uses
+        /// [ShadeLevel 0, BlindsTilt 1]; SolarStacker gives [ShadeLevel 0, BlindsTilt 0]; Privacy uses
         /// DefaultPrivacyParameterValue.
         /// </summary>
         public Dictionary<AssignmentCommandGroup, DefaultOffInformation> SetCommandParameterValuesInDefaultInformationforNLO(
@@ -659,7 +659,7 @@ namespace Belridor.Gulliver.DomainObjects {
                     defaultKeypadButtonFuctionalityMacroparameter.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.BlindsTilt, 0));
                     break;
 
-                case NaturalLightOptimizerStageType.PrivacyProfile:
+                case NaturalLightOptimizerStageType.Privacy:
                     defaultKeypadButtonFuctionalityMacroparameter.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.BlindsTilt, DefaultPrivacyParameterValue));
                     break;
             }

@@ -87,11 +87,11 @@ namespace Belridor.Gulliver.DomainObjects
                 // The UK model is listed first, so it wins when the filter admits both.
                 return [Janus_RA3_UK, Janus_RA3_US];
             }
-            else if (ProductInfoHelper.ISRFFrequencySupportedInProject(RFFrequencyType.Freq_433, project.RfProductFrequency))
+            else if (ProductInfoHelper.ISRFFrequencySupportedInProject(RFFrequencyType.FourHundredThirtyFourMHz, project.RfProductFrequency))
             {
                 return [Janus_RA3_US];
             }
-            else if (ProductInfoHelper.ISRFFrequencySupportedInProject(RFFrequencyType.Freq_868, project.RfProductFrequency))
+            else if (ProductInfoHelper.ISRFFrequencySupportedInProject(RFFrequencyType.EightHundredSixtyEightMHz, project.RfProductFrequency))
             {
                 return [Janus_RA3_UK];
             }

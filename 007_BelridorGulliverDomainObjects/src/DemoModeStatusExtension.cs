@@ -1,6 +1,6 @@
 /*
- * Maps a DemoModeStatus to a demo-mode flag: off gives false, while both authenticated and
- * anonymous demo mode give true.
+ * Maps a DemoModeStatus to a demo-mode flag: Off gives false, while On and Auto (every state but Off,
+ * as the project data reads it) give true.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;
@@ -19,11 +19,11 @@ namespace Belridor.Gulliver.DomainObjects
 
             switch (DemoModeStatus)
             {
-                case DemoModeStatus.DemoModeOff:
+                case DemoModeStatus.Off:
                     isDemoMode = false;
                     break;
-                case DemoModeStatus.AuthenticatedDemoMode:
-                case DemoModeStatus.AnonymousDemoMode:
+                case DemoModeStatus.On:
+                case DemoModeStatus.Auto:
                     isDemoMode = true;
                     break;
                 // Any status without a case throws, so a new enum member needs a case here before

@@ -681,11 +681,11 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         switch (bre.Errorcode)
                         {
-                            case (int)Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType.UpdateAlreadyStarted:
+                            case (int)Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType.UpdateAlreadyStartedOnLink:
                                 linkFirmwareUpdateInfo.LinkCommandsStatus = LinkCommandsStatus.UpdateAlreadyStartedOnLink;
                                 break;
 
-                            case (int)Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType.DatabaseDownloadingProgress:
+                            case (int)Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType.DatabaseDownloadingProgressOnLink:
                                 linkFirmwareUpdateInfo.LinkCommandsStatus = LinkCommandsStatus.DatabaseDownloadingProgressOnLink;
                                 Log.LogError("Error Entering Firmware Upgrade: Database downloading progress on link: {LinkId}", linkFirmwareUpdateInfo.Link.Id);
                                 break;

@@ -482,7 +482,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         internal override void InitializeDefaultValuesFromPreference()
         {
-            PreferenceDomainObjectBase preferenceSetPointDisplayTimeout = GetProjectPreference(PreferenceInfoType.Thermostat_Display_Time_Setpoint);
+            PreferenceDomainObjectBase preferenceSetPointDisplayTimeout = GetProjectPreference(PreferenceInfoType.PalladiomThermostat_SetPoint_DisplayTimeout);
             PreferenceDomainObjectBase preferenceDisplayInfo = GetProjectPreference(PreferenceInfoType.PalladiomThermostat_DefaultDisplay);
 
             // Preferences apply only when a ControlStationDevice ancestor exists and its device

@@ -454,7 +454,7 @@ namespace Belridor.Gulliver.DomainObjects
             // A security sequence is added only when IsSecurityModeSequenceUsed is true; the
             // vacation and bypass domain modes below are always added.
             if (this.IsSecurityModeSequenceUsed)
-                this.ChildSequences.AddNew(ObjectType.SecuritySequence);
+                this.ChildSequences.AddNew(ObjectType.SecurityModeSequence);
 
             this.ChildDomainModes.AddNew(ObjectType.VacationDomainMode);
             this.ChildDomainModes.AddNew(ObjectType.BypassDomainMode);

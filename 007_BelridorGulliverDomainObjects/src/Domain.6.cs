@@ -807,7 +807,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Global presets follow the same pattern: the command adds the child and the last
             // entry of GlobalPresets is returned.
-            Domain domain = (Domain)new AddNewChildCommand(this, ObjectType.GlobalPreset).Execute();
+            Domain domain = (Domain)new AddNewChildCommand(this, ObjectType.Preset).Execute();
 
             return domain.GlobalPresets[domain.GlobalPresets.Count - 1];
         }
@@ -821,7 +821,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The name is handed to the command; the result still comes from the end of
             // GlobalPresets.
-            Domain domain = (Domain)new AddNewChildCommand(this, ObjectType.GlobalPreset, name).Execute();
+            Domain domain = (Domain)new AddNewChildCommand(this, ObjectType.Preset, name).Execute();
 
             return domain.GlobalPresets[domain.GlobalPresets.Count - 1];
         }
@@ -834,7 +834,7 @@ namespace Belridor.Gulliver.DomainObjects
         public Preset AddNewPreset(int index)
         {
             // The result is read from index, which assumes the command inserted the preset there.
-            Domain domain = (Domain)new AddNewChildCommand(this, ObjectType.GlobalPreset, index).Execute();
+            Domain domain = (Domain)new AddNewChildCommand(this, ObjectType.Preset, index).Execute();
 
             return domain.GlobalPresets[index];
         }
@@ -877,7 +877,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The command receives the name before the index, unlike this method's parameter
             // order.
-            Domain domain = (Domain)new AddNewChildCommand(this, ObjectType.GlobalPreset, name, index).Execute();
+            Domain domain = (Domain)new AddNewChildCommand(this, ObjectType.Preset, name, index).Execute();
 
             return domain.GlobalPresets[index];
         }

@@ -450,7 +450,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void OnFunctionTestRecurrenceChanged(EmergencyTestRecurrence propertyValue)
         {
-            OnTestRecurrenceChanged(LevelValuesForDaliEmergencyTesting.FunctionTest, propertyValue);
+            OnTestRecurrenceChanged(LevelValuesForDaliEmergencyTesting.Function, propertyValue);
         }
 
         /// <summary>
@@ -459,7 +459,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void OnDurationTestRecurrenceChanged(EmergencyTestRecurrence propertyValue)
         {
-            OnTestRecurrenceChanged(LevelValuesForDaliEmergencyTesting.DurationTest, propertyValue);            
+            OnTestRecurrenceChanged(LevelValuesForDaliEmergencyTesting.Duration, propertyValue);            
         }
 
         /// <summary>

@@ -470,7 +470,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.SceneController:
                     return this.SceneController = SceneController.Create(name, this);
               
-                case ObjectType.Cmyk:
+                case ObjectType.CyanMagentaYellowKeyColorTable:
                     return ChildCyanMagentaYellowKeyColorTables.AddNew(name);
 
                 default:
@@ -489,15 +489,15 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.SceneController:
                     return this.SceneController = this.SceneControllerSingleChild.SetNew();
 
-                case ObjectType.Cmyk:
+                case ObjectType.CyanMagentaYellowKeyColorTable:
                     return ChildCyanMagentaYellowKeyColorTables.AddNew();
 
-                case ObjectType.BelridorAddressableLoad:
+                case ObjectType.SwitchLegController:
                     ushort switchLegControllerComponentNumber = (ushort)(this.ModelInfo.SwitchLegControllerInfoList.First(s => s.IsOptional == false).ComponentNumberOfFirstSwitchLegController +
                         this.ChildSwitchLegControllers.Count);
                     return this.ChildSwitchLegControllers.AddNew(switchLegControllerComponentNumber);
 
-                case ObjectType.EmergencyLoad:
+                case ObjectType.HVACSwitchLegController:
                     ushort hvacSwitchLegControllerComponentNumber = (ushort)(this.ModelInfo.SwitchLegControllerInfoList[0].OutputNumberOfFirstSwitchLegController +
                         this.ChildSwitchLegControllers.Count);
                     return this.ChildSwitchLegControllers.AddNewHVACSwitchLegController(hvacSwitchLegControllerComponentNumber);
@@ -643,7 +643,7 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                     else if (!this.CanBeManuallyProgrammed)
                     {
-                        throw new BelridorException(I18NStringKey.CantSet_SubStr1Equalto_SubStr2Thedevicedoesnotsupportthisdata, ExceptionSeverity.ApplicationWarning);
+                        throw new BelridorException(I18NStringKey.CantSet_SubStr1Equalto_SubStr2Thedevicedoesnotsupportthisdata, ExceptionSeverity.Warning);
                     }
                     break;
                 case "OrderOnCommunicationLink":

@@ -615,7 +615,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>New SwitchLegController</returns>
         public SwitchLegController AddNewHVACSwitchLegController()
         {
-            return AddNewSwitchLegControllerInternal(ObjectType.SwitchLegControllerHVAC);
+            return AddNewSwitchLegControllerInternal(ObjectType.HVACSwitchLegController);
         }
 
         /// <summary>

@@ -234,7 +234,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The ancestor search runs only when a parent reference exists; otherwise the check
             // runs against this object's own template ids alone.
-            var ancestorObj = belridorParent != null ? GetAncestorObject(ObjectType.TemplateInstanceOrUsedArea) : null;
+            var ancestorObj = belridorParent != null ? GetAncestorObject(ObjectType.Area) : null;
             MarkTemplateObjectDirty(ancestorObj);
         }
 

@@ -333,8 +333,8 @@ namespace Belridor.Gulliver.DomainObjects
             this.AddItem(item, index, movingWithinTheList);
             if (movingWithinTheList)
             {
-                // A move is reported as ItemsReordered with both the new index and the old one.
-                this.OwnerOfTheList.OnBelridorListChanged(((List<C>)this.Items).AsReadOnly(), this.listName, BelridorListChangedType.ItemsReordered, index, oldIndex, item);
+                // A move is reported as ItemMoved with both the new index and the old one.
+                this.OwnerOfTheList.OnBelridorListChanged(((List<C>)this.Items).AsReadOnly(), this.listName, BelridorListChangedType.ItemMoved, index, oldIndex, item);
             }
             else
             {
@@ -1304,7 +1304,7 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         // The refresh event is raised only when asked for and only when the order
                         // changed. It carries index 0 and no item, as the whole list is affected.
-                        this.OwnerOfTheList.OnBelridorListChanged(((List<C>)this.Items).AsReadOnly(), this.listName, BelridorListChangedType.ListRefreshed, 0, (IDomainObject)null);
+                        this.OwnerOfTheList.OnBelridorListChanged(((List<C>)this.Items).AsReadOnly(), this.listName, BelridorListChangedType.Reset, 0, (IDomainObject)null);
                     }
                 }
             }

@@ -1371,7 +1371,7 @@ namespace Belridor.Gulliver.DomainObjects
             // A missing preference means BCI is not allowed. When the preference exists, its
             // PreferenceValue is unboxed as bool, so a stored value of another type throws
             // InvalidCastException.
-            PreferenceDomainObjectBase preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.IsBCIControlsAllowed, PreferenceTypes.Users);
+            PreferenceDomainObjectBase preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.IsBCIAllowed, PreferenceTypes.Users);
             return (preference != null && (bool)preference.PreferenceValue);
         }
 

@@ -548,7 +548,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                var myRoomTransferEnablePreference = PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.IsMyRoomTransferEnabled, PreferenceTypes.Product);
+                var myRoomTransferEnablePreference = PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.MyRoomPrimeTransfer, PreferenceTypes.Product);
                 return myRoomTransferEnablePreference != null && (bool)myRoomTransferEnablePreference;
             }
         }

@@ -630,7 +630,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     var enclosureDevice = ZonableControllerAssignedTo.BelridorParent as EnclosureDevice;
                     if (enclosureDevice != null && (enclosureDevice.BelridorParent as Enclosure).ModelInfo.EnclosureInfo.EnclosureType ==
-                        EnclosureType.BallastAndEmitterInterface)
+                        EnclosureType.Ballast)
                     {
                         associatedBallastLink = enclosureDevice.LinkToCommunicationsMasterDevice;
                     }

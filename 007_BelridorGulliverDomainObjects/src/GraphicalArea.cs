@@ -583,7 +583,7 @@ public class GraphicalArea : GraphicalDomainObject<Area, IShapeData>, IAssociati
 
 				// Two naming steps: a unique name against the sheet's areas, then the sheet's next
 				// free name for that candidate.
-				uniqueName = sheet.GetNextAvailableNameInList(ObjectType.BelridorArea, uniqueName);
+				uniqueName = sheet.GetNextAvailableNameInList(ObjectType.Area, uniqueName);
 				try
 				{
 					// Validations are suspended only for the rename, and the finally block turns
@@ -636,7 +636,7 @@ public class GraphicalArea : GraphicalDomainObject<Area, IShapeData>, IAssociati
 		GraphicalSheet graphicalSheet = parent as GraphicalSheet;
 		if (graphicalSheet != null)
 		{
-			Area area = sheet.AddNewArea(sheet.GetNextAvailableNameInList(ObjectType.BelridorArea, AssociatedDomainObject.Name));
+			Area area = sheet.AddNewArea(sheet.GetNextAvailableNameInList(ObjectType.Area, AssociatedDomainObject.Name));
 
 			GraphicalArea graphicalArea = graphicalSheet.AddNewChildInternal(GraphicalItemType.Area, area, drawingData) as GraphicalArea;
 			// Registers the CreateNewArea option as not selected in the clipboard options before

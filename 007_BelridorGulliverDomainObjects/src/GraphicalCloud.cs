@@ -114,7 +114,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Constructor required for reflection based instantiation
         /// </summary>
-        private GraphicalCloud() : base(ObjectType.Cloud, GraphicalItemType.Cloud)
+        private GraphicalCloud() : base(ObjectType.GraphicalCloud, GraphicalItemType.Cloud)
         { }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private GraphicalCloud(String name, CompositeShapeData shapeData,
                                 AnnotationTemplate annotationTemplate, ProjectDomainObjectBase belridorParent) :
-                    base(ObjectType.Cloud, GraphicalItemType.Cloud, name, belridorParent)
+                    base(ObjectType.GraphicalCloud, GraphicalItemType.Cloud, name, belridorParent)
         {
             // Sets the field and the owner back-reference without SetProperty, so no validation or
             // change event runs during construction.
@@ -145,12 +145,12 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // A cloud pending deletion is reported as null, even if it is still cached or stored
             // in the database.
-            if (DeleteManager.IsContained(ObjectType.Cloud, id))
+            if (DeleteManager.IsContained(ObjectType.GraphicalCloud, id))
                 return null;
 
             // A cached instance is preferred over the reader's data, so repeated fetches of one id
             // share one object and keep its in-memory edits.
-            GraphicalCloud objectToReturn = Cache.GetCache().Get(ObjectType.Cloud, id) as GraphicalCloud;
+            GraphicalCloud objectToReturn = Cache.GetCache().Get(ObjectType.GraphicalCloud, id) as GraphicalCloud;
             if (objectToReturn == null)
             {
                 objectToReturn = new GraphicalCloud();

@@ -544,7 +544,7 @@ namespace Belridor.Gulliver.DomainObjects
 					IDictionary<object, object> pasteOptions = ClipboardContext.Instance.Options;
 					// The new sheet takes the next free sheet name based on the parent's name, and
 					// is given the cloned area and this sheet's drawing data.
-					graphicalSheet = project.AddNewGraphicalSheet(project.GetNextAvailableNameInList(ObjectType.DOT_GraphicalSheet, parent.Name),
+					graphicalSheet = project.AddNewGraphicalSheet(project.GetNextAvailableNameInList(ObjectType.GraphicalSheet, parent.Name),
 						area, this.DrawingData);
 					// before pasting graphical other we must be sure about floor setting information
 					graphicalSheet.FloorHeight = floorSetting.Height;

@@ -63,12 +63,12 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="name"></param>
         internal HyperionBrightnessSettings(string name, Domain belridorParent)
-            : base(ObjectType.HyperionBrightnessSettings4000, name, belridorParent)
+            : base(ObjectType.HyperionBrightnessSettings, name, belridorParent)
         {
         }
 
         internal HyperionBrightnessSettings()
-            : base(ObjectType.HyperionBrightnessSettings4000)
+            : base(ObjectType.HyperionBrightnessSettings)
         {
         
         }

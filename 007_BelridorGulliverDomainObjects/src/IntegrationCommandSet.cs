@@ -1052,10 +1052,10 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public bool IsProgrammed()
         {
-            CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.AssignedThirdpartydevice);
+            CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.PresetAssignment);
 
             // Cast throws if any cached object of that type is not a PresetAssignment.
-            IEnumerable<PresetAssignment> items = Cache.GetCache().GetAll(ObjectType.AssignedThirdpartydevice).Cast<PresetAssignment>();
+            IEnumerable<PresetAssignment> items = Cache.GetCache().GetAll(ObjectType.PresetAssignment).Cast<PresetAssignment>();
 
             foreach (PresetAssignment item in items)
             {

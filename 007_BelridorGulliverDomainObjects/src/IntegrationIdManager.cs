@@ -209,7 +209,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 // Get the value of Integration Id Offset from Preference DAO
-                Preferences.PreferenceDomainObjectBase preferenceDomainObject = Preferences.PreferenceManager.Instance.GetPreference(Infrastructure.Utilities.PreferenceInfoType.Integration, InfoObjects.ReferenceInfo.PreferenceTypes.IntegrationIdOffset);
+                Preferences.PreferenceDomainObjectBase preferenceDomainObject = Preferences.PreferenceManager.Instance.GetPreference(Infrastructure.Utilities.PreferenceInfoType.IntegrationIdOffsetValue, InfoObjects.ReferenceInfo.PreferenceTypes.IntegrationIdOffset);
                 if (preferenceDomainObject != null)
                 {
                     this.integrationIdOffset = Convert.ToInt32(preferenceDomainObject.PreferenceValue);
@@ -223,7 +223,7 @@ namespace Belridor.Gulliver.DomainObjects
                 this.integrationIdOffset = value;
                 // Only the stored offset changes here; existing integration ids are not shifted,
                 // which is what ApplyOffsetToIntegrationIds does.
-                Preferences.PreferenceManager.Instance.SetPreferenceValue(Infrastructure.Utilities.PreferenceInfoType.Integration, InfoObjects.ReferenceInfo.PreferenceTypes.IntegrationIdOffset, this.integrationIdOffset);
+                Preferences.PreferenceManager.Instance.SetPreferenceValue(Infrastructure.Utilities.PreferenceInfoType.IntegrationIdOffsetValue, InfoObjects.ReferenceInfo.PreferenceTypes.IntegrationIdOffset, this.integrationIdOffset);
             }
         }
 

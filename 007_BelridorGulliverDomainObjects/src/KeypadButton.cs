@@ -671,7 +671,7 @@ namespace Belridor.Gulliver.DomainObjects
                         pm = ObjectType.Unknown;
                         break;
                     case TemplateProgramingModelInfoType.Toggle:
-                        pm = ObjectType.AlternatingActionProgrammingModel;
+                        pm = ObjectType.ToggleProgrammingModel;
                         break;
                     case TemplateProgramingModelInfoType.MasterRaise:
                     case TemplateProgramingModelInfoType.MasterLower:
@@ -2376,7 +2376,7 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         // Without a stored preference a single action model is used; the LED logic
                         // follows the default for the chosen model type.
-                        PreferenceDomainObjectBase pref = GetProjectPreference(PreferenceInfoType.KeypadButtonDefaultProgrammingModel);
+                        PreferenceDomainObjectBase pref = GetProjectPreference(PreferenceInfoType.Programming_DefaultProgrammingModel);
                         var value = ProgrammingModelType.SingleActionProgrammingModel;
 
                         if (pref != null)

@@ -588,7 +588,7 @@ public class Led : ConditionDomainObjectBase
         // The preference value is cast to PalladiomBacklightIntensity, then to int, and mapped by
         // IntensityHelperMethods.GetCorrespondingStatusIntensity; the result is truncated to a
         // byte, and a missing preference leaves the intensity unchanged.
-        PreferenceDomainObjectBase? preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.StatusOnIntensityKlyprPalladiom, PreferenceTypes.BuildingPreferences);
+        PreferenceDomainObjectBase? preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.Palladiom_BacklightIntensity, PreferenceTypes.BuildingPreferences);
         if(preference is not null) {
             this.statusOnIntensity = (byte)IntensityHelperMethods.GetCorrespondingStatusIntensity((int)(PalladiomBacklightIntensity)preference.PreferenceValue);
         }
@@ -600,7 +600,7 @@ public class Led : ConditionDomainObjectBase
     public void InitializeAlisseKeypadActiveRingIntensity() {
         // The preference value is converted straight to a byte; Convert.ToByte throws
         // OverflowException for values outside 0 to 255.
-        PreferenceDomainObjectBase ? preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.StatusOnIntensityKlyprAlisse, PreferenceTypes.BuildingPreferences);
+        PreferenceDomainObjectBase ? preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.AlisseKeypadActiveRingIntensity, PreferenceTypes.BuildingPreferences);
         if(preference is not null) {
             this.statusOnIntensity = Convert.ToByte(preference.PreferenceValue);
         }
@@ -613,7 +613,7 @@ public class Led : ConditionDomainObjectBase
         // When the preference value carries CCXDeviceRingIntensityLevelAttribute, the attribute's
         // IntensityValue is used; otherwise the value itself is converted, and a missing
         // preference leaves the intensity unchanged.
-        PreferenceDomainObjectBase? preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.StatusOnIntensityRFDarter, PreferenceTypes.BuildingPreferences);
+        PreferenceDomainObjectBase? preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.DarterKeypadActiveIntensity, PreferenceTypes.BuildingPreferences);
         if(preference is not null) {
             if((preference.PreferenceValue as Enum)?.GetAttribute<CCXDeviceRingIntensityLevelAttribute>() != null) {
                 this.statusOnIntensity = Convert.ToByte(((Enum)preference.PreferenceValue).GetAttribute<CCXDeviceRingIntensityLevelAttribute>().IntensityValue);
@@ -628,7 +628,7 @@ public class Led : ConditionDomainObjectBase
     /// </summary>
     public void InitializeSunnataFanControlActiveRingIntensity() {
         // Same attribute-first rule as the RF keypad method, read from the fan control preference.
-        PreferenceDomainObjectBase? preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.StatusOnIntensitySunnataFanControl, PreferenceTypes.BuildingPreferences);
+        PreferenceDomainObjectBase? preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.SunnataFanControlActiveIntensity, PreferenceTypes.BuildingPreferences);
         if(preference is not null) {
             if((preference.PreferenceValue as Enum)?.GetAttribute<CCXDeviceRingIntensityLevelAttribute>() != null) {
                 this.statusOnIntensity = Convert.ToByte(((Enum)preference.PreferenceValue).GetAttribute<CCXDeviceRingIntensityLevelAttribute>().IntensityValue);
@@ -643,7 +643,7 @@ public class Led : ConditionDomainObjectBase
     /// </summary>
     public void InitializeViertiKeypadActiveRingIntensity() {
         // Same attribute-first rule again, read from the keypad preference for this family.
-        PreferenceDomainObjectBase? preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.StatusOnIntensityViertiKeypad, PreferenceTypes.BuildingPreferences);
+        PreferenceDomainObjectBase? preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.ViertiKeypadActiveIntensity, PreferenceTypes.BuildingPreferences);
         if (preference is not null) {
             if ((preference.PreferenceValue as Enum)?.GetAttribute<CCXDeviceRingIntensityLevelAttribute>() != null) {
                 this.statusOnIntensity = Convert.ToByte(((Enum)preference.PreferenceValue).GetAttribute<CCXDeviceRingIntensityLevelAttribute>().IntensityValue);

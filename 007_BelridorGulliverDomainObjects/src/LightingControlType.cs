@@ -182,12 +182,8 @@ namespace Belridor.Gulliver.DomainObjects
         Macro = 0x34,
         MasterRaiseLower = 0x35,
         MostRecent = 0x36,
-        NONE = 0x37,
         NaturalLightOptimizer = 0x38,
-        None = 0x39,
-        NoneType = 0x3A,
         OnOff = 0x3B,
-        OnOffShadeBottom = 0x3C,
         PhotoSensorIsolate = 0x3D,
         Program = 0x3E,
         Raise = 0x3F,
@@ -199,7 +195,6 @@ namespace Belridor.Gulliver.DomainObjects
         Scene = 0x45,
         SceneTimeClockRecall = 0x46,
         SecureKeypadButton = 0x47,
-        ShadeControl = 0x48,
         Shortcut = 0x49,
         Splitter = 0x4A,
         Status = 0x4B,
@@ -220,11 +215,8 @@ namespace Belridor.Gulliver.DomainObjects
         OpenStopCloseStop = 88,
         Quantum = 89,
         ShadeSibling = 90,
-        ShadeToggle = 91,
         SmartFlipAndTilt = 92,
         Sunnata = 93,
-        ToggleShade = 94,
-        Undefined = 95
     }
 
     #endregion LightingControlType Enumeration Definition

@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.DomainObjects
         protected Link() : base()
         {
             // Set the correct value
-            ObjectType = ObjectType.ObjectLink;
+            ObjectType = ObjectType.Link;
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="linkInfo">The link info.</param>
         /// <param name="belridorParent">The belridor parent.</param>
         protected Link(string name, LinkInfo linkInfo, ProjectDomainObjectBase belridorParent)
-            : this(name, ObjectType.ObjectLink, linkInfo, belridorParent)
+            : this(name, ObjectType.Link, linkInfo, belridorParent)
         {
         }
 
@@ -1129,7 +1129,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 // The list lives on the shared LinkDataManager. On first use it is seeded with
-                // ObjectLink and ObjectPegasusLink and stored back, so later calls reuse it. The
+                // Link and PegasusLink and stored back, so later calls reuse it. The
                 // returned collection is a read-only view of that shared list, so later changes to
                 // the manager's list show through it.
                 List<ObjectType> linkTypes = LinkDataManager.GetManager().LinkTypes;
@@ -1138,8 +1138,8 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     linkTypes = new List<ObjectType>
                         {
-                            ObjectType.ObjectLink,
-                            ObjectType.ObjectPegasusLink
+                            ObjectType.Link,
+                            ObjectType.PegasusLink
                         };
 
                     LinkDataManager.GetManager().LinkTypes = linkTypes;

@@ -572,7 +572,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // The node is removed first, so the shade, power supply and daylighting
                         // steps below see the link without this node.
                         AssignedLinkNodes.RemoveItem(linkNode);
-                        OnAssignedLinkNodesListChanged(linkNode, BelridorListChangedType.Deleted);
+                        OnAssignedLinkNodesListChanged(linkNode, BelridorListChangedType.ItemRemoved);
 
                         // Clearing AddressOnLink frees the node's address on this link.
                         linkNode.AddressOnLink = null;
@@ -623,7 +623,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // list-changed notifications run for its parent device.
                     base.UnassignItemInternal(child);
                     OnRemovingDeviceFromLink((DomainDeviceBase)linkAssociation.BelridorParent);
-                    OnPowerSupplyLinkAssociationListChanged((DomainDeviceBase)linkAssociation.BelridorParent, BelridorListChangedType.Deleted);
+                    OnPowerSupplyLinkAssociationListChanged((DomainDeviceBase)linkAssociation.BelridorParent, BelridorListChangedType.ItemRemoved);
                     RefreshPowerSupplyData();
                     break;
 

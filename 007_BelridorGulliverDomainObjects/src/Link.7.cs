@@ -147,14 +147,14 @@ namespace Belridor.Gulliver.DomainObjects
                 parentEnclosure.RefreshGraphicalDataIfRequired("HasAWNEmergencyFixture");
         }
         /// <summary>
-        /// Only an AddedItem change on a T-tap link, with link events not suppressed, creates
+        /// Only an ItemAdded change on a T-tap link, with link events not suppressed, creates
         /// T-link nodes. The sensor-count notifications, the power refresh and the standalone
         /// handling run for every change, removals included.
         /// </summary>
         internal void OnAssignedLinkNodesListChanged(LinkNode linkNode, BelridorListChangedType changeType)
         {
             DomainDeviceBase device = linkNode.BelridorParent as DomainDeviceBase;
-            if (device != null && changeType == BelridorListChangedType.AddedItem && this.RequiresTTapLink && !Link.SuppressLinkEvents)
+            if (device != null && changeType == BelridorListChangedType.ItemAdded && this.RequiresTTapLink && !Link.SuppressLinkEvents)
             {
                 // When IsFirstLinkOfQP2 is true, processor devices get no T-link node. Every other
                 // device continues.
@@ -247,8 +247,8 @@ namespace Belridor.Gulliver.DomainObjects
             // does nothing.
             if (GulliverConfiguration.Instance.ProductType.IsQuantumOrStandAloneOrMyRoomProduct())
             {
-                // Any change type other than AddedItem passes false to every validation below.
-                bool isAdded = changeType == BelridorListChangedType.AddedItem;
+                // Any change type other than ItemAdded passes false to every validation below.
+                bool isAdded = changeType == BelridorListChangedType.ItemAdded;
                 DomainDeviceBase device = linkNode.BelridorParent as DomainDeviceBase;
                 // Each link type re-checks a different set of area item types for the areas
                 // touched by the device.
@@ -371,10 +371,10 @@ namespace Belridor.Gulliver.DomainObjects
                         {
                             switch (changeType)
                             {
-                                case BelridorListChangedType.AddedItem:
+                                case BelridorListChangedType.ItemAdded:
                                     IncrementHyperionOverrideCountInArea(device as EnclosureDevice);
                                     break;
-                                case BelridorListChangedType.RemovedItem:
+                                case BelridorListChangedType.ItemRemoved:
                                     DecrementHyperionOverrideCountInArea(device as EnclosureDevice);
                                     break;
                             }
@@ -436,7 +436,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal void OnPowerSupplyLinkAssociationListChanged(DomainDeviceBase effectedDevice, BelridorListChangedType changeType)
         {
-            if (effectedDevice != null && changeType == BelridorListChangedType.AddedItem && this.RequiresTTapLink && !Link.SuppressLinkEvents)
+            if (effectedDevice != null && changeType == BelridorListChangedType.ItemAdded && this.RequiresTTapLink && !Link.SuppressLinkEvents)
             {
                 if (effectedDevice.ModelInfo.EnclosureDeviceInfo != null && effectedDevice.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType.RequiresPowerSupplyLinkAssociation())
                 {

@@ -24,10 +24,8 @@ namespace Belridor.Gulliver.DomainObjects
         None = 2,
         // members named by 007, written here; numbers not in the first commit
         TLinkAssignment = 3,
-        Automatic = 4,
         // members named by 047, written here; numbers not in the first commit
         LinkObject = 5,
-        Manual = 6,
         No = 7,
         Standalone = 8,
         Standard = 9,

@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal MotorSwitchLegController() : base()
         {
-            ObjectType = ObjectType.MOTOR_SWITCHED_OUTPUT;
+            ObjectType = ObjectType.MotorSwitchLegController;
         }
 
         protected MotorSwitchLegController(ObjectType objectType, string name, ushort outputNumber, DomainDeviceBase belridorParent)
@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The base constructor is handed the caller's objectType, but this assignment runs
             // after it, so every instance built here reports MOTOR_SWITCHED_OUTPUT.
-            ObjectType = ObjectType.MOTOR_SWITCHED_OUTPUT;
+            ObjectType = ObjectType.MotorSwitchLegController;
         }
 
         /// <summary>

@@ -7,8 +7,5 @@ namespace Belridor.Gulliver.DomainObjects
     {
         Domain = 0,
         AreaByArea = 1,
-        // members named by 007, written here; numbers not in the first commit
-        NLOAreaByArea = 2,
-        NLOByZone = 3
     }
 }

@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public void UpdateNLOType(bool changedToNLOAreaByArea)
         {
-            Singleton<NaturalLightOptimizerSetting>.Instance.NLOType = changedToNLOAreaByArea ? NLOTypes.NLOAreaByArea : NLOTypes.NLOByZone;
+            Singleton<NaturalLightOptimizerSetting>.Instance.NLOType = changedToNLOAreaByArea ? NLOTypes.AreaByArea : NLOTypes.Domain;
         }
 
         /// <summary>

@@ -51,14 +51,14 @@ public record NtpServerProperties
     public override string ToString()
     {
         var stringReader = BelridorI18NReader.GetReader().GetInstance();
-        // Only Remote shows the host name. None shows the localized local-designer label and Dhcp
+        // Only Static shows the host name. None shows the localized local-designer label and Dhcp
         // shows the unlocalized enum name, both in the shared format. Any other value shows the
         // localized Unknown label in the shared format.
         var serverConfigurationType = this.ConfigurationType switch
         {
             NtpServerConfigurationType.None => stringReader.GetString(I18NStringKey.NtpServerDisplayStringShared,
                 stringReader.GetString(I18NStringKey.NtpServerTypeLocalDesigner)),
-            NtpServerConfigurationType.Remote => stringReader.GetString(I18NStringKey.NtpServerDisplayStringIndividual, Hostname),
+            NtpServerConfigurationType.Static => stringReader.GetString(I18NStringKey.NtpServerDisplayStringIndividual, Hostname),
             NtpServerConfigurationType.DHCP => stringReader.GetString(I18NStringKey.NtpServerDisplayStringShared, NtpServerConfigurationType.DHCP.ToString()),
             _ => stringReader.GetString(I18NStringKey.NtpServerDisplayStringShared, stringReader.GetString(I18NStringKey.Unknown))
         };

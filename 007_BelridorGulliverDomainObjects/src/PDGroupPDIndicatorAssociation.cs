@@ -54,11 +54,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private PDGroupPDIndicatorAssociation()
         {
-            ObjectType = ObjectType.PresenceDetectionGroupAssociation;
+            ObjectType = ObjectType.PDGroupPDIndicatorAssociation;
         }
 
         private PDGroupPDIndicatorAssociation(string name, ProjectDomainObjectBase associatedObject, PresenceDetectionGroup belridorParent)
-            : base(ObjectType.PresenceDetectionGroupAssociation, name, belridorParent)
+            : base(ObjectType.PDGroupPDIndicatorAssociation, name, belridorParent)
         {
             // Only objects that implement IPresenceDetectionGroupIndicator can be linked; a door
             // passes only if it implements that interface.
@@ -171,11 +171,11 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Ids queued in the delete manager always give null, even if a cached copy still
             // exists.
-            if (DeleteManager.IsContained(ObjectType.PresenceDetectionGroupAssociation, id))
+            if (DeleteManager.IsContained(ObjectType.PDGroupPDIndicatorAssociation, id))
             {
                 return null;
             }
-            PDGroupPDIndicatorAssociation pdGroupPdIndicatorAssociation = (PDGroupPDIndicatorAssociation)Cache.GetCache().Get(ObjectType.PresenceDetectionGroupAssociation, id);
+            PDGroupPDIndicatorAssociation pdGroupPdIndicatorAssociation = (PDGroupPDIndicatorAssociation)Cache.GetCache().Get(ObjectType.PDGroupPDIndicatorAssociation, id);
             if (pdGroupPdIndicatorAssociation == null)
             {
                 pdGroupPdIndicatorAssociation = new PDGroupPDIndicatorAssociation();

@@ -34,11 +34,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal PowerSupplyTLink()
         {
-            this.ObjectType = ObjectType.PowerSupplyLink;
+            this.ObjectType = ObjectType.PowerSupplyTLink;
         }
 
         private PowerSupplyTLink(string name, ProjectDomainObjectBase belridorParent, PowerSupplyOutput powerSupplyOutput)
-             : base(ObjectType.PowerSupplyLink, name, belridorParent)
+             : base(ObjectType.PowerSupplyTLink, name, belridorParent)
         {
             this.powerSupplyOutput = powerSupplyOutput;
             // This subscription is what makes newly powered devices join the link; DeleteInternal
@@ -130,11 +130,11 @@ namespace Belridor.Gulliver.DomainObjects
         private static PowerSupplyTLink FetchInternal(uint id, IBelridorDataReader reader)
         {
             // An object pending deletion is never returned, even if it is still in the cache.
-            if (DeleteManager.IsContained(ObjectType.PowerSupplyLink, id))
+            if (DeleteManager.IsContained(ObjectType.PowerSupplyTLink, id))
                 return null;
 
             // On a cache hit the cached instance is used and the reader is not read.
-            PowerSupplyTLink powerSupplyTLink = Cache.GetCache().Get(ObjectType.PowerSupplyLink, id) as PowerSupplyTLink;
+            PowerSupplyTLink powerSupplyTLink = Cache.GetCache().Get(ObjectType.PowerSupplyTLink, id) as PowerSupplyTLink;
 
             if (powerSupplyTLink == null)
             {

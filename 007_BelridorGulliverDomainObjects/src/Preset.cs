@@ -1230,15 +1230,15 @@ namespace Belridor.Gulliver.DomainObjects
             int liftLevel = fullyLowered, tiltLevel = fullyClosed;
             switch (naturalLightOptimizerStageType)
             {
-                case NaturalLightOptimizerStageType.FadefighterShade:
+                case NaturalLightOptimizerStageType.FadeFighter:
                     liftLevel = shadeGroup.NaturalLightOptimizerShow.FadefighterLiftLevel;
                     tiltLevel = shadeGroup.NaturalLightOptimizerShow.NLOShowSupportsTilt ? shadeGroup.NaturalLightOptimizerShow.FadefighterTiltLevel : tiltLevel;
                     break;
-                case NaturalLightOptimizerStageType.ViewShade:
+                case NaturalLightOptimizerStageType.View:
                     liftLevel = shadeGroup.NaturalLightOptimizerShow.ViewLiftLevel;
                     tiltLevel = shadeGroup.NaturalLightOptimizerShow.NLOShowSupportsTilt ? shadeGroup.NaturalLightOptimizerShow.ViewTiltLevel : tiltLevel;
                     break;
-                case NaturalLightOptimizerStageType.PrivacyShade:
+                case NaturalLightOptimizerStageType.Privacy:
                     liftLevel = shadeGroup.NaturalLightOptimizerShow.PrivacyLiftLevel;
                     tiltLevel = shadeGroup.NaturalLightOptimizerShow.NLOShowSupportsTilt ? shadeGroup.NaturalLightOptimizerShow.PrivacyTiltLevel : tiltLevel;
                     break;

@@ -623,7 +623,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // default set, and an unmatched stage changes nothing.
                 if (nlo.ChildNaturalLightOptimizerFadeFighterProgramming.Any(nloProgramming => nloProgramming.ViewStage.Id == naturalLightOptimizerStage.Id))
                 {
-                    defaultInfo = Singleton<DefaultAssignableObjectValues>.Instance.SetCommandParameterValuesInDefaultInformationforNLO(AssignmentCommandGroup, NaturalLightOptimizerStageType.Views, shadeGroup.ShadeType);
+                    defaultInfo = Singleton<DefaultAssignableObjectValues>.Instance.SetCommandParameterValuesInDefaultInformationforNLO(AssignmentCommandGroup, NaturalLightOptimizerStageType.View, shadeGroup.ShadeType);
                     SetDefaultPresetValueForStage(defaultInfo);
                 }
                 else if (nlo.ChildNaturalLightOptimizerFadeFighterProgramming.Any(nloProgramming => nloProgramming.PrivacyStage.Id == naturalLightOptimizerStage.Id))
@@ -633,7 +633,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 else if (nlo.ChildNaturalLightOptimizerFadeFighterProgramming.Any(nloProgramming => nloProgramming.FadeFighterStage.Id == naturalLightOptimizerStage.Id))
                 {
-                    defaultInfo = Singleton<DefaultAssignableObjectValues>.Instance.SetCommandParameterValuesInDefaultInformationforNLO(assignmentCommandGroup, NaturalLightOptimizerStageType.MixedStage, shadeGroup.ShadeType);
+                    defaultInfo = Singleton<DefaultAssignableObjectValues>.Instance.SetCommandParameterValuesInDefaultInformationforNLO(assignmentCommandGroup, NaturalLightOptimizerStageType.FadeFighter, shadeGroup.ShadeType);
                     SetDefaultPresetValueForStage(defaultInfo);
                 }
             }

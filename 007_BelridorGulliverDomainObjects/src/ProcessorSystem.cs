@@ -146,7 +146,7 @@ namespace Belridor.Gulliver.DomainObjects
 		/// A new system starts with an unspecified time-server configuration. Loading replaces the
 		/// whole object with the one built from the reader.
 		/// </summary>
-		private NtpServerProperties ntpServerProperties = new NtpServerProperties { ConfigurationType = NtpServerConfigurationType.Unspecified };
+		private NtpServerProperties ntpServerProperties = new NtpServerProperties { ConfigurationType = NtpServerConfigurationType.None };
 
 		private string tcpAddress = defaultIPAddress.ToString();
 		private bool useTcpConnection = true;

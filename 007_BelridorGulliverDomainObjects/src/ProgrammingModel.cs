@@ -79,11 +79,11 @@ namespace Belridor.Gulliver.DomainObjects
             //Checking for QS/HWS PMs
             switch (this.ObjectType)
             {
-                case ObjectType.SingleActionRaiseLowerProgrammingModel:
+                case ObjectType.SingleActionProgrammingModel:
                 case ObjectType.ToggleProgrammingModel:
-                case ObjectType.DoubleActionRaiseLowerProgrammingModel:
+                case ObjectType.DualActionProgrammingModel:
                 case ObjectType.AdvancedToggleProgrammingModel:
-                case ObjectType.SimpleDualActionRaiseLowerProgrammingModel:
+                case ObjectType.SimpleDualActionProgrammingModel:
                      {
                          //HandleAllowDoubleTap should be set at the end
                           isDoubleTapApplicable = IsDoubleTapApplicable();
@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (isDoubleTapApplicable == true)
             {
                 //fetch the design preference value only after all child objects are populated
-                PreferenceDomainObjectBase allowDoubleTapPreference = GetProjectPreference(PreferenceInfoType.DefaultAllowDoubleTapValue);
+                PreferenceDomainObjectBase allowDoubleTapPreference = GetProjectPreference(PreferenceInfoType.Programming_Enable_DoubleTap);
                 if (allowDoubleTapPreference != null)
                 {                    
                     // The stored preference value is converted with Convert.ToBoolean and assigned
@@ -372,9 +372,9 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// True when this model is itself the multiple-states type or is nested anywhere below one.
+        /// True when this model is itself a simple conditional (variable) model or is nested anywhere below one.
         /// </summary>
-        public bool IsVariableProgramming => ObjectType == ObjectType.MultipleStatesProgrammingModel || GetAncestorObject(ObjectType.MultipleStatesProgrammingModel) != null;
+        public bool IsVariableProgramming => ObjectType == ObjectType.SimpleConditionalProgrammingModel || GetAncestorObject(ObjectType.SimpleConditionalProgrammingModel) != null;
 
         protected LightingControlType lightingControlType;
         public LightingControlType LightingControlType
@@ -519,7 +519,7 @@ namespace Belridor.Gulliver.DomainObjects
                 DomainObjectBase owningButton;
                 switch (this.ObjectType)
                 {
-                    case ObjectType.SingleActionRaiseLowerProgrammingModel:
+                    case ObjectType.SingleActionProgrammingModel:
                     case ObjectType.ToggleProgrammingModel:
                     case ObjectType.AdvancedToggleProgrammingModel:
                         {
@@ -583,9 +583,9 @@ namespace Belridor.Gulliver.DomainObjects
             // Must list the same nine types that FetchProgrammingModel and
             // CreateNewProgrammingModel handle; a type missing here is never found in the cache or
             // the deleted set.
-            ObjectType[] validTypes = { ObjectType.SingleActionRaiseLowerProgrammingModel, ObjectType.ToggleProgrammingModel, ObjectType.DoubleActionRaiseLowerProgrammingModel,
+            ObjectType[] validTypes = { ObjectType.SingleActionProgrammingModel, ObjectType.ToggleProgrammingModel, ObjectType.DualActionProgrammingModel,
                 ObjectType.MasterRaiseLowerProgrammingModel, ObjectType.SingleSceneRaiseLowerProgrammingModel, ObjectType.AdvancedToggleProgrammingModel, 
-                                 ObjectType.SimpleDualActionRaiseLowerProgrammingModel, ObjectType.MultipleStatesProgrammingModel ,ObjectType.AdvancedConditionalProgrammingModel};
+                                 ObjectType.SimpleDualActionProgrammingModel, ObjectType.SimpleConditionalProgrammingModel ,ObjectType.AdvancedConditionalProgrammingModel};
 
             if (DeleteManager.IsContained(validTypes, id))
                 return null;
@@ -628,7 +628,7 @@ namespace Belridor.Gulliver.DomainObjects
             ObjectType objType = (ObjectType)reader.GetByte("ObjectType");
             switch (objType)
             {
-                case ObjectType.SingleActionRaiseLowerProgrammingModel:
+                case ObjectType.SingleActionProgrammingModel:
                     pm = new SingleActionProgrammingModel();
                     break;
                 case ObjectType.ToggleProgrammingModel:
@@ -640,18 +640,17 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.SingleSceneRaiseLowerProgrammingModel:
                     pm = new SingleSceneRaiseLowerProgrammingModel();
                     break;
-                case ObjectType.DoubleActionRaiseLowerProgrammingModel:
+                case ObjectType.DualActionProgrammingModel:
                     pm = new DualActionProgrammingModel();
                     break;
-                case ObjectType.SimpleDualActionRaiseLowerProgrammingModel:
+                case ObjectType.SimpleDualActionProgrammingModel:
                     pm = new SimpleDualActionProgrammingModel();
                     break;
                 case ObjectType.AdvancedToggleProgrammingModel:
                     pm = new AdvancedToggleProgrammingModel();
                     break;
-                // The multiple-states object type is backed by SimpleConditionalProgrammingModel,
-                // not by a class named after the type.
-                case ObjectType.MultipleStatesProgrammingModel:
+                // The simple conditional (multiple-states) type is backed by SimpleConditionalProgrammingModel.
+                case ObjectType.SimpleConditionalProgrammingModel:
                     pm = new SimpleConditionalProgrammingModel();
                     break;
                 case ObjectType.AdvancedConditionalProgrammingModel:
@@ -674,11 +673,11 @@ namespace Belridor.Gulliver.DomainObjects
 
         internal static ProgrammingModel CreateNewProgrammingModel(string name, ObjectType objectType, ProjectDomainObjectBase parent)
         {
-            // Each case delegates to the subclass's own Create. The multiple-states case ignores
+            // Each case delegates to the subclass's own Create. The simple conditional case ignores
             // name and passes null plus the single-action type as its further arguments.
             switch (objectType)
             {
-                case ObjectType.SingleActionRaiseLowerProgrammingModel:
+                case ObjectType.SingleActionProgrammingModel:
                     return SingleActionProgrammingModel.Create(name, parent);
                 case ObjectType.ToggleProgrammingModel:
                     return ToggleProgrammingModel.Create(name, parent);
@@ -688,12 +687,12 @@ namespace Belridor.Gulliver.DomainObjects
                     return SingleSceneRaiseLowerProgrammingModel.Create(name, parent);
                 case ObjectType.AdvancedToggleProgrammingModel:
                     return AdvancedToggleProgrammingModel.Create(name, parent);
-                case ObjectType.DoubleActionRaiseLowerProgrammingModel:
+                case ObjectType.DualActionProgrammingModel:
                     return DualActionProgrammingModel.Create(name, parent);
-                case ObjectType.SimpleDualActionRaiseLowerProgrammingModel:
+                case ObjectType.SimpleDualActionProgrammingModel:
                     return SimpleDualActionProgrammingModel.Create(name, parent);
-                case ObjectType.MultipleStatesProgrammingModel:
-                    return SimpleConditionalProgrammingModel.Create(parent, null, ObjectType.SingleActionRaiseLowerProgrammingModel);
+                case ObjectType.SimpleConditionalProgrammingModel:
+                    return SimpleConditionalProgrammingModel.Create(parent, null, ObjectType.SingleActionProgrammingModel);
                 case ObjectType.AdvancedConditionalProgrammingModel:
                     return AdvancedConditionalProgrammingModel.Create(name, parent);
             }
@@ -1804,8 +1803,8 @@ namespace Belridor.Gulliver.DomainObjects
             // and master raise/lower types decode the data themselves, and every other type gets
             // all.
             RaiseLowerDirection res = RaiseLowerDirection.all;
-            PreferenceDomainObjectBase preferenceForLowerSetting = PreferenceManager.Instance.GetPreference(PreferenceInfoType.IndependentLowerSettingPreset, PreferenceTypes.ManualPresetPreference);
-            PreferenceDomainObjectBase preferenceForRaiseSetting = PreferenceManager.Instance.GetPreference(PreferenceInfoType.IndependentRaiseSettingPreset, PreferenceTypes.ManualPresetPreference);
+            PreferenceDomainObjectBase preferenceForLowerSetting = PreferenceManager.Instance.GetPreference(PreferenceInfoType.ProgrammingLowerSetting, PreferenceTypes.ManualPresetPreference);
+            PreferenceDomainObjectBase preferenceForRaiseSetting = PreferenceManager.Instance.GetPreference(PreferenceInfoType.ProgrammingRaiseSetting, PreferenceTypes.ManualPresetPreference);
             if (preferenceForLowerSetting != null && preferenceForRaiseSetting != null)
             {
                 res = GetDirectionFromPreference(raiseLowerData, preferenceForLowerSetting, preferenceForRaiseSetting);
@@ -1934,8 +1933,8 @@ namespace Belridor.Gulliver.DomainObjects
             // Encodes the direction for this model's ObjectType. When both preferences exist, it
             // is encoded again using them. The raw byte is returned cast to the enum type.
             byte res = (byte)direction.RaiseLowerData(ObjectType);
-            PreferenceDomainObjectBase preferenceForLowerSetting = PreferenceManager.Instance.GetPreference(PreferenceInfoType.IndependentLowerSettingPreset, PreferenceTypes.ManualPresetPreference);
-            PreferenceDomainObjectBase preferenceForRaiseSetting = PreferenceManager.Instance.GetPreference(PreferenceInfoType.IndependentRaiseSettingPreset, PreferenceTypes.ManualPresetPreference);
+            PreferenceDomainObjectBase preferenceForLowerSetting = PreferenceManager.Instance.GetPreference(PreferenceInfoType.ProgrammingLowerSetting, PreferenceTypes.ManualPresetPreference);
+            PreferenceDomainObjectBase preferenceForRaiseSetting = PreferenceManager.Instance.GetPreference(PreferenceInfoType.ProgrammingRaiseSetting, PreferenceTypes.ManualPresetPreference);
             if (preferenceForLowerSetting != null && preferenceForRaiseSetting != null)
             {
                 var lower = (RaiseLowerDirection)preferenceForLowerSetting.PreferenceValue;

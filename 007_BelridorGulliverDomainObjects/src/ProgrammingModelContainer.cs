@@ -118,10 +118,10 @@ namespace Belridor.Gulliver.DomainObjects
         private void ReplaceNewLocalSimpleConditionalProgrammingModel(Variable variableObject)
         {
             // Example: a current ToggleProgrammingModel gives a simple conditional model built
-            // with the Toggle type, while no model or an AdvancedConditionalProgramModel falls
+            // with the Toggle type, while no model or an AdvancedConditionalProgrammingModel falls
             // back to this default.
             Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType type = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.SingleActionProgrammingModel;
-            if (programmingModel != null && ProgrammingModel.ObjectType != Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.AdvancedConditionalProgramModel)
+            if (programmingModel != null && ProgrammingModel.ObjectType != Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.AdvancedConditionalProgrammingModel)
             {
                 type = programmingModel.ObjectType;
             }

@@ -102,7 +102,7 @@ namespace Belridor.Gulliver.DomainObjects
                     programmingModelType = ProgrammingModelType.SimpleConditionalProgrammingModel;
                     break;
 
-                case ObjectType.AdvancedConditionalProgramModel:
+                case ObjectType.AdvancedConditionalProgrammingModel:
                     programmingModelType = ProgrammingModelType.AdvancedConditionalProgramModel;
                     break;
             }
@@ -162,7 +162,7 @@ namespace Belridor.Gulliver.DomainObjects
                     break;
 
                 case ProgrammingModelType.AdvancedConditionalProgramModel:
-                    objectType = ObjectType.AdvancedConditionalProgramModel;
+                    objectType = ObjectType.AdvancedConditionalProgrammingModel;
                     break;
 
                 default:
@@ -279,21 +279,21 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         // Every lookup goes through the one shared PreferenceManager instance.
                         preferenceDomainObjectBase = Singleton<PreferenceManager>.Instance.GetPreference(
-                            Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.RA3SingleActionProgrammingModelLEDLogic, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.IntegerType);
+                            Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.Programming_DefaultLEDForSingle_RA3, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.IntegerType);
 
                         break;
                     }
                 case ProgrammingModelType.DualActionProgrammingModel:
                     {
                         preferenceDomainObjectBase = Singleton<PreferenceManager>.Instance.GetPreference(
-                            Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.RA3DualActionProgrammingModelLEDLogic, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.IntegerType);
+                            Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.Programming_DefaultLEDForDual_RA3, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.IntegerType);
 
                         break;
                     }
                 case ProgrammingModelType.AdvancedToggleProgrammingModel:
                     {
                         preferenceDomainObjectBase = Singleton<PreferenceManager>.Instance.GetPreference(
-                            Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.RA3AdvancedToggleProgrammingModelLEDLogic, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.IntegerType);
+                            Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.Programming_DefaultLEDForToggle_RA3, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.IntegerType);
 
                         break;
                     }
@@ -313,7 +313,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ProgrammingModelType.SingleActionProgrammingModel:
                     {
                         preferenceDomainObjectBase = Singleton<PreferenceManager>.Instance.GetPreference(
-                            Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.SingleActionProgrammingModelLEDLogic, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.EnumType);
+                            Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.Programming_DefaultLEDForSingle, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.EnumType);
 
                         break;
                     }
@@ -321,14 +321,14 @@ namespace Belridor.Gulliver.DomainObjects
                 case ProgrammingModelType.DualActionProgrammingModel:
                     {
                         preferenceDomainObjectBase = Singleton<PreferenceManager>.Instance.GetPreference(
-                            Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.DualActionProgrammingModelLEDLogic, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.EnumType);
+                            Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.Programming_DefaultLEDForDual, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.EnumType);
 
                         break;
                     }
                 case ProgrammingModelType.AdvancedToggleProgrammingModel:
                     {
                         preferenceDomainObjectBase = Singleton<PreferenceManager>.Instance.GetPreference(
-                            Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.AdvancedToggleProgrammingModelLEDLogic, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.EnumType);
+                            Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.Programming_DefaultLEDForToggle, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.EnumType);
 
                         break;
                     }

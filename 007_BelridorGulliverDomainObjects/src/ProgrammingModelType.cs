@@ -122,8 +122,6 @@ namespace Belridor.Gulliver.DomainObjects
         TemperatureJogRaiseLower = 70,
         Vole = 71,
         // members named by 047, written here; numbers not in the first commit
-        AdvancedConditional = 72,
-        AdvancedToggle = 74,
         Assignable = 75,
         ButtonsToggle = 76,
         ClassicRa3 = 77,
@@ -141,8 +139,6 @@ namespace Belridor.Gulliver.DomainObjects
         LowerToPresetOrOff = 89,
         LowerToPresetOrOffAllInOne = 90,
         MLV = 91,
-        MasterLower = 92,
-        MasterRaise = 93,
         Normal = 94,
         OnOffLowRaise = 95,
         OnOffRaiseLower = 96,
@@ -164,14 +160,12 @@ namespace Belridor.Gulliver.DomainObjects
         ShadeToggle = 112,
         ShowScene = 113,
         SimpleBinary = 114,
-        SingleAction = 116,
         SingleSceneJogLower = 117,
         SingleSceneJogRaise = 118,
         SingleZoneRaiseLower = 119,
         Slider = 120,
         StandardConditional = 121,
         Switch = 122,
-        Toggle = 123,
         Undefined = 124,
         Variable = 125
     }

@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The state preference is converted with the invariant culture, and
             // FetchFromIdOrDefault supplies a state when the id is not found.
             LocationState locationState = LocationState.FetchFromIdOrDefault(Convert.ToUInt32(
-                        GetPreferenceValue(PreferenceInfoType.State, preferenceType), CultureInfo.InvariantCulture));
+                        GetPreferenceValue(PreferenceInfoType.Location_SelectedStateID, preferenceType), CultureInfo.InvariantCulture));
 
             List<FaceplateSystemGroupInfo> sortedFaceplateSystemGroupInfoList = GetFilteredDefaultFacePlateSystemGroupColors(facePlateSystemGroupInfoIds,
                 locationState, isMatchColorProjectSettingEnabled);
@@ -117,7 +117,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Fallback state id, used only when no global State preference is stored.
             uint locationStateId = 12;
             PreferenceDomainObjectBase globalLocationStateDomainObject = GetGlobalPreference(
-                PreferenceInfoType.State);
+                PreferenceInfoType.Location_SelectedStateID);
 
             if (globalLocationStateDomainObject != null)
             {
@@ -129,7 +129,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The city name starts as the default city's name and is replaced by the global City
             // preference when one is stored.
             string locationCityName = LocationCity.Fetch(DefaultLocationCityId).Name;
-            PreferenceDomainObjectBase cityPreferenceObj = GetGlobalPreference(PreferenceInfoType.City);
+            PreferenceDomainObjectBase cityPreferenceObj = GetGlobalPreference(PreferenceInfoType.Location_SelectedCityName);
             if (cityPreferenceObj != null)
             {
                 locationCityName = cityPreferenceObj.PreferenceValue.ToString();
@@ -160,9 +160,9 @@ namespace Belridor.Gulliver.DomainObjects
             // Each setting below starts from a fixed default and is replaced only when the
             // matching global preference exists; the stored value is cast straight to the enum
             // type.
-            RFFrequencyType rfFrequency = RFFrequencyType._434E3MHz;
+            RFFrequencyType rfFrequency = RFFrequencyType.FourHundredThirtyFourMHz;
             PreferenceDomainObjectBase globalRtnr2RFFrequencyDomainObject = GetGlobalPreference(
-                PreferenceInfoType.Rtnr2RFFrequency);
+                PreferenceInfoType.RFPropductFrequency);
             if (globalRtnr2RFFrequencyDomainObject != null)
             {
                 rfFrequency = (RFFrequencyType)globalRtnr2RFFrequencyDomainObject.PreferenceValue;

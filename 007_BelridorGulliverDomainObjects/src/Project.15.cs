@@ -432,7 +432,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 var showProperties = false;
-                var preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.ShowAdvancedThermostatProperties);
+                var preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.PalladiomThermostat_ShowAdvancedProperties);
                 if (preference != null)
                 {
                     showProperties = (bool)preference.PreferenceValue;
@@ -441,7 +441,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             set
             {
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ShowAdvancedThermostatProperties, value);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.PalladiomThermostat_ShowAdvancedProperties, value);
                 OnPropertyChanged("ShowAdvancedThermostatProperties");
             }
         }
@@ -451,7 +451,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 var showProperties = false;
-                var preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.ShowSensorPropertiesOfHWQSThermostat);
+                var preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.HWQSPalladiomThermostat_ShowSensorProperties);
                 if (preference != null)
                 {
                     showProperties = (bool)preference.PreferenceValue;
@@ -467,7 +467,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     ShowAdvancedSensorPropertiesOfHWQSThermostat = false;
                 }
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ShowSensorPropertiesOfHWQSThermostat, value);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.HWQSPalladiomThermostat_ShowSensorProperties, value);
                 OnPropertyChanged("ShowSensorPropertiesOfHWQSThermostat");
             }
         }
@@ -477,7 +477,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 var showProperties = false;
-                var preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.ShowAdvancedSensorPropertiesOfHWQSThermostat);
+                var preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.HWQSPalladiomThermostat_ShowAdvancedSensorProperties);
                 if (preference != null)
                 {
                     showProperties = (bool)preference.PreferenceValue;
@@ -491,7 +491,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (ShowSensorPropertiesOfHWQSThermostat)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ShowAdvancedSensorPropertiesOfHWQSThermostat, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.HWQSPalladiomThermostat_ShowAdvancedSensorProperties, value);
                     OnPropertyChanged("ShowAdvancedSensorPropertiesOfHWQSThermostat");
                 }
             }
@@ -506,7 +506,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 var showProperties = false;
-                var preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.ShowAdvancedGrafikTHybridKeypadProperties);
+                var preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.GrafikTHybridKeypad_ShowAdvancedProperties);
                 if (preference != null)
                 {
                     showProperties = (bool)preference.PreferenceValue;
@@ -515,7 +515,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             set
             {
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ShowAdvancedGrafikTHybridKeypadProperties, value);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.GrafikTHybridKeypad_ShowAdvancedProperties, value);
                 OnPropertyChanged("ShowAdvancedGrafikTHybridKeypadProperties");
             }
         }
@@ -827,7 +827,7 @@ namespace Belridor.Gulliver.DomainObjects
                 shadePanelPreferedWidthInternal = new ObservableList<double>();
             }
 
-            var widths = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.ShadePanelPreferedWidth).PreferenceValue as string;
+            var widths = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.ShadePanelWidthPreference).PreferenceValue as string;
             if (!String.IsNullOrEmpty(widths))
             {
                 shadePanelPreferedWidthInternal.AddRange(widths.Split(',').Select(double.Parse));
@@ -841,7 +841,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SaveShadePanelWidth()
         {
-            var shadePanelWidth = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.ShadePanelPreferedWidth);
+            var shadePanelWidth = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.ShadePanelWidthPreference);
             if (shadePanelPreferedWidthInternal != null && shadePanelPreferedWidthInternal.Any())
             {
                 shadePanelWidth.PreferenceValue = string.Join(",", shadePanelPreferedWidthInternal);

@@ -114,7 +114,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public bool ShouldHideAWNNaturalShowMinimumFWVersionAlert
         {
-            get { return ((bool?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShouldHideAWNNaturalShowMinimumFWVersionAlert, PreferenceTypes.Project)).GetValueOrDefault(); }
+            get { return ((bool?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.AWN_NaturalShow_Minimum_Firmware_Version_Alert, PreferenceTypes.Project)).GetValueOrDefault(); }
             set { SetProperty("ShouldHideAWNNaturalShowMinimumFWVersionAlert", value); }
         }
 
@@ -139,8 +139,8 @@ namespace Belridor.Gulliver.DomainObjects
 
         public bool IsTransferAsMyRoomEnabled
         {
-            get { return GetProjectPreferenceFlag(PreferenceInfoType.IsMyRoomTransferEnabled); }
-            set { SetProjectPreferenceFlag(PreferenceInfoType.IsMyRoomTransferEnabled, value, "IsTransferAsMyRoomEnabled"); }
+            get { return GetProjectPreferenceFlag(PreferenceInfoType.MyRoomPrimeTransfer); }
+            set { SetProjectPreferenceFlag(PreferenceInfoType.MyRoomPrimeTransfer, value, "IsTransferAsMyRoomEnabled"); }
         }
 
         // named by 033 (ProjectModelView), kept as project preferences like the flags above

@@ -367,13 +367,13 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 // Returns null when no value is stored.
-                return (bool?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.EnableUsageTrackingFromPlaceAPI, PreferenceTypes.Project);
+                return (bool?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsUsageTrackingEnabled, PreferenceTypes.Project);
 
             }
 
             set
             {
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.EnableUsageTrackingFromPlaceAPI, PreferenceTypes.Project, value);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsUsageTrackingEnabled, PreferenceTypes.Project, value);
                 this.OnPropertyChanged("EnableUsageTrackingFromPlaceAPI");
             }
         }
@@ -624,7 +624,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // is saved with the current project version.
                 if (ProjectStatusFlags.NeedsRecovery().isInconsistentWithProjectFile())
                 {
-                    VersionHistoryManager.SaveVersionHistoryRecord(DatabaseVersionManager.CurrentProjectVersion, VersionOperationTypes.ProjectRestorationFromAutoSave);
+                    VersionHistoryManager.SaveVersionHistoryRecord(DatabaseVersionManager.CurrentProjectVersion, VersionOperationTypes.Recovery);
                 }
 
                 // If no row was read, the id stays invalid and the object is disposed. Callers of
@@ -754,7 +754,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 this.temperatureUnits = (TemperatureUnitType)(temperatureUnitsPref.PreferenceValue);
             }
-            var rfProductFrequencyPref = DomainObjectBase.GetProjectPreference((PreferenceInfoType)PreferenceInfoType.RFProductFrequency);
+            var rfProductFrequencyPref = DomainObjectBase.GetProjectPreference((PreferenceInfoType)PreferenceInfoType.RFPropductFrequency);
             if (rfProductFrequencyPref != null)
             {
                 this.rfProductFrequency = (RFFrequencyType)(rfProductFrequencyPref.PreferenceValue);
@@ -770,11 +770,11 @@ namespace Belridor.Gulliver.DomainObjects
             LocationCity city;
             // Both the state id and the city name preferences must exist. Otherwise the default
             // city id is used.
-            if (Singleton<PreferenceManager>.Instance.DoesPreferenceExist((PreferenceInfoType)(PreferenceInfoType.SelectedLocationStateId)) && Singleton<PreferenceManager>.Instance.DoesPreferenceExist((PreferenceInfoType)(PreferenceInfoType.SelectedLocationCityName)))
+            if (Singleton<PreferenceManager>.Instance.DoesPreferenceExist((PreferenceInfoType)(PreferenceInfoType.Location_SelectedStateID)) && Singleton<PreferenceManager>.Instance.DoesPreferenceExist((PreferenceInfoType)(PreferenceInfoType.Location_SelectedCityName)))
             {
-                uint locationStateId = Convert.ToUInt32(GetGlobalPreferenceValue((PreferenceInfoType)PreferenceInfoType.SelectedLocationStateId));
+                uint locationStateId = Convert.ToUInt32(GetGlobalPreferenceValue((PreferenceInfoType)PreferenceInfoType.Location_SelectedStateID));
                 LocationState locationState = LocationState.FetchFromIdOrDefault(locationStateId);
-                string locationCityName = GetGlobalPreferenceValue((PreferenceInfoType)PreferenceInfoType.SelectedLocationCityName).ToString();
+                string locationCityName = GetGlobalPreferenceValue((PreferenceInfoType)PreferenceInfoType.Location_SelectedCityName).ToString();
                 // The city is searched in this order: by invariant name among the state's cities,
                 // then through GetApplicationCityByNameAndState, and finally by creating a custom
                 // city from the preferences.
@@ -800,8 +800,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Reads the state id and city name from global preferences and passes them to the
             // private overload.
-            uint locationStateId = Convert.ToUInt32(GetGlobalPreferenceValue((PreferenceInfoType)PreferenceInfoType.SelectedLocationStateId));
-            string locationCityName = GetGlobalPreferenceValue((PreferenceInfoType)PreferenceInfoType.SelectedLocationCityName).ToString();
+            uint locationStateId = Convert.ToUInt32(GetGlobalPreferenceValue((PreferenceInfoType)PreferenceInfoType.Location_SelectedStateID));
+            string locationCityName = GetGlobalPreferenceValue((PreferenceInfoType)PreferenceInfoType.Location_SelectedCityName).ToString();
             return CreateCustomCityFromGlobalPreferenceValues(locationStateId, locationCityName);
         }
 
@@ -814,7 +814,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The preferred time zone is used only if the state's country has exactly one zone
             // with that id. Otherwise the zone of the state's first city is used, and First throws
             // if the state has no cities.
-            uint timeZoneid = Convert.ToUInt32(GetGlobalPreferenceValue((PreferenceInfoType)PreferenceInfoType.SelectedTimeZoneId));
+            uint timeZoneid = Convert.ToUInt32(GetGlobalPreferenceValue((PreferenceInfoType)PreferenceInfoType.Location_CustomCityTimeZone));
             LocationTimeZone timeZone = LocationTimeZone.Fetch(timeZoneid);
             LocationState locationState = LocationState.FetchFromIdOrDefault(locationStateId);
             if (locationState.LocationCountry.GetChildLocationTimeZones().SingleOrDefault(tz => tz.Id == timeZoneid) == null)

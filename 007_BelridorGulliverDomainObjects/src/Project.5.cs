@@ -631,7 +631,7 @@ namespace Belridor.Gulliver.DomainObjects {
                         if (ShouldHideAWNNaturalShowMinimumFWVersionAlert == (bool?)propertyValue) {
                             return oldValue;
                         }
-                        Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ShouldHideAWNNaturalShowMinimumFWVersionAlert, PreferenceTypes.Project, propertyValue);
+                        Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.AWN_NaturalShow_Minimum_Firmware_Version_Alert, PreferenceTypes.Project, propertyValue);
                         OnPropertyChanged(propertyName);
                         return oldValue;
                     }

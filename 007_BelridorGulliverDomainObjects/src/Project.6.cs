@@ -479,14 +479,14 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The state info id is what is stored for the phone country code preference.
                 Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.CountryCodePhoneLocale, LocationCityInfo.LocationStateInfo.Id);
-                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.RFFrequencyLocale, rfProductFrequency);
-                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.CommonVoltageLocale, mostCommonVoltage);
-                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.CommonAmperageLocale, mostCommonAmperage);
+                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.RFPropductFrequency, rfProductFrequency);
+                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.MostCommonVoltage, mostCommonVoltage);
+                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.MostCommonAmperage, mostCommonAmperage);
                 Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.AlternateVoltage, alternateVoltage);
                 Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.AlternateAmperage, alternateAmperage);
                 Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.IsDemoModeEnabled, isDemoProject);
-                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.TemperatureUnitsLocale, temperatureUnits);
-                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.LocalCurrencyType, DomainUtilityFunctions.GetCurrencyType());
+                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.ProjectOption_TemperatureUnits, temperatureUnits);
+                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.ProjectOption_CurrencyType, DomainUtilityFunctions.GetCurrencyType());
                 // The brightness level comes from a local preference and is cast directly from the
                 // stored object before being copied to the project.
                 LevelValuesForKeypadBacklightBrightness levelValuesForKeypadBacklightBrightness = (LevelValuesForKeypadBacklightBrightness)Singleton<PreferenceManager>.Instance.GetPreferenceValue("QResiDeviceAdvancedSettings", "KeypadBacklightBrightness", PreferenceTypes.Local);

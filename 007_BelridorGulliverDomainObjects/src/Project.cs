@@ -188,7 +188,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Gets or sets the demo mode status for the project
         /// </summary>
-        private DemoModeStatus demoModeStatus = DemoModeStatus.Normal;
+        private DemoModeStatus demoModeStatus = DemoModeStatus.Off;
 
         /// <summary>
         /// Flag used to determine if the device note in an expanded device needs to be re calculated

@@ -289,13 +289,13 @@ namespace Belridor.Gulliver.DomainObjects
             if (DatabaseVersionManager.IsProductTypeColumnExists && DatabaseVersionManager.CurrentProjectVersion.VersionProductType.IsQuantumProduct() && DatabaseVersionManager.CurrentProjectVersion.DBVersion < minDbVersionInQuantum)
             {
                 result.errorMessage = languageManager.GetString(I18NStringKey.GulliverCloseActiveApplication);
-                result.status = ProjectConversionStatus.ConversionFailed;
+                result.status = ProjectConversionStatus.Failed;
             }
             else if (DatabaseVersionManager.IsProductTypeColumnExists && DatabaseVersionManager.CurrentProjectVersion.DBVersion < minDbVersionInQnxQS)
             {
                 // Only RadiantElegance, Quantum and Viper get a message; any other product type
                 // below 1.42.14 fails with errorMessage left unset.
-                result.status = ProjectConversionStatus.ConversionFailed;
+                result.status = ProjectConversionStatus.Failed;
                 ProductType openedProductType = DatabaseVersionManager.CurrentProjectVersion.VersionProductType;
                 switch (openedProductType)
                 {
@@ -338,7 +338,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // Refused as an invalid project, with no conversion.
                     case DatabaseVersionManager.VersionComparisonResult.ProjectVersionIsInvalid:
                         result.errorMessage = languageManager.GetString(I18NStringKey.GulliverInvalidProject);
-                        result.status = ProjectConversionStatus.ConversionFailed;
+                        result.status = ProjectConversionStatus.Failed;
                         break;
                     // Refused with a request to upgrade the software, quoting the running assembly
                     // version.
@@ -385,7 +385,7 @@ namespace Belridor.Gulliver.DomainObjects
                             && softwareVersionForConversionCheck.GUIVersion.MinorVersion <= OldMyRoomVersionNotSupportedInMyRoomXC.MinorVersion)
                         {
                             result.errorMessage = languageManager.GetString(I18NStringKey.GulliverMinGUIVersionNotSupported);
-                            result.status = ProjectConversionStatus.ConversionFailed;
+                            result.status = ProjectConversionStatus.Failed;
                         }
                         else
                         {
@@ -399,7 +399,7 @@ namespace Belridor.Gulliver.DomainObjects
                             // Three-way decision: false from the migration callback refuses, true
                             // converts without the ordinary prompt, and null falls back to
                             // Askuser, where a null Askuser counts as yes. A refusal ends as
-                            // ConversionFailed with no message.
+                            // Failed with no message.
                             if (needToShowPhoenixConversionPopup != false && (needToShowPhoenixConversionPopup == true || Askuser == null || Askuser(languageManager.GetString(I18NStringKey.GulliverProjectConversionConfirmation, projectDBVersionString, newVersion))))
                             {
                                 Log.LogInformation("Conversion Started");
@@ -424,7 +424,7 @@ namespace Belridor.Gulliver.DomainObjects
                             }
                             else
                             {
-                                result.status = ProjectConversionStatus.ConversionFailed;
+                                result.status = ProjectConversionStatus.Failed;
                             }
                         }
                         break;
@@ -454,7 +454,7 @@ namespace Belridor.Gulliver.DomainObjects
                             }
                             else
                             {
-                                result.status = ProjectConversionStatus.ConversionFailed;
+                                result.status = ProjectConversionStatus.Failed;
                             }
                         }
                         break;
@@ -532,23 +532,23 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // This type, and the one in the next catch, fail the result with the exception
                 // attached but no errorMessage.
-                result.status = ProjectConversionStatus.ConversionFailed;
+                result.status = ProjectConversionStatus.Failed;
                 result.exception = ex;
             }
             catch (OldQuantumConversionConflictException ex)
             {
-                result.status = ProjectConversionStatus.ConversionFailed;
+                result.status = ProjectConversionStatus.Failed;
                 result.exception = ex;
             }
             catch (Exception ex)
             {
                 // Any other exception is caught; a BelridorException has its Severity set to
-                // Exception before it is stored, and the user message includes ex.Message.
+                // ConversionFailure before it is stored, and the user message includes ex.Message.
                 if (ex is BelridorException)
                 {
-                    ((BelridorException)ex).Severity = ExceptionSeverity.Exception;
+                    ((BelridorException)ex).Severity = ExceptionSeverity.ConversionFailure;
                 }
-                result.status = ProjectConversionStatus.ConversionFailed;
+                result.status = ProjectConversionStatus.Failed;
                 result.exception = ex;
                 result.errorMessage = languageManager.GetString(I18NStringKey.GulliverFailedToConvertProject, ex.Message);
             }

@@ -147,7 +147,7 @@ namespace Belridor.Gulliver.DomainObjects
                             linkFirmwareUpdateInfo.LinkCommandsStatus = LinkCommandsStatus.UploadFirmwareFileFailed;
                         }
                     }
-                    RaiseFirmwareUpdateFailedEvent(e.Message, UpdateDeviceFirmwareErrorType.UploadFailed);
+                    RaiseFirmwareUpdateFailedEvent(e.Message, UpdateDeviceFirmwareErrorType.FileUploadFailed);
                     continue;
                 }
 

@@ -725,7 +725,7 @@ internal class QSShadeLoadTypeProperties : LoadTypePropertiesBase
     {
         writer.Write(nameof(ShadeType), (byte)ShadeType.NotApplicable);
         writer.WriteDouble("OpennessFactor", 0d);
-        writer.Write(nameof(FabricType), (byte)FabricType.NoFabric);
+        writer.Write(nameof(FabricType), (byte)FabricType.Unspecified);
         writer.Write("FabricModelNumber", String.Empty);
         writer.Write("FabricFamily", String.Empty);
         writer.Write("FabricColor", String.Empty);

@@ -21,7 +21,7 @@ class QedShadeLoadTypeProperties : LoadTypePropertiesBase
     {
     }
 
-    public override LoadTypePropertiesType LoadTypePropertiesType => LoadTypePropertiesType.QedShadeLoad;
+    public override LoadTypePropertiesType LoadTypePropertiesType => LoadTypePropertiesType.QedShade;
 
     public byte JogTypeDistance
     {

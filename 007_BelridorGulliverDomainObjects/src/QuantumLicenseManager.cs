@@ -1046,12 +1046,12 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Reads false whenever CanAddBundleLicense is false, whatever the stored preference
             // holds, so the stored choice is kept while bundling is unavailable.
-            get { return CanAddBundleLicense && (bool)PreferenceManager.Instance.GetPreferenceValueFromProjectPreferences(PreferenceInfoType.Project_BundleLicenses); }
+            get { return CanAddBundleLicense && (bool)PreferenceManager.Instance.GetPreferenceValueFromProjectPreferences(PreferenceInfoType.BundleLicensesIntoPackage); }
             set
             {
                 if (BundleLicensesIntoPackage != value)
                 {
-                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_BundleLicenses, PreferenceTypes.Project, value);
+                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.BundleLicensesIntoPackage, PreferenceTypes.Project, value);
                     OnPropertyChanged("BundleLicensesIntoPackage");
                 }
             }
@@ -1660,7 +1660,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Reads false when the preference does not exist, so the cast runs only on a stored
             // value.
-            get { return PreferenceManager.Instance.DoesPreferenceExist(PreferenceInfoType.Project_GraphicalFLoorPlanView) && (bool)PreferenceManager.Instance.GetPreferenceValueFromProjectPreferences(PreferenceInfoType.Project_GraphicalFLoorPlanView); }
+            get { return PreferenceManager.Instance.DoesPreferenceExist(PreferenceInfoType.IsGraphicalFloorPlanViewLicenseSelected) && (bool)PreferenceManager.Instance.GetPreferenceValueFromProjectPreferences(PreferenceInfoType.IsGraphicalFloorPlanViewLicenseSelected); }
             set
             {
                 if (IsGraphicalFloorPlanViewSelected != value)
@@ -1670,7 +1670,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // only when turning the view off with no MyRoom Vue license; in every other
                     // case it is added, so turning the view off keeps the bit while a MyRoom Vue
                     // license exists.
-                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_GraphicalFLoorPlanView, PreferenceTypes.Project, value);
+                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.IsGraphicalFloorPlanViewLicenseSelected, PreferenceTypes.Project, value);
                     if (!value && !RentaTiawareLicenseTypeExtensions.MyRoomVueLicenseExist(SelectedRentaTiawareLicenses))
                     {
                         isAdded = false;
@@ -1686,12 +1686,12 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The period is an integer project preference; the processor count setters write
             // DefaultAthenaDashboardServicePeriod back into it.
-            get { return (int)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_AthenaDashboardPeriod, PreferenceTypes.Project); }
+            get { return (int)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.AthenaDashBoardServicePeriodInYears, PreferenceTypes.Project); }
             set
             {
                 if(SelectedAthenaDashBoardServicePeriod != value)
                 {
-                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_AthenaDashboardPeriod, PreferenceTypes.Project, value);
+                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.AthenaDashBoardServicePeriodInYears, PreferenceTypes.Project, value);
                 OnPropertyChanged("SelectedAthenaDashBoardServicePeriod");
             }
         }
@@ -1699,7 +1699,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public bool IsAthenaDashboardServiceSelected
         {
-            get { return (bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_IsAthenaDashboardSelected, PreferenceTypes.Project); }
+            get { return (bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.IsAthenaDashboardServiceSelected, PreferenceTypes.Project); }
             set
             {
                 // Deselecting the dashboard first deselects SSO; selecting it leaves SSO as it
@@ -1708,19 +1708,19 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     IsSSoServiceSelected = false;
                 }
-                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_IsAthenaDashboardSelected, PreferenceTypes.Project, value);
+                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.IsAthenaDashboardServiceSelected, PreferenceTypes.Project, value);
                 OnPropertyChanged("IsAthenaDashboardServiceSelected");
             }
         }
 
         public bool IsSSoServiceSelected
         {
-            get { return (bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_IsSSoSelected, PreferenceTypes.Project); }
+            get { return (bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.IsSSoServiceSelected, PreferenceTypes.Project); }
             set
             {
                 // Writes and notifies unconditionally; the dashboard setter calls it with false
                 // whenever the dashboard is deselected.
-                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_IsSSoSelected, PreferenceTypes.Project, value);
+                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.IsSSoServiceSelected, PreferenceTypes.Project, value);
                 OnPropertyChanged("IsSSoServiceSelected");
             }
         }

@@ -85,7 +85,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// through SetProperty like any later edit. The parameters object is kept after that.
         /// </summary>
         private RFI(string name, ProjectDomainObjectBase belridorParent, Area area, RFICommandParameters rfiCommandParameters)
-            : base(ObjectType.Rfinote, name, belridorParent)
+            : base(ObjectType.RFI, name, belridorParent)
         {
             this.Description = rfiCommandParameters.Description;
             this.FirstName = rfiCommandParameters.FirstName;
@@ -103,7 +103,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private RFI() : base()
         {
-            this.ObjectType = ObjectType.Rfinote;
+            this.ObjectType = ObjectType.RFI;
         }
 
         /// <summary>
@@ -184,13 +184,13 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The delete list is checked before the cache and the database, so a cached or stored
             // copy of a deleted note is not handed out.
-            if (DeleteManager.IsContained(ObjectType.Rfinote, id))
+            if (DeleteManager.IsContained(ObjectType.RFI, id))
             {
                 // Do not return object since its deleted.
                 return null;
             }
 
-            RFI rfiNote = Cache.GetCache().Get(ObjectType.Rfinote, id) as RFI;
+            RFI rfiNote = Cache.GetCache().Get(ObjectType.RFI, id) as RFI;
             if (rfiNote == null)
             {
                 // InitializeFromDatabase adds the new note to the cache, so later fetches of the

@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Used when the object is built without the factory. Only the object type is set, so
             // all other fields keep their defaults until filled in.
-            this.ObjectType = ObjectType.Rfopucpancysensorconnection;
+            this.ObjectType = ObjectType.RFOccupancyVacancySensorConnection;
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="belridorParent">The dcDomainDevice.</param>
         private RFOccupancyVacancySensorConnection(string name, SensorConnectionDetailInfo sensorConnectionDetailInfo, DomainDeviceBase belridorParent)
             : base(
-                 ObjectType.Rfopucpancysensorconnection,
+                 ObjectType.RFOccupancyVacancySensorConnection,
                  name,
                  sensorConnectionDetailInfo,
                  belridorParent)

@@ -653,8 +653,8 @@ namespace Belridor.Gulliver.DomainObjects
             }
             else
             {
-                // An empty value falls back to ReportResolution.Year.
-                return ReportResolution.Year;
+                // An empty value falls back to ReportResolution.Yearly.
+                return ReportResolution.Yearly;
             }
         }
 

@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.DomainObjects {
         /// state comes from InitializeFromDatabase.
         /// </summary>
         private SecuredAccessTemplateSetting() : base() {
-            this.ObjectType = ObjectType.templateSecuredAccessSetting;
+            this.ObjectType = ObjectType.SecuredAccessTemplateSetting;
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.DomainObjects {
                                             AreaTemplate belridorParent,
                                             Belridor.Gulliver.InfoObjects.ReferenceInfo.StandAloneQSTemplateButtonGroupInfo templateButtonGroupInfo) :
                                             
-            base(ObjectType.templateSecuredAccessSetting, name, belridorParent) {
+            base(ObjectType.SecuredAccessTemplateSetting, name, belridorParent) {
             
             this.standAloneQSTemplateButtonGroupInfo = templateButtonGroupInfo;
         }
@@ -90,11 +90,11 @@ namespace Belridor.Gulliver.DomainObjects {
         /// when one is given and from a fresh query by id otherwise.
         /// </summary>
         private static SecuredAccessTemplateSetting FetchInternal(uint id, IBelridorDataReader reader) {
-            if(DeleteManager.IsContained(ObjectType.templateSecuredAccessSetting, id) == true) {
+            if(DeleteManager.IsContained(ObjectType.SecuredAccessTemplateSetting, id) == true) {
                 return null;
             }
 
-            SecuredAccessTemplateSetting securedAccessTemplateSettingObject = Cache.GetCache().Get(ObjectType.templateSecuredAccessSetting, id) as SecuredAccessTemplateSetting;
+            SecuredAccessTemplateSetting securedAccessTemplateSettingObject = Cache.GetCache().Get(ObjectType.SecuredAccessTemplateSetting, id) as SecuredAccessTemplateSetting;
 
             if (securedAccessTemplateSettingObject == null) {
                 securedAccessTemplateSettingObject = new SecuredAccessTemplateSetting();

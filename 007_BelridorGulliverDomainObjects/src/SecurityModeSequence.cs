@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.DomainObjects {
             : base() {
             // Only the object type is set here; the remaining state is filled in when the object
             // is fetched.
-            this.ObjectType = ObjectType.sequenceSecurityMode;
+            this.ObjectType = ObjectType.SecurityModeSequence;
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.DomainObjects {
         /// off.
         /// </summary>
         private SecurityModeSequence(string name, ProjectDomainObjectBase belridorParent)
-            : base(name, ObjectType.sequenceSecurityMode, SequenceType.AutomaticSequence, belridorParent) {
+            : base(name, ObjectType.SecurityModeSequence, SequenceType.AutomaticSequence, belridorParent) {
             this.TerminationCondition = SequenceTerminationCondition.LoopUntilStop;
             this.Time = 0;
             this.UseAutoTrackingForSequence = false;
@@ -115,9 +115,9 @@ namespace Belridor.Gulliver.DomainObjects {
             SecurityModeSequence securityModeSequenceObject;
 
             if (string.IsNullOrEmpty(name)) {
-                securityModeSequenceObject = new AddNewChildCommand(this, ObjectType.sequenceStepSecurityMode).Execute() as SecurityModeSequence;
+                securityModeSequenceObject = new AddNewChildCommand(this, ObjectType.SequenceStep).Execute() as SecurityModeSequence;
             } else {
-                securityModeSequenceObject = new AddNewChildCommand(this, ObjectType.sequenceStepSecurityMode, name).Execute() as SecurityModeSequence;
+                securityModeSequenceObject = new AddNewChildCommand(this, ObjectType.SequenceStep, name).Execute() as SecurityModeSequence;
             }
 
             return (SecurityModeSequenceStep)securityModeSequenceObject.ChildSequenceSteps[securityModeSequenceObject.ChildSequenceSteps.Count - 1];

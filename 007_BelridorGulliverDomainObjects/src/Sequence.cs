@@ -41,13 +41,13 @@ namespace Belridor.Gulliver.DomainObjects
     /// <summary>
     /// Handles both plain sequences and, through the protected constructors and the ObjectType
     /// checks, the security-mode subclass; most listener logic below runs only when ObjectType is
-    /// SecuritySequence.
+    /// SecurityModeSequence.
     /// </summary>
     public class Sequence : AssignableObjectBase
 	{
 	    // Written here (fourth stage): the object type security-mode sequences are created with (SecurityModeSequence),
 	    // by which the condition generator picks them out of a domain's sequences.
-	    internal const ObjectType SecurityModesObjectType = ObjectType.sequenceSecurityMode;
+	    internal const ObjectType SecurityModesObjectType = ObjectType.SecurityModeSequence;
 
 		#region Constants
 
@@ -337,7 +337,7 @@ namespace Belridor.Gulliver.DomainObjects
 			{
 				if (terminatePresetContainer == null)
 				{
-					if (ObjectType == RuntimeObjectType.SecuritySequence)
+					if (ObjectType == RuntimeObjectType.SecurityModeSequence)
 					{
 						terminatePresetContainer = new PresetContainer(this, "TerminateStep", new BelridorListChangedEventHandler(terminateStepPreset_BelridorListChanged), "TerminatePreset");
 						terminatePresetContainer.PropertyChanged += new PropertyChangedEventHandler(TerminatePresetContainer_PropertyChanged);
@@ -444,7 +444,7 @@ namespace Belridor.Gulliver.DomainObjects
             get 
             {
                 bool isAddRemove = false;
-                if (ObjectType == ObjectType.SecuritySequence)
+                if (ObjectType == ObjectType.SecurityModeSequence)
                 {
                     isAddRemove = true;
                     
@@ -607,7 +607,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Both object types are checked because a stored row can build either class (see
             // FetchSequence).
-            var runtimeObjectTypes = new ObjectType[] { ObjectType.Sequence, ObjectType.SecuritySequence };
+            var runtimeObjectTypes = new ObjectType[] { ObjectType.Sequence, ObjectType.SecurityModeSequence };
             if (DeleteManager.IsContained(runtimeObjectTypes, id))
             {
                 return null;
@@ -654,7 +654,7 @@ namespace Belridor.Gulliver.DomainObjects
                     case ObjectType.Sequence:
                         sequence = new Sequence();
                         break;
-                    case ObjectType.SecuritySequence:
+                    case ObjectType.SecurityModeSequence:
                         sequence = new SecurityModeSequence();
                         break;
 
@@ -1088,7 +1088,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                 // A security sequence's new terminate preset is seeded from the first step and
                 // auto-tracking is switched off; other automatic sequences have it switched on.
-                if (ObjectType == RuntimeObjectType.SecuritySequence)
+                if (ObjectType == RuntimeObjectType.SecurityModeSequence)
                 {
                     UpdateTerminateStepPresetAssignments();
                     UseAutoTrackingForSequence = false;
@@ -1229,7 +1229,7 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         case BelridorListChangedType.ItemAdded:
 
-                            if (this.ObjectType == ObjectType.SecuritySequence)
+                            if (this.ObjectType == ObjectType.SecurityModeSequence)
                             {
                                 IAssignableObject terminateStepObject = termianteStepAssignment.AssignableObject;
                                 Zone zone = terminateStepObject as Zone;

@@ -338,7 +338,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal override void ApplyProjectSettings()
         {
-            PreferenceInfoType preferenceInfoType = PreferenceInfoType.StopQedShadesIfMoving;
+            PreferenceInfoType preferenceInfoType = PreferenceInfoType.Programming_StopShadeIfMoving;
             // The StopQedShadesIfMoving preference is looked up once and copied to every assigned
             // button that has a programming model; buttons without one are skipped, and with no
             // preference nothing changes.

@@ -1314,7 +1314,7 @@ namespace Belridor.Gulliver.DomainObjects
                 updatedStartIndex = TLink.LinkAssignmentStartIndex;
             }
 
-            if (LinkAssignmentType == LinkAssignmentType.Automatic || LinkAssignmentType == LinkAssignmentType.AreaLevelManualAssignment)
+            if (LinkAssignmentType == LinkAssignmentType.AutoAssignment || LinkAssignmentType == LinkAssignmentType.AreaLevelManualAssignment)
             {
                 bool needUpdateOfSortOrder = true;
                 //If device is not power supplying but has power device as child and  powersupply is avilable,the power supply will be assigned to the device 
@@ -1534,7 +1534,7 @@ namespace Belridor.Gulliver.DomainObjects
         public int GetIndexOfTLinkNodeAfterAssigningPower(DomainDeviceBase deviceAdded)
         {
             int indexForTLinkNodeToBeAdded = 0;
-            if (LinkAssignmentType == LinkAssignmentType.Automatic)
+            if (LinkAssignmentType == LinkAssignmentType.AutoAssignment)
             {
                 indexForTLinkNodeToBeAdded = GetIndexOfTLinkNodeAfterAssigningPowerWithAutoAssignment(deviceAdded, 0);
             }

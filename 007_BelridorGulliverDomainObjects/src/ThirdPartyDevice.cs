@@ -2028,7 +2028,7 @@ namespace Belridor.Gulliver.DomainObjects
             set
             {
                 Singleton<PreferenceManager>.Instance.SetPreferenceValue(
-                                            PreferenceInfoType.FanCoilUnitControllerSelected,
+                                            PreferenceInfoType.DefaultFanCoilUnitController,
                                             InfoObjects.ReferenceInfo.PreferenceTypes.Int,
                                             value.FanCoilUnitControllerInfo.FanCoilUnitControllerType);
                 selectedFanCoilUnitController.AvailableOptionalModelInfo = value;
@@ -2156,10 +2156,10 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void AddAvailableOption(InfoObjects.ModelInfo.ModelInfo modelInfo)
         {
-            if (Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.FanCoilUnitControllerSelected) &&
+            if (Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.DefaultFanCoilUnitController) &&
                 modelInfo.IsPalladiomFanCoilUnitController())
             {
-                var defaultFOUController = AvailableFanCoilUnitControllers.FirstOrDefault(fcu => fcu.FanCoilUnitControllerInfo.FanCoilUnitControllerType == (InfoObjects.ModelInfo.FanCoilUnitControllerType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.FanCoilUnitControllerSelected, InfoObjects.ReferenceInfo.PreferenceTypes.Int));
+                var defaultFOUController = AvailableFanCoilUnitControllers.FirstOrDefault(fcu => fcu.FanCoilUnitControllerInfo.FanCoilUnitControllerType == (InfoObjects.ModelInfo.FanCoilUnitControllerType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.DefaultFanCoilUnitController, InfoObjects.ReferenceInfo.PreferenceTypes.Int));
                 if (defaultFOUController == null)
                 {
                     defaultFOUController = AvailableFanCoilUnitControllers.FirstOrDefault();

@@ -1455,11 +1455,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// generated name that uses a three-digit counter. The new event, taken from the end of the
         /// list, always has DoesOverrideWeeklyEvent turned off before it is returned.
         /// </summary>
-        public TimeClockEvent AddTimeClockEvent(int offset, uint timeOfDay, TimeclockEventScheduleType scheduleType = TimeclockEventScheduleType.AllDays)
+        public TimeClockEvent AddTimeClockEvent(int offset, uint timeOfDay, TimeclockEventScheduleType scheduleType = TimeclockEventScheduleType.ByDay)
         {
             ICommand command = new AddNewTimeClockEventCommand(this, offset, timeOfDay, scheduleType);
             
-            if (TimeClockType == TimeClockType.Default && scheduleType == TimeclockEventScheduleType.DateRange)
+            if (TimeClockType == TimeClockType.Default && scheduleType == TimeclockEventScheduleType.ByDate)
             {
                 string newTimeCLockEventName = this.ChildTimeClockEvents.GetNextObjectName(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.StrNewTimeclockeventName), 3);
                 command = new AddNewTimeClockEventCommand(this, offset, timeOfDay, newTimeCLockEventName, scheduleType);
@@ -1473,14 +1473,14 @@ namespace Belridor.Gulliver.DomainObjects
             return newEvent;
         }
 
-        public TimeClockEvent AddNewTimeClockEvent(int offset, uint timeOfDay, TimeclockEventScheduleType scheduleType = TimeclockEventScheduleType.AllDays)
+        public TimeClockEvent AddNewTimeClockEvent(int offset, uint timeOfDay, TimeclockEventScheduleType scheduleType = TimeclockEventScheduleType.ByDay)
         {
             AddNewTimeClockEventCommand command = new AddNewTimeClockEventCommand(this, offset, timeOfDay, scheduleType);
             TimeClock clone = (TimeClock)command.Execute();
             return clone.ChildTimeClockEvents[clone.ChildTimeClockEvents.Count - 1];
         }
 
-        public TimeClockEvent AddNewTimeClockEvent(int offset, uint timeOfDay, string eventName, TimeclockEventScheduleType scheduleType = TimeclockEventScheduleType.AllDays)
+        public TimeClockEvent AddNewTimeClockEvent(int offset, uint timeOfDay, string eventName, TimeclockEventScheduleType scheduleType = TimeclockEventScheduleType.ByDay)
         {
             AddNewTimeClockEventCommand command = new AddNewTimeClockEventCommand(this, offset, timeOfDay, eventName, scheduleType);
             TimeClock clone = (TimeClock)command.Execute();
@@ -1490,20 +1490,20 @@ namespace Belridor.Gulliver.DomainObjects
         /// This overload returns the event at the requested index rather than the last one, because
         /// the command inserts it at that index.
         /// </summary>
-        public TimeClockEvent AddNewTimeClockEvent(int index, int offset, uint timeOfDay, TimeclockEventScheduleType scheduleType = TimeclockEventScheduleType.AllDays)
+        public TimeClockEvent AddNewTimeClockEvent(int index, int offset, uint timeOfDay, TimeclockEventScheduleType scheduleType = TimeclockEventScheduleType.ByDay)
         {
             AddNewTimeClockEventCommand command = new AddNewTimeClockEventCommand(this, index, offset, timeOfDay, scheduleType);
             TimeClock clone = (TimeClock)command.Execute();
             return clone.ChildTimeClockEvents[index];
         }
-        public TimeClockEvent AddNewTimeClockEvent(int index, int offset, uint timeOfDay, string eventName, TimeclockEventScheduleType scheduleType = TimeclockEventScheduleType.AllDays)
+        public TimeClockEvent AddNewTimeClockEvent(int index, int offset, uint timeOfDay, string eventName, TimeclockEventScheduleType scheduleType = TimeclockEventScheduleType.ByDay)
         {
             AddNewTimeClockEventCommand command = new AddNewTimeClockEventCommand(this, index, offset, timeOfDay, eventName, scheduleType);
             TimeClock clone = (TimeClock)command.Execute();
             return clone.ChildTimeClockEvents[index];
         }
 
-        public TimeClockEvent AddNewTimeClockEvent(int offset, uint timeOfDay, string eventName, bool isDefaultModeAssociated, TimeclockEventScheduleType scheduleType = TimeclockEventScheduleType.AllDays)
+        public TimeClockEvent AddNewTimeClockEvent(int offset, uint timeOfDay, string eventName, bool isDefaultModeAssociated, TimeclockEventScheduleType scheduleType = TimeclockEventScheduleType.ByDay)
         {
             AddNewTimeClockEventCommand command = new AddNewTimeClockEventCommand(this, offset, timeOfDay, eventName, isDefaultModeAssociated, scheduleType);
             TimeClock clone = (TimeClock)command.Execute();

@@ -116,7 +116,7 @@ namespace Belridor.Gulliver.DomainObjects
 		/// </summary>
 		private TimeClockEvent()
 		{
-			ObjectType = ObjectType.TC_TIME_CLOCK_EVENT;
+			ObjectType = ObjectType.TimeClockEvent;
 		}
 
 		/// <summary>
@@ -125,7 +125,7 @@ namespace Belridor.Gulliver.DomainObjects
 		/// requested type.
 		/// </summary>
 		private TimeClockEvent(string name, int offset, uint timeOfDay, TimeClock belridorParent, bool isDefaultModeAssociated, TimeclockEventScheduleType scheduleType)
-			: base(ObjectType.TC_TIME_CLOCK_EVENT, name, belridorParent)
+			: base(ObjectType.TimeClockEvent, name, belridorParent)
 		{
 			if (isDefaultModeAssociated)
 			{
@@ -598,10 +598,10 @@ namespace Belridor.Gulliver.DomainObjects
 		/// </summary>
 		static private TimeClockEvent FetchInternal(uint id, IBelridorDataReader reader)
 		{
-			if (DeleteManager.IsContained(ObjectType.TC_TIME_CLOCK_EVENT, id))
+			if (DeleteManager.IsContained(ObjectType.TimeClockEvent, id))
 				return null;
 
-		    TimeClockEvent timeclockEvent = Cache.GetCache().Get(ObjectType.TC_TIME_CLOCK_EVENT, id) as TimeClockEvent;
+		    TimeClockEvent timeclockEvent = Cache.GetCache().Get(ObjectType.TimeClockEvent, id) as TimeClockEvent;
 		    if (timeclockEvent == null)
 		    {
 		        timeclockEvent = new TimeClockEvent();
@@ -1073,7 +1073,7 @@ namespace Belridor.Gulliver.DomainObjects
 		protected override DomainObjectBase CloneInternal(DomainObjectBase parent)
 		{
 			TimeClock parentTimeClock = (TimeClock)parent;
-			string newName = parentTimeClock.GetNextAvailableNameInList(ObjectType.TC_TIME_CLOCK_EVENT, Name);
+			string newName = parentTimeClock.GetNextAvailableNameInList(ObjectType.TimeClockEvent, Name);
 			TimeclockEventScheduleType scheduleType = TimeClockEventScheduleContainer.IsScheduledByDay ? TimeclockEventScheduleType.ByDay : TimeclockEventScheduleType.ByDate;
 			TimeClockEvent clonedTimeClockEvent = parentTimeClock.AddNewTimeClockEvent(Offset, TimeOfDay, newName, scheduleType);
 			// Records the source-to-copy pairing so CloneAssociations can find the copy later.
@@ -1777,7 +1777,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 // Returns a fresh list each time, holding only this event's own object type.
-                return new List<ObjectType> { ObjectType.TC_TIME_CLOCK_EVENT }.AsReadOnly();
+                return new List<ObjectType> { ObjectType.TimeClockEvent }.AsReadOnly();
             }
         }
         #endregion

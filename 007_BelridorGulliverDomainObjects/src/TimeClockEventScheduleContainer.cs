@@ -86,12 +86,12 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                // Any ObjectType other than by-day is reported as ScheduleByDate.
+                // Any ObjectType other than by-day is reported as ByDate.
                 if (this.TimeClockEventSchedule.ObjectType == ObjectType.TimeClockEventScheduleByDay)
                 {
-                    return TimeclockEventScheduleType.ScheduleByDay;
+                    return TimeclockEventScheduleType.ByDay;
                 }
-                return TimeclockEventScheduleType.ScheduleByDate;
+                return TimeclockEventScheduleType.ByDate;
             }
         }
 
@@ -101,12 +101,12 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // A by-day schedule always reports false, and the setter ignores writes to it, so
                 // this flag only has meaning for by-date schedules.
-                if (this.ScheduleType == TimeclockEventScheduleType.ScheduleByDay) return false;
+                if (this.ScheduleType == TimeclockEventScheduleType.ByDay) return false;
                 return (this.TimeClockEventSchedule as TimeClockEventScheduleByDate).DoesOverrideWeeklyEvents;
             }
             set
             {
-                if (this.ScheduleType == TimeclockEventScheduleType.ScheduleByDate) { (this.TimeClockEventSchedule as TimeClockEventScheduleByDate).DoesOverrideWeeklyEvents = value; }
+                if (this.ScheduleType == TimeclockEventScheduleType.ByDate) { (this.TimeClockEventSchedule as TimeClockEventScheduleByDate).DoesOverrideWeeklyEvents = value; }
             }
         }
         #endregion
@@ -166,7 +166,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (IsScheduledByDay)
             {
-                this.ReplaceNewTimeClockEventSchedule(TimeclockEventScheduleType.ScheduleByDate);
+                this.ReplaceNewTimeClockEventSchedule(TimeclockEventScheduleType.ByDate);
             }
             (this.TimeClockEventSchedule as TimeClockEventScheduleByDate).AddExecutionDates(dates);
         }
@@ -175,7 +175,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (IsScheduledByDay)
             {
-                this.ReplaceNewTimeClockEventSchedule(TimeclockEventScheduleType.ScheduleByDate);
+                this.ReplaceNewTimeClockEventSchedule(TimeclockEventScheduleType.ByDate);
             }
             (this.TimeClockEventSchedule as TimeClockEventScheduleByDate).AddExecutionDates(date);
         }
@@ -224,7 +224,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (!IsScheduledByDay)
             {
-                this.ReplaceNewTimeClockEventSchedule(TimeclockEventScheduleType.ScheduleByDay);
+                this.ReplaceNewTimeClockEventSchedule(TimeclockEventScheduleType.ByDay);
             }
             (this.TimeClockEventSchedule as TimeClockEventScheduleByDay).AddExceptionDates(dates);
         }
@@ -233,7 +233,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (!IsScheduledByDay)
             {
-                this.ReplaceNewTimeClockEventSchedule(TimeclockEventScheduleType.ScheduleByDay);
+                this.ReplaceNewTimeClockEventSchedule(TimeclockEventScheduleType.ByDay);
             }
             (this.TimeClockEventSchedule as TimeClockEventScheduleByDay).AddExceptionDates(date);
         }

@@ -97,7 +97,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Only the object type is set here; FetchInternal fills every other field afterwards
             // through DBFetch or InitializeFromDatabase.
-            ObjectType = ObjectType.DT_TIME_CLOCK_MODE;
+            ObjectType = ObjectType.TimeClockMode;
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="name">OPTIONAL: Name of a existing time clock mode scene</param>
         /// <param name="belridorParent">Domain this DO belongs to </param>
-        private TimeClockMode(string name, int randomizedMinutes, TimeClockModeType timeClockModeType, Domain belridorParent) : base(ObjectType.DT_TIME_CLOCK_MODE, name, belridorParent)
+        private TimeClockMode(string name, int randomizedMinutes, TimeClockModeType timeClockModeType, Domain belridorParent) : base(ObjectType.TimeClockMode, name, belridorParent)
         {
             // The fields are assigned directly rather than through the property setters, so no
             // change notification or dirty marking happens for them.
@@ -282,14 +282,14 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Ids pending deletion return null rather than an object, so callers of Fetch and
             // CreateNewIfNotInCacheElseReturnCachedVersion must handle null.
-            if(DeleteManager.IsContained(ObjectType.DT_TIME_CLOCK_MODE, id))
+            if(DeleteManager.IsContained(ObjectType.TimeClockMode, id))
             {
                 return null;
             }
 
             // On a cache hit the existing instance is returned as is and the reader row is not
             // applied, so in-memory changes survive a reload.
-            TimeClockMode timeClockModeObject = Cache.GetCache().Get(ObjectType.DT_TIME_CLOCK_MODE, id) as TimeClockMode;
+            TimeClockMode timeClockModeObject = Cache.GetCache().Get(ObjectType.TimeClockMode, id) as TimeClockMode;
             
             if (timeClockModeObject == null)
             {

@@ -12,13 +12,13 @@ namespace Belridor.Gulliver.DomainObjects
         #region internal methods
         internal static TimeClockEventSchedule Create(TimeclockEventScheduleType scheduleType, ProjectDomainObjectBase parent)
         {
-            // Only ScheduleByDay and ScheduleByDate are supported. Any other enum value throws
+            // Only ByDay and ByDate are supported. Any other enum value throws
             // BelridorInvalidArgumentException rather than returning null.
             switch (scheduleType)
             {
-                case TimeclockEventScheduleType.ScheduleByDay:
+                case TimeclockEventScheduleType.ByDay:
                     return TimeClockEventScheduleByDay.Create(parent);
-                case TimeclockEventScheduleType.ScheduleByDate:
+                case TimeclockEventScheduleType.ByDate:
                     return TimeClockEventScheduleByDate.Create(parent);
                 default:
                     throw new BelridorInvalidArgumentException(I18NStringKey.CatalogValidation_InvalidTimeClockEventScheduleType, typeof(ProjectDomainObjectBase).ToString());

@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Only FetchInternal uses this constructor; it sets the object type and leaves every
             // other field at its default until DBFetch or InitializeFromDatabase fills it from a
             // reader.
-            ObjectType = ObjectType.DynamicTouchscreenZoneUserInterface;
+            ObjectType = ObjectType.TouchscreenZoneUserInterface;
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="belridorParent">Containing object.</param>
         /// <param name="associatedObject">Object being associated.</param>
         private TouchscreenZoneUserInterface(string name, TouchscreenFunctionGroup belridorParent, ProjectDomainObjectBase associatedObject)
-            : base(ObjectType.DynamicTouchscreenZoneUserInterface, name, belridorParent)
+            : base(ObjectType.TouchscreenZoneUserInterface, name, belridorParent)
         {
             // A null associated object throws before any zone or shade group is touched and before
             // AddComponent, so a failed construction takes no component number.
@@ -238,7 +238,7 @@ namespace Belridor.Gulliver.DomainObjects
         private static TouchscreenZoneUserInterface FetchInternal(uint id, IBelridorDataReader reader)
         {
             // Just return null if the object is being deleted
-            if (DeleteManager.IsContained(ObjectType.DynamicTouchscreenZoneUserInterface, id))
+            if (DeleteManager.IsContained(ObjectType.TouchscreenZoneUserInterface, id))
             {
                 // Ids in the delete set yield null even when a cached instance exists, because
                 // this check runs before the cache lookup.
@@ -246,7 +246,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
 
             // Grab it from the cache if exists
-            var touchscreenZoneUserInterface = Cache.GetCache().Get(ObjectType.DynamicTouchscreenZoneUserInterface, id) as TouchscreenZoneUserInterface;
+            var touchscreenZoneUserInterface = Cache.GetCache().Get(ObjectType.TouchscreenZoneUserInterface, id) as TouchscreenZoneUserInterface;
 
             // A cache hit returns the existing instance untouched, so a reader row for an id that
             // is already loaded is not reapplied.

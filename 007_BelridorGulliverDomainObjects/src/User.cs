@@ -1475,7 +1475,7 @@ namespace Belridor.Gulliver.DomainObjects
                 return;
             }
 
-            IWriter writer = new DBWriter(DatabaseName.ProjectDB);
+            IWriter writer = new DBWriter(DatabaseName.Project);
             writer.Initialize(ObjectType.User);
             List<IDomainObject> userListToBeDeleted = new List<IDomainObject>();
             //We can't modify IDictionary while running for loop so adding it in new list.
@@ -1732,12 +1732,12 @@ namespace Belridor.Gulliver.DomainObjects
             switch (contextType)
             {
                 case PrincipalContextEnum.Network:
-                    return ContextTypeEnum.LocalNetworkDomain;
+                    return ContextTypeEnum.Domain;
                 case PrincipalContextEnum.Application:
-                    return ContextTypeEnum.LocalApplicationDomain;
+                    return ContextTypeEnum.ApplicationDirectory;
                 case PrincipalContextEnum.NotDefined:
                 default:
-                    return ContextTypeEnum.LocalApplicationDomain;
+                    return ContextTypeEnum.ApplicationDirectory;
             }
         }
 

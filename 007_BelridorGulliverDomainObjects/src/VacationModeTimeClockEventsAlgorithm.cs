@@ -220,7 +220,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // With only two events, the dummy gets a new programming model and nothing is
                 // copied into it.
-                dummyTimeClockEvent = vacationModeTimeClock.AddNewTimeClockEvent(0, 0, 0, "PreBuiltVacationModeDummyTimeClockEvent001", TimeclockEventScheduleType.Normal);
+                dummyTimeClockEvent = vacationModeTimeClock.AddNewTimeClockEvent(0, 0, 0, "PreBuiltVacationModeDummyTimeClockEvent001", TimeclockEventScheduleType.ByDay);
                 dummyTimeClockEvent.CreateProgrammingModel(ObjectType.VacationModeTimeClockEvent);
             }
             else
@@ -249,7 +249,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
 
                 // The dummy gets one cloned assignment per zone in its single-action preset.
-                dummyTimeClockEvent = vacationModeTimeClock.AddNewTimeClockEvent(0, 0, 0, "PreBuiltVacationModeDummyTimeClockEvent001", TimeclockEventScheduleType.Normal);
+                dummyTimeClockEvent = vacationModeTimeClock.AddNewTimeClockEvent(0, 0, 0, "PreBuiltVacationModeDummyTimeClockEvent001", TimeclockEventScheduleType.ByDay);
                 dummyTimeClockEvent.CreateProgrammingModel(ObjectType.VacationModeTimeClockEvent);
                 var dummyTimeClockPreset = ((SingleActionProgrammingModel)dummyTimeClockEvent.ProgrammingModel).Preset;
                 foreach (var physicalPresetAssignment in physicalPresetAssignmentList)
@@ -451,7 +451,7 @@ namespace Belridor.Gulliver.DomainObjects
                             vacationModeTimeClock.SuppressListChangedEvent = true;
                         }
 
-                        newTimeClockEvent = vacationModeTimeClock.AddNewTimeClockEvent(i, -(TotalMinutesIn12Hours - vacationStartOffset), vacationEndDay, "PreBuiltVacationModeTimeClockTempEvent" + i, TimeclockEventScheduleType.Normal);
+                        newTimeClockEvent = vacationModeTimeClock.AddNewTimeClockEvent(i, -(TotalMinutesIn12Hours - vacationStartOffset), vacationEndDay, "PreBuiltVacationModeTimeClockTempEvent" + i, TimeclockEventScheduleType.ByDay);
                         if (isPropertyChangeSuppressionRequired)
                         {
                             vacationModeTimeClock.SuppressEvent = false;
@@ -466,7 +466,7 @@ namespace Belridor.Gulliver.DomainObjects
                             vacationModeTimeClock.SuppressListChangedEvent = true;
                         }
 
-                        newTimeClockEvent = vacationModeTimeClock.AddNewTimeClockEvent(i, vacationStartOffset, vacationStartDay, "PreBuiltVacationModeTimeClockTempEvent" + i, TimeclockEventScheduleType.Normal);
+                        newTimeClockEvent = vacationModeTimeClock.AddNewTimeClockEvent(i, vacationStartOffset, vacationStartDay, "PreBuiltVacationModeTimeClockTempEvent" + i, TimeclockEventScheduleType.ByDay);
                         if (isPropertyChangeSuppressionRequired)
                         {
                             vacationModeTimeClock.SuppressEvent = false;
@@ -482,7 +482,7 @@ namespace Belridor.Gulliver.DomainObjects
                         vacationModeTimeClock.SuppressListChangedEvent = true;
                     }
 
-                    newTimeClockEvent = vacationModeTimeClock.AddNewTimeClockEvent(i, vacationStartOffset, vacationStartDay, "PreBuiltVacationModeTimeClockTempEvent" + i, TimeclockEventScheduleType.Normal);
+                    newTimeClockEvent = vacationModeTimeClock.AddNewTimeClockEvent(i, vacationStartOffset, vacationStartDay, "PreBuiltVacationModeTimeClockTempEvent" + i, TimeclockEventScheduleType.ByDay);
                     if (isPropertyChangeSuppressionRequired)
                     {
                         vacationModeTimeClock.SuppressEvent = false;

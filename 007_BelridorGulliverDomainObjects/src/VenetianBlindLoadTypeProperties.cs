@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Fixed type tag that identifies these properties as a venetian blind load,
                 // whichever constructor was used.
-                return LoadTypePropertiesType.VenetianBlindLoad;
+                return LoadTypePropertiesType.VenetianBlind;
             }
         }
 

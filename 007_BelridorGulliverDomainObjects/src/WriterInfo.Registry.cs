@@ -78,7 +78,6 @@ namespace Belridor.Gulliver.DomainObjects
             AddWriterInfoItem(ObjectType.SwitchLegController, ObjectType.TemplateSpaceVariableDevice);
             AddWriterInfoItem(ObjectType.SwitchLegController, ObjectType.TLinkTester);
             AddWriterInfoItem(ObjectType.SwitchLegController, ObjectType.HVACSwitchLegController);
-            AddWriterInfoItem(ObjectType.SwitchLegController, ObjectType.MOTOR_SWITCHED_OUTPUT);
             AddWriterInfoItem(ObjectType.SwitchLegController, ObjectType.MotorSwitchLegController);
             AddWriterInfoItem(ObjectType.SwitchLegController, ObjectType.ShadeTopSwitchLegController);
             AddWriterInfoItem(ObjectType.SwitchLegController, ObjectType.ShadeBottomSwitchLegController);
@@ -122,7 +121,7 @@ namespace Belridor.Gulliver.DomainObjects
             AddWriterInfoItem(ObjectType.Dimmer, ObjectType.IPInterface);
             AddWriterInfoItem(ObjectType.Dimmer, ObjectType.Router);
             AddWriterInfoItem(ObjectType.Dimmer, ObjectType.ControlStationDevice);
-            AddWriterInfoItem(ObjectType.Dimmer, ObjectType.DMXCstnDevice);
+            AddWriterInfoItem(ObjectType.Dimmer, ObjectType.DMXControlStationDevice);
             AddWriterInfoItem(ObjectType.Dimmer, ObjectType.LoadControlStationDevice);
             Properties(AddWriterInfoItem(ObjectType.Fixture, "ins_Fixture", "del_Fixture", "upd_Fixture", "sel_FixtureAll", true),
                 "AbsoluteMinimumLevel", "AssociatedFixtureGroupId", "AvailableFanSpeeds", "AvailableMiscModes",
@@ -277,7 +276,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "AreaTCEventMap", "BACNetId", "CatchUpEnabled", "DatabaseRevision", "DesignRevision",
                 "DoesEventUseSchedule", "Guid", "Id", "Name", "NeedsTransfer", "ObjectType", "Offset", "ParentId",
                 "ParentType", "ProgrammingModelId", "SortOrder", "TimeOfDay", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.TimeClockEvent, ObjectType.TC_TIME_CLOCK_EVENT);
             Properties(AddWriterInfoItem(ObjectType.OneTimeSchedule, "ins_OneTimeSchedule", "del_OneTimeSchedule", "upd_OneTimeSchedule", "sel_OneTimeScheduleAll"),
                 "DatabaseRevision", "DayOfMonth", "DesignRevision", "Id", "Month", "Name", "NeedsTransfer",
                 "ObjectType", "ParentScheduleID", "ParentType", "SortOrder", "WhereUsedId", "Year");
@@ -327,7 +325,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "ParentType", "RefreshRate", "SortOrder", "SubnetAddress", "SystemRFChannel", "TemplateID",
                 "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId", "Xid");
             AddWriterInfoItem(ObjectType.Link, ObjectType.TLink);
-            AddWriterInfoItem(ObjectType.Link, ObjectType.ObjectLink);
             Properties(AddWriterInfoItem(ObjectType.TelnetPort, "ins_TelnetPort", "del_TelnetPort", "upd_TelnetPort", "sel_TelnetPortAll"),
                 "Actual_Number_Of_Command_Processors", "AllowTweakBuildPermission", "DatabaseRevision",
                 "DesignRevision", "Id", "MonitoringFlagsOfMonitoringObject", "MonitoringObjectID",
@@ -725,7 +722,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "Recurrence", "RecurrenceType", "SortOrder", "StartDate", "StartMonth", "StartYear", "WhereUsedId");
             Properties(AddWriterInfoItem(ObjectType.AppDeviceToolbox, "ins_AppDeviceToolbox", "del_AppDeviceToolbox", "upd_AppDeviceToolbox", "sel_AppDeviceToolboxAll", true),
                 "ActionId", "DeviceToolboxId", "Name", "ProductType", "ToolBoxData");
-            AddWriterInfoItem(ObjectType.AppDeviceToolbox, ObjectType.SQLAppDeviceToolbox);
             Properties(AddWriterInfoItem(ObjectType.RemoteSwitchLegController, "ins_RemoteSwitchLegController", "del_RemoteSwitchLegController", "upd_RemoteSwitchLegController", "sel_RemoteSwitchLegControllerAll"),
                 "DatabaseRevision", "DesignRevision", "Id", "Name", "ObjectType", "ParentDeviceID", "ParentDeviceType",
                 "SortOrder", "SwitchLegControllerAssignedToID", "TemplateID", "TemplateInstanceNumber",
@@ -752,7 +748,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "DatabaseRevision", "DesignRevision", "IsCatchUpMode", "Name", "ObjectType", "ParentDomainID",
                 "ParentType", "PresetIdForProcessor", "RandomizedMinutes", "SortOrder", "TimeClockModeID",
                 "TimeClockModeType", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.TimeClockMode, ObjectType.DT_TIME_CLOCK_MODE);
             Properties(AddWriterInfoItem(ObjectType.TimeClockEventModeAssociation, "ins_TimeClockEventModeAssociation", "del_TimeClockEventModeAssociation", "upd_TimeClockEventModeAssociation", "sel_TimeClockEventModeAssociationAll"),
                 "DatabaseRevision", "DesignRevision", "Id", "Name", "NeedsTransfer", "ObjectType", "ParentId",
                 "ParentType", "RandomizedMinutes", "SortOrder", "TimeClockEventID", "TimeClockModeID", "WhereUsedId");
@@ -841,7 +836,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "Name", "ObjectType", "PageIndex", "ParentTouchscreenFunctionGroupID", "ParentType", "SortOrder",
                 "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID",
                 "TouchscreenPageTemplateType", "WhereUsedId", "ZoneImageID", "ZoneObjectId", "ZoneType");
-            AddWriterInfoItem(ObjectType.TouchscreenZoneUserInterface, ObjectType.DynamicTouchscreenZoneUserInterface);
             Properties(AddWriterInfoItem(ObjectType.TouchscreenButtonUserInterface, "ins_TouchscreenButtonUserInterface", "del_TouchscreenButtonUserInterface", "upd_TouchscreenButtonUserInterface", "sel_TouchscreenButtonUserInterfaceAll"),
                 "ButtonIconIndex", "ButtonIconIndexForProcessor", "ButtonText", "CommunicationsMasterDeviceID",
                 "ComponentNumberForProcessor", "ComponentNumberInCommunicationsMaster", "DatabaseRevision",
@@ -959,7 +953,6 @@ namespace Belridor.Gulliver.DomainObjects
             AddWriterInfoItem(ObjectType.HyperionOverrideSettings, ObjectType.HyperionAreaOverrideSettings);
             AddWriterInfoItem(ObjectType.HyperionOverrideSettings, ObjectType.HyperionShadeGroupOverrideSettings);
             AddWriterInfoItem(ObjectType.HyperionOverrideSettings, ObjectType.HyperionFacadeOverrideSettings);
-            AddWriterInfoItem(ObjectType.HyperionOverrideSettings, ObjectType.HyperionBrightnessSettings4000);
             AddWriterInfoItem(ObjectType.HyperionOverrideSettings, ObjectType.HyperionBrightnessSettings);
             AddWriterInfoItem(ObjectType.HyperionOverrideSettings, ObjectType.HyperionIndirectBrightnessSettings);
             AddWriterInfoItem(ObjectType.HyperionOverrideSettings, ObjectType.HyperionIndirectBrightSettings);
@@ -1007,14 +1000,12 @@ namespace Belridor.Gulliver.DomainObjects
                 "AreaAssignedToID", "DatabaseRevision", "Id", "ObjectType", "ParentAlertConfigID", "ParentType",
                 "SortOrder", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID",
                 "UAAlConfigAssignedToID", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.AreaAlertConfigurationAssociation, ObjectType.AreaAlConfigAssn);
             Properties(AddWriterInfoItem(ObjectType.UserAreaAlertConfigurationAssociation, "ins_UserAreaAlertConfigurationAssociation", "del_UserAreaAlertConfigurationAssociation", "upd_UserAreaAlertConfigurationAssociation", "sel_UserAreaAlertConfigurationAssociationAll"),
                 "DatabaseRevision", "Id", "ObjectType", "ParentType", "ParentUserAreaAlertConfigID", "SortOrder",
                 "UserAlertConfigIdAssgnd", "WhereUsedId");
             Properties(AddWriterInfoItem(ObjectType.UserAlertConfiguration, "ins_UserAlertConfiguration", "del_UserAlertConfiguration", "upd_UserAlertConfiguration", "sel_UserAlertConfigurationAll", true),
                 "DatabaseRevision", "Id", "ObjectType", "ParentType", "ParentUserID", "SortOrder",
                 "UserNotificationFrequency", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.UserAlertConfiguration, ObjectType.UserAlertConfig);
             Properties(AddWriterInfoItem(ObjectType.UserAreaAlertConfiguration, "ins_UserAreaAlertConfiguration", "del_UserAreaAlertConfiguration", "upd_UserAreaAlertConfiguration", "sel_UserAreaAlertConfigurationAll"),
                 "DatabaseRevision", "Id", "ObjectType", "ParentDomainID", "ParentType", "SortOrder", "WhereUsedId");
             Properties(AddWriterInfoItem(ObjectType.EmailServerSettings, "ins_EmailServerSettings", "del_EmailServerSettings", "upd_EmailServerSettings", "sel_EmailServerSettingsAll"),
@@ -1054,7 +1045,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "ConversionTimeStamp", "Id", "NextObjectId", "ObjectType", "OperationsCount", "ProductType",
                 "ToDBMajorVersion", "ToDBMinorVersion", "ToDBReleaseVersion", "ToGuiMajorVersion", "ToGuiMinorVersion",
                 "ToGuiReleaseVersion", "VersionOperationType");
-            AddWriterInfoItem(ObjectType.VersionHistory, ObjectType.VersionHistoryManager);
             Properties(AddWriterInfoItem(ObjectType.SwitchLegGroup, "ins_SwitchLegGroup", "del_SwitchLegGroup", "upd_SwitchLegGroup", "sel_SwitchLegGroupAll"),
                 "AssociatedFixtureGroupId", "DatabaseRevision", "DesignRevision", "Id", "Name",
                 "ObjectActivationState", "ObjectType", "ParentId", "ParentType", "SortOrder", "TemplateID",
@@ -1133,7 +1123,6 @@ namespace Belridor.Gulliver.DomainObjects
             Properties(AddWriterInfoItem(ObjectType.GraphicalCloud, "ins_GraphicalCloud", "del_GraphicalCloud", "upd_GraphicalCloud", "sel_GraphicalCloudAll", true),
                 "AssociatedTemplateId", "CloudPointData", "DrawingDataType", "Id", "Name", "ObjectType", "ParentID",
                 "SortOrder", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.GraphicalCloud, ObjectType.Cloud);
             Properties(AddWriterInfoItem(ObjectType.AreaTemplate, "ins_AreaTemplate", "del_AreaTemplate", "upd_AreaTemplate", "sel_AreaTemplateAll"),
                 "AdditionalFunctions", "AutoControlShadeTemplateType", "AutoControlTemperatureTemplateType",
                 "AutoGeneratedFrom", "AutoOffTemplateType", "AutoOnTemplateType", "DatabaseRevision", "DesignRevision",
@@ -1171,7 +1160,6 @@ namespace Belridor.Gulliver.DomainObjects
             Properties(AddWriterInfoItem(ObjectType.RFI, "ins_RFI", "del_RFI", "upd_RFI", "sel_RFIAll", true),
                 "DatabaseRevision", "Description", "DesignRevision", "Details", "FirstName", "Id", "LastName", "Name",
                 "ParentID", "Response", "RFIStatus", "RFIType", "SortOrder", "Summary", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.RFI, ObjectType.Rfinote);
             Properties(AddWriterInfoItem(ObjectType.ContextRFIAssociation, "ins_ContextRFIAssociation", "del_ContextRFIAssociation", "upd_ContextRFIAssociation", "sel_ContextRFIAssociationAll"),
                 "ContextID", "DatabaseRevision", "DesignRevision", "Id", "Name", "ParentID", "WhereUsedId");
             Properties(AddWriterInfoItem(ObjectType.RemoteAreaDomainObjectAssociation, "ins_RemoteAreaDomainObjectAssociation", "del_RemoteAreaDomainObjectAssociation", "upd_RemoteAreaDomainObjectAssociation", "sel_RemoteAreaDomainObjectAssociationAll"),
@@ -1249,7 +1237,6 @@ namespace Belridor.Gulliver.DomainObjects
             Properties(AddWriterInfoItem(ObjectType.PDGroupPDIndicatorAssociation, "ins_PDGroupPDIndicatorAssociation", "del_PDGroupPDIndicatorAssociation", "upd_PDGroupPDIndicatorAssociation", "sel_PDGroupPDIndicatorAssociationAll", true),
                 "AssociatedObjectId", "AssociatedObjectType", "Id", "Name", "ParentID", "ParentType", "SortOrder",
                 "WhereUsedId", "Xid");
-            AddWriterInfoItem(ObjectType.PDGroupPDIndicatorAssociation, ObjectType.PresenceDetectionGroupAssociation);
             Properties(AddWriterInfoItem(ObjectType.NLOShow, "ins_NaturalLightOptimizerShow", "del_NaturalLightOptimizerShow", "upd_NaturalLightOptimizerShow", "sel_NaturalLightOptimizerShowAll", true),
                 "DirectSunEndAdjustment", "DirectSunStartAdjustment", "FadefighterLiftLevel", "FadefighterTiltLevel",
                 "Id", "Name", "NLOShowSupportsTilt", "ParentDomainID", "PrivacyLiftLevel", "PrivacyTiltLevel",
@@ -1369,7 +1356,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "ShadeGroupOneControlType", "ShadeGroupOnePresetID", "ShadeGroupOnePresetIDForProcessor",
                 "ShadeGroupTwoControlType", "ShadeGroupTwoPresetID", "ShadeGroupTwoPresetIDForProcessor", "SortOrder",
                 "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.ContactClosureInputSensorConnection, ObjectType.Rfopucpancysensorconnection);
             AddWriterInfoItem(ObjectType.ContactClosureInputSensorConnection, ObjectType.RFOccupancyVacancySensorConnection);
             Properties(AddWriterInfoItem(ObjectType.ConversionStage, "ins_ConversionStage", "del_ConversionStage", "upd_ConversionStage", "sel_ConversionStageAll"),
                 "Argument", "Command", "Id", "Name", "ObjectType", "ParentID", "ParentType", "Sequence_Number",
@@ -1433,7 +1419,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "ReferencePresetIDForLedToProcessor", "ReleasePresetId", "ReleasePresetIdForProcessor", "SortOrder",
                 "StopQedShadesIfMoving", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID",
                 "TemplateUsedID", "ThreeWayToggle", "UseReverseLedLogic", "VariableId", "WhereUsedId", "Xid");
-            AddWriterInfoItem(ObjectType.DualActionProgrammingModel, ObjectType.DoubleActionRaiseLowerProgrammingModel);
             Properties(AddWriterInfoItem(ObjectType.EcosystemEmbeddedFixture, "ins_EcosystemEmbeddedFixture", "del_EcosystemEmbeddedFixture", "upd_EcosystemEmbeddedFixture", "sel_EcosystemEmbeddedFixtureAll", true),
                 "AbsoluteMinimumLevel", "AssociatedFixtureGroupId", "AvailableFanSpeeds", "AvailableMiscModes",
                 "AvailableMiscModes_Processor", "AvailableOperatingModes", "BallastFactor", "BallastInfoId",
@@ -1793,7 +1778,7 @@ namespace Belridor.Gulliver.DomainObjects
                 "ShadeGroupTwoControlType", "ShadeGroupTwoPresetID", "ShadeGroupTwoPresetIDForProcessor", "SortOrder",
                 "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
             AddWriterInfoItem(ObjectType.PicoSensorConnection, ObjectType.PhidgetSensorConnection);
-            Properties(AddWriterInfoItem(ObjectType.PowerSupplyLink, "ins_PowerSupplyTLink", "del_PowerSupplyTLink", "upd_PowerSupplyTLink", "sel_PowerSupplyTLinkAll"),
+            Properties(AddWriterInfoItem(ObjectType.PowerSupplyTLink, "ins_PowerSupplyTLink", "del_PowerSupplyTLink", "upd_PowerSupplyTLink", "sel_PowerSupplyTLinkAll"),
                 "DatabaseRevision", "DesignRevision", "Id", "Name", "ObjectType", "ParentId", "ParentType",
                 "PowerSpplyOutputId", "SortOrder", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID",
                 "TemplateUsedID", "WhereUsedId");
@@ -1964,7 +1949,7 @@ namespace Belridor.Gulliver.DomainObjects
             AddWriterInfoItem(ObjectType.Shade, ObjectType.SevenSeriesBlind);
             Properties(AddWriterInfoItem(ObjectType.ShapeContainer, "ins_ShapeContainer", "del_ShapeContainer", "upd_ShapeContainer", "sel_ShapeContainerAll"),
                 "DatabaseRevision", "DesignRevision", "Id", "Name", "ParentAreaId", "SortOrder", "WhereUsedId");
-            Properties(AddWriterInfoItem(ObjectType.ShapePointType, "ins_ShapePoint", "del_ShapePoint", "upd_ShapePoint", "sel_ShapePointAll"),
+            Properties(AddWriterInfoItem(ObjectType.ShapePoint, "ins_ShapePoint", "del_ShapePoint", "upd_ShapePoint", "sel_ShapePointAll"),
                 "DatabaseRevision", "Id", "Name", "ParentID", "SortOrder", "WhereUsedId", "X", "Y");
             Properties(AddWriterInfoItem(ObjectType.SimpleConditionalProgrammingModel, "ins_SimpleConditionalProgrammingModel", "del_SimpleConditionalProgrammingModel", "upd_SimpleConditionalProgrammingModel", "sel_SimpleConditionalProgrammingModelAll", true),
                 "AllowDoubleTap", "CanNotBeRaiseLowered", "DatabaseRevision", "DeleteDescendants", "DesignRevision",
@@ -1974,7 +1959,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "PressPresetId", "ReferencePresetIDForLed", "ReferencePresetIDForLedToProcessor", "ReleasePresetId",
                 "SortOrder", "StopQedShadesIfMoving", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID",
                 "TemplateUsedID", "ThreeWayToggle", "UseReverseLedLogic", "VariableId", "WhereUsedId", "Xid");
-            AddWriterInfoItem(ObjectType.SimpleConditionalProgrammingModel, ObjectType.MultipleStatesProgrammingModel);
             Properties(AddWriterInfoItem(ObjectType.SimpleDualActionProgrammingModel, "ins_SimpleDualActionProgrammingModel", "del_SimpleDualActionProgrammingModel", "upd_SimpleDualActionProgrammingModel", "sel_SimpleDualActionProgrammingModelAll", true),
                 "AllowDoubleTap", "CanNotBeRaiseLowered", "DatabaseRevision", "DeleteDescendants", "DesignRevision",
                 "Direction", "DoubleTapPresetId", "DoubleTapPresetIdForProcessor", "HeldButtonAction", "HoldPresetId",
@@ -1985,7 +1969,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "ReleasePresetId", "ReleasePresetIdForProcessor", "SortOrder", "StopQedShadesIfMoving", "TemplateID",
                 "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "ThreeWayToggle",
                 "UseReverseLedLogic", "VariableId", "WhereUsedId", "Xid");
-            AddWriterInfoItem(ObjectType.SimpleDualActionProgrammingModel, ObjectType.SimpleDualActionRaiseLowerProgrammingModel);
             Properties(AddWriterInfoItem(ObjectType.SingleActionProgrammingModel, "ins_SingleActionProgrammingModel", "del_SingleActionProgrammingModel", "upd_SingleActionProgrammingModel", "sel_SingleActionProgrammingModelAll", true),
                 "AllowDoubleTap", "CanNotBeRaiseLowered", "DatabaseRevision", "DeleteDescendants", "DesignRevision",
                 "Direction", "DoubleTapPresetId", "DoubleTapPresetIdForProcessor", "HeldButtonAction", "HoldPresetId",
@@ -1996,7 +1979,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "ReferencePresetIDForLedToProcessor", "ReleasePresetId", "SortOrder", "StopQedShadesIfMoving",
                 "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "ThreeWayToggle",
                 "UseReverseLedLogic", "VariableId", "WhereUsedId", "Xid");
-            AddWriterInfoItem(ObjectType.SingleActionProgrammingModel, ObjectType.SingleActionRaiseLowerProgrammingModel);
             Properties(AddWriterInfoItem(ObjectType.SingleSceneRaiseLowerProgrammingModel, "ins_SingleSceneRaiseLowerProgrammingModel", "del_SingleSceneRaiseLowerProgrammingModel", "upd_SingleSceneRaiseLowerProgrammingModel", "sel_SingleSceneRaiseLowerProgrammingModelAll"),
                 "AllowDoubleTap", "CanNotBeRaiseLowered", "DatabaseRevision", "DeleteDescendants", "DesignRevision",
                 "Direction", "DoubleTapPresetId", "HeldButtonAction", "HoldPresetId", "HoldTime", "Id", "LedLogic",
@@ -2066,15 +2048,13 @@ namespace Belridor.Gulliver.DomainObjects
                 "ParentButtonGroupID", "ParentIdForProcessor", "ParentObjectType", "SortOrder",
                 "SortOrderForProcessor", "TemplateButtonGroupInfoID", "TemplateID", "TemplateInstanceNumber",
                 "TemplateReferenceID", "TemplateUsedID", "WhereUsedId", "ZonesToControl");
-            Properties(AddWriterInfoItem(ObjectType.sequenceSecurityMode, "ins_ModeSequence", "del_ModeSequence", "upd_ModeSequence", "sel_ModeSequenceAll", true),
+            Properties(AddWriterInfoItem(ObjectType.SecurityModeSequence, "ins_ModeSequence", "del_ModeSequence", "upd_ModeSequence", "sel_ModeSequenceAll", true),
                 "DatabaseRevision", "DesignRevision", "Id", "IntegrationId", "Name", "NumberOfLoops",
                 "NumberOfLoopsForProcessor", "ObjectType", "ParentId", "ParentType", "SequenceType", "SortOrder",
                 "StartupSequenceState", "StartupSequenceStepID", "StartupSequenceStepNumber", "TemplateID",
                 "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "TerminatePresetId",
                 "TerminatePresetIdForProcessor", "TerminationCondition", "Time", "UseAutoTrackingForSequence",
                 "WhereUsedId");
-            AddWriterInfoItem(ObjectType.sequenceSecurityMode, ObjectType.SecuritySequence);
-            AddWriterInfoItem(ObjectType.sequenceSecurityMode, ObjectType.SecurityModeSequence);
         }
 
         /// <summary>

@@ -1288,7 +1288,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (parentDevice.ModelInfo != null && parentDevice.ModelInfo.IsDartDimmer())
             {
                 // A missing ring-intensity preference leaves both indicator intensities unchanged.
-                preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.ActiveRingIntensityForDartDimmerButtons, PreferenceTypes.User);
+                preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.DarterDimmerActiveIntensity, PreferenceTypes.User);
                 this.SetZoneOnAndZoneOffIntensityBasedOnPrefValue(preference);
 
                 preference = PreferenceManager.Instance.GetPreference("DeviceAdvancedSettings", "DelayedLongFadeToOffForDartDimmer", PreferenceTypes.User);
@@ -1305,7 +1305,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             if (parentDevice.ModelInfo != null && parentDevice.ModelInfo.IsDartSwitch())
             {
-                preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.ActiveRingIntensityForDartSwitchButtons, PreferenceTypes.User);
+                preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.DarterSwitchActiveIntensity, PreferenceTypes.User);
                 this.SetZoneOnAndZoneOffIntensityBasedOnPrefValue(preference);
 
                 preference = PreferenceManager.Instance.GetPreference("DeviceAdvancedSettings", "DelayedLongFadeToOffForDartSwitch", PreferenceTypes.User);
@@ -1348,7 +1348,7 @@ namespace Belridor.Gulliver.DomainObjects
             // preset-level and enabled preferences below.
             if (isSunnata)
             {
-                var preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.ActiveRingIntensityForSunnataFanControlButton,
+                var preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.SunnataFanControlActiveIntensity,
                                                                                  PreferenceTypes.User);
                 this.SetZoneOnAndZoneOffIntensityBasedOnPrefValue(preference);
 
@@ -1386,26 +1386,26 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetGrafikTHybridKeypadPropertiesFromPreference()
         {
-            var preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.DefaultPresetFadeOnTimeForGrafikTButtons, PreferenceTypes.User);
+            var preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.GrafikTHybridKeypadFadeOnRate, PreferenceTypes.User);
             if (preference != null)
             {
                 this.pressFadeOnTimeOrRateValue = Convert.ToUInt16(preference.PreferenceValue, I18NManager.InvariantCulture);
             }
 
-            preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.DefaultPresetFadeOffTimeForGrafikTButtons, PreferenceTypes.User);
+            preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.GrafikTHybridKeypadFadeOffRate, PreferenceTypes.User);
             if (preference != null)
             {
                 this.pressFadeOffTimeOrRateValue = Convert.ToUInt16(preference.PreferenceValue, I18NManager.InvariantCulture);
 
             }
 
-            preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.ProtectedPresetOnCheckButtonForGrafikT, PreferenceTypes.User);
+            preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.GrafikTHybridKeypadProtectedPresetLevel, PreferenceTypes.User);
             if (preference != null)
             {
                 this.localButtonPresetLevel = (byte)(Convert.ToByte(preference.PreferenceValue, I18NManager.InvariantCulture));
             }
 
-            preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.ProtectedPresetEnabledForGrafikT, PreferenceTypes.User);
+            preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.GrafikTHybridKeypadProtectedPresetEnabled, PreferenceTypes.User);
             if (preference != null)
             {
                 // Same inversion as elsewhere: a nonzero "enabled" value gives SaveAlways false.

@@ -422,7 +422,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal void SetDayTimeStepTimePropertiesInternal(int timeOffSet, BelridorTime timeSettings)
         {
             // The calculator is asked for day values (true) and returns offsets and time settings
-            // for the start, middle (RampUp) and stop steps.
+            // for the start, middle (RampUpMidStepNumber) and stop steps.
             var (rampUpStartOffSet, rampUpMiddleOffSet, rampUpStopOffSet, startTimeSettings, middleTimeSettings, stopTimeSettings)
                                     = DayNightModeTimeCalculator.CalculateDayOrNightStepTimes(timeOffSet, timeSettings, true);
 
@@ -440,13 +440,13 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 RampUpStartStep.SetTimeProperties(rampUpStopOffSet, stopTimeSettings);
                 // First throws if no RampUp middle step exists.
-                ObservableNaturalShowSteps.First(step => step.StepNumber == (byte)BasicNaturalShowStepNumber.RampUp).SetTimeProperties(rampUpMiddleOffSet, middleTimeSettings);
+                ObservableNaturalShowSteps.First(step => step.StepNumber == (byte)BasicNaturalShowStepNumber.RampUpMidStepNumber).SetTimeProperties(rampUpMiddleOffSet, middleTimeSettings);
                 RampUpStopStep.SetTimeProperties(rampUpStartOffSet, startTimeSettings);
             }
             else if (currentRampUpStopTime > currentRampUpStopFixedTime)
             {
                 RampUpStopStep.SetTimeProperties(rampUpStartOffSet, startTimeSettings);
-                ObservableNaturalShowSteps.First(step => step.StepNumber == (byte)BasicNaturalShowStepNumber.RampUp).SetTimeProperties(rampUpMiddleOffSet, middleTimeSettings);
+                ObservableNaturalShowSteps.First(step => step.StepNumber == (byte)BasicNaturalShowStepNumber.RampUpMidStepNumber).SetTimeProperties(rampUpMiddleOffSet, middleTimeSettings);
                 RampUpStartStep.SetTimeProperties(rampUpStopOffSet, stopTimeSettings);
 
             }
@@ -455,7 +455,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal void SetNightTimeStepTimePropertiesInternal(int timeOffSet, BelridorTime timeSettings)
         {
             // The night counterpart of the day method, passing false to the calculator and working
-            // on the ramp-down start, middle (RampDown) and stop steps with the same ordering
+            // on the ramp-down start, middle (RampDownMidStepNumber) and stop steps with the same ordering
             // rule.
             var (rampDownStartOffSet, rampDownMiddleOffSet, rampDownStopOffSet, startTimeSettings, middleTimeSettings, stopTimeSettings)
                         = DayNightModeTimeCalculator.CalculateDayOrNightStepTimes(timeOffSet, timeSettings, false);
@@ -471,13 +471,13 @@ namespace Belridor.Gulliver.DomainObjects
             if (currentRampDownStopFixedTime > currentRampDownStopTime)
             {
                 RampDownStartStep.SetTimeProperties(rampDownStopOffSet, stopTimeSettings);
-                ObservableNaturalShowSteps.First(step => step.StepNumber == (byte)BasicNaturalShowStepNumber.RampDown).SetTimeProperties(rampDownMiddleOffSet, middleTimeSettings);
+                ObservableNaturalShowSteps.First(step => step.StepNumber == (byte)BasicNaturalShowStepNumber.RampDownMidStepNumber).SetTimeProperties(rampDownMiddleOffSet, middleTimeSettings);
                 RampDownStopStep.SetTimeProperties(rampDownStartOffSet, startTimeSettings);
             }
             else if (currentRampDownStopTime > currentRampDownStopFixedTime)
             {
                 RampDownStopStep.SetTimeProperties(rampDownStartOffSet, startTimeSettings);
-                ObservableNaturalShowSteps.First(step => step.StepNumber == (byte)BasicNaturalShowStepNumber.RampDown).SetTimeProperties(rampDownMiddleOffSet, middleTimeSettings);
+                ObservableNaturalShowSteps.First(step => step.StepNumber == (byte)BasicNaturalShowStepNumber.RampDownMidStepNumber).SetTimeProperties(rampDownMiddleOffSet, middleTimeSettings);
                 RampDownStartStep.SetTimeProperties(rampDownStopOffSet, stopTimeSettings);
             }
         }
@@ -533,7 +533,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     case BasicNaturalShowStepNumber.RampUpStartStepNumber:
                     case BasicNaturalShowStepNumber.RampUpStopStepNumber:
-                        rampUpOrRampDownStep = ChildNaturalShowSteps.Single(x => x.StepNumber == (byte)BasicNaturalShowStepNumber.RampUp);
+                        rampUpOrRampDownStep = ChildNaturalShowSteps.Single(x => x.StepNumber == (byte)BasicNaturalShowStepNumber.RampUpMidStepNumber);
                         // An offset is stored unsigned with before/after carried by the time
                         // setting, so a before-event offset is negated to put both ends on one
                         // signed axis. For example, 30 before sunrise becomes -30 and 60 after
@@ -543,7 +543,7 @@ namespace Belridor.Gulliver.DomainObjects
                         break;
                     case BasicNaturalShowStepNumber.RampDownStartStepNumber:
                     case BasicNaturalShowStepNumber.RampDownStopStepNumber:
-                        rampUpOrRampDownStep = ChildNaturalShowSteps.Single(x => x.StepNumber == (byte)BasicNaturalShowStepNumber.RampDown);
+                        rampUpOrRampDownStep = ChildNaturalShowSteps.Single(x => x.StepNumber == (byte)BasicNaturalShowStepNumber.RampDownMidStepNumber);
                         startStepUnsignedOffSet = RampDownStartStep.TimeSettings.IsBeforeEvent() ? -RampDownStartStep.TimeOffset : RampDownStartStep.TimeOffset;
                         stopStepUnsignedOffSet = RampDownStopStep.TimeSettings.IsBeforeEvent() ? -RampDownStopStep.TimeOffset : RampDownStopStep.TimeOffset;
                         break;

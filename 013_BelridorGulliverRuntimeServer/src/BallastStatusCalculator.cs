@@ -91,14 +91,14 @@ namespace Belridor.Gulliver.RuntimeServer
       private BallastStatusEnum GetValue(int? deviceResponseState, int? currentLevel)
       {
          BallastStatusEnum deviceStatus = BallastStatusEnum.Unknown;
-         // The first argument selects the case: 2 means FailedEmergency, and 1 means the second
+         // The first argument selects the case: 2 means Failed, and 1 means the second
          // value decides. Any other code, or a null in either argument, gives Unknown.
          if (deviceResponseState != null && currentLevel != null)
          {
             switch (deviceResponseState)
             {
                case 2:
-                  deviceStatus = BallastStatusEnum.FailedEmergency;
+                  deviceStatus = BallastStatusEnum.Failed;
                   break;
                case 1:
                   // With code 1, a second value from 0 to 100 means operational and 0xff03 means
@@ -132,7 +132,7 @@ namespace Belridor.Gulliver.RuntimeServer
          // that matches none of the four tests stays Unknown.
          if (Utilities.IsBallastFailed((ushort)level))
          {
-            ballastStatusValue = BallastStatusEnum.FailedNormal;
+            ballastStatusValue = BallastStatusEnum.Failed;
          }
          else if (Utilities.IsMissingInAction((ushort)level))
          {
@@ -144,7 +144,7 @@ namespace Belridor.Gulliver.RuntimeServer
          }
          else if (level == 0xffE0)
          {
-            ballastStatusValue = BallastStatusEnum.FailedEmergencyNormal;
+            ballastStatusValue = BallastStatusEnum.Failed;
          }
          return ballastStatusValue;
       }

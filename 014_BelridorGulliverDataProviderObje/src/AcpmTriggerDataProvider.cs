@@ -9,7 +9,7 @@ namespace Belridor.Gulliver.DataProviderObjects;
 
 public class AcpmTriggerDataProvider : DataProviderBase
 {
-	public override ObjectType SourceDomainObjectType => ObjectType.AcpmTrigger;
+	public override ObjectType SourceDomainObjectType => ObjectType.Trigger;
 
 	public AcpmTriggerDataProvider(IEnumerable<uint> systemIds)
 		: base(systemIds)

@@ -1,5 +1,5 @@
 /*
- * Turns each AldAlgo domain object into exactly one AldAlgoData record, with no write filter of
+ * Turns each ALDSensor domain object into exactly one AldAlgoData record, with no write filter of
  * its own.
  */
 using System.Collections.Generic;
@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.AldAlgo;
+                return ObjectType.ALDSensor;
             }
         }
 

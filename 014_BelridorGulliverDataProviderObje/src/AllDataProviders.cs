@@ -112,7 +112,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.RentableSpaceAreaList;
+                return ObjectType.RentableSpaceAreaAssociation;
             }
         }
 

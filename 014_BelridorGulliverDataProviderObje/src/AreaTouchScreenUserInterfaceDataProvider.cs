@@ -20,7 +20,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.AreaTouchScreenUserInterface;
+                return ObjectType.TouchscreenAreaUserInterface;
             }
         }
 

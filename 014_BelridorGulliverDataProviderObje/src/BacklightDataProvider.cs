@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.Backlight;
+                return ObjectType.BacklightComponent;
             }
         }
 

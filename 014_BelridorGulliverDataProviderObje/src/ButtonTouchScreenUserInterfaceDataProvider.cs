@@ -20,7 +20,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.ButtonTouchScreenUserInterface;
+                return ObjectType.TouchscreenButtonUserInterface;
             }
         }
 

@@ -1,5 +1,5 @@
 /*
- * Turns each ColorTableKey domain object into one ColorTableKeyData record. No write filter is
+ * Turns each CyanMagentaYellowKeyColorTable domain object into one ColorTableKeyData record. No write filter is
  * overridden, so the base class alone decides which keys are written.
  */
 using System.Collections.Generic;
@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.ColorTableKey;
+                return ObjectType.CyanMagentaYellowKeyColorTable;
             }
         }
 

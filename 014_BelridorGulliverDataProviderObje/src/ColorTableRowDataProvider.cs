@@ -1,5 +1,5 @@
 /*
- * Turns each ColorTableRow domain object into one ColorTableRowData record. No write filter is
+ * Turns each CyanMagentaYellowKeyColorTableRow domain object into one ColorTableRowData record. No write filter is
  * overridden, so the base class alone decides which rows are written.
  */
 using System.Collections.Generic;
@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.ColorTableRow;
+                return ObjectType.CyanMagentaYellowKeyColorTableRow;
             }
         }
 

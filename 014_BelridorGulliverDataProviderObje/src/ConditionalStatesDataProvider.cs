@@ -1,5 +1,5 @@
 /*
- * Reads ConditionalMode domain objects, whose name differs from the provider's, and turns each
+ * Reads ConditionalState domain objects, whose name differs from the provider's, and turns each
  * into one ConditionalStatesData record. No write filter of its own is applied.
  */
 using System.Collections.Generic;
@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.ConditionalMode;
+                return ObjectType.ConditionalState;
             }
         }
 

@@ -53,7 +53,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             get
             {
                 // A constant, so the provider reads the same object type on every read.
-                return ObjectType.DEVICE_TOUCH_SCREEN_USER_INTERFACE;
+                return ObjectType.TouchscreenDeviceUserInterface;
             }
         }
 

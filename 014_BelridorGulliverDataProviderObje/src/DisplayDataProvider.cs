@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             get
             {
                 // A constant, so the provider reads the same object type on every read.
-                return ObjectType.DISPLAY;
+                return ObjectType.DisplayComponent;
             }
         }
 

@@ -1,5 +1,5 @@
 /*
- * Turns each FieldAssociation domain object into one FieldAssociationData record, passing the
+ * Turns each IntegrationCommandArgument domain object into one FieldAssociationData record, passing the
  * target system ids to the base class.
  */
 using System.Collections.Generic;
@@ -19,7 +19,7 @@ public class FieldAssociationDataProvider : DataProviderBase
     
     #region Data Members
 
-    public override ObjectType SourceDomainObjectType => ObjectType.FieldAssociation;
+    public override ObjectType SourceDomainObjectType => ObjectType.IntegrationCommandArgument;
 
     #endregion
 

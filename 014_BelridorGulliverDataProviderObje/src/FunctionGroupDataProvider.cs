@@ -1,5 +1,5 @@
 /*
- * Turns each FunctionGroup domain object into one FunctionGroupData record, with the base class
+ * Turns each TouchscreenFunctionGroup domain object into one FunctionGroupData record, with the base class
  * holding the target system ids.
  */
 using System.Collections.Generic;
@@ -19,7 +19,7 @@ public class FunctionGroupDataProvider : DataProviderBase
     
     #region Data Members
 
-    public override ObjectType SourceDomainObjectType => ObjectType.FunctionGroup;
+    public override ObjectType SourceDomainObjectType => ObjectType.TouchscreenFunctionGroup;
 
     #endregion
 

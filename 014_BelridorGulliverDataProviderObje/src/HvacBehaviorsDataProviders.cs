@@ -243,7 +243,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         public HyperionWindowTypeDataProvider(IEnumerable<uint> systemIds) : base(systemIds) 
         { }
 
-        public override ObjectType SourceDomainObjectType => ObjectType.HyperionWindowType;
+        public override ObjectType SourceDomainObjectType => ObjectType.WindowType;
 
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
         {

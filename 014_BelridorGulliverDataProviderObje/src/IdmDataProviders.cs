@@ -86,7 +86,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         public IntegrationControllerDataProvider(IEnumerable<uint> systemIds) : base(systemIds)
         { }
 
-        public override ObjectType SourceDomainObjectType => ObjectType.IntegrationController;
+        public override ObjectType SourceDomainObjectType => ObjectType.IntegrationPortController;
 
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
         {
@@ -102,7 +102,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         public IntegrationDeviceDataProvider(IEnumerable<uint> systemIds) : base(systemIds)
         { }
 
-        public override ObjectType SourceDomainObjectType => ObjectType.IntegrationDevice;
+        public override ObjectType SourceDomainObjectType => ObjectType.ThirdPartyDevice;
 
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
         {
@@ -118,7 +118,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             }
             else
             {
-                // Any other object of the IntegrationDevice source type yields an empty list, so
+                // Any other object of the ThirdPartyDevice source type yields an empty list, so
                 // it produces no record instead of throwing as a direct cast would.
                 return new List<IDataObject>();
             }

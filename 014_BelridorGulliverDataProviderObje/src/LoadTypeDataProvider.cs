@@ -11,7 +11,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         public LoadTypeDataProvider(IEnumerable<uint> systemIds) : base(systemIds)
         { }
 
-        public override ObjectType SourceDomainObjectType => ObjectType.LoadType;
+        public override ObjectType SourceDomainObjectType => ObjectType.LoadTypeValues;
 
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
         {

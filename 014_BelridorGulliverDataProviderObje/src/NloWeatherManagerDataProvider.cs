@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// </summary>
         public override ObjectType SourceDomainObjectType
         {
-            get { return ObjectType.NloWeatherManager; }
+            get { return ObjectType.NaturalLightOptimizer; }
         }
 
         /// <summary>

@@ -84,9 +84,9 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                // Finds the sensor's area by walking up its ancestors to the nearest BelridorArea
+                // Finds the sensor's area by walking up its ancestors to the nearest Area
                 // object, then resolves that object's id.
-                return GetDefaultID(occupancySensor.GetAncestorObject (ObjectType.BelridorArea));
+                return GetDefaultID(occupancySensor.GetAncestorObject (ObjectType.Area));
             }
         }
 

@@ -12,7 +12,7 @@ namespace Belridor.Gulliver.DataProviderObjects
 
         public override ObjectType SourceDomainObjectType
 		{
-			get { return ObjectType.System; }
+			get { return ObjectType.ProcessorSystem; }
 		}
 
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)

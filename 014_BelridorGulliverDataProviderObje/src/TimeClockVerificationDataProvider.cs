@@ -16,7 +16,7 @@ namespace Belridor.Gulliver.DataProviderObjects
 
         public override ObjectType SourceDomainObjectType
         {
-            get { return ObjectType.TimeClockVerification; }
+            get { return ObjectType.TimeClockVerificationSettings; }
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.DataProviderObjects
 
         public override ObjectType SourceDomainObjectType
         {
-            get { return ObjectType.ZoneControllerUserInterface; }
+            get { return ObjectType.ZoneControlUI; }
         }
 
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)

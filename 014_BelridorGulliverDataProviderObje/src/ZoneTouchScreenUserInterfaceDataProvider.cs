@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
         }
 
-        public override ObjectType SourceDomainObjectType => ObjectType.ZoneTouchScreenUserInterface;
+        public override ObjectType SourceDomainObjectType => ObjectType.TouchscreenZoneUserInterface;
 
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
         {

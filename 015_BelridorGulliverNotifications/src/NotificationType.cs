@@ -24,7 +24,6 @@ namespace Belridor.Gulliver.Notifications
         ProjectSpecific,
         ReportGeneration,
         // members named by 047, written here; numbers not in the first commit
-        Download = 10,
         LocalModeNotification = 11,
         MultipleInstanceRunning = 12,
         ProjectLoadInProgress = 13,

@@ -18,7 +18,5 @@ namespace Belridor.Gulliver.RealisticControls
 		/// <summary>Toggle Off or ToggleDown</summary>
 		[I18NInformation(22954)]	// "Down"
 		Down = 2,
-		// members named by 047, written here; numbers not in the first commit
-		OffPosition = 3
 	}
 }

@@ -591,7 +591,7 @@ namespace Belridor.Gulliver.FloorPlan
             // The first value is the number of distinct controller devices among the zonables on
             // the link. For example, four zonables on two controllers give 2. It is shown against
             // the link's ballast limit.
-            if (layerInfo.LayerState == LayerState.Normal && assignedLink != null && assignedLink.IsGraphicalLinkColorAssociationRequired())
+            if (layerInfo.LayerState == LayerState.On && assignedLink != null && assignedLink.IsGraphicalLinkColorAssociationRequired())
             {
                 // Tool tip will be created only if ballast is complaint
                 toolTip = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Mouseover_FixtureAssignmentToolTip, assignedLink.GetAssignedZonablesOnLink()
@@ -631,7 +631,7 @@ namespace Belridor.Gulliver.FloorPlan
             Link assignedLink = shape.ParentGraphicalItem.GetAssignedClearConnectXLink();
             // Counts are shown only when the smart-lamp layer is Normal and the ClearConnect X
             // link needs colour association. Otherwise the lamp's domain object name is used.
-            if (layerInfo.LayerState == LayerState.Normal && assignedLink != null && assignedLink.IsGraphicalLinkColorAssociationRequired())
+            if (layerInfo.LayerState == LayerState.On && assignedLink != null && assignedLink.IsGraphicalLinkColorAssociationRequired())
             {
                 toolTip = GetTooltipStringFromPegasusLink(assignedLink);
             }

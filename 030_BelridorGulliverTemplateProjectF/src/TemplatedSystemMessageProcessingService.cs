@@ -315,12 +315,12 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
                 { IsLiveEdit = openTemplatedSystemRequestPayload.IsLiveEdit };
                 (result.UpdateResult, result.ErrorDetails) = this.UpdateCloudConnectedTemplatedSystem(templatedSystemUpdateRecord);
                 result.SystemFilePath = templatedSystemUpdateRecord.SystemFilePath;
-                // Only NoContentUpdateRequired and TemplateChangedSuccessfully count as success;
+                // Only NoContentUpdateRequired and UpdateSucceeded count as success;
                 // FailedToApplyTemplateChanges is only logged and keeps the default status.
                 switch (result.UpdateResult)
                 {
                     case TemplatedSystemUpdateResult.NoContentUpdateRequired:
-                    case TemplatedSystemUpdateResult.TemplateChangedSuccessfully:
+                    case TemplatedSystemUpdateResult.UpdateSucceeded:
                         result.StatusCode = StatusCode.Success;
                         Log.LogInformation("myRoomXC | Template changes applied on template system: {SystemId}, TemplateId: {TemplateId} TemplateVersionId: {TemplateVersionId} and PlaceId: {PlaceId} Update result: {UpdateResult}",
                             templatedSystemUpdateRecord.TemplatedSystemRecord.SystemId, templatedSystemUpdateRecord.TemplatedSystemRecord.TemplateId,

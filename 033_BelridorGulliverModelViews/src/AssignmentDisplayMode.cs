@@ -31,9 +31,6 @@ namespace Belridor.Gulliver.ModelViews
 		UnassignedCompatibleAndIncompatibleAndAssigned = 23,
 		// members named by 047, written here; numbers not in the first commit
 		AdvancedDisplay = 24,
-		AllAssigned = 25,
-		AllAvailable = 26,
-		ByArea = 27,
-		NormalDisplay = 28
+		ByArea = 27
 	}
 }

@@ -41,9 +41,9 @@ namespace Belridor.Gulliver.ModelViews {
           = buttonActionToProgModelTypes[ButtonActionGroups.Lower];
 
         // KeyValuePair equality compares both key and value, so only a PressAndHold entry paired
-        // with LightingControlType.None is removed.
-        var pressAndHold = new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.PressAndHold, LightingControlType.None);
-        var releaseAndHold = new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.ReleaseAndHold, LightingControlType.None);
+        // with LightingControlType.Unknown is removed.
+        var pressAndHold = new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.PressAndHold, LightingControlType.Unknown);
+        var releaseAndHold = new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.ReleaseAndHold, LightingControlType.Unknown);
 
         // Remove returns false and leaves the collection unchanged when the pair is absent, so
         // calling this repeatedly does no harm.

@@ -1055,11 +1055,11 @@ namespace Belridor.Gulliver.ModelViews
             {
                 if(controlStationDevice.IsPICO)
                 {
-                    infoType = PreferenceInfoType.PicoGroupProgrammingPreference;
+                    infoType = PreferenceInfoType.IsGroupProgrammingEnabled;
                 }
                 else if(controlStationDevice.IsAvienaKeypad)
                 {
-                    infoType = PreferenceInfoType.AvienaNAKeypadGroupProgrammingPreference;
+                    infoType = PreferenceInfoType.IsGroupProgrammingEnabledForAviena;
                 }
             }
             return infoType;

@@ -26,7 +26,7 @@ internal class CloudDatabaseDownloader : SyncDatabaseDownloaderBase
     private bool IsBackupComplete { get; set; }
 
     protected override LAPFramework.CommunicationClientType CommunicationClientType =>
-       LAPFramework.CommunicationClientType.CloudClient;
+       LAPFramework.CommunicationClientType.MQTTCommunicationClient;
 
     public override bool DownloadSyncDatabase()
     {

@@ -523,16 +523,16 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
-                // The option is derived, not stored. Auto when intensities are auto-set; otherwise
-                // Off when the display backlight's active intensity is 0, else Medium. For
+                // The option is derived, not stored. BasedOnAmbientLight when intensities are auto-set; otherwise
+                // Off when the display backlight's active intensity is 0, else Fixed. For
                 // example, AutoSetIntensityValues false with ActiveBacklightIntensity 0 gives Off.
                 // DisplayBacklightComponentModelView is null unless IsPalladiomThermostat, so the
                 // manual branch needs that kind of device.
-                PalladiomTStatAmbientLightOptions backlightIntensityLevel = PalladiomTStatAmbientLightOptions.Auto;
+                PalladiomTStatAmbientLightOptions backlightIntensityLevel = PalladiomTStatAmbientLightOptions.BasedOnAmbientLight;
                 //IsManuallyProgrammed is inversely proportional to AutoSetIntensityValues
                 if (!this.AutoSetIntensityValues)
                 {
-                    backlightIntensityLevel = PalladiomTStatAmbientLightOptions.Medium;
+                    backlightIntensityLevel = PalladiomTStatAmbientLightOptions.Fixed;
                     //Zero intensity is either medium or off. This depends on the file being opened.
                     if (this.DisplayBacklightComponentModelView.ActiveBacklightIntensity == 0)
                     {
@@ -545,7 +545,7 @@ namespace Belridor.Gulliver.ModelViews
             set
             {
                 //Status LED should be synchronized with display intensity.
-                this.AutoSetIntensityValues = PalladiomTStatAmbientLightOptions.Auto == value;
+                this.AutoSetIntensityValues = PalladiomTStatAmbientLightOptions.BasedOnAmbientLight == value;
                 // Pushes the chosen option into the first backlight component of every LED that
                 // has one. This keeps the status LEDs in step with the display, and LEDs without
                 // backlight components are skipped.

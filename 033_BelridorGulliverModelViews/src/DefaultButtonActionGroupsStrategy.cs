@@ -1,7 +1,7 @@
 /*
  * Supplies the default mapping from button action groups to the programming model types a button
  * may use. There are single-entry groups for preset, toggle and on/off, and four-entry Raise and
- * Lower groups. ShadeToggle is the only group paired with ShadeControl instead of None. The
+ * Lower groups. ShadeToggle is the only group paired with ShadeButton instead of Unknown. The
  * mapping is built on first request and the same dictionary is returned afterwards. The
  * programming type list offers just the three single-action kinds.
  */
@@ -32,47 +32,47 @@ namespace Belridor.Gulliver.ModelViews {
            = new ObservableCollection<KeyValuePair<ProgrammingModelType, LightingControlType>>()
            {
            new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.ToggleProgrammingModel,
-                                                                       LightingControlType.None)
+                                                                       LightingControlType.Unknown)
            };
 
         buttonActionToProgrammingModelTypes = new Dictionary<ButtonActionGroups, ObservableCollection<KeyValuePair<ProgrammingModelType, LightingControlType>>>();
         buttonActionToProgrammingModelTypes.Add(ButtonActionGroups.SingleAction, new ObservableCollection<KeyValuePair<ProgrammingModelType, LightingControlType>>
         {
           new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.Preset,
-                                                                      LightingControlType.None) });
+                                                                      LightingControlType.Unknown) });
 
 
         buttonActionToProgrammingModelTypes.Add(ButtonActionGroups.AdvancedToggle, advanceToggleCollection);
 
         buttonActionToProgrammingModelTypes.Add(ButtonActionGroups.DualAction, new ObservableCollection<KeyValuePair<ProgrammingModelType, LightingControlType>>{ new KeyValuePair<ProgrammingModelType, LightingControlType>(
                                                                       ProgrammingModelType.OnOff,
-                                                                      LightingControlType.None)});
+                                                                      LightingControlType.Unknown)});
 
         // The order here is the order of the Raise choices. PressAndHold is the entry the base
         // class removes for holo keypad buttons.
         buttonActionToProgrammingModelTypes.Add(ButtonActionGroups.Raise, new ObservableCollection<KeyValuePair<ProgrammingModelType, LightingControlType>>
         {
-          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.RaiseOn, LightingControlType.None), 
-          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.PressAndHold, LightingControlType.None),
-          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.RaisePresetHigh, LightingControlType.None),
-          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.RaisePresetLow, LightingControlType.None)      
+          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.RaiseOn, LightingControlType.Unknown), 
+          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.PressAndHold, LightingControlType.Unknown),
+          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.RaisePresetHigh, LightingControlType.Unknown),
+          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.RaisePresetLow, LightingControlType.Unknown)      
         });
 
         // Mirrors Raise. ReleaseAndHold is the entry the base class removes for holo keypad
         // buttons.
         buttonActionToProgrammingModelTypes.Add(ButtonActionGroups.Lower, new ObservableCollection<KeyValuePair<ProgrammingModelType, LightingControlType>>
         {
-          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.LowerOn, LightingControlType.None), 
-          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.ReleaseAndHold, LightingControlType.None),
-          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.LowerPresetHigh, LightingControlType.None),
-          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.LowerPresetLow, LightingControlType.None)     
+          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.LowerOn, LightingControlType.Unknown), 
+          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.ReleaseAndHold, LightingControlType.Unknown),
+          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.LowerPresetHigh, LightingControlType.Unknown),
+          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.LowerPresetLow, LightingControlType.Unknown)     
         });
 
-        // Uses Preset like SingleAction, but paired with ShadeControl instead of None, so the two
+        // Uses Preset like SingleAction, but paired with ShadeButton instead of Unknown, so the two
         // pairs are not equal.
         buttonActionToProgrammingModelTypes.Add(ButtonActionGroups.ShadeToggle, new ObservableCollection<KeyValuePair<ProgrammingModelType, LightingControlType>>
         {
-          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.Preset, LightingControlType.ShadeControl)
+          new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.Preset, LightingControlType.ShadeButton)
         });
       }
     

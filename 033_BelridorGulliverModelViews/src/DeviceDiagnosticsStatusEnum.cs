@@ -48,7 +48,6 @@ namespace Belridor.Gulliver.ModelViews {
         Issue = 13,
         LeapDeviceConnected = 14,
         NonActivatableDevice = 15,
-        None = 16,
         NotApplicable = 17,
         NotConnected = 18,
         Offline = 19,

@@ -17,9 +17,6 @@ namespace Belridor.Gulliver.ModelViews {
         /// All evaluates to 3, so a device needing both images tests true for App and for Boot with
         /// HasFlag, while None (0) matches no image.
         /// </summary>
-        All = (App | Boot),
-        // members named by 047, written here; numbers not in the first commit
-        OSandBoot = 0x4,
-        Unknown = 0x8
+        All = (App | Boot)
     }
 }

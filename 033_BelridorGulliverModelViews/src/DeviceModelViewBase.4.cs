@@ -637,7 +637,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     // The lighting control type is preferred when it is not NONE; otherwise the
                     // programming model type sets the destination's model.
-                    if (sourceKeypadButtonModelView.ProgrammingModelView.LightingControlType != Belridor.Gulliver.DomainObjects.LightingControlType.NONE)
+                    if (sourceKeypadButtonModelView.ProgrammingModelView.LightingControlType != Belridor.Gulliver.DomainObjects.LightingControlType.Unknown)
                     {
                         currentKeypadButtonModelView.SetProgrammingModel(sourceKeypadButtonModelView.ProgrammingModelView.LightingControlType);
                     }
@@ -720,7 +720,7 @@ namespace Belridor.Gulliver.ModelViews
                 // engraving rules as the other overload apply.
                 if (sourceKeypadButtonModelView.ProgrammingModelView != null)
                 {
-                    if (sourceKeypadButtonModelView.ProgrammingModelView.LightingControlType != Belridor.Gulliver.DomainObjects.LightingControlType.NONE)
+                    if (sourceKeypadButtonModelView.ProgrammingModelView.LightingControlType != Belridor.Gulliver.DomainObjects.LightingControlType.Unknown)
                     {
                         currentKeypadButtonModelView.SetProgrammingModel(sourceKeypadButtonModelView.ProgrammingModelView.LightingControlType);
                     }

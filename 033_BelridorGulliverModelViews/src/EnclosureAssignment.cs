@@ -316,9 +316,9 @@ namespace Belridor.Gulliver.ModelViews
                     // Three-phase four-wire uses the six-step pairing, one-phase three-wire the
                     // four-step cycle, and two-wire is always single phase; any other feed stays
                     // empty.
-                    if (deviceModelView.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWire)
+                    if (deviceModelView.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWires)
                         value = GetPhaseValueForXPPanels();
-                    else if (deviceModelView.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWire)
+                    else if (deviceModelView.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWires)
                         value = GetPhaseValueForXPPanelsWithOnePhaseThreeWires();
                     else if (deviceModelView.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseTwoWires)
                         value = VisualIdManager.GetManager().GetString(I18NStringKey.ValueSinglePhase);
@@ -383,7 +383,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 value = VisualIdManager.GetManager().GetString(I18NStringKey.ValueSinglePhase);
             }
-            else if (enclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWire)
+            else if (enclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWires)
             {
                 switch (assignmentIndexInGroup % 2)
                 {
@@ -395,7 +395,7 @@ namespace Belridor.Gulliver.ModelViews
                         break;
                 }
             }
-            else if (enclosureModelView.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWire)
+            else if (enclosureModelView.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWires)
             {
                 switch (assignmentIndexInGroup % 3)
                 {
@@ -441,7 +441,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 value = VisualIdManager.GetManager().GetString(I18NStringKey.ValueSinglePhase);
             }
-            else if (device.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWire)
+            else if (device.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWires)
             {
                 switch (devicePosition % 2)
                 {
@@ -453,7 +453,7 @@ namespace Belridor.Gulliver.ModelViews
                         break;
                 }
             }
-            else if (device.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWire)
+            else if (device.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWires)
             {
                 switch (devicePosition % 3)
                 {
@@ -478,7 +478,7 @@ namespace Belridor.Gulliver.ModelViews
             // position offset by it or have their phase table chosen by its parity.
             int count = device.EnclosureModelView.XPModuleCount;
             int outputNumber;
-            if (device.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWire)
+            if (device.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWires)
             {
                 // XP module outputs count by group index, and other devices count from the first
                 // position after the modules. Example: with 2 modules, a device at position 5
@@ -494,7 +494,7 @@ namespace Belridor.Gulliver.ModelViews
                 }
                 value = GetPhaseValueForOnePhaseThreeWire(outputNumber);
             }
-            else if (device.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWire)
+            else if (device.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWires)
             {
                 if (device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceSecondaryType == EnclosureDeviceSecondaryType.XplinkOrXpressModule)
                 {

@@ -537,9 +537,6 @@ namespace Belridor.Gulliver.ModelViews
         DatabaseTransfer = 1,
         TransferToAllDevices = 2,
         TransferToFailedDevice = 3,
-        // members named by 047, written here; numbers not in the first commit
-        Components = 4,
-        InstantTransfer = 5
     }
     #endregion
 }

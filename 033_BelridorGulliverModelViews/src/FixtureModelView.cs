@@ -324,7 +324,7 @@ namespace Belridor.Gulliver.ModelViews
       {
         // False when no ballast is set or the ballast carries no BallastInfo; otherwise it asks
         // BallastCalculator whether this load type and ballast id support the 0.1% range.
-        return this.BallastInfo != null && this.BallastInfo.BallastInfo != null && BallastCalculator.IsDimmingRangeSupported(this.LoadType, this.BallastInfo.BallastInfo.Id, DimmingRangeType.ZeroPointOnePercent);
+        return this.BallastInfo != null && this.BallastInfo.BallastInfo != null && BallastCalculator.IsDimmingRangeSupported(this.LoadType, this.BallastInfo.BallastInfo.Id, DimmingRangeType.ZeroPointOne);
       }
     }
 

@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             if (propertyName == "PreferenceValue")
             {
-                if (this.Id == (uint)PreferenceInfoType.PreferenceInfo_QResiProtectedPresetEnabled) // ProtectedPresetEnabled
+                if (this.Id == (uint)PreferenceInfoType.Device_ProtectedPresetEnabled) // ProtectedPresetEnabled
                 {
                     // Group code 5 equals LOCKED_PRESET_PREFERENCE_GROUP. First throws
                     // InvalidOperationException if the group has no night light intensity
@@ -46,11 +46,11 @@ namespace Belridor.Gulliver.ModelViews
                     moduleView.displayPreferenceValue = moduleView.CalculateDisplayPreferenceValue();
                     moduleView.OnPropertyChanged("DisplayPreferenceValue");
                 }
-                else if (this.Id == (uint)PreferenceInfoType.PreferenceInfo_ProtectedPresetEnabled)
+                else if (this.Id == (uint)PreferenceInfoType.GrafikTHybridKeypadProtectedPresetEnabled)
                 {
                     // The QRESI protected preset value is looked up in the GrafikTHybridKeypads
                     // group.
-                    var moduleView = ModelViewCache.GetModelView<GlobalPreferenceModelView>(PreferenceGroup.Fetch(PreferenceEnumerations.PreferenceGroupType.GrafikTHybridKeypads.Code).ChildGlobalPreference.First(preference => preference.Id == (uint)PreferenceInfoType.PreferenceInfo_PROTECTED_PRESET_VALUE_FOR_QRESI)); // present value percentage
+                    var moduleView = ModelViewCache.GetModelView<GlobalPreferenceModelView>(PreferenceGroup.Fetch(PreferenceEnumerations.PreferenceGroupType.GrafikTHybridKeypads.Code).ChildGlobalPreference.First(preference => preference.Id == (uint)PreferenceInfoType.GrafikTHybridKeypadProtectedPresetLevel)); // present value percentage
                     moduleView.displayPreferenceValue = moduleView.CalculateDisplayPreferenceValue();
                     moduleView.OnPropertyChanged("DisplayPreferenceValue");
                 }
@@ -62,15 +62,15 @@ namespace Belridor.Gulliver.ModelViews
                     moduleView.displayPreferenceValue = moduleView.CalculateDisplayPreferenceValue();
                     moduleView.OnPropertyChanged("DisplayPreferenceValue");
                 }
-                else if (this.Id == (uint)PreferenceInfoType.PreferenceInfo_ProtectedPresetForSunnataFanControlEnabled)
+                else if (this.Id == (uint)PreferenceInfoType.ProtectedPresetEnabledForSunnataFanControl)
                 {
                    // The shared helper refreshes the global PRD fan speed view.
                    EnableProtectedPresetForSunnataFanControl();
                 }
-                else if (this.Id == (uint)PreferenceInfoType.PreferenceInfo_RFDarterProtectedPresetEnabled) // ProtectedPresetEnabled
+                else if (this.Id == (uint)PreferenceInfoType.ProtectedPresetEnabledForDartDimmer) // ProtectedPresetEnabled
                 {
                     // The PRD protected preset value is looked up in the RFDarterDimmers group.
-                    var moduleView = ModelViewCache.GetModelView<GlobalPreferenceModelView>(PreferenceGroup.Fetch(PreferenceEnumerations.PreferenceGroupType.RFDarterDimmers.Code).ChildGlobalPreference.First(preference => preference.Id == (uint)PreferenceInfoType.PreferenceInfo_PRD_ProtectedPresetValue)); // present value percentage
+                    var moduleView = ModelViewCache.GetModelView<GlobalPreferenceModelView>(PreferenceGroup.Fetch(PreferenceEnumerations.PreferenceGroupType.RFDarterDimmers.Code).ChildGlobalPreference.First(preference => preference.Id == (uint)PreferenceInfoType.ProtectedPresetLevelForDartDimmer)); // present value percentage
                     moduleView.displayPreferenceValue = moduleView.CalculateDisplayPreferenceValue();
                     moduleView.OnPropertyChanged("DisplayPreferenceValue");
                 }

@@ -180,7 +180,7 @@ public class NaturalLightOptimizerModelView : AssignableObjectModelViewBase, IPr
     {
         get
         {
-            return (this.ProgrammingModelView != null) ? this.ProgrammingModelView.LightingControlType : LightingControlType.None;
+            return (this.ProgrammingModelView != null) ? this.ProgrammingModelView.LightingControlType : LightingControlType.Unknown;
         }
 
         set

@@ -1056,7 +1056,7 @@ namespace Belridor.Gulliver.ModelViews
             get
             {
                 // Always None for an occupancy group.
-                return LightingControlType.None;
+                return LightingControlType.Unknown;
             }
             set => throw new NotSupportedException();
         }

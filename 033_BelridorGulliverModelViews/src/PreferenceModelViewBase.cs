@@ -245,8 +245,8 @@ namespace Belridor.Gulliver.ModelViews
                         }
                     }
                     else if (Id == (uint)PreferenceInfoType.PreferenceInfo_NightLightIntensity ||
-                        Id == (uint)PreferenceInfoType.PreferenceInfo_PROTECTED_PRESET_VALUE_FOR_QRESI ||
-                        Id == (uint)PreferenceInfoType.PreferenceInfo_PRD_ProtectedPresetValue) //NightLightIntensity or QRESI Protected Preset value
+                        Id == (uint)PreferenceInfoType.GrafikTHybridKeypadProtectedPresetLevel ||
+                        Id == (uint)PreferenceInfoType.ProtectedPresetLevelForDartDimmer) //NightLightIntensity or QRESI Protected Preset value
                     {
                         string userValue = value.ToString();
                         // Picks which preference set the enabling switch is written to: project
@@ -259,18 +259,18 @@ namespace Belridor.Gulliver.ModelViews
                         {
                             // Each protected preset level has its own enabling switch. Night light
                             // uses QResiDeviceAdvancedSettings, PRD uses RFDarterDimmers, and the
-                            // QRESI value uses PreferenceInfo_ProtectedPresetEnabled.
+                            // QRESI value uses GrafikTHybridKeypadProtectedPresetEnabled.
                             if (Id == (uint)PreferenceInfoType.PreferenceInfo_NightLightIntensity)
                             {
                                 PreferenceManagerModelView.GetInstance.SetPreferenceValue("QResiDeviceAdvancedSettings", "ProtectedPresetEnabled", MIN_PROTECTED_PRESET, refPreferenceTypes);
                             }
-                            else if (Id == (uint)PreferenceInfoType.PreferenceInfo_PRD_ProtectedPresetValue)
+                            else if (Id == (uint)PreferenceInfoType.ProtectedPresetLevelForDartDimmer)
                             {
                                 PreferenceManagerModelView.GetInstance.SetPreferenceValue("RFDarterDimmers", "ProtectedPresetEnabledForDartDimmer", MIN_PROTECTED_PRESET, refPreferenceTypes);
                             }
                             else
                             {
-                                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.PreferenceInfo_ProtectedPresetEnabled, refPreferenceTypes, MIN_PROTECTED_PRESET);
+                                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.GrafikTHybridKeypadProtectedPresetEnabled, refPreferenceTypes, MIN_PROTECTED_PRESET);
                             }
                             displayPreferenceValue = value;
                         }
@@ -296,13 +296,13 @@ namespace Belridor.Gulliver.ModelViews
                                 {
                                     PreferenceManagerModelView.GetInstance.SetPreferenceValue("QResiDeviceAdvancedSettings", "ProtectedPresetEnabled", 1, refPreferenceTypes);
                                 }
-                                else if (Id == (uint)PreferenceInfoType.PreferenceInfo_PRD_ProtectedPresetValue)
+                                else if (Id == (uint)PreferenceInfoType.ProtectedPresetLevelForDartDimmer)
                                 {
                                     PreferenceManagerModelView.GetInstance.SetPreferenceValue("RFDarterDimmers", "ProtectedPresetEnabledForDartDimmer", 1, refPreferenceTypes);
                                 }
                                 else
                                 {
-                                    PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.PreferenceInfo_ProtectedPresetEnabled, refPreferenceTypes, 1);
+                                    PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.GrafikTHybridKeypadProtectedPresetEnabled, refPreferenceTypes, 1);
                                 }
                                 // The display is normalized to the culture's percent form whether
                                 // or not the user typed the symbol.
@@ -464,15 +464,15 @@ namespace Belridor.Gulliver.ModelViews
                         return presetPreference.ToString();
                     }
                 case PreferenceInfoType.PreferenceInfo_NightLightIntensity: //NightLightIntensity     
-                case PreferenceInfoType.PreferenceInfo_PROTECTED_PRESET_VALUE_FOR_QRESI: //QRESI Protected Preset value
-                case PreferenceInfoType.PreferenceInfo_PRD_ProtectedPresetValue:
+                case PreferenceInfoType.GrafikTHybridKeypadProtectedPresetLevel: //QRESI Protected Preset value
+                case PreferenceInfoType.ProtectedPresetLevelForDartDimmer:
                     {
                         // Shows Off when the matching enabling switch reads 0. The (int) casts
                         // need the manager to return a boxed int, and Convert.ToBoolean treats any
                         // non-zero value as enabled.
                         if ((this.Id == (uint)PreferenceInfoType.PreferenceInfo_NightLightIntensity && !Convert.ToBoolean((int)PreferenceManagerModelView.GetInstance.GetPreferenceValue("QResiDeviceAdvancedSettings", "ProtectedPresetEnabled", requestingtype))) ||
-                            (this.Id == (uint)PreferenceInfoType.PreferenceInfo_PROTECTED_PRESET_VALUE_FOR_QRESI && !Convert.ToBoolean((int)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.PreferenceInfo_ProtectedPresetEnabled, requestingtype))) ||
-                            (this.Id == (uint)PreferenceInfoType.PreferenceInfo_PRD_ProtectedPresetValue && !Convert.ToBoolean((int)PreferenceManagerModelView.GetInstance.GetPreferenceValue("RFDarterDimmers", "ProtectedPresetEnabledForDartDimmer", requestingtype))))
+                            (this.Id == (uint)PreferenceInfoType.GrafikTHybridKeypadProtectedPresetLevel && !Convert.ToBoolean((int)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.GrafikTHybridKeypadProtectedPresetEnabled, requestingtype))) ||
+                            (this.Id == (uint)PreferenceInfoType.ProtectedPresetLevelForDartDimmer && !Convert.ToBoolean((int)PreferenceManagerModelView.GetInstance.GetPreferenceValue("RFDarterDimmers", "ProtectedPresetEnabledForDartDimmer", requestingtype))))
                         {
                             return BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.OFF);
                         }
@@ -616,8 +616,8 @@ namespace Belridor.Gulliver.ModelViews
                     this.DisplayPreferenceValue = this.underlyingPreference.PreferenceValue;
                 }
 
-                else if (this.Id == (uint)PreferenceInfoType.PreferenceInfo_NightLightIntensity || this.Id == (uint)PreferenceInfoType.PreferenceInfo_PRD_ProtectedPresetValue ||
-                    this.Id == (uint)PreferenceInfoType.PreferenceInfo_PROTECTED_PRESET_VALUE_FOR_QRESI || this.Id == (uint)PreferenceInfoType.PreferenceInfo_DelayTime ||
+                else if (this.Id == (uint)PreferenceInfoType.PreferenceInfo_NightLightIntensity || this.Id == (uint)PreferenceInfoType.ProtectedPresetLevelForDartDimmer ||
+                    this.Id == (uint)PreferenceInfoType.GrafikTHybridKeypadProtectedPresetLevel || this.Id == (uint)PreferenceInfoType.PreferenceInfo_DelayTime ||
                     this.Id == (uint)PreferenceInfoType.PreferenceInfo_QMinDuration || this.Id == (uint)PreferenceInfoType.PreferenceInfo_FanSpeedOption ||
                     this.Id == (uint)PreferenceInfoType.PreferenceInfo_PRD_FanSpeedOption ||
                     this.Id == (uint)PreferenceInfoType.PreferenceInfo_QThresholdForDelayFeature || this.Id == (uint)PreferenceInfoType.PreferenceInfo_Threshold)

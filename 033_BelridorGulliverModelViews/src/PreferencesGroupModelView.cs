@@ -521,15 +521,15 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         /// <summary>
-        /// Offers On, Off and Automatic, in that display order.
+        /// Offers Fixed, Off and BasedOnAmbientLight, in that display order.
         /// </summary>
         public ICollection FillALDCollection()
         {
             return new List<PreferenceEnumerations.PalladiomTStatAmbientLightOptions>()
             {
-                PreferenceEnumerations.PalladiomTStatAmbientLightOptions.On,
+                PreferenceEnumerations.PalladiomTStatAmbientLightOptions.Fixed,
                 PreferenceEnumerations.PalladiomTStatAmbientLightOptions.Off,
-                PreferenceEnumerations.PalladiomTStatAmbientLightOptions.Automatic
+                PreferenceEnumerations.PalladiomTStatAmbientLightOptions.BasedOnAmbientLight
             };
         }
 

@@ -105,7 +105,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
-                return this.ProgrammingModelView != null ? ProgrammingModelView.LightingControlType : LightingControlType.NoneType;
+                return this.ProgrammingModelView != null ? ProgrammingModelView.LightingControlType : LightingControlType.Unknown;
             }
 
             set

@@ -984,7 +984,7 @@ namespace Belridor.Gulliver.ModelViews
             get
             {
                 bool retVal = false;
-                var pref = PreferenceManager.Instance.GetPreference(PreferenceInfoType.Project_IsBelridorSupportFile, PreferenceTypes.Project);
+                var pref = PreferenceManager.Instance.GetPreference(PreferenceInfoType.IsSupportProject, PreferenceTypes.Project);
                 if (pref != null)
                 {
                     retVal = (bool)pref.PreferenceValue;
@@ -2194,7 +2194,7 @@ namespace Belridor.Gulliver.ModelViews
                 // it must be a boolean.
                 bool retVal = false;
                 // Get Instance
-                var pref = PreferenceManagerModelView.GetInstance.GetProjectPreference(PreferenceInfoType.Project_IsQedQ96);
+                var pref = PreferenceManagerModelView.GetInstance.GetProjectPreference(PreferenceInfoType.QEDShadesQ96FeatureEnabled);
                 if (pref != null)
                 {
                     retVal = (bool)pref.PreferenceValue;
@@ -2204,11 +2204,11 @@ namespace Belridor.Gulliver.ModelViews
             set
             {
                 // Set Instance
-                if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.Project_IsQedQ96))
+                if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.QEDShadesQ96FeatureEnabled))
                 {
                     // The setter writes only when the preference already exists; otherwise the
                     // value is dropped and no event is raised.
-                    PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.Project_IsQedQ96, PreferenceTypes.Project, value);
+                    PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.QEDShadesQ96FeatureEnabled, PreferenceTypes.Project, value);
                     RaisePropertyChangedEvent("IsQedQ96FeatureEnabled");
                 }
 
@@ -2225,7 +2225,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 bool retVal = false;
                 // Get Instance
-                var pref = PreferenceManagerModelView.GetInstance.GetProjectPreference(PreferenceInfoType.Project_IsHWIKeypadIncluded);
+                var pref = PreferenceManagerModelView.GetInstance.GetProjectPreference(PreferenceInfoType.HWQSIlluminationKeypadsFeatureEnabled);
                 if (pref != null)
                 {
                     retVal = (bool)pref.PreferenceValue;
@@ -2236,9 +2236,9 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // Same rule as the Q96 setter: no existing preference means the assignment has no
                 // effect.
-                if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.Project_IsHWIKeypadIncluded))
+                if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.HWQSIlluminationKeypadsFeatureEnabled))
                 {
-                    PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.Project_IsHWIKeypadIncluded, PreferenceTypes.Project, value);
+                    PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.HWQSIlluminationKeypadsFeatureEnabled, PreferenceTypes.Project, value);
                     RaisePropertyChangedEvent("IsHWIKeypadsFeatureEnabled");
                 }
 
@@ -2906,7 +2906,7 @@ namespace Belridor.Gulliver.ModelViews
         /// Casts the stored length unit preference to MeasurementUnit and compares it with Sl; a
         /// missing or non-enum value fails the cast.
         /// </summary>
-        public bool IsMetricSystemEnabled => (MeasurementUnit)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Design_LengthUnits, PreferenceTypes.Project) == MeasurementUnit.Sl;
+        public bool IsMetricSystemEnabled => (MeasurementUnit)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.MeasurementUnit, PreferenceTypes.Project) == MeasurementUnit.Sl;
 
         public static IEnumerable<ChannelInfo> DefaultRFChannels => Project.DefaultRFChannels;
         public static bool IsAnyRFChannelUnassigned => Project.IsAnyRFChannelFree();
@@ -4264,19 +4264,19 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // Each installer field goes to its country-level global company preference through
                 // SetGlobalPreference, which leaves filled preferences untouched.
-                this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_Company, primaryInstaller.Company);
-                this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_CellNumber, primaryInstaller.CellNumber);
-                this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_EmailAddress, primaryInstaller.EmailAddress);
+                this.SetGlobalPreference(PreferenceInfoType.InstallerCompanyName, primaryInstaller.Company);
+                this.SetGlobalPreference(PreferenceInfoType.InstallerCellphoneNumber, primaryInstaller.CellNumber);
+                this.SetGlobalPreference(PreferenceInfoType.InstallerEmailAddress, primaryInstaller.EmailAddress);
                 this.SetGlobalPreference(PreferenceInfoType.InstallerName, primaryInstaller.ContactName);
-                this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_Notes, primaryInstaller.Notes);
-                this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_Address, primaryInstaller.Address);
-                this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_PhoneNumber, primaryInstaller.PhoneNumber);
-                this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_WebAddress, primaryInstaller.URL);
+                this.SetGlobalPreference(PreferenceInfoType.InstallerNotes, primaryInstaller.Notes);
+                this.SetGlobalPreference(PreferenceInfoType.InstallerPostalAddress, primaryInstaller.Address);
+                this.SetGlobalPreference(PreferenceInfoType.InstallerTelephoneNumber, primaryInstaller.PhoneNumber);
+                this.SetGlobalPreference(PreferenceInfoType.InstallerURL, primaryInstaller.URL);
                 this.SetGlobalPreference(PreferenceInfoType.ProjectName, primaryInstaller.ProjectName);
-                this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_CompanyContactName, primaryInstaller.CompanyContactName);
-                this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_CompanyContactJobTitle, primaryInstaller.CompanyContactJobTitle);
-                this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_EmergencyPhoneNumber, primaryInstaller.EmergencyPhoneNumber);
-                this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_EmergencyEmailAddress, primaryInstaller.EmergencyEmailAddress);
+                this.SetGlobalPreference(PreferenceInfoType.InstallerCompanyContactName, primaryInstaller.CompanyContactName);
+                this.SetGlobalPreference(PreferenceInfoType.InstallerCompanyContactJobTitle, primaryInstaller.CompanyContactJobTitle);
+                this.SetGlobalPreference(PreferenceInfoType.InstallerEmergencyPhoneNumber, primaryInstaller.EmergencyPhoneNumber);
+                this.SetGlobalPreference(PreferenceInfoType.InstallerEmergencyEmailAddress, primaryInstaller.EmergencyEmailAddress);
             }
         }
 
@@ -4545,7 +4545,7 @@ namespace Belridor.Gulliver.ModelViews
                                 {
                                     // DMX schedule templates open on the Cue view option.
                                     ReportTemplateModelView reportTemplateModelView = this.AddNewReportTemplateModelView(reportFunctionInfo);
-                                    reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.DMXReport_ViewOption).Value = PreferenceEnumerations.DMXScheduleReportViewOptions.Cue.ToString();
+                                    reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.DMXScheduleReportViewOption).Value = PreferenceEnumerations.DMXScheduleReportViewOptions.Cue.ToString();
                                     return reportTemplateModelView;
                                 }
                             case ReportFunctionType.LoadScheduleReport:
@@ -4554,12 +4554,12 @@ namespace Belridor.Gulliver.ModelViews
                                     // stored value is converted to text, parsed as an integer,
                                     // turned into the enum and stored as the enum's name.
                                     ReportTemplateModelView reportTemplateModelView = this.AddNewReportTemplateModelView(reportFunctionInfo);
-                                    ReportTemplateParameterValueModelView viewOption = reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ShowLoadScheduleReportFilterBy);
+                                    ReportTemplateParameterValueModelView viewOption = reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.LoadScheduleReportViewOption);
                                     var prefValue = System.Convert.ToInt32(PreferenceManagerModelView.GetInstance.GetPreferenceValue("ShowLoadScheduleReportViewOptions", "LoadScheduleReportViewOptions", PreferenceTypes.Project).ToString());
                                     viewOption.Value = ((PreferenceEnumerations.LoadScheduleReportViewOptions)Enum.ToObject(typeof(PreferenceEnumerations.LoadScheduleReportViewOptions), prefValue)).ToString();
 
-                                    ReportTemplateParameterValueModelView viewOption2 = reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ShowLoadScheduleReportSortBy);
-                                    prefValue = System.Convert.ToInt32(PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.Default_PreferenceValue_ForLoadScheduleReport_SortOption, PreferenceTypes.Project).ToString());
+                                    ReportTemplateParameterValueModelView viewOption2 = reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.LoadScheduleReportSortOption);
+                                    prefValue = System.Convert.ToInt32(PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.LoadScheduleReportSortOptions, PreferenceTypes.Project).ToString());
                                     viewOption2.Value = ((PreferenceEnumerations.LoadScheduleReportSortOptions)Enum.ToObject(typeof(PreferenceEnumerations.LoadScheduleReportSortOptions), prefValue)).ToString();
 
                                     return reportTemplateModelView;
@@ -4569,7 +4569,7 @@ namespace Belridor.Gulliver.ModelViews
                                     ReportTemplateModelView reportTemplateModelView = this.AddNewReportTemplateModelView(reportFunctionInfo);
                                     // Same conversion as the load schedule filter, using the
                                     // devices report view preference.
-                                    ReportTemplateParameterValueModelView viewOption = reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ShowDevicesReportFilterBy);
+                                    ReportTemplateParameterValueModelView viewOption = reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.DevicesReportViewOption);
                                     var prefValue = System.Convert.ToInt32(PreferenceManagerModelView.GetInstance.GetPreferenceValue("ShowDevicesReportViewOptions", "DevicesReportViewOptions", PreferenceTypes.Project).ToString());
                                     viewOption.Value = ((PreferenceEnumerations.DevicesReportViewOptions)Enum.ToObject(typeof(PreferenceEnumerations.DevicesReportViewOptions), prefValue)).ToString();
                                     return reportTemplateModelView;
@@ -4578,7 +4578,7 @@ namespace Belridor.Gulliver.ModelViews
                                 {
                                     ReportTemplateModelView reportTemplateModelView = this.AddNewReportTemplateModelView(reportFunctionInfo);
                                     // Shade schedule templates open filtered by Address.
-                                    reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ShowShadeScheduleReportFilterBy).Value = PreferenceEnumerations.ShadeScheduleReportViewOptions.Address.ToString();
+                                    reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ShadeScheduleReportViewOption).Value = PreferenceEnumerations.ShadeScheduleReportViewOptions.Address.ToString();
                                     return reportTemplateModelView;
                                 }
                             case ReportFunctionType.CCAPlot:
@@ -4588,7 +4588,7 @@ namespace Belridor.Gulliver.ModelViews
                                     // HideDevicesWithoutEngraving preference of 0 stores "True",
                                     // any other number stores "False".
                                     ReportTemplateModelView reportTemplateModelView = this.AddNewReportTemplateModelView(reportFunctionInfo);
-                                    reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ShowLoadSchedulePreferenceValue).Value = (int.Parse(PreferenceManagerModelView.GetInstance.GetPreferenceValue("EngravingReportPrintOptionPreferenceGroup", "HideDevicesWithoutEngraving", PreferenceTypes.Project).ToString()) == 0).ToString();
+                                    reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ControlStationsWithoutEngravingFilter).Value = (int.Parse(PreferenceManagerModelView.GetInstance.GetPreferenceValue("EngravingReportPrintOptionPreferenceGroup", "HideDevicesWithoutEngraving", PreferenceTypes.Project).ToString()) == 0).ToString();
                                     return reportTemplateModelView;
                                 }
                             case ReportFunctionType.AreaSheet:
@@ -4617,7 +4617,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             if (reportFunction == ReportFunctionType.CCAPlot || reportFunction == ReportFunctionType.AutocadBuildingArchitectLowVoltageCCAPlot)
             {
-                reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ShowLoadSchedulePreferenceValue).Value = (int.Parse(PreferenceManagerModelView.GetInstance.GetPreferenceValue("EngravingReportPrintOptionPreferenceGroup", "HideDevicesWithoutEngraving", PreferenceTypes.Project).ToString()) == 0).ToString();
+                reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ControlStationsWithoutEngravingFilter).Value = (int.Parse(PreferenceManagerModelView.GetInstance.GetPreferenceValue("EngravingReportPrintOptionPreferenceGroup", "HideDevicesWithoutEngraving", PreferenceTypes.Project).ToString()) == 0).ToString();
             }
         }
 

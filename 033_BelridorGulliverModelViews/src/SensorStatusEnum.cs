@@ -26,10 +26,7 @@ namespace Belridor.Gulliver.ModelViews
         Updating = 0x20,
         // members named by 047, written here; numbers not in the first commit
         All = 0x40,
-        ConnectionError = 0x80,
         Failed = 0x100,
-        Inactive = 0x200,
-        OK = 0x400,
         Pending = 0x800,
         Stale = 0x1000
     }

@@ -64,10 +64,10 @@ namespace Belridor.Gulliver.ModelViews
                 PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.IsSupportProject, PreferenceTypes.Boolean, true);
             }
 
-            if (PreferenceManager.Instance.DoesPreferenceExist(PreferenceInfoType.Cloud_IsCustomerDataSyncingEnabled))
+            if (PreferenceManager.Instance.DoesPreferenceExist(PreferenceInfoType.IsCloudSyncEnabled))
             {
                 changedValues.isCloudSyncEnabled = ProjectModelView.GetInstance.EnableCloudSync;
-                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Cloud_IsCustomerDataSyncingEnabled, PreferenceTypes.Boolean, false);
+                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.IsCloudSyncEnabled, PreferenceTypes.Boolean, false);
             }
             // Only the first processor system's keys are cleared and later restored.
             var processSystem = project.AllProcessorSystems.FirstOrDefault();
@@ -92,8 +92,8 @@ namespace Belridor.Gulliver.ModelViews
             if (PreferenceManager.Instance.DoesPreferenceExist(PreferenceInfoType.IsSupportProject))
                 PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.IsSupportProject, PreferenceTypes.Boolean, changedValues.isSupportFile);
 
-            if (PreferenceManager.Instance.DoesPreferenceExist(PreferenceInfoType.Cloud_IsCustomerDataSyncingEnabled))
-                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Cloud_IsCustomerDataSyncingEnabled, PreferenceTypes.Boolean, changedValues.isCloudSyncEnabled);
+            if (PreferenceManager.Instance.DoesPreferenceExist(PreferenceInfoType.IsCloudSyncEnabled))
+                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.IsCloudSyncEnabled, PreferenceTypes.Boolean, changedValues.isCloudSyncEnabled);
 
             var project = Project.Fetch();
             var processSystem = project.AllProcessorSystems.FirstOrDefault();

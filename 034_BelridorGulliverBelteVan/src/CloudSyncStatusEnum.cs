@@ -36,9 +36,7 @@ namespace Belridor.Gulliver.BelteVan
         // members named by 047, written here; numbers not in the first commit
         InSync = 9,
         NonAccessiblePlace = 10,
-        UserDoesNotHaveAccessToPlace = 11,
-        // named by 047's place sync (PlaceIntegrationSyncHelper): the cloud's system cluster belongs to another place
-        SystemClusterMismatch = 12
+        UserDoesNotHaveAccessToPlace = 11
     }
 
     public interface ISyncStatusObserver

@@ -12,7 +12,6 @@ namespace Belridor.Services.Core.LAPFramework
         AADB = 3,
         BelridorOverLan = 4,
         Cloud = 5,
-        CloudClient = 6,
         Lan = 9,
         Local = 11,
         RealTime = 13,

@@ -13,8 +13,5 @@ namespace Belridor.Services.Core.LAPFramework
 		ServerError,
 		NoResponse,
 		Unexpected,
-		// members named by 047, written here; numbers not in the first commit
-		ConnectionFailed = 8,
-		Success = 9
 	}
 }

@@ -10,8 +10,5 @@ namespace Belridor.Services.Core.LAPFramework
 		Complete,
 		Canceled,
 		Failed,
-		// members named by 047, written here; numbers not in the first commit
-		Completed = 5,
-		Stopped = 6
 	}
 }

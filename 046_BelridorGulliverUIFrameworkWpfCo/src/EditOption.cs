@@ -19,7 +19,6 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
 		DeleteRow = 0x40,
 		Edit = 0x80,
 		Select = 0x100,
-		ShowPasteSpecialDialog = 0x200,
 		Zone = 0x400
 	}
 }

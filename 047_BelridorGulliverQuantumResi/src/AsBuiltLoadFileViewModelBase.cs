@@ -229,7 +229,7 @@ namespace Belridor.Gulliver.QuantumResi
                 // Confirmation is asked only for a file that loaded successfully and when
                 // CanShowDeleteWarning allows it; otherwise result stays None and the delete goes
                 // ahead without asking.
-                if (projectFile.FileLoadActionStatus == ActionStatus.Valid && CanShowDeleteWarning)
+                if (projectFile.FileLoadActionStatus == ActionStatus.Successful && CanShowDeleteWarning)
                 {
                     // The prompt text is formatted with the file's SortOrder, and Cancel is the
                     // prominent button.
@@ -354,7 +354,7 @@ namespace Belridor.Gulliver.QuantumResi
             // The manager's status is copied as is; the step status is recomputed after the error
             // text is set.
             projectFile.FileLoadActionStatus = result.Status;
-            if (result.Status == ActionStatus.Error)
+            if (result.Status == ActionStatus.Failed)
             {
                 // I/O failures get a fixed localized text instead of the exception's message;
                 // other errors show the manager's message.
@@ -392,21 +392,21 @@ namespace Belridor.Gulliver.QuantumResi
 
         protected virtual ActionStatus UpdateWizardStepActionStatus()
         {
-            // Priority is NotCompleted, then Error, then Valid, and an empty list gives None.
-            // Example: statuses {Valid, Error} give Error, while {Valid, NotCompleted, Error} give
+            // Priority is NotCompleted, then Failed, then Successful, and an empty list gives None.
+            // Example: statuses {Successful, Failed} give Failed, while {Successful, NotCompleted, Failed} give
             // NotCompleted.
             ActionStatus qStepStatus = ActionStatus.None;
             if (ProjectFiles.Any(file => file.FileLoadActionStatus == ActionStatus.NotCompleted))
             {
                 qStepStatus = ActionStatus.NotCompleted;
             }
-            else if (ProjectFiles.Any(file => file.FileLoadActionStatus == ActionStatus.Error))
+            else if (ProjectFiles.Any(file => file.FileLoadActionStatus == ActionStatus.Failed))
             {
-                qStepStatus = ActionStatus.Error;
+                qStepStatus = ActionStatus.Failed;
             }
-            else if (ProjectFiles.Any(file => file.FileLoadActionStatus == ActionStatus.Valid))
+            else if (ProjectFiles.Any(file => file.FileLoadActionStatus == ActionStatus.Successful))
             {
-                qStepStatus = ActionStatus.Valid;
+                qStepStatus = ActionStatus.Successful;
             }
 
             AsBuiltWizardStep.AsBuiltStepStatus = qStepStatus;

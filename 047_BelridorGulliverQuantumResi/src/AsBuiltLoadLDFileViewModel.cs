@@ -31,7 +31,7 @@ namespace Belridor.Gulliver.QuantumResi
         /// Deleting a loaded design file asks for confirmation only when the Q-file step has a
         /// valid file.
         /// </summary>
-        protected override bool CanShowDeleteWarning => Singleton<AsBuiltWizardViewCommonData>.Instance.QFileDisplayInfos.Any(fileInfo => fileInfo.FileLoadActionStatus == ActionStatus.Valid);
+        protected override bool CanShowDeleteWarning => Singleton<AsBuiltWizardViewCommonData>.Instance.QFileDisplayInfos.Any(fileInfo => fileInfo.FileLoadActionStatus == ActionStatus.Successful);
 
         public override IndexedItemObservableCollection<ProjectFileDisplayInfo> ProjectFiles => Singleton<AsBuiltWizardViewCommonData>.Instance.BelridorDesignerFileInfos;
 

@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.QuantumResi
         /// <summary>
         /// Deleting a loaded Q file asks for confirmation only when some design file has loaded.
         /// </summary>
-        protected override bool CanShowDeleteWarning => Singleton<AsBuiltWizardViewCommonData>.Instance.BelridorDesignerFileInfos.Any(fileInfo => fileInfo.FileLoadActionStatus == ActionStatus.Valid);
+        protected override bool CanShowDeleteWarning => Singleton<AsBuiltWizardViewCommonData>.Instance.BelridorDesignerFileInfos.Any(fileInfo => fileInfo.FileLoadActionStatus == ActionStatus.Successful);
 
         public override IndexedItemObservableCollection<ProjectFileDisplayInfo> ProjectFiles => Singleton<AsBuiltWizardViewCommonData>.Instance.QFileDisplayInfos;
 
@@ -97,7 +97,7 @@ namespace Belridor.Gulliver.QuantumResi
             base.OnProjectFileLoadCompleted(result);
             // Checked after the base recomputes the step status; Valid needs every file Valid,
             // which here means the single Q file loaded.
-            if (AsBuiltWizardStep.AsBuiltStepStatus == ActionStatus.Valid)
+            if (AsBuiltWizardStep.AsBuiltStepStatus == ActionStatus.Successful)
             {
                 AsBuiltWizardStep.IsExpanded = false;
             }

@@ -123,13 +123,13 @@ namespace Belridor.Gulliver.QuantumResi
         /// </summary>
         private bool CanExecuteMergeAndCreate(object arg)
         {
-            return AsBuiltWizardStep.AsBuiltStepStatus != ActionStatus.Success &&
+            return AsBuiltWizardStep.AsBuiltStepStatus != ActionStatus.Successful &&
                     CanPerformOperation(arg);
         }
 
         private bool CanExecuteSaveAs(object arg)
         {
-            return AsBuiltWizardStep.AsBuiltStepStatus == ActionStatus.Success && 
+            return AsBuiltWizardStep.AsBuiltStepStatus == ActionStatus.Successful && 
                     CanPerformOperation(arg);
         }
 
@@ -233,7 +233,7 @@ namespace Belridor.Gulliver.QuantumResi
         {
             // Cleared before the failure check, so the busy state ends even when the save fails.
             IsSaveInProgress = false;
-            if (result.Status == ActionStatus.Failure)
+            if (result.Status == ActionStatus.Failed)
             {
                 // A failure rethrows the result's exception, so neither the MRU entry nor the
                 // saved flag is set.
@@ -252,7 +252,7 @@ namespace Belridor.Gulliver.QuantumResi
             AsBuiltWizardStep.AsBuiltStepStatus = result.Status;
             // The dialog opens automatically only when all three hold: the merge succeeded, the
             // project is not already saved, and the user did not stop the merge.
-            if (AsBuiltWizardStep.AsBuiltStepStatus == ActionStatus.Success && 
+            if (AsBuiltWizardStep.AsBuiltStepStatus == ActionStatus.Successful && 
                 !Singleton<AsBuiltWizardViewCommonData>.Instance.IsMergedProjectAlreadySaved && 
                 canSaveAfterMergeComplete)
             {

@@ -417,7 +417,7 @@ namespace Belridor.Gulliver.QuantumResi
                case AsBuiltStepType.MapFloors:
                   stepToBeUpdated = GetAsBuiltStep(AsBuiltStepType.MergeFile);
                   stepToBeUpdated.AsBuiltStepStatus = ActionStatus.NotStarted;
-                  if (step.AsBuiltStepStatus == ActionStatus.Completed)
+                  if (step.AsBuiltStepStatus == ActionStatus.Successful)
                   {
                      stepToBeUpdated.IsExpanded = true;
                   }
@@ -441,8 +441,8 @@ namespace Belridor.Gulliver.QuantumResi
 
 
 
-         if (loadQFileStep.AsBuiltStepStatus == ActionStatus.Completed
-             && loadLDFileStep.AsBuiltStepStatus == ActionStatus.Completed && mapFloorsStep.AsBuiltStepStatus == ActionStatus.Completed)
+         if (loadQFileStep.AsBuiltStepStatus == ActionStatus.Successful
+             && loadLDFileStep.AsBuiltStepStatus == ActionStatus.Successful && mapFloorsStep.AsBuiltStepStatus == ActionStatus.Successful)
          {
             mergeStep.IsEnabled = true;
          }
@@ -461,7 +461,7 @@ namespace Belridor.Gulliver.QuantumResi
          {
             loadQFileStep.IsEnabled = true;
             loadLDFileStep.IsEnabled = true;
-            mapFloorsStep.IsEnabled = loadLDFileStep.AsBuiltStepStatus == ActionStatus.Completed && loadQFileStep.AsBuiltStepStatus == ActionStatus.Completed;
+            mapFloorsStep.IsEnabled = loadLDFileStep.AsBuiltStepStatus == ActionStatus.Successful && loadQFileStep.AsBuiltStepStatus == ActionStatus.Successful;
          }
       }
 
@@ -486,7 +486,7 @@ namespace Belridor.Gulliver.QuantumResi
       private void UpdateFloorMapStep(AsBuiltWizardStep step, AsBuiltStepType otherLoadFileStep)
       {
          AsBuiltWizardStep mapFloorsStep = GetAsBuiltStep(AsBuiltStepType.MapFloors);
-         if (step.AsBuiltStepStatus == ActionStatus.Completed && GetAsBuiltStep(otherLoadFileStep).AsBuiltStepStatus == ActionStatus.Completed)
+         if (step.AsBuiltStepStatus == ActionStatus.Successful && GetAsBuiltStep(otherLoadFileStep).AsBuiltStepStatus == ActionStatus.Successful)
          {
             mapFloorsStep.IsExpanded = true;
             mapFloorsStep.AsBuiltStepStatus = ActionStatus.InProgress;
@@ -528,7 +528,7 @@ namespace Belridor.Gulliver.QuantumResi
             }
             // Once no remaining designer file has Completed its load, every match is cleared,
             // including the Q-Designer side.
-            if (!belridorDesignerFileInfos.Any((file) => file.FileLoadActionStatus == ActionStatus.Completed))
+            if (!belridorDesignerFileInfos.Any((file) => file.FileLoadActionStatus == ActionStatus.Successful))
             {
                MatchedFloorInfos.Clear();
             }
@@ -561,7 +561,7 @@ namespace Belridor.Gulliver.QuantumResi
          if (e.Action is NotifyCollectionChangedAction.Add or NotifyCollectionChangedAction.Remove)
          {
             AsBuiltWizardStep mergeStep = GetAsBuiltStep(AsBuiltStepType.MergeFile);
-            if (mergeStep.AsBuiltStepStatus == ActionStatus.Completed)
+            if (mergeStep.AsBuiltStepStatus == ActionStatus.Successful)
             {
                mergeStep.AsBuiltStepStatus = ActionStatus.NotStarted; // to enable merge once floor mapping is changed
             }
@@ -620,15 +620,15 @@ namespace Belridor.Gulliver.QuantumResi
                IQuantumDomainObjectProvider qDesignProvider = null;
                // Matching runs only when at least one file on each side is loaded; the Q-Designer
                // provider is the one whose path equals the first Q file's path, ignoring case.
-               if (QFileDisplayInfos.Any((file) => file.FileLoadActionStatus == ActionStatus.Completed)
-                   && BelridorDesignerFileInfos.Any((file) => file.FileLoadActionStatus == ActionStatus.Completed))
+               if (QFileDisplayInfos.Any((file) => file.FileLoadActionStatus == ActionStatus.Successful)
+                   && BelridorDesignerFileInfos.Any((file) => file.FileLoadActionStatus == ActionStatus.Successful))
                {
                   qDesignProvider = Singleton<AsBuiltMergeManager>.Instance.DataProviders.FirstOrDefault((provider) =>
                      string.Equals(provider.ProjectFilePath, QFileDisplayInfos[0].FilePath, StringComparison.OrdinalIgnoreCase)) as IQuantumDomainObjectProvider;
                   // For each loaded designer file, sheets are read on the background thread, and
                   // pool updates are marshalled to the UI thread. A floor is skipped if the pool
                   // already has the same ID from the same file object.
-                  foreach (ProjectFileDisplayInfo ldFile in BelridorDesignerFileInfos.Where((file) => file.FileLoadActionStatus == ActionStatus.Completed))
+                  foreach (ProjectFileDisplayInfo ldFile in BelridorDesignerFileInfos.Where((file) => file.FileLoadActionStatus == ActionStatus.Successful))
                   {
                      ILDPlusDomainObjectProvider? ldPlusProvider = Singleton<AsBuiltMergeManager>.Instance.DataProviders
                          .FirstOrDefault((provider) => string.Equals(provider.ProjectFilePath, ldFile.FilePath, StringComparison.OrdinalIgnoreCase)) as ILDPlusDomainObjectProvider;
@@ -696,7 +696,7 @@ namespace Belridor.Gulliver.QuantumResi
                   // Setting Completed re-enters Step_PropertyChanged, which resets merge, expands
                   // it and re-enables the earlier steps through UpdateSteps, before subscribers
                   // are notified.
-                  GetAsBuiltStep(AsBuiltStepType.MapFloors).AsBuiltStepStatus = ActionStatus.Completed;
+                  GetAsBuiltStep(AsBuiltStepType.MapFloors).AsBuiltStepStatus = ActionStatus.Successful;
                   if (OnAutoGenerateFloorMatching != null)
                   {
                      OnAutoGenerateFloorMatching();

@@ -129,7 +129,7 @@ public class AsBuiltWizardViewModel : ViewModelBase
     private bool IsSaveWarningRequired()
     {
         return !isWizardClosing && !Singleton<AsBuiltWizardViewCommonData>.Instance.IsMergedProjectAlreadySaved &&
-            AsBuiltWizardSteps.Any(step => step.AsBuiltStepType == AsBuiltStepType.MapFloors && step.AsBuiltStepStatus == ActionStatus.Success);
+            AsBuiltWizardSteps.Any(step => step.AsBuiltStepType == AsBuiltStepType.MapFloors && step.AsBuiltStepStatus == ActionStatus.Successful);
     }
 
     private void CancelClosingWizard() // To cancel closing the wizard

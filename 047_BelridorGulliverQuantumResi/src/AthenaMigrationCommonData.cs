@@ -101,7 +101,7 @@ namespace Belridor.Gulliver.QuantumResi
         /// Intializes a new instance of the <see cref="AthenaMigrationCommonData"/> class.
         /// </summary>
         private AthenaMigrationCommonData()
-            => (EnableCloudSync, EnableUsageTrackingFromPlaceAPI) = (GetDefaultPreferenceValue(PreferenceInfoType.CloudSyncOnOff), GetDefaultPreferenceValue(PreferenceInfoType.LAPCloudSyncOnOff));
+            => (EnableCloudSync, EnableUsageTrackingFromPlaceAPI) = (GetDefaultPreferenceValue(PreferenceInfoType.IsCloudSyncEnabled), GetDefaultPreferenceValue(PreferenceInfoType.IsUsageTrackingEnabled));
 
         #region Public Properties
 

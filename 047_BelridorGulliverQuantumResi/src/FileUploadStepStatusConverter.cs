@@ -26,13 +26,13 @@ namespace Belridor.Gulliver.QuantumResi
 				if (asBuiltWizardStep.AsBuiltStepType == AsBuiltStepType.LoadQFile)
 				{
 					list = (from fileInfo in Singleton<AsBuiltWizardViewCommonData>.Instance.QFileDisplayInfos
-						where fileInfo.FileLoadActionStatus == ActionStatus.Success
+						where fileInfo.FileLoadActionStatus == ActionStatus.Successful
 						select fileInfo).ToList();
 				}
 				else if (asBuiltWizardStep.AsBuiltStepType == AsBuiltStepType.LoadLDFile)
 				{
 					list = (from fileInfo in Singleton<AsBuiltWizardViewCommonData>.Instance.BelridorDesignerFileInfos
-						where fileInfo.FileLoadActionStatus == ActionStatus.Success
+						where fileInfo.FileLoadActionStatus == ActionStatus.Successful
 						select fileInfo).ToList();
 				}
 				if (list != null)

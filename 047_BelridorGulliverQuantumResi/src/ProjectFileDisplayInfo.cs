@@ -96,7 +96,7 @@ namespace Belridor.Gulliver.QuantumResi
         private void OnLoadActionStatusChanged()
         {
             // Fake the progress bar value b/w 0 to 100 after Getting Success/Failure status
-            if (fileLoadActionStatus == ActionStatus.Success || fileLoadActionStatus == ActionStatus.Failure)
+            if (fileLoadActionStatus == ActionStatus.Successful || fileLoadActionStatus == ActionStatus.Failed)
             {
                 // Here only BeforeLoading was seen, so the slow loop is stopped and the change is
                 // announced when the fast fill ends, not immediately.

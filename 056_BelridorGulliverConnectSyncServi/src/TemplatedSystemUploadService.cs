@@ -115,7 +115,7 @@ public static partial class TemplatedSystemUploadService
     // The default code stays "UnknownError" unless a later step replaces or fills it. It is passed
     // to the artifact upload, which sets Operation to show which stage failed.
     ErrorInformation errorInformation = new ErrorInformation() { Code = "UnknownError" };
-    SaveArtifactStatusCode isArtifactUploadSuccess = SaveArtifactStatusCode.None;
+    SaveArtifactStatusCode isArtifactUploadSuccess = SaveArtifactStatusCode.UploadFailed;
 
     var savedRequestDto = syncServiceMessageData.PlaceFirstMessageDto.Payload as SaveTemplatedSystemRequestDto;
     // The local package is synced before the internet check, so place and room names and the Xid
@@ -125,7 +125,7 @@ public static partial class TemplatedSystemUploadService
       await UpdatePlaceDtoInLocalPackage(savedRequestDto);
       await UpdateTemplatedSystemNameInLocalPackage(savedRequestDto);
     }
-    // With no connection, nothing is sent to the cloud and isArtifactUploadSuccess stays None, so
+    // With no connection, nothing is sent to the cloud and isArtifactUploadSuccess stays UploadFailed, so
     // post-upload handling sees a no-internet error.
     if (!RemoteServiceUtilities.IsconnectedToInternet)
     {
@@ -145,7 +145,7 @@ public static partial class TemplatedSystemUploadService
           cloudUploadErrorInformation = await UpdateTemplateSystemOnCloud(savedRequestDto);
         }
         // The artifact version is created only if the system patch and metadata sync returned no
-        // error. A failed patch therefore leaves the status as None.
+        // error. A failed patch therefore leaves the status as UploadFailed.
         if (cloudUploadErrorInformation == null)
           isArtifactUploadSuccess = await UploadTemplatedSystemArtifact(syncServiceMessageData, errorInformation, CancellationToken.None);
       }
@@ -210,7 +210,7 @@ public static partial class TemplatedSystemUploadService
 
   private static async Task<SaveArtifactStatusCode> UploadTemplatedSystemArtifact(SyncServiceRequest syncServiceRequest, ErrorInformation errorInformation, CancellationToken cancellationToken)
   {
-    SaveArtifactStatusCode uploadStatusCode = SaveArtifactStatusCode.None;
+    SaveArtifactStatusCode uploadStatusCode = SaveArtifactStatusCode.UploadFailed;
     Log.LogInformation("Upload Templated System | TemplatedSystem | Upload Templated system started for request ID {RequestId}.", syncServiceRequest.PlaceFirstMessageDto.ID);
 
     // Operation is set before each stage, so an exception that reaches the caller leaves
@@ -234,7 +234,7 @@ public static partial class TemplatedSystemUploadService
       await TemplatedProjectCommonService.UploadFile(createTemplatedSystemArtifactVersionResponseDto, saveDto.LocalFilePath, 0, cancellationToken);
 
       // The save counts as a success only when the cloud reports the version as uploaded. A
-      // transfer that completes without that confirmation leaves the status None.
+      // transfer that completes without that confirmation leaves the status UploadFailed.
       if (TelsaTraContainer.GetTemplatedArtifactVersionAPIService().IsVersionUploaded(
                                               createTemplatedSystemArtifactVersionResponseDto.VersionHref, 10).Result)
       {

@@ -10,7 +10,5 @@ public enum TableStyle
     LegendTable = 1,
     BelridorServicesTable = 2,
     PowerRequirementTable = 3,
-    MillimeterLegendTable = 4,
-    // members named by 047, written here; numbers not in the first commit
-    LeftRightBorder = 5
+    MillimeterLegendTable = 4
 }

@@ -51,7 +51,6 @@ namespace Belridor.Gulliver.PlaceFirst
         ContactCertifiedTechProcessorNotFound = 11,
         TemplateUpdateWaiting = 12,
         TemplatedSystemProcessingFailure = 13,
-        TemplateChangedSuccessfully = 14,
         NoContentUpdateRequired = 15,
         FailedToApplyTemplateChanges = 16,
         // members named by 047, written here; numbers not in the first commit

@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts
 
         // CloneInternalForTemplate constructor
         private AreaAlertConfigurationAssociation(Area areaAssigned, AlertConfiguration parent)
-            : base(ObjectType.AreaAlConfigAssn, AreaAlertConfigurationName, parent)
+            : base(ObjectType.AreaAlertConfigurationAssociation, AreaAlertConfigurationName, parent)
         {
             // A null area throws here, so the registration below always has an area to register
             // with.
@@ -80,7 +80,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts
         /// </summary>
         private AreaAlertConfigurationAssociation()
         {
-            ObjectType = ObjectType.AreaAlConfigAssn;
+            ObjectType = ObjectType.AreaAlertConfigurationAssociation;
         }
         #endregion
 
@@ -255,14 +255,14 @@ namespace Belridor.Gulliver.DomainObjects.Alerts
         {
             // Ids queued for deletion return null even when the object is still in the cache, so
             // callers must handle a null result.
-            if (DeleteManager.IsContained(ObjectType.AreaAlConfigAssn, id))
+            if (DeleteManager.IsContained(ObjectType.AreaAlertConfigurationAssociation, id))
             {
                 return null;
             }
 
             // A cache hit is returned as it is, and the reader is not read again for it.
             AreaAlertConfigurationAssociation aracInstance =
-                    Cache.GetCache().Get(ObjectType.AreaAlConfigAssn, id)
+                    Cache.GetCache().Get(ObjectType.AreaAlertConfigurationAssociation, id)
                                      as AreaAlertConfigurationAssociation;
 
             //Not in cache then create a new instance

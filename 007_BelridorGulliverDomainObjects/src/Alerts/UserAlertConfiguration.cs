@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts
         /// <param name="frequency">The UserNotificationOption to be set</param>
         /// <param name="belridorParent">The user object that this user alert typically belongs</param>
         private UserAlertConfiguration(UserNotificationFrequency frequency, User belridorParent)
-            : base(ObjectType.UserAlertConfig, UserAlertConfigurationName, belridorParent)
+            : base(ObjectType.UserAlertConfiguration, UserAlertConfigurationName, belridorParent)
         {
             // Sets the field directly, so creating the object raises no change event.
             userNotificationFrequency = frequency;
@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts
         {
             // Bare constructor used only by FetchInternal before InitializeFromDatabase fills the
             // fields.
-            ObjectType = ObjectType.UserAlertConfig;
+            ObjectType = ObjectType.UserAlertConfiguration;
         }
 
         #endregion
@@ -211,13 +211,13 @@ namespace Belridor.Gulliver.DomainObjects.Alerts
         private static UserAlertConfiguration FetchInternal(uint id, IBelridorDataReader reader)
         {
             // Ids queued for deletion return null even when the object is still cached.
-            if (DeleteManager.IsContained(ObjectType.UserAlertConfig, id))
+            if (DeleteManager.IsContained(ObjectType.UserAlertConfiguration, id))
             {
                 return null;
             }
 
             UserAlertConfiguration uacInstance =
-                    Cache.GetCache().Get(ObjectType.UserAlertConfig, id)
+                    Cache.GetCache().Get(ObjectType.UserAlertConfiguration, id)
                                      as UserAlertConfiguration;
 
             //Not in cache then create a new instance

@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData
         /// </summary>
         private AppDeviceToolbox()
         {
-            ObjectType = ObjectType.SQLAppDeviceToolbox;
+            ObjectType = ObjectType.AppDeviceToolbox;
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData
         /// to the cache before actionId is assigned here.
         /// </summary>
         private AppDeviceToolbox(string name, ApplicationData belridorParent, DesignAction actionId)
-            : base(ObjectType.SQLAppDeviceToolbox, name, belridorParent)
+            : base(ObjectType.AppDeviceToolbox, name, belridorParent)
         {
             this.actionId = actionId;
         }
@@ -101,11 +101,11 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData
         private static AppDeviceToolbox FetchInternal(uint id, IBelridorDataReader reader)
         {
             // Check to see if the id exists in the deletemanager, if so then return null
-            if (DeleteManager.IsContained(ObjectType.SQLAppDeviceToolbox, id))
+            if (DeleteManager.IsContained(ObjectType.AppDeviceToolbox, id))
                 return null;
             // Not in the deletemanager so check to see if it already exists in the cache
             // If not in the cache then create a new one, 
-            var foundAppDeviceToolbox = Cache.GetCache().Get(ObjectType.SQLAppDeviceToolbox, id) as AppDeviceToolbox;
+            var foundAppDeviceToolbox = Cache.GetCache().Get(ObjectType.AppDeviceToolbox, id) as AppDeviceToolbox;
             if (foundAppDeviceToolbox == null)
             {
                 foundAppDeviceToolbox = new AppDeviceToolbox();

@@ -606,7 +606,7 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData
             SetGlobalPreferenceValue(PreferenceInfoType.Location_SelectedCityName, Editable ? Name : InvariantCultureName);
             SetGlobalPreferenceValue(PreferenceInfoType.Location_CustomCityLatitude, Latitude);
             SetGlobalPreferenceValue(PreferenceInfoType.Location_CustomCityLongitude, Longitude);
-            SetGlobalPreferenceValue(PreferenceInfoType.CityTimeZoneID, (int)LocationTimeZone.Id);
+            SetGlobalPreferenceValue(PreferenceInfoType.Location_CustomCityTimeZone, (int)LocationTimeZone.Id);
         }
 
         /// <summary>
@@ -619,7 +619,7 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData
             {
                 case "LocationTimeZone":
                     {
-                        SetGlobalPreferenceValue(PreferenceInfoType.CityTimeZoneID, (int)LocationTimeZone.Id);
+                        SetGlobalPreferenceValue(PreferenceInfoType.Location_CustomCityTimeZone, (int)LocationTimeZone.Id);
                     }
                     break;
                 case "CityName":
@@ -776,7 +776,7 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData
             PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Location_SelectedCityName, PreferenceTypes.Model, Editable ? Name : InvariantCultureName);
             PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Location_CustomCityLatitude, PreferenceTypes.Model, Latitude);
             PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Location_CustomCityLongitude, PreferenceTypes.Model, Longitude);
-            PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.CityTimeZoneID, PreferenceTypes.Model, (int)LocationTimeZone.Id);
+            PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Location_CustomCityTimeZone, PreferenceTypes.Model, (int)LocationTimeZone.Id);
             ResetFaceplateGroupPreferencesOnLocationCityChanged(PreferenceTypes.Model);
         }
     }

@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private CanAssignOrUnAssignProcessorToProcessorSystem(Type commandType, Type domainObjectType, I18NStringKey errorMessageStringKey)
             : base(commandType, domainObjectType, errorMessageStringKey)
         {
-            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CanAssignOrUnAssignProcessorToProcessorSystem;
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CanAssignOrUnAssignProcessorToProcessorSystemRule;
         }
 
         #endregion CONSTRUCTOR

@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             bool canAdd = true;
             // The target is cast to DomainObjectBase without a type test; an ancestor that is
             // missing or not a ProcessorSystem makes the as cast null and the add passes.
-            var processorSystem = ((DomainObjectBase)target).GetAncestorObject(ObjectType.EnclosureContainer) as ProcessorSystem;
+            var processorSystem = ((DomainObjectBase)target).GetAncestorObject(ObjectType.ProcessorSystem) as ProcessorSystem;
             if (processorSystem != null)
             {
                 ModelInfo modelInfo = null;

@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             : base(commandType, domainObjectType, errorMessageStringKey)
         {
             // Records the error code that identifies failures of this rule.
-            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CannotModifyTemplateInstance;
+            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CannotModifyTemplateInstanceRule;
         }
         #endregion
         #region public

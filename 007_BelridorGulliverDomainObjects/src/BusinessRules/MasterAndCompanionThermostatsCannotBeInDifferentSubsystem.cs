@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// no arguments.
         /// </summary>
         private MasterAndCompanionThermostatsCannotBeInDifferentSubsystem()
-            : base(typeof(ControlStationDevice), true, I18NStringKey.AssignMasterAndCompanionThermostatsCannotBeInDifferentSubsystemError, BusinessRuleSeverity.WarningRule)
+            : base(typeof(ControlStationDevice), true, I18NStringKey.AssignMasterAndCompanionThermostatsCannotBeInDifferentSubsystemError, BusinessRuleSeverity.Warning)
         {
         }
         /// <summary>

@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             : base(domainObjectType, propertyName, errorMessageStringKey)
         {
             // Failures carry the error code set aside for this scene-save flag.
-            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.SCENE_SAVE_APPLICABLE_TO_DEVICE_SHOULD_NOT_GET_SET_TO_TRUE_FOR_LQSE_VEN_DEVICES;
+            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.SceneSaveApplicableToDevice;
 
         }
 

@@ -255,7 +255,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 var parentObject = ((AreaGroup)target).BelridorParent as Project;
                 objectToLook = parentObject.GetAreaGroups();
             }
-            else if (target.ObjectType.Equals(ObjectType.AreaGroupAreaAssn))
+            else if (target.ObjectType.Equals(ObjectType.AreaGroupAreaAssociation))
             {
                 var parentObject = ((AreaGroupAreaAssociation)target).BelridorParent as AreaGroup;
                 objectToLook = parentObject.GetAreaGroupAreaAssociations();

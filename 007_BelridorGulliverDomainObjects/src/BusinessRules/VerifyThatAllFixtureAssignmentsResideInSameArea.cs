@@ -31,8 +31,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private VerifyThatAllFixtureAssignmentsResideInSameArea(Type domainObjectType, Type commandType, I18NStringKey errorMessageStringKey)
             : base(commandType, domainObjectType, errorMessageStringKey)
         {
-            // Failures of this rule are reported under the AreaRules error code.
-            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.AreaRules;
+            // Failures of this rule are reported under its own error code.
+            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.VerifyThatAllFixtureAssignmentsResideInSameArea;
 		}
 
 		public static VerifyThatAllFixtureAssignmentsResideInSameArea Create(Type commandType, Type domainObjectType,

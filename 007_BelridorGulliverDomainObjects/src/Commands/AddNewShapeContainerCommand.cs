@@ -1,6 +1,6 @@
 /*
  * Adds a named shape to an area as a command. ExecuteDo passes the stored name and list of points
- * to the area's AddNewChildInternal with ObjectType.Rectangle as the child type.
+ * to the area's AddNewChildInternal with ObjectType.ShapeContainer as the child type.
  */
 namespace Belridor.Gulliver.DomainObjects.Commands
 {
@@ -30,7 +30,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 
         protected override void ExecuteDo()
         {
-            ((Area)Target).AddNewChildInternal(name, ObjectType.Rectangle, points);
+            ((Area)Target).AddNewChildInternal(name, ObjectType.ShapeContainer, points);
         }
 
         protected override void UndoDo()

@@ -148,10 +148,10 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             // otherwise the area's default zone is created.
             if (Zone == null)
             {
-                // fading zone is getting assign to fixture..
+                // emitters get a colour-tunable (chroma) zone
                 if (ListOfZonables.OfType<Emitter>().Any())
                 {
-                    Zone = parentArea.AddNewZone(ObjectType.FadingZone, string.Empty);
+                    Zone = parentArea.AddNewZone(ObjectType.ChromaZone, string.Empty);
                 }
                 else
                 {

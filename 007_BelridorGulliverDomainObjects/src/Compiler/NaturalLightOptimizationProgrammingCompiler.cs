@@ -64,13 +64,13 @@ namespace Belridor.Gulliver.DomainObjects.Compiler
 					// stage type leaves it where it is.
 					switch(nloStageToPresetAssignment.Item1.NaturalLightOptimizerStageType)
 					{
-						case NaturalLightOptimizerStageType.ViewStage:
+						case NaturalLightOptimizerStageType.View:
 							nloFadeFighterProgramming.ViewStage.ProgrammingModel.ObservablePresets[0].MovePresetAssignment(presetAssignment);
 							break;
-						case NaturalLightOptimizerStageType.PrivacyStage:
+						case NaturalLightOptimizerStageType.Privacy:
 							nloFadeFighterProgramming.PrivacyStage.ProgrammingModel.ObservablePresets[0].MovePresetAssignment(presetAssignment);
 							break;
-						case NaturalLightOptimizerStageType.FadeFighterStage:
+						case NaturalLightOptimizerStageType.FadeFighter:
 							nloFadeFighterProgramming.FadeFighterStage.ProgrammingModel.ObservablePresets[0].MovePresetAssignment(presetAssignment);
 							break;
 					}

@@ -18,7 +18,7 @@ namespace Belridor.Gulliver.DomainObjects.ControlAndMonitoringDomainObjects
 
 		public void StartVisit()
 		{
-			Visit(ObjectType.UserAccount);
+			Visit(ObjectType.User);
 			Visit(ObjectType.UserAccountRole);
 			Visit(ObjectType.ExportForRecoveryInformation);
 		}

@@ -38,7 +38,7 @@ internal class DaliEmergencyPartialUpdateObjectTypeProvider : IPartialUpdateObje
         {
             return new List<ObjectType>()
             {
-                ObjectType.ProjectType,
+                ObjectType.Project,
                 ObjectType.Domain,
                 ObjectType.DomainListType,
                 ObjectType.DeviceGroupType,
@@ -48,11 +48,11 @@ internal class DaliEmergencyPartialUpdateObjectTypeProvider : IPartialUpdateObje
                 ObjectType.DaliEmergencyControllerType,
                 ObjectType.LocationListType,
                 ObjectType.ProjectSettingsType,
-                ObjectType.ProcessorType,
+                ObjectType.Processor,
                 ObjectType.SystemProcessorType,
                 ObjectType.SystemLocationType,
                 ObjectType.SystemProcessorListType,
-                ObjectType.LinkType,
+                ObjectType.Link,
             };
         }
     }

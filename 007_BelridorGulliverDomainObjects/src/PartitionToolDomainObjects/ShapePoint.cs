@@ -37,13 +37,13 @@ public class ShapePoint : ProjectDomainObjectBase
     /// </summary>
     private ShapePoint() : base()
     {
-        ObjectType = ObjectType.ShapePointType;
+        ObjectType = ObjectType.ShapePoint;
     }
 
     /// <summary>
     /// Builds an unsaved point at (x, y) under the given shape.
     /// </summary>
-    internal ShapePoint(string name, Shape belridorParent, int x, int y) : base(ObjectType.ShapePointType, name, belridorParent)
+    internal ShapePoint(string name, Shape belridorParent, int x, int y) : base(ObjectType.ShapePoint, name, belridorParent)
     {
         point = new System.Drawing.Point(x, y);
     }
@@ -82,7 +82,7 @@ public class ShapePoint : ProjectDomainObjectBase
     private static ShapePoint FetchInternal(uint id, IBelridorDataReader reader)
     {
         /* If object is Deleted in this session, don't fetch the object */
-        if (DeleteManager.IsContained(ObjectType.ShapePointType, id))
+        if (DeleteManager.IsContained(ObjectType.ShapePoint, id))
         {
             // A point deleted earlier in this session is not brought back from the database, so
             // callers get null for it.
@@ -91,7 +91,7 @@ public class ShapePoint : ProjectDomainObjectBase
 
         // The cache is keyed by object type and id. A second fetch of the same point therefore
         // returns the same instance, keeping any unsaved moves.
-        ShapePoint obj = Cache.GetCache().Get(ObjectType.ShapePointType, id) as ShapePoint;
+        ShapePoint obj = Cache.GetCache().Get(ObjectType.ShapePoint, id) as ShapePoint;
 
         /* If the ShapePoint is not already in cache, create a new one */
         if (obj == null)

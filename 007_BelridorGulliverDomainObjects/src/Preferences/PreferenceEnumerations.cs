@@ -912,11 +912,6 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// </summary>
 			[I18N.I18NInformation(stringId: 24005)]
 			Fixed = 2,
-			// named by 033 (ModelViews), written here; numbers not in the first commit
-			Auto = 3,
-			Automatic = 4,
-			Medium = 5,
-			On = 6,
 			// members named by 047, written here; numbers not in the first commit
 			Bright = 7,
 			Dim = 8,
@@ -2321,13 +2316,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			LoadName = 1 << 6,
 			FixtureDescription = 1 << 7,
 			EmergencyController = 1 << 8,
-			Voltage = 1 << 9,
-			// members named by 047, written here; numbers not in the first commit
-			AreaName = 0x400,
-			CommercialCircuitEds = 0x800,
-			FeedCircuit = 0x1000,
-			FixtureName = 0x2000,
-			FixtureNotes = 0x4000
+			Voltage = 1 << 9
 		}
 
 		/// <summary>

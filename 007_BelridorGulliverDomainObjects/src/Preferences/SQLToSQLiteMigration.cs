@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
             List<Dictionary<string, object>> rows = new List<Dictionary<string, object>>();
             // A null command text is passed, and the real query is set just below once the table
             // name is known.
-            using (IDBProvider db = DataAccessManager.NewSQLTextProvider(null, sqlServerConnectionString, DataStorageType.DefaultDataBase))
+            using (IDBProvider db = DataAccessManager.NewSQLTextProvider(null, sqlServerConnectionString, DataStorageType.Default))
             {
                 // The name is wrapped in square brackets with any closing bracket doubled, so a
                 // name like a]b becomes [a]]b].
@@ -115,7 +115,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
         private IEnumerable<string> GetCommonTableNames()
         {
             var sqliteTables = new List<string>();
-            using (IDBProvider db = DataAccessManager.NewSQLTextProvider(QUERY_SQLServer_LIST_ALL_TABLES, sqlServerConnectionString, DataStorageType.DefaultDataBase))
+            using (IDBProvider db = DataAccessManager.NewSQLTextProvider(QUERY_SQLServer_LIST_ALL_TABLES, sqlServerConnectionString, DataStorageType.Default))
             {
                 var tableNames = db.ExecuteReader();
                 while (tableNames.Read())

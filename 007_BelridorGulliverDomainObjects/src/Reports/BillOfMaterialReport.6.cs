@@ -37,9 +37,9 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             // preference must hold a boolean value or the cast throws. Together they form the key
             // that picks one startup package out of the country's list.
             Project project = Project.Fetch();
-            bool isTrainingPackageSelected = (bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.PackageStartupTrainingSelected, PreferenceTypes.RA3);
-            bool isRemotePrewireSelected = (bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.PackageStartupRemotePrewireSelected, PreferenceTypes.RA3);
-            bool isOnsitePrewireSelected = (bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.PackageStartupOnsitePrewireSelected, PreferenceTypes.RA3);
+            bool isTrainingPackageSelected = (bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.IsTrainingPackageSelected, PreferenceTypes.RA3);
+            bool isRemotePrewireSelected = (bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.IsRemotePrewireSelected, PreferenceTypes.RA3);
+            bool isOnsitePrewireSelected = (bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.IsOnsitePrewireSelected, PreferenceTypes.RA3);
 
             // The onsite prewire model is looked up once here and reused for both the Quantum and
             // the RA3 branches; it stays null when onsite prewire is not selected, which

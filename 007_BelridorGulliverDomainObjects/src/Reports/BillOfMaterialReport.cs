@@ -182,21 +182,21 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                             this.groupByOption = ReportGroupBy.Project;
                         }
                         break;
-                    case ReportFunctionParameterType.SystemControlDevicePricing:
+                    case ReportFunctionParameterType.SystemDevicePricingFactor:
                         if (parameterValue.HasValueBeenSet())
                         {
                             systemDevicePricingFactor = Convert.ToDouble(parameterValue.GetValueAsString());
                         }
 
                         break;
-                    case ReportFunctionParameterType.NonSystemControlDevicePricing:
+                    case ReportFunctionParameterType.NonSystemDevicePricingFactor:
                         if (parameterValue.HasValueBeenSet())
                         {
                             nonSystemDevicePricingFactor = Convert.ToDouble(parameterValue.GetValueAsString());
                         }
 
                         break;
-                    case ReportFunctionParameterType.ShadeControlDevicePricing:
+                    case ReportFunctionParameterType.ShadeDevicePricingFactor:
                         if (parameterValue.HasValueBeenSet())
                         {
                             shadeDevicePricingFactor = Convert.ToDouble(parameterValue.GetValueAsString());

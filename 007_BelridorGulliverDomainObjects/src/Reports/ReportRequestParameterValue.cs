@@ -464,7 +464,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 
         /// <summary>
         /// Parses the same comma-separated unsigned layout as GetValuesAsIds, but is accepted only
-        /// for the SUBSYSTEM_IDS type.
+        /// for the ListOfSubsystemIDs type.
         /// </summary>
         public List<uint> GetValueAsSubsystemIDs()
         {
@@ -490,7 +490,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         /// </summary>
         public DataTable GetValueAsDataTable()
         {
-            if (!parameterType.Equals(ReportFunctionParameterType.NARROW_SAVINGS_ESTIMATE_ROW_DATA))
+            if (!parameterType.Equals(ReportFunctionParameterType.DataTableParameterType))
             {
                 throw new BelridorException(I18NStringKey.R_2005);
             }
@@ -559,17 +559,17 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 
         private bool IsTypeTimeDurationType()
         {
-            return parameterType.Equals(ReportFunctionParameterType.TimeDurationType);
+            return parameterType.Equals(ReportFunctionParameterType.TimeDuration);
         }
 
         private bool IsTypeListOfDomainObjects()
         {
-            return parameterType.Equals(ReportFunctionParameterType.DOMAIN_OBJECT_IDS);
+            return parameterType.Equals(ReportFunctionParameterType.ListOfDomainObjects);
         }
 
         private bool IsTypeListOfActivityGroupType()
         {
-            return parameterType.Equals(ReportFunctionParameterType.ACTIVITY_GROUP_TYPE_LIST);
+            return parameterType.Equals(ReportFunctionParameterType.ListOfActivityGroupTypes);
         }
 
         private bool IsTypeComparedTo()
@@ -579,7 +579,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 
         private bool IsTypeSavingsByStrategy()
         {
-            return parameterType.Equals(ReportFunctionParameterType.SAVINGS_BY_TYPE);
+            return parameterType.Equals(ReportFunctionParameterType.SavingsByStrategyType);
         }
 
         private bool IsWorkHourReportParameterType()
@@ -589,12 +589,12 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 
         private bool IsSubsystemIDParameterType()
         {
-            return parameterType.Equals(ReportFunctionParameterType.SUBSYSTEM_IDS);
+            return parameterType.Equals(ReportFunctionParameterType.ListOfSubsystemIDs);
         }
 
         private bool IsNameParameterType()
         {
-            return parameterType.Equals(ReportFunctionParameterType.STRING);
+            return parameterType.Equals(ReportFunctionParameterType.Name);
         }
 
         #endregion Methods

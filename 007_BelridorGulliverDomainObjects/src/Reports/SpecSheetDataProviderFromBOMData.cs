@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                     SetReportParameterValue(reportTemplate, ReportFunctionParameterType.ApplyDeviceFilter, value.ToString());
                     SetReportParameterValue(reportTemplate, ReportFunctionParameterType.ApplyReportGroupByFilter, value.ToString());
                     SetReportParameterValue(reportTemplate, ReportFunctionParameterType.IncludePricing, value.ToString());
-                    SetReportParameterValue(reportTemplate, ReportFunctionParameterType.ReportGroupBy, ReportGroupBy.Model.ToString());
+                    SetReportParameterValue(reportTemplate, ReportFunctionParameterType.BOMGroupBy, ReportGroupBy.Model.ToString());
                 }
             }
             ProjectReportData reportData = null;

@@ -192,7 +192,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 		{
 			// Saves only when working designs or users have unsaved changes, and always before the
 			// ping is sent.
-			if (Cache.GetCache().GetAllDirtyItems(ObjectType.WorkingDesigns).Count > 0 || Cache.GetCache().GetAllDirtyItems(ObjectType.Users).Count > 0)
+			if (Cache.GetCache().GetAllDirtyItems(ObjectType.WorkingDesigns).Count > 0 || Cache.GetCache().GetAllDirtyItems(ObjectType.User).Count > 0)
 			{
 				Project.SaveProject(false, true);
 			}

@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
             System.IO.FileStream streamReadFrom = null;
             string backUpFilePath = null;
-            FilePublishResult result = FilePublishResult.Failed;
+            FilePublishResult result = FilePublishResult.PublishFailed;
             // selectedFilePath is the name sent with the upload and defaults to the given path. It
             // keeps naming the original file even after filePath is switched to a temporary copy
             // below.
@@ -118,14 +118,14 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             {
                 try
                 {
-                    // If PutFile throws, result stays Failed, the activity is still raised in the
+                    // If PutFile throws, result stays PublishFailed, the activity is still raised in the
                     // finally block, and the exception propagates.
                     result = this.FileServer.PutFile(streamReadFrom, MonitorClient.GetInstance, selectedFilePath);
                 }
                 finally
                 {
                     //Regardless of the result, the Activity events should be generated - can be used for troubleshooting
-                    this.GenerateFilePublishActivity(streamReadFrom.Name, result == FilePublishResult.Successful);
+                    this.GenerateFilePublishActivity(streamReadFrom.Name, result == FilePublishResult.PublishSucceded);
 
                     streamReadFrom.Close();
                     streamReadFrom.Dispose();

@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         /// <returns>Result indicating whether the file was successfully published or not.</returns>
         protected FilePublishResult PublishFileInternal(string filePath, bool isTransformationRequired)
         {
-            FilePublishResult result = FilePublishResult.Success;
+            FilePublishResult result = FilePublishResult.PublishSucceded;
             isPublishCancelled = false;
 
             // All working files live under this temporary directory. The early returns inside the
@@ -184,10 +184,10 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         }
                         catch (PDFException e)
                         {
-                            // Only PDF errors end the publish with PDFExceptionError; other
+                            // Only PDF errors end the publish with PDFException; other
                             // exceptions propagate to the caller.
                             Log.LogError(e, "PDFException occurred while processing {FloorplanImagePath}", path);
-                            return FilePublishResult.PDFExceptionError;
+                            return FilePublishResult.PDFException;
                         }
                         // Progress is raised after the PNG is written and before the original file
                         // is copied.

@@ -803,7 +803,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     if (switchLeg.ControlType == ControlType.WhiteTuning)
                     {
                         compositeMonitorIdentifier = new CompositeMonitorIdentifier(ObjectId, ObjectType.SwitchLegController, (ushort)ConfigurationPropertyNumberEnum.WhiteTuningLightLevel, false, MonitorValueCalculatorType.WhiteTuningLevelCalculator);
-                        compositeMonitorIdentifier.AddChild(new LeafMonitorIdentifier(ObjectId, ObjectType.SwitchLegController, (ushort)ConfigurationPropertyNumberEnum.LightLevel, true));
+                        compositeMonitorIdentifier.AddChild(new LeafMonitorIdentifier(ObjectId, ObjectType.SwitchLegController, (ushort)RuntimePropertyNumberEnum.LightLevel, true));
                     }
 
                     break;

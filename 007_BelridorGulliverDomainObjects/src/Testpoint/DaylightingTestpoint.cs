@@ -771,9 +771,9 @@ namespace Belridor.Gulliver.DomainObjects.Testpoint
             IDBProvider provider = DataAccessManager.NewProjectDataSetProvider("del_DLTestpointSwitchLeg", "ins_DLTestpointSwitchLeg", "sel_AsndSwitchLegsInDLTestpoint", "upd_DaylightingTestpointSwitchLeg");
             // This reads the SwitchLegDataSet property. Calling it before the data set exists
             // triggers the data set's creation and load.
-            provider.AddColumnToDataSetCommands(SwitchLegDataSet.Tables[0].Columns[0], "@DaylightingTestpointID", DataSetCommandTypes.DeleteParameters);
-            provider.AddColumnToDataSetCommands(SwitchLegDataSet.Tables[0].Columns[0], "@InpDaylightingTestpointID", DataSetCommandTypes.InsertParameters);
-            provider.AddColumnToDataSetCommands(SwitchLegDataSet.Tables[0].Columns[1], "@AssignedSwitchLegID", DataSetCommandTypes.DeleteParameters);
+            provider.AddColumnToDataSetCommands(SwitchLegDataSet.Tables[0].Columns[0], "@DaylightingTestpointID", DataSetCommandTypes.Delete);
+            provider.AddColumnToDataSetCommands(SwitchLegDataSet.Tables[0].Columns[0], "@InpDaylightingTestpointID", DataSetCommandTypes.Insert);
+            provider.AddColumnToDataSetCommands(SwitchLegDataSet.Tables[0].Columns[1], "@AssignedSwitchLegID", DataSetCommandTypes.Delete);
 
             return provider;
         }
@@ -832,9 +832,9 @@ namespace Belridor.Gulliver.DomainObjects.Testpoint
         private IDBProvider CreatePhotoSensorDBProvider()
         {
             IDBProvider provider = DataAccessManager.NewProjectDataSetProvider("del_DaylightingTestpointSensor", "ins_DaylightingTestpointSensor", "sel_AsndPhotoSnsrInDLTestpoint", "upd_DaylightingTestpointSensor");
-            provider.AddColumnToDataSetCommands(PhotoSensorDataSet.Tables[0].Columns[0], "@DaylightingTestpointID", DataSetCommandTypes.DeleteParameters);
-            provider.AddColumnToDataSetCommands(PhotoSensorDataSet.Tables[0].Columns[0], "@InpDaylightingTestpointID", DataSetCommandTypes.InsertParameters);
-            provider.AddColumnToDataSetCommands(PhotoSensorDataSet.Tables[0].Columns[1], "@AssignedPhotoSensorID", DataSetCommandTypes.DeleteParameters);
+            provider.AddColumnToDataSetCommands(PhotoSensorDataSet.Tables[0].Columns[0], "@DaylightingTestpointID", DataSetCommandTypes.Delete);
+            provider.AddColumnToDataSetCommands(PhotoSensorDataSet.Tables[0].Columns[0], "@InpDaylightingTestpointID", DataSetCommandTypes.Insert);
+            provider.AddColumnToDataSetCommands(PhotoSensorDataSet.Tables[0].Columns[1], "@AssignedPhotoSensorID", DataSetCommandTypes.Delete);
 
             return provider;
         }

@@ -8,8 +8,6 @@ namespace Belridor.Gulliver.MyProjectsImportExport
         Unknown = 0,
         DataPrepared = 1,
         RequestSent = 2,
-        DatabaseUpdated = 3,
-        // members named by 047, written here; numbers not in the first commit
-        None = 4
+        DatabaseUpdated = 3
     }
 }

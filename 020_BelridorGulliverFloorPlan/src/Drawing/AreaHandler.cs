@@ -257,7 +257,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 var layerInfo = Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.PEPCoveAreaHighlight);
                 oldLayerState = layerInfo.LayerState;
                 // This layer is forced visible for as long as the tool is active.
-                layerInfo.LayerState = LayerState.Visible;
+                layerInfo.LayerState = LayerState.On;
                 var layerInfoResidentInfoField = Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.ResidentInformation);
                 // This state is only saved here; Exit writes it back.
                 oldLayerStateRFI = layerInfoResidentInfoField.LayerState;

@@ -283,9 +283,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         /// </summary>
         private void SwitchOnTemplateWarningAndAreaNameLayers()
         {
-            LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.Warning).LayerState = LayerState.Shown;
-            LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.RFIconIndicator).LayerState = LayerState.Shown;
-            LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.AreaName).LayerState = LayerState.Shown;
+            LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.Warning).LayerState = LayerState.On;
+            LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.RFIconIndicator).LayerState = LayerState.On;
+            LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.AreaName).LayerState = LayerState.On;
         }
 
         /// <summary>

@@ -119,7 +119,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 this.cursor = Cursors.None;
                 canvas.SetCursor(Cursor);
                 LayerInfo cloudAnnotationLayer = Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.CloudAnnotation);
-                cloudAnnotationLayer.LayerState = LayerState.Visible;
+                cloudAnnotationLayer.LayerState = LayerState.On;
                 Singleton<LayerOpacityManager>.Instance.ApplyLayerOpactiyFor(this.Type, canvas);
                 canvas.ClearSelection();
                 // The snapping type comes from the canvas's currently selected handler, not from

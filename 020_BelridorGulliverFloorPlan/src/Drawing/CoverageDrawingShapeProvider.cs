@@ -195,7 +195,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 .LayerState;
             // A layer type flagged to show on selection is drawn even when its layer state is not
             // Visible.
-            return layerType.IsShapeVisibleOnSelectionRegardlessOfState() || layerState == LayerState.Visible;
+            return layerType.IsShapeVisibleOnSelectionRegardlessOfState() || layerState == LayerState.On;
         }
 
         private IDrawableShape GetCoveragePatterns(

@@ -1099,7 +1099,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         {
             if (canvas != null)
             {
-                Singleton<LayerInfoManager>.Instance.GetLayerInfo(canvas.DrawingLayerController.ControllerType, LayerType.Daylight).LayerState = LayerState.Visible;
+                Singleton<LayerInfoManager>.Instance.GetLayerInfo(canvas.DrawingLayerController.ControllerType, LayerType.Daylight).LayerState = LayerState.On;
             }
         }
 

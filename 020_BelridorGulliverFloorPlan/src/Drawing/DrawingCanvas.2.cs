@@ -136,7 +136,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
                 DomainObjects.FloorPlan.LayerInfo layerInfo = Singleton<Layers.LayerInfoManager>.Instance.GetLayerInfo(this.drawingLayerController.ControllerType, DomainObjects.FloorPlan.LayerType.SensorDeadZones);
 
-                if (layerInfo.LayerState == LayerState.Visible && this.drawingLayerController.Layers.ContainsKey(layerInfo))
+                if (layerInfo.LayerState == LayerState.On && this.drawingLayerController.Layers.ContainsKey(layerInfo))
                 {
                     // Clear hidden shapes
                     foreach (IDrawableShape item in this.drawingLayerController.Layers[layerInfo].GetVisuals(Layers.LayerItemState.Hidden).Where(shape => shape.IsDisposed).ToList())
@@ -187,7 +187,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             {
                 DomainObjects.FloorPlan.LayerInfo layerInfo = Singleton<Layers.LayerInfoManager>.Instance.GetLayerInfo(this.drawingLayerController.ControllerType, layerType);
 
-                if (layerInfo.LayerState == LayerState.Visible && this.drawingLayerController.Layers.ContainsKey(layerInfo))
+                if (layerInfo.LayerState == LayerState.On && this.drawingLayerController.Layers.ContainsKey(layerInfo))
                 {
                     // Clear hidden shapes
                     foreach (IDrawableShape item in this.drawingLayerController.Layers[layerInfo].GetVisuals(Layers.LayerItemState.Hidden).Where(shape => shape.IsDisposed).ToList())

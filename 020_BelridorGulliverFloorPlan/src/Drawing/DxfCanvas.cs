@@ -154,11 +154,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
       /// </summary>
       public void SetLayerState()
       {
-         var rfRangeLayerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.RFRange, null).LayerState == LayerState.Visible;
-         var limelightRangeLayerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.LLRanges, null).LayerState == LayerState.Visible;
-         var oblaniaRangeLayerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.OblaniaNetRanges, null).LayerState == LayerState.Visible;
-         var occupancyRangeLayerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.OccupancyRanges, null).LayerState == LayerState.Visible;
-         var ccxHubRangeLayerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.CCXHubRange, null).LayerState == LayerState.Visible;
+         var rfRangeLayerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.RFRange, null).LayerState == LayerState.On;
+         var limelightRangeLayerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.LLRanges, null).LayerState == LayerState.On;
+         var oblaniaRangeLayerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.OblaniaNetRanges, null).LayerState == LayerState.On;
+         var occupancyRangeLayerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.OccupancyRanges, null).LayerState == LayerState.On;
+         var ccxHubRangeLayerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.CCXHubRange, null).LayerState == LayerState.On;
 
          dxfDrawUtility.SetLayerState(DxfPageModel, DxfCanvasLayerType.RFRange.GetValueString(), rfRangeLayerState);
          dxfDrawUtility.SetLayerState(DxfPageModel, DxfCanvasLayerType.LimelightRange.GetValueString(), limelightRangeLayerState);

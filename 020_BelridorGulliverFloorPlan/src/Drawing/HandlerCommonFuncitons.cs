@@ -399,7 +399,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 {
                     var layerInfo = Singleton<LayerInfoManager>.Instance.GetLayerInfo(canvas.DrawingLayerController.ControllerType, layerType, null);
                     layerState = layerInfo.LayerState;
-                    layerInfo.LayerState = LayerState.Visible;
+                    layerInfo.LayerState = LayerState.On;
                 }
                 else
                 {

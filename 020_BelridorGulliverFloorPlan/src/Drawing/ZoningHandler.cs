@@ -802,7 +802,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 //Drawing zone name layer
                 var zoneName = Singleton<LayerInfoManager>.Instance
                                .GetLayerInfo(canvas.DrawingLayerController.ControllerType, LayerType.ZoneLayer, null);
-                zoneName.LayerState = LayerState.Enabled;
+                zoneName.LayerState = LayerState.On;
             }
         }
         /// <summary>

@@ -514,7 +514,7 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay
         /// </summary>
         private void DrawPhantomButton(Object tagDevice)
         {
-            deviceControl.BuildPhantomButtons(tagDevice, deviceControl, LogicalButtonTypes.DevicePhantom);
+            deviceControl.BuildPhantomButtons(tagDevice, deviceControl, LogicalButtonTypes.Phantom);
         }
 
         /// <summary>

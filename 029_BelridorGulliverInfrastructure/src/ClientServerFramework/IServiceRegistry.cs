@@ -138,16 +138,11 @@ public enum FilePublishResult : byte
     PDFException = 6,
     Cancelled = 7,
     // members named by 007, written here; numbers not in the first commit
-    Successful = 8,
     ClientReadonlyErorr = 9,
-    Failed = 10,
     PublishAborted = 11,
-    PDFExceptionError = 12,
     FloorplanImagePublishFailureNotInFileShareMode = 13,
-    Success = 14,
     // members named by 047, written here; numbers not in the first commit
-    FailedtoZipFiles = 15,
-    Successfully = 16
+    FailedtoZipFiles = 15
 }
 
 /// <summary>

@@ -22,7 +22,6 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         // members named by 007, written here; numbers not in the first commit
         Database = 4,
         Project = 5,
-        DefaultDataBase = 6,
         ProjectDataStore = 7
     }
 

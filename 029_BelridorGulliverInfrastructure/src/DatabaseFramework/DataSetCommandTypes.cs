@@ -19,8 +19,6 @@ public enum DataSetCommandTypes
     ColumnInAssignmentFamily = 16,
     ColumnInAssignmentAndWhere = 256,
     All = Delete | Insert | Select | Update,
-    InsertUpdate = Insert | Update,
-    DeleteParameters = 32,
-    InsertParameters = 64
+    InsertUpdate = Insert | Update
 }
 }

@@ -7,8 +7,6 @@ public enum DatabaseName
 {
     Project = 0,
     Global,
-    User,
-    // members named by 007, written here; numbers not in the first commit
-    ProjectDB = 3
+    User
 }
 }

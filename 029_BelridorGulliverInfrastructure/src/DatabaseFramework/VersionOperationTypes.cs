@@ -84,7 +84,6 @@ public enum VersionOperationTypes
     SavePlaceXid = 0x40000,
     // members named by 007, written here; numbers not in the first commit
     ServerModeToConnectModeConversion = 0x80000,
-    ProjectRestorationFromAutoSave = 0x100000,
     // members named by 066, written here; numbers not in the first commit
     Downgrade = 0x200000,
     AutoSaved = 0x400000,
@@ -103,8 +102,6 @@ public enum VersionOperationTypes
     // members named by 047, written here; numbers not in the first commit
     BACKGROUND_SERVICE_MIGRATION_TO_BELRIDOR_CONNECT_FROM_SERVER_MODE = 1073741825,
     CreateControlSystem = 1073741826,
-    SAVE_METADATA_ABOUT_DATABASE_VERSION = 1073741827,
-    SaveMetadata = 1073741828,
     Unspecified = 1073741829,
     Upgrade = 1073741830,
 }

@@ -27,7 +27,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         Default = 6,
         Undefined = 7,
         NonStandardEngraving = 8,
-        StandardEngraving = 9,
         NonStandardBlank = 10,
         Quantity = 11,
         AlwaysLeftToRight = 12,

@@ -18,7 +18,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       Receptacle,
       OblaniaLighting,
       // members named by 007, written here; numbers not in the first commit
-      QSRollerShade,
       BallastInterface,
       HVAC,
       Eco,
@@ -55,13 +54,11 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       DiscreteContactClosureLoadProperties,
       DimmingLoadProperties,
       QSShadeWired,
-      QedShadeLoad,
       VenetianBlindLoadTypeProperties,
       QSShadeLoadTypeProperties,
       ShadeClass,
       ELVIncandescentShade,
       IncandescentConstantPowerShade,
-      VenetianBlindLoad,
       EcoSystem,
       // members named by 014, written here; numbers not in the first commit
       BlindController = 56,

@@ -19,15 +19,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       [I18NInformation(NameTag = 36653)]
       View = 3,
       // members named by 007, written here; numbers not in the first commit
-      ViewStage = 4,
-      PrivacyStage = 5,
-      FadeFighterStage = 6,
-      SolarStacker = 7,
-      PrivacyProfile = 8,
-      FadefighterShade = 9,
-      ViewShade = 10,
-      PrivacyShade = 11,
-      Views = 12,
-      MixedStage = 13
+      SolarStacker = 7
    }
 }

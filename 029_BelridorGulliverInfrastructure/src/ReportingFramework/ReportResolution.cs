@@ -18,7 +18,6 @@ namespace Belridor.Gulliver.Infrastructure.ReportingFramework
         HalfYearly,
         Weekly,
         // members named by 007, written here; numbers not in the first commit
-        Year,
         FullResolution
     }
 }

@@ -17,9 +17,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         NotAddressed = 0x04,
 
         Disconnected = 0x05,
-        FailedEmergency = 0x06,
-        FailedNormal = 0x07,
-        FailedEmergencyNormal = 0x08,
         // members named by 007, written here; numbers not in the first commit
         NEW = 0x9,
         // named by 033 (ModelViews), written here; numbers not in the first commit

@@ -737,7 +737,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 		CommunicationStatus = 0xFB16,
 		ProjectId = 0xFB17,
 		BLState = 0xFB18,
-		LightLevel = 0xFB19,
 		propSwitchLegLampSetOrig_LampLifeExpectancy = 0xFB1A,
 		propSwitchLegLampSetOrig_LampPreWarningTime = 0xFB1B,
 		propModelControllableSettings_HighEnd = 0xFB1C,

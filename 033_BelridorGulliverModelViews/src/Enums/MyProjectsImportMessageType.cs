@@ -17,10 +17,7 @@ namespace Belridor.Gulliver.ModelViews.Enums
 		DeviceImportFailure,
 		JanusProcessorAdded,
 		// members named by 047, written here; numbers not in the first commit
-		AreaImportCountUpdate = 10,
-		DeviceImportCountUpdate = 11,
 		DialogMessage = 12,
-		Info = 13,
 		PreComplete = 14
 	}
 }

@@ -21,9 +21,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// Duration States Test
         /// </summary>
         [I18NInformation(I18NLabels.DurationTest)]
-        Duration = 2,
-        // members named by 007, written here; numbers not in the first commit
-        FunctionTest = 3,
-        DurationTest = 4
+        Duration = 2
     }
 }

@@ -53,10 +53,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Undefined,
         OffOn,
         Full,
-        // named by 033, written here; numbers not in the first commit
-        ZeroPointOnePercent = 11,
         // members named by 047, written here; numbers not in the first commit
-        RANGE_0_TO_100 = 12,
-        ZeroP1 = 13
+        RANGE_0_TO_100 = 12
     }
 }

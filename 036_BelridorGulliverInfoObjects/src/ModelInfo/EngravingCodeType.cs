@@ -112,7 +112,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 007, written here; numbers not in the first commit
         Default = 20,
         EngravingSuggestionUserIndividual = 21,
-        EngravingSuggestionNone = 22,
         NotDefined = 23
 
         //Do not add enum values at the end

@@ -54,16 +54,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 007, written here; numbers not in the first commit
         None = 29,
         Undefined = 30,
-        NoFabric = 31,
         NotApplicable = 32,
         Unknown = 33,
         // named by 020 (the floor plan), written here; numbers not in the first commit
         BlackoutFabric = 34,
         NotSpecified = 35,
         SheerFabric = 36,
-        SheerShade = 37,
-        // members named by 047, written here; numbers not in the first commit
-        Wood = 38
+        SheerShade = 37
     }
 
     /// <summary>

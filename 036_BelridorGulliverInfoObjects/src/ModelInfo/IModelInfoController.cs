@@ -510,7 +510,6 @@ public interface IModelInfoResourceManager
         EndUser = 512,
         // named by 021's control-station display; numbers not in the first commit
         DIMMER = 1024,
-        DevicePhantom = 2048,
         Led = 4096,
         Visible = 8192,
         // named by 033, written here; numbers not in the first commit

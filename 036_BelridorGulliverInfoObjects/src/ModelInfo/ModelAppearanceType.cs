@@ -725,9 +725,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             // named by 033, written here; numbers not in the first commit
             AFCIDRPFeedThroughBreakerAndLightingOrMotor = 37,
             DPMDali2 = 38,
-            DPMEcoSystem = 39,
-            DPMMotor = 40,
-            DPMZeroToTen = 41,
             HCTModularSegmentFT_4Position = 42,
             HCTModularSegmentFT_8Position = 43,
             // named by 018, written here; numbers not in the first commit

@@ -32,17 +32,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(24278)]
         FourB_Scene_RaiseLower,
 
-        // The members that the catalogue (036) names.
-        ThreeB_On_Favorite = 7,
-        ThreeB_On_Favorite_RaiseLower = 8,
-        TwoB_OnOff = 9,
-        TwoB_RaiseLower = 10,
-        // named by 058, written here; numbers not in the first commit
-        Aurora2BRaiseLower = 11,
-        Aurora3BRaiseLower = 12,
-        Aurora4B = 13,
-        Icon2B = 14,
-        Icon3B = 15,
-        Icon4B = 16
+
     }
 }

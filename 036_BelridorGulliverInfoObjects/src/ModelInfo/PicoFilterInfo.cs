@@ -60,8 +60,8 @@ public class PicoFilterInfo : FilterInfoBase
             PicoButtonKit picoButtonKind = PicoButtonKit.TwoB;
             switch (NumberOfButtons)
             {
-                case 2: picoButtonKind = HasRaiseLower ? PicoButtonKit.TwoB_RaiseLower : PicoButtonKit.TwoB_OnOff; break;
-                case 3: picoButtonKind = HasRaiseLower ? PicoButtonKit.ThreeB_On_Favorite_RaiseLower : PicoButtonKit.ThreeB_On_Favorite; break;
+                case 2: picoButtonKind = HasRaiseLower ? PicoButtonKit.TwoBRL : PicoButtonKit.TwoB; break;
+                case 3: picoButtonKind = HasRaiseLower ? PicoButtonKit.ThreeBRL : PicoButtonKit.ThreeB; break;
                 // With four buttons the flags are tried in the order raise/lower, dual scene,
                 // scene preset, so a model with both HasRaiseLower and IsDualSceneKeypad gives
                 // FourB_Scene_RaiseLower. For example, 4 buttons with HasRaiseLower false and

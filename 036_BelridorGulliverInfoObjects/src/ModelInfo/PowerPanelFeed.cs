@@ -72,8 +72,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Hybrid = 11,
         Single = 12,
         CircuitBreakerUSLine = 13,
-        ThreePhaseFourWire = 14,
-        OnePhaseThreeWire = 15,
         DinRailThreePhaseFourWire = 16,
         SinglePhase = 17,
         TwoPhase = 18,

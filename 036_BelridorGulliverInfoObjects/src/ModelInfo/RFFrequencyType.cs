@@ -67,11 +67,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 007, written here; numbers not in the first commit
         North_America_and_AsiaPacific = 512,
         Central_and_South_America = 1024,
-        Freq_433 = 2048,
-        Freq_868 = 4096,
         Unknown = 8192,
         US_FCC_916915_MHz = 16384,
-        _434E3MHz = 32768,
         Hz915 = 65536,
         Other = 131072,
         US915_0_9W = 262144,
@@ -90,7 +87,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // named by 047's design and programming screens, written here; numbers not in the first commit
         NoRF = 536870913,
         Radio2300MHz = 536870914,
-        Radio433MHz = 536870915,
-        Radio434MHz = 536870916
+        Radio433MHz = 536870915
     }
 }

@@ -162,17 +162,17 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
         public bool IsTypeListOfActivityGroup()
         {
-            return parameterType.Equals(ReportFunctionParameterType.ListOfActivityGroups);
+            return parameterType.Equals(ReportFunctionParameterType.ListOfActivityGroupTypes);
         }
 
         public bool IsTypeListOfAlertStatusFilter()
         {
-            return parameterType.Equals(ReportFunctionParameterType.ListOfAlertStatusFilter);
+            return parameterType.Equals(ReportFunctionParameterType.ListOfAlertStatus);
         }
 
         public bool IsTypeListOfAlertTypesFilter()
         {
-            return parameterType.Equals(ReportFunctionParameterType.ListOfAlertTypesFilter);
+            return parameterType.Equals(ReportFunctionParameterType.ListOfAlertTypes);
         }
 
         public bool IsTypeListOfDeviceStatus()
@@ -182,12 +182,12 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
         public bool IsTypeListOfDaliEmergencyTestType()
         {
-            return parameterType.Equals(ReportFunctionParameterType.ListOfDaliEmergencyTestType);
+            return parameterType.Equals(ReportFunctionParameterType.DALIEmergencyTestType);
         }
 
         public bool IsTypeListOfDaliEmergencyTestStatus()
         {
-            return parameterType.Equals(ReportFunctionParameterType.ListOfDaliEmergencyTestStatus);
+            return parameterType.Equals(ReportFunctionParameterType.DALIEmergencyTestStatus);
         }
 
         public bool IsTypeListOfSensorStatus()
@@ -197,7 +197,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
         public bool IsTypeTimeDurationType()
         {
-            return parameterType.Equals(ReportFunctionParameterType.TimeDurationType);
+            return parameterType.Equals(ReportFunctionParameterType.TimeDuration);
         }
 
         public bool IsTypeComparedTo()
@@ -207,20 +207,20 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
         public bool IsTypeSavingsByStrategy()
         {
-            return parameterType.Equals(ReportFunctionParameterType.SavingsByStrategy);
+            return parameterType.Equals(ReportFunctionParameterType.SavingsByStrategyType);
         }
 
         /// <summary>
-        /// Named for work hours but tests the WorkTimePeriod parameter type.
+        /// Tests the WorkHourReportParameterType parameter type, the kind of a work-hour report value.
         /// </summary>
         public bool IsWorkHoursReportParameterType()
         {
-            return parameterType.Equals(ReportFunctionParameterType.WorkTimePeriod);
+            return parameterType.Equals(ReportFunctionParameterType.WorkHourReportParameterType);
         }
 
         public bool IsSubsystemIDParameterType()
         {
-            return parameterType.Equals(ReportFunctionParameterType.SubsystemID);
+            return parameterType.Equals(ReportFunctionParameterType.ListOfSubsystemIDs);
         }
 
     }

@@ -9,11 +9,6 @@ public enum NtpServerConfigurationType
     BelridorCloudNTP = 1,
     DHCP = 2,
     Static = 3,
-    // members named by 007, written here; numbers not in the first commit
-    Remote = 4,
-    Unspecified = 5,
     // named by 033 (ModelViews), written here; numbers not in the first commit
-    Automatic = 6,
-    // named by 047 (the processor settings screen), written here; number not in the first commit
-    Master = 7
+    Automatic = 6
 }

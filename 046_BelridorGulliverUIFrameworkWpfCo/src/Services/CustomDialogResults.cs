@@ -36,8 +36,6 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 		True = 27,
 		UnplanUnplug = 28,
 		YesButton = 29,
-		YesSelected = 30,
-		YesToAll = 31,
 		YesorOkorRetry = 32
 	}
 }

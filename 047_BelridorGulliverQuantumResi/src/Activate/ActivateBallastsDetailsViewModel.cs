@@ -454,7 +454,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 // The row is shown as unaddressed before the response arrives.
                 // HandleUnassignComponentNumberResponse sets the same status again when the
                 // unassign is accepted.
-                BallastWaitingForResponse.SetAddressingAndDeviceStatus(false, DeviceActivationStates.Normal);
+                BallastWaitingForResponse.SetAddressingAndDeviceStatus(false, DeviceActivationStates.None);
             }
         }
         /// <inheritdoc />
@@ -475,17 +475,17 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 if (!this.processorModelView.ChangeComponentNumberOfDevice(this.SelectedLoop, (UInt16)this.currentlyFlashingBallastIndex, (UInt16)serialNumberOrComponentNumber))
                 {
                     this.MessageDialogService.ShowInformation(this.ESNForSelectedLoop.Name + ":\n" + ViewModelBase.languageManager.GetString(ConnectionToProcessorFailedErrorStringId));
-                    // On a send failure the row is marked ConnectionError. Its addressing flag is
+                    // On a send failure the row is marked Failed. Its addressing flag is
                     // left unchanged.
-                    this.BallastWaitingForResponse.DeviceStatus = DeviceActivationStates.ConnectionError;
+                    this.BallastWaitingForResponse.DeviceStatus = DeviceActivationStates.Failed;
                     return;
                 }
 
                 // Set Addressed Ballasts Light Level
                 SendBallastsToLevel(addressedBallastLightLevel, (ushort)this.currentlyFlashingBallastIndex);
                 // The row is shown as addressed before the reply arrives.
-                // HandleChangeComponentNumberResponse confirms it or marks it ConnectionError.
-                BallastWaitingForResponse.SetAddressingAndDeviceStatus(true, DeviceActivationStates.AddressingMode);
+                // HandleChangeComponentNumberResponse confirms it or marks it Failed.
+                BallastWaitingForResponse.SetAddressingAndDeviceStatus(true, DeviceActivationStates.Good);
             }
         }
 
@@ -792,20 +792,20 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 this.ExitActivationVerification(true, true);
                 if (this.IsInAddressingMode)
                 {
-                    // Session-assigned ballasts are reset to unaddressed and Normal first.
+                    // Session-assigned ballasts are reset to unaddressed and None first.
                     if (initialisedBallasts.Count > 0)
                     {
                         foreach (var ballast in this.initialisedBallasts)
                         {
-                            ballast.Key.SetAddressingAndDeviceStatus(false, DeviceActivationStates.Normal);
+                            ballast.Key.SetAddressingAndDeviceStatus(false, DeviceActivationStates.None);
                         }
                     }
                     // The filter runs after the loop above, so the ballasts just reset are
                     // included. For example, a ballast assigned this session becomes unaddressed
-                    // above and is then set back to addressed and AddressingMode here.
+                    // above and is then set back to addressed and Good here.
                     foreach (LinkNodeModelView ballast in this.SelectedLoop.LinkAssignedTo.AssignedDeviceNodes.Where(p => !p.IsBallastAddressed).ToList())
                     {
-                        ballast.SetAddressingAndDeviceStatus(true, DeviceActivationStates.AddressingMode);
+                        ballast.SetAddressingAndDeviceStatus(true, DeviceActivationStates.Good);
                     }
                     // The processor's answer is handled in HandleExitAddressingModeResponse.
                     this.ExitActivation();
@@ -1233,10 +1233,10 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         private void ReInitializeAllBallasts()
         {
             // Used for a full initialize, where every ballast on the loop starts again as
-            // unaddressed and Normal.
+            // unaddressed and None.
             foreach (LinkNodeModelView ballast in this.SelectedLoop.LinkAssignedTo.AssignedDeviceNodes)
             {
-                ballast.SetAddressingAndDeviceStatus(false, DeviceActivationStates.Normal);
+                ballast.SetAddressingAndDeviceStatus(false, DeviceActivationStates.None);
             }
         }
 
@@ -1301,19 +1301,19 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         {
             // Brings the rows in line with the processor's addressed flags, which are indexed by
             // AddressOnLink minus one. For example, a row with AddressOnLink 4 shown as addressed
-            // while addressedBallasts[3] is false is reset to Normal. Every row needs an
+            // while addressedBallasts[3] is false is reset to None. Every row needs an
             // AddressOnLink value, or Value throws.
             foreach (LinkNodeModelView ballast in this.SelectedLoop.LinkAssignedTo.AssignedDeviceNodes)
             {
                 if (ballast.IsBallastAddressed &&
                     !addressedBallasts[(int)ballast.AddressOnLink.Value - 1])
                 {
-                    ballast.SetAddressingAndDeviceStatus(false, DeviceActivationStates.Normal);
+                    ballast.SetAddressingAndDeviceStatus(false, DeviceActivationStates.None);
                 }
                 else if (!ballast.IsBallastAddressed &&
                     addressedBallasts[(int)ballast.AddressOnLink.Value - 1])
                 {
-                    ballast.SetAddressingAndDeviceStatus(true, DeviceActivationStates.AddressingMode);
+                    ballast.SetAddressingAndDeviceStatus(true, DeviceActivationStates.Good);
                 }
             }
         }
@@ -1574,7 +1574,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         }
                         else if (this.BallastWaitingForResponse.IsBallastAddressed)
                         {
-                            this.BallastWaitingForResponse.DeviceStatus = DeviceActivationStates.Normal;
+                            this.BallastWaitingForResponse.DeviceStatus = DeviceActivationStates.None;
                         }
                         index = (int)addressOnLink;
                         // For example, for a ballast stored at index 6, the total and unaddressed
@@ -1584,7 +1584,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         addressedBallasts[index] = false;
                         unaddressedBallasts[index] = true;
                         this.PublishInactivatedBallastsCount();
-                        BallastWaitingForResponse.SetAddressingAndDeviceStatus(false, DeviceActivationStates.Normal);
+                        BallastWaitingForResponse.SetAddressingAndDeviceStatus(false, DeviceActivationStates.None);
                         this.IsAnyBallastFlashingInSpace = false;
                         // The just-unassigned ballast is flashed so the user can see which fixture
                         // it is.
@@ -1643,7 +1643,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         addressedBallasts[currentlyFlashingBallastIndex] = true;
                         unaddressedBallasts[currentlyFlashingBallastIndex] = false;
                         this.PublishInactivatedBallastsCount();
-                        BallastWaitingForResponse.SetAddressingAndDeviceStatus(true, DeviceActivationStates.AddressingMode);
+                        BallastWaitingForResponse.SetAddressingAndDeviceStatus(true, DeviceActivationStates.Good);
                         // For example, assigning a row with AddressOnLink 3 while index 7 is
                         // flashing stores 7, and later unassign and flash commands for that row
                         // use 7. Dictionary.Add throws on a duplicate key, so the row must first
@@ -1657,13 +1657,13 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
                     case Status.Refused:
                     case Status.Rejected:
-                        // A refusal marks the row ConnectionError without a dialog. A timeout also
+                        // A refusal marks the row Failed without a dialog. A timeout also
                         // explains the failure.
-                        BallastWaitingForResponse.DeviceStatus = DeviceActivationStates.ConnectionError;
+                        BallastWaitingForResponse.DeviceStatus = DeviceActivationStates.Failed;
                         break;
 
                     case Status.Timeout:
-                        BallastWaitingForResponse.DeviceStatus = DeviceActivationStates.ConnectionError;
+                        BallastWaitingForResponse.DeviceStatus = DeviceActivationStates.Failed;
                         string messageSuffix = Environment.NewLine + Environment.NewLine + assignAddressingRejectReasonDescription;
                         this.MessageDialogService.ShowInformation(ViewModelBase.languageManager.GetString(AddressingCommandFailedErrorStringId) + messageSuffix, null, false);
                         break;
@@ -1693,15 +1693,15 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 switch (commandStatusValue)
                 {
                     case Status.Accepted:
-                        // On acceptance, unaddressed rows go to Normal and the ballasts assigned
+                        // On acceptance, unaddressed rows go to None and the ballasts assigned
                         // in this session keep the addressed look before the exit command is sent.
                         foreach (LinkNodeModelView linkNode in this.SelectedLoop.LinkAssignedTo.AssignedDeviceNodes.Where(p => !p.IsBallastAddressed).ToList())
                         {
-                            linkNode.SetAddressingAndDeviceStatus(false, DeviceActivationStates.Normal);
+                            linkNode.SetAddressingAndDeviceStatus(false, DeviceActivationStates.None);
                         }
                         foreach (var ballast in this.initialisedBallasts)
                         {
-                            ballast.Key.SetAddressingAndDeviceStatus(true, DeviceActivationStates.AddressingMode);
+                            ballast.Key.SetAddressingAndDeviceStatus(true, DeviceActivationStates.Good);
                         }
                         // The exit response arrives through ProcessExitAddressingResponse and
                         // finishes the session in HandleExitAddressingModeResponse.
@@ -1804,7 +1804,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         /// <summary>
         /// Full local reset after any failure: the UI is enabled, the communicator is stopped,
         /// flashing and flag lists are cleared, and session-assigned ballasts are marked
-        /// ConnectionError and unaddressed.
+        /// Failed and unaddressed.
         /// </summary>
         protected override void UpdateDisplayOnAddressingModeError()
         {
@@ -1816,15 +1816,15 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             {
                 foreach (var ballast in this.initialisedBallasts)
                 {
-                    ballast.Key.SetAddressingAndDeviceStatus(false, DeviceActivationStates.ConnectionError);
+                    ballast.Key.SetAddressingAndDeviceStatus(false, DeviceActivationStates.Failed);
                 }
                 initialisedBallasts.Clear();
             }
-            // Activated but unaddressed rows are shown as addressed in AddressingMode. Every node
+            // Activated but unaddressed rows are shown as addressed with Good status. Every node
             // needs a DeviceModelView here, because IsActivated is read without a null check.
             foreach (LinkNodeModelView ballast in this.SelectedLoop.LinkAssignedTo.AssignedDeviceNodes.Where(p => p.DeviceModelView.IsActivated && !p.IsBallastAddressed).ToList())
             {
-                ballast.SetAddressingAndDeviceStatus(true, DeviceActivationStates.AddressingMode);
+                ballast.SetAddressingAndDeviceStatus(true, DeviceActivationStates.Good);
             }
             this.currentAddressingCommandMode = CurrentAddressingCommandMode.NotInAddressingMode;
             // Published with Background priority through BeginInvoke, so the AddressingModeExited

@@ -1102,7 +1102,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     // Entries are matched by MAC address. A record without a MacAddress key makes
                     // the indexer throw KeyNotFoundException, which the catch below logs.
-                    DiscoveredProcessorModelView discoveredProcessor = DiscoveredProcessorModelViewCollection.FirstOrDefault(processor => processor.MacAddress == txtRecord[TxtRecordFields.MacAddress]);
+                    DiscoveredProcessorModelView discoveredProcessor = DiscoveredProcessorModelViewCollection.FirstOrDefault(processor => processor.MacAddress == txtRecord[TxtRecordFields.MACADDR]);
                     if (discoveredProcessor != null)
                     {
                         // An entry already listed is updated in place, so its position and

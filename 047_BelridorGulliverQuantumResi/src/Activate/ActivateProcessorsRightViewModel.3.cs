@@ -208,9 +208,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             }
 
             // Blocks the apply when an NTP configuration edit is pending, the current type is
-            // Master and the hostname is blank. The selected system's key is read here without a
+            // Static and the hostname is blank. The selected system's key is read here without a
             // check, so it must exist.
-            if (editedProcessorData[selectedProcessorSystem.Id].SelectMany(p => p.Value).Any(proc => proc.PropertyName == NTP_SERVER_CONFIGURATION_TYPE_KEY && selectedProcessorSystem.ProcessorSystem.NtpServerProperties.ConfigurationType == NtpServerConfigurationType.Master && string.IsNullOrWhiteSpace(selectedProcessorSystem.ProcessorSystem.NtpServerProperties.Hostname)))
+            if (editedProcessorData[selectedProcessorSystem.Id].SelectMany(p => p.Value).Any(proc => proc.PropertyName == NTP_SERVER_CONFIGURATION_TYPE_KEY && selectedProcessorSystem.ProcessorSystem.NtpServerProperties.ConfigurationType == NtpServerConfigurationType.Static && string.IsNullOrWhiteSpace(selectedProcessorSystem.ProcessorSystem.NtpServerProperties.Hostname)))
             {
                 MessageDialogService.ShowError(languageManager.GetString(I18NStringKey.NtpServerHostNameMessage), false);
                 return;

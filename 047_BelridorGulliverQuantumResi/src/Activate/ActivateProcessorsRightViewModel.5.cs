@@ -659,14 +659,14 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                                 processorModelView.IsActivated && !status.Result.IsSuccessful;
                             LogEventForAppCenter(status.Result.ToString());
                             // The save runs through the dispatcher. Activation success saves with
-                            // SaveMetadata and records the elapsed time; otherwise a plain save is
+                            // the Activated milestone and records the elapsed time; otherwise a plain save is
                             // published.
                             Dispatcher.Invoke(() =>
                                 {
                                     if (processorModelView.IsActivated)
                                     {
                                         Log.LogInformation("Place-first | Publishing Save Project event with Save Metadata post processor activation.");
-                                        PublishSaveProjectEvent(VersionOperationTypes.SaveMetadata);
+                                        PublishSaveProjectEvent(VersionOperationTypes.Activated);
                                         LogTimeEventForAppCenter((int)timer.ElapsedMilliseconds);
                                     }
                                     else

@@ -808,7 +808,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
             if (ShowPasteSpecialAreaPopupCommand.CanExecute(null))
             {
-                editOption |= EditOption.ShowPasteSpecialDialog;
+                editOption |= EditOption.PasteSpecial;
             }
 
             return editOption;
@@ -2483,7 +2483,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 SelectedNode = null;
             }
 
-            UIEventArgs args = new UIEventArgs(this.UIContext, GetEditOptions() | EditOption.ShowPasteSpecialDialog);
+            UIEventArgs args = new UIEventArgs(this.UIContext, GetEditOptions() | EditOption.PasteSpecial);
             EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(args);
         }
 

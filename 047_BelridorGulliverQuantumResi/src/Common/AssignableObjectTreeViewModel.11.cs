@@ -491,7 +491,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // The shade-group cast is reached only when the programming-model test passes, because
             // && short-circuits. It throws for items that are not ShadeGroupModelView, so callers
             // pass only shade groups, as the ShadeGroup case does.
-            return ((this.IsSingleSceneProgrammingModelTypeSelected || (this.SelectedProgrammingModelView != null && this.SelectedProgrammingModelView.LightingControlType == LightingControlType.ShadeToggle))
+            return ((this.IsSingleSceneProgrammingModelTypeSelected || (this.SelectedProgrammingModelView != null && this.SelectedProgrammingModelView.LightingControlType == LightingControlType.ShadeButton))
                     && ((ShadeGroupModelView)assignableObjectModelView).ShadeType == ShadeType.VenetianShade);
         }
 

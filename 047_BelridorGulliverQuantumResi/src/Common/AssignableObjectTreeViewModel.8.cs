@@ -184,7 +184,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // Security sequences are cleared in a separate pass over the domain model's sequence
             // list, apart from the cache update above.
             IList<SequenceModelView> secSeqList = ProjectModelView.GetInstance.DomainModelView.GetSequenceOfTypeAsModelViewCollection
-                (ObjectType.SecuritySequence);
+                (ObjectType.SecurityModeSequence);
 
             if (secSeqList != null)
             {
@@ -346,7 +346,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // Presets whose parent is a QuanPersoniaSceneManager or a SecuritySequence
                     // clear the preset container before the preset is selected. For other parents
                     // the current container is kept.
-                    if (presetModelView.ParentModelView.ObjectType == ObjectType.QuanPersoniaSceneManager || presetModelView.ParentModelView.ObjectType == ObjectType.SecuritySequence)
+                    if (presetModelView.ParentModelView.ObjectType == ObjectType.QuanPersoniaSceneManager || presetModelView.ParentModelView.ObjectType == ObjectType.SecurityModeSequence)
                     {
                         PresetContainerModelView = null;
                     }

@@ -78,9 +78,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 }
                 else
                 {
-                    // A null reply maps to ProcessorNotCommissioned, and any other reply maps to
+                    // A null reply maps to Failure, and any other reply maps to
                     // ProcessNotStarted.
-                    ccxChannelStatus = result == null ? CcxChannelChangeStatus.ProcessorNotCommissioned : CcxChannelChangeStatus.ProcessNotStarted;
+                    ccxChannelStatus = result == null ? CcxChannelChangeStatus.Failure : CcxChannelChangeStatus.ProcessNotStarted;
                     // Revert to the previous channel when the process did not start.
                     if (!(previousChannel.HasValue && previousChannel.Value == 0) && ccxChannelStatus == CcxChannelChangeStatus.ProcessNotStarted)
                     {

@@ -8,7 +8,5 @@ namespace Belridor.Gulliver.QuantumResi.Common
         Success = 0,
         ProcessNotStarted = 1,
         Failure = 2,
-        // members named by 047, written here; numbers not in the first commit
-        ProcessorNotCommissioned = 3
     }
 }

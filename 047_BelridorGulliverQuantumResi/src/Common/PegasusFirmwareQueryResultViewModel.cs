@@ -489,10 +489,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         /// <summary>
         /// Counts devices that need more than a single plain update. A device counts if its own
-        /// upgrade type has the OSandBoot flag, or it has its own upgrade plus at least one
+        /// upgrade type has both image flags (All), or it has its own upgrade plus at least one
         /// external download, or more than one external download is not None, or exactly one is and
-        /// an external value has the OSandBoot flag. Example: own None with two non-None external
-        /// values counts, while own non-None without OSandBoot and no externals does not.
+        /// an external value has both image flags. Example: own None with two non-None external
+        /// values counts, while own non-None without both images and no externals does not.
         /// </summary>
         private int GetDevicesCountWithMultipleUpdates(IEnumerable<IPegasusFirmwareUpgradableObject> deviceSelectedForUpgrade)
         {
@@ -505,7 +505,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     downloadsCount = device.DeviceExternalFirmwareUpgradeType.Values.Count(t => t != DeviceFirmwareUpgradeType.None);
                 }
-                if (device.DeviceFirmwareUpgradeType.HasFlag(DeviceFirmwareUpgradeType.OSandBoot))
+                if (device.DeviceFirmwareUpgradeType.HasFlag(DeviceFirmwareUpgradeType.All))
                 {
                     deviceCount++;
                 }
@@ -521,7 +521,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     // Reached only when downloadsCount is positive, which means the map is not
                     // null here.
-                    if (device.DeviceExternalFirmwareUpgradeType.Values.Any(t => t.HasFlag(DeviceFirmwareUpgradeType.OSandBoot)))
+                    if (device.DeviceExternalFirmwareUpgradeType.Values.Any(t => t.HasFlag(DeviceFirmwareUpgradeType.All)))
                     {
                         deviceCount++;
                     }

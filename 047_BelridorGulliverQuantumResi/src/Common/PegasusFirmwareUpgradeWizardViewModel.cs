@@ -748,7 +748,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                  {
                      device.DeviceResponseState = DeviceResponseStateEnum.Unknown;
                      device.DeviceFirmwareStatus = DeviceFirmwareStatusEnum.Unknown;
-                     device.DeviceFirmwareUpgradeType = DeviceFirmwareUpgradeType.Unknown;
+                     device.DeviceFirmwareUpgradeType = DeviceFirmwareUpgradeType.None;
                      device.DeviceExternalFirmwareUpgradeType = null;
                  });
             });
@@ -1026,7 +1026,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             devicesToUpgrade.ForEach(device =>
             {
                 device.DeviceFirmwareStatus = DeviceFirmwareStatusEnum.Unknown;
-                device.DeviceFirmwareUpgradeType = DeviceFirmwareUpgradeType.Unknown;
+                device.DeviceFirmwareUpgradeType = DeviceFirmwareUpgradeType.None;
                 // Removing before adding keeps repeated runs from attaching the handler to the
                 // same device more than once.
                 RemovePropertyChangeListener(device, Device_PropertyChanged);

@@ -291,8 +291,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // to false.
             if (SettingsToShow.Contains(SettingsVisibility.PrivacySettings))
             {
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.AWSCloudSyncAllowed, PreferenceTypes.Global, enableCloudSync);
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.TrackUsageFromPlaceAPI, PreferenceTypes.Global, EnableUsageTrackingFromPlaceAPI);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsCloudSyncEnabled, PreferenceTypes.Global, enableCloudSync);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsUsageTrackingEnabled, PreferenceTypes.Global, EnableUsageTrackingFromPlaceAPI);
                 Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.EnableCloudEndpointApi, PreferenceTypes.Global, false);
             }
 
@@ -343,8 +343,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                     // Order matters here. Setting cloud sync also overwrites usage tracking, and
                     // the next line then restores usage tracking from its own stored preference.
-                    EnableCloudSync = (bool?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.AWSCloudSyncAllowed, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.Global);
-                    EnableUsageTrackingFromPlaceAPI = (bool?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.TrackUsageFromPlaceAPI, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.Global);
+                    EnableCloudSync = (bool?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.IsCloudSyncEnabled, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.Global);
+                    EnableUsageTrackingFromPlaceAPI = (bool?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.IsUsageTrackingEnabled, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.Global);
                     // The privacy section is shown when either preference was never stored, or
                     // always when called from the import wizard. For example, stored true/true
                     // outside the wizard hides it and keeps the stored values.

@@ -683,7 +683,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             var result = true;
 
             if ((!projectDomainObject.AreELCDsAllowedInProjectPreference.HasValue || projectDomainObject.AreELCDsAllowedInProjectPreference.Value) 
-                && !(bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.ShowWarningForEmergencyPowPakLoadConnection, (PreferenceTypes)PreferenceTypes.Project))
+                && !(bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.ShowWarningForRedPowPakLoadConnection, (PreferenceTypes)PreferenceTypes.Project))
             {
                 // Only the second button counts as acceptance; any other answer returns false and
                 // leaves the preference unchanged, so the warning appears again next time.
@@ -695,7 +695,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     // Acceptance is stored as a project preference and saved at once, so later
                     // calls skip the dialog and return true.
-                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.ShowWarningForEmergencyPowPakLoadConnection, PreferenceTypes.Project, true);
+                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.ShowWarningForRedPowPakLoadConnection, PreferenceTypes.Project, true);
                     PreferenceManager.Instance.SaveProjectPreferences();
                 }
             }

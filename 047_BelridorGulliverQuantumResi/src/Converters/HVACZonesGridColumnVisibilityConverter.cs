@@ -65,7 +65,7 @@ namespace Belridor.Gulliver.QuantumResi.Converters
                 // The flags are stored as a plain int.
                 var resultVisibilityOption = (int)oldPreferenceValue;
 
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(Gulliver.Infrastructure.Utilities.PreferenceInfoType.LightingHVACZonesGridColumnVisibility, InfoObjects.ReferenceInfo.PreferenceTypes.CommandLevelControl, resultVisibilityOption);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(Gulliver.Infrastructure.Utilities.PreferenceInfoType.HVACZoneColumnVisibility, InfoObjects.ReferenceInfo.PreferenceTypes.CommandLevelControl, resultVisibilityOption);
 
                 return oldPreferenceValue;
             }
@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.QuantumResi.Converters
         /// </summary>
         private HVACZoneGridColumnVisibilityOptions GetPreference()
 	    {
-			return (HVACZoneGridColumnVisibilityOptions)Singleton<PreferenceManager>.Instance.GetPreferenceValue(Gulliver.Infrastructure.Utilities.PreferenceInfoType.LightingHVACZonesGridColumnVisibility, InfoObjects.ReferenceInfo.PreferenceTypes.CommandLevelControl);
+			return (HVACZoneGridColumnVisibilityOptions)Singleton<PreferenceManager>.Instance.GetPreferenceValue(Gulliver.Infrastructure.Utilities.PreferenceInfoType.HVACZoneColumnVisibility, InfoObjects.ReferenceInfo.PreferenceTypes.CommandLevelControl);
         }
     }
 }

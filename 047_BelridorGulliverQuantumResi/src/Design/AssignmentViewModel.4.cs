@@ -86,7 +86,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // Advanced display needs both the user's ShowAssigned choice and a selected row
                 // that permits it; if either is false, the normal display is used.
-                return ShowAssigned && CanShowAdvancedSetting ? AssignmentDisplayMode.AdvancedDisplay : AssignmentDisplayMode.NormalDisplay;
+                return ShowAssigned && CanShowAdvancedSetting ? AssignmentDisplayMode.AdvancedDisplay : AssignmentDisplayMode.UnassignedCompatible;
             }
         }
         public bool ShowAssigned

@@ -561,10 +561,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // Worked out once per item before the display-mode checks, which both use it.
                     bool isMultiLevelHierarchyUsed = IsMultiLevelHierarchyUsedForLoad(assignableItem, areaModelView);
 
-                    // In AllAvailable mode an assigned item leaves the list when
+                    // In UnassignedCompatible mode an assigned item leaves the list when
                     // CanRemoveFromAssignableItems allows it and it is listed in its area or shown
                     // under a zone hierarchy.
-                    if ((SelectedDisplayMode == AssignmentDisplayMode.AllAvailable && (areaModelView.AssignableItemsCollection.Contains(assignableItem) || isMultiLevelHierarchyUsed || IsMultiLevelHierarchyUsed())) && canRemoveFromAssignableItems)
+                    if ((SelectedDisplayMode == AssignmentDisplayMode.UnassignedCompatible && (areaModelView.AssignableItemsCollection.Contains(assignableItem) || isMultiLevelHierarchyUsed || IsMultiLevelHierarchyUsed())) && canRemoveFromAssignableItems)
                     {
                         if (newAreaModelView != null)
                         {
@@ -588,10 +588,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // new contents.
                         UpdateDescendantAssignableObjectExist(areaModelView);
                     }
-                    else if (SelectedDisplayMode == AssignmentDisplayMode.AllAssigned && !AssignmentHelper.IsInfraredSensorOfCeilingDevice(assignableItem) &&
+                    else if (SelectedDisplayMode == AssignmentDisplayMode.AdvancedDisplay && !AssignmentHelper.IsInfraredSensorOfCeilingDevice(assignableItem) &&
                              !areaModelView.AssignableItemsCollection.Contains(assignableItem))
                     {
-                        // In AllAssigned mode a newly assigned item is added unless it is a
+                        // In AdvancedDisplay mode a newly assigned item is added unless it is a
                         // ceiling device's infrared sensor or its area already lists it.
                         if (newAreaModelView != null)
                         {

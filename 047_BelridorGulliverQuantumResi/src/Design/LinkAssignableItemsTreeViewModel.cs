@@ -1447,10 +1447,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 try
                 {
                     IsAssignmentFailure = false;
-                    // Deactivation and the Normal status are applied before the new assignment is
+                    // Deactivation and the None status are applied before the new assignment is
                     // attempted and are not restored if it fails.
                     device.DeactivateDevice(true);
-                    device.DeviceStatus = DeviceActivationStates.Normal;
+                    device.DeviceStatus = DeviceActivationStates.None;
 
                     // A front panel QSE-IO assigned while driving CCOs makes the CCOs partially ineffective, so display a warning message before assigning.
                     var result = CustomDialogResults.None;

@@ -332,14 +332,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // ManualPowerCommand first.
             if (this.manualPowerSupplyDevice != null)
             {
-                // TLink.LinkAssignmentType is static state. It is saved, forced to Manual for the
+                // TLink.LinkAssignmentType is static state. It is saved, forced to DeviceLevelManualAssignment for the
                 // assignments below, and restored in the finally block. It therefore returns to
                 // its earlier value on success, on a caught PreValidationException and on any
                 // other exception.
                 var savedType = TLink.LinkAssignmentType;
                 try
                 {
-                    TLink.LinkAssignmentType = LinkAssignmentType.Manual;
+                    TLink.LinkAssignmentType = LinkAssignmentType.DeviceLevelManualAssignment;
 
                     var lnMV = parameter as TLinkNodeModelView;
                     if (lnMV.IsDinRailTlinkNode)

@@ -67,8 +67,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // The preference is written only if it already exists, and the saved value is
                     // read from the selected device after the loop, so a selected thermostat that
                     // is in the list already holds the applied value.
-                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.ActiveDisplayBacklightTimeout))
-                        PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.ActiveDisplayBacklightTimeout, PreferenceTypes.User, SelectedCSD.DisplayBacklightComponentModelView.ActiveBacklightTimeout);
+                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.PalladiomThermostat_Active_BacklightTimeout))
+                        PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.PalladiomThermostat_Active_BacklightTimeout, PreferenceTypes.User, SelectedCSD.DisplayBacklightComponentModelView.ActiveBacklightTimeout);
 
                     break;
 
@@ -84,8 +84,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // default-display preference below is saved from the selected device's display
                     // component.
                     palladiomThermostatList.ForEach(csd => csd.DisplayComponentModelView.DisplayInfo = DisplayInfo);
-                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.ActiveDisplayBacklightTimeout))
-                        PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.DefaultPalladiomThermostatDisplay, PreferenceTypes.User, SelectedCSD.DisplayComponentModelView.DisplayInfo);
+                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.PalladiomThermostat_Active_BacklightTimeout))
+                        PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.PalladiomThermostat_DefaultDisplay, PreferenceTypes.User, SelectedCSD.DisplayComponentModelView.DisplayInfo);
                     break;
                 // An unhandled enum value changes no device but still reaches the CanExecute
                 // refresh below.
@@ -188,16 +188,16 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // Only the preference for the active mode is saved, and only if it already exists;
                 // the value comes from this view model's property, not from the selected device.
-                if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.GrafikTHybridAmbientLightLevel))
+                if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.GrafikTHybridKeypadAmbientLightLevel))
                 {
-                    PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.GrafikTHybridAmbientLightLevel, PreferenceTypes.User, this.GrafikTHybridAmbientLightLevel);
+                    PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.GrafikTHybridKeypadAmbientLightLevel, PreferenceTypes.User, this.GrafikTHybridAmbientLightLevel);
                 }
             }
             else
             {
-                if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.BacklightLevelForGrafikTBacklights))
+                if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.GrafikTHybridKeypadButtonIntensity))
                 {
-                    PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.BacklightLevelForGrafikTBacklights, PreferenceTypes.User, this.GrafikTBacklightLevel);
+                    PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.GrafikTHybridKeypadButtonIntensity, PreferenceTypes.User, this.GrafikTBacklightLevel);
                 }
             }
 
@@ -220,7 +220,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // to apply the RingIntensity's properties like StatusOnIntensity and KeypadBackLightLevel that are set in the selected Alisse Keypad to all the Alisse Keypads in the Project.
                 int? savedStatusOnIntensity =
                    !IntensityHelperMethods.IsCustomIntensity(ActiveRingIntensity)
-                       ? GetRingIntensityPreference(PreferenceInfoType.DefaultRingActiveIntensically)
+                       ? GetRingIntensityPreference(PreferenceInfoType.AlisseKeypadActiveRingIntensity)
                        : default(int?);
 
                 // When the ring intensity is a custom value, the saved default is skipped (null)
@@ -228,7 +228,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // value above follows the same rule.
                 int? savedkeypadBackLightLevel =
                    !IntensityHelperMethods.IsCustomIntensity(InactiveRingIntensity)
-                       ? GetRingIntensityPreference(PreferenceInfoType.DefaultRingInactiveIntensity)
+                       ? GetRingIntensityPreference(PreferenceInfoType.AlisseKeypadInactiveRingIntensity)
                        : default(int?);
 
                 // The saved defaults are checked first, and the project-wide scan runs only when

@@ -136,9 +136,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             // Unlike the other keypad handlers, this one stores CCXDeviceActiveRingIntensity
             // whenever the preference exists, with no custom-intensity test.
-            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.DefaultVierti))
+            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.ViertiKeypadActiveIntensity))
             {
-                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.DefaultVierti, PreferenceTypes.EnumValue, CCXDeviceActiveRingIntensity);
+                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.ViertiKeypadActiveIntensity, PreferenceTypes.EnumValue, CCXDeviceActiveRingIntensity);
             }
 
             ApplyIntensityPropertiesToViertiKeypadCommand.RaiseCanExecuteChanged();
@@ -157,9 +157,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             // The saved default comes from CCXDeviceActiveRingIntensity, not from the
             // StatusOnIntensity value copied above, and it is skipped when that value is custom.
-            if (!IntensityHelperMethods.IsCustomIntensity(CCXDeviceActiveRingIntensity) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.DefaultDarterKeypadActiveRingIntensity))
+            if (!IntensityHelperMethods.IsCustomIntensity(CCXDeviceActiveRingIntensity) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.DarterKeypadActiveIntensity))
             {
-                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.DefaultDarterKeypadActiveRingIntensity, PreferenceTypes.EnumValue, CCXDeviceActiveRingIntensity);
+                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.DarterKeypadActiveIntensity, PreferenceTypes.EnumValue, CCXDeviceActiveRingIntensity);
             }
             ApplyIntensityPropertiesToDarterKeypadCommand.RaiseCanExecuteChanged();
         }
@@ -179,9 +179,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             // Dimmers copy zone on and off intensities, but the default saved here is the single
             // status intensity held in CCXDeviceActiveRingIntensity.
-            if (!IntensityHelperMethods.IsCustomIntensity(CCXDeviceActiveRingIntensity) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.DefaultDarterDimmerStatusIntensity))
+            if (!IntensityHelperMethods.IsCustomIntensity(CCXDeviceActiveRingIntensity) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.DarterDimmerActiveIntensity))
             {
-                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.DefaultDarterDimmerStatusIntensity, PreferenceTypes.EnumValue, CCXDeviceActiveRingIntensity);
+                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.DarterDimmerActiveIntensity, PreferenceTypes.EnumValue, CCXDeviceActiveRingIntensity);
             }
 
             ApplyIntensityPropertiesToDarterDimmerCommand.RaiseCanExecuteChanged();
@@ -200,9 +200,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             // Saves the fan-control default status intensity only when it is not custom and the
             // preference already exists.
-            if (!IntensityHelperMethods.IsCustomIntensity(CCXDeviceActiveRingIntensity) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.DefaultSunnataFanControlStatusIntensity))
+            if (!IntensityHelperMethods.IsCustomIntensity(CCXDeviceActiveRingIntensity) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.SunnataFanControlActiveIntensity))
             {
-                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.DefaultSunnataFanControlStatusIntensity, PreferenceTypes.EnumValue, CCXDeviceActiveRingIntensity);
+                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.SunnataFanControlActiveIntensity, PreferenceTypes.EnumValue, CCXDeviceActiveRingIntensity);
             }
 
             ApplyIntensityPropertiesToSunnataFanControlCommand.RaiseCanExecuteChanged();
@@ -221,9 +221,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             // The switch default follows the same rule as the dimmer and fan defaults: skipped for
             // custom values or for a preference that does not exist.
-            if (!IntensityHelperMethods.IsCustomIntensity(CCXDeviceActiveRingIntensity) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.DefaultDarterSwitchStatusIntensity))
+            if (!IntensityHelperMethods.IsCustomIntensity(CCXDeviceActiveRingIntensity) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.DarterSwitchActiveIntensity))
             {
-                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.DefaultDarterSwitchStatusIntensity, PreferenceTypes.EnumValue, CCXDeviceActiveRingIntensity);
+                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.DarterSwitchActiveIntensity, PreferenceTypes.EnumValue, CCXDeviceActiveRingIntensity);
             }
             ApplyIntensityPropertiesToDarterSwitchCommand.RaiseCanExecuteChanged();
         }
@@ -286,9 +286,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // Converts the raw backlight level into the PalladiomBacklightIntensity enum so
                 // that it can be tested for custom and stored as an enum preference.
                 PalladiomBacklightIntensity backlightLevel = GetPalladiomKeypadBackLightLevel(SelectedCSD.PalladiomBackLightLevel);
-                if (!IntensityHelperMethods.IsCustomIntensity(backlightLevel) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.DefaultBAKeypadBackLightLevel))
+                if (!IntensityHelperMethods.IsCustomIntensity(backlightLevel) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.Palladiom_BacklightIntensity))
                 {
-                    PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.DefaultBAKeypadBackLightLevel, PreferenceTypes.EnumValue, backlightLevel);
+                    PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.Palladiom_BacklightIntensity, PreferenceTypes.EnumValue, backlightLevel);
                 }
             }
             // Refreshes the Palladiom apply command once all devices and preferences have been
@@ -365,11 +365,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 }
 
             }
-            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.SetAllGrafikTHybridKeypadTactileTone))
+            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.GrafikTHybridKeypadSound))
             {
                 // Saves the applied sound as the hybrid-keypad tactile-tone default, only if that
                 // preference already exists.
-                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.SetAllGrafikTHybridKeypadTactileTone, PreferenceTypes.EnumValue, GrafikTSound);
+                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.GrafikTHybridKeypadSound, PreferenceTypes.EnumValue, GrafikTSound);
             }
             // Unlike the other GrafikT handlers, this one refreshes a command instead of raising a
             // named property change.

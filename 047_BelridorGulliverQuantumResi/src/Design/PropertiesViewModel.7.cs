@@ -111,7 +111,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     enableApplyToAllButton = SetPointDisplayTimeout != setPointDisplayTimeout;
                     break;
                 case ApplyToAllEnumForPalladiomThermostat.DefaultDisplay:
-                    DisplayComponentDisplayType displayInfo = (DisplayComponentDisplayType)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.PalladiomThermostatDisplayInfo, PreferenceTypes.Project);
+                    DisplayComponentDisplayType displayInfo = (DisplayComponentDisplayType)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.PalladiomThermostat_DefaultDisplay, PreferenceTypes.Project);
                     enableApplyToAllButton = DisplayInfo != displayInfo;
                     break;
             }
@@ -335,8 +335,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // A custom backlight level, as judged by
                     // IntensityHelperMethods.IsCustomIntensity on this view model's
                     // PalladiomBacklightLevel, skips the preference and leaves level null.
-                    int? level = !IntensityHelperMethods.IsCustomIntensity(PalladiomBacklightLevel) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.PalladiomProjectBacklightIntensity)
-                        ? (int?)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.PalladiomProjectBacklightIntensity, PreferenceTypes.Project)
+                    int? level = !IntensityHelperMethods.IsCustomIntensity(PalladiomBacklightLevel) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.Palladiom_BacklightIntensity)
+                        ? (int?)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.Palladiom_BacklightIntensity, PreferenceTypes.Project)
                         : null;
 
                     // Compared as a nullable int. Example: preference 75 and selected level 50
@@ -380,10 +380,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 {
                     // The preference comparison runs only when the preference exists. Otherwise
                     // enableApplyToAllButton stays false and the device scan decides.
-                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.GrafikTHybridKeypadBacklightIntensity))
+                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.GrafikTHybridKeypadButtonIntensity))
                     {
                         // compares the selected selected device with project preference values
-                        var grafikTProjectPreferenceValue = (GrafikTHybridBacklightIntensity)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.GrafikTHybridKeypadBacklightIntensity, PreferenceTypes.Project);
+                        var grafikTProjectPreferenceValue = (GrafikTHybridBacklightIntensity)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.GrafikTHybridKeypadButtonIntensity, PreferenceTypes.Project);
                         enableApplyToAllButton = SelectedCSD.GrafikTHybridKeypadBacklightLevel != grafikTProjectPreferenceValue;
                     }
 
@@ -429,7 +429,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             // The parameter is not read.
             bool enableApplyToAllButton = false;
-            LevelValuesForSpeakerSettings preferenceSpeakerSettings = (LevelValuesForSpeakerSettings)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.GrafikTHybridKeypadSpeakerSetting, PreferenceTypes.Project);
+            LevelValuesForSpeakerSettings preferenceSpeakerSettings = (LevelValuesForSpeakerSettings)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.GrafikTHybridKeypadSound, PreferenceTypes.Project);
 
             // When GrafikTSound already equals the preference, the button is enabled only if some
             // hybrid keypad differs from it. When they differ, it is enabled immediately. Example:

@@ -453,8 +453,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         private FaceplateStyle GetFaceplateStyleForInternationalSeeTouch()
         {
-            object faceplateSystemValue = CoreInfrastructure.Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.SeeTouchFaceplateDefaultSystem, PreferenceTypes.Initialization);
-            object openingTypeValue = CoreInfrastructure.Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.SeeTouchFaceplateLocalNonNorthAmerican, PreferenceTypes.Initialization);
+            object faceplateSystemValue = CoreInfrastructure.Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IntSeeTouchFaceplate, PreferenceTypes.Initialization);
+            object openingTypeValue = CoreInfrastructure.Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IntSeeTouchOpening, PreferenceTypes.Initialization);
             FaceplateStyle faceplateStyle = FaceplateStyle.Unknown;
             if (faceplateSystemValue is FaceplateSystem && openingTypeValue is OpeningType)
             {

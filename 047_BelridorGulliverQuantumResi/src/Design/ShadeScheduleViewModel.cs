@@ -720,7 +720,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // Wood blinds are always created with wood fabric. Every other type gets the
                     // default fabric of AddNewShadeGroupModelView.
                     ShadeGroupModelView selectedShadeGroup = shadeType == ShadeType.WoodBlind
-                        ? SelectedAreaModelView.AddNewShadeGroupModelView(shadeType, FabricType.Wood)
+                        ? SelectedAreaModelView.AddNewShadeGroupModelView(shadeType, FabricType.Wood_Slats)
                         : SelectedAreaModelView.AddNewShadeGroupModelView(shadeType);
 
                     // Calls AddNewShadeAndAssign once per requested shade. For example,
@@ -1364,7 +1364,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 else
                 {
                     shadeModelview = shadeType == ShadeType.WoodBlind
-                        ? SelectedAreaModelView.AddNewShadeModelView(shadeType, FabricType.Wood)
+                        ? SelectedAreaModelView.AddNewShadeModelView(shadeType, FabricType.Wood_Slats)
                         : SelectedAreaModelView.AddNewShadeModelView(shadeType);
                 }
             }

@@ -774,7 +774,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         /// <summary>
         /// For a fixture created from the empty row, the load type is first switched to the default
-        /// for the chosen range: ZeroP1 can give the white-tune type found by
+        /// for the chosen range: ZeroPointOne can give the white-tune type found by
         /// GetDefaultLoadTypeForDimmingRange, and other ranges give Fluorescent. Only the
         /// sync-system-limit and smart non-hybrid errors are shown here. Any other
         /// PreValidationException is rethrown to AssignModifiedFixtureProperty, which deletes an
@@ -2043,14 +2043,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         /// <summary>
         /// True with no selection. Otherwise true only when the fixture has ballast info with an
-        /// inner BallastInfo, and BallastCalculator reports ZeroP1 dimming as supported for that
+        /// inner BallastInfo, and BallastCalculator reports ZeroPointOne dimming as supported for that
         /// load type and ballast Id.
         /// </summary>
         protected virtual bool IsZeroPointOneSupported()
         {
             return (SelectedFixtureModelView == null || ((SelectedFixtureModelView.BallastInfo != null)
                 && (SelectedFixtureModelView.BallastInfo.BallastInfo != null)
-                && BallastCalculator.IsDimmingRangeSupported(SelectedFixtureModelView.LoadType, SelectedFixtureModelView.BallastInfo.BallastInfo.Id, DimmingRangeType.ZeroP1)));
+                && BallastCalculator.IsDimmingRangeSupported(SelectedFixtureModelView.LoadType, SelectedFixtureModelView.BallastInfo.BallastInfo.Id, DimmingRangeType.ZeroPointOne)));
         }
 
         /// <summary>
@@ -2071,15 +2071,15 @@ namespace Belridor.Gulliver.QuantumResi.Design
         }
 
         /// <summary>
-        /// Fluorescent unless the range is ZeroP1 and LoadTypesWithDisplayString offers the
+        /// Fluorescent unless the range is ZeroPointOne and LoadTypesWithDisplayString offers the
         /// white-tune type searched for. FirstOrDefault returns the default pair when that type is
-        /// absent, and the Equals check treats the default pair as not found. So ZeroP1 with that
-        /// type listed gives it, and ZeroP1 without it gives Fluorescent.
+        /// absent, and the Equals check treats the default pair as not found. So ZeroPointOne with that
+        /// type listed gives it, and ZeroPointOne without it gives Fluorescent.
         /// </summary>
         protected virtual LoadType GetDefaultLoadTypeForDimmingRange(DimmingRangeType dimmingRange)
         {
             LoadType loadType = LoadType.Fluorescent;
-            if (dimmingRange == DimmingRangeType.ZeroP1)
+            if (dimmingRange == DimmingRangeType.ZeroPointOne)
             {
                 KeyValuePair<string, LoadType> loadTypeKV = LoadTypesWithDisplayString.FirstOrDefault<KeyValuePair<string, LoadType>>(kv => kv.Value == LoadType.LumarisWhiteTune);
                 if (!loadTypeKV.Equals(default(KeyValuePair<string, LoadType>)))

@@ -424,7 +424,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 
         /// <summary>
         /// Devices still marked Checking, such as those not read because the refresh was cancelled
-        /// or had no link, are reset to None. The ClearConnectTypeXRefreshOperationCompleted event
+        /// or had no link, are reset to NotStarted. The ClearConnectTypeXRefreshOperationCompleted event
         /// is then published with this view model's UIContext.
         /// </summary>
         protected virtual void OnRefreshCompleted(IEnumerable<IFirmwareUpgradableObject> activatedDevices)
@@ -437,7 +437,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 
             var clearConnectTypeXRefreshOperationCompleteEvent = new UICommunicationEventArgs(this.UIContext, QuantumResiUICommunicationType.ClearConnectTypeXRefreshOperationCompleted);
             activatedDevices.Where(device => device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.Checking).
-                ForEach(device => device.DeviceDiagnosticsStatus = DeviceDiagnosticsStatusEnum.None);
+                ForEach(device => device.DeviceDiagnosticsStatus = DeviceDiagnosticsStatusEnum.NotStarted);
             activatedDevices.ForEach(device => this.RaisePropertyChangedEvent(nameof(IFirmwareUpgradableObject.DeviceDiagnosticsStatus)));
             this.EventMessenger.PublishUICommunicationEvent<UICommunicationEvent>(clearConnectTypeXRefreshOperationCompleteEvent);
         }

@@ -585,10 +585,10 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                                 break;
                             case "Value":
                                 propertyValue = NotApplicableText;
-                                // Only sensors whose status is OK report a reading; any other
-                                // status, or an OK sensor with no assignment or no stored reading,
+                                // Only sensors whose status is Connected report a reading; any other
+                                // status, or a Connected sensor with no assignment or no stored reading,
                                 // keeps NotApplicableText.
-                                if (sensorModelView.SensorStatus == SensorStatusEnum.OK)
+                                if (sensorModelView.SensorStatus == SensorStatusEnum.Connected)
                                 {
                                     if (sensorModelView.IsOccVacSensor)
                                     {
@@ -695,8 +695,8 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 
         /// <summary>
         /// Pending sensors are never exported. Any other status passes when all of its flag bits
-        /// are among the selected ones; e.g. with OK and Stale selected, a Stale sensor passes and
-        /// an Inactive one does not.
+        /// are among the selected ones; e.g. with Connected and Stale selected, a Stale sensor passes and
+        /// a NotAssigned one does not.
         /// </summary>
         private bool ShouldExportSensorForSelectedStatus(SensorStatusEnum sensorStatus)
         {
@@ -712,17 +712,17 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         }
 
         /// <summary>
-        /// Walks the statuses in a fixed order (OK, Stale, Inactive, ConnectionError, Unknown) and
+        /// Walks the statuses in a fixed order (Connected, Stale, NotAssigned, NotConnected, Unknown) and
         /// appends the label of each selected one followed by ' : '.
         /// </summary>
         private void AddSelectedSensorStatuses(StringBuilder csvStringBuilder)
         {
             //getting all selected statuses possible from the diagnostics statuses
             List<SensorStatusEnum> diagnosticsSensorStatsuses = new List<SensorStatusEnum>();
-            diagnosticsSensorStatsuses.Add(SensorStatusEnum.OK);
+            diagnosticsSensorStatsuses.Add(SensorStatusEnum.Connected);
             diagnosticsSensorStatsuses.Add(SensorStatusEnum.Stale);
-            diagnosticsSensorStatsuses.Add(SensorStatusEnum.Inactive);
-            diagnosticsSensorStatsuses.Add(SensorStatusEnum.ConnectionError);
+            diagnosticsSensorStatsuses.Add(SensorStatusEnum.NotAssigned);
+            diagnosticsSensorStatsuses.Add(SensorStatusEnum.NotConnected);
             diagnosticsSensorStatsuses.Add(SensorStatusEnum.Unknown);
 
             foreach (var sensorStatus in diagnosticsSensorStatsuses)
@@ -733,7 +733,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                     {
                         case SensorStatusEnum.Failed:
                             break;
-                        case SensorStatusEnum.OK:
+                        case SensorStatusEnum.Connected:
                             //ok
                             csvStringBuilder.Append($"{languageManager.GetString(I18NStringKey.IDMS_SENSORSTATUS_VALID)} : ");
                             break;
@@ -741,11 +741,11 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                             //check sensor status
                             csvStringBuilder.Append($"{VisualIdManager.GetManager().GetString(I18NStringKey.IDMS_DIAGNOSTICSSTATUS_CHECKSENSORSTATUS)} : ");
                             break;
-                        case SensorStatusEnum.Inactive:
+                        case SensorStatusEnum.NotAssigned:
                             //sensor not assigned
                             csvStringBuilder.Append($"{languageManager.GetString(I18NStringKey.IDMS_SENSORSTATUSLOOKUP_SENSORINACTIVE)} : ");
                             break;
-                        case SensorStatusEnum.ConnectionError:
+                        case SensorStatusEnum.NotConnected:
                             //connection error
                             csvStringBuilder.Append($"{VisualIdManager.GetManager().GetString(I18NStringKey.IDMS_DIAGNOSTICSSTATUS_CONNECTIONERROR)} : ");
                             break;

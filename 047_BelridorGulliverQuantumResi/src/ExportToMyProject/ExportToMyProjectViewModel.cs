@@ -435,8 +435,8 @@ public class ExportToMyProjectViewModel : ViewModelBase
             myProjectExportManager.UploadProgress -= this.ExportToMyProject_UploadProgress;
         });
         // Runs on the calling thread right after the task is queued; the step setter also maps
-        // None to its progress bar value.
-        this.UploadToMyProjectsRecentStep = UploadToMyProjectProgressSteps.None;
+        // Unknown to its progress bar value.
+        this.UploadToMyProjectsRecentStep = UploadToMyProjectProgressSteps.Unknown;
         // A thrown exception becomes a failure message unless the user has already cancelled, in
         // which case the Cancelled status set by CancelExport stays.
         exportTask.ContinueWith(

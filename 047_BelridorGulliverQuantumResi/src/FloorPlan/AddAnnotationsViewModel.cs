@@ -585,8 +585,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             string colorString = this.AnnotationColor.ToString();
             lineAnnotationTemplate.LineColor = (Color)ColorConverter.ConvertFromString(colorString);
             lineAnnotationTemplate.LineWidth = (int)Weight; 
-            // Every new template starts with ReportDisplayState set to LayerState.Visible.
-            lineAnnotationTemplate.ReportDisplayState = LayerState.Visible;
+            // Every new template starts with ReportDisplayState set to LayerState.On.
+            lineAnnotationTemplate.ReportDisplayState = LayerState.On;
         }
 
         private void AddPerimeterAnnotation()
@@ -598,7 +598,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             perimeterAnnotationTemplate.LineColor = (Color)ColorConverter.ConvertFromString(colorString);
             perimeterAnnotationTemplate.FillColor = (Color)ColorConverter.ConvertFromString(fillString);
             perimeterAnnotationTemplate.LineWidth = (int)Weight;
-            perimeterAnnotationTemplate.ReportDisplayState = LayerState.Visible;
+            perimeterAnnotationTemplate.ReportDisplayState = LayerState.On;
         }
 
         private void AddCloudAnnotation()
@@ -613,7 +613,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             cloudAnnotationTemplate.LineWidth = (int)Weight;
             // Style is truncated to int, so the chosen cloud style keeps only its whole part.
             cloudAnnotationTemplate.Style = (int)Style;
-            cloudAnnotationTemplate.ReportDisplayState = LayerState.Visible;
+            cloudAnnotationTemplate.ReportDisplayState = LayerState.On;
         }
 
         private void AddNoteAnnotation()
@@ -623,7 +623,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // For notes the chosen colour becomes the font colour, not a line colour.
             noteAnnotationTemplate.FontColor = (Color)ColorConverter.ConvertFromString(colorString);
             noteAnnotationTemplate.FontSize = FontSize;
-            noteAnnotationTemplate.ReportDisplayState = LayerState.Visible;
+            noteAnnotationTemplate.ReportDisplayState = LayerState.On;
         }
 
         private void OnTemplateSelected(UIEventArgs args)

@@ -791,7 +791,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     // The CAD layer for the new link's default layer type is switched to Show so
                     // the new link is visible.
-                    LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.CADLayer, newLink.GetDefaultLayerType()).LayerState = LayerState.Show;
+                    LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.CADLayer, newLink.GetDefaultLayerType()).LayerState = LayerState.On;
                     CommonActionHandler.ReloadAllConnections(linkConnection, newLink, allconnectionsFloorPlanMapping);
                 }
             }

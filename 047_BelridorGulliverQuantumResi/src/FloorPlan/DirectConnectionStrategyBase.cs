@@ -45,12 +45,12 @@ public class DirectConnectionStrategyBase
         IConnection connection = null;
 
         ConnectionResult result = connectionOwner.GetConnections(connectionType);
-        // Filtering runs after the fetch. If it removes every candidate from a Success result, the
+        // Filtering runs after the fetch. If it removes every candidate from a NoError result, the
         // code becomes Fail, so the connect steps below are skipped.
         result = GetUpdatedConnectionResult(result, connectionType);
         // A failure is recorded but not returned at once: the building-network and
         // already-assigned checks below still run, and their early returns take precedence.
-        if (result.ConnectionErrorCode != ConnectionErrorCode.Success)
+        if (result.ConnectionErrorCode != ConnectionErrorCode.NoError)
         {
             status = ConnectionStatus.Failed;
             connectionErrorCode = result.ConnectionErrorCode;
@@ -64,8 +64,8 @@ public class DirectConnectionStrategyBase
             PoEPort connectablePoEPort = connectable as PoEPort;
             if (connectablePoEPort != null && connectablePoEPort.HasIncomingConnection)
             {
-                // The request is quietly dropped: None status, Success code, and no connection.
-                return CreateStrategyResult(ConnectionStatus.None, ConnectionErrorCode.Success, null, connection);
+                // The request is quietly dropped: None status, NoError code, and no connection.
+                return CreateStrategyResult(ConnectionStatus.None, ConnectionErrorCode.NoError, null, connection);
             }
         }
         else if (result.ConnectionErrorCode != ConnectionErrorCode.SameController && IsAlreadyConnected(connectable, connectionType))
@@ -74,7 +74,7 @@ public class DirectConnectionStrategyBase
             status = ConnectionStatus.AlreadyAssigned;
             // Reached only off the building network and when the code is not SameController. A
             // same-controller result therefore skips this check even for a full connectable.
-            return CreateStrategyResult(status, ConnectionErrorCode.AlreadyFull, BelridorEnum.GetValueString(ConnectionErrorCode.AlreadyFull, null), connection);
+            return CreateStrategyResult(status, ConnectionErrorCode.AlreadyAssigned, BelridorEnum.GetValueString(ConnectionErrorCode.AlreadyAssigned, null), connection);
 
         }
             
@@ -141,11 +141,11 @@ public class DirectConnectionStrategyBase
                     connection = GetFirstConnectionAllowMoreConnectable(result);
                 }
 
-                // Returns without connecting, keeping the current status and Success, when a PoE
+                // Returns without connecting, keeping the current status and NoError, when a PoE
                 // port meets a processor in an enclosure whose switches cannot own connections.
                 if (connection is PoEPort && DoesEnclosureContainsOnlyInputPoeSwitch(connectable))
                 {
-                    return CreateStrategyResult(status, ConnectionErrorCode.Success, errorMessage, connection);
+                    return CreateStrategyResult(status, ConnectionErrorCode.NoError, errorMessage, connection);
                 }
 
                 if (status != ConnectionStatus.InUserInput)
@@ -170,7 +170,7 @@ public class DirectConnectionStrategyBase
                         else
                         {
                             status = ConnectionStatus.Successful;
-                            connectionErrorCode = ConnectionErrorCode.Success;
+                            connectionErrorCode = ConnectionErrorCode.NoError;
                             if (!string.IsNullOrEmpty(warningMessageResult.ErrorMessage))
                             {
                                 status |= ConnectionStatus.ShowWarning;
@@ -228,7 +228,7 @@ public class DirectConnectionStrategyBase
 
     /// <summary>
     /// Wraps the allowed subset in a new ConnectionResult. Example: two candidates both rejected by
-    /// IsConnectionAllowedOnCanvas with a Success code give an empty set and Fail. A non-Success
+    /// IsConnectionAllowedOnCanvas with a NoError code give an empty set and Fail. A non-NoError
     /// code is kept unchanged.
     /// </summary>
     protected virtual ConnectionResult GetUpdatedConnectionResult(ConnectionResult result, ConnectionType connectionType)
@@ -236,7 +236,7 @@ public class DirectConnectionStrategyBase
         ConnectionErrorCode updatedConnectionErrorCode = result.ConnectionErrorCode;
         var allowedConnections = result.Connections.Where(connection => IsConnectionAllowedOnCanvas(connection, connectionType));
 
-        if (!allowedConnections.Any() && result.ConnectionErrorCode == ConnectionErrorCode.Success)
+        if (!allowedConnections.Any() && result.ConnectionErrorCode == ConnectionErrorCode.NoError)
         {
             updatedConnectionErrorCode = ConnectionErrorCode.Fail;
         }

@@ -948,7 +948,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             isPopupClosedByImportButton = false;
             // The zoom is read again here, so a changed project preference applies to the next
             // batch of previews.
-            defaultZoomLevel = Convert.ToDouble(PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.DefaultZoomLevelFloorPlanImport, PreferenceTypes.Project));
+            defaultZoomLevel = Convert.ToDouble(PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.ImportFloorPlanDefaultZoomLevel, PreferenceTypes.Project));
 
             OnPropertyChanged(nameof(BlackoutDates));
         }
@@ -1026,7 +1026,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private void ShowInvalidDrawingSizeError(InvalidDrawingSizeException invalidDrawingSizeException)
         {
             // The size threshold is formatted in the project's drawing unit.
-            MeasurementUnit measurementUnit = (MeasurementUnit)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.DrawingUnit, PreferenceTypes.Project);
+            MeasurementUnit measurementUnit = (MeasurementUnit)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.MeasurementUnit, PreferenceTypes.Project);
             string drawingSizeThresholdError = invalidDrawingSizeException.GetErrorMessage(measurementUnit);
 
             string message = "";

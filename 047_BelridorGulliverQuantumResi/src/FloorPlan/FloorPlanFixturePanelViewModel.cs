@@ -973,7 +973,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             var result = false;
             if (fixture != null)
             {
-                // Starts as a refusal, so any answer other than delete-all means no.
+                // Starts as a refusal, so any answer other than Delete means no.
                 var messageResult = CustomDialogResults.NoToAll;
 
                 // A group yields null here, and the property pattern below then skips the
@@ -986,7 +986,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     result = this.MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.DE33123),
                         languageManager.GetString(I18NStringKey.DE13982, fixture.Name), CustomDialogProminentButton.Second) ==
-                                    CustomDialogResults.YesSelected;
+                                    CustomDialogResults.Continue;
                     return result;
                 }
 
@@ -1004,8 +1004,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     messageResult = this.MessageDialogService.ShowDeleteCancel(message, CustomDialogProminentButton.Third);
                 }
 
-                // Only the delete-all answer counts as confirmation, for either prompt.
-                result = (messageResult == CustomDialogResults.YesToAll);
+                // Only Delete, which the delete and delete-all buttons both answer, counts as confirmation.
+                result = (messageResult == CustomDialogResults.Delete);
             }
 
             return result;

@@ -530,7 +530,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // The Document/Publication layer state decides whether the RFI editor button shows.
             // The backing field is written directly, so no change notification is raised during
             // initialization.
-            isRFILayerVisible = Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.Document, LayerType.Publication).LayerState == LayerState.Visible;
+            isRFILayerVisible = Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.Document, LayerType.Publication).LayerState == LayerState.On;
             layerInfo = Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.Document, LayerType.Publication);
             // Each listener attached here is removed in OnDispose with the same handler.
             AddPropertyChangeListener(Project, Project_PropertyChanged);
@@ -568,7 +568,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // Only a change of LayerState affects whether the RFI button is visible.
             if (e.Value.PropertyName == "LayerState")
             {
-                IsRFILayerVisible = layerInfo.LayerState == LayerState.Visible;
+                IsRFILayerVisible = layerInfo.LayerState == LayerState.On;
             }
         }
 

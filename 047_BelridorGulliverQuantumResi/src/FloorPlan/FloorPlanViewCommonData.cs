@@ -611,7 +611,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     {
                         // The workstation preference is read only while the cached value is null;
                         // later gets use the cache.
-                        var shadeModePreference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.ShadeDrawingMode, PreferenceTypes.Workstation);
+                        var shadeModePreference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.IsShadeDrawingModeActive, PreferenceTypes.Workstation);
                         if (shadeModePreference != null)
                             isShadeDrawModeSelected = (bool)shadeModePreference.PreferenceValue;
                     }
@@ -632,7 +632,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     // Persists the choice to the workstation preference before notifying.
                     // OnShadeDrawingModeChanged then swaps between DrawShade and StampShade if a
                     // shade handler is active.
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ShadeDrawingMode, PreferenceTypes.Workstation, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsShadeDrawingModeActive, PreferenceTypes.Workstation, value);
                     OnPropertyChanged("IsShadeDrawModeSelected");
                     OnShadeDrawingModeChanged();
                 }

@@ -471,7 +471,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // The header reflects the normal layer controller's current state, so a layer now
                 // shown gets the hide text and one now hidden gets the show text.
                 var layerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.Normal, layerType).LayerState;
-                coverageMenuItemVm.Header = (layerState == LayerState.Show) ? GetHideCoverageString(layerType) : GetShowCoverageString(layerType);
+                coverageMenuItemVm.Header = (layerState == LayerState.On) ? GetHideCoverageString(layerType) : GetShowCoverageString(layerType);
             }
             return coverageMenuItemVm;
         }

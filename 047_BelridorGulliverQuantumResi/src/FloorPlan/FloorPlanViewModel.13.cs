@@ -451,9 +451,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 foreach (IConnection connection in ((IGraphicalDomainObject)selectedShape.ParentGraphicalItem).ConnectionInfo.GetAllConnectedObjects().OfType<FixtureAssignment>().SelectMany(connectable => connectable.ConnectedTo()))
                 {
                     LayerInfo layerInfo = CoreInfrastructure.Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.Vector, connection.GetDefaultLayerType(), null);
-                    if (layerInfo != null && layerInfo.LayerState == LayerState.Hidden)
+                    if (layerInfo != null && layerInfo.LayerState == LayerState.Off)
                     {
-                        layerInfo.LayerState = LayerState.Visible;
+                        layerInfo.LayerState = LayerState.On;
                     }
                 }
 

@@ -247,14 +247,14 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // Flips the CCA layer's state: Visible becomes Invisible, and any other state becomes
             // Visible.
             LayerInfo layerInfo = Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.CCA, layerType);
-            layerInfo.LayerState = layerInfo.LayerState == FloorPlan.LayerState.Visible ? FloorPlan.LayerState.Invisible : FloorPlan.LayerState.Visible;
+            layerInfo.LayerState = layerInfo.LayerState == FloorPlan.LayerState.On ? FloorPlan.LayerState.Off : FloorPlan.LayerState.On;
             // Runs after the state change so the active handler redraws against the new layer
             // visibility.
             UpdateCanvasCusor();
 
             // The coverage range is only recomputed when the layer has just become visible and a
             // canvas exists; hiding skips it.
-            if (layerInfo.LayerState == FloorPlan.LayerState.Visible && FloorPlanCanvas != null)
+            if (layerInfo.LayerState == FloorPlan.LayerState.On && FloorPlanCanvas != null)
             {
                 (FloorPlanCanvas as DrawingCanvas).UpdateCoverageRange(layerType);
             }

@@ -247,7 +247,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 var layerInfo = Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.FloorPlayLayer, connection.GetDefaultLayerType(), null);
                 if (layerInfo != null)
                 {
-                    layerInfo.LayerState = LayerState.Visible;
+                    layerInfo.LayerState = LayerState.On;
                 }
 
                 // Only wired link types that can be drawn on a canvas, and that have a link
@@ -264,7 +264,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
             // A single pasted device goes straight into rename, but only while the name layer is
             // visible.
-            if (selectedShapes.Count == 1 && selectedShapes[0].ParentGraphicalItem.GraphicalItemType.IsDevice() && Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.FloorPlayLayer, LayerType.Name, null).LayerState == LayerState.Visible)
+            if (selectedShapes.Count == 1 && selectedShapes[0].ParentGraphicalItem.GraphicalItemType.IsDevice() && Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.FloorPlayLayer, LayerType.Name, null).LayerState == LayerState.On)
             {
                 Rename(selectedShapes[0]);
             }

@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             get
             {
                 // The stored preference is cast directly to bool, so it must hold a boolean.
-                return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(Infrastructure.Utilities.PreferenceInfoType.QuantumResiDesignOnlyBuildMessageAcknowledged, PreferenceTypes.Global);
+                return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(Infrastructure.Utilities.PreferenceInfoType.DesignOnlyBuildAcknowledged, PreferenceTypes.Global);
             }
 
             set
@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 // which has no backing field and is recomputed from this value.
                 if (IsWarningAcknowledged != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(Infrastructure.Utilities.PreferenceInfoType.QuantumResiDesignOnlyBuildMessageAcknowledged, PreferenceTypes.Global, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(Infrastructure.Utilities.PreferenceInfoType.DesignOnlyBuildAcknowledged, PreferenceTypes.Global, value);
                     Singleton<PreferenceManager>.Instance.SaveGlobalPreferences();
                 }
 

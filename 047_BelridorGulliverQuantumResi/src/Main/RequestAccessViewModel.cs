@@ -254,7 +254,7 @@ public class RequestAccessViewModel : ViewModelBase
     {
         // The saved preference holds a state id, and that state's parent is taken as the country.
         // The as cast gives null when the parent is not a LocationCountry.
-        PreferenceDomainObjectBase preference = PreferenceManagerModelView.GetInstance.GetGlobalPreference(PreferenceInfoType.StateLocation);
+        PreferenceDomainObjectBase preference = PreferenceManagerModelView.GetInstance.GetGlobalPreference(PreferenceInfoType.Location_SelectedStateID);
         if (preference != null)
         {
             uint locationId = Convert.ToUInt32(preference.PreferenceValue);

@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             // QuantumTotalIntegration. The second is a running Quantum product with the project in
             // demo mode. The third is a QuantumResi database opened by a Quantum product. In every
             // other case the method does nothing.
-            if ((ProjectModelView.OpenedProjectDBType == ProductType.QuantumTotalIntegration) || (GulliverConfiguration.Instance.ProductType.IsQuantumProduct() && Project.Fetch().DemoModeStatus == DemoModeStatus.Demo) || (ProjectModelView.OpenedProjectDBType == ProductType.QuantumResi && GulliverConfiguration.Instance.ProductType.IsQuantumProduct()))
+            if ((ProjectModelView.OpenedProjectDBType == ProductType.QuantumTotalIntegration) || (GulliverConfiguration.Instance.ProductType.IsQuantumProduct() && Project.Fetch().DemoModeStatus == DemoModeStatus.On) || (ProjectModelView.OpenedProjectDBType == ProductType.QuantumResi && GulliverConfiguration.Instance.ProductType.IsQuantumProduct()))
             {
                 //Publish BeforeProjectWizardOpened UICommunicationEvent
                 var eventArgs = new UICommunicationEventArgs(UICommunicationType.BeforeProjectWizardOpenedForOldDB);

@@ -97,7 +97,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         /// </summary>
         private bool IsSupportProject()
         {
-            if (Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsBelridorSupportProject, PreferenceTypes.User) is bool isBelridorSupportProject && isBelridorSupportProject)
+            if (Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsSupportProject, PreferenceTypes.User) is bool isBelridorSupportProject && isBelridorSupportProject)
             {
                 return isBelridorSupportProject;
             }

@@ -148,7 +148,7 @@ public static class NetworkDiagnosticsCustomerView
 
         switch (result.State)
         {
-            case EndpointConnectivityTestSessionState.Stopped:
+            case EndpointConnectivityTestSessionState.Canceled:
                 return NetworkDiagnosticsBanner.Build("networkDiagnostics.banner.stopped", "muted");
             case EndpointConnectivityTestSessionState.Failed:
                 // Chooses between the two failed-session texts by whether any category produced an
@@ -165,7 +165,7 @@ public static class NetworkDiagnosticsCustomerView
 
         // A completed session with no endpoints leaves all four groups "notchecked" and lands
         // here, before any error or failure checks.
-        if (result.State == EndpointConnectivityTestSessionState.Completed && !hasAtLeastOneResult)
+        if (result.State == EndpointConnectivityTestSessionState.Complete && !hasAtLeastOneResult)
         {
             return NetworkDiagnosticsBanner.Build("networkDiagnostics.banner.noResultsReported", "warn");
         }
@@ -199,7 +199,7 @@ public static class NetworkDiagnosticsCustomerView
         // A completed session reaches this point only with no failures and no screen errors. Rows
         // that were never checked turn "all passed" into "partly reachable", both shown in the ok
         // tone. An example is discovery-incomplete with no remote-access endpoint.
-        if (result.State == EndpointConnectivityTestSessionState.Completed)
+        if (result.State == EndpointConnectivityTestSessionState.Complete)
         {
             bool anyUnchecked = groups.Any(group => group.StatusKind == "notchecked");
             return NetworkDiagnosticsBanner.Build(anyUnchecked
@@ -207,7 +207,7 @@ public static class NetworkDiagnosticsCustomerView
                 : "networkDiagnostics.banner.allChecksPassed", "ok");
         }
 
-        // Reached by states other than Completed, Stopped and Failed when nothing failed, for
+        // Reached by states other than Complete, Canceled and Failed when nothing failed, for
         // example an in-progress session the caller is not tracking.
         return NetworkDiagnosticsBanner.Build("networkDiagnostics.banner.problemCompleting", "warn");
     }
@@ -221,7 +221,7 @@ public static class NetworkDiagnosticsCustomerView
         /// </summary>
         Running,
         /// <summary>
-        /// Completed with at least one endpoint.
+        /// Complete with at least one endpoint.
         /// </summary>
         Finished,
         /// <summary>
@@ -230,7 +230,7 @@ public static class NetworkDiagnosticsCustomerView
         /// </summary>
         NothingReported,
         /// <summary>
-        /// Has endpoints but is not Completed, which includes an untracked InProgress session.
+        /// Has endpoints but is not Complete, which includes an untracked InProgress session.
         /// </summary>
         EndedEarly
     }
@@ -247,7 +247,7 @@ public static class NetworkDiagnosticsCustomerView
             return RunProgress.NothingReported;
         }
 
-        return result.State == EndpointConnectivityTestSessionState.Completed
+        return result.State == EndpointConnectivityTestSessionState.Complete
             ? RunProgress.Finished
             : RunProgress.EndedEarly;
     }
@@ -472,7 +472,7 @@ public static class NetworkDiagnosticsFixtures
         SessionFailed => new EndpointConnectivityTestSessionResult
         {
             // A screen-level failure (e.g. internal processor error).
-            Outcome = EndpointConnectivityRequestOutcome.Success,
+            Outcome = EndpointConnectivityRequestOutcome.Ok,
             State = EndpointConnectivityTestSessionState.Failed,
             ErrorDetails = new[]
             {
@@ -496,7 +496,7 @@ public static class NetworkDiagnosticsFixtures
     };
 
     private static EndpointConnectivityTestSessionResult Complete(params (string Endpoint, bool Passed)[] endpoints)
-        => WithState(EndpointConnectivityTestSessionState.Completed, endpoints);
+        => WithState(EndpointConnectivityTestSessionState.Complete, endpoints);
 
     private static EndpointConnectivityTestSessionResult InProgress(params (string Endpoint, bool Passed)[] endpoints)
         => WithState(EndpointConnectivityTestSessionState.InProgress, endpoints);
@@ -529,7 +529,7 @@ public static class NetworkDiagnosticsFixtures
         params (string Endpoint, bool Passed)[] endpoints)
         => new()
         {
-            Outcome = EndpointConnectivityRequestOutcome.Success,
+            Outcome = EndpointConnectivityRequestOutcome.Ok,
             State = state,
             Endpoints = endpoints.Select(endpoint => new EndpointConnectivityResult
             {

@@ -1886,7 +1886,7 @@ public class ProcessorNetworkDiagnosticViewModel : ViewModelBase
                 Log.LogWarning("NetworkDiagnostics | Could not connect to {Target}", target.Label);
                 ReportStarted(false);
                 UpdateIfTracked(session, cancellationTokenSource,
-                    () => RecordFailedStart(session, EndpointConnectivityRequestOutcome.ConnectionFailed));
+                    () => RecordFailedStart(session, EndpointConnectivityRequestOutcome.NoResponse));
                 return;
             }
 

@@ -241,7 +241,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
 
             // The three session preferences are unboxed to bool, so each must hold a boolean
             // value; together they select which startup bundle matches.
-            var isTrainingPackageSelected = (bool)Singleton<DomainObjects.Preferences.PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.BelridorCloudTrainingPackage, PreferenceTypes.Session);
+            var isTrainingPackageSelected = (bool)Singleton<DomainObjects.Preferences.PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsTrainingPackageSelected, PreferenceTypes.Session);
             var isRemotePrewireSelected = (bool)Singleton<DomainObjects.Preferences.PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.RemotePrewireVisit, PreferenceTypes.Session);
             var isOnsitePrewireSelected = (bool)Singleton<DomainObjects.Preferences.PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.OnSitePrewireVisit, PreferenceTypes.Session);
 

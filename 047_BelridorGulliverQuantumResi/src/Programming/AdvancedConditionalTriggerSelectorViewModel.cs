@@ -271,7 +271,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // AdvancedConditional; items of other types leave the selection unchanged.
             if (args.Data is IProgrammableItemModelView)
             {
-                if (args.Data is IProgrammableItemModelView modelView && modelView.ProgrammingModelType == ProgrammingModelType.AdvancedConditional)
+                if (args.Data is IProgrammableItemModelView modelView && modelView.ProgrammingModelType == ProgrammingModelType.AdvancedConditionalProgramModel)
                 {
                     SelectedAdvancedConditionalProgrammingModelView = modelView.ProgrammingModelView as AdvancedConditionalProgrammingModelView;
                 }

@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 // For example, a model whose type is AdvancedConditional passes true, and any
                 // other model type passes false.
-                IsAdvancedConditionalProgrammingSelected(programmingModelItem.ProgrammingModelType == ProgrammingModelType.AdvancedConditional);
+                IsAdvancedConditionalProgrammingSelected(programmingModelItem.ProgrammingModelType == ProgrammingModelType.AdvancedConditionalProgramModel);
             }
             else if (((UIEventArgs<object>)args).Data is TriggerModelView)
             {

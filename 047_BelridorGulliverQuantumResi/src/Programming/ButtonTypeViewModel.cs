@@ -144,7 +144,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             set
             {
                 // KeyValuePair equality compares both the key and the value. For example,
-                // (PressOnly, Undefined) and (PressOnly, ToggleShade) count as different and
+                // (PressOnly, Unknown) and (PressOnly, ShadeButton) count as different and
                 // trigger realignment.
                 if (!this.selectedProgrammingModelLightingControlType.Equals(value))
                 {
@@ -438,7 +438,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     }
                     else
                     {
-                        this.SelectedProgrammingModelLightingControlType = new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.Undefined, LightingControlType.Undefined);
+                        this.SelectedProgrammingModelLightingControlType = new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.Undefined, LightingControlType.Unknown);
                     }
 
                     // These run for both a non-null and a null view, so a group or input that the
@@ -1021,10 +1021,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
             if (selectedModelView != null)
             {
-                // ToggleShade switches the model by lighting control type. It then clears the
+                // ShadeButton switches the model by lighting control type. It then clears the
                 // first preset container: a shared preset is removed and all assignments are
                 // deleted. The first container must exist.
-                if (lightingControlType == LightingControlType.ToggleShade)
+                if (lightingControlType == LightingControlType.ShadeButton)
                 {
                     selectedModelView.SetProgrammingModel(lightingControlType);
 
@@ -1044,7 +1044,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         area.DescendantActiveShadeGroupCount = 0;
                         area.DescendantActiveMotorLoadZoneObjectCount = 0;
                     }
-                    // ToggleShade leaves no double tap, no hold and no held action.
+                    // ShadeButton leaves no double tap, no hold and no held action.
                     selectedModelView.ProgrammingModelView.AllowDoubleTap = false;
                     selectedModelView.ProgrammingModelView.AllowHold = false;
                     selectedModelView.ProgrammingModelView.HeldButtonAction = HeldButtonActionType.Undefined;
@@ -1055,7 +1055,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     selectedModelView.SetProgrammingModel(programmingModelType);
 
                     //DE70406 QT --> shade is reset to default when switching PMT Type and switching back to other PMT for Keypad Buttons
-                    selectedModelView.LightingControlType = LightingControlType.Undefined;
+                    selectedModelView.LightingControlType = LightingControlType.Unknown;
                     // Runs after SetProgrammingModel, so it checks the new model's programming
                     // model type.
                     this.UpdatePresetAssignmentForSoftSheerShade(selectedModelView);
@@ -1101,7 +1101,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
             // Asks only when the current type is not already MasterRaise or MasterLower and the
             // view has programming. A No answer blocks the change.
-            if (!(currentProgrammingModelType == ProgrammingModelType.MasterLower || currentProgrammingModelType == ProgrammingModelType.MasterRaise) &&
+            if (!(currentProgrammingModelType == ProgrammingModelType.MasterLowerProgrammingModel || currentProgrammingModelType == ProgrammingModelType.MasterRaiseProgrammingModel) &&
                 this.CurrentProgrammingModelView != null && this.CurrentProgrammingModelView.IsProgrammed())
             {
 
@@ -1113,7 +1113,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
             // Only informs the user and never blocks. Example: the user answers Yes for
             // MasterRaise on a product type that does not support raise/lower with shade toggle,
-            // while a sibling is ToggleShade. The notice is shown and the change still goes ahead.
+            // while a sibling is ShadeButton. The notice is shown and the change still goes ahead.
             if (canPerformActionOnSelection && GulliverConfiguration.Instance.ProductType.IsRaiseLowerControlShadeNotSupported() && this.IsAnyButtonProgrammedAsShadeToggle())
             {
                 string message = VisualIdManager.GetManager().GetString(VisualId.RAISE_LOWER_SHADE_TOGGLE_NOT_SUPPORTED_BY_PRODUCT);
@@ -1226,7 +1226,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             // Set before base initialization. When this differs from the field's value, the setter
             // realigns the group, which with no item assigned yields an empty group.
-            this.SelectedProgrammingModelLightingControlType = new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.Undefined, LightingControlType.Undefined);
+            this.SelectedProgrammingModelLightingControlType = new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.Undefined, LightingControlType.Unknown);
 
             base.Initialize();
         }
@@ -1242,7 +1242,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // With neither a conditional state nor an item selected, the current pair is taken
                 // as (PressOnly, Undefined).
                 var currentprogrammingModelType = ProgrammingModelType.PressOnly;
-                var currentLightingControlType = LightingControlType.Undefined;
+                var currentLightingControlType = LightingControlType.Unknown;
                 if (this.selectedConditionalState != null)
                 {
                     currentprogrammingModelType = this.selectedConditionalState.ProgrammingModelType;
@@ -1255,7 +1255,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 }
 
                 // Acts only when the requested pair differs from the target's pair in either part.
-                // Example: (PressOnly, Undefined) requested as (PressOnly, ToggleShade) counts as
+                // Example: (PressOnly, Unknown) requested as (PressOnly, ShadeButton) counts as
                 // a change.
                 if (currentprogrammingModelType != programmingModelType || currentLightingControlType != lightingControlType)
                 {
@@ -1305,15 +1305,15 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         this.CanRemoveSharedSceneFromSingleSceneProgrammingModel(programmingModelType) &&
                         this.RaiseAlertIfIncompatibleCCOProgrammingExists(programmingModelType);
                     break;
-                case ProgrammingModelType.MasterRaise:
-                case ProgrammingModelType.MasterLower:
+                case ProgrammingModelType.MasterRaiseProgrammingModel:
+                case ProgrammingModelType.MasterLowerProgrammingModel:
                     // Master raise and lower go through their own confirmation, which compares
                     // them with the current type.
                     canPerformActionOnSelection = this.RaiseAlertIfMasterProgrammingModelSelected(currentProgrammingModelType, programmingModelType);
                     break;
                 default:
                     // Every other type goes through the shade toggle check, which asks only when
-                    // ToggleShade is newly chosen.
+                    // ShadeButton is newly chosen.
                     canPerformActionOnSelection = this.ConfirmIfUserWantsToApplyShadeToggle(newLighingControlType, currentLightingControlType);
                     break;
             }
@@ -1398,7 +1398,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // Scans every keypad button on the same control station, including the selected one.
             if (this.SelectedProgrammableItem.ParentModelView is ControlStationDeviceModelView controlStationDeviceModelView && controlStationDeviceModelView.KeypadButtonModelViewCollection != null)
             {
-                isAnyComponentProgrammedAsShadeToggle = controlStationDeviceModelView.KeypadButtonModelViewCollection.Any(keypadButtonModelView => keypadButtonModelView.LightingControlType == LightingControlType.ToggleShade);
+                isAnyComponentProgrammedAsShadeToggle = controlStationDeviceModelView.KeypadButtonModelViewCollection.Any(keypadButtonModelView => keypadButtonModelView.LightingControlType == LightingControlType.ShadeButton);
             }
 
             return isAnyComponentProgrammedAsShadeToggle;
@@ -1412,8 +1412,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // for MasterRaise or MasterLower.
             if (this.SelectedProgrammableItem.ParentModelView is ControlStationDeviceModelView controlStationDeviceModelView && controlStationDeviceModelView.KeypadButtonModelViewCollection != null)
             {
-                isAnyButtonProgrammedWithMasterRaiseOrLower = controlStationDeviceModelView.KeypadButtonModelViewCollection.Any(keypadButtonModelView => keypadButtonModelView.ProgrammingModelType == ProgrammingModelType.MasterRaise ||
-                keypadButtonModelView.ProgrammingModelType == ProgrammingModelType.MasterLower);
+                isAnyButtonProgrammedWithMasterRaiseOrLower = controlStationDeviceModelView.KeypadButtonModelViewCollection.Any(keypadButtonModelView => keypadButtonModelView.ProgrammingModelType == ProgrammingModelType.MasterRaiseProgrammingModel ||
+                keypadButtonModelView.ProgrammingModelType == ProgrammingModelType.MasterLowerProgrammingModel);
             }
 
             return isAnyButtonProgrammedWithMasterRaiseOrLower;
@@ -1423,9 +1423,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             var canPerformActionOnSelection = true;
 
-            // Asks only when ToggleShade is newly chosen and the current view has programming.
+            // Asks only when ShadeButton is newly chosen and the current view has programming.
             // Only an explicit No blocks the change.
-            if (currentLightingControlType != newLighingControlType && newLighingControlType == LightingControlType.ToggleShade)
+            if (currentLightingControlType != newLighingControlType && newLighingControlType == LightingControlType.ShadeButton)
             {
                 if (this.CurrentProgrammingModelView != null && this.CurrentProgrammingModelView.IsProgrammed())
                 {
@@ -1441,7 +1441,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // An informational notice that does not change the result. It is shown when the
             // product type does not support raise/lower with shade toggle and a sibling button is
             // master raise or lower.
-            if (canPerformActionOnSelection && GulliverConfiguration.Instance.ProductType.IsRaiseLowerControlShadeNotSupported() && newLighingControlType == LightingControlType.ToggleShade && this.IsAnyButtonProgrammedMasterRaiseOrLower())
+            if (canPerformActionOnSelection && GulliverConfiguration.Instance.ProductType.IsRaiseLowerControlShadeNotSupported() && newLighingControlType == LightingControlType.ShadeButton && this.IsAnyButtonProgrammedMasterRaiseOrLower())
             {
                 string message = VisualIdManager.GetManager().GetString(VisualId.RAISE_LOWER_SHADE_TOGGLE_NOT_SUPPORTED_BY_PRODUCT);
                 this.MessageDialogService.ShowInformation(message);

@@ -160,7 +160,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // programmable item that was just selected.
                 if (IsGHOToggleButton)
                 {
-                    SelectedToggleButtonPosition = ToggleButtonPosition.OffPosition;
+                    SelectedToggleButtonPosition = ToggleButtonPosition.Down;
                 }
 
                 // DeviceDisplayModeList always contains BUTTON, so this picks the first allowed
@@ -345,7 +345,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         case PhysicalButtonType.ShadesLower:
                             {
                                 programmingModelType = GetProgrammingModelFromProjectPreference();
-                                if (programmingModelType == ProgrammingModelType.AdvancedToggle)
+                                if (programmingModelType == ProgrammingModelType.AdvancedToggleProgrammingModel)
                                 {
                                     programmingModelType = ProgrammingModelType.FavoriteAndOff;
                                 }
@@ -368,7 +368,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                                 {
                                     if (programmableItem.ParentModelView is SliderControlStationDeviceModelView)
                                     {
-                                        programmingModelType = ProgrammingModelType.AdvancedToggle;
+                                        programmingModelType = ProgrammingModelType.AdvancedToggleProgrammingModel;
                                         programmableItem.SetProgrammingModel(programmingModelType, LedLogicType.AdvancedMultiStage);
                                     }
                                     else
@@ -406,7 +406,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// </summary>
         private static void SetProgrammingModelForSensorConnection(IProgrammableItemModelView programmableItem)
         {
-            programmableItem.SetProgrammingModel(ProgrammingModelType.AdvancedToggle);
+            programmableItem.SetProgrammingModel(ProgrammingModelType.AdvancedToggleProgrammingModel);
             if (programmableItem.ProgrammingModelView != null) programmableItem.ProgrammingModelView.SetAllowHoldForProgrammingModelType();
         }
 
@@ -418,7 +418,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             ProgrammingModelType programmingModelType = ProgrammingModelType.FavoriteAndOff;
 
-            PreferenceDomainObjectBase preference = PreferenceManagerModelView.GetInstance.GetProjectPreference(PreferenceInfoType.STANDARD_PROGRAMMING_MODEL);
+            PreferenceDomainObjectBase preference = PreferenceManagerModelView.GetInstance.GetProjectPreference(PreferenceInfoType.Programming_DefaultProgrammingModel);
             if (preference != null)
             {
                 programmingModelType = (ProgrammingModelType)preference.PreferenceValue;
@@ -1693,7 +1693,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         }
 
         /// <summary>
-        /// Reset to OffPosition when a newly selected device starts on such a toggle button; the
+        /// Reset to Down (off) when a newly selected device starts on such a toggle button; the
         /// setter raises on every assignment.
         /// </summary>
         private ToggleButtonPosition selectedToggleButtonPosition;

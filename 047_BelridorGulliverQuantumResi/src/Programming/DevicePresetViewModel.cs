@@ -415,9 +415,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                                 }
                             }
                             //For IR buttons, we do want to expose preset region only for scene based programming
-                            else if (programmingModelView.GetAncestorObject(ObjectType.KeypadButtonModelView) != null)
+                            else if (programmingModelView.GetAncestorObject(ObjectType.KeypadButton) != null)
                             {
-                                if ((programmingModelView.GetAncestorObject(ObjectType.KeypadButtonModelView) as KeypadButtonModelView)
+                                if ((programmingModelView.GetAncestorObject(ObjectType.KeypadButton) as KeypadButtonModelView)
                                     .IsIRButton == true)
                                 {
                                     // An IR button keeps presets only for SceneRaiseLower or

@@ -100,7 +100,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 KeypadButtonModelView keypadButtonModelView = SelectedProgrammableItem as KeypadButtonModelView;
                 PreferenceManagerModelView preferenceManager = PreferenceManagerModelView.GetInstance;
-                PreferenceDomainObjectBase projectPreferenceDomainObj = preferenceManager.GetProjectPreference(Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.DesignatedProgrammingModelType);
+                PreferenceDomainObjectBase projectPreferenceDomainObj = preferenceManager.GetProjectPreference(Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.Programming_DefaultProgrammingModel);
                 // Assignable is used when the project has no preference stored for the designated
                 // programming model type.
                 ProgrammingModelType programmingModelType = ProgrammingModelType.Assignable;

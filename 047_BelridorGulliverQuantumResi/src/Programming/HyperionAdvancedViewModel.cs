@@ -167,22 +167,22 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             new AreaHyperionSettingsPropertyData(AreaHyperionSettingProperty.HyperionWorkingStartTime, SelectedArea.Area),
             new AreaHyperionSettingsPropertyData(AreaHyperionSettingProperty.HyperionWorkingEndTime, SelectedArea.Area),
-            new AreaHyperionSettingsPropertyData(AreaHyperionSettingProperty.CivilTwilight, SelectedArea.Area),
+            new AreaHyperionSettingsPropertyData(AreaHyperionSettingProperty.HyperionSensitivity, SelectedArea.Area),
         };
         public List<AreaHyperionSettingsPropertyData> ShadeMovementPropertiesCollection => new List<AreaHyperionSettingsPropertyData>()
         {
-            new AreaHyperionSettingsPropertyData(AreaHyperionSettingProperty.HyperionBehavior, SelectedArea.Area),
+            new AreaHyperionSettingsPropertyData(AreaHyperionSettingProperty.ShadeMovement, SelectedArea.Area),
             new AreaHyperionSettingsPropertyData(AreaHyperionSettingProperty.HyperionInterimControl, SelectedArea.Area),
         };
         public List<AreaHyperionSettingsPropertyData> ManualOverridePropertiesCollection => new List<AreaHyperionSettingsPropertyData>()
         {
-           new AreaHyperionSettingsPropertyData(AreaHyperionSettingProperty.HyperionOverrideTime, SelectedArea.Area),
+           new AreaHyperionSettingsPropertyData(AreaHyperionSettingProperty.ManualOverride, SelectedArea.Area),
         };
         public List<AreaHyperionSettingsPropertyData> NightTimePropertiesCollection => new List<AreaHyperionSettingsPropertyData>()
         {
-            new AreaHyperionSettingsPropertyData(AreaHyperionSettingProperty.HyperionStartTime, SelectedArea.Area),
-            new AreaHyperionSettingsPropertyData(AreaHyperionSettingProperty.HyperionEndTime, SelectedArea.Area),
-            new AreaHyperionSettingsPropertyData(AreaHyperionSettingProperty.HyperionEndBehaviour, SelectedArea.Area),
+            new AreaHyperionSettingsPropertyData(AreaHyperionSettingProperty.StartHyperion, SelectedArea.Area),
+            new AreaHyperionSettingsPropertyData(AreaHyperionSettingProperty.EndHyperion, SelectedArea.Area),
+            new AreaHyperionSettingsPropertyData(AreaHyperionSettingProperty.HyperionScheduleEnds, SelectedArea.Area),
         };
         /// <summary>
         /// Widens the stored value to ushort? for binding; the setter writes straight into the
@@ -396,13 +396,13 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // other property change nothing in this method.
                 switch (property.HyperionSettingsProperty)
                 {
-                    case AreaHyperionSettingProperty.HyperionBehavior:
+                    case AreaHyperionSettingProperty.ShadeMovement:
                         HyperionSettings.HyperionBehavior = (HyperionBehavior)boundData[0];
                         break;
-                    case AreaHyperionSettingProperty.HyperionEndBehaviour:
+                    case AreaHyperionSettingProperty.HyperionScheduleEnds:
                         HyperionSettings.HyperionEndBehaviour = (HyperionEndBehaviourEnum)boundData[0];
                         break;
-                    case AreaHyperionSettingProperty.CivilTwilight:
+                    case AreaHyperionSettingProperty.HyperionSensitivity:
                         HyperionSettings.CivilTwilight = Convert.ToDouble(boundData[0]);
                         break;
                     default:

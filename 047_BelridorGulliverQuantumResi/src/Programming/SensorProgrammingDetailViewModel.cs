@@ -343,7 +343,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // Advanced conditional programming exposes triggers, so its first trigger is
                 // selected. Any other model exposes preset containers, so its first preset
                 // container is selected instead. Both assume the collection is not empty.
-                if (conditionalState.ProgrammingModelType == ProgrammingModelType.AdvancedConditional)
+                if (conditionalState.ProgrammingModelType == ProgrammingModelType.AdvancedConditionalProgramModel)
                 {
                     evtArgs = new UIEventArgs(this.UIContext,
                         (conditionalState.ProgrammingModelView as AdvancedConditionalProgrammingModelView).TriggerModelViewCollection[0]);

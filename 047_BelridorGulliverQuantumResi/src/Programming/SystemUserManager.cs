@@ -140,12 +140,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         public PromptForWhiteListedUser GetPromptPreferenceForWhiteListedUser()
         {
             // The stored integer preference is cast back to the PromptForWhiteListedUser enum.
-            return (PromptForWhiteListedUser)Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.WhiteListedUserPrompt, PreferenceTypes.Quantum).PreferenceValue;
+            return (PromptForWhiteListedUser)Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.PromptForWhiteListedUsers, PreferenceTypes.Quantum).PreferenceValue;
         }
 
         public void SetPromptPreferenceForWhiteListedUser(PromptForWhiteListedUser value)
         {
-            Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.WhiteListedUserPrompt, (int)value);
+            Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.PromptForWhiteListedUsers, (int)value);
         }
 
         public List<SystemUser> GetWhiteListedUsers()

@@ -778,8 +778,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // Without a selected clock the command does nothing.
             if (SelectedTimeClock != null)
             {
-                // The weekly tab adds a weekly-day event; any other tab adds an override event.
-                TimeclockEventScheduleType eventScheduleType = IsWeekyTabSelected ? TimeclockEventScheduleType.WeeklyDayType : TimeclockEventScheduleType.OverrideEventsType;
+                // The weekly tab adds a by-day event; any other tab adds a by-date (override) event.
+                TimeclockEventScheduleType eventScheduleType = IsWeekyTabSelected ? TimeclockEventScheduleType.ByDay : TimeclockEventScheduleType.ByDate;
                 timeClockEventModelView = SelectedTimeClock.AddTimeClockEventModelView(eventScheduleType);
                 // The parent is re-read from the new event, so the selected clock follows the
                 // clock that actually received it.

@@ -60,7 +60,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 
                 if (selectedProjectSettingsMode == ProjectSettingsMode.GlobalSettings)
                 {
-                    hwiKeypadsFeatureEnabled = GetGlobalLegacyPreferenceValue(PreferenceInfoType.GlobalHWIKeypadsEnabled);
+                    hwiKeypadsFeatureEnabled = GetGlobalLegacyPreferenceValue(PreferenceInfoType.HWQSIlluminationKeypadsFeatureEnabled);
                 }
                 else if(Project != null)
                 {
@@ -73,7 +73,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             {
                 if (selectedProjectSettingsMode == ProjectSettingsMode.GlobalSettings)
                 {
-                    SetGlobalPreferenceValue(PreferenceInfoType.GlobalHWIKeypadsEnabled, value);
+                    SetGlobalPreferenceValue(PreferenceInfoType.HWQSIlluminationKeypadsFeatureEnabled, value);
                 }
                 else if (Project != null)
                 {
@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 }
                 else
                 {
-                    grxAndGxiFeatureEnabled = GetGlobalLegacyPreferenceValue(PreferenceInfoType.GlobalGRXAndGXISupportEnabled);
+                    grxAndGxiFeatureEnabled = GetGlobalLegacyPreferenceValue(PreferenceInfoType.GRXAndGXIFeatureEnabled);
                 }
                 return grxAndGxiFeatureEnabled;
             }
@@ -112,7 +112,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 }
                 else
                 {
-                    SetGlobalPreferenceValue(PreferenceInfoType.GlobalGRXAndGXISupportEnabled, value);
+                    SetGlobalPreferenceValue(PreferenceInfoType.GRXAndGXIFeatureEnabled, value);
                 }
             }
         }
@@ -128,7 +128,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 bool qedQ96FeatureEnabled = false;
                 if (selectedProjectSettingsMode == ProjectSettingsMode.GlobalSettings)
                 {
-                    qedQ96FeatureEnabled = GetGlobalLegacyPreferenceValue(PreferenceInfoType.GlobalQEDQ96SupportEnabled);
+                    qedQ96FeatureEnabled = GetGlobalLegacyPreferenceValue(PreferenceInfoType.QEDShadesQ96FeatureEnabled);
                 }
                 else if (Project != null)
                 {
@@ -141,7 +141,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             {
                 if (selectedProjectSettingsMode == ProjectSettingsMode.GlobalSettings)
                 {
-                    SetGlobalPreferenceValue(PreferenceInfoType.GlobalQEDQ96SupportEnabled, value);
+                    SetGlobalPreferenceValue(PreferenceInfoType.QEDShadesQ96FeatureEnabled, value);
                 }
                 else if (Project != null)
                 {

@@ -267,7 +267,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             {
                 // The preference is held as an object under the project preference scope and is
                 // unboxed to bool here.
-                return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.QuantumTrainingKey, PreferenceTypes.Project);
+                return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsTrainingPackageSelected, PreferenceTypes.Project);
             }
             set
             {
@@ -275,7 +275,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 // flags the report.
                 if (IsTrainingPackageSelected != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QuantumTrainingKey, PreferenceTypes.Project, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsTrainingPackageSelected, PreferenceTypes.Project, value);
                     OnPropertyChanged(nameof(IsTrainingPackageSelected));
                     PublishReportParamsChanged(ReportType.BillOfMaterial);
                 }
@@ -290,7 +290,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
         {
             get
             {
-                return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.QuantumRemotePrewireKey, PreferenceTypes.Project);
+                return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsRemotePrewireSelected, PreferenceTypes.Project);
             }
             set
             {
@@ -298,7 +298,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 {
                     // Stored as a project preference, so the choice travels with the project
                     // rather than with this dialog.
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QuantumRemotePrewireKey, PreferenceTypes.Project, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsRemotePrewireSelected, PreferenceTypes.Project, value);
                     OnPropertyChanged(nameof(IsRemotePrewireSelected));
                     
                     PublishReportParamsChanged(ReportType.BillOfMaterial);
@@ -324,7 +324,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
         {
             get
             {
-                return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue((PreferenceInfoType.QuantumOnsitePrewireKey), PreferenceTypes.Project);
+                return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue((PreferenceInfoType.IsOnsitePrewireSelected), PreferenceTypes.Project);
             }
             set
             {
@@ -332,7 +332,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 {
                     // Uses the same project preference scope as the remote prewire and training
                     // flags.
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QuantumOnsitePrewireKey, PreferenceTypes.Project, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsOnsitePrewireSelected, PreferenceTypes.Project, value);
                     OnPropertyChanged(nameof(IsOnsitePrewireSelected));
 
                     // Mirrors the rule in IsRemotePrewireSelected: only a true value clears the
@@ -1093,9 +1093,9 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             // non-leaf child. Union drops any area reached both ways.
             foreach (AreaModelView areaModelView in rootArea.AreaModelViewCollection.Where(p => p.IsLeaf).Union(rootArea.AreaModelViewCollection.Where(p => !p.IsLeaf).SelectMany(p => p.ChildLeafAreaModelViewList)))
             {
-                // Each leaf area is revalidated for unresolved items using the current dashboard
-                // flag.
-                areaModelView.Area.ValidateAreaItemType(IsAthenaDashboardServiceSelected, AreaItemType.UnresolvedItem);
+                // Each leaf area revalidates its floor plan item, the one the dashboard service
+                // flag decides, using the current flag.
+                areaModelView.Area.ValidateAreaItemType(IsAthenaDashboardServiceSelected, AreaItemType.FloorPlan);
             }                    
         }
 

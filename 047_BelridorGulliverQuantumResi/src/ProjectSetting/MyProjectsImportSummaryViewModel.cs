@@ -223,11 +223,11 @@ public class MyProjectsImportSummaryViewModel : ViewModelBase
     {
         // Count updates carry a boxed int total and add no timeline message; success and failure
         // events carry a string, bump a counter and log a message. For example,
-        // DeviceImportCountUpdate with 10 followed by six DeviceImportFailure events leaves
+        // DevicesToImportCount with 10 followed by six DeviceImportFailure events leaves
         // TotalToImport at 10 and TotalFailed at 6, and raises the failure state on the sixth.
         switch (status)
         {
-            case MyProjectsImportMessageType.AreaImportCountUpdate:
+            case MyProjectsImportMessageType.AreasToImportCount:
                 areaSummaryCount.TotalToImport = (int)message;
                 break;
             case MyProjectsImportMessageType.AreaImportSuccess:
@@ -238,7 +238,7 @@ public class MyProjectsImportSummaryViewModel : ViewModelBase
                 areaSummaryCount.TotalFailed++;
                 ProcessEventMessage(status, message);
                 break;
-            case MyProjectsImportMessageType.DeviceImportCountUpdate:
+            case MyProjectsImportMessageType.DevicesToImportCount:
                 deviceSummaryCount.TotalToImport = (int)message;
                 break;
             case MyProjectsImportMessageType.DeviceImportSuccess:
@@ -257,7 +257,7 @@ public class MyProjectsImportSummaryViewModel : ViewModelBase
                 MessageDialogService.ShowInformation(message.ToString());
                 break;
             default:
-                // Every other type, such as Info, Warning and PreComplete, only adds a message,
+                // Every other type, such as Ok, Warning and PreComplete, only adds a message,
                 // whose status comes from GetTaskStatusFromImportEvent.
                 ProcessEventMessage(status, message);
                 break;
@@ -306,7 +306,7 @@ public class MyProjectsImportSummaryViewModel : ViewModelBase
     private static ActivityTaskStatus GetTaskStatusFromImportEvent(MyProjectsImportMessageType importMessageStatus)
     {
         // PreComplete counts as a failure because ShowErrorState and a failed engraving fetch both
-        // report through it; Info and any unlisted type count as succeeded.
+        // report through it; Ok and any unlisted type count as succeeded.
         switch (importMessageStatus)
         {
             case MyProjectsImportMessageType.Warning:
@@ -422,7 +422,7 @@ public class MyProjectsImportSummaryViewModel : ViewModelBase
             {
                 RunOnUIThreadAsync(() =>
                 {
-                    HandleEventUpdate(MyProjectsImportMessageType.Info, languageManager.GetString(I18NStringKeys.myProjects_engraving_import_start, controlStation.Path.FullPathWithoutRootArea));
+                    HandleEventUpdate(MyProjectsImportMessageType.Ok, languageManager.GetString(I18NStringKeys.myProjects_engraving_import_start, controlStation.Path.FullPathWithoutRootArea));
                 });
 
                 // Fetch engraving data from eep/engserv
@@ -438,7 +438,7 @@ public class MyProjectsImportSummaryViewModel : ViewModelBase
     }
 
     /// <summary>
-    /// isSuccess has three values: true logs an Info success, false a Warning, and null a
+    /// isSuccess has three values: true logs an Ok success, false a Warning, and null a
     /// PreComplete message that GetTaskStatusFromImportEvent shows as Failed.
     /// </summary>
     private void UpdateImportLogsOnEngravingFetch(bool? isSuccess, IPersonalizableItem personalizableItem)
@@ -453,7 +453,7 @@ public class MyProjectsImportSummaryViewModel : ViewModelBase
                 if (isSuccess.Value)
                 {
                     //SUCCESS
-                    messageType = MyProjectsImportMessageType.Info;
+                    messageType = MyProjectsImportMessageType.Ok;
                     messageStringKey = I18NStringKeys.myProjects_engraving_import_success;
                 }
                 else
@@ -532,7 +532,7 @@ public class MyProjectsImportSummaryViewModel : ViewModelBase
             
         RunOnUIThreadAsync(() =>
         {
-            HandleEventUpdate(MyProjectsImportMessageType.Info, languageManager.GetString(I18NStringKeys.general_unavailable));
+            HandleEventUpdate(MyProjectsImportMessageType.Ok, languageManager.GetString(I18NStringKeys.general_unavailable));
             try
             {
                 // A missing project or solution option skips the import and logs the generic
@@ -649,7 +649,7 @@ public class MyProjectsImportSummaryViewModel : ViewModelBase
             }
             else
             {
-                HandleEventUpdate(MyProjectsImportMessageType.Info, languageManager.GetString(I18NStringKeys.MyProjects_Import_Skip));
+                HandleEventUpdate(MyProjectsImportMessageType.Ok, languageManager.GetString(I18NStringKeys.MyProjects_Import_Skip));
             }
         }
         catch (Exception e)
@@ -692,7 +692,7 @@ public class MyProjectsImportSummaryViewModel : ViewModelBase
         RunOnUIThread(() =>
         {
             //all engravings are fetched
-            HandleEventUpdate(MyProjectsImportMessageType.Info, languageManager.GetString(I18NStringKeys.MyProjects_Import_Skip));
+            HandleEventUpdate(MyProjectsImportMessageType.Ok, languageManager.GetString(I18NStringKeys.MyProjects_Import_Skip));
         });
     }
 

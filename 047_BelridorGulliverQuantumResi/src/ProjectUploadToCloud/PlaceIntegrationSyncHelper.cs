@@ -219,7 +219,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
                 }
                 else
                 {
-                    ProjectModelView.GetInstance.CloudSyncStatus = CloudSyncStatusEnum.SystemClusterMismatch;
+                    ProjectModelView.GetInstance.CloudSyncStatus = CloudSyncStatusEnum.Failed;
                 }
             }
             catch (Exception ex)

@@ -1231,7 +1231,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             bool isProjectInDemoMode = false;
             if (SelectedProjectOptionsSettingsMode == ProjectSettingsMode.CurrentProjectSettings)
             {
-                PreferenceDomainObjectBase preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.IsProjectInDemoMode, PreferenceTypes.Project);
+                PreferenceDomainObjectBase preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.IsDemoModeEnabled, PreferenceTypes.Project);
                 if (preference != null)
                 {
                     isProjectInDemoMode = Convert.ToBoolean(preference.PreferenceValue);

@@ -701,7 +701,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         {
             // Each call re-reads and deserializes the stored preference, so no cached copy can go
             // stale, at the cost of parsing the whole list on every property get.
-            var contactInformationList = JsonConvert.DeserializeObject<List<ContactInformationMetaData>>(this.dqp.GetPreferenceValue(PreferenceInfoType.GlobalContactInformation, PreferenceTypes.Global).ToString());
+            var contactInformationList = JsonConvert.DeserializeObject<List<ContactInformationMetaData>>(this.dqp.GetPreferenceValue(PreferenceInfoType.UserContactInformation, PreferenceTypes.Global).ToString());
             string value = string.Empty;
             // The entry is chosen by matching UserId to the project's CreatedBy; the first match
             // wins if there are duplicates, and no match yields an empty string.
@@ -770,7 +770,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
 
         private void WriteGlobalPreferenceValue(PreferenceInfoType preferenceInfoType, object value)
         {
-            var contactInformationList = JsonConvert.DeserializeObject<List<ContactInformationMetaData>>(this.dqp.GetPreferenceValue(PreferenceInfoType.GlobalContactInformation, PreferenceTypes.Global).ToString());
+            var contactInformationList = JsonConvert.DeserializeObject<List<ContactInformationMetaData>>(this.dqp.GetPreferenceValue(PreferenceInfoType.UserContactInformation, PreferenceTypes.Global).ToString());
             // The entry is looked up the same way as in ReadGlobalPreferenceValue; with no entry
             // for CreatedBy nothing is written and no new entry is created.
             ContactInformationMetaData localUserContactInfo = contactInformationList.FirstOrDefault(coninfo => coninfo.UserId == projectModelView.CreatedBy);
@@ -836,7 +836,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 // The whole list is serialized back, so other users' entries are written out
                 // exactly as they were deserialized.
                 string installationInformation = JsonConvert.SerializeObject(contactInformationList);
-                this.dqp.SetPreferenceValue(PreferenceInfoType.GlobalContactInformation, PreferenceTypes.Global, installationInformation);
+                this.dqp.SetPreferenceValue(PreferenceInfoType.UserContactInformation, PreferenceTypes.Global, installationInformation);
             }
         }
 

@@ -1054,7 +1054,7 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
     PreferenceDomainObjectBase globalPreference6 = preferenceManager.GetGlobalPreference(PreferenceInfoType.IntGuidelinePhaseInfo);
     PreferenceDomainObjectBase globalPreference7 = preferenceManager.GetGlobalPreference(PreferenceInfoType.IntGuidelineSecondVoltageInfo);
     PreferenceDomainObjectBase globalPreference5 = preferenceManager.GetGlobalPreference(PreferenceInfoType.IntlGuidelineFrequencyInfo);
-    PreferenceDomainObjectBase globalPreference8 = preferenceManager.GetGlobalPreference(PreferenceInfoType.RFFrequencyType);
+    PreferenceDomainObjectBase globalPreference8 = preferenceManager.GetGlobalPreference(PreferenceInfoType.RFPropductFrequency);
     Dictionary<PreferenceInfoType, object> dictionary = new Dictionary<PreferenceInfoType, object>();
     foreach (FaceplateSystemGroupInfo childFaceplateSystemGroupColor in Project.GetSortedChildFaceplateSystemGroupColors(GulliverConfiguration.Instance.ProductType, PreferenceTypes.Global))
     {
@@ -1124,7 +1124,7 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
     }
     if (num5 != -1)
     {
-      preferenceManager.SetPreferenceValue(PreferenceInfoType.RFFrequencyType, PreferenceTypes.Global, (RFFrequencyType)num5);
+      preferenceManager.SetPreferenceValue(PreferenceInfoType.RFPropductFrequency, PreferenceTypes.Global, (RFFrequencyType)num5);
     }
     foreach (KeyValuePair<PreferenceInfoType, object> item in dictionary)
     {

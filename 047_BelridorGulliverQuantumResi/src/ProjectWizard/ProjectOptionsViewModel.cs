@@ -507,7 +507,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     switch (selectedProjectSettingsMode)
                     {
                         case ProjectSettingsMode.CurrentProjectSettings:
-                            Project.DemoModeStatus = value ? DemoModeStatus.OnForSession : DemoModeStatus.NotOn;
+                            Project.DemoModeStatus = value ? DemoModeStatus.On : DemoModeStatus.Off;
                             break;
                     }
                 }
@@ -1408,9 +1408,9 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                         preferenceType = PreferenceTypes.Project;
                         Project.TransformerPlug = transformerPlug;
                     }
-                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_DefaultTransformerPlug))
+                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.ProjectOption_TransformerPlugType))
                     {
-                        PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.RPS_DefaultTransformerPlug, preferenceType, value);
+                        PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.ProjectOption_TransformerPlugType, preferenceType, value);
                     }
 
                     RaisePropertyChangedEvent("TransformerPlug");
@@ -1571,18 +1571,18 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             get
             {
                 if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings
-                    && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_TemperatureUnit))
+                    && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.ProjectOption_TemperatureUnits))
                 {
-                    return (TemperatureUnitType)preferenceManager.GetPreferenceValue(PreferenceInfoType.RPS_TemperatureUnit, PreferenceTypes.Global);
+                    return (TemperatureUnitType)preferenceManager.GetPreferenceValue(PreferenceInfoType.ProjectOption_TemperatureUnits, PreferenceTypes.Global);
                 }
                 return Project.TemperatureUnits;
             }
             set
             {
                 if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings
-                    && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_TemperatureUnit))
+                    && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.ProjectOption_TemperatureUnits))
                 {
-                    preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_TemperatureUnit, PreferenceTypes.Global, value);
+                    preferenceManager.SetPreferenceValue(PreferenceInfoType.ProjectOption_TemperatureUnits, PreferenceTypes.Global, value);
                 }
                 else
                 {
@@ -1617,18 +1617,18 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             get
             {
                 if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings
-                    && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_CurrencyType))
+                    && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.ProjectOption_CurrencyType))
                 {
-                    return (CurrencyType)preferenceManager.GetPreferenceValue(PreferenceInfoType.RPS_CurrencyType, PreferenceTypes.Global);
+                    return (CurrencyType)preferenceManager.GetPreferenceValue(PreferenceInfoType.ProjectOption_CurrencyType, PreferenceTypes.Global);
                 }
                 return Project.CurrentCurrencyType;
             }
             set
             {
                 if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings
-                    && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_CurrencyType))
+                    && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.ProjectOption_CurrencyType))
                 {
-                    preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_CurrencyType, PreferenceTypes.Global, value);
+                    preferenceManager.SetPreferenceValue(PreferenceInfoType.ProjectOption_CurrencyType, PreferenceTypes.Global, value);
                 }
                 else
                 {
@@ -1696,13 +1696,13 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         {
             get
             {
-                // Falls back to Radio434MHz when there is neither an imported preference nor a
+                // Falls back to FourHundredThirtyFourMHz when there is neither an imported preference nor a
                 // project.
-                RFFrequencyType rfProductFrequency = RFFrequencyType.Radio434MHz;
+                RFFrequencyType rfProductFrequency = RFFrequencyType.FourHundredThirtyFourMHz;
                 if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings
-                       && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.OutsideOfProject_RFProductFrequency))
+                       && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RFPropductFrequency))
                 {
-                    rfProductFrequency = (RFFrequencyType)preferenceManager.GetPreferenceValue(PreferenceInfoType.OutsideOfProject_RFProductFrequency, PreferenceTypes.Global);
+                    rfProductFrequency = (RFFrequencyType)preferenceManager.GetPreferenceValue(PreferenceInfoType.RFPropductFrequency, PreferenceTypes.Global);
                 }
                 else
                 if(Project != null)
@@ -1739,9 +1739,9 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     {
                         preferenceType = PreferenceTypes.Global;
                     }
-                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.OutsideOfProject_RFProductFrequency))
+                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RFPropductFrequency))
                     {
-                        preferenceManager.SetPreferenceValue(PreferenceInfoType.OutsideOfProject_RFProductFrequency, preferenceType, value);
+                        preferenceManager.SetPreferenceValue(PreferenceInfoType.RFPropductFrequency, preferenceType, value);
                     }
                     OnPropertyChanged("RfProductFrequency");
                     if (isDemoModeFrequencyOverride)
@@ -2325,8 +2325,8 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             mostCommonVoltage = VoltageTypes.VAC_277;
             mostCommonAmperage = BreakerSizeTypes.FifteenAmperage;
       
-            PreferenceDomainObjectBase voltageTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.RPS_DefaultVoltage);
-            PreferenceDomainObjectBase breakerTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.RPS_DefaultBreaker);
+            PreferenceDomainObjectBase voltageTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.MostCommonVoltage);
+            PreferenceDomainObjectBase breakerTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.MostCommonAmperage);
 
             if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings && voltageTypeDomainBase != null && breakerTypeDomainBase != null)
             {
@@ -2349,7 +2349,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             VoltageTypes alternateVoltage;
             BreakerSizeTypes alternateAmperage;
             PreferenceDomainObjectBase voltageTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.AlternateVoltage);
-            PreferenceDomainObjectBase breakerTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.RPS_DefaultAlternateBreaker);
+            PreferenceDomainObjectBase breakerTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.AlternateAmperage);
 
             IList<VoltageAmperePair> voltageAmperePairs;
             if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings && voltageTypeDomainBase != null && breakerTypeDomainBase != null)
@@ -2492,11 +2492,11 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 PreferenceDomainObjectBase plugTypeDomainBase = null;
                 if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings)
                 {
-                    plugTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.RPS_DefaultTransformerPlug);
+                    plugTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.ProjectOption_TransformerPlugType);
                 }
                 else
                 {
-                    plugTypeDomainBase = preferenceManager.GetProjectPreference(PreferenceInfoType.RPS_DefaultTransformerPlug);
+                    plugTypeDomainBase = preferenceManager.GetProjectPreference(PreferenceInfoType.ProjectOption_TransformerPlugType);
                 }
                 if (plugTypeDomainBase != null)
                 {
@@ -2545,9 +2545,9 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 {
                     preferenceManager.SetPreferenceValue(PreferenceInfoType.AlternateVoltage, preferenceType, VoltageTypes.Not_Applicable);
                 }
-                if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_DefaultAlternateBreaker))
+                if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.AlternateAmperage))
                 {
-                    preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_DefaultAlternateBreaker, preferenceType, BreakerSizeTypes.None);
+                    preferenceManager.SetPreferenceValue(PreferenceInfoType.AlternateAmperage, preferenceType, BreakerSizeTypes.None);
                 }
             }
         }
@@ -2577,13 +2577,13 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                         Project.MostCommonAmperage = selectedMostCommonVoltage.Breaker;
                     }
 
-                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_DefaultVoltage))
+                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.MostCommonVoltage))
                     {
-                        preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_DefaultVoltage, preferenceType, selectedMostCommonVoltage.Voltage);
+                        preferenceManager.SetPreferenceValue(PreferenceInfoType.MostCommonVoltage, preferenceType, selectedMostCommonVoltage.Voltage);
                     }
-                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_DefaultBreaker))
+                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.MostCommonAmperage))
                     {
-                        preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_DefaultBreaker, preferenceType, selectedMostCommonVoltage.Breaker);
+                        preferenceManager.SetPreferenceValue(PreferenceInfoType.MostCommonAmperage, preferenceType, selectedMostCommonVoltage.Breaker);
                     }
                 }
                 else
@@ -2592,9 +2592,9 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     {
                         Project.MostCommonVoltage = VoltageTypes.Not_Applicable;
                     }
-                    else if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_DefaultVoltage))
+                    else if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.MostCommonVoltage))
                     {
-                        preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_DefaultVoltage, PreferenceTypes.Global, VoltageTypes.Not_Applicable);
+                        preferenceManager.SetPreferenceValue(PreferenceInfoType.MostCommonVoltage, PreferenceTypes.Global, VoltageTypes.Not_Applicable);
                     }
 
                 }
@@ -2736,9 +2736,9 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     {
                         preferenceManager.SetPreferenceValue(PreferenceInfoType.AlternateVoltage, preferenceType, selectedAlternateVoltage.Voltage);
                     }
-                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_DefaultAlternateBreaker))
+                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.AlternateAmperage))
                     {
-                        preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_DefaultAlternateBreaker, preferenceType, selectedAlternateVoltage.Breaker);
+                        preferenceManager.SetPreferenceValue(PreferenceInfoType.AlternateAmperage, preferenceType, selectedAlternateVoltage.Breaker);
                     }
                 }
                 else

@@ -156,7 +156,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 			this.reportColumns = (BomReportColumns)Singleton<PreferenceManager>.Instance.GetPreferenceValue("Reports", "ShowBOMReportColumnsOptions", PreferenceTypes.UserScope);
 			// Enum.Parse throws if the first template's GroupBy string is not a ReportGroupBy
 			// member name.
-			ReportGroupBy bomGroupByParameter = (ReportGroupBy)Enum.Parse(typeof(ReportGroupBy), this.ReportTemplates[0].GetReportTemplateParameterValue(ReportFunctionParameterType.GroupBy).Value);
+			ReportGroupBy bomGroupByParameter = (ReportGroupBy)Enum.Parse(typeof(ReportGroupBy), this.ReportTemplates[0].GetReportTemplateParameterValue(ReportFunctionParameterType.BOMGroupBy).Value);
 			if (writeTo == WriteTo.Csv)
 			{
 				this.showCsv = true;
@@ -248,7 +248,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 					projectReportInfo = this.ReportTemplates[0].GenerateReport(true, true, null);
 				}
 
-				var bomGroupByParameter = (ReportGroupBy)Enum.Parse(typeof(ReportGroupBy), this.ReportTemplates[0].GetReportTemplateParameterValue(ReportFunctionParameterType.GroupBy).Value);
+				var bomGroupByParameter = (ReportGroupBy)Enum.Parse(typeof(ReportGroupBy), this.ReportTemplates[0].GetReportTemplateParameterValue(ReportFunctionParameterType.BOMGroupBy).Value);
 				// IsEmpty starts true and is cleared by the first group that has items; it gates
 				// the notes and the tag line below.
 				this.IsEmpty = true;

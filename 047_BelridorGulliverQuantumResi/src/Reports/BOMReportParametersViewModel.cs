@@ -529,7 +529,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // Writes the enum name into the template's group-by parameter so
                     // OnReportTemplateSelected can parse it back with Enum.Parse. A template must
                     // have been selected first.
-                    selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.GroupByParameter).Value = bomGroupByParameter.ToString();
+                    selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.BOMGroupBy).Value = bomGroupByParameter.ToString();
                     OnPropertyChanged();
 
                     PublishReportParamsChanged(ReportType.BillOfMaterial);
@@ -1237,13 +1237,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 selectedReportTemplate = templates[0];
 
-                SystemDevicesPricingFactorParameter = selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.SystemDevicesPricingFactor);
-                NonSystemDevicesPricingFactorParameter = selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.NonSystemDevicesPricingFactor);
-                ShadeDevicesPricingFactorParameter = selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.ShadeDevicesPricingFactor);
+                SystemDevicesPricingFactorParameter = selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.SystemDevicePricingFactor);
+                NonSystemDevicesPricingFactorParameter = selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.NonSystemDevicePricingFactor);
+                ShadeDevicesPricingFactorParameter = selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.ShadeDevicePricingFactor);
 
                 bomGroupByParameter = (ReportGroupBy)Enum.Parse(
                     typeof(ReportGroupBy),
-                    selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.GroupByParameter).Value);
+                    selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.BOMGroupBy).Value);
 
                 OnPropertyChanged(nameof(AnyHWILegacyDeviceAvailableInProject));
                 ProjectModelView.OnPropertyChanged(nameof(ProjectModelView.IsQSDbiOrPowerPanelLinkTypesInProject));

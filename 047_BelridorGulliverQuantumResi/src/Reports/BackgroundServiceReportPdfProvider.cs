@@ -265,7 +265,7 @@ internal class BackgroundServiceReportPdfProvider(ReportType reportType) : IRepo
 				// this export are shown one at a time.
 				using var _ = notificationLock.EnterScope();
 				// Blocks the pipe callback until the notification call completes.
-				Singleton<GuiNotificationService>.Instance.ShowNotification(NotificationType.Download, notificationId, message, reportType.Label).GetAwaiter().GetResult();
+				Singleton<GuiNotificationService>.Instance.ShowNotification(NotificationType.ReportGeneration, notificationId, message, reportType.Label).GetAwaiter().GetResult();
 			}
 			catch (Exception ex)
 			{

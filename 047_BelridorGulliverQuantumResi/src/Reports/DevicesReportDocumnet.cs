@@ -70,11 +70,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // set the columns based on the reporttemplate
             columnAccessors = new List<IReportColumnAccessor>();
             
-            // Only ViewType parameters matter; if several exist the last one wins, and if none
+            // Only DevicesReportViewOption parameters matter; if several exist the last one wins, and if none
             // exists viewOption keeps its previous value, the enum's zero value on first use.
             foreach (ReportTemplateParameterValueModelView reportParam in reportTemplate.ReportTemplateParameterValueModelViewCollection)
             {
-                if (reportParam.ReportFunctionParameterInfo.ParameterType == Infrastructure.ReportingFramework.ReportFunctionParameterType.ViewType)
+                if (reportParam.ReportFunctionParameterInfo.ParameterType == Infrastructure.ReportingFramework.ReportFunctionParameterType.DevicesReportViewOption)
                 {
                     // Enum.Parse expects a DevicesReportViewOptions member name or number and
                     // throws otherwise.

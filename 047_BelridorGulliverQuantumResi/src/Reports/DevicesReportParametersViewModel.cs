@@ -220,7 +220,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 selectedReportTemplate = reportTemplates[0];
                 AddRemovePropertyChangeListnerForViewOptionParameter(
-                                      selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.DevicesReportViewOptionsParameter));
+                                      selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.DevicesReportViewOption));
             }
         }
 

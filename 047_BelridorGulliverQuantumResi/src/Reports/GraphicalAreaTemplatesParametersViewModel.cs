@@ -31,7 +31,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.GraphicLayoutReportAreaTemplatesAreaLabelVisible, PreferenceTypes.None);
+                return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsAreaLableVisibleInAreaTemplatesReport, PreferenceTypes.None);
             }
             set
             {
@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // raises no notification and publishes nothing.
                 if (IsAreaLablesVisible != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.GraphicLayoutReportAreaTemplatesAreaLabelVisible, PreferenceTypes.None, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsAreaLableVisibleInAreaTemplatesReport, PreferenceTypes.None, value);
                     OnPropertyChanged("IsAreaLablesVisible");
                     // Published after the preference is stored, so listeners that re-read the
                     // preference see the new value.
@@ -56,13 +56,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.GraphicLayoutGrayscaleEnabled, PreferenceTypes.None);
+                return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsGrayscaleEnabledInAreaTemplatesReport, PreferenceTypes.None);
             }
             set
             {
                 if (IsGrayscaleEnabled != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.GraphicLayoutGrayscaleEnabled, PreferenceTypes.None, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsGrayscaleEnabledInAreaTemplatesReport, PreferenceTypes.None, value);
                     OnPropertyChanged("IsGrayscaleEnabled");
                     PublishReportParamsChanged(ReportType.GraphicalAreaTemplates);
                 }
@@ -73,14 +73,14 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             ParametersReportType = ReportType.GraphicalAreaTemplates;
 
-            selectedFloorPlanFadedValue = Convert.ToDouble(Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.FloorPlanViewFadeValue, PreferenceTypes.None));
+            selectedFloorPlanFadedValue = Convert.ToDouble(Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.GraphicalAreaTemplatesReportFadedValue, PreferenceTypes.None));
         }
         /// <summary>
         /// Writes to FloorPlanViewFadeValue, the same key that OnInitialize reads.
         /// </summary>
         protected override void OnSelectedFloorPlanFadedValueChanged(double value)
         {
-            Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.FloorPlanViewFadeValue, PreferenceTypes.None, value);
+            Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.GraphicalAreaTemplatesReportFadedValue, PreferenceTypes.None, value);
         }
 
     }

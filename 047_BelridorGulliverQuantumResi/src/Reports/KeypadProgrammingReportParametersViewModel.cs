@@ -88,7 +88,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // otherwise the option reads as false.
                 if (PreferenceManager.Instance.DoesPreferenceExist(Utilities.PreferenceInfoType.DeviceType))
                 {
-                    result = Convert.ToBoolean(PreferenceManager.Instance.GetPreference(Utilities.PreferenceInfoType.ShowDevicesColumn, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.User).PreferenceValue);
+                    result = Convert.ToBoolean(PreferenceManager.Instance.GetPreference(Utilities.PreferenceInfoType.ShowProgrammedDevicesColumnOptions, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.User).PreferenceValue);
                 }
                 return result;
             }
@@ -100,7 +100,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // notification and publish still run.
                     if (PreferenceManager.Instance.DoesPreferenceExist(Utilities.PreferenceInfoType.DeviceType))
                     {
-                        PreferenceManager.Instance.SetPreferenceValue(Utilities.PreferenceInfoType.ShowDevicesColumn, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.User, value);
+                        PreferenceManager.Instance.SetPreferenceValue(Utilities.PreferenceInfoType.ShowProgrammedDevicesColumnOptions, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.User, value);
                     }
                     this.OnPropertyChanged("DevicesColumnOption");
                     PublishReportParamsChanged(ReportType.KeypadProgramming);

@@ -1,6 +1,6 @@
 /*
- * Converts between a LayerState and a bool for two-way binding: only Enabled maps to true, and
- * only true maps back to Enabled.
+ * Converts between a LayerState and a bool for two-way binding: only On maps to true, and
+ * only true maps back to On.
  */
 using System;
 using System.Windows.Data;
@@ -16,11 +16,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public object Convert(object value, Type targetType, object parameter , CultureInfo culture)
         {
             bool result = false;
-            LayerState layerState = LayerState.Disabled;
+            LayerState layerState = LayerState.Off;
             // The value is parsed from its text, so a LayerState, its name or its number all
-            // convert; only a parse that yields Enabled gives true.
+            // convert; only a parse that yields On gives true.
             Enum.TryParse<LayerState>(value.ToString(), out layerState);
-            if (layerState == LayerState.Enabled)
+            if (layerState == LayerState.On)
             {
                 result = true;
             }
@@ -30,13 +30,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             bool result;
-            LayerState layerState = LayerState.Disabled;
+            LayerState layerState = LayerState.Off;
             // Text other than "True" or "False" fails to parse and leaves result false, so it maps
-            // to Disabled.
+            // to Off.
             Boolean.TryParse(value.ToString(), out result);
             if (result)
             {
-                layerState = LayerState.Enabled;
+                layerState = LayerState.On;
             }
             return layerState;
         }

@@ -125,12 +125,12 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // ReportFunctionParameterType.
                 switch ((ReportFunctionParameterType)((byte)parameterValues.ReportFunctionParameterInfo.ParameterType))
                 {
-                    case ReportFunctionParameterType.User_Input_Choice_View_Option:
+                    case ReportFunctionParameterType.LoadScheduleReportViewOption:
                         // Enum.Parse throws if the stored value names no member of the enum, which
                         // aborts report creation.
                         viewOption = (LoadScheduleReportViewOptions)Enum.Parse(typeof(LoadScheduleReportViewOptions), parameterValues.Value);
                         break;
-                    case ReportFunctionParameterType.Choice_Sort_Option_Zone:
+                    case ReportFunctionParameterType.LoadScheduleReportSortOption:
                         sortOption = (LoadScheduleReportSortOptions)Enum.Parse(typeof(LoadScheduleReportSortOptions), parameterValues.Value);
                         break;
                 }

@@ -489,8 +489,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // Calls the helpers directly instead of the property setters. A template switch
                 // therefore moves the listeners without raising property changes or publishing a
                 // refresh.
-                AddRemovePropertyChangeListnerForViewOptionParameter(selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.VIEW_OPTION));
-                AddRemovePropertyChangeListnerForSortOptionParameter(selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.SORT_OPTION));
+                AddRemovePropertyChangeListnerForViewOptionParameter(selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.LoadScheduleReportViewOption));
+                AddRemovePropertyChangeListnerForSortOptionParameter(selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.LoadScheduleReportSortOption));
                 this.OnPropertyChanged("IsELCDModelNumberCustomizable");
             }
         }

@@ -885,7 +885,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 var template = (CloudAnnotationTemplate)cloud.GetAssociatedTemplate();
                 // Rows are unique by template name; when two visible templates share a name, the
                 // first cloud found sets the description and colour.
-                if (template.ReportDisplayState == LayerState.Visible &&
+                if (template.ReportDisplayState == LayerState.On &&
                     !cloudAnnotationLegendItemList.Any(item => item.Name == template.Name))
                 {
                     cloudAnnotationLegendItemList.Add(new CloudAnnotationLegendItem(template.Name,
@@ -918,7 +918,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 .Where(ann => ann.AnnotationType != AnnotationType.Undefined))
             {
                 if (annTemplate.GetAssociatedTemplateUsers(graphicalFloorPlan).Any() &&
-                    annTemplate.ReportDisplayState == LayerState.Visible)
+                    annTemplate.ReportDisplayState == LayerState.On)
                 {
                     // The symbol text comes from the localized attribute on the annotation type,
                     // and the icon is looked up by the type's enum name.

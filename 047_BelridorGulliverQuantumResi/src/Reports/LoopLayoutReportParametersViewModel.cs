@@ -450,7 +450,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // Project_PropertyChanged are persisted too.
                 if (this.isErrorVisible != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ShowErrorInLoopLayout, PreferenceTypes.UserLevel, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsErrorVisibleInLoopLayoutReport, PreferenceTypes.UserLevel, value);
                     this.isErrorVisible = value;
                     this.OnPropertyChanged("IsErrorVisible");
                     this.PublishReportParamsChanged(ReportType.LoopLayout);
@@ -472,8 +472,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 if (this.isWarningVisible != value)
                 {
-                    // Same pattern as IsErrorVisible, stored under ShowWarningInLoopLayout.
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ShowWarningInLoopLayout, PreferenceTypes.UserLevel, value);
+                    // Same pattern as IsErrorVisible, stored under IsWarningVisibleInLoopLayoutReport.
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsWarningVisibleInLoopLayoutReport, PreferenceTypes.UserLevel, value);
                     this.isWarningVisible = value;
                     this.OnPropertyChanged("IsWarningVisible");
                     this.PublishReportParamsChanged(ReportType.LoopLayout);
@@ -495,9 +495,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 if (this.isDeviationVisible != value)
                 {
-                    // Same pattern, stored under ShowDeviationInLoopLayout. The constructor and
+                    // Same pattern, stored under IsDeviationVisibleInLoopLayoutReport. The constructor and
                     // Project_PropertyChanged set it from the project phase.
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ShowDeviationInLoopLayout, PreferenceTypes.UserLevel, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsDeviationVisibleInLoopLayoutReport, PreferenceTypes.UserLevel, value);
                     this.isDeviationVisible = value;
                     this.OnPropertyChanged("IsDeviationVisible");
                     this.PublishReportParamsChanged(ReportType.LoopLayout);
@@ -1151,9 +1151,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 {
                     // With Show Shades on, the three visibility flags come from their own stored
                     // preferences.
-                    this.IsWarningVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShowWarningInLoopLayout, PreferenceTypes.UserLevel);
-                    this.IsErrorVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShowErrorInLoopLayout, PreferenceTypes.UserLevel);
-                    this.IsDeviationVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShowDeviationInLoopLayout, PreferenceTypes.UserLevel);
+                    this.IsWarningVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsWarningVisibleInLoopLayoutReport, PreferenceTypes.UserLevel);
+                    this.IsErrorVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsErrorVisibleInLoopLayoutReport, PreferenceTypes.UserLevel);
+                    this.IsDeviationVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsDeviationVisibleInLoopLayoutReport, PreferenceTypes.UserLevel);
                     this.IsShadeOptionsEnabled = true;
                 }
                 else

@@ -15,13 +15,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
     /// </summary>
     public class OneLineDataAccessor : ReportColumnAccessor
     {
-        public OneLineDataAccessor() : this(PageSizeType.PageSize24x36)
+        public OneLineDataAccessor() : this(PageSizeType.D)
         { }
 
         /// <summary>
-        /// The parameterless constructor leaves this at the 24x36 kind.
+        /// The parameterless constructor leaves this at the D size.
         /// </summary>
-        private PageSizeType pageSizeType = PageSizeType.PageSize24x36;
+        private PageSizeType pageSizeType = PageSizeType.D;
         public OneLineDataAccessor(PageSizeType pageSizeType)
         {
             this.pageSizeType = pageSizeType;

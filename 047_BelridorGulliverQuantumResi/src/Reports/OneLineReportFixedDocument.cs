@@ -93,11 +93,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                     if (pageSize.Equals(Constants.LANDSCAPE_PAGE_SIZE))
                     {
-                        PageSizeType = PageSizeType.PageSizePortraitLandscape;
+                        PageSizeType = PageSizeType.Letter;
                     }
                     else if (pageSize.Equals(Constants.D_PAGE_SIZE))
                     {
-                        PageSizeType = PageSizeType.PageSize24x36;
+                        PageSizeType = PageSizeType.D;
                     }
                     else
                     {
@@ -116,7 +116,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             get
             {
                 // True only for the landscape/portrait page kind; the 24x36 kind returns false.
-                return PageSizeType == PageSizeType.PageSizePortraitLandscape;
+                return PageSizeType == PageSizeType.Letter;
             }
         }
         #endregion Properties
@@ -211,7 +211,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             // Maps the page kind to the integer the report generator takes: 0 for
             // landscape/portrait, 1 for any other kind.
-            int pageSizeType = this.PageSizeType == PageSizeType.PageSizePortraitLandscape ? 0 : 1;
+            int pageSizeType = this.PageSizeType == PageSizeType.Letter ? 0 : 1;
 
             bool insertCoverPage = this.InsertCoverPage;
             // The cover page flag is kept in a local copy and then cleared, so only this method
@@ -334,7 +334,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // BreakIntoPages, so cancellation can stop paging too.
             var token = CoreInfrastructure.Singleton<ReportCancellationTokenProvider>.Instance.Token;
 
-            int pageSizeType = this.PageSizeType == PageSizeType.PageSizePortraitLandscape ? 0 : 1;
+            int pageSizeType = this.PageSizeType == PageSizeType.Letter ? 0 : 1;
             int coverPageCount = 0;
             token.ThrowIfCancellationRequested();
             IGrid report = OneLineReportManager.GenerateOneLineReport(this.ReportTemplates[0], pageSizeType);
@@ -347,7 +347,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // numbers the cover 5, and the drawing pages are then offset by 5.
                 coverPageCount++;
                 //Placeholder cover page for counting pages individually
-                pages.Add(new Page(PageSizeType.PageSizePortraitLandscape, coverPageCount + previousPageCount));
+                pages.Add(new Page(PageSizeType.Letter, coverPageCount + previousPageCount));
             }
 
             // Pass isPartOfReportPackage to let one-line renderer reset shape collection.

@@ -150,14 +150,14 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // The stored value is read only when asked for; IsBelridorServicesOptionEnabled
                 // decides whether the user may change it.
-                return Convert.ToBoolean(Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShowBelridorServicesSummary, PreferenceTypes.PersonalPreference));
+                return Convert.ToBoolean(Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.OnelineReport_ShowBelridorServices, PreferenceTypes.PersonalPreference));
             }
 
             set
             {
                 if (this.ShowBelridorServicesSummary != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ShowBelridorServicesSummary, PreferenceTypes.PersonalPreference, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.OnelineReport_ShowBelridorServices, PreferenceTypes.PersonalPreference, value);
                     this.OnPropertyChanged("ShowBelridorServicesSummary");
                     this.PublishReportParamsChanged(ReportType.OneLine);
                 }
@@ -422,7 +422,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // Runs whenever the option comes out disabled. The preference is written directly,
                 // without the setter's comparison, so it is set to true and a refresh is published
                 // even if it was already true.
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ShowBelridorServicesSummary, PreferenceTypes.PersonalPreference, true);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.OnelineReport_ShowBelridorServices, PreferenceTypes.PersonalPreference, true);
                 this.OnPropertyChanged("ShowBelridorServicesSummary");
                 this.PublishReportParamsChanged(ReportType.OneLine);
             }

@@ -106,7 +106,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 RemainingWidth -= loadNameColumnWidth;
             }
 
-            if (IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.FixtureName))
+            if (IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.Fixture))
             {
                 columnAccessors.Add(5, new PanelScheduleFixtureNameAccessor(fixtureNameColumnWidth));
                 RemainingWidth -= fixtureNameColumnWidth;
@@ -155,7 +155,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // Zone name is always added, so its base width is reserved even when no floating
             // option is checked.
             RemainingWidth -= zoneNameColumnWidth;
-            if (IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.AreaName))
+            if (IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.Area))
             {
                 spanAreaColumn = true;
                 RemainingWidth -= areaNameColumnWidth;
@@ -167,7 +167,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 spanFixtureDescription = true;
             }
 
-            if (IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.FixtureNotes))
+            if (IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.FixtureDescription))
             {
                 RemainingWidth -= fixtureDescriptionWidth;
                 spanFixtureNotesColumn = true;
@@ -531,7 +531,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             columnAccessors.Add(14, new PanelScheduleWattageAccessor(wattageColumnWidth));
             RemainingWidth -= wattageColumnWidth;
 
-            if (IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.FixtureName))
+            if (IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.Fixture))
             {
                 columnAccessors.Add(15, new PanelScheduleFixtureNameAccessor(fixtureNameColumnWidth));
                 RemainingWidth -= fixtureNameColumnWidth;
@@ -563,7 +563,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             bool spanFixtureNotesColumn = false;
 
             RemainingWidth -= zoneNameColumnWidth;
-            if (IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.AreaName))
+            if (IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.Area))
             {
                 spanAreaColumn = true;
                 RemainingWidth -= areaNameColumnWidth;
@@ -575,7 +575,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 spanFixtureDescription = true;
             }
 
-            if (IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.FixtureNotes))
+            if (IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.FixtureDescription))
             {
                 RemainingWidth -= fixtureDescriptionWidth;
                 spanFixtureNotesColumn = true;
@@ -620,7 +620,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             int numbnottospanenclosure = 0;
             {
                 // One column is already considered before adding dummy accessor.
-                if (!this.IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.AreaName))
+                if (!this.IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.Area))
                     numbnottospanenclosure = numbnottospanenclosure + 1;
                 if (!this.IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.ZoneDescription))
                     numbnottospanenclosure = numbnottospanenclosure + 1;
@@ -630,9 +630,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     numbnottospanenclosure = numbnottospanenclosure + 1;
                 if (!this.IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.LoadName))
                     numbnottospanenclosure = numbnottospanenclosure + 1;
-                if (!this.IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.FixtureName))
+                if (!this.IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.Fixture))
                     numbnottospanenclosure = numbnottospanenclosure + 1;
-                if (!this.IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.FixtureNotes))
+                if (!this.IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.FixtureDescription))
                     numbnottospanenclosure = numbnottospanenclosure + 1;
             }
             return numbnottospanenclosure;

@@ -873,7 +873,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // The first row is cast to PanelScheduleReportRow, so rows of QS DIN rail panels
                 // must be of that type.
-                if (((PanelScheduleReportRow)dataRows[0]).PhaseDescription != Convert.ToInt32(PowerPanelFeedType.MultiPhaseWithNeutralFeedThrough).ToString())
+                if (((PanelScheduleReportRow)dataRows[0]).PhaseDescription != Convert.ToInt32(PowerPanelFeedType.FeedThrough).ToString())
                 {
                     wattageAndVariesWattageTodo.Blocks.Add(CreateSummarySectionForTotalWattageOfQSDinRailPanel(dataRows, out wattageAndVariesWattageTodoRows));
                 }
@@ -1658,10 +1658,10 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // Each half holds the same set of columns, so the budget per half is half the
             // remaining width; 980 gives 490.
             int remainingWidth = totalAvailableWidth / 2;
-            bool showAreaNameColumn = IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.AreaName);
+            bool showAreaNameColumn = IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.Area);
             bool showZoneDescriptionColumn = IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.ZoneDescription);
-            bool showFeedCircuitColumn = IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.FeedCircuit);
-            bool showVoltageColumn = IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.CommercialCircuitEds);
+            bool showFeedCircuitColumn = IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.Fixture);
+            bool showVoltageColumn = IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.Voltage);
 
             // The always-present columns are taken first: 490 − (27 + 56 + 42) leaves 365, then
             // each shown optional column takes its own width.
@@ -1747,7 +1747,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             }
             if (IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.LoadType))
                 columnAccessors.Add(new PanelScheduleLoadTypeAccessor(setWidthForLoadtype, PanelScheduleColumnNameIdentifier.Second));
-            if (IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.CommercialCircuitEds))
+            if (IsColumnChecked(PreferenceEnumerations.PanelScheduleReportColumnOptions.Voltage))
                 columnAccessors.Add(new PanelScheduleVoltageAccessor(setWidthForVoltage, PanelScheduleColumnNameIdentifier.Second));
             if (showFeedCircuitColumn)
                 columnAccessors.Add(new PanelScheduleFixtureNameAccessor(setWidthForFixtureName, PanelScheduleColumnNameIdentifier.Second));
@@ -1861,7 +1861,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 case EnclosureType.QSDinRail:
                 case EnclosureType.QSDinRailWithBatteryBackup:
                 case EnclosureType.QSDinRailWithCellularGateway:
-                    if (Convert.ToInt32(panel[0]["PhaseDescription"], CultureInfo.InvariantCulture) == Convert.ToInt32(PowerPanelFeedType.MultiPhaseWithNeutralFeedThrough, CultureInfo.InvariantCulture))
+                    if (Convert.ToInt32(panel[0]["PhaseDescription"], CultureInfo.InvariantCulture) == Convert.ToInt32(PowerPanelFeedType.FeedThrough, CultureInfo.InvariantCulture))
                     {
                         accessorsList = this.CreateColumnAccessors(AccessorTypeForPowerPanel.QSDinRailWithFeedThrough, showInterfaceColumn, showEmergencyControllerColumn);
                     }
@@ -2141,7 +2141,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
             if (((EnclosureType)Convert.ToInt32(panel[0]["EnclosureType"], CultureInfo.InvariantCulture)).IsQSDinRailPanel())
             {
-                if (((PanelScheduleReportRow)panel[0]).PhaseDescription != Convert.ToInt32(PowerPanelFeedType.MultiPhaseWithNeutralFeedThrough).ToString())
+                if (((PanelScheduleReportRow)panel[0]).PhaseDescription != Convert.ToInt32(PowerPanelFeedType.FeedThrough).ToString())
                 {
                     glossaryHeadersAndRowsColumns.AddRange(GetQSDinRailPanelTotalWattageSummaryColumns(panel));
                 }

@@ -166,7 +166,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                var page = (FloorPlanReportPageType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.PanelScheduleReportPageSize, PreferenceTypes.PersonalPreference);
+                var page = (FloorPlanReportPageType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.PanelScheduleReportPageType, PreferenceTypes.PersonalPreference);
 
                 // With metric enabled the stored page is returned as is; otherwise it passes
                 // through GetEquivalentImperialPageSize, so the value shown may differ from the
@@ -181,7 +181,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // differs.
                 if (this.SelectedPageSize != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.PanelScheduleReportPageSize, PreferenceTypes.PersonalPreference, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.PanelScheduleReportPageType, PreferenceTypes.PersonalPreference, value);
                     this.RaisePropertyChangedEvent("SelectedPageSize");
                     this.PublishReportParamsChanged(ReportType.PanelSchedule);
                 }

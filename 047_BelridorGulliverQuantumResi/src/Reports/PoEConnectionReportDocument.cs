@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
             // Sets the drawing library's shared page size, independent of the preference-based
             // size set above.
-            OneLineDrawLibrary.PageProperties.PageSize = OneLineDrawLibrary.Interfaces.PageSizeType.ARCH_D;
+            OneLineDrawLibrary.PageProperties.PageSize = OneLineDrawLibrary.Interfaces.PageSizeType.D;
             HeaderText = new FormattedText(languageManagerUI.GetString(I18NStringKey.Constant_Quantum_PoEConnectionReportHeaderText), CultureInfo.CurrentCulture, CurrentCultureFlowDirection, headerHeadingTypeface, headerFontSize, Brushes.Black, 1.0);
         }
         

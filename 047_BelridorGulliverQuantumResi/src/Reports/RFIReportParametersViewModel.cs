@@ -266,15 +266,15 @@ public class RFIReportParametersViewModel : ReportParametersViewModelBase
     {
         // Reads false when the preference does not exist; otherwise the stored project value is
         // cast to bool.
-        get => PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RFI_IncludeResponsePage) &&
-            (bool)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.RFI_IncludeResponsePage, ReferenceInfo.PreferenceTypes.Project);
+        get => PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.IncludeRFIReportReplySheet) &&
+            (bool)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.IncludeRFIReportReplySheet, ReferenceInfo.PreferenceTypes.Project);
         set
         {
             // When the preference does not exist, the assignment is dropped and nothing is
             // published.
-            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RFI_IncludeResponsePage))
+            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.IncludeRFIReportReplySheet))
             {
-                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.RFI_IncludeResponsePage, ReferenceInfo.PreferenceTypes.Project, value);
+                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.IncludeRFIReportReplySheet, ReferenceInfo.PreferenceTypes.Project, value);
                 PublishReportParamsChanged(ReportType.RFIReport);
             }
         }
@@ -284,15 +284,15 @@ public class RFIReportParametersViewModel : ReportParametersViewModelBase
     {
         // Falls back to Print when the preference does not exist; a stored value is cast back to
         // the enum.
-        get => PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RFI_ReplyOptions) ?
-            (RfiReplyOptions)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.RFI_ReplyOptions, ReferenceInfo.PreferenceTypes.Project) : RfiReplyOptions.Print;
+        get => PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RFIRepliesOption) ?
+            (RfiReplyOptions)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.RFIRepliesOption, ReferenceInfo.PreferenceTypes.Project) : RfiReplyOptions.Print;
         set
         {
-            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RFI_ReplyOptions))
+            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RFIRepliesOption))
             {
                 // The option is stored as its integer value. After the change is published, the
                 // option's name is sent as an "RFI report" monitoring event.
-                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.RFI_ReplyOptions, ReferenceInfo.PreferenceTypes.Project, (int)value);
+                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.RFIRepliesOption, ReferenceInfo.PreferenceTypes.Project, (int)value);
                 PublishReportParamsChanged(ReportType.RFIReport);
                 DaldeVoUtilities.LogAppCenterEvent("RFI report",
                     new Dictionary<string, string> { { "SelectedReplyOption", value.ToString() } });

@@ -140,7 +140,7 @@ public class RealisticModuleTemplateSelector : DataTemplateSelector
                 // The remaining modular-panel appearances map one-to-one. For example, DPM_Motor,
                 // if neither adaptive nor switch, reaches this chain and gets the motor template;
                 // an appearance matching none of them keeps the default.
-                if (loadWiringContent.ModelAppearance.Equals(ModelAppearanceType.DPMKits.DPMZeroToTen))
+                if (loadWiringContent.ModelAppearance.Equals(ModelAppearanceType.DPMKits.DPM_0To10))
                 {
                     template = RealisticZeroToTenModuleTemplate;
                 }

@@ -2274,7 +2274,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             var reportTemplateModelView = ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.BillOfMaterial);
             ProjectReportData projectReportInfo = null;
             // Enum.Parse throws if the stored group-by value is not a ReportGroupBy name.
-            var reportGroupBy = (ReportGroupBy)Enum.Parse(typeof(ReportGroupBy), reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ReportGroupBy).Value);
+            var reportGroupBy = (ReportGroupBy)Enum.Parse(typeof(ReportGroupBy), reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.BOMGroupBy).Value);
 
             List<ProjectReportItem> allReportItemsToDisplay = null;
             if (GulliverConfiguration.Instance.ProductType.IsQuantumOrStandAloneOrMyRoomProduct())
@@ -2378,10 +2378,10 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
             var reportTemplateModelView = ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.BillOfMaterial);
             ProjectReportData projectReportInfo = null;
-            string prevGroupByParamValue = reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ReportGroupBy).Value;
+            string prevGroupByParamValue = reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.BOMGroupBy).Value;
             try
             {
-                reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ReportGroupBy).Value = ReportGroupBy.Unknown.ToString();
+                reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.BOMGroupBy).Value = ReportGroupBy.Unknown.ToString();
 
 
                 List<ProjectReportItem> allReportItemsToDisplay = null;
@@ -2442,7 +2442,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             }
             finally
             {
-                reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ReportGroupBy).Value = prevGroupByParamValue;
+                reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.BOMGroupBy).Value = prevGroupByParamValue;
             }
 
             return lineItemDtos;

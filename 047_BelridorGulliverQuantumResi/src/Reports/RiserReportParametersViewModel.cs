@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
         private void InitialisePageType()
         {
-            FloorPlanReportPageType currentPageSize = (FloorPlanReportPageType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.RiserReportPageSize, PreferenceTypes.PREFERENCE_CURRENT_USER);
+            FloorPlanReportPageType currentPageSize = (FloorPlanReportPageType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.RiserReportPageType, PreferenceTypes.PREFERENCE_CURRENT_USER);
             // A stored size that is not one of the offered sizes is replaced: 11 x 24 by default,
             // or ISO A0 when the project's country is metric.
             if (!PageSizes.Contains(currentPageSize))
@@ -114,7 +114,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 }
                 // The replacement is saved, so SelectedPageSize afterwards returns a size that
                 // appears in PageSizes.
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.RiserReportPageSize, PreferenceTypes.PREFERENCE_CURRENT_USER, currentPageSize);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.RiserReportPageType, PreferenceTypes.PREFERENCE_CURRENT_USER, currentPageSize);
             }
         }
 
@@ -124,7 +124,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // The getter copies the preference into the field on every call, so the setter
                 // compares against the value last read, not one held since construction.
-                showConnections = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.RiserReportShowConnections, PreferenceTypes.PREFERENCE_CURRENT_USER);
+                showConnections = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.RiserReportConnectionState, PreferenceTypes.PREFERENCE_CURRENT_USER);
                 return showConnections;
             }
             set
@@ -132,7 +132,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 if (value != showConnections)
                 {
                     showConnections = value;
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.RiserReportShowConnections, PreferenceTypes.PREFERENCE_CURRENT_USER, showConnections);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.RiserReportConnectionState, PreferenceTypes.PREFERENCE_CURRENT_USER, showConnections);
                     OnPropertyChanged(nameof(ShowConnections));
                     PublishReportParamsChanged(ReportType.Riser);
                 }
@@ -259,7 +259,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return (FloorPlanReportPageType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.RiserReportPageSize, PreferenceTypes.PREFERENCE_CURRENT_USER);
+                return (FloorPlanReportPageType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.RiserReportPageType, PreferenceTypes.PREFERENCE_CURRENT_USER);
             }
             set
             {
@@ -267,7 +267,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // does nothing.
                 if (SelectedPageSize != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.RiserReportPageSize, PreferenceTypes.PREFERENCE_CURRENT_USER, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.RiserReportPageType, PreferenceTypes.PREFERENCE_CURRENT_USER, value);
                     RaisePropertyChangedEvent(nameof(SelectedPageSize));
                     PublishReportParamsChanged(ReportType.Riser);
                 }

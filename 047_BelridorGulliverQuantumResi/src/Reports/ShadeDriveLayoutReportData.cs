@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         private LayerState GetShadeDriveLayoutReportLayerStateFor(LayerType layerType)
         {
             // Layer types not listed below stay visible.
-            LayerState layerState = LayerState.Visible;
+            LayerState layerState = LayerState.On;
             switch (layerType)
             {
                 case LayerType.Tags:

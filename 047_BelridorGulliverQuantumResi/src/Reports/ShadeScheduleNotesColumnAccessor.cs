@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     StringBuilder sb = new StringBuilder();
                     // The preference value is unboxed straight to bool, so it must be stored as a
                     // boolean.
-                    if (!string.IsNullOrEmpty(errors) && (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShadeScheduleReportShowNoteColumn_Error, PreferenceTypes.System))
+                    if (!string.IsNullOrEmpty(errors) && (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsErrorVisibleInShadeScheduleReport, PreferenceTypes.System))
                     {
                         sb.Append(errors);
                         // The separator depends only on whether a later list is non-empty. For
@@ -86,7 +86,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                         if (!string.IsNullOrEmpty(warnings) || !string.IsNullOrEmpty(notices))
                             sb.Append(",");
                     }
-                    if (!string.IsNullOrEmpty(warnings) && (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShadeScheduleReportShowNoteColumn_Warning, PreferenceTypes.System))
+                    if (!string.IsNullOrEmpty(warnings) && (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsWarningVisibleInShadeScheduleReport, PreferenceTypes.System))
                     {
                         sb.Append(warnings);
                         if (!string.IsNullOrEmpty(notices))
@@ -105,13 +105,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // Children are added in fixed order: errors, then warnings, then notices.
                     StackPanel stackPanel = new StackPanel();
                     stackPanel.Orientation = Orientation.Horizontal;
-                    if (!string.IsNullOrEmpty(errors) && (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShadeScheduleReportShowNoteColumn_Error, PreferenceTypes.System))
+                    if (!string.IsNullOrEmpty(errors) && (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsErrorVisibleInShadeScheduleReport, PreferenceTypes.System))
                     {
                         // The string is a resource key, resolved later by GetIconAndTextInControl
                         // through SetResourceReference.
                         stackPanel.Children.Add(GetIconAndTextInControl("ErrorInCircle", errors));
                     }
-                    if (!string.IsNullOrEmpty(warnings) && (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShadeScheduleReportShowNoteColumn_Warning, PreferenceTypes.System))
+                    if (!string.IsNullOrEmpty(warnings) && (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsWarningVisibleInShadeScheduleReport, PreferenceTypes.System))
                     {
                         stackPanel.Children.Add(GetIconAndTextInControl("WarningInCircle", warnings));
                     }

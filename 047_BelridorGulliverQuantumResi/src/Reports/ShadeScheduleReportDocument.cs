@@ -144,7 +144,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // parsed wins. Enum.Parse throws when the value is not a member name of the enum.
             foreach (ReportTemplateParameterValueModelView parameterValueModelView in reportTemplate.ReportTemplateParameterValueModelViewCollection)
             {
-                if (parameterValueModelView.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.ShadeScheduleViewOption)
+                if (parameterValueModelView.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.ShadeScheduleReportViewOption)
                 {
                     viewOption = (ShadeScheduleReportViewOptions)Enum.Parse(typeof(ShadeScheduleReportViewOptions),
                         parameterValueModelView.Value);

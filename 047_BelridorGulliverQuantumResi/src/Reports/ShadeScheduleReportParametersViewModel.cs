@@ -690,7 +690,7 @@ public class ShadeScheduleReportParametersViewModel : ReportParametersViewModelB
         if (uiEventArgs.Data is ReportTemplateModelView[] reportTemplates && reportTemplates.Length > 0)
         {
             this.selectedReportTemplate = reportTemplates[0];
-            ReportTemplateParameterValueModelView viewOptionAsTemplateParameter = this.selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.ViewOption);
+            ReportTemplateParameterValueModelView viewOptionAsTemplateParameter = this.selectedReportTemplate.GetReportTemplateParameterValue(ReportFunctionParameterType.ShadeScheduleReportViewOption);
             // The parameter must be attached before SelectedValue is assigned, because that setter
             // writes into ViewOptionParameter through UpdateReportView.
             this.AddRemovePropertyChangeListnerForViewOptionParameter(viewOptionAsTemplateParameter);

@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             // The value is read from user preferences on every get, and the cast requires the
             // stored preference to be a bool.
-            get { return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.QResi_IsEduCalloutVisible, PreferenceTypes.User); }
+            get { return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsEDUVisibleInShadeDriveLayoutReport, PreferenceTypes.User); }
             set
             {
                 // Setting the same value does nothing. When switched on, errors show, warnings
@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // here.
                 if (IsEDUCalloutVisible != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsEduCalloutVisible, PreferenceTypes.User, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsEDUVisibleInShadeDriveLayoutReport, PreferenceTypes.User, value);
                     this.IsShadeEnabled = value;
                     this.OnPropertyChanged(nameof(IsEDUCalloutVisible));
                     if (value)
@@ -83,14 +83,14 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         public bool IsConnectionVisible
         {
-            get { return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.QResi_IsConnectionCalloutVisible, PreferenceTypes.User); }
+            get { return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsConnectionVisibleInShadeDriveLayoutReport, PreferenceTypes.User); }
             set
             {
                 // Read straight from preferences like the EDU callout, but a change here touches
                 // no other switch.
                 if (IsConnectionVisible != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsConnectionCalloutVisible, PreferenceTypes.User, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsConnectionVisibleInShadeDriveLayoutReport, PreferenceTypes.User, value);
                     this.OnPropertyChanged(nameof(IsConnectionVisible));
                     this.PublishReportParamsChanged(ReportType.ShadeDriveLayout);
                 }
@@ -102,14 +102,14 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         public bool IsAreaVisible
         {
-            get { return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.QResi_IsAreaCalloutVisible, PreferenceTypes.User); }
+            get { return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsAreaVisibleInShadeDriveLayoutReport, PreferenceTypes.User); }
             set
             {
                 // Same pattern as IsConnectionVisible: saved, announced and published, with no
                 // effect on the other switches.
                 if (IsAreaVisible != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsAreaCalloutVisible, PreferenceTypes.User, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsAreaVisibleInShadeDriveLayoutReport, PreferenceTypes.User, value);
                     this.OnPropertyChanged(nameof(IsAreaVisible));
                     this.PublishReportParamsChanged(ReportType.ShadeDriveLayout);
                 }
@@ -154,7 +154,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 if (this.isErrorVisible != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsShadeErrorEnabled, PreferenceTypes.User, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsErrorVisibleInShadeDriveLayoutReport, PreferenceTypes.User, value);
                     this.isErrorVisible = value;
                     this.OnPropertyChanged(nameof(IsErrorVisible));
                     this.PublishReportParamsChanged(ReportType.ShadeSchedule);
@@ -177,7 +177,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 if (this.isWarningVisible != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsShadeWarningEnabled, PreferenceTypes.User, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsWarningVisibleInShadeDriveLayoutReport, PreferenceTypes.User, value);
                     this.isWarningVisible = value;
                     this.OnPropertyChanged(nameof(IsWarningVisible));
                     this.PublishReportParamsChanged(ReportType.ShadeSchedule);
@@ -201,7 +201,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 if (this.isDeviationVisible != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsShadeDeviationEnabled, PreferenceTypes.User, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsDeviationVisibleInShadeDriveLayoutReport, PreferenceTypes.User, value);
                     this.isDeviationVisible = value;
                     this.OnPropertyChanged(nameof(IsDeviationVisible));
                     this.PublishReportParamsChanged(ReportType.ShadeSchedule);
@@ -254,7 +254,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // preferences win over the constructor's deviation default.
             this.ParametersReportType = ReportType.ShadeDriveLayout;
             this.selectedFloorPlanFadedValue = Convert.ToDouble(Singleton<PreferenceManager>.Instance.GetPreferenceValue(
-                                                                PreferenceInfoType.QResi_SelectedFloorPlanFadedValue, PreferenceTypes.User));
+                                                                PreferenceInfoType.ShadeDriveLayoutReportFadedValue, PreferenceTypes.User));
             this.IsShadeEnabled = this.IsEDUCalloutVisible;
             this.InitializeShadePreferenceOptions();
         }
@@ -264,7 +264,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         protected override void OnSelectedFloorPlanFadedValueChanged(double value)
         {
-            Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_SelectedFloorPlanFadedValue, PreferenceTypes.User, value);
+            Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ShadeDriveLayoutReportFadedValue, PreferenceTypes.User, value);
         }
 
         /// <summary>
@@ -276,9 +276,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // field default is saved back to the same preference and published. For example, a
             // stored warning value of true changes the field from false, writes true again and
             // publishes.
-            this.IsWarningVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.QResi_IsShadeWarningEnabled, PreferenceTypes.User);
-            this.IsErrorVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.QResi_IsShadeErrorEnabled, PreferenceTypes.User);
-            this.IsDeviationVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.QResi_IsShadeDeviationEnabled, PreferenceTypes.User);
+            this.IsWarningVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsWarningVisibleInShadeDriveLayoutReport, PreferenceTypes.User);
+            this.IsErrorVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsErrorVisibleInShadeDriveLayoutReport, PreferenceTypes.User);
+            this.IsDeviationVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsDeviationVisibleInShadeDriveLayoutReport, PreferenceTypes.User);
         }
         #endregion
     }

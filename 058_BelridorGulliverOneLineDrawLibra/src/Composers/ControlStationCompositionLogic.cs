@@ -868,20 +868,21 @@ internal class ControlStationCompositionLogic : DeviceCompositionLogic
         var picoKitType = sensor.PicoButtonKit;
         if (picoKitType is not null)
         {
-            // Icon2B splits into paddle and standard blocks, and Icon4B and Aurora4B share one
-            // block. A null kit or any other kit returns empty, which GetSubComponents skips.
+            // TwoB splits into paddle and standard blocks, and the three four-button kits share
+            // one block. A null kit or any other kit returns empty, which GetSubComponents skips.
             switch (picoKitType)
             {
-                case PicoButtonKit.Icon2B:
+                case PicoButtonKit.TwoB:
                     return IsPaddlePico(sensor) ? PicoCordMountPaddle : PicoCordMount2B;
-                case PicoButtonKit.Icon3B:
+                case PicoButtonKit.ThreeB:
                     return PicoCordMount3B;
-                case PicoButtonKit.Aurora2BRaiseLower:
+                case PicoButtonKit.TwoBRL:
                     return PicoCordMount2BRL;
-                case PicoButtonKit.Aurora3BRaiseLower:
+                case PicoButtonKit.ThreeBRL:
                     return PicoCordMount3BRL;
-                case PicoButtonKit.Icon4B:
-                case PicoButtonKit.Aurora4B:
+                case PicoButtonKit.FourB_Scene_Presets:
+                case PicoButtonKit.FourB_Dual_Scene:
+                case PicoButtonKit.FourB_Scene_RaiseLower:
                     return PicoCordMount4B;
             }
         }

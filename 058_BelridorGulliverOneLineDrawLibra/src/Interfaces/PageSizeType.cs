@@ -14,11 +14,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Interfaces
 
         LetterPortrait = 3,
         // members named by 047, written here; numbers not in the first commit
-        ARCH_D = 4,
         Legal = 5,
-        PageSize24x36 = 6,
-        PageSizeC = 7,
-        // named by 047's one-line report, written here; numbers not in the first commit
-        PageSizePortraitLandscape = 8
+        PageSizeC = 7
     }
 }

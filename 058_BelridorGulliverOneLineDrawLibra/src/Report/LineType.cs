@@ -16,7 +16,6 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
         Dashed,
         // members named by 047, written here; numbers not in the first commit
         Normal = 2,
-        RiserMainShell = 3,
-        RiserPanelBorder = 4
+        RiserMainShell = 3
     }
 }

@@ -7,8 +7,6 @@ namespace Belridor.Gulliver.PlaceFirst.MessagePayload
     {
         UploadFailed,
         UploadSuccessful,
-        UploadNotRequested,
-        // named by 056's templated-system upload (no outcome yet); number not in the first commit
-        None = 3
+        UploadNotRequested
     }
 }

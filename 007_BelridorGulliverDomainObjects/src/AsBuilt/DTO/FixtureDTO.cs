@@ -339,10 +339,10 @@ namespace AsBuilt.DTO
                     LoadTypePropertiesBaseDTO.LoadTypePropertiesType = loadTypePropertiesBase.LoadTypePropertiesType;
                     break;
                 //////////////////////////////////////////////////
-                // LoadTypeProperties.Shade QSRollerShade
+                // LoadTypeProperties.QSShade
                 //////////////////////////////////////////////////
-                case LoadTypePropertiesType.QSRollerShade:
-                    // QSRollerShade reads QSShadeLoadTypeProperties. Its window height, width,
+                case LoadTypePropertiesType.QSShade:
+                    // QSShade reads QSShadeLoadTypeProperties. Its window height, width,
                     // count, mount and top treatment are taken from this properties object,
                     // separate from the leg-level values that ShadeSwitchLegDTO copies.
                     var qsShade = new QSShadeLoadTypePropertiesDTO();

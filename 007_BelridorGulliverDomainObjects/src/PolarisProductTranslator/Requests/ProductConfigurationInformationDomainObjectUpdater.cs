@@ -128,11 +128,11 @@ namespace Belridor.Gulliver.DomainObjects.PolarisProductTranslator.Requests
             // The property name must equal "Draft" exactly, using an ordinal, case-sensitive
             // comparison.
             var draftProperty = response.UpdatedProperties?.Find(p => string.Equals(p.Name, "Draft"));
-            // bool.TryParse ignores case, so "true" gives IncompleteDraft and "False" gives
+            // bool.TryParse ignores case, so "true" gives Draft and "False" gives
             // Orderable. A missing property or a value such as "yes" falls through to Orderable.
             if (draftProperty != null && bool.TryParse(draftProperty.Value, out var isDraft))
             {
-                return (isDraft ? ConfigurationValidationStatus.IncompleteDraft : ConfigurationValidationStatus.Orderable, configurationId);
+                return (isDraft ? ConfigurationValidationStatus.Draft : ConfigurationValidationStatus.Orderable, configurationId);
             }
 
             return (ConfigurationValidationStatus.Orderable, configurationId);

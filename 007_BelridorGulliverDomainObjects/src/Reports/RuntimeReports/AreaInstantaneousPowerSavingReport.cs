@@ -68,7 +68,7 @@
               IEnumerable<ReportTemplateParameterValue> reportTemplateParameterValues = reportTemplate.GetReportTemplateParameterValues();
               foreach (ReportTemplateParameterValue reportTemplateParameterValue in reportTemplateParameterValues)
               {
-                  if ((ReportFunctionParameterType.Area == reportTemplateParameterValue.ReportFunctionParameterInfo.ParameterType) && reportTemplateParameterValue.HasValueBeenSet())
+                  if ((ReportFunctionParameterType.ListOfDomainObjects == reportTemplateParameterValue.ReportFunctionParameterInfo.ParameterType) && reportTemplateParameterValue.HasValueBeenSet())
                   {
                       // A single parameter can carry several area ids, and each id is fetched and
                       // appended in the order given.

@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             // one wins.
             foreach (var paramValue in reportTemplate.GetReportTemplateParameterValues())
             {
-                if ((paramValue.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.ParamsDevicesReportViewOption) 
+                if ((paramValue.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.DevicesReportViewOption) 
                     &&
                     paramValue.HasValueBeenSet())
                 {

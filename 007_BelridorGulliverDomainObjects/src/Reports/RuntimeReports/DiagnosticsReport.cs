@@ -384,7 +384,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             // set value; parameters that were never set are ignored.
             foreach (ReportTemplateParameterValue parameterValue in reportTemplate.GetReportTemplateParameterValues())
             {
-                if (parameterValue.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.Area)
+                if (parameterValue.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.ListOfDomainObjects)
                 {
                     if (parameterValue.HasValueBeenSet())
                     {
@@ -396,7 +396,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                         }
                     }
                 }
-                else if (parameterValue.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.DeviceStatusList)
+                else if (parameterValue.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.ListOfDeviceStatus)
                 {
                     if (parameterValue.HasValueBeenSet())
                     {

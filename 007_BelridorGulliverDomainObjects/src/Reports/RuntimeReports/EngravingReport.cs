@@ -90,10 +90,10 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             // Loop through all the report parameters looking for the filter flag.
             foreach (ReportTemplateParameterValue parameter in reportTemplate.GetReportTemplateParameterValues())
             {
-                // A parameter counts only when its type is IsReportFiltered and a value has been
+                // A parameter counts only when its type is ControlStationsWithoutEngravingFilter and a value has been
                 // set; when several match, the last one wins. Convert.ToBoolean accepts only true
                 // or false text, ignoring case, and throws FormatException for anything else.
-                if (parameter.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.IsReportFiltered && parameter.HasValueBeenSet())
+                if (parameter.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.ControlStationsWithoutEngravingFilter && parameter.HasValueBeenSet())
                 {
                     isFiltered = Convert.ToBoolean(parameter.GetValueAsString());
                 }

@@ -86,9 +86,9 @@ internal class KeypadProgrammingReport : DomainObjectReportBase
        if (securityModeTable == null)
        {
            securityModeTable = new ReportDataSet.SequencesDataTable();
-           // First() throws if the domain has no ActivateSecurityMode sequence, so the report
+           // First() throws if the domain has no security mode sequence, so the report
            // needs such a sequence whenever any assignment targets security mode.
-           Sequence activateSecurityMode = ((Domain)(RootArea.GetAncestorObject(ObjectType.Domain))).GetChildSequences(ObjectType.ActivateSecurityMode).First();
+           Sequence activateSecurityMode = ((Domain)(RootArea.GetAncestorObject(ObjectType.Domain))).GetChildSequences(ObjectType.SecurityModeSequence).First();
             // The timeout is computed once and reused for every step row and the terminate row. It
             // uses the seconds-only format, unlike ordinary sequences, which show milliseconds.
             string terminateBasedOnTime = activateSecurityMode.TerminateBasedOnTime ? ConvertTo_HH_MM_SS_TimeFormat(activateSecurityMode.Time) : DashString;

@@ -1380,7 +1380,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             // rethrows that.
             foreach (ReportTemplateParameterValue parameterValue in reportTemplate.GetReportTemplateParameterValues())
             {
-                if (parameterValue.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.LoadScheduleReportView && parameterValue.HasValueBeenSet())
+                if (parameterValue.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.LoadScheduleReportViewOption && parameterValue.HasValueBeenSet())
                 {
                     viewOption = (LoadScheduleReportViewOptions)Enum.Parse(typeof(LoadScheduleReportViewOptions), parameterValue.GetValueAsString());
                 }

@@ -605,7 +605,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
                 return VisualIdManager.GetManager().GetString(I18NStringKey.PhaseA, ReportUtilities.ReportCultureInfo);
             }
 
-            if (powerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWire) {
+            if (powerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWires) {
                 switch (phaseNumber % 3) {
                     case 1:
                         return VisualIdManager.GetManager().GetString(I18NStringKey.PhaseA, ReportUtilities.ReportCultureInfo);
@@ -631,7 +631,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
 
             double phaseIndicatorForAthenaDinRailPanel;
 
-            if (powerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWire) {
+            if (powerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWires) {
                 phaseIndicatorForAthenaDinRailPanel = Math.Ceiling((double)position / 2) % 2;
                 if (phaseIndicatorForAthenaDinRailPanel == 1) {
                     return VisualIdManager.GetManager().GetString(I18NStringKey.PhaseA, ReportUtilities.ReportCultureInfo);
@@ -641,7 +641,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
                 }
             }
 
-            if (powerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWire) {
+            if (powerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWires) {
                 phaseIndicatorForAthenaDinRailPanel = Math.Ceiling((double)position / 2) % 3;
                 if (phaseIndicatorForAthenaDinRailPanel == 1) {
                     return VisualIdManager.GetManager().GetString(I18NStringKey.PhaseA, ReportUtilities.ReportCultureInfo);
@@ -999,13 +999,13 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
                     phaseValue = GetPhaseValueForGPPanel(powerPanelModelSolution, lastUsedPhase);
                     break;
                 case PanelType.XPPanel:
-                    if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWire) {
+                    if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWires) {
                         phaseValue = lastUsedPhase;
                         if (switchLegController.OutputNumber % 2 == 1) {
                             phaseValue = GetPhaseValueForThreePhaseFourWire(phaseValue);
                         }
                     }
-                    else if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWire) {
+                    else if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWires) {
                         phaseValue = GetPhaseValueForXPPanelsWithOnePhaseThreeWires(switchLegController.OutputNumber);
                     }
                     else if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.OnePhaseTwoWires) {
@@ -1031,13 +1031,13 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
             if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.OnePhaseTwoWires) {
                 phaseValue = VisualIdManager.GetManager().GetString(I18NStringKey.PhaseA);
             }
-            else if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWire) {
+            else if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWires) {
                 phaseValue = lastUsedPhase;
                 if (switchLegController.OutputNumber == 1) {
                     phaseValue = GetPhaseValueForOnePhaseThreeWire(phaseValue);
                 }
             }
-            else if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWire) {
+            else if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWires) {
                 phaseValue = lastUsedPhase;
                 if (switchLegController.OutputNumber == 1) {
                     phaseValue = GetPhaseValueForThreePhaseFourWire(lastUsedPhase);
@@ -1078,10 +1078,10 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
             if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.OnePhaseTwoWires) {
                 phaseValue = VisualIdManager.GetManager().GetString(I18NStringKey.PhaseA);
             }
-            else if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWire) {
+            else if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWires) {
                 phaseValue = GetPhaseValueForOnePhaseThreeWire(lastUsedPhase);
             }
-            else if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWire) {
+            else if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWires) {
                 phaseValue = GetPhaseValueForThreePhaseFourWire(lastUsedPhase);
             }
 
@@ -1098,7 +1098,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
             string phaseValue = string.Empty;
             int moduleIndex = (int)enclosureDevice.Position;
 
-            if (enclosure.PowerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWire) {
+            if (enclosure.PowerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWires) {
                 if (enclosureDevice.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceSecondaryType == EnclosureDeviceSecondaryType.XPModule) {
                     phaseValue = lastUsedPhase;
                     if (swlController.OutputNumber % 2 == 1) {
@@ -1115,7 +1115,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
                     }
                 }
             }
-            else if (enclosure.PowerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWire) {
+            else if (enclosure.PowerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWires) {
                 if (enclosureDevice.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceSecondaryType == EnclosureDeviceSecondaryType.XPModule) {
                     phaseValue = lastUsedPhase;
                     // This uses the panel-wide output number, output + 4 * (Position - 1), so the
@@ -1176,10 +1176,10 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
         private static string GetLastUsedPhaseForFirstTime(PowerPanelFeedType powerPanelFeedType) {
             string lastUsedPhase = string.Empty;
 
-            if (powerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWire) {
+            if (powerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWires) {
                 lastUsedPhase = VisualIdManager.GetManager().GetString(I18NStringKey.PhaseB);
             }
-            else if (powerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWire) {
+            else if (powerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWires) {
                 lastUsedPhase = VisualIdManager.GetManager().GetString(I18NStringKey.L1);
             }
 
@@ -1236,7 +1236,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
                     voltageString = computedGenericPanelVoltage.ToString();
                 }
             }
-            else if (enclosure.PowerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWire) {
+            else if (enclosure.PowerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWires) {
                 voltageString = GetVoltageStringWithAlternateWiringVoltage(enclosure, false);
             }
             else {
@@ -1291,7 +1291,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
             // after the first separator when there are several parts, and is appended after a
             // separator when there is one part. For example, parts P/Q become P/alt/Q, and a
             // single part P becomes P/alt.
-            if (enclosure.PowerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWire) {
+            if (enclosure.PowerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWires) {
                 if (string.IsNullOrEmpty(voltageString)) {
                     voltageString = enclosure.AlternateWiringVoltage.GetValue().ToString();
                 }

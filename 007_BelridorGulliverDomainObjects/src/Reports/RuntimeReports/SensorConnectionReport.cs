@@ -337,7 +337,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
         #region Protected Method
 
         /// <summary>
-        /// Reads the template's parameter values: Areas adds fetched areas, and SensorStatus sets
+        /// Reads the template's parameter values: ListOfDomainObjects adds fetched areas, and ListOfSensorStatus sets
         /// the filter list; parameters with no value set leave the defaults, which are empty lists.
         /// </summary>
         protected override void ParseParameters(ReportTemplate reportTemplate)
@@ -345,7 +345,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             foreach (ReportTemplateParameterValue reportTemplateParameterValue in reportTemplate.GetReportTemplateParameterValues())
             {
                 if (reportTemplateParameterValue.ReportFunctionParameterInfo.ParameterType ==
-                    ReportFunctionParameterType.Areas)
+                    ReportFunctionParameterType.ListOfDomainObjects)
                 {
                     if (reportTemplateParameterValue.HasValueBeenSet())
                     {
@@ -358,7 +358,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                     }
                 }
                 else if (reportTemplateParameterValue.ReportFunctionParameterInfo.ParameterType ==
-                         ReportFunctionParameterType.SensorStatus)
+                         ReportFunctionParameterType.ListOfSensorStatus)
                 {
                     if (reportTemplateParameterValue.HasValueBeenSet())
                     {

@@ -107,7 +107,7 @@ internal class ShadeScheduleReport : DomainObjectReportBase
         // list wins.
         foreach (ReportTemplateParameterValue parameterValue in reportTemplate.GetReportTemplateParameterValues())
         {
-            if (parameterValue.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.ShadeScheduleReportView && parameterValue.HasValueBeenSet())
+            if (parameterValue.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.ShadeScheduleReportViewOption && parameterValue.HasValueBeenSet())
             {
                 // Enum.Parse throws if the stored string names no member of the view enum, which
                 // stops the report.

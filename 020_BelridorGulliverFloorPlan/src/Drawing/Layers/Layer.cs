@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
         {
             // If layer has state as ignore, all drawableShapes added to it must be hidden to user.
             // Also change visibility of  drawableShape based on state of all other visuals is drawableShape is depending on.
-            drawableShape.IsVisible = this.LayerInfo.LayerState == LayerState.Normal && drawableShape.AreAllDependeeVisible ? true : false;
+            drawableShape.IsVisible = this.LayerInfo.LayerState == LayerState.On && drawableShape.AreAllDependeeVisible ? true : false;
 
             // A shape that is not a Visual still has its IsVisible set here but is never stored or
             // reported.
@@ -117,7 +117,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
         {
             // if layer has state as ignore, all drawableShapes added to it must be hidden.
             // Also change visibility of drawableShape based on state of all other visuals is drawableShape is depending on.
-            drawableShape.IsVisible = this.LayerInfo.LayerState == LayerState.Normal && drawableShape.AreAllDependeeVisible ? true : false;
+            drawableShape.IsVisible = this.LayerInfo.LayerState == LayerState.On && drawableShape.AreAllDependeeVisible ? true : false;
 
             Visual childVisual = drawableShape as Visual;
             if (childVisual != null)
@@ -182,7 +182,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
         public void Reset()
         {
             // Check the state of layer. For normal state, all the drawable items must be visible.
-            if (this.LayerInfo.LayerState == LayerState.Normal)
+            if (this.LayerInfo.LayerState == LayerState.On)
             {
                 // Only hidden shapes whose dependees are all visible are moved; the rest stay
                 // hidden.
@@ -325,7 +325,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
         internal void HideAllItemsExcept(IEnumerable<IDrawableShape> shapes)
         {
             // Hide only if layer state is set to nornmal.
-            if (this.LayerInfo.LayerState == LayerState.Normal)
+            if (this.LayerInfo.LayerState == LayerState.On)
             {
                 // A copy is taken so items can be removed from the visible list inside the loop.
                 // For a non-Normal layer nothing happens, since Add and Reset already keep its

@@ -561,7 +561,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
                                                                                     forReport ? preferenceId : PreferenceInfoType.FixtureDisplay));
             layerInfos.Add(new LayerInfo(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LABEL_COVERAGE_OCCUPANCY),
                                                                                     LayerType.OccupancyCoverage,
-                                                                                    forReport ? preferenceId : PreferenceInfoType.Occupancy));
+                                                                                    forReport ? preferenceId : PreferenceInfoType.OccupancyCoverageLayerState));
 
             // Residential products label the SmartFixture layer with LABEL_SMART_LIGHTS; every
             // other product type uses LABEL_SMART.
@@ -605,25 +605,25 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
                                                                                     forReport ? preferenceId : PreferenceInfoType.OtherFixtures));
             layerInfos.Add(new LayerInfo(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LABEL_LIMELIGHT_LINK_CONNECTIONS20),
                                             LayerType.LimelightLinkConnection,
-                                                             forReport ? preferenceId : PreferenceInfoType.LimelightLinkConnections20));
+                                                             forReport ? preferenceId : PreferenceInfoType.LimelightConnectionLayerState));
             layerInfos.Add(new LayerInfo(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LABEL_KETRALINK_CONNECTIONS),
                                             LayerType.OblaniaLinkConnection,
-                                                             forReport ? preferenceId : PreferenceInfoType.OblaniaLinkConnections));
+                                                             forReport ? preferenceId : PreferenceInfoType.OblaniaConnectionLayerState));
             layerInfos.Add(new LayerInfo(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.CONNECTION_TYPEX_LINK_CONNECTIONS),
                                          LayerType.ClearConnectTypeXLinkConnection,
                                                           forReport ? preferenceId : PreferenceInfoType.TypeXlink));
             layerInfos.Add(new LayerInfo(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.CONNECTION_POE_CONNECTIONS),
                                          LayerType.PoEConnection,
-                                                          forReport ? preferenceId : PreferenceInfoType.POEConnection));
+                                                          forReport ? preferenceId : PreferenceInfoType.PoEConnectionState));
 
-            // Riser and CrossFloorConnection share the Risers preference. The riser layer is
+            // Riser and CrossFloorConnection share the RiserLayerState preference. The riser layer is
             // registered as a child of the cross-floor layer before either is added to the list.
             LayerInfo riserLayerInfo = new LayerInfo(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LABEL_RISER_DIAGRAMS),
                                                                                     LayerType.Riser,
-                                                                                    forReport ? preferenceId : PreferenceInfoType.Risers);
+                                                                                    forReport ? preferenceId : PreferenceInfoType.RiserLayerState);
 
             LayerInfo crossFloorConnectionLayerInfo = new LayerInfo("CrossFloorConnection",
-                LayerType.CrossFloorConnection, forReport ? preferenceId : PreferenceInfoType.Risers);
+                LayerType.CrossFloorConnection, forReport ? preferenceId : PreferenceInfoType.RiserLayerState);
             crossFloorConnectionLayerInfo.Add(riserLayerInfo);
 
             layerInfos.Add(riserLayerInfo);
@@ -644,7 +644,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
 
             LayerInfo quantumLinkLayerInfo = new LayerInfo(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LABEL_PROMPT_CONNECTIONS),
                                             LayerType.QuantumLinkConnection,
-                                                             forReport ? preferenceId : PreferenceInfoType.PromptConnections);
+                                                             forReport ? preferenceId : PreferenceInfoType.QuantumLinkConnectionState);
             layerInfos.Add(quantumLinkLayerInfo);
             // LabelsAndCallouts and ChildBlox below share the same display text but are bound to
             // different preferences, LabelsAndCalloutskey and LabelBlox.
@@ -657,15 +657,15 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
                                                              forReport ? preferenceId : PreferenceInfoType.OblaniaLinearFixture);
             layerInfos.Add(oblaniaLinearFixtureLayerInfo);
             // StandaloneLinkConnection is the layer labelled as non-ETP connections and bound to
-            // NonETPConnection. MyRoomLinkConnections below uses the ProcessorConnections
+            // StandaloneQSLinkConnectionState. MyRoomLinkConnections below uses the MyRoomLinkConnectionState
             // preference.
             LayerInfo nonETPLayerInfo = new LayerInfo(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LABEL_NON_ETP_CONNECTIONS),
                                             LayerType.StandaloneLinkConnection,
-                                                             forReport ? preferenceId : PreferenceInfoType.NonETPConnection);
+                                                             forReport ? preferenceId : PreferenceInfoType.StandaloneQSLinkConnectionState);
             layerInfos.Add(nonETPLayerInfo);
             LayerInfo myRoomLinkLayerInfo = new LayerInfo(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LABEL_MY_ROOM_LINK_SUPERSERVER_CONNECTIONS),
                                                                                     LayerType.MyRoomLinkConnections,
-                                                                                    forReport ? preferenceId : PreferenceInfoType.ProcessorConnections);
+                                                                                    forReport ? preferenceId : PreferenceInfoType.MyRoomLinkConnectionState);
             layerInfos.Add(myRoomLinkLayerInfo);
             layerInfos.Add(new LayerInfo(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LABEL_ETP_CONNECTIONS),
                                             LayerType.ETPLinkConnection,
@@ -677,14 +677,14 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
                                                              forReport ? preferenceId : PreferenceInfoType.LabelBlox));
 
             // The callout connection line layer holds the EDU callout layer as its child, and both
-            // use the EDU preference. The callout layer is also the one CreateFixedLayerInfosForUI
+            // use the EDUCalloutLayerState preference. The callout layer is also the one CreateFixedLayerInfosForUI
             // may show as a top-level entry.
             LayerInfo eDUCalloutLayerInfo = new LayerInfo(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LABEL_EDU_WITH_VALIDATION_MESSAGE),
                                                                                          LayerType.EDUCallout,
-                                                                                         forReport ? preferenceId : PreferenceInfoType.EDU);
+                                                                                         forReport ? preferenceId : PreferenceInfoType.EDUCalloutLayerState);
             LayerInfo eDUCalloutConnectionLineLayerInfo = new LayerInfo("EDU Callout Connection Line",
                                                                                          LayerType.EDUCalloutConnectionLine,
-                                                                                         forReport ? preferenceId : PreferenceInfoType.EDU);
+                                                                                         forReport ? preferenceId : PreferenceInfoType.EDUCalloutLayerState);
             eDUCalloutConnectionLineLayerInfo.Add(eDUCalloutLayerInfo);
             layerInfos.Add(eDUCalloutLayerInfo);
             layerInfos.Add(eDUCalloutConnectionLineLayerInfo);

@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                 physicalLength = Convert.ToDouble((length / 96)) / canvas.ScaleCanvasToPhysicalRatio;
             }
 
-            var measureUnit = (MeasurementUnit)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.LengthUnit, PreferenceTypes.Application);
+            var measureUnit = (MeasurementUnit)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.MeasurementUnit, PreferenceTypes.Application);
             if (measureUnit == MeasurementUnit.Metric)
             {
                 var metricPhysicalLength = physicalLength * 0.3048;// 0.3048 meters = 1 foot 

@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
             // at most three decimals.
             var physicalLength = Convert.ToDouble((length / 96));
 
-            var measureUnit = (MeasurementUnit)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.LengthUnit, PreferenceTypes.Application);
+            var measureUnit = (MeasurementUnit)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.MeasurementUnit, PreferenceTypes.Application);
 
             if (measureUnit == MeasurementUnit.Metric)
             {

@@ -203,7 +203,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
                                     if (nullRef.TargetSite.Name == "EndReceive")
                                     {
                                         // See bug 15193 for details
-                                        ExceptionProcessor.ProcessException(nullRef, ExceptionSeverity.Informational);
+                                        ExceptionProcessor.ProcessException(nullRef, ExceptionSeverity.Information);
                                         canAbort.Set();
                                         messageReceivedFromOurselvesCounter++;
                                         continue;
@@ -477,7 +477,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
                     }
                     catch (Exception ex)
                     {
-                        ExceptionProcessor.ProcessException(ex, ExceptionSeverity.Informational);
+                        ExceptionProcessor.ProcessException(ex, ExceptionSeverity.Information);
                     }
                     finally
                     {

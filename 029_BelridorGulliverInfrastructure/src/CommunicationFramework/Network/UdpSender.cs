@@ -126,7 +126,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
                     {
                         if (socketException.SocketErrorCode == SocketError.AddressNotAvailable)
                         {
-                            ExceptionProcessor.ProcessException(socketException, ExceptionSeverity.Informational);
+                            ExceptionProcessor.ProcessException(socketException, ExceptionSeverity.Information);
                         }
                         else
                         {

@@ -197,8 +197,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload
         {
             if (e is DeviceDiscoveryEventArgs device)
             {
-                string macAddress = device.TextRecords[TxtRecordFields.HW_ADDR];
-                IPAddress ipAddress = IPAddress.Parse(device.TextRecords[TxtRecordFields.IPV4]);
+                string macAddress = device.TextRecords[TxtRecordFields.MACADDR];
+                IPAddress ipAddress = IPAddress.Parse(device.TextRecords[TxtRecordFields.IPADDRESS]);
 
                 // Only MACs already in the map are filled in. The dictionary's default string
                 // comparer is case-sensitive, so the discovered text must match the stored MAC

@@ -4,7 +4,7 @@
  * ApplicationFatal is 1, ValidationFailure 2, BusinessRule 3, LogOnly 4, DatabaseFatal 5,
  * ApplicationFatalButNoStackTrace 6, ConversionFailure 7, then Normal 8 and Soft 9, the defaults
  * that some of the infrastructure's exceptions name, then the further severities that 029's callers
- * name (Error 10 to RequiredActionTaken 26), each after the last so that no stored number moves.
+ * name (Error 10 to RequiredActionTaken 25), each after the last so that no stored number moves.
  * Inserting a member in the middle
  * would shift every later value that is stored or compared as a number. The I18N reader instance
  * takes a severity in two of its exception-string overloads.
@@ -81,7 +81,6 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
         Error,
         Warning,
         Information,
-        Informational,
         Debug,
         Critical,
         NonCritical,
@@ -109,10 +108,8 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
         // members named by 007, written here; numbers not in the first commit
         Block = 32,
         Minor = 33,
-        ApplicationWarning = 34,
         ERRORLOG_CONSOLE = 35,
         LOW = 36,
-        Exception = 37,
         Hard = 38,
         Notification = 39,
         // members named by 047, written here; numbers not in the first commit

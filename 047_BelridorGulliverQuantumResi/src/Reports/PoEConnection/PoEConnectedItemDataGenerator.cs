@@ -39,9 +39,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection
 				case ObjectType.Processor:
 					var parent = (ProjectDomainObjectBase)domainObjectBase.BelridorParent;
 					// A processor is labelled by its parent panel with "Panel:" and "Location:"
-					// prefixes. ConnectionType is SP when the port it is assigned to sits in that
-					// same panel, and SPPoECablePass when the cable comes from another panel's
-					// switch.
+					// prefixes. ConnectionType is ProcInSidePanel when the port it is assigned to
+					// sits in that same panel, and PowerDrawingDevice when the cable comes from
+					// another panel's switch.
 					itemData = new PoEConnectedItemData
 					{
 						Id = domainObjectBase.Id,
@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection
 						ParentFullPath = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Id_3027_Location) + ": " + DOPathSplitter.GetFullPathWithoutRootArea(parent),
 						ParentId = parent.Id,
 						FullPath = DOPathSplitter.GetFullPathWithoutRootArea(domainObjectBase),
-						ConnectionType = parent.Equals(((Processor)domainObjectBase).PoEPortAssignedTo.GetAncestorObject(ObjectType.Panel))? PoEReportConnectionType.SP : PoEReportConnectionType.SPPoECablePass,
+						ConnectionType = parent.Equals(((Processor)domainObjectBase).PoEPortAssignedTo.GetAncestorObject(ObjectType.Panel))? PoEReportConnectionType.ProcInSidePanel : PoEReportConnectionType.PowerDrawingDevice,
                         DeviceType = PoEReportDataHelper.GetPoEDeviceType(domainObjectBase as EnclosureDevice),
 						ConnectedToId = connectedToId,
 						FloorName = GetParentFloorName(parent)

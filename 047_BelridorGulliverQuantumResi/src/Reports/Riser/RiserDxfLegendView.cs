@@ -47,9 +47,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             var belridorServicesComposer = new BelridorServicesTableComposer(BelridorServicesTableConfiguration.GetConfigurationForRiser());
 
             // The table is wrapped in a function of the page so it can be built once for measuring
-            // and once for the real page; 11.31 is passed through as given, and the table is bordered left and right as the
+            // and once for the real page; 11.31 is passed through as given, and the table takes the services table's style, as the
             // legend view draws the same table.
-            Func<IDxfPageModel, IDxfPageComponent> composer1 = (page) => DxfDrawFactory.GetInstance().GetBelridorTableBlock(belridorServicesComposer.BelridorServicesTable, page, 11.31, TableStyle.LeftRightBorder);
+            Func<IDxfPageModel, IDxfPageComponent> composer1 = (page) => DxfDrawFactory.GetInstance().GetBelridorTableBlock(belridorServicesComposer.BelridorServicesTable, page, 11.31, TableStyle.BelridorServicesTable);
 
             var tempBelridorServicesSectionBounds = CalculateBounds(composer1);
             var belridorServicesSection = composer1.Invoke(DxfPageModel);

@@ -95,7 +95,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                             SourceCatalogKey = catalogKeySource
                         };
                     }
-                    dxfDrawUtility.DrawRectangle(rect, this.DxfPageModel, LineType.RiserPanelBorder, layerInfo, borderDashSpaceLengths.ToArray());
+                    dxfDrawUtility.DrawRectangle(rect, this.DxfPageModel, LineType.Dashed, layerInfo, borderDashSpaceLengths.ToArray());
                 }
             }
         }

@@ -96,7 +96,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             Func<DxfNoteArgs, IDxfPageComponent> func = (noteArgs) =>
             {
                 var factory = DxfDrawFactory.GetInstance();
-                return factory.GetBelridorTableBlock(tableComposer.BelridorServicesTable, noteArgs.PageModel, 11.31, TableStyle.LeftRightBorder);
+                return factory.GetBelridorTableBlock(tableComposer.BelridorServicesTable, noteArgs.PageModel, 11.31, TableStyle.BelridorServicesTable);
             };
             return GetContent(func);
         }

@@ -202,7 +202,7 @@ public partial class TransferDetailsViewModel : OSUpgradeBase
     /// </summary>
     private async void PublishFloorPlanAsync()
     {
-        // The result starts as a failure value, so only an explicit Successfully from the client
+        // The result starts as a failure value, so only an explicit PublishSucceded from the client
         // counts as success.
         FilePublishResult publishResult = FilePublishResult.FailedtoZipFiles;
         // LongRunning asks the scheduler for a dedicated thread for the blocking publish. After
@@ -213,7 +213,7 @@ public partial class TransferDetailsViewModel : OSUpgradeBase
         // Both branches reset FloorplanImagesPublishProgress to 0 and close the last command entry
         // at 100. On success the bar shows the completion text at 100; on failure, for example
         // FailedtoZipFiles, it shows that enum's display text at 70 and marks the entry Failed.
-        if (publishResult == FilePublishResult.Successfully)
+        if (publishResult == FilePublishResult.PublishSucceded)
         {
             UpdateApplicationProgressBarForTransfer(txtFloorplanPublishingComplete, 100);
             FloorplanImagesPublishProgress = 0;
@@ -279,7 +279,7 @@ public partial class TransferDetailsViewModel : OSUpgradeBase
         // Success also publishes CommunicationModePropertyChanged so that listeners can react to
         // the new state. Failure shows the result's display text at 70% and marks the entry
         // Failed.
-        if (result == FilePublishResult.Successfully)
+        if (result == FilePublishResult.PublishSucceded)
         {
             LastCommandActivityMessage!.TaskStatus = ActivityTaskStatus.Succeeded;
             LastCommandActivityMessage.ProgressBarValue = 100;

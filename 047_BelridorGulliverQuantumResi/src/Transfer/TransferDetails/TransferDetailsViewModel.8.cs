@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
             GetProcessorResponseStatus(GetProcessorsForTransfer());
             cancellationTokenSource.Token.ThrowIfCancellationRequested();
 
-            Singleton<DatabaseTransferHelper>.Instance.TransferToDevices(TransferType.Components, TransferInputObject.ProcessorSystemsToTransferTo, ComponentTransferComplete);
+            Singleton<DatabaseTransferHelper>.Instance.TransferToDevices(TransferType.TransferToFailedDevice, TransferInputObject.ProcessorSystemsToTransferTo, ComponentTransferComplete);
             cancellationTokenSource.Token.ThrowIfCancellationRequested();
 
             // Remove the event after the transfer is complete. This is to avoid the event from being triggered when the transfer is not in progress.
@@ -562,9 +562,9 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
             Log.LogInformation("Place-first | Publishing Save Project event with Save Metadata after processor transfer.");
 
             // The save is requested through a SaveProject UI event carrying
-            // SAVE_METADATA_ABOUT_DATABASE_VERSION, so whichever handler subscribes to that event
+            // the Transferred milestone, so whichever handler subscribes to that event
             // performs it.
-            UICommunicationEventArgs args = new UICommunicationEventArgs(UICommunicationType.SaveProject, VersionOperationTypes.SAVE_METADATA_ABOUT_DATABASE_VERSION);
+            UICommunicationEventArgs args = new UICommunicationEventArgs(UICommunicationType.SaveProject, VersionOperationTypes.Transferred);
             EventMessenger.PublishUICommunicationEvent(args);
         }
 

@@ -626,7 +626,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
             cancellationTokenSource.Token.ThrowIfCancellationRequested();
             // The helper receives every processor system in the project, along with
             // ComponentTransferComplete as its completion callback.
-            CoreInfrastructure.Singleton<DatabaseTransferHelper>.Instance.TransferToDevices(TransferType.InstantTransfer,
+            CoreInfrastructure.Singleton<DatabaseTransferHelper>.Instance.TransferToDevices(TransferType.TransferToAllDevices,
                 ((DomainObjectModelViewBase)ProjectModelView.GetInstance).DomainModelView.AllProcessorSystemModelViewCollection, ComponentTransferComplete);
             cancellationTokenSource.Token.ThrowIfCancellationRequested();
             transferStatus.PropertyChanged -= transferStatusObject_PropertyChanged;

@@ -1773,11 +1773,11 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferInput
             // string.
             switch (programmingModel.ProgrammingModelType)
             {
-                case ProgrammingModelType.SingleAction:
+                case ProgrammingModelType.SingleActionProgrammingModel:
 
                     programmingModelName = programmingModel.LightingControlType == LightingControlType.OpenStopCloseStop ? "Open/Stop/Close/Stop" : "Single Action";
                     break;
-                case ProgrammingModelType.Toggle:
+                case ProgrammingModelType.ToggleProgrammingModel:
                     programmingModelName = "Toggle";
                     break;
                 case ProgrammingModelType.LowerToPresetOrOff:
@@ -1799,7 +1799,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferInput
                 case ProgrammingModelType.Variable:
                     programmingModelName = "Variable";
                     break;
-                case ProgrammingModelType.AdvancedConditional:
+                case ProgrammingModelType.AdvancedConditionalProgramModel:
                     programmingModelName = "Advanced Conditional";
                     break;
             }

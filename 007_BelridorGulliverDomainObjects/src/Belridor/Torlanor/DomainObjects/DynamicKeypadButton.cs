@@ -387,7 +387,7 @@ namespace Belridor.Gulliver.DomainObjects
                 if (IsAudioButton && targetButton.IsAudioButton)
                 {
 
-                    TouchscreenAudioKeypadUserInterface targetUI = targetButton.GetAncestorObject(ObjectType.TouchscreenAudioKeypadUserInterface) as 
+                    TouchscreenAudioKeypadUserInterface targetUI = targetButton.GetAncestorObject(ObjectType.TouchscreenKeypadUserInterface) as 
                         TouchscreenAudioKeypadUserInterface;
                     if (targetUI != null)
                     {

@@ -167,7 +167,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public override void CompileProcessorsToTransferTo()
         {
-            if ((this.GetAncestorObject(ObjectType.TouchscreenAudioKeypadUserInterface) 
+            if ((this.GetAncestorObject(ObjectType.TouchscreenKeypadUserInterface) 
                 as TouchscreenAudioKeypadUserInterface) != null)
             {
                 ReadOnlyCollection<uint> procIds =

@@ -184,7 +184,7 @@ namespace Belridor.Gulliver.DomainObjects
         private VersionHistoryManager(uint idVersionHistory)
         {
             id = idVersionHistory;
-            ObjectType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.VersionHistoryManager;
+            ObjectType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.VersionHistory;
             Name = (ObjectType).ToString();
         }
 
@@ -339,7 +339,7 @@ namespace Belridor.Gulliver.DomainObjects
             int firstRecord = OperationsCount > MAX_VERSION_HISTORY_RECORDS ? OperationsCount - MAX_VERSION_HISTORY_RECORDS : 0;
             
             writer.Write("Id", Id);
-            writer.Write("ObjectType", unchecked((ushort)Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.VersionHistoryManager));
+            writer.Write("ObjectType", unchecked((ushort)Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.VersionHistory));
             writer.Write("OperationsCount", OperationsCount - firstRecord);
             for (int i = firstRecord; i < OperationsCount; i++)
             {

@@ -49,7 +49,6 @@ namespace Belridor.Gulliver.Infrastructure
         // members named by 007, written here; numbers not in the first commit
         ErrorOpeningNewVersionProjectFile = 5,
         Success = 6,
-        ConversionFailed = 7,
         UpgradeGULLIVERNeeded = 8,
         // members named by 047, written here; numbers not in the first commit
         DatabaseVersionNewerThanApplication = 9,

@@ -22,10 +22,6 @@ namespace Belridor.Gulliver.Infrastructure
         FW_STATUS,
         NW_STATUS,
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        HW_ADDR = 11,
-        IPV4 = 12,
-        ProcessorName = 14,
-        // members named by 047, written here; numbers not in the first commit
-        MacAddress = 15
+        ProcessorName = 14
     }
 }

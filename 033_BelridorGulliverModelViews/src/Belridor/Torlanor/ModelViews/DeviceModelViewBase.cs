@@ -91,17 +91,17 @@ namespace Belridor.Gulliver.ModelViews
             {
                 blockNumbers = CreateBlockNumbersforSwitchedRPM(maxNumberOfLoads);
             }
-            else if (appearanceStringKey.Equals(ModelAppearanceType.RPMKits.RPMRelayModule) || appearanceStringKey.Equals(ModelAppearanceType.DPMKits.DPMMotor))
+            else if (appearanceStringKey.Equals(ModelAppearanceType.RPMKits.RPMRelayModule) || appearanceStringKey.Equals(ModelAppearanceType.DPMKits.DPM_Motor))
             {
                 // Relay modules and DPM motors share one builder, which also receives the
                 // appearance key.
                 blockNumbers = CreateBlockNumbersforMotor(slotNumber, maxNumberOfLoads, appearanceStringKey);
             }
-            else if (appearanceStringKey.Equals(ModelAppearanceType.DPMKits.DPMZeroToTen))
+            else if (appearanceStringKey.Equals(ModelAppearanceType.DPMKits.DPM_0To10))
             {
                 blockNumbers = CreateBlockNumberForBreakerFeedDPMZeroToTen(slotNumber, maxNumberOfLoads);
             }
-            else if (appearanceStringKey.Equals(ModelAppearanceType.DPMKits.DPMEcoSystem))
+            else if (appearanceStringKey.Equals(ModelAppearanceType.DPMKits.DPM_Eco))
             {
                 // EcoSystem and Dali2 produce identical lists: two loops built from the same label
                 // key, plus one extra load label when the enclosure's first category is a breaker
@@ -133,11 +133,11 @@ namespace Belridor.Gulliver.ModelViews
             {
                 appearanceStringKey = deviceModelView.ModelAppearance;
             }
-            if (appearanceStringKey.Equals(ModelAppearanceType.DPMKits.DPMMotor))
+            if (appearanceStringKey.Equals(ModelAppearanceType.DPMKits.DPM_Motor))
             {
                 blockNumbers = CreateBlockNumbersforMotorOnAFCIDRPPanel(slotNumber, maxNumberOfLoads);
             }
-            else if (appearanceStringKey.Equals(ModelAppearanceType.DPMKits.DPMZeroToTen))
+            else if (appearanceStringKey.Equals(ModelAppearanceType.DPMKits.DPM_0To10))
             {
                 blockNumbers = CreateBlockNumbersforAFCIDPMAdaptive(slotNumber, maxNumberOfLoads);
             }
@@ -171,7 +171,7 @@ namespace Belridor.Gulliver.ModelViews
             // A null appearance leaves the result null.
             if (appearanceStringKey != null)
             {
-                if (appearanceStringKey.Equals(ModelAppearanceType.DPMKits.DPMMotor))
+                if (appearanceStringKey.Equals(ModelAppearanceType.DPMKits.DPM_Motor))
                 {
                     // Both motor layouts give 17 labels for 4 loads: the DRP one uses line and
                     // load labels, the other uses screw pairs and a buy-in signal.
@@ -195,7 +195,7 @@ namespace Belridor.Gulliver.ModelViews
                         blockNumbers = CreateTextBlockNumbersforDPMAdaptiveOrSwitching(maxNumberOfLoads, I18NStringKey.BackBoxWiring_DPMAdaptive_Or_Switching_Label, isBreakerWithRCBO);
                     }
                 }
-                else if (appearanceStringKey.Equals(ModelAppearanceType.DPMKits.DPMZeroToTen))
+                else if (appearanceStringKey.Equals(ModelAppearanceType.DPMKits.DPM_0To10))
                 {
                     if (isDRP)
                     {

@@ -74,7 +74,7 @@ namespace Belridor.Gulliver.QuantumResi.Design.Loads.FixtureSchedule
                     preference &= ~column;
                 }
                 // The flags are saved as an int, but the return value is the enum itself.
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.WhiteTuningFixtureScheduleColumns, PreferenceTypes.User, (int)preference);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.WhiteTuningFixtureCustomizeColumns, PreferenceTypes.User, (int)preference);
                 return preference;
             }
             return null;
@@ -84,7 +84,7 @@ namespace Belridor.Gulliver.QuantumResi.Design.Loads.FixtureSchedule
         {
             // The stored value is cast straight to the flags enum, so bits without a name survive
             // reads and writes unchanged.
-            return (WhiteTuningFixtureScheduleColumns)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.WhiteTuningFixtureScheduleColumns, PreferenceTypes.User);
+            return (WhiteTuningFixtureScheduleColumns)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.WhiteTuningFixtureCustomizeColumns, PreferenceTypes.User);
         }
     }
 }

@@ -9,9 +9,6 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection.PoEReportData
         BuildingNetwork,
         ProcInSidePanel,
         PowerDrawingDevice,
-        PoEPort,
-        // named by 047 (the report centre, quotes and cloud quote data), written here; numbers not in the first commit
-        SP = 5,
-        SPPoECablePass = 6
+        PoEPort
     }
 }

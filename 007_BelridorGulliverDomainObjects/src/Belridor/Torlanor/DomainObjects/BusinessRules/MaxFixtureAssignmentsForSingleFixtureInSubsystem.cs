@@ -20,10 +20,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
     internal class MaxFixtureAssignmentsForSingleFixtureInSubsystem : PostValidationBusinessRuleBase
     {
         /// <summary>
-        /// Severity is fixed at Warn, so a breach is flagged rather than blocked.
+        /// Severity is fixed at Warning, so a breach is flagged rather than blocked.
         /// </summary>
         private MaxFixtureAssignmentsForSingleFixtureInSubsystem(Type domainObjectType, bool auditOnly, I18NStringKey errorMessageStringKey)
-            : base(domainObjectType, auditOnly, errorMessageStringKey, BusinessRuleSeverity.Warn)
+            : base(domainObjectType, auditOnly, errorMessageStringKey, BusinessRuleSeverity.Warning)
         {
         }
 

@@ -8,9 +8,6 @@ namespace Belridor.Gulliver.Infrastructure.ActiveDirectoryFramework
         NotDefined,
         Domain,
         Machine,
-        ApplicationDirectory,
-        // members named by 007, written here; numbers not in the first commit
-        LocalNetworkDomain,
-        LocalApplicationDomain
+        ApplicationDirectory
     }
 }

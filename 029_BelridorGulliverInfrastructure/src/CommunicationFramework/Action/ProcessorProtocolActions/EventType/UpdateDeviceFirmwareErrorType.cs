@@ -53,11 +53,8 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         IOExceptionInUploadingFile = 0x1F,
         AckWaitPeriodElapsed = 0x20,
         InvalidOSFileNameLength = 0x21,
-        UploadFailed = 0x22,
         // members named by 007, written here; numbers not in the first commit
         NoError = 0x23,
-        UpdateAlreadyStarted = 0x24,
-        DatabaseDownloadingProgress = 0x25,
         S7ReporedBlockLockedErrorType = 0x26,
         // members named by 047 (the device firmware upgrade screen), written here; numbers not in the first commit
         InLowPowerMode = 0x27,

@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
         {
             foreach (ReportTemplateParameterValue reportTemplateParameterValue in reportTemplate.GetReportTemplateParameterValues())
             {
-                if ((reportTemplateParameterValue.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.Area) &&
+                if ((reportTemplateParameterValue.ReportFunctionParameterInfo.ParameterType == ReportFunctionParameterType.ListOfDomainObjects) &&
                     (reportTemplateParameterValue.HasValueBeenSet()))
                 {
                     foreach (uint Id in reportTemplateParameterValue.GetValuesAsIds())
