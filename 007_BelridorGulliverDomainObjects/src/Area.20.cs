@@ -904,12 +904,12 @@ namespace Belridor.Gulliver.DomainObjects
 			// is AfterHours.
 			if (OccupancyGroupAssignedTo != null && this.areaOccupancyControlType == OccupancyControlType.AfterHours)
 			{
-				// An advanced conditional model is replaced by a new occupancy programming model
+				// An advanced conditional model is replaced by a new dual-action occupancy model
 				// before the group's programming type and grace period are set.
 				if (OccupancyGroupAssignedTo.ProgrammingModel is AdvancedConditionalProgrammingModel)
 				{
 					//Delete Advanced Conditional Programming Model and Create Occupancy Programming Model.
-					OccupancyGroupAssignedTo.CreateProgrammingModel(ObjectType.OccupancyProgrammingModel);
+					OccupancyGroupAssignedTo.CreateProgrammingModel(ObjectType.DualActionProgrammingModel);
 				}
 
 				OccupancyGroupAssignedTo.OccupancyProgrammingType = OccupancyProgrammingType.Vacancy;

@@ -1360,7 +1360,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 var keypadSecureAccessOps = device.ObservableButtonGroups.Where(buttonGroup =>
                 buttonGroup.StandAloneQSTemplateButtonGroupInfo != null &&
-                (buttonGroup.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.SecuredAccessOptions) == AreaControlFunctionType.SecuredAccessOptions).Select(buttonGroup => buttonGroup.StandAloneQSTemplateButtonGroupInfo);
+                (buttonGroup.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.SecuredAccessKeyFunction) == AreaControlFunctionType.SecuredAccessKeyFunction).Select(buttonGroup => buttonGroup.StandAloneQSTemplateButtonGroupInfo);
 
                 keypadSecuredAccessOptions.AddRange(keypadSecureAccessOps);
             }
@@ -1543,9 +1543,9 @@ namespace Belridor.Gulliver.DomainObjects
 
         public StandAloneQSTemplateButtonGroupInfo GetTemplateButtonGroupInfoForTouchscreen(AreaControlFunctionType areaControlFunctionType)
         {
-            // Any function type other than exactly LightFunctions, including combined flags, maps
+            // Any function type other than exactly ManualLightFunction, including combined flags, maps
             // to the shade touchscreen info.
-            return areaControlFunctionType == AreaControlFunctionType.LightFunctions ? StandAloneQSTemplateButtonGroupInfo.Fetch(FeedbackInfoObject.FntTouchCtrlbtnLight) : StandAloneQSTemplateButtonGroupInfo.Fetch(FeedbackInfoObject.FntTouchCtrlbtnShade);
+            return areaControlFunctionType == AreaControlFunctionType.ManualLightFunction ? StandAloneQSTemplateButtonGroupInfo.Fetch(FeedbackInfoObject.FntTouchCtrlbtnLight) : StandAloneQSTemplateButtonGroupInfo.Fetch(FeedbackInfoObject.FntTouchCtrlbtnShade);
         }
 
         /// <summary>

@@ -684,7 +684,7 @@ namespace Belridor.Gulliver.DomainObjects
                     this.HyperionSettingsSingleChild.Clear();
                     break;
                 case AreaTemplateType.NaturalLightOptimizer:
-                    AdditionalFunctions &= ~(AdditionalFunctionType.NLO);
+                    AdditionalFunctions &= ~(AdditionalFunctionType.WeatherAwareNLO);
                     this.NLOTemplateSettingsSingleChild.Clear();
                     break;
                 case AreaTemplateType.ColorTempertaureControls:

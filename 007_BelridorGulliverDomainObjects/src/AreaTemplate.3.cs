@@ -307,7 +307,7 @@ namespace Belridor.Gulliver.DomainObjects
                         IsDaylightHarvestingEnabled = false;
 
                         // Removing Custom manual control template for area when getting changed to none
-                        foreach (var manualCtrlTmpltSttng in ChildManualControlTemplateSettings.Where(manualCtrlTmpltSttng => (manualCtrlTmpltSttng.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.Lights) == AreaControlFunctionType.Lights).ToList())
+                        foreach (var manualCtrlTmpltSttng in ChildManualControlTemplateSettings.Where(manualCtrlTmpltSttng => (manualCtrlTmpltSttng.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction).ToList())
                         {
                             ChildManualControlTemplateSettings.Remove(manualCtrlTmpltSttng);
                         }
@@ -363,7 +363,7 @@ namespace Belridor.Gulliver.DomainObjects
                             IsDraperyShadesEnabled = false;
 
                         // Removing Custom manual control template for area when getting changed to none
-                        foreach (var manualCtrlTmpltSttng in ChildManualControlTemplateSettings.Where(manualCtrlTmpltSttng => (manualCtrlTmpltSttng.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.Shades) == AreaControlFunctionType.Shades).ToList())
+                        foreach (var manualCtrlTmpltSttng in ChildManualControlTemplateSettings.Where(manualCtrlTmpltSttng => (manualCtrlTmpltSttng.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualShadeFunction) == AreaControlFunctionType.ManualShadeFunction).ToList())
                         {
                             ChildManualControlTemplateSettings.Remove(manualCtrlTmpltSttng);
                         }

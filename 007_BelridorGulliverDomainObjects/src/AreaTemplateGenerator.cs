@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.DomainObjects
                     GenerateLightsAutoOff(areaTemplate, areaToGenerateFrom);
 
                     //MCL
-                    SetManualControlFunctions(AreaControlFunctionType.LightingControl, areaTemplate,
+                    SetManualControlFunctions(AreaControlFunctionType.ManualLightFunction, areaTemplate,
                         areaToGenerateFrom);
 
                     //set the partial occupancy option
@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.DomainObjects
                 if (areaTemplate.ShadesType != default)
                 {
                     //MCL
-                    SetManualControlFunctions(AreaControlFunctionType.ShadesControl, areaTemplate,
+                    SetManualControlFunctions(AreaControlFunctionType.ManualShadeFunction, areaTemplate,
                         areaToGenerateFrom);
 
                     //Auto control
@@ -431,7 +431,7 @@ namespace Belridor.Gulliver.DomainObjects
                 possibleSecuredAccessOptionButtonGroup.AddRange(device.ObservableButtonGroups.Where
                     (buttonGroup => buttonGroup.StandAloneQSTemplateButtonGroupInfo != null
                                     && buttonGroup.StandAloneQSTemplateButtonGroupInfo.FunctionType
-                                        .HasFlag(AreaControlFunctionType.SecuredAccessOption) &&
+                                        .HasFlag(AreaControlFunctionType.SecuredAccessKeyFunction) &&
                                         device.DeviceClassType ==
                                     DeviceClassType.
                                         WallboxInterface)

@@ -156,7 +156,7 @@ namespace Belridor.Gulliver.DomainObjects
             DeviceFamily deviceFamily = default(DeviceFamily);
             DeviceProduct deviceProductType = default(DeviceProduct);
 
-            if (objectType == ObjectType.SmartLamp_Legacy)
+            if (objectType == ObjectType.SmartLamp)
             {
                 compatibleLinkTypes.Add(LinkType.I_Link_Plus);
             }

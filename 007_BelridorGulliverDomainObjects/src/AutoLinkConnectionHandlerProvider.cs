@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                 switch (objectType)
                 {
-                    // Switches, contactors, sensors, keypads, accessories and legacy smart lamps
+                    // Switches, contactors, sensors, keypads, accessories and smart lamps
                     // share the device handler, which connects them to the processor's compatible
                     // owner links.
                     case ObjectType.Switch:
@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.DomainObjects
                     case ObjectType.Sensor:
                     case ObjectType.Keypad:
                     case ObjectType.Accessories:
-                    case ObjectType.SmartLamp_Legacy:
+                    case ObjectType.SmartLamp:
                         handler = new DeviceAutoLinkConnectionHandler(autoLinkProcessor, isDeviceMoved);
                         break;
                     // Shade-type objects get the shade handler instead.

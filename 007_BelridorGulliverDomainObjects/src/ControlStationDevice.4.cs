@@ -771,11 +771,11 @@ namespace Belridor.Gulliver.DomainObjects
                     //Heat zone needs to be fetcjed for procuding Mode and Setpoint values for heat zone.
                     if (isConfiguredOnlyForCoolZone)
                     {
-                        assignedThirdPartyDevice = assignedThirdPartyDevices.FirstOrDefault(device => device.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.Cool);
+                        assignedThirdPartyDevice = assignedThirdPartyDevices.FirstOrDefault(device => device.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.OnlyCool);
                     }
                     else
                     {
-                        assignedThirdPartyDevice = assignedThirdPartyDevices.FirstOrDefault(device => device.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.Heat);
+                        assignedThirdPartyDevice = assignedThirdPartyDevices.FirstOrDefault(device => device.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.OnlyHeat);
                     }
 
                 }

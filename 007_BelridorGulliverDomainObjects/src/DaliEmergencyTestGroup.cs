@@ -1177,9 +1177,9 @@ namespace Belridor.Gulliver.DomainObjects
             // Every event is added at location 0 with the Weekday schedule type; the routine link
             // added below connects it to its recurring schedule.
             TimeClockEvent timeClockEvent = daliTestFunctionTimeclock.AddNewTimeClockEvent(eventLocation, timeofDay, Belridor.Gulliver.Infrastructure.DomainObjectFramework.TimeclockEventScheduleType.ByDay);
-            // A Preset programming model is requested, and the cast to
+            // A single-action programming model is requested, and the cast to
             // SingleActionProgrammingModel gives access to its Preset for the assignment.
-            SingleActionProgrammingModel singleActionPM = (SingleActionProgrammingModel)timeClockEvent.CreateProgrammingModel(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.Preset);
+            SingleActionProgrammingModel singleActionPM = (SingleActionProgrammingModel)timeClockEvent.CreateProgrammingModel(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.SingleActionProgrammingModel);
             //This is DALI  programming model
             PresetAssignment testFunctionPresetAssignment = singleActionPM.Preset.AddNewPresetAssignment(this);
             testFunctionPresetAssignment.SetProperty(IDomainObjectFrameworkConstants.AssignmentCommandType, Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType.StartDaliEmergencyTest);

@@ -575,8 +575,6 @@ namespace Belridor.Gulliver.DomainObjects
         OblaniaWarmDim = 32768,
         [I18NInformation(36854)]
         WeatherAwareNLO = 65536,
-        // members named by 007, written here; numbers not in the first commit
-        NLO = 131072,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         Template = 262144
     }
@@ -872,7 +870,6 @@ namespace Belridor.Gulliver.DomainObjects
         HalfCircle = 5,
         // named by 058, written here; numbers not in the first commit
         Oval = 6,
-        Round = 7,
         // members named by 047, written here; numbers not in the first commit
         Area = 8,
         RiserPanelTypicalLayerIcon = 9

@@ -460,7 +460,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Brings the vacation-mode time clock in line with the product configuration. On a
         /// supported product it creates the clock if none exists and gives the clock's first event
-        /// a switch programming model if it has none. On an unsupported product it deletes an
+        /// a single-action programming model if it has none. On an unsupported product it deletes an
         /// existing one. Once the clock and its model exist, repeated calls change nothing.
         /// </summary>
         internal void UpdateTimeclockforVacationMode()
@@ -487,7 +487,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // The model is created through the event and set to LedLogic On before it is
                     // assigned to the event.
-                    ProgrammingModel programmingModel = timeClockEvent.CreateProgrammingModel(ObjectType.SwitchProgrammingModel);
+                    ProgrammingModel programmingModel = timeClockEvent.CreateProgrammingModel(ObjectType.SingleActionProgrammingModel);
                     programmingModel.LedLogic = LedLogicType.On;
                     timeClockEvent.ProgrammingModel = programmingModel;
                 }

@@ -236,7 +236,7 @@ namespace Belridor.Gulliver.DomainObjects
         public static CultureInfo GetReportCultureInfo()
         {
             CultureInfo cultureInfo = null;
-            object reportCultureInfo = PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.ReportsGenerationLanguage, PreferenceTypes.Project);
+            object reportCultureInfo = PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.ReportCultureInfo, PreferenceTypes.Project);
             if (reportCultureInfo != null)
             {
                 cultureInfo = new CultureInfo(reportCultureInfo.ToString());
@@ -268,7 +268,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public static void SetReportCultureInfo(CultureInfo currentCulture)
         {
-            PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.ReportsGenerationLanguage, PreferenceTypes.Project, currentCulture.ToString());
+            PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.ReportCultureInfo, PreferenceTypes.Project, currentCulture.ToString());
         }
 
         //   Cyan: 255 - RED

@@ -1033,7 +1033,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Always replaces the current model, unlike CreateProgrammingModelInternal, which
             // keeps a model whose type matches.
-            this.ProgrammingModelContainer.CreateNewLocalSimpleConditionalProgrammingModel(variableObject, ObjectType.ProgrammingModel);
+            this.ProgrammingModelContainer.CreateNewLocalSimpleConditionalProgrammingModel(variableObject, ObjectType.DualActionProgrammingModel);
             this.RaisePropertyChangeAndMarkDirty("ProgrammingModel");
 
             return this.ProgrammingModel;

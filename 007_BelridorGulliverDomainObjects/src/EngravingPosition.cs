@@ -1534,11 +1534,11 @@ namespace Belridor.Gulliver.DomainObjects
                         this.ClearEngraving();
                         break;
 
-                    case ButtonEngravingOption.Text:
+                    case ButtonEngravingOption.TextOnly:
                         this.SetDefaultEngravingTextAndClearIconEngraving();
                         break;
 
-                    case ButtonEngravingOption.Icon:
+                    case ButtonEngravingOption.IconOnly:
                         this.SetDefaultEngravingIconAndClearTextEngraving();
                         break;
 
@@ -1599,11 +1599,11 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 else if (this.HasTextEngraving)
                 {
-                    this.buttonEngravingOption = ButtonEngravingOption.Text;
+                    this.buttonEngravingOption = ButtonEngravingOption.TextOnly;
                 }
                 else if (this.HasIconEngraving)
                 {
-                    this.buttonEngravingOption = ButtonEngravingOption.Icon;
+                    this.buttonEngravingOption = ButtonEngravingOption.IconOnly;
                 }
                 else
                 {
@@ -1659,11 +1659,11 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     switch (this.ButtonEngravingOption)
                     {
-                        case ButtonEngravingOption.Text:
+                        case ButtonEngravingOption.TextOnly:
                             this.SetDefaultText();
                             break;
 
-                        case ButtonEngravingOption.Icon:
+                        case ButtonEngravingOption.IconOnly:
                             this.SetDefaultIcon();
                             break;
 
@@ -1723,7 +1723,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal void SetDefaultEngravingText()
         {
-            this.buttonEngravingOption = ButtonEngravingOption.Text;
+            this.buttonEngravingOption = ButtonEngravingOption.TextOnly;
 
             if (string.IsNullOrEmpty(this.GetTextvalue()))
             {
@@ -1778,7 +1778,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal void SetDefaultEngravingTextAndClearIconEngraving()
         {
-            this.buttonEngravingOption = ButtonEngravingOption.Text;
+            this.buttonEngravingOption = ButtonEngravingOption.TextOnly;
             this.IconPosition = EngravingIconPosition.Default;
             this.ClearIconEngraving();
 
@@ -1793,7 +1793,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal void SetDefaultEngravingIconAndClearTextEngraving()
         {
-            this.buttonEngravingOption = ButtonEngravingOption.Icon;
+            this.buttonEngravingOption = ButtonEngravingOption.IconOnly;
             this.IconPosition = EngravingIconPosition.Default;
             this.ClearTextEngraving();
 
@@ -2293,9 +2293,9 @@ namespace Belridor.Gulliver.DomainObjects
             EngravingOptionToContentPositionListMap = new Dictionary<ButtonEngravingOption, IEnumerable<EngravingContentPosition>>()
             {
                 { ButtonEngravingOption.None, new List<EngravingContentPosition>() { EngravingContentPosition.Middle } },
-                { ButtonEngravingOption.Text, new List<EngravingContentPosition>() { EngravingContentPosition.FillContainer, EngravingContentPosition.Middle } },
+                { ButtonEngravingOption.TextOnly, new List<EngravingContentPosition>() { EngravingContentPosition.FillContainer, EngravingContentPosition.Middle } },
                 { ButtonEngravingOption.TextAndIcon, new List<EngravingContentPosition>() { EngravingContentPosition.FillContainer, EngravingContentPosition.Middle } },
-                { ButtonEngravingOption.Icon, new List<EngravingContentPosition>() { EngravingContentPosition.Bottom, EngravingContentPosition.Middle, EngravingContentPosition.Top} },
+                { ButtonEngravingOption.IconOnly, new List<EngravingContentPosition>() { EngravingContentPosition.Bottom, EngravingContentPosition.Middle, EngravingContentPosition.Top} },
                 { ButtonEngravingOption.LargeIcon, new List<EngravingContentPosition>() { EngravingContentPosition.Middle } },
             };
         }

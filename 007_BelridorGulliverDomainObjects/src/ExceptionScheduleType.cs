@@ -20,9 +20,7 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformation(22153)]
         DifferentForEachYear,
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        Annual = 3,
         AnnuallyRepeated = 4,
-        Calendar = 5,
         // members named by 047, written here; numbers not in the first commit
         Holiday = 6,
         Weekend = 7

@@ -477,7 +477,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         private HeatingVentilationAirConditioningLoadTypeProperties HeatingVentilationAirConditioningProperties([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
-            if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.HVAC)
+            if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.HeatingVentilationAirConditioning)
             {
                 return (HeatingVentilationAirConditioningLoadTypeProperties)currentLoadTypeProperties;
             }

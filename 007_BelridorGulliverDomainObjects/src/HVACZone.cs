@@ -204,7 +204,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The null test short-circuits, so a zone without a third-party controller reports
                 // false instead of reading setpoint settings from a missing device.
-                return this.AssignedThirdPartyDevice != null && this.AssignedThirdPartyDevice.ThirdPartyHVACProperties.SetpointType == Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.SetpointTypes.DualSetpoint;
+                return this.AssignedThirdPartyDevice != null && this.AssignedThirdPartyDevice.ThirdPartyHVACProperties.SetpointType == Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.SetpointTypes.Dual;
             }
         }
 

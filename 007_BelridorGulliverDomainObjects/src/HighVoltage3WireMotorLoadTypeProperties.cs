@@ -45,10 +45,10 @@ namespace Belridor.Gulliver.DomainObjects
 
         #region Properties
         /// <summary>
-        /// Always reports the ZeroCrossFalse variant of this load type, whatever the fixture's
-        /// settings.
+        /// Always reports the high-voltage three-wire motor type, the one SetLoadTypeProperties
+        /// builds this class for, whatever the fixture's settings.
         /// </summary>
-        public override LoadTypePropertiesType LoadTypePropertiesType => LoadTypePropertiesType.HighVoltage3WireMotorZeroCrossFalse;
+        public override LoadTypePropertiesType LoadTypePropertiesType => LoadTypePropertiesType.HighVoltage3WireMotor;
 
         [I18NInformation(nameof(I18NStringKey.JogTime_Text))]
         public byte JogTime

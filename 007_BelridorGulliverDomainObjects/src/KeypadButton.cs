@@ -257,7 +257,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     return EngravingMembers[0].ButtonEngravingOption;
                 }
-                return ButtonEngravingOption.Text; 
+                return ButtonEngravingOption.TextOnly; 
             }
 
             set 

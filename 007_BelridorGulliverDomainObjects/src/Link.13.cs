@@ -234,20 +234,20 @@ namespace Belridor.Gulliver.DomainObjects
                                     // On a split-zone thermostat, a COOL controller targets the
                                     // cool-only UI and a HEAT controller targets the first UI that
                                     // is not cool-only, whether or not that UI is free.
-                                    if (tphvacController.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.HVAC_COOL)
+                                    if (tphvacController.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.OnlyCool)
                                     {
                                         remoteZone = hvacControlStation.ObservableZoneControlUIs.FirstOrDefault(zcui => zcui.IsConfiguredOnlyForCoolZone);
                                     }
-                                    else if (tphvacController.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.HVAC_HEAT)
+                                    else if (tphvacController.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.OnlyHeat)
                                     {
                                         remoteZone = hvacControlStation.ObservableZoneControlUIs.FirstOrDefault(zcui => !zcui.IsConfiguredOnlyForCoolZone);
                                     }
                                     else if (remoteZone != null)
                                     {
                                         // A controller with neither type takes its type from the
-                                        // free UI: a cool-only UI gives HVAC_COOL, any other gives
-                                        // HVAC_HEAT.
-                                        tphvacController.ThirdPartyHVACProperties.ZoneConfigurationType = remoteZone.IsConfiguredOnlyForCoolZone ? ZoneConfigurationTypes.HVAC_COOL : ZoneConfigurationTypes.HVAC_HEAT;
+                                        // free UI: a cool-only UI gives OnlyCool, any other gives
+                                        // OnlyHeat.
+                                        tphvacController.ThirdPartyHVACProperties.ZoneConfigurationType = remoteZone.IsConfiguredOnlyForCoolZone ? ZoneConfigurationTypes.OnlyCool : ZoneConfigurationTypes.OnlyHeat;
                                     }
                                 }
                             }

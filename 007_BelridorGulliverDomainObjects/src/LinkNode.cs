@@ -2035,7 +2035,7 @@ namespace Belridor.Gulliver.DomainObjects
                     else if (thirdPartyDevice.ChildSwitchLegControllers.Count > 0 && thirdPartyDevice.ChildSwitchLegControllers[0].ObjectType == ObjectType.HVACSwitchLegController)
                     {
                         thirdPartyDevice.ChangeObjectTypeOfSwitchLegControllers(ObjectType.SwitchLegController);
-                        thirdPartyDevice.ThirdPartyHVACProperties.ZoneConfigurationType = ZoneConfigurationTypes.Default;
+                        thirdPartyDevice.ThirdPartyHVACProperties.ZoneConfigurationType = ZoneConfigurationTypes.Unknown;
                     }
                 }
             }

@@ -44,11 +44,11 @@ namespace Belridor.Gulliver.DomainObjects
             // Lights is tested first, so a function type with both flags gets the first lights
             // layout. With neither flag the layout stays null, and the Get and Can methods, which
             // read its properties, need one assigned.
-            if ((functionType & AreaControlFunctionType.Lights) > 0)
+            if ((functionType & AreaControlFunctionType.ManualLightFunction) > 0)
             {
                 this.standAloneQSTemplateButtonGroupInfo = ManualControlFunctionCalculator.StandAloneQSTemplateButtonGroupInfosForLights[0];
             }
-            else if ((functionType & AreaControlFunctionType.Shades) > 0)
+            else if ((functionType & AreaControlFunctionType.ManualShadeFunction) > 0)
             {
                 this.standAloneQSTemplateButtonGroupInfo = ManualControlFunctionCalculator.StandAloneQSTemplateButtonGroupInfosForShades[0];
             }

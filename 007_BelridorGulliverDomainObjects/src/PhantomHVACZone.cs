@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 return (ControllingDevice == null) ||
                     ((ControllingDevice.ThirdPartyHVACProperties != null) &&
-                    (ControllingDevice.ThirdPartyHVACProperties.SetpointType == SetpointTypes.SingleSetpointSupport));
+                    (ControllingDevice.ThirdPartyHVACProperties.SetpointType == SetpointTypes.Single));
             }
         }
 

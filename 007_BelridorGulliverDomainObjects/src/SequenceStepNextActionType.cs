@@ -15,9 +15,6 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformationAttribute(ResourceConstants.STEP_SEQUENCE_STEP_NEXT_ACTION_TYPE_TIME_ONLY)]
         TimeOnly,
         [I18NInformationAttribute(ResourceConstants.STEP_SEQUENCE_STEP_NEXT_ACTION_TYPE_PRESS_AND_TIME)]
-        PressAndTime,
-        // named by 033 (ModelViews), written here; numbers not in the first commit
-        Rtc = 4,
-        Timeout = 5
+        PressAndTime
     }
 }

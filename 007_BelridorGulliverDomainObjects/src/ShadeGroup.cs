@@ -1168,7 +1168,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Checked in order: the FLOLink product always gives GreenwattRoller; otherwise
                 // products with advanced Canvas features give Vignette when that type is supported
-                // in the selected state's country; otherwise the ShadeTypeUponGroupCreation
+                // in the selected state's country; otherwise the Load_DefaultShadeType
                 // preference; only without that preference VenetianOneLevelHeadrail.
                 if (GulliverConfiguration.Instance.ProductType == ProductType.FLOLink)
                 {
@@ -1182,7 +1182,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // The preference value is cast directly to ShadeType, so it must hold a ShadeType
                 // number.
                 PreferenceDomainObjectBase preferenceDomainObject = Singleton<PreferenceManager>.Instance.GetPreference(
-                    PreferenceInfoType.ShadeTypeUponGroupCreation,
+                    PreferenceInfoType.Load_DefaultShadeType,
                     PreferenceTypes.General);
                 if (preferenceDomainObject != null)
                 {

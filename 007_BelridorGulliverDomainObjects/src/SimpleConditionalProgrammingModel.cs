@@ -317,8 +317,8 @@ namespace Belridor.Gulliver.DomainObjects
                         {
                             // Example: the old variable's default state has a conditional state
                             // whose model is of type T, so T is reused for the new states. With no
-                            // old variable, or no matching state, the keypad base type is used.
-                            ObjectType programmingModelObjectType = ObjectType.KeypadButtonProgrammingModelBase;
+                            // old variable, or no matching state, the single-action type is used.
+                            ObjectType programmingModelObjectType = ObjectType.SingleActionProgrammingModel;
 
                             if (this.LazyLoadedVariable != null)
                             {
@@ -338,11 +338,11 @@ namespace Belridor.Gulliver.DomainObjects
                             // leave two subscriptions on the new variable.
                             AddEventHandler();
 
-                            // Under an occupancy group ancestor, the occupancy group model type
+                            // Under an occupancy group ancestor, the dual-action type
                             // takes the place of the type taken from the old variable.
                             if (GetAncestorObject(ObjectType.OccupancyGroup) != null)
                             {
-                                PopulateChildConditionalStates(ObjectType.OccupancyGroupProgrammingModel);
+                                PopulateChildConditionalStates(ObjectType.DualActionProgrammingModel);
                             }
                             else
                             {
@@ -771,7 +771,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
 
             // Example: for a plain keypad button with three variable states and type T, the first
-            // state gets T and the other two get KeypadButtonProgrammingModelBase. Occupancy
+            // state gets T and the other two get SingleActionProgrammingModel. Occupancy
             // group, contact closure, door and voice command parents use T for every state.
             for (int count = 1; count < (Variable.GetChildVariableStates()).Count; count++)
             {
@@ -796,20 +796,20 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 else
                 {
-                    conditionalState = AddNewConditionalState(Variable.GetChildVariableStates()[count], ObjectType.KeypadButtonProgrammingModelBase);
+                    conditionalState = AddNewConditionalState(Variable.GetChildVariableStates()[count], ObjectType.SingleActionProgrammingModel);
                 }
             }
         }
 
         /// <summary>
         /// Finds the state tied to the current variable's default state and returns its model type,
-        /// or KeypadButtonProgrammingModelBase when none matches. It must run before the variable
+        /// or SingleActionProgrammingModel when none matches. It must run before the variable
         /// is replaced, as SetPropertyInternal does.
         /// </summary>
         private Gulliver.Infrastructure.DomainObjectFramework.ObjectType GetProgrammingModelFromConditionalStatesForDefaultVariableState()
         {
-            //Initialze it set to KeypadButtonProgrammingModelBase
-            Gulliver.Infrastructure.DomainObjectFramework.ObjectType progrmmingModelObjectTpe = ObjectType.KeypadButtonProgrammingModelBase;
+            //Initialze it set to SingleActionProgrammingModel
+            Gulliver.Infrastructure.DomainObjectFramework.ObjectType progrmmingModelObjectTpe = ObjectType.SingleActionProgrammingModel;
             //Check the child conditional states for programming model associated with default variable state
             foreach (ConditionalState conditionalState in ChildConditionalStates)
             {
@@ -858,22 +858,22 @@ namespace Belridor.Gulliver.DomainObjects
                             // The new state's model type depends on the parent, checked in this
                             // order: occupancy group, sensor mode ancestor, dimmer or slider
                             // button, advanced-conditional sensor mode manager, voice command
-                            // keypad, and otherwise the keypad base type.
+                            // keypad, and otherwise the single-action type.
                             if (this.BelridorParent is OccupancyGroup)
                             {
-                                AddNewConditionalState((VariableState)variableState, ObjectType.OccupancyGroupProgrammingModel);
+                                AddNewConditionalState((VariableState)variableState, ObjectType.DualActionProgrammingModel);
                             }
                             else if (GetAncestorObject(ObjectType.SensorMode) != null)
                             {
                                 // Under a sensor mode the new state gets no LED output and no
                                 // double tap.
-                                ConditionalState cs = AddNewConditionalState((VariableState)variableState, ObjectType.OccupancyGroupProgrammingModel);
+                                ConditionalState cs = AddNewConditionalState((VariableState)variableState, ObjectType.DualActionProgrammingModel);
                                 cs.ProgrammingModel.LedLogic = LedLogicType.NoLedProcessOutput;
                                 cs.ProgrammingModel.AllowDoubleTap = false;
                             }
                             else if (IsParentDimmerOrGrafikTSliderButton)
                             {
-                                ConditionalState cs = AddNewConditionalState((VariableState)variableState, ObjectType.DimmerControlStationButtonProgrammingModel);
+                                ConditionalState cs = AddNewConditionalState((VariableState)variableState, ObjectType.AdvancedToggleProgrammingModel);
                                 cs.ProgrammingModel.LedLogic = LedLogicType.AnyColorProcessOutput; //Fix for bug 25994. VC team changed the Led Logic to AnyColorProcessOutput for AC programmed Dimmer Device.
                                 cs.ProgrammingModel.AllowDoubleTap = true; // Fix for bug 26998
                             }
@@ -883,11 +883,11 @@ namespace Belridor.Gulliver.DomainObjects
                             }
                             else if (IsParentVoiceCommandKeypad)
                             {
-                                AddNewConditionalState((VariableState)variableState, ObjectType.OccupancyGroupProgrammingModel);
+                                AddNewConditionalState((VariableState)variableState, ObjectType.DualActionProgrammingModel);
                             }
                             else
                             {
-                                AddNewConditionalState((VariableState)variableState, ObjectType.KeypadButtonProgrammingModelBase);
+                                AddNewConditionalState((VariableState)variableState, ObjectType.SingleActionProgrammingModel);
                             }
                             break;
                         }

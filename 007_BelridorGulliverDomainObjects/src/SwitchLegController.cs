@@ -1647,7 +1647,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Applies only to the QuantumResi and RadioRa3 product types and only when the first
             // fixture of the leg uses HVAC load-type properties; it expects an assigned leg with
             // at least one fixture assignment.
-            if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && AssignedSwitchLeg.ObservableFixtureAssignments[0].AssignedFixture.CurrentLoadTypePropertiesType == LoadTypePropertiesType.HVAC)
+            if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && AssignedSwitchLeg.ObservableFixtureAssignments[0].AssignedFixture.CurrentLoadTypePropertiesType == LoadTypePropertiesType.HeatingVentilationAirConditioning)
             {
                 EnclosureDevice enclosureDevice = this.BelridorParent as EnclosureDevice;
                 if (enclosureDevice is not null)
@@ -2531,7 +2531,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Applies only when the first fixture uses HVAC properties and the parent is a
             // third-party device that does not support unique IDs; the zone is then treated as a
             // PhantomHVACZone and its UniqueID is cleared.
-            if (this.AssignedSwitchLeg.ObservableFixtureAssignments[0].AssignedFixture.CurrentLoadTypePropertiesType == LoadTypePropertiesType.HVAC)
+            if (this.AssignedSwitchLeg.ObservableFixtureAssignments[0].AssignedFixture.CurrentLoadTypePropertiesType == LoadTypePropertiesType.HeatingVentilationAirConditioning)
             {
                 var device = this.BelridorParent as ThirdPartyDevice;
                 if (device != null && device.ThirdPartyHVACProperties.DoesSupportUniqueID==false)

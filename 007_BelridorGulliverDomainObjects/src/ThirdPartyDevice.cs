@@ -878,11 +878,11 @@ namespace Belridor.Gulliver.DomainObjects
 
                                 // When the device was on the thermostat before and is not after
                                 // the change, its switch-leg controllers go back to the plain type
-                                // and the zone configuration resets to Standard.
+                                // and the zone configuration resets to Unknown.
                                 if (isAssignedOnPalladiomThermostat && !IsAssignedOnPalladiomThermostat())
                                 {
                                     ChangeObjectTypeOfSwitchLegControllers(ObjectType.SwitchLegController);
-                                    ThirdPartyHVACProperties.ZoneConfigurationType = ThirdPartyHvacDevices.ZoneConfigurationTypes.Standard;
+                                    ThirdPartyHVACProperties.ZoneConfigurationType = ThirdPartyHvacDevices.ZoneConfigurationTypes.Unknown;
                                 }
                                 this.RaisePropertyChangeAndMarkDirty(COMMUNICATIONMODENAME);
                                 // Needs ThirdPartyHVACProperties to be set; the notification lets

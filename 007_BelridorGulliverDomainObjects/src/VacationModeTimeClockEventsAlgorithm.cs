@@ -221,7 +221,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // With only two events, the dummy gets a new programming model and nothing is
                 // copied into it.
                 dummyTimeClockEvent = vacationModeTimeClock.AddNewTimeClockEvent(0, 0, 0, "PreBuiltVacationModeDummyTimeClockEvent001", TimeclockEventScheduleType.ByDay);
-                dummyTimeClockEvent.CreateProgrammingModel(ObjectType.VacationModeTimeClockEvent);
+                dummyTimeClockEvent.CreateProgrammingModel(ObjectType.SingleActionProgrammingModel);
             }
             else
             {
@@ -250,7 +250,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                 // The dummy gets one cloned assignment per zone in its single-action preset.
                 dummyTimeClockEvent = vacationModeTimeClock.AddNewTimeClockEvent(0, 0, 0, "PreBuiltVacationModeDummyTimeClockEvent001", TimeclockEventScheduleType.ByDay);
-                dummyTimeClockEvent.CreateProgrammingModel(ObjectType.VacationModeTimeClockEvent);
+                dummyTimeClockEvent.CreateProgrammingModel(ObjectType.SingleActionProgrammingModel);
                 var dummyTimeClockPreset = ((SingleActionProgrammingModel)dummyTimeClockEvent.ProgrammingModel).Preset;
                 foreach (var physicalPresetAssignment in physicalPresetAssignmentList)
                 {

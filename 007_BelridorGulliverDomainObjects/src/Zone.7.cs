@@ -532,7 +532,7 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                     //International Changes
                     //2105452 -  Bug in Paste special operation when Load zone type is assigned to switchleg of RR-OMNIA-DV-WH/RA3-OCR2B-D
-                    if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && switchLeg.ObservableFixtureAssignments[0].AssignedFixture.CurrentLoadTypePropertiesType == LoadTypePropertiesType.HVAC && !ClipboardContext.Instance.IsPasteInProgress)
+                    if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && switchLeg.ObservableFixtureAssignments[0].AssignedFixture.CurrentLoadTypePropertiesType == LoadTypePropertiesType.HeatingVentilationAirConditioning && !ClipboardContext.Instance.IsPasteInProgress)
                     {
                         // On Quantum Resi or RadioRa3 products, HVAC fixture values are applied
                         // when a leg with an HVAC load is assigned, but never during a paste.

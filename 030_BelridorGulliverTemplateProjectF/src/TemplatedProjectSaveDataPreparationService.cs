@@ -76,9 +76,9 @@ namespace Belridor.Gulliver.TemplateProjectFramework
                     IsLocal = !String.IsNullOrWhiteSpace(localFilePath),
                     PackagePath = !String.IsNullOrWhiteSpace(localFilePath) && PlaceImportUIService.LocalPlacePackagePath != null ? PlaceImportUIService.LocalPlacePackagePath : ""
                 };
-                // The template path always uses request-response at critical priority, unlike the
+                // The template path is always queued as a plain Add at critical priority, unlike the
                 // system path, which asks its payload object for these values.
-                saveTemplatedProjectRequestDto.RequestType = PlaceFirstRequestType.RequestResponse;
+                saveTemplatedProjectRequestDto.RequestType = PlaceFirstRequestType.Add;
                 saveTemplatedProjectRequestDto.Priority = PlaceFirstRequestPriority.Critical;
                 saveTemplatedProjectRequestDto.Payload = saveTemplateRequestDto;
                 saveTemplatedProjectRequestDto.MessageType =

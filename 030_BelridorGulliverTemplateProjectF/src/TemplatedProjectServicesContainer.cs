@@ -37,8 +37,8 @@ namespace Belridor.Gulliver.TemplateProjectFramework
         }
         public static ITemplatedSystemMessageProcessingService GetTemplatedSystemMessageProcessingService()
         {
-            // The parameterless overload always asks for Local mode.
-            return GetTemplatedSystemMessageProcessingService(ApplicationModeType.Local);
+            // The parameterless overload always asks for UserInteractionMode.
+            return GetTemplatedSystemMessageProcessingService(ApplicationModeType.UserInteractionMode);
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
         
         public static ITemplatedSystemUIService GetTemplatedSystemUIService()
         {
-            return GetTemplatedSystemUIService(ApplicationModeType.Local);
+            return GetTemplatedSystemUIService(ApplicationModeType.UserInteractionMode);
         }
         
         public static ITemplatedSystemUIService GetTemplatedSystemUIService(ApplicationModeType applicationMode)

@@ -75,7 +75,7 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
             // Only the standalone host gets this project-opening notice, tagged as a templated
             // Synergy project, and it goes out before the workflow is known, so it is sent even
             // when the workflow later fails.
-            if (this.currentApplicationMode == ApplicationModeType.Standalone)
+            if (this.currentApplicationMode == ApplicationModeType.UserInteractionMode)
             {
                 var args = new UICommunicationEventArgs(
                     UIContext.Application,
@@ -98,16 +98,16 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
             // reported with the generic unknown-error text.
             switch (templatedSystemWorkflowResponse?.WorkflowType)
             {
-                case OpenTemplatedSystemWorkflowType.FirstTimeLocalOpen:
+                case OpenTemplatedSystemWorkflowType.CreateTemplatedSystem:
                     result = this.CreateConnectedTemplatedSystemProject(templatedSystemWorkflowResponse, openTemplatedSystemRequestDtoPayload);
                     break;
-                case OpenTemplatedSystemWorkflowType.SubsequentLocalOpen:
+                case OpenTemplatedSystemWorkflowType.OpenTemplatedSystem:
                     result = this.OpenConnectedTemplatedSystemProject(openTemplatedSystemRequestDto, templatedSystemWorkflowResponse);
                     break;
                 // Both update workflow types take the same path; this method makes no distinction
                 // between checks and migration.
                 case OpenTemplatedSystemWorkflowType.TemplatedSystemUpdateChecks:
-                case OpenTemplatedSystemWorkflowType.TemplatedSystemUpdateMigration:
+                case OpenTemplatedSystemWorkflowType.ApplyUpdateOnTemplatedSystem:
                     result = this.ApplyUpdateOnTemplatedSystemProject(templatedSystemWorkflowResponse.TemplatedSystemDTO, openTemplatedSystemRequestDto, templatedSystemWorkflowResponse.AssociatedTemplateArtifactVersionId);
                     break;
                 // Any other workflow type, or no response at all, is shown as an error and leaves
@@ -161,7 +161,7 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
     {
         TemplatedProjectServicesContainer.GetTemplatedSystemDBService().ClearTemplatedSystemDetails();
 
-        if (this.currentApplicationMode == ApplicationModeType.Standalone)
+        if (this.currentApplicationMode == ApplicationModeType.UserInteractionMode)
         {
             TemplatedProjectServicesContainer.GetProjectTemplateUIService().ShowError(message);
             var args = new UICommunicationEventArgs(
@@ -336,7 +336,7 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
                     // by UpdateCloudConnectedTemplatedSystem has already shown its own message.
                     default:
 
-                        if (this.currentApplicationMode != ApplicationModeType.Standalone)
+                        if (this.currentApplicationMode != ApplicationModeType.UserInteractionMode)
                         {
                             break;
                         }

@@ -475,7 +475,7 @@ namespace Belridor.Gulliver.ModelViews
                 // Icon-and-text layouts always center vertically, whatever the content position;
                 // otherwise the vertical part of the content position is converted to the WPF
                 // value.
-                if (this.EngravingPosition != null && this.EngravingPosition.ButtonEngravingOption != ButtonEngravingOption.IconText)
+                if (this.EngravingPosition != null && this.EngravingPosition.ButtonEngravingOption != ButtonEngravingOption.TextAndIcon)
                 {
                     align = EGRManagerUtility.GetVerticalAlignmentFromContentPosition(this.EngravingPosition.ContentPosition).ToVerticalAlignment();
                 }

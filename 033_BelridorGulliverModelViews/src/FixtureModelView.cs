@@ -725,7 +725,7 @@ namespace Belridor.Gulliver.ModelViews
       {
         // Editable for lighting, Hvac and SceneController property types, except when the load
         // type is Generic.
-        return (this.CurrentLoadTypePropertiesType.IsLighting() || this.CurrentLoadTypePropertiesType == LoadTypePropertiesType.HVAC || this.CurrentLoadTypePropertiesType == LoadTypePropertiesType.SceneController) && this.LoadType != LoadType.Generic;
+        return (this.CurrentLoadTypePropertiesType.IsLighting() || this.CurrentLoadTypePropertiesType == LoadTypePropertiesType.HeatingVentilationAirConditioning || this.CurrentLoadTypePropertiesType == LoadTypePropertiesType.SceneController) && this.LoadType != LoadType.Generic;
       }
     }
 

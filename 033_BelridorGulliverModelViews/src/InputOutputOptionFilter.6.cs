@@ -425,9 +425,9 @@ namespace Belridor.Gulliver.ModelViews
             else
             {
                 // Without split zoning, residential third-party devices survive only when their
-                // zone configuration type is None. Non-residential devices are all kept.
+                // zone configuration type is Unknown. Non-residential devices are all kept.
                 filteredThermostats.RemoveAll(d =>
-                        d is ThirdPartyDeviceModelView deviceModelView && deviceModelView.IsResidentialHVAC && deviceModelView.ThirdPartyHVACPropertiesModelView.ZoneConfigurationType != ZoneConfigurationTypes.None);
+                        d is ThirdPartyDeviceModelView deviceModelView && deviceModelView.IsResidentialHVAC && deviceModelView.ThirdPartyHVACPropertiesModelView.ZoneConfigurationType != ZoneConfigurationTypes.Unknown);
             }
             assignableObjects = filteredThermostats;
         }

@@ -777,7 +777,7 @@ namespace Belridor.Gulliver.ModelViews
                 // ListProvidedEngravingAndDefaultIcon and Icon.
                 if (this.ParentControlStationDevice != null && this.ParentControlStationDevice.IsGrafikTHybridKeypad)
                 {
-                    buttonEngravingOptions = EnumerableUtils.GetEnumerator<ButtonEngravingOption>().Where(option => option != ButtonEngravingOption.None && option != ButtonEngravingOption.ListProvidedEngravingAndDefaultIcon && option != ButtonEngravingOption.Icon);
+                    buttonEngravingOptions = EnumerableUtils.GetEnumerator<ButtonEngravingOption>().Where(option => option != ButtonEngravingOption.None && option != ButtonEngravingOption.ListProvidedEngravingAndDefaultIcon && option != ButtonEngravingOption.IconOnly);
                 }
                 else if (this.ParentControlStationDevice != null && this.ParentControlStationDevice.IsRFDartKeypad)
                 {
@@ -855,7 +855,7 @@ namespace Belridor.Gulliver.ModelViews
                         // Icons are allowed for every option except Text and
                         // NoEngravingDefaultIcon, so TextAndIcon gives true even when no position
                         // lists an allowed icon.
-                        isIconEngravingSupported = buttonEngravingOption != ButtonEngravingOption.Text &&
+                        isIconEngravingSupported = buttonEngravingOption != ButtonEngravingOption.TextOnly &&
                                                    buttonEngravingOption != ButtonEngravingOption.NoEngravingDefaultIcon;
                     }
                 }

@@ -2422,17 +2422,17 @@ namespace Belridor.Gulliver.ModelViews
         public PreferenceEnumerations.ApplicationView CurrentApplicationView
         {
             // Defaults to EcosystemView and reads the stored view only when the configuration
-            // supports floor plans and the Project_View preference exists. InitializeMyself uses
+            // supports floor plans and the ApplicationView preference exists. InitializeMyself uses
             // this to decide whether to build the domain collection eagerly.
             get
             {
                 PreferenceEnumerations.ApplicationView existingApplicationView = PreferenceEnumerations.ApplicationView.EcosystemView;
 
-                if (GulliverConfiguration.Instance.IsProjectSupportFloorPlan && Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.Project_View))
+                if (GulliverConfiguration.Instance.IsProjectSupportFloorPlan && Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.ApplicationView))
                 {
                     // The stored preference value is cast straight to the enum, so it must hold an
                     // ApplicationView value.
-                    existingApplicationView = (PreferenceEnumerations.ApplicationView)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.Project_View, PreferenceTypes.Project);
+                    existingApplicationView = (PreferenceEnumerations.ApplicationView)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ApplicationView, PreferenceTypes.Project);
                 }
 
                 return existingApplicationView;

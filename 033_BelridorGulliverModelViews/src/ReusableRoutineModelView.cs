@@ -181,13 +181,13 @@ namespace Belridor.Gulliver.ModelViews
             // Defaults to annual with year 0. Only a routine that is already annual switches to
             // calendar, taking the year of date. So an annual routine becomes calendar with that
             // year, and a calendar routine becomes annual with year 0.
-            ExceptionScheduleType exceptionScheduleType = ExceptionScheduleType.Annual;
+            ExceptionScheduleType exceptionScheduleType = ExceptionScheduleType.RepeatAnnually;
             int year = 0;
 
             //Toggle
-            if( ExceptionScheduleType == ExceptionScheduleType.Annual )
+            if( ExceptionScheduleType == ExceptionScheduleType.RepeatAnnually )
             {
-                exceptionScheduleType = ExceptionScheduleType.Calendar;
+                exceptionScheduleType = ExceptionScheduleType.DifferentForEachYear;
                 year = date.Year;
             }
 
@@ -255,7 +255,7 @@ namespace Belridor.Gulliver.ModelViews
             // set.
             ReusableRoutine.GetExceptionSchedules().ToList().ForEach( ( ExceptionSchedule exceptionSchedule ) => { exceptionSchedule.Delete(); } );
             // Year 0 selects annual, and any other year selects calendar with that year.
-            ReusableRoutine.SetExceptionScheduleType( year == 0 ? ExceptionScheduleType.Annual : ExceptionScheduleType.Calendar, year );
+            ReusableRoutine.SetExceptionScheduleType( year == 0 ? ExceptionScheduleType.RepeatAnnually : ExceptionScheduleType.DifferentForEachYear, year );
 
         }
         

@@ -125,9 +125,9 @@ namespace Belridor.Gulliver.ModelViews
             }
             set
             {
-                // The action type is set before the time. True selects Timeout, and false selects
-                // Rtc.
-                SequenceStep.NextStepActionType = value ? SequenceStepNextActionType.Timeout : SequenceStepNextActionType.Rtc;
+                // The action type is set before the time. True selects PressAndTime, and false selects
+                // PressOnly.
+                SequenceStep.NextStepActionType = value ? SequenceStepNextActionType.PressAndTime : SequenceStepNextActionType.PressOnly;
                 if (value)
                 {
                     // 60000 ms is stored as 240 quarter seconds, which is one minute.
@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.ModelViews
                 }
                 else
                 {
-                    // An Rtc step carries no timeout, so the time is cleared.
+                    // A press-only step carries no timeout, so the time is cleared.
                     this.NextStepTime = 0;
                 }
                 OnPropertyChanged("MoveToNextStepBasedOnTime");

@@ -102,7 +102,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
                 // the shape, then raised by a fixed adjustment to line up with it.
                 if(contentArea.AreaTemplateLabel.Length == 1)
                 {
-                    drawUtility.DrawAreaTemplateLabelShape(model, insertionPoint, DomainObjects.ControlCustomImageType.Round, PageProperties.AreaTemplateLabelShapeBounds, contentArea.AreaTemplateLabel, contentArea.AreaTemplateColor, PageProperties.DefaultBoldFont, PageProperties.AreaTemplateLabelHeight);
+                    drawUtility.DrawAreaTemplateLabelShape(model, insertionPoint, DomainObjects.ControlCustomImageType.BaseCircle, PageProperties.AreaTemplateLabelShapeBounds, contentArea.AreaTemplateLabel, contentArea.AreaTemplateColor, PageProperties.DefaultBoldFont, PageProperties.AreaTemplateLabelHeight);
                     insertionPoint.X += PageProperties.AreaTemplateNameMarginForOneCharLabel;
                 }
                 else

@@ -384,8 +384,8 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
 #pragma warning restore  GUL005 // Improperly formatted user-facing string used in the UI Layer
 
             // The stored preference is cast straight to the enum. Any option other than
-            // PageNumberAtBottom clears both page placeholders in the else branch.
-            if ((DomainObjects.Preferences.PreferenceEnumerations.PrintPageNumberUserOptions)PreferenceManager.Instance.GetPreferenceValue("PrintPageNumbersUserOptions", "PrintPageNumbersOptions") == DomainObjects.Preferences.PreferenceEnumerations.PrintPageNumberUserOptions.PageNumberAtBottom)
+            // Print clears both page placeholders in the else branch.
+            if ((DomainObjects.Preferences.PreferenceEnumerations.PrintPageNumberUserOptions)PreferenceManager.Instance.GetPreferenceValue("PrintPageNumbersUserOptions", "PrintPageNumbersOptions") == DomainObjects.Preferences.PreferenceEnumerations.PrintPageNumberUserOptions.Print)
             {
                 // The page caption gets a leading bar separator before the localized word.
                 this.AddTextReplacement(ControlIntentPage.pagePlaceHolder, string.Format("| {0}", VisualIdManager.GetManager().GetString(VisualIdAssociations.PAGE_COLUMN_FOR_SPECIFICATION, ReportUtilities.ReportCultureInfo).ToUpper(ReportUtilities.ReportCultureInfo)), true);

@@ -76,8 +76,6 @@ namespace Belridor.Gulliver.PlaceFirst
         /// </summary>
         DiscardSameAndLowerPriorityRequests,
         // named by 056's upload (a failure of this type is never discarded); number not in the first commit
-        TSU_UPSAVE = 4,
-        // named by 030's TemplatedProjectSaveDataPreparationService; number not in the first commit
-        RequestResponse = 5
+        TSU_UPSAVE = 4
     }
 }

@@ -22,9 +22,9 @@ namespace Belridor.Gulliver.TemplateProjectFramework.Tests
                 .GetValue(localService)!;
 
             Assert.IsType<TemplatedSystemMessageProcessingService>(localService);
-            Assert.Equal(ApplicationModeType.Local, ModeOf(localService));
+            Assert.Equal(ApplicationModeType.UserInteractionMode, ModeOf(localService));
             Assert.IsType<TemplatedSystemUIService>(uiService);
-            Assert.Equal(ApplicationModeType.Local, ModeOf(uiService));
+            Assert.Equal(ApplicationModeType.UserInteractionMode, ModeOf(uiService));
         }
     }
 }

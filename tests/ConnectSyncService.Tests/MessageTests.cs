@@ -310,7 +310,7 @@ public class MessageTests : IClassFixture<SignedInService>
             Assert.Equal("Lakeside", Answer<PlaceDto>(Send("OpenCxfCssLocalRequest", new OpenLocalRequestDto { PackagePath = package })).Name);
             // The system was made from its template's current version: it opens as it is.
             var workflow = Answer<TemplatedSystemWorkflowResponse>(Send("OpenTemplatedSystemCssRequest", new OpenTemplatedSystemRequestDto { PlaceId = place.ToString(), SystemId = system, IsLocal = true, PackagePath = package }));
-            Assert.Equal((OpenTemplatedSystemWorkflowType.WorkflowSameVersion, version), (workflow.WorkflowType, workflow.AssociatedTemplateArtifactVersionId));
+            Assert.Equal((OpenTemplatedSystemWorkflowType.OpenTemplatedSystem, version), (workflow.WorkflowType, workflow.AssociatedTemplateArtifactVersionId));
 
             // Opened locally: the project file inside the unzipped package.
             var opened = Answer<ConnectSyncToGuiOpenArtifactResponseDto>(Send("OpenLocalRequest", new OpenArtifactRequestDto { ArtifactID = artifact.ToString(), IsLocal = true, PackagePath = package }));

@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         EngravingPosition ep = (EngravingPosition)target;
                         // The alignment check runs only when the position's engraving options are
                         // valid and Icon is the new value.
-                        if (ep.IsButtonEngravingOptionsValid && engType == ButtonEngravingOption.Icon)
+                        if (ep.IsButtonEngravingOptionsValid && engType == ButtonEngravingOption.IconOnly)
                         {
                             ControlStationDevice controlStationDevice = ep.GetAncestorObject(ObjectType.ControlStationDevice) as ControlStationDevice;
                             // With no owning device, or with a Palladiom keypad, Icon is accepted

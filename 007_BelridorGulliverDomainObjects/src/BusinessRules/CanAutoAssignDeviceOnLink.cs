@@ -68,12 +68,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             switch (command)
             {
                 case AddNewSmartLampCommand:
-                    objType = ObjectType.SmartLamp2;
+                    objType = ObjectType.SmartLamp;
                     break;
                 // The graphical smart lamp command supplies its own parent Area, so the target's
                 // Area is not used.
                 case AddNewGraphicalSmartLampCommand smartLampGraphicalCommand:
-                    objType = ObjectType.SmartLamp2;
+                    objType = ObjectType.SmartLamp;
                     parent = smartLampGraphicalCommand.ParentArea;
                     break;
                 case AddNewGraphicalControlStationCommand controlStationGraphicalCommand:
@@ -109,7 +109,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // Only a load type that supports smart lamps is checked as a smart lamp. Any
                     // other load type leaves objType at ObjectTypeEnd with no model info.
                     if (changeZoneCommand.LoadTypeToSet.SupportsSmartLamp())
-                        objType = ObjectType.SmartLamp2;
+                        objType = ObjectType.SmartLamp;
                     break;
                 case AddNewAreaChildCommand addChildCommand:
                     objType = addChildCommand.ChildObjectType;
@@ -307,8 +307,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     var parent = (Area)lamps.BelridorParent;
                     // Smart lamps pass null model info and the full lamp count when locating their
                     // processor.
-                    var processor = Project.Fetch().AutoLinkAssigmentManager.GetAutoAssignedProcessor(parent, ObjectType.SmartLamp2, null, smartLamps.Count());
-                    var handler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(ObjectType.SmartLamp2, processor);
+                    var processor = Project.Fetch().AutoLinkAssigmentManager.GetAutoAssignedProcessor(parent, ObjectType.SmartLamp, null, smartLamps.Count());
+                    var handler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(ObjectType.SmartLamp, processor);
                     // Only a DeviceAutoLinkConnectionHandler can list links for smart lamps. A
                     // non-null handler of any other type sets the result to false, and it stays
                     // false while the loop goes on; a null handler just skips the lamp.

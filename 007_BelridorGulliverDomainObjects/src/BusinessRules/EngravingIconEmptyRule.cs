@@ -61,8 +61,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             if ( target is EngravingPosition )
             {
                 EngravingPosition engravingPosition = ( EngravingPosition )target;
-                if ( engravingPosition.ButtonEngravingOption == global::Belridor.Gulliver.InfoObjects.ModelInfo.ButtonEngravingOption.Icon ||
-                    engravingPosition.ButtonEngravingOption == global::Belridor.Gulliver.InfoObjects.ModelInfo.ButtonEngravingOption.IconAndText )
+                if ( engravingPosition.ButtonEngravingOption == global::Belridor.Gulliver.InfoObjects.ModelInfo.ButtonEngravingOption.IconOnly ||
+                    engravingPosition.ButtonEngravingOption == global::Belridor.Gulliver.InfoObjects.ModelInfo.ButtonEngravingOption.TextAndIcon )
                 {
                     // A missing icon fails for Icon or IconAndText; the token names the option,
                     // taken from GetEnumString.
@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     }
                 }
 
-                if ( engravingPosition.ButtonEngravingOption == global::Belridor.Gulliver.InfoObjects.ModelInfo.ButtonEngravingOption.Text ||
+                if ( engravingPosition.ButtonEngravingOption == global::Belridor.Gulliver.InfoObjects.ModelInfo.ButtonEngravingOption.TextOnly ||
                     engravingPosition.ButtonEngravingOption == global::Belridor.Gulliver.InfoObjects.ModelInfo.ButtonEngravingOption.SmallText )
                 {
                     // For Text and SmallText an icon value is not allowed: a null value passes and

@@ -106,7 +106,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     {
                         global::Belridor.Gulliver.InfoObjects.ModelInfo.ButtonEngravingOption buttonEngravingOption = engravingPosition.ButtonEngravingOption;
                         // SmallText, Icon and IconAndText pass even with blank text.
-                        if ( buttonEngravingOption == global::Belridor.Gulliver.InfoObjects.ModelInfo.ButtonEngravingOption.Text 
+                        if ( buttonEngravingOption == global::Belridor.Gulliver.InfoObjects.ModelInfo.ButtonEngravingOption.TextOnly 
                             || buttonEngravingOption == global::Belridor.Gulliver.InfoObjects.ModelInfo.ButtonEngravingOption.LargeText )
                         {
                             status = !string.IsNullOrWhiteSpace( propertyValue as string );

@@ -147,8 +147,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             // link whose ZoneConfigurationType matches this UI's side: Cool for a
                             // cool-only UI, Heat otherwise.
                             assignedHVACControllerOnThermostat = palladiomLinkNode.LinkAssignedTo.GetDirectAssignedDevices( true ).OfType<ThirdPartyDevice>().FirstOrDefault( device => ( zoneControlUI.IsConfiguredOnlyForCoolZone
-                                                                                                                    ? device.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.Cool
-                                                                                                                    : device.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.Heat ) );
+                                                                                                                    ? device.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.OnlyCool
+                                                                                                                    : device.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.OnlyHeat ) );
 
                         }
                     }
@@ -211,9 +211,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             // is CoolHeatSplit.
                             if (linkTargetThirdParty.ModelInfo.IsFCUOrHVACController())
                             {
-                                if (((linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.Cool &&
+                                if (((linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.OnlyCool &&
                                     !belridorParent.ChildZoneControlUIs.Any( zcui => zcui.IsConfiguredOnlyForCoolZone && zcui.AssignedZone == null )) 
-                                    || (linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.Heat &&
+                                    || (linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.OnlyHeat &&
                                     !belridorParent.ChildZoneControlUIs.Any( zcui => !zcui.IsConfiguredOnlyForCoolZone && zcui.AssignedZone == null ))
                                     || linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.CoolHeatSplit)
                                     )
@@ -227,12 +227,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             // leave both null, so the check below does not fire.
                             errorMessageStringKey = EngravingStringKeys.ASSIGN_HVAC_ZONE_OVER_SPLIT_THERMOSTAT;
 
-                            if (linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.Cool)
+                            if (linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.OnlyCool)
                             {
                                 assignedFirstChildZoneControlUI = belridorParent.ChildZoneControlUIs.FirstOrDefault( zcui => zcui.IsConfiguredOnlyForCoolZone );
                                 assignedSecondChildZone = assignedFirstChildZoneControlUI.AssignedZone as HVACZone;
                             }
-                            else if (linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.Heat)
+                            else if (linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.OnlyHeat)
                             {
                                 assignedFirstChildZoneControlUI = belridorParent.ChildZoneControlUIs.FirstOrDefault( zcui => !zcui.IsConfiguredOnlyForCoolZone );
                                 assignedSecondChildZone = assignedFirstChildZoneControlUI.AssignedZone as HVACZone;
@@ -245,8 +245,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             // configured as Cool or Heat outright.
                             if (linkTargetThirdParty.ModelInfo.IsFCUOrHVACController())
                             {
-                                if(linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.Cool
-                                     || linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.Heat)
+                                if(linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.OnlyCool
+                                     || linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.OnlyHeat)
                                 {
                                     throw new Belridor.Gulliver.Infrastructure.BusinessRuleFramework.PreValidationException(EngravingStringKeys.ASSIGN_HVAC_ZONE_WITH_THERMOSTAT, BusinessRulesErrorCodeEnum.LINK_NODE_ASSIGNED);
                                 }

@@ -29,9 +29,6 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
     {
         None,
         PDF,
-        DXF,
-        // members named by 047, written here; numbers not in the first commit
-        CAD = 3,
-        RCP = 4
+        DXF
     }
 }

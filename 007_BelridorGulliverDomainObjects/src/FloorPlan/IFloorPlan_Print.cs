@@ -21,12 +21,6 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
     public enum FloorPlanPrintType
     {
         None,
-        AdobeReader,
-        // members named by 047, written here; numbers not in the first commit
-        Color = 2,
-        Manual = 3,
-        OpenInExternalProgram = 4,
-        Print = 5,
-        Report = 6
+        AdobeReader
     }
 }

@@ -24,11 +24,11 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
                 SwitchLegsCount += enDevice.GetAssignedSwitchLegs().Count;
             }
             PanelSize = panel.PowerPanelModelSolution.PanelSize;
-            // A panel supporting more than 36 loads is shown as LargerThanSize3 whatever the
+            // A panel supporting more than 36 loads is shown as XLarge whatever the
             // solution's size is: 48 loads override it, while exactly 36 keeps it.
             if (panel.PowerPanelModelSolution.MaximumLoadsSupported > 36)
             {
-                PanelSize = PowerPanelSize.LargerThanSize3;
+                PanelSize = PowerPanelSize.XLarge;
             }
 
             ModelNumber = panel.PowerPanelModelSolution.ModelNumber;

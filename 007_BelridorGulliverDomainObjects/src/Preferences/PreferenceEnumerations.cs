@@ -2489,18 +2489,8 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// Print Page Numbers
 			/// </summary>
 			Print,
-			// named by 058, written here; numbers not in the first commit
-			Always = 2,
-			PageNumberAtBottom = 4,
-			// members named by 047, written here; numbers not in the first commit
-			Application = 0x8,
-			HideCountsandPrices = 0x10,
-			No = 0x20,
-			Option1 = 0x40,
-			Option2 = 0x80,
-			PrintPageNumber = 0x100,
-			PrintPageNumbers = 0x200,
-			Yes = 0x400
+			// member named by 047, written here; number not in the first commit
+			Application = 0x8
 		}
 		
 		/// <summary>

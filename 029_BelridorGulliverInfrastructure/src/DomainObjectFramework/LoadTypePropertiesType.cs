@@ -19,7 +19,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       OblaniaLighting,
       // members named by 007, written here; numbers not in the first commit
       BallastInterface,
-      HVAC,
       Eco,
       BallastProperties,
       Ballast,
@@ -47,7 +46,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       Neo0To10,
       HeatingVentilationAirConditioningProperties,
       HighEndLowEnd,
-      HighVoltage3WireMotorZeroCrossFalse,
       LED,
       AdvancedProperties,
       Oblania,

@@ -122,10 +122,10 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         public static HorizontalAlignment GetIconEngravingAlignment(EngravingJustifications engravingJustifications, ButtonEngravingOption engravingOption)
         {
             var iconAlignment = HorizontalAlignment.Left;
-            // Both means text and icon are engraved together, and then the icon goes on the side
+            // TextAndIcon means text and icon are engraved together, and then the icon goes on the side
             // opposite the justification: Left justification gives a Right icon, Right gives Left.
             // With any other non-None option the icon follows the justification side.
-            var isTextAtRightSide = (engravingOption == ButtonEngravingOption.Both);
+            var isTextAtRightSide = (engravingOption == ButtonEngravingOption.TextAndIcon);
 
             // None always yields Left whatever the justification. A justification outside Left,
             // Right and Center also keeps the initial Left.
@@ -193,15 +193,15 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         public static HorizontalAlignment GetIconEngravingHorizontalAlignmentForPalladiom(EngravingPositionModelView engravingPositionMV)
         {
             HorizontalAlignment iconAlignment = HorizontalAlignment.Left;
-            // Icon-only follows the content position, Both follows IconPosition (Right gives
+            // Icon-only follows the content position, TextAndIcon follows IconPosition (Right gives
             // Right, any other position Left), and every other option keeps Left. The argument
             // must not be null, since its properties are read directly.
             switch (engravingPositionMV.ButtonEngravingOption)
             {
-                case ButtonEngravingOption.Icon:
+                case ButtonEngravingOption.IconOnly:
                     iconAlignment = GetHorizontalAlignmentFromContentPosition(engravingPositionMV.ContentPosition);
                     break;
-                case ButtonEngravingOption.Both:
+                case ButtonEngravingOption.TextAndIcon:
                     iconAlignment = engravingPositionMV.IconPosition == EngravingIconPosition.Right ? HorizontalAlignment.Right : HorizontalAlignment.Left;
                     break;
             }

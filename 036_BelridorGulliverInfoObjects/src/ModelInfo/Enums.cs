@@ -211,17 +211,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(29315)]
         LargeIcon,
         // members named by 007, written here; numbers not in the first commit
-        Icon,
-        CustomPerKey,
-        IconAndText,
-        LargeText,
-        Text,
-        SmallText,
-        Undefined,
-        Null,
+        CustomPerKey = 7,
+        LargeText = 9,
+        SmallText = 11,
+        Undefined = 12,
+        Null = 13,
         // named by 033, written here; numbers not in the first commit
-        Both = 14,
-        IconText = 15,
         ListProvidedEngravingAndDefaultIcon = 16,
         NoEngravingDefaultIcon = 17,
         OneLineOfText = 18,

@@ -35,8 +35,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         D02X30,
         D04X20,
         Size24,
-        LargerThanSize3,
-        None,
+        None = 13,
         Medium,
         // named by 058, written here; numbers not in the first commit
         Eight8PPanelType = 15,

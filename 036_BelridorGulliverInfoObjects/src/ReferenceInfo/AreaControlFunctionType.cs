@@ -43,19 +43,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// </summary>
         ColorTemperatureFunction = 1 << 5,
         // members named by 007, written here; numbers not in the first commit
-        SecuredAccessOptions = 64,
-        LightFunctions = 8192,
-        Lights = 128,
-        Shades = 256,
         TemperatureControl = 2048,
         AutoControlShade = 4096,
-        SecuredAccessOption = 16384,
-        LightingControl = 32768,
-        ShadesControl = 65536,
-        Lighting = 512,
-        Shade = 1024,
-        // members named by 007, written here; numbers not in the first commit
-        Shading = 131072,
         // members named by 007, written here; numbers not in the first commit
         Scene = 262144,
         RaiseLower = 524288,

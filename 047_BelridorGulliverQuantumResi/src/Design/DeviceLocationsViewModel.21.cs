@@ -651,7 +651,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         private void ColumnsVisibilityChanged(object parameter)
         {
             //get the preference value of visiblity of device name
-            PreferenceDomainObjectBase preference = PreferenceManagerModelView.GetInstance.GetGlobalPreference(Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.DeviceNameVisibilityState);
+            PreferenceDomainObjectBase preference = PreferenceManagerModelView.GetInstance.GetGlobalPreference(Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.CustomizeColumns_Device_Name);
             if (preference != null)
             {
                 var isDeviceColumnVisible = (Boolean)preference.PreferenceValue;

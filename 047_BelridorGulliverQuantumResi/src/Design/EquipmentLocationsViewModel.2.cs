@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// Every ZoneConfigurationTypes value except Undefined, so the placeholder never appears as
         /// a choice; the sequence is re-enumerated on each read.
         /// </summary>
-        public IEnumerable<ZoneConfigurationTypes> AvailableZoneConfigurationTypes => Enum.GetValues(typeof(ZoneConfigurationTypes)).Cast<ZoneConfigurationTypes>().Where(option => option != ZoneConfigurationTypes.Undefined);
+        public IEnumerable<ZoneConfigurationTypes> AvailableZoneConfigurationTypes => Enum.GetValues(typeof(ZoneConfigurationTypes)).Cast<ZoneConfigurationTypes>().Where(option => option != ZoneConfigurationTypes.Unknown);
 
         #region Methods
         /// <summary>

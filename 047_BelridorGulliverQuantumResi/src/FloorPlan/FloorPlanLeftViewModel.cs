@@ -1248,7 +1248,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         string path = string.Format(@"{0}\{1} - {2}", FolderBrowserService.SelectedPath, FloorPlanUtilities.RemoveSpecialCharacterFromName(Project.Fetch().Name), VisualIdManager.GetManager().GetString(I18NStringKey.StringMap_Common_CAD)); ;
                         path = UtilityFunctions.CreateDirectoryForNextAvailableName(path);
                         ProjectFloorPlansExportProvider exportFloor = new ProjectFloorPlansExportProvider();
-                        exportFloor.ExportAllFloorPlans(FloorPlanExportType.CAD, path);
+                        exportFloor.ExportAllFloorPlans(FloorPlanExportType.DXF, path);
                         System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo() { FileName = path, UseShellExecute = true });
                     }
                 }
@@ -1302,7 +1302,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         path = UtilityFunctions.CreateDirectoryForNextAvailableName(path);
                         var exportCad = FloorPlanExportProviderFactory.GetProvider(SelectedGraphicalFloorPlan,
                             new FloorPlanExportPrintParameters(drawingCanvas.GetLayerInfosInOrder(), drawingCanvas.ChildOpacity),
-                            FloorPlanExportType.CAD);
+                            FloorPlanExportType.DXF);
                         exportCad.Export(path);
                         System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo() { FileName = path, UseShellExecute = true });
                     }

@@ -147,7 +147,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             FloorPlanPrintProviderFactory.GetProvider(
                 this.selectedGraphicalFloorPlan,
                 new FloorPlanExportPrintParameters(canvas.GetLayerInfosInOrder(), canvas.ChildOpacity),
-                FloorPlanPrintType.Print).Print();
+                FloorPlanPrintType.AdobeReader).Print();
         }
 
         /// <summary>

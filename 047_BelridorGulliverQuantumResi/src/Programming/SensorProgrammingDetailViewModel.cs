@@ -502,12 +502,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// <returns></returns>
         private ObjectType GetProgrammingModelObjectTypeBasedOnProgramtype()
         {
-            // Normal maps to SensorEventHandlerNormalProgrammingModel, and Conditional maps to
-            // SensorEventHandlerConditionalProgrammingModel.
-            ObjectType programmingModelObjectType = ObjectType.SensorEventHandlerNormalProgrammingModel;
+            // Normal maps to the single-action model, and Conditional maps to the
+            // advanced conditional model (the type IsProgrammingAdvancedConditional reads back).
+            ObjectType programmingModelObjectType = ObjectType.SingleActionProgrammingModel;
             if (this.SelectedProgramType == ProgramType.Conditional)
             {
-                programmingModelObjectType = ObjectType.SensorEventHandlerConditionalProgrammingModel;
+                programmingModelObjectType = ObjectType.AdvancedConditionalProgrammingModel;
             }
 
             return programmingModelObjectType;

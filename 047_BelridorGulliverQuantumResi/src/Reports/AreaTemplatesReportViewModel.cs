@@ -80,9 +80,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         protected override void OnPrint(object parameter)
         {
             // A fresh provider is fetched for each print from the current export and print
-            // parameters, using the Report print type.
+            // parameters, using the AdobeReader print type.
             AreaTemplatesReportPrintProviderFactory.GetProvider(
-                this.GetExportPrintParameters(), FloorPlanPrintType.Report).Print();
+                this.GetExportPrintParameters(), FloorPlanPrintType.AdobeReader).Print();
         }
 
         #endregion
@@ -92,12 +92,12 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <summary>Print to pdf</summary>
         protected override void PrintToPDF_DoWork()
         {
-            // The provider is requested for the RCP export type and writes to the file name held
+            // The provider is requested for the PDF export type and writes to the file name held
             // by the save service after the dialog.
             try
             {
                 // Get provider
-                var provider = AreaTemplatesReportExportProviderFactory.GetProvider(this.GetExportPrintParameters(), FloorPlanExportType.RCP);
+                var provider = AreaTemplatesReportExportProviderFactory.GetProvider(this.GetExportPrintParameters(), FloorPlanExportType.PDF);
                 // Initiate export
                 provider.Export(this.SaveFileService.FileName);
             }

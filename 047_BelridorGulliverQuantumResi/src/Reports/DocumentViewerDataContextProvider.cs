@@ -38,9 +38,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             }
             // Read for every report, but applied only to OneLine reports.
             var startingPage = (int)Singleton<PreferenceManager>.Instance.GetPreferenceValue("StartingSheetNumberUserOptions", "StartingSheetNumberOptions", PreferenceTypes.GeneralPrinting);
-            // True only when the stored option equals HideCountsandPrices; otherwise
+            // True only when the stored option equals Print; otherwise
             // PrintPageNumbers keeps its default.
-            var printPageNumbers = (PreferenceEnumerations.PrintPageNumberUserOptions)Singleton<PreferenceManager>.Instance.GetPreferenceValue("PrintPageNumbersUserOptions", "PrintPageNumbersOptions", PreferenceTypes.GeneralPrinting) == PreferenceEnumerations.PrintPageNumberUserOptions.HideCountsandPrices ? true : false;
+            var printPageNumbers = (PreferenceEnumerations.PrintPageNumberUserOptions)Singleton<PreferenceManager>.Instance.GetPreferenceValue("PrintPageNumbersUserOptions", "PrintPageNumbersOptions", PreferenceTypes.GeneralPrinting) == PreferenceEnumerations.PrintPageNumberUserOptions.Print ? true : false;
             if (reportType == ReportType.OneLine)
             {
                 tempViewerDataContext.StartingPageNumber = startingPage;

@@ -134,7 +134,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // Read from preferences on every get, so the page number follows the setting
                 // without caching.
-                return (PreferenceEnumerations.PrintPageNumberUserOptions)Singleton<PreferenceManager>.Instance.GetPreferenceValue("PrintPageNumbersUserOptions", "PrintPageNumbersOptions", PreferenceTypes.Computed) == PreferenceEnumerations.PrintPageNumberUserOptions.PrintPageNumber;
+                return (PreferenceEnumerations.PrintPageNumberUserOptions)Singleton<PreferenceManager>.Instance.GetPreferenceValue("PrintPageNumbersUserOptions", "PrintPageNumbersOptions", PreferenceTypes.Computed) == PreferenceEnumerations.PrintPageNumberUserOptions.Print;
             }
         }
 

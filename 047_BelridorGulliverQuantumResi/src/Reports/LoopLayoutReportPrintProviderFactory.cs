@@ -1,5 +1,5 @@
 /*
- * Maps a print type to a loop layout print provider; only OpenInExternalProgram is supported, and
+ * Maps a print type to a loop layout print provider; only AdobeReader is supported, and
  * any other type throws NotImplementedException naming that type.
  */
 namespace Belridor.Gulliver.QuantumResi.Reports
@@ -11,7 +11,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
     {
         public static IFloorPlanPrintProvider GetProvider(GraphicalReportExportPrintParameters parameters, FloorPlanPrintType type)
         {
-            if (type == FloorPlanPrintType.OpenInExternalProgram)
+            if (type == FloorPlanPrintType.AdobeReader)
             {
                 return new LoopLayoutReportAdobeReaderPrintProvider(parameters);
             }

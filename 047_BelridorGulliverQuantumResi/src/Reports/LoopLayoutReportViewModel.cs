@@ -102,8 +102,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         protected override void OnPrint(object parameter)
         {
-            // The print type is always Color; no other print type is used from this view.
-            var provider = LoopLayoutReportPrintProviderFactory.GetProvider(GetExportPrintParameters(), FloorPlanPrintType.Color);
+            // The print type is always AdobeReader; no other print type is used from this view.
+            var provider = LoopLayoutReportPrintProviderFactory.GetProvider(GetExportPrintParameters(), FloorPlanPrintType.AdobeReader);
             provider.Print();
         }
 

@@ -37,14 +37,14 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return SelectedPrintPageNumbersPageUserOptions == PreferenceEnumerations.PrintPageNumberUserOptions.Option1;
+                return SelectedPrintPageNumbersPageUserOptions == PreferenceEnumerations.PrintPageNumberUserOptions.Print;
             }
             set
             {
                 if (PrintPageNumbers != value)
                 {
-                    if (value) SelectedPrintPageNumbersPageUserOptions = PreferenceEnumerations.PrintPageNumberUserOptions.Option1;
-                    else SelectedPrintPageNumbersPageUserOptions = PreferenceEnumerations.PrintPageNumberUserOptions.Option2;
+                    if (value) SelectedPrintPageNumbersPageUserOptions = PreferenceEnumerations.PrintPageNumberUserOptions.Print;
+                    else SelectedPrintPageNumbersPageUserOptions = PreferenceEnumerations.PrintPageNumberUserOptions.NotPrint;
                     PublishReportPrintPageNumbersChanged();
                 }
                 OnPropertyChanged("PrintPageNumbers");

@@ -757,10 +757,10 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             string PrintPageNumberPreferenceGroup = "PrintPageNumbersUserOptions";
             string PrintPageNumbersUserOption = "PrintPageNumbersOptions";
             PrintPageNumberUserOptions pageNumbersOption;
-            // The integer preference is cast to the enum. Only the PrintPageNumbers value turns
+            // The integer preference is cast to the enum. Only the Print value turns
             // numbering on; any other stored value turns it off.
             pageNumbersOption = (PrintPageNumberUserOptions)PreferenceManager.Instance.GetPreferenceValue(PrintPageNumberPreferenceGroup, PrintPageNumbersUserOption, PreferenceTypes.Integer);
-            return pageNumbersOption == PrintPageNumberUserOptions.PrintPageNumbers;
+            return pageNumbersOption == PrintPageNumberUserOptions.Print;
         }
 
         protected ReportFooterGenerator GetFooterGenerator()

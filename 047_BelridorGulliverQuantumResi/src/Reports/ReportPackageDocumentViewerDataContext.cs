@@ -151,7 +151,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports;
                 paginator.Document.PrintPageNumbers = (PreferenceEnumerations.PrintPageNumberUserOptions)Singleton<PreferenceManager>.Instance.GetPreferenceValue(
                 "PrintPageNumbersUserOptions",
                 "PrintPageNumbersOptions",
-                PreferenceTypes.General) == PreferenceEnumerations.PrintPageNumberUserOptions.Yes;
+                PreferenceTypes.General) == PreferenceEnumerations.PrintPageNumberUserOptions.Print;
             }
         }
 

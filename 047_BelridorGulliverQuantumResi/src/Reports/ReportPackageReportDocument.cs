@@ -276,7 +276,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 pageNo = pageNo + paginator.PageCount;
                 // The same project preference is read for every paginator; page numbers print only
                 // when it equals PrintPageNumber.
-                paginator.Document.PrintPageNumbers = (PrintPageNumberUserOptions)Singleton<PreferenceManager>.Instance.GetPreferenceValue("PrintPageNumbersUserOptions", "PrintPageNumbersOptions", PreferenceTypes.Project) == PrintPageNumberUserOptions.PrintPageNumber;
+                paginator.Document.PrintPageNumbers = (PrintPageNumberUserOptions)Singleton<PreferenceManager>.Instance.GetPreferenceValue("PrintPageNumbersUserOptions", "PrintPageNumbersOptions", PreferenceTypes.Project) == PrintPageNumberUserOptions.Print;
             }
 
             // A second pass is needed because the total is known only after every count has been

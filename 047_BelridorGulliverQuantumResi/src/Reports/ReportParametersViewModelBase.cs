@@ -115,9 +115,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                // Only the Yes option maps to true; No or any other stored option reads as false.
+                // Only the Print option maps to true; NotPrint or any other stored option reads as false.
                 bool selectedVal = SelectedPrintPageNumbersPageUserOptions ==
-                                   PreferenceEnumerations.PrintPageNumberUserOptions.Yes;
+                                   PreferenceEnumerations.PrintPageNumberUserOptions.Print;
             return selectedVal;
             }
             set
@@ -128,11 +128,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 {
                     if (value)
                     {
-                        SelectedPrintPageNumbersPageUserOptions = PreferenceEnumerations.PrintPageNumberUserOptions.Yes;
+                        SelectedPrintPageNumbersPageUserOptions = PreferenceEnumerations.PrintPageNumberUserOptions.Print;
                     }
                     else
                     {
-                        SelectedPrintPageNumbersPageUserOptions = PreferenceEnumerations.PrintPageNumberUserOptions.No;
+                        SelectedPrintPageNumbersPageUserOptions = PreferenceEnumerations.PrintPageNumberUserOptions.NotPrint;
                     }
                     OnPropertyChanged(nameof(PrintPageNumbers));
                     // Publishing after the preference is stored means receivers that read

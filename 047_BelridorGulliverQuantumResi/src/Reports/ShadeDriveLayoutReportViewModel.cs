@@ -74,7 +74,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
         protected override void OnPrint(object parameter)
         {
-            ShadeDriveLayoutReportPrintProviderFactory.GetProvider(GetExportPrintParameters(), FloorPlanPrintType.Manual).Print();
+            ShadeDriveLayoutReportPrintProviderFactory.GetProvider(GetExportPrintParameters(), FloorPlanPrintType.AdobeReader).Print();
         }
 
         protected override void PrintToPDF_DoWork()

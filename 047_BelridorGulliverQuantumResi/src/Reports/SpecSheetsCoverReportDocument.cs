@@ -173,7 +173,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 pageCount += reportPaginator.PageCount;
                 // Every part, the first included, takes its page-number setting from the same
                 // PrintPageNumbersUserOptions preference.
-                reportPaginator.Document.PrintPageNumbers = (PreferenceEnumerations.PrintPageNumberUserOptions)Singleton<PreferenceManager>.Instance.GetPreferenceValue("PrintPageNumbersUserOptions", "PrintPageNumbersOptions", PreferenceTypes.IntType) == PreferenceEnumerations.PrintPageNumberUserOptions.PrintPageNumbers;
+                reportPaginator.Document.PrintPageNumbers = (PreferenceEnumerations.PrintPageNumberUserOptions)Singleton<PreferenceManager>.Instance.GetPreferenceValue("PrintPageNumbersUserOptions", "PrintPageNumbersOptions", PreferenceTypes.IntType) == PreferenceEnumerations.PrintPageNumberUserOptions.Print;
             }
         }
 

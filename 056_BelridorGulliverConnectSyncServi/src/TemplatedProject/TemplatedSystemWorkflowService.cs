@@ -133,7 +133,7 @@ namespace Belridor.Gulliver.ConnectSyncService.TemplatedProject
             var templateArtifactVersionDto = await TemplateDownloadService.GetTemplateArtifactAsync(openTemplateRequestDto, templateDto.ProjectDatabaseArtifact.Id, "", new ErrorInformation());
             var associatedTemplateArtifactVersionId = templateArtifactVersionDto.Id;
 
-            // The first step returns NoWorkflow exactly when TemplateVersion has a value, so only
+            // The first step returns Unknown exactly when TemplateVersion has a value, so only
             // systems that already have a template version reach the version comparison.
             if (workflowType == OpenTemplatedSystemWorkflowType.Unknown)
             {
@@ -150,10 +150,10 @@ namespace Belridor.Gulliver.ConnectSyncService.TemplatedProject
 
         /// <summary>
         /// Classifies a system with no template version: local systems, or ones with no original
-        /// project-database artifact href, get CreateVersionAndDownload; cloud systems with that
-        /// href get DownloadButNoCreateTemplateVersion and their reassigned-room notification
+        /// project-database artifact href, get CreateTemplatedSystem; cloud systems with that
+        /// href get OpenTemplatedSystem (downloaded, no template version created) and their reassigned-room notification
         /// cleared. Example: IsLocal false, TemplateVersion null and href set gives
-        /// DownloadButNoCreateTemplateVersion. A system with a TemplateVersion gets NoWorkflow.
+        /// OpenTemplatedSystem. A system with a TemplateVersion gets Unknown.
         /// </summary>
         private static OpenTemplatedSystemWorkflowType CalculateWorkflowTypeWithoutTemplateVersion(TemplatedSystemDTO templatedSystemDTO, bool isLocal)
         {
@@ -163,11 +163,11 @@ namespace Belridor.Gulliver.ConnectSyncService.TemplatedProject
             {
                 if (isLocal || templatedSystemDTO.OriginalProjectDatabaseArtifactVersionHref == null)
                 {
-                    workflowType = OpenTemplatedSystemWorkflowType.CreateVersionAndDownload;
+                    workflowType = OpenTemplatedSystemWorkflowType.CreateTemplatedSystem;
                 }
                 else
                 {
-                    workflowType = OpenTemplatedSystemWorkflowType.DownloadButNoCreateTemplateVersion;
+                    workflowType = OpenTemplatedSystemWorkflowType.OpenTemplatedSystem;
                     ClearReassignedRoomNotification(templatedSystemDTO.AreaId);
                 }
             }
@@ -216,8 +216,8 @@ namespace Belridor.Gulliver.ConnectSyncService.TemplatedProject
 
         /// <summary>
         /// Equal ids mean the system already uses the template's latest artifact version, giving
-        /// WorkflowSameVersion; any difference gives UpgradeOrRevertNoChange. Example:
-        /// TemplateVersion A against latest artifact version B yields UpgradeOrRevertNoChange, and
+        /// OpenTemplatedSystem; any difference gives ApplyUpdateOnTemplatedSystem. Example:
+        /// TemplateVersion A against latest artifact version B yields ApplyUpdateOnTemplatedSystem, and
         /// both ids are logged for diagnosis.
         /// </summary>
         private static OpenTemplatedSystemWorkflowType CalculateTemplatedSystemWorkflowType(TemplatedSystemDTO templateSystemResponseDto, Guid associatedTemplateArtifactVersionId)
@@ -225,14 +225,14 @@ namespace Belridor.Gulliver.ConnectSyncService.TemplatedProject
             OpenTemplatedSystemWorkflowType workflowType;
             if (associatedTemplateArtifactVersionId == templateSystemResponseDto.TemplateVersion) //Latest template version is used, open work package
             {
-                workflowType = OpenTemplatedSystemWorkflowType.WorkflowSameVersion;
+                workflowType = OpenTemplatedSystemWorkflowType.OpenTemplatedSystem;
                 Log.LogInformation("myRoomXC | Templated System: {TemplatedSystemId} has latest template version id: {AssociatedTemplateArtifactVersionId}.", 
                     templateSystemResponseDto.Id, 
                     associatedTemplateArtifactVersionId);
             }
             else
             {
-                workflowType = OpenTemplatedSystemWorkflowType.UpgradeOrRevertNoChange; // Not latest version use
+                workflowType = OpenTemplatedSystemWorkflowType.ApplyUpdateOnTemplatedSystem; // Not latest version use
                 Log.LogInformation("myRoomXC | Templated System: {TemplatedSystemId} artifact version Id:{TemplateVersion} did not match with its associated template latest versionId: {AssociatedTemplateArtifactVersionId}.", 
                     templateSystemResponseDto.Id, 
                     templateSystemResponseDto.TemplateVersion, 

@@ -264,7 +264,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             if (((PreferenceEnumerations.PrintPageNumberUserOptions)Singleton<PreferenceManager>.Instance.GetPreferenceValue(
                     "PrintPageNumbersUserOptions",
                     "PrintPageNumbersOptions",
-                    PreferenceTypes.Boolean)) == PreferenceEnumerations.PrintPageNumberUserOptions.Always)
+                    PreferenceTypes.Boolean)) == PreferenceEnumerations.PrintPageNumberUserOptions.Print)
             {
                 ((ITextReplacementContextAware)reportPage).AddTextReplacement(
                     "{D7}",

@@ -173,8 +173,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         [I18NInformation((int)GeneralLanguageResourceIdApps.DualHvacConnectionWizardText)]
         Dual = 1 << 1,
         // members named by 007, written here; numbers not in the first commit
-        DualSetpoint = 4,
-        SingleSetpointSupport = 8,
         ApparentAndSchedule = 16,
         Requested = 32,
     }
@@ -296,18 +294,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         [I18NInformation((int)GeneralLanguageResourceIdAdvanced.OnlyCool)]
         OnlyCool = 1 << 1,
         // members named by 007, written here; numbers not in the first commit
-        Cool = 4,
-        Heat = 8,
         CoolHeatSplit = 64,
-        HVAC_COOL = 16,
-        HVAC_HEAT = 32,
-        Default = 128,
-        Standard = 256,
         ZoneWithSensor = 512,
         ZoneWithBuiltInSensor = 1024,
         // named by 033, written here; numbers not in the first commit
         InlineOnly = 2048,
-        None = 4096,
         SeparateCoolingZoneGroupPerIEM = 8192,
         SingleZone = 16384,
         SplitZoneOnly = 32768,
@@ -317,8 +308,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         Zone2 = 524288,
         // members named by 047, written here; numbers not in the first commit
         Singles = 0x100000,
-        SplitZoneCool = 0x200000,
-        Undefined = 0x400000
+        SplitZoneCool = 0x200000
     }
 
     /// <summary>

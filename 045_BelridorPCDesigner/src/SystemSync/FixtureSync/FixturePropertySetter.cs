@@ -107,10 +107,10 @@ internal sealed class FixturePropertySetter
             case LoadTypePropertiesType.Fan:
                 SetFanSpecificProperties();
                 break;
-            case LoadTypePropertiesType.HVAC:
+            case LoadTypePropertiesType.HeatingVentilationAirConditioning:
                 SetHvacSpecificProperties();
                 break;
-            case LoadTypePropertiesType.HighVoltage3WireMotorZeroCrossFalse:
+            case LoadTypePropertiesType.HighVoltage3WireMotor:
                 SetHVMotorSpecificProperties();
                 break;
             // For any other properties type no group is applied and only an informational log

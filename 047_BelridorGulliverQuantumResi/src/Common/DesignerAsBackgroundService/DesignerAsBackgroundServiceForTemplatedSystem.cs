@@ -63,10 +63,10 @@ public abstract class DesignerAsBackgroundServiceForTemplatedSystem : DesignerAs
     /// </summary>
     protected string openedSystemFilePath = string.Empty;
     /// <summary>
-    /// Always BelridorConnect; it selects which message processing service handles the open
+    /// Always BackgroundWorkerMode; it selects which message processing service handles the open
     /// workflow.
     /// </summary>
-    protected readonly ApplicationModeType currentApplicationMode = ApplicationModeType.BelridorConnect;
+    protected readonly ApplicationModeType currentApplicationMode = ApplicationModeType.BackgroundWorkerMode;
 
     protected DesignerAsBackgroundServiceForTemplatedSystem(string[] args, IUserManager userManager)
         : base(args, userManager)
@@ -174,14 +174,14 @@ public abstract class DesignerAsBackgroundServiceForTemplatedSystem : DesignerAs
         Log.LogInformation("Background worker | OpenTemplatedSystem workflow type: {WorkflowType}", templateSystemWorkFlow.WorkflowType);
 
         // NoEditDownload is reported as NoProcessorFoundForSystem and an already loaded project as
-        // SystemStateChanged; only the two download-and-load workflows open the system, and any
+        // SystemStateChanged; only the open and apply-update workflows open the system, and any
         // other type fails with no error detail.
         return templateSystemWorkFlow.WorkflowType switch
         {
             OpenTemplatedSystemWorkflowType.NoEditDownload => (false, GetSystemSessionError("NoProcessorFoundForSystem")),
             OpenTemplatedSystemWorkflowType.ProjectLoaded => (false, GetSystemSessionError("SystemStateChanged")),
-            OpenTemplatedSystemWorkflowType.DownloadAndLoad or
-            OpenTemplatedSystemWorkflowType.DownloadAndLoadWithWarningHandling => OpenTemplatedSystemInternal(placeFirstMessageDto, templateSystemWorkFlow),
+            OpenTemplatedSystemWorkflowType.OpenTemplatedSystem or
+            OpenTemplatedSystemWorkflowType.ApplyUpdateOnTemplatedSystem => OpenTemplatedSystemInternal(placeFirstMessageDto, templateSystemWorkFlow),
             _ => (false, null),
         };
     }

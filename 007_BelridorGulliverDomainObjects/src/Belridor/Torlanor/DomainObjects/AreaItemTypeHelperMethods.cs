@@ -206,14 +206,14 @@ namespace Belridor.Gulliver.DomainObjects
             // The value is treated as a flag set, so the test needs every bit of Lighting present
             // rather than equality. Lighting is checked first, so a value carrying both the
             // Lighting and Shade bits returns LightFunctions and never ShadeFunctions.
-            if ((manualControlFunctionType & AreaControlFunctionType.Lighting) == AreaControlFunctionType.Lighting)
+            if ((manualControlFunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction)
             {
                 return AreaItemType.LightFunctions;
             }
 
             // Reached only when the Lighting bits are not all set. A value with neither set of
             // bits falls through to AreaItemType.None.
-            if ((manualControlFunctionType & AreaControlFunctionType.Shade) == AreaControlFunctionType.Shade)
+            if ((manualControlFunctionType & AreaControlFunctionType.ManualShadeFunction) == AreaControlFunctionType.ManualShadeFunction)
             {
                 return AreaItemType.ShadeFunctions;
             }
@@ -532,9 +532,9 @@ namespace Belridor.Gulliver.DomainObjects
             switch (areaItemType)
             {
                 case AreaItemType.LightFunctions:
-                    return AreaControlFunctionType.Lighting;
+                    return AreaControlFunctionType.ManualLightFunction;
                 case AreaItemType.ShadeFunctions:
-                    return AreaControlFunctionType.Shade;
+                    return AreaControlFunctionType.ManualShadeFunction;
                 default:
                     return AreaControlFunctionType.Unknown;
             }

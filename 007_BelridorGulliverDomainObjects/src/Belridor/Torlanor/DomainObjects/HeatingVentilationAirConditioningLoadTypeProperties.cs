@@ -310,7 +310,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public override LoadTypePropertiesType LoadTypePropertiesType
         {
-            get { return LoadTypePropertiesType.HVAC; }
+            get { return LoadTypePropertiesType.HeatingVentilationAirConditioning; }
         }
 
         /// <summary>

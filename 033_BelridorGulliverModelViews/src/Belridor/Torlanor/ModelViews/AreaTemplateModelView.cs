@@ -768,7 +768,7 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         public string ManualLightControlsSummary
         {
-            get { return this.CalculateManualControlsSummary(AreaControlFunctionType.Lights); }
+            get { return this.CalculateManualControlsSummary(AreaControlFunctionType.ManualLightFunction); }
         }
 
         /// <summary>
@@ -776,7 +776,7 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         public string ManualShadeControlsSummary
         {
-            get { return this.CalculateManualControlsSummary(AreaControlFunctionType.Shades); }
+            get { return this.CalculateManualControlsSummary(AreaControlFunctionType.ManualShadeFunction); }
         }
 
         /// <summary>

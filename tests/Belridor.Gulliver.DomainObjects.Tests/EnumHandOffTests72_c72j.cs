@@ -1,0 +1,20 @@
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Xunit;
+
+namespace Belridor.Gulliver.DomainObjects.Tests;
+
+/// <summary>
+/// Issue 72: the function flags the catalogue gives a template button group (036 reads a lights group as
+/// ManualLightFunction) reach the area template's light and shade branches.
+/// </summary>
+public class EnumHandOffTests72_c72j
+{
+    [Fact]
+    public void CatalogueFunctionFlagsReachTheAreaItemBranches()
+    {
+        Assert.Equal(AreaItemType.LightFunctions, AreaItemTypeHelperMethods.GetAreaItemTypeForManualControlFunctionType(
+            AreaControlFunctionType.ManualLightFunction | AreaControlFunctionType.SecuredAccessKeyFunction));
+        Assert.Equal(AreaItemType.ShadeFunctions,
+            AreaItemTypeHelperMethods.GetAreaItemTypeForManualControlFunctionType(AreaControlFunctionType.ManualShadeFunction));
+    }
+}
