@@ -1911,14 +1911,14 @@ namespace Belridor.Gulliver.DomainObjects
 
             switch (changeType)
             {
-                case BelridorListChangedType.ListItemAdded:
+                case BelridorListChangedType.ItemAdded:
                     OnPresetAssignmentAddedOnOnLevelPreset(presetAssignment, itemIndex);
                     break;
 
                 // The removed entry's handler is dropped, and the off entry with the same object
                 // and command group is detached and removed. Double tap loses its entry only when
                 // the product supports double tap.
-                case BelridorListChangedType.ListItemRemoved:
+                case BelridorListChangedType.ItemDeleted:
                     presetAssignment.PropertyChanged -= onLevelPresetAssignment_PropertyChanged;
                     PresetAssignment offLevelPA = OffLevelPreset.GetPresetAssignment(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup);
                     if (offLevelPA != null)
@@ -1939,7 +1939,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                 // Each of off and double tap has the assignment moved only when it does not
                 // already hold that object and command group.
-                case BelridorListChangedType.ListItemMoved:
+                case BelridorListChangedType.ItemMoved:
                     if (OffLevelPreset.ContainsAssignableObject(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup) == false)
                     {
                         OffLevelPreset.MovePresetAssignment(itemIndex, presetAssignment);
@@ -2056,12 +2056,12 @@ namespace Belridor.Gulliver.DomainObjects
             }
             switch (e.ChangeType)
             {
-                case BelridorListChangedType.ListItemAdded:
+                case BelridorListChangedType.ItemAdded:
                     OnPresetAssignmentAddedOnPressOffPreset(offLevelPresetAssignment, e.ItemIndex);
                     break;
                 // Removing an off entry removes the press-on entry for the same object and group.
                 // Double tap loses its entry only when the product supports double tap.
-                case BelridorListChangedType.ListItemRemoved:
+                case BelridorListChangedType.ItemDeleted:
                     offLevelPresetAssignment.PropertyChanged -= offLevelPresetAssignment_PropertyChanged;
                     PresetAssignment onLevelPresetAssignment = OnLevelPreset.GetPresetAssignment(offLevelPresetAssignment.AssignableObject, offLevelPresetAssignment.AssignmentCommandGroup);
                     if (onLevelPresetAssignment != null)
@@ -2077,7 +2077,7 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                     }
                     break;
-                case BelridorListChangedType.ListItemMoved:
+                case BelridorListChangedType.ItemMoved:
                     if (OnLevelPreset.ContainsAssignableObject(offLevelPresetAssignment.AssignableObject, offLevelPresetAssignment.AssignmentCommandGroup) == false)
                     {
                         OnLevelPreset.MovePresetAssignment(e.ItemIndex, offLevelPresetAssignment);
@@ -2174,16 +2174,16 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 switch (e.ChangeType)
                 {
-                    case BelridorListChangedType.ListItemAdded:
+                    case BelridorListChangedType.ItemAdded:
                         AssignmentCommandType commandtype = Singleton<DefaultAssignableObjectValues>.Instance.GetDefaultCommandType(doubleTapPresetAssignment.AssignmentCommandGroup);
                         OnLevelPreset.AddNewPresetAssignment(e.ItemIndex, doubleTapPresetAssignment.AssignableObject, commandtype);
                         OffLevelPreset.AddNewPresetAssignment(e.ItemIndex, doubleTapPresetAssignment.AssignableObject, commandtype);
                         break;
-                    case BelridorListChangedType.ListItemRemoved:
+                    case BelridorListChangedType.ItemDeleted:
                         OnLevelPreset.RemovePresetAssignment(doubleTapPresetAssignment.AssignableObject, doubleTapPresetAssignment.AssignmentCommandGroup);
                         OffLevelPreset.RemovePresetAssignment(doubleTapPresetAssignment.AssignableObject, doubleTapPresetAssignment.AssignmentCommandGroup);
                         break;
-                    case BelridorListChangedType.ListItemMoved:
+                    case BelridorListChangedType.ItemMoved:
                         OnLevelPreset.MovePresetAssignment(e.ItemIndex, doubleTapPresetAssignment);
                         OffLevelPreset.MovePresetAssignment(e.ItemIndex, doubleTapPresetAssignment);
                         break;
@@ -2196,7 +2196,7 @@ namespace Belridor.Gulliver.DomainObjects
                 AssignmentCommandType commandtype = Singleton<DefaultAssignableObjectValues>.Instance.GetDefaultCommandType(doubleTapPresetAssignment.AssignmentCommandGroup);
                 switch (e.ChangeType)
                 {
-                    case BelridorListChangedType.ListItemRemoved:
+                    case BelridorListChangedType.ItemDeleted:
                         if (OnLevelPreset.ContainsAssignableObject(doubleTapPresetAssignment.AssignableObject, doubleTapPresetAssignment.AssignmentCommandGroup))
                         {
                             OnLevelPreset.RemovePresetAssignment(doubleTapPresetAssignment.AssignableObject, doubleTapPresetAssignment.AssignmentCommandGroup);

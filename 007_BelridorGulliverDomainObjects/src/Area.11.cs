@@ -706,7 +706,7 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
                 return LoadNameHelper.GetFirstAvailableLoadName(this, baseName);
 
             case ObjectType.HotelRelayAddressableSwitchLeg:
-            case ObjectType.AddressableSwitchLeg:
+            case ObjectType.SwitchLeg:
 
                 return ChildSwitchLegs.GenerateNextObjectNameInList(baseName);
 

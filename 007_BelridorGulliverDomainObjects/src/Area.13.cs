@@ -237,7 +237,7 @@ namespace Belridor.Gulliver.DomainObjects
             switch (childObjectType)
             {
                 case ObjectType.VehicleOccupancySensor:
-                case ObjectType.SensorBase:
+                case ObjectType.Sensor:
                     // Sensor and vehicle occupancy sensor share this path, and the list decides
                     // the concrete sensor from modelInfo.
                     var sensors = ChildSensors.InsertNew(index, modelInfo);
@@ -484,7 +484,7 @@ namespace Belridor.Gulliver.DomainObjects
                     Project.Fetch().UpdatePoEWarnings();
                     return enclosure;
                 case ObjectType.VehicleOccupancySensor:
-                case ObjectType.SensorBase:
+                case ObjectType.Sensor:
                     // Both sensor object types go through the same named insert, and the model
                     // information decides the concrete sensor.
                     var sensor = ChildSensors.InsertNew(index, name, modelInfo);

@@ -371,7 +371,7 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
 
                 break;
 
-            case ObjectType.SensorDevice:
+            case ObjectType.Sensor:
             case ObjectType.BaseballSensorDevice:
             case ObjectType.NonPendant_Sensor_SU:
                 {
@@ -400,7 +400,7 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
 
                     // Baseball sensor devices are excluded, so only the other two sensor types
                     // bring associated devices and the door along.
-                    if (child.ObjectType == ObjectType.SensorDevice || child.ObjectType == ObjectType.NonPendant_Sensor_SU)
+                    if (child.ObjectType == ObjectType.Sensor || child.ObjectType == ObjectType.NonPendant_Sensor_SU)
                     {
                         this.MoveAssociatedDeviceWithSensor(sensorToAdd as Sensor, associatedDoorOfSensor);
                     }
@@ -551,7 +551,7 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
                     break;
                 }
 
-            case ObjectType.ControlStationSwitchButton:
+            case ObjectType.ControlStationDevice:
             case ObjectType.ControlStationSunnataMask:
             case ObjectType.CustomNonPendantSwitchButton:
             case ObjectType.CustomPendantSwitchButton:

@@ -696,11 +696,11 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 areaItems = new List<AreaItemType> { AreaItemType.Partitioning };
             }
-            else if (sensorType == SensorTypes.OccupancyDaylight)
+            else if (sensorType == SensorTypes.OccDaylightSensor)
             {
                 areaItems = new List<AreaItemType> { AreaItemType.Occupancy, AreaItemType.Vacancy, AreaItemType.OccVacAdvancedSettings, AreaItemType.SecuredAccessOptions, AreaItemType.Daylight };
             }
-            else if (sensorType == SensorTypes.VacancyDaylight)
+            else if (sensorType == SensorTypes.VacDaylightSensor)
             {
                 areaItems = new List<AreaItemType> { AreaItemType.Vacancy, AreaItemType.OccVacAdvancedSettings, AreaItemType.Daylight };
             }

@@ -209,7 +209,7 @@ namespace Belridor.Gulliver.DomainObjects
                         areaItemsToValidate.AddRange(GetAreaItemToValidateForSensor(enclosureDevice.ModelInfo.SensorInfoList.First().SensorTypes));
                     }
 
-                    if (enclosureDevice.DeviceFamilyType == DeviceFamily.RepeaterDevice)
+                    if (enclosureDevice.DeviceFamilyType == DeviceFamily.Repeater)
                     {
                         areaItemsToValidate.Add(AreaItemType.CCI);
                     }

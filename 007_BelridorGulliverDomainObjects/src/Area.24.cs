@@ -115,7 +115,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.AssignedTimeclockAssignableObject:
                     TimeclockAssignableObjectAssociations.LoadItem((TimeclockAssignableObjectAssociation)itemToAssign);
                     break;
-                case ObjectType.AssignedIntegrationPort:
+                case ObjectType.IntegrationPortAreaAssociation:
                     IntegrationPortAreaAssociations.LoadItem((IntegrationPortAreaAssociation)itemToAssign);
                     break;
                 case ObjectType.TouchScreenAreaInterfaceAssociation:
@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.DomainObjects
                     break;
                 // A shade group is accepted both as an associated item here and as a child in
                 // LoadChildInternal, and both paths put it into ChildShadeGroups.
-                case ObjectType.LightingShadeGroup:
+                case ObjectType.ShadeGroup:
                     ChildShadeGroups.LoadItem((ShadeGroup)itemToAssign);
                     break;
                 // Reading GeneratedAreaTemplates here triggers its lazy fetch the first time, so
@@ -138,19 +138,19 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.SpaceTypeAreaAssociation:
                     SpaceTypeAreaAssociations.LoadItem((SpaceTypeAreaAssociation)itemToAssign);
                     break;
-                case ObjectType.AssignedLink:
+                case ObjectType.Link:
                     AssignedLinks.LoadItem((Link)itemToAssign);
                     break;
                 case ObjectType.AreaGroupAreaAssociation:
                     AssignedAreaGroupAreaAssociations.LoadItem((AreaGroupAreaAssociation)itemToAssign);
                     break;
-                case ObjectType.AssignedRFIArea:
+                case ObjectType.ContextRFIAssociation:
                     AssignedRFIAreaAssociations.LoadItem((ContextRFIAssociation)itemToAssign);
                     break;
                 case ObjectType.RemoteAreaDomainObjectAssociation:
                     RemoteDomainObjectAssociations.LoadItem((RemoteAreaDomainObjectAssociation)itemToAssign);
                     break;
-                case ObjectType.AssiginedRentableSpaceAreaAssociation:
+                case ObjectType.RentableSpaceAreaAssociation:
                     AssignedRentableSpaceAreaAssociations.LoadItem((RentableSpaceAreaAssociation)itemToAssign);
                     break;
                 default:
@@ -213,7 +213,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.PartitionWall:
                     ChildPartitionWalls.LoadItem((PartitionWall)child);
                     break;
-                case ObjectType.LightingShadeGroup:
+                case ObjectType.ShadeGroup:
                     ChildShadeGroups.LoadItem((ShadeGroup)child);
                     break;
                 case ObjectType.ProcessorSystem:
@@ -233,10 +233,10 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.SensorSettings:
                     SensorSettingsSingleChild.Set((SensorSettings)child);
                     break;
-                case ObjectType.AreaDaylightingSetPointLevels:
+                case ObjectType.DaylightingSetPointLevelAssignment:
                     ChildDaylightingSetPointLevelAssignments.LoadItem((DaylightingSetPointLevelAssignment)child);
                     break;
-                case ObjectType.AreaHyperionSettings:
+                case ObjectType.HyperionSettings:
                     // Hyperion settings are handed to the settings object's own LoadChildInternal
                     // rather than stored in a collection on the area.
                     AreaHyperionSettings.LoadChildInternal((AreaHyperionSettings)child);

@@ -61,12 +61,12 @@ namespace Belridor.Gulliver.DomainObjects
             hierarchyLevel = (byte)reader.GetByte("HierarchyLevel");
             userUniqueId = reader.GetNotNullString("UserUniqueID");
 
-            // ParentType decides which fetch function will later resolve ParentID: AreaView goes
+            // ParentType decides which fetch function will later resolve ParentID: Domain goes
             // through Domain.Fetch, Processor through ProcessorSystem.Fetch, and Area through this
             // class's own Fetch. Any other value leaves belridorParent unassigned by this switch.
             switch((ObjectType)reader.GetByte("ParentType"))
             {
-                case ObjectType.AreaView:
+                case ObjectType.Domain:
                     belridorParent = new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(reader.GetUInt32("ParentID"), Domain.Fetch);
                     break;
 

@@ -178,7 +178,7 @@ namespace Belridor.Gulliver.DomainObjects
             bool isValid = area.GetSwitchLegs()
                 .Where(swl => !swl.LoadType.IsShadeLoadType() && swl.ZonableControllerAssignedTo?.CommunicationsMasterDevice != null)
                 .Select(swl => swl.ZonableControllerAssignedTo.CommunicationsMasterDevice)
-                .Any(d => d.DeviceFamilyType == DeviceFamily.HomeControl || (d.LinkToCommunicationsMasterDevice != null && (d.LinkToCommunicationsMasterDevice.LinkInfo.LinkType == LinkType.Homeworks_QS_Zone_Link || d.LinkToCommunicationsMasterDevice.LinkInfo.LinkType == LinkType.QS_Zone_Link || d.LinkToCommunicationsMasterDevice.LinkInfo.LinkType == LinkType.QSWirelessLink || d.LinkToCommunicationsMasterDevice.LinkInfo.LinkType == LinkType.ThreeDQSWLink))) || IsAnySmartLampConnectedToProcessor(area);
+                .Any(d => d.DeviceFamilyType == DeviceFamily.HomeControl || (d.LinkToCommunicationsMasterDevice != null && (d.LinkToCommunicationsMasterDevice.LinkInfo.LinkType == LinkType.HomeworksQS || d.LinkToCommunicationsMasterDevice.LinkInfo.LinkType == LinkType.QS_Zone_Link || d.LinkToCommunicationsMasterDevice.LinkInfo.LinkType == LinkType.QSWirelessLink || d.LinkToCommunicationsMasterDevice.LinkInfo.LinkType == LinkType.ThreeDQSWLink))) || IsAnySmartLampConnectedToProcessor(area);
             return new List<AreaItemValidationState>()
             {
                 new AreaItemValidationState(AreaItemType.LightsAutoOff, AreaItemType.AfterHours, isValid),
@@ -525,7 +525,7 @@ namespace Belridor.Gulliver.DomainObjects
                         isValid = GetAllShadeSwitchLegs(area).Any(shadeSWL => shadeSWL.ShadeCommunicationType.IsManualShade());
                         break;
                     case AreaItemType.AlenaDrapery:
-                        isValid = GetAllShadeSwitchLegs(area).Any(shadeSWL => shadeSWL.ShadeType.GetShadeGroupTypeForShadeType() == ShadeGroupType.AlenaDraperyShade);
+                        isValid = GetAllShadeSwitchLegs(area).Any(shadeSWL => shadeSWL.ShadeType.GetShadeGroupTypeForShadeType() == ShadeGroupType.AlenaDrapery);
                         break;
                     case AreaItemType.Shades:
                         isValid = GetAllShadeSwitchLegs(area).Any(shadeSWL => shadeSWL.ShadeCommunicationType.IsMotorizedShade());
@@ -681,7 +681,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // Requires an owned link in the root area that is neither a
                         // Homeworks_QS_Zone_Link nor a MyRoom link and whose owner node's parent
                         // is a Processor.
-                        bool isValidLink = area.RootAreaParent.ObservableLinks.Where(link => !link.LinkInfo.LinkType.IsOwnerLess() && link.LinkInfo.LinkType != LinkType.Homeworks_QS_Zone_Link && !link.LinkInfo.LinkType.IsMyRoomLink()).Any(link => link.GetOwnerLinkNode().BelridorParent is Processor);
+                        bool isValidLink = area.RootAreaParent.ObservableLinks.Where(link => !link.LinkInfo.LinkType.IsOwnerLess() && link.LinkInfo.LinkType != LinkType.HomeworksQS && !link.LinkInfo.LinkType.IsMyRoomLink()).Any(link => link.GetOwnerLinkNode().BelridorParent is Processor);
                         if (isValidLink)
                         {
                             isValid = true;
@@ -1556,7 +1556,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public bool IsValidButtonGroupForFunction(ButtonGroup buttonGroup, DomainDeviceBase parentDevice)
         {
-            return (buttonGroup.LogicalButtonTypes == LogicalButtonTypes.PhysicalButton
+            return (buttonGroup.LogicalButtonTypes == LogicalButtonTypes.Physical
                 && (parentDevice is EnclosureDevice || (parentDevice.DeviceFamilyType != DeviceFamily.HomeControl || !buttonGroup.IsShadeColumn
                         || buttonGroup.ButtonGroupNumber <= ((ControlStation)parentDevice.BelridorParent).ShadeGroupCount)));
         }

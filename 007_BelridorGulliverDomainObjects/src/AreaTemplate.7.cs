@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // that IsZoneToggle reports (those ids get their own sentences below), and its id
                 // is not 168.
                 string[] controlFunctions = this.ChildManualControlTemplateSettings
-                    .Where(p => p.ControlType == ManualControlType.Wall && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction && !IsZoneToggle(p.StandAloneQSTemplateButtonGroupInfo.Id) && SupportSOOText(p))
+                    .Where(p => p.ControlType == ManualControlType.WallControl && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction && !IsZoneToggle(p.StandAloneQSTemplateButtonGroupInfo.Id) && SupportSOOText(p))
                     .Select(manualControlTemplateSetting => manualControlTemplateSetting.StandAloneQSTemplateButtonGroupInfo.GetDescription(locale))
                     .ToArray();
 
@@ -47,20 +47,20 @@ namespace Belridor.Gulliver.DomainObjects
                 controlFunctionSummaryString = FormatSummaryForControls(I18NStringKey.ReportContentManualControlWallLightingForAllFunctions, controlFunctions, locale);
 
                 // Add the dark return description for the wall control button group 60, otherwise for the group 2
-                if (this.ChildManualControlTemplateSettings.Any(p => p.ControlType == ManualControlType.Wall && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction && p.StandAloneQSTemplateButtonGroupInfo.Id == 60u))
+                if (this.ChildManualControlTemplateSettings.Any(p => p.ControlType == ManualControlType.WallControl && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction && p.StandAloneQSTemplateButtonGroupInfo.Id == 60u))
                 {
                     // Group 60 takes precedence over group 2, so only one dark return sentence is
                     // ever added. No space is inserted before it, unlike the sentences that
                     // follow.
                     controlFunctionSummaryString += BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.MC_ManuWallOceButtonDarkReturn, locale);
                 }
-                else if (this.ChildManualControlTemplateSettings.Any(p => p.ControlType == ManualControlType.Wall && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction && p.StandAloneQSTemplateButtonGroupInfo.Id == 2u))
+                else if (this.ChildManualControlTemplateSettings.Any(p => p.ControlType == ManualControlType.WallControl && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction && p.StandAloneQSTemplateButtonGroupInfo.Id == 2u))
                 {
                     controlFunctionSummaryString += BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.MC_ManuWallOption5ButtonDarkReturn, locale);
                 }
 
                 // Determine whether one of the wall control button groups 161, 163 or 164 is present.
-                if (this.ChildManualControlTemplateSettings.Any(p => p.ControlType == ManualControlType.Wall && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction && (p.StandAloneQSTemplateButtonGroupInfo.Id == 161u || p.StandAloneQSTemplateButtonGroupInfo.Id == 163u || p.StandAloneQSTemplateButtonGroupInfo.Id == 164u)))
+                if (this.ChildManualControlTemplateSettings.Any(p => p.ControlType == ManualControlType.WallControl && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction && (p.StandAloneQSTemplateButtonGroupInfo.Id == 161u || p.StandAloneQSTemplateButtonGroupInfo.Id == 163u || p.StandAloneQSTemplateButtonGroupInfo.Id == 164u)))
                 {
                     // Adds a space only when text already exists, so the result never starts with
                     // a space. Example: if no functions are listed and only group 163 is present,
@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
 
                 // Determine whether one of the wall control button groups 162, 165 or 166 is present.
-                if (this.ChildManualControlTemplateSettings.Any(p => p.ControlType == ManualControlType.Wall && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction && (p.StandAloneQSTemplateButtonGroupInfo.Id == 162u || p.StandAloneQSTemplateButtonGroupInfo.Id == 165u || p.StandAloneQSTemplateButtonGroupInfo.Id == 166u)))
+                if (this.ChildManualControlTemplateSettings.Any(p => p.ControlType == ManualControlType.WallControl && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction && (p.StandAloneQSTemplateButtonGroupInfo.Id == 162u || p.StandAloneQSTemplateButtonGroupInfo.Id == 165u || p.StandAloneQSTemplateButtonGroupInfo.Id == 166u)))
                 {
                     // This check is independent of the one above, so the four-button and
                     // three-button sentences can both appear, in that order.
@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
 
                 // Determine whether the wall control button group 168 is present.
-                if (this.ChildManualControlTemplateSettings.Any(p => p.ControlType == ManualControlType.Wall && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction && p.StandAloneQSTemplateButtonGroupInfo.Id == 168u))
+                if (this.ChildManualControlTemplateSettings.Any(p => p.ControlType == ManualControlType.WallControl && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction && p.StandAloneQSTemplateButtonGroupInfo.Id == 168u))
                 {
                     // Group 168 is dropped from the listed functions by SupportSOOText, so this
                     // sentence is the only place it shows up in the wall lighting summary.
@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
 
                 // Determine whether the wall control button group 174 or 175 is present.
-                if (this.ChildManualControlTemplateSettings.Any(p => p.ControlType == ManualControlType.Wall && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction && (p.StandAloneQSTemplateButtonGroupInfo.Id == 174u || p.StandAloneQSTemplateButtonGroupInfo.Id == 175u)))
+                if (this.ChildManualControlTemplateSettings.Any(p => p.ControlType == ManualControlType.WallControl && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction && (p.StandAloneQSTemplateButtonGroupInfo.Id == 174u || p.StandAloneQSTemplateButtonGroupInfo.Id == 175u)))
                 {
                     controlFunctionSummaryString += controlFunctionSummaryString.Length > 0 ? " " : "";
                     // Groups 174 and 175 are excluded from the list by IsZoneToggle and are
@@ -150,7 +150,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // The shading filter excludes no ids, so every wall control whose FunctionType has
                 // the Shading bit is listed by its description.
                 string[] controlFunctions = this.ChildManualControlTemplateSettings
-                    .Where(p => p.ControlType == ManualControlType.Wall && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualShadeFunction) == AreaControlFunctionType.ManualShadeFunction)
+                    .Where(p => p.ControlType == ManualControlType.WallControl && (p.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualShadeFunction) == AreaControlFunctionType.ManualShadeFunction)
                     .Select(manualControlTemplateSetting => manualControlTemplateSetting.StandAloneQSTemplateButtonGroupInfo.GetDescription(locale))
                     .ToArray();
                 // Wall and remote summaries for both lighting and shading all use this same

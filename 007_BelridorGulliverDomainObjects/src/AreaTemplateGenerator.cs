@@ -344,10 +344,10 @@ namespace Belridor.Gulliver.DomainObjects
                 // Add Wall Station template if it's a WallStation device and not already present
                 if (isWallStationType &&
                     !areaTemplateToGenerate.ObservableManualControlTemplateSettings
-                        .Any(manualCtrlSetting => manualCtrlSetting.ControlType == ManualControlType.WallStation &&
+                        .Any(manualCtrlSetting => manualCtrlSetting.ControlType == ManualControlType.WallControl &&
                                                   manualCtrlSetting.StandAloneQSTemplateButtonGroupInfo == buttonGroupInfo))
                 {
-                    areaTemplateToGenerate.AddNewManualControlTemplateSetting(ManualControlType.WallStation, buttonGroupInfo);
+                    areaTemplateToGenerate.AddNewManualControlTemplateSetting(ManualControlType.WallControl, buttonGroupInfo);
                 }
 
                 // Add Touchscreen template if it's a VT type and not already present

@@ -239,7 +239,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.ControlStation:
                 case ObjectType.RemoteUnit:
                 case ObjectType.RepeaterUnit:
-                case ObjectType.PowPakLink:
+                case ObjectType.ControlStationDevice:
                     {
                         this.SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, ControlStationDevice.Fetch));
                     }

@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.ControlStation: 
                 case ObjectType.RemoteUnit:
                 case ObjectType.RepeaterUnit:
-                case ObjectType.PowPakLink:
+                case ObjectType.ControlStationDevice:
                     this.OwnerOfTheList = ControlStationDevice.Fetch(parentId);
                     break;
                 case ObjectType.Processor:

@@ -39,16 +39,16 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // A move reports the item with its new position in ItemIndex and its previous
                     // position in OldIndex. Change types that have no case here are ignored.
-                    case BelridorListChangedType.MovedDown:
+                    case BelridorListChangedType.ItemMoved:
                         collectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Move, e.ObjectAffected, e.ItemIndex, e.OldIndex));
                         break;
-                    case BelridorListChangedType.ObjectAdded:
+                    case BelridorListChangedType.ItemAdded:
                         collectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, e.ObjectAffected, e.ItemIndex));
                         break;
                     case BelridorListChangedType.ObjectDeleted:
                         collectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, e.ObjectAffected, e.ItemIndex));
                         break;
-                    case BelridorListChangedType.ListReset:
+                    case BelridorListChangedType.Reset:
                         collectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
                         break;
                 }

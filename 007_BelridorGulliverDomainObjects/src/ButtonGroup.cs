@@ -1359,7 +1359,7 @@ namespace Belridor.Gulliver.DomainObjects
                     this.SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, Processor.FetchProcessor));
                     break;
 
-                case ObjectType.WallBoxSensor:
+                case ObjectType.Sensor:
                 case ObjectType.ExteriorSensor:
                     this.SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, Sensor.Fetch));
                     break;

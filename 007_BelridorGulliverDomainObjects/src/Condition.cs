@@ -933,7 +933,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.ShadeGroup:
                     this.firstOperandObject = ShadeGroup.Fetch(firstOperandObjectID);
                     break;
-                case ObjectType.SequenceOfOperation:
+                case ObjectType.Sequence:
                 case ObjectType.SequenceOfActions:
                     this.firstOperandObject = Sequence.Fetch(firstOperandObjectID);
                     break;
@@ -1165,7 +1165,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         private void UpdateRuntimePropertyForCondition(uint secondOperand)
         {
-            // Example: a second operand equal to IsRunning sets SequenceState. Any value outside
+            // Example: a second operand equal to Running sets SequenceState. Any value outside
             // the three run states sets CurrentScene, and that value is then read as a scene id.
             if (this.conditionType.Equals(ConditionType.Sequences))
             {
@@ -1173,9 +1173,9 @@ namespace Belridor.Gulliver.DomainObjects
 
                 switch (sequenceState)
                 {
-                    case SequenceState.IsReadyToActivate:
-                    case SequenceState.IsRunning:
-                    case SequenceState.IsExiting:
+                    case SequenceState.Stopped:
+                    case SequenceState.Paused:
+                    case SequenceState.Running:
                         this.firstOperandProperty = RuntimePropertyNumberEnum.SequenceState;
                         break;
 

@@ -219,7 +219,7 @@ namespace Belridor.Gulliver.DomainObjects
             runtimePropertyList = new List<RuntimePropertyNumberEnum>() { RuntimePropertyNumberEnum.TimeClockEvent_EvaluationOperator };
             conditionPropertiesDictionary.Add(conditionAndObjectType, runtimePropertyList);
             
-            conditionAndObjectType = new ConditionAndObjectType(ConditionType.Sequences, ObjectType.Sequences);
+            conditionAndObjectType = new ConditionAndObjectType(ConditionType.Sequences, ObjectType.Sequence);
             // Sequences lists two properties, Sequences_State and Sequence_State, and each has its
             // own Equal/NotEqual entry in the operator table.
             runtimePropertyList = new List<RuntimePropertyNumberEnum>() { RuntimePropertyNumberEnum.Sequences_State, RuntimePropertyNumberEnum.Sequence_State};

@@ -154,7 +154,7 @@ namespace Belridor.Gulliver.DomainObjects
 				{
 					// Finds the owning end of an assigned thermostat-from-station link, then adds
 					// that link's non-owner nodes, which are the far ends of the link.
-					LinkNode linkNode = controlStation.ObservableControlStationDevices[0].ChildLinkNodes.FirstOrDefault((ln) => ln.LinkNodeInfo.IsLinkOwner && ln.LinkAssignedTo != null && ln.LinkType == LinkType.ThermostatFromStation);
+					LinkNode linkNode = controlStation.ObservableControlStationDevices[0].ChildLinkNodes.FirstOrDefault((ln) => ln.LinkNodeInfo.IsLinkOwner && ln.LinkAssignedTo != null && ln.LinkType == LinkType.Thermostat);
 					if (linkNode != null)
 					{
 						list.AddRange(linkNode.LinkAssignedTo.GetAssignedLinkNodes().Where((ln) => !ln.LinkNodeInfo.IsLinkOwner));

@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return GetShadeZoneConnections((ShadeZone)domainObject);
                 case Infrastructure.DomainObjectFramework.ObjectType.SwitchLeg:
                     return GetSwitchLegConnections((SwitchLeg)domainObject);
-                case Infrastructure.DomainObjectFramework.ObjectType.NonPulseShadeSwitchLeg:
+                case Infrastructure.DomainObjectFramework.ObjectType.ShadeSwitchLeg:
                 case Infrastructure.DomainObjectFramework.ObjectType.PulseShadeSwitchLeg:
                     return GetShadeSwitchLegConnections((ShadeSwitchLeg)domainObject);
                 case Infrastructure.DomainObjectFramework.ObjectType.SwitchLegGroup:

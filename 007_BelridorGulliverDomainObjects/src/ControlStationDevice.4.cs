@@ -343,7 +343,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     foreach (Sensor childSensor in ObservableSensorConnections
                         .Select(sc => sc.ObservableAssignedSensors
-                            .Where(sensor => (sensor.SensorInfo.SensorTypes & SensorTypes.WallStationPartition) == SensorTypes.WallStationPartition).FirstOrDefault())
+                            .Where(sensor => (sensor.SensorInfo.SensorTypes & SensorTypes.Partition) == SensorTypes.Partition).FirstOrDefault())
                         .Where(s => s != null))
                     {
                         // Dictionary.Add throws if two partition sensors report the same

@@ -414,7 +414,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             if (this.DeviceClassType == deviceClass)
             {
-                LinkNode thermostatLinkNode = ObservableLinkNodes.FirstOrDefault(linknode => linknode.LinkType == LinkType.ThermostatRPB);
+                LinkNode thermostatLinkNode = ObservableLinkNodes.FirstOrDefault(linknode => linknode.LinkType == LinkType.Thermostat);
 
                 if (thermostatLinkNode != null)
                 {
@@ -823,7 +823,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                     engravingMembers.LoadItem((EngravingPosition)child);
                     break;
-                case ObjectType.OccupancySensor0To10V:
+                case ObjectType.Sensor:
                 case ObjectType.SelectableTemperatureFanSpeedSensor3:
                 case ObjectType.SelectableTemperatureFanSpeedSensor5:
                     // The three sensor object types all load into ChildSensors.

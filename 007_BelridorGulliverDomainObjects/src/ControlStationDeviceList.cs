@@ -85,7 +85,7 @@ internal class ControlStationDeviceList : DomainObjectListBase<ControlStationDev
         // If the cache has already loaded these children, the list is built from memory. Otherwise
         // the database is queried, but only for a station that has been saved; a new station keeps
         // an empty list.
-        if(getAllResult.ChildrenCacheStatus != ObjectTypeLoadStatus.NotLoaded)
+        if(getAllResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
         {
             CreateListFromMemory(getAllResult, ControlStationDevice.AvailableControlStationDeviceTypes.ToArray(), true);
         }

@@ -78,9 +78,9 @@ internal class ControlStationList : DomainObjectListBase<ControlStation, Area>
         //check for cache status before querying Data Base
         CacheGetAllChildrenResult children = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.ControlStation);
 
-        // Any cache status other than NotLoaded is treated as final, so the database is not
+        // Any cache status other than AllObjectsNotLoaded is treated as final, so the database is not
         // queried even when the cache holds no stations for this area.
-        if (children.ChildrenCacheStatus != ObjectTypeLoadStatus.NotLoaded)
+        if (children.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
         {
 
             // the dependent objects are loaded from the cache if the cache is loaded 

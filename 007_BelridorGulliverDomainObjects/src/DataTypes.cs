@@ -879,9 +879,6 @@ namespace Belridor.Gulliver.DomainObjects
     {
         Static,
         Custom,
-        // named by 020 (the floor plan), written here; numbers not in the first commit
-        CustomImage = 2,
-        StaticImage = 3,
     }
 
     public enum CanvasImageType
@@ -928,11 +925,6 @@ namespace Belridor.Gulliver.DomainObjects
         None,
         ParentArea,
         Custom,
-        // named by 047 (the quotes and the cloud quote data), written here; numbers not in the first commit
-        Area = 3,
-        AreaGroup = 4,
-        // members named by 047, written here; numbers not in the first commit
-        CustomGroup = 5
     }
 
     /// <summary>

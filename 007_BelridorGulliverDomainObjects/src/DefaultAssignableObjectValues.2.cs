@@ -687,7 +687,7 @@ namespace Belridor.Gulliver.DomainObjects {
         /// </summary>
         private int GetFadeFighterStageDeafultValue(ShadeType shadeType) {
             int fadeFighterStageIndex = 1;
-            if (shadeType == ShadeType.Venetian || shadeType == ShadeType.WaveVenetian) {
+            if (shadeType == ShadeType.VenetianBlinds || shadeType == ShadeType.WaveVenetian) {
                 fadeFighterStageIndex = 3;
             }
             return fadeFighterStageIndex;

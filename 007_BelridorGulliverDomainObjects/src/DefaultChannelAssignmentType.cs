@@ -25,8 +25,6 @@ namespace Belridor.Gulliver.DomainObjects
         /// Contains the type of first default
         /// </summary>
         FirstDefaultChannelAssignment,
-        // members named by 047, written here; numbers not in the first commit
-        Random = 5
     }
 
 }

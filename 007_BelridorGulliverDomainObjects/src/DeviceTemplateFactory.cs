@@ -214,52 +214,52 @@ namespace Belridor.Gulliver.DomainObjects
             // template's Create method.
             switch (modelInfo.TemplateType)
             {
-                case TemplateType.QsGraphical:
+                case TemplateType.QSGDeviceTemplate:
                     template = GetTemplateForQSG(templateParameters);
                     break;
-                case TemplateType.Pico:
+                case TemplateType.PicoDeviceTemplate:
                     template = GetTemplateForPico(templateParameters);
                     break;
-                case TemplateType.Sensor:
+                case TemplateType.SensorDeviceTemplate:
                     template = GetTemplateForSensor(templateParameters);
                     break;
-                case TemplateType.Keypad:
+                case TemplateType.KeypadDeviceTemplate:
                     template = GetTemplateForKeypads(templateParameters);
                     break;
-                case TemplateType.Backlight:
+                case TemplateType.BacklightDeviceTemplate:
                     template = GetTemplateForBacklightDevice(templateParameters);
                     break;
-                case TemplateType.ColorablePart:
+                case TemplateType.ColorablePartDeviceTemplate:
                     template = GetTemplateForColorablePartDevice(templateParameters);
                     break;
-                case TemplateType.Color:
+                case TemplateType.ColorDeviceTemplate:
                     template = GetTemplateForColorDevice(templateParameters);
                     break;
-                case TemplateType.KeypadOnKeyswitch:
+                case TemplateType.KeyswitchDeviceTemplate:
                     template = GetTemplateForKeyswitch(templateParameters);
                     break;
-                case TemplateType.ExternalPowerSupplyDevice:
+                case TemplateType.ExternalPowerSupplyDeviceTemplate:
                     template = GetTemplateForExternalPowerSupplyDevices(templateParameters);
                     break;
-                case TemplateType.PowerPanel:
+                case TemplateType.PowerPanelDeviceTemplate:
                     template = GetTemplateForPowerPanelDevice(templateParameters);
                     break;
-                case TemplateType.Hardware:
+                case TemplateType.HardwareDeviceTemplate:
                     template = GetTemplateForHardwareDevice(templateParameters);
                     break;
-                case TemplateType.PowerPack:
+                case TemplateType.PowerPackDeviceTemplate:
                     template = GetTemplateForPowerPackDevice(templateParameters);
                     break;
-                case TemplateType.QsPanelModule:
+                case TemplateType.QSPanelDeviceTemplate:
                     template = GetTemplateForQSPanelDevice(templateParameters);
                     break;
-                case TemplateType.ThirdPartyPanelModule:
+                case TemplateType.ThirdPartyPanelDeviceTemplate:
                     template = GetTemplateForThirdPartyPanelDevice(templateParameters);
                     break;
-                case TemplateType.CustomControl:
+                case TemplateType.CustomControlTemplate:
                     template = GetTemplateForCustomControlDevice(templateParameters);
                     break;
-                case TemplateType.ColorableAssembly:
+                case TemplateType.EnclosureColorDeviceTemplate:
                     // Only this case calls the template's Create directly instead of going through
                     // a private helper.
                     template = EnclosureColorDeviceTemplate.Create(templateParameters, this.Project);

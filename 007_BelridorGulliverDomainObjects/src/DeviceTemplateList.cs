@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Only templates that are not user defined and are of type CustomControllableDevice
             // get a numeric name; all others keep their name.
-            if (!template.IsUserDefined && template.GetParameters().TemplateType == TemplateType.CustomControllableDevice)
+            if (!template.IsUserDefined && template.GetParameters().TemplateType == TemplateType.CustomControlTemplate)
             {
                 // Collects the numbers already used as names by non-user-defined custom templates,
                 // for example names "1", "2", "Lobby" and "4" give 1, 2 and 4.

@@ -64,15 +64,15 @@ namespace Belridor.Gulliver.DomainObjects
             // passed to the constructor.
             switch (templateType)
             {
-                case TemplateType.QsGraphical:
+                case TemplateType.QSGDeviceTemplate:
                     InitializeQSGDeviceParameters(modelInfo, colorInfo);
                     break;
 
-                case TemplateType.Pico:
+                case TemplateType.PicoDeviceTemplate:
                     InitializePicoDeviceParameters(modelInfo, colorInfo);
                     break;
 
-                case TemplateType.Sensor:
+                case TemplateType.SensorDeviceTemplate:
                     // A sensor with no project colour falls back to the model's own colour data.
                     if (colorInfo == null)
                     {
@@ -81,54 +81,54 @@ namespace Belridor.Gulliver.DomainObjects
                     InitializeSensorDeviceParameters(colorInfo);
                     break;
 
-                case TemplateType.Keypad:
+                case TemplateType.KeypadDeviceTemplate:
                     InitializeKeypadDeviceParameters(modelInfo, colorInfo);
                     break;
 
-                case TemplateType.Backlight:
+                case TemplateType.BacklightDeviceTemplate:
                     InitializeBacklightDeviceParameters(colorInfo);
                     break;
 
-                case TemplateType.ColorablePart:
+                case TemplateType.ColorablePartDeviceTemplate:
                     InitializeColorablePartDeviceParameters(colorInfo);
                     break;
 
-                case TemplateType.Color:
+                case TemplateType.ColorDeviceTemplate:
                     InitializeColorDeviceParameters(modelInfo, colorInfo);
                     break;
 
-                case TemplateType.KeypadOnKeyswitch:
+                case TemplateType.KeyswitchDeviceTemplate:
                     InitializeKeyswitchDeviceParameters(modelInfo, colorInfo);
                     break;
 
-                case TemplateType.ExternalPowerSupplyDevice:
+                case TemplateType.ExternalPowerSupplyDeviceTemplate:
                     InitializeExternalPowerSupplyDeviceParameters();
                     break;
 
-                case TemplateType.PowerPanel:
+                case TemplateType.PowerPanelDeviceTemplate:
                     InitializePowerPanelDeviceParameters(modelInfo);
                     break;
 
-                case TemplateType.Hardware:
+                case TemplateType.HardwareDeviceTemplate:
                     InitializeHardwareDeviceParameters(modelInfo);
                     break;
 
-                case TemplateType.PowerPack:
+                case TemplateType.PowerPackDeviceTemplate:
                     InitializePowerPackDeviceParameters(modelInfo, colorInfo);
                     break;
 
-                case TemplateType.QsPanelModule:
+                case TemplateType.QSPanelDeviceTemplate:
                     InitializeQSPanelDeviceParameters(modelInfo);
                     break;
 
-                case TemplateType.ThirdPartyPanelModule:
+                case TemplateType.ThirdPartyPanelDeviceTemplate:
                     InitializeThirdPartyPanelDeviceParameters(modelInfo);
                     break;
 
-                case TemplateType.CustomControl:
+                case TemplateType.CustomControlTemplate:
                     InitializeCustomControlDeviceParameters(modelInfo);
                     break;
-                case TemplateType.ColorableAssembly:
+                case TemplateType.EnclosureColorDeviceTemplate:
                     InitializeEnclosureColorDeviceParameters(colorInfo);
                     break;
             }
@@ -148,7 +148,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Non-power-panel models get only ModelInfo and no solution.
             switch (templateType)
             {
-                case TemplateType.PowerPanel:
+                case TemplateType.PowerPanelDeviceTemplate:
                     InitializePowerPanelDeviceParametersBasedOnPowerPanelSolution(powerPanelModelSolution);
                     break;
                 default:

@@ -213,7 +213,7 @@ namespace Belridor.Gulliver.DomainObjects {
 
         /// <summary>
         /// Maps the model's TemplateType to a concrete template class. For example,
-        /// TemplateType.Network builds a PowerPackDeviceTemplate, and any type not listed falls
+        /// TemplateType.PowerPackDeviceTemplate builds a PowerPackDeviceTemplate, and any type not listed falls
         /// back to DeviceTemplateBase.
         /// </summary>
         private static DeviceTemplateReadOnly GetDeviceTemplate(InfoObjects.ModelInfo modelInfo)
@@ -224,51 +224,51 @@ namespace Belridor.Gulliver.DomainObjects {
 
             switch (modelInfo.TemplateType)
             {
-                case InfoObjects.TemplateType.QSG:
+                case InfoObjects.TemplateType.QSGDeviceTemplate:
                     return new QSGDeviceTemplate(templateParameters);
 
-                case InfoObjects.TemplateType.Pico:
+                case InfoObjects.TemplateType.PicoDeviceTemplate:
                     return new PicoDeviceTemplate(templateParameters);
 
-                case InfoObjects.TemplateType.Sensor:
+                case InfoObjects.TemplateType.SensorDeviceTemplate:
                     return new SensorDeviceTemplate(templateParameters);
 
-                case InfoObjects.TemplateType.KeypadSingle:
+                case InfoObjects.TemplateType.KeypadDeviceTemplate:
                     return new KeypadDeviceTemplate(templateParameters);
 
-                case InfoObjects.TemplateType.Backlight:
+                case InfoObjects.TemplateType.BacklightDeviceTemplate:
                     return new BacklightDeviceTemplate(templateParameters);
 
-                case InfoObjects.TemplateType.ColorablePart:
+                case InfoObjects.TemplateType.ColorablePartDeviceTemplate:
                     return new ColorablePartDeviceTemplate(templateParameters);
 
-                case InfoObjects.TemplateType.ColorableSingle:
+                case InfoObjects.TemplateType.ColorDeviceTemplate:
                     return new ColorDeviceTemplate(templateParameters);
 
-                case InfoObjects.TemplateType.KeySwitch:
+                case InfoObjects.TemplateType.KeyswitchDeviceTemplate:
                     return new KeyswitchDeviceTemplate(templateParameters);
 
-                case InfoObjects.TemplateType.PowerSupply:
+                case InfoObjects.TemplateType.ExternalPowerSupplyDeviceTemplate:
                     return new ExternalPowerSupplyDeviceTemplate(templateParameters);
 
-                case InfoObjects.TemplateType.PowerPanel:
+                case InfoObjects.TemplateType.PowerPanelDeviceTemplate:
                     return new PowerPanelDeviceTemplate(templateParameters);
 
-                case InfoObjects.TemplateType.Hardware:
+                case InfoObjects.TemplateType.HardwareDeviceTemplate:
                     return new HardwareDeviceTemplate(templateParameters);
 
-                case InfoObjects.TemplateType.Network:
+                case InfoObjects.TemplateType.PowerPackDeviceTemplate:
                     return new PowerPackDeviceTemplate(templateParameters);
 
-                case InfoObjects.TemplateType.QSPanel:
+                case InfoObjects.TemplateType.QSPanelDeviceTemplate:
                     return new QSPanelDeviceTemplate(templateParameters);
 
-                case InfoObjects.TemplateType.ThirdPartyPanel:
+                case InfoObjects.TemplateType.ThirdPartyPanelDeviceTemplate:
                     return new ThirdPartyPanelDeviceTemplate(templateParameters);
-                case InfoObjects.TemplateType.CustomControl:
+                case InfoObjects.TemplateType.CustomControlTemplate:
                     return new CustomControlDeviceTemplate(templateParameters);
 
-                case InfoObjects.TemplateType.EnclosureColor:
+                case InfoObjects.TemplateType.EnclosureColorDeviceTemplate:
                     return new EnclosureColorDeviceTemplate(templateParameters);
 
                 default:

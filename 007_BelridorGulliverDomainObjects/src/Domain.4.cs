@@ -358,7 +358,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return ChildDaliEmergencyTestGroups.AddNew((string)name);
                 case ObjectType.Variable:
                     return ChildVariables.AddNew((string)name);
-                case ObjectType.IntegrationCommandSets:
+                case ObjectType.IntegrationCommandSet:
                     return ChildIntegrationCommandSets.AddNew((string)name);
                 default:
                     // Only the message key and the Domain type name go into the exception; the
@@ -394,7 +394,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return ChildSequences.InsertNew((int)index, childObjectType);
                 case ObjectType.Variable:
                     return ChildVariables.InsertNew((int)index);
-                case ObjectType.IntegrationCommandSets:
+                case ObjectType.IntegrationCommandSet:
                     return ChildIntegrationCommandSets.InsertNew((int)index);
                 default:
                     throw new BelridorInvalidArgumentException(I18NStringKey.Framework_Domain_AddChild_Invalid_Child_ObjectType, typeof(Domain).ToString());
@@ -428,7 +428,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return ChildSequences.InsertNew((int)index, (string)name, childObjectType);
                 case ObjectType.Variable:
                     return ChildVariables.InsertNew((int)index, (string)name);
-                case ObjectType.IntegrationCommandSets:
+                case ObjectType.IntegrationCommandSet:
                     return ChildIntegrationCommandSets.InsertNew((int)index, name);
                 default:
                     throw new BelridorInvalidArgumentException(I18NStringKey.Framework_Domain_AddChild_Invalid_Child_ObjectType, typeof(Domain).ToString());
@@ -588,13 +588,13 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.Variable:
                     ChildVariables.LoadItem((Variable)child);
                     break;
-                case ObjectType.ButtonHyperionOverrideSettings:
-                case ObjectType.KeypadHyperionOverrideSettings:
-                case ObjectType.DaylightHyperionOverrideSettings:
-                case ObjectType.LevelHyperionOverrideSettings:
+                case ObjectType.HyperionBrightnessSettings:
+                case ObjectType.HyperionShadowSettings:
+                case ObjectType.HyperionIndirectBrightnessSettings:
+                case ObjectType.HyperionHoldVisorOverrideSettings:
                     ChildHyperionOverrideSettings.LoadItem((HyperionOverrideSettings)child);
                     break;
-                case ObjectType.IntegrationCommandSets:
+                case ObjectType.IntegrationCommandSet:
                     ChildIntegrationCommandSets.LoadItem((IntegrationCommandSet)child);
                     break;
                 case ObjectType.FacingDirection:
@@ -669,7 +669,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.Variable:
                     ChildVariables.Add((Variable)child);
                     break;
-                case ObjectType.IntegrationCommandSets:
+                case ObjectType.IntegrationCommandSet:
                     ChildIntegrationCommandSets.Add((IntegrationCommandSet)child);
                     break;
                 case ObjectType.SpaceType:
@@ -734,7 +734,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.Variable:
                     ChildVariables.Insert(index, (Variable)child);
                     break;
-                case ObjectType.IntegrationCommandSets:
+                case ObjectType.IntegrationCommandSet:
                     ChildIntegrationCommandSets.Insert(index, (IntegrationCommandSet)child);
                     break;
                 case ObjectType.SpaceType:

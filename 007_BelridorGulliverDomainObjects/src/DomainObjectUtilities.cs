@@ -288,7 +288,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.SensorConnectionBusiness:
                 case ObjectType.SensorConnectionEnclosureDevice:
                 case ObjectType.SensorConnectionControlStationDevice:
-                case ObjectType.ContactClosureInput:
+                case ObjectType.ContactClosureInputSensorConnection:
                 case ObjectType.ContactClosureInputBusiness:
                 case ObjectType.LEAPSensorConnection:
                 case ObjectType.EndDevicesSensorConnection:

@@ -630,7 +630,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public static RingActiveIntensityLevel GetRingActiveIntensityLevel(int statusOnIntensity, int keypadBackLightLevel)
         {
-            RingActiveIntensityLevel intensityLevelForDevice = RingActiveIntensityLevel.In000;
+            RingActiveIntensityLevel intensityLevelForDevice = RingActiveIntensityLevel.CustomLevel;
 
             var intensityForDevices = IntensityHelperMethods.GetIntensityEnumValuesForDarter();
             foreach (var ringOnIntensity in intensityForDevices)

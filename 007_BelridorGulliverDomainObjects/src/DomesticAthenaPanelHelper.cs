@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // whether the feed type is Other.
                 int currentControlModuleCount = enclosure.QSPanelSolution.MaximumModuleCount -
                     Singleton<QSPanelSolutionCalculator>.Instance.GetControlModuleCount(enclosure,
-                    enclosure.QSPanelSolution.PanelType == AthenaDinPanelType.LinkLike,
+                    enclosure.QSPanelSolution.PanelType == AthenaDinPanelType.Control,
                     enclosure.QSPanelSolution.FeedType == PowerPanelFeedType.Other);
 
                 PanelComponentGroup dinModuleGroup = new(PanelModuleType.DINModule, currentControlModuleCount);
@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // LinkLike panels list DIN, control, power supply and wire landing board slots in
                 // that order. Reading ComponentCollection here is what pads and numbers each
                 // group.
-                if (enclosure.QSPanelSolution.PanelType == AthenaDinPanelType.LinkLike)
+                if (enclosure.QSPanelSolution.PanelType == AthenaDinPanelType.Control)
                     return dinModuleGroup.ComponentCollection.Concat(ctrlModuleGroup.ComponentCollection)
                         .Concat(powerSupplyGroup.ComponentCollection).Concat(wlbGroup.ComponentCollection).ToList();
 
@@ -120,7 +120,7 @@ namespace Belridor.Gulliver.DomainObjects
             string powerSupplyComponents = string.Empty;
             int wireLandingBoardComponents = 0;
             string panelType;
-            bool isLinkPanel = (panelSolution.PanelType == AthenaDinPanelType.LinkLike);
+            bool isLinkPanel = (panelSolution.PanelType == AthenaDinPanelType.Control);
 
             StringBuilder modelBuilder = new();
 
@@ -160,17 +160,17 @@ namespace Belridor.Gulliver.DomainObjects
                 }
             });
 
-            // Basic, LinkLike and SmartPower map to B, C and S; any other panel type leaves the
+            // Breaker, Control and Satellite map to B, C and S; any other panel type leaves the
             // letter out of the prefix.
             switch (panelSolution.PanelType)
             {
-                case AthenaDinPanelType.Basic:
+                case AthenaDinPanelType.Breaker:
                     panelType = "B";
                     break;
-                case AthenaDinPanelType.LinkLike:
+                case AthenaDinPanelType.Control:
                     panelType = "C";
                     break;
-                case AthenaDinPanelType.SmartPower:
+                case AthenaDinPanelType.Satellite:
                     panelType = "S";
                     break;
                 default:

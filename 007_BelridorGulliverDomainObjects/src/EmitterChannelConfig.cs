@@ -426,7 +426,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal override void AssignItemInternal(ProjectDomainObjectBase child)
         {
-            if (child.ObjectType == ObjectType.EMITTER_ASSOCIATION)
+            if (child.ObjectType == ObjectType.Emitter)
             {
                 AssignedEmitters.AddItem((Emitter)child);
             }
@@ -442,7 +442,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal override void UnassignItemInternal(ProjectDomainObjectBase child)
         {
-            if (child.ObjectType == ObjectType.EMITTER_ASSOCIATION)
+            if (child.ObjectType == ObjectType.Emitter)
             {
                 AssignedEmitters.RemoveItem((Emitter)child);
             }

@@ -42,9 +42,9 @@ namespace Belridor.Gulliver.DomainObjects
 
             CacheGetAllChildrenResult cacheResult = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.Emitter);
 
-            // Any load status other than NotLoaded is served from the cache. The database is
+            // Any load status other than AllObjectsNotLoaded is served from the cache. The database is
             // queried only when the cache has never loaded this owner's emitters.
-            if (cacheResult.ChildrenCacheStatus != ObjectTypeLoadStatus.NotLoaded)
+            if (cacheResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 CreateListFromMemory(cacheResult, [ObjectType.Emitter], true);
             }

@@ -266,7 +266,7 @@ namespace Belridor.Gulliver.DomainObjects
 			{
 				// The null check on QSPanelSolution comes before PanelType is read. Panels that
 				// are not QS DIN rail never get that solution.
-				return Is120VQSDinRailPanel && this.QSPanelSolution != null && this.QSPanelSolution.PanelType == AthenaDinPanelType.DomesticBreakerPanel;
+				return Is120VQSDinRailPanel && this.QSPanelSolution != null && this.QSPanelSolution.PanelType == AthenaDinPanelType.Breaker;
 			}
 		}
 

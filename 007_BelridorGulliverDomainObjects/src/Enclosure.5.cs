@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.DomainObjects
                             AssignDeviceOfPanelOnLink(addedEnclosureDevice, allocatedDeviceUsingPS.GetVisibleTLinkNodeForDevice().BelridorParent as TLink, true);
                         }
                     }
-                    else if(addedEnclosureDevice.EnclosureDeviceType == EnclosureDeviceType.ResiProcessor && ObservableEnclosureDevices.Any(device => device.ModelInfo.IsPowerSupplyForQSPanel()))
+                    else if(addedEnclosureDevice.EnclosureDeviceType == EnclosureDeviceType.Processor && ObservableEnclosureDevices.Any(device => device.ModelInfo.IsPowerSupplyForQSPanel()))
                     {
                         // Unassign power supply device form CommunicationMaster if power supply is PSLV-~
                         foreach (var psDevice in ObservableEnclosureDevices.Where(device => device.ModelInfo.IsPowerSupplyForQSPanel() && device.ObservablePowerSupplyLinkAssociations.Any()))
@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // A newly added residential processor is handed to OnProcessorAddedInPanel.
                     // The as cast gives null if the device is not a Processor.
-                    if(newComponentModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.ResiProcessor)
+                    if(newComponentModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.Processor)
                     {
                         OnProcessorAddedInPanel(addedEnclosureDevice as Processor);
                     }

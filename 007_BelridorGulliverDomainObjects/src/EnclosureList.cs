@@ -174,9 +174,9 @@ namespace Belridor.Gulliver.DomainObjects
             // area nor renames the item. They are switched back on at the end.
             this.OwnerOfTheList.SuppressListChangedEvent = true;
             var cachePopulateInfo = Cache.GetCache().GetAllChildren(this.OwnerOfTheList.Id, ObjectType.Enclosure);
-            // Any cache status other than NotLoaded means the cache already knows this area's
+            // Any cache status other than AllObjectsNotLoaded means the cache already knows this area's
             // enclosures, so the list is built from memory and the database is not queried.
-            if (cachePopulateInfo.ChildrenCacheStatus != ObjectTypeLoadStatus.NotLoaded)
+            if (cachePopulateInfo.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 this.CreateListFromMemory(cachePopulateInfo, new ObjectType[] { ObjectType.Enclosure }, true);
             }

@@ -742,7 +742,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                     // When Text2 is set together with TextAndIcon, Middle is not allowed, so the
                     // default one-element array is returned instead of the mapped list. Example:
-                    // Icon maps to Bottom, Middle and Top.
+                    // Icon maps to Below, Middle and Top.
                     if (EngravingOptionToContentPositionListMap.ContainsKey(this.ButtonEngravingOption) && !this.IsMiddlePositionInvalid())
                     {
                         validPositionList = EngravingOptionToContentPositionListMap[this.ButtonEngravingOption];
@@ -2289,13 +2289,13 @@ namespace Belridor.Gulliver.DomainObjects
         private static void InitializeButtonEngravingOptionToEngravingContentPositionListMap()
         {
             // None and LargeIcon allow only Middle; Text and TextAndIcon allow FillContainer or
-            // Middle; Icon allows Bottom, Middle or Top. Null has no entry.
+            // Middle; Icon allows Below, Middle or Top. Null has no entry.
             EngravingOptionToContentPositionListMap = new Dictionary<ButtonEngravingOption, IEnumerable<EngravingContentPosition>>()
             {
                 { ButtonEngravingOption.None, new List<EngravingContentPosition>() { EngravingContentPosition.Middle } },
                 { ButtonEngravingOption.TextOnly, new List<EngravingContentPosition>() { EngravingContentPosition.FillContainer, EngravingContentPosition.Middle } },
                 { ButtonEngravingOption.TextAndIcon, new List<EngravingContentPosition>() { EngravingContentPosition.FillContainer, EngravingContentPosition.Middle } },
-                { ButtonEngravingOption.IconOnly, new List<EngravingContentPosition>() { EngravingContentPosition.Bottom, EngravingContentPosition.Middle, EngravingContentPosition.Top} },
+                { ButtonEngravingOption.IconOnly, new List<EngravingContentPosition>() { EngravingContentPosition.Below, EngravingContentPosition.Middle, EngravingContentPosition.Top} },
                 { ButtonEngravingOption.LargeIcon, new List<EngravingContentPosition>() { EngravingContentPosition.Middle } },
             };
         }

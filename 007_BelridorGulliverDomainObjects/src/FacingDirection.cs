@@ -198,7 +198,7 @@ namespace Belridor.Gulliver.DomainObjects
 			// is passed on as is.
 			SetParent((ObjectType)reader.GetUInt16("ParentType").Value, parentId);
 			//Override the standard facing direction name when the parent is the domain
-			if (BelridorParent.ObjectType == ObjectType.BelridorDomain)
+			if (BelridorParent.ObjectType == ObjectType.Domain)
 			{
 				// Runs after SetParent because it reads BelridorParent; a domain-owned direction
 				// always shows the localized default name, whatever Name was stored.
@@ -222,7 +222,7 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			switch (parentObjectType)
 			{
-				case ObjectType.BelridorDomain:
+				case ObjectType.Domain:
 					SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, Domain.Fetch));
 					break;
 				case ObjectType.HyperionInfo:

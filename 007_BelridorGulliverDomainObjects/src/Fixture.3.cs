@@ -315,7 +315,7 @@ public partial class Fixture :
     {
         Belridor.Gulliver.InfoObjects.ModelInfo.FixtureInfo updatedFixtureInfo;
 
-        if (changingValue.GetDimensionType() == Belridor.Gulliver.InfoObjects.ModelInfo.FixtureDimensionType.FIXTURE_FAMILY)
+        if (changingValue.GetDimensionType() == Belridor.Gulliver.InfoObjects.ModelInfo.FixtureDimensionType.Family)
         {
             updatedFixtureInfo = Belridor.Gulliver.InfoObjects.ModelInfo.FixtureInfo.GetValidFixtureInfo((Belridor.Gulliver.InfoObjects.ModelInfo.FixtureFamily)changingValue, fixtureInfo!.FixtureType, typeof(Belridor.Gulliver.InfoObjects.ModelInfo.FixtureFamily));
         }

@@ -298,7 +298,7 @@ namespace Belridor.Gulliver.DomainObjects
                             // emergency type adds the DALI licence in addition to either.
                             if (newLoadType.IsShadeLoadType())
                             {
-                                QuantumLicenseManager.Instance.UpdateSelectedProjectLicenses(RentaTiawareLicenseType.Shade, true);
+                                QuantumLicenseManager.Instance.UpdateSelectedProjectLicenses(RentaTiawareLicenseType.Shades, true);
                             }
                             else if (ObjectType != ObjectType.SampleLight && newLoadType.RequiredLoadTypePropertiesType().IsLighting())
                             {

@@ -520,7 +520,7 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			// Only fixtures whose current load type properties are HVAC properties get defaults;
 			// for others nothing changes.
-			if (this.CurrentLoadTypePropertiesType == LoadTypePropertiesType.HeatingVentilationAirConditioningProperties)
+			if (this.CurrentLoadTypePropertiesType == LoadTypePropertiesType.HeatingVentilationAirConditioning)
 			{
 				((HeatingVentilationAirConditioningLoadTypeProperties)this.currentLoadTypeProperties).SetDefaultSetPoints(loadType);
 			}

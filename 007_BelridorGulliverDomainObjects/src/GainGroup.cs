@@ -1586,7 +1586,7 @@ namespace Belridor.Gulliver.DomainObjects
             switch (connectableDomainObject.ObjectType)
             {
                 //Primarily to link switch leg with gain group
-                case ObjectType.SwitchLegFixtureAssignment:
+                case ObjectType.FixtureAssignment:
                     // A switch leg fixture assignment connects its parent load, an Emitter
                     // connects itself, and any other type is ignored.
                     daylightableLoad = ((FixtureAssignment)connectionParameters.Connectable).BelridorParent as IDaylightable;

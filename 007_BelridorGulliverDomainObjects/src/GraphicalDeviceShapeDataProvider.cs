@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.DomainObjects
             IDeviceTemplateUser deviceTemplateUser = null;
             switch(device.ObjectType)
             {
-                case ObjectType.SensorBase:
+                case ObjectType.Sensor:
                 case ObjectType.KeypadOccupant:
                 case ObjectType.WallStationSensor:
                     deviceTemplateUser = (SensorBase)device;

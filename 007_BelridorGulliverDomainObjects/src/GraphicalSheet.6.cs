@@ -599,7 +599,7 @@ namespace Belridor.Gulliver.DomainObjects
 							if (ClipboardContext.Instance.Cache.ContainsKey(fixtureAssignment))
 							{
 								FixtureAssignment clonedFixtureAsgn = (FixtureAssignment)(ClipboardContext.Instance.Cache[fixtureAssignment]);
-								if ((clonedFixtureAsgn.BelridorParent as SwitchLeg).ObjectType == ObjectType.DOT_SwitchLeg)
+								if ((clonedFixtureAsgn.BelridorParent as SwitchLeg).ObjectType == ObjectType.SwitchLeg)
 								{
 									// Example: for a new-style source with a clone whose
 									// NumberOfFixtures is 3 and which already has 1 graphic, 3 - 1

@@ -247,7 +247,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Only Celsius can yield true; any other unit returns false without looking at the
             // controller at all.
             bool doesSupportSetPointInHalfDegree = false;
-            if (temperatureUnit == TemperatureUnitType.DegreesCelsius)
+            if (temperatureUnit == TemperatureUnitType.Celsius)
             {
                 ThirdPartyDevice deviceToConsiderConfigOf = null;
                 // The device is found the same way as AssignedController: the parent of the

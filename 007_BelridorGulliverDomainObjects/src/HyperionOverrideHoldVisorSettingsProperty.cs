@@ -26,7 +26,6 @@ namespace Belridor.Gulliver.DomainObjects
         CutOffPercentage = 5,
         MinHoldVisorBlockageFactor = 6,
         Override = 7,
-        RampSlopePresets = 8,
         ScalingFactor = 10,
         UseElevationAzimuthThresholds = 11,
         VisorDownAngle = 12,

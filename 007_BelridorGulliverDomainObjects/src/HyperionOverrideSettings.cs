@@ -82,7 +82,7 @@ public abstract class HyperionOverrideSettings : ProjectDomainObjectBase
     {
         // The deleted-object and cache lookups search all four override types at once, so an id is
         // found whichever subclass holds it.
-        ObjectType[] types = { ObjectType.HyperionBrightnessSettings, ObjectType.HyperionIndirectBrightSettings, ObjectType.HyperionShadowSettings, ObjectType.HyperionHoldVisorSettings };
+        ObjectType[] types = { ObjectType.HyperionBrightnessSettings, ObjectType.HyperionIndirectBrightnessSettings, ObjectType.HyperionShadowSettings, ObjectType.HyperionHoldVisorOverrideSettings };
         if (DeleteManager.IsContained(types, id))
         {
             return null;
@@ -127,10 +127,10 @@ public abstract class HyperionOverrideSettings : ProjectDomainObjectBase
             case ObjectType.HyperionShadowSettings:
                 hyperionOverrideSettings = new HyperionShadowSettings();
                 break;
-            case ObjectType.HyperionIndirectBrightSettings:
+            case ObjectType.HyperionIndirectBrightnessSettings:
                 hyperionOverrideSettings = new HyperionIndirectBrightnessSettings();
                 break;
-            case ObjectType.HyperionHoldVisorSettings:
+            case ObjectType.HyperionHoldVisorOverrideSettings:
                 hyperionOverrideSettings = new HyperionHoldVisorOverrideSettings();
                 break;
             default:

@@ -206,52 +206,52 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 default:
                     break;
-                case TemplateType.GrafikEyeDevice:
+                case TemplateType.QSGDeviceTemplate:
                     AddQSGDeviceParameters();
                     break;
-                case TemplateType.Pico:
+                case TemplateType.PicoDeviceTemplate:
                     AddPicoDeviceParameters();
                     break;
-                case TemplateType.Sensor:
+                case TemplateType.SensorDeviceTemplate:
                     AddSensorDeviceParameters();
                     break;
-                case TemplateType.Seetouch:
+                case TemplateType.KeypadDeviceTemplate:
                     AddKeypadDeviceParameters();
                     break;
-                case TemplateType.Backlight:
+                case TemplateType.BacklightDeviceTemplate:
                     AddBacklightDeviceParameters();
                     break;
-                case TemplateType.ColorablePart:
+                case TemplateType.ColorablePartDeviceTemplate:
                     AddColorablePartDeviceParameters();
                     break;
-                case TemplateType.Phantom:
+                case TemplateType.ColorDeviceTemplate:
                     AddColorDeviceParameters();
                     break;
-                case TemplateType.KeySwitch:
+                case TemplateType.KeyswitchDeviceTemplate:
                     AddKeyswitchDeviceParameters();
                     break;
-                case TemplateType.ExternalPowerSupply:
+                case TemplateType.ExternalPowerSupplyDeviceTemplate:
                     AddExternalPowerSupplyDeviceParameters();
                     break;
-                case TemplateType.PowerPanel:
+                case TemplateType.PowerPanelDeviceTemplate:
                     AddPowerPanelDeviceParameters();
                     break;
-                case TemplateType.QuantumHardware:
+                case TemplateType.HardwareDeviceTemplate:
                     AddHardwareDeviceParameters();
                     break;
-                case TemplateType.PowerPack:
+                case TemplateType.PowerPackDeviceTemplate:
                     AddPowerPackDeviceParameters();
                     break;
-                case TemplateType.QSPanel:
+                case TemplateType.QSPanelDeviceTemplate:
                     AddQSPanelDeviceParameters();
                     break;
-                case TemplateType.ThirdPartyPanel:
+                case TemplateType.ThirdPartyPanelDeviceTemplate:
                     AddThirdPartyPanelDeviceParameters();
                     break;
-                case TemplateType.CustomControllableDevice:
+                case TemplateType.CustomControlTemplate:
                     AddCustomControlDeviceParameters();
                     break;
-                case TemplateType.ElectronicDevice:
+                case TemplateType.EnclosureColorDeviceTemplate:
                     AddColorDeviceParameters();
                     break;
             }

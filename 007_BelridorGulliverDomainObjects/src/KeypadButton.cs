@@ -670,7 +670,7 @@ namespace Belridor.Gulliver.DomainObjects
                     case TemplateProgramingModelInfoType.TemplateButton:
                         pm = ObjectType.Unknown;
                         break;
-                    case TemplateProgramingModelInfoType.Toggle:
+                    case TemplateProgramingModelInfoType.DefaultToggle:
                         pm = ObjectType.ToggleProgrammingModel;
                         break;
                     case TemplateProgramingModelInfoType.MasterRaise:
@@ -684,7 +684,7 @@ namespace Belridor.Gulliver.DomainObjects
                     case TemplateProgramingModelInfoType.SingleSceneRaise:
                         pm = ObjectType.SingleSceneRaiseLowerProgrammingModel;
                         break;
-                    case TemplateProgramingModelInfoType.AdvancedToggle:
+                    case TemplateProgramingModelInfoType.DefaultAdvanceToggle:
                         pm = ObjectType.AdvancedToggleProgrammingModel;
                         break;
                 }
@@ -1096,7 +1096,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // is used. CalculateComponentNumberInCommunicationsMaster tests the same
                 // condition.
                 var control = BelridorParent as ControlStationDevice;
-                if (control != null && control.Sensor != null && control.Sensor.SensorConnectionAssignedTo != null && control.Sensor.SensorConnectionAssignedTo.ObjectType == ObjectType.SensorConnectionObjectType)
+                if (control != null && control.Sensor != null && control.Sensor.SensorConnectionAssignedTo != null && control.Sensor.SensorConnectionAssignedTo.ObjectType == ObjectType.SensorConnection)
                 {
                     return ((DomainDeviceBase)control.Sensor.SensorConnectionAssignedTo.BelridorParent);        
                 }
@@ -1467,7 +1467,7 @@ namespace Belridor.Gulliver.DomainObjects
                             break;
                     }
                     break;
-                case ObjectType.VcrCommandIntegrationCommandArgument:
+                case ObjectType.IntegrationCommandArgument:
                     copy = parent;
                     break;
                 default:
@@ -1531,7 +1531,7 @@ namespace Belridor.Gulliver.DomainObjects
                         {
                             buttonTarget.ProgrammingModelContainer.Clear();
                         }
-                        else if (target.ObjectType == ObjectType.VcrCommandIntegrationCommandArgument)
+                        else if (target.ObjectType == ObjectType.IntegrationCommandArgument)
                         {
                             ((IntegrationCommandArgument)target).ProgrammingModelContainer.Clear();
                         }
@@ -1741,7 +1741,7 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                 }
             }
-            else if (target.ObjectType == ObjectType.VcrCommandIntegrationCommandArgument)
+            else if (target.ObjectType == ObjectType.IntegrationCommandArgument)
             {
                 // Integration command arguments take single action and scene models directly, and
                 // simple conditional models only when every state is single action; other types
@@ -2099,7 +2099,7 @@ namespace Belridor.Gulliver.DomainObjects
             // offsets 0 and 4, component 3 give 106. ButtonGroupAssignedTo must be non-null there.
             // Otherwise the plain component number is used.
             var control = BelridorParent as ControlStationDevice;
-            if (control != null && control.Sensor != null && control.Sensor.SensorConnectionAssignedTo != null && control.Sensor.SensorConnectionAssignedTo.ObjectType == ObjectType.SensorConnectionObjectType)
+            if (control != null && control.Sensor != null && control.Sensor.SensorConnectionAssignedTo != null && control.Sensor.SensorConnectionAssignedTo.ObjectType == ObjectType.SensorConnection)
             {
                 return ((ushort)
                         (

@@ -119,7 +119,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
             }
             else if (sourceControlDevice.ModelInfo.IsProgrammingLost(targetControlDevice.ModelInfo)
-                != ProgrammingLostType.ProgrammingLost)
+                != ProgrammingLostType.All)
             {
                 // We are copying from a bigger size keypad to a small size keypad or vice versa.
                 // QS source might have scene control or none defined.
@@ -162,7 +162,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // or vice-versa on Round off mode.
                 int maxIndex = targetButtonList.Count <= sourceButtonList.Count ? targetButtonList.Count :
                     sourceButtonList.Count;
-                // This positional branch runs when IsProgrammingLost reports ProgrammingLost. It
+                // This positional branch runs when IsProgrammingLost reports All. It
                 // copies index by index over the shorter list: with 6 source and 4 target buttons,
                 // indices 0 to 3 are paired and source buttons 4 and 5 are not copied.
                 for (int i = 0; i < maxIndex; i++)
@@ -283,7 +283,7 @@ namespace Belridor.Gulliver.DomainObjects
             // five control-station types go through ControlStationDevice.Fetch.
             switch (this.OwnerOfTheList.ObjectType)
             {
-                case ObjectType.ThreeWayControlStationDevice:
+                case ObjectType.ControlStationDevice:
                 case ObjectType.ImpliedKeypadDevice:
                 case ObjectType.TenSeriesControlStationDevice:
                 case ObjectType.TenSeriesGFControlStationDevice:

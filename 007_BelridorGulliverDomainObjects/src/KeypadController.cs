@@ -497,7 +497,7 @@ namespace Belridor.Gulliver.DomainObjects
             // wrapped in a ReferenceLazyLoad.
             switch (parentObjectType)
             {
-                case ObjectType.ThreeWayControlStationDevice:
+                case ObjectType.ControlStationDevice:
                 case ObjectType.ImpliedKeypadDevice:
                 case ObjectType.TenSeriesGFControlStationDevice:
                 case ObjectType.TenSeriesDimmingControllerWithLIPControlStationDevice:

@@ -1002,7 +1002,7 @@ public class Led : ConditionDomainObjectBase
                 SetParent(new ReferenceLazyLoad<uint, Infrastructure.DomainObjectFramework.ObjectType, DomainObjectBase>(parentID,
                     new ReferenceLazyLoad<uint, Infrastructure.DomainObjectFramework.ObjectType, DomainObjectBase>.TypeFetchMethod(ControlStationDevice.Fetch)));
                 break;
-            case ObjectType.TouchscreenKeypad:
+            case ObjectType.TouchscreenKeypadUserInterface:
                 SetParent(new ReferenceLazyLoad<uint, Infrastructure.DomainObjectFramework.ObjectType, DomainObjectBase>(parentID,
                     new ReferenceLazyLoad<uint, Infrastructure.DomainObjectFramework.ObjectType, DomainObjectBase>.TypeFetchMethod(TouchscreenKeypadUserInterface.Fetch)));
                 break;

@@ -632,7 +632,7 @@ namespace Belridor.Gulliver.DomainObjects
             var dimensionsAllowed = new Dictionary<LedClassicFixtureDimension, bool>(); //The bool is true, when the dimension is allowed for the given fixture type.
             switch (dimensionType)
             {
-                case LedClassicFixtureDimensionType.Chassis:
+                case LedClassicFixtureDimensionType.ChassisFinish:
                     var supportedChassisIds = this.LedClassicFixtureInfo.ColorCombinationList
                         .Where(combination => combination.ShellFinishId == this.shellFinish.ID)
                         .Select(combination => combination.ChassisFinishId);
@@ -640,7 +640,7 @@ namespace Belridor.Gulliver.DomainObjects
                         dimension => dimension, 
                         dimension => supportedChassisIds.Contains(dimension.ID));
                     break;
-                case LedClassicFixtureDimensionType.Shell:
+                case LedClassicFixtureDimensionType.ShellFinish:
                     var supportedShellFinishIds = this.LedClassicFixtureInfo.ColorCombinationList
                         .Where(combination => combination.ChassisFinishId == this.chassisFinish.ID)
                         .Select(combination => combination.ShellFinishId);

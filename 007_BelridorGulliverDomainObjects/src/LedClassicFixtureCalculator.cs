@@ -164,10 +164,10 @@ namespace Belridor.Gulliver.DomainObjects
             int voltageId = ((LedClassicFixtureDimension)ledClassicFixture.LedClassicFixtureVoltage).ID;
             switch (changedValue.GetDimensionType())
             {
-                case LedClassicFixtureDimensionType.ChassisFinishColor:
+                case LedClassicFixtureDimensionType.ChassisFinish:
                     chassisFinishId = changedValue.ID;
                     break;
-                case LedClassicFixtureDimensionType.ShellFinishColor:
+                case LedClassicFixtureDimensionType.ShellFinish:
                     shellFinishID = changedValue.ID;
                     break;
                 case LedClassicFixtureDimensionType.Voltage:
@@ -280,12 +280,12 @@ namespace Belridor.Gulliver.DomainObjects
                     { LedClassicFixtureDimensionType.LightOrientation, ((LedClassicFixtureDimension)ledClassicFixture.LedClassicFixtureInfo.LightOrientation).ID },
                     { LedClassicFixtureDimensionType.Length, ((LedClassicFixtureDimension)ledClassicFixture.LedClassicFixtureInfo.Length).ID },
                     { LedClassicFixtureDimensionType.NumberOfLamps, ((LedClassicFixtureDimension)ledClassicFixture.LedClassicFixtureInfo.NumberOfLamps).ID },
-                    { LedClassicFixtureDimensionType.LampType, ((LedClassicFixtureDimension)ledClassicFixture.LedClassicFixtureInfo.LampType).ID },
+                    { LedClassicFixtureDimensionType.LampTypes, ((LedClassicFixtureDimension)ledClassicFixture.LedClassicFixtureInfo.LampType).ID },
                     { LedClassicFixtureDimensionType.Voltage, ((LedClassicFixtureDimension)ledClassicFixture.LedClassicFixtureVoltage).ID },
-                    { LedClassicFixtureDimensionType.FixtureSuspension, ((LedClassicFixtureDimension)ledClassicFixture.LedClassicFixtureInfo.Suspension).ID },
+                    { LedClassicFixtureDimensionType.Suspension, ((LedClassicFixtureDimension)ledClassicFixture.LedClassicFixtureInfo.Suspension).ID },
                     { LedClassicFixtureDimensionType.ControlOption, ((LedClassicFixtureDimension)ledClassicFixture.LedClassicFixtureInfo.ControlOption).ID },
-                    { LedClassicFixtureDimensionType.ChassisFinishColor, ((LedClassicFixtureDimension)ledClassicFixture.ChassisFinish).ID },
-                    { LedClassicFixtureDimensionType.ShellFinishColor, ((LedClassicFixtureDimension)ledClassicFixture.ShellFinish).ID },
+                    { LedClassicFixtureDimensionType.ChassisFinish, ((LedClassicFixtureDimension)ledClassicFixture.ChassisFinish).ID },
+                    { LedClassicFixtureDimensionType.ShellFinish, ((LedClassicFixtureDimension)ledClassicFixture.ShellFinish).ID },
                 };
         }
 
@@ -330,10 +330,10 @@ namespace Belridor.Gulliver.DomainObjects
                     case LedClassicFixtureDimensionType.Voltage:
                         fixtureValue = (int)fixtureCombination.VoltageType;
                         break;
-                    case LedClassicFixtureDimensionType.ShellFinishColor:
+                    case LedClassicFixtureDimensionType.ShellFinish:
                         fixtureValue = fixtureCombination.ColorCombination.ShellFinishId;
                         break;
-                    case LedClassicFixtureDimensionType.ChassisFinishColor:
+                    case LedClassicFixtureDimensionType.ChassisFinish:
                         fixtureValue = fixtureCombination.ColorCombination.ChassisFinishId;
                         break;
                     default:
@@ -389,10 +389,10 @@ namespace Belridor.Gulliver.DomainObjects
                         case LedClassicFixtureDimensionType.Voltage:
                             distance += Math.Pow((int)bestPossibleVoltageType[fixtureInfo.Field<uint>("VOLTAGELISTID")] - fixtureProperties[dimType], 2);
                             break;
-                        case LedClassicFixtureDimensionType.ChassisFinishColor:
+                        case LedClassicFixtureDimensionType.ChassisFinish:
                             distance += Math.Pow(bestPossibleColorCombinationMap[fixtureInfo.Field<uint>("COLORCOMBINATIONLISTID")].ChassisFinishId - fixtureProperties[dimType], 2);
                             break;
-                        case LedClassicFixtureDimensionType.ShellFinishColor:
+                        case LedClassicFixtureDimensionType.ShellFinish:
                             distance += Math.Pow(bestPossibleColorCombinationMap[fixtureInfo.Field<uint>("COLORCOMBINATIONLISTID")].ShellFinishId - fixtureProperties[dimType], 2);
                             break;
                         default:
@@ -483,8 +483,8 @@ namespace Belridor.Gulliver.DomainObjects
                         isClone = IsFixturesInfoSupportsVoltage(fixtureInfo, fixtureProperties[dimType]);
                         break;
 
-                    case LedClassicFixtureDimensionType.ChassisFinishColor:
-                    case LedClassicFixtureDimensionType.ShellFinishColor:
+                    case LedClassicFixtureDimensionType.ChassisFinish:
+                    case LedClassicFixtureDimensionType.ShellFinish:
                         //Both dimensions are validated later
                         continue;
 
@@ -550,14 +550,14 @@ namespace Belridor.Gulliver.DomainObjects
                               select pair.Key;
                     filteredDataRows = getFilteredLedFixtureInfos(columnName, listIds);
                     break;
-                case LedClassicFixtureDimensionType.ShellFinishColor:
+                case LedClassicFixtureDimensionType.ShellFinish:
                     columnName = "COLORCOMBINATIONLISTID";
                     listIds = from pair in ModelInfoController.GetController().LedClassicFixtureColorCombinationMap
                               where pair.Value.FirstOrDefault(combination => combination.ShellFinishId == dimValue.ID) != null
                               select pair.Key;
                     filteredDataRows = getFilteredLedFixtureInfos(columnName, listIds);
                     break;
-                case LedClassicFixtureDimensionType.ChassisFinishColor:
+                case LedClassicFixtureDimensionType.ChassisFinish:
                     columnName = "COLORCOMBINATIONLISTID";
                     listIds = from pair in ModelInfoController.GetController().LedClassicFixtureColorCombinationMap
                               where pair.Value.FirstOrDefault(combination => combination.ChassisFinishId == dimValue.ID) != null
@@ -589,8 +589,8 @@ namespace Belridor.Gulliver.DomainObjects
             fixtureDimensionToColumnNameMap.Add(LedClassicFixtureDimensionType.LightOrientation, "LIGHTORIENTATIONID");
             fixtureDimensionToColumnNameMap.Add(LedClassicFixtureDimensionType.Length, "LENGTHID");
             fixtureDimensionToColumnNameMap.Add(LedClassicFixtureDimensionType.NumberOfLamps, "NUMBEROFLAMPSID");
-            fixtureDimensionToColumnNameMap.Add(LedClassicFixtureDimensionType.LampType, "LAMPTYPESID");
-            fixtureDimensionToColumnNameMap.Add(LedClassicFixtureDimensionType.FixtureSuspension, "SUSPENSIONID");
+            fixtureDimensionToColumnNameMap.Add(LedClassicFixtureDimensionType.LampTypes, "LAMPTYPESID");
+            fixtureDimensionToColumnNameMap.Add(LedClassicFixtureDimensionType.Suspension, "SUSPENSIONID");
             fixtureDimensionToColumnNameMap.Add(LedClassicFixtureDimensionType.ControlOption, "CONTROLOPTIONID");
         }
 
@@ -705,8 +705,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Pairs the chassis and shell ids in that order, the order in which combinations are
             // created and compared elsewhere.
-            return FixtureColorCombination.CreateNew(fixtureProperties[LedClassicFixtureDimensionType.ChassisFinishColor],
-                                                            fixtureProperties[LedClassicFixtureDimensionType.ShellFinishColor]);
+            return FixtureColorCombination.CreateNew(fixtureProperties[LedClassicFixtureDimensionType.ChassisFinish],
+                                                            fixtureProperties[LedClassicFixtureDimensionType.ShellFinish]);
         }
 
         /// <summary>

@@ -84,13 +84,13 @@ namespace Belridor.Gulliver.DomainObjects
                         return Instance.availableLengths;
                     }
 
-                case LedClassicFixtureDimensionType.Quantity:
+                case LedClassicFixtureDimensionType.NumberOfLamps:
                     {
                         Instance.availableLampQuantities ??= Sort(FilterOptions(LedClassicFixtureNumberOfLamps.Values, "NUMBEROFLAMPSID"));
                         return Instance.availableLampQuantities;
                     }
 
-                case LedClassicFixtureDimensionType.LampType:
+                case LedClassicFixtureDimensionType.LampTypes:
                     {
                         Instance.availableLampTypes ??= Sort(FilterOptions(LedClassicFixtureLampTypes.Values, "LAMPTYPESID"));
                         return Instance.availableLampTypes;

@@ -74,7 +74,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.BelridorConnectBridge:
                     OwnerOfTheList = BelridorConnectBridge.FetchBelridorConnectBridge(OwnerOfTheList.Id);
                     break;
-                case ObjectType.BridgeOrProcessor:
+                case ObjectType.Processor:
                     OwnerOfTheList = Processor.FetchProcessor(OwnerOfTheList.Id);
                     break;
                 default:
@@ -122,7 +122,7 @@ namespace Belridor.Gulliver.DomainObjects
                         case ObjectType.BelridorConnectBridge:
                             OwnerOfTheList = BelridorConnectBridge.FetchBelridorConnectBridge(parentDeviceId);
                             break;
-                        case ObjectType.BridgeOrProcessor:
+                        case ObjectType.Processor:
                             OwnerOfTheList = Processor.FetchProcessor(parentDeviceId);
                             break;
                         default:

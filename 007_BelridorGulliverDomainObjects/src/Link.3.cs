@@ -431,7 +431,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </value>
         public bool IsDMXInputLink
         {
-            get { return this.LinkInfo.LinkType == LinkType.IlluminationDMXInput; }
+            get { return this.LinkInfo.LinkType == LinkType.DMXInput; }
         }
 
         /// <summary>

@@ -945,7 +945,7 @@ namespace Belridor.Gulliver.DomainObjects
                 LinkInfo.LinkType == LinkType.Rs232Link ||
                 (LinkInfo.LinkType == LinkType.SelvLbusLink && DevicesOnLink.Any(device => device.ModelInfo.ControlStationDeviceInfo != null &&
                 device.ModelInfo.ControlStationDeviceInfo.DeviceFamilyType == DeviceFamily.HomeWorks)) ||
-                (LinkInfo.LinkType == LinkType.RadioRA2Link &&
+                (LinkInfo.LinkType == LinkType.RadioRA2 &&
                 DevicesOnLink.Any(device => device.ModelInfo.EnclosureDeviceInfo != null &&
                 device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.SeeTouchUIForRa2Panel)))
             {

@@ -46,9 +46,9 @@ internal class LinkNodeList : DomainObjectListBase<LinkNode, ProjectDomainObject
         CacheGetAllChildrenResult getAllChildrenResult =
             Infrastructure.CachingFramework.Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, LinkNode.AvailableLinkNodeTypes);
 
-        // Any cache status other than NotLoaded means the cache answers, and the list is built
+        // Any cache status other than AllObjectsNotLoaded means the cache answers, and the list is built
         // from memory alone with no database read.
-        if (getAllChildrenResult.ChildrenCacheStatus != ObjectTypeLoadStatus.NotLoaded)
+        if (getAllChildrenResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
         {
             CreateListFromMemory(getAllChildrenResult,
                 LinkNode.AvailableLinkNodeTypes.ToArray(), true);

@@ -13,14 +13,14 @@ namespace Belridor.Gulliver.DomainObjects
     {
         /// <summary>
         /// Built once when the type is first used, so the product type is read only at that moment.
-        /// Only RunNaturalShow has an entry. The vibrancy default is 25 when the product-type check
+        /// Only NaturalShowAssignmentGoToLoadState has an entry. The vibrancy default is 25 when the product-type check
         /// passes and ColorModel.VibrancyValueForDefaultColor otherwise. IntensityPercentage is set
         /// to int.MinValue.
         /// </summary>
         private static readonly IReadOnlyDictionary<NaturalShowAssignmentCommandType, Dictionary<AssignmentCommandParameterType, int>> CommandTypeDefaultParametersMap = new Dictionary<NaturalShowAssignmentCommandType, Dictionary<AssignmentCommandParameterType, int>>()
         {
             {
-                NaturalShowAssignmentCommandType.RunNaturalShow,
+                NaturalShowAssignmentCommandType.NaturalShowAssignmentGoToLoadState,
                 new Dictionary<AssignmentCommandParameterType, int>
                 {
                     { AssignmentCommandParameterType.FadeTime, 1 },
@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.DomainObjects
         public static Dictionary<AssignmentCommandParameterType, int> NaturalShowAssignmentCommandParameters(NaturalShowAssignmentCommandType naturalShowAssignmentCommandType)
         {
             // Returns the stored dictionary itself, not a copy, so a caller's changes affect later
-            // calls. Any command type other than RunNaturalShow throws KeyNotFoundException.
+            // calls. Any command type other than NaturalShowAssignmentGoToLoadState throws KeyNotFoundException.
             return CommandTypeDefaultParametersMap[naturalShowAssignmentCommandType];
         }
 

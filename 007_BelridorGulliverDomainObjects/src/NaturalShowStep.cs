@@ -386,8 +386,8 @@ namespace Belridor.Gulliver.DomainObjects
 
         public NaturalShowStepAssignment AddNewStepPresetAssignment(AssignableObjectBase assignableObject)
         {
-            // Defaults the command type to ApplyEngagePresetWithIndefiniteFade.
-            return AddNewStepPresetAssignment(assignableObject, NaturalShowAssignmentCommandType.ApplyEngagePresetWithIndefiniteFade);
+            // Defaults the command type to NaturalShowAssignmentGoToLoadState.
+            return AddNewStepPresetAssignment(assignableObject, NaturalShowAssignmentCommandType.NaturalShowAssignmentGoToLoadState);
         }
 
         public NaturalShowStepAssignment AddNewStepPresetAssignment(AssignableObjectBase assignableObject, NaturalShowAssignmentCommandType naturalShowAssignmentCommandType)

@@ -201,8 +201,8 @@ namespace Belridor.Gulliver.DomainObjects
                             // parent throws InvalidCastException.
                             return ((Area)shadeGroup.BelridorParent).Path.UserUnderstandablePath + Separator + shadeGroup.DisplayName;
                         }
-                    case ObjectType.ZoneDevice:
-                        // A zone device is treated as a Zone and shown by its full path.
+                    case ObjectType.Zone:
+                        // A zone is shown by its full path.
                         return ((Zone)itemWhosPathIsDesired).Path.FullPath;
                     case ObjectType.Sensor:
                     case ObjectType.OccupancySensor:

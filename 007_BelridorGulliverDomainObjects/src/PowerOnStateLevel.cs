@@ -10,11 +10,7 @@ namespace Belridor.Gulliver.DomainObjects
     {
         LastLevel,
         FixedLevel,
-        // named by 033 (ModelViews), written here; numbers not in the first commit
-        PreviousLevel = 2,
         // members named by 047, written here; numbers not in the first commit
-        FixtureDefault = 3,
-        LAST = 4,
-        LastState = 5
+        FixtureDefault = 3
     }
 }

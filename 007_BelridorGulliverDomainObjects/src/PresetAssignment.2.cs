@@ -535,7 +535,7 @@ public partial class PresetAssignment : ProjectDomainObjectBase, IAssignmentComm
                 this.assignableObject = EnclosureDevice.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
             case ObjectType.LIGHTINGSEQUENCE:
-            case ObjectType.ShadeSequence:
+            case ObjectType.Sequence:
                 this.assignableObject = Sequence.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
             case ObjectType.HYPERIONDEVICE:
@@ -565,7 +565,7 @@ public partial class PresetAssignment : ProjectDomainObjectBase, IAssignmentComm
             case ObjectType.LinearSmartLamp:
                 this.assignableObject = LinearSmartLamp.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.EMITTERSMARTLAMP:
+            case ObjectType.Emitter:
                 this.assignableObject = Emitter.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
             case ObjectType.RentableSpace:

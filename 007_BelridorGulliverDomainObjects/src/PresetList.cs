@@ -101,9 +101,9 @@ namespace Belridor.Gulliver.DomainObjects
         {
 
             CacheGetAllChildrenResult result = Cache.GetCache().GetAllChildren(parentSystemId, ObjectType.Preset);
-            // Any status other than NotLoaded means presets for this id are in memory, so the list
+            // Any status other than AllObjectsNotLoaded means presets for this id are in memory, so the list
             // is built from the cache and the database is not queried.
-            if (result.ChildrenCacheStatus != ObjectTypeLoadStatus.NotLoaded)
+            if (result.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 this.CreateListFromMemory(result, new ObjectType[] { ObjectType.Preset }, true);
                 return;

@@ -1146,12 +1146,12 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// True when any shade detail known to ShadeTypeCalculator belongs to the Drapery shade
+        /// True when any shade detail known to ShadeTypeCalculator belongs to the AlenaDrapery shade
         /// group.
         /// </summary>
         public static bool IsAlenaDraperyShadeAllowed()
         {
-            return ShadeTypeCalculator.Instance.ShadeDetailInfos.Any(info => info.ShadeType.GetShadeGroupTypeForShadeType() == ShadeGroupType.Drapery);
+            return ShadeTypeCalculator.Instance.ShadeDetailInfos.Any(info => info.ShadeType.GetShadeGroupTypeForShadeType() == ShadeGroupType.AlenaDrapery);
         }
 
         /// <summary>

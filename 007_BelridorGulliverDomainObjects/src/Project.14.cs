@@ -305,7 +305,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     return AddNewBelridorFixture(name);
                 }
-                if (objectType == ObjectType.ENA_EMBEDDED_FIXTURE)
+                if (objectType == ObjectType.LedClassicFixture)
                 {
                     return AddNewLedClassicFixture(name);
                 }
@@ -319,11 +319,11 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     return AddNewShadeFixture(ShadeType.WcaShade, name);
                 }
-                if (objectType == ObjectType.LSI_EMBEDDED_FIXTURE)
+                if (objectType == ObjectType.LSIFixture)
                 {
                     return AddNewLSIFixture(name);
                 }
-                if (objectType == ObjectType.LIMELIGHT_SYSTEM_FIXTURE)
+                if (objectType == ObjectType.LimelightFixture)
                 {
                     return AddNewLimelightFixture(name);
                 }
@@ -521,15 +521,15 @@ namespace Belridor.Gulliver.DomainObjects
                             return supportedFixtures.isBelridorFixtureSupported &&
                                    IsFixtureCompatibleWithUserChannels(propertiesMap, "FixtureInfo",
                                        FixtureInfo.Fetch);
-                        case ObjectType.LSI_EMBEDDED_FIXTURE:
+                        case ObjectType.LSIFixture:
                             return supportedFixtures.isLSIFixtureSupported &&
                                    IsFixtureCompatibleWithUserChannels(propertiesMap, "FixtureInfo",
                                        FixtureInfo.Fetch);
-                        case ObjectType.ENA_EMBEDDED_FIXTURE:
+                        case ObjectType.LedClassicFixture:
                             return supportedFixtures.isLedClassicFixtureSupported &&
                                    IsFixtureCompatibleWithUserChannels(propertiesMap, "LedClassicFixtureInfo",
                                        LedClassicFixtureInfo.Fetch);
-                        case ObjectType.LIMELIGHT_SYSTEM_FIXTURE:
+                        case ObjectType.LimelightFixture:
                             return supportedFixtures.isLimelightFixtureSupported;
                         default:
                             return true;

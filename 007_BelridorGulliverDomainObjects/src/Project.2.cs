@@ -788,7 +788,7 @@ public partial class Project : ProjectDomainObjectBase, ICustomWordDictionary, I
             // When no unit has been chosen, the unit of the project's location country is stored
             // straight into the backing field without SetProperty, so this first read raises no
             // change notification.
-            if(temperatureUnits == TemperatureUnitType.NotSpecified)
+            if(temperatureUnits == TemperatureUnitType.Unknown)
             {
                 // The unit is copied into the older project preference only when that preference
                 // still exists, which keeps both sources in agreement.
@@ -924,7 +924,7 @@ public partial class Project : ProjectDomainObjectBase, ICustomWordDictionary, I
     /// <returns>true, if project contains QS Contract Roller shades</returns>
     public bool HasContractRollerShades()
     {
-        return GetAllShadeSwitchlegs().Any(shade => shade.ShadeType == ShadeType.ContractRoller);
+        return GetAllShadeSwitchlegs().Any(shade => shade.ShadeType == ShadeType.ContractRollerShade);
     }
 
     /// <summary>

@@ -26,13 +26,6 @@ namespace Belridor.Gulliver.DomainObjects
         SaveFile,
         ReloadFile,
         // members named by 047, written here; numbers not in the first commit
-        Close = 5,
-        Load = 6,
-        LoadSelected = 7,
-        Merge = 8,
-        ReLoad = 9,
-        Reload = 10,
-        Save = 11,
-        SaveProjectFile = 12
+        LoadSelected = 7
     }
 }

@@ -15,8 +15,6 @@ namespace Belridor.Gulliver.DomainObjects
         FileCorrupted = 3,
         CannotImportSanctionedCountry = 4,
         // members named by 047, written here; numbers not in the first commit
-        Corrupted = 5,
-        InvalidVersion = 6,
-        Success = 7
+        InvalidVersion = 6
     }
 }

@@ -50,9 +50,9 @@ namespace Belridor.Gulliver.DomainObjects
             OwnerOfTheList.SuppressListChangedEvent = true;
             CacheGetAllChildrenResult childrenList = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.Scene);
 
-            // Any status other than NotLoaded means the cache already holds this controller's
+            // Any status other than AllObjectsNotLoaded means the cache already holds this controller's
             // scenes, so the list is built from memory and the database is not queried.
-            if (childrenList.ChildrenCacheStatus != ObjectTypeLoadStatus.NotLoaded)
+            if (childrenList.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 CreateListFromMemory(childrenList, [ObjectType.Scene], true);
             }

@@ -166,7 +166,7 @@ namespace Belridor.Gulliver.DomainObjects
                 var value = false;
                 if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())//for Resi and RRa3 Supported - SupportedSensorTypesForRRa3 & Resi
                 {
-                    value = (SensorTypes == SensorTypes.OccVac || SensorTypes.IsTemperatureSensor() || SensorTypes == SensorTypes.InfraredEye);
+                    value = (SensorTypes == SensorTypes.OccVac || SensorTypes.IsTemperatureSensor() || SensorTypes == SensorTypes.Infrared);
                 }
                 else if (GulliverConfiguration.Instance.ProductType.IsQuantumOrStandAloneOrMyRoomProduct())
                 {
@@ -944,7 +944,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             switch (child.ObjectType)
             {
-                case ObjectType.SensorEventHandlingContext:
+                case ObjectType.SensorEventHandler:
                     SensorEventHandlerSingleChild.Set((SensorModeManager)child);
                     return;
                 case ObjectType.SensorSensorConnectionAssociation:

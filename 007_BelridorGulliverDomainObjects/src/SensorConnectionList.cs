@@ -110,7 +110,7 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                     break;
 
-                case ObjectType.PROCESSOR_DEVICE:
+                case ObjectType.Processor:
 
                     OwnerOfTheList = Processor.FetchProcessor(OwnerOfTheList.Id);
                     break;
@@ -143,7 +143,7 @@ namespace Belridor.Gulliver.DomainObjects
             var getAllChildren = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, SensorConnection.AvailableSensorConnectionTypes);
 
             //child sensorConnections are Cached, create this list instance using cached items  
-            if (getAllChildren.ChildrenCacheStatus != ObjectTypeLoadStatus.NotLoaded)
+            if (getAllChildren.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {                
                 // Any status other than NOT_LOADED means the children are known to the cache, so
                 // the list is built from the cached items with their attributes and the database
@@ -190,7 +190,7 @@ namespace Belridor.Gulliver.DomainObjects
                             OwnerOfTheList = EnclosureDevice.Fetch(parentDeviceId);
                             break;
 
-                        case ObjectType.PROCESSOR_DEVICE:
+                        case ObjectType.Processor:
 
                             OwnerOfTheList = Processor.FetchProcessor(parentDeviceId);
                             break;

@@ -144,9 +144,9 @@ public class SensorModeManager : DomainControlBase,
     /// </summary>
     public bool DoesSupportHalfDegreeCelsius
     {
-        // Both conditions must hold: the project uses HalfCelsius units and the parent is a
+        // Both conditions must hold: the project uses Celsius units and the parent is a
         // temperature sensor. The project is fetched again on every read.
-        get { return Project.Fetch().TemperatureUnits == TemperatureUnitType.HalfCelsius && IsParentTemperatureSensor; }
+        get { return Project.Fetch().TemperatureUnits == TemperatureUnitType.Celsius && IsParentTemperatureSensor; }
     }
 
     public bool IsParentTemperatureSensor

@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.DomainObjects
             CacheGetAllChildrenResult allChildrenIds = Cache.GetCache().GetAllChildren(this.OwnerOfTheList.Id, ObjectType.SensorSensorConnectionAssociation);
             // Any status other than does-not-exist means the cache can build the list without a
             // database query.
-            if (allChildrenIds.ChildrenCacheStatus != ObjectTypeLoadStatus.OBJECT_TYPE_LOAD_STATUS_DO_NOT_EXIST)
+            if (allChildrenIds.ChildrenCacheStatus != ObjectTypeLoadStatus.ObjectsDoNotExist)
             {
                 this.CreateListFromMemory(allChildrenIds, new ObjectType[] { ObjectType.SensorSensorConnectionAssociation }, false);
                 this.OwnerOfTheList.SuppressListChangedEvent = false;

@@ -43,9 +43,9 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // check if cache has the only child if yes, then cache know all the child so just return it. 
             CacheGetAllChildrenResult children = Cache.GetCache().GetAllChildren(Owner.Id, ObjectType.Sensor);
-            // Any status other than NotLoaded means the cache holds the full child list, so the
+            // Any status other than AllObjectsNotLoaded means the cache holds the full child list, so the
             // database is not queried even if that list is empty.
-            if (children.ChildrenCacheStatus != ObjectTypeLoadStatus.NotLoaded)
+            if (children.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 if (children.ChildIdCollection != null)
                 {

@@ -13,10 +13,6 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformationAttribute(ResourceConstants.STEP_SEQUENCE_Paused)]
         Paused,
         [I18NInformationAttribute(ResourceConstants.STEP_SEQUENCE_Running)]
-        Running,
-        // members named by 007, written here; numbers not in the first commit
-        IsReadyToActivate,
-        IsRunning,
-        IsExiting
+        Running
     }
 }

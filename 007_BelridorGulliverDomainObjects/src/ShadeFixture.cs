@@ -733,7 +733,7 @@ namespace Belridor.Gulliver.DomainObjects
 			{
 				// Venetian tilt settings are guarded by the load-type properties kind enum and a
 				// cast, not by a type pattern.
-				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlindLoadTypeProperties)
+				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlind)
 				{
 					return ((VenetianBlindLoadTypeProperties)CurrentLoadTypeProperties).VenetianBlindTiltSize;
 				}
@@ -746,7 +746,7 @@ namespace Belridor.Gulliver.DomainObjects
 			// pre-validation or change notification runs for this setter.
 			internal set
 			{
-				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlindLoadTypeProperties)
+				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlind)
 				{
 					((VenetianBlindLoadTypeProperties)CurrentLoadTypeProperties).VenetianBlindTiltSize = value;
 				}
@@ -761,7 +761,7 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			get
 			{
-				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlindLoadTypeProperties)
+				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlind)
 				{
 					return ((VenetianBlindLoadTypeProperties)CurrentLoadTypeProperties).VenetianBlindTiltSpeed;
 				}
@@ -772,7 +772,7 @@ namespace Belridor.Gulliver.DomainObjects
 			}
 			internal set
 			{
-				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlindLoadTypeProperties)
+				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlind)
 				{
 					((VenetianBlindLoadTypeProperties)CurrentLoadTypeProperties).VenetianBlindTiltSpeed = value;
 				}
@@ -787,7 +787,7 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			get
 			{
-				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlindLoadTypeProperties)
+				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlind)
 				{
 					return ((VenetianBlindLoadTypeProperties)CurrentLoadTypeProperties).VenetianBlindTiltJogTime;
 				}
@@ -798,7 +798,7 @@ namespace Belridor.Gulliver.DomainObjects
 			}
 			internal set
 			{
-				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlindLoadTypeProperties)
+				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlind)
 				{
 					((VenetianBlindLoadTypeProperties)CurrentLoadTypeProperties).VenetianBlindTiltJogTime = value;
 				}
@@ -813,7 +813,7 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			get
 			{
-				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlindLoadTypeProperties)
+				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlind)
 				{
 					return ((VenetianBlindLoadTypeProperties)CurrentLoadTypeProperties).VenetianBlindTiltJogDistance;
 				}
@@ -824,7 +824,7 @@ namespace Belridor.Gulliver.DomainObjects
 			}
 			internal set
 			{
-				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlindLoadTypeProperties)
+				if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlind)
 				{
 					((VenetianBlindLoadTypeProperties)CurrentLoadTypeProperties).VenetianBlindTiltJogDistance = value;
 				}
@@ -1240,7 +1240,7 @@ namespace Belridor.Gulliver.DomainObjects
 					oldPropertyValue = this.VenetianBlindTiltSize;
 					// Like the venetian setters above, these cases check the kind enum and cast
 					// instead of using a type pattern.
-					if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlindLoadTypeProperties)
+					if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlind)
 					{
 						((VenetianBlindLoadTypeProperties)CurrentLoadTypeProperties).VenetianBlindTiltSize = Convert.ToUInt16(propertyValue);
 					}
@@ -1251,7 +1251,7 @@ namespace Belridor.Gulliver.DomainObjects
 					break;
 				case "VenetianBlindTiltSpeed":
 					oldPropertyValue = this.VenetianBlindTiltSpeed;
-					if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlindLoadTypeProperties)
+					if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlind)
 					{
 						((VenetianBlindLoadTypeProperties)CurrentLoadTypeProperties).VenetianBlindTiltSpeed = Convert.ToUInt16(propertyValue);
 					}
@@ -1262,7 +1262,7 @@ namespace Belridor.Gulliver.DomainObjects
 					break;
 				case "VenetianBlindTiltJogTime":
 					oldPropertyValue = this.VenetianBlindTiltJogTime;
-					if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlindLoadTypeProperties)
+					if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlind)
 					{
 						((VenetianBlindLoadTypeProperties)CurrentLoadTypeProperties).VenetianBlindTiltJogTime = Convert.ToUInt16(propertyValue);
 					}
@@ -1273,7 +1273,7 @@ namespace Belridor.Gulliver.DomainObjects
 					break;
 				case "VenetianBlindTiltJogDistance":
 					oldPropertyValue = this.VenetianBlindTiltJogDistance;
-					if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlindLoadTypeProperties)
+					if (CurrentLoadTypePropertiesType == LoadTypePropertiesType.VenetianBlind)
 					{
 						((VenetianBlindLoadTypeProperties)CurrentLoadTypeProperties).VenetianBlindTiltJogDistance = Convert.ToUInt16(propertyValue);
 					}

@@ -668,7 +668,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     newShadeType = shadeFixture.ShadeType;
                     var shadeZone = AssociatedZone as ShadeZone;
-                    if(newShadeType == ShadeType.Venetian)
+                    if(newShadeType == ShadeType.VenetianBlinds)
                     {
                         if(ObjectType != ObjectType.ShadePowerSwitchLeg)
                             this.ChangeObjectType(ObjectType.ShadePowerSwitchLeg);

@@ -362,7 +362,7 @@ namespace Belridor.Gulliver.DomainObjects
     {
       ReadOnlyCollection<TemplatePresetAssignmentInfo> templatePresetAssignmentInfos;
       // The lower template type selects the lower info; every other type is cast as raise info.
-      if (templateProgrammingModelInfo.ProgrammingModelInfoType == TemplateProgramingModelInfoType.SingleSceneLowerProgrammingModel)
+      if (templateProgrammingModelInfo.ProgrammingModelInfoType == TemplateProgramingModelInfoType.SingleSceneLower)
       {
         templatePresetAssignmentInfos = ((TemplateSingleSceneLowerProgrammingModelInfo)templateProgrammingModelInfo).TemplatePresetInfo.TemplatePresetAssignmentInfos;
       }
@@ -424,7 +424,7 @@ namespace Belridor.Gulliver.DomainObjects
       SingleSceneRaiseLowerProgrammingModel clone;
       switch (parent.ObjectType)
       {
-        case ObjectType.SensorKeypadButton:
+        case ObjectType.KeypadButton:
           KeypadButton sensorKeypadButton = (KeypadButton)parent;
           sensorKeypadButton.CreateProgrammingModel(ObjectType.SingleSceneRaiseLowerProgrammingModel);
           clone = (SingleSceneRaiseLowerProgrammingModel)sensorKeypadButton.ProgrammingModelContainer.ProgrammingModel!;
@@ -478,7 +478,7 @@ namespace Belridor.Gulliver.DomainObjects
         case ObjectType.Room:
           SetParent(new(parentID, Domain.Fetch));
           break;
-        case ObjectType.SensorKeypadButton:
+        case ObjectType.KeypadButton:
           SetParent(new(parentID, KeypadButton.Fetch));
           break;
         case ObjectType.PartitionWall:

@@ -54,13 +54,13 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.TAMP_ENCLOSURE_DEVICE_OBJECT:
                     OwnerOfTheList = EnclosureDevice.Fetch(OwnerOfTheList.Id);
                     break;
-                case ObjectType.THIRD_PARTY_DEVICE_OBJECT:
+                case ObjectType.ThirdPartyDevice:
                     OwnerOfTheList = ThirdPartyDevice.FetchThirdPartyDevice(OwnerOfTheList.Id);
                     break;
-                case ObjectType.PROCESSOR_DEVICE_OBJECT:
+                case ObjectType.Processor:
                     OwnerOfTheList = Processor.FetchProcessor(OwnerOfTheList.Id);
                     break;
-                case ObjectType.BELRIDOR_CONNECT_BRIDGE_DEVICE_OBJECT:
+                case ObjectType.BelridorConnectBridge:
                     OwnerOfTheList = BelridorConnectBridge.FetchBelridorConnectBridge(OwnerOfTheList.Id);
                     break;
                 default:
@@ -104,13 +104,13 @@ namespace Belridor.Gulliver.DomainObjects
                         case ObjectType.TAMP_ENCLOSURE_DEVICE_OBJECT:
                             OwnerOfTheList = EnclosureDevice.Fetch(parentDeviceId);
                             break;
-                        case ObjectType.PROCESSOR_DEVICE_OBJECT:
+                        case ObjectType.Processor:
                             OwnerOfTheList = Processor.FetchProcessor(parentDeviceId);
                             break;
-                        case ObjectType.THIRD_PARTY_DEVICE_OBJECT:
+                        case ObjectType.ThirdPartyDevice:
                             OwnerOfTheList = ThirdPartyDevice.FetchThirdPartyDevice(parentDeviceId);
                             break;
-                        case ObjectType.BELRIDOR_CONNECT_BRIDGE_DEVICE_OBJECT:
+                        case ObjectType.BelridorConnectBridge:
                             OwnerOfTheList = BelridorConnectBridge.FetchBelridorConnectBridge(OwnerOfTheList.Id);
                             break;
                         default:

@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             OwnerOfTheList.SuppressListChangedEvent = true;
             CacheGetAllChildrenResult cachedSwitchLegListResult = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, SwitchLeg.AvailableSwitchLegTypes);
-            if (ObjectTypeLoadStatus.NotLoaded != cachedSwitchLegListResult.ChildrenCacheStatus)
+            if (ObjectTypeLoadStatus.AllObjectsNotLoaded != cachedSwitchLegListResult.ChildrenCacheStatus)
             {
                 CreateListFromMemory(cachedSwitchLegListResult, SwitchLeg.AvailableSwitchLegTypes.ToArray(), true);
             }

@@ -1352,7 +1352,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             switch (child.ObjectType)
             {
-                case ObjectType.ThirdPartyHVACPropertiesObject:
+                case ObjectType.ThirdPartyHVACProperties:
                     ThirdPartyHVACPropertiesSingleChild.Set((ThirdPartyHVACProperties)child);
                     break;
 

@@ -10,10 +10,6 @@ namespace Belridor.Gulliver.DomainObjects
         Missing = 2,
         IllFormed = 3,
         Corrupted = 4,
-        EmbeddedInUse = 5,
-        // members named by 047, written here; numbers not in the first commit
-        FileIsCorrupt = 6,
-        FileNotAvail = 7,
-        UnknownXMLVersion = 8
+        EmbeddedInUse = 5
     }
 }

@@ -1017,7 +1017,7 @@ namespace Belridor.Gulliver.DomainObjects
 		/// </summary>
 		internal override void LoadChildInternal(DomainObjectBase child)
 		{
-			if (child.ObjectType == ObjectType.TC_TIME_CLOCK_EVENT_MODE_ASSOCIATION)
+			if (child.ObjectType == ObjectType.TimeClockEventModeAssociation)
 			{
 				ChildTimeClockEventModeAssociations.LoadItem((TimeClockEventModeAssociation)child);
 			}
@@ -1033,7 +1033,7 @@ namespace Belridor.Gulliver.DomainObjects
 		/// </summary>
 		internal override void UnassignItemInternal(ProjectDomainObjectBase member)
 		{
-			if (member.ObjectType == ObjectType.TC_ROUTINE_EVENT_ASSOCIATION)
+			if (member.ObjectType == ObjectType.RoutineEventAssociation)
 			{
 				Members.RemoveItem((RoutineEventAssociation)member);
 				RaisePropertyChangeAndMarkDirty("RoutineEventAssociations");
@@ -1052,10 +1052,10 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			switch (child.ObjectType)
 			{
-				case ObjectType.TC_ROUTINE_EVENT_ASSOCIATION:
+				case ObjectType.RoutineEventAssociation:
 					Members.LoadItem((RoutineEventAssociation)child);
 					break;
-				case ObjectType.TC_TIME_CLOCK_EVENT_MODE_ASSOCIATION:
+				case ObjectType.TimeClockEventModeAssociation:
 					ChildTimeClockEventModeAssociations.LoadItem((TimeClockEventModeAssociation)child);
 					break;
 				default:
@@ -1534,7 +1534,7 @@ namespace Belridor.Gulliver.DomainObjects
             // recursive calls for conditional states.
             switch (programmingModel.ObjectType)
             {
-                case ObjectType.PM_SINGLE_ACTION:
+                case ObjectType.SingleActionProgrammingModel:
                     {
                         var singleActionProgrammingModel = programmingModel as SingleActionProgrammingModel;
                         if (singleActionProgrammingModel.Preset != null)
@@ -1584,7 +1584,7 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                 // Walks each conditional state's own programming model through this same method,
                 // with the same master and list.
-                case ObjectType.PM_SIMPLE_CONDITIONAL:
+                case ObjectType.SimpleConditionalProgrammingModel:
                     foreach (var conditionalState in (this.ProgrammingModel as SimpleConditionalProgrammingModel).GetChildConditionalStates())
                     {
                         CompileProcessorsToTransferTo(conditionalState.ProgrammingModel, ref masterProcessorId, processorToTransferToIds);

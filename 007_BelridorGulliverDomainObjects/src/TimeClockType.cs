@@ -20,7 +20,6 @@ namespace Belridor.Gulliver.DomainObjects
         Emergency = 8,
         OlaOla = 9,
         SolarClock = 10,
-        Standard = 11,
-        VacationModeTimeClock = 12
+        Standard = 11
     }
 }

@@ -576,7 +576,7 @@ public class TimeclockAssignableObjectAssociation : ProjectDomainObjectBase, IAs
             case ObjectType.Variable:
                 Variable.Fetch(assignableObjectAssignedToId).GetAssignedTimeclockAssignableObjectAssociations();
                 break;
-            case ObjectType.ThirdParty:
+            case ObjectType.ThirdPartyDevice:
                 ThirdPartyDevice.FetchThirdPartyDevice(assignableObjectAssignedToId).GetAssignedTimeclockAssignableObjectAssociations();
                 break;
             default:

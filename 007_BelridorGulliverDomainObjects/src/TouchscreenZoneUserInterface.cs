@@ -105,12 +105,12 @@ namespace Belridor.Gulliver.DomainObjects
             // association methods assign it.
             switch (associatedObject.ObjectType)
             {
-                case ObjectType.TouchscreenZone:
+                case ObjectType.Zone:
                 case ObjectType.WorkAreaModeTouchscreenZone:
                 case ObjectType.DynamicTouchscreenCueZone:
                     ((Zone)associatedObject).AssignTouchscreenZoneUserInterface(this);
                     break;
-                case ObjectType.DynamicTouchscreenShadeGroupZone:
+                case ObjectType.ShadeGroup:
                     ((ShadeGroup)associatedObject).AssignTouchscreenZoneUserInterface(this);
                     break;
             }
@@ -793,12 +793,12 @@ namespace Belridor.Gulliver.DomainObjects
             // leaves the result at 0.
             switch (associatedObject.ObjectType)
             {
-                case ObjectType.TouchscreenZone:
+                case ObjectType.Zone:
                 case ObjectType.WorkAreaModeTouchscreenZone:
                 case ObjectType.DynamicTouchscreenCueZone:
                     zoneType = (byte)((Zone)associatedObject).GetZoneType();
                     break;
-                case ObjectType.DynamicTouchscreenShadeGroupZone:
+                case ObjectType.ShadeGroup:
                     zoneType = (byte)((ShadeGroup)associatedObject).GetAssignedZones()[0].GetZoneType();
                     break;
             }
@@ -819,7 +819,7 @@ namespace Belridor.Gulliver.DomainObjects
             ObjectType objectType = associatedObject.ObjectType;
             switch (objectType)
             {
-                case ObjectType.TouchscreenZone:
+                case ObjectType.Zone:
                 case ObjectType.WorkAreaModeTouchscreenZone:
                 case ObjectType.DynamicTouchscreenCueZone:
                     ControlType controlType = ((Zone)associatedObject).ControlType;
@@ -846,7 +846,7 @@ namespace Belridor.Gulliver.DomainObjects
                     }
 
                     break;
-                case ObjectType.DynamicTouchscreenShadeGroupZone:
+                case ObjectType.ShadeGroup:
                     // A shade group always gets 3, the same value as a zone with a shade control
                     // type.
                     pageTapTemplateType = 3;

@@ -955,7 +955,6 @@ namespace Belridor.Gulliver.DomainObjects
             AddWriterInfoItem(ObjectType.HyperionOverrideSettings, ObjectType.HyperionFacadeOverrideSettings);
             AddWriterInfoItem(ObjectType.HyperionOverrideSettings, ObjectType.HyperionBrightnessSettings);
             AddWriterInfoItem(ObjectType.HyperionOverrideSettings, ObjectType.HyperionIndirectBrightnessSettings);
-            AddWriterInfoItem(ObjectType.HyperionOverrideSettings, ObjectType.HyperionIndirectBrightSettings);
             Properties(AddWriterInfoItem(ObjectType.OccupancyTemplateSettings, "ins_OccupancyTemplateSetting", "del_OccupancyTemplateSetting", "upd_OccupancyTemplateSetting", "sel_OccupancyTemplateSettingAll"),
                 "DatabaseRevision", "DesignRevision", "HasGracePeriod", "HasPreCondition", "Id", "IsOccupancyEnabled",
                 "Name", "ObjectType", "OccupiedLevel", "ParentAreaTemplateId", "ParentType", "SortOrder", "TemplateID",
@@ -1557,7 +1556,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "SunriseDarkRampStart", "SunsetDarkLowAngleCutOff", "SunsetDarkRampEnd", "SunsetDarkRampStart",
                 "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "TimeUntilOverride",
                 "VisorPosition", "VisorPositionForProcessor", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.HyperionHoldVisorOverrideSettings, ObjectType.HyperionHoldVisorSettings);
             Properties(AddWriterInfoItem(ObjectType.HyperionShadowSettings, "ins_HyperionShadowSettings", "del_HyperionShadowSettings", "upd_HyperionShadowSettings", "sel_HyperionShadowSettingsAll"),
                 "DatabaseRevision", "DesignRevision", "Hysteresis", "Id", "LightLevelThreshold",
                 "LightLevelThreshold_PROCESSOR", "Name", "NeedsTransfer", "ObjectType", "ParentID", "ParentObjectType",

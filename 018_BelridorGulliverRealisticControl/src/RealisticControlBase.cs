@@ -270,7 +270,7 @@ namespace Belridor.Gulliver.RealisticControls
         }
 
         /// <summary>
-        /// Only Insert shows the rectangle; NoOpening and None hide it. Setting ShowInsertRectangle
+        /// Only Designer shows the rectangle; NoOpening and None hide it. Setting ShowInsertRectangle
         /// runs its own callback, so when that value changes, PropertyChanged for
         /// ShowInsertRectangle is raised before PropertyChanged for Opening.
         /// </summary>
@@ -279,7 +279,7 @@ namespace Belridor.Gulliver.RealisticControls
             var control = (RealisticControlBase)d;
             switch ((OpeningType)e.NewValue)
             {
-                case OpeningType.Insert:
+                case OpeningType.Designer:
                     control.ShowInsertRectangle = true;
                     break;
                 case OpeningType.NoOpening:

@@ -366,7 +366,7 @@ namespace Belridor.Gulliver.RealisticControls
                         case SensorTypes.Temperature:
                             return RealisticTempSensorTemplate;
 
-                        case SensorTypes.RfShadow:
+                        case SensorTypes.RFShadowSensor:
                             return RealisticRFShadowSensorTemplate;
 
                         case SensorTypes.CCODaylightPackage:

@@ -598,7 +598,7 @@ namespace Belridor.Gulliver.RealisticControls
                         return RealisticConnectBridgeTemplate;
                     }
 
-                    case EnclosureDeviceType.LightProcessor:
+                    case EnclosureDeviceType.Processor:
                     {
                             // The helper always returns one of two processor pictures, so a light
                             // processor device never falls past this point.
@@ -701,7 +701,7 @@ namespace Belridor.Gulliver.RealisticControls
                     case EnclosureDeviceType.EcosystemDimmerMVDxx:
 	                    return RealisticESNDaliDomesticTemplate;
 
-                    case EnclosureDeviceType.QSShadeMotor:
+                    case EnclosureDeviceType.QSShade:
                     case EnclosureDeviceType.EcosystemSmartMotor :
                     case EnclosureDeviceType.AmarPowerMotor:
                     {

@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.FloorPlan
         {
             // Any item type other than TemplateArea is rejected, which keeps the report limited to
             // template areas.
-            if (graphicalItem.GraphicalItemType == GraphicalItemType.TemplateArea)
+            if (graphicalItem.GraphicalItemType == GraphicalItemType.Area)
             {
                 return true;
             }

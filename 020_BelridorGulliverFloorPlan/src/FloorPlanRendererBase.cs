@@ -216,7 +216,7 @@ namespace Belridor.Gulliver.FloorPlan
                         Log.LogDebug("Processing graphical object ID:{ObjectId}", graphicalObject.Id);
                         // Fixtures get a shape only when the product type shows fixtures on the
                         // canvas; all other item types always do.
-                        if (GulliverConfiguration.Instance.ProductType.IsFixturesVisibleOnCanvas() || graphicalObject.GraphicalItemType != GraphicalItemType.Fixture)
+                        if (GulliverConfiguration.Instance.ProductType.IsFixturesVisibleOnCanvas() || graphicalObject.GraphicalItemType != GraphicalItemType.FixtureAssignment)
                         {
                             // The Id may already be mapped, either because it was added earlier as
                             // the far end of another owner's connection or because it is the
@@ -275,7 +275,7 @@ namespace Belridor.Gulliver.FloorPlan
                                                     // A far end not drawn yet is added now, under the
                                                     // same fixture visibility rule, so connections can
                                                     // reach objects that come later in the loop.
-                                                    if (GulliverConfiguration.Instance.ProductType.IsFixturesVisibleOnCanvas() || connectedGraphicalObject.GraphicalItemType != GraphicalItemType.Fixture)
+                                                    if (GulliverConfiguration.Instance.ProductType.IsFixturesVisibleOnCanvas() || connectedGraphicalObject.GraphicalItemType != GraphicalItemType.FixtureAssignment)
                                                     {
                                                         AddGraphicalItemAndUpdateShapeMapping(canvas, graphicalObjectAndShapeMap,
                                                             connectedGraphicalObject);

@@ -611,11 +611,11 @@ namespace Belridor.Gulliver.FloorPlan
             // falls back to the default shade colour.
             switch (fabricType)
             {
-                case FabricType.BlackoutFabric:
+                case FabricType.Blackout:
                     shadeColor = Singleton<FloorPlanShapeConfigurationManager>.Instance.BlackoutRollerShadeColorConfiguration.ColorName.FillColor;
                     break;
 
-                case FabricType.SheerFabric:
+                case FabricType.Sheer:
                     shadeColor = Singleton<FloorPlanShapeConfigurationManager>.Instance.SheerRollerShadeColorConfiguration.ColorName.FillColor;
                     break;
 

@@ -104,7 +104,7 @@ namespace Belridor.Gulliver.FloorPlan
             // An item typed as a switch leg must be a GraphicalShadeSwitchLeg, or the as cast
             // gives null and the check throws.
             if (graphicalItem.GraphicalItemType is GraphicalItemType.GraphicalOrganizer ||
-                 (graphicalItem.GraphicalItemType is GraphicalItemType.GraphicalShadeSwitchLeg &&
+                 (graphicalItem.GraphicalItemType is GraphicalItemType.ShadeSwitchLeg &&
                  (graphicalItem as GraphicalShadeSwitchLeg).IsShadeDrawn))
             {
                 return true;

@@ -41,14 +41,14 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
         // changes nothing, and no case here calls ResetIntegrationIdForHVACComponent.
         switch (objectType)
         {
-            case ObjectType.ZoneIdentifier: ResetIntegrationIdForZones(areaModelView, value); break;
-            case ObjectType.SceneIdentifier: ResetIntegrationIdForAreaScene(areaModelView, value); break;
-            case ObjectType.ShadeGroupIdentifier: ResetIntegrationIdForShadeGroup(areaModelView, value); break;
-            case ObjectType.DeviceIdentifier: ResetIntegrationIdForDevices(areaModelView, value); break;
-            case ObjectType.AreaIdentifier: ResetIntegrationIdForLeafAreas(areaModelView, value); break;
-            case ObjectType.PartitionWallIdentifier: ResetIntegrationIdForPartitionWalls(areaModelView, value); break;
-            case ObjectType.ThermostatModeComponent: ResetIntegrationIdForThermostatModeComponent(areaModelView, value); break;
-            case ObjectType.SequenceIdentifier: ResetIntegrationIdForSequence(areaModelView, value); break;
+            case ObjectType.Zone: ResetIntegrationIdForZones(areaModelView, value); break;
+            case ObjectType.AreaScene: ResetIntegrationIdForAreaScene(areaModelView, value); break;
+            case ObjectType.ShadeGroup: ResetIntegrationIdForShadeGroup(areaModelView, value); break;
+            case ObjectType.Device: ResetIntegrationIdForDevices(areaModelView, value); break;
+            case ObjectType.Area: ResetIntegrationIdForLeafAreas(areaModelView, value); break;
+            case ObjectType.PartitionWall: ResetIntegrationIdForPartitionWalls(areaModelView, value); break;
+            case ObjectType.SensorModeManager: ResetIntegrationIdForThermostatModeComponent(areaModelView, value); break;
+            case ObjectType.Sequence: ResetIntegrationIdForSequence(areaModelView, value); break;
         }
     }
 
@@ -868,8 +868,8 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
         // counters untouched. The counter is set to zero, not recomputed.
         switch (objectType)
         {
-            case ObjectType.ZoneIdentifier: DescendantTouchScreenZoneUICount = 0; break;
-            case ObjectType.ShadeGroupIdentifier: DescendantTouchScreenShadeGroupUICount = 0; break;
+            case ObjectType.Zone: DescendantTouchScreenZoneUICount = 0; break;
+            case ObjectType.ShadeGroup: DescendantTouchScreenShadeGroupUICount = 0; break;
         }
     }
 

@@ -2769,14 +2769,14 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         /// <summary>
-        /// Recounted on every read from DescendantAllZones: zones of type SBALoadZone that have a
+        /// Recounted on every read from DescendantAllZones: zones of type ChromaZone that have a
         /// preset assignment.
         /// </summary>
         public override int DescendantActiveChromaZoneObjectCount
         {
             get
             {
-                return this.DescendantAllZones.Count(zone => zone.ObjectType == ObjectType.SBALoadZone && zone.AssociatedPresetAssignmentModelView != null);
+                return this.DescendantAllZones.Count(zone => zone.ObjectType == ObjectType.ChromaZone && zone.AssociatedPresetAssignmentModelView != null);
             }
         }
 

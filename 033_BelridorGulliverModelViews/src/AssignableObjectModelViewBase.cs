@@ -1024,10 +1024,10 @@ namespace Belridor.Gulliver.ModelViews
             // programming model falls back to the plain ProgrammingModelView.
             switch (programmingModel.ObjectType)
             {
-                case ObjectType.SimpleConditionalProgramming:
+                case ObjectType.SimpleConditionalProgrammingModel:
                     programmingModelView = ModelViewCache.GetModelView<SimpleConditionalProgrammingModelView>(programmingModel);
                     break;
-                case ObjectType.AdvancedConditionalProgramming:
+                case ObjectType.AdvancedConditionalProgrammingModel:
                     programmingModelView = ModelViewCache.GetModelView<AdvancedConditionalProgrammingModelView>(programmingModel);
                     break;
                 default:

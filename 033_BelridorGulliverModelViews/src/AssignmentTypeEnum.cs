@@ -46,7 +46,6 @@ namespace Belridor.Gulliver.ModelViews
 		ControlStation = 29,
 		ControlZoneAssignment = 30,
 		Daylight = 31,
-		DaylightSensors = 32,
 		DaylightingControl = 33,
 		Device = 34,
 		DeviceGroup = 35,

@@ -28,9 +28,6 @@ namespace Belridor.Gulliver.ModelViews
 		/// <summary>
 		/// cool and heat zones present
 		/// </summary>
-		Both,
-		// members named by 047, written here; numbers not in the first commit
-		Cool = 5,
-		Heat = 6
+		Both
 	};
 }

@@ -3422,7 +3422,7 @@ namespace Belridor.Gulliver.ModelViews
         public LinkNodeModelView ModbusLinkNode
         {
             // The first link node that this device owns and that is a Modbus link, or null.
-            get { return this.LinkNodeModelViewCollection.FirstOrDefault((linkNode) => linkNode.IsLinkOwner && linkNode.LinkType == LinkType.ModbusLink); }
+            get { return this.LinkNodeModelViewCollection.FirstOrDefault((linkNode) => linkNode.IsLinkOwner && linkNode.LinkType == LinkType.MODBUS); }
         }
 
         /// <summary>

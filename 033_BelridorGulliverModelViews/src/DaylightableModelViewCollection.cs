@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.ModelViews
                 case ObjectType.SwitchLeg:
                     ModelView = GetModelView<SwitchLegModelView>(domainObject);
                     break;
-                case ObjectType.D2xEmitter:
+                case ObjectType.Emitter:
                     ModelView = GetModelView<EmitterModelView>(domainObject);
                     break;
             }

@@ -377,7 +377,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
-                if (ModelInfo.ControlStationDeviceInfo.DeviceFamilyType == DeviceFamily.ShadeDevice)
+                if (ModelInfo.ControlStationDeviceInfo.DeviceFamilyType == DeviceFamily.Shade)
                     return true;
                 else
                     return false;
@@ -395,7 +395,7 @@ namespace Belridor.Gulliver.ModelViews
                 // Returns an empty string for non-shade models and for models without
                 // control-station info. The family depends on the current ShadeType, which is why
                 // the ShadeType setter raises ShadeFamily.
-                if (modelInfo.ControlStationDeviceInfo != null && modelInfo.ControlStationDeviceInfo.DeviceFamilyType == DeviceFamily.ShadeDevice)
+                if (modelInfo.ControlStationDeviceInfo != null && modelInfo.ControlStationDeviceInfo.DeviceFamilyType == DeviceFamily.Shade)
                 {
                     retVal = ModelInfo.GetShadeFamily(ShadeType);
                 }

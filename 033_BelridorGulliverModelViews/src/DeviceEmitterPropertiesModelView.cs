@@ -64,14 +64,14 @@ namespace Belridor.Gulliver.ModelViews
 		{
 			get
 			{
-				// Only FixedLevel counts as fixed. Clearing the flag always selects PreviousLevel,
+				// Only FixedLevel counts as fixed. Clearing the flag always selects LastLevel,
 				// so any other state reads as false.
 				return PowerOnStateType == PowerOnStateLevel.FixedLevel;
 			}
 			set
 			{
 				if (value) PowerOnStateType = PowerOnStateLevel.FixedLevel;
-				else PowerOnStateType = PowerOnStateLevel.PreviousLevel;
+				else PowerOnStateType = PowerOnStateLevel.LastLevel;
 				OnPropertyChanged("IsPowerOnStateFixedLevel");
 			}
 		}

@@ -248,7 +248,7 @@ namespace Belridor.Gulliver.ModelViews
                 int tempTimeToUpdateInSec = 0;
                 int tempTimeToUpdateInMin = 0;
                 if (deviceModelView.LinkNodeResponsibleForLinkAssignment.LinkType.IsQSOrMyRoomPlusQSLink() ||
-                        deviceModelView.LinkNodeResponsibleForLinkAssignment.LinkType == LinkType.DALIOneDotZeroLink)
+                        deviceModelView.LinkNodeResponsibleForLinkAssignment.LinkType == LinkType.Dali)
                 {
                     foreach (DeviceFirmwareInfo deviceFirmwareInfo in deviceModelView.AvailableQSDeviceFirmwareInfo)
                     {

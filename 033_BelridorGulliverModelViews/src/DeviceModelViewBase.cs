@@ -638,7 +638,7 @@ namespace Belridor.Gulliver.ModelViews
         /// Is true only when ShadeType resolves to Venetian. For non-shades ShadeType is None, so
         /// this is false.
         /// </summary>
-        public bool IsVenetianShade { get { return (ShadeType == ShadeType.Venetian) ? true : false; } }
+        public bool IsVenetianShade { get { return (ShadeType == ShadeType.VenetianBlinds) ? true : false; } }
 
         /// <summary>
         /// For a shade, the type is taken from the switch leg assigned to the first switch-leg

@@ -253,7 +253,7 @@ namespace Belridor.Gulliver.ModelViews
                     case ProgrammingLostType.None:
                         key = StringKeys.MODULE_CHANGED_WILL_ERASE_PROGRAMMING_LOST_NONE_CONFIRMATION_MSG;
                         break;
-                    case ProgrammingLostType.SOME:
+                    case ProgrammingLostType.Partial:
                         key = StringKeys.MODULE_CHANGED_WILL_ERASE_PROGRAMMING_LOST_SOME_CONFIRMATION_MSG;
                         break;
                 }
@@ -268,7 +268,7 @@ namespace Belridor.Gulliver.ModelViews
                     // module-changed NONE key.
                     switch (programmingLost)
                     {
-                        case ProgrammingLostType.SOME:
+                        case ProgrammingLostType.Partial:
                             key = StringKeys.MODEL_CHANGED_WILL_ERASE_PROGRAMMING_LOST_SOME_CONFIRMATION_MSG;
                             break;
                         case ProgrammingLostType.All:

@@ -185,22 +185,22 @@ namespace Belridor.Gulliver.ModelViews
 
             // Every branch limits candidates to 4-button models; only these four Pico4ButtonType
             // values are handled.
-            if (picoType == Pico4ButtonType.DefineMultiple)
+            if (picoType == Pico4ButtonType.DualGroup)
             {
-                // DefineMultiple maps to the dual-scene keypad.
+                // DualGroup maps to the dual-scene keypad.
                 picoFilterInfos = ModelCollection.Cast<PicoFilterInfo>().Where(model => model.NumberOfButtons == 4 && model.IsDualSceneKeypad).ToList();
             }
-            else if (picoType == Pico4ButtonType.Off4B)
+            else if (picoType == Pico4ButtonType.ToggleGroup)
             {
-                // Off4B needs a model that is none of raise/lower, dual-scene or scene-preset,
+                // ToggleGroup needs a model that is none of raise/lower, dual-scene or scene-preset,
                 // which keeps it apart from the other three branches.
                 picoFilterInfos = ModelCollection.Cast<PicoFilterInfo>().Where(model => model.NumberOfButtons == 4 && (!model.HasRaiseLower && !model.IsDualSceneKeypad && !model.IsScenePresetKeypad)).ToList();
             }
-            else if (picoType == Pico4ButtonType.Off4BWithRL)
+            else if (picoType == Pico4ButtonType.RaiseLowerGroup)
             {
                 picoFilterInfos = ModelCollection.Cast<PicoFilterInfo>().Where(model => model.NumberOfButtons == 4 && model.HasRaiseLower).ToList();
             }
-            else if (picoType == Pico4ButtonType.ScenePreset4B)
+            else if (picoType == Pico4ButtonType.ScenePreset)
             {
                 picoFilterInfos = ModelCollection.Cast<PicoFilterInfo>().Where(model => model.NumberOfButtons == 4 && model.IsScenePresetKeypad).ToList();
             }

@@ -1340,7 +1340,7 @@ namespace Belridor.Gulliver.ModelViews
             get
             {
                 foreach (SequenceModelView sequenceModelView in this.SequenceModelViewCollection)
-                    if (sequenceModelView.ObjectType == ObjectType.SecurityProgrammingModel)
+                    if (sequenceModelView.ObjectType == ObjectType.SecurityModeSequence)
                         return ((SecurityModeSequenceModelView)sequenceModelView);
 
                 return null;

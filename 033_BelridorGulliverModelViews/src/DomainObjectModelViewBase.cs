@@ -1667,7 +1667,7 @@ namespace Belridor.Gulliver.ModelViews
                             // A keypad's block ends at the first sensor module or enclosure, so
                             // new keypads go after existing keypads but before any sensor module
                             // or enclosure.
-                            if (collection.ObjectType == ObjectType.SENSOR_MODULE || collection.ObjectType == ObjectType.Enclosure)
+                            if (collection.ObjectType == ObjectType.Sensor || collection.ObjectType == ObjectType.Enclosure)
                             {
                                 break;
                             }
@@ -1676,7 +1676,7 @@ namespace Belridor.Gulliver.ModelViews
                         }
 
                         break;
-                    case ObjectType.SENSOR_MODULE:
+                    case ObjectType.Sensor:
                     case ObjectType.HWQS_SENSOR_MODULE:
 
                         foreach (DomainObjectModelViewBase collection in this)

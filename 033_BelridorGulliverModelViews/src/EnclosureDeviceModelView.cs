@@ -167,7 +167,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // Reads LinkType directly off LinkNodeToCommunicationsMasterDevice, so that link
                 // node must be non-null whenever this property is read.
-                return this.LinkNodeToCommunicationsMasterDevice.LinkType == LinkType.DMXOutputLink;
+                return this.LinkNodeToCommunicationsMasterDevice.LinkType == LinkType.DMXOutput;
             }
         }
 

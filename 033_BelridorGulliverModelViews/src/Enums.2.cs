@@ -246,8 +246,7 @@ namespace Belridor.Gulliver.ModelViews
         // members named by 047, written here; numbers not in the first commit
         CheckNotRequired = 17,
         Failed = 19,
-        Required = 23,
-        Success = 24
+        Required = 23
     }
     #endregion
 

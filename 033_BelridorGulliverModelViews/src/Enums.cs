@@ -243,7 +243,6 @@ namespace Belridor.Gulliver.ModelViews {
         /// </summary>
         AreaScenes = 10,
         // members named by 047, written here; numbers not in the first commit
-        ShadeGroups = 11,
         Variables = 12
     }
 

@@ -66,29 +66,29 @@ public class FixtureAssignmentModelView : DomainObjectModelViewBase, IParentMode
             // Picks the model view subtype from the fixture's ObjectType so the cache hands back
             // the specialised view. Shade fixtures and shade fixture types both get
             // ShadeFixtureModelView, and any unlisted type gets the plain FixtureModelView. For
-            // example, an LedFixtureType fixture comes back as LedFixtureModelView.
+            // example, an LedFixture fixture comes back as LedFixtureModelView.
             switch (FixtureAssignment.AssignedFixture.ObjectType)
             {
                 case ObjectType.ShadeFixture:
                 case ObjectType.ShadeFixtureType:
                     fixtureModelView = ModelViewCache.GetModelView<ShadeFixtureModelView>(FixtureAssignment.AssignedFixture);
                     break;
-                case ObjectType.LedFixtureType:
+                case ObjectType.LedFixture:
                     fixtureModelView = ModelViewCache.GetModelView<LedFixtureModelView>(FixtureAssignment.AssignedFixture);
                     break;
-                case ObjectType.BelridorFixtureType:
+                case ObjectType.BelridorFixture:
                     fixtureModelView = ModelViewCache.GetModelView<BelridorFixtureModelView>(FixtureAssignment.AssignedFixture);
                     break;
-                case ObjectType.EmbeddedFixtureType:
+                case ObjectType.EcosystemEmbeddedFixture:
                     fixtureModelView = ModelViewCache.GetModelView<EcosystemEmbeddedFixtureModelView>(FixtureAssignment.AssignedFixture);
                     break;
-                case ObjectType.LedClassicFixtureType:
+                case ObjectType.LedClassicFixture:
                     fixtureModelView = ModelViewCache.GetModelView<LedClassicFixtureModelView>(FixtureAssignment.AssignedFixture);
                     break;
-                case ObjectType.LSIFixtureType:
+                case ObjectType.LSIFixture:
                     fixtureModelView = ModelViewCache.GetModelView<LSIFixtureModelView>(FixtureAssignment.AssignedFixture);
                     break;
-                case ObjectType.LimelightFixtureType:
+                case ObjectType.LimelightFixture:
                     fixtureModelView = ModelViewCache.GetModelView<LimelightFixtureModelView>(FixtureAssignment.AssignedFixture);
                     break;
                 default:

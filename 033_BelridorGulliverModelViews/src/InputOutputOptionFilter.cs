@@ -268,7 +268,7 @@ namespace Belridor.Gulliver.ModelViews
                         case ObjectType.Zone:
                             // Ordinary zones only: shade, DMX slider and HVAC load types and
                             // stairwell zones are left out. Shade zones are covered by
-                            // ShadeLoadZone instead.
+                            // ShadeZone instead.
                             enumerable = area.ZoneModelViewCollection.Where(zoneModelView => zoneModelView.LoadType.IsShadeLoadType() == false && zoneModelView.LoadType != LoadType.DMXChannelSlider && zoneModelView.LoadType != LoadType.HVAC && !zoneModelView.IsStairwellLoadZone);
                             break;
                         case ObjectType.SwitchLeg:
@@ -276,7 +276,7 @@ namespace Belridor.Gulliver.ModelViews
                             // assigned fixture is a stairwell fixture are excluded.
                             enumerable = area.SwitchLegModelViewCollection.Where(switchLegModelView => switchLegModelView.LoadType.IsShadeLoadType() == false && switchLegModelView.ControlType != ControlType.RadioPowrDali && switchLegModelView.FixtureAssignmentModelView.AssignedFixtureModelView.IsStairwellFixture == false);
                             break;
-                        case ObjectType.ShadeLoadZone:
+                        case ObjectType.ShadeZone:
                             enumerable = area.ZoneModelViewCollection.Where(zoneModelView => zoneModelView.LoadType.IsShadeLoadType() == true);
                             break;
                         case ObjectType.ShadeGroup:

@@ -2502,7 +2502,7 @@ namespace Belridor.Gulliver.ModelViews
             foreach (ZoneModelView zone in this.ZoneModelViewCollection)
             {
                 ShadeZoneModelView shadeZoneModelView = zone as ShadeZoneModelView;
-                if (shadeZoneModelView != null && shadeZoneModelView.ShadeGroupAssignedTo != null && shadeZoneModelView.ShadeGroupAssignedTo.ShadeType == ShadeType.Venetian)
+                if (shadeZoneModelView != null && shadeZoneModelView.ShadeGroupAssignedTo != null && shadeZoneModelView.ShadeGroupAssignedTo.ShadeType == ShadeType.VenetianBlinds)
                 {
                     return true;
                 }

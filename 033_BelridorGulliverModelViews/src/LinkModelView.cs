@@ -646,7 +646,7 @@ namespace Belridor.Gulliver.ModelViews
                 // Narrows the H48/Q96 set to nodes whose own link type is WiredDimmerLink.
                 ObservableCollection<LinkNodeModelView> LinkNodeModelViews = new ObservableCollection<LinkNodeModelView>();
 
-                foreach (LinkNodeModelView linkNode in this.AssignedDeviceNodesOnH48Q96Link.Where(linkNode => linkNode.LinkType == LinkType.WiredDimmerLink).ToList())
+                foreach (LinkNodeModelView linkNode in this.AssignedDeviceNodesOnH48Q96Link.Where(linkNode => linkNode.LinkType == LinkType.WiredDimmer).ToList())
                 {
                     LinkNodeModelViews.Add(linkNode);
                 }
@@ -669,7 +669,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
-                return this.AssignedDeviceNodesOnH48Q96Link.Count(p => p.LinkType == LinkType.WiredDimmerLink && p.DeviceModelView.IsActivated);
+                return this.AssignedDeviceNodesOnH48Q96Link.Count(p => p.LinkType == LinkType.WiredDimmer && p.DeviceModelView.IsActivated);
             }
         }
 
@@ -2367,7 +2367,7 @@ namespace Belridor.Gulliver.ModelViews
                                 enclosureDeviceModelView.SwitchLegControllerModelViewCollection[0].AssignedSwitchLeg.RefreshInterfacesAndCollections();
                             }
                         }
-                        else if (this.LinkType == LinkType.WiredDimmerLink)
+                        else if (this.LinkType == LinkType.WiredDimmer)
                         {
                             // A new control station on a wired dimmer link raises its area's wired
                             // dimmer count by 1 before the processor counts are updated.
@@ -2435,7 +2435,7 @@ namespace Belridor.Gulliver.ModelViews
                             this.ProcessorModelView.UpdateAssignedDevicesNeedsActivationCount(-1);
                         }
                     }
-                    else if (this.LinkType == LinkType.WiredDimmerLink)
+                    else if (this.LinkType == LinkType.WiredDimmer)
                     {
                         // A removed control station lowers its area's wired dimmer count by 1,
                         // then the H48 helper updates the controlling processor.
@@ -2719,7 +2719,7 @@ namespace Belridor.Gulliver.ModelViews
 
             // Serial numbers are released on unassignment for every link type except
             // WiredDimmerLink.
-            if (oldLinkNodeModelView.LinkType != LinkType.WiredDimmerLink && oldLinkNodeModelView.ActivatableParentModelView != null)
+            if (oldLinkNodeModelView.LinkType != LinkType.WiredDimmer && oldLinkNodeModelView.ActivatableParentModelView != null)
             {
                 oldLinkNodeModelView.ActivatableParentModelView.DeactivateSerialNumberOnUnassignment();
             }
@@ -3177,7 +3177,7 @@ namespace Belridor.Gulliver.ModelViews
                         this.IsAnyESNDALIAssignedOnLink = false;
                     }
 
-                    if (this.LinkType == LinkType.WiredDimmerLink)
+                    if (this.LinkType == LinkType.WiredDimmer)
                     {
                         // Each H48WiredDimmer control station lowers its area's wired dimmer
                         // count. When the owner device has a controlling processor, it also lowers
@@ -3297,7 +3297,7 @@ namespace Belridor.Gulliver.ModelViews
                     {
                         // Enclosures of QuantumInterface devices recompute their accessors once
                         // the link is gone.
-                        foreach (LinkNodeModelView linkNodeModelView in this.LinkNodeModelViewCollection.Where(d => d.DeviceModelView.ObjectType == ObjectType.QuantumInterfaceEnclosure &&
+                        foreach (LinkNodeModelView linkNodeModelView in this.LinkNodeModelViewCollection.Where(d => d.DeviceModelView.ObjectType == ObjectType.EnclosureDevice &&
                         (d.DeviceModelView as EnclosureDeviceModelView)?.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.QuantumInterface).ToList())
                         {
                             ((linkNodeModelView.DeviceModelView as EnclosureDeviceModelView).EnclosureModelView).UpdateAccessors();

@@ -1787,7 +1787,7 @@ namespace Belridor.Gulliver.ModelViews
             
             // Partition-wall assignments take a separate path and return early, so the child loop
             // never runs for them.
-            if (objectType == ObjectType.PartitionWallAssignment)
+            if (objectType == ObjectType.PartitionWall)
             {
                 ResetIntegrationIdForPartitionWalls(value);
                 return;
@@ -1814,7 +1814,7 @@ namespace Belridor.Gulliver.ModelViews
             // A partitioned area resets its own walls and stops; its children are not visited.
             if (IsPartitioned)
             {
-                AreaModelView.ResetIntegrationIdsForIntegrableObject(this, ObjectType.PartitionWallAssignment, value);
+                AreaModelView.ResetIntegrationIdsForIntegrableObject(this, ObjectType.PartitionWall, value);
                 return;
             }
             
@@ -1825,11 +1825,11 @@ namespace Belridor.Gulliver.ModelViews
                 // skipped.
                 if (child.IsPartitioned)
                 {
-                    AreaModelView.ResetIntegrationIdsForIntegrableObject(child, ObjectType.PartitionWallAssignment, value);
+                    AreaModelView.ResetIntegrationIdsForIntegrableObject(child, ObjectType.PartitionWall, value);
                 }
                 else if (!child.IsLeaf)
                 {
-                    child.ResetIntegrationId(ObjectType.PartitionWallAssignment, value);
+                    child.ResetIntegrationId(ObjectType.PartitionWall, value);
                 }
             }
         }

@@ -249,7 +249,7 @@ namespace Belridor.Gulliver.ModelViews
                     {
                         // Only the TenNetworkShadeDevice and QsShadeDevice types count toward the
                         // area's shade total.
-                        if (device.EnclosureDeviceType == EnclosureDeviceType.TenNetworkShadeDevice || device.EnclosureDeviceType == EnclosureDeviceType.QsShadeDevice)
+                        if (device.EnclosureDeviceType == EnclosureDeviceType.TenNetworkShadeDevice || device.EnclosureDeviceType == EnclosureDeviceType.QSShade)
                         {
                             if (device.SwitchLegControllerModelViewCollection.Count > 0)
                             {

@@ -1139,7 +1139,7 @@ namespace Belridor.Gulliver.ModelViews
             // instead of going through the base.
             this.AddPresetToAssociatedObjectsChildList(displayObjectType);
 
-            if (this.ParentModelView.ObjectType != ObjectType.DomainModelView)
+            if (this.ParentModelView.ObjectType != ObjectType.Domain)
             {
                 if (!this.IsShared)
                 {

@@ -801,7 +801,7 @@ namespace Belridor.Gulliver.ModelViews
                 zoneModelView.CurrentRealTimeStatus = RealTimeStatus.NotResponding;
                 // The three shade zone object types listed pass the status on to their shade
                 // group; every other zone passes it on to its area.
-                if (zoneModelView.ObjectType is ObjectType.ShadeGroupZone
+                if (zoneModelView.ObjectType is ObjectType.ShadeZone
                     or ObjectType.ZoneForSerenaFabricShade or ObjectType.ZoneForSerenaHoneycombShade)
                 {
                     ((ShadeZoneModelView)zoneModelView).ShadeGroupAssignedTo.CurrentRealTimeStatus =

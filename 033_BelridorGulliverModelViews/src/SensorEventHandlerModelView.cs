@@ -553,7 +553,7 @@ namespace Belridor.Gulliver.ModelViews
                 double minSensorReading = 0;
                 if (IsParentTemperatureSensor)
                 {
-                    if (ProjectModelView.GetInstance.TemperatureUnits == TemperatureUnitType.Metric)
+                    if (ProjectModelView.GetInstance.TemperatureUnits == TemperatureUnitType.Celsius)
                     {
                         minSensorReading = SensorModeUtility.TempSensorMinCelcius;
                     }
@@ -578,7 +578,7 @@ namespace Belridor.Gulliver.ModelViews
                 double maxSensorReading = 10000;
                 if (IsParentTemperatureSensor)
                 {
-                    if (ProjectModelView.GetInstance.TemperatureUnits == TemperatureUnitType.Metric)
+                    if (ProjectModelView.GetInstance.TemperatureUnits == TemperatureUnitType.Celsius)
                     {
                         maxSensorReading = SensorModeUtility.TempSensorMaxCelcius;
                     }

@@ -217,7 +217,7 @@ namespace Belridor.Gulliver.ModelViews
                 QSMAssignedDeviceClassType assignedDeviceClassType = QSMAssignedDeviceClassType.PROGRAMMING_DEVICE_TYPE_GLOBAL;
                 switch (SensorInfo.SensorTypes)
                 {
-                    case SensorTypes.PICO_REMOTE:
+                    case SensorTypes.Pico:
                         assignedDeviceClassType = QSMAssignedDeviceClassType.PICO_LITE;
                         break;
                     case SensorTypes.InfraRedOccupancySensor:
@@ -1727,7 +1727,7 @@ namespace Belridor.Gulliver.ModelViews
             AreaModelView parentAreaMV = GetAncestorObject(ObjectType.Area) as AreaModelView;
 
             if (ModelInfo.SystemTypes == SystemTypes.QuantumControlSystem
-                    && (SensorInfo.SensorTypes == SensorTypes.PICO_REMOTE ||
+                    && (SensorInfo.SensorTypes == SensorTypes.Pico ||
                     SensorInfo.SensorTypes == SensorTypes.InfraRedOccupancySensor ||
                     SensorInfo.SensorTypes == SensorTypes.INFRARED_VACANCY_SENSOR))
             {

@@ -138,11 +138,11 @@ namespace Belridor.Gulliver.ModelViews
                     viewRoot = ModelViewCache.GetModelView<PicoSensorConnectionModelView>(domainObject);
                     break;
 
-                case ObjectType.RFDaylightSensorConnection:
+                case ObjectType.RFDaylightingSensorConnection:
                     viewRoot = ModelViewCache.GetModelView<RFDaylightingSensorConnectionModelView>(domainObject);
                     break;
 
-                case ObjectType.RFOccVacSensorConnection:
+                case ObjectType.RFOccupancyVacancySensorConnection:
                     viewRoot = ModelViewCache.GetModelView<RFOccupancyVacancySensorConnectionModelView>(domainObject);
                     break;
 
@@ -150,11 +150,11 @@ namespace Belridor.Gulliver.ModelViews
                     viewRoot = ModelViewCache.GetModelView<ContactClosureInputSensorConnectionModelView>(domainObject);
                     break;
 
-                case ObjectType.InfraredSensorPort:
+                case ObjectType.InfraredSensorConnection:
                     viewRoot = ModelViewCache.GetModelView<InfraredSensorConnectionModelView>(domainObject);
                     break;
 
-                case ObjectType.DaylightInputSensorConnection:
+                case ObjectType.DaylightingSensorConnection:
                     viewRoot = ModelViewCache.GetModelView<DaylightingSensorConnectionModelView>(domainObject);
                     break;
 

@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.ModelViews
                 // Both sensor object types share this branch and the SensorBaseModelView cast. A
                 // sensor that is not programmable for sensor mode gets Unknown, the same as an
                 // unlisted type.
-                case ObjectType.SensorBase:
+                case ObjectType.Sensor:
                 case ObjectType.LegacyDaylightingSensor:
                 {
                     whereProgrammedDisplayObjectType = (((SensorBaseModelView)modelView).IsProgrammableForSensorMode
@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.ModelViews
                         break;
                     }
                 case ObjectType.DaylightingNaturalLightOptimization: whereProgrammedDisplayObjectType = WhereProgrammedDisplayObjectType.NaturalLightOptimization; break;
-                case ObjectType.DaylightingCloudCoverageBucket: whereProgrammedDisplayObjectType = WhereProgrammedDisplayObjectType.CloudCoverageBucket; break;
+                case ObjectType.CloudCoverageBucket: whereProgrammedDisplayObjectType = WhereProgrammedDisplayObjectType.CloudCoverageBucket; break;
                 
                 case ObjectType.SharedSceneTemplate: whereProgrammedDisplayObjectType = WhereProgrammedDisplayObjectType.SharedScenes; break;
 

@@ -731,9 +731,9 @@ namespace Belridor.Gulliver.ModelViews
                 return ModelViewCache.GetModelView<ShadeFixtureModelView>(firstAssignedFixture);
               case ObjectType.LedFixture:
                 return ModelViewCache.GetModelView<LedFixtureModelView>(firstAssignedFixture);
-              case ObjectType.LegacyFixture:
+              case ObjectType.BelridorFixture:
                 return ModelViewCache.GetModelView<BelridorFixtureModelView>(firstAssignedFixture);
-              case ObjectType.EcosystemFixture:
+              case ObjectType.EcosystemEmbeddedFixture:
                 return ModelViewCache.GetModelView<EcosystemEmbeddedFixtureModelView>(firstAssignedFixture);
               case ObjectType.LedClassicFixture:
                 return ModelViewCache.GetModelView<LedClassicFixtureModelView>(firstAssignedFixture);

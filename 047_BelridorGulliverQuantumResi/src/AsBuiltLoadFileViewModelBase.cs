@@ -335,13 +335,13 @@ namespace Belridor.Gulliver.QuantumResi
             {
                 switch (result.ProjectFileActionType)
                 {
-                    case ProjectFileActionType.Load:
+                    case ProjectFileActionType.LoadFile:
                         OnProjectFileLoadCompleted(result);
                         break;
-                    case ProjectFileActionType.ReLoad:
+                    case ProjectFileActionType.ReloadFile:
                         OnProjectFileReLoadCompleted(result);
                         break;
-                    case ProjectFileActionType.Close:
+                    case ProjectFileActionType.CloseFile:
                         OnProjectFileCloseCompleted(result);
                         break;
                 }

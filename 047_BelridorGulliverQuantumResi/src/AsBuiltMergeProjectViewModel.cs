@@ -213,17 +213,17 @@ namespace Belridor.Gulliver.QuantumResi
             // Action types not listed here are ignored.
             switch (result.ProjectFileActionType)
             {
-                case ProjectFileActionType.Load:
-                case ProjectFileActionType.Reload:
+                case ProjectFileActionType.LoadFile:
+                case ProjectFileActionType.ReloadFile:
                 case ProjectFileActionType.LoadSelected:
                     OnProjectFilesChanged(result);
                     break;
 
-                case ProjectFileActionType.Merge:
+                case ProjectFileActionType.MergeFile:
                     OnProjectFileMergeCompleted(result);
                     break;
 
-                case ProjectFileActionType.Save:
+                case ProjectFileActionType.SaveFile:
                     OnProjectFileSaveCompleted(result);
                     break;
             }

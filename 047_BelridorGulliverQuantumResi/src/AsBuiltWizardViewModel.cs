@@ -142,7 +142,7 @@ public class AsBuiltWizardViewModel : ViewModelBase
     {
         // Other project file actions are ignored; only a finished save marks the wizard as closing
         // and closes it.
-        if (result.ProjectFileActionType == ProjectFileActionType.SaveProjectFile)
+        if (result.ProjectFileActionType == ProjectFileActionType.SaveFile)
         {
             isWizardClosing = true;
             OnCloseAsBuiltWizard(null);

@@ -202,7 +202,7 @@ public class ChannelViewModel : ViewModelBase
             {
                 (ChannelInfo nextChannelInfo, DefaultChannelAssignmentType defaultChannelAssignmentType) = CcxDefaultChannelProvider.GetProvider().GetNextChannelInfo();
                 link.Channel = nextChannelInfo.Channel;
-                if (defaultChannelAssignmentType == DefaultChannelAssignmentType.Random)
+                if (defaultChannelAssignmentType == DefaultChannelAssignmentType.RandomChannelAssignment)
                 {
                     isRandomChannelAssigned = true;
                 }
@@ -243,7 +243,7 @@ public class ChannelViewModel : ViewModelBase
             // Every blank CCA link also takes the next subnet value, the first item of the
             // returned tuple, even when it received no channel.
             link.SubnetAddress = placeFloorsAndRoomsSubnetProvider.GetNextSubnetValue().Item1;
-            if (assignmentType == DefaultChannelAssignmentType.Random)
+            if (assignmentType == DefaultChannelAssignmentType.RandomChannelAssignment)
             {
                 isRandomChannelAssigned = true;
             }

@@ -161,7 +161,7 @@ namespace Belridor.Gulliver.QuantumResi
 
                                 break;
                             }
-                        case GraphicalItemType.SmartLampFilament:
+                        case GraphicalItemType.SmartLamp:
                             // For a smart lamp the daylightable is its Emitter.
                             DaylightRetainInfo daylightRetainInfoFilament = DaylightingUtility.Instance.GetDaylightRetainInfo(((GraphicalSmartLamp)gdo).AssociatedDomainObject.Emitter, null);
                             if (daylightRetainInfoFilament != null)

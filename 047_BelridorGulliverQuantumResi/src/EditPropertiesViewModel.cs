@@ -401,8 +401,8 @@ namespace Belridor.Gulliver.QuantumResi
             {
                 // None and the current value are ignored. The old value is captured before the
                 // update because SelectedPanelType reads the live solution. For example, switching
-                // to Combo passes (PanelType, Combo, previous type), and the refresh then
-                // re-raises IsBreakerOptionAvailable, which depends on Combo.
+                // to Breaker passes (PanelType, Breaker, previous type), and the refresh then
+                // re-raises IsBreakerOptionAvailable, which depends on Breaker.
                 if (value != AthenaDinPanelType.None && value != SelectedPanelType)
                 {
                     AthenaDinPanelType oldValue = SelectedPanelType;
@@ -663,8 +663,8 @@ namespace Belridor.Gulliver.QuantumResi
         public Boolean IsBreakerOptionAvailable
         {
             // False without a panel. True for any panel that is not a 120V QS DIN rail panel, and
-            // for those that are only when their type is Combo.
-            get { return (SelectedPanel != null && (!SelectedPanel.Is120VQSDinRailPanel || SelectedPanelType == AthenaDinPanelType.Combo)); }
+            // for those that are only when their type is Breaker.
+            get { return (SelectedPanel != null && (!SelectedPanel.Is120VQSDinRailPanel || SelectedPanelType == AthenaDinPanelType.Breaker)); }
         }
 
         /// <summary>

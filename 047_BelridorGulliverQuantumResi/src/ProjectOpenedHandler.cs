@@ -226,7 +226,7 @@ namespace Belridor.Gulliver.QuantumResi
                     {
                         SetSensorDeviceTemplateColor(deviceTemplate);
                     }
-                    else if (deviceTemplate.ModelInfo.TemplateType is TemplateType.Sensor or TemplateType.DeviceSensor)
+                    else if (deviceTemplate.ModelInfo.TemplateType is TemplateType.SensorDeviceTemplate or TemplateType.DeviceSensor)
                     {
                         // The follow-up check runs only when the template's stored colour equals
                         // the colour the project gives for the template's model info.

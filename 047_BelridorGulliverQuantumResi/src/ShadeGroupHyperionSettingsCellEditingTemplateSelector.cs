@@ -125,7 +125,7 @@ namespace Belridor.Gulliver.QuantumResi
                                     return TextBoxTemplate;
                                 case HyperionOverrideHoldVisorSettingsProperty.UseElevationAzimuthThresholds:
                                     return CheckBoxVisorTemplate;
-                                case HyperionOverrideHoldVisorSettingsProperty.RampSlopePresets:
+                                case HyperionOverrideHoldVisorSettingsProperty.RampSlope:
                                     return RampSlopeTemplate;
                                 default:
                                     break;

@@ -122,7 +122,7 @@ namespace Belridor.Gulliver.QuantumResi
                                     return TextTypeTemplate;
                         case HyperionOverrideHoldVisorSettingsProperty.UseElevationAzimuthThresholds:
                                     return CheckBoxVisorTemplate;
-                        case HyperionOverrideHoldVisorSettingsProperty.RampSlopePresets:
+                        case HyperionOverrideHoldVisorSettingsProperty.RampSlope:
                                     return RampSlopeTextTemplate;
                                 default:
                                     break;

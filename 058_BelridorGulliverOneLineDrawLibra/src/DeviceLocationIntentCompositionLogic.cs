@@ -844,7 +844,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
         }
 
         /// <summary>
-        /// Placeholder label: the NoDevice string for Generic blocks, Unknown for Custom blocks,
+        /// Placeholder label: the NoDevice string for Generic blocks, Unknown for CustomDeviceBlock blocks,
         /// and an empty string for any other type.
         /// </summary>
         private static string GetCustomBlockText(ReportBlockInfo reportBlockInfo)
@@ -854,7 +854,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
             {
                 customBlockText = VisualIdManager.GetManager().GetString(I18NStringKey.NoDevice, ReportUtilities.ReportCultureInfo);
             }
-            else if (reportBlockInfo.ReportBlockType == ReportBlockType.Custom)
+            else if (reportBlockInfo.ReportBlockType == ReportBlockType.CustomDeviceBlock)
             {
                 customBlockText = VisualIdManager.GetManager().GetString(I18NStringKey.Unknown, ReportUtilities.ReportCultureInfo);
             }

@@ -18,7 +18,7 @@ namespace Belridor.Gulliver.AthenaMigration
         {
             return project.GetDomains()
                 .SelectMany(d => d.GetLinks()
-                .Where(l => !l.IsDeleted && l.LinkInfo.LinkType == LinkType.StandAlone));
+                .Where(l => !l.IsDeleted && l.LinkInfo.LinkType == LinkType.StandAloneQS));
         }
     }
 }

@@ -130,7 +130,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts
         {
             // Only user area alert configuration associations may be assigned; any other object
             // type throws.
-            if(itemToAssign.ObjectType == ObjectType.UserAreaAlertConfigAssn)
+            if(itemToAssign.ObjectType == ObjectType.UserAreaAlertConfigurationAssociation)
             {
                 UserAreaAlertConfigurationAssociations.AddItem((UserAreaAlertConfigurationAssociation)itemToAssign);
             }
@@ -147,7 +147,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts
         /// <param name="itemToLoad"></param>
         internal virtual void LoadItemInternal(ProjectDomainObjectBase itemToLoad)
         {
-            if(itemToLoad.ObjectType == ObjectType.UserAreaAlertConfigAssn)
+            if(itemToLoad.ObjectType == ObjectType.UserAreaAlertConfigurationAssociation)
             {
                 // Loads the item into the list without the update path that AddItem uses.
                 UserAreaAlertConfigurationAssociations.LoadItem((UserAreaAlertConfigurationAssociation)itemToLoad);
@@ -164,7 +164,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts
         /// <param name="itemToUnassign">The UserAreaAlertConfigurationAssociation item to unassign</param>
         internal override void UnassignItemInternal(ProjectDomainObjectBase itemToUnassign)
         {
-            if(itemToUnassign.ObjectType == ObjectType.UserAreaAlertConfigAssn)
+            if(itemToUnassign.ObjectType == ObjectType.UserAreaAlertConfigurationAssociation)
             {
                 // The association is removed from the list and then deleted. When the count
                 // reaches zero, this configuration deletes itself; for example, unassigning the

@@ -81,14 +81,14 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             // A family-type dimension is the new family itself. Any other dimension may force the
             // family to change, so the fixture is asked which dependent dimensions must change,
             // and the first family-type one is used.
-            if (newDimensionToSet.GetDimensionType() == FixtureDimensionType.FamilyType)
+            if (newDimensionToSet.GetDimensionType() == FixtureDimensionType.Family)
             {
                 modifiedFixtureDimension = newDimensionToSet;
             }
             else
             {
                 modifiedFixtureDimension = belridorFixture.GetDependentDimensionsThatNeedChange(newDimensionToSet)
-                                         .FirstOrDefault(dim => dim.GetDimensionType() == FixtureDimensionType.FamilyType);
+                                         .FirstOrDefault(dim => dim.GetDimensionType() == FixtureDimensionType.Family);
             }
             // A change that touches no family dimension gives null and does not count as a change
             // to stairwell.

@@ -140,7 +140,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             {
                 if (device.ObservableSwitchLegControllers.Where(slc => slc.AssignedSwitchLeg != null).Count() > 0 && device.LinkToCommunicationsMasterDevice != null)
                 {
-                    return device.LinkToCommunicationsMasterDevice.LinkInfo.LinkType == LinkType.StandAlone;
+                    return device.LinkToCommunicationsMasterDevice.LinkInfo.LinkType == LinkType.StandAloneQS;
                 }
             }
             return false;

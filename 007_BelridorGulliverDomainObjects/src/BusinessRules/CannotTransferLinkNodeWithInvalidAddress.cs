@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         protected override ValidationError ValidateRule(IDomainObject target)
         {
             LinkNode linkNode = target as LinkNode;
-            if (GulliverConfiguration.Instance.ProductType.IsQuantumProduct() && linkNode is not null && linkNode.LinkType == LinkType.DaliLink)
+            if (GulliverConfiguration.Instance.ProductType.IsQuantumProduct() && linkNode is not null && linkNode.LinkType == LinkType.Dali)
             {
                 // A node that has an address passes; only unaddressed nodes go on to the parent
                 // check.

@@ -231,8 +231,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             else if (swl.AssociatedZone != null && swl.AssociatedZone.ObservableAssignedZoneControlUIs.Count > 0)
             {
                 ModelInfoObjectBase modelInfoObjectBase = (ModelInfoObjectBase)(swl.AssociatedZone.ObservableAssignedZoneControlUIs[0].BelridorParent as ControlStationDevice).ModelInfo;
-                minRange = Convert.ToUInt32(LoadTypeDefaultValues.GetLoadTypeDefaultValue(modelInfoObjectBase.Id, swl.LoadType, InfoObjects.ModelInfo.DefaultValueTypesForLoad.MinHigh));
-                maxRange = Convert.ToUInt32(LoadTypeDefaultValues.GetLoadTypeDefaultValue(modelInfoObjectBase.Id, swl.LoadType, InfoObjects.ModelInfo.DefaultValueTypesForLoad.MaxHigh));
+                minRange = Convert.ToUInt32(LoadTypeDefaultValues.GetLoadTypeDefaultValue(modelInfoObjectBase.Id, swl.LoadType, InfoObjects.ModelInfo.DefaultValueTypesForLoad.MinAllowableHighEnd));
+                maxRange = Convert.ToUInt32(LoadTypeDefaultValues.GetLoadTypeDefaultValue(modelInfoObjectBase.Id, swl.LoadType, InfoObjects.ModelInfo.DefaultValueTypesForLoad.MaxAllowableHighEnd));
             }
             else
             {

@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         {
             // DALI link nodes are never limited, so the rule passes before any counting is done.
             LinkNode linkNode = target as LinkNode;
-            if (linkNode != null && linkNode.LinkType == LinkType.DaliLink)
+            if (linkNode != null && linkNode.LinkType == LinkType.Dali)
             {
                 return true;
             }

@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     link = ((SensorConnection)command.CommandParameters[1]).CommunicationsMasterDevice.LinkToCommunicationsMasterDevice;
                     switch (sensorToValidate.ObjectType)
                     {
-                        case ObjectType.IndividualSensor:
+                        case ObjectType.Sensor:
                             {
                                 sensorList.Add(sensorToValidate);
                                 break;

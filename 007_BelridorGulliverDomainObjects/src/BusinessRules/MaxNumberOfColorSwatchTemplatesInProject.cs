@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             // The cast inside the condition runs only after the is check succeeds, because || and
             // && short-circuit.
             if (command is AddNewColorSwatchCommand ||
-                (command is AddNewChildCommand && ((AddNewChildCommand)command).ChildObjectType == ObjectType.ColorSwatch))
+                (command is AddNewChildCommand && ((AddNewChildCommand)command).ChildObjectType == ObjectType.ColorSwatchTemplate))
             {
                 Project project = target as Project;
                 // A target that is not a Project blocks the add outright; with 199 templates the

@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     break;
                 // This branch pairs the values the same way as for a processor, but the bridge's
                 // DHCP setting is not read.
-                case ObjectType.BelridorConnectBridgePro:
+                case ObjectType.BelridorConnectBridge:
                     var mylutronBridge = target as BelridorConnectBridge;
                     switch (this.PropertyName)
                     {

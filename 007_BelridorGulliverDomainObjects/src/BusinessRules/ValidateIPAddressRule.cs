@@ -164,7 +164,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         }
                     }
                     break;
-                case ObjectType.BelridorConnectBridgePro:
+                case ObjectType.BelridorConnectBridge:
                     {
                         // This is the same test as for a processor, using the bridge's own DHCP
                         // setting.

@@ -71,10 +71,10 @@ internal class AddNewPresetChildPresetAssignmentCommand : CommandBase
 					child = (PresetAssignment)(object)((Preset)base.Target).AddNewPresetAssignmentInternal(assignableObjectToAssign, assignmentCommandType);
 				}
 				break;
-			// Mode and EnergyModelScene targets are cast to AreaMode and always take the generic
+			// Night-light and emergency mode targets are cast to AreaMode and always take the generic
 			// child-add path, whatever the command type is.
-			case ObjectType.Mode:
-			case ObjectType.EnergyModelScene:
+			case ObjectType.NightLightMode:
+			case ObjectType.EmergencyMode:
 				child = (PresetAssignment)(object)((AreaMode)base.Target).AddNewChildInternal(ObjectType.PresetAssignment, assignableObjectToAssign);
 				break;
 			}

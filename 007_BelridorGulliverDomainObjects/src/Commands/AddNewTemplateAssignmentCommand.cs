@@ -96,9 +96,9 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             // being ButtonGroupTemplate objects.
             switch (Target.ObjectType)
             {
-                case ObjectType.ButtonStationTemplate:
-                case ObjectType.ShadeSelectTrimTemplate:
-                case ObjectType.ShadePicoTemplate:
+                case ObjectType.AreaSceneButtonGroupTemplate:
+                case ObjectType.ShadeGroupButtonGroupTemplate:
+                case ObjectType.ZoneButtonGroupTemplate:
                     // Example: index 3 with a null name adds the child at position 3. Name "Main"
                     // with index -1 uses the named overload. The four branches cover every
                     // combination of name and index.

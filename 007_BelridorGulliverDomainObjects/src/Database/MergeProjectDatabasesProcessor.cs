@@ -1182,8 +1182,8 @@ namespace Belridor.Gulliver.DomainObjects.Database
 
                     case ObjectType.HyperionShadowSettings:
                     case ObjectType.HyperionBrightnessSettings:
-                    case ObjectType.HyperionIndirectBrightness:
-                    case ObjectType.HyperionHoldVisorSettings:
+                    case ObjectType.HyperionIndirectBrightnessSettings:
+                    case ObjectType.HyperionHoldVisorOverrideSettings:
                         ChangeIdsForHyperionOverrideSettings(listOfDomainObjectsOfCurrentType);
                         break;
 
@@ -1191,7 +1191,7 @@ namespace Belridor.Gulliver.DomainObjects.Database
                         ChangeIdsForFacingDirection(listOfDomainObjectsOfCurrentType);
                         break;
 
-                    case ObjectType.DeviceTemplateSettings:
+                    case ObjectType.DeviceTemplate:
                         ChangeIdsForDeviceTemplateSettings(listOfDomainObjectsOfCurrentType);
                         break;
 
@@ -1220,7 +1220,7 @@ namespace Belridor.Gulliver.DomainObjects.Database
                         ChangeIdsForControlStationDevice(dictionaryOfObjectsNeedingIDUpdate, listOfDomainObjectsOfCurrentType);
                         break;
 
-                    case ObjectType.RelayLink:
+                    case ObjectType.Sequence:
                     case ObjectType.PhantomButton:
                     case ObjectType.SequenceStep:
                         ChangeIdsForSequence(dictionaryOfObjectsNeedingIDUpdate, listOfDomainObjectsOfCurrentType);
@@ -2689,7 +2689,7 @@ namespace Belridor.Gulliver.DomainObjects.Database
                         }
                         break;
                     }
-                    case ObjectType.HyperionIndirectBrightness:
+                    case ObjectType.HyperionIndirectBrightnessSettings:
                     {
                         shadeGrps = (setting as HyperionIndirectBrightnessSettings).GetAssignedShadeGroups();
                         while (shadeGrps.Count > 0)
@@ -2700,7 +2700,7 @@ namespace Belridor.Gulliver.DomainObjects.Database
                         }
                         break;
                     }
-                    case ObjectType.HyperionHoldVisorSettings:
+                    case ObjectType.HyperionHoldVisorOverrideSettings:
                     {
                         shadeGrps = (setting as HyperionHoldVisorOverrideSettings).GetAssignedShadeGroups();
                         while (shadeGrps.Count > 0)

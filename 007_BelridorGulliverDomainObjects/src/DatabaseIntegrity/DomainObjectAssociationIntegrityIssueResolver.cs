@@ -953,7 +953,7 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
                 fixture.Delete();
             }
             //Temporarily unreserving HVAC fixture associated with single setpoint HVAC zone(offset of 3)
-            else if (fixture.CurrentLoadTypePropertiesType == LoadTypePropertiesType.HeatingVentilationAirConditioningLoadTypeProperties &&
+            else if (fixture.CurrentLoadTypePropertiesType == LoadTypePropertiesType.HeatingVentilationAirConditioning &&
                      fixture.IsAssociatedWithSingleSetpointHVACZone &&
                      ((HeatingVentilationAirConditioningLoadTypeProperties)fixture.CurrentLoadTypeProperties).SetPointHeatCoolDelta == 3)
             {

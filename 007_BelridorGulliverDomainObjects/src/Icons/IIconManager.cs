@@ -49,12 +49,6 @@ namespace Belridor.Gulliver.DomainObjects.Icons
         GrafikTHybrid,
         Pico4BCustom,
         SunnataIcon,
-        ViertiIcon,
-        // members named by 047, written here; numbers not in the first commit
-        Button = 7,
-        Palladiom = 8,
-        Pico4Button = 9,
-        Sunnata = 10,
-        Vierti = 11
+        ViertiIcon
     }
 }

@@ -18,7 +18,7 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
         /// </summary>
         internal static IEnumerable<IDomainObject> GetObjectsNeedingTransferForType(ObjectType objectType, bool shouldTransferDomain)
         {
-            if (!shouldTransferDomain && (objectType == ObjectType.Domain || objectType == ObjectType.DomainType || objectType == ObjectType.DomainListType))
+            if (!shouldTransferDomain && (objectType == ObjectType.Domain || objectType == ObjectType.DomainListType))
             {
                 return Enumerable.Empty<IDomainObject>();
             }

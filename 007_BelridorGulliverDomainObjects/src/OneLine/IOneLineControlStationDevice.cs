@@ -24,9 +24,6 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
         OnlyDeviceOnLink = 3,
         // named by 058, written here; numbers not in the first commit
         Default = 4,
-        First = 5,
-        Intermediate = 6,
-        Last = 7,
         Middle = 8,
         None = 9,
         Unknown = 10,

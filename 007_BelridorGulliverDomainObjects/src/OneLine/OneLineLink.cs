@@ -521,7 +521,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
                     case EnclosureDeviceType.DMXUniverseHub:
                     case EnclosureDeviceType.DCInternalPowerSupply3A:
                     case EnclosureDeviceType.ESNProgrammingInterface:
-                    case EnclosureDeviceType.EmergencyLightingInterfaceDevice:
+                    case EnclosureDeviceType.EmergencyLightingInterface:
                     case EnclosureDeviceType.Aea120VPowerPack:
                     case EnclosureDeviceType.PowPakRelayOutput:
                     case EnclosureDeviceType.AtlasOfstad:
@@ -1262,7 +1262,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
                             oneLineDevice = new OnelineESNProgrammingInterface(enclosureDevice, positionOnLink, oneLinePositionOnLink, link);
                             list.Add(oneLineDevice);
                             break;                        
-                        case EnclosureDeviceType.EmergencyLightingInterfaceDevice:
+                        case EnclosureDeviceType.EmergencyLightingInterface:
                             oneLineDevice = new OneLineEmergencyLightingInterfaceDevice(enclosureDevice, positionOnLink, oneLinePositionOnLink, link);
                             list.Add(oneLineDevice);
                             break;

@@ -42,7 +42,7 @@ internal class ShapeList : DomainObjectListBase<Shape, ProjectDomainObjectBase>
         // For any other owner type the switch matches nothing and the list stays empty.
         switch(OwnerOfTheList.ObjectType)
         {
-            case ObjectType.ShapeContainerType:
+            case ObjectType.ShapeContainer:
                 // A container's shapes are looked up by the container's id.
                 using(IDBProvider writer =
                 DataAccessManager.NewProjectProvider("sel_ShapesInShapeContainer"))
@@ -64,8 +64,8 @@ internal class ShapeList : DomainObjectListBase<Shape, ProjectDomainObjectBase>
                     OwnerOfTheList.SuppressListChangedEvent = false;
                 }
                 break;
-            case ObjectType.AreaPointShapeType:
-            case ObjectType.LineShapeType:
+            case ObjectType.AreaPointShape:
+            case ObjectType.LineShape:
                 // Area-point and line shapes own child shapes too, such as the text label drawn
                 // beside them. They use the same loading steps, keyed by the parent shape's id.
                 using (IDBProvider writer =
@@ -102,15 +102,15 @@ internal class ShapeList : DomainObjectListBase<Shape, ProjectDomainObjectBase>
         // unchanged to that shape's factory.
         switch(type)
         {
-            case ObjectType.LineShapeType:
+            case ObjectType.LineShape:
                 newShape = LineShape.Create(OwnerOfTheList, points);
                 break;
-            case ObjectType.PolygonShapeType:
+            case ObjectType.PolygonShape:
                 newShape = PolygonShape.Create(OwnerOfTheList, points);
                 break;
             // An area-point shape needs its Area, so it must come through the overload that takes
             // one. Asking for it here always throws.
-            case ObjectType.AreaPointShapeType:
+            case ObjectType.AreaPointShape:
                 throw new Exception(stringManager.GetExceptionString(I18NStringKey.PartitionTool_CannotAddAreaPointShape));
             // Any other type, text included, throws with the type name inserted into the localized
             // message.
@@ -133,7 +133,7 @@ internal class ShapeList : DomainObjectListBase<Shape, ProjectDomainObjectBase>
         Shape newShape;
 
         // Any type other than area point throws, even though the call carries an Area.
-        if (type == ObjectType.AreaPointShapeType)
+        if (type == ObjectType.AreaPointShape)
         {
            newShape= AreaPointShape.Create(OwnerOfTheList, point,area);
         }
@@ -152,7 +152,7 @@ internal class ShapeList : DomainObjectListBase<Shape, ProjectDomainObjectBase>
     {
         Shape newShape;
 
-        if (type == ObjectType.TextShapeType)
+        if (type == ObjectType.TextShape)
         {
             // The text shape keeps this point as its first and only point.
             newShape = TextShape.Create(OwnerOfTheList, point);

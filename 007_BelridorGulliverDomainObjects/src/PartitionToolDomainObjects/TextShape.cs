@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.DomainObjects.PartitionToolDomainObjects
         internal TextShape()
             : base()
         {
-            ObjectType = ObjectType.TextShapeType;
+            ObjectType = ObjectType.TextShape;
         }
         /// <summary>
         /// Holds the five corners of the latest wall-label hit region. CloseToPoint overwrites it
@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.DomainObjects.PartitionToolDomainObjects
         /// <param name="belridorParent"> can be areaPointShape or LineShape</param>
         /// <param name="point">Creates a new text side based on the point that has been passed</param>
         private TextShape(ProjectDomainObjectBase belridorParent, Point point)
-            : base("TextShape", belridorParent, ObjectType.TextShapeType)
+            : base("TextShape", belridorParent, ObjectType.TextShape)
         {
             // This is the label's only point, so Points[0] is the anchor from here on.
             Points.AddNew(point.X, point.Y);

@@ -41,9 +41,6 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 		/// </summary>
 		[I18NInformation(String_ID.IDS_LINE_ITEMS)]
 		LineItems = 6,
-		// named by 033 (ModelViews), written here; numbers not in the first commit
-		ControlStation = 7,
-		ControlStationToAddSensorTo = 8,
 		// members named by 047, written here; numbers not in the first commit
 		AutoAssignPedestalControlsEnabled = 9,
 		DuplicateEquationValues = 10,

@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                         .GetDomains()[0]
                         .GetChildProcessorSystems()[0]
                         .ObservableAssignedProcessors.SelectMany(proc => proc.ObservableLinkNodes)
-                        .Count(linkNode => linkNode.LinkType == LinkType.DaliLink);
+                        .Count(linkNode => linkNode.LinkType == LinkType.Dali);
                 // Counts link nodes of type SacnLink across all assigned processors, in the same
                 // way.
                 var sacnRoomCount =

@@ -196,22 +196,22 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             {
                 switch (DomainObject.ObjectType)
                 {
-                    case ObjectType.CustomDesignEnclosure:
+                    case ObjectType.Enclosure:
                         PopulateChildEnclosureDevices((Enclosure)DomainObject);
                         break;
-                    case ObjectType.StandardMountControlStation:
+                    case ObjectType.ControlStation:
                         PopulateControlStationItem((ControlStation)DomainObject);
                         break;
                     case ObjectType.PowpakWiredMotionSensor:
-                    case ObjectType.SensorBase:
+                    case ObjectType.Sensor:
                     case ObjectType.SmartLampPcbaHardwareModel:
                         PopulateSensorBase((SensorBase)DomainObject);
                         break;
-                    case ObjectType.FadeDimmerDevice:
+                    case ObjectType.EnclosureDevice:
                     case ObjectType.ShadeDevice:
                         PopulateEnclosureDevice((EnclosureDevice)DomainObject);
                         break;
-                    case ObjectType.AssignedFixture:
+                    case ObjectType.SmartLamp:
                         PopulateSmartLampDevice((SmartLamp)DomainObject);
                         break;
                     default:

@@ -660,7 +660,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 
         /// <summary>
         /// Pricing factors apply only when the owning report is a BillOfMaterialReport; every other
-        /// report gets the price back unchanged. Within such a report, the Device, NonSystem and
+        /// report gets the price back unchanged. Within such a report, the System, NonSystem and
         /// Shade groups each use their own factor, and any other price group is left unchanged.
         /// </summary>
         private double GetFactoredValue(double price)
@@ -668,7 +668,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             if (report is BillOfMaterialReport)
             {
                 BillOfMaterialReport bomReport = report as BillOfMaterialReport;
-                if (priceGroupType == Belridor.Gulliver.InfoObjects.ModelInfo.PriceGroupType.Device)
+                if (priceGroupType == Belridor.Gulliver.InfoObjects.ModelInfo.PriceGroupType.System)
                 {
                     price = DomainUtilityFunctions.GetFactoredPrice(price, bomReport.SystemDevicePricingFactor);
                 }

@@ -10,7 +10,6 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 		CustomDeviceBlock = 2,
 		Pedestal = 4,
 		// named by 058, written here; numbers not in the first commit
-		Custom = 5,
 		Generic = 6,
 		OnSwitch = 7,
 		Part = 8

@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             // never reads a member of a null shape. In every other case
             // ParentShapeForLoadContinuation stays null.
             if (Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeToAppend != null
-                && Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeToAppend.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.Fixture)
+                && Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeToAppend.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.FixtureAssignment)
             {
                 // The singleton is read again here, and the shape it returns is what the handler
                 // sees through ParentShapeForLoadContinuation.

@@ -138,7 +138,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             GraphicalObjectBase deviceGDO = null;
             GraphicalFixtureAssignment deviceSiblingGFA = null;
 
-            if (connectionShape.ConnectionDestination.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.GraphicalFixtureAssignment)
+            if (connectionShape.ConnectionDestination.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.FixtureAssignment)
             {
                 deviceGDO = connectionShape.ConnectionSource.ParentGraphicalItem;
                 deviceSiblingGFA = (GraphicalFixtureAssignment)connectionShape.ConnectionDestination.ParentGraphicalItem;

@@ -605,7 +605,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
             // Applies only to a cloud shape other than the one being drawn, so hovering the shape
             // in progress never swaps the cursor.
-            if ((!ReferenceEquals(shapeAtClickPoint, activeDrawingShape)) && itemType == GraphicalItemType.CloudShape)
+            if ((!ReferenceEquals(shapeAtClickPoint, activeDrawingShape)) && itemType == GraphicalItemType.Cloud)
             {
                 if (shapeAtClickPoint.IsSelected)
                 {

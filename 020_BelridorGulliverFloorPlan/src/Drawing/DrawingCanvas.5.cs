@@ -320,7 +320,7 @@ public sealed partial class DrawingCanvas
                 return new ShapeUpdateActionCommandParameter(updatedShape, firstParentShapeShape, canGang);
 
             // Shades look up their parent at their own centroid rather than at the click position.
-            case GraphicalItemType.Shades:
+            case GraphicalItemType.ShadeSwitchLeg:
                 firstParentShapeShape = GetFirstParentShapeOnPoint(updatedShape, shapesToExclude, updatedShape.GetCentroid());
                 return new ShapeUpdateActionCommandParameter(updatedShape, firstParentShapeShape, canGang);
             default:

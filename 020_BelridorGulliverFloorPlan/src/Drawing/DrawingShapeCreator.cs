@@ -77,7 +77,7 @@ public static class DrawingShapeCreator
                 newShape = CreateShapeFormGraphicalArea(drawingData, areaItem.Name);
                 break;
 
-            case GraphicalItemType.DeviceEnclosure:
+            case GraphicalItemType.Enclosure:
                 var lvPanelItem = graphicalItem as GraphicalEnclosure;
                 // The ?? keeps any caller-supplied drawing data; the item's own DrawingData is
                 // used only when none was passed, the same pattern the later cases follow.
@@ -120,7 +120,7 @@ public static class DrawingShapeCreator
                     drawingType);
                 break;
 
-            case GraphicalItemType.Device:
+            case GraphicalItemType.ControlStation:
                 var csItem = graphicalItem as GraphicalControlStation;
                 drawingData = drawingData ?? csItem.DrawingData;
 
@@ -161,7 +161,7 @@ public static class DrawingShapeCreator
                     drawingType);
                 break;
 
-            case GraphicalItemType.SensorDevice:
+            case GraphicalItemType.Sensor:
                 var sensorItem = graphicalItem as GraphicalSensor;
                 drawingData = drawingData ?? sensorItem.DrawingData;
                 var sensorModelInfo = sensorItem.AssociatedDomainObject.ModelInfo;
@@ -268,7 +268,7 @@ public static class DrawingShapeCreator
                 }
 
                 break;
-            case GraphicalItemType.FixtureGroupAssignment:
+            case GraphicalItemType.SwitchLegGroup:
                 var fixtureGroupItem = graphicalItem as GraphicalSwitchLegGroup;
                 drawingData = drawingData ?? fixtureGroupItem.DrawingData;
                 interfaceImages = new Dictionary<ProjectDomainObjectBase, CanvasImage>();
@@ -293,7 +293,7 @@ public static class DrawingShapeCreator
                     drawingType: drawingType,
                     isSupportAutoAddedDevice: fixtureGroupItem.AssociatedFixtureGroup.HasIntegratedController);
                 break;
-            case GraphicalItemType.HostedLine:
+            case GraphicalItemType.Line:
                 // The annotation cases use hard casts, so an item whose type flag and class
                 // disagree throws InvalidCastException instead of yielding null.
                 var hostedLineItem = (GraphicalLine)graphicalItem;
@@ -306,7 +306,7 @@ public static class DrawingShapeCreator
                     (LineAnnotationTemplate)hostedLineItem.AssociatedTemplate);
                 break;
 
-            case GraphicalItemType.HostedNote:
+            case GraphicalItemType.Note:
                 var hostedNoteItem = (GraphicalNote)graphicalItem;
 
                 drawingData = drawingData ?? hostedNoteItem.DrawingData;
@@ -316,7 +316,7 @@ public static class DrawingShapeCreator
                     (NoteAnnotationTemplate)hostedNoteItem.AssociatedTemplate);
                 break;
 
-            case GraphicalItemType.HostedPerimeter:
+            case GraphicalItemType.Perimeter:
                 var hostedPerimeterItem = (GraphicalPerimeter)graphicalItem;
 
                 drawingData = drawingData ?? hostedPerimeterItem.DrawingData;
@@ -325,7 +325,7 @@ public static class DrawingShapeCreator
                     (PerimeterAnnotationTemplate)hostedPerimeterItem.AssociatedTemplate);
                 break;
 
-            case GraphicalItemType.HostedCloud:
+            case GraphicalItemType.Cloud:
                 var hostedCloudItem = (GraphicalCloud)graphicalItem;
 
                 drawingData = drawingData ?? hostedCloudItem.DrawingData;
@@ -337,7 +337,7 @@ public static class DrawingShapeCreator
                     (CloudAnnotationTemplate)hostedCloudItem.AssociatedTemplate,
                     drawingType);
                 break;
-            case GraphicalItemType.TTap:
+            case GraphicalItemType.TLinkNode:
                 var hostedTTapItem = (GraphicalTLinkNode)graphicalItem;
 
                 drawingData = drawingData ?? hostedTTapItem.DrawingData;
@@ -345,7 +345,7 @@ public static class DrawingShapeCreator
                 // sizes and stroke come from configuration.
                 newShape = CreateShapeForGraphicalTTap(drawingData);
                 break;
-            case GraphicalItemType.ShadeCallOut:
+            case GraphicalItemType.ShadeSwitchLeg:
                 var shadeCallOutItem = (GraphicalShadeSwitchLeg)graphicalItem;
                 if (drawingData is null)
                 {

@@ -513,7 +513,7 @@ public static class DrawingStyleFactory
                 case LinkType.Guestroom:
                     return Singleton<FloorPlanShapeConfigurationManager>.Instance.MyRoomPlusLinkConnectionConfiguration;
                 case LinkType.DigitalThermostatNetwork:
-                case LinkType.DiscreteTotalPointThermostat:
+                case LinkType.Thermostat:
                 case LinkType.StandaloneAnalogThermostatNetwork:
                     return Singleton<FloorPlanShapeConfigurationManager>.Instance.ThermostatLinkConnectionConfiguration;
                 case LinkType.Roomview:

@@ -184,7 +184,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
          switch (graphicalItem.GraphicalItemType)
          {
-            case GraphicalItemType.GraphicalEnclosure:
+            case GraphicalItemType.Enclosure:
 
                var graphicalEnclosure = (graphicalItem as GraphicalEnclosure);
 
@@ -202,7 +202,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                dxfShapeObject = CreateShapeForGraphicalDevice(pageModel, graphicalEnclosure.DrawingData, deviceImageInfos, areaHeight, floorPlanPhysicalToCanvasRatio, isDeviceContainer);
                break;
 
-            case GraphicalItemType.GraphicalControlStation:
+            case GraphicalItemType.ControlStation:
                var graphicalControlstation = (graphicalItem as GraphicalControlStation);
                // A custom control is drawn only from the template of the first device in the
                // station. Other stations list every device's model.
@@ -217,13 +217,13 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                };
                break;
 
-            case GraphicalItemType.GraphicalSensor:
+            case GraphicalItemType.Sensor:
                var graphicalSensor = (graphicalItem as GraphicalSensor);
                deviceImageInfos.Add(new DxfCanvasImageInfo() { ModelInfo = graphicalSensor.AssociatedDomainObject.ModelInfo });
                dxfShapeObject = CreateShapeForGraphicalDevice(pageModel, graphicalSensor.DrawingData, deviceImageInfos, areaHeight, floorPlanPhysicalToCanvasRatio);
                break;
 
-            case GraphicalItemType.GraphicalShadeSwitchLeg:
+            case GraphicalItemType.ShadeSwitchLeg:
                var graphicalSwitchLeg = graphicalItem as GraphicalShadeSwitchLeg;
                // Undrawn shades give no block and are skipped by AddGraphicalItem.
                if (graphicalSwitchLeg.IsShadeDrawn)
@@ -233,7 +233,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                }
                break;
 
-            case GraphicalItemType.GraphicalArea:
+            case GraphicalItemType.Area:
                break;
 
             case GraphicalItemType.GraphicalAreaWithRange:

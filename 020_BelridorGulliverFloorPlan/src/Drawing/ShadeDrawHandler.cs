@@ -831,7 +831,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         {
             // Only shade graphical items carry the panel widths. Other items get the plain edit
             // parameters.
-            if (this.activeDrawingShape.ParentGraphicalItem != null && this.activeDrawingShape.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.Shade)
+            if (this.activeDrawingShape.ParentGraphicalItem != null && this.activeDrawingShape.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.ShadeSwitchLeg)
             {
                 CompositeShape activeDrawingShape = (CompositeShape)this.activeDrawingShape;
                 return new ShapeEditCommandParameter(canvas.SelectedHandler.Type, canvas, this.activeDrawingShape, (object)(activeDrawingShape.DrawingStrategy as ShadeSwitchLegDrawingStrategy).GetShadeFabricPanelsWidths());

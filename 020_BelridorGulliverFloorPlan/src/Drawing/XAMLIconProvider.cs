@@ -152,13 +152,13 @@ public class XAMLIconProvider : IControlImageProvider
         {
             switch (shapeImageParam.ControlImageType)
             {
-                case ControlImageType.CustomImage:
+                case ControlImageType.Custom:
                 {
                     result = GetCustomCanvasImageBrush((IControlCustomImageParam)shapeImageParam);
                 }
 
                     break;
-                case ControlImageType.StaticImage:
+                case ControlImageType.Static:
                 {
                     result = GetCanvasImageFromBrush((ControlStaticImageParam)shapeImageParam);
                 }

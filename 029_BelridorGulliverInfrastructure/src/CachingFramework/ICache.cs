@@ -130,7 +130,6 @@ public enum ObjectTypeLoadStatus
     ObjectsDoNotExist,
     // members named by 007, written here; numbers not in the first commit
     NoObjectsOfSpecifiedTypeExistInCache,
-    NotLoaded,
     Unknown,
     None,
     NeverLoaded,
@@ -138,7 +137,6 @@ public enum ObjectTypeLoadStatus
     NotAttempted,
     NewlyCreated,
     NowEmpty,
-    OBJECT_TYPE_LOAD_STATUS_DO_NOT_EXIST,
     DoesNotExistInCache,
     LoadedFromDB,
 }

@@ -18,11 +18,6 @@ public enum DayNightModeSettingsType
     [I18NInformation((int)LocalizedStrings.Alias_Day)]
     Day = 0,
     [I18NInformation((int)LocalizedStrings.Alias_Night)]
-    Night = 1,
-    // members named by 047, written here; numbers not in the first commit
-    DayMode = 2,
-    DayTimeModeSettings = 3,
-    NightMode = 4,
-    NightTimeModeSettings = 5
+    Night = 1
 }
 }

@@ -99,7 +99,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         Interface = 34,
         // members named by 007, written here; numbers not in the first commit
         GrafikT = 35,
-        RepeaterDevice = 36,
         KeypadControlStationDevice = 37,
         HomeControl = 38,
         PanelInterfaceDevice = 39,
@@ -155,7 +154,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         RemoteControlKeypad = 88,
         Serena = 89,
         ShadeAccessory = 90,
-        ShadeDevice = 91,
         SivoiaQS = 92,
         WireControl = 93,
         WirelessDevice = 94,

@@ -239,7 +239,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         RFDeviceLinkAddressingModeResponseCommand = 0x37,
         // members named by 047, written here; numbers not in the first commit
         CommandResponsePacket = 56,
-        DevicePresentCommand = 57,
         MultipleResponseDomainCommand = 58,
         PreSetAndAddressingCommand = 59,
         QSDResponse = 60

@@ -1051,7 +1051,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                         }
                         else
                         {
-                            esModelview = (keypadButtonModelView.GetAncestorObject(ObjectType.ControlStationDeviceModelView) as ControlStationDeviceModelView).EngravingStyleModelView;
+                            esModelview = (keypadButtonModelView.GetAncestorObject(ObjectType.ControlStationDevice) as ControlStationDeviceModelView).EngravingStyleModelView;
                         }
                         List<string> engravingTextList = new List<string>();
                         int engravingTextCount = buttonGroupModelView.KeypadButtonModelViewCollection.Count(b => b.IsButtonEngravingOptionsValid);
@@ -1097,10 +1097,10 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                         {
                             // If Text content position is Top, only Text1 data is sent.
                             // If Text content position is Bottom, text1 and text2 data is sent.
-                            if (engravingPositionModelView.ContentPosition == EngravingContentPosition.TextTop && string.IsNullOrEmpty(keypadButtonModelView.EngravingText2))
+                            if (engravingPositionModelView.ContentPosition == EngravingContentPosition.Top && string.IsNullOrEmpty(keypadButtonModelView.EngravingText2))
                             {
-                                // Example: TextTop with an empty EngravingText2 sends one line;
-                                // TextTop with a second line, or any other content position, sends
+                                // Example: Top with an empty EngravingText2 sends one line;
+                                // Top with a second line, or any other content position, sends
                                 // both lines in order.
                                 engravingTextList = new List<string> { keypadButtonModelView.UserEngravedText };
                             }
@@ -1256,7 +1256,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                     // GetIconFontSize when the ancestor device, its model info and its device info
                     // are all present; otherwise the text size is kept.
                     float iconFontSize = fontSize;
-                    var csd = engravingPosition.GetAncestorObject(ObjectType.ControlStationDeviceModelView) as ControlStationDeviceModelView;
+                    var csd = engravingPosition.GetAncestorObject(ObjectType.ControlStationDevice) as ControlStationDeviceModelView;
                     if (csd != null && csd.ModelInfo != null && csd.ModelInfo.ControlStationDeviceInfo != null)
                     {
                         iconFontSize = csd.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.GetIconFontSize(fontSize);
@@ -1288,7 +1288,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                 return returnValue;
             }
 
-            var controlStationDeviceMv = engravingPosition.GetAncestorObject(ObjectType.ControlStationDeviceModelView) as ControlStationDeviceModelView;
+            var controlStationDeviceMv = engravingPosition.GetAncestorObject(ObjectType.ControlStationDevice) as ControlStationDeviceModelView;
             if (controlStationDeviceMv == null)
             {
                 return returnValue;
@@ -1322,7 +1322,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                 return returnValue;
             }
 
-            var controlStationDeviceMv = engravingPosition.GetAncestorObject(ObjectType.ControlStationDeviceModelView) as ControlStationDeviceModelView;
+            var controlStationDeviceMv = engravingPosition.GetAncestorObject(ObjectType.ControlStationDevice) as ControlStationDeviceModelView;
             if (controlStationDeviceMv == null)
             {
                 return returnValue;

@@ -159,8 +159,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// <returns>Returns the vertical alignment from content position for physical engravings.</returns>
         public static PhysicalEngravingVerticalAlignment GetVerticalAlignmentFromContentPosition(this EngravingContentPosition contentPosition)
         {
-            // Only Below maps to Bottom; every other position, including Right, maps to Top.
-            // Together with the horizontal mapping below, Below gives (Center, Bottom) and Right
+            // Only Below maps to Bottom; every other position, including TopRight, maps to Top.
+            // Together with the horizontal mapping below, Below gives (Center, Bottom) and TopRight
             // gives (Right, Top).
             return contentPosition == EngravingContentPosition.Below ? PhysicalEngravingVerticalAlignment.Bottom : PhysicalEngravingVerticalAlignment.Top;
         }
@@ -172,13 +172,13 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// <returns>Returns the horizontal alignment from content position for physical engravings.</returns>
         public static HorizontalAlignment GetHorizontalAlignmentFromContentPosition(EngravingContentPosition contentPosition)
         {
-            // Below centres the content, Right keeps Right, and every other position falls to
+            // Below centres the content, TopRight keeps Right, and every other position falls to
             // Left.
             switch (contentPosition)
             {
                 case EngravingContentPosition.Below:
                     return HorizontalAlignment.Center;
-                case EngravingContentPosition.Right:
+                case EngravingContentPosition.TopRight:
                     return HorizontalAlignment.Right;
                 default:
                     return HorizontalAlignment.Left;

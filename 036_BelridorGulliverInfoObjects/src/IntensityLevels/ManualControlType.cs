@@ -32,9 +32,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         [I18NInformation(I18NLabels.ManualControlTypeTouchScreen)]
         TouchScreen = 1 << 2,
         // members named by 007, written here; numbers not in the first commit
-        Wall = 8,
         TouchscreenQuickControl = 16,
-        WallStation = 32,
         // named by 033, written here; numbers not in the first commit
         Button = 64,
         PictureWallScene = 128,

@@ -13,9 +13,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// <summary>
         /// Natural Show Assignment Go To Load State
         /// </summary>
-        NaturalShowAssignmentGoToLoadState,
-        // members named by 007, written here; numbers not in the first commit
-        RunNaturalShow = 1,
-        ApplyEngagePresetWithIndefiniteFade = 2
+        NaturalShowAssignmentGoToLoadState
     }
 }

@@ -73,9 +73,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// <summary>
         /// Maximum length default value type.
         /// </summary>
-        MaximumLength,
-        // members named by 007, written here; numbers not in the first commit
-        MinHigh,
-        MaxHigh
+        MaximumLength
     }
 }

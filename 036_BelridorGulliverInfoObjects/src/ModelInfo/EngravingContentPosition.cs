@@ -17,11 +17,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(36163)] TopRight = 3,
         // members named by 007, written here; numbers not in the first commit
         FillContainer = 4,
-        Bottom = 5,
         // named by 033, written here; numbers not in the first commit
         Below = 6,
-        Right = 7,
-        TextTop = 8,
         // members named by 047, written here; numbers not in the first commit
         None = 9
     }

@@ -57,9 +57,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         NotApplicable = 32,
         Unknown = 33,
         // named by 020 (the floor plan), written here; numbers not in the first commit
-        BlackoutFabric = 34,
         NotSpecified = 35,
-        SheerFabric = 36,
         SheerShade = 37
     }
 

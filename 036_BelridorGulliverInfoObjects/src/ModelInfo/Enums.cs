@@ -549,26 +549,15 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(11556)]
         Satellite,
         // members named by 007, written here; numbers not in the first commit
-        WireLandingBoard,
-        WLBPanel,
         Athena,
         ONE_POLE,
-        LinkLike,
-        Basic,
-        SmartPower,
-        DomesticBreakerPanel,
         None,
         QSPDNQ120240SP,
         All,
         PowerOnly,
         ControlOnly,
         // named by 058, written here; numbers not in the first commit
-        ALPTrimSensorPanel = 17,
-        ALPandDSwitchPanel = 18,
-        DALIDINPanel = 19,
-        Keypad = 20,
-        // members named by 047, written here; numbers not in the first commit
-        Combo = 21
+        Keypad = 20
     }
 
     public enum ConfigurableProductFamily

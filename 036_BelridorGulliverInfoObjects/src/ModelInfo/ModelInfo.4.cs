@@ -378,7 +378,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                 case Infrastructure.DomainObjectFramework.ObjectType.EcoSystem:
                     controlType = ControlType.LightingControl;
                     break;
-                case Infrastructure.DomainObjectFramework.ObjectType.SensorType:
+                case Infrastructure.DomainObjectFramework.ObjectType.Sensor:
                     controlType = ControlType.SensorModels;
                     break;
             }

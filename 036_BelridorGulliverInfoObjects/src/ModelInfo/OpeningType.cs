@@ -23,12 +23,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         ManualSingleInsert,
         Arch,
         Horizontal,
-        // named by 058, written here; numbers not in the first commit
-        Insert = 11,
         // named by 021's control-station display; numbers not in the first commit
         STANDARD = 12,
-        // named by 058, written here; numbers not in the first commit
-        Key = 13,
         // members named by 047, written here; numbers not in the first commit
         EngravableFlat = 14
     }

@@ -21,16 +21,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(25310)]
         ToggleGroup,
         // named by 033, written here; numbers not in the first commit
-        DefineMultiple = 5,
-        Off4B = 6,
-        Off4BWithRL = 7,
-        ScenePreset4B = 8,
         Standard = 9,
         // members named by 047, written here; numbers not in the first commit
-        Milliken = 10,
-        Pico4ButtonDualScene = 11,
-        Pico4ButtonRaiseLower = 12,
-        Pico4ButtonScenePreset = 13
+        Milliken = 10
 
     }
 }

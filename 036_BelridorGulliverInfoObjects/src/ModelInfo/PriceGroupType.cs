@@ -29,7 +29,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Shade = 3,
         // members named by 007, written here; numbers not in the first commit
         Null = 4,
-        Device = 5,
         QuantityBased = 6,
         Plate = 7,
         Product = 8

@@ -11,16 +11,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         None = 0,
         Partial = 1,
         All = 2,
-        // members named by 007, written here; numbers not in the first commit
-        ProgrammingLost = 3,
-        // named by 033, written here; numbers not in the first commit
-        SOME = 4,
         // members named by 047, written here; numbers not in the first commit
-        AllProgramming = 5,
         BoxModeChange = 6,
-        DeviceTypeChanged = 7,
-        ModelTypeChange = 8,
-        NoProgrammingLost = 9,
-        Unknown = 10
+        ModelTypeChange = 8
     }
 }

@@ -125,7 +125,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         DALILEDDrivers = 1073741824,
         MyRoomPlusManagementSoftware = 1073741832,
         DALI = 1073741833,
-        Shade = 1073741834,
         Lighting = 1073741835,
         ExpandedQuantumSuite = 1073741836,
         MyRoomBacnetIntegration = 1073741837,

@@ -20,7 +20,6 @@ public enum ShadeGroupType
     Basenji = 7,
     Zebu = 8,
     // members named by 007, written here; numbers not in the first commit
-    AlenaDraperyShade = 9,
     NotAssignable = 10,
     Awning = 11,
     Blackout = 12,
@@ -28,13 +27,10 @@ public enum ShadeGroupType
     Pleated = 14,
     Roller = 15,
     Screen = 16,
-    Drapery = 17,
     KeypadOnly = 18,
     // named by 033, written here; numbers not in the first commit
     Serial = 19,
     Tables = 20,
-    // named by 020 (the floor plan), written here; numbers not in the first commit
-    DRAPE = 21,
     // members named by 047, written here; numbers not in the first commit
     Group_Center = 22,
     LIGHTILT = 23

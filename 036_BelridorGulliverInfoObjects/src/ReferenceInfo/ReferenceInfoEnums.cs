@@ -576,10 +576,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         SingleSceneLower = 6,
         DefaultAdvanceToggle = 7,
         // members named by 007, written here; numbers not in the first commit
-        TemplateButton = 8,
-        Toggle = 9,
-        AdvancedToggle = 10,
-        SingleSceneLowerProgrammingModel = 11
+        TemplateButton = 8
     }
 
     /// <summary>
@@ -1035,11 +1032,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// </summary>
         [I18NInformation(20065)]
         [CCXDeviceRingIntensityLevel(20065, 0)]
-        CustomLevel = 255,
-        // members named by 007, written here; numbers not in the first commit
-        In000 = 256,
-        // members named by 047, written here; numbers not in the first commit
-        Alight = 257
+        CustomLevel = 255
     }
 
     /// <summary>
@@ -1080,8 +1073,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
         [I18NInformation(20065)]
         [CCXDeviceRingIntensityLevel(20065, 0)]
-        CustomLevel = 255,
-        // members named by 047, written here; numbers not in the first commit
-        Alight = 256
+        CustomLevel = 255
     }
 }

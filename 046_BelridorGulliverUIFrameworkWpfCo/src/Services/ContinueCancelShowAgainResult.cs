@@ -25,8 +25,6 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 		ContinueChecked = 13,
 		ContinueDoNotShowAgain = 14,
 		ContinueNoShow = 15,
-		ContinueShowAgainFalse = 16,
-		ContinueShowAgainTrue = 17,
 		ContinueWithWarning = 18,
 		DontShowMessageAgain = 19,
 		GoBack = 20,

@@ -18,13 +18,9 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 		// members named by 047, written here; numbers not in the first commit
 		Button1 = 10,
 		Button2 = 11,
-		ButtonContinue = 12,
-		ButtonDelete = 13,
 		Button_3 = 14,
 		Button_4 = 15,
-		ContinueButton = 16,
 		Custom1 = 17,
-		DeleteButton = 18,
 		DoNotShowThisMessage = 19,
 		MB_NO = 20,
 		MB_YES = 21,
@@ -35,7 +31,6 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 		Secondary = 26,
 		True = 27,
 		UnplanUnplug = 28,
-		YesButton = 29,
-		YesorOkorRetry = 32
+		YesButton = 29
 	}
 }

@@ -859,8 +859,6 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
         // members named by 047, written here; numbers not in the first commit
         Accept = 4,
         Blue = 5,
-        Button1Result = 6,
-        Button2Result = 7,
         Cancel = 8,
         Continue = 9,
         Custom = 10,

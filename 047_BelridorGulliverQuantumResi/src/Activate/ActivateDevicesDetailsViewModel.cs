@@ -1833,7 +1833,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 // once and the collection is cleared.
                 this.DisplayQ96InterfaceErrorsAfterEnteringActivation();
             }
-            else if (incomingCommand.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DevicePresentCommand)
+            else if (incomingCommand.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DevicePresent)
             {
                 this.LogQ96InterfaceErrorForLaterDisplay(incomingCommand);
             }
@@ -2016,7 +2016,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     UpdateDisplayOnH48DeviceIdentified(incomingCommand);
                 }
 
-                if (incomingCommand.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DevicePresentCommand)
+                if (incomingCommand.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DevicePresent)
                 {
                     currentAddressingCommandMode = CurrentAddressingCommandMode.DevicePresentCommandSentForH48Detection;
                     // In next/previous mode the interface error is published for inline display

@@ -485,15 +485,15 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     CustomDialogIcons.Warning,
                     CustomDialogProminentButton.Second
                 );
-                if (result == ContinueCancelShowAgainResult.ContinueShowAgainFalse
-                    || result == ContinueCancelShowAgainResult.ContinueShowAgainTrue)
+                if (result == ContinueCancelShowAgainResult.ContinueDontShowAgain
+                    || result == ContinueCancelShowAgainResult.ContinueShowAgain)
                 {
                     isPopUpForSocksSettingsUpdateNeeded = false;
                 }
             }
-            // Returns true when no prompt was shown or the result is ContinueShowAgainFalse.
+            // Returns true when no prompt was shown or the result is ContinueDontShowAgain.
             return result == ContinueCancelShowAgainResult.None
-                || result == ContinueCancelShowAgainResult.ContinueShowAgainFalse;
+                || result == ContinueCancelShowAgainResult.ContinueDontShowAgain;
         }
 
 

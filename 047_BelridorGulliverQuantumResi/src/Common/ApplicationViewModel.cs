@@ -1683,7 +1683,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			switch (modelView.ObjectType)
 			{
 				// InteractiveZoneModelView
-				case ObjectType.InteractiveZone:
+				case ObjectType.Zone:
 				case ObjectType.InteractiveKeypadZone:
 					ZoneModelView zoneModelView = modelView as ZoneModelView;
 					// Shade zones skip all of this. For other zones, the zone is taken off its

@@ -1313,7 +1313,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         // The target is the root area when focus is on blank space or the
                         // parameter sits directly under the project node. Otherwise it is the
                         // parameter area, and failing that the selected node.
-                        if (this.isFocusInBlankSpace || (parameter != null && parameter is AreaModelView && ((AreaModelView)parameter).ParentModelView.ObjectType == ObjectType.ProjectModelView))
+                        if (this.isFocusInBlankSpace || (parameter != null && parameter is AreaModelView && ((AreaModelView)parameter).ParentModelView.ObjectType == ObjectType.Project))
                         {
                             selectedModelView = ApplicationViewModel.Instance.SelectedRootAreaParentModelView.RootAreaModelView;
                         }

@@ -462,7 +462,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         allowToEditLevelValueAlways = allowToEditLevelValueAlways || ((AreaModelView)domainObjectModelView).HasVenetianShades;
                         break;
                     case ObjectType.ShadeGroup:
-                        allowToEditLevelValueAlways = allowToEditLevelValueAlways || ((ShadeGroupModelView)domainObjectModelView).ShadeType == ShadeType.Venetian;
+                        allowToEditLevelValueAlways = allowToEditLevelValueAlways || ((ShadeGroupModelView)domainObjectModelView).ShadeType == ShadeType.VenetianBlinds;
                         break;
                     default:
                         break;

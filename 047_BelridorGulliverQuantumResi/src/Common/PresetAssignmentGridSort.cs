@@ -156,7 +156,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // Chroma zones, unless the selected action is load-shed definition, sort by the level
             // symbol, a space and the zone display string, so the symbol decides the order first.
             // A null selected action counts as not defining load shed.
-            if (!presetAssignmentViewModel.IsSingleSceneProgrammingModelTypeSelected && assignableObjectModelView.ObjectType == ObjectType.Chroma)
+            if (!presetAssignmentViewModel.IsSingleSceneProgrammingModelTypeSelected && assignableObjectModelView.ObjectType == ObjectType.ChromaZone)
             {
                 if (presetAssignmentViewModel.SelectedProgramAction == null || !presetAssignmentViewModel.SelectedProgramAction.Equals(ProgramAction.DefineLoadShed))
                 {

@@ -2933,7 +2933,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                     .UpdateTheActiveAssignableObjectCount(-1);
                                 break;
 
-                            case Infrastructure.DomainObjectFramework.ObjectType.NaturalLightOptimizerModelView:
+                            case Infrastructure.DomainObjectFramework.ObjectType.NaturalLightOptimizer:
                                 (assignableObjectModelView as NaturalLightOptimizerModelView).AreaModelView.UpdateTheActiveAssignableObjectCount(-1,
                                     AssignObjectType.NaturalLightOptimizer);
                                 break;

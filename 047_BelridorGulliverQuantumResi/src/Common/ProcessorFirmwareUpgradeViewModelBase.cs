@@ -609,9 +609,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
             }
             else if (UpgradeFirmwareViewState == UpgradeFirmwareViewState.AfterUpgrade)
             {
-                // Counts only processors whose status is Success. Example: 5 processors with 3 at
-                // Success and 2 at Failed or null give 3.
-                Message = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.FirmwareUpgradeCompleted, processors.Count(proc => proc.FirmwareUpgradeProgressStatus != null && proc.FirmwareUpgradeProgressStatus.Status == ProcessorFirmwareStatus.Success), Version);
+                // Counts only processors whose status is UpgradeSuccess. Example: 5 processors with 3 at
+                // UpgradeSuccess and 2 at Failed or null give 3.
+                Message = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.FirmwareUpgradeCompleted, processors.Count(proc => proc.FirmwareUpgradeProgressStatus != null && proc.FirmwareUpgradeProgressStatus.Status == ProcessorFirmwareStatus.UpgradeSuccess), Version);
             }
         }
 

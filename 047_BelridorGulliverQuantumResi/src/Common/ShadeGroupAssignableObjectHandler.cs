@@ -276,7 +276,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // AutoPosition parameter is being written.
             foreach (var shadeGroup in areaModelView.DescendantShadeGroupsCollection)
             {
-                if (shadeGroup.ShadeType == ShadeType.Venetian)
+                if (shadeGroup.ShadeType == ShadeType.VenetianBlinds)
                     UpdateParameterValueOfAssignableObject(shadeGroup, value, assignmentCommandParameterType);
                 else if (shadeGroup.ShadeType == ShadeType.SawDust)
                     UpdateParameterValueOfAssignableObject(shadeGroup, modifiedLevelValueForSawDustShade,

@@ -124,7 +124,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     if (area != null)
                     {
                         GraphicalDomainObjectBase graphicalObject = area.DefaultAssignedGraphicalObject;
-                        if (graphicalObject != null && graphicalObject.GraphicalItemType == GraphicalItemType.GraphicalArea)
+                        if (graphicalObject != null && graphicalObject.GraphicalItemType == GraphicalItemType.Area)
                         {
                             graphicalArea = graphicalObject as GraphicalArea;
                         }
@@ -179,7 +179,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     if (area != null)
                     {
                         GraphicalDomainObjectBase graphicalObject = area.DefaultAssignedGraphicalObject;
-                        if (graphicalObject != null && graphicalObject.GraphicalItemType == GraphicalItemType.GraphicalFloorPlan)
+                        if (graphicalObject != null && graphicalObject.GraphicalItemType == GraphicalItemType.FloorPlan)
                         {
                             graphicalFloorPlan = graphicalObject as GraphicalSheet;
                         }

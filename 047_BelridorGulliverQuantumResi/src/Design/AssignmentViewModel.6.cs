@@ -83,7 +83,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // The ObjectType test stands in for a type test: both zones are cast
                             // directly, which throws if an object of this type is not a
                             // SliderZoneControlUIModelView.
-                            if ((newSelection.ObjectType == ObjectType.SliderZone))
+                            if ((newSelection.ObjectType == ObjectType.SliderZoneControlUI))
                             {
                                 SliderZoneControlUIModelView newSliderZone = (SliderZoneControlUIModelView)newZone;
                                 SliderZoneControlUIModelView selectedSliderZone = (SliderZoneControlUIModelView)selectedZone;
@@ -302,7 +302,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                             isUpdateRequired = true;
                         }
-                        else if (newSelection.ObjectType == ObjectType.LinkDevice)
+                        else if (newSelection.ObjectType == ObjectType.Link)
                         {
                             // Both casts rely on equal object types; a LinkDevice object that is
                             // not a LinkModelView would throw here.

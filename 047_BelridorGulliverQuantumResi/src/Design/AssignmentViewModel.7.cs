@@ -181,7 +181,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 canAdd = !AssignmentHelper.IsInfraredSensorOfCeilingDevice(assignedItem);
                 switch (selectedRow.ObjectType)
                 {
-                    case ObjectType.ControlStationButtonObject:
+                    case ObjectType.ZoneControlUI:
                         // Direct cast, so a row reporting this ObjectType that is not a
                         // ZoneControlUIModelView throws InvalidCastException.
                         var zoneControlUIModelView = (ZoneControlUIModelView)selectedRow;
@@ -256,7 +256,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         {
                             // Emitters are kept out when a load controller is collecting daylight
                             // sensors, vacancy sensors or remotes.
-                            if (TargetAssignmentType == AssignmentTypeEnum.DaylightSensors || TargetAssignmentType == AssignmentTypeEnum.VacancySensors || TargetAssignmentType == AssignmentTypeEnum.Remotes)
+                            if (TargetAssignmentType == AssignmentTypeEnum.DaylightSensor || TargetAssignmentType == AssignmentTypeEnum.VacancySensors || TargetAssignmentType == AssignmentTypeEnum.Remotes)
                             {
                                 canAdd = false;
                             }
@@ -269,7 +269,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         if (assignedItem.ObjectType == ObjectType.Sensor || assignedItem.ObjectType == ObjectType.GeneralPurposeInputSensor)
                         {
                             if ((TargetAssignmentType == AssignmentTypeEnum.VacancySensors && AssignmentHelper.IsWiredOccupancyVacancySensor(assignedItem)) ||
-                                (TargetAssignmentType == AssignmentTypeEnum.DaylightSensors && AssignmentHelper.IsWiredDaylightSensor(assignedItem)) ||
+                                (TargetAssignmentType == AssignmentTypeEnum.DaylightSensor && AssignmentHelper.IsWiredDaylightSensor(assignedItem)) ||
                                 (TargetAssignmentType == AssignmentTypeEnum.Remotes && AssignmentHelper.IsInfraredSensorOrPicoOrEcoKeypads(assignedItem)))
                             {
                                 // No Action
@@ -325,7 +325,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         if (assignedItem.ObjectType == ObjectType.Sensor || assignedItem.ObjectType == ObjectType.GeneralPurposeInputSensor)
                         {
                             if ((TargetAssignmentType == AssignmentTypeEnum.VacancySensors && AssignmentHelper.IsWiredOccupancyVacancySensor(assignedItem)) ||
-                                (TargetAssignmentType == AssignmentTypeEnum.DaylightSensors && AssignmentHelper.IsWiredDaylightSensor(assignedItem)) ||
+                                (TargetAssignmentType == AssignmentTypeEnum.DaylightSensor && AssignmentHelper.IsWiredDaylightSensor(assignedItem)) ||
                                 (TargetAssignmentType == AssignmentTypeEnum.Remotes && AssignmentHelper.IsInfraredSensorOrPicoOrEcoKeypads(assignedItem)))
                             {
                                 // No Action

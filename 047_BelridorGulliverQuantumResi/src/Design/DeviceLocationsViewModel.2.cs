@@ -552,8 +552,8 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
         if (newModel != null)
         {
             // Without a selected control-station device the change is treated as
-            // DeviceTypeChanged, so keypad-like models always ask the user.
-            ProgrammingLostType programmingLostType = ProgrammingLostType.DeviceTypeChanged;
+            // All (all programming lost), so keypad-like models always ask the user.
+            ProgrammingLostType programmingLostType = ProgrammingLostType.All;
             ModelInfo.GrafikEyeFilterInfo grafikEyeFilterInfo = newModel as ModelInfo.GrafikEyeFilterInfo;
             ModelInfo.ModelInfo modelInfo = newModel as ModelInfo.ModelInfo;
             if (selectedCSDModelView != null)
@@ -573,8 +573,8 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
             else if (newModel is ModelInfo.KeypadFilterInfo || IsModelForPicoFilterInfo(newModel) || (modelInfo != null && modelInfo.IsAlisseKeypad()))
             {
                 // The helper chooses the message text from the lost-programming type; only
-                // NoProgrammingLost skips the dialog.
-                result = programmingLostType == ProgrammingLostType.NoProgrammingLost || AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(isNumberOfZoneDecreased: false, programmingLostType), I18NStringKey.ChangeModelCaption);
+                // None (no programming lost) skips the dialog.
+                result = programmingLostType == ProgrammingLostType.None || AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(isNumberOfZoneDecreased: false, programmingLostType), I18NStringKey.ChangeModelCaption);
             }
             else if (modelInfo != null)
             {

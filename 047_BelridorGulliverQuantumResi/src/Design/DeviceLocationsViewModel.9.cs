@@ -111,7 +111,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 								isAnyPegasusDeviceActive = MessageDialogService.ShowContinueCancel(
 									languageManager.GetString(I18NStrings.P1RDevicesDeleteWarning),
 									languageManager.GetString(I18NStrings.Warning),
-									CustomDialogProminentButton.Continue) == CustomDialogResults.ContinueButton;
+									CustomDialogProminentButton.Continue) == CustomDialogResults.Continue;
 							}
 							if (isAnyPegasusDeviceActive)
 							{
@@ -190,7 +190,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 								result = MessageDialogService.ShowContinueCancel(
 												languageManager.GetString(I18NStrings.P1RDevicesDeleteWarning),
 												languageManager.GetString(I18NStrings.Warning),
-												CustomDialogProminentButton.Continue) == CustomDialogResults.ContinueButton;
+												CustomDialogProminentButton.Continue) == CustomDialogResults.Continue;
 							}
 
 							// For a master thermostat with companions, the confirmation gets a
@@ -208,7 +208,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 						{
 							// The plain Delete/Cancel dialog appears only when no earlier answer
 							// exists.
-							result = MessageDialogService.ShowDeleteCancel(message, CustomDialogProminentButton.Cancel) == CustomDialogResults.DeleteButton;
+							result = MessageDialogService.ShowDeleteCancel(message, CustomDialogProminentButton.Cancel) == CustomDialogResults.Delete;
 						}
 
 						if (result.Value)
@@ -308,7 +308,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 					if (MessageDialogService.ShowContinueCancel(
 						rntPreEx.Message + spacesToDisableGPD,
 						null,
-						CustomDialogProminentButton.Cancel) == CustomDialogResults.ContinueButton)
+						CustomDialogProminentButton.Cancel) == CustomDialogResults.Continue)
 					{
 						RentableSpace.DisablePresenceDetectionForAssociatedRentableSpaces(associatedRentableSpaces);
 
@@ -404,7 +404,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 					   controlStationModelView.ModelInfo.GetFullBelridorModelNumber());
 				// A single Delete/Cancel answer sets both flags, so the zones are deleted exactly
 				// when the caller will delete the device.
-				deleteZone = deleteDevice = MessageDialogService.ShowDeleteCancel(message, CustomDialogProminentButton.Cancel) == CustomDialogResults.DeleteButton;
+				deleteZone = deleteDevice = MessageDialogService.ShowDeleteCancel(message, CustomDialogProminentButton.Cancel) == CustomDialogResults.Delete;
 			}
 
 			if (deleteDevice)

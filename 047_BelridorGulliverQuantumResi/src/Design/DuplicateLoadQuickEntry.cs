@@ -133,7 +133,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             case ObjectType.FlexibleZonableModelView:
                                 returnCount = DuplicateZonable(areaModelView, domainObject as IZonableModelView, numToDuplicate);
                                 break;
-                            case ObjectType.SmartLampModelView:
+                            case ObjectType.SmartLamp:
                                 returnCount = DuplicateSmartLamp(areaModelView, domainObject as SmartLampModelView, numToDuplicate);
                                 break;
                             default:

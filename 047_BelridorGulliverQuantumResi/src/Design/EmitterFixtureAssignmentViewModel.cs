@@ -53,7 +53,7 @@ public class EmitterFixtureAssignmentViewModel : FixtureAssignmentViewModel
         get
         {
             string powerOnLevelText = string.Empty;
-            if (this.DeviceEmitterPropertiesModelView.PowerOnStateType == PowerOnStateLevel.LAST)
+            if (this.DeviceEmitterPropertiesModelView.PowerOnStateType == PowerOnStateLevel.LastLevel)
             {
                 powerOnLevelText = languageManager.GetString(I18NStringKey.OUTPUT_LAST_STATE, (CultureInfo)null);
             }

@@ -215,7 +215,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // gets the icon group of the first one.
                 if (selectedControlStationDevice.IsPalladiomKeypad)
                 {
-                    return EngravingIconTypes.Values.Where(a => a.IconGroupType == IconGroupType.Palladiom).ToList();
+                    return EngravingIconTypes.Values.Where(a => a.IconGroupType == IconGroupType.PalladiomIcon).ToList();
                 }
                 else if (selectedControlStationDevice.IsGrafikTHybridKeypad)
                 {
@@ -223,21 +223,21 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 }
                 else if (selectedControlStationDevice.IsPICO)
                 {
-                    return EngravingIconTypes.Values.Where(a => a.IconGroupType == IconGroupType.Pico4Button).ToList();
+                    return EngravingIconTypes.Values.Where(a => a.IconGroupType == IconGroupType.Pico4BCustom).ToList();
                 }
                 else if (selectedControlStationDevice.IsRFDartKeypad)
                 {
-                    return EngravingIconTypes.Values.Where(a => a.IconGroupType == IconGroupType.Sunnata).ToList();
+                    return EngravingIconTypes.Values.Where(a => a.IconGroupType == IconGroupType.SunnataIcon).ToList();
                 }
                 else if (selectedControlStationDevice.IsViertiKeypad)
                 {
-                    return EngravingIconTypes.Values.Where(a => a.IconGroupType == IconGroupType.Vierti).ToList();
+                    return EngravingIconTypes.Values.Where(a => a.IconGroupType == IconGroupType.ViertiIcon).ToList();
                 }
                 else
                 {
                     // Any device that matches none of the keypad flags gets the general Button
                     // icon group.
-                    return EngravingIconTypes.Values.Where(a => a.IconGroupType == IconGroupType.Button).ToList();
+                    return EngravingIconTypes.Values.Where(a => a.IconGroupType == IconGroupType.Default).ToList();
                 }
             }
             else

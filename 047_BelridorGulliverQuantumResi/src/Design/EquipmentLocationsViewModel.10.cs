@@ -382,11 +382,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
                          VisualIdManager.GetManager().GetString(I18NStringKey.DoYouWantToReset), VisualIdManager.GetManager().GetString(I18NStringKey.AssignFeedToAllInDevice),
                         VisualIdManager.GetManager().GetString(I18NStringKey.AssignFeedToCurrentModule), VisualIdManager.GetManager().GetString(I18NStringKey.Cancel),
                         CustomDialogIcons.Warning, 550, null, GrayButtonPosition.First);
-                    if (result == TriStateDialogResult.Button1Result)
+                    if (result == TriStateDialogResult.Button1)
                     {
                         swlcMV.AssignedSwitchLeg.UpdateFeedForAllSWLCAssignedToDevice(newValue);
                     }
-                    else if (result == TriStateDialogResult.Button2Result)
+                    else if (result == TriStateDialogResult.Button2)
                     {
                         // Button2 limits the change to the current switch leg, leaving other
                         // modules in the device with their old feed.

@@ -472,7 +472,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             List<HVACZoneModelView> hvacZones = toBeAssignedItems.OfType<HVACZoneModelView>().ToList();
                             ThirdPartyDeviceModelView thirdPartyDevice = this.SelectedEnclosureDeviceModelView as ThirdPartyDeviceModelView;
                             bool canUserAssignWhenDevicesDoesNotSupportHalfDegree = true;
-                            if (ProjectModelView.GetInstance.TemperatureUnits == TemperatureUnitType.C && !isItemNewlyCreated)
+                            if (ProjectModelView.GetInstance.TemperatureUnits == TemperatureUnitType.Celsius && !isItemNewlyCreated)
                             {
                                 if (thirdPartyDevice != null && !thirdPartyDevice.DoesSupportHalfDegreeCelsius)
                                 {

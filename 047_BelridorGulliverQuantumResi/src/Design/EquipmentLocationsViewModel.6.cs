@@ -215,9 +215,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // embedded file is then not marked as in use.
             switch (ThirdPartyHvacIntegrationCommandSetGenerator.XMLFileState)
             {
-                case ThirdPartyHVACXMLFileState.FileIsCorrupt:
-                case ThirdPartyHVACXMLFileState.FileNotAvail:
-                case ThirdPartyHVACXMLFileState.UnknownXMLVersion:
+                case ThirdPartyHVACXMLFileState.Corrupted:
+                case ThirdPartyHVACXMLFileState.Missing:
+                case ThirdPartyHVACXMLFileState.IllFormed:
                     ShowDialogToUserWhenXMLFileIsInCorrect(ThirdPartyHvacIntegrationCommandSetGenerator.XMLFileState);
                     break;
             }
@@ -231,19 +231,19 @@ namespace Belridor.Gulliver.QuantumResi.Design
             var embeddedFolderPath = Path.Combine(GulliverCoreConfiguration.Instance.ThirdPartyHvacIntegrationCommandDescriptionFolderPath, ThirdPartyHvacIntegrationCommandSetGenerator.xmlFolderNameInCaseUserXMLIsCorrupted, GulliverConfiguration.Instance.ThirdPartyHvacIntegrationCommandDescriptionFilename);
             switch (xmlFileState)
             {
-                case ThirdPartyHVACXMLFileState.FileIsCorrupt:
+                case ThirdPartyHVACXMLFileState.Corrupted:
                     {
                         // The corrupt-file message takes no path argument and is fetched through
                         // the I18N manager instead of the manager's GetString overload.
                         MessageDialogService.ShowInformation(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.TELNET_ERROR_EMBEDDED_XML_INUSE_BECAUSE_USER_FILE_IS_CORRUPT));
                         break;
                     }
-                case ThirdPartyHVACXMLFileState.FileNotAvail:
+                case ThirdPartyHVACXMLFileState.Missing:
                     {
                         MessageDialogService.ShowInformation(VisualIdManager.GetManager().GetString(I18NStringKey.TELNET_ERROR_EMBEDDED_XML_INUSE_BECAUSE_USER_FILE_NOT_FOUND, embeddedFolderPath));
                         break;
                     }
-                case ThirdPartyHVACXMLFileState.UnknownXMLVersion:
+                case ThirdPartyHVACXMLFileState.IllFormed:
                     {
                         MessageDialogService.ShowInformation(VisualIdManager.GetManager().GetString(I18NStringKey.TELNET_ERROR_EMBEDDED_XML_INUSE_BECAUSE_USER_FILE_UNKNOWN_FORMAT, embeddedFolderPath));
                         break;

@@ -624,7 +624,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 case LinkType.PowPakSingle:
                 case LinkType.SerialRA2:
                 case LinkType.MAXSPLAdaptiveLink:
-                case LinkType.StandAloneQsLink:
+                case LinkType.StandAloneQS:
                     result = !ProductTypeExtensionMethods.IsQuantumOrMyRoomProduct(GulliverConfiguration.Instance.ProductType);
                     break;
 				   
@@ -1171,7 +1171,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 }
                 else
                 {
-                    if (assignedLink.LinkType == LinkType.StandAloneQsLink)
+                    if (assignedLink.LinkType == LinkType.StandAloneQS)
                     {
                         EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(new UIEventArgs(this.UIContext, assignedLink));
                     }
@@ -1282,7 +1282,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     this.SelectedFilterOption = LinkAssignableItemType.MyRoomRF;
                     break;
 
-                case LinkType.StandAloneQsLink:
+                case LinkType.StandAloneQS:
                     this.SelectedFilterOption = LinkAssignableItemType.StandAloneQSDevices;
                     break;
 
@@ -1454,7 +1454,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                     // A front panel QSE-IO assigned while driving CCOs makes the CCOs partially ineffective, so display a warning message before assigning.
                     var result = CustomDialogResults.None;
-                    if (this.SelectedLinkModelView.LinkType == LinkType.StandAloneQsLink &&
+                    if (this.SelectedLinkModelView.LinkType == LinkType.StandAloneQS &&
                         device is EnclosureDeviceModelView enclosureDeviceModel && enclosureDeviceModel.ModelInfo.IsQSIODevice()
                         && enclosureDeviceModel.ChildButtonGroupModelViewCollection[0].StandAloneQSTemplateButtonGroupInfo ==
                         StandAloneQSTemplateButtonGroupInfo.Fetch((uint)StandAloneQSTemplateButtonGroupGroupType.QsioCcoGroupModule))

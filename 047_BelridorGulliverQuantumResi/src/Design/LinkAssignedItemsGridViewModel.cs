@@ -1221,7 +1221,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // Address edits apply only to DALI, DBI scroll-order and PowerPanel links.
                     // PowerPanel cells are converted through their string form with uint.Parse.
                     // For the other two, a value that is not a boxed uint becomes a null address.
-                    if (LinkModelView.LinkType == LinkType.DaliInterface || LinkModelView.LinkType == LinkType.DbiScrollOrder || LinkModelView.LinkType == LinkType.PowerPanel)
+                    if (LinkModelView.LinkType == LinkType.Dali || LinkModelView.LinkType == LinkType.DbiScrollOrder || LinkModelView.LinkType == LinkType.PowerPanel)
                     {
                         LinkNodeModelView linkNodeModelView = cellArgs.DataContext as LinkNodeModelView;
                         uint? addressToBeChanged = null;
@@ -1643,7 +1643,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // of 64. A maximum of 0 leaves the list empty.
             if (LinkModelView.LinkType.IsPowerPanelLink() ||
                 LinkModelView.LinkType == LinkType.DigitalBusStandardInterface ||
-                LinkModelView.LinkType == LinkType.DaliInterface ||
+                LinkModelView.LinkType == LinkType.Dali ||
                 LinkModelView.LinkType == LinkType.DbiScrollOrder)
             {
                 for (uint i = 1; i <= LinkModelView.MaximumNumberOfDevices; i++)

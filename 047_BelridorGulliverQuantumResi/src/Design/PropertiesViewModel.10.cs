@@ -421,7 +421,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     if (isOldTypeSupportsRaiseLower || isNewTypeSupportsRaiseLower)
                     {
                         if (IsPicoProgrammingLost(!isOldTypeSupportsRaiseLower))
-                        if (!AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false, ProgrammingLostType.AllProgramming),
+                        if (!AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false, ProgrammingLostType.All),
                             I18NStringKey.ChangingConfigurationOnDeviceWillResultInLoosingProgramming_HasBeenRevertedToDefaultValue_Msg_85))
                             {
                                 this.RaisePropertyChangedEventAsync("SelectedPicoType");
@@ -471,7 +471,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // after the sensor check an information message about the backbox is
                         // shown.
                         if(((NumberOfButtons > value)
-                            && !AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false, ProgrammingLostType.AllProgramming),
+                            && !AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false, ProgrammingLostType.All),
                                 I18NStringKey.ChangingConfigurationOnDeviceWillResultInLoosingProgramming_HasBeenRevertedToDefaultValue_Msg_85))
                             || !WarnAboutUnAssignmentOfPartitionSensor())
                         {
@@ -563,16 +563,16 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         /// <summary>
         /// Maps the device's stored integer intensities back to enum values by scanning each enum
-        /// for an equal integer. Alight is kept when nothing matches. Only keypads flagged
+        /// for an equal integer. CustomLevel is kept when nothing matches. Only keypads flagged
         /// IsAlisseKeypad are affected.
         /// </summary>
         private void RestoreActiveInactiveRingIntensity()
         {
             if (SelectedCSD != null && (SelectedCSD.IsAlisseKeypad))
             {
-                var statusIntensity = RingActiveIntensityLevel.Alight;
+                var statusIntensity = RingActiveIntensityLevel.CustomLevel;
 
-                var backLightIntensity = RingInactiveIntensityLevel.Alight;
+                var backLightIntensity = RingInactiveIntensityLevel.CustomLevel;
 
                 foreach (var ringActiveIntensityLevel in Enum.GetValues(typeof(RingActiveIntensityLevel)))
                 {

@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // this prompt but still meets the partition-sensor check below.
                         if (!value || IsPicoProgrammingLost(value))
                         {
-                            if (!AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false, ProgrammingLostType.SOME), I18NStringKey.Yes))
+                            if (!AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false, ProgrammingLostType.Partial), I18NStringKey.Yes))
                             {
                                 // Declining leaves the model untouched. The asynchronous event
                                 // makes the binding read the getter again after the current update
@@ -176,7 +176,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // the same button count, meets the second condition and prompts. A
                             // change that only adds buttons, or keeps raise/lower, prompts nowhere
                             // in this branch.
-                            if (!AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false, ProgrammingLostType.SOME), I18NStringKey.Yes))
+                            if (!AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false, ProgrammingLostType.Partial), I18NStringKey.Yes))
                             {
                                 this.RaisePropertyChangedEventAsync("IsNightlightPico");
                                 return;
@@ -516,7 +516,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     }
                     else
                     {
-                        setValue = AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false, ProgrammingLostType.SOME), I18NStringKey.Yes);
+                        setValue = AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false, ProgrammingLostType.Partial), I18NStringKey.Yes);
 
                     }
                     if (setValue)

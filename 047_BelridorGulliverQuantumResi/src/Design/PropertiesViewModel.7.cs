@@ -55,18 +55,18 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // The else-if chain adds a model at most once, even when it carries
                             // several keypad flags. If SelectedPicoType is none of the three
                             // values, nothing is added and an empty list is returned. Example:
-                            // with Pico4ButtonRaiseLower selected, a 4-button model with
+                            // with RaiseLowerGroup selected, a 4-button model with
                             // HasRaiseLower true and IsDualSceneKeypad false is added by the
                             // second branch.
-                            if (SelectedPicoType == Pico4ButtonType.Pico4ButtonDualScene && model.IsDualSceneKeypad)
+                            if (SelectedPicoType == Pico4ButtonType.DualGroup && model.IsDualSceneKeypad)
                             {
                                 allModels.Add(model);
                             }
-                            else if (SelectedPicoType == Pico4ButtonType.Pico4ButtonRaiseLower && model.HasRaiseLower) //2 Scene R/L
+                            else if (SelectedPicoType == Pico4ButtonType.RaiseLowerGroup && model.HasRaiseLower) //2 Scene R/L
                             {
                                 allModels.Add(model);
                             }
-                            else if (SelectedPicoType == Pico4ButtonType.Pico4ButtonScenePreset && model.IsScenePresetKeypad)//4 Scene Preset
+                            else if (SelectedPicoType == Pico4ButtonType.ScenePreset && model.IsScenePresetKeypad)//4 Scene Preset
                             {
                                 allModels.Add(model);
                             }

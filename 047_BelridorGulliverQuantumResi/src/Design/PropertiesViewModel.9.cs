@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 RaisePropertyChangedEventAsync("SelectedModel", DispatcherPriority.Render);
                                 return;
                             }
-                            else if (programmingLost == ProgrammingLostType.Unknown && !WarnUserOnPropertyChange(I18NStringKey.GlobalMessage_LSCH_13835))
+                            else if (programmingLost == ProgrammingLostType.None && !WarnUserOnPropertyChange(I18NStringKey.GlobalMessage_LSCH_13835))
                             {
                                 RaisePropertyChangedEventAsync("SelectedModel", DispatcherPriority.Render);
                                 return;
@@ -497,10 +497,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // user wants to highlight i.e. shows the contrast for the device 
                 // so, show message if changing blacklit to non-backlit
                 retVal = true;
-                // Unlike the setter, Unknown here counts as no loss and returns true without a
+                // None (no loss) returns true without a
                 // prompt; any other loss kind asks the user.
                 ProgrammingLostType progLost_type = SelectedCSD.IsProgrammingLost(newSelectedModel.Id);
-                if (progLost_type != ProgrammingLostType.Unknown)
+                if (progLost_type != ProgrammingLostType.None)
                 {
                     retVal = AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false, progLost_type), I18NStringKey.GlobalMessage_IDS_13984);
                 }

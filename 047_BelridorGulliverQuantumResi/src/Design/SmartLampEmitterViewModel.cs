@@ -135,10 +135,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 String powerOnLevelFriendlyName = string.Empty;
                 // Reads DeviceEmitterPropertiesModelView without a null check, so the text is
-                // meaningful only while IsPowerOnLevelSupported is true. LastState gets a fixed
+                // meaningful only while IsPowerOnLevelSupported is true. LastLevel gets a fixed
                 // localized label. Any other state is rendered from the stored level, and the
                 // vibrancy flag changes how it is shown.
-                if (this.DeviceEmitterPropertiesModelView.PowerOnStateType == PowerOnStateLevel.LastState)
+                if (this.DeviceEmitterPropertiesModelView.PowerOnStateType == PowerOnStateLevel.LastLevel)
                 {
                     powerOnLevelFriendlyName = ViewModelBase.languageManager.GetString(I18NStringKey.PowerOnLastStateLabel);
                 }

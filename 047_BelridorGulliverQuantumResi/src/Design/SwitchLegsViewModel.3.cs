@@ -449,7 +449,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				}
 				else
 				{
-					if (this.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AreYouSureYouWantToDeleteSwitchleg, zoneModelView.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.ButtonDelete)
+					if (this.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AreYouSureYouWantToDeleteSwitchleg, zoneModelView.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.Delete)
 					{
 						zoneModelView.DeleteZoneAndAssociatedZonables();
 					}
@@ -474,12 +474,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
 			if ((selectedSmartlampModelView is not null && selectedSmartlampModelView.IsActivated) || (modelViewController?.IsActivated == true && fixtureConTollerModelInfo is not null && fixtureConTollerModelInfo.IsClearConnectTypeXDevice()))
 			{
 				// Handle Clear Connect Processor message flow
-				shouldBeDeleted = this.MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.CC_RA3_DeviceActivityLoss_Context), languageManager.GetString(I18NStringKey.ASBO_Continue), CustomDialogProminentButton.Second, CustomDialogIcons.Warning) == CustomDialogResults.ButtonContinue;
+				shouldBeDeleted = this.MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.CC_RA3_DeviceActivityLoss_Context), languageManager.GetString(I18NStringKey.ASBO_Continue), CustomDialogProminentButton.Second, CustomDialogIcons.Warning) == CustomDialogResults.Continue;
 				isSwitchLegAAIO = true;
 			}
 			if (!isSwitchLegAAIO)
 			{
-				shouldBeDeleted = this.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AreYouSureToDeleteFixture, modelView.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.ButtonDelete;
+				shouldBeDeleted = this.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AreYouSureToDeleteFixture, modelView.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.Delete;
 			}
 
 			return shouldBeDeleted;

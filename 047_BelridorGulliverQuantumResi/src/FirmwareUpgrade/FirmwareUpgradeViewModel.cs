@@ -665,7 +665,7 @@ namespace Belridor.Gulliver.QuantumResi.FirmwareUpgrade
 				(LinkTypesReadyForFirmwareUpgrade.Keys.Contains(LinkType.QSLink) && LinkTypesReadyForFirmwareUpgrade[LinkType.QSLink] != false) ||
 				(LinkTypesReadyForFirmwareUpgrade.Keys.Contains(LinkType.QSPlusLink) && LinkTypesReadyForFirmwareUpgrade[LinkType.QSPlusLink] != false) ||
 				(LinkTypesReadyForFirmwareUpgrade.Keys.Contains(LinkType.QsWl) && LinkTypesReadyForFirmwareUpgrade[LinkType.QsWl] != false) ||
-				(LinkTypesReadyForFirmwareUpgrade.Keys.Contains(LinkType.MyRoomPlusQSLink) && LinkTypesReadyForFirmwareUpgrade[LinkType.MyRoomPlusQSLink] != false) ||
+				(LinkTypesReadyForFirmwareUpgrade.Keys.Contains(LinkType.myRoomPlusQS) && LinkTypesReadyForFirmwareUpgrade[LinkType.myRoomPlusQS] != false) ||
 				(LinkTypesReadyForFirmwareUpgrade.Keys.Contains(LinkType.QSIPLink) && LinkTypesReadyForFirmwareUpgrade[LinkType.QSIPLink] != false) ||
 				(LinkTypesReadyForFirmwareUpgrade.Keys.Contains(LinkType.MyRoomPlusQSIPLink) && LinkTypesReadyForFirmwareUpgrade[LinkType.MyRoomPlusQSIPLink] != false) ||
 				(LinkTypesReadyForFirmwareUpgrade.Keys.Contains(LinkType.GrafikEyeQSLink) && LinkTypesReadyForFirmwareUpgrade[LinkType.GrafikEyeQSLink] != false))

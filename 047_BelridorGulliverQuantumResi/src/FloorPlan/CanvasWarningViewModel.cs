@@ -300,7 +300,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // entries.
             if (gdo.IsKitKatPowerSupply())
             {
-                if (gdo.GetAllConnectedGraphicalObjects().Any(connectedGO => connectedGO.GraphicalItemType == GraphicalItemType.BaseEnclosure))
+                if (gdo.GetAllConnectedGraphicalObjects().Any(connectedGO => connectedGO.GraphicalItemType == GraphicalItemType.Enclosure))
                 {
                     warningDatas.Add(new DevicePaletteViewBelridorLightWarningViewData(true, I18NStringKey.WarnOfHubConnectedMessageManager));
                 }

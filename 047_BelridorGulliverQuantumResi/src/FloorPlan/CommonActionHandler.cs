@@ -95,7 +95,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     MoveControlStation(area, graphicalControlStation, shape);
                     break;
 
-                case GraphicalItemType.SensorBase:
+                case GraphicalItemType.Sensor:
                     GraphicalSensor graphicalSensorToMove = (GraphicalSensor)graphicalObject;
                     MoveSensorBase(area, graphicalSensorToMove, shape);
                     break;

@@ -746,7 +746,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                         allZonables.AddRange(
                                     SelectedFloor.GetGraphicalDomainObjects().
-                                      Where(GDO => (GDO.GraphicalItemType == GraphicalItemType.BELRIDOR_SMART_DESIGN_GRAPHICAL_SMART_LAMP) &&
+                                      Where(GDO => (GDO.GraphicalItemType == GraphicalItemType.SmartLamp) &&
                                       (((GraphicalSmartLamp)GDO).AssociatedFixture.Equals(fixture))).
                                       Select(Gswl => ((GraphicalSmartLamp)Gswl).AssociatedDomainObject.Emitter));
                     }
@@ -761,7 +761,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                         allZonables.AddRange(
                                    SelectedFloor.GetGraphicalDomainObjects().
-                                     Where(GDO => (GDO.GraphicalItemType == GraphicalItemType.BELRIDOR_SMART_DESIGN_GRAPHICAL_FIXTURE_ASSIGNMENT) &&
+                                     Where(GDO => (GDO.GraphicalItemType == GraphicalItemType.FixtureAssignment) &&
                                      (((GraphicalFixtureAssignment)GDO).AssociatedFixture.Equals(fixture))).
                                      Select(Gswl => (SwitchLeg)((GraphicalFixtureAssignment)Gswl).AssociatedDomainObject.BelridorParent));
                     }
@@ -779,7 +779,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                     allZonables.AddRange(
                                 SelectedFloor.GetGraphicalDomainObjects().
-                                  Where(GDO => (GDO.GraphicalItemType == GraphicalItemType.BELRIDOR_SMART_DESIGN_GRAPHICAL_SWITCH_LEG_GROUP) &&
+                                  Where(GDO => (GDO.GraphicalItemType == GraphicalItemType.SwitchLegGroup) &&
                                   (((GraphicalSwitchLegGroup)GDO).AssociatedFixtureGroup.Equals(fixtureGroup))).
                                   SelectMany(GswlG => ((GraphicalSwitchLegGroup)GswlG).AssociatedDomainObject.GetAssociatedSwitchLegs()));
                 }
@@ -839,7 +839,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // do not disturb the enumeration.
                 foreach (var gSD in graphicalFloorPlan.GetGraphicalDomainObjects().ToList())
                 {
-                    if (gSD.GraphicalItemType == GraphicalItemType.BELRIDOR_SMART_DESIGN_GRAPHICAL_FIXTURE_ASSIGNMENT)
+                    if (gSD.GraphicalItemType == GraphicalItemType.FixtureAssignment)
                     {
                         GraphicalFixtureAssignment gFA = (GraphicalFixtureAssignment)gSD;
                         if (gFA.AssociatedFixture.Equals(fixture))
@@ -864,7 +864,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                             }
                         }
                     }
-                    else if (gSD.GraphicalItemType == GraphicalItemType.BELRIDOR_SMART_DESIGN_GRAPHICAL_SMART_LAMP)
+                    else if (gSD.GraphicalItemType == GraphicalItemType.SmartLamp)
                     {
                         GraphicalSmartLamp gSL = (GraphicalSmartLamp)gSD;
                         // Each smart lamp is queued once even if several shapes on the floor point
@@ -889,7 +889,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                 allDomainObjects.AddRange(
                                     graphicalFloorPlan.GetGraphicalDomainObjects().
-                                      Where(GDO => (GDO.GraphicalItemType == GraphicalItemType.BELRIDOR_SMART_DESIGN_GRAPHICAL_SWITCH_LEG_GROUP) &&
+                                      Where(GDO => (GDO.GraphicalItemType == GraphicalItemType.SwitchLegGroup) &&
                                       (((GraphicalSwitchLegGroup)GDO).AssociatedFixtureGroup.Equals(fixtureGroup))).
                                       SelectMany(GswlG => ((GraphicalSwitchLegGroup)GswlG).AssociatedDomainObject.GetAssociatedSwitchLegs()));
             }

@@ -294,7 +294,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                 // Shade shapes always get the open-popup command; Redraw is added only when
                 // IsShadeDrawable is true, with the shade caption.
-                if (associatedGraphicalItem.GraphicalItemType == GraphicalItemType.Shade)
+                if (associatedGraphicalItem.GraphicalItemType == GraphicalItemType.ShadeSwitchLeg)
                 {
                     /* Shade Type Shape */
                     OpenPopupCommand.Header = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.OpenFixturePopup);

@@ -280,7 +280,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private List<GraphicalDomainObjectBase> GetAssociatedGraphicalObjectsForLoad(GraphicalObjectBase graphicalObject)
         {
             List<GraphicalDomainObjectBase> graphicals = new List<GraphicalDomainObjectBase>();
-            if (graphicalObject.GraphicalItemType == GraphicalItemType.Fixture)
+            if (graphicalObject.GraphicalItemType == GraphicalItemType.FixtureAssignment)
             {
                 graphicals.AddRange(((GraphicalFixtureAssignment)graphicalObject).AssociatedDomainObject.GetGraphicalObjectsOfParent());
             }

@@ -405,7 +405,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     result = true;
                 }
-                else if (selectedGraphicalItems.Any(item => item.GraphicalItemType == GraphicalItemType.SmartLampLamp &&
+                else if (selectedGraphicalItems.Any(item => item.GraphicalItemType == GraphicalItemType.SmartLamp &&
                                                             !((GraphicalSmartLamp)item).AssociatedFixture.IsUserDefined))
                 {
                     result = true;

@@ -171,18 +171,18 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             IEnumerable<GraphicalDomainObjectBase> graphicalObjects = null;
             switch ((ObjectType)data[1])
             {
-                case ObjectType.FixtureType:
+                case ObjectType.Fixture:
                     // Several fixture assignments can share one graphical object, so Distinct
                     // keeps one of each. The Where keeps only objects with no shape yet on the
                     // current canvas, so existing shapes are not added twice.
                     graphicalObjects = Fixture.Fetch((uint)data[0]).GetAllFixtureAssignments().Select(fa => fa.DefaultAssignedGraphicalObject).Distinct().Where(gdo => ((DrawingCanvas)FloorPlanCanvas).GetShape<IDrawableShape>((GraphicalObjectBase)gdo) == null);
                     break;
-                case ObjectType.FixtureGroupType:
+                case ObjectType.FixtureGroup:
                     // Fixture groups skip the Distinct and canvas filters and take every assigned
                     // switch-leg group's default graphical object.
                     graphicalObjects = FixtureGroup.Fetch((uint)data[0]).GetAssignedSwitchLegGroups().Select(swlg => swlg.DefaultAssignedGraphicalObject);
                     break;
-                case ObjectType.ShadeFixtureType:
+                case ObjectType.ShadeFixture:
                     // Shade fixtures reach their graphical object through the parent
                     // ShadeSwitchLeg of each assignment. The same distinct and not-yet-drawn
                     // filtering applies.

@@ -169,7 +169,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // shares its BelridorParent, so they all go into one multi-shape parameter. For
             // example, with two assignments under the same parent and one under another, the first
             // two are grouped and the third is left out.
-            if (shape.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.GraphicalFixtureAssignment)
+            if (shape.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.FixtureAssignment)
             {
                 GraphicalFixtureAssignment graphicalFA = shape.ParentGraphicalItem as GraphicalFixtureAssignment;
                 Dictionary<IDrawableShape, List<IDrawableShape>> shapesMapForFA =
@@ -183,7 +183,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     deleteShapeParameter = new DeleteShapeCommandParameter(shapesMapForFA);
                 }
             }
-            else if (shape.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.GraphicalSwitchLegGroup)
+            else if (shape.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.SwitchLegGroup)
             {
                 GraphicalSwitchLegGroup graphicalSwitchLeggroup = shape.ParentGraphicalItem as GraphicalSwitchLegGroup;
                 // Groups every switch-leg-group entry whose domain object is in the clicked

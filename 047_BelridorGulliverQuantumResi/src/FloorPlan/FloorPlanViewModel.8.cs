@@ -180,7 +180,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 switch (itemType)
                 {
-                    case GraphicalItemType.AreaShape:
+                    case GraphicalItemType.Area:
                         {
                             updateHandler = AreaShapeActionsHandler.OnUpdate;
                             updateHandlers.Add(itemType, updateHandler);
@@ -190,7 +190,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     // action; for example, a KeypadButton first resolves to
                     // FixtureShapeActionsHandler.OnUpdate, and later calls read it from
                     // updateHandlers.
-                    case GraphicalItemType.Fixture:
+                    case GraphicalItemType.FixtureAssignment:
                     case GraphicalItemType.SmartLightFixture:
                     case GraphicalItemType.KeypadButton:
                         {
@@ -246,13 +246,13 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 switch (type)
                 {
-                    case GraphicalItemType.AreaShape:
+                    case GraphicalItemType.Area:
                         {
                             deleteHandler =
                                 AreaShapeActionsHandler.OnDelete;
                             break;
                         }
-                    case GraphicalItemType.Fixture:
+                    case GraphicalItemType.FixtureAssignment:
                     case GraphicalItemType.SmartLightFixture:
                     case GraphicalItemType.KeypadButton:
                         {
@@ -273,19 +273,19 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                                 PolyLineShapeActionHandler.OnDelete;
                             break;
                         }
-                    case GraphicalItemType.NoteShape:
+                    case GraphicalItemType.Note:
                         {
                             deleteHandler =
                                 NoteShapeActionHandler.OnDelete;
                             break;
                         }
-                    case GraphicalItemType.PerimeterShape:
+                    case GraphicalItemType.Perimeter:
                         {
                             deleteHandler =
                                 PerimeterShapeActionHandler.OnDelete;
                             break;
                         }
-                    case GraphicalItemType.CloudShape:
+                    case GraphicalItemType.Cloud:
                         {
                             deleteHandler =
                                 CloudShapeActionHandler.OnDelete;

@@ -385,7 +385,7 @@ public partial class FloorPlanViewModel : ViewModelBase
                         enabled = true;
                     }
                 }
-                else if (shape.GraphicalItemType == GraphicalItemType.SWT_LEG_GROUP)
+                else if (shape.GraphicalItemType == GraphicalItemType.SwitchLegGroup)
                 {
                     // Only the non-white-tune switch legs of the group are checked. A group with
                     // none of them leaves the flag unchanged.
@@ -401,7 +401,7 @@ public partial class FloorPlanViewModel : ViewModelBase
                         }
                     }
                 }
-                else if (shape.GraphicalItemType == GraphicalItemType.ENCL)
+                else if (shape.GraphicalItemType == GraphicalItemType.Enclosure)
                 {
                     // Enclosures and control stations qualify when at least one device can be set
                     // as emergency and is not already an emergency controller.

@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         // only on an existing link that GetLinkConnection finds.
                         if (GulliverConfiguration.Instance.ProductType.DoesSupportCanvasAdvanceFeatures())
                         {
-                            if (currentLinkType == LinkType.StandAlone)
+                            if (currentLinkType == LinkType.StandAloneQS)
                             {
                                 TLink.LinkAssignmentType = LinkAssignmentType.Standalone;
                                 Project.Fetch().GetDomains()[0].AddNewStandaloneLinkAndAssignDevices(powerSupplyDevices, false);

@@ -1511,7 +1511,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
             switch (itemType)
             {
-                case GraphicalItemType.SwitchLegFixtureAssignment:
+                case GraphicalItemType.FixtureAssignment:
                     GraphicalFixtureAssignment selectedGraphicalFixtureAssignment = selectedShape as GraphicalFixtureAssignment;
                     this.fixtureToBeReplaced = selectedGraphicalFixtureAssignment != null ? selectedGraphicalFixtureAssignment.AssociatedFixture : null;
                     this.sourceCollection = new List<ProjectDomainObjectBase>();
@@ -1519,7 +1519,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     // current fixture stays in the list. It is removed only when every selected
                     // item is an assignment on that same fixture.
                     if (FloorPlanRenderer.Instance.GetSelectedGraphicalItems(this.FloorPlanCanvas).Any(item => item.GraphicalItemType == GraphicalItemType.SwitchLegGroup ||
-                            item.GraphicalItemType == GraphicalItemType.SmartLampPowSW ||
+                            item.GraphicalItemType == GraphicalItemType.SmartLamp ||
                             (((GraphicalFixtureAssignment)item).AssociatedFixture != this.fixtureToBeReplaced)))
                     {
                         this.sourceCollection.AddRange(fixtures);
@@ -1541,8 +1541,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     // For switch-leg groups the rule applies to groups instead: all fixtures are
                     // offered, and the current group is left out only when every selected item is
                     // a switch-leg group on it.
-                    if (FloorPlanRenderer.Instance.GetSelectedGraphicalItems(this.FloorPlanCanvas).Any(item => item.GraphicalItemType == GraphicalItemType.SwitchLegFixtureAssignment ||
-                            item.GraphicalItemType == GraphicalItemType.SmartLampPowSW ||
+                    if (FloorPlanRenderer.Instance.GetSelectedGraphicalItems(this.FloorPlanCanvas).Any(item => item.GraphicalItemType == GraphicalItemType.FixtureAssignment ||
+                            item.GraphicalItemType == GraphicalItemType.SmartLamp ||
                             (((GraphicalSwitchLegGroup)item).AssociatedFixtureGroup != this.fixtureToBeReplaced)))
                     {
                         this.sourceCollection.AddRange(Project.Fetch().ObservableFixtureGroups);
@@ -1553,13 +1553,13 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     }
 
                     break;
-                case GraphicalItemType.SmartLampPowSW:
+                case GraphicalItemType.SmartLamp:
                     GraphicalSmartLamp selectedGraphicalSmartLamp = selectedShape as GraphicalSmartLamp;
                     this.fixtureToBeReplaced = selectedGraphicalSmartLamp != null ? selectedGraphicalSmartLamp.AssociatedFixture : null;
                     this.sourceCollection = new List<ProjectDomainObjectBase>();
                     // Smart lamps follow the fixture-assignment rule: the current fixture is left
                     // out only when every selected item is a smart lamp on it.
-                    if (FloorPlanRenderer.Instance.GetSelectedGraphicalItems(this.FloorPlanCanvas).Any(item => item.GraphicalItemType == GraphicalItemType.SwitchLegFixtureAssignment ||
+                    if (FloorPlanRenderer.Instance.GetSelectedGraphicalItems(this.FloorPlanCanvas).Any(item => item.GraphicalItemType == GraphicalItemType.FixtureAssignment ||
                             item.GraphicalItemType == GraphicalItemType.SwitchLegGroup ||
                             (((GraphicalSmartLamp)item).AssociatedFixture != this.fixtureToBeReplaced)))
                     {

@@ -229,7 +229,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                                     // attached to the new node's graphical object on that item's
                                     // floor. Otherwise it is attached to the node itself, and
                                     // cross-floor notes for the device are refreshed.
-                                    if (ttapParentShapeDestination.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.TLink)
+                                    if (ttapParentShapeDestination.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.TLinkNode)
                                     {
                                         TLinkNode tln = (TLinkNode)node.GetAssociatedDomainObject();
                                         ttapShape.ParentGraphicalItem = tln.AssignedGraphicalObjectReadOnlyCollection.First(gdo => gdo.DefaultParentFloor == ttapParentShapeDestination.ParentGraphicalItem.DefaultParentFloor);

@@ -870,7 +870,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                     processors.ForEach(processor =>
                     {
                         // Counts USB DMX input link nodes across every processor in the area.
-                        quantityOfDMXInputLicenses += (uint)processor.GetLinkNodes().Count(ln => ln.LinkType == LinkType.USBDMXInput);
+                        quantityOfDMXInputLicenses += (uint)processor.GetLinkNodes().Count(ln => ln.LinkType == LinkType.DMXInput);
                     });
                     // Scales the count by the area's multiplier: two processors with one and two
                     // DMX inputs in an area with multiplier 3 give (1 + 2) × 3 = 9 DTOs.

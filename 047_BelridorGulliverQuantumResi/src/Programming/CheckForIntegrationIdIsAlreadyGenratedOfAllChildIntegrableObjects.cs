@@ -106,7 +106,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                             }
                         }
                         break;
-                    case IntegrableObjectType.ShadeGroups:
+                    case IntegrableObjectType.Shades:
                         foreach (ShadeGroupModelView item in areaModelView.ShadeGroupModelViewCollection)
                         {
 

@@ -643,7 +643,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // For simple conditional programming, the first conditional state's programming is
             // selected instead of the container. Index 0 needs at least one state in
             // ConditionalStateModelViewCollection.
-            if (newProgrammingModel.ObjectType == ObjectType.SimpleConditionalProgramming)
+            if (newProgrammingModel.ObjectType == ObjectType.SimpleConditionalProgrammingModel)
             {
                 pastedProgrammingModel = ((SimpleConditionalProgrammingModelView)newProgrammingModel).ConditionalStateModelViewCollection[0].ProgrammingModelView;
             }

@@ -209,7 +209,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// this is read.
         /// </summary>
         public bool IsSimpleConditionalProgramming =>
-            ProgrammableItemModelView.ProgrammingModelView.ObjectType == ObjectType.SimpleConditionalProgrammingModelView;
+            ProgrammableItemModelView.ProgrammingModelView.ObjectType == ObjectType.SimpleConditionalProgrammingModel;
 
         /// <summary>
         /// Recomputed on every read. Its change notice is raised from the ProgrammableItemModelView
@@ -239,7 +239,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // the type.
             switch (ProgrammableItemObjectType)
             {
-                case ObjectType.ContactClosureInputSensorConnectionModelView:
+                case ObjectType.ContactClosureInputSensorConnection:
                     // The read-only message wins only when a door sensor is assigned and the
                     // feature flag is on. With the flag off, the same assignment gives the
                     // ordinary door-sensor message.
@@ -251,11 +251,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     {
                         messageKey = StringKeys.MSG_PROGRAM_SENSORLOGIC_DOORSENSOR_APPLIED;
                     }
-                    else if (ProgrammableItemModelView.ParentModelView.ObjectType == ObjectType.SensorStationModelView)
+                    else if (ProgrammableItemModelView.ParentModelView.ObjectType == ObjectType.Sensor)
                     {
                         messageKey = StringKeys.MSG_PROGRAM_PRESETS_FOR_SENSORS_CAN_BE_ASSIGNED_FROM_SENSOR_DETAILS_VIEW;
                     }
-                    else if (ProgrammableItemModelView.ParentModelView.ObjectType == ObjectType.ControlStationDeviceModelView)
+                    else if (ProgrammableItemModelView.ParentModelView.ObjectType == ObjectType.ControlStationDevice)
                     {
                         messageKey = StringKeys.MSG_PROGRAM_SELECT_CONTACT_CLOSURE_INPUT_FOR_KEYPAD;
                     }
@@ -270,10 +270,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 case ObjectType.IntegrationCommandModelView:
                     messageKey = StringKeys.MSG_PROGRAM_COMMAND_PARAMETER_PRESETS_CAN_BE_ASSIGNED_VIA_DEVICE_DETAILS;
                     break;
-                case ObjectType.DaylightingSensorConnectionModelView:
+                case ObjectType.DaylightingSensorConnection:
                     messageKey = StringKeys.MSG_PROGRAM_DAYLIGHT_SENSOR_PRESETS_CAN_BE_ASSIGNED_VIA_SENSOR_DETAILS;
                     break;
-                case ObjectType.InfraredSensorConnectionModelView:
+                case ObjectType.InfraredSensorConnection:
                     messageKey = StringKeys.MSG_PROGRAM_INFRARED_SENSOR_PRESETS_CAN_BE_ASSIGNED_VIA_SENSOR_DETAILS;
                     break;
                 default:
@@ -371,7 +371,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // ancestor. Both the remote-type check and IsProgrammingOptionAvailable below
                 // depend on this value.
                 ControlStationDeviceModelView parentControlStationDeviceModelView =
-                    programmingModelView?.GetAncestorObject(ObjectType.ControlStationDeviceModelView)
+                    programmingModelView?.GetAncestorObject(ObjectType.ControlStationDevice)
                         as ControlStationDeviceModelView;
 
                 // A simple-conditional model that reaches this point, selected directly or taken
@@ -476,7 +476,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             // A null held item gives a null ancestor, which makes programming available.
             ControlStationDeviceModelView parentControlStationDeviceModelView =
-                    programmableItemModelView?.GetAncestorObject(ObjectType.ControlStationDeviceModelView)
+                    programmableItemModelView?.GetAncestorObject(ObjectType.ControlStationDevice)
                         as ControlStationDeviceModelView;
 
             if (args.Data is ProgrammableItemModelViewBase)

@@ -427,7 +427,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     }
                     selectedAreaModelView.ResetIntegrationId(ObjectType.Zone, !setIntegrationId);
                     break;
-                case IntegrableObjectType.ShadeGroups:
+                case IntegrableObjectType.Shades:
                     if (selectedAreaModelView.DescendantInstanceAndNormalAreasShadeGroups.Count > selectedAreaModelView.DescendantIntegrationIDShadeGroupCount)
                     {
                         setIntegrationId = true;
@@ -695,7 +695,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     rootAreaModelView.ResetIntegrationId(ObjectType.AreaScene, updatedIntegrationIdValue);
                     break;
 
-                case IntegrableObjectType.ShadeGroups:
+                case IntegrableObjectType.Shades:
                     rootAreaModelView.ResetIntegrationId(ObjectType.ShadeGroup, updatedIntegrationIdValue);
                     break;
 
@@ -891,7 +891,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         continue;
                     }
                 }
-                else if (integrableObjectType == IntegrableObjectType.ShadeGroups)
+                else if (integrableObjectType == IntegrableObjectType.Shades)
                 {
                     if (childareaModelView.DescendantShadeGroupsCollection.Count == 0)
                     {
@@ -940,7 +940,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             bool hasPartialIntegrationId = false;
             switch (integrableObjectType)
             {
-                case IntegrableObjectType.ShadeGroups:
+                case IntegrableObjectType.Shades:
                     // An empty collection of the chosen type counts as false, not as fully
                     // covered.
                     if (areaModelView.DescendantShadeGroupsCollection.Count == 0)

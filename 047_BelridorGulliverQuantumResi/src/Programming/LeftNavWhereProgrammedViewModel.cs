@@ -466,7 +466,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     else
                     {
                         var timeClockModelView = assignableModelView as TimeClockModelView;
-                        if (timeClockModelView != null && timeClockModelView.TimeClockType == TimeClockType.VacationModeTimeClock)
+                        if (timeClockModelView != null && timeClockModelView.TimeClockType == TimeClockType.VacationMode)
                         {
                             objecttoAssign = AssignObjectType.HelpButton;
                         }

@@ -658,13 +658,13 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // caption, and any other zone both setpoints as "heat unit / cool unit".
             if (adjustSetpoints)
             {
-                if (availableSetPointValueForHVACZones == LGMV.AvailableSetPointValueForHVACZones.Heat)
+                if (availableSetPointValueForHVACZones == LGMV.AvailableSetPointValueForHVACZones.HeatOnly)
                 {
                     displayString = string.Concat(LGDO.PresetAssignment.GetTargetSetPointInTemperatureUnit(heatSetPoint), " ",
                             temperatureUnit.Notation(), " (", LGI.I18N.VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.HeatSetpoint), ") ", displayString);
                 }
                 else
-                if (availableSetPointValueForHVACZones == LGMV.AvailableSetPointValueForHVACZones.Cool)
+                if (availableSetPointValueForHVACZones == LGMV.AvailableSetPointValueForHVACZones.CoolOnly)
                 {
                     displayString = string.Concat(LGDO.PresetAssignment.GetTargetSetPointInTemperatureUnit(coolSetPoint), " ",
                             temperatureUnit.Notation(), " (", LGI.I18N.VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.CoolSetpoint), ") ", displayString);

@@ -486,14 +486,14 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
         private void InitializeSettings()
         {
             // Each First here throws if the soft white show has no step with the requested number.
-            DaySettings = new DayNightSettings(DayNightModeSettingsType.DayMode,
+            DaySettings = new DayNightSettings(DayNightModeSettingsType.Day,
                 DayIntensity,
                 SoftWhiteDayCCT,
                 DaylightDayCCT,
                 MultiChannelDayCCT,
                 SoftWhiteShow.ObservableNaturalShowSteps.First(step => step.StepNumber == rampUpStopStepNumber));
 
-            NightSettings = new DayNightSettings(DayNightModeSettingsType.NightMode,
+            NightSettings = new DayNightSettings(DayNightModeSettingsType.Night,
                 NightIntensity,
                 SoftWhiteNightCCT,
                 DaylightNightCCT,

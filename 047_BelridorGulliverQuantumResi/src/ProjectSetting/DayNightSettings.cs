@@ -315,7 +315,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             {
                 // The day mode maps to sunrise and any other mode maps to sunset. The offset is
                 // reset to 0 so the run starts exactly at the event.
-                this.TimeType = (this.SettingsType == DayNightModeSettingsType.DayTimeModeSettings ? BelridorTime.AtSunrise : BelridorTime.AtSunset);
+                this.TimeType = (this.SettingsType == DayNightModeSettingsType.Day ? BelridorTime.AtSunrise : BelridorTime.AtSunset);
                 this.TimeOffset = 0;
             }
         }
@@ -326,11 +326,11 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
         /// </summary>
         public IEnumerable<BelridorTime> GetSupportedTimeTypes()
         {
-            if (this.SettingsType == DayNightModeSettingsType.DayTimeModeSettings)
+            if (this.SettingsType == DayNightModeSettingsType.Day)
             {
                 return BelridorTime.GetAllValues().Where(time => ((time.AstronomicEventType == AstronomicEventType.Sunrise) || (time == BelridorTime.FixedTime)));
             }
-            if (this.SettingsType == DayNightModeSettingsType.NightTimeModeSettings)
+            if (this.SettingsType == DayNightModeSettingsType.Night)
             {
                 return BelridorTime.GetAllValues().Where(time => ((time.AstronomicEventType == AstronomicEventType.Sunset) || (time == BelridorTime.FixedTime)));
             }

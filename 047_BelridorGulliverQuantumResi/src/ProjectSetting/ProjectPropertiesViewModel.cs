@@ -774,7 +774,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                         // here shows nothing.
                         switch (errorCode)
                         {
-                            case ProjectPreferenceImportErrorCodeType.Corrupted:
+                            case ProjectPreferenceImportErrorCodeType.FileCorrupted:
                                 this.MessageDialogService.ShowError(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ErrorProjectPrefrenceFileCorrupted));
                                 break;
 
@@ -782,7 +782,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                                 this.MessageDialogService.ShowError(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.InvalidPrefrenceFile));
                                 break;
 
-                            case ProjectPreferenceImportErrorCodeType.Success:
+                            case ProjectPreferenceImportErrorCodeType.Successful:
                                 UICommunicationEventArgs args = new UICommunicationEventArgs(QuantumResiUICommunicationType.ProjectSettingsImported, revertFromVersion57);
                                 this.EventMessenger.PublishUICommunicationEvent(args);
                                 // Only turns the section on: if it is hidden and a MyRoom

@@ -226,7 +226,7 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
   /// </summary>
   private void DeleteCustomCity(LocationCityModelView city)
   {
-    if (city != null && base.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AreYouSureYouWantToDeleteCityFromCityList, city.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.YesorOkorRetry)
+    if (city != null && base.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AreYouSureYouWantToDeleteCityFromCityList, city.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.Delete)
     {
       city.Delete();
       if (!ProjectModelView.IsProjectNull && city.Name == ProjectModelView.GetInstance.SelectedCityName && city.LocationStateModelView.LocationCityModelViewCollection.Count > 0)

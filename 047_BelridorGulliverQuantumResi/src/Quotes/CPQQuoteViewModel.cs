@@ -769,7 +769,7 @@ namespace Belridor.Gulliver.QuantumResi.Quotes
       // Keeps only groups of type AreaGroup that have a default parent floor and buckets them by
       // the floor that owns that parent. Each bucket becomes one floor filter.
       IEnumerable<IGrouping<Area, AreaGroup>> validFloorGroups = project.ObservableAreaGroups
-        .Where(areaGroup => areaGroup.GroupType == AreaGroupType.AreaGroup && areaGroup.DefaultParentFloor != null)
+        .Where(areaGroup => areaGroup.GroupType == AreaGroupType.ParentArea && areaGroup.DefaultParentFloor != null)
         .GroupBy(areaGroup => areaGroup.DefaultParentFloor!.AssociatedDomainObject.GetParentFloor());
       IEnumerable<string> allFloorNames = validFloorGroups.Select(floorAreaGroupGroup => floorAreaGroupGroup.Key.Name);
 

@@ -1767,7 +1767,7 @@ public class QuoteViewModel : ViewModelBase
         // change handler.
         Project.Fetch().InitializeAreaGroups();
         var floorAreaGroupsGrouping = Project.Fetch().ObservableAreaGroups
-            .Where(areaGroup => areaGroup.GroupType == AreaGroupType.Area && areaGroup.DefaultParentFloor != null)
+            .Where(areaGroup => areaGroup.GroupType == AreaGroupType.ParentArea && areaGroup.DefaultParentFloor != null)
             .GroupBy(areaGroup => areaGroup.DefaultParentFloor.AssociatedDomainObject.GetParentFloor());
 
         var allFloorNames = floorAreaGroupsGrouping.Select(floorAreaGroupGroup => floorAreaGroupGroup.Key.Name);

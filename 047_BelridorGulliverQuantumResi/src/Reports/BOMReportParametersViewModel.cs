@@ -554,7 +554,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         private ObservableCollection<KeyValuePair<Area, IList<AreaGroup>>> AreaGroupFloorMaps =>
             areaGroupFloorMaps ??
             (areaGroupFloorMaps = new ObservableCollection<KeyValuePair<Area, IList<AreaGroup>>>(Project.Fetch().ObservableAreaGroups
-                            .Where(ag => ag.GroupType == AreaGroupType.CustomGroup)
+                            .Where(ag => ag.GroupType == AreaGroupType.Custom)
                             .GroupBy(ag => ag.DefaultParentFloor?.AssociatedDomainObject.GetParentFloor())
                             .Select(groupedAG => new KeyValuePair<Area, IList<AreaGroup>>(groupedAG.Key, groupedAG.ToList()))));
 

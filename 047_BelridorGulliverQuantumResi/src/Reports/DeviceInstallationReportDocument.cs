@@ -164,7 +164,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                     // Exactly one row per station is expected to have the ControlStationData
                     // RowType. That row becomes the summary cell.
-                    DataRow controlStationRow = reportRows.Where(dr => dr["RowType"].ToString() == DeviceInstallationReportDataRowType.ControlStationData.ToString()).FirstOrDefault();
+                    DataRow controlStationRow = reportRows.Where(dr => dr["RowType"].ToString() == DeviceInstallationReportDataRowType.ControlStationDataRow.ToString()).FirstOrDefault();
 
                     //Preprocess report data to populate content not present in the report row
                     PreProcess(reportData);
@@ -173,7 +173,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     controlStationDataRow.Add(controlStationRow);
                     ReportDocument.AddRows(controlStationDataRow, controlStationColumnAccessors, skipHeadings);
 
-                    List<DataRow> deviceRows = reportRows.Where(r => r["RowType"].ToString() == DeviceInstallationReportDataRowType.ControlStationDevice.ToString()).ToList<DataRow>();
+                    List<DataRow> deviceRows = reportRows.Where(r => r["RowType"].ToString() == DeviceInstallationReportDataRowType.ControlStationDeviceDataRow.ToString()).ToList<DataRow>();
 
                     // Measures the header that GetHeaderVisual draws, so the space it takes on
                     // each page can be subtracted below.

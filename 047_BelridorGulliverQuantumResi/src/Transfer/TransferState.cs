@@ -78,6 +78,5 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
         TransferComplete = 35,
         PowerUp = 36,
         Ok = 37,
-        FinishWithUserCancel = 38,
     }
 }

@@ -948,12 +948,12 @@ internal class ControlStationCompositionLogic : DeviceCompositionLogic
 
             bool isInsert = false;
             // A device counts as an insert unless it has keypad or keyswitch filter info with a
-            // button kit style other than Key, or it is a slider control. The flag selects the
+            // button kit style other than Designer, or it is a slider control. The flag selects the
             // insert or non-insert positions and link offsets.
             if ((!controlStationDevice.HasKeyPadFilterInfo ||
-                (controlStationDevice.HasKeyPadFilterInfo && controlStationDevice.ButtonKitStyle == OpeningType.Key)) &&
+                (controlStationDevice.HasKeyPadFilterInfo && controlStationDevice.ButtonKitStyle == OpeningType.Designer)) &&
                 (!controlStationDevice.HasKeyswitchFilterInfo ||
-                (controlStationDevice.HasKeyswitchFilterInfo && controlStationDevice.ButtonKitStyle == OpeningType.Key)) &&
+                (controlStationDevice.HasKeyswitchFilterInfo && controlStationDevice.ButtonKitStyle == OpeningType.Designer)) &&
                 (controlStationDevice.ControlStationDeviceType != ControlStationDeviceType.SliderControl))
             {
                 isInsert = true;

@@ -324,11 +324,11 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                 var isSeetouchInsert = false;
 
                 // A keyswitch without keyswitch filter info counts as an insert; with filter info
-                // it is one only when ButtonKitStyle is Insert.
+                // it is one only when ButtonKitStyle is Designer.
                 if (device.ControlStationDeviceType == ControlStationDeviceType.SeeTouchKeyswitch)
                 {
                     if (!device.HasKeyswitchFilterInfo ||
-                        (device.HasKeyswitchFilterInfo && device.ButtonKitStyle == OpeningType.Insert))
+                        (device.HasKeyswitchFilterInfo && device.ButtonKitStyle == OpeningType.Designer))
                         isSeetouchInsert = true;
                     else
                         isSeetouchInsert = false;
@@ -360,10 +360,10 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                     isSeetouchInsert = false;
                 }
                 else if (!device.HasKeyPadFilterInfo ||
-                    (device.HasKeyPadFilterInfo && device.ButtonKitStyle == OpeningType.Insert))
+                    (device.HasKeyPadFilterInfo && device.ButtonKitStyle == OpeningType.Designer))
                 {
                     // Any remaining device without keypad filter info is treated as an insert, as
-                    // is one whose filter info selects the Insert style.
+                    // is one whose filter info selects the Designer style.
                     isSeetouchInsert = true;
                 }
                 else

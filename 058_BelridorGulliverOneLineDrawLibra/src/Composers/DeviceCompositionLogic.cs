@@ -101,9 +101,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
 
         /// <summary>
         /// Maps a DIN-rail panel type and size to an ALPD block name and returns an empty string
-        /// when no case matches. ALPandDSwitchPanel ignores size, and ALPTrimSensorPanel gives
-        /// ALPD8C for Eight8PPanelType and ALPD4C for any other size. DALIDINPanel accepts only the
-        /// 10S, 6S and 2S sizes, so a DALIDINPanel with Eight8PPanelType returns empty.
+        /// when no case matches. Breaker ignores size, and Control gives
+        /// ALPD8C for Eight8PPanelType and ALPD4C for any other size. Satellite accepts only the
+        /// 10S, 6S and 2S sizes, so a Satellite with Eight8PPanelType returns empty.
         /// </summary>
         protected string Get120VDinRailPanelBaseComponent(PowerPanelSize panelSize, AthenaDinPanelType panelType)
         {
@@ -111,13 +111,13 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
             switch (panelType)
             {
                 // 8P ALPD Panels
-                case AthenaDinPanelType.ALPandDSwitchPanel:
+                case AthenaDinPanelType.Breaker:
                     panel = DeviceCompositionLogic.ALPD8B;
                     break;
-                case AthenaDinPanelType.ALPTrimSensorPanel:
+                case AthenaDinPanelType.Control:
                     panel = panelSize == PowerPanelSize.Eight8PPanelType ? DeviceCompositionLogic.ALPD8C : DeviceCompositionLogic.ALPD4C;
                     break;
-                case AthenaDinPanelType.DALIDINPanel:
+                case AthenaDinPanelType.Satellite:
                     switch (panelSize)
                     {
                         // 10S ALPD Panels
@@ -201,7 +201,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                 {
                     ComponentLocation leftLink2 = this.AddComponent(model, linkLeft, point);
                     list.Add(leftLink2);
-                    if (oneLineDevice.DevicePositionOnLink != DevicePositionOnLink.Last && oneLineDevice.DevicePositionOnLink != DevicePositionOnLink.Unknown)
+                    if (oneLineDevice.DevicePositionOnLink != DevicePositionOnLink.LastOnlink && oneLineDevice.DevicePositionOnLink != DevicePositionOnLink.Unknown)
                     {
                         ComponentLocation rightLink2 = this.AddComponent(model, linkRight, point);
                         list.Add(rightLink2);
@@ -211,7 +211,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                 {
                     switch (oneLineDevice.DevicePositionOnLink)
                     {
-                        case DevicePositionOnLink.First:
+                        case DevicePositionOnLink.FirstOnLink:
                             // This check reads the composer's own item type. A wired repeater gets
                             // only a left connector, and only if it is the first repeater on its
                             // wired processor; otherwise the break leaves the list unchanged.
@@ -229,7 +229,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                                 // A non-repeater first device also gets a left connector when the
                                 // link's parent is a TrimCircuit or the link is a DALI link, and
                                 // it always gets a right connector after that.
-                                if (oneLineDevice.Link.Parent.OneLineItemType == OneLineItemType.TrimCircuit || oneLineDevice.Link.LinkType == LinkType.DaliLink)
+                                if (oneLineDevice.Link.Parent.OneLineItemType == OneLineItemType.TrimCircuit || oneLineDevice.Link.LinkType == LinkType.Dali)
                                 {
                                     ComponentLocation leftLink = this.AddComponent(model, linkLeft, point);
                                     list.Add(leftLink);
@@ -238,7 +238,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                                 list.Add(rightLink3);
                             }
                             break;
-                        case DevicePositionOnLink.Middle:
+                        case DevicePositionOnLink.InMiddleOnLink:
                             {
                                 // Middle devices connect on both sides, and the right connector is
                                 // added before the left one.
@@ -248,7 +248,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                                 list.Add(leftLink3);
                                 break;
                             }
-                        case DevicePositionOnLink.Last:
+                        case DevicePositionOnLink.LastOnlink:
                             {
                                 ComponentLocation leftLink2 = this.AddComponent(model, linkLeft, point);
                                 list.Add(leftLink2);
@@ -269,7 +269,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                                 }
                                 else
                                 {
-                                    if (oneLineDevice.Link.Parent.OneLineItemType == OneLineItemType.TrimCircuit || oneLineDevice.Link.LinkType == LinkType.DaliLink)
+                                    if (oneLineDevice.Link.Parent.OneLineItemType == OneLineItemType.TrimCircuit || oneLineDevice.Link.LinkType == LinkType.Dali)
                                     {
                                         ComponentLocation leftLink2 = this.AddComponent(model, linkLeft, point);
                                         list.Add(leftLink2);

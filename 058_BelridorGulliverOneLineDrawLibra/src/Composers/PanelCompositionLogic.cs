@@ -199,7 +199,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
             {
                 qsLinkTapLocation = AddComponent(model, qsLinkLeftComponentName, qsLinkInsertionPoint);
                 list.Add(qsLinkTapLocation);
-                if (oneLineDevice.DevicePositionOnLink != DevicePositionOnLink.Intermediate && oneLineDevice.DevicePositionOnLink != DevicePositionOnLink.None)
+                if (oneLineDevice.DevicePositionOnLink != DevicePositionOnLink.InMiddleOnLink && oneLineDevice.DevicePositionOnLink != DevicePositionOnLink.None)
                 {
                     qsLinkTapLocation = AddComponent(model, qsLinkRightComponentName, qsLinkInsertionPoint);
                     list.Add(qsLinkTapLocation);
@@ -212,7 +212,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
             // None draws nothing, except as noted below.
             switch (oneLineDevice.DevicePositionOnLink)
             {
-                case DevicePositionOnLink.First:
+                case DevicePositionOnLink.FirstOnLink:
                     // When the link's parent is a SubUnit, the first device also gets a left tap,
                     // so the link enters from the left.
                     if (oneLineDevice.Link.Parent.OneLineItemType == OneLineItemType.SubUnit)
@@ -224,12 +224,12 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                     list.Add(qsLinkTapLocation);
                     break;
 
-                case DevicePositionOnLink.Intermediate:
+                case DevicePositionOnLink.InMiddleOnLink:
                     qsLinkTapLocation = AddComponent(model, qsLinkLeftComponentName, qsLinkInsertionPoint);
                     list.Add(qsLinkTapLocation);
                     break;
 
-                case DevicePositionOnLink.Last:
+                case DevicePositionOnLink.LastOnlink:
                     qsLinkTapLocation = AddComponent(model, qsLinkRightComponentName, qsLinkInsertionPoint);
                     list.Add(qsLinkTapLocation);
                     ComponentLocation location = AddComponent(model, qsLinkLeftComponentName, qsLinkInsertionPoint);

@@ -80,7 +80,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                 case ShadeType.RomanShade:
                     blockName = IsWirelessShade() ? RomanWirelessShade : RomanShade;
                     break;
-                case ShadeType.Venetian:
+                case ShadeType.VenetianBlinds:
                     blockName = IsWirelessShade() ? VenetianBlindsWirelessShade : VenetianBlinds;
                     break;
                 case ShadeType.Threewidetrackiss:

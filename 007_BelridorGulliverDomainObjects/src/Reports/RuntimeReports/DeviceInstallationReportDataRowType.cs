@@ -7,8 +7,5 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 	{
 		ControlStationDataRow,
 		ControlStationDeviceDataRow,
-		// members named by 047, written here; numbers not in the first commit
-		ControlStationData = 2,
-		ControlStationDevice = 3
 	}
 }

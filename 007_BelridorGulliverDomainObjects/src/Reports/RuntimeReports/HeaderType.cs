@@ -22,7 +22,6 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 		PhasePreset = 14,
 		// members named by 047's keypad programming report, written here; numbers not in the first commit
 		Preset = 16,
-		Sequence = 17,
 		SequenceStep = 18,
 		InputSequence = 19,
 		HousekeepingSequence = 20,

@@ -155,7 +155,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                         case EnclosureDeviceType.QSM:
                         case EnclosureDeviceType.BIOSLoop:
                         case EnclosureDeviceType.CCOModule:
-                        case EnclosureDeviceType.QuantumProcessors:
+                        case EnclosureDeviceType.Processor:
                         case EnclosureDeviceType.QTouchEnclosures:
                         case EnclosureDeviceType.MasterPhotoSensorModule:
                         case EnclosureDeviceType.RA2MotionWall:
@@ -366,7 +366,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                         case EnclosureDeviceType.QSM:
                         case EnclosureDeviceType.BIOSLoop:
                         case EnclosureDeviceType.CCOModule:
-                        case EnclosureDeviceType.QuantumProcessors:
+                        case EnclosureDeviceType.Processor:
                         case EnclosureDeviceType.QTouchEnclosures:
                         case EnclosureDeviceType.MasterPhotoSensorModule:
                         case EnclosureDeviceType.DALILoop:
@@ -814,7 +814,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                             // the localized serial text, or the not-initialized text when the
                             // serial is zero.
                             case EnclosureDeviceType.CCOModule:
-                            case EnclosureDeviceType.QuantumProcessors:
+                            case EnclosureDeviceType.Processor:
                             case EnclosureDeviceType.QTouchEnclosures:
                             case EnclosureDeviceType.DimmingLoop:
                             case EnclosureDeviceType.IntellipakHub:
@@ -1107,7 +1107,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                         case EnclosureDeviceType.QSM:
                         case EnclosureDeviceType.BIOSLoop:
                         case EnclosureDeviceType.CCOModule:
-                        case EnclosureDeviceType.QuantumProcessors:
+                        case EnclosureDeviceType.Processor:
                         case EnclosureDeviceType.QTouchEnclosures:
                         case EnclosureDeviceType.MasterPhotoSensorModule:
                         case EnclosureDeviceType.LowVoltageLoop:

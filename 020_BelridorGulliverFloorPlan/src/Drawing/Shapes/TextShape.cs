@@ -838,7 +838,7 @@ public class TextShape : RectangleBase
             case GraphicalItemType.FixtureAssignment:
                 shapeData = ((GraphicalFixtureAssignment)ParentGraphicalItem).DrawingData;
                 break;
-            case GraphicalItemType.Group:
+            case GraphicalItemType.SwitchLegGroup:
                 shapeData = ((GraphicalSwitchLegGroup)ParentGraphicalItem).DrawingData;
                 break;
             case GraphicalItemType.Note:
@@ -891,7 +891,7 @@ public class TextShape : RectangleBase
     {
         // Labels whose parent item is a group start no revertable operation; all others use the
         // base behaviour.
-        if (this.ParentGraphicalItem == null || this.ParentGraphicalItem.GraphicalItemType != GraphicalItemType.Group)
+        if (this.ParentGraphicalItem == null || this.ParentGraphicalItem.GraphicalItemType != GraphicalItemType.SwitchLegGroup)
         {
             base.StartRevertableOperation();
         }

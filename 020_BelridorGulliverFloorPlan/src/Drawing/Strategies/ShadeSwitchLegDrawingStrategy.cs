@@ -115,7 +115,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
             maximumAllowedPanels = DomainObjectUtilities.GetMaxNumberOfPanelsInShade(shadeFixture);
             couplerShapes = new List<IDrawableShape>();
             measurementShapes = new List<IDrawableShape>();
-            if (shadeFixture.ShadeGroupType.Equals(ShadeGroupType.DRAPE))
+            if (shadeFixture.ShadeGroupType.Equals(ShadeGroupType.AlenaDrapery))
             {
                 drapeConfiguration = Singleton<FloorPlanShapeConfigurationManager>.Instance.ShadeDrapeConfiguration;
             }

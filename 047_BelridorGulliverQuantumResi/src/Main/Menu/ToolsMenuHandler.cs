@@ -231,7 +231,7 @@ public class ToolsMenuHandler : Singleton<ToolsMenuHandler>
                 // and Retry leave the flag as it is, as does any state not listed.
                 case TransferState.PowerUp:
                 case TransferState.Ok:
-                case TransferState.FinishWithUserCancel:
+                case TransferState.Cancel:
                 case TransferState.Fail:
                 case TransferState.FinishWithNoComponentToTransfer:
                     IsRemoteLimitOrIHASettingEnabled = true;

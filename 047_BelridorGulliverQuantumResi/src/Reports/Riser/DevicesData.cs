@@ -261,7 +261,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             // only after the connection type check passes, because && stops at a false first
             // operand. The search is linear over all link keys.
             var linkData = LinkConnectedDevices.Keys.FirstOrDefault(
-                data => data.LinkConnecitonType == RiserLinkConnectionType.ActualLink && ((RiserActualLinkData)data).Link == link);
+                data => data.LinkConnecitonType == RiserLinkConnectionType.Actual && ((RiserActualLinkData)data).Link == link);
             if (linkData == null)
             {
                 linkData = new RiserActualLinkData(link);

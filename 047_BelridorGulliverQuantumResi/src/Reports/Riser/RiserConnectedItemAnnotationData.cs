@@ -120,7 +120,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             {
                 dispalyText = VisualIdManager.GetManager().GetString(I18NStringKey.R_GO_ROOM_ETHERNET_EXPLORER_TREE_NAME,  DomainObjects.Reports.ReportUtilities.ReportCultureInfo);
             }
-            else if(connectionType is LinkConnection && ((LinkConnection)connectionType).LinkType == LinkType.OblaniaNetLink)
+            else if(connectionType is LinkConnection && ((LinkConnection)connectionType).LinkType == LinkType.OblaniaNet)
             {
                 dispalyText = BelridorEnum.GetValueString(((LinkConnection)connectionType).LinkType, DomainObjects.Reports.ReportUtilities.ReportCultureInfo);
             }
@@ -148,7 +148,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                 case LinkType.PowerPanelLongHaul:
                     dxfBlockName = powerPanelLinkTypeBlockName;
                     break;
-                case LinkType.OblaniaNetLink:
+                case LinkType.OblaniaNet:
                     dxfBlockName = oblaniaNetLinkTypeBlockName;
                     break;
                 case LinkType.CcxLink:

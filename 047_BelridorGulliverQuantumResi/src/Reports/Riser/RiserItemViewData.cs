@@ -80,18 +80,18 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             {
                 var domObj = DeviceData.DomainObject;
 
-                if (domObj.ObjectType == ObjectType.EnclosureDomainObject)
+                if (domObj.ObjectType == ObjectType.Enclosure)
                 {
                     var enclosure = domObj as Enclosure;
                     return GetSortOrder(enclosure.ModelInfo);
                 }
                     
-                else if (domObj.ObjectType == ObjectType.EnclosureDeviceDomainObject)
+                else if (domObj.ObjectType == ObjectType.EnclosureDevice)
                 {
                     var enclosureDevice = domObj as EnclosureDevice;
                     return GetSortOrder(enclosureDevice.ModelInfo);
                 }                    
-                else if (domObj.ObjectType == ObjectType.ControlStationDomainObject)
+                else if (domObj.ObjectType == ObjectType.ControlStation)
                 {
                     var controlStation = domObj as ControlStation;
                     // Ranks a control station by its first device only; First throws

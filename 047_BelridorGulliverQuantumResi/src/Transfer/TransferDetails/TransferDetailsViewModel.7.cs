@@ -396,9 +396,9 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                             continue;
                         }
                     // If upload status is Device disconnected
-                    case UploadStatus.DeviceDisconnected:
+                    case UploadStatus.Disconnected:
                     // If upload status is device unaddrressed
-                    case UploadStatus.DeviceUnAddressed:
+                    case UploadStatus.Unaddressed:
                     // If uplod status is RF device malfunction found
                     case UploadStatus.RefDeviceMalfuntionFound:
                         {
@@ -461,7 +461,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                                 if (!string.IsNullOrEmpty(deviceModelViewText))
                                 {
                                     // If upload status is device disconnected
-                                    if (argument.UploadStatus == UploadStatus.DeviceDisconnected)
+                                    if (argument.UploadStatus == UploadStatus.Disconnected)
                                     {
                                         // With the device make disconnected activity text
                                         activityText = deviceModelViewText + SeperatorString + textDeviceDisconnected;
@@ -484,7 +484,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                                         this.disconnectedOrUnAddressedDevicesCount++;
                                     }
                                         // If device is unaddressed
-                                    else if (argument.UploadStatus == UploadStatus.DeviceUnAddressed)
+                                    else if (argument.UploadStatus == UploadStatus.Unaddressed)
                                     {
                                         // Make unaddressed  activity text
                                         activityText = deviceModelViewText + SeperatorString + textDeviceUnaddressed;
@@ -595,7 +595,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                         // by processor id and device href.
                         TransferFailedDevicesManager.Instance.Remove(argument.ProcessorId, argument.DeviceHref);
                        break;
-                    case UploadStatus.DeviceDisconnected:
+                    case UploadStatus.Disconnected:
                     case UploadStatus.PstFailure:
                         // A disconnected device and a preset transfer failure both add the device
                         // to the failed list.

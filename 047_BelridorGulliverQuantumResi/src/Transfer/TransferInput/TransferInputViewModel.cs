@@ -1814,7 +1814,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferInput
             // Raise/lower, raise/toggle and advanced conditional models return an empty string, so
             // they are never logged.
             if (objectType != ObjectType.RaiseAndLowerProgrammingModel && objectType != ObjectType.RaiseAndToggleProgrammingModel
-                    && objectType != ObjectType.ADVProgrammingModel)
+                    && objectType != ObjectType.AdvancedConditionalProgrammingModel)
             {
                 ledLogic = programmingModel.GetInvariantLedLogicDescription();
             }

@@ -448,7 +448,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.EngravingStyle:
                     ChildEngravingStyles.LoadItem((EngravingStyle)child);
                     return;
-                case ObjectType.EngravingPositions:
+                case ObjectType.EngravingPosition:
                     // The engraving position list is created on first use, with a localized
                     // display name, so a station that has no engraving positions never allocates
                     // it.

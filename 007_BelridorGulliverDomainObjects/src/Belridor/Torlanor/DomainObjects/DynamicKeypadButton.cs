@@ -571,7 +571,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             switch (child.ObjectType)
             {
-                case ObjectType.Engraving:
+                case ObjectType.EngravingPosition:
                     base.LoadChildInternal(child);
                     return;
                 case ObjectType.TouchscreenButtonUserInterface:

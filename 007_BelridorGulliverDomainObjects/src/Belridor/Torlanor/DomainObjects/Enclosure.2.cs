@@ -368,7 +368,7 @@ namespace Belridor.Gulliver.DomainObjects
             // replace the solution.
             if (propertyChangedArguments.ChangedProperty == QSPanelProperty.PanelType)
             {
-                if ((AthenaDinPanelType)propertyChangedArguments.NewValueForChangedProperty == AthenaDinPanelType.WireLandingBoard)
+                if ((AthenaDinPanelType)propertyChangedArguments.NewValueForChangedProperty == AthenaDinPanelType.Control)
                 {
                     AddDefaultWireLandingBoardComponenet();
                 }

@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
                 // Only WLB panels are restricted, so every other enclosure falls through to true.
                 if (QSPanelSolution != null && 
-                    QSPanelSolution.PanelType == AthenaDinPanelType.WLBPanel)
+                    QSPanelSolution.PanelType == AthenaDinPanelType.Control)
                     {
                         int noOfWLBsInSoln = ObservableEnclosureDevices.Count(ed => ed.ModelInfo.IsWireLandingBoard());
 

@@ -42,13 +42,13 @@ namespace Belridor.Gulliver.DomainObjects
 
             switch (OwnerOfTheList.ObjectType)
             {
-                case ObjectType.PresetProgrammingModel:
+                case ObjectType.Preset:
                     OwnerOfTheList = Preset.Fetch(OwnerOfTheList.Id);
                     break;
-                case ObjectType.ProgrammingModelAreaScene:
+                case ObjectType.Scene:
                     OwnerOfTheList = Scene.FetchScene(OwnerOfTheList.Id);
                     break;
-                case ObjectType.ProgrammingModelShadeGroupScene:
+                case ObjectType.SceneTemplate:
                     OwnerOfTheList = SceneTemplate.FetchSceneTemplate(OwnerOfTheList.Id);
                     break;
                 case ObjectType.AreaMode:
@@ -74,9 +74,9 @@ namespace Belridor.Gulliver.DomainObjects
             CacheGetAllChildrenResult presetAssigmentsInCache =
                 Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.PresetAssignment);
 
-            // Any cache status other than NotLoaded is trusted, and the list is built from the
+            // Any cache status other than AllObjectsNotLoaded is trusted, and the list is built from the
             // cached children without querying the database.
-            if (presetAssigmentsInCache.ChildrenCacheStatus != ObjectTypeLoadStatus.NotLoaded)
+            if (presetAssigmentsInCache.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 CreateListFromMemory(presetAssigmentsInCache, new[] { ObjectType.PresetAssignment }, true);
             }

@@ -764,7 +764,7 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                     break;
 
-                case ObjectType.SIMPLE_DUAL_ACTION:
+                case ObjectType.SimpleDualActionProgrammingModel:
                     SimpleDualActionProgrammingModel simpleDualActionProgrammingModel = (SimpleDualActionProgrammingModel)programmingModel;
                     AllowDoubleTap = simpleDualActionProgrammingModel.AllowDoubleTap;
                     HeldButtonAction = HeldButtonActionType.NO_ACTION;
@@ -776,7 +776,7 @@ namespace Belridor.Gulliver.DomainObjects
                     //Can't copy hold because it is replaced by release which cannot be copied here
                     break;
 
-                case ObjectType.SINGLE_SCENE_RAISE_LOWER:
+                case ObjectType.SingleSceneRaiseLowerProgrammingModel:
                     SingleSceneRaiseLowerProgrammingModel singleSceneRaiseLowerProgrammingModel = (SingleSceneRaiseLowerProgrammingModel)programmingModel;
                     // Only the preset is carried over from a single-scene raise/lower source.
                     Preset = singleSceneRaiseLowerProgrammingModel.Preset;

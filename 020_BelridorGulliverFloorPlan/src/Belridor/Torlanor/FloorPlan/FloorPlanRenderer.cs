@@ -547,7 +547,7 @@ namespace Belridor.Gulliver.FloorPlan
                         }
                         break;
                     }
-                case GraphicalItemType.SwitchLeg:
+                case GraphicalItemType.SwitchLegGroup:
                     {
                         // A switch-leg group can hold several switch legs; each one that has a
                         // gain group adds it, so one item may get several lines.
@@ -556,7 +556,7 @@ namespace Belridor.Gulliver.FloorPlan
                         .Where(swl => swl.GainGroupAssignedTo != null).Select(swl => swl.GainGroupAssignedTo));
                         break;
                     }
-                case GraphicalItemType.Lamp:
+                case GraphicalItemType.SmartLamp:
                     {
                         // A smart lamp's gain group comes from its emitter.
                         IConnection gainGroup = ((GraphicalSmartLamp)graphicalItem).AssociatedDomainObject.Emitter.GainGroupAssignedTo;
@@ -909,7 +909,7 @@ namespace Belridor.Gulliver.FloorPlan
                         fA.SetFixtureAssignmentAsDefault();
                         break;
                     }
-                case GraphicalItemType.SwitchLeg:
+                case GraphicalItemType.SwitchLegGroup:
                     {
                         // A switch-leg group marks itself as the default in the same way.
                         var fA = graphicalItem as GraphicalSwitchLegGroup;

@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.KeypadProgrammingReport.KeypadPr
                         this.addendumName = this.reportDataRow["PresetName"].ToString() ?? string.Empty;
                         break;
 
-                    case HeaderType.Sequence:
+                    case HeaderType.Sequences:
                     case HeaderType.SequenceStep:
                     case HeaderType.InputSequence:
                     case HeaderType.HousekeepingSequence:

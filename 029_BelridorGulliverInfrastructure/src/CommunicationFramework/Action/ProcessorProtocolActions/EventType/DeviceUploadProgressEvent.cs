@@ -58,8 +58,6 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             CompletedWithWarning = 0xA,
             DisconnectedWithWarning = 0xB,
             // members named by 047, written here; numbers not in the first commit (the byte enum is full above its max, so the lowest unused values)
-            DeviceDisconnected = 12,
-            DeviceUnAddressed = 13,
             FirmwareUpdate = 14,
             PstFailure = 15,
             RefDeviceMalfuntionFound = 16,

@@ -1,0 +1,19 @@
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
+using Xunit;
+
+namespace Belridor.Gulliver.DomainObjects.Tests;
+
+/// <summary>
+/// Issue 72 (slot c72o): a sequence condition finds its properties under the type a sequence carries.
+/// </summary>
+[Collection("Configured")]
+public class EnumHandOffTests72_c72o
+{
+    [Fact]
+    public void ASequenceConditionOffersTheSequenceStates()
+    {
+        var properties = ConditionInfo.GetRuntimeproperties(new ConditionInfo.ConditionAndObjectType(ConditionType.Sequences, ObjectType.Sequence));
+        Assert.Contains(RuntimePropertyNumberEnum.Sequence_State, properties);
+    }
+}

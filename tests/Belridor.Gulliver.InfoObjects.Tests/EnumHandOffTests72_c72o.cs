@@ -1,0 +1,19 @@
+using System.Runtime.CompilerServices;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Xunit;
+
+namespace Belridor.Gulliver.InfoObjects.Tests;
+
+/// <summary>
+/// Issue 72 (slot c72o): a sensor device, typed as the Sensor class carries it, gets the sensor models' control type.
+/// </summary>
+public class EnumHandOffTests72_c72o
+{
+    [Fact]
+    public void ASensorDeviceGetsTheSensorModelsControlType()
+    {
+        var model = (ModelInfo.ModelInfo)RuntimeHelpers.GetUninitializedObject(typeof(ModelInfo.ModelInfo));
+        Assert.Equal(ControlType.SensorModels, model.GetControlTypeForDevice(ObjectType.Sensor));
+    }
+}
