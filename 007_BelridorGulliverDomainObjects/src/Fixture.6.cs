@@ -290,7 +290,7 @@ namespace Belridor.Gulliver.DomainObjects
                         {
                             if (newLoadType.IsDALIEmergency())
                             {
-                                QuantumLicenseManager.Instance.UpdateSelectedProjectLicenses(RentaTiawareLicenseType.DALI, true);
+                                QuantumLicenseManager.Instance.UpdateSelectedProjectLicenses(RentaTiawareLicenseType.DaliEmergency, true);
                             }
 
                             // A shade load type adds the shade licence. Otherwise a lighting load
@@ -303,7 +303,7 @@ namespace Belridor.Gulliver.DomainObjects
                             else if (ObjectType != ObjectType.SampleLight && newLoadType.RequiredLoadTypePropertiesType().IsLighting())
                             {
 
-                                QuantumLicenseManager.Instance.UpdateSelectedProjectLicenses(RentaTiawareLicenseType.Lighting, true);
+                                QuantumLicenseManager.Instance.UpdateSelectedProjectLicenses(RentaTiawareLicenseType.Lights, true);
                             }
                             // The old type's licence is re-evaluated so it can be dropped when no
                             // other fixture still needs it.

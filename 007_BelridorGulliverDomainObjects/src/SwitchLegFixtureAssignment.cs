@@ -1840,7 +1840,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // the two.
                 if (this.AssignedFixture.LoadType.IsDALIEmergency())
                 {
-                    QuantumLicenseManager.Instance.UpdateSelectedProjectLicenses(RentaTiawareLicenseType.EMW, true);
+                    QuantumLicenseManager.Instance.UpdateSelectedProjectLicenses(RentaTiawareLicenseType.DaliEmergency, true);
                 }
 
                 if (this.AssignedFixture.LoadType.IsShadeLoadType())
@@ -1849,7 +1849,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 else if (this.AssignedFixture.LoadType.RequiredLoadTypePropertiesType().IsLighting())
                 {
-                    QuantumLicenseManager.Instance.UpdateSelectedProjectLicenses(RentaTiawareLicenseType.Lighting, true);
+                    QuantumLicenseManager.Instance.UpdateSelectedProjectLicenses(RentaTiawareLicenseType.Lights, true);
                 }
 
                 // The old load type's license is re-evaluated after the new licenses are added,

@@ -1717,7 +1717,6 @@ namespace Belridor.Gulliver.DomainObjects
             Properties(AddWriterInfoItem(ObjectType.LineShape, "ins_LineShape", "del_LineShape", "upd_LineShape", "sel_LineShapeAll", true),
                 "AssociatedDomainObjectID", "DatabaseRevision", "DesignRevision", "Id", "Name", "ObjectType",
                 "ParentId", "ParentType", "SortOrder", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.LineShape, ObjectType.LineShapeType);
             Properties(AddWriterInfoItem(ObjectType.LocationCity, "ins_LocationCity", "del_LocationCity", "upd_LocationCity", "sel_LocationCityAll"),
                 "Description", "DescriptionStringID", "DescriptionVisualID", "Frequency", "Id", "IntlBreakerSizeID",
                 "IntlVoltageGuideID", "Latitude", "LocationCityId", "LocationStateID", "LocationTimeZoneInfoID",
@@ -2027,10 +2026,9 @@ namespace Belridor.Gulliver.DomainObjects
                 "SeeTempModeLedIntensityType", "SliderLowEndType", "SortOrder", "TemperatureLedIntensityType",
                 "TemperatureUnitType", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID",
                 "WhereUsedId", "Xid", "ZoneOffIndicatorIntensity", "ZoneOnIndicatorIntensity");
-            Properties(AddWriterInfoItem(ObjectType.TextShapeType, "ins_TextShape", "del_TextShape", "upd_TextShape", "sel_TextShapeAll", true),
+            Properties(AddWriterInfoItem(ObjectType.TextShape, "ins_TextShape", "del_TextShape", "upd_TextShape", "sel_TextShapeAll", true),
                 "DatabaseRevision", "DesignRevision", "Id", "Name", "ObjectType", "ParentId", "ParentType",
                 "SortOrder", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.TextShapeType, ObjectType.TextShape);
             Properties(AddWriterInfoItem(ObjectType.ToggleProgrammingModel, "ins_ToggleProgrammingModel", "del_ToggleProgrammingModel", "upd_ToggleProgrammingModel", "sel_ToggleProgrammingModelAll"),
                 "AllowDoubleTap", "CanNotBeRaiseLowered", "DatabaseRevision", "DeleteDescendants", "DesignRevision",
                 "Direction", "DoubleTapPresetID", "DoubleTapPresetId", "DoubleTapPresetIdForProcessor",

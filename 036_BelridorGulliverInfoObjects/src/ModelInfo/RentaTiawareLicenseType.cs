@@ -124,8 +124,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         ContactorControl = 536870912,
         DALILEDDrivers = 1073741824,
         MyRoomPlusManagementSoftware = 1073741832,
-        DALI = 1073741833,
-        Lighting = 1073741835,
         ExpandedQuantumSuite = 1073741836,
         MyRoomBacnetIntegration = 1073741837,
         QuantumBacnetIntegration = 1073741838,
@@ -175,7 +173,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         QuantumUtility = 1073741882,
         QuantumClone = 1073741883,
         QuantumMyRoomConnect = 1073741884,
-        EMW = 1073741885,
         QuantumSelectPackageNone = 1073741886,
         Basic = 1073741887,
         // members named by 007, written here; numbers not in the first commit

@@ -3091,8 +3091,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         DevicePrototype = 0x1044D,
         HubGroup = 0x1044E,
         GenericInputSensor = 0x1044F,
-        LineShapeType = 0x10451,
-        TextShapeType = 0x10454,
         PartitionWallProgrammingModel = 0x10457,
         LocalProgrammingModel = 0x10458,
         SliderControlStation = 0x10459,
