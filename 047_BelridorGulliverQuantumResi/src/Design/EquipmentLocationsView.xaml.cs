@@ -63,6 +63,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             // The handler only caches the action; ItemContainerGenerator_ItemsChanged reads it.
             ServiceLocator.Instance.GetEventMessenger().SubscribeToEvent<ActionSelectorChangedEvent<DesignAction>, UIEventArgs<DesignAction>>(this, OnDesignActionChanged);
+
+            // An assignment or unassignment that this screen's view model reports changes the switch legs the list's
+            // filter reads (an EMI filter BALSW enclosure is listed only while its first device has none), so the
+            // filter is applied again.
+            ServiceLocator.Instance.GetEventMessenger().SubscribeToUICommunicationEvent(this, RefreshVisibleDeviceGroupLocations, QuantumResiUICommunicationType.ItemAssignedSuccessfully, args => args.UIContext == UIContext);
+            ServiceLocator.Instance.GetEventMessenger().SubscribeToUICommunicationEvent(this, RefreshVisibleDeviceGroupLocations, QuantumResiUICommunicationType.ItemUnassignedSuccessfully, args => args.UIContext == UIContext);
         }
         private void DataGridRowSelected(object sender, RoutedEventArgs e)
         {
@@ -80,6 +86,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
         private void VisibleDeviceGroupLocations_Filter(object sender, FilterEventArgs e)
         {
             e.Accepted = e.Item is EnclosureModelView enclosure && enclosure.IsEnclosureVisibleOnEquipmentLocations();
+        }
+        private void RefreshVisibleDeviceGroupLocations(UICommunicationEventArgs eventArgs)
+        {
+            (Resources["VisibleDeviceGroupLocations"] as CollectionViewSource)?.View?.Refresh();
         }
         private void OnDesignActionChanged(UIEventArgs<DesignAction> eventArgs)
         {

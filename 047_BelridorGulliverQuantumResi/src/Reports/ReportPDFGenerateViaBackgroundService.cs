@@ -19,6 +19,7 @@ using Belridor.Gulliver.Infrastructure.myBelridorService;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common.DesignerAsBackgroundService;
 using Belridor.Gulliver.QuantumResi.Reports.Core.Generation;
+using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
@@ -72,10 +73,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // As the report screen's own PDF exports do: the count the paginator's start raised is cleared before
                 // PrintPDFReport, so the export's TaskDone brings WorkInProgress to false.
                 documentViewerDataContext.WorkInProgress = false;
-                new FlowDocumentThreadReportPdfProvider()
-                    .InitiateGenerationAsync(documentViewerDataContext, outputPath, openPdf, CancellationToken.None)
-                    .GetAwaiter().GetResult()
-                    .GetAwaiter().GetResult();
+                Task<Task> export = new FlowDocumentThreadReportPdfProvider()
+                    .InitiateGenerationAsync(documentViewerDataContext, outputPath, openPdf, CancellationToken.None);
+                // This runs on the application's dispatcher, where the export ends (the provider's await resumes there,
+                // and a report package builds its fixed sections there): the dispatcher keeps running until the export
+                // ends, and then the export's own failure, if any, is thrown.
+                export.ContinueWith(_ => { }, TaskScheduler.Default).WaitWithPumping();
+                export.GetAwaiter().GetResult().GetAwaiter().GetResult();
 
                 SendProgress(outputPath);
                 Environment.ExitCode = 0;
