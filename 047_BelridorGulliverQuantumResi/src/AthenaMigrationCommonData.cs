@@ -305,7 +305,7 @@ namespace Belridor.Gulliver.QuantumResi
                     try
                     {
                         // Reset GulliverConfiguration and open the project
-                        GulliverConfiguration.Instance.ResetApplication(ProductType.Athena);
+                        GulliverConfiguration.Instance.ResetApplication(ProductType.Quantum);
 
                         // Set NameOnFeatureFlagServerAttribute for current product
                         var currentProductName = NameOnFeatureFlagServerAttribute.GetName(GulliverConfiguration.Instance.ProductType);

@@ -636,10 +636,10 @@ namespace Belridor.Gulliver.QuantumResi
                 case ProductType.MyRoom:
                     Singleton<ServiceLocator>.Instance.ApplicationContext = new MyRoomApplicationContext(Container);
                     break;
-                case ProductType.HomeWorksQS:
+                case ProductType.QuantumResi:
                     Singleton<ServiceLocator>.Instance.ApplicationContext = new HWQSApplicationContext(Container);
                     break;
-                case ProductType.RadioRA3:
+                case ProductType.RadioRA2:
                     Singleton<ServiceLocator>.Instance.ApplicationContext = new RA3ApplicationContext(Container);
                     break;
 

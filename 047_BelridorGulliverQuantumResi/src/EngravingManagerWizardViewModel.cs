@@ -907,7 +907,7 @@ namespace Belridor.Gulliver.QuantumResi
         {
             // An account number is required only for the StandAlone product type; every other
             // product type passes whatever the billing data holds.
-            return GulliverConfiguration.Instance.ProductType != ProductType.Standalone || !string.IsNullOrEmpty(billingInfo.AccountNumber);
+            return GulliverConfiguration.Instance.ProductType != ProductType.StandaloneQS || !string.IsNullOrEmpty(billingInfo.AccountNumber);
         }
 
         /// <summary>

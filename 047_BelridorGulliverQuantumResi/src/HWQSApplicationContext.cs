@@ -135,6 +135,8 @@ namespace Belridor.Gulliver.QuantumResi
             RegisterView(typeof(OccupancyAssignableObjectTreeView), "OccupancyGroupAssignmentTreeAndGridView", QuantumResiUIContext.ProgrammingOccupancy);
             RegisterView(typeof(HWQSOccupancyAssignableObjectTreeView), "OccupancyGroupAssignmentTreeAndGridView", QuantumResiUIContext.ProgrammingOccupancy);
             RegisterView(typeof(OccupancyPresetAssignmentGridView), "OccupancyGroupAssignmentTreeAndGridView", QuantumResiUIContext.ProgrammingOccupancy);
+            // The daylighting sensors' left navigation (ProgramAction.ProgramDaylightingSensors is offered to this product).
+            RegisterView(typeof(ProgramDaylightingLeftNavigationView), QuantumResiUIContext.ProgramDaylightingAreaTree);
         }
         #endregion
     }

@@ -29,11 +29,11 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         /// below is limited to two of them.
         /// </summary>
         [I18NInformation(I18NStringKey.DS16781_Ballasts)]
-        [ValidProductTypes(ProductTypes = new[] { Configuration.ProductType.Illumination, Configuration.ProductType.Athena, Configuration.ProductType.Lumina, Configuration.ProductType.Quasar })]
+        [ValidProductTypes(ProductTypes = new[] { Configuration.ProductType.Illumination, Configuration.ProductType.Quantum, Configuration.ProductType.Lumina, Configuration.ProductType.Quasar })]
         public static ActivateAction ActivateBallasts = new ActivateAction(3);
 
         [I18NInformation(I18NStringKey.DS20822_Quantum_Shades_and_Adapters)]
-        [ValidProductTypes(ProductTypes = new[] { Configuration.ProductType.Illumination, Configuration.ProductType.Athena, Configuration.ProductType.Lumina, Configuration.ProductType.Quasar })]
+        [ValidProductTypes(ProductTypes = new[] { Configuration.ProductType.Illumination, Configuration.ProductType.Quantum, Configuration.ProductType.Lumina, Configuration.ProductType.Quasar })]
         public static ActivateAction ActivateQSMDevices = new ActivateAction(4);
 
         [I18NInformation(I18NStringKey.DS421_Daylighting)] [ValidProductTypes(ProductTypes = new[] { Configuration.ProductType.Illumination, Configuration.ProductType.Lumina })]

@@ -100,10 +100,10 @@ namespace Belridor.Gulliver.QuantumResi.Activate {
                 case ProductType.RadioRA2:
                     productTypeShortName = PRODUCT_SHORT_NAME_RADIORA;
                     break;
-                case ProductType.Athena:
+                case ProductType.Quantum:
                     productTypeShortName = PRODUCT_SHORT_NAME_ATHENA;
                     break;
-                case ProductType.HomeWorks:
+                case ProductType.QuantumResi:
                     productTypeShortName = PRODUCT_SHORT_NAME_HOMEWORKS;
                     break;
                 default:

@@ -210,7 +210,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
                 // meets neither test is dropped.
                 if (activatedDevice == null || !activatedDevice.IsActivated)
                 {
-                    if (CurrentProductType == ProductType.HomeWorks || CurrentProductType == ProductType.Guardian)
+                    if (CurrentProductType == ProductType.QuantumResi || CurrentProductType == ProductType.Guardian)
                     {
                         if (device.DeviceClass != 0)
                         {

@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             string message = belridorI18NReader.GetString(I18NStringKeyConstants.ctlccx_warning_warnAboutChangingChannelSelectChanged);
 
             // Handle QR case
-            if (GulliverConfiguration.Instance.ProductType == ProductType.QuantumResidential)
+            if (GulliverConfiguration.Instance.ProductType == ProductType.QuantumResi)
             {
                 // On the residential product this string replaces the default message read above.
                 message = belridorI18NReader.GetString(I18NStringKeyConstants.ctlccx_warning_warnAboutChangingChannelSelectChangedQR);

@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 bool result = false;
 
                 if (this.IsProcessorSelectionValid(this.SelectedDOModelView)
-                    && GulliverConfiguration.Instance.ProductType == ProductType.RadioRA3
+                    && GulliverConfiguration.Instance.ProductType == ProductType.RadioRA2
                     && Project.GetMaximumProcessorsAllowedForRadioRa3() > 1)
                 {
                     if (this.SelectedDOModelView is AreaModelView)

@@ -403,13 +403,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// Picks one of two support addresses: ProductType.HomeWorks gets its own, and every other
+        /// Picks one of two support addresses: ProductType.QuantumResi gets its own, and every other
         /// product type shares the second. The optional prefix makes the result usable as a mailto
         /// link.
         /// </summary>
         internal static string GetSupportEmailAddress(bool includeMailtoPrefix = false)
         {
-            string emailAddress = GulliverConfiguration.Instance.ProductType == ProductType.HomeWorks ? "hwsupport@vendor.example" : "systemsupport@vendor.example";
+            string emailAddress = GulliverConfiguration.Instance.ProductType == ProductType.QuantumResi ? "hwsupport@vendor.example" : "systemsupport@vendor.example";
 
             return !includeMailtoPrefix ? emailAddress : "mailto:" + emailAddress;
         }
@@ -784,7 +784,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 case ProductType.Quantum:
                     url = null;
                     break;
-                case ProductType.HomeWorks:
+                case ProductType.QuantumResi:
                     url = HomeworksNetworkingGuide;
                     break;
                 case ProductType.PremierLighting:
@@ -808,7 +808,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             string url;
             switch (GulliverConfiguration.Instance.ProductType)
             {
-                case ProductType.HomeWorks:
+                case ProductType.QuantumResi:
                     url = HomeworksQSTroubleshootingGuide;
                     break;
                 case ProductType.AthenaLighting:

@@ -26,7 +26,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             // Radiora3 projects start on DefineLoads and all other products on DefineControls;
             // this value is used only when the view state manager has no selection.
-            SelectedTab = GulliverConfiguration.Instance.ProductType == ProductType.RadioRA3 ?  DesignAction.DefineLoads : DesignAction.DefineControls;
+            SelectedTab = GulliverConfiguration.Instance.ProductType == ProductType.RadioRA2 ?  DesignAction.DefineLoads : DesignAction.DefineControls;
 
             // These region names must match the RegionName values in DesignView.xaml.
             RegisterTabbedRegion("ConfigurationRegion", ConfigureConfigurationRegion);

@@ -424,7 +424,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// by InitializeSetupKitCollection, which must assign setUpKitCollection or every read
         /// calls it again.
         /// </summary>
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.Quantum, ProductType.Hwqs, ProductType.HYBRID, ProductType.SOC, ProductType.HomeworksIllum })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.Quantum, ProductType.QuantumResi, ProductType.HYBRID, ProductType.SOC, ProductType.HomeworksIllum })]
         public ObservableCollection<object> SetUpKitCollection
         {
             get

@@ -294,7 +294,7 @@ public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
         {
             // RadioRa3 gets the "-L" suffix and every other product gets "-LR". The suffix is
             // passed as the format argument of the localized dialog text.
-            string modelSuffix = GulliverConfiguration.Instance.ProductType == ProductType.RadioRA3 ? "-L" : "-LR";
+            string modelSuffix = GulliverConfiguration.Instance.ProductType == ProductType.RadioRA2 ? "-L" : "-LR";
             return BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.AidooProModelDialogText, modelSuffix);
         }
     }
@@ -363,7 +363,7 @@ public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
     /// menu depends on current product type.
     /// Not Supported for: QS
     /// </summary>
-    [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.Quantum, ProductType.RadioRA3, ProductType.QuantumResi })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.RadioRA2, ProductType.QuantumResi })]
     public bool ShowEditColorTable => true;
 
     /// <summary>

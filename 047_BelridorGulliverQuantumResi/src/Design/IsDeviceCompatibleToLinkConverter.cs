@@ -40,7 +40,7 @@ public class IsDeviceCompatibleToLinkConverter : IMultiValueConverter
         LinkModelView linkMV = (LinkModelView)values[1];
         LinkType linkType = linkMV.LinkType;
 
-        bool isStandAlone = GulliverConfiguration.Instance.ProductType == ProductType.Standalone;
+        bool isStandAlone = GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS;
         bool isQuantumOrMyRoom = GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct();
         #region " StandAlone || Quantum || MyRoom "
 

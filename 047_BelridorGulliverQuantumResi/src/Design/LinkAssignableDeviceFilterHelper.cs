@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 		{
 			// flag is true only for the stand_alone product type, and flag2 only for Quantum or
 			// myRoom products.
-			bool flag = GulliverConfiguration.Instance.ProductType == ProductType.Standalone;
+			bool flag = GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS;
 			bool flag2 = GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct();
 			EnclosureDeviceModelView enclosureDevice = device as EnclosureDeviceModelView;
 			// A device that cannot be assigned directly stays in play only for these product

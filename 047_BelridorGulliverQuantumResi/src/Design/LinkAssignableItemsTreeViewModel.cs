@@ -940,7 +940,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// The getter always returns true; the ValidProductTypes attribute lists the stand-alone
         /// product types the property belongs to.
         /// </summary>
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.Standalone, ProductType.StandAloneRadioRa3, ProductType.StandaloneQS })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.StandaloneQS, ProductType.StandAloneRadioRa3 })]
         public bool ShowAssignDevicesLoadsLink
         {
             get { return true; }

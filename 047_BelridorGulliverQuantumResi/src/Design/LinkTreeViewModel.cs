@@ -206,7 +206,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             get
             {
-                return GulliverConfiguration.Instance.ProductType == ProductType.Standalone;
+                return GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS;
             }
         }
 

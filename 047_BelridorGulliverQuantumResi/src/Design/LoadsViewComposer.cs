@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
     /// <summary>
     /// Provides view composition services for the Loads view.
     /// </summary>
-    [ValidProductTypesAttribute(ProductTypes = [Infrastructure.Configuration.ProductType.QuantumResidential, Infrastructure.Configuration.ProductType.RadioRa3Residential])]
+    [ValidProductTypesAttribute(ProductTypes = [Infrastructure.Configuration.ProductType.QuantumResi, Infrastructure.Configuration.ProductType.RadioRA2])]
     public class LoadsViewComposer : CompositeViewComposer<LoadsView>
     {
 

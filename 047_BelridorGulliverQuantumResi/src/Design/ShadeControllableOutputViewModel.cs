@@ -295,7 +295,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
     /// Carries ValidProductTypes for Quantum, Standalone and MyRoom; the getter itself always
     /// returns true.
     /// </summary>
-    [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.Quantum, ProductType.Standalone, ProductType.MyRoom })]
+    [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.Quantum, ProductType.StandaloneQS, ProductType.MyRoom })]
     #pragma warning disable CA1822 // Mark members as static
     public bool ShowPowerSupplyComponents { get => true; }
     #pragma warning restore CA1822 // Mark members as static

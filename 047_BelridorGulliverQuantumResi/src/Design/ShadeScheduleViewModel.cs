@@ -371,7 +371,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
         }
 
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.Athena, ProductType.AthenaMover, ProductType.AthenaInverted })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.Quantum, ProductType.AthenaMover, ProductType.AthenaInverted })]
         public bool ShowPowerSupplyComponents => true;
 
         /// <summary>

@@ -212,7 +212,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // All three conditions must hold. For example, a RadioRa3 project allowing 2
             // processors with only one processor shows the column only if some shade switchleg has
             // no link assignment; with two processors it shows regardless of shades.
-            return GulliverConfiguration.Instance.ProductType == ProductType.RadioRA3 &&
+            return GulliverConfiguration.Instance.ProductType == ProductType.RadioRA2 &&
                 Project.GetMaximumProcessorsAllowedForRadioRa3() > 1 &&
                 (ProjectModelView.GetInstance.ProcessorSystemsCollection[0].ProcessorModelViewCollection.Count > 1 || IsAnyShadeIsUnassigned());
         }

@@ -509,7 +509,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
     {
       get
       {
-        return GulliverConfiguration.Instance.ProductType == ProductType.Athena;
+        return GulliverConfiguration.Instance.ProductType == ProductType.Quantum;
       }
     }
 

@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.QuantumResi.IntegrationCommandSets
     /// <summary>
     /// View composer for AdvanceIntegration Group Main views.
     /// </summary>
-    [ValidProductTypes(ProductTypes = new[] { ProductType.GrafikEye4K, ProductType.HomeWorksQSX, ProductType.Athena, ProductType.HomeWorksQS })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.GrafikEye4K, ProductType.HomeWorksQSX, ProductType.Quantum, ProductType.QuantumResi })]
     public class IntegrationCommandSetsMainViewComposer : CompositeViewComposer<IntegrationCommandSetsMainView>
     {
         /// <summary>

@@ -284,7 +284,7 @@ public class ClassicContentViewModel : ViewModelBase
     /// Gets a collection of the system to be used by the tabs list view and the subsystem
     /// manager list view.
     /// </summary>
-    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.RadioRA2, ProductType.RadioRA3, ProductType.GrafikEye })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.RadioRA2, ProductType.GrafikEye })]
     public ObservableCollection<ProcessorSystemModelView> ProcessorSystemsCollection
     {
         get
@@ -848,7 +848,7 @@ public class ClassicContentViewModel : ViewModelBase
     /// <summary>
     /// Gets the EditProcessorSubSystemsCommand
     /// </summary>
-    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.RadioRA2, ProductType.RadioRA3, ProductType.Oblania, ProductType.GrafikEye })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.RadioRA2, ProductType.Oblania, ProductType.GrafikEye })]
     public ICommand EditProcessorSubSystemsCommand
     {
         get;
@@ -864,7 +864,7 @@ public class ClassicContentViewModel : ViewModelBase
     /// <summary>
     /// Gets the HotKeyTaskSelectionCommand
     /// </summary>
-    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.RadioRA2, ProductType.RadioRA3, ProductType.Oblania, ProductType.GrafikEye })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.RadioRA2, ProductType.Oblania, ProductType.GrafikEye })]
     public ICommand HotKeyTaskSelectionCommand
     {
         get;

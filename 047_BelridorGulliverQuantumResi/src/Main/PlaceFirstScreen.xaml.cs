@@ -56,12 +56,12 @@ public partial class PlaceFirstScreen : UserControl
 
 	/// <summary>
 	/// Besides pointing the view at the place-first screen, this sets the global configured product
-	/// type to Widget, so initializing has an application-wide side effect.
+	/// type to Unknown (no product), so initializing has an application-wide side effect.
 	/// </summary>
 	private void InitializeWebView(EmbeddedWebView embeddedWebView)
 	{ 
 		embeddedWebView.InitializeView(PlaceFirstUtilities.PlaceFirstScreen);
-		GulliverConfiguration.Instance.SetProductType(ProductType.Widget);
+		GulliverConfiguration.Instance.SetProductType(ProductType.Unknown);
 	}
 
 	private bool ShouldInitializeWebView()

@@ -349,7 +349,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             {
                 case ProductType.Aeris:
                 case ProductType.QuantumResi:
-                case ProductType.RadioRA3:
+                case ProductType.RadioRA2:
                     ret = true;
                     break;
                 default:
@@ -433,7 +433,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         {
             bool canCreateNewProject = IsUserAccessAllowedForCurrentProduct &&
                    !FileOperationInProgress &&
-                   (GulliverConfiguration.Instance.ProductType != ProductType.NotSet) &&
+                   (GulliverConfiguration.Instance.ProductType != ProductType.Unknown) &&
                    (!IsOfflineServerModeSession);
 
             return canCreateNewProject;

@@ -220,9 +220,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
         private bool CanShowUserPreference(Object commandArgs)
         {
             // Unlike most gates here, this one does not need an open project. It needs only a
-            // product type other than None and user access for that product, so it can be enabled
+            // product type other than Unknown and user access for that product, so it can be enabled
             // before any project is loaded.
-            return (GulliverConfiguration.Instance.ProductType != ProductType.None && IsUserAccessAllowedForCurrentProduct);
+            return (GulliverConfiguration.Instance.ProductType != ProductType.Unknown && IsUserAccessAllowedForCurrentProduct);
         }
         #endregion ShowUserPreferenceCommand Command
 
@@ -481,11 +481,11 @@ namespace Belridor.Gulliver.QuantumResi.Main
         {
             //Reset the workflow and product type
             Singleton<ProductTypeController>.Instance.WorkFlowController.SelectedWorkFlowType = WorkFlowType.None;
-            // Workflow type, screen mode and product type are all reset to None here. The
+            // Workflow type and screen mode are reset to None and the product type to Unknown here. The
             // creation-option field is written directly instead of through
             // SetShowProjectCreationOption.
             ApplicationViewModel.Instance.WelcomeAndProductSelectionScreenMode = WelcomeAndProductSelectionScreenMode.None;
-            GulliverConfiguration.Instance.SetProductType(ProductType.None);
+            GulliverConfiguration.Instance.SetProductType(ProductType.Unknown);
             showProjectCreationOptionInPlaceFirst = false;
             // RefreshPlaceFirstMode runs last so that it sees all four resets.
             RefreshPlaceFirstMode();
@@ -598,7 +598,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         /// <summary>
         /// Gets the repair project file command as ICommand Type
         /// </summary>
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA3 })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA2 })]
         public ICommand RepairProjectFileCommand { get; private set; }
 
         /// <summary>
@@ -785,13 +785,13 @@ namespace Belridor.Gulliver.QuantumResi.Main
         /// <summary>
         ///  Gets or sets the HelpManual Command
         /// </summary>
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA3 })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA2 })]
         public ICommand HelpManualCommand { get; private set; }
 
         /// <summary>
         /// Gets the product selection menu command
         /// </summary>
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA3 })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA2 })]
         public ICommand ProductSelectionMenuCommand { get; private set; }
 
         /// <summary>

@@ -429,7 +429,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 var projectInfo = ProjectStatusFlags.GetProjectInfoForRecoveryDatabase(fileName);
 
                 // If we can't get project info from the recovery database, then even though project requires recover, we can't recover it. So, no need to queue or discard it.
-                if(projectInfo.ProductType != ProductType.None)
+                if(projectInfo.ProductType != ProductType.Unknown)
                 {
                     // Keyed by the stored project name rather than the file name, so the recovery
                     // list shows readable names.

@@ -315,15 +315,15 @@ namespace Belridor.Gulliver.QuantumResi.Main
 				if (showProductScreen)
 				{
 					// In PlaceFirst mode the candidate is confirmed only by the project-creation
-					// flag; otherwise the workflow controller must currently be at the product
-					// selection stage.
+					// flag; otherwise the workflow controller must currently be at the project
+					// options stage, where a take-off user with several products picks one first.
 					if (ApplicationViewModel.Instance.IsInPlaceFirstMode)
 					{
                         showProductScreen = this.showProjectCreationOptionInPlaceFirst;
                     }
 					else
                     {
-						showProductScreen = (Singleton<ProductTypeController>.Instance.WorkFlowController.GetWorkFlowStage() == WorkFlowStageType.ProductSelection);
+						showProductScreen = (Singleton<ProductTypeController>.Instance.WorkFlowController.GetWorkFlowStage() == WorkFlowStageType.ProjectOptions);
 					}					
 				}
 				return showProductScreen;
@@ -487,7 +487,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 		/// </summary>
 		public bool ShowFirmwareUpgradeToolsMenu => GulliverConfiguration.Instance.ShowFirmwareUpdateInDiagnostics;
 
-		public bool IsStandaloneProject => ProductType.Standalone == GulliverConfiguration.Instance.ProductType;
+		public bool IsStandaloneProject => ProductType.StandaloneQS == GulliverConfiguration.Instance.ProductType;
 
 
 		public bool IsUsernameDisplayed => IsUserAccessAllowedForCurrentProduct && !IsOfflineServerModeSession;

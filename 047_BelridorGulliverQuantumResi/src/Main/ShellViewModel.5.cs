@@ -239,8 +239,8 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 ClearQuoteFieldsOnLogout();
                 
                 // The product type is reset before RefreshToShowHideMenuOptions so that the menus
-                // are rebuilt for ProductType.None.
-                GulliverConfiguration.Instance.SetProductType(ProductType.None);
+                // are rebuilt for ProductType.Unknown.
+                GulliverConfiguration.Instance.SetProductType(ProductType.Unknown);
                 RefreshToShowHideMenuOptions();
 
                 Notifications.NotificationManager.Instance.ApplicationLogout();

@@ -602,11 +602,11 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     string checkerMessage = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.DataUpgradeWarningOnePlease);
                     string messageToShow = checkerMessage + Environment.NewLine + Environment.NewLine + BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.BackUpYourRa2ProjectBeforeUpgradingLogLineOneError);
 
-                    // The product type is switched to SohoRA3 before validation, so it stays
+                    // The product type is switched to RadioRA2 (the RadioRA3 product) before validation, so it stays
                     // switched even when the open is later stopped, and also in test mode.
-                    if (GulliverConfiguration.Instance.ProductType != ProductType.SohoRA3)
+                    if (GulliverConfiguration.Instance.ProductType != ProductType.RadioRA2)
                     {
-                        Singleton<ProductTypeController>.Instance.SetProductType(ProductType.SohoRA3);
+                        Singleton<ProductTypeController>.Instance.SetProductType(ProductType.RadioRA2);
                     }
                     // Test mode skips validation, the warnings dialog and the report, so an RA2
                     // file with channel access always continues there.
@@ -642,8 +642,8 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 else
                 {
                     continueOpen = false;
-                    // Tells the user which channel type SohoRA3 needs, and stops the open.
-                    MessageDialogService.ShowInformation(languageManager.GetString(I18NStringKey.UserDontHaveAnyChannelEntitlementForCurrentProduct, languageManager.GetString(I18NStringKey.Product), Infrastructure.myBelridorService.ChannelTypesExtensionMethods.GetChannelType(ProductType.SohoRA3)));
+                    // Tells the user which channel type RadioRA2 needs, and stops the open.
+                    MessageDialogService.ShowInformation(languageManager.GetString(I18NStringKey.UserDontHaveAnyChannelEntitlementForCurrentProduct, languageManager.GetString(I18NStringKey.Product), Infrastructure.myBelridorService.ChannelTypesExtensionMethods.GetChannelType(ProductType.RadioRA2)));
                 }
             }
 

@@ -668,7 +668,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         /// </summary>
         private bool CanShowSupportDialog(object commandargs)
         {
-            return (!FileOperationInProgress) && (ApplicationViewModel.Instance.IsInPlaceFirstMode || GulliverConfiguration.Instance.ProductType != ProductType.Unspecified);
+            return (!FileOperationInProgress) && (ApplicationViewModel.Instance.IsInPlaceFirstMode || GulliverConfiguration.Instance.ProductType != ProductType.Unknown);
         }
 
         public ICommand ShowPrivacyNoticeDialogCommand { get; private set; }
@@ -685,12 +685,12 @@ namespace Belridor.Gulliver.QuantumResi.Main
         public ICommand OpenProductSelectionScreenCommand { get; private set; }
 
         /// <summary>
-        /// Resetting the product type to Unspecified brings back the product selection screen; the
+        /// Resetting the product type to Unknown brings back the product selection screen; the
         /// dependent screen, header and menu properties are refreshed to match.
         /// </summary>
         private void OpenProductSelectionScreen(object commandArgs) 
         {
-            GulliverConfiguration.Instance.SetProductType(ProductType.Unspecified);
+            GulliverConfiguration.Instance.SetProductType(ProductType.Unknown);
             RaisePropertyChangedEvent(nameof(ShowProductSelectionScreen));
             RaisePropertyChangedEvent(nameof(ShowWelcomeScreen));
             RaisePropertyChangedEvent(nameof(ShowPlaceFirstWorkflowScreen));

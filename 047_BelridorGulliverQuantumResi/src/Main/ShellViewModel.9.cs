@@ -467,7 +467,7 @@ public partial class ShellViewModel : UIFramework.WpfCore.ViewModelBase, ISuppor
     #endregion
 
     #region ----Show Keypad Link Window
-    [ValidProductTypes(ProductTypes = new[] { ProductType.Hwqs, ProductType.QSX, ProductType.QSS })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.QSX, ProductType.QSS })]
     public ICommand ShowWhereProgrammedWindowCommand { get; private set; }
 
     private void ShowWhereProgrammedWindow(object commandArgs)
@@ -484,7 +484,7 @@ public partial class ShellViewModel : UIFramework.WpfCore.ViewModelBase, ISuppor
 
     #region ---- Show Dimmer Verify Low End Window ----
 
-    [ValidProductTypes(ProductTypes = new[] { ProductType.Hwqs, ProductType.QSS })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.QSS })]
     public ICommand ShowVerifyDimmerLowEndWindowCommand { get; private set; }
 
     private void ShowVerifyDimmerLowEndWindow(object commandArgs)

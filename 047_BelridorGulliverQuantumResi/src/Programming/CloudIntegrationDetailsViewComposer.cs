@@ -1,7 +1,7 @@
 /*
  * Builds the cloud-integration details pane from three child composers, each placed into a region
  * declared in CloudIntegrationDetailsView's markup, with the details view model as its own model.
- * The class is marked valid for the Athena and Quantum product types.
+ * The class is marked valid for the Quantum product type (labelled Athena).
  */
 namespace Belridor.Gulliver.QuantumResi.Programming
 {
@@ -10,7 +10,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
   using Belridor.Gulliver.Infrastructure.Utilities;
   using Belridor.Gulliver.UIFramework.WpfCore;
 
-  [ValidProductTypesAttribute(ProductTypes = new ProductType[] { ProductType.Athena, ProductType.Quantum })]
+  [ValidProductTypesAttribute(ProductTypes = new ProductType[] { ProductType.Quantum })]
   public class CloudIntegrationDetailsViewComposer : CompositeViewComposer<CloudIntegrationDetailsView>
   {
     public CloudIntegrationDetailsViewComposer(CloudIntegrationDetailsViewModel detailviewModel,

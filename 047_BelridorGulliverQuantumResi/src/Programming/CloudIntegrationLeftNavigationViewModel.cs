@@ -20,7 +20,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
   using Belridor.Gulliver.UIFramework.WpfCore.Services;
   using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 
-  [ValidProductTypesAttribute(ProductTypes = new ProductType[] { ProductType.Athena, ProductType.Quantum })]
+  [ValidProductTypesAttribute(ProductTypes = new ProductType[] { ProductType.Quantum })]
   public class CloudIntegrationLeftNavigationViewModel : ViewModelBase
   {
     private string searchQuery = string.Empty;

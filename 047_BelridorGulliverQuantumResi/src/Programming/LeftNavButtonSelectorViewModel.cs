@@ -190,7 +190,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         [ValidProductTypes(ProductTypes = new[] {
             ProductType.Quantum,
             ProductType.MyRoom,
-            ProductType.Hwqs})]
+            ProductType.QuantumResi})]
         public bool ShowAllMaestros
         {
             get

@@ -163,7 +163,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 occupancyGroupModelView.SetProgrammingModel(ProgrammingModelType.Preset);
             }
-            if (GulliverConfiguration.Instance.ProductType == Belridor.Gulliver.Infrastructure.Configuration.ProductType.RadioRA3 && occupancyGroupModelView.WarningLevelProgrammingModelView == null)
+            if (GulliverConfiguration.Instance.ProductType == Belridor.Gulliver.Infrastructure.Configuration.ProductType.RadioRA2 && occupancyGroupModelView.WarningLevelProgrammingModelView == null)
             {
                 occupancyGroupModelView.SetWarningLevelProgrammingModel();
             }

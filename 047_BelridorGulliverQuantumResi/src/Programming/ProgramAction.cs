@@ -79,33 +79,33 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// is always false for these four.
         /// </summary>
         [I18NInformation(I18NStringKey.ProgramThermostat)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.HomeWorks })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.QuantumResi })]
         [NotSupportedInTemplateSystemEditLive]
         public static readonly ProgramAction ProgramThermostat =
             new ProgramAction(ActionCode.ProgramThermostat, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.ProgramDevice), ShowPanel.Left);
 
         [I18NInformation(I18NStringKey.DefineSharedScene)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.HomeWorks, ProductType.Smartbridge })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.RadioRA2, ProductType.QuantumResi, ProductType.Smartbridge })]
         public static readonly ProgramAction DefineSharedScene =
             new ProgramAction(ActionCode.DefineSharedScene, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.Left);
 
         [I18NInformation(I18NStringKey.DefineSequence)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.HomeWorks })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.RadioRA2, ProductType.QuantumResi })]
         public static readonly ProgramAction DefineSequences =
             new ProgramAction(ActionCode.DefineSequences, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.Left);
 
         [I18NInformation(I18NStringKey.DefineShadePreset)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.HomeWorks, ProductType.Smartbridge })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.RadioRA2, ProductType.QuantumResi, ProductType.Smartbridge })]
         public static readonly ProgramAction DefineShadePresets =
             new ProgramAction(ActionCode.DefineShadePresets, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.Left);
 
         [I18NInformation(I18NStringKey.DefineAreaScene)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.HomeWorks })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.RadioRA2, ProductType.QuantumResi })]
         public static readonly ProgramAction DefineAreaScenes =
             new ProgramAction(ActionCode.DefineAreaScenes, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.Left);       
 
         [I18NInformation(I18NStringKey.ProgramNaturalShow)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.HomeWorks })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.RadioRA2, ProductType.QuantumResi })]
         public static readonly ProgramAction NaturalShow =
             new ProgramAction(ActionCode.NaturalShow, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.Left);
 
@@ -132,30 +132,30 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
         /// <summary>
         /// IsValidForCurrentProduct uses only IsVacationModeTimeClockSupported for this code. The
-        /// Athena and Smartbridge list does not enter that result.
+        /// Quantum and Smartbridge list does not enter that result.
         /// </summary>
         [I18NInformation(I18NStringKey.DefineVacationMode)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.Smartbridge })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.Smartbridge })]
         public static readonly ProgramAction DefineVacationMode =
           new ProgramAction(ActionCode.DefineVacationMode, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.None);
 
         [I18NInformation(I18NStringKey.DefineSecurityMode)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum })]
         public static readonly ProgramAction DefineSecurityMode =
           new ProgramAction(ActionCode.DefineSecurityMode, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.None);
 
         [I18NInformation(I18NStringKey.ProgramDaylightingSensors)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.RadioRA2, ProductType.HomeWorks })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.RadioRA2, ProductType.QuantumResi })]
         public static readonly ProgramAction ProgramDaylightingSensors =
           new ProgramAction(ActionCode.ProgramDaylightingSensors, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.ProgramDevice), ShowPanel.Left);
 
         [I18NInformation(I18NStringKey.ProgramShadowSensors)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2 })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.RadioRA2 })]
         public static readonly ProgramAction ProgramShadowSensors =
             new ProgramAction(ActionCode.ProgramShadowSensors, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.ProgramDevice), ShowPanel.Left);
 
         [I18NInformation(I18NStringKey.DefineVariables)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.HomeWorks })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.RadioRA2, ProductType.QuantumResi })]
         [NotSupportedInTemplateSystemEditLive]
         public static readonly ProgramAction DefineVariable =
             new ProgramAction(ActionCode.DefineVariable, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.Left);
@@ -166,7 +166,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             new ProgramAction(ActionCode.ProgramHyperion, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.ProgramDevice), ShowPanel.None);
 
         [I18NInformation(I18NStringKey.ProgramGPD)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum })]
         public static readonly ProgramAction ProgramGPD =
             new ProgramAction(ActionCode.ProgramGPD, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.ProgramDevice), ShowPanel.Left);
 
@@ -211,7 +211,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// caught at compile time.
         /// </summary>
         [I18NInformation("program.curatedContent.featureName")]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.HomeWorks })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.RadioRA2, ProductType.QuantumResi })]
         [FeatureFlagTypeAttribute(FeatureFlagType.CuratedContentForResi)]
         public static readonly ProgramAction CuratedContentLibrary =
              new ProgramAction(ActionCode.CuratedContentLibrary, VisualIdManager.GetManager()

@@ -27,7 +27,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     /// <summary>
     /// Tags this composer with the four product types it is valid for.
     /// </summary>
-    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumTotalIntegrationSystem, ProductType.RadioRA3, ProductType.RadioRa3HomeWorks, ProductType.Quantum })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumTotalIntegrationSystem, ProductType.RadioRA2, ProductType.QuantumResi, ProductType.Quantum })]
     public class ProgrammingViewComposer : ActionSelectCompositeViewComposer<ProgrammingView, ProgramAction>
     {
         // Kept so the selection handlers can fall back to the device preset view. It stays null

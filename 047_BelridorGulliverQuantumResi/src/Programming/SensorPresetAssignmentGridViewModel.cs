@@ -10,7 +10,7 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {	
-	[ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.HomeWorks })]
+	[ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.QuantumResi })]
 	public class SensorPresetAssignmentGridViewModel : PresetAssignmentGridViewModelBase
 	{
 		#region Overrides

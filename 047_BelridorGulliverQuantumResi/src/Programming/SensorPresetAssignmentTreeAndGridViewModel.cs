@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 	/// As a separate type, it can be requested by name in SensorPresetTreeAndGridViewComposer's
 	/// constructor.
 	/// </summary>
-	[ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.HomeWorks })]
+	[ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.QuantumResi })]
 	public class SensorPresetAssignmentTreeAndGridViewModel : PresetAssignmentTreeAndGridViewModel
 	{
 		public SensorPresetAssignmentTreeAndGridViewModel()

@@ -11,7 +11,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {
-    [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.QsUniversal, ProductType.Athena, ProductType.QsStandalone })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.QsUniversal, ProductType.QsStandalone })]
     public class TelnetLoginsViewComposer : CompositeViewComposer<TelnetLoginsView>
     {
         public TelnetLoginsViewComposer(TelnetLoginsViewModel telnetLoginsViewModel, ChangePassphrasePopupView changePassphrasePopupView)

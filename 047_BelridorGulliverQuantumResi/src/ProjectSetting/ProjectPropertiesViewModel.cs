@@ -174,7 +174,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 bool visibility = false;
                 switch (GulliverConfiguration.Instance.ProductType)
                 {
-                    case ProductType.RadioRA3:
+                    case ProductType.RadioRA2:
                     case ProductType.RadioRa3Tablet: visibility = true; break;
                     case ProductType.Gulliver:
                     case ProductType.QuantumGecko:

@@ -60,7 +60,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         }
 
        
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.RadioRA3,ProductType.HomeWorks,ProductType.Athena})]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.RadioRA2,ProductType.QuantumResi,ProductType.Quantum})]
         public bool ShowProjectAndQuotationNumber
         {
             get
@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 }
             }
         }
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.RadioRA3,ProductType.HomeWorks,ProductType.Athena })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.RadioRA2,ProductType.QuantumResi,ProductType.Quantum })]
         public bool IsProjectTypeVisible
         {
             get
@@ -253,9 +253,9 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         {
             get
             {
-                // True for Athena outright; any other product type defers to its
+                // True for Quantum (labelled Athena) outright; any other product type defers to its
                 // IsPrimaryInstallerContactInfoRequired extension.
-                return (GulliverConfiguration.Instance.ProductType.Equals(ProductType.Athena) ||
+                return (GulliverConfiguration.Instance.ProductType.Equals(ProductType.Quantum) ||
                 GulliverConfiguration.Instance.ProductType.IsPrimaryInstallerContactInfoRequired());
             }
         }

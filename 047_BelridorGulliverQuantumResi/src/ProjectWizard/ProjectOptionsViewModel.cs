@@ -859,7 +859,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         /// <summary>
         /// gets a value indicating whether a last saved toolbox is available.
         /// </summary>
-        [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.Standalone, ProductType.MyRoom })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.StandaloneQS, ProductType.MyRoom })]
         public bool IsLastSavedToolBoxAvailable
         {
             // True once the application data holds at least one saved device toolbox.
@@ -871,7 +871,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         /// <summary>
         /// gets a value indicating whether HVAC devices are supported
         /// </summary>
-        [ValidProductTypes(ProductTypes = new[] { ProductType.RadioRA3, ProductType.Standalone, ProductType.MyRoom })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.RadioRA2, ProductType.StandaloneQS, ProductType.MyRoom })]
         public bool IsHVACDeviceSupported
         {
             get
@@ -897,7 +897,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         /// <summary>
         /// gets and sets a value indicating whether last saved toolbox is to be used in case of Quantum.
         /// </summary>
-        [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.Standalone, ProductType.MyRoom })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.StandaloneQS, ProductType.MyRoom })]
         public bool UseLastLoadedToolBox
         {
             get { return useLastLoadedToolBox; }
@@ -934,7 +934,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             {
                 // RF settings show for QuantumResi, StandAlone and MyRoom, unless the current
                 // user's channel types support RF-only projects.
-                return ((new[] { ProductType.QuantumResi, ProductType.Standalone, ProductType.MyRoom }).Contains(GulliverConfiguration.Instance.ProductType) && !UserManager.Instance.GetCurrentUser().ChannelTypes.SupportsRFOnlyProject());
+                return ((new[] { ProductType.QuantumResi, ProductType.StandaloneQS, ProductType.MyRoom }).Contains(GulliverConfiguration.Instance.ProductType) && !UserManager.Instance.GetCurrentUser().ChannelTypes.SupportsRFOnlyProject());
             }
         }
 
@@ -964,7 +964,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             // always true for demo projects.
             get
             {
-                return (new[] { ProductType.QuantumResi, ProductType.Standalone }).Contains(GulliverConfiguration.Instance.ProductType)
+                return (new[] { ProductType.QuantumResi, ProductType.StandaloneQS }).Contains(GulliverConfiguration.Instance.ProductType)
                     && selectedProjectSettingsMode == ProjectSettingsMode.CurrentProjectSettings && IsALCRSupported;
             }
         }
@@ -1768,7 +1768,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             }
         }
 
-        [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.Standalone, ProductType.MyRoom })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.StandaloneQS, ProductType.MyRoom })]
         public bool AreInternationalCurrenciesSupported 
         { 
             get 

@@ -142,7 +142,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <summary>
         /// Gets whether the report view options should be visible
         /// </summary>
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.GrafikTLite, ProductType.Lepta, ProductType.Quantum })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.GrafikTLite, ProductType.Lepta })]
         public bool IsReportViewOptionsShouldVisible
         {
             get

@@ -371,7 +371,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <summary>
         /// Gets a value indicating whether we need Project Detail for this UI to work or not. If empty fields are there, the UI is not enabled.
         /// </summary>
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA3, ProductType.RadioRA3Lite })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA2, ProductType.RadioRA3Lite })]
         public bool NeedProjectDetail => true;
 
         /// <summary>

@@ -79,15 +79,15 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// This flag and the next two are constant true in this class; any filtering by product
         /// type comes from the ValidProductTypes attribute placed on them, not from the getters.
         /// </summary>
-        [ValidProductTypes(ProductTypes = new[] { ProductType.None, ProductType.Athena, ProductType.QuantumCentral })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Unknown, ProductType.Quantum, ProductType.QuantumCentral })]
 
         public bool IsProjectInformationOnReportVisible => true;
 
-        [ValidProductTypes(ProductTypes = new[] { ProductType.None, ProductType.Athena, ProductType.QuantumCentral })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Unknown, ProductType.Quantum, ProductType.QuantumCentral })]
 
         public bool IsProjectPhaseVisible => true;
 
-        [ValidProductTypes(ProductTypes = new[] { ProductType.None, ProductType.Athena, ProductType.QuantumCentral })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Unknown, ProductType.Quantum, ProductType.QuantumCentral })]
 
         public bool IsDocumentRevisionTextBlockVisible => true;
 

@@ -389,7 +389,7 @@ public class ShadeScheduleReportParametersViewModel : ReportParametersViewModelB
     /// Gets a value indicating whether [show mount type column].
     /// </summary>
     /// <value><c>true</c> if Show Mount Type column otherwise, <c>false</c>.</value>
-    [ValidProductTypes(ProductTypes = new ProductType[] {ProductType.QuantumResi, ProductType.RadioRA3})]
+    [ValidProductTypes(ProductTypes = new ProductType[] {ProductType.QuantumResi, ProductType.RadioRA2})]
     public bool ShowMountTypeColumn
     {
         // Returns a constant true. Any product restriction rests on the ValidProductTypes
@@ -404,7 +404,7 @@ public class ShadeScheduleReportParametersViewModel : ReportParametersViewModelB
     /// Gets a value indicating whether [show side channels column].
     /// </summary>
     /// <value><c>true</c> if Show Side Channels column otherwise, <c>false</c>.</value>
-    [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA3 })]
+    [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA2 })]
     public bool ShowSideChannelsColumn
     {
         get
@@ -450,7 +450,7 @@ public class ShadeScheduleReportParametersViewModel : ReportParametersViewModelB
     /// Gets a value indicating whether [is power type customizable].
     /// </summary>
     /// <value><c>true</c> if [is power Type customizable]; otherwise, <c>false</c>.</value>        
-    [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA3 })]
+    [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA2 })]
     public static bool IsPowerTypeCustomizable
     {
         // Is static, so it can be read without an instance, and always returns true.
