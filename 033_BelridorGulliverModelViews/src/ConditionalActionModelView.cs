@@ -189,6 +189,21 @@ public class ConditionalActionModelView : ActionBaseModelView, IParentModelViewT
         }
     }
 
+    protected override void InitializeMyself(DomainObjectBase domainObject)
+    {
+        base.InitializeMyself(domainObject);
+        // The action's children as its tree shows them: the flattened conditions, the add row and the
+        // triggers. PrepareConditionCollection refills the first two in place where the conditions change.
+        conditionsCollection.CollectionChanged += conditionsCollection_CollectionChanged;
+        CompositeItemSourceCollection = new CompositeCollection
+        {
+            new CollectionContainer { Collection = conditionsCollection },
+            new CollectionContainer { Collection = addConditionRow },
+            new CollectionContainer { Collection = TriggerModelViewCollection },
+        };
+        PrepareConditionCollection();
+    }
+
     protected override void DomainObject_PropertyChanged(object sender, PropertyChangedEventArgs e)
     {
         base.DomainObject_PropertyChanged(sender, e);
