@@ -2,8 +2,9 @@
  * Presents a conditional action: a root condition tree, a pending and/or operator for the next
  * condition, the triggers that run from it, and one "add condition" row. The tree is flattened
  * into conditionsCollection for display. addConditionRow holds at most one DummyConditionObject.
- * PrepareConditionCollection rebuilds both after each add or cancel and whenever the domain
- * Condition changes. LastConditionModelView tracks the final flattened condition.
+ * PrepareConditionCollection rebuilds both when the model view is made, after each add or cancel
+ * and whenever the domain Condition changes; CompositeItemSourceCollection shows them and the
+ * triggers. LastConditionModelView tracks the final flattened condition.
  */
 using System.Collections.Generic;
 using System.Collections.Specialized;
