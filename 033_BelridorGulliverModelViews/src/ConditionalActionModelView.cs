@@ -2,8 +2,9 @@
  * Presents a conditional action: a root condition tree, a pending and/or operator for the next
  * condition, the triggers that run from it, and one "add condition" row. The tree is flattened
  * into conditionsCollection for display. addConditionRow holds at most one DummyConditionObject.
- * PrepareConditionCollection rebuilds both after each add or cancel and whenever the domain
- * Condition changes. LastConditionModelView tracks the final flattened condition.
+ * PrepareConditionCollection rebuilds both when the model view is made, after each add or cancel
+ * and whenever the domain Condition changes; CompositeItemSourceCollection shows them and the
+ * triggers. LastConditionModelView tracks the final flattened condition.
  */
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -187,6 +188,21 @@ public class ConditionalActionModelView : ActionBaseModelView, IParentModelViewT
         {
             subConditionAction.Invalidate();
         }
+    }
+
+    protected override void InitializeMyself(DomainObjectBase domainObject)
+    {
+        base.InitializeMyself(domainObject);
+        // The action's children as its tree shows them: the flattened conditions, the add row and the
+        // triggers. PrepareConditionCollection refills the first two in place where the conditions change.
+        conditionsCollection.CollectionChanged += conditionsCollection_CollectionChanged;
+        CompositeItemSourceCollection = new CompositeCollection
+        {
+            new CollectionContainer { Collection = conditionsCollection },
+            new CollectionContainer { Collection = addConditionRow },
+            new CollectionContainer { Collection = TriggerModelViewCollection },
+        };
+        PrepareConditionCollection();
     }
 
     protected override void DomainObject_PropertyChanged(object sender, PropertyChangedEventArgs e)
