@@ -88,7 +88,7 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
     /// </summary>
     public ReadOnlyCollection<Zone> GetNonShadeNonHVACZones()
     {
-        return GetNonShadeZones().Where(zone => zone.ControlType != ControlType.Hvac).ToList().AsReadOnly();
+        return GetNonShadeZones().Where(zone => zone.ControlType != ControlType.HeatingVentilationAirConditioning).ToList().AsReadOnly();
     }
 
 
@@ -431,7 +431,7 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
     {
         // Shade legs are found by load type here, while the zone version tests control type. HVAC
         // is still tested by control type.
-        return GetSwitchLegs().Where(switchleg => !switchleg.LoadType.IsShadeLoadType() && switchleg.ControlType != ControlType.Hvac).ToList().AsReadOnly();
+        return GetSwitchLegs().Where(switchleg => !switchleg.LoadType.IsShadeLoadType() && switchleg.ControlType != ControlType.HeatingVentilationAirConditioning).ToList().AsReadOnly();
     }
 
     private ReadOnlyCollection<SwitchLeg> GetSwitchLegsOfControlType(ICollection<ControlType> controlType)

@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // area under the first domain's root area, so a thermostat can join an HVAC zone
                 // in any such area.
                 List<Area> scopedCanvasAreas = Project.Fetch().GetDomains().First().RootArea.GetAllChildAreas(false).Where(areaDO => areaDO.IsLeaf && areaDO.IsNonTemplatedArea).ToList();
-                scopedCanvasAreas.SelectMany(areaDO => areaDO.GetZonesOfControlType(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.Hvac)).ToList().ForEach(zone =>
+                scopedCanvasAreas.SelectMany(areaDO => areaDO.GetZonesOfControlType(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.HeatingVentilationAirConditioning)).ToList().ForEach(zone =>
                                                                                                                                                                             AddZoneInAvailableMasterThermostatZones(availableMasterThermostatZones,
                                                                                                                                                                             zone));
             }
@@ -93,7 +93,7 @@ namespace Belridor.Gulliver.DomainObjects
                     List<Area> scopedClassicAreas = multiConnectedArea.GetAllChildAreas(false).Where(areaDO => areaDO.IsLeaf).ToList();
                     foreach (Area currentArea in scopedClassicAreas)
                     {
-                        IList<Zone> zones = currentArea.GetZonesOfControlType(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.Hvac);
+                        IList<Zone> zones = currentArea.GetZonesOfControlType(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.HeatingVentilationAirConditioning);
                         foreach (Zone zone in zones)
                         {
                             AddZoneInAvailableMasterThermostatZones(availableMasterThermostatZones, zone);
@@ -103,7 +103,7 @@ namespace Belridor.Gulliver.DomainObjects
                 else
                 {
                     // A standalone template area only offers its own HVAC zones.
-                    IList<Zone> zones = parent.GetZonesOfControlType(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.Hvac);
+                    IList<Zone> zones = parent.GetZonesOfControlType(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.HeatingVentilationAirConditioning);
                     foreach (Zone zone in zones)
                     {
                         AddZoneInAvailableMasterThermostatZones(availableMasterThermostatZones, zone);

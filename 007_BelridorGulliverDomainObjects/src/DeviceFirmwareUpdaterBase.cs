@@ -176,7 +176,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // listeners receive completion after the counters and link state have been
                 // cleared.
                 this.ResetFirmwareUpdater();
-                this.RaiseOverallProgressUpdateEvent(FirmwareUpdateProcessAction.UpdateProcessCompleted);
+                this.RaiseOverallProgressUpdateEvent(FirmwareUpdateProcessAction.ReadyForNextDeviceType);
                 if (GulliverConfiguration.Instance.LogDeviceFirmwareUpdate &&
                     this is QSFirmwareUpdaterByDeviceClass)
                 {
@@ -426,7 +426,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal void CompileInformation(List<DomainDeviceBase> devices)
         {
-            this.RaiseOverallProgressUpdateEvent(FirmwareUpdateProcessAction.GetDevicesInformation);
+            this.RaiseOverallProgressUpdateEvent(FirmwareUpdateProcessAction.CompilingInformationAboutDevices);
             foreach (DomainDeviceBase device in devices)
             {
                 this.CompileInformationForDevice(device);
@@ -524,7 +524,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         protected void UpdateFirmwareOnDevices()
         {
-            this.RaiseOverallProgressUpdateEvent(FirmwareUpdateProcessAction.UpdateOfAllLinksAreSubmitted);
+            this.RaiseOverallProgressUpdateEvent(FirmwareUpdateProcessAction.UpdatingDevicesWithUploadedFirmwareFiles);
 
             // Adds to the run total rather than replacing it; the progress notifier divides by
             // this sum when computing the percentage.
@@ -972,7 +972,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // With no commands left, the family is reported complete and the link is
                     // finalized as successful.
                     this.RaiseOverallProgressUpdateEvent(
-                        FirmwareUpdateProcessAction.OsAllDevicesOfThisFamilyHaveBeenUpdatedEvent,
+                        FirmwareUpdateProcessAction.FirmwareUpdateFinished,
                         failedDevices, linkId);
                     this.FinalizeUpdateProcessOnLink(linkId, LinkCommandsStatus.AllCommandsSuccessfullyFinished);
                 }

@@ -289,13 +289,13 @@ namespace Belridor.Gulliver.DomainObjects
 
         public virtual void OnCleanFileSystemStart()
         {
-            RaiseOverallProgressUpdateEvent(FirmwareUpdateProcessAction.CleaningFileSystem);
+            RaiseOverallProgressUpdateEvent(FirmwareUpdateProcessAction.CleaningFileSystemOnProcessors);
         }
 
         // Will be overriden by FirmwareUpdaterBase* as a hook for any changes needed at this step.
         public virtual void OnFileUploadStart()
         {
-            RaiseOverallProgressUpdateEvent(FirmwareUpdateProcessAction.UploadingFile);
+            RaiseOverallProgressUpdateEvent(FirmwareUpdateProcessAction.UploadingFirmwareFilesToProcessors);
         }
 
         // Invoked internally to render progress on file upload that occurs.

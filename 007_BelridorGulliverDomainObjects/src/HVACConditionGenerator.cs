@@ -14,7 +14,7 @@ namespace Belridor.Gulliver.DomainObjects
         private HVACConditionGenerator()
             : base(ConditionType.HVAC)
         {
-            possibleControlTypes = new ControlType[] { ControlType.Hvac};
+            possibleControlTypes = new ControlType[] { ControlType.HeatingVentilationAirConditioning};
         }
     }
 }

@@ -684,7 +684,7 @@ namespace Belridor.Gulliver.DomainObjects
             Zone obj = this.AssignableObject as Zone;
             // Runs only for HVAC zones that have an assigned fixture. Other assignments are left
             // untouched.
-            if (obj != null && obj.ControlType == ControlType.Hvac)
+            if (obj != null && obj.ControlType == ControlType.HeatingVentilationAirConditioning)
             {
                 var hvacFixture = obj.GetFirstAssignedFixture();
                 if (hvacFixture != null)

@@ -351,7 +351,7 @@ namespace Belridor.Gulliver.DomainObjects
                             this.ThirdOperand = 255;
                             break;
                         }
-                    case ControlType.Hvac:
+                    case ControlType.HeatingVentilationAirConditioning:
                         {
                             // HVAC bounds are tenths of a degree taken from the first assigned
                             // fixture; for example, a MaxHeatSetpoint of 80 gives 800. Both

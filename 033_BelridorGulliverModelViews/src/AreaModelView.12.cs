@@ -793,7 +793,7 @@ namespace Belridor.Gulliver.ModelViews
             // again with the same zone adds no duplicate.
             switch (zoneModelView.ControlType)
             {
-                case ControlType.Hvac:
+                case ControlType.HeatingVentilationAirConditioning:
                     if (this.HVACZonesCollection.Contains(zoneModelView)) break;
                     this.HVACZonesCollection.Add(zoneModelView);
                     break;

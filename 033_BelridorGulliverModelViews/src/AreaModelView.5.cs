@@ -188,7 +188,7 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, Sys
                 this.UpdateMotorLoadTotalAndActiveCountProperties(zoneModelView, isAdd);
                 break;
 
-            case Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.Hvac:
+            case Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.HeatingVentilationAirConditioning:
                 this.UpdateHvacZoneTotalAndActiveCountProperties(zoneModelView, isAdd);
                 // HVAC zones also move the descendant HVAC component count by one. The sign
                 // follows isAdd, so a removal passes -1.

@@ -140,7 +140,7 @@ namespace Belridor.Gulliver.ModelViews
                     break;
 
                 case AssignObjectType.HVACGroup:
-                    controlTypes.Add(ControlType.Hvac);
+                    controlTypes.Add(ControlType.HeatingVentilationAirConditioning);
                     break;
 
                 case AssignObjectType.VolumeGroup:

@@ -56,19 +56,9 @@ namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
         /// </summary>
         ReadyForNextDeviceType,
         // members named by 007, written here; numbers not in the first commit
-        UpdateProcessCompleted,
         FirmwareUpdateFailed,
-        GetDevicesInformation,
-        UpdateOfAllLinksAreSubmitted,
-        OsAllDevicesOfThisFamilyHaveBeenUpdatedEvent,
-        CleaningFileSystem,
-        UploadingFile,
         // members named by 047, written here; numbers not in the first commit
-        Failed = 14,
-        Finished = 15,
-        FirmwareUpdateProcessCompleted = 16,
         OpeningSession = 17,
-        Starting = 18,
         UpdatingDevice = 19
     }
 

@@ -134,7 +134,6 @@ public enum ControlType
     HVACDeviceSync = 127,
     HVACSystem = 128,
     HomeControl = 130,
-    Hvac = 132,
     HybridKeypad = 133,
     HyperionState = 135,
     IRControl = 136,

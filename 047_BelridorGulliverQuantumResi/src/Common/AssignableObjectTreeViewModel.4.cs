@@ -335,7 +335,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 if (hvacScheduleStates == null)
                 {
-                    hvacScheduleStates = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Hvac, AssignmentCommandType.HVACScheduleState));
+                    hvacScheduleStates = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.HeatingVentilationAirConditioning, AssignmentCommandType.HVACScheduleState));
                 }
                 return hvacScheduleStates.AsReadOnly();
             }

@@ -58,7 +58,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
                 // An area with no zones, or with no linked HVAC zones, makes this case a no-op.
                 foreach (ZoneModelView zoneModelView in areaModelView.ZoneModelViewCollection)
                 {
-                    if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.Hvac)
+                    if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.HeatingVentilationAirConditioning)
                     {
                         // The value is read before the write so the catch block can restore it.
                         // The restore covers only the zone being written when the exception
@@ -92,7 +92,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
             case AssignmentCommandParameterType.CoolSetPoint:
                 foreach (ZoneModelView zoneModelView in areaModelView.ZoneModelViewCollection)
                 {
-                    if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.Hvac)
+                    if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.HeatingVentilationAirConditioning)
                     {
                         int oldValue = zoneModelView.AssociatedPresetAssignmentModelView.CoolSetPoint;
                         try
@@ -116,7 +116,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
             case AssignmentCommandParameterType.NegativeDelta:
                 foreach (ZoneModelView zoneModelView in areaModelView.ZoneModelViewCollection)
                 {
-                    if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.Hvac)
+                    if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.HeatingVentilationAirConditioning)
                     {
                         int oldValue = zoneModelView.AssociatedPresetAssignmentModelView.NegativeDeltaValue;
                         try
@@ -136,7 +136,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
             case AssignmentCommandParameterType.PositiveDelta:
                 foreach (ZoneModelView zoneModelView in areaModelView.ZoneModelViewCollection)
                 {
-                    if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.Hvac)
+                    if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.HeatingVentilationAirConditioning)
                     {
                         int oldValue = zoneModelView.AssociatedPresetAssignmentModelView.PositiveDeltaValue;
                         try
@@ -160,7 +160,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
                 if (value == null) return;
                 foreach (ZoneModelView zoneModelView in areaModelView.ZoneModelViewCollection)
                 {
-                    if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.Hvac)
+                    if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.HeatingVentilationAirConditioning)
                     {
                         HvacScheduleState oldScheduleValue =
                             zoneModelView.AssociatedPresetAssignmentModelView.HvacScheduleStateValue;
@@ -189,7 +189,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
                     // and throws InvalidCastException otherwise. Zones whose available set point
                     // value is None are skipped, so they keep their flag.
                     if (zoneModelView.AssociatedPresetAssignmentModelView != null &&
-                        zoneModelView.ControlType == ControlType.Hvac &&
+                        zoneModelView.ControlType == ControlType.HeatingVentilationAirConditioning &&
                         ((HVACZoneModelView)zoneModelView).AvailableSetPointValueForHVACZones !=
                         AvailableSetPointValueForHVACZones.None)
                     {
@@ -212,7 +212,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
                 foreach (ZoneModelView zoneModelView in areaModelView.ZoneModelViewCollection)
                 {
                     if (zoneModelView.AssociatedPresetAssignmentModelView != null &&
-                        zoneModelView.ControlType == ControlType.Hvac &&
+                        zoneModelView.ControlType == ControlType.HeatingVentilationAirConditioning &&
                         ((HVACZoneModelView)zoneModelView).AvailableSetPointValueForHVACZones !=
                         AvailableSetPointValueForHVACZones.None)
                     {
@@ -235,7 +235,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
                 foreach (ZoneModelView zoneModelView in areaModelView.ZoneModelViewCollection)
                 {
                     if (zoneModelView.AssociatedPresetAssignmentModelView != null &&
-                        zoneModelView.ControlType == ControlType.Hvac &&
+                        zoneModelView.ControlType == ControlType.HeatingVentilationAirConditioning &&
                         ((HVACZoneModelView)zoneModelView).AvailableSetPointValueForHVACZones !=
                         AvailableSetPointValueForHVACZones.None)
                     {
@@ -260,7 +260,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
                     // zones whose available set point value is not None, and no other set point is
                     // changed with it.
                     if (zoneModelView.AssociatedPresetAssignmentModelView != null &&
-                        zoneModelView.ControlType == ControlType.Hvac &&
+                        zoneModelView.ControlType == ControlType.HeatingVentilationAirConditioning &&
                         ((HVACZoneModelView)zoneModelView).AvailableSetPointValueForHVACZones !=
                         AvailableSetPointValueForHVACZones.None)
                     {
@@ -284,7 +284,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
                 if (value == null) return;
                 foreach (ZoneModelView zoneModelView in areaModelView.ZoneModelViewCollection)
                 {
-                    if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.Hvac)
+                    if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.HeatingVentilationAirConditioning)
                     {
                         HvacOperatingMode oldOperatingModeValue =
                             zoneModelView.AssociatedPresetAssignmentModelView.HvacOperatingModeValue;
@@ -309,7 +309,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
                 if (value == null) return;
                 foreach (ZoneModelView zoneModelView in areaModelView.ZoneModelViewCollection)
                 {
-                    if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.Hvac)
+                    if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.HeatingVentilationAirConditioning)
                     {
                         HvacFanSpeed oldHvacFanSpeedValue =
                             zoneModelView.AssociatedPresetAssignmentModelView.HvacFanSpeedValue;
@@ -442,7 +442,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
                  presetModelView.PresetAssignmentModelViewCollection)
         {
             if (presetAssignment.AssignableObjectModelView is ZoneModelView zoneModelView &&
-                zoneModelView.ControlType == ControlType.Hvac)
+                zoneModelView.ControlType == ControlType.HeatingVentilationAirConditioning)
             {
                 AreaModelView area = zoneModelView.AreaModelView;
                 // Linking the assignment here is what makes the zone eligible for the area-wide
@@ -459,7 +459,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
                     // here.
                     ParameterValueDisplayObject greenOffsetParameter =
                         AssignableObjectModelViewBase.GetDefaultListOfParameters(
-                                ControlType.Hvac, AssignmentCommandType.GreenOffset)
+                                ControlType.HeatingVentilationAirConditioning, AssignmentCommandType.GreenOffset)
                             .Single(parameter => parameter.DisplayValue == presetAssignment.GreenOffset && 
                                                  parameter.DisplayObjectCommand == presetAssignment.AssignmentCommandType);
                     area.UpdateGreenOffsetValue(greenOffsetParameter);

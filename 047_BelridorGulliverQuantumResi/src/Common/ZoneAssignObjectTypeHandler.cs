@@ -131,7 +131,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // PreValidationException, both values are put back.
                     if (value is ParameterValueDisplayObject integrationDisplayValue)
                     {
-                        listOfZoneMV.Where(zone => zone.ControlType == ControlType.Hvac || zone.ControlType == ControlType.MiscPreset).Select(zone =>
+                        listOfZoneMV.Where(zone => zone.ControlType == ControlType.HeatingVentilationAirConditioning || zone.ControlType == ControlType.MiscPreset).Select(zone =>
                         {
                             var backupLevel = zone.AssociatedPresetAssignmentModelView.Level;
                             var backupCommandType = zone.AssociatedPresetAssignmentModelView.AssignmentCommandType;

@@ -1365,8 +1365,8 @@ namespace Belridor.Gulliver.QuantumResi.FirmwareUpgrade
 
 			switch (properties.CurrentAction)
 			{
-				case FirmwareUpdateProcessAction.Starting:
-					// Starting and OpeningSession both log their message and set the bar text,
+				case FirmwareUpdateProcessAction.CompilingInformationAboutDevices:
+					// CompilingInformationAboutDevices and OpeningSession both log their message and set the bar text,
 					// with the ellipsis string appended.
 					this.UpdateFirmwareUpdateDetailsAndProgressStatus(VisualIdManager.GetManager().GetString(I18NStringKey.FirmwareUpdateStatusMessageIdentifyChangesForSelectedProductType, this.Description));
 					break;
@@ -1417,9 +1417,9 @@ namespace Belridor.Gulliver.QuantumResi.FirmwareUpgrade
 					}
 					break;
 
-				case FirmwareUpdateProcessAction.Finished:
+				case FirmwareUpdateProcessAction.FirmwareUpdateFinished:
 					// The type becomes Success. The partial message is used when the link's count
-					// is below its planned count, such as 3 of 4. Finished itself never starts the
+					// is below its planned count, such as 3 of 4. FirmwareUpdateFinished itself never starts the
 					// next device type.
 					this.CurrentDeviceFirmwareUpdateTypeModelView.UpdateFirmwareUpdateProgress();
                     if (deviceLink != null && this.CurrentDeviceFirmwareUpdateTypeModelView.NumberOfDevicesToUpdateMap.ContainsKey(deviceLink) &&
@@ -1442,8 +1442,8 @@ namespace Belridor.Gulliver.QuantumResi.FirmwareUpgrade
 						this.CurrentDeviceFirmwareUpdateTypeModelView.HardwareRevision);
 					break;
 
-				case FirmwareUpdateProcessAction.Failed:
-					// Failed is what moves the run on:
+				case FirmwareUpdateProcessAction.ReadyForNextDeviceType:
+					// ReadyForNextDeviceType (raised when a run ends) is what moves the run on:
 					// UpdateCurrentDeviceFirmwareUpdateTypeModelViewStatus starts the next type
 					// once no files are left to send.
 					this.UpdateCurrentDeviceFirmwareUpdateTypeModelViewStatus();

@@ -503,7 +503,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                                 case ControlType.Fan:
                                 case ControlType.AudioZoneVolumeControl:
                                 case ControlType.AudioZoneMuteControl:
-                                case ControlType.Hvac:
+                                case ControlType.HeatingVentilationAirConditioning:
                                 case ControlType.Audio:
                                     // All these output control types share the LightingDevice
                                     // view.

@@ -95,7 +95,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 		public override bool IsNonShadePresetAssignmentRegion => false;
 
 		/// <summary>
-		/// Shown only for Linea and SheerBandsAndBlinds, and hidden when no shade group is
+		/// Shown only for VenetianBlinds and SoftSheer, and hidden when no shade group is
 		/// selected. For example, a Roller group hides this column but shows the view privacy
 		/// column.
 		/// </summary>
@@ -107,8 +107,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 				if (SelectedShadePresetShadeGroupModelView != null)
 				{
 					ShadeType shadeType = SelectedShadePresetShadeGroupModelView.ShadeType;
-					if (shadeType == ShadeType.Linea ||
-						shadeType == ShadeType.SheerBandsAndBlinds)
+					if (shadeType == ShadeType.VenetianBlinds ||
+						shadeType == ShadeType.SoftSheer)
 					{
 						isVenetianBlindsShadeColumnHidden = false;
 					}
@@ -120,8 +120,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
 		/// <summary>
 		/// This is the one column that stays visible when no shade group is selected, because the
-		/// default is false. It is hidden for Linea, Roller, SheerBandsAndBlinds and
-		/// SizeablePleatedShade_Systra, and shown for any other type.
+		/// default is false. It is hidden for VenetianBlinds, RollerShade, SoftSheer and
+		/// SawDust, and shown for any other type.
 		/// </summary>
 		public override bool IsSettingsShadeColumnHidden
 		{
@@ -131,9 +131,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 				if (SelectedShadePresetShadeGroupModelView != null)
 				{
 					ShadeType shadeType = SelectedShadePresetShadeGroupModelView.ShadeType;
-					if (shadeType == ShadeType.Linea ||
-						(shadeType == ShadeType.RollerShade || shadeType == ShadeType.SheerBandsAndBlinds) ||
-						shadeType == ShadeType.SizeablePleatedShade_Systra
+					if (shadeType == ShadeType.VenetianBlinds ||
+						(shadeType == ShadeType.RollerShade || shadeType == ShadeType.SoftSheer) ||
+						shadeType == ShadeType.SawDust
 						)
 					{
 						isSettingsShadeColumnHidden = true;
@@ -145,7 +145,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 		}
 
 		/// <summary>
-		/// Shown only for SizeablePleatedShade_Systra groups.
+		/// Shown only for SawDust groups.
 		/// </summary>
 		public override bool IsSawDustShadeColumnHidden
 		{
@@ -158,7 +158,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 					return true;
 				}
 
-				return shadeGroupModelView.ShadeType != ShadeType.SizeablePleatedShade_Systra;
+				return shadeGroupModelView.ShadeType != ShadeType.SawDust;
 			}
 		}
 

@@ -349,7 +349,7 @@ public class QSFirmwareUpgradeViaBackgroundService
         FirmwareUpdateProcessProgressUpdateEventArgs eventArgs)
     {
         // Only the completed action is logged; every other action is ignored.
-        if (eventArgs.CurrentAction == FirmwareUpdateProcessAction.FirmwareUpdateProcessCompleted)
+        if (eventArgs.CurrentAction == FirmwareUpdateProcessAction.ReadyForNextDeviceType)
         {
             Log.LogError(
                 "Bulk QS Firmware Upgrade | Firmware update completed");
