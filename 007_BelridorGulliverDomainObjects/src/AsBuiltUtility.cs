@@ -646,7 +646,7 @@ namespace Belridor.Gulliver.DomainObjects
                 throw projectConversionResult.exception;
             }
             if (isDefaultLoader && projectConversionResult.status ==
-                ProjectConversionStatus.ErrorOpeningNewVersionProjectFile)
+                ProjectConversionStatus.CannotConvert)
             {
                 // The message comes from the localized string table, filled in with the file's
                 // newer version.

@@ -365,7 +365,7 @@ namespace Belridor.Gulliver.DomainObjects
                     Log.LogError(e);
                 }
             }
-            else if (comparisonResult == DatabaseVersionManager.VersionComparisonResult.NewerCompatible || comparisonResult == DatabaseVersionManager.VersionComparisonResult.Equal)
+            else if (comparisonResult == DatabaseVersionManager.VersionComparisonResult.GUIVersionHigher || comparisonResult == DatabaseVersionManager.VersionComparisonResult.GUIVersionSame)
             {
                 conversionSuccess = true;
                 isSameVersionDatabase = true;

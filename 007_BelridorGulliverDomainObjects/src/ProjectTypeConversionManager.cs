@@ -191,7 +191,7 @@ namespace Belridor.Gulliver.DomainObjects
             ProjectConversionResult result = ConvertProjectIfNeeded(Project.GetCurrentDBproductType(), Askuser, StartConversionProgressbar, AfterConversionComplete, openToken, confirmationForAthenaMigration);
             if (!openToken.IsCancellationRequested)
             {
-                if (result.status == ProjectConversionStatus.Success)
+                if (result.status == ProjectConversionStatus.Successful)
                 {
                     if (result.useUpdatedFilePath)
                     {
@@ -279,7 +279,7 @@ namespace Belridor.Gulliver.DomainObjects
             string newVersion;
             bool isLoadedProductDifferent;
             string projectDBVersionString = null;
-            ProjectConversionResult result = new ProjectConversionResult { status = ProjectConversionStatus.Success };
+            ProjectConversionResult result = new ProjectConversionResult { status = ProjectConversionStatus.Successful };
             // Floors for the early refusals: Quantum products below 1.30.19 are refused outright,
             // and any product below 1.42.14 is refused as an invalid version.
             Belridor.Gulliver.Infrastructure.DatabaseFramework.DatabaseVersion minDbVersionInQuantum = new Belridor.Gulliver.Infrastructure.DatabaseFramework.DatabaseVersion(1, 30, 19);
@@ -336,22 +336,22 @@ namespace Belridor.Gulliver.DomainObjects
                 switch (result1)
                 {
                     // Refused as an invalid project, with no conversion.
-                    case DatabaseVersionManager.VersionComparisonResult.ProjectVersionIsInvalid:
+                    case DatabaseVersionManager.VersionComparisonResult.Unknown:
                         result.errorMessage = languageManager.GetString(I18NStringKey.GulliverInvalidProject);
                         result.status = ProjectConversionStatus.Failed;
                         break;
                     // Refused with a request to upgrade the software, quoting the running assembly
                     // version.
-                    case DatabaseVersionManager.VersionComparisonResult.ProjectVersionShouldBeUpgraded:
+                    case DatabaseVersionManager.VersionComparisonResult.GUIVersionHigher:
                         string assemblyVersion = GulliverCoreConfiguration.Instance.GetApplicationAssemblyVersion();
                         result.errorMessage = languageManager.GetString(I18NStringKey.GulliverSoftwareVersionNotSupported, assemblyVersion);
-                        result.status = ProjectConversionStatus.UpgradeGULLIVERNeeded;
+                        result.status = ProjectConversionStatus.CannotConvert;
                         break;
                     // For ProductType.Gulliver, these two cases convert without asking, and the
                     // version strings are cleared first, so oldVersion and newVersion come back
                     // null. For other product types nothing happens and Success is returned.
-                    case DatabaseVersionManager.VersionComparisonResult.ProjectVersionIsVeryOldWhichIsAutoConvertible:
-                    case DatabaseVersionManager.VersionComparisonResult.ProjectVersionIsSame:
+                    case DatabaseVersionManager.VersionComparisonResult.GUIVersionLower:
+                    case DatabaseVersionManager.VersionComparisonResult.GUIVersionSame:
                         if (productType == ProductType.Gulliver)
                         {
                             projectDBVersionString = null;
@@ -362,14 +362,14 @@ namespace Belridor.Gulliver.DomainObjects
                             result.useUpdatedFilePath = true;
                         }
                         break;
-                    case DatabaseVersionManager.VersionComparisonResult.ProjectVersionIsOldButPossibleToConvert:
+                    case DatabaseVersionManager.VersionComparisonResult.DatabaseVersionLower:
                         // When the loaded product is the same as the configured one, an older
                         // project is refused with an upgrade message instead of being converted.
                         if (!isLoadedProductDifferent)
                         {
                             string swVersion = GulliverCoreConfiguration.Instance.GetApplicationAssemblyVersion();
                             result.errorMessage = languageManager.GetString(I18NStringKey.GulliverSoftwareVersionNotSupported, swVersion);
-                            result.status = ProjectConversionStatus.UpgradeGULLIVERNeeded;
+                            result.status = ProjectConversionStatus.CannotConvert;
                             break;
                         }
                         //Check if there is a minimum athena software version support for user upgrading the project software
@@ -409,7 +409,7 @@ namespace Belridor.Gulliver.DomainObjects
                                 // conversion that the migration callback confirmed.
                                 if (needToShowPhoenixConversionPopup == true)
                                 {
-                                    if (result.status == ProjectConversionStatus.Success)
+                                    if (result.status == ProjectConversionStatus.Successful)
                                     {
                                         // Necessary For Cloud sync Operation. Project GUID is generated Everytime the project is converted from old to new version
                                         Log.LogInformation("Gulliver to Hydra Database conversion | Resetting Project GUID after conversion.");
@@ -428,7 +428,7 @@ namespace Belridor.Gulliver.DomainObjects
                             }
                         }
                         break;
-                    case DatabaseVersionManager.VersionComparisonResult.ProjectVersionIsNewButPossibleToConvert:
+                    case DatabaseVersionManager.VersionComparisonResult.DatabaseVersionHigher:
                         // Handled only when the loaded product is a Quantum product or productType
                         // is Gulliver; otherwise this case leaves the Success result untouched.
                         if (DatabaseVersionManager.LoadedProductType.IsQuantumProduct() || productType == ProductType.Gulliver)
@@ -439,7 +439,7 @@ namespace Belridor.Gulliver.DomainObjects
                                 // version placed first and the project version second in the
                                 // message.
                                 result.errorMessage = languageManager.GetString(I18NStringKey.ProjectDatabaseNewerThanSoftware, newVersion, projectDBVersionString);
-                                result.status = ProjectConversionStatus.UpgradeGULLIVERNeeded;
+                                result.status = ProjectConversionStatus.CannotConvert;
                             }
                             else if (Askuser == null || Askuser(languageManager.GetString(I18NStringKey.GulliverProjectConversionConfirmation, projectDBVersionString, newVersion)))
                             {
@@ -464,7 +464,7 @@ namespace Belridor.Gulliver.DomainObjects
                         if (DatabaseVersionManager.LoadedProductType.IsQuantumProduct())
                         {
                             result.errorMessage = languageManager.GetString(I18NStringKey.ProjectDatabaseNewerThanSoftware, newVersion, projectDBVersionString);
-                            result.status = ProjectConversionStatus.UpgradeGULLIVERNeeded;
+                            result.status = ProjectConversionStatus.CannotConvert;
                         }
                         break;
                 }
@@ -509,7 +509,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // The token is passed to the converter; any exception it throws becomes a failed
                 // result in the catches below, except the two that are rethrown.
                 ConversionManager.ConvertProjectDatabase(convertToken);
-                result.status = ProjectConversionStatus.Success;
+                result.status = ProjectConversionStatus.Successful;
 
                 Log.LogInformation(
                     "Conversion performed from DB version {OldDbVersion} to {NewDbVersion} and from GUI version {OldGuiVersion} to {NewGuiVersion}",

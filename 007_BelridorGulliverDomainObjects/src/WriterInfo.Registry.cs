@@ -3,7 +3,9 @@
  * WriterInfo's static constructor calls, registers each object type whose domain class writes itself. The
  * entries were generated from the classes' WriteProperties (with the base classes, the write methods they call
  * and the property objects they hand the writer to): the object types that CacheLoader loads, with the class
- * that writes them, and the other classes that write themselves under an ObjectType of their own. Each class's
+ * that writes them, and the other classes that write themselves under an ObjectType of their own, except the types
+ * that a reader hands CacheLoader (the open's load list, the rules' and conversions' loads) and its switch has no
+ * case for: CacheLoader returns at once for a type with no row and throws for one it cannot load. Each class's
  * item names its stored procedures in the form the code calls (ins_, del_, upd_, sel_...All; a class that
  * writes several object types passes the type to its select-all procedure), and maps each property, under the
  * name the class writes it, to the parameter of that name; the other types of a class, and the derived types
@@ -120,7 +122,6 @@ namespace Belridor.Gulliver.DomainObjects
             AddWriterInfoItem(ObjectType.Dimmer, ObjectType.PowerSupply);
             AddWriterInfoItem(ObjectType.Dimmer, ObjectType.IPInterface);
             AddWriterInfoItem(ObjectType.Dimmer, ObjectType.Router);
-            AddWriterInfoItem(ObjectType.Dimmer, ObjectType.ControlStationDevice);
             AddWriterInfoItem(ObjectType.Dimmer, ObjectType.DMXControlStationDevice);
             AddWriterInfoItem(ObjectType.Dimmer, ObjectType.LoadControlStationDevice);
             Properties(AddWriterInfoItem(ObjectType.Fixture, "ins_Fixture", "del_Fixture", "upd_Fixture", "sel_FixtureAll", true),
@@ -219,7 +220,6 @@ namespace Belridor.Gulliver.DomainObjects
             AddWriterInfoItem(ObjectType.Zone, ObjectType.DeprecatedFixtureProgramming);
             AddWriterInfoItem(ObjectType.Zone, ObjectType.DeprecatedZoneProgramming);
             AddWriterInfoItem(ObjectType.Zone, ObjectType.EmitterZone);
-            AddWriterInfoItem(ObjectType.Zone, ObjectType.ChromaZone);
             AddWriterInfoItem(ObjectType.Zone, ObjectType.ChromaLamp);
             AddWriterInfoItem(ObjectType.Zone, ObjectType.DeviceZone);
             Properties(AddWriterInfoItem(ObjectType.Sensor, "ins_Sensor", "del_Sensor", "upd_Sensor", "sel_SensorAll", true),
@@ -1344,53 +1344,10 @@ namespace Belridor.Gulliver.DomainObjects
                 "DatabaseRevision", "DelayTime", "DesignRevision", "ExecutionType", "Id", "Notes", "ObjectType",
                 "ParentId", "ParentType", "PresetId", "SortOrder", "TemplateID", "TemplateInstanceNumber",
                 "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
-            Properties(AddWriterInfoItem(ObjectType.ContactClosureInputSensorConnection, "ins_ContactClosureInputSensorConnection", "del_ContactClosureInputSensorConnection", "upd_ContactClosureInputSensorConnection", "sel_ContactClosureInputSensorConnectionAll", true),
-                "AssignedSensorType", "CommunicationsMasterDeviceID", "ComponentNumber",
-                "ComponentNumberInCommunicationsMaster", "ContactClosureInputNormalState", "DatabaseRevision",
-                "DesignRevision", "FixtureLightFeedbackSetting", "Id", "IsCalibrated", "lighting_preset_type",
-                "LightingControlType", "LightingPresetID", "LightingPresetIDForProcessor", "ModelInfoID", "Name",
-                "ObjectType", "OccupancySensorTimeoutInTensOfSeconds", "ParentId", "ParentType",
-                "ProcessorSensorConnectionNumber", "ProgrammingModelID", "ReportingRateInSeconds",
-                "ScalingFactorValue", "SensorConnectionNumber", "shade_group1_preset_type", "shade_group2_preset_type",
-                "ShadeGroupOneControlType", "ShadeGroupOnePresetID", "ShadeGroupOnePresetIDForProcessor",
-                "ShadeGroupTwoControlType", "ShadeGroupTwoPresetID", "ShadeGroupTwoPresetIDForProcessor", "SortOrder",
-                "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.ContactClosureInputSensorConnection, ObjectType.RFOccupancyVacancySensorConnection);
             Properties(AddWriterInfoItem(ObjectType.ConversionStage, "ins_ConversionStage", "del_ConversionStage", "upd_ConversionStage", "sel_ConversionStageAll"),
                 "Argument", "Command", "Id", "Name", "ObjectType", "ParentID", "ParentType", "Sequence_Number",
                 "SortOrder", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID",
                 "WhereUsedId");
-            Properties(AddWriterInfoItem(ObjectType.DMXChannelZoneControlUI, "ins_DMXChannelZoneControlUI", "del_DMXChannelZoneControlUI", "upd_DMXChannelZoneControlUI", "sel_DMXChannelZoneControlUIAll"),
-                "AssignedZoneID", "AssociatedSwitchLegControllerID", "CommunicationsMasterDeviceID", "ComponentNumber",
-                "ComponentNumberInCommunicationsMaster", "ControlNumber", "ControlNumberForProcessor",
-                "DatabaseRevision", "DesignRevision", "DMXChannelNumber", "DoubleTapFadeTimeOrRateValue",
-                "DoubleTapFadeType", "Id", "IsRemoteZone", "IsRemoteZone_Processor", "IsSpare",
-                "LocalButtonDoubleTapPresetLevel", "LocalButtonPresetLevel", "LocalButtonPresetLevel_Processor",
-                "LongFadeToOffPrefadeTime", "LongFadeToOffTimeOrRateValue", "LongFadeToOffType", "Name", "ObjectType",
-                "ParentId", "ParentType", "PressFadeOffTimeOrRateValue", "PressFadeOffType",
-                "PressFadeOnTimeOrRateValue", "PressFadeOnType", "RaiseLowerRate", "SaveAlways",
-                "SeeTempModeLedIntensityType", "SliderLowEndType", "SortOrder", "TemperatureLedIntensityType",
-                "TemperatureUnitType", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID",
-                "WhereUsedId", "Xid", "ZoneOffIndicatorIntensity", "ZoneOnIndicatorIntensity");
-            Properties(AddWriterInfoItem(ObjectType.DaliEmergencySwitchLegController, "ins_DaliEmergencySwitchLegController", "del_DaliEmergencySwitchLegController", "upd_DaliEmergencySwitchLegController", "sel_DaliEmergencySwitchLegControllerAll"),
-                "AccessoryControlType", "AssignedSwitchLegID", "CommunicationsMasterDeviceID", "ComponentNumber",
-                "ComponentNumberInCommunicationsMaster", "DaliEmergencyTestGroupId", "DatabaseRevision",
-                "DesignRevision", "DimmingCurveType", "DurationalTestInterval", "FunctionalTestInterval", "Id",
-                "IsInvalidLoadInterfaceSolution", "IsSpare", "Name", "NeedsTransfer", "ObjectType", "OutputNumber",
-                "ParentId", "ParentType", "PowerBoosterChainCount", "PowerBoosterModelInfoId", "ProlongTime",
-                "RaiseLowerConfiguration", "SortOrder", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID",
-                "TemplateUsedID", "WhereUsedId", "Xid");
-            Properties(AddWriterInfoItem(ObjectType.DaylightingSensorConnection, "ins_DaylightingSensorConnection", "del_DaylightingSensorConnection", "upd_DaylightingSensorConnection", "sel_DaylightingSensorConnectionAll"),
-                "AssignedSensorType", "CommunicationsMasterDeviceID", "ComponentNumber",
-                "ComponentNumberInCommunicationsMaster", "ContactClosureInputNormalState", "DatabaseRevision",
-                "DesignRevision", "FixtureLightFeedbackSetting", "Id", "IsCalibrated", "lighting_preset_type",
-                "LightingControlType", "LightingPresetID", "LightingPresetIDForProcessor", "ModelInfoID", "Name",
-                "ObjectType", "OccupancySensorTimeoutInTensOfSeconds", "ParentId", "ParentType",
-                "ProcessorSensorConnectionNumber", "ProgrammingModelID", "ReportingRateInSeconds",
-                "ScalingFactorValue", "SensorConnectionNumber", "shade_group1_preset_type", "shade_group2_preset_type",
-                "ShadeGroupOneControlType", "ShadeGroupOnePresetID", "ShadeGroupOnePresetIDForProcessor",
-                "ShadeGroupTwoControlType", "ShadeGroupTwoPresetID", "ShadeGroupTwoPresetIDForProcessor", "SortOrder",
-                "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
             Properties(AddWriterInfoItem(ObjectType.DelayAction, "ins_DelayAction", "del_DelayAction", "upd_DelayAction", "sel_DelayActionAll"),
                 "DatabaseRevision", "DelayTime", "DesignRevision", "ExecutionType", "Id", "Notes", "ObjectType",
                 "ParentId", "ParentType", "PresetId", "SortOrder", "TemplateID", "TemplateInstanceNumber",
@@ -1401,13 +1358,12 @@ namespace Belridor.Gulliver.DomainObjects
                 "NightEndsOffset", "NightEndsTimeOfDay", "NightlightOperation", "NightlightSetLevelType", "ObjectType",
                 "ParentId", "ParentType", "SortOrder", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID",
                 "TemplateUsedID", "WhereUsedId");
-            Properties(AddWriterInfoItem(ObjectType.NightLightMode, "ins_DomainNightLightMode", "del_DomainNightLightMode", "upd_DomainNightLightMode", "sel_DomainNightLightModeAll", true),
+            Properties(AddWriterInfoItem(ObjectType.DomainNightLightMode, "ins_DomainNightLightMode", "del_DomainNightLightMode", "upd_DomainNightLightMode", "sel_DomainNightLightModeAll", true),
                 "AssignmentCommandParameter", "DatabaseRevision", "DefaultLevel", "DesignRevision",
                 "EmergencySetLevelType", "Id", "ModeType", "Name", "NightBeginsOffset", "NightBeginsTimeOfDay",
                 "NightEndsOffset", "NightEndsTimeOfDay", "NightlightOperation", "NightlightSetLevelType", "ObjectType",
                 "ParentId", "ParentType", "SortOrder", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID",
                 "TemplateUsedID", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.NightLightMode, ObjectType.DomainNightLightMode);
             Properties(AddWriterInfoItem(ObjectType.DualActionProgrammingModel, "ins_DualActionProgrammingModel", "del_DualActionProgrammingModel", "upd_DualActionProgrammingModel", "sel_DualActionProgrammingModelAll", true),
                 "AllowDoubleTap", "CanNotBeRaiseLowered", "DatabaseRevision", "DeleteDescendants", "DesignRevision",
                 "Direction", "DoubleTapPresetId", "DoubleTapPresetIdForProcessor",
@@ -1462,12 +1418,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "WindowCount_PROCESSOR", "WindowHeight", "WindowHeight_PROCESSOR", "WindowWidth",
                 "WindowWidth_PROCESSOR", "Xid");
             AddWriterInfoItem(ObjectType.EcosystemEmbeddedFixture, ObjectType.FIXTURE_EMBEDDED);
-            Properties(AddWriterInfoItem(ObjectType.EmergencyMode, "ins_EmergencyMode", "del_EmergencyMode", "upd_EmergencyMode", "sel_EmergencyModeAll"),
-                "AssignmentCommandParameter", "AssignmentCommandParameter1", "AssignmentCommandParameter2",
-                "AssignmentCommandParameter3", "AssignmentCommandParameter4", "AssignmentCommandParameterType",
-                "AssignmentParameterData", "DatabaseRevision", "DesignRevision", "Id", "ModeType", "Name",
-                "ObjectType", "ParentId", "SetNightLightsToSameAsEmergencyLights", "SortOrder", "TemplateID",
-                "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
             Properties(AddWriterInfoItem(ObjectType.ExecutionAction, "ins_ExecutionAction", "del_ExecutionAction", "upd_ExecutionAction", "sel_ExecutionActionAll"),
                 "DatabaseRevision", "DelayTime", "DesignRevision", "ExecutionType", "Id", "Notes", "ObjectType",
                 "ParentId", "ParentType", "PresetId", "SortOrder", "TemplateID", "TemplateInstanceNumber",
@@ -1521,34 +1471,11 @@ namespace Belridor.Gulliver.DomainObjects
                 "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "UniqueID", "UniqueID_PROCESSOR",
                 "WhereUsedId", "Xid", "ZoneColorInfo", "ZoneConfiguration", "ZoneDescription", "ZoneLayer",
                 "ZoneMasterId", "ZoneNumber", "ZoneType");
-            Properties(AddWriterInfoItem(ObjectType.HeatingVentilationAirConditioningZoneControlUI, "ins_HeatingVentilationAirConditioningZoneControlUI", "del_HeatingVentilationAirConditioningZoneControlUI", "upd_HeatingVentilationAirConditioningZoneControlUI", "sel_HeatingVentilationAirConditioningZoneControlUIAll"),
-                "AssignedZoneID", "AssociatedSwitchLegControllerID", "CommunicationsMasterDeviceID", "ComponentNumber",
-                "ComponentNumberInCommunicationsMaster", "ControlNumber", "ControlNumberForProcessor",
-                "DatabaseRevision", "DesignRevision", "DMXChannelNumber", "DoubleTapFadeTimeOrRateValue",
-                "DoubleTapFadeType", "Id", "IsRemoteZone", "IsRemoteZone_Processor", "IsSpare",
-                "LocalButtonDoubleTapPresetLevel", "LocalButtonPresetLevel", "LocalButtonPresetLevel_Processor",
-                "LongFadeToOffPrefadeTime", "LongFadeToOffTimeOrRateValue", "LongFadeToOffType", "Name", "ObjectType",
-                "ParentId", "ParentType", "PressFadeOffTimeOrRateValue", "PressFadeOffType",
-                "PressFadeOnTimeOrRateValue", "PressFadeOnType", "RaiseLowerRate", "SaveAlways",
-                "SeeTempModeLedIntensityType", "SliderLowEndType", "SortOrder", "TemperatureLedIntensityType",
-                "TemperatureUnitType", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID",
-                "WhereUsedId", "Xid", "ZoneOffIndicatorIntensity", "ZoneOnIndicatorIntensity");
             Properties(AddWriterInfoItem(ObjectType.HierarchyNode, "ins_HierarchyNode", "del_HierarchyNode", "upd_HierarchyNode", "sel_HierarchyNodeAll"),
                 "AssociationId", "Id", "ImageHeight", "ImageLeft", "ImageTop", "ImageWidth", "Index",
                 "IsBackgroundConfigurationMode", "IsImageAssociated", "MeasurementLength", "MeasurementUnits", "Name",
                 "NodePageType", "PageHeight", "PageWidth", "ShapeId", "TemplateID", "TemplateInstanceNumber",
                 "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
-            Properties(AddWriterInfoItem(ObjectType.HumiditySensorConnection, "ins_HumiditySensorConnection", "del_HumiditySensorConnection", "upd_HumiditySensorConnection", "sel_HumiditySensorConnectionAll"),
-                "AssignedSensorType", "CommunicationsMasterDeviceID", "ComponentNumber",
-                "ComponentNumberInCommunicationsMaster", "ContactClosureInputNormalState", "DatabaseRevision",
-                "DesignRevision", "FixtureLightFeedbackSetting", "Id", "IsCalibrated", "lighting_preset_type",
-                "LightingControlType", "LightingPresetID", "LightingPresetIDForProcessor", "ModelInfoID", "Name",
-                "ObjectType", "OccupancySensorTimeoutInTensOfSeconds", "ParentId", "ParentType",
-                "ProcessorSensorConnectionNumber", "ProgrammingModelID", "ReportingRateInSeconds",
-                "ScalingFactorValue", "SensorConnectionNumber", "shade_group1_preset_type", "shade_group2_preset_type",
-                "ShadeGroupOneControlType", "ShadeGroupOnePresetID", "ShadeGroupOnePresetIDForProcessor",
-                "ShadeGroupTwoControlType", "ShadeGroupTwoPresetID", "ShadeGroupTwoPresetIDForProcessor", "SortOrder",
-                "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
             Properties(AddWriterInfoItem(ObjectType.HyperionHoldVisorOverrideSettings, "ins_HyperionHoldVisorOverrideSettings", "del_HyperionHoldVisorOverrideSettings", "upd_HyperionHoldVisorOverrideSettings", "sel_HyperionHoldVisorOverrideSettingsAll", true),
                 "DatabaseRevision", "DesignRevision", "Hysteresis", "Id", "LightLevelThreshold",
                 "LightLevelThreshold_PROCESSOR", "Name", "NeedsTransfer", "ObjectType", "ParentID", "ParentObjectType",
@@ -1563,17 +1490,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "SunriseDarkRampStart", "SunsetDarkLowAngleCutOff", "SunsetDarkRampEnd", "SunsetDarkRampStart",
                 "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "TimeUntilOverride",
                 "VisorPosition", "VisorPositionForProcessor", "WhereUsedId");
-            Properties(AddWriterInfoItem(ObjectType.InfraredSensorConnection, "ins_InfraredSensorConnection", "del_InfraredSensorConnection", "upd_InfraredSensorConnection", "sel_InfraredSensorConnectionAll"),
-                "AssignedSensorType", "CommunicationsMasterDeviceID", "ComponentNumber",
-                "ComponentNumberInCommunicationsMaster", "ContactClosureInputNormalState", "DatabaseRevision",
-                "DesignRevision", "FixtureLightFeedbackSetting", "Id", "IsCalibrated", "lighting_preset_type",
-                "LightingControlType", "LightingPresetID", "LightingPresetIDForProcessor", "ModelInfoID", "Name",
-                "ObjectType", "OccupancySensorTimeoutInTensOfSeconds", "ParentId", "ParentType",
-                "ProcessorSensorConnectionNumber", "ProgrammingModelID", "ReportingRateInSeconds",
-                "ScalingFactorValue", "SensorConnectionNumber", "shade_group1_preset_type", "shade_group2_preset_type",
-                "ShadeGroupOneControlType", "ShadeGroupOnePresetID", "ShadeGroupOnePresetIDForProcessor",
-                "ShadeGroupTwoControlType", "ShadeGroupTwoPresetID", "ShadeGroupTwoPresetIDForProcessor", "SortOrder",
-                "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
             Properties(AddWriterInfoItem(ObjectType.IntegrationCommandPropertyDefinition, "ins_IntegrationCommandPropertyDefinition", "del_IntegrationCommandPropertyDefinition", "upd_IntegrationCommandPropertyDefinition", "sel_IntegrationCommandPropertyDefinitionAll"),
                 "Id", "ObjectType", "ParentID", "ParentType", "PropertyName", "PropertyNumber", "PropertySize",
                 "RefStringConversionObjectId", "SortOrder", "TemplateID", "TemplateInstanceNumber",
@@ -1733,7 +1649,7 @@ namespace Belridor.Gulliver.DomainObjects
                 "ReleasePresetId", "SortOrder", "StopQedShadesIfMoving", "TemplateID", "TemplateInstanceNumber",
                 "TemplateReferenceID", "TemplateUsedID", "ThreeWayToggle", "UseReverseLedLogic", "VariableId",
                 "WhereUsedId", "Xid");
-            Properties(AddWriterInfoItem(ObjectType.OccVacSensorConnection, "ins_OccVacSensorConnection", "del_OccVacSensorConnection", "upd_OccVacSensorConnection", "sel_OccVacSensorConnectionAll", true),
+            Properties(AddWriterInfoItem(ObjectType.OccupancyVacancySensorConnection, "ins_OccVacSensorConnection", "del_OccVacSensorConnection", "upd_OccVacSensorConnection", "sel_OccVacSensorConnectionAll", true),
                 "AssignedSensorType", "CommunicationsMasterDeviceID", "ComponentNumber",
                 "ComponentNumberInCommunicationsMaster", "ContactClosureInputNormalState", "DatabaseRevision",
                 "DesignRevision", "FixtureLightFeedbackSetting", "Id", "IsCalibrated", "lighting_preset_type",
@@ -1744,7 +1660,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "ShadeGroupOneControlType", "ShadeGroupOnePresetID", "ShadeGroupOnePresetIDForProcessor",
                 "ShadeGroupTwoControlType", "ShadeGroupTwoPresetID", "ShadeGroupTwoPresetIDForProcessor", "SortOrder",
                 "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.OccVacSensorConnection, ObjectType.OccupancyVacancySensorConnection);
             Properties(AddWriterInfoItem(ObjectType.PegasusLink, "ins_PegasusLink", "del_PegasusLink", "upd_PegasusLink", "sel_PegasusLinkAll"),
                 "AssociatedAreaID", "Channel", "DatabaseRevision", "DesignRevision", "ExtendedPanId", "Guid", "Id",
                 "LDKID", "LDKNetworlorneRenKey", "LinkInfoID", "MaximumDeviceNumber", "MaxNumberOfDevicesOnLink",
@@ -1774,45 +1689,10 @@ namespace Belridor.Gulliver.DomainObjects
                 "ShadeGroupOneControlType", "ShadeGroupOnePresetID", "ShadeGroupOnePresetIDForProcessor",
                 "ShadeGroupTwoControlType", "ShadeGroupTwoPresetID", "ShadeGroupTwoPresetIDForProcessor", "SortOrder",
                 "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.PicoSensorConnection, ObjectType.PhidgetSensorConnection);
             Properties(AddWriterInfoItem(ObjectType.PowerSupplyTLink, "ins_PowerSupplyTLink", "del_PowerSupplyTLink", "upd_PowerSupplyTLink", "sel_PowerSupplyTLinkAll"),
                 "DatabaseRevision", "DesignRevision", "Id", "Name", "ObjectType", "ParentId", "ParentType",
                 "PowerSpplyOutputId", "SortOrder", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID",
                 "TemplateUsedID", "WhereUsedId");
-            Properties(AddWriterInfoItem(ObjectType.QSTemperatureSensorConnection, "ins_QSTemperatureSensorConnection", "del_QSTemperatureSensorConnection", "upd_QSTemperatureSensorConnection", "sel_QSTemperatureSensorConnectionAll"),
-                "AssignedSensorType", "CommunicationsMasterDeviceID", "ComponentNumber",
-                "ComponentNumberInCommunicationsMaster", "ContactClosureInputNormalState", "DatabaseRevision",
-                "DesignRevision", "FixtureLightFeedbackSetting", "Id", "IsCalibrated", "lighting_preset_type",
-                "LightingControlType", "LightingPresetID", "LightingPresetIDForProcessor", "ModelInfoID", "Name",
-                "ObjectType", "OccupancySensorTimeoutInTensOfSeconds", "ParentId", "ParentType",
-                "ProcessorSensorConnectionNumber", "ProgrammingModelID", "ReportingRateInSeconds",
-                "ScalingFactorValue", "SensorConnectionNumber", "shade_group1_preset_type", "shade_group2_preset_type",
-                "ShadeGroupOneControlType", "ShadeGroupOnePresetID", "ShadeGroupOnePresetIDForProcessor",
-                "ShadeGroupTwoControlType", "ShadeGroupTwoPresetID", "ShadeGroupTwoPresetIDForProcessor", "SortOrder",
-                "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
-            Properties(AddWriterInfoItem(ObjectType.RFDaylightingSensorConnection, "ins_RFDaylightingSensorConnection", "del_RFDaylightingSensorConnection", "upd_RFDaylightingSensorConnection", "sel_RFDaylightingSensorConnectionAll", true),
-                "AssignedSensorType", "CommunicationsMasterDeviceID", "ComponentNumber",
-                "ComponentNumberInCommunicationsMaster", "ContactClosureInputNormalState", "DatabaseRevision",
-                "DesignRevision", "FixtureLightFeedbackSetting", "Id", "IsCalibrated", "lighting_preset_type",
-                "LightingControlType", "LightingPresetID", "LightingPresetIDForProcessor", "ModelInfoID", "Name",
-                "ObjectType", "OccupancySensorTimeoutInTensOfSeconds", "ParentId", "ParentType",
-                "ProcessorSensorConnectionNumber", "ProgrammingModelID", "ReportingRateInSeconds",
-                "ScalingFactorValue", "SensorConnectionNumber", "shade_group1_preset_type", "shade_group2_preset_type",
-                "ShadeGroupOneControlType", "ShadeGroupOnePresetID", "ShadeGroupOnePresetIDForProcessor",
-                "ShadeGroupTwoControlType", "ShadeGroupTwoPresetID", "ShadeGroupTwoPresetIDForProcessor", "SortOrder",
-                "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.RFDaylightingSensorConnection, ObjectType.RFShadowSensorConnection);
-            Properties(AddWriterInfoItem(ObjectType.RFTemperatureSensorConnection, "ins_RFTemperatureSensorConnection", "del_RFTemperatureSensorConnection", "upd_RFTemperatureSensorConnection", "sel_RFTemperatureSensorConnectionAll"),
-                "AssignedSensorType", "CommunicationsMasterDeviceID", "ComponentNumber",
-                "ComponentNumberInCommunicationsMaster", "ContactClosureInputNormalState", "DatabaseRevision",
-                "DesignRevision", "FixtureLightFeedbackSetting", "Id", "IsCalibrated", "lighting_preset_type",
-                "LightingControlType", "LightingPresetID", "LightingPresetIDForProcessor", "ModelInfoID", "Name",
-                "ObjectType", "OccupancySensorTimeoutInTensOfSeconds", "ParentId", "ParentType",
-                "ProcessorSensorConnectionNumber", "ProgrammingModelID", "ReportingRateInSeconds",
-                "ScalingFactorValue", "SensorConnectionNumber", "shade_group1_preset_type", "shade_group2_preset_type",
-                "ShadeGroupOneControlType", "ShadeGroupOnePresetID", "ShadeGroupOnePresetIDForProcessor",
-                "ShadeGroupTwoControlType", "ShadeGroupTwoPresetID", "ShadeGroupTwoPresetIDForProcessor", "SortOrder",
-                "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
             Properties(AddWriterInfoItem(ObjectType.RaiseLowerProjectPreference, "ins_RaiseLowerProjectPreference", "del_RaiseLowerProjectPreference", "upd_RaiseLowerProjectPreference", "sel_RaiseLowerProjectPreferenceAll"),
                 "Id", "LowerLevel", "ObjectType", "ParentID", "ParentType", "RaiseLevel", "RaiseLowerDirection",
                 "SortOrder", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID",
@@ -1966,16 +1846,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "ReleasePresetId", "ReleasePresetIdForProcessor", "SortOrder", "StopQedShadesIfMoving", "TemplateID",
                 "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "ThreeWayToggle",
                 "UseReverseLedLogic", "VariableId", "WhereUsedId", "Xid");
-            Properties(AddWriterInfoItem(ObjectType.SingleActionProgrammingModel, "ins_SingleActionProgrammingModel", "del_SingleActionProgrammingModel", "upd_SingleActionProgrammingModel", "sel_SingleActionProgrammingModelAll", true),
-                "AllowDoubleTap", "CanNotBeRaiseLowered", "DatabaseRevision", "DeleteDescendants", "DesignRevision",
-                "Direction", "DoubleTapPresetId", "DoubleTapPresetIdForProcessor", "HeldButtonAction", "HoldPresetId",
-                "HoldPresetIdForProcessor", "HoldTime", "Id", "LedLogic", "LedLogicForProcessor",
-                "LightingControlType", "LightingControlType_Processor", "MasterProcessorId", "Name", "NeedsTransfer",
-                "Notes", "ObjectType", "OffPresetID", "OnPresetID", "ParentId", "ParentType", "PresetId",
-                "PresetIdForProcessor", "PressPresetId", "ReferencePresetIDForLed",
-                "ReferencePresetIDForLedToProcessor", "ReleasePresetId", "SortOrder", "StopQedShadesIfMoving",
-                "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "ThreeWayToggle",
-                "UseReverseLedLogic", "VariableId", "WhereUsedId", "Xid");
             Properties(AddWriterInfoItem(ObjectType.SingleSceneRaiseLowerProgrammingModel, "ins_SingleSceneRaiseLowerProgrammingModel", "del_SingleSceneRaiseLowerProgrammingModel", "upd_SingleSceneRaiseLowerProgrammingModel", "sel_SingleSceneRaiseLowerProgrammingModelAll"),
                 "AllowDoubleTap", "CanNotBeRaiseLowered", "DatabaseRevision", "DeleteDescendants", "DesignRevision",
                 "Direction", "DoubleTapPresetId", "HeldButtonAction", "HoldPresetId", "HoldTime", "Id", "LedLogic",
@@ -2014,18 +1884,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "SubSystemPrivateKeyV2", "SystemID", "TcpAddress", "TcpPort", "TcpPrivateIPOnly", "TemplateID",
                 "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "UniqueLocalIPv6NetworkAddress",
                 "UseLensMaskingKit", "UseRecessedMountingBracket", "UseTcpConnection", "WhereUsedId", "Xid");
-            Properties(AddWriterInfoItem(ObjectType.SliderZoneControlUI, "ins_SliderZoneControlUI", "del_SliderZoneControlUI", "upd_SliderZoneControlUI", "sel_SliderZoneControlUIAll"),
-                "AssignedZoneID", "AssociatedSwitchLegControllerID", "CommunicationsMasterDeviceID", "ComponentNumber",
-                "ComponentNumberInCommunicationsMaster", "ControlNumber", "ControlNumberForProcessor",
-                "DatabaseRevision", "DesignRevision", "DMXChannelNumber", "DoubleTapFadeTimeOrRateValue",
-                "DoubleTapFadeType", "Id", "IsRemoteZone", "IsRemoteZone_Processor", "IsSpare",
-                "LocalButtonDoubleTapPresetLevel", "LocalButtonPresetLevel", "LocalButtonPresetLevel_Processor",
-                "LongFadeToOffPrefadeTime", "LongFadeToOffTimeOrRateValue", "LongFadeToOffType", "Name", "ObjectType",
-                "ParentId", "ParentType", "PressFadeOffTimeOrRateValue", "PressFadeOffType",
-                "PressFadeOnTimeOrRateValue", "PressFadeOnType", "RaiseLowerRate", "SaveAlways",
-                "SeeTempModeLedIntensityType", "SliderLowEndType", "SortOrder", "TemperatureLedIntensityType",
-                "TemperatureUnitType", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID",
-                "WhereUsedId", "Xid", "ZoneOffIndicatorIntensity", "ZoneOnIndicatorIntensity");
             Properties(AddWriterInfoItem(ObjectType.TextShape, "ins_TextShape", "del_TextShape", "upd_TextShape", "sel_TextShapeAll", true),
                 "DatabaseRevision", "DesignRevision", "Id", "Name", "ObjectType", "ParentId", "ParentType",
                 "SortOrder", "WhereUsedId");

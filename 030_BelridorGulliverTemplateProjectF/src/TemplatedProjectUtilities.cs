@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
                 projectConversionResult = ProjectTypeConversionManager.ConvertProjectIfNeeded();
                 // Any status other than Success counts as a failure and is logged with
                 // its error message.
-                success = projectConversionResult.status == ProjectConversionStatus.Success;
+                success = projectConversionResult.status == ProjectConversionStatus.Successful;
                 if(!success)
                 {
                     Log.LogInformation("myRoomXC | Failed to convert the database: {ProjectPath} conversion status: {ConversionStatus} Error Message:{ErrorMessage}",
@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
             {
                 // Reached only in test mode, where the result is marked successful without
                 // touching the database.
-                projectConversionResult.status = ProjectConversionStatus.Success;
+                projectConversionResult.status = ProjectConversionStatus.Successful;
             }
 
             return projectConversionResult;

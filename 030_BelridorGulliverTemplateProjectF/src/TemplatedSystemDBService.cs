@@ -286,7 +286,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
             var result = convertProjectDatabase(filePath);
 
 
-            if (result.status == ProjectConversionStatus.Success)
+            if (result.status == ProjectConversionStatus.Successful)
             {
                 isSuccess = SetTemplatedSystem(templatedSystemDTO);
             }

@@ -222,7 +222,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
             else
             {
                 (var result, var error) = TemplatedProjectUtilities.AttachAndConvertProjectDatabase(updateRecord.TemplatedSystemRecord.TemplateFilePath);
-                if (result != ProjectConversionStatus.Success)
+                if (result != ProjectConversionStatus.Successful)
                 {
                     Log.LogError("myRoomXC | Failed to attach or convert templated file: {TemplateFilePath} with error: {ErrorMessage}", updateRecord.TemplatedSystemRecord.TemplateFilePath, error);
                     errorMessage = error;
@@ -503,7 +503,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
         // ShowInformationPopupForLiveEditProjects, so it outlives this call.
         var cacheInstance = Singleton<TemplatedProjectLiveEditData>.Instance;
         (var result, var error) = TemplatedProjectUtilities.AttachAndConvertProjectDatabase(templateFilePath);
-        if (result != ProjectConversionStatus.Success)
+        if (result != ProjectConversionStatus.Successful)
         {
             Log.LogError("myRoomXC | Edit Live | Failed to attach/convert template file: {TemplateFilePath} with error: {ErrorMessage}", templateFilePath, error);
             ShowErrorMessageAndRaiseEventToRefreshPlaces(error);
@@ -776,7 +776,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
     private void DeactivateDeletedProcessors(IEnumerable<InstanceDataImportResult> deletedActivatedProcessorsImportResult, TemplatedSystemUpdateRecord updateRecord, Dictionary<ObjectType, IList<InstanceData>> exportedData)
     {
         (var result, var error) = TemplatedProjectUtilities.AttachAndConvertProjectDatabase(updateRecord.SystemFilePath);
-        if (result != ProjectConversionStatus.Success)
+        if (result != ProjectConversionStatus.Successful)
         {
             Log.LogError("myRoomXC | Update Room | Unable to attach room DB while Deactivating deleted Processor.");
             return;

@@ -567,7 +567,7 @@ namespace Belridor.Gulliver.QuantumResi
                 throw new Exception(projectConversionResult.errorMessage);
             }
 
-            if (projectConversionResult.status == ProjectConversionStatus.DatabaseVersionNewerThanApplication)
+            if (projectConversionResult.status == ProjectConversionStatus.CannotConvert)
             {
                 // A database newer than the application is reported with its own localized
                 // message.

@@ -114,18 +114,8 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
 
             // The results that ConversionManager (052) names.
             DatabaseEarly = 9,
-            DatabaseConvertible = 10,
-            DatabaseHigher = 11,
             Error = 12,
-            // members named by 007, written here; numbers not in the first commit
-            Equal = 13,
-            NewerCompatible = 14,
-            ProjectVersionIsInvalid = 15,
-            ProjectVersionShouldBeUpgraded = 16,
-            ProjectVersionIsVeryOldWhichIsAutoConvertible = 17,
-            ProjectVersionIsSame = 18,
-            ProjectVersionIsOldButPossibleToConvert = 19,
-            ProjectVersionIsNewButPossibleToConvert = 20,
+            // member named by 007, written here; numbers not in the first commit
             ProjectVersionIsVeryNewWhichIsNotConvertible = 21
         }
 

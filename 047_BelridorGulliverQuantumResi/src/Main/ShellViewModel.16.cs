@@ -463,9 +463,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 return null;
             }
 
-            // Any result other than Equal makes the project unrecoverable, whether the database is
+            // Any result other than GUIVersionSame makes the project unrecoverable, whether the database is
             // older or newer than the software. The out values are used only in the log message.
-            if (ConversionManager.IsProjectConversionNecessary(out string databaseVersion, out string softwareVersion, out bool isForwardMigration, filePath) != DatabaseVersionManager.VersionComparisonResult.Equal)
+            if (ConversionManager.IsProjectConversionNecessary(out string databaseVersion, out string softwareVersion, out bool isForwardMigration, filePath) != DatabaseVersionManager.VersionComparisonResult.GUIVersionSame)
             {
                 Log.LogWarning("Project recovery | Leftover project database {FilePath} has version {DatabaseVersion} but software version is {SoftwareVersion}; it cannot be recovered and will be discarded.", filePath, databaseVersion, softwareVersion);
                 return ProjectRecoveryState.CannotBeRecovered;

@@ -351,17 +351,37 @@ namespace Belridor.Gulliver.QuantumResi.Main
             }
         }
         /// <summary>
-        /// Loads the chosen project file (written from its callers; the first commit lacks it): the
-        /// load gets a new abort source, which AbortProjectLoad cancels, then 007's
-        /// ProjectTypeConversionManager.OpenFile imports the file and hands it to ProceedWithOpen
-        /// (conversion and the post-open chain); a failed import or an aborted load closes the
-        /// project without asking to save.
+        /// Loads the chosen project file (written from its callers; the first commit lacks it). An RA2
+        /// file the user may not upgrade stops here (HandleRA2Upgarde). The load gets a new abort
+        /// source, which AbortProjectLoad cancels, and the open-project progress bar, whose close
+        /// command aborts it; then 007's ProjectTypeConversionManager.OpenFile imports the file and
+        /// hands it to CheckAndProceed, whose converter runs ProceedWithOpen (conversion and the
+        /// post-open chain); a failed import or an aborted load closes the project without asking to
+        /// save. An open that succeeded then handles legacy panels and Pegasus links without a
+        /// channel; the progress bars go and the loading flag clears.
         /// </summary>
         private void OpenFileSelected(string fileName, OpenProjectEventArgs openProjectEventArgs)
         {
+            if (!HandleRA2Upgarde(openProjectEventArgs.FilePath))
+            {
+                return;
+            }
             abortLoadTokenSource = new CancellationTokenSource();
-            Belridor.Gulliver.DomainObjects.ProjectTypeConversionManager.OpenFile(openProjectEventArgs.FilePath, fileName, openProjectEventArgs.OpenAsNewProject,
-                ProceedWithOpen, CloseProject, abortLoadTokenSource.Token, ShowBelridorConnectMigrationConfirmationView);
+            IsProjectLoading = true;
+            RunOnUIThread(ShowOpenProjectProgressBar);
+            ProjectLevelConverter.OpenSteps = ProceedWithOpen;
+            ProjectConversionResult result = Belridor.Gulliver.DomainObjects.ProjectTypeConversionManager.OpenFile(openProjectEventArgs.FilePath, fileName, openProjectEventArgs.OpenAsNewProject,
+                CheckAndProceed, CloseProject, abortLoadTokenSource.Token, ShowBelridorConnectMigrationConfirmationView);
+            if (!result.status.IsProjectOpenNotSucceed() && ProjectExists && !abortLoadTokenSource.IsCancellationRequested)
+            {
+                RunOnUIThread(() =>
+                {
+                    HandleLegacyPanels();
+                    NotifyPegasusLinksWithoutChannel();
+                });
+            }
+            RunOnUIThread(() => DisposeProjectProgressBars(null));
+            IsProjectLoading = false;
         }
 
         /// <summary>

@@ -350,7 +350,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         private ProjectConversionResult ProceedWithOpen(string filePath, string fileName, bool openAsNew, CancellationToken openToken)
         {
             // Checks the floor plan, then converts the file, then applies guards that close the
-            // project and return OpenCanceled: a database product the user may not open, server
+            // project and return Failed: a database product the user may not open, server
             // mode with its feature turned off, a project moved to server mode, or a country and
             // voltage mismatch. Last come the post-open handlers and the UI reload. The token is
             // checked between stages; a cancel closes the project but leaves the status the
@@ -383,13 +383,13 @@ namespace Belridor.Gulliver.QuantumResi.Main
             // The product type is checked only when the original path is kept, the open did not
             // fail and a database of a known product is open (the first commit compared the product type
             // with a database kind, Official, that no enum holds). A product the user may not open turns the
-            // result into OpenCanceled instead of throwing.
+            // result into Failed instead of throwing.
             if (!result.useUpdatedFilePath &&
                 !result.status.IsProjectOpenFailed() &&
                 ProjectModelView.OpenedProjectDBType != ProductType.Unknown &&
                 !CanOpenDB(Project.GetCurrentDBproductType()))
             {
-                result.status = ProjectConversionStatus.OpenCanceled;
+                result.status = ProjectConversionStatus.Failed;
             }
 
             bool isOpenSuccessful = true;
@@ -483,7 +483,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                         {
                             MessageDialogService.ShowError(languageManager.GetString(I18NStringKey.ServerModeFeatureErrorMessage));
                             CloseProject(checkIfNeedToSave: false);
-                            result.status = ProjectConversionStatus.OpenCanceled;
+                            result.status = ProjectConversionStatus.Failed;
                             return result;
                         }
 
@@ -500,7 +500,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                                 CustomDialogIcons.Alert) != DualStateDialogResult.Button2)
                         {
                             CloseProject(checkIfNeedToSave: false);
-                            result.status = ProjectConversionStatus.OpenCanceled;
+                            result.status = ProjectConversionStatus.Failed;
                             return result;
                         }
 
@@ -524,7 +524,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                         {
                             MessageDialogService.ShowError(countryCompatibilityResult);
                             CloseProject(checkIfNeedToSave: false);
-                            result.status = ProjectConversionStatus.OpenCanceled;
+                            result.status = ProjectConversionStatus.Failed;
 
                             return result;
                         }

@@ -46,13 +46,7 @@ namespace Belridor.Gulliver.Infrastructure
         /// </summary>
         Successful = 3,
         CannotConvert,
-        // members named by 007, written here; numbers not in the first commit
-        ErrorOpeningNewVersionProjectFile = 5,
-        Success = 6,
-        UpgradeGULLIVERNeeded = 8,
-        // members named by 047, written here; numbers not in the first commit
-        DatabaseVersionNewerThanApplication = 9,
-        Error = 10,
-        OpenCanceled = 11
+        // member named by 047, written here; numbers not in the first commit
+        Error = 10
     }
 }
