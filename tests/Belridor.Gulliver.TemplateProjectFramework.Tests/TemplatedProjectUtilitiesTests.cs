@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework.Tests
                 // TemplatedSystemUIService takes the result apart this way and goes on only on Success.
                 var (result, error) = TemplatedProjectUtilities.AttachAndConvertProjectDatabase("template.db");
 
-                Assert.Equal(ProjectConversionStatus.Success, result);
+                Assert.Equal(ProjectConversionStatus.Successful, result);
                 Assert.Null(error);
             }
             finally
