@@ -23,10 +23,8 @@ public class ConversionManagerTests
     public void Products_without_GUI_version_comparison_turn_convertible_results_into_an_error()
     {
         Assert.Equal(Result.Error, ConversionManager.GUIVersionComparisonNotSupported(Result.DatabaseEarly));
-        Assert.Equal(Result.Error, ConversionManager.GUIVersionComparisonNotSupported(Result.DatabaseVersionLower));
-        Assert.Equal(Result.Error, ConversionManager.GUIVersionComparisonNotSupported(Result.DatabaseVersionHigher));
-        // a match of the database versions passes whatever the GUI versions say
-        Assert.Equal(Result.GUIVersionSame, ConversionManager.GUIVersionComparisonNotSupported(Result.GUIVersionSame));
-        Assert.Equal(Result.GUIVersionLower, ConversionManager.GUIVersionComparisonNotSupported(Result.GUIVersionLower));
+        Assert.Equal(Result.Error, ConversionManager.GUIVersionComparisonNotSupported(Result.DatabaseConvertible));
+        Assert.Equal(Result.Error, ConversionManager.GUIVersionComparisonNotSupported(Result.DatabaseHigher));
+        Assert.Equal(Result.DatabaseVersionSame, ConversionManager.GUIVersionComparisonNotSupported(Result.DatabaseVersionSame));
     }
 }

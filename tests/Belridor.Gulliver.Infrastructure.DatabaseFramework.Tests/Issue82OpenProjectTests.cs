@@ -38,5 +38,10 @@ public class Issue82OpenProjectTests
         Assert.Equal((Result.GUIVersionLower, true), converter.Read(Version(140, 13, 3), software));
         // no version in the file: an invalid project
         Assert.Equal(Result.Unknown, converter.Read(ApplicationVersion.InvalidApplicationVersion, software).Item1);
+
+        // The products whose comparison is restricted (MyRoom, the Gulliver product: 007's older and newer cases name
+        // them) still get the older and newer readings.
+        Assert.Equal(Result.DatabaseVersionLower, ConversionManager.GUIVersionComparisonNotSupported(Result.DatabaseVersionLower));
+        Assert.Equal(Result.DatabaseVersionHigher, ConversionManager.GUIVersionComparisonNotSupported(Result.DatabaseVersionHigher));
     }
 }

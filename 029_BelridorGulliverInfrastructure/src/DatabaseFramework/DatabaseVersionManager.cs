@@ -114,6 +114,8 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
 
             // The results that ConversionManager (052) names.
             DatabaseEarly = 9,
+            DatabaseConvertible = 10,
+            DatabaseHigher = 11,
             Error = 12,
             // member named by 007, written here; numbers not in the first commit
             ProjectVersionIsVeryNewWhichIsNotConvertible = 21

@@ -208,10 +208,10 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
         public static DatabaseVersionManager.VersionComparisonResult GUIVersionComparisonNotSupported(
             DatabaseVersionManager.VersionComparisonResult versionResult)
         {
-            // For example, DatabaseVersionLower becomes Error, so the caller is offered no
+            // For example, DatabaseConvertible becomes Error, so the caller is offered no
             // conversion; any other value is returned unchanged.
-            if ((versionResult == DatabaseVersionManager.VersionComparisonResult.DatabaseEarly) || (versionResult == DatabaseVersionManager.VersionComparisonResult.DatabaseVersionLower) 
-                || (versionResult == DatabaseVersionManager.VersionComparisonResult.DatabaseVersionHigher))
+            if ((versionResult == DatabaseVersionManager.VersionComparisonResult.DatabaseEarly) || (versionResult == DatabaseVersionManager.VersionComparisonResult.DatabaseConvertible) 
+                || (versionResult == DatabaseVersionManager.VersionComparisonResult.DatabaseHigher))
             {
                 versionResult = DatabaseVersionManager.VersionComparisonResult.Error;
             }
