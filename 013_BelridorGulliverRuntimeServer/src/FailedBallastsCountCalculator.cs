@@ -71,9 +71,9 @@ namespace Belridor.Gulliver.RuntimeServer
         /// <returns>The value of the given monitor identifier</returns>
         private uint? GetValue(MonitorIdentifier monitorId)
         {
-            // A monitor whose calculator type is not RGBPercentageCalculator is counted as a
+            // A monitor whose calculator type is not FailedBallastsCount is counted as a
             // single item, and only that type is summed over its children.
-            if (monitorId.MonitorValueCalculatorType != MonitorValueCalculatorType.RGBPercentageCalculator)
+            if (monitorId.MonitorValueCalculatorType != MonitorValueCalculatorType.FailedBallastsCount)
             {
                 // Values that Aggregator produces for this monitor are collected so they are
                 // returned together with the counts.

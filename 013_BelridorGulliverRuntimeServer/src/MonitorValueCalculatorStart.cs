@@ -62,10 +62,10 @@ namespace Belridor.Gulliver.RuntimeServer
         /// </summary>
         private int GetDeviceFailureState(MonitorIdentifier monitorId)
         {
-            // A DeviceResponseStateLedDriveHuge composite is treated like a leaf. Its own cached
+            // A DeviceStateForConnectedDevices composite is treated like a leaf. Its own cached
             // response state is read instead of its children, so the count is only as current as
             // that cached state.
-            if (monitorId is LeafMonitorIdentifier || (monitorId as CompositeMonitorIdentifier).MonitorValueCalculatorType == MonitorValueCalculatorType.DeviceResponseStateLedDriveHuge)
+            if (monitorId is LeafMonitorIdentifier || (monitorId as CompositeMonitorIdentifier).MonitorValueCalculatorType == MonitorValueCalculatorType.DeviceStateForConnectedDevices)
             {
                 MonitorValue lastValue = MonitorCache.Instance.GetLastUpdatedValue(monitorId);
                 // A monitor with no cached reading yet counts as responding (0).
@@ -213,7 +213,7 @@ namespace Belridor.Gulliver.RuntimeServer
             {
                 // the first node in unknown or not-responding state decides the overall state.
                 // if all nodes are responding, or there are no nodes, the state is responding.
-                if ((monitorId as CompositeMonitorIdentifier).MonitorValueCalculatorType == MonitorValueCalculatorType.DeviceResponseStateLedDriveHuge)
+                if ((monitorId as CompositeMonitorIdentifier).MonitorValueCalculatorType == MonitorValueCalculatorType.DeviceStateForConnectedDevices)
                 {
                     if (state == (byte)DeviceResponseStateEnum.Unknown)
                     {

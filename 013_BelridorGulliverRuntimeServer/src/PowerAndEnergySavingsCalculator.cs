@@ -75,17 +75,17 @@ namespace Belridor.Gulliver.RuntimeServer
                         RuntimePropertyNumberEnum propertyNumber =
                             (RuntimePropertyNumberEnum)(monitorId as WildcardMonitorIdentifier).PropertyNumber;
                         // For the four numeric properties, children 10, null and 5 give 15. For
-                        // ENERGY_SAVINGS_DATA_BY_STRATEGY the maps are joined with the map's +
+                        // EnergySavingsByStrategy the maps are joined with the map's +
                         // operator. For any other property number the first non-null child stands.
                         switch (propertyNumber)
                         {
-                            case RuntimePropertyNumberEnum.KILOWATTHOUR_SAVED:
-                            case RuntimePropertyNumberEnum.KILOWATTHOUR_SAVED_PERCENTAGE:
-                            case RuntimePropertyNumberEnum.POWER_REDUCED_AS_PERCENTAGE_OF_MAX:
-                            case RuntimePropertyNumberEnum.TIME_AVERAGE_LIGHT_LEVEL:
+                            case RuntimePropertyNumberEnum.MaxPower:
+                            case RuntimePropertyNumberEnum.AreaPower:
+                            case RuntimePropertyNumberEnum.MaxDimmableLoad:
+                            case RuntimePropertyNumberEnum.HVACPower:
                                 value = Convert.ToUInt32(value) + Convert.ToUInt32(child);
                                 break;
-                            case RuntimePropertyNumberEnum.ENERGY_SAVINGS_DATA_BY_STRATEGY:
+                            case RuntimePropertyNumberEnum.EnergySavingsByStrategy:
                                 value = (EnergySavingsByStrategyMap)value 
                                     + (EnergySavingsByStrategyMap)child;
                                 break;

@@ -239,7 +239,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             loadStateLevel = new MonitorableRuntimeProperty<LightLevelInfo>(true, "LightLevel", RuntimePropertyNumberEnum.LightLevel, this);
             currentVibrancy = new MonitorableRuntimeProperty<byte?>(true, "CurrentVibrancy", RuntimePropertyNumberEnum.CurrentVibrancy, this);
             currentCCT = new MonitorableRuntimeProperty<ushort?>(true, "CurrentCCT", RuntimePropertyNumberEnum.CurrentCCT, this);
-            areaPower = new MonitorableRuntimeProperty<uint?>(false, "Power", RuntimePropertyNumberEnum.Power, this);
+            areaPower = new MonitorableRuntimeProperty<uint?>(false, "Power", RuntimePropertyNumberEnum.AreaPower, this);
             areaMaxPower = new MonitorableRuntimeProperty<uint?>(false, "MaxPower", RuntimePropertyNumberEnum.MaxPower, this);
             hvacPower = new MonitorableRuntimeProperty<uint?>(false, "HVACPower", RuntimePropertyNumberEnum.HVACPower, this);
             maxDimmableLoad = new MonitorableRuntimeProperty<uint?>(false, "MaxDimmableLoad", RuntimePropertyNumberEnum.MaxDimmableLoad, this);
@@ -266,13 +266,13 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             // LightLevel.
             isOn = new MonitorableRuntimeProperty<bool>(false, "IsOn", RuntimePropertyNumberEnum.IsOn, this);
             areaLightingState = new MonitorableRuntimeProperty<bool>(true, "AreaLightingState", RuntimePropertyNumberEnum.AreaLightingState, this);            
-            numberOfLampsFailed = new MonitorableRuntimeProperty<ushort?>(false, "NumberOfLampsFailed", RuntimePropertyNumberEnum.NumberOfLampsFailed, this);
+            numberOfLampsFailed = new MonitorableRuntimeProperty<ushort?>(false, "NumberOfLampsFailed", RuntimePropertyNumberEnum.AreaNumberOfLampsFailed, this);
             // The PropertyNameInDO names differ here: goal shed amount binds to GoalLoadShedAmount
             // and allowed binds to LoadShedAllowed, which matches the names passed to
             // area.SetProperty in their setters.
             goalLoadShedAmount = new ControllableMonitorableRuntimeProperty<byte>(true, "GoalLoadShedAmount", ConfigurationPropertyNumberEnum.GoalLoadShedAmount, this, ActivityType.SetLoadSheddingLevel) { PropertyNameInDO = "GoalLoadShedAmount" };
             loadSheddingAllowed = new ControllableMonitorableRuntimeProperty<byte>("LoadSheddingAllowed", ConfigurationPropertyNumberEnum.LoadShedAllowed, this) { PropertyNameInDO = "LoadShedAllowed" };
-            nonLoadSheddingPower = new MonitorableRuntimeProperty<uint?>(false, "NonLoadSheddingPower", RuntimePropertyNumberEnum.NonLoadSheddingPower, this);
+            nonLoadSheddingPower = new MonitorableRuntimeProperty<uint?>(false, "NonLoadSheddingPower", RuntimePropertyNumberEnum.AreaNonLoadSheddingPower, this);
 
 			// The getter goes through OccupancyGroup, which throws for a leaf area with no
 			// assigned occupancy group. Building a runtime object for such an area therefore fails
@@ -503,7 +503,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         /// For a leaf area the total is built from its own PowerAndEnergySavingsData; for a
         /// non-leaf area it is the sum over child areas.
         /// </summary>
-        [MonitorableRuntimePropertyAttribute("Power", true, RuntimePropertyNumberEnum.Power, "Area.*.PowerAndEnergySavingsData")]
+        [MonitorableRuntimePropertyAttribute("Power", true, RuntimePropertyNumberEnum.AreaPower, "Area.*.PowerAndEnergySavingsData")]
         public uint? Power
         {
             get
@@ -1005,7 +1005,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             }
         }
 
-        [MonitorableRuntimePropertyAttribute("NumberOfLampsFailed", true, RuntimePropertyNumberEnum.NumberOfLampsFailed, "SwitchLegController.*.LightLevel")]
+        [MonitorableRuntimePropertyAttribute("NumberOfLampsFailed", true, RuntimePropertyNumberEnum.AreaNumberOfLampsFailed, "SwitchLegController.*.LightLevel")]
         public ushort? NumberOfLampsFailed
         {
             get
@@ -1182,7 +1182,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     throw new BelridorException(BelridorGulliverGufiI18NStringKeys.DomainObjectIsNotLeaf, "LoadSheddingAllowed");
             }
         }
-        [MonitorableRuntimePropertyAttribute("NonLoadSheddingPower", true, RuntimePropertyNumberEnum.NonLoadSheddingPower, "SwitchLegController.*.LightLevel")]
+        [MonitorableRuntimePropertyAttribute("NonLoadSheddingPower", true, RuntimePropertyNumberEnum.AreaNonLoadSheddingPower, "SwitchLegController.*.LightLevel")]
         public uint? NonLoadSheddingPower
         {
             get
@@ -1819,7 +1819,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     case RuntimePropertyNumberEnum.AreaLightingState:
                         areaLightingState.UpdateValueByServer(Convert.ToBoolean(value.ParameterValue));
                         break;
-                    case RuntimePropertyNumberEnum.NumberOfLampsFailed:
+                    case RuntimePropertyNumberEnum.AreaNumberOfLampsFailed:
                         // Null stays null. Other values go through Convert.ToUInt16, which accepts
                         // any numeric type that fits the range.
                         ushort? lampsFailed = null;
@@ -1829,7 +1829,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         }
                         numberOfLampsFailed.UpdateValueByServer(lampsFailed);
                         break;
-                    case RuntimePropertyNumberEnum.Power:
+                    case RuntimePropertyNumberEnum.AreaPower:
                         uint? powerValue = null;
                         if (value.ParameterValue != null)
                         {
@@ -1868,7 +1868,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     case RuntimePropertyNumberEnum.EnergySavingsByStrategy:
                         energySavingsByStrategy.UpdateValueByServer((EnergySavingsByStrategyMap)value.ParameterValue);
                         break;
-                    case RuntimePropertyNumberEnum.NonLoadSheddingPower:
+                    case RuntimePropertyNumberEnum.AreaNonLoadSheddingPower:
                         uint? nonLoadSheddingPowerValue = null;
                         if (value.ParameterValue != null)
                         {
@@ -2221,15 +2221,15 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         return isOn.PropertyName;
                     case RuntimePropertyNumberEnum.AreaLightingState:
                         return areaLightingState.PropertyName;
-                    case RuntimePropertyNumberEnum.NumberOfLampsFailed:
+                    case RuntimePropertyNumberEnum.AreaNumberOfLampsFailed:
                         return numberOfLampsFailed.PropertyName;
                     case RuntimePropertyNumberEnum.SelectedScene:
                         return selectedScene.PropertyName;
 					case RuntimePropertyNumberEnum.CurrentLoadShedAmount:
 						return currentLoadShedAmount.PropertyName;
-                    case RuntimePropertyNumberEnum.NonLoadSheddingPower:
+                    case RuntimePropertyNumberEnum.AreaNonLoadSheddingPower:
 						return nonLoadSheddingPower.PropertyName;
-					case RuntimePropertyNumberEnum.Power:
+					case RuntimePropertyNumberEnum.AreaPower:
 						return areaPower.PropertyName;
                     case RuntimePropertyNumberEnum.MaxPower:
 						return areaMaxPower.PropertyName;
@@ -2628,7 +2628,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 // Power sums over the tree. A leaf contributes its own PowerAndEnergySavingsData
                 // and a non-leaf adds its children's composites.
                 case "Power":
-                    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.Power, true, MonitorValueCalculatorType.PowerAndEnergySavingsAggregation);
+                    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.AreaPower, true, MonitorValueCalculatorType.PowerAndEnergySavingsAggregation);
                     // The leaf uses area.Id with ObjectType.Area, which for this class names the
                     // same area as ObjectId.
                     if (area.IsLeaf)
@@ -2760,7 +2760,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     // Lamp failures use the LampFailure calculator over child areas and the
                     // LampFailCount of this area's switch leg controllers.
                     case "NumberOfLampsFailed":
-                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.NumberOfLampsFailed, true, MonitorValueCalculatorType.LampFailure);
+                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.AreaNumberOfLampsFailed, true, MonitorValueCalculatorType.LampFailure);
                         foreach (Area childArea in area.GetAreas())
                         {
                             cmi.AddChild(((AreaRuntimeDomainObject)childArea.RuntimeDomainObject).PrepareCompositeMonitorIdentifier(propertyName));
@@ -2875,7 +2875,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 				    // CurrentLoadShedAmount with its switch leg levels, or the children's
 				    // composites for a non-leaf area.
 				    case "NonLoadSheddingPower":
-                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.NonLoadSheddingPower, true, MonitorValueCalculatorType.NonLoadSheddingPower);
+                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.AreaNonLoadSheddingPower, true, MonitorValueCalculatorType.NonLoadSheddingPower);
                         if (area.IsLeaf)
                         {
                             // The shed amount is added first, before any switch leg level.
@@ -3232,7 +3232,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 					AddProcessorPanelChildCompositeMoniter(cmi, propertyName);
 					return cmi;
                 case "ResponseReceivedForAllConnectedDevicesWithoutBallasts":
-					cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType,(ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevicesWithoutBallasts, true, MonitorValueCalculatorType.DeviceState);
+					cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType,(ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevicesWithoutBallasts, true, MonitorValueCalculatorType.DeviceStateForConnectedDevices);
 					AddProcessorPanelChildCompositeMoniter(cmi, propertyName);
 					return cmi;
                 case "ResponseReceivedForAllConnectedBallasts":

@@ -1095,8 +1095,8 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         #region IHasCompositeMonitorableRuntimeProperty Members
         /// <summary>
         /// Builds the monitor tree for a named property of this device, or returns null when the
-        /// name or the type has no case. Connected-device flags combine as DeviceStateForConnectedDevices
-        /// (DeviceState without ballasts), and the ballast flag as DeviceStateForConnectedBallasts.
+        /// name or the type has no case. Connected-device flags combine as DeviceState (any responding
+        /// device answers for the device), and the ballast flag as DeviceStateForConnectedBallasts.
         /// Device failure counts use DeviceFailure, and CompositeResponseRecieved is a DeviceState
         /// over one leaf for this device's own response. Children for linked devices come from
         /// AddChildCompositeMoniterForEnclosureDevice, which calls back into this method on their
@@ -1113,20 +1113,20 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 case "ResponseRecievedForAllConnectedDevices":
                     switch (EnclosureDeviceType)
                     {
-                        // All three type groups build the same DeviceStateForConnectedDevices node. They differ only in how
+                        // All three type groups build the same DeviceState node. They differ only in how
                         // AddChildCompositeMoniterForEnclosureDevice finds the children for each
                         // type.
                         case EnclosureDeviceType.RA3SeetouchKeypad:
                         case EnclosureDeviceType.PCBOpenAddressableDS:
                         case EnclosureDeviceType.PCBOpenAddressableRasta:
-                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.DeviceStateForConnectedDevices);
+                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.DeviceState);
                             this.AddChildCompositeMoniterForEnclosureDevice(compositeMonitorIdentifier, propertyName);
                             break;
 
                         case EnclosureDeviceType.PCBOpenAddressableRF:
                         case EnclosureDeviceType.SDDaliAstroEcoSystemBallast:
                         case EnclosureDeviceType.QsmDaliSdModule:
-                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.DeviceStateForConnectedDevices);
+                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.DeviceState);
                             this.AddChildCompositeMoniterForEnclosureDevice(compositeMonitorIdentifier, propertyName);
                             break;
 
@@ -1135,7 +1135,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         case EnclosureDeviceType.NUIRemoteExtender:
                         case EnclosureDeviceType.QsWizardStation:
                         case EnclosureDeviceType.Illum8:
-                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.DeviceStateForConnectedDevices);
+                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.DeviceState);
                             this.AddChildCompositeMoniterForEnclosureDevice(compositeMonitorIdentifier, propertyName);
                             break;
                     }
@@ -1165,7 +1165,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         case EnclosureDeviceType.PCBOpenAddressableRasta:
                         case EnclosureDeviceType.SDDaliAstroEcoSystemBallast:
                         case EnclosureDeviceType.QsmDaliSdModule:
-                            // Uses DeviceStateForConnectedBallasts where the connected-devices trees use DeviceStateForConnectedDevices. For
+                            // Uses DeviceStateForConnectedBallasts where the connected-devices trees use DeviceState. For
                             // NUIMasterStation and NUIRemoteExtender, the children are switch-leg
                             // and emitter leaves plus the response of the communications master.
                             compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedballasts, true, MonitorValueCalculatorType.DeviceStateForConnectedBallasts);

@@ -199,7 +199,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     this.AddProcessorChildCompositeMoniter(cmi, propertyName);
                     break;
                 case "ResponseReceivedForAllConnectedDevicesWithoutBallasts":
-                    cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevicesWithoutBallasts, true, MonitorValueCalculatorType.DeviceState);
+                    cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevicesWithoutBallasts, true, MonitorValueCalculatorType.DeviceStateForConnectedDevices);
                     this.AddProcessorChildCompositeMoniter(cmi, propertyName);
                     break;
 

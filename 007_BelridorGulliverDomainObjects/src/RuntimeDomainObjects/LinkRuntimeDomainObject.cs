@@ -463,7 +463,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         ObjectType,
                         (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevicesWithoutBallasts,
                         true,
-                        MonitorValueCalculatorType.DeviceState);
+                        MonitorValueCalculatorType.DeviceStateForConnectedDevices);
 
                     var assignedLinkNodes = link.GetAssignedLinkNodes();
 

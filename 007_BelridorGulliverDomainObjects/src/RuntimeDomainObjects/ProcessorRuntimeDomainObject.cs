@@ -367,7 +367,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     AddLinkNodeChildCompositeMoniter(propertyName, cmi);
                     break;
                 case RunTimeDoPropertyName.ResponseReceivedForAllConnectedDevicesWithoutBallasts:
-                    cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevicesWithoutBallasts, true, MonitorValueCalculatorType.DeviceState);
+                    cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevicesWithoutBallasts, true, MonitorValueCalculatorType.DeviceStateForConnectedDevices);
                     AddLinkNodeChildCompositeMoniter(propertyName, cmi);
                     break;
                 case RunTimeDoPropertyName.ResponseReceivedForAllConnectedBallasts:

@@ -64,8 +64,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         /// <summary>
         /// A kind appended after this member takes 45 and leaves every existing number unchanged.
         /// </summary>
-        SpaceUtilizationCalculatorForViveRootArea,
-        DeviceResponseStateLedDriveHuge,
-        RGBPercentageCalculator,
+        SpaceUtilizationCalculatorForViveRootArea
     }
 }
