@@ -322,14 +322,14 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// Loads preferences category - CCO Maintained Lighting 
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_CCO_MAINTAINED_LIGHTING)]
-			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.CCOMaintainedLighting)]
+			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.CcoMaintainedLighting)]
 			public static readonly PreferenceGroupType CCOMaintainedLighting = new PreferenceGroupType(preferenceCode: 25);
 
 			/// <summary>
 			/// Loads preferences category - CCO Pulsed 
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_CCO_PULSED)]
-			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.CCOPulsed)]
+			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.CcoPulsed)]
 			public static readonly PreferenceGroupType CCOPulsed = new PreferenceGroupType(preferenceCode: 26);
 
 			/// <summary>
@@ -664,7 +664,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_HOMEWORKS_DIGITAL)]
 			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks)]
-			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.HomeworksDigital)]
+			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.HomeWorksDigital)]
 			public static readonly PreferenceGroupType HomeWorksDigital = new PreferenceGroupType(preferenceCode: 74);
 
 			/// <summary>

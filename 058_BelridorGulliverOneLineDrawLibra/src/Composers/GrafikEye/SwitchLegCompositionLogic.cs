@@ -129,7 +129,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
                 // sets the component name for rendering label based on Load Type
                 switch (oneLineSwitchLeg.LoadType)
                 {
-                    case LoadType.TypeIncHal:
+                    case LoadType.Incandescent:
                         componentName = IncHal;
                         break;
 
@@ -140,59 +140,59 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
                         componentName = Fan;
                         break;
 
-                    case LoadType.TypeFLD:
+                    case LoadType.FluorescentDimmingBallast:
                         componentName = FluorescentDimmingBallast;
                         break;
 
-                    case LoadType.TypeNCC:
+                    case LoadType.NeonColdCathode:
                         componentName = NeonColdCathode;
                         break;
 
-                    case LoadType.TypeND:
+                    case LoadType.NonDimmed:
                         componentName = NonDimmed;
                         break;
 
-                    case LoadType.TypeELV:
+                    case LoadType.ElectronicLowVoltage:
                         componentName = ElectronicLowVoltage;
                         break;
 
-                    case LoadType.TypeMLV:
+                    case LoadType.MagneticLowVoltage:
                         componentName = MagneticLowVoltage;
                         break;
 
-                    case LoadType.TypeTWire:
+                    case LoadType.TuWireFluorescent:
                         componentName = TuWireFluorescent;
                         break;
 
-                    case LoadType.TypeFLD010:
+                    case LoadType.FluorescentDimmingZeroToTenVolt:
                         componentName = Fluorescent010;
                         break;
 
-                    case LoadType.TypeFLDPWM:
+                    case LoadType.PulseWidthModulated:
                         componentName = FLDPWM;
                         break;
 
-                    case LoadType.TypeFldDali:
+                    case LoadType.DaliFluorescent:
                         componentName = DaliFloursent;
                         break;
 
-                    case LoadType.TypeIncHalND:
+                    case LoadType.IncandescentHalogenNonDim:
                         componentName = NonDimmedIncHal;
                         break;
 
-                    case LoadType.TypeFND:
+                    case LoadType.NonDimmedFluorescent:
                         componentName = NonDimmedFluorescent;
                         break;
 
-                    case LoadType.TypeNCCND:
+                    case LoadType.NonDimmedNeonColdCathode:
                         componentName = NonDimmedNeonColdCathode;
                         break;
 
-                    case LoadType.TypeELVND:
+                    case LoadType.NonDimmedElectronicLowVoltage:
                         componentName = NonDimmedElectronicLowVoltage;
                         break;
 
-                    case LoadType.TypeMLVND:
+                    case LoadType.NonDimmedMagneticLowVoltage:
                         componentName = NonDimmedMagneticLowVoltage;
                         break;
 
@@ -200,7 +200,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
                         componentName = Ecosystem;
                         break;
 
-                    case LoadType.TypeFLDECOSYS:
+                    case LoadType.EcoSystemFluorescent:
                         componentName = Ecosystem;
                         break;
 
@@ -208,11 +208,11 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
                         componentName = FLD100V;
                         break;
 
-                    case LoadType.TypeECO010:
+                    case LoadType.Eco10:
                         componentName = Eco10;
                         break;
 
-                    case LoadType.TypeRECEPTACLE:
+                    case LoadType.Receptacle20A:
                         componentName = ReceptacleString; // "LoadType_Receptacle20A"
                         break;
 
@@ -224,7 +224,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
                         componentName = Ecosystem;
                         break;
 
-                    case LoadType.TypeMHNHPSND:
+                    case LoadType.NonDimmedMetalHalide:
                         componentName = MHNHPS_ND;
                         break;
 
@@ -238,7 +238,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
                         break;
 
                     // LED DALI variants and the two ETMinBrightTrim types share the LedDali label.
-                    case LoadType.TypeLedDali:
+                    case LoadType.LEDDALI:
                     case LoadType.TypeLedDali030:
                     case LoadType.TypeLEDETMinBrightTrim:
                     case LoadType.TypeLEDInvertedETMinBrightTrim:
@@ -250,49 +250,49 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
                         componentName = TSeries;
                         break;
 
-                    case LoadType.TypeLED010V:
+                    case LoadType.LEDZeroToTenVolt:
                         componentName = LED010v;
                         break;
 
-                    case LoadType.TypeLED010vE:
+                    case LoadType.LEDZeroToTenVoltElecOff:
                         componentName = LED010vE;
                         break;
 
-                    case LoadType.TypeLED010vWT:
+                    case LoadType.LEDZeroToTenVoltWhiteTune:
                         componentName = LED010vWT;
                         break;
 
-                    case LoadType.TypeLEDECOSYS:
+                    case LoadType.LEDEcoSystem:
                     case LoadType.TypeLEDFLDECOSYS:
                         componentName = LEDEcoSys;
                         break;
 
-                    case LoadType.TypeLED3WIRE:
+                    case LoadType.LEDThreeWire:
                         componentName = LED3wire;
                         break;
 
-                    case LoadType.TypeLEDCONSTANTVOLTAGE:
+                    case LoadType.LEDConstantVoltage:
                     case LoadType.TypeLEDInvertedCCT:
                         componentName = LEDConstantVoltage;
                         break;
 
-                    case LoadType.TypeLEDFORWARDPHASE:
+                    case LoadType.LEDForwardPhase:
                         componentName = LEDForwardPhase;
                         break;
 
-                    case LoadType.TypeLEDND:
+                    case LoadType.LEDNonDim:
                         componentName = LEDND;
                         break;
 
-                    case LoadType.TypeLEDREVERSEPHASE:
+                    case LoadType.LEDReversePhase:
                         componentName = LEDReversePhase;
                         break;
 
-                    case LoadType.TypeFLD010_description:
+                    case LoadType.ZeroToTenVoltFluorescent:
                         componentName = Fluorescent010;
                         break;
 
-                    case LoadType.TypeFLD2W:
+                    case LoadType.FluorescentDimmingTuWire:
                         componentName = FLD2W;
                         break;
 
@@ -301,7 +301,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
                 }
 
                 // This check runs after the load-type switch so a recognised ballast interface
-                // wins. For example, a TypeIncHal leg with a BMF interface yields "LoadType_FLD",
+                // wins. For example, an Incandescent leg with a BMF interface yields "LoadType_FLD",
                 // and with LMF yields "LoadType_ND". Any other interface type keeps the load-type
                 // name.
                 if (oneLineSwitchLeg.OneLineBallastInterface != null)
