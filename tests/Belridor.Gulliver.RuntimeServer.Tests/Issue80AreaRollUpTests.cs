@@ -68,6 +68,10 @@ public class Issue80AreaRollUpTests : IClassFixture<ConfiguredFolder>
 
         Assert.Equal(300u, ValueOf(values, 0x8201));
         Assert.Equal(450u, Convert.ToUInt32(ValueOf(values, 0x8200)));
+        // a roll-up of a number the area's power data does not carry is refused
+        var lightLevel = Composite(0x8203, ObjectType.Area, RuntimePropertyNumberEnum.LightLevel, MonitorValueCalculatorType.PowerAndEnergySavingsAggregation,
+            LeafArea(0x8204, 100).ChildMonitorIdentifiers.Single());
+        Assert.Throws<ArgumentException>(() => Aggregator.Instance.CalculateValues(lightLevel));
     }
 
     /// <summary>
