@@ -297,7 +297,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             Dictionary<LedClassicFixtureDimensionType, int> defaultProperties = null;
             // Any most common voltage other than V120 uses the 277 defaults.
-            if (Project.Fetch().MostCommonVoltage == VoltageTypes.V120)
+            if (Project.Fetch().MostCommonVoltage == VoltageTypes.OneHundredTwentyVolts)
             {
                 defaultProperties = LedClassicFixtureConstants.Default120LedClassicFixture;
             }

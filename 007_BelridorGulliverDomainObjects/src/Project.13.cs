@@ -168,7 +168,7 @@ namespace Belridor.Gulliver.DomainObjects
                 rfFrequency = (RFFrequencyType)globalRtnr2RFFrequencyDomainObject.PreferenceValue;
             }
 
-            VoltageTypes commonVoltage = VoltageTypes._120V;
+            VoltageTypes commonVoltage = VoltageTypes.OneHundredTwentyVolts;
             PreferenceDomainObjectBase globalCommonVoltageDomainObject = GetGlobalPreference(
                 PreferenceInfoType.MostCommonVoltage);
             if (globalCommonVoltageDomainObject != null)

@@ -390,7 +390,7 @@ namespace Belridor.Gulliver.DomainObjects
             var assignVoltage = true;
             if(propertiesMap["FixtureProductType"] == "LightBarSlim")
             {
-                assignVoltage = fixtureVoltage == VoltageTypes.V120;
+                assignVoltage = fixtureVoltage == VoltageTypes.OneHundredTwentyVolts;
             }
             else
             {

@@ -515,7 +515,7 @@ public partial class Project : ProjectDomainObjectBase, ICustomWordDictionary, I
 
                 // OblaniaNet support is fixed to a single voltage. Only available project voltages
                 // compatible with VAC277 end up in the cached list.
-                IEnumerable<VoltageTypes> oblaniaNetSupportedVoltage = new List<VoltageTypes>() { VoltageTypes.VAC277 };
+                IEnumerable<VoltageTypes> oblaniaNetSupportedVoltage = new List<VoltageTypes>() { VoltageTypes.TwoHundredSeventySevenVolts };
                 foreach (var voltageType in GetAvailableVoltages())
                 {
                     if (oblaniaNetSupportedVoltage.Any(k => k.IsCompatibleWithVoltage(voltageType)))

@@ -205,7 +205,7 @@ public static partial class ValidationOnProjectOpen
             }
 
             // Only this one state ID is checked. Every other state passes whatever the voltage is.
-            if (selectedStateID == 435 && voltage != VoltageTypes.ONETWENTYVOLT)
+            if (selectedStateID == 435 && voltage != VoltageTypes.OneHundredTwentyVolts)
             {
                 voltageSelectionErrorMessage =
                     BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.BELRIDOR_36185);

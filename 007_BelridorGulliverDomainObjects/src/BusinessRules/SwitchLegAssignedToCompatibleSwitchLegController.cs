@@ -297,7 +297,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             // Ranges whose voltage list holds only 120 V are skipped; an empty
                             // voltage list is skipped too, because All is true on an empty
                             // sequence.
-                            if (!switchLegControllerInfo.VoltageTypeList.All(voltage => voltage == VoltageTypes.Volt_120))
+                            if (!switchLegControllerInfo.VoltageTypeList.All(voltage => voltage == VoltageTypes.OneHundredTwentyVolts))
                             {
                                 uint outputNumber = switchLegControllerInfo.OutputNumberOfFirstSwitchLegController;
 

@@ -105,7 +105,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         EnteredAddressingModeOnCCAPressingDeviceButtons = 60,
         EnteredAddressingModeOnOblaniaNode = 61,
         EnteredAddressingModePressingDeviceButtons = 62,
-        ExitAddressingModeCommand = 64,
         FetchBallastStatus = 68,
         FinalizeAddressingModeCommand = 69,
         INCOMING_COMMANDS = 70,

@@ -16,9 +16,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         PlugInPowerSupply = 8,
         PowerSupplyPanel = 16,
         // named by 033, written here; numbers not in the first commit
-        DesignControls = 1024,
-        // members named by 047, written here; numbers not in the first commit
-        ProductTemplates = 0x4000,
-        QuantumToolbox = 0x8000
+        DesignControls = 1024
     }
 }

@@ -400,7 +400,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         {
             // Mode and 2-minute timer are set before the send, so a missing reply is reported
             // through the timeout handler's default branch.
-            this.currentAddressingCommandMode = CurrentAddressingCommandMode.ExitAddressingModeCommand;
+            this.currentAddressingCommandMode = CurrentAddressingCommandMode.ExitingAddressingMode;
             AddressingModeWaitTimer.Change(ExitAddressingTimeOutInMilliSecond, Timeout.Infinite);
             // False means the exit command could not be sent at all. The user is told and the
             // display is reset right away instead of waiting for the timer.
@@ -1790,7 +1790,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             {
                 isEnterAddressinModeFailedDueToIdleState = true;
                 AddressingModeWaitTimer.Change(ExitAddressingTimeOutInMilliSecond, Timeout.Infinite);
-                this.currentAddressingCommandMode = CurrentAddressingCommandMode.ExitAddressingModeCommand;
+                this.currentAddressingCommandMode = CurrentAddressingCommandMode.ExitingAddressingMode;
             }
             else
             {

@@ -265,7 +265,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             case CurrentAddressingCommandMode.EnterAddressingModeCommand:
                                 HandleEnterAddressingModeCommandResponse(incomingCommand);
                                 break;
-                            case CurrentAddressingCommandMode.ExitAddressingModeCommand:
+                            case CurrentAddressingCommandMode.ExitingAddressingMode:
                                 HandleExitAddressingModeCommandResponse(incomingCommand);
                                 break;
                             case CurrentAddressingCommandMode.DeviceAssignCommand:
@@ -309,7 +309,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         case CurrentAddressingCommandMode.EnterAddressingModeCommand:
                             HandleEnterAddressingModeCommandResponse(incomingCommand);
                             break;
-                        case CurrentAddressingCommandMode.ExitAddressingModeCommand:
+                        case CurrentAddressingCommandMode.ExitingAddressingMode:
                             HandleExitAddressingModeCommandResponse(incomingCommand);
                             break;
                         case CurrentAddressingCommandMode.QSAssignCommand:

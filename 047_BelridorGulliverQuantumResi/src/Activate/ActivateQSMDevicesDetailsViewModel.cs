@@ -805,7 +805,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 case CurrentAddressingCommandMode.ActivateSensors:
                     HandleEnterAddressingModeCommandResponse(incomingCommand);
                     break;
-                case CurrentAddressingCommandMode.ExitAddressingModeCommand:
+                case CurrentAddressingCommandMode.ExitingAddressingMode:
                     HandleExitAddressingModeCommandResponse(incomingCommand);
                     break;
                 case CurrentAddressingCommandMode.ReadyToIdentifyRFSensorsFromSpace:
@@ -898,7 +898,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             DisableUI();
             // The mode switches to the exit step and a one-shot 10000 ms timer is armed before the
             // command is sent, so its reply goes to HandleExitAddressingModeCommandResponse.
-            currentAddressingCommandMode = CurrentAddressingCommandMode.ExitAddressingModeCommand;
+            currentAddressingCommandMode = CurrentAddressingCommandMode.ExitingAddressingMode;
             AddressingModeWaitTimer.Change(ExitAddressingTimeOutInMilliSecond, System.Threading.Timeout.Infinite);
             if (!(processorModelView.ExitAddressingModeCommandForQSM(selectedLink, SelectedQSM.SerialNumber, this)))
             {
@@ -933,7 +933,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 case CurrentAddressingCommandMode.ActivateSensors:
                     UpdateDisplayOnAddressingModeError();
                     break;
-                case CurrentAddressingCommandMode.ExitAddressingModeCommand:
+                case CurrentAddressingCommandMode.ExitingAddressingMode:
                     UpdateDisplayOnAddressingModeError();
                     break;
             }

@@ -300,7 +300,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // the search matches any LightBarSlim fixture regardless of loadType.
             if (createLightBarSlimFxiture)
             {
-                voltage = VoltageTypes.v277;
+                voltage = VoltageTypes.TwoHundredSeventySevenVolts;
                 fixture = ProjectModelView.FixtureModelViewCollection.FirstOrDefault(fix =>
                     fix.FixtureProductType == Gulliver.Infrastructure.DomainObjectFramework.SmartLampFixtureType.LightBarSlim);
             }

@@ -683,9 +683,9 @@ public class BelridorLightsFixtureScheduleViewModel : UserDefinedFixtureSchedule
             // V120 takes priority over the project-compatible match. A fixture at a voltage the
             // new type lacks moves to V120 whenever the new type lists V120, even if the project's
             // compatible list does not include it.
-            if (deviceVoltages.Contains(VoltageTypes.V120))
+            if (deviceVoltages.Contains(VoltageTypes.OneHundredTwentyVolts))
             {
-                selectedFixtureModelView.Voltage = VoltageTypes.V120;
+                selectedFixtureModelView.Voltage = VoltageTypes.OneHundredTwentyVolts;
                 return;
             }
 

@@ -164,7 +164,7 @@ public class DevicePickerViewModel : ViewModelBase
     /// </summary>
     protected virtual ModelInfoListType SelectedToolBoxType
     {
-        get { return ModelInfoListType.QuantumToolbox; }
+        get { return ModelInfoListType.ControlStationDevices | ModelInfoListType.Sensors; }
     }
 
 
@@ -1022,7 +1022,7 @@ public class DevicePickerViewModel : ViewModelBase
         ReInitializeDevicePicker();
         // The bit test is true only when every bit of ProductTemplates is set in the toolbox type.
         // Placeholders in other toolboxes are then brought in line with the reloaded templates.
-        if (((int)this.SelectedToolBoxType & ((int)ModelInfoListType.ProductTemplates)) == ((int)ModelInfoListType.ProductTemplates))
+        if (((int)this.SelectedToolBoxType & ((int)ModelInfoListType.ControlStationDevices)) == ((int)ModelInfoListType.ControlStationDevices))
         {
             UpdateDeviceBucketForSeeTempDevices();
             UpdateBucketForFamilyCategory();
@@ -1048,7 +1048,7 @@ public class DevicePickerViewModel : ViewModelBase
     {
         // Only a toolbox type that includes all ProductTemplates bits reloads on a faceplate style
         // change; every picker still re-raises its system and family selections.
-        if (((int)this.SelectedToolBoxType & ((int)ModelInfoListType.ProductTemplates)) == ((int)ModelInfoListType.ProductTemplates))
+        if (((int)this.SelectedToolBoxType & ((int)ModelInfoListType.ControlStationDevices)) == ((int)ModelInfoListType.ControlStationDevices))
         {
             ReInitializeDevicePicker();
         }
@@ -1157,7 +1157,7 @@ public class DevicePickerViewModel : ViewModelBase
         foreach (SystemTypes systemType in FamilyCategoryInfoModelViewCollectionCache.GetSystemTypes(this.SelectedToolBoxType))
         {
             // Only need toolbox device in toolbox for qr tool box
-            if (((int)this.SelectedToolBoxType & ((int)ModelInfoListType.ProductTemplates)) == (int)ModelInfoListType.ProductTemplates
+            if (((int)this.SelectedToolBoxType & ((int)ModelInfoListType.ControlStationDevices)) == (int)ModelInfoListType.ControlStationDevices
                 || ProjectModelView.GetInstance.SelectedLocationRfProductFrequency != RFFrequencyType.None
                 || (systemType & SystemTypes.AllQuantumToolboxProducts) == 0)
             {

@@ -2282,7 +2282,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 }
                 else // IN CVB Case.
                 {
-                    voltageAmperePairRA3Filter = VoltageAmpereCollection.Where(p => p != null && p.Voltage == VoltageTypes.VAC_277 && p.Breaker == BreakerSizeTypes.TwentyAmperage).ToList();
+                    voltageAmperePairRA3Filter = VoltageAmpereCollection.Where(p => p != null && p.Voltage == VoltageTypes.TwoHundredSeventySevenVolts && p.Breaker == BreakerSizeTypes.TwentyAmperage).ToList();
 
                 }
 
@@ -2322,7 +2322,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         {
             // Defaults are VAC_277 with FifteenAmperage. They are kept when imported mode lacks either
             // preference, because Project is null there.
-            mostCommonVoltage = VoltageTypes.VAC_277;
+            mostCommonVoltage = VoltageTypes.TwoHundredSeventySevenVolts;
             mostCommonAmperage = BreakerSizeTypes.FifteenAmperage;
       
             PreferenceDomainObjectBase voltageTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.MostCommonVoltage);

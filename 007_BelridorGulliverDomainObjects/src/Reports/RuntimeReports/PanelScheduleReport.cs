@@ -565,9 +565,9 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
             // normally, or three values joined with "/" for the DIN-rail three-phase four-wire
             // feed. Other panels show the project's most common voltage.
             if (enclosure.Is120VQSDinRailPanel) {
-                voltageString = VoltageTypes.v220.GetValue() + VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.Volt, null);
+                voltageString = VoltageTypes.TwoHundredTwentyVolts.GetValue() + VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.Volt, null);
                 if (enclosure.QSPanelSolution != null && enclosure.QSPanelSolution.FeedType == PowerPanelFeedType.DinRailThreePhaseFourWire) {
-                    voltageString = VoltageTypes.v208.GetValue() + "/" + VoltageTypes.v220.GetValue() + "/" + VoltageTypes.v277.GetValue() + VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.Volt, null);
+                    voltageString = VoltageTypes.TwohundredEightVolts.GetValue() + "/" + VoltageTypes.TwoHundredTwentyVolts.GetValue() + "/" + VoltageTypes.TwoHundredSeventySevenVolts.GetValue() + VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.Volt, null);
                 }
             }
             else {
@@ -1313,7 +1313,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
         /// returns "10k".
         /// </summary>
         private static string GetMinAICValue(bool isLPDimmingPanel, List<int> supportedVoltages) {
-            string minAICValue = isLPDimmingPanel && supportedVoltages.Any(voltage => voltage == (int)VoltageTypes.v480 || voltage == (int)VoltageTypes.v347 || voltage == (int)VoltageTypes.v240 || voltage == (int)VoltageTypes.V120) ? "6k" : "10k";
+            string minAICValue = isLPDimmingPanel && supportedVoltages.Any(voltage => voltage == (int)VoltageTypes.FourHundredEightyVolts || voltage == (int)VoltageTypes.ThreeHundredFortySevenVolts || voltage == (int)VoltageTypes.TwoHundredFortyVolts || voltage == (int)VoltageTypes.OneHundredTwentyVolts) ? "6k" : "10k";
             return minAICValue;
         }
 
