@@ -633,10 +633,10 @@ namespace Belridor.Gulliver.DomainObjects
                     // whatever area is passed in.
                     return ProcessorValueObjectProvider.GetInstance.ValueObjectDictionary.Values.Any(v => v.IsBACNetEnabled);
                 case AreaItemType.MobileControl:
-                    // Example: if the helper maps this type to MobileControlIntegration and that
+                    // Example: if the helper maps this type to MobileControl and that
                     // bit is selected, the masked value equals the flag, and then any QS_Zone_Link
                     // in the root area makes the function valid.
-                    bool isValidForMobileControlIntegration = (QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & rentaTiawareLicenseType) == RentaTiawareLicenseType.MobileControlIntegration;
+                    bool isValidForMobileControlIntegration = (QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & rentaTiawareLicenseType) == RentaTiawareLicenseType.MobileControl;
                     if (isValidForMobileControlIntegration)
                     {
                         return area.RootAreaParent.ObservableLinks.Any(link => link.LinkInfo.LinkType == LinkType.QS_Zone_Link);
@@ -645,7 +645,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case AreaItemType.HotSOSIntegration:
                     // Needs the service licence bit, a PMS server in the project and an enclosure
                     // in this area with a MyRoom processor.
-                    if ((QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & rentaTiawareLicenseType) == RentaTiawareLicenseType.HOTSOSService && QuantumLicenseManager.Instance.IsProjectContainsPMSServer)
+                    if ((QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & rentaTiawareLicenseType) == RentaTiawareLicenseType.HotSOS && QuantumLicenseManager.Instance.IsProjectContainsPMSServer)
                     {
                         return area.ObservableEnclosures.Any(enclosure => enclosure.HasMyRoomProcessor);
                     }

@@ -1802,12 +1802,12 @@ namespace Belridor.Gulliver.DomainObjects
                         {
                             // The MyRoom check comes first; Quantum and Phoenix processors update
                             // their own license type, and other processors change no license.
-                            QuantumLicenseManager.Instance.UpdateSelectedProjectLicenses(RentaTiawareLicenseType.MyRoomBacnetIntegration, isBACnetEnabledPropertyProcessorValueObject.IsBACNetEnabled);
+                            QuantumLicenseManager.Instance.UpdateSelectedProjectLicenses(RentaTiawareLicenseType.BiometricsMyRoom, isBACnetEnabledPropertyProcessorValueObject.IsBACNetEnabled);
                         }
                         //update selected project licenses for Quantum   
                         else if (ParentEnclosureType.IsQuantumOrPhoenixProc())
                         {                            
-                            QuantumLicenseManager.Instance.UpdateSelectedProjectLicenses(RentaTiawareLicenseType.QuantumBacnetIntegration, isBACnetEnabledPropertyProcessorValueObject.IsBACNetEnabled);
+                            QuantumLicenseManager.Instance.UpdateSelectedProjectLicenses(RentaTiawareLicenseType.Biometrics, isBACnetEnabledPropertyProcessorValueObject.IsBACNetEnabled);
                         }
                     }
                     break;
@@ -2543,7 +2543,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     if (!processorList.Any(proc => proc.IsMyRoomProcessor() && !proc.Equals(this)))
                     {
-                        QuantumLicenseManager.Instance.UpdateBACNetOnProcessorDeleted(RentaTiawareLicenseType.MyRoomBacnetIntegration);
+                        QuantumLicenseManager.Instance.UpdateBACNetOnProcessorDeleted(RentaTiawareLicenseType.BiometricsMyRoom);
                         GetProcessorValueObject((Enclosure)BelridorParent).IsBACNetEnabled = false;
                     }
                 }
@@ -2551,7 +2551,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     if (!processorList.Any(proc => proc.ParentEnclosureType.IsQuantumOrPhoenixProc() && !proc.Equals(this)))
                     {
-                        QuantumLicenseManager.Instance.UpdateBACNetOnProcessorDeleted(RentaTiawareLicenseType.QuantumBacnetIntegration);
+                        QuantumLicenseManager.Instance.UpdateBACNetOnProcessorDeleted(RentaTiawareLicenseType.Biometrics);
                         GetProcessorValueObject((Enclosure)BelridorParent).IsBACNetEnabled = false;
                     }
                 }

@@ -583,12 +583,12 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (IsPMSLicensePresent != value)
                 {
-                    // Turning it on always picks PMSInterface, even if another PMS type had been
+                    // Turning it on always picks PMS, even if another PMS type had been
                     // chosen before it was turned off; the SelectedPMSLicenseType setter then
                     // swaps the bit in the stored flags.
                     if (value)
                     {
-                        SelectedPMSLicenseType = RentaTiawareLicenseType.PMSInterface;
+                        SelectedPMSLicenseType = RentaTiawareLicenseType.PMS;
                     }
                     else
                     {
@@ -1121,7 +1121,7 @@ namespace Belridor.Gulliver.DomainObjects
                     UpdateSelectedProjectLicenses(RentaTiawareLicenseType.MobileProgrammingLargeSystem, false);
                     UpdateSelectedProjectLicenses(RentaTiawareLicenseType.QuantumVue, false);
                 }
-                // Load-based licenses are re-added or removed first, then PersonalPC, then areas
+                // Load-based licenses are re-added or removed first, then PersonnaPC, then areas
                 // are revalidated against the resulting flags, and QuantumVue is recomputed last
                 // because it reads the Floorplan bit these steps may have changed.
                 ReValidateLightingAndShadeLicense();
@@ -1531,9 +1531,9 @@ namespace Belridor.Gulliver.DomainObjects
                     EnclosureInfo enclosureInfo = ((Enclosure)GetAllProcessors().First().BelridorParent).ModelInfo.EnclosureInfo;
                     if (enclosureInfo != null && enclosureInfo.EnclosureType.CanBeIncludedInQuantumSelectPackage())
                     {
-                        // With a packageable enclosure, the bundle still needs MobileProgramming
-                        // or SleepDetection in the stored flags.
-                        canBase = (SelectedRentaTiawareLicenses & RentaTiawareLicenseType.MobileProgramming) == RentaTiawareLicenseType.MobileProgramming || ((SelectedRentaTiawareLicenses & RentaTiawareLicenseType.SleepDetection) == RentaTiawareLicenseType.SleepDetection);
+                        // With a packageable enclosure, the bundle still needs Lights
+                        // or Shades in the stored flags.
+                        canBase = (SelectedRentaTiawareLicenses & RentaTiawareLicenseType.Lights) == RentaTiawareLicenseType.Lights || ((SelectedRentaTiawareLicenses & RentaTiawareLicenseType.Shades) == RentaTiawareLicenseType.Shades);
                     }
                 }
                 return canBase;
@@ -1762,13 +1762,13 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetSelectedPMSLicense()
         {
-            // Starts at None and takes the first PMS bit found in the order PMSInterface, PMSFlex,
+            // Starts at None and takes the first PMS bit found in the order PMS, PMSFlex,
             // PMSLightForIP, PMSUnlimited.
             selectedPMSLicenseType = RentaTiawareLicenseType.None;
 
-            if (((SelectedRentaTiawareLicenses & RentaTiawareLicenseType.PMSInterface) == RentaTiawareLicenseType.PMSInterface))
+            if (((SelectedRentaTiawareLicenses & RentaTiawareLicenseType.PMS) == RentaTiawareLicenseType.PMS))
             {
-                selectedPMSLicenseType = RentaTiawareLicenseType.PMSInterface;
+                selectedPMSLicenseType = RentaTiawareLicenseType.PMS;
             }
             else if (((SelectedRentaTiawareLicenses & RentaTiawareLicenseType.PMSFlex) == RentaTiawareLicenseType.PMSFlex))
             {
@@ -1842,15 +1842,15 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Updates the selection of PersonalPC license
+        /// Updates the selection of PersonnaPC license
         /// </summary>
         private void UpdatePersonnaPCLicenseSelection()
         {
-            // PersonalPC is removed once no quantum processor remains; its presence is never added
+            // PersonnaPC is removed once no quantum processor remains; its presence is never added
             // here.
             if (!IsProjectContainsQuantumProcessor)
             {
-                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.PersonalPC, false);
+                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.PersonnaPC, false);
             }
         }
 
@@ -1995,13 +1995,13 @@ namespace Belridor.Gulliver.DomainObjects
                     newValue |= RentaTiawareLicenseType.MyRoomVue;
                 //MyRoomVue is bydefault Selected in project when PREMIUM Vue license is Selected.
 
-                if (((oldValue & RentaTiawareLicenseType.MyRoomVuePlus) == RentaTiawareLicenseType.MyRoomVuePlus) && ((newValue & RentaTiawareLicenseType.MyRoomVuePlus) != RentaTiawareLicenseType.MyRoomVuePlus) && CanRemoveGraphicalFloorPlanWhenMyRoomVueLicenseIsRemoved())
+                if (((oldValue & RentaTiawareLicenseType.MyRoomVue) == RentaTiawareLicenseType.MyRoomVue) && ((newValue & RentaTiawareLicenseType.MyRoomVue) != RentaTiawareLicenseType.MyRoomVue) && CanRemoveGraphicalFloorPlanWhenMyRoomVueLicenseIsRemoved())
                     newValue = newValue & ~RentaTiawareLicenseType.GraphicalFloorPlan;
 
-                // Adding MyRoomVuePlus also adds GraphicalFloorplan; removing it drops
+                // Adding MyRoomVue also adds GraphicalFloorplan; removing it drops
                 // GraphicalFloorplan only when
                 // CanRemoveGraphicalFloorPlanWhenMyRoomVueLicenseIsRemoved allows.
-                if (((oldValue & RentaTiawareLicenseType.MyRoomVuePlus) != RentaTiawareLicenseType.MyRoomVuePlus) && ((newValue & RentaTiawareLicenseType.MyRoomVuePlus) == RentaTiawareLicenseType.MyRoomVuePlus))
+                if (((oldValue & RentaTiawareLicenseType.MyRoomVue) != RentaTiawareLicenseType.MyRoomVue) && ((newValue & RentaTiawareLicenseType.MyRoomVue) == RentaTiawareLicenseType.MyRoomVue))
                     newValue |= RentaTiawareLicenseType.GraphicalFloorPlan;
 
                 // First-time EnterpriseVue pulls in SpaceUtilization. The setter call re-enters
@@ -2047,20 +2047,20 @@ namespace Belridor.Gulliver.DomainObjects
                     OnPropertyChanged("IsDaliEmergencyLicenseSelected");
                 }
 
-                // Adding MobileProgramming refreshes the standalone lighting-load flag, which
-                // notifies only if it changed; removing MobileProgramming clears
+                // Adding Lights refreshes the standalone lighting-load flag, which
+                // notifies only if it changed; removing Lights clears
                 // FixturesOnFloorplan.
-                if (((oldValue & RentaTiawareLicenseType.MobileProgramming) != RentaTiawareLicenseType.MobileProgramming) && ((newValue & RentaTiawareLicenseType.MobileProgramming) == RentaTiawareLicenseType.MobileProgramming))
+                if (((oldValue & RentaTiawareLicenseType.Lights) != RentaTiawareLicenseType.Lights) && ((newValue & RentaTiawareLicenseType.Lights) == RentaTiawareLicenseType.Lights))
                 {
                     IsNoLightingLoadOnStandaloneLink = GetIsAnyLoadNotOnLink(GetAllLightingLoads(), LinkType.Ethernet_Sivoia_QS_Link);
                 }
-                if (((oldValue & RentaTiawareLicenseType.MobileProgramming) == RentaTiawareLicenseType.MobileProgramming) && ((newValue & RentaTiawareLicenseType.MobileProgramming) != RentaTiawareLicenseType.MobileProgramming))
+                if (((oldValue & RentaTiawareLicenseType.Lights) == RentaTiawareLicenseType.Lights) && ((newValue & RentaTiawareLicenseType.Lights) != RentaTiawareLicenseType.Lights))
                 {
                     IsFixturesOnFloorplanLicenseSelected = false;
                 }
-                if (((oldValue & RentaTiawareLicenseType.SleepDetection) != RentaTiawareLicenseType.SleepDetection) && ((newValue & RentaTiawareLicenseType.SleepDetection) == RentaTiawareLicenseType.SleepDetection))
+                if (((oldValue & RentaTiawareLicenseType.Shades) != RentaTiawareLicenseType.Shades) && ((newValue & RentaTiawareLicenseType.Shades) == RentaTiawareLicenseType.Shades))
                 {
-                    // Adding SleepDetection refreshes the standalone shade-load flag in the same
+                    // Adding Shades refreshes the standalone shade-load flag in the same
                     // way.
                     IsNoShadeLoadOnStandaloneLink = GetIsAnyLoadNotOnLink(GetAllShadeLoads(), LinkType.Ethernet_Sivoia_QS_Link);
                 }
@@ -2210,11 +2210,11 @@ namespace Belridor.Gulliver.DomainObjects
 
         private void OnServerAddedInProjectChanges()
         {
-            // When no commercial server remains, QuantumVue, PersonalPC, MyRoomVue and PremiumVue
+            // When no commercial server remains, QuantumVue, PersonnaPC, MyRoomVue and PremiumVue
             // are removed in one combined call, and the PC user license count is reset to 0.
             if (!IsProjectContainsServer)
             {
-                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.QuantumVue | RentaTiawareLicenseType.PersonalPC | RentaTiawareLicenseType.MyRoomVue | RentaTiawareLicenseType.PremiumVue, false);
+                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.QuantumVue | RentaTiawareLicenseType.PersonnaPC | RentaTiawareLicenseType.MyRoomVue | RentaTiawareLicenseType.PremiumVue, false);
                 //Remove PersonnaPCLicenses
                 PersonnaPCUserLicenses = 0;
                 // Above 16 quantum processors, count < 16 is false here, so
@@ -2324,9 +2324,9 @@ namespace Belridor.Gulliver.DomainObjects
                     shouldAdd = false;
                 }
             }
-            else if ((newValue & RentaTiawareLicenseType.MobileProgramming) == RentaTiawareLicenseType.MobileProgramming || (newValue & RentaTiawareLicenseType.SleepDetection) == RentaTiawareLicenseType.SleepDetection)
+            else if ((newValue & RentaTiawareLicenseType.Lights) == RentaTiawareLicenseType.Lights || (newValue & RentaTiawareLicenseType.Shades) == RentaTiawareLicenseType.Shades)
             {
-                // MobileProgramming and SleepDetection need a quantum processor; the counts behind
+                // Lights and Shades need a quantum processor; the counts behind
                 // it may be computed here for the first time.
                 shouldAdd = IsProjectContainsQuantumProcessor;
             }
@@ -2338,7 +2338,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 shouldAdd = IsProjectContainsGCUAndMyRoomServer;
             }
-            else if ((newValue & RentaTiawareLicenseType.MyRoomVuePlus) == RentaTiawareLicenseType.MyRoomVuePlus)
+            else if ((newValue & RentaTiawareLicenseType.MyRoomVue) == RentaTiawareLicenseType.MyRoomVue)
             {
                 shouldAdd = IsProjectContainsGCUAndMyRoomServer;
             }
@@ -2407,35 +2407,35 @@ namespace Belridor.Gulliver.DomainObjects
         private void ReValidateLightingAndShadeLicense()
         {
             /*Project contains sivoia qs/tq/tp/tr/vq link then only shade license is required*/
-            if (IsNoShadeLoadOnStandaloneLink && (SelectedRentaTiawareLicenses & RentaTiawareLicenseType.SleepDetection) != RentaTiawareLicenseType.SleepDetection)
+            if (IsNoShadeLoadOnStandaloneLink && (SelectedRentaTiawareLicenses & RentaTiawareLicenseType.Shades) != RentaTiawareLicenseType.Shades)
             {
-                // SleepDetection is added when some shade load is off the standalone QS link and
+                // Shades is added when some shade load is off the standalone QS link and
                 // the bit is missing; ValidateCanAddLicense refuses it without a quantum
                 // processor.
-                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.SleepDetection, true);
+                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.Shades, true);
             }
-            // && binds tighter than ||: MobileProgramming is asked for when a lighting load is off
+            // && binds tighter than ||: Lights is asked for when a lighting load is off
             // the standalone link and the bit is missing, or when neither shade nor lighting loads
             // are off that link. E.g. a project with no loads gives false for both load checks and
             // so asks for the add.
-            if (IsNoLightingLoadOnStandaloneLink && ((SelectedRentaTiawareLicenses & RentaTiawareLicenseType.MobileProgramming) != RentaTiawareLicenseType.MobileProgramming)
+            if (IsNoLightingLoadOnStandaloneLink && ((SelectedRentaTiawareLicenses & RentaTiawareLicenseType.Lights) != RentaTiawareLicenseType.Lights)
                 || !IsNoShadeLoadOnStandaloneLink && !GetIsAnyLoadNotOnLink(GetAllLightingLoads(), LinkType.Ethernet_Sivoia_QS_Link))
             {
-                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.MobileProgramming, true);
+                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.Lights, true);
             }
 
             // Without a quantum processor both bits are removed, matching ValidateCanAddLicense,
             // which would have refused them above.
             if (!IsProjectContainsQuantumProcessor)
             {
-                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.SleepDetection, false);
-                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.MobileProgramming, false);
+                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.Shades, false);
+                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.Lights, false);
             }
         }
 
         /// <summary>
         /// oldValue is the presence before the count step. If it was absent, PMS is turned on and
-        /// MyRoomVuePlus and GraphicalFloorplan are set to whether a PMS server and a MyRoom
+        /// MyRoomVue and GraphicalFloorplan are set to whether a PMS server and a MyRoom
         /// processor now both exist.
         /// </summary>
         private void UpdateMyRoomLicenses(bool oldValue)
@@ -2445,18 +2445,18 @@ namespace Belridor.Gulliver.DomainObjects
                 // E.g. adding the first MyRoom processor with no PMS server turns PMS on here and
                 // the check below turns it off again.
                 IsPMSLicensePresent = true;
-                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.MyRoomVuePlus, IsProjectContainsGCUAndMyRoomServer);
+                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.MyRoomVue, IsProjectContainsGCUAndMyRoomServer);
                 UpdateSelectedProjectLicenses(RentaTiawareLicenseType.GraphicalFloorPlan, IsProjectContainsGCUAndMyRoomServer);
             }
             // If either count is zero, PMS and door-lock are switched off and, since the flag
-            // passed is then false, PremiumVuePlus and MyRoomVuePlus are removed.
+            // passed is then false, PremiumVuePlus and MyRoomVue are removed.
             if (PMSServerCount == 0 || MyRoomProcessorsCount == 0)
             {
                 //Remove DoorLockLicense
                 IsPMSLicensePresent = false;
                 IsDoorLockLicenseEnabled = false;
                 UpdateSelectedProjectLicenses(RentaTiawareLicenseType.PremiumVuePlus, IsProjectContainsGCUAndMyRoomServer);
-                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.MyRoomVuePlus, IsProjectContainsGCUAndMyRoomServer);
+                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.MyRoomVue, IsProjectContainsGCUAndMyRoomServer);
 
                 // GraphicalFloorplan is removed only when neither the floor plan view nor
                 // QuantumVue keeps it, as decided by

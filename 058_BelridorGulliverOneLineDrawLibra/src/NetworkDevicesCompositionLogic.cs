@@ -311,7 +311,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
         {
             // Bit-flag test. Any set bit of the GreenGlance flag in the selected licences turns on
             // the GreenGlance texts and sub-drawing.
-            if((QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.GreenGlanceLicensePresent) != 0)
+            if((QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.GreenGlance) != 0)
             {
                 textReplacementPlaceHolder.Add(new OneLineTextReplacementPlaceHolder(0, "{GreenGlance_Text}", VisualIdManager.GetManager().GetString(I18NStringKey.CMD_ONE_LINE_PART_GRID_CONFIGURATION_NEEDED, ReportUtilities.ReportCultureInfo).ToUpper()));
                 textReplacementPlaceHolder.Add(new OneLineTextReplacementPlaceHolder(0, "{GreenGlance_Text1}", VisualIdManager.GetManager().GetString(I18NStringKey.CMD_ONE_LINE_PART_GRID_CONFIGURATION_EXPLANATION, ReportUtilities.ReportCultureInfo).ToUpper()));
@@ -334,7 +334,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
 
             // Mobile control is shown when the mobile-control licence flag is fully set, or when
             // the ViveVue network is shown in the report, even without that licence.
-            if ((QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.MobileControlLicensePresent) == RentaTiawareLicenseType.MobileControlLicensePresent ||
+            if ((QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.MobileControl) == RentaTiawareLicenseType.MobileControl ||
                 NetworkInformationProvider.IsViveVueNetworkShownInReport())
             {
                 textReplacementPlaceHolder.Add(new OneLineTextReplacementPlaceHolder(0, "{Wifi}", VisualIdManager.GetManager().GetString(I18NStringKey.CMD_ONE_LINE_PART_GRID_PROGRAMING_NEEDED, ReportUtilities.ReportCultureInfo).ToUpper()));
@@ -461,7 +461,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
         {
             // Full bit-flag match on the HotSoS licence enables its text and the "HotSoS Ref"
             // sub-drawing.
-            if ((QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.HotSoSLicencePresent) == RentaTiawareLicenseType.HotSoSLicencePresent)
+            if ((QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.HotSOS) == RentaTiawareLicenseType.HotSOS)
             {
                 textReplacementPlaceHolder.Add(new OneLineTextReplacementPlaceHolder(0, "{HotSoS Text}", VisualIdManager.GetManager().GetString(I18NStringKey.CMD_ONE_LINE_PART_GRID_HOTSOS, ReportUtilities.ReportCultureInfo).ToUpper()));
                 subComponents.Add("HotSoS Ref");

@@ -1,6 +1,6 @@
 /*
- * Forbids a user from being in Network context while holding access to the whole
- * QControlPlusGroup. Whichever of the two User properties is being changed is checked against the
+ * Forbids a user from being in Network context while holding access to
+ * QControlPlus. Whichever of the two User properties is being changed is checked against the
  * current value of the other. The rule is bound to one property name when it is created; changes
  * to any other property pass.
  */
@@ -48,17 +48,17 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             {
                 case "AccessType":
                     GulliverApplicationId accessType = (GulliverApplicationId)propertyValue;
-                    // All QControlPlusGroup bits must be set for this test to match, so a value
-                    // holding only some of them passes. Example: setting AccessType to include the
-                    // whole group, on a user already in Network context, returns false.
-                    if (((accessType & GulliverApplicationId.QControlPlusGroup) == GulliverApplicationId.QControlPlusGroup) && (user.ContextType == PrincipalContextEnum.Network))
+                    // The QControlPlus bit must be set for this test to match, so a value
+                    // without it passes. Example: setting AccessType to include
+                    // QControlPlus, on a user already in Network context, returns false.
+                    if (((accessType & GulliverApplicationId.QControlPlus) == GulliverApplicationId.QControlPlus) && (user.ContextType == PrincipalContextEnum.Network))
                         return false;
                     break;
                 case "ContextType":
                     PrincipalContextEnum ctxType = (PrincipalContextEnum)propertyValue;
                     // The reverse direction: switching to Network context fails if the user's
                     // current AccessType already includes the whole group.
-                    if (ctxType == PrincipalContextEnum.Network && ((user.AccessType & GulliverApplicationId.QControlPlusGroup) == GulliverApplicationId.QControlPlusGroup))
+                    if (ctxType == PrincipalContextEnum.Network && ((user.AccessType & GulliverApplicationId.QControlPlus) == GulliverApplicationId.QControlPlus))
                         return false;
                     break;
                 default:

@@ -505,18 +505,18 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             }
             
             //Persona PC User Pack
-            if ((quantumLicenseManager.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.PersonaUserLicense) == RentaTiawareLicenseType.PersonaUserLicense)
+            if ((quantumLicenseManager.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.PersonnaPC) == RentaTiawareLicenseType.PersonnaPC)
             {
                 // The Persona PC user pack quantity is the license manager's user license count
                 // cast to uint, not a processor count.
-                AddSoftwareLicenseToReport(RentaTiawareLicenseType.PersonaUserLicense, projectReportItemGroup, (uint)quantumLicenseManager.PersonnaPCUserLicenses);
+                AddSoftwareLicenseToReport(RentaTiawareLicenseType.PersonnaPC, projectReportItemGroup, (uint)quantumLicenseManager.PersonnaPCUserLicenses);
             }
             //MobileControlUser
-            if ((quantumLicenseManager.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.MobileControlUser) == RentaTiawareLicenseType.MobileControlUser)
+            if ((quantumLicenseManager.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.MobileControl) == RentaTiawareLicenseType.MobileControl)
             {
                 // Mobile control user licenses likewise take their quantity from the license
                 // manager's count.
-                AddSoftwareLicenseToReport(RentaTiawareLicenseType.MobileControlUser, projectReportItemGroup, (uint)quantumLicenseManager.MobileControlUserLicenses);
+                AddSoftwareLicenseToReport(RentaTiawareLicenseType.MobileControl, projectReportItemGroup, (uint)quantumLicenseManager.MobileControlUserLicenses);
             }
             //Customer Commissioning Pack
             if ((quantumLicenseManager.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.AthenaRepeaterBridgesCCPackSoftwareLicense) == RentaTiawareLicenseType.AthenaRepeaterBridgesCCPackSoftwareLicense)

@@ -344,8 +344,8 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                 AddCheckOffListFormyRoomShades();
             }
             // The access-control table needs both the door-lock licence enabled and a selected
-            // door-lock licence type other than NoLicense.
-            if (QuantumLicenseManager.Instance.IsDoorLockLicenseEnabled && (QuantumLicenseManager.Instance.SelectedDoorLockLicenseType != RentaTiawareLicenseType.NoLicense))
+            // door-lock licence type other than None.
+            if (QuantumLicenseManager.Instance.IsDoorLockLicenseEnabled && (QuantumLicenseManager.Instance.SelectedDoorLockLicenseType != RentaTiawareLicenseType.None))
             {
                 AddCheckOffListFormyRoomCELS();
             }

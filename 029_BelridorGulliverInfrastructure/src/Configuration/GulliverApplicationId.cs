@@ -276,7 +276,6 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         SetupDataManager = 0x40000001,
         SetupDataManagerUnitLoader = 0x40000002,
         SecurityListApplication = 0x40000003,
-        QControlPlusGroup = 0x40000004,
         RemoteClient = 0x40000005,
         DatabaseConversion = 0x40000006,
         BelridorDesigner = 0x40000007,

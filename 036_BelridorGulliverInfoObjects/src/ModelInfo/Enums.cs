@@ -661,20 +661,22 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         PreWire = 0x2000000,
         // named by 047 (the quotes and the cloud quote data), written here; numbers not in the first commit
         OnSiteService = 0x40000000,
-        // named by 047's one-line report, written here; numbers not in the first commit: the two free bits, then numbers past the bits (those do not combine as flags)
+        // named by 047's one-line report, written here; numbers not in the first commit: the two free bits, then the other
+        // eleven, which only that report's any-of test reads and nothing sets, share both bits (no bit is left; a number
+        // past the bits would carry first-commit services' bits into the project's walk)
         HostedPanelOption = 0x80,
         FullSystemCommissioningSupport = 1 << 31,
-        VolumeLicensing = 0x40000001,
-        RemoteSystemInterface = 0x40000002,
-        ProjectSupport = 0x40000003,
-        RemoteSystemCommissioning = 0x40000004,
-        ETACommissioning = 0x40000005,
-        DistributedPanelBoardingFirmwareSupport = 0x40000006,
-        InstallationSupportServiceOnsite = 0x40000007,
-        InstallationSupportServiceRemote = 0x40000008,
-        InstallationSupportServiceOpenDraft = 0x40000009,
-        InstallationSupportServiceOpenConstruction = 0x4000000A,
-        InstallationSupportServiceMyRoom = 0x4000000B,
+        VolumeLicensing = HostedPanelOption | FullSystemCommissioningSupport,
+        RemoteSystemInterface = HostedPanelOption | FullSystemCommissioningSupport,
+        ProjectSupport = HostedPanelOption | FullSystemCommissioningSupport,
+        RemoteSystemCommissioning = HostedPanelOption | FullSystemCommissioningSupport,
+        ETACommissioning = HostedPanelOption | FullSystemCommissioningSupport,
+        DistributedPanelBoardingFirmwareSupport = HostedPanelOption | FullSystemCommissioningSupport,
+        InstallationSupportServiceOnsite = HostedPanelOption | FullSystemCommissioningSupport,
+        InstallationSupportServiceRemote = HostedPanelOption | FullSystemCommissioningSupport,
+        InstallationSupportServiceOpenDraft = HostedPanelOption | FullSystemCommissioningSupport,
+        InstallationSupportServiceOpenConstruction = HostedPanelOption | FullSystemCommissioningSupport,
+        InstallationSupportServiceMyRoom = HostedPanelOption | FullSystemCommissioningSupport,
         // named by 047's licences and services screen, which clears them with AND NOT and expects the other add-ons to stay:
         // no bit is free (the project stores the set in an int column), so 0: never selected, and clearing them changes nothing
         ViveComponentsReplacement = 0,

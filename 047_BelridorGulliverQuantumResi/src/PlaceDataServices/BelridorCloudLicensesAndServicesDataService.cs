@@ -689,17 +689,17 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                 }
 
                 //Personna PC User Licenses
-                if (quantumLicenseMgr.SelectedRentaTiawareLicenses.HasFlag(RentaTiawareLicenseType.PersonnaPCUserLicense))
+                if (quantumLicenseMgr.SelectedRentaTiawareLicenses.HasFlag(RentaTiawareLicenseType.PersonnaPC))
                 {
                     // User licenses use the counts stored in the license manager, cast to uint,
                     // rather than the processor count.
-                    listToReturn.AddRange(CreateNonPhysicalProductDto(ReportUtilities.GetSoftwareLicenseInfo(RentaTiawareLicenseType.PersonnaPCUserLicense).ModelInfo, (uint)quantumLicenseMgr.PersonnaPCUserLicenses, productCategory));
+                    listToReturn.AddRange(CreateNonPhysicalProductDto(ReportUtilities.GetSoftwareLicenseInfo(RentaTiawareLicenseType.PersonnaPC).ModelInfo, (uint)quantumLicenseMgr.PersonnaPCUserLicenses, productCategory));
                 }
 
                 //Mobile Control User Licenses
-                if (quantumLicenseMgr.SelectedRentaTiawareLicenses.HasFlag(RentaTiawareLicenseType.MobileControlUserLicense))
+                if (quantumLicenseMgr.SelectedRentaTiawareLicenses.HasFlag(RentaTiawareLicenseType.MobileControl))
                 {
-                    listToReturn.AddRange(CreateNonPhysicalProductDto(ReportUtilities.GetSoftwareLicenseInfo(RentaTiawareLicenseType.MobileControlUserLicense).ModelInfo, (uint)quantumLicenseMgr.MobileControlUserLicenses, productCategory));
+                    listToReturn.AddRange(CreateNonPhysicalProductDto(ReportUtilities.GetSoftwareLicenseInfo(RentaTiawareLicenseType.MobileControl).ModelInfo, (uint)quantumLicenseMgr.MobileControlUserLicenses, productCategory));
                 }
 
                 //Quantum Ready PRO License

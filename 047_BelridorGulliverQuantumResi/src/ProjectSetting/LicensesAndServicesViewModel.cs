@@ -741,10 +741,10 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             // Model view changes to the startup choice, the add-on flags or the link types flag
             // the report through ProjectModelView_PropertyChanged.
             AddPropertyChangeListener(projectModelView, ProjectModelView_PropertyChanged);
-            // Bitwise test: the obsolete option shows when PersonnaPCUserLicenses is among the
+            // Bitwise test: the obsolete option shows when PersonnaPC is among the
             // selected licence flags. It is written to the field so no change is raised during
             // setup.
-            isObsoleteLicensesOptionVisible = (QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.PersonnaPCUserLicense) == RentaTiawareLicenseType.PersonnaPCUserLicense;
+            isObsoleteLicensesOptionVisible = (QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.PersonnaPC) == RentaTiawareLicenseType.PersonnaPC;
         }
 
         protected override void ConfigureCommands()

@@ -395,13 +395,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <summary>
         /// Gets a value that specifies wether user has OQT Channel enabled.        
         /// </summary>        
-        private bool UserHasOQTChannel => UserManager.Instance.GetCurrentUser().ChannelTypes.HasChannel(ChannelTypes.LegacyQuoteChannel);
+        private bool UserHasOQTChannel => UserManager.Instance.GetCurrentUser().ChannelTypes.HasChannel(ChannelTypes.OQT);
 
         /// <summary>
-        /// Either this channel or the legacy quote channel qualifies the user in
+        /// Either this channel or the OQT channel qualifies the user in
         /// ExportOQTSupported.
         /// </summary>
-        public bool UserHasQTTChannel => UserManager.Instance.GetCurrentUser().ChannelTypes.HasChannel(ChannelTypes.SpecUpChannel);
+        public bool UserHasQTTChannel => UserManager.Instance.GetCurrentUser().ChannelTypes.HasChannel(ChannelTypes.QTT);
 
         /// <summary>
         /// Gets a value that specifies wether the document provided exports to OQT

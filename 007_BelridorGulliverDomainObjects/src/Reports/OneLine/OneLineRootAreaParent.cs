@@ -365,7 +365,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.OneLine
 				oneLineComputerSystemsList.Add(new OneLineComputerSystem(OneLineItemType.GreenGlanceClientPC));
 			}
 
-			if ((QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.MobileControlUserLicense) == RentaTiawareLicenseType.MobileControlUserLicense)
+			if ((QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.MobileControl) == RentaTiawareLicenseType.MobileControl)
 			{
 				oneLineComputerSystemsList.Add(new OneLineComputerSystem(OneLineItemType.MobileControlUserLicense, QuantumLicenseManager.Instance.MobileControlUserLicenses));
 			}
@@ -415,13 +415,13 @@ namespace Belridor.Gulliver.DomainObjects.Reports.OneLine
 				// adds nothing.
 				switch (QuantumLicenseManager.Instance.SelectedDoorLockLicenseType)
 				{
-					case RentaTiawareLicenseType.KabaSaflokLicense:
+					case RentaTiawareLicenseType.DoorLock_KabaSaflok:
 						oneLineComputerSystemsList.Add(new OneLineComputerSystem(OneLineItemType.DoorLockLicense_KabaSaflok, 1));
 						break;
-					case RentaTiawareLicenseType.SaltoLicense:
+					case RentaTiawareLicenseType.DoorLock_Salto:
 						oneLineComputerSystemsList.Add(new OneLineComputerSystem(OneLineItemType.DoorLockLicense_Salto, 1));
 						break;
-					case RentaTiawareLicenseType.VingCardLicense:
+					case RentaTiawareLicenseType.DoorLock_VingCard:
 						oneLineComputerSystemsList.Add(new OneLineComputerSystem(OneLineItemType.DoorLockLicense_VingCard, 1));
 						break;
 				}
@@ -429,7 +429,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.OneLine
 
 			// Adding HotSOS License
 			// Hotsos License
-			if ((QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.HotSOSIntegration) == RentaTiawareLicenseType.HotSOSIntegration)
+			if ((QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.HotSOS) == RentaTiawareLicenseType.HotSOS)
 			{
 				oneLineComputerSystemsList.Add(new OneLineComputerSystem(OneLineItemType.HotSOS, 1));
 			}

@@ -23,6 +23,6 @@ namespace Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Common
         /// category.
         /// </summary>
         public bool IsCategoryIncluded(ReportControlCategoryTypeOptions category) => ControlCategoryToFamilyType?.ContainsKey(category) ?? true;
-        public RentaTiawareLicenseType? AddedQuantumSelectPackageType { get; set; } = RentaTiawareLicenseType.QuantumSelectPackageNone;
+        public RentaTiawareLicenseType? AddedQuantumSelectPackageType { get; set; } = RentaTiawareLicenseType.None;
     }
 }

@@ -230,14 +230,14 @@ namespace Belridor.Gulliver.DomainObjects
             RentaTiawareLicenseType rentaTiawareLicenseType)
         {
             // All four GPD license variants collapse to the single GPDPropertyManagement item, and
-            // Personna maps to PersonnaPC. Unlisted licenses give AreaItemType.None.
+            // PersonnaPC maps to PersonnaPC. Unlisted licenses give AreaItemType.None.
             switch (rentaTiawareLicenseType)
             {
-                case RentaTiawareLicenseType.Floorplan:
+                case RentaTiawareLicenseType.GraphicalFloorPlan:
                     return AreaItemType.FloorPlan;
                 case RentaTiawareLicenseType.GreenGlance:
                     return AreaItemType.GreenGlance;
-                case RentaTiawareLicenseType.Personna:
+                case RentaTiawareLicenseType.PersonnaPC:
                     return AreaItemType.PersonnaPC;
                 case RentaTiawareLicenseType.MobileControl:
                     return AreaItemType.MobileControl;
@@ -267,11 +267,11 @@ namespace Belridor.Gulliver.DomainObjects
             switch (areaItemType)
             {
                 case AreaItemType.FloorPlan:
-                    return RentaTiawareLicenseType.Floorplan;
+                    return RentaTiawareLicenseType.GraphicalFloorPlan;
                 case AreaItemType.GreenGlance:
                     return RentaTiawareLicenseType.GreenGlance;
                 case AreaItemType.PersonnaPC:
-                    return RentaTiawareLicenseType.Personna;
+                    return RentaTiawareLicenseType.PersonnaPC;
                 case AreaItemType.MobileControl:
                     return RentaTiawareLicenseType.MobileControl;
                 case AreaItemType.HotSOSIntegration:

@@ -68,7 +68,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                 // SelectedRentaTiawareLicenses is a set of flags. The masked test passes
                 // whenever this bit is set, whatever other bits are set, so a selection that also
                 // holds ContactorControl adds both items.
-                if ((quantumLicenseManager.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.MyRoomPlusManagementSoftware) == RentaTiawareLicenseType.MyRoomPlusManagementSoftware)
+                if ((quantumLicenseManager.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.MyRoomPlus) == RentaTiawareLicenseType.MyRoomPlus)
                 {
                     // Unlike the other licences, this model is fetched by id from the model
                     // controller rather than from the licence catalogue.
