@@ -130,7 +130,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // To address this, here we get the function type is AreasWithRequestedDeviceTypesForLoadSchedule, the framework 
                         // manually updates "parameterList" and "ReportTemplateParameterValue" table. 
 
-                        if (ReportFunction != null && ReportFunction.FunctionType == ReportFunctionType.GenerateLoadSchedule)
+                        if (ReportFunction != null && ReportFunction.FunctionType == ReportFunctionType.LoadSchedule)
                         {
                             // Removes at most one entry with no parameter info, the first one
                             // found, before matching entries by parameter type.
@@ -530,7 +530,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Only runtime-sourced functions produce data; for other sources the previous dataset
             // and data are left unchanged and returned.
-            if (ReportFunction.ReportSourceType == ReportSourceType.Runtime)
+            if (ReportFunction.ReportSourceType == ReportSourceType.RuntimeReport)
             {
                 dataset = RuntimeReportManager.GetReport(this);
                 if (dataset.ContainsKey(ReportFunction.FunctionType.ToString()))
@@ -559,7 +559,7 @@ namespace Belridor.Gulliver.DomainObjects
         public ProjectReportData GenerateReport(bool applyDeviceFilter = true, bool applyReportGroupByFilter = true, List<AreaGroup> areaGroups = null, bool includePricing = true)
         {
             // Returns null for functions whose source is not runtime.
-            if (ReportFunction.ReportSourceType == ReportSourceType.Runtime)
+            if (ReportFunction.ReportSourceType == ReportSourceType.RuntimeReport)
             {
                 return ProjectReportManager.GenerateBOMReport(this, applyDeviceFilter, applyReportGroupByFilter, areaGroups, includePricing);
             }

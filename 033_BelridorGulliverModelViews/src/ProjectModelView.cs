@@ -4535,6 +4535,7 @@ namespace Belridor.Gulliver.ModelViews
                             case ReportFunctionType.CadDwgExportSelectedPlan:
                             case ReportFunctionType.CadDwgExportQuantumCustomTemplate:
                             case ReportFunctionType.AutocadDxfMarineCCAPlot:
+                            case ReportFunctionType.OneLineReport:
                             {
 
                                     // These report types need no parameter defaults beyond those
@@ -4548,7 +4549,7 @@ namespace Belridor.Gulliver.ModelViews
                                     reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.DMXScheduleReportViewOption).Value = PreferenceEnumerations.DMXScheduleReportViewOptions.Cue.ToString();
                                     return reportTemplateModelView;
                                 }
-                            case ReportFunctionType.LoadScheduleReport:
+                            case ReportFunctionType.LoadSchedule:
                                 {
                                     // Filter and sort options come from project preferences: each
                                     // stored value is converted to text, parsed as an integer,
@@ -4564,7 +4565,7 @@ namespace Belridor.Gulliver.ModelViews
 
                                     return reportTemplateModelView;
                                 }
-                            case ReportFunctionType.ShowDevicesReport:
+                            case ReportFunctionType.DevicesReport:
                                 {
                                     ReportTemplateModelView reportTemplateModelView = this.AddNewReportTemplateModelView(reportFunctionInfo);
                                     // Same conversion as the load schedule filter, using the
@@ -4574,7 +4575,7 @@ namespace Belridor.Gulliver.ModelViews
                                     viewOption.Value = ((PreferenceEnumerations.DevicesReportViewOptions)Enum.ToObject(typeof(PreferenceEnumerations.DevicesReportViewOptions), prefValue)).ToString();
                                     return reportTemplateModelView;
                                 }
-                            case ReportFunctionType.ShadeScheduleReport:
+                            case ReportFunctionType.ShadeSchedule:
                                 {
                                     ReportTemplateModelView reportTemplateModelView = this.AddNewReportTemplateModelView(reportFunctionInfo);
                                     // Shade schedule templates open filtered by Address.

@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             BillOfMaterialReport domainObjectReport = null;
             switch (reportTemplate.ReportFunction.FunctionType)
             {
-                case ReportFunctionType.BOM:
+                case ReportFunctionType.BillOfMaterial:
                     domainObjectReport = new BillOfMaterialReport(includePricing);
                     break;
             }

@@ -31,11 +31,11 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             List<SpecSheetsCoverItem> lstSpecSheetCovers = new List<SpecSheetsCoverItem>();
 
             Project project = Project.Fetch();
-            ReportTemplate reportTemplate = project.GetReportTemplates().FirstOrDefault(temp => temp.ReportFunction.FunctionType == ReportFunctionType.BOM);
+            ReportTemplate reportTemplate = project.GetReportTemplates().FirstOrDefault(temp => temp.ReportFunction.FunctionType == ReportFunctionType.BillOfMaterial);
 
             if (reportTemplate == null)
             {
-                var reportFunctionInfo = project.GetReportFunctions().FirstOrDefault(reportFunction => reportFunction.FunctionType == ReportFunctionType.BOM);
+                var reportFunctionInfo = project.GetReportFunctions().FirstOrDefault(reportFunction => reportFunction.FunctionType == ReportFunctionType.BillOfMaterial);
                 if (reportFunctionInfo != null)
                 {
                     // A newly added template gets fixed values: the three flag parameters get the

@@ -673,10 +673,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         QuantumServerReport,
         RuntimeReport,
         WebServiceReport,
-        AlertReport,
-        // members named by 007, written here; numbers not in the first commit
-        Runtime,
-        FromDB
+        AlertReport
     }
 
     /// <summary>

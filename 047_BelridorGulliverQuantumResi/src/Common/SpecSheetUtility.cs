@@ -294,7 +294,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             var filteredModelNumbers = new List<string>();
             if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
             {
-                var projReportData = ProjectModelView.GetInstance.GetReportTemplate(Belridor.Gulliver.Infrastructure.ReportingFramework.ReportFunctionType.SpecSheetReport).GenerateReport(true, true);
+                var projReportData = ProjectModelView.GetInstance.GetReportTemplate(Belridor.Gulliver.Infrastructure.ReportingFramework.ReportFunctionType.BillOfMaterial).GenerateReport(true, true);
 
                 var keys = projReportData.GetGroupsKey();
                 foreach (var key in keys)
@@ -314,13 +314,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // otherwise the whole project is used.
                     if (DomainObjects.Project.Fetch().IsAreaGroupSuppored)
                     {
-                        projectReportData = ProjectModelView.GetInstance.GetReportTemplate(Belridor.Gulliver.Infrastructure.ReportingFramework.ReportFunctionType.SpecSheetReport)
+                        projectReportData = ProjectModelView.GetInstance.GetReportTemplate(Belridor.Gulliver.Infrastructure.ReportingFramework.ReportFunctionType.BillOfMaterial)
                             .GenerateReport(false, true, DomainObjects.Project.Fetch().ObservableAreaGroups
                                 .Where(areaGroup => areaGroup.IsActive).ToList());
                     }
                     else
                     {
-                        projectReportData = ProjectModelView.GetInstance.GetReportTemplate(Belridor.Gulliver.Infrastructure.ReportingFramework.ReportFunctionType.SpecSheetReport).GenerateReport(false, true);
+                        projectReportData = ProjectModelView.GetInstance.GetReportTemplate(Belridor.Gulliver.Infrastructure.ReportingFramework.ReportFunctionType.BillOfMaterial).GenerateReport(false, true);
                     }
                     
                     // Flattens all groups into one list of line items, keeping group order.

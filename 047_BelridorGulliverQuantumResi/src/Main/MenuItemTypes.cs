@@ -202,7 +202,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     /// </summary>
                     [I18NInformation(13652),ReportType(ReportFunctionType.Engraving), ApplicableProjectType(false, true)]
                     EngravingReport,
-                    [I18NInformation(13651),ReportType(ReportFunctionType.LoadScheduleReport)]
+                    [I18NInformation(13651),ReportType(ReportFunctionType.LoadSchedule)]
                     LoadScheduleReport,
                     [I18NInformation(31557),ReportType(ReportFunctionType.DevicesReport)]
                     DevicesReport,
@@ -210,7 +210,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     DMXScheduleReport,
                     [I18NInformation(29625),ReportType(ReportFunctionType.BallastLinkScheduleReport)]
                     BallastLinkScheduleReport,
-                    [I18NInformation(15697),ReportType(ReportFunctionType.ShadeScheduleReport)]
+                    [I18NInformation(15697),ReportType(ReportFunctionType.ShadeSchedule)]
                     ShadeScheduleReport,
                     /// <summary>
                     /// The member is PreStartupChecklist, while the ReportFunctionType value is

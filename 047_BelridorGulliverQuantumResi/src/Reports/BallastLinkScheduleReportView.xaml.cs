@@ -17,6 +17,6 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <summary>
         /// Gets the report templates for this report.
         /// </summary>
-        protected override ReportTemplateModelView[] ReportTemplates => new ReportTemplateModelView[] { ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.BallastLinkSchedule) };
+        protected override ReportTemplateModelView[] ReportTemplates => new ReportTemplateModelView[] { ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.BallastLinkScheduleReport) };
     }
 }

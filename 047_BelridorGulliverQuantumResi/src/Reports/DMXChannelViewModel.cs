@@ -22,7 +22,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // its current DMX channel template.
                 return new ReportTemplateModelView[1]
                 {
-                    ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.DMXChannel)
+                    ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.DMXChannelReport)
                 };
             }
         }

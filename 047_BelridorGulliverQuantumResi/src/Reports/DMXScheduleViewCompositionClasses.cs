@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             // A new one-element array holding the project's DMXSchedule template is built on every
             // get, so callers always see exactly one template.
-            get { return new[] { ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.DMXSchedule) }; }
+            get { return new[] { ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.DMXScheduleReport) }; }
         }
         #endregion
     }

@@ -2,7 +2,7 @@
  * Builds the engraving order as a flow report in two parts. CreateDocument runs the first report
  * template and treats the first result row as the order details, added through one order-details
  * accessor. Every later row is a bill-of-materials line. When engraving orders are split, lines
- * are filtered by their IsStandard flag: the EngravingBOM report keeps standard items and other
+ * are filtered by their IsStandard flag: the EngravingBOMReportStandard report keeps standard items and other
  * report functions keep non-standard ones. The line table always has quantity and model number,
  * adds unit and total price only when the query returns both price columns, and is added as one
  * untitled group styled by an application resource. The page header is a title with one rule, and
@@ -260,13 +260,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     {
                         // A line item is kept when EngravingReportData.ShouldSplitEngravingOrder
                         // is false, when IsStandard is DBNull, or when its flag matches the
-                        // report: EngravingBOM keeps standard rows and any other function keeps
+                        // report: EngravingBOMReportStandard keeps standard rows and any other function keeps
                         // non-standard rows. For example, with splitting on, a row with IsStandard
-                        // true appears only in the EngravingBOM report.
+                        // true appears only in the EngravingBOMReportStandard report.
                         if (!EngravingReportData.ShouldSplitEngravingOrder ||
                               bomreportItem["IsStandard"] is DBNull ||
-                              ((reportTemplate.ReportFunction.FunctionType != ReportFunctionType.EngravingBOM) && Convert.ToBoolean(bomreportItem["IsStandard"]) == false) ||
-                              ((reportTemplate.ReportFunction.FunctionType == ReportFunctionType.EngravingBOM) && Convert.ToBoolean(bomreportItem["IsStandard"]))
+                              ((reportTemplate.ReportFunction.FunctionType != ReportFunctionType.EngravingBOMReportStandard) && Convert.ToBoolean(bomreportItem["IsStandard"]) == false) ||
+                              ((reportTemplate.ReportFunction.FunctionType == ReportFunctionType.EngravingBOMReportStandard) && Convert.ToBoolean(bomreportItem["IsStandard"]))
                               )
                         {
                             engravingBomReports.Add(bomreportItem);

@@ -132,20 +132,20 @@ public abstract class FixedReportDocumentBase : ReportDocumentBase
         // Engraving.
         switch (ReportTemplates[0].ReportFunction.FunctionType)
         {
-            case ReportFunctionType.ELCAT:
+            case ReportFunctionType.OneLineReport:
                 reportType = ReportType.OneLine;
                 break;
             case ReportFunctionType.Engraving:
-            case ReportFunctionType.NotesEngravings:
+            case ReportFunctionType.EngravingStandard:
                 reportType = ReportType.Engraving;
                 break;
-            case ReportFunctionType.LoadWiringSchematicFinal:
+            case ReportFunctionType.LoadWiringReport:
                 reportType = ReportType.LoadWiring;
                 break;
             case ReportFunctionType.RiserReport:
                 reportType = ReportType.Riser;
                 break;
-            case ReportFunctionType.Intent:
+            case ReportFunctionType.ControlIntent:
                 reportType = ReportType.ControlIntent;
                 break;
         }

@@ -22,7 +22,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 return new ReportTemplateModelView[]
                 {
-                    ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.FixtureAssumptions),
+                    ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.FixtureAssumptionsReport),
                 };
             }
         }

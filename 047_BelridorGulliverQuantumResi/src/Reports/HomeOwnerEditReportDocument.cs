@@ -215,31 +215,31 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // Name, text colour, indentation and weight.
                 switch (reportTemplate.ReportFunction.FunctionType)
                 {
-                    case ReportFunctionType.ButtonTweaksReport:
+                    case ReportFunctionType.ButtonTweakReport:
                         {
                             colAccessors = this.CreateButtonTweaksColumnAccessors();
                             break;
                         }
 
-                    case ReportFunctionType.AreaSceneTweaksReport:
+                    case ReportFunctionType.AreaTweakReport:
                         {
                             colAccessors = this.CreateAreaSceneTweaksColumnAccessors();
                             break;
                         }
 
-                    case ReportFunctionType.TimeClockEventTweaksReport:
+                    case ReportFunctionType.TimeClockEventTweakReport:
                         {
                             colAccessors = this.CreateTimeClockEventTweaksColumnAccessors();
                             break;
                         }
 
-                    case ReportFunctionType.SharedSceneTweaksReport:
+                    case ReportFunctionType.SharedScenesTweakReport:
                         {
                             colAccessors = this.CreateSharedScenesTweaksColumnAccessors();
                             break;
                         }
 
-                    case ReportFunctionType.ShadeGroupTweaksReport:
+                    case ReportFunctionType.ShadeGroupsTweakReport:
                         {
                             colAccessors = this.CreateShadeGroupTweaksColumnAccessors();
                             break;
@@ -263,13 +263,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                         break;
                     }
 
-                    case ReportFunctionType.NaturalShowTweaksReport:
+                    case ReportFunctionType.NaturalShowTweak:
                     {
                         colAccessors = this.CreateNaturalShowTweaksDataAccessor();
                         break;
                     }
 
-                    case ReportFunctionType.ArdReport:
+                    case ReportFunctionType.ArdModification:
                     {
                         colAccessors = this.CreateArdDataAccessor();
                         break;

@@ -85,41 +85,41 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             IList<IReportColumnAccessor> columnAccessors = new List<IReportColumnAccessor>();
             switch (functionInfo.FunctionType)
             {
-                case ReportFunctionType.REPORT_TYPE_INTEGRATION_DEVICE:
+                case ReportFunctionType.DeviceIntegrationReport:
                     columnAccessors = CreateDeviceColumnAccessors();
                     break;
-                case ReportFunctionType.REPORT_TYPE_INTEGRATION_ZONE:
+                case ReportFunctionType.ZoneIntegrationReport:
                     columnAccessors = CreateZoneColumnAccessors();
                     break;
-                case ReportFunctionType.REPORT_TYPE_INTEGRATION_AREA:
+                case ReportFunctionType.AreaIntegrationReport:
                     columnAccessors = CreateAreaColumnAccessors();
                     break;
 
-                case ReportFunctionType.REPORT_TYPE_INTEGRATION_SHADE:
+                case ReportFunctionType.ShadeIntegrationReport:
                     columnAccessors = CreateShadeColumnAccessors();
                     break;
-                case ReportFunctionType.REPORT_TYPE_INTEGRATION_TIMECLOCK:
+                case ReportFunctionType.TimeClockIntegrationReport:
                         columnAccessors = CreateTimeClockColumnAccessors();
                     break;
-                case ReportFunctionType.REPORT_TYPE_INTEGRATION_VARIABLE:
+                case ReportFunctionType.VariableIntegrationReport:
                     columnAccessors = CreateVariableColumnAccessors();
                     break;
-                case ReportFunctionType.REPORT_TYPE_INTEGRATION_SHADEGROUP:
+                case ReportFunctionType.ShadeGroupIntegrationReport:
                         columnAccessors = CreateShadeGroupColumnAccessors();
                         break;
-                case ReportFunctionType.REPORT_TYPE_INTEGRATION_HVACZONE:
+                case ReportFunctionType.HVACZoneIntegrationReport:
                         columnAccessors = CreateHVACZoneColumnAccessors();
                         break;
-                case ReportFunctionType.REPORT_TYPE_INTEGRATION_SEQUENCE:
+                case ReportFunctionType.SequenceIntegrationReport:
                         columnAccessors = CreateSequenceColumnAccessors();
                         break;
-                case ReportFunctionType.REPORT_TYPE_INTEGRATION_PARTITIONWALL:
+                case ReportFunctionType.PartitionWallIntegrationReport:
                     columnAccessors = CreatePartitionWallColumnAccessors();
                     break;
-                case ReportFunctionType.REPORT_TYPE_INTEGRATION_THERMOSTAT_MODE:
+                case ReportFunctionType.ThermostatModeIntegrationReport:
                     columnAccessors = CreateThermostatModeColumnAccessors();
                     break;
-                case ReportFunctionType.REPORT_TYPE_INTEGRATION_AREASCENE:
+                case ReportFunctionType.AreaSceneIntegrationReport:
                         columnAccessors = CreateAreaSceneColumnAccessors();
                         break;
             }

@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 var baseIntegrationReportTemplate = projectModelView.GetReportTemplate(ReportFunctionType.BaseIntegrationReport);
                 var deviceManagementIntegrationReportTemplate = projectModelView.GetReportTemplate(ReportFunctionType.DeviceManagementIntegrationReport);
                 var deviceAssignmentsIntegrationReportTemplate = projectModelView.GetReportTemplate(ReportFunctionType.DeviceAssignmentsIntegrationReport);
-                var timeClockEventsIntegrationReportTemplate = projectModelView.GetReportTemplate(ReportFunctionType.TimeClockEventsIntegrationReport);
+                var timeClockEventsIntegrationReportTemplate = projectModelView.GetReportTemplate(ReportFunctionType.TimeClockIntegrationReport);
                 var floorPlanIntegrationReportTemplate = projectModelView.GetReportTemplate(ReportFunctionType.FloorPlanIntegrationReport);
                 var sharedScenesIntegrationReportTemplate = projectModelView.GetReportTemplate(ReportFunctionType.SharedScenesIntegrationReport);
                 var shadeGroupIntegrationReportTemplate = projectModelView.GetReportTemplate(ReportFunctionType.ShadeGroupIntegrationReport);

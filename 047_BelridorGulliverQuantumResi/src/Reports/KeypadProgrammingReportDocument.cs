@@ -149,7 +149,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <summary>
         /// Builds the whole document and returns the template the data came from. Only the first
         /// template is read. Its ExecuteDataSet result must hold a table named after
-        /// HeaderType.ControlStation, because that key is indexed without a check. When that table
+        /// HeaderType.KeypadProgrammingReport (the key 007's writer files it under), because that key is indexed without a check. When that table
         /// has no rows, IsEmpty is set, but addendum tables are still printed if the data set holds
         /// any.
         /// </summary>
@@ -169,7 +169,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
             // Station, button and preset ids repeat across rows; each combination can span several
             // rows, which the loops below group back together.
-            DataTable reportData = dataSet[HeaderType.ControlStation.ToString()];
+            DataTable reportData = dataSet[HeaderType.KeypadProgrammingReport.ToString()];
             if (reportData.Rows.Count > 0)
             {
                 var programTypeInfo = GetProgramTypeInfo();
@@ -272,7 +272,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // The addendum runs whenever the data set holds any table besides the control station
             // one, even when every such table is empty. Each helper skips its own empty table, so
             // the addendum page can end up holding only its title.
-            if (dataSet.Keys.Any(x => x != HeaderType.ControlStation.ToString()))
+            if (dataSet.Keys.Any(x => x != HeaderType.KeypadProgrammingReport.ToString()))
             {
                 // The addendum always starts on a new page.
                 ReportDocument.InsertPageBreak();

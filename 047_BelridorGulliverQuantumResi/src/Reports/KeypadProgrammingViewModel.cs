@@ -1,6 +1,6 @@
 /*
  * Supplies the report container with its template list: each read of ReportTemplates builds a new
- * one-element array holding the project's template for ReportFunctionType.GateOrGroupProgramming.
+ * one-element array holding the project's template for ReportFunctionType.KeypadProgrammingReport.
  */
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.ModelViews;
@@ -16,7 +16,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return new ReportTemplateModelView[] { ProjectModelView.GetInstance.GetReportTemplate(Infrastructure.ReportingFramework.ReportFunctionType.GateOrGroupProgramming) };
+                return new ReportTemplateModelView[] { ProjectModelView.GetInstance.GetReportTemplate(Infrastructure.ReportingFramework.ReportFunctionType.KeypadProgrammingReport) };
             }
         }
     }

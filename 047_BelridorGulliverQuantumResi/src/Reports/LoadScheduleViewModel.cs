@@ -12,11 +12,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                // Builds a new one-element array on every read, fetching the LoadScheduler
+                // Builds a new one-element array on every read, fetching the LoadSchedule
                 // template from the project model view instance.
                 return new ReportTemplateModelView[]
                     {
-                        ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.LoadScheduler)
+                        ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.LoadSchedule)
                     };
             }
         }

@@ -17,6 +17,6 @@ public class LoadWiringViewModel : ReportContainerViewModel
     /// <value>The report templates.</value>
     protected override ReportTemplateModelView[] ReportTemplates
     {
-        get { return [ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.LoadWiring)]; }
+        get { return [ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.LoadWiringReport)]; }
     }
 }

@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // A new one-element array is built on every read, holding the project's
                 // PoEPanelSchedule template from the ProjectModelView singleton.
-                return new ReportTemplateModelView[] { ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.PoEPanelSchedule) };
+                return new ReportTemplateModelView[] { ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.PanelScheduleReport) };
             }
         }
     }

@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // Each read returns a new one-element array with the project's PoE report template
                 // from the ProjectModelView singleton.
-                return new ReportTemplateModelView[] { ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.PoE) };
+                return new ReportTemplateModelView[] { ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.PoEConnectionReport) };
             }
         }
     }

@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return new[] { ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.RFI) };
+                return new[] { ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.RFIReport) };
             }
         }
         #endregion

@@ -165,7 +165,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports;
                 if (oneLineSelected)
                 {
                     onelineReportDocument = ReportType.OneLine.GetDocument(false, true, new ReportTemplateModelView[]
-                        {ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.FloorPlansEngineeringCover)});
+                        {ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.OneLineReport)});
 
                     // The third argument is the package total minus this section's own pages.
                     // Example: a total of 20 with the one-line range 4 to 6 passes 20 - (6 - 4 +
@@ -184,7 +184,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports;
                 if (engravingSelected)
                 {
                     engravingReportDocument = ReportType.Engraving.GetDocument(false, true, new ReportTemplateModelView[]
-                        {ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.EngravingCover)});
+                        {ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.Engraving)});
 
                     // Unlike the other two sections, engraving receives the package total
                     // unchanged.

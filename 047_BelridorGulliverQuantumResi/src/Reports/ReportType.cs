@@ -369,7 +369,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType RFIReport = new ReportType(
             code: 2,
             uiContext: QuantumResiUIContext.RFIReport,
-            reportFunctionType: ReportFunctionType.BOM,
+            reportFunctionType: ReportFunctionType.RFIReport,
             regionName: "RFIRegion",
             userOptions: TC_ReportCenterUserOptions.RFIReport,
             reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new RFIReportFixedDocument(pc,isPartOfReportPackage,templates)
@@ -397,7 +397,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType FixtureAssumptions = new ReportType(
            code: 4,
               uiContext: QuantumResiUIContext.FixtureAssumptions,
-              reportFunctionType: ReportFunctionType.FixtureAssumptions,
+              reportFunctionType: ReportFunctionType.FixtureAssumptionsReport,
               regionName: "FixtureAssumptionsRegion",
               userOptions: TC_ReportCenterUserOptions.FixtureAssumptionsReport,
               reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new FixtureAssumptionsReportDocument(pc, isPartOfReportPackage, templates)
@@ -412,7 +412,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType PanelSchedule = new ReportType(
             code: 5,
             uiContext: QuantumResiUIContext.PanelSchedule,
-            reportFunctionType: ReportFunctionType.PanelSchedule,
+            reportFunctionType: ReportFunctionType.PanelScheduleReport,
             regionName: "PanelScheduleReportRegion",
             userOptions: TC_ReportCenterUserOptions.PanelSchedule,
             reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new PanelScheduleReportDocument(pc, isPartOfReportPackage, templates)
@@ -442,7 +442,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType DMXSchedule = new ReportType(
             code: 7,
             uiContext: QuantumResiUIContext.DMXScheduleReport,
-            reportFunctionType: ReportFunctionType.DMXSchedule,
+            reportFunctionType: ReportFunctionType.DMXScheduleReport,
             regionName: "DMXScheduleReportRegion",
             userOptions: TC_ReportCenterUserOptions.DMXScheduleReport,
             reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new DMXScheduleReportDocument(pc, isPartOfReportPackage, templates)
@@ -457,7 +457,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType BallastLinkSchedule = new ReportType(
            code: 8,
             uiContext: QuantumResiUIContext.BallastLinkScheduleReport,
-            reportFunctionType: ReportFunctionType.BallastLinkSchedule,
+            reportFunctionType: ReportFunctionType.BallastLinkScheduleReport,
             regionName: "BallastLinkScheduleReportRegion",
             userOptions: TC_ReportCenterUserOptions.BallastLinkScheduleReport,
             reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new BallastLinkScheduleReportDocument(pc, isPartOfReportPackage, templates)
@@ -695,7 +695,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType DMXChannel = new ReportType(
                    code: 23,
                    uiContext: QuantumResiUIContext.DMXChannelReport,
-                   reportFunctionType: ReportFunctionType.DMXChannel,
+                   reportFunctionType: ReportFunctionType.DMXChannelReport,
                    regionName: "DMXChannelReportRegion",
               userOptions: TC_ReportCenterUserOptions.DMXChannelReport,
               reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new DMXChannelReportDocument(pc, isPartOfReportPackage, templates)
@@ -725,7 +725,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType LoadWiring = new ReportType(
                    code: 25,
                    uiContext: QuantumResiUIContext.LoadWiringReport,
-                   reportFunctionType: ReportFunctionType.LoadWiring,
+                   reportFunctionType: ReportFunctionType.LoadWiringReport,
                    regionName: "LoadWiringReportRegion",
               userOptions: TC_ReportCenterUserOptions.LoadWiringReport,
               reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new LoadWiringReportDocument(pc, isPartOfReportPackage, templates)
@@ -826,7 +826,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType EngravingBomCombined = new ReportType(
           code: 32,
           uiContext: QuantumResiUIContext.EngravingManagerWizard,
-          reportFunctionType: ReportFunctionType.EngravingBomCombined,
+          reportFunctionType: ReportFunctionType.EngravingBOMReportCombined,
           regionName: "EngravingBOMReportRegion",
           isStandalone: true,
           reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new Belridor.Gulliver.QuantumResi.Reports.EngravingBOM.EngravingBOMReport.EngravingBomCombinedReportDocument(pc, isPartOfReportPackage, false, templates) 
@@ -854,7 +854,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType EngravingBOM = new ReportType(
          code: 33,
          uiContext: QuantumResiUIContext.EngravingManagerWizard,
-         reportFunctionType: ReportFunctionType.EngravingBOM,
+         reportFunctionType: ReportFunctionType.EngravingBOMReport,
          regionName: "EngravingBOMReportRegion",
          isStandalone: true,
          reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new EngravingBOMReportFixedDocument(pc, isPartOfReportPackage, templates)

@@ -1553,7 +1553,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // BOM template; others render the engraving template alone.
             if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
             {
-                this.engravingBOMDVDataContext = new DocumentViewerDataContext(this.PrintCoverPage, ReportType.EngravingBomCombined, new ReportTemplateModelView[] { ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.EngravingBomCombined) });
+                this.engravingBOMDVDataContext = new DocumentViewerDataContext(this.PrintCoverPage, ReportType.EngravingBomCombined, new ReportTemplateModelView[] { ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.EngravingBOMReportCombined) });
             }
             else
             {

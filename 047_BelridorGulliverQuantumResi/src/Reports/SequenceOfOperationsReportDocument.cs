@@ -1777,8 +1777,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // Only the first report template is run. Its result is keyed by function-type name,
             // and both tables must be present.
             var dataSets = this.ReportTemplates[0].ExecuteDataSet();
-            DataTable mainDataSet = dataSets[ReportFunctionType.GenerateQuantumSeqOfOperationsReportAsync.ToString()];
-            DataTable areaSceneDataSet = dataSets[ReportFunctionType.GenerateSeqOfOperationsAreaSceneReportAsync.ToString()];
+            DataTable mainDataSet = dataSets[ReportFunctionType.SequenceOfOperationsReport.ToString()];
+            DataTable areaSceneDataSet = dataSets[ReportFunctionType.AreaSceneReport.ToString()];
 
 
             int counter = 0;

@@ -21,6 +21,6 @@ public class ShadeScheduleReportViewModel : ReportContainerViewModel
     /// </value>
     protected override ReportTemplateModelView[] ReportTemplates
     {
-        get { return [ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.ReportShadeSchedule)]; }
+        get { return [ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.ShadeSchedule)]; }
     }
 }

@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 IList<IReportColumnAccessor> columnList = null;
                 switch (reportTemplate.ReportFunction.FunctionType)
                 {
-                    case ReportFunctionType.RtfVacationTimeClockEscortReportTemplate:
+                    case ReportFunctionType.VacationModeTimeClockEventsReport:
                         columnList = this.CreateVacationModeTimeClockEventsDataAccessor();
                         break;
                 }

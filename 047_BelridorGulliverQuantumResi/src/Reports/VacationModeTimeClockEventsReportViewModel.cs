@@ -75,7 +75,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 		{
 			get
 			{
-				var reportTemplate = ProjectModelView.GetInstance.GetReportTemplate( Infrastructure.ReportingFramework.ReportFunctionType.VacationModeTimeClockEventsHistory );
+				var reportTemplate = ProjectModelView.GetInstance.GetReportTemplate( Infrastructure.ReportingFramework.ReportFunctionType.VacationModeTimeClockEventsReport );
 				return new ReportTemplateModelView[]
 				{
 					reportTemplate

@@ -1,5 +1,5 @@
 /*
- * Returns a grid only for templates whose report function is GenerateOneLineReport, and null for
+ * Returns a grid only for templates whose report function is OneLineReport, and null for
  * any other function type.
  */
 using Belridor.Gulliver.ModelViews;
@@ -17,7 +17,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
 		{
 			OneLineReport report = null;
 
-			if (reportTemplate.ReportFunction.FunctionType == Infrastructure.ReportingFramework.ReportFunctionType.GenerateOneLineReport)
+			if (reportTemplate.ReportFunction.FunctionType == Infrastructure.ReportingFramework.ReportFunctionType.OneLineReport)
 			{
 				report = new OneLineReport();
 			}

@@ -261,7 +261,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 
             // The standard flag comes from the report function, not from the station, so every row
             // in one run gets the same value.
-            collectionRow[isStandard] = reportTemplate.ReportFunction.FunctionType == ReportFunctionType.EngravingReportStandardBOM;
+            collectionRow[isStandard] = reportTemplate.ReportFunction.FunctionType == ReportFunctionType.EngravingStandard;
             collectionRow[colorColumnName] = controlStation.ColorInfo;
 
             // Font size starts from the station style and is replaced by the size of the first

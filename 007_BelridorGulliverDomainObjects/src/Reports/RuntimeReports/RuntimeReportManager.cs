@@ -159,21 +159,21 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
     public static class RuntimeReportManager
     {
         /// <summary>
-        /// Shared by NonStandardEngravingReport and NonStandardEngravingAssemblyQuotationReport;
+        /// Shared by Engraving and EngravingStandard;
         /// null means the next request of either type runs EngravingReport again.
         /// </summary>
         private static DataTable engravingReportCacheData;
         /// <summary>
-        /// Shared by EngravingBOMReport and NonStandardEngravingBOMReport in the same way; null
+        /// Shared by EngravingBOMReport and EngravingBOMReportStandard in the same way; null
         /// means no cached result.
         /// </summary>
         private static DataTable engravingBomReportCacheData;
 
         internal static Dictionary<string, DataTable> GetReport(ReportTemplate reportTemplate)
         {
-            // Only FromDB templates are accepted, and any other source throws before the
+            // Only RuntimeReport templates are accepted, and any other source throws before the
             // parameters are checked.
-            if (reportTemplate.ReportFunction.ReportSourceType != Gulliver.InfoObjects.ReferenceInfo.ReportSourceType.FromDB)
+            if (reportTemplate.ReportFunction.ReportSourceType != Gulliver.InfoObjects.ReferenceInfo.ReportSourceType.RuntimeReport)
                 throw new Infrastructure.ExceptionFramework.BelridorException(I18N.Message.GUL_ERR_REPORT_RUNTIME_REPORT_INVALID_REPORT_SOURCE);
 
             // Stays null when the function type matches no case, because the default branch
@@ -193,32 +193,32 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             DomainObjectReportBase report = null;
             switch (reportTemplate.ReportFunction.FunctionType)
             {
-                case Infrastructure.ReportingFramework.ReportFunctionType.DiagnosticsReport:
+                case Infrastructure.ReportingFramework.ReportFunctionType.SystemDiagnosticsByArea:
                     report = new DiagnosticsReport();
                     break;
-                case Infrastructure.ReportingFramework.ReportFunctionType.SensorConnectionReport:
+                case Infrastructure.ReportingFramework.ReportFunctionType.SensorConnectionStatusByArea:
                     report = new SensorConnectionReport();
                     break;
-                case Infrastructure.ReportingFramework.ReportFunctionType.LampFailureByAreaReport:
+                case Infrastructure.ReportingFramework.ReportFunctionType.LampFailureByArea:
                     report = new LampFailureByAreaReport();
                     break;
-                case Infrastructure.ReportingFramework.ReportFunctionType.AreaInstantaneousPowerSavingReport:
+                case Infrastructure.ReportingFramework.ReportFunctionType.InstantaneousPowerSavingsByArea:
                     report = new AreaInstantaneousPowerSavingReport();
                     break;
-                case Infrastructure.ReportingFramework.ReportFunctionType.LoadScheduleReport:
+                case Infrastructure.ReportingFramework.ReportFunctionType.LoadSchedule:
                     report = new LoadScheduleReport();
                     break;
-                case Infrastructure.ReportingFramework.ReportFunctionType.NetworkDevicesReport:
+                case Infrastructure.ReportingFramework.ReportFunctionType.DevicesReport:
                     report = new DevicesReport();
                     break;
-                case Infrastructure.ReportingFramework.ReportFunctionType.NonStandardEngravingReport:
+                case Infrastructure.ReportingFramework.ReportFunctionType.Engraving:
                     // On a cache hit a copy is returned under this report's key, and IsStandard is
                     // forced to false on every row. Because the rows are rewritten on the copy,
                     // the cached table keeps its own values.
                     if (engravingReportCacheData != null)
                     {
                         returnDataSet = [];
-                        returnDataSet.Add(Infrastructure.ReportingFramework.ReportFunctionType.NonStandardEngravingReport.ToString(), engravingReportCacheData.Copy());
+                        returnDataSet.Add(Infrastructure.ReportingFramework.ReportFunctionType.Engraving.ToString(), engravingReportCacheData.Copy());
 
                         foreach (DataRow row in returnDataSet.Values.First().Rows)
                         {
@@ -228,13 +228,13 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                     else
                         report = new EngravingReport();
                     break;
-                case Infrastructure.ReportingFramework.ReportFunctionType.NonStandardEngravingAssemblyQuotationReport:
+                case Infrastructure.ReportingFramework.ReportFunctionType.EngravingStandard:
                     // The same cached table serves this type too, but here every row of the copy
                     // gets IsStandard set to true.
                     if (engravingReportCacheData != null)
                     {
                         returnDataSet = [];
-                        returnDataSet.Add(Infrastructure.ReportingFramework.ReportFunctionType.NonStandardEngravingAssemblyQuotationReport.ToString(), engravingReportCacheData.Copy());
+                        returnDataSet.Add(Infrastructure.ReportingFramework.ReportFunctionType.EngravingStandard.ToString(), engravingReportCacheData.Copy());
 
                         foreach (DataRow row in returnDataSet.Values.First().Rows)
                         {
@@ -250,7 +250,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 case Infrastructure.ReportingFramework.ReportFunctionType.ZoneIntegrationReport:
                     report = new ZoneIntegrationReport();
                     break;
-                case Infrastructure.ReportingFramework.ReportFunctionType.SceneIntegrationReport:
+                case Infrastructure.ReportingFramework.ReportFunctionType.AreaSceneIntegrationReport:
                     report = new AreaSceneIntegrationReport();
                     break;
                 case Infrastructure.ReportingFramework.ReportFunctionType.AreaIntegrationReport:
@@ -259,16 +259,16 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 case Infrastructure.ReportingFramework.ReportFunctionType.ShadeIntegrationReport:
                     report = new ShadeIntegrationReport();
                     break;
-                case Infrastructure.ReportingFramework.ReportFunctionType.NonStandardWiringReport:
+                case Infrastructure.ReportingFramework.ReportFunctionType.WiringReport:
                     report = new WiringReport();
                     break;
-                case Infrastructure.ReportingFramework.ReportFunctionType.ShadeScheduleReport:
+                case Infrastructure.ReportingFramework.ReportFunctionType.ShadeSchedule:
                     report = new ShadeScheduleReport();
                     break;
                 case Infrastructure.ReportingFramework.ReportFunctionType.TimeClockIntegrationReport:
                     report = new TimeClockIntegrationReport();
                     break;
-                case Infrastructure.ReportingFramework.ReportFunctionType.VacationModeTimeClockIntegrationReport:
+                case Infrastructure.ReportingFramework.ReportFunctionType.VacationModeTimeClockEventsReport:
                     report = new VacationModeTimeClockEventsReport();
                     break;
                 case Infrastructure.ReportingFramework.ReportFunctionType.DMXChannelReport:
@@ -288,11 +288,11 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                     else
                         report = new EngravingBOMReport();
                     break;
-                case Infrastructure.ReportingFramework.ReportFunctionType.NonStandardEngravingBOMReport:
+                case Infrastructure.ReportingFramework.ReportFunctionType.EngravingBOMReportStandard:
                     if (engravingBomReportCacheData != null)
                     {
                         returnDataSet = [];
-                        returnDataSet.Add(Infrastructure.ReportingFramework.ReportFunctionType.NonStandardEngravingBOMReport.ToString(), engravingBomReportCacheData.Copy());
+                        returnDataSet.Add(Infrastructure.ReportingFramework.ReportFunctionType.EngravingBOMReportStandard.ToString(), engravingBomReportCacheData.Copy());
                     }
                     else
                         report = new EngravingBOMReport();
@@ -303,7 +303,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 case Infrastructure.ReportingFramework.ReportFunctionType.BallastLinkScheduleReport:
                     report = new BallastLinkScheduleReport();
                     break;
-                case Infrastructure.ReportingFramework.ReportFunctionType.PanelSchedule:
+                case Infrastructure.ReportingFramework.ReportFunctionType.PanelScheduleReport:
                     report = new PanelScheduleReport();
                     break;
                 case Infrastructure.ReportingFramework.ReportFunctionType.VariableIntegrationReport:
@@ -318,7 +318,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 case Infrastructure.ReportingFramework.ReportFunctionType.LoadWiringReport:
                     report = new LoadWiringReport();
                     break;
-                case Infrastructure.ReportingFramework.ReportFunctionType.SequencesIntegrationReport:
+                case Infrastructure.ReportingFramework.ReportFunctionType.SequenceIntegrationReport:
                     report = new SequencesIntegrationReport();
                     break;
                 case Infrastructure.ReportingFramework.ReportFunctionType.PartitionWallIntegrationReport:
@@ -351,8 +351,8 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 // the matching cache.
                 returnDataSet = report.ExecuteDataset(reportTemplate);
 
-                if (reportTemplate.ReportFunction.FunctionType == Infrastructure.ReportingFramework.ReportFunctionType.NonStandardEngravingReport 
-                    || reportTemplate.ReportFunction.FunctionType == Infrastructure.ReportingFramework.ReportFunctionType.NonStandardEngravingAssemblyQuotationReport)
+                if (reportTemplate.ReportFunction.FunctionType == Infrastructure.ReportingFramework.ReportFunctionType.Engraving 
+                    || reportTemplate.ReportFunction.FunctionType == Infrastructure.ReportingFramework.ReportFunctionType.EngravingStandard)
                 {
                     // The cache keeps the same table object that goes back to the caller, not a
                     // copy, so later cache hits copy whatever that table holds by then. First()
@@ -360,7 +360,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                     engravingReportCacheData = returnDataSet.Values.First();
                 }
                 else if (reportTemplate.ReportFunction.FunctionType == Infrastructure.ReportingFramework.ReportFunctionType.EngravingBOMReport 
-                    || reportTemplate.ReportFunction.FunctionType == Infrastructure.ReportingFramework.ReportFunctionType.NonStandardEngravingBOMReport)
+                    || reportTemplate.ReportFunction.FunctionType == Infrastructure.ReportingFramework.ReportFunctionType.EngravingBOMReportStandard)
                 {
                     engravingBomReportCacheData = returnDataSet.Values.First();
                 }
