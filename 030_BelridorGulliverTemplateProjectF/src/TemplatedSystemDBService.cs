@@ -209,7 +209,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
             {
                 // Returns on the first activated processor; a processor that is not a
                 // DomainDeviceBase counts as not activated.
-                if ((processor as DomainDeviceBase)?.SerialNumberState == SerialNumberState.Activated)
+                if ((processor as DomainDeviceBase)?.SerialNumberState == SerialNumberState.Verified)
                 {
                     return true;
                 }

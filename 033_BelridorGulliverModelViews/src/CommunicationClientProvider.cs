@@ -2,7 +2,7 @@
  * Hands out one live connection per controller, cached by controller id. A lookup first drops and
  * disposes a cached connection that has lost its link. When nothing usable is cached, either a
  * requested kind is created directly, or every valid kind is attempted at once on background work
- * while the caller blocks until a winner is picked. The TCPBelridor kind wins outright; otherwise
+ * while the caller blocks until a winner is picked. The LeapCommunicationClient kind wins outright; otherwise
  * the first connected one to finish wins, and the losing connections are disposed later on
  * background work. All public methods lock on the controller object, and the helpers they call
  * re-enter that same lock, which Monitor allows on the same thread.
@@ -265,9 +265,9 @@ namespace Belridor.Gulliver.ModelViews
 
         /// <summary>
         /// Blocks the calling thread and takes the tasks in the order they finish. For example,
-        /// with kinds A, TCPBelridor and B: if A finishes connected first, it is held. If TCPBelridor
+        /// with kinds A, LeapCommunicationClient and B: if A finishes connected first, it is held. If LeapCommunicationClient
         /// then finishes connected, it replaces A and the loop stops without waiting for B. If
-        /// TCPBelridor gives null, the loop waits for all tasks and returns A. Null comes back only
+        /// LeapCommunicationClient gives null, the loop waits for all tasks and returns A. Null comes back only
         /// when no kind connected.
         /// </summary>
         private ICommunicationClient? GetPreferredConnectedClient(List<Task<ICommunicationClient?>> tasks)
@@ -293,9 +293,9 @@ namespace Belridor.Gulliver.ModelViews
                 Log.LogInformation("CommunicationClientProvider | GetPreferredConnectedClient connected client: {IPAddress}, CommunicationClientType: {CommunicationClientType}",
                     communicationClient.IPAddress, communicationClient.CommunicationClientType);
 
-                // TCPBelridor ends the search at once; any other kind is kept only if nothing has
+                // LeapCommunicationClient (local) ends the search at once; any other kind is kept only if nothing has
                 // been kept yet.
-                if (communicationClient.CommunicationClientType == CommunicationClientType.TCPBelridor)
+                if (communicationClient.CommunicationClientType == CommunicationClientType.LeapCommunicationClient)
                 {
                     prioritizedConnectedClient = communicationClient;
                     break;

@@ -23,17 +23,13 @@ namespace Belridor.Gulliver.ModelViews
 		[I18NInformation(12062)] //IDS_MT_FIRMWARE_STATUS_GOOD = 12062
 		Good,
 		// members named by 047, written here; numbers not in the first commit
-		ASSIGNED = 5,
 		Activated = 6,
 		ActivatedAccepted = 7,
-		ActivatedAndDisplayed = 8,
 		Activating = 9,
-		ActivatingCanceled = 10,
 		AlreadyActivated = 12,
 		Assigned = 13,
 		Deactivated = 15,
 		Done = 16,
-		DoneWithError = 17,
 		Error = 18,
 		InProcess = 19,
 		Inactivating = 20,
@@ -42,7 +38,6 @@ namespace Belridor.Gulliver.ModelViews
 		NotActivatedOrManualPairingRequired = 24,
 		NotStarted = 25,
 		RunningActivate = 26,
-		SendingSerialNumber = 27,
 		UNASSIGNED = 28,
 		WaitingForActivation = 29,
 		// named by 047's wireless activation (as QuantumResiActivationStates.DeviceActivationInterrupted); number not in the first commit

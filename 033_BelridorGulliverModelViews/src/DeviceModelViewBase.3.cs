@@ -747,7 +747,7 @@ namespace Belridor.Gulliver.ModelViews
         /// <value>
         ///   <c>true</c> if this Device is activated; otherwise, <c>false</c>.
         /// </value>
-        public bool IsActivated => this.SerialNumberState == SerialNumberState.Activated;
+        public bool IsActivated => this.SerialNumberState == SerialNumberState.Verified;
 
         /// <summary>
         /// Gets a value indicating whether [is device upgradable].

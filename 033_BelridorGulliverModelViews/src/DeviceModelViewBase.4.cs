@@ -391,7 +391,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // Activation sets the serial number state. Wired dimmers also notify the link on their
             // controlling processor so link-level views refresh.
-            SerialNumberState = Belridor.Gulliver.DomainObjects.SerialNumberState.Activated;
+            SerialNumberState = Belridor.Gulliver.DomainObjects.SerialNumberState.Verified;
             if(Device.IsWiredDimmer)
                 RaisePropertyChangeForActivatedWiredDimmers();
         }
@@ -1139,12 +1139,12 @@ namespace Belridor.Gulliver.ModelViews
                 return;
             }
 
-            // Only Prespecified or Activated devices move to Deactivated with status cleared; a
+            // Only Prespecified or Verified (activated) devices move to Unknown with status cleared; a
             // device in any other state is left as it is.
             if (SerialNumberState == Belridor.Gulliver.DomainObjects.SerialNumberState.Prespecified ||
-                SerialNumberState == Belridor.Gulliver.DomainObjects.SerialNumberState.Activated)
+                SerialNumberState == Belridor.Gulliver.DomainObjects.SerialNumberState.Verified)
             {
-                SerialNumberState = Belridor.Gulliver.DomainObjects.SerialNumberState.Deactivated;
+                SerialNumberState = Belridor.Gulliver.DomainObjects.SerialNumberState.Unknown;
                 DeviceStatus = DeviceActivationStates.None;
             }
         }

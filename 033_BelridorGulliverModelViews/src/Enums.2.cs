@@ -84,7 +84,6 @@ namespace Belridor.Gulliver.ModelViews
         // members named by 047, written here; numbers not in the first commit
         Activatable = 21,
         ActivatableWithWSS = 22,
-        Activated = 23,
         ActivatedClaimed = 24,
         ActivatedOffline = 25,
         ActivatedRepeaterMode = 26,
@@ -117,7 +116,6 @@ namespace Belridor.Gulliver.ModelViews
         ReimageActivatable = 55,
         Removed = 56,
         SoftwareVersionNotSupported = 57,
-        Success = 58,
         SystemVersionMismatch = 59,
         Timeout = 60,
         Unreachable = 61,
@@ -193,7 +191,6 @@ namespace Belridor.Gulliver.ModelViews
         UnknownError = 10,
         // members named by 047, written here; numbers not in the first commit
         ActivationSettingsMissingOrCorrupted = 11,
-        Disabled = 12,
         Enabled = 13,
         Enabling = 14,
         ErrorEnablingProject = 15,
@@ -210,7 +207,6 @@ namespace Belridor.Gulliver.ModelViews
         SecuritySetupFailedAndIgnored = 26,
         SecuritySetupFailedAsNotConnected = 27,
         SecuritySetupFailedWithException = 28,
-        SecuritySetupSkippedAssuccssful = 29,
         Started = 30,
         UnsupportedFirmware = 31,
         UpToDate = 32,

@@ -691,7 +691,7 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         /// <summary>
-        /// True only for a connected client of type BelridorOverLan. Any exception from fetching or
+        /// True only for a connected client of type LeapCommunicationClient (local). Any exception from fetching or
         /// reading the client is logged and reported as false, so a binding to this property never
         /// throws.
         /// </summary>
@@ -703,7 +703,7 @@ namespace Belridor.Gulliver.ModelViews
                 try
                 {
                     ICommunicationClient client = GetCommunicationClient();
-                    isConnectedLocally = client != null && client.IsConnected && client.CommunicationClientType == CommunicationClientType.BelridorOverLan;
+                    isConnectedLocally = client != null && client.IsConnected && client.CommunicationClientType == CommunicationClientType.LeapCommunicationClient;
                 }
                 catch (Exception ex)
                 {

@@ -416,7 +416,7 @@ public class SystemTransferManager : TransferFlowManagerBase
     }
 
     /// <summary>
-    /// Only managers that have not failed, are real-time, and are MqttTransferManager instances
+    /// Only managers that have not failed, have an MQTT client, and are MqttTransferManager instances
     /// take part. The first one's file path is copied locally and uploaded once for the whole
     /// system, blocking on Result. Each manager is then matched by ThingName to a valid deployment
     /// entry and given bucket, object key and version, or marked as failed. A null or invalid
@@ -427,7 +427,7 @@ public class SystemTransferManager : TransferFlowManagerBase
       // This is a deferred query, so it is re-evaluated on every enumeration below rather than
       // captured once.
       IEnumerable<MqttTransferManager> remoteTransferManager = this.systemToProcessorTransferManagerMap[systemId].Where(
-        manager => manager.TransferFailed == false && manager.CommunicationClientType == CommunicationClientType.RealTime).OfType<MqttTransferManager>();
+        manager => manager.TransferFailed == false && manager.CommunicationClientType == CommunicationClientType.MQTTCommunicationClient).OfType<MqttTransferManager>();
 
       if (this.canContinueWithTransfer && remoteTransferManager.Any())
       {
@@ -473,7 +473,7 @@ public class SystemTransferManager : TransferFlowManagerBase
     }
 
     /// <summary>
-    /// Only managers that have not failed, are AADB, are LeapTransferManager instances and have
+    /// Only managers that have not failed, have a Leap client, are LeapTransferManager instances and have
     /// SFTP connection info are handled; each copies its own file and then sends it.
     /// Parallel.ForEach returns once all sends have finished. No result is read from SendFile here;
     /// status changes arrive through the subscribed upload event handler.
@@ -483,7 +483,7 @@ public class SystemTransferManager : TransferFlowManagerBase
       if (this.canContinueWithTransfer)
       {
         // TELNERIA-118388 : send file in parallel to SFTP folder for processor
-        Parallel.ForEach(this.systemToProcessorTransferManagerMap[systemId].Where(manager => manager.TransferFailed == false && manager.CommunicationClientType == CommunicationClientType.AADB).OfType<LeapTransferManager>().Where(leapManager => leapManager.SftpConnectionInfo != null),
+        Parallel.ForEach(this.systemToProcessorTransferManagerMap[systemId].Where(manager => manager.TransferFailed == false && manager.CommunicationClientType == CommunicationClientType.LeapCommunicationClient).OfType<LeapTransferManager>().Where(leapManager => leapManager.SftpConnectionInfo != null),
           leapTransferManager =>
           {
             // Copy Database File To Temp Folder for SFTP Server to use

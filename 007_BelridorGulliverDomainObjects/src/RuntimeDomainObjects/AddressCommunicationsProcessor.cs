@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         /// <summary>
         /// Returns false without sending anything while another request is pending on this link. On
         /// success the busy flag stays set, so later requests are refused until a
-        /// DeviceLinkNodeKnownResponse is accepted or the caller unregisters.
+        /// DeviceOrLinkCommandStatus reply is accepted or the caller unregisters.
         /// </summary>
         internal bool RequestEnterOrExitAddressingModeCommand(Processor processor, byte linkNumber, DeviceLinkAddressingModeCommand.AddressingModeState enterOrExit, ICommandReceiver controlToUpdate)
         {
@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 Exception errorException = null;
                 // Serial 0: this reply is not tied to one device, so ProcessCommand accepts it by
                 // link and processor plus a serial of 0 or one already assigned to the link.
-                this.SetExpectedParameters(processor, linkNumber, controlToUpdate, 0, new List<IncomingCommandType>() { IncomingCommandType.DeviceLinkNodeKnownResponse });
+                this.SetExpectedParameters(processor, linkNumber, controlToUpdate, 0, new List<IncomingCommandType>() { IncomingCommandType.DeviceOrLinkCommandStatus });
                 try
                 {
                     DataTransferCommand enterOrExitAddressingModeCommand = DataTransferCommand.CreateDeviceLinkAddressingModeCommand(processor, this.expectedLinkNumber, this.expectedSerialNumber, enterOrExit);
@@ -272,7 +272,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             if (!this.IsAnyOtherCommandInProgress())
             {
                 this.isAnyCommandInProgress = true;
-                this.SetExpectedParameters(processor, linkNumber, controlToUpdate, serialNumber, new List<IncomingCommandType>() { IncomingCommandType.DeviceLinkNodeKnownResponse });
+                this.SetExpectedParameters(processor, linkNumber, controlToUpdate, serialNumber, new List<IncomingCommandType>() { IncomingCommandType.DeviceOrLinkCommandStatus });
                 try
                 {
                     byte deviceType = 255;// not needed for assigning/deactivating
@@ -427,9 +427,9 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 {
                     var incomingLinkNumber = Convert.ToByte(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.LinkNumber));
                     incomingProcessorNumber = Convert.ToUInt32(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ProcessorNumber));
-                    if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.SerialNumber))
+                    if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.SerialNumberOfDevice))
                     {
-                        incomingSerialNumber = Convert.ToUInt32(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.SerialNumber));
+                        incomingSerialNumber = Convert.ToUInt32(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.SerialNumberOfDevice));
                     }
                     // Example: project link 2 on the processor at one-based address 3 expects link
                     // 1 and processor 2 in the reply.
@@ -449,7 +449,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 Log.LogError(e);
             }
             //if the command is failure command then command accepted value should be false
-            if (commandRecognized && command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DeviceLinkNodeKnownResponse && command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.IsDeveloperReport))
+            if (commandRecognized && command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DeviceOrLinkCommandStatus && command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.IsDeveloperReport))
             {
                 try
                 {

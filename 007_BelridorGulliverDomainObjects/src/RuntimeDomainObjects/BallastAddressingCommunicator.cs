@@ -109,7 +109,7 @@ public class BallastAddressingCommunicator
     /// </summary>
     private object timerLock = new object();
 
-    private const ParameterTypeInIncomingCommandParametersDictionary incomingCommandStatus = ParameterTypeInIncomingCommandParametersDictionary.ParameterOne;
+    private const ParameterTypeInIncomingCommandParametersDictionary incomingCommandStatus = ParameterTypeInIncomingCommandParametersDictionary.Status;
     /// <summary>
     /// Passed as the new component number to remove a ballast's address.
     /// RequestChangeComponentNumberOfDevice forwards this value unchanged instead of adding the
@@ -409,7 +409,7 @@ public class BallastAddressingCommunicator
         var success = false;
         var errorMessage = String.Empty;
         Exception exception = null;
-        // Set before sending so the matched QueryPropertyResponseCommand is routed to the
+        // Set before sending so the matched QueryBallastPropertyResponse reply is routed to the
         // property-query handler.
         currentAddressingCommandMode = CurrentAddressingCommandMode.QueryDevicePropertyCommand;
         try
@@ -418,7 +418,7 @@ public class BallastAddressingCommunicator
 
             // The reply is matched on the loop link number rather than the processor link, and on
             // the enclosure serial. The component is not checked.
-            SetExpectancyParameters(IncomingCommandType.QueryPropertyResponseCommand, daliLinkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, null);
+            SetExpectancyParameters(IncomingCommandType.QueryBallastPropertyResponse, daliLinkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, null);
             var queryBallastProperty = DataTransferCommand.CreateQueryBallastPropertyCommand(processor, linkNumber, daliLinkNumber, serialNumber, componentNumber, ballastCommandType);
             var results = queryBallastProperty.Execute();
             Thread.Sleep(GulliverConfiguration.Instance.DelayBetweenCommands);
@@ -475,7 +475,7 @@ public class BallastAddressingCommunicator
         {
             serialNumber = bigDaliDevice.SerialNumber;
 
-            SetExpectancyParameters(IncomingCommandType.QueryPropertyResponseCommand, daliLinkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, null);
+            SetExpectancyParameters(IncomingCommandType.QueryBallastPropertyResponse, daliLinkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, null);
             var queryBallastProperty = DataTransferCommand.CreateQueryBallastPropertyCommand(processor, linkNumber, daliLinkNumber, serialNumber, commandCode);
             var results = queryBallastProperty.Execute();
             Thread.Sleep(GulliverConfiguration.Instance.DelayBetweenCommands);
@@ -710,9 +710,9 @@ public class BallastAddressingCommunicator
                 result = (linkNumber == refreshCmdLinkNumberExpected && processorNumber == refreshCmdProcessorNumberExpected);
                 if (result && refreshCmdSerialNumberExpected != null)
                 {
-                    if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.SerialNumber))
+                    if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.SerialNumberOfDevice))
                     {
-                        var serialNumber = Convert.ToUInt32(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.SerialNumber));
+                        var serialNumber = Convert.ToUInt32(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.SerialNumberOfDevice));
                         result = (serialNumber == refreshCmdSerialNumberExpected);
                     }
                     else
@@ -735,7 +735,7 @@ public class BallastAddressingCommunicator
 
     /// <summary>
     /// Called under lockObject for commands whose type already equals commandTypeExpected. Link and
-    /// processor must match, and serial and component (read from the Address parameter) must also
+    /// processor must match, and serial and component (read from the ComponentNumber parameter) must also
     /// match when expected. Any conversion failure counts as no match.
     /// </summary>
     private bool ProcessCommand(IncomingCommandValue command)
@@ -753,9 +753,9 @@ public class BallastAddressingCommunicator
                 {
                     if (serialNumberExpected != null)
                     {
-                        if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.SerialNumber))
+                        if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.SerialNumberOfDevice))
                         {
-                            var serialNumber = Convert.ToUInt32(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.SerialNumber));
+                            var serialNumber = Convert.ToUInt32(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.SerialNumberOfDevice));
                             result = (serialNumber == serialNumberExpected);
                         }
                         else
@@ -765,9 +765,9 @@ public class BallastAddressingCommunicator
                     }
                     if (result && componentNumberExpected != null)
                     {
-                        if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.Address))
+                        if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ComponentNumber))
                         {
-                            var componentNumber = Convert.ToUInt16(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Address));
+                            var componentNumber = Convert.ToUInt16(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ComponentNumber));
                             result = (componentNumber == componentNumberExpected);
                         }
                         else
@@ -791,7 +791,7 @@ public class BallastAddressingCommunicator
             return false;
         }
         // The command should be ignored if it contains the status class 'In Progress'
-        if (command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DeviceOrLinkCommandStatusCommand && command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne) && Convert.ToUInt32(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne)) == 1)
+        if (command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DeviceOrLinkCommandStatus && command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.Status) && Convert.ToUInt32(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Status)) == 1)
         {
             return false;
         }
@@ -820,20 +820,20 @@ public class BallastAddressingCommunicator
     /// <summary>
     /// With status 3 and error code 1, the callback is skipped and an Idle request is sent instead.
     /// Its reply reaches HandleExitAddressingModeCommandResponse, which re-sends Active. All other
-    /// replies that carry ParameterOne go to the callback unchanged.
+    /// replies that carry Status go to the callback unchanged.
     /// </summary>
     private void HandleEnterAddressingModeCommandResponse(IncomingCommandValue incomingCommand)
     {
-        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne))
+        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.Status))
         {
-            var status = Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne));
-            var statusMessage = Convert.ToString(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.StatusMessageAssociated));
+            var status = Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Status));
+            var statusMessage = Convert.ToString(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Data));
             var isResponseValid = true;
             if (status == 3)
             {
                 DisposeTimerAndStopWaitingForResponse();
-                // The direct (byte) cast needs the ErrorCode parameter to be boxed as a byte.
-                var isAddressingModeNumberIsZero = (byte) incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ErrorCode) == 1;
+                // The direct (byte) cast needs the Description parameter to be boxed as a byte.
+                var isAddressingModeNumberIsZero = (byte) incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Description) == 1;
                 if (isAddressingModeNumberIsZero)
                 {
                     isEnterAddressinModeFailedDueToIdleState = true;
@@ -859,15 +859,15 @@ public class BallastAddressingCommunicator
     /// </summary>
     private void HandleRefreshActivationCommandResponse(IncomingCommandValue incomingCommand)
     {
-        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne))
+        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.Status))
         {
-            var commandStatus = (DeviceOrLinkCommandStatusCommand.Status)Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne));
+            var commandStatus = (DeviceOrLinkCommandStatusCommand.Status)Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Status));
             switch (commandStatus)
             {
                 case DeviceOrLinkCommandStatusCommand.Status.Rejected:
                     ballastRefreshCommandSend = false;
                     DisposeTimerAndStopWaitingForResponse();
-                    var errorCode = (byte) incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ErrorCode);
+                    var errorCode = (byte) incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Description);
                     if (errorCode == 15)
                     {
                         RequestAddressingModeCommand(DeviceLinkAddressingModeCommand.AddressingModeState.Idle);
@@ -882,7 +882,7 @@ public class BallastAddressingCommunicator
     }
 
     /// <summary>
-    /// Sets the mode to Unknown at once. When ParameterOne is present it unsubscribes from
+    /// Sets the mode to Unknown at once. When Status is present it unsubscribes from
     /// CommandReceived. If the exit followed an enter that failed with the idle error, status 0
     /// re-sends Active, which subscribes again; otherwise the callback is told of the exit.
     /// </summary>
@@ -890,9 +890,9 @@ public class BallastAddressingCommunicator
     {
         DisposeTimerAndStopWaitingForResponse();
         currentAddressingCommandMode = CurrentAddressingCommandMode.Unknown;
-        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne))
+        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.Status))
         {
-            var status = Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne));
+            var status = Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Status));
             MonitorClient.GetInstance.CommandReceived -= GetInstance_CommandReceived;
             if (status == 0 && isEnterAddressinModeFailedDueToIdleState)
             {
@@ -921,7 +921,7 @@ public class BallastAddressingCommunicator
     }
 
     /// <summary>
-    /// The request sets the same mode again and records a PresentStatusCommand expectancy, so the
+    /// The request sets the same mode again and records a DeviceComponentPresent expectancy, so the
     /// reply is handled by HandleQueryingCurrentAddressStatusCommandResponse.
     /// </summary>
     private void QueryCurrentStatusOfBallasts(IBallastAddressingCallback receiver)
@@ -938,9 +938,9 @@ public class BallastAddressingCommunicator
     private void HandleInitialiseAddressingCommandResponse(IncomingCommandValue incomingCommand)
     {
         DisposeTimerAndStopWaitingForResponse();
-        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne))
+        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.Status))
         {
-            var status = Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne));
+            var status = Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Status));
             if (status == 0)
             {
                 QueryCurrentStatusOfBallasts(ballastAddressingCallback);
@@ -951,7 +951,7 @@ public class BallastAddressingCommunicator
     }
 
     /// <summary>
-    /// The StatusClass bytes fill TotalBallastsOnLoop and the Length bytes fill AddressedBallasts;
+    /// The ComponentsPresent bytes fill TotalBallastsOnLoop and the ComponentsAddressed bytes fill AddressedBallasts;
     /// MIA is emptied only when both are present. If the reply lacks them, the lists from the
     /// previous reply are reused. Positions present but not addressed become unaddressed: total
     /// [T,T,F] with addressed [T,F,F] gives [F,T,F].
@@ -959,10 +959,10 @@ public class BallastAddressingCommunicator
     private void HandleQueryingCurrentAddressStatusCommandResponse(IncomingCommandValue incomingCommand)
     {
         DisposeTimerAndStopWaitingForResponse();
-        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.StatusClass) && incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.Length))
+        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ComponentsPresent) && incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ComponentsAddressed))
         {
-            TotalBallastsOnLoop = ConvertByteArrayToList((byte[]) incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.StatusClass));
-            AddressedBallasts = ConvertByteArrayToList((byte[]) incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Length));
+            TotalBallastsOnLoop = ConvertByteArrayToList((byte[]) incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ComponentsPresent));
+            AddressedBallasts = ConvertByteArrayToList((byte[]) incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ComponentsAddressed));
             MIABallasts.Clear();
         }
         // Runs after the lists were replaced, so the MIA check and the unassigns work on the fresh
@@ -985,7 +985,7 @@ public class BallastAddressingCommunicator
         // callback no fresh list was received.
         var DeviceAndUnaddressedBallastMap = new Dictionary<LinkNode, List<bool>>();
         
-        if(incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.StatusClass) && incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.Length))
+        if(incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ComponentsPresent) && incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ComponentsAddressed))
         {
             DeviceAndUnaddressedBallastMap.Add(LinkNode, UnaddressedBallasts);
         }
@@ -1062,12 +1062,12 @@ public class BallastAddressingCommunicator
     }
 
     /// <summary>
-    /// Forwards the reply unchanged to the callback only when ParameterOne is present.
+    /// Forwards the reply unchanged to the callback only when Status is present.
     /// </summary>
     private void HandleFinalizeAddressingModeCommandResponse(IncomingCommandValue incomingCommand)
     {
         DisposeTimerAndStopWaitingForResponse();
-        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne))
+        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.Status))
         {
             var commandDictionary = new Dictionary<LinkNode, IncomingCommandValue> { { LinkNode, incomingCommand } };
             ballastAddressingCallback.ProcessFinalizeAddressingResponse(commandDictionary);
@@ -1156,8 +1156,8 @@ public class BallastAddressingCommunicator
     #region Public Properties
 
     /// <summary>
-    /// Also stays true after InitResponse replies with ParameterOne 0 and after status replies with
-    /// ParameterOne 4, because the dispatcher keeps the expectancy for both.
+    /// Also stays true after duplicate-address replies with Status 0 and after status replies with
+    /// Status 4, because the dispatcher keeps the expectancy for both.
     /// </summary>
     public bool IsCommandInProgress
     {
@@ -1376,7 +1376,7 @@ public class BallastAddressingCommunicator
 
             var requestPresentStatusCommand = DataTransferCommand.CreateDevOrLinkRequestPresentStatusCommand(processor, linkNumber, serialNumber, startComponentNumber, componentNumber);
 
-            SetExpectancyParameters(IncomingCommandType.PresentStatusCommand, linkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, startComponentNumber);
+            SetExpectancyParameters(IncomingCommandType.DeviceComponentPresent, linkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, startComponentNumber);
             var results = requestPresentStatusCommand.Execute();
             Thread.Sleep(GulliverConfiguration.Instance.DelayBetweenCommands);
             success = !results.Failed;
@@ -1453,7 +1453,7 @@ public class BallastAddressingCommunicator
 
             var assignNewAddressInTheSeriesCommand = DataTransferCommand.CreateDeviceAssignComponentAddressCommand(processor, linkNumber, serialNumber, 0, currentComponentNumber, newComponentNumber);
 
-            SetExpectancyParameters(IncomingCommandType.DeviceOrLinkCommandStatusCommand, linkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, currentComponentNumber);
+            SetExpectancyParameters(IncomingCommandType.DeviceOrLinkCommandStatus, linkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, currentComponentNumber);
             var results = assignNewAddressInTheSeriesCommand.Execute();
             Thread.Sleep(GulliverConfiguration.Instance.DelayBetweenCommands);
             success = !results.Failed;
@@ -1566,7 +1566,7 @@ public class BallastAddressingCommunicator
             }
             else
             {
-                SetExpectancyParameters(IncomingCommandType.DeviceOrLinkCommandStatusCommand, linkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, null);
+                SetExpectancyParameters(IncomingCommandType.DeviceOrLinkCommandStatus, linkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, null);
             }
 
             var results = deviceLinkAddressingModeCommand.Execute();
@@ -1654,7 +1654,7 @@ public class BallastAddressingCommunicator
 
             var deviceOrComponentFinalizeAddressingModeCommand = DataTransferCommand.CreateDeviceOrComponentFinalizeAddressingModeCommand(processor, linkNumber, serialNumber, componentNumber);
 
-            SetExpectancyParameters(IncomingCommandType.DeviceOrLinkCommandStatusCommand, linkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, componentNumber);
+            SetExpectancyParameters(IncomingCommandType.DeviceOrLinkCommandStatus, linkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, componentNumber);
             var results = deviceOrComponentFinalizeAddressingModeCommand.Execute();
             Thread.Sleep(GulliverConfiguration.Instance.DelayBetweenCommands);
             success = !results.Failed;
@@ -1695,7 +1695,7 @@ public class BallastAddressingCommunicator
     }
 
     /// <summary>
-    /// New devices use the duplicate-resolution mode and expect IncomingLinkInitResponseCommand
+    /// New devices use the duplicate-resolution mode and expect DuplicateBallastAddresses
     /// with no component check. All devices use InitializeAddress and expect a status command
     /// carrying the all-devices component. A send failure clears the expectancy and reports null to
     /// the callback.
@@ -1719,12 +1719,12 @@ public class BallastAddressingCommunicator
             if (allDevicesOrNewDevices == DevOrLinkInitializeCommand.InitializeState.InitializeNewDevices)
             {
                 currentAddressingCommandMode = CurrentAddressingCommandMode.ResolveDuplicateAddresses;
-                SetExpectancyParameters(IncomingCommandType.IncomingLinkInitResponseCommand, linkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, null);
+                SetExpectancyParameters(IncomingCommandType.DuplicateBallastAddresses, linkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, null);
             }
             else
             {
                 currentAddressingCommandMode = CurrentAddressingCommandMode.InitializeAddress;
-                SetExpectancyParameters(IncomingCommandType.DeviceOrLinkCommandStatusCommand, linkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, componentNumber);
+                SetExpectancyParameters(IncomingCommandType.DeviceOrLinkCommandStatus, linkNumber, processor.AddressOfProcessorInSystemOneBased - 1, serialNumber, componentNumber);
             }
             var results = deviceOrLinkInitializeCommand.Execute();
             Thread.Sleep(GulliverConfiguration.Instance.DelayBetweenCommands);
@@ -1844,19 +1844,19 @@ public class BallastAddressingCommunicator
         }
         if (commandprocessed)
         {
-            // A status reply with ParameterOne 4 is neither handled nor cleared, so the request
+            // A status reply with Status 4 is neither handled nor cleared, so the request
             // keeps waiting for a later reply.
-            if (incomingCommand.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DeviceOrLinkCommandStatusCommand && incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne) && (Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne)) == 4))
+            if (incomingCommand.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DeviceOrLinkCommandStatus && incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.Status) && (Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Status)) == 4))
             {
                 return;
             }
             bool clearExpectancyParameters = true;
-            // An InitResponse with ParameterOne 0 keeps the expectancy, so further replies to the
+            // A duplicate-address reply with Status 0 keeps the expectancy, so further replies to the
             // same new-device initialize still match and reach the duplicate-resolution handler.
             if (incomingCommand is not null &&
                    incomingCommand.IncomingCommandIdentifier is not null &&
-                   incomingCommand.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.IncomingLinkInitResponseCommand &&
-                   Convert.ToByte(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne)) == 0)
+                   incomingCommand.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DuplicateBallastAddresses &&
+                   Convert.ToByte(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Status)) == 0)
             {
                 clearExpectancyParameters = false;
             }
@@ -1926,7 +1926,7 @@ public class BallastAddressingCommunicator
             commandprocessed = false;
             foreach (var command in args.Values)
             {
-                if (command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DeviceOrLinkCommandStatusCommand)
+                if (command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DeviceOrLinkCommandStatus)
                 {
 
                     if (ProcessRefreshCommand(command))
@@ -1987,7 +1987,7 @@ public class BallastAddressingCommunicator
             var actionCommandCode = Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ActionCommandCode));
             var address = Convert.ToUInt16(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Address));
 
-            var commandStatus = (DuplicateBallastAddressResponseCommand.CommandStatus)Convert.ToByte(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne));
+            var commandStatus = (DuplicateBallastAddressResponseCommand.CommandStatus)Convert.ToByte(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Status));
 
             var luaImprovementCallback = (IBallastAdvanceAddressingCallback)this.ballastAddressingCallback;
 
@@ -1996,31 +1996,31 @@ public class BallastAddressingCommunicator
     }
 
     /// <summary>
-    /// Reads the first two bytes of StatusMessageAssociated in machine byte order. On a
+    /// Reads the first two bytes of Data in machine byte order. On a
     /// little-endian machine [0x34, 0x12] becomes 0x1234. The callback is expected to implement
     /// IBallastAdvanceAddressingCallback.
     /// </summary>
     private void HandleQueryingBallastPropertyCommandResponse(IncomingCommandValue incomingCommand)
     {
-        if (incomingCommand.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.QueryPropertyResponseCommand)
+        if (incomingCommand.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.QueryBallastPropertyResponse)
         {
             var luaImprovementCallback = ballastAddressingCallback as IBallastAdvanceAddressingCallback;
-            var response = BitConverter.ToUInt16((incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.StatusMessageAssociated) as byte[]), 0);
+            var response = BitConverter.ToUInt16((incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Data) as byte[]), 0);
             luaImprovementCallback.ProcessQueryBallastResponse(response);
         }
     }
 
     /// <summary>
-    /// Forwards the whole reply to ProcessUnassignComponentNumberResponse when ParameterOne is
-    /// present. The (byte) cast of ErrorCode needs that parameter boxed as a byte.
+    /// Forwards the whole reply to ProcessUnassignComponentNumberResponse when Status is
+    /// present. The (byte) cast of Description needs that parameter boxed as a byte.
     /// </summary>
     private void HandleUnAssigningAddressOfComponent(IncomingCommandValue incomingCommand)
     {
-        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne))
+        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.Status))
         {
-            var status = Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne));
-            var statusMessage = Convert.ToString(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.StatusMessageAssociated));
-            var errorCode = (byte) incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ErrorCode);
+            var status = Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Status));
+            var statusMessage = Convert.ToString(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Data));
+            var errorCode = (byte) incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Description);
             var commandDictionary = new Dictionary<LinkNode, IncomingCommandValue> { { LinkNode, incomingCommand } };
             ballastAddressingCallback.ProcessUnassignComponentNumberResponse(commandDictionary);
         }
@@ -2032,11 +2032,11 @@ public class BallastAddressingCommunicator
     /// </summary>
     private void HandleAssigningNewAddressToComponent(IncomingCommandValue incomingCommand)
     {
-        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne))
+        if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.Status))
         {
-            var status = Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ParameterOne));
-            var statusMessage = Convert.ToString(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.StatusMessageAssociated));
-            var errorCode = (byte) incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ErrorCode);
+            var status = Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Status));
+            var statusMessage = Convert.ToString(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Data));
+            var errorCode = (byte) incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Description);
             var commandDictionary = new Dictionary<LinkNode, IncomingCommandValue> { { LinkNode, incomingCommand } };
             ballastAddressingCallback.ProcessChangingComponentNumberResponse(commandDictionary);
         }

@@ -122,7 +122,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 			{
 				// Only device-not-in-database replies are handled; other incoming commands, and
 				// ones without an identifier, are skipped.
-				if (value.IncomingCommandIdentifier == null || value.IncomingCommandIdentifier.IncomingCommandType != IncomingCommandType.IncomingDeviceNotInDataBase)
+				if (value.IncomingCommandIdentifier == null || value.IncomingCommandIdentifier.IncomingCommandType != IncomingCommandType.ReportDeviceNotInDatabase)
 				{
 					continue;
 				}

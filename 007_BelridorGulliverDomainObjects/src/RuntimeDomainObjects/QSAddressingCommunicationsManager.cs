@@ -286,12 +286,12 @@ public class QSAddressingCommunicationsManager
             instance.commandTypesExpected.Clear();
             // Same six types regardless of what the finished command waited for, including shade
             // identify, remote limit set and RF addressing mode replies.
-            instance.commandTypesExpected.Add(IncomingCommandType.DeviceResponseCommand);
-            instance.commandTypesExpected.Add(IncomingCommandType.DeviceEngravingResponseCommand);
+            instance.commandTypesExpected.Add(IncomingCommandType.DeviceOrLinkCommandStatus);
+            instance.commandTypesExpected.Add(IncomingCommandType.DevicePresent);
             instance.commandTypesExpected.Add(IncomingCommandType.ShadeResponseCommand);
             instance.commandTypesExpected.Add(IncomingCommandType.ShadeIdentifyResponseCommand);
-            instance.commandTypesExpected.Add(IncomingCommandType.RemoteLimitSetResponseCommand);
-            instance.commandTypesExpected.Add(IncomingCommandType.RFDeviceLinkAddressingModeResponseCommand);
+            instance.commandTypesExpected.Add(IncomingCommandType.RemoteLimitSetCommandStatus);
+            instance.commandTypesExpected.Add(IncomingCommandType.DevicePresent);
             // The wait stays subscribed, but a new SetExpectancyParameters call is now allowed and
             // will overwrite these filters.
             instance.commandInProgress = false;
@@ -333,7 +333,7 @@ public class QSAddressingCommunicationsManager
             // processor alone.
             if (startOrStopIdentifying == Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DeviceSetIdentifyStateCommand.SetIdentifyState.Identifying)
                 instance.SetExpectancyParameters(controlToUpdate,
-                                                new IncomingCommandType[] { IncomingCommandType.DeviceEngravingResponseCommand, IncomingCommandType.DeviceResponseCommand },
+                                                new IncomingCommandType[] { IncomingCommandType.DevicePresent, IncomingCommandType.DeviceOrLinkCommandStatus },
                                                 linkNumber,
                                                 processor.AddressOfProcessorInSystemOneBased - 1,
                                                 0,
@@ -556,7 +556,7 @@ public class QSAddressingCommunicationsManager
             // Both reply types are accepted for both link kinds, since one list serves the wired
             // and RF commands.
             instance.SetExpectancyParameters(controlToUpdate,
-                                            new IncomingCommandType[] { IncomingCommandType.DeviceResponseCommand, IncomingCommandType.RFDeviceLinkAddressingModeResponseCommand },
+                                            new IncomingCommandType[] { IncomingCommandType.DeviceOrLinkCommandStatus, IncomingCommandType.DevicePresent },
                                             linkNumber,
                                             processor.AddressOfProcessorInSystemOneBased - 1,
                                             0,
@@ -598,8 +598,8 @@ public class QSAddressingCommunicationsManager
                 // are reduced to device and engraving replies and commandInProgress is released.
                 // This also runs when SetExpectancyParameters threw because another wait was open.
                 instance.commandTypesExpected.Clear();
-                instance.commandTypesExpected.Add(IncomingCommandType.DeviceResponseCommand);
-                instance.commandTypesExpected.Add(IncomingCommandType.DeviceEngravingResponseCommand);
+                instance.commandTypesExpected.Add(IncomingCommandType.DeviceOrLinkCommandStatus);
+                instance.commandTypesExpected.Add(IncomingCommandType.DevicePresent);
                 instance.commandInProgress = false;
             }
         }
@@ -628,10 +628,10 @@ public class QSAddressingCommunicationsManager
             // as the reply filter.
             DataTransferCommand cmd = DataTransferCommand.CreateDeviceLinkAddressingModeCommand(processor, linkNumber, serialNumber, enterOrExit);
 
-            // Only DeviceResponseCommand is awaited, so engraving or RF replies are ignored until
+            // Only DeviceOrLinkCommandStatus is awaited, so DevicePresent replies are ignored until
             // the wait narrows.
             instance.SetExpectancyParameters(controlToUpdate,
-                                            new IncomingCommandType[] { IncomingCommandType.DeviceResponseCommand },
+                                            new IncomingCommandType[] { IncomingCommandType.DeviceOrLinkCommandStatus },
                                             linkNumber,
                                             processor.AddressOfProcessorInSystemOneBased - 1,
                                             serialNumber,
@@ -668,8 +668,8 @@ public class QSAddressingCommunicationsManager
                 // Same failure reset as the link-wide overload: the subscription is kept, the
                 // awaited types are reduced and commandInProgress is released.
                 instance.commandTypesExpected.Clear();
-                instance.commandTypesExpected.Add(IncomingCommandType.DeviceResponseCommand);
-                instance.commandTypesExpected.Add(IncomingCommandType.DeviceEngravingResponseCommand);
+                instance.commandTypesExpected.Add(IncomingCommandType.DeviceOrLinkCommandStatus);
+                instance.commandTypesExpected.Add(IncomingCommandType.DevicePresent);
                 instance.commandInProgress = false;
             }
         }
@@ -721,7 +721,7 @@ public class QSAddressingCommunicationsManager
             // set expectancy paramters if not setting the wiggle off
             if (commandType != ShadeIdentifyOnInterfaceAddressCommand.ShadeIdentifyCommandType.ShadeIdentifyOff)
                 instance.SetExpectancyParameters(controlToUpdate,
-                                                new IncomingCommandType[] { IncomingCommandType.DeviceEngravingResponseCommand, IncomingCommandType.RFDeviceLinkAddressingModeResponseCommand },
+                                                new IncomingCommandType[] { IncomingCommandType.DevicePresent, IncomingCommandType.DevicePresent },
                                                 linkNumber,
                                                 processor.AddressOfProcessorInSystemOneBased - 1,
                                                 0,
@@ -795,7 +795,7 @@ public class QSAddressingCommunicationsManager
             // The first matching reply only narrows the wait because the final-clear flag is never
             // set here.
             instance.SetExpectancyParameters(controlToUpdate,
-                                             new IncomingCommandType[] { IncomingCommandType.DeviceResponseCommand, IncomingCommandType.DeviceEngravingResponseCommand },
+                                             new IncomingCommandType[] { IncomingCommandType.DeviceOrLinkCommandStatus, IncomingCommandType.DevicePresent },
                                              linkNumber,
                                              processor.AddressOfProcessorInSystemOneBased - 1,
                                              0,
@@ -870,7 +870,7 @@ public class QSAddressingCommunicationsManager
             {
                 // Opened only after a command exists, so an unsupported device never leaves a wait
                 // behind.
-                instance.SetExpectancyParameters(controlToUpdate, new IncomingCommandType[] { IncomingCommandType.DeviceResponseCommand }, linkNumber,
+                instance.SetExpectancyParameters(controlToUpdate, new IncomingCommandType[] { IncomingCommandType.DeviceOrLinkCommandStatus }, linkNumber,
                                                                 processor.AddressOfProcessorInSystemOneBased - 1, serialNumber,
                                                                 cmd.DataTransferCommandType);
                 
@@ -990,7 +990,7 @@ public class QSAddressingCommunicationsManager
 
             // The wait's serial filter is 0 even when a specific shade serial is sent.
             instance.SetExpectancyParameters(controlToUpdate,
-                                            new IncomingCommandType[] { IncomingCommandType.RemoteLimitSetResponseCommand },
+                                            new IncomingCommandType[] { IncomingCommandType.RemoteLimitSetCommandStatus },
                                             linkNumber,
                                             processor.AddressOfProcessorInSystemOneBased - 1,
                                             0,
@@ -1026,7 +1026,7 @@ public class QSAddressingCommunicationsManager
                 // On failure the wait stays subscribed and keeps awaiting remote limit set
                 // replies, with commandInProgress released.
                 instance.commandTypesExpected.Clear();
-                instance.commandTypesExpected.Add(IncomingCommandType.RemoteLimitSetResponseCommand);
+                instance.commandTypesExpected.Add(IncomingCommandType.RemoteLimitSetCommandStatus);
                 instance.commandInProgress = false;
             }
         }
@@ -1341,7 +1341,7 @@ public class QSAddressingCommunicationsManager
 
             // Serial filter 0, so only a reply with serial 0 or without a serial is routed.
             instance.SetExpectancyParameters(controlToUpdate,
-                                            new IncomingCommandType[] { IncomingCommandType.RemoteLimitSetResponseCommand },
+                                            new IncomingCommandType[] { IncomingCommandType.RemoteLimitSetCommandStatus },
                                             linkNumber,
                                             processor.AddressOfProcessorInSystemOneBased - 1,
                                             serialNumber,
@@ -1379,7 +1379,7 @@ public class QSAddressingCommunicationsManager
                         // commandInProgress released; the final-clear flag stays set if the
                         // failure came after it was set.
                         instance.commandTypesExpected.Clear();
-                        instance.commandTypesExpected.Add(IncomingCommandType.RemoteLimitSetResponseCommand);
+                        instance.commandTypesExpected.Add(IncomingCommandType.RemoteLimitSetCommandStatus);
                         instance.commandInProgress = false;
             }
         }
@@ -1503,7 +1503,7 @@ public class QSAddressingCommunicationsManager
 
             // The link and processor filters are stored but not used for ping replies.
             instance.SetExpectancyParameters(controlToUpdate,
-                                            new IncomingCommandType[] { IncomingCommandType.PingLinkDeviceResponseCommand },
+                                            new IncomingCommandType[] { IncomingCommandType.PingLinkDeviceStatus },
                                             linkNumber,
                                             processor.AddressOfProcessorInSystemOneBased - 1,
                                             serialNumber,
@@ -1539,7 +1539,7 @@ public class QSAddressingCommunicationsManager
                         // On failure the wait stays subscribed for ping replies with
                         // commandInProgress released.
                         instance.commandTypesExpected.Clear();
-                        instance.commandTypesExpected.Add(IncomingCommandType.PingLinkDeviceResponseCommand);
+                        instance.commandTypesExpected.Add(IncomingCommandType.PingLinkDeviceStatus);
                         instance.commandInProgress = false;
             }
         }
@@ -1572,7 +1572,7 @@ public class QSAddressingCommunicationsManager
             // Unlike the link-wide requests, the serial filter is the target device's serial, so
             // only that device's reply matches.
             instance.SetExpectancyParameters(controlToUpdate,
-                                            new IncomingCommandType[] { IncomingCommandType.DeviceResponseCommand },
+                                            new IncomingCommandType[] { IncomingCommandType.DeviceOrLinkCommandStatus },
                                             linkNumber,
                                             processor.AddressOfProcessorInSystemOneBased - 1,
                                             serialNumberOfDevice,
@@ -1606,7 +1606,7 @@ public class QSAddressingCommunicationsManager
                 // On failure the wait stays subscribed for device replies with commandInProgress
                 // released.
                 instance.commandTypesExpected.Clear();
-                instance.commandTypesExpected.Add(IncomingCommandType.DeviceResponseCommand);
+                instance.commandTypesExpected.Add(IncomingCommandType.DeviceOrLinkCommandStatus);
                 instance.commandInProgress = false;
             }
         }
@@ -1678,32 +1678,32 @@ public class QSAddressingCommunicationsManager
         {
             // These types bypass every parameter check, so a wait awaiting them accepts them from
             // any link or processor.
-            if (command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.PingLinkDeviceResponseCommand
+            if (command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.PingLinkDeviceStatus
                 || command.IncomingCommandIdentifier.IncomingCommandType.IsIncomingCommandTypeForVerifyAndSetLowEndTrim())
             {
                 accepted = true;
             }
-            else if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.LinkNumberWithinProcessor)
-                    && command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ProcessorLinkIndex))
+            else if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.LinkNumber)
+                    && command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ProcessorNumber))
             {
                 // Example: a wait opened for link 3 on the processor at address 1 stores link 2
                 // and processor 0, so a reply carrying link 2 and processor index 0 passes this
                 // part.
                 parameterContentsLinkNumber = Convert.ToByte(
-                    command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.LinkNumberWithinProcessor));
+                    command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.LinkNumber));
                 parameterContentsProcessorNumber = Convert.ToUInt32(
-                    command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ProcessorLinkIndex));
+                    command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ProcessorNumber));
                 // A reply without a serial parameter keeps serial 0 and so matches a serial filter
                 // of 0.
-                if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.SerialNumberOfQuantumComponent))
+                if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.SerialNumberOfDevice))
                 {
                     parameterContentsSerialNumber = Convert.ToUInt32(
-                        command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.SerialNumberOfQuantumComponent));
+                        command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.SerialNumberOfDevice));
                 }
                 // Shade and engraving replies match on link and processor only, e.g. an engraving
                 // reply with serial 1000 is accepted while the filter is 0.
                 if (command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.ShadeResponseCommand
-                    || command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DeviceEngravingResponseCommand)
+                    || command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DevicePresent)
                 {
                     accepted = parameterContentsLinkNumber == linkNumberExpected
                         && parameterContentsProcessorNumber == processorNumberExpected;
@@ -1732,7 +1732,7 @@ public class QSAddressingCommunicationsManager
             return false;
 
         // Checked only after the reply passed the filters, and only for device replies.
-        if (command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DeviceResponseCommand)
+        if (command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DeviceOrLinkCommandStatus)
         {
             // A device reply whose EngravingCurrentItem converts to exactly 1 is rejected; 0, 2 or
             // a missing parameter let it through.

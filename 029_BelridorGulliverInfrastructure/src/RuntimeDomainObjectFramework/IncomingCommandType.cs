@@ -224,21 +224,9 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         /// </summary>
         ProvideTheIncandLowEndTrimFromWholehousePanelResponse = 0x2A,
         // members named by 007, written here; numbers not in the first commit
-        DeviceLinkNodeKnownResponse = 0x2B,
-        PresentStatusCommand = 0x2C,
-        DeviceOrLinkCommandStatusCommand = 0x2D,
-        IncomingLinkInitResponseCommand = 0x2E,
-        QueryPropertyResponseCommand = 0x2F,
-        IncomingDeviceNotInDataBase = 0x30,
-        RemoteLimitSetResponseCommand = 0x31,
-        PingLinkDeviceResponseCommand = 0x32,
-        DeviceResponseCommand = 0x33,
         ShadeResponseCommand = 0x34,
-        DeviceEngravingResponseCommand = 0x35,
         ShadeIdentifyResponseCommand = 0x36,
-        RFDeviceLinkAddressingModeResponseCommand = 0x37,
         // members named by 047, written here; numbers not in the first commit
-        CommandResponsePacket = 56,
         MultipleResponseDomainCommand = 58,
         PreSetAndAddressingCommand = 59,
         QSDResponse = 60

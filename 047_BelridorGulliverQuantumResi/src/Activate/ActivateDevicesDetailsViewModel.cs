@@ -2268,13 +2268,13 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         private void UpdateDisplayOnExitingAddressingMode()
         {
             this.IsInAddressingMode = false;
-            // Devices whose activation was canceled go back to NotActivated, so they are offered
+            // Devices still Activating (their activation canceled by the exit) go back to NotActivated, so they are offered
             // again next time.
             if (this.sortedListOnDeviceFamilyType != null)
             {
                 foreach (var device in this.sortedListOnDeviceFamilyType)
                 {
-                    if (device.DeviceStatus == DeviceActivationStates.ActivatingCanceled)
+                    if (device.DeviceStatus == DeviceActivationStates.Activating)
                     {
                         device.DeviceStatus = DeviceActivationStates.NotActivated;
                     }

@@ -271,7 +271,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             InitializeListOfInactiveDevices();
             int totalNumberOfInActiveDevices = 0;
             {
-                totalNumberOfInActiveDevices = DeviceNodesOnAssignedLinkFiltered.Where(p => p.DeviceModelView.SerialNumber != 0 && !p.DeviceModelView.IsActivated && p.DeviceModelView.DeviceStatus == DeviceActivationStates.ASSIGNED).Count();
+                totalNumberOfInActiveDevices = DeviceNodesOnAssignedLinkFiltered.Where(p => p.DeviceModelView.SerialNumber != 0 && !p.DeviceModelView.IsActivated && p.DeviceModelView.DeviceStatus == DeviceActivationStates.Assigned).Count();
             }
             activationProgressData = new ActivationProgressData(listOfInactiveDevices.Count, 0, totalNumberOfInActiveDevices);
             var args = new ActivationProgressEventArgs(activationProgressData);

@@ -258,11 +258,11 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     // On Pegasus links only command-response packets are processed; every other
                     // packet type is logged and dropped.
-                    if (incomingCommand.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.CommandResponsePacket)
+                    if (incomingCommand.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.DeviceOrLinkCommandStatus)
                     {
                         switch (currentAddressingCommandMode)
                         {
-                            case CurrentAddressingCommandMode.EnterAddressingModeCommand:
+                            case CurrentAddressingCommandMode.EnteringAddressingMode:
                                 HandleEnterAddressingModeCommandResponse(incomingCommand);
                                 break;
                             case CurrentAddressingCommandMode.ExitAddressingModeCommand:
@@ -306,19 +306,19 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     switch (currentAddressingCommandMode)
                     {
-                        case CurrentAddressingCommandMode.EnterAddressingModeCommand:
+                        case CurrentAddressingCommandMode.EnteringAddressingMode:
                             HandleEnterAddressingModeCommandResponse(incomingCommand);
                             break;
                         case CurrentAddressingCommandMode.ExitAddressingModeCommand:
                             HandleExitAddressingModeCommandResponse(incomingCommand);
                             break;
-                        case CurrentAddressingCommandMode.QSAssignCommand:
+                        case CurrentAddressingCommandMode.SendingQSAssignCommandMode:
                             HandleQSAssignCommandResponse(incomingCommand);
                             break;
-                        case CurrentAddressingCommandMode.QSUnAssignCommand:
+                        case CurrentAddressingCommandMode.SendingQSUnAssignCommandMode:
                             HandleQSUnAssignCommandResponse(incomingCommand);
                             break;
-                        case CurrentAddressingCommandMode.SpaceModeToReadyToIdentify:
+                        case CurrentAddressingCommandMode.ReadyToIdentifyQSDevicesFromSpaceMode:
                         case CurrentAddressingCommandMode.IdentifyingDevice:
                             // The button-press wait timer is created once, lazily, with a 5000 ms
                             // interval, and its Elapsed handler is attached only at creation so

@@ -248,13 +248,13 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             }
 
             // The cycle, waiting and mode fields are set before anything is sent. A timeout can
-            // then find PairSpecificQSDeviceCommand and the target in deviceCommandSentForCca, and
+            // then find SendingQSAssignCommandMode and the target in deviceCommandSentForCca, and
             // mark that device as failed.
             this.IsCurrentlyInActivationCycle = true;
 
             this.IsWaitingForResponse = true;
             deviceModelView.DeviceStatus = DeviceActivationStates.Activating;
-            this.currentAddressingCommandMode = CurrentAddressingCommandMode.PairSpecificQSDeviceCommand;
+            this.currentAddressingCommandMode = CurrentAddressingCommandMode.SendingQSAssignCommandMode;
             // Blocks the calling thread for the configured delay between commands before the timer
             // is armed.
             System.Threading.Thread.Sleep(GulliverConfiguration.Instance.DelayBetweenCommands);
@@ -411,10 +411,10 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             if (deviceModelViewBase.SerialNumber != 0 && !IsWaitingForResponse && deviceModelViewBase is DeviceModelViewBase deviceModelView)
             {
                 // As in activation, the mode and the pending device are set before sending, so a
-                // timeout can find INTActivateCCADeviceUnassignCommand and mark this device.
+                // timeout can find SendingQSUnAssignCommandMode and mark this device.
                 this.IsCurrentlyInActivationCycle = true;
                 deviceModelViewBase.DeviceStatus = DeviceActivationStates.Inactivating;
-                this.currentAddressingCommandMode = CurrentAddressingCommandMode.INTActivateCCADeviceUnassignCommand;
+                this.currentAddressingCommandMode = CurrentAddressingCommandMode.SendingQSUnAssignCommandMode;
                 this.deviceCommandSentForCca = deviceModelView;
                 this.IsWaitingForResponse = true;
                 System.Threading.Thread.Sleep(GulliverConfiguration.Instance.DelayBetweenCommands);
@@ -664,7 +664,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             this.UpdateDisplayOnAddressingModeTimeout();
                             break;
                         }
-                    case CurrentAddressingCommandMode.PairSpecificQSDeviceCommand:
+                    case CurrentAddressingCommandMode.SendingQSAssignCommandMode:
                         {
                             // The expectancy reset is only queued here, so it may run after the
                             // failure status below has been applied.
@@ -678,7 +678,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             break;
                         }
 
-                    case CurrentAddressingCommandMode.INTActivateCCADeviceUnassignCommand:
+                    case CurrentAddressingCommandMode.SendingQSUnAssignCommandMode:
                         {
                             // The unassign timeout reports a deactivation error for the same
                             // device that SendCommandToDeActivateCcaDevice stored.

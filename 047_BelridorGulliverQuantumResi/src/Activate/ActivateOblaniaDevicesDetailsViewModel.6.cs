@@ -234,11 +234,11 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         /// </summary>
         private CurrentAddressingCommandMode GetCurrentAddressingCommandMode()
         {
-            CurrentAddressingCommandMode addressingCommandMode = CurrentAddressingCommandMode.EnteredAddressingModePressingDeviceButtons;
+            CurrentAddressingCommandMode addressingCommandMode = CurrentAddressingCommandMode.ReadyToIdentifyQSDevicesFromSpaceMode;
 
             if (IsCcaLink)
             {
-                addressingCommandMode = CurrentAddressingCommandMode.EnteredAddressingModeOnCCAPressingDeviceButtons;
+                addressingCommandMode = CurrentAddressingCommandMode.ReadyToIdentifyRFDevicesFromSpaceMode;
             }
 
             return addressingCommandMode;
@@ -305,7 +305,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             switch (this.selectedActivationMode)
             {
                 case ActivationMode.PressingDeviceButtons:
-                    this.currentAddressingCommandMode = CurrentAddressingCommandMode.EnteredAddressingModePressingDeviceButtons;
+                    this.currentAddressingCommandMode = CurrentAddressingCommandMode.ReadyToIdentifyQSDevicesFromSpaceMode;
                     break;
                 case ActivationMode.UsingPC:
                     this.currentAddressingCommandMode = GetCurrentAddressingCommandMode();

@@ -93,7 +93,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     // Set before sending so that LeapCommandReceived treats the coming
                     // EnterOrExitAddressingMode response as an entry even if the response flags
                     // alone do not say so.
-                    this.currentAddressingCommandMode = CurrentAddressingCommandMode.EnterAddressingMode;
+                    this.currentAddressingCommandMode = CurrentAddressingCommandMode.EnteringAddressingMode;
                     try
                     {
                         //L-172428-To handle the processor reconnection event, detach the event registration if it is already attached.
@@ -132,7 +132,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             }
             else if (this.SelectedProcPegasusLinkNodeModelView != null)
             {
-                this.currentAddressingCommandMode = CurrentAddressingCommandMode.EnterAddressingMode;
+                this.currentAddressingCommandMode = CurrentAddressingCommandMode.EnteringAddressingMode;
                 // On this path the 30-second timer is armed before the command is sent, since no
                 // callback is passed to the processor call.
                 AddressingModeWaitTimer.Change(this.EnterAddressingTimeOutInMilliSecond, Timeout.Infinite);
@@ -506,7 +506,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     {
                         // Either the response flags or the mode recorded when the command was sent
                         // is enough to decide whether addressing mode was entered or left.
-                        if (enterOrExitAddressingModeResponse.IsEnterAddressingMode || this.currentAddressingCommandMode == CurrentAddressingCommandMode.EnterAddressingMode)
+                        if (enterOrExitAddressingModeResponse.IsEnterAddressingMode || this.currentAddressingCommandMode == CurrentAddressingCommandMode.EnteringAddressingMode)
                         {
                             this.DisposeTimerAndEnableUI();
                             UpdateDisplayOnEnteringAddressingModeForCca();
@@ -526,11 +526,11 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     // Any exception ends the wait first, then is reported according to the command
                     // that was outstanding.
                     this.DisposeTimerAndStopWaitingForResponse();
-                    if (currentAddressingCommandMode == CurrentAddressingCommandMode.SendAddressDeviceCommand)
+                    if (currentAddressingCommandMode == CurrentAddressingCommandMode.SendingQSAssignCommandMode)
                     {
                         HandleAddressDeviceCommandException(exceptionResponse, this.deviceCommandSentForCca?.FullPathWithoutAreaWithAngleSeparator);
                     }
-                    else if (currentAddressingCommandMode == CurrentAddressingCommandMode.SendUnAddressDeviceCommand)
+                    else if (currentAddressingCommandMode == CurrentAddressingCommandMode.SendingQSUnAssignCommandMode)
                     {
                         HandleUnaddressDeviceCommandException(exceptionResponse, this.deviceCommandSentForCca?.FullPathWithoutAreaWithAngleSeparator);
                     }
@@ -542,7 +542,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     // becomes a deactivation error, any other a failed activation.
                     if (this.deviceCommandSentForCca != null)
                     {
-                        if (this.currentAddressingCommandMode == CurrentAddressingCommandMode.SendUnAddressDeviceCommand)
+                        if (this.currentAddressingCommandMode == CurrentAddressingCommandMode.SendingQSUnAssignCommandMode)
                         {
                             this.UpdateDeviceStatusOnErrorDeActivating(this.deviceCommandSentForCca);
                         }
@@ -574,7 +574,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 // unaddress command.
                 default:
                     DisposeTimerAndStopWaitingForResponse();
-                    if (currentAddressingCommandMode == CurrentAddressingCommandMode.SendAddressDeviceCommand)
+                    if (currentAddressingCommandMode == CurrentAddressingCommandMode.SendingQSAssignCommandMode)
                     {
                         // The serial of a heard device, if any, is preferred over the one stored
                         // on the targeted device.
@@ -588,7 +588,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             Log.LogError("SerialNumber: {SerialNumber} is not valid for device activation", serialNumber);
                         }
                     }
-                    else if (currentAddressingCommandMode == CurrentAddressingCommandMode.SendUnAddressDeviceCommand)
+                    else if (currentAddressingCommandMode == CurrentAddressingCommandMode.SendingQSUnAssignCommandMode)
                     {
                         // Unaddress success always uses the targeted device's own serial number.
                         this.UpdateDeviceStatusOnDeActivation(this.deviceCommandSentForCca, this.deviceCommandSentForCca.SerialNumber);
@@ -649,9 +649,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // without further input.
             this.WiggleNextDevice(deviceModelView);
 
-            // Only a device that ends up ActivatedAndDisplayed triggers a refresh of the selected
+            // Only a device that ends up Activated triggers a refresh of the selected
             // link's binding.
-            if (deviceModelView.DeviceStatus == DeviceActivationStates.ActivatedAndDisplayed)
+            if (deviceModelView.DeviceStatus == DeviceActivationStates.Activated)
             {
                 this.RaisePropertySelectedProcLinkNodeModelView();
             }

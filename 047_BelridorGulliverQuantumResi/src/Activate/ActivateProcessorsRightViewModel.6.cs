@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 IplProperties editedIplProperties = GetEditedIplProperties(processorModelView);
                 ProcessorStatus processorStatus;
                 // The proxy settings object is never null, so its two inner properties are checked
-                // instead. When nothing was edited, the status is Success without contacting the
+                // instead. When nothing was edited, the status is Good without contacting the
                 // device.
                 if (networkInterfaceSettings.Ipv4Properties != null || networkProxySettings.Socks5ProxyProperties != null || networkProxySettings.HTTPSProxyProperties != null || editedIplProperties != null)
                 {
@@ -143,7 +143,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 }
                 else
                 {
-                    processorStatus = ProcessorStatus.Success;
+                    processorStatus = ProcessorStatus.Good;
                 }
                 // CanRemoveEditedProcessorData doubles as the success test here, so NTP settings
                 // are sent only after the network update reached an applied status and only when
@@ -198,7 +198,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         {
             return status switch
             {
-                ProcessorStatus.Success or ProcessorStatus.ConfigurationNotOverriden or ProcessorStatus.NTPServerAddressNotSet => true,
+                ProcessorStatus.Good or ProcessorStatus.ConfigurationNotOverriden or ProcessorStatus.NTPServerAddressNotSet => true,
                 _ => false,
             };
         }

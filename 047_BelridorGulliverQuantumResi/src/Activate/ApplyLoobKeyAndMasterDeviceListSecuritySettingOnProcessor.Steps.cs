@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         {
             // The status stays at this value only when the key is present, the device list update
             // succeeds and no exception or cancellation occurs.
-            var status = ProcessorSecurityStatus.SecuritySetupSkippedAssuccssful;
+            var status = ProcessorSecurityStatus.Ignore;
 
             // As Beta module does not support synchronous call from a second background thread, perform the resource intensive operation in a task while setting up the LOOBKey and updating MDL
             var currentSyncContext = new SynchronizationContext();
@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     // Only a failed outcome triggers the LEAP connection check. A processor that
                     // is not connected gets SecuritySetupFailedAsNotConnected, which replaces the
                     // more specific failure reason.
-                    if (status != ProcessorSecurityStatus.SecuritySetupSkippedAssuccssful)
+                    if (status != ProcessorSecurityStatus.Ignore)
                     {
                         // If loggedIn fails, Sequence should move forward
                         var result = processorModelView.IsConnectedViaLeapConnection(cancellationTokenSource).Result;

@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                          if (result)
                          {
                              // The system-wide status becomes whatever the master device list
-                             // phase aggregates, for example InProgress when no processor failed.
+                             // phase aggregates, for example Ignore when no processor failed.
                              status = UpdateMasterDeviceList(activatedProcs, cancellationTokenSource);
                          }
                          else
@@ -165,9 +165,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
         private ProcessorSecurityStatus UpdateMasterDeviceList(IEnumerable<ProcessorModelView> activatedProcs, CancellationTokenSource cancellationTokenSource)
         {
-            // Stays InProgress when failureStatuses ends up empty, which is the success outcome
+            // Stays Ignore (success) when failureStatuses ends up empty, which is the success outcome
             // handed back to Execute.
-            ProcessorSecurityStatus result = ProcessorSecurityStatus.InProgress;
+            ProcessorSecurityStatus result = ProcessorSecurityStatus.Ignore;
             List<ProcessorSecurityStatus> failureStatuses = new();
             List<Tuple<ProcessorModelView, Task<LeapCommandResponseStatus>>> tuples = new();
             var processorDevice = ActivationStepContainer.GetProcessorLoobKeyAndDeviceMasterListStep();

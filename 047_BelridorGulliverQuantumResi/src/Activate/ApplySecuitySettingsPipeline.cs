@@ -184,7 +184,7 @@ public class ApplySecuitySettingsPipeline
     /// <summary>
     /// Maps a status to a result: Ignore keeps the constructor's IsSuccessful of true, and any
     /// other status clears it. Example: ReactivationRequired gives IsSuccessful false with
-    /// ProcessorSecurityStatus ReactivationRequired; ProcessorStatus stays Activated either way.
+    /// ProcessorSecurityStatus ReactivationRequired; ProcessorStatus stays Good either way.
     /// </summary>
     private static PipelineResult GetResult ( ProcessorSecurityStatus status ) {
         var result = new PipelineResult();

@@ -733,7 +733,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             {
                 // Comparing to true makes a missing link count as no activation in progress.
                 return selectedLinkModelView?.DeviceNodesOnAssignedLinkFiltered.Any(node =>
-                    node.DeviceModelView.DeviceStatus == DeviceActivationStates.SendingSerialNumber) == true;
+                    node.DeviceModelView.DeviceStatus == DeviceActivationStates.Activating) == true;
             }
 
             return false;

@@ -1,8 +1,8 @@
 /*
  * Re-checks that every activated processor in a processor's system is reachable, skipping
  * processors still in post-activation processing, and updates each processor's status as it goes.
- * Processors that already answer are marked Activated at once. Each of the rest gets a background
- * task that waits for a network restart and checks again; if the processor is still not Activated,
+ * Processors that already answer are marked Good at once. Each of the rest gets a background
+ * task that waits for a network restart and checks again; if the processor is still not Good,
  * the task waits once more and falls back to a ping that updates the status. The method awaits all
  * these tasks and logs, rather than throws, any failure, including cancellation.
  */
@@ -44,7 +44,7 @@ public static partial class PipelineHelper {
                 proc.UpdateProcessorStatus(ProcessorStatus.ActivationInProgress);
                 var status = proc.GetIPLConnectionStatus(cancellationTokenSource.Token);
                 cancellationTokenSource.Token.ThrowIfCancellationRequested();
-                if (status == ProcessorStatus.Activated) {
+                if (status == ProcessorStatus.Good) {
                     proc.UpdateProcessorStatus(status);
                     continue;
                 }
@@ -53,7 +53,7 @@ public static partial class PipelineHelper {
                     // This re-check uses a default token, so canceling the source does not
                     // interrupt it; only the final ping receives the source.
                     var status = proc.GetIPLConnectionStatus(default(CancellationToken));
-                    if (status == ProcessorStatus.Activated) {
+                    if (status == ProcessorStatus.Good) {
                         proc.UpdateProcessorStatus(status);
                         return;
                     }

@@ -1,6 +1,6 @@
 /*
  * Holds the outcome of one pipeline run. A new instance means success with processor status
- * Activated, and GetResult only ever clears IsSuccessful.
+ * Good, and GetResult only ever clears IsSuccessful.
  */
 using Belridor.Gulliver.ModelViews;
 
@@ -15,7 +15,7 @@ public class PipelineResult
 
     public PipelineResult () {
         IsSuccessful = true;
-        ProcessorStatus = ProcessorStatus.Activated;
+        ProcessorStatus = ProcessorStatus.Good;
         ProcessorSecurityStatus = default;
     }
 }

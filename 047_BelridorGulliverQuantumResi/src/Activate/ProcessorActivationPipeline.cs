@@ -98,9 +98,9 @@ public class ProcessorActivationPipeline
 
 	private static async Task<PipelineResult> ActivateAsync(ProcessorModelView processorModelView, DiscoveredProcessorModelView? discoveredProcessor, CancellationTokenSource cancellationTokenSource)
 	{
-		ProcessorStatus status = ProcessorStatus.Active;
+		ProcessorStatus status = ProcessorStatus.Good;
 		IProcessorActivationStep processorActivationStep = ActivationStepContainer.GetProcessorActivationStep();
-		// With no step registered, nothing is activated and the result still reports Active.
+		// With no step registered, nothing is activated and the result still reports Good.
 		if (processorActivationStep == null)
 		{
 			return GetResult(status);
@@ -108,7 +108,7 @@ public class ProcessorActivationPipeline
 		processorActivationStep.DiscoveredProcessor = discoveredProcessor;
 		if (processorActivationStep.CanExecute(processorModelView))
 		{
-			// If CanExecute is false, the default Active stands.
+			// If CanExecute is false, the default Good stands.
 			status = await UtilityFunctions.RunAsync(processorActivationStep.Execute(processorModelView, cancellationTokenSource));
 		}
 		return GetResult(status);
@@ -126,7 +126,7 @@ public class ProcessorActivationPipeline
 	}
 
 	/// <summary>
-	/// Any status other than Active forces IsSuccessful to false; Active leaves it at the
+	/// Any status other than Good forces IsSuccessful to false; Good leaves it at the
 	/// PipelineResult default.
 	/// </summary>
 	private static PipelineResult GetResult(ProcessorStatus status)
@@ -135,7 +135,7 @@ public class ProcessorActivationPipeline
 		{
 			ProcessorStatus = status
 		};
-		if (status != ProcessorStatus.Active)
+		if (status != ProcessorStatus.Good)
 		{
 			pipelineResult.IsSuccessful = false;
 		}

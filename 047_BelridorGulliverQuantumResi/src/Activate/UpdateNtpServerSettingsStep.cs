@@ -3,7 +3,7 @@
  * CanExecute checks a feature flag and requires the system's configuration type to be something
  * other than NONE. Execute then does the work on a thread-pool task: it reads the same
  * system-level properties, checks the processor's Leap version, opens a Leap connection and sends
- * the settings. Any status other than Success is written back onto the processor model view.
+ * the settings. Any status other than Good is written back onto the processor model view.
  * Cancellation and exceptions inside the task are only logged.
  */
 namespace Belridor.Gulliver.QuantumResi.Activate;
@@ -51,8 +51,8 @@ public class UpdateNtpServerSettingsStep : IUpdateNtpServerSettingsStep, IActiva
     public Task<ProcessorStatus> Execute(ProcessorModelView processorModelView, CancellationTokenSource cancellationTokenSource)
     {
         // Only the result of UpdateNtpServerSettingsOnProcessor replaces this value, so a
-        // cancellation or exception caught inside the task returns Success.
-        var status = ProcessorStatus.Success;
+        // cancellation or exception caught inside the task returns Good.
+        var status = ProcessorStatus.Good;
         Log.LogInformation("Post Activation Steps: Updating NTP server settings for processorId :{ProcessorId}, {IPAddress}", processorModelView.Id, processorModelView.IPAddress);
 
         // Because the token is passed to Task.Run, a source that is already cancelled before the
@@ -103,10 +103,10 @@ public class UpdateNtpServerSettingsStep : IUpdateNtpServerSettingsStep, IActiva
     /// <returns>The status of the NTP server settings update.</returns>
     private static ProcessorStatus UpdateNtpServerSettingsOnProcessor(ProcessorModelView processorModelView, NtpServerProperties ntpServerProperties, CancellationTokenSource cancellationTokenSource)
     {
-        // Returns Success when the processor's Leap version meets the 251 minimum. Any other
+        // Returns Good when the processor's Leap version meets the 251 minimum. Any other
         // status skips the connection and goes straight to the status update below.
         var status = processorModelView.CheckLeapVersionCompatiblity(MinimumSupportedLeapVersionForNtpServerSettings);
-        if (status == ProcessorStatus.Success)
+        if (status == ProcessorStatus.Good)
         {
             // The using block disposes the Leap client after the single update call, even when
             // that call throws.
@@ -123,13 +123,13 @@ public class UpdateNtpServerSettingsStep : IUpdateNtpServerSettingsStep, IActiva
                 };
 
                 // A false return from the processor maps to NtpServerSettingFailed.
-                status = processorLeapClient.UpdateNTPServerProperties(ntpServerSettings) ? ProcessorStatus.Success : ProcessorStatus.NtpServerSettingFailed;
+                status = processorLeapClient.UpdateNTPServerProperties(ntpServerSettings) ? ProcessorStatus.Good : ProcessorStatus.NtpServerSettingFailed;
             }
         }
 
         // A failed version check and a failed update are both recorded on the model view. On
-        // Success the processor's current status is left as it is.
-        if (status != ProcessorStatus.Success)
+        // Good the processor's current status is left as it is.
+        if (status != ProcessorStatus.Good)
         {
             processorModelView.UpdateProcessorStatus(status);
         }

@@ -74,7 +74,7 @@ public class UpdateWssStatusOnProcessorStep : IUpdateWssStatusProcessorStep
     public Task<ProcessorSecurityStatus> Execute(ProcessorModelView processorModelView, CancellationTokenSource cancellationTokenSource)
     {
         // This is the value the task returns when neither enabling condition below holds.
-        var status = ProcessorSecurityStatus.Disabled;
+        var status = ProcessorSecurityStatus.Ignore;
         // FromCurrentSynchronizationContext throws when the current thread has no synchronization
         // context, so one is installed first. A plain SynchronizationContext posts its callbacks
         // to the thread pool, which is where the success continuation below runs.
@@ -118,7 +118,7 @@ public class UpdateWssStatusOnProcessorStep : IUpdateWssStatusProcessorStep
                     }
                 }
 
-                // Reached only when neither condition holds, so the task then returns Disabled.
+                // Reached only when neither condition holds, so the task then returns Ignore.
                 Log.LogInformation("Post Activation Steps: Cannot enable WSS of processor.");
             }
             catch (OperationCanceledException)

@@ -867,7 +867,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
             if (null != activationProgressData)
             {
                 // A row that failed earlier and is edited again leaves the failed tally.
-                if (deviceModelViewBase.DeviceStatus == DeviceActivationStates.DoneWithError)
+                if (deviceModelViewBase.DeviceStatus == DeviceActivationStates.Error)
                 {
                     activationProgressData.NumberOfFailedDevices -= 1;
                 }
@@ -1130,8 +1130,8 @@ namespace Belridor.Gulliver.QuantumResi.Activation
         protected bool ShouldWaitForActivation(DeviceModelViewBase deviceModelView)
         {
             // A row qualifies when it has a serial, is not activated, and did not end in
-            // DoneWithError.
-            return deviceModelView.SerialNumber != 0 && !deviceModelView.IsActivated && deviceModelView.DeviceStatus != DeviceActivationStates.DoneWithError;
+            // Error.
+            return deviceModelView.SerialNumber != 0 && !deviceModelView.IsActivated && deviceModelView.DeviceStatus != DeviceActivationStates.Error;
         }
         protected async Task WaitAndActivateAllWORDDevices()
         {
@@ -1221,7 +1221,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
                 // selectDeviceWithSerialNumber is set, it also skips rows without a serial and
                 // rows that failed. Example: rows A(activated), B(current), C(no serial), D → D;
                 // with none left it falls back to GetFirstUnactivatedDevice.
-                var remainingDevices = from p in devicesNodes where !p.DeviceModelView.IsActivated && (selectDeviceWithSerialNumber == false || (p.DeviceModelView.DeviceStatus != DeviceActivationStates.DoneWithError && p.DeviceModelView.SerialNumber > 0)) && devicesNodes.IndexOf(p) > currentDeviceIndex select p;
+                var remainingDevices = from p in devicesNodes where !p.DeviceModelView.IsActivated && (selectDeviceWithSerialNumber == false || (p.DeviceModelView.DeviceStatus != DeviceActivationStates.Error && p.DeviceModelView.SerialNumber > 0)) && devicesNodes.IndexOf(p) > currentDeviceIndex select p;
                 if (remainingDevices.Count() > 0)
                 {
                     nextDevice = remainingDevices.ToList()[0];

@@ -275,7 +275,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             // fixtureAssignment itself is dereferenced directly and must not be null; a missing
             // controller device makes the comparison false.
-            if (fixtureAssignment.ControllerDevice?.SerialNumberState == SerialNumberState.Activated)
+            if (fixtureAssignment.ControllerDevice?.SerialNumberState == SerialNumberState.Verified)
                 return fixtureAssignment.AssignedFixture?.FixtureControllerModelInfo?.IsClearConnectTypeXDevice() == true;
 
             return false;
@@ -288,7 +288,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             // True when at least one associated smart lamp is Activated; a null or empty lamp
             // collection gives false.
-            return fixture.ObservableAssociatedSmartLamps?.Any(lamp => lamp.SerialNumberState == SerialNumberState.Activated) == true;
+            return fixture.ObservableAssociatedSmartLamps?.Any(lamp => lamp.SerialNumberState == SerialNumberState.Verified) == true;
 
         }
     }

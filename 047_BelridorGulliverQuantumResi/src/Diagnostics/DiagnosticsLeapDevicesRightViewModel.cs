@@ -897,10 +897,10 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         #region Processor Utility methods
         /// <summary>
         /// True only when the controlling processor has a communication client and that client type
-        /// is Remote; the is var pattern just binds the processor to a local name.
+        /// is MQTTCommunicationClient (remote); the is var pattern just binds the processor to a local name.
         /// </summary>
         private bool IsProcessorRemotelyConnected => SelectedProcLinkNodeModelView.ControllingProcessor is var processor
-            && processor.DoesCommunicationClientExist && processor.CommunicationClientType == CommunicationClientType.Remote;
+            && processor.DoesCommunicationClientExist && processor.CommunicationClientType == CommunicationClientType.MQTTCommunicationClient;
         #endregion
 
         #region Device Grid Column Visibility Properties

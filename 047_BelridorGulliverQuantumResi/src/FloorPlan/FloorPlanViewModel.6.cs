@@ -133,7 +133,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     {
                         GraphicalSmartLamp graphSmartLamp = shape.ParentGraphicalItem as GraphicalSmartLamp;
 
-                        if (graphSmartLamp.AssociatedDomainObject.SerialNumberState == SerialNumberState.Activated)
+                        if (graphSmartLamp.AssociatedDomainObject.SerialNumberState == SerialNumberState.Verified)
                         {
                             isDisableForceDelete = true;
                             break;
@@ -145,7 +145,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                         // Only devices that both have a BLE link node and are activated count; an
                         // activated device with no link node does not trigger the warning.
-                        if (controlStation.AssociatedDomainObject.GetControlStationDevices().Any(csd => csd.BleapLinkNode != null && csd.SerialNumberState == SerialNumberState.Activated))
+                        if (controlStation.AssociatedDomainObject.GetControlStationDevices().Any(csd => csd.BleapLinkNode != null && csd.SerialNumberState == SerialNumberState.Verified))
                         {
                             isDisableForceDelete = true;
                             break;
@@ -169,7 +169,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     var area = ((GraphicalArea)areaShape.ParentGraphicalItem).AssociatedDomainObject;
                     // The query is lazy and is evaluated again by Any and by the foreach below;
                     // both filter with the same ShouldDeactivateBeforeDeletion test.
-                    var activatedProcessors = area.GetAllProcessors().Where(processor => processor.SerialNumberState == SerialNumberState.Activated);
+                    var activatedProcessors = area.GetAllProcessors().Where(processor => processor.SerialNumberState == SerialNumberState.Verified);
 
                     if (activatedProcessors.Any(processor => processor.ShouldDeactivateBeforeDeletion()))
                     {
@@ -191,8 +191,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     // Activated lamps or BLE-linked activated control-station devices anywhere in
                     // the area raise the same warning as selecting such a lamp or control station
                     // directly.
-                    if (area.GetSmartLamps().Any(lamp => lamp.SerialNumberState == SerialNumberState.Activated) ||
-                        area.GetControlStations().Any(cs => cs.GetControlStationDevices().Any(csd => csd.BleapLinkNode != null && csd.SerialNumberState == SerialNumberState.Activated)))
+                    if (area.GetSmartLamps().Any(lamp => lamp.SerialNumberState == SerialNumberState.Verified) ||
+                        area.GetControlStations().Any(cs => cs.GetControlStationDevices().Any(csd => csd.BleapLinkNode != null && csd.SerialNumberState == SerialNumberState.Verified)))
                     {
                         isDisableForceDelete = true;
                         break;

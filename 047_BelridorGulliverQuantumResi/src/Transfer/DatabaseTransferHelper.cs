@@ -65,8 +65,8 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
         internal bool IsAnyProcessorConnectedRemotely(IEnumerable<ProcessorModelView> processors)
         {
             // A processor counts only if it has a communication client and that client's type is
-            // Remote; an empty collection yields false.
-            return processors.Any(proc => proc.DoesCommunicationClientExist && Equals(CommunicationClientType.Remote, proc.CommunicationClientType));
+            // MQTTCommunicationClient (remote); an empty collection yields false.
+            return processors.Any(proc => proc.DoesCommunicationClientExist && Equals(CommunicationClientType.MQTTCommunicationClient, proc.CommunicationClientType));
         }
 
         /// <summary>
@@ -81,9 +81,9 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
             var respondingProcessors = processors.Where(processor => processor.DoesCommunicationClientExist);
             // The Any() guard makes the result false when nothing responds, because All() on an
             // empty sequence is true. Example: two of three processors respond and both are
-            // Remote, so the result is true; if the third also responds through another client
+            // MQTTCommunicationClient, so the result is true; if the third also responds through another client
             // type, the result is false.
-            return respondingProcessors.Any() && respondingProcessors.All(proc => Equals(CommunicationClientType.Remote, proc.CommunicationClientType));
+            return respondingProcessors.Any() && respondingProcessors.All(proc => Equals(CommunicationClientType.MQTTCommunicationClient, proc.CommunicationClientType));
         }
 
         /// <summary>
@@ -100,9 +100,9 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
             // including after the early break.
             using (var processorVersionValidator = new ProcessorVersionValidator(null))
             {
-                // Only processors reached through a Remote client are examined, so local ones
+                // Only processors reached through an MQTT (remote) client are examined, so local ones
                 // never make the result true.
-                foreach (var processor in processors.Where(proc => proc.DoesCommunicationClientExist && Equals(CommunicationClientType.Remote, proc.CommunicationClientType)))
+                foreach (var processor in processors.Where(proc => proc.DoesCommunicationClientExist && Equals(CommunicationClientType.MQTTCommunicationClient, proc.CommunicationClientType)))
                 {
                     if (!processorVersionValidator.IsProcessorVersionValid(processor))
                     {

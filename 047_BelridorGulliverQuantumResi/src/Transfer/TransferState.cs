@@ -73,9 +73,6 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
         WriteFile,
         TweakAndSync,
         // members named by 047, written here; numbers not in the first commit
-        CompletingActivateOffline = 33,
-        SuccessfulWithErrors = 34,
-        TransferComplete = 35,
         PowerUp = 36,
         Ok = 37,
     }

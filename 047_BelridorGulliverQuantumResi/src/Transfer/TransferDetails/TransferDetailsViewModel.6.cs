@@ -410,8 +410,8 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
             else if (transferPhase == Belridor.Gulliver.DomainObjects.NetworkFormatter.TransferStatusObject.TransferPhase.ComponentTransfer)
             {
                 // In online communication mode the component phase is recorded as
-                // CompletingActivateOffline; otherwise it is recorded as ComponentTransfer.
-                CurrentTransferState = (Belridor.Gulliver.Infrastructure.Configuration.GulliverConfiguration.Instance.IsCommunicationModeOnline) ? TransferState.CompletingActivateOffline : TransferState.ComponentTransfer;
+                // PostTransferOnline; otherwise it is recorded as ComponentTransfer.
+                CurrentTransferState = (Belridor.Gulliver.Infrastructure.Configuration.GulliverConfiguration.Instance.IsCommunicationModeOnline) ? TransferState.PostTransferOnline : TransferState.ComponentTransfer;
             }
         }
 

@@ -84,9 +84,9 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails {
                 case TransferState.ComponentTransferFinished:
                     if (GulliverConfiguration.Instance.IsCommunicationModeOnline) {
                         // Example: an online finish with ComponentToTransferErrorCount 2 becomes
-                        // SuccessfulWithErrors, with 0 errors it becomes SuccessfulOnline, and
+                        // SystemDevicesFailure, with 0 errors it becomes SuccessfulOnline, and
                         // offline it is always SuccessfulOffline whatever the error count.
-                        CurrentTransferState = ComponentToTransferErrorCount > 0 ? TransferState.SuccessfulWithErrors : TransferState.SuccessfulOnline;
+                        CurrentTransferState = ComponentToTransferErrorCount > 0 ? TransferState.SystemDevicesFailure : TransferState.SuccessfulOnline;
                     }
                     else { CurrentTransferState = TransferState.SuccessfulOffline; }
                     break;

@@ -298,11 +298,11 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
 
         /// <summary>
         /// A component-only run ends in TransferStopped, and any other run ends in
-        /// TransferComplete. The flag is read here, before the overload below clears it.
+        /// Finish. The flag is read here, before the overload below clears it.
         /// </summary>
         private void ComponentTransferComplete()
         {
-            TransferState finishState = isTransferringToComponentsOnly ? TransferState.TransferStopped : TransferState.TransferComplete;
+            TransferState finishState = isTransferringToComponentsOnly ? TransferState.TransferStopped : TransferState.Finish;
             ComponentTransferComplete(finishState);
         }
 

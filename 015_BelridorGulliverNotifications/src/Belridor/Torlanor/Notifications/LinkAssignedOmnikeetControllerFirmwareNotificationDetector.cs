@@ -176,7 +176,7 @@ namespace Belridor.Gulliver.Notifications
         /// </summary>
         private static List<SmartLampBase> ActivatedSmartLampsRequiringFWUInProject() =>
             Project.Fetch().GetRootArea().GetAllSmartLamps().Where(smartLamp => smartLamp.AssignedFixture.RequiresFirmwareUpdateNotification() && 
-                                                                        smartLamp.SerialNumberState == SerialNumberState.Activated).ToList();
+                                                                        smartLamp.SerialNumberState == SerialNumberState.Verified).ToList();
 
         private void LinkNodes_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
