@@ -345,8 +345,6 @@ namespace Belridor.Gulliver.ModelViews
         PressandRelease = 30,
         Sequence = 31,
         // named by 047's occupancy and preset-selection grids, written here; numbers not in the first commit
-        OccupiedPreset = 32,
-        UnoccupiedPreset = 33,
         WarningPreset = 34,
         TimeClockSchedule = 35,
         // named by 047's preset assignment grid sort; number not in the first commit

@@ -673,42 +673,42 @@ namespace Belridor.Gulliver.ModelViews
                 // && binds tighter than ||, so each clause pairs a null check with a command-type
                 // test. "Without evaluate" on either the occupied assignment or the associated
                 // assignment wins first.
-                if (OccupiedLevelAssociatedPresetAssignment is not null && OccupiedLevelAssociatedPresetAssignment.AssignmentCommandType == AssignmentCommandType.RecallPresetWithoutEvaluate || AssociatedPresetAssignmentModelView is not null && AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.RecallPresetWithoutEvaluate)
+                if (OccupiedLevelAssociatedPresetAssignment is not null && OccupiedLevelAssociatedPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetOccupiedLevel || AssociatedPresetAssignmentModelView is not null && AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.SetOccupiedLevel)
                 {
                     isOccupyWithEvaluate = false;
                 }
-                else if (OccupiedLevelAssociatedPresetAssignment != null && OccupiedLevelAssociatedPresetAssignment.AssignmentCommandType == AssignmentCommandType.RecallPresetWithEvaluate
-                    || (AssociatedPresetAssignmentModelView != null && AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.RecallPresetWithEvaluate || AssociatedPresetAssignments.Count == 0))
+                else if (OccupiedLevelAssociatedPresetAssignment != null && OccupiedLevelAssociatedPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetOccupiedLevelAndEvaluate
+                    || (AssociatedPresetAssignmentModelView != null && AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.SetOccupiedLevelAndEvaluate || AssociatedPresetAssignments.Count == 0))
                 {
                     // The "with evaluate" branch also matches when the group has no associated
                     // preset assignments at all, which makes "occupy with evaluate" the default.
                     isOccupyWithEvaluate = true;
                 }
-                else if (OccupiedLevelAssociatedPresetAssignment is not null && OccupiedLevelAssociatedPresetAssignment.AssignmentCommandType == AssignmentCommandType.DoNothing || AssociatedPresetAssignmentModelView is not null && AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.DoNothing)
+                else if (OccupiedLevelAssociatedPresetAssignment is not null && OccupiedLevelAssociatedPresetAssignment.AssignmentCommandType == AssignmentCommandType.Unaffected || AssociatedPresetAssignmentModelView is not null && AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.Unaffected)
                 {
                     isOccupyWithEvaluate = null;
                 }
                 else
                 {
                     // Fallback scan of the group's occupied-level assignments: the last one with a
-                    // recognised command type decides. For example, [WithEvaluate, DoNothing] ends
+                    // recognised command type decides. For example, [SetOccupiedLevelAndEvaluate, Unaffected] ends
                     // in null. When none matches, the earlier cached value is kept.
                     var occupiedPresetAssgnmntsAssocWithTheGroup = AssociatedPresetAssignments.Where(p => p.AssignmentCommandGroup == AssignmentCommandGroup.OccupiedLevel).ToList();
                     foreach (var activeOccupiedPresetAssgnmntAssocWithTheGroup in occupiedPresetAssgnmntsAssocWithTheGroup)
                     {
                         switch (activeOccupiedPresetAssgnmntAssocWithTheGroup.AssignmentCommandType)
                         {
-                            case AssignmentCommandType.RecallPresetWithoutEvaluate:
+                            case AssignmentCommandType.SetOccupiedLevel:
                                 {
                                     isOccupyWithEvaluate = false;
                                     break;
                                 }
-                            case AssignmentCommandType.RecallPresetWithEvaluate:
+                            case AssignmentCommandType.SetOccupiedLevelAndEvaluate:
                                 {
                                     isOccupyWithEvaluate = true;
                                     break;
                                 }
-                            case AssignmentCommandType.DoNothing:
+                            case AssignmentCommandType.Unaffected:
                                 {
                                     isOccupyWithEvaluate = null;
                                     break;
@@ -729,21 +729,21 @@ namespace Belridor.Gulliver.ModelViews
                     isOccupyWithEvaluate = value;
                     // Without an occupied assignment only the cached value and its notification
                     // change. With one, the value maps back to a command type: false to
-                    // RecallPresetWithoutEvaluate, null to DoNothing, true to
-                    // RecallPresetWithEvaluate.
+                    // SetOccupiedLevel, null to Unaffected, true to
+                    // SetOccupiedLevelAndEvaluate.
                     if (OccupiedLevelAssociatedPresetAssignment is not null)
                     {
                         if (isOccupyWithEvaluate == false)
                         {
-                            OccupiedLevelAssociatedPresetAssignment.PresetAssignment.AssignmentCommandType = AssignmentCommandType.RecallPresetWithoutEvaluate;
+                            OccupiedLevelAssociatedPresetAssignment.PresetAssignment.AssignmentCommandType = AssignmentCommandType.SetOccupiedLevel;
                         }
                         else if (isOccupyWithEvaluate is null)
                         {
-                            OccupiedLevelAssociatedPresetAssignment.PresetAssignment.AssignmentCommandType = AssignmentCommandType.DoNothing;
+                            OccupiedLevelAssociatedPresetAssignment.PresetAssignment.AssignmentCommandType = AssignmentCommandType.Unaffected;
                         }
                         else
                         {
-                            OccupiedLevelAssociatedPresetAssignment.PresetAssignment.AssignmentCommandType = AssignmentCommandType.RecallPresetWithEvaluate;
+                            OccupiedLevelAssociatedPresetAssignment.PresetAssignment.AssignmentCommandType = AssignmentCommandType.SetOccupiedLevelAndEvaluate;
                         }
 
                         OnPropertyChanged("OccupiedLevelAssociatedPresetAssignment");
@@ -763,19 +763,19 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
-                // Mirrors IsOccupyWithEvaluate but tests the Unoccupy command types: "without
+                // Mirrors IsOccupyWithEvaluate but tests the unoccupied-level command types: "without
                 // evaluate" wins, then "with evaluate" or an empty assignment list, then
-                // DoNothing.
-                if (UnoccupiedLevelAssociatedPresetAssignment is not null && UnoccupiedLevelAssociatedPresetAssignment.AssignmentCommandType == AssignmentCommandType.UnoccupyRecallPresetWithoutEvaluate || AssociatedPresetAssignmentModelView is not null && AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.UnoccupyRecallPresetWithoutEvaluate)
+                // Unaffected.
+                if (UnoccupiedLevelAssociatedPresetAssignment is not null && UnoccupiedLevelAssociatedPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetUnOccupiedLevel || AssociatedPresetAssignmentModelView is not null && AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.SetUnOccupiedLevel)
                 {
                     isUnoccupyWithEvaluate = false;
                 }
-                else if (UnoccupiedLevelAssociatedPresetAssignment != null && UnoccupiedLevelAssociatedPresetAssignment.AssignmentCommandType == AssignmentCommandType.UnoccupyRecallPresetWithEvaluate
-                    || AssociatedPresetAssignmentModelView != null && AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.UnoccupyRecallPresetWithEvaluate || AssociatedPresetAssignments.Count == 0)
+                else if (UnoccupiedLevelAssociatedPresetAssignment != null && UnoccupiedLevelAssociatedPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetUnoccupiedLevelAndEvaluate
+                    || AssociatedPresetAssignmentModelView != null && AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.SetUnoccupiedLevelAndEvaluate || AssociatedPresetAssignments.Count == 0)
                 {
                     isUnoccupyWithEvaluate = true;
                 }
-                else if (UnoccupiedLevelAssociatedPresetAssignment is not null && UnoccupiedLevelAssociatedPresetAssignment.AssignmentCommandType == AssignmentCommandType.DoNothing || AssociatedPresetAssignmentModelView is not null && AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.DoNothing)
+                else if (UnoccupiedLevelAssociatedPresetAssignment is not null && UnoccupiedLevelAssociatedPresetAssignment.AssignmentCommandType == AssignmentCommandType.Unaffected || AssociatedPresetAssignmentModelView is not null && AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.Unaffected)
                 {
                     isUnoccupyWithEvaluate = null;
                 }
@@ -788,17 +788,17 @@ namespace Belridor.Gulliver.ModelViews
                     {
                         switch (activeUnoccupiedPresetAssocWithTheGroup.AssignmentCommandType)
                         {
-                            case AssignmentCommandType.UnoccupyRecallPresetWithoutEvaluate:
+                            case AssignmentCommandType.SetUnOccupiedLevel:
                                 {
                                     isUnoccupyWithEvaluate = false;
                                     break;
                                 }
-                            case AssignmentCommandType.UnoccupyRecallPresetWithEvaluate:
+                            case AssignmentCommandType.SetUnoccupiedLevelAndEvaluate:
                                 {
                                     isUnoccupyWithEvaluate = true;
                                     break;
                                 }
-                            case AssignmentCommandType.DoNothing:
+                            case AssignmentCommandType.Unaffected:
                                 {
                                     isUnoccupyWithEvaluate = null;
                                     break;
@@ -815,22 +815,22 @@ namespace Belridor.Gulliver.ModelViews
                 if (isUnoccupyWithEvaluate != value)
                 {
                     isUnoccupyWithEvaluate = value;
-                    // false maps to UnoccupyRecallPresetWithoutEvaluate, null to DoNothing and
-                    // true to UnoccupyRecallPresetWithEvaluate, written onto the unoccupied
+                    // false maps to SetUnOccupiedLevel, null to Unaffected and
+                    // true to SetUnoccupiedLevelAndEvaluate, written onto the unoccupied
                     // assignment when one is present.
                     if (UnoccupiedLevelAssociatedPresetAssignment is not null)
                     {
                         if (isUnoccupyWithEvaluate == false)
                         {
-                            UnoccupiedLevelAssociatedPresetAssignment.PresetAssignment.AssignmentCommandType = AssignmentCommandType.UnoccupyRecallPresetWithoutEvaluate;
+                            UnoccupiedLevelAssociatedPresetAssignment.PresetAssignment.AssignmentCommandType = AssignmentCommandType.SetUnOccupiedLevel;
                         }
                         else if( isUnoccupyWithEvaluate is null)
                         {
-                            UnoccupiedLevelAssociatedPresetAssignment.PresetAssignment.AssignmentCommandType = AssignmentCommandType.DoNothing;
+                            UnoccupiedLevelAssociatedPresetAssignment.PresetAssignment.AssignmentCommandType = AssignmentCommandType.Unaffected;
                         }
                         else
                         {
-                            UnoccupiedLevelAssociatedPresetAssignment.PresetAssignment.AssignmentCommandType = AssignmentCommandType.UnoccupyRecallPresetWithEvaluate;
+                            UnoccupiedLevelAssociatedPresetAssignment.PresetAssignment.AssignmentCommandType = AssignmentCommandType.SetUnoccupiedLevelAndEvaluate;
                         }
 
                         OnPropertyChanged("UnoccupiedLevelAssociatedPresetAssignment");

@@ -20,8 +20,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         Friday = 1 << 6,
         Saturday = 1 << 7,
         All = Sunday | Monday | Tuesday | Wednesday | Thursday | Friday | Saturday,
-        // members named by 047, written here; numbers not in the first commit
-        Daily = 0x100
         // members named by 007, written here; numbers not in the first commit
     }
 }

@@ -75,11 +75,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
                      {
                      if (SelectedProgrammingModelView.ProgrammingModelType == ProgrammingModelType.ShadeToggle)
                      {
-                     presetAssignmentModelView = SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.ShadeToggleSlat);
+                     presetAssignmentModelView = SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.GoToShadeLevelWithTilt);
                      }
                      else
                      {
-                     presetAssignmentModelView = SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.VenetianTiltLevel);
+                     presetAssignmentModelView = SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.GoToShadeLevelWithTilt);
                      }
                      // The affected property is set to tilt level, and Level is then set to that
                      // enum's integer value, so the two always agree on a newly created tilt
@@ -109,14 +109,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     case ObjectType.SwitchedOutlet:
 
                         // When the default-values rule applies, a switched outlet gets the
-                        // default-off assignment. Otherwise it gets a SwitchOn command.
+                        // default-off assignment. Otherwise it gets a GotoSwitchedLevel command.
                         if (this.ShouldPresetAssignmentHaveDefaultValues())
                         {
                             presetAssignmentModelView = SelectedPresetModelView.AddDefaultOffPresetAssignment(assignableObjectModelView);
                         }
                         else
                         {
-                            presetAssignmentModelView = SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.SwitchOn);
+                            presetAssignmentModelView = SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.GotoSwitchedLevel);
                         }
 
                         break;
@@ -155,22 +155,23 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         }
                         else
                         {
-                            // The switch maps each occupancy group to the command type of the same
-                            // name. Any other group leaves the result null, and the item then
-                            // falls to the fallback chain.
+                            // The switch maps each occupancy group to the setter 036's table offers
+                            // for it, with evaluate as the group's IsOccupyWithEvaluate defaults to.
+                            // Any other group leaves the result null, and the item then falls to
+                            // the fallback chain.
                             switch (cmdGroupToAssign)
                             {
                                 case AssignmentCommandGroup.OccupiedLevel:
                                     updateCmdGroup = occupancyGroupModelView.OccupiedLevelAssociatedPresetAssignment == null;
-                                    presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.OccupancyOccupied, AssignmentCommandGroup.OccupiedLevel);
+                                    presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.SetOccupiedLevelAndEvaluate, AssignmentCommandGroup.OccupiedLevel);
                                     break;
                                 case AssignmentCommandGroup.OccupancyState:
                                     updateCmdGroup = occupancyGroupModelView.OccupiedLevelAssociatedPresetAssignment == null;
-                                    presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.OccupancyVacant, AssignmentCommandGroup.OccupancyState);
+                                    presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.SetAfterHoursState, AssignmentCommandGroup.OccupancyState);
                                     break;
                                 case AssignmentCommandGroup.UnoccupiedLevel:
                                     updateCmdGroup = occupancyGroupModelView.UnoccupiedLevelAssociatedPresetAssignment == null;
-                                    presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.OccupancyUnoccupied, AssignmentCommandGroup.UnoccupiedLevel);
+                                    presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.SetUnoccupiedLevelAndEvaluate, AssignmentCommandGroup.UnoccupiedLevel);
                                     break;
                                 default:
                                     break;
@@ -211,12 +212,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             }
                             else
                             {
-                                // The SwitchedLevel group gets a ZoneSwitchOn command. Every
-                                // other group, including the stored default, gets a ZoneLevel
+                                // The SwitchedLevel group gets a GotoSwitchedLevel command. Every
+                                // other group, including the stored default, gets a GotoLevel
                                 // command.
                                 presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(
                                                                                                    assignableObjectModelView,
-                                                                                                   assignCmdGrp == AssignmentCommandGroup.SwitchedLevel ? AssignmentCommandType.ZoneSwitchOn : AssignmentCommandType.ZoneLevel,
+                                                                                                   assignCmdGrp == AssignmentCommandGroup.SwitchedLevel ? AssignmentCommandType.GotoSwitchedLevel : AssignmentCommandType.GotoLevel,
                                                                                                    assignCmdGrp);
                             }
                         }
@@ -225,12 +226,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         {
                             // Outside zone-state mode a lighting zone is always placed in the
                             // ReceptacleSwitch group. It is either default-off or, without default
-                            // values, an OffTimer command.
+                            // values, a GotoSwitchedLevel command (036's table for ReceptacleSwitch).
                             presetAssignmentModelView = this.SelectedPresetModelView.AddDefaultOffPresetAssignment(assignableObjectModelView, AssignmentCommandGroup.ReceptacleSwitch);
                         }
                         else
                         {
-                            presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.OffTimer, AssignmentCommandGroup.ReceptacleSwitch);
+                            presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.GotoSwitchedLevel, AssignmentCommandGroup.ReceptacleSwitch);
                         }
 
                         break;
@@ -253,12 +254,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             AssignmentCommandGroup assignGroup = AssignmentCommandGroup.KeyPadLockState;
                             if (this.currentCmdGroupToCreateNewPresetAssignment == AssignmentCommandGroup.StatusIntensity)
                             {
-                                commandType = AssignmentCommandType.ActiveSceneAsLevel;
+                                commandType = AssignmentCommandType.SetStatusIntensity;
                                 assignGroup = this.currentCmdGroupToCreateNewPresetAssignment;
                             }
                             else if (this.currentCmdGroupToCreateNewPresetAssignment == AssignmentCommandGroup.BacklightIntensity)
                             {
-                                commandType = AssignmentCommandType.InactiveSceneAsLevel;
+                                commandType = AssignmentCommandType.SetBacklightIntensity;
                                 assignGroup = this.currentCmdGroupToCreateNewPresetAssignment;
                             }
 
@@ -296,7 +297,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     #region FanController
                     case ObjectType.FanController:
 
-                        presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.FanSpeed);
+                        presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.GotoSpeed);
                         break;
                     #endregion FanController
                     default:
@@ -314,16 +315,16 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                     if (assignableObjectModelView.ControlType == ControlType.LockableDevice && this.selectedAssignObjectType == AssignObjectType.ControlStationState)
                     {
-                        // Quantum Resi and RadioRa3 products use a Locking command for lockable
-                        // devices. Other products use a ControlStationState command; both use the
+                        // Quantum Resi and RadioRa3 products use GotoLevelWithOptions for lockable
+                        // devices, as 036's table offers them. Other products use GoToLockState; both use the
                         // KeyPadLockState group.
                         if (this.CurrentProductType.IsQuantumResiOrRadioRa3())
                         {
-                            presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.Locking, AssignmentCommandGroup.KeyPadLockState);
+                            presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.GotoLevelWithOptions, AssignmentCommandGroup.KeyPadLockState);
                         }
                         else
                         {
-                            presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.ControlStationState, AssignmentCommandGroup.KeyPadLockState);
+                            presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.GoToLockState, AssignmentCommandGroup.KeyPadLockState);
                         }
                     }
                     else if (this.ShouldPresetAssignmentHaveDefaultValues())
@@ -331,13 +332,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         if (securityModeAssignableObjectTreeViewModel != null && IsAssignableObjectSupportedForLockingOption(assignableObjectModelView))
                         {
                             // An existing assignment for a lockable zone is reused rather than
-                            // adding a second one. A new Locking assignment is created only when
+                            // adding a second one. A new GotoLevelWithOptions (lock options) assignment is created only when
                             // none is found.
                             presetAssignmentModelView = this.SelectedPresetModelView.GetPresetAssignment(assignableObjectModelView);
 
                             if (presetAssignmentModelView == null)
                             {
-                                presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.Locking);
+                                presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.GotoLevelWithOptions);
                             }
                         }
                         else
@@ -361,7 +362,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                         if (presetAssignmentModelView == null)
                         {
-                            presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.Locking);
+                            presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.GotoLevelWithOptions);
                         }
                     }
                     else if (SupportedProgramAction == ProgramAction.DefineLoadShed
@@ -371,7 +372,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     }
                     else if (this.AllowSecurityProgrammingOnSecurityInput  && IsAssignableObjectSupportedForLockingOption(assignableObjectModelView))
                     {
-                        presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.Locking);
+                        presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.GotoLevelWithOptions);
                     }
                     else
                     {

@@ -194,7 +194,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 // Warning presets and any other non-occupied type fall through to the unoccupied
                 // flag.
-                if (PresetContainerModelView.PresetType == PresetType.OccupiedPreset)
+                if (PresetContainerModelView.PresetType == PresetType.PressPreset)
                 {
                     return occupiedProgrammingEffected;
                 }
@@ -218,13 +218,13 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         sensor =>
                             ((OccupancySensorModelView)sensor).OccupancyGroupModelView != null &&
                             ((OccupancySensorModelView)sensor).OccupancyGroupModelView.HasProgrammingOtherThanUnaffected(
-                                PresetType.OccupiedPreset));
+                                PresetType.PressPreset));
                 unoccupiedProgrammingEffected =
                     SelectedArea.ChildOccupancySensor.Any(
                         sensor =>
                             ((OccupancySensorModelView)sensor).OccupancyGroupModelView != null &&
                             ((OccupancySensorModelView)sensor).OccupancyGroupModelView.HasProgrammingOtherThanUnaffected(
-                                PresetType.UnoccupiedPreset));
+                                PresetType.ReleasePreset));
             }
         }
 
@@ -240,7 +240,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // Reads the whole area's occupancy group rather than one sensor's group.
                 occupiedProgrammingEffected =
                     selectedArea.OccupancyGroupModelView.HasProgrammingOtherThanUnaffected(
-                        PresetType.OccupiedPreset);
+                        PresetType.PressPreset);
                 // With no group programming, the flag also turns true when the area's stored
                 // occupied level differs from 65280. A null level reads as 0 through
                 // GetValueOrDefault, so it also sets the flag (0 != 65280).
@@ -250,7 +250,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 }
                 unoccupiedProgrammingEffected =
                     selectedArea.OccupancyGroupModelView.HasProgrammingOtherThanUnaffected(
-                        PresetType.UnoccupiedPreset);
+                        PresetType.ReleasePreset);
                 // Same fallback for the unoccupied level.
                 if (!unoccupiedProgrammingEffected)
                 {
@@ -358,12 +358,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         }
                         else
                         {
-                            if (PresetContainerModelView.PresetType == PresetType.OccupiedPreset)
+                            if (PresetContainerModelView.PresetType == PresetType.PressPreset)
                             {
                                 ReadOnlyPresetAssignments.FirstOrDefault(r => r.SelectedPresetModelViewForpreset == SelectedPresetModelView).PresetContainerDefaultName =
                                     BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.OccupiedParameter, null);
                             }
-                            else if (PresetContainerModelView.PresetType == PresetType.UnoccupiedPreset)
+                            else if (PresetContainerModelView.PresetType == PresetType.ReleasePreset)
                             {
                                 ReadOnlyPresetAssignments.FirstOrDefault(r => r.SelectedPresetModelViewForpreset == SelectedPresetModelView).PresetContainerDefaultName =
                                     BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UnoccupiedParameter, null);
@@ -546,7 +546,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         occupancySceneCollection.Add(item);
                     }
                 }
-                else if (PresetContainerModelView.PresetType == PresetType.OccupiedPreset)
+                else if (PresetContainerModelView.PresetType == PresetType.PressPreset)
                 {
                     foreach (var item in SelectedArea.AreaOccupancySettings.OccupiedLevelCollectionWithoutUnaffectedParameter)
                     {
@@ -561,7 +561,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         SceneName = SelectedArea.AreaOccupancySettings.OccupiedLevelString;
                     }
                 }
-                else if (PresetContainerModelView.PresetType == PresetType.UnoccupiedPreset)
+                else if (PresetContainerModelView.PresetType == PresetType.ReleasePreset)
                 {
                     foreach (var item in SelectedArea.AreaOccupancySettings.UnoccupiedLevelCollectionWithoutUnaffectedParameter)
                     {
@@ -597,11 +597,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     {
                         sceneName = SelectedArea.AreaOccupancySettings.WarningLevelString;
                     }
-                    else if (PresetContainerModelView.PresetType == PresetType.OccupiedPreset)
+                    else if (PresetContainerModelView.PresetType == PresetType.PressPreset)
                     {
                         sceneName = SelectedArea.AreaOccupancySettings.OccupiedLevelString;
                     }
-                    else if (PresetContainerModelView.PresetType == PresetType.UnoccupiedPreset)
+                    else if (PresetContainerModelView.PresetType == PresetType.ReleasePreset)
                     {
                         sceneName = SelectedArea.AreaOccupancySettings.UnoccupiedLevelString;
                     }
@@ -628,12 +628,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                             {
                                 SetOccupancyLevel(WarningLevel, value, WarningLevelString);
                             }
-                            else if (PresetContainerModelView.PresetType == PresetType.OccupiedPreset
+                            else if (PresetContainerModelView.PresetType == PresetType.PressPreset
                                 && SelectedArea.AreaOccupancySettings.OccupiedLevelString != value)
                             {
                                 SetOccupancyLevel(OccupiedLevel, value, OccupiedLevelString);
                             }
-                            else if (PresetContainerModelView.PresetType == PresetType.UnoccupiedPreset
+                            else if (PresetContainerModelView.PresetType == PresetType.ReleasePreset
                                      && SelectedArea.AreaOccupancySettings.UnoccupiedLevelString != value)
                             {
                                 SetOccupancyLevel(UnoccupiedLevel, value, UnoccupiedLevelString);

@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 }
                 var parentModelView = pmModelView.ParentModelView;
                 var parentObjectType = parentModelView.ObjectType;
-                if (parentObjectType == ObjectType.MV_CONDITIONAL_OBJECT)
+                if (parentObjectType == ObjectType.AdvancedConditionalProgrammingModel)
                 {
                     return false;
                 }

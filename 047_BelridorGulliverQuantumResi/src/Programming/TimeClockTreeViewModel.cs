@@ -788,7 +788,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 {
                     // New weekly events start on every day of the week, which keeps the
                     // at-least-one-day rule of AddRemoveWeekDay satisfied from the start.
-                    scheduleByDayModelView.WeekDays = WeekDays.Daily;
+                    scheduleByDayModelView.WeekDays = WeekDays.All;
                 }
                 timeClockEventModelView.TimeOfDay = 2001;
 

@@ -3698,7 +3698,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         // members named by 047, written here; numbers not in the first commit
         SoftSwitchProgramming = 67373,
         // named by 047's design and programming screens, written here; numbers not in the first commit
-        MV_CONDITIONAL_OBJECT = 67374,
         MV_CONDITIONAL_PROGRAMMING_MODEL = 67375,
         // named by 047 (the sequence and cloud integration screens), written here; numbers not in the first commit
         ShadeLinkSequence = 67376,
