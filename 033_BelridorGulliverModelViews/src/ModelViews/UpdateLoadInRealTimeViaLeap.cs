@@ -254,7 +254,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                         }
                         break;
                     case ControlType.Fan1SpeedSwitch:
-                        if ((assignmentCommandType == AssignmentCommandType.FanSpeed) || (assignmentCommandType == AssignmentCommandType.GotoLevel))
+                        if ((assignmentCommandType == AssignmentCommandType.GotoSpeed) || (assignmentCommandType == AssignmentCommandType.GotoLevel))
                         {
                             var fanSpeedString = presetAssignmentModelView.LevelParameterCollection.First(level => level.DisplayValue == presetAssignmentModelView.Level).DisplayString;
                             // Removes every hyphen and trims only the outer whitespace. Spaces
@@ -346,7 +346,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                     }
                     break;
                 case ControlType.Fan1SpeedSwitch:
-                    if ((assignmentCommandType == AssignmentCommandType.FanSpeed) || (assignmentCommandType == AssignmentCommandType.GotoLevel))
+                    if ((assignmentCommandType == AssignmentCommandType.GotoSpeed) || (assignmentCommandType == AssignmentCommandType.GotoLevel))
                     {
                         // Same hyphen removal and outer trim as the preset path, so both paths
                         // send the same fan speed string for the same level.

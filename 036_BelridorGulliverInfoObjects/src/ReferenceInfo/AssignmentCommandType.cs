@@ -481,7 +481,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         DimmerFlashControl = 576,
         DynamicKeypadBatteryLowCommand = 578,
         ExtendedAdaptiveLevelSelect = 579,
-        FanSpeed = 581,
         FccIcMarkStatusCommand = 582,
         GOTO_LEVEL_OPTIONS = 583,
         GetChildShowCommand = 584,
