@@ -37,6 +37,9 @@ public class Issue83ProgrammingTests_w83a
                 Assert.Equal(command, AssignmentCommandParameterInfo.GetAssignmentCommandInfo(reloaded).AssignmentCommandTypeToReturn);
             }
 
+            // Refused: what the byte column made of a command above it (824 as 56) has no occupancy group.
+            Assert.Equal(AssignmentCommandGroup.Unknown, Table.GetAssignmentCommandGroup(ControlType.OccupancyGroup, (AssignmentCommandType)unchecked((byte)824)));
+
             // A lockable keypad's lock state is a level with lock options here, and a zone's locking option the same.
             Assert.Equal([AssignmentCommandType.GotoLevelWithOptions], Table.GetAssignmentCommandTypeList(ControlType.KeyPad, AssignmentCommandGroup.KeyPadLockState));
             Assert.Contains(AssignmentCommandType.GotoLevelWithOptions, Table.GetAssignmentCommandTypeList(ControlType.Dimmed, AssignmentCommandGroup.DimmedLevel));
