@@ -32,9 +32,7 @@ namespace Belridor.Gulliver.ModelViews
 		PoEConnection,
 		ZonesWithAssociatedLoads,
 		// members named by 047, written here; numbers not in the first commit
-		AccessoryDimBallastAssigned = 18,
 		AreaPartitionAssignment = 19,
-		AssignedAssignments = 20,
 		AssignedZones = 21,
 		BelridorDigitalData = 22,
 		ButtonAction = 23,
@@ -67,7 +65,6 @@ namespace Belridor.Gulliver.ModelViews
 		Macromation = 51,
 		ModelAreaPartitionAssignment = 52,
 		Multiple = 53,
-		MyRoomDevices = 54,
 		None = 55,
 		Occupancy = 56,
 		OccupancyAndDaylight = 57,
@@ -95,7 +92,6 @@ namespace Belridor.Gulliver.ModelViews
 		Scene = 79,
 		SelectedZones = 80,
 		ShareLink = 81,
-		SwitchLeg = 82,
 		SwitchLegFixtureAssignment = 83,
 		SwitchLegOnButton = 84,
 		Thermostat = 85,
@@ -109,7 +105,6 @@ namespace Belridor.Gulliver.ModelViews
 		VacancySensors = 93,
 		VacancyWithWarningRelay = 94,
 		WiredAndWirelessInput = 95,
-		Zone = 96,
 		Zone_ControlUI = 97,
 		buttons = 98,
 		sensors = 99

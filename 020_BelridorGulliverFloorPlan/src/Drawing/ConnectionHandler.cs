@@ -115,7 +115,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         private Rectangle hightlightedBallast;
         /// <summary>
         /// PowerDirection layer state saved by Enter and put back by Exit, because this mode forces
-        /// the layer to read-only.
+        /// the layer on.
         /// </summary>
         private LayerState powerDirectionLayerOldState;
         /// <summary>
@@ -670,7 +670,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
         /// <summary>
         /// Entering the mode clears stale click state, applies connection-mode layer order and
-        /// opacity, makes RF coverage and power direction read-only, and keeps ZoneBoundary in step
+        /// opacity, switches RF coverage and power direction on, and keeps ZoneBoundary in step
         /// with the Device layer through a PropertyChanged subscription; removing before adding
         /// avoids a double subscription on repeated Enter.
         /// </summary>
@@ -684,11 +684,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 canvas.SetCursor(this.Cursor);
                 canvas.ClearSelection();
 
-                Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.RFDeviceCoverageRange).LayerState = LayerState.ReadOnly;
+                Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.RFDeviceCoverageRange).LayerState = LayerState.On;
 
                 LayerInfo powerDirectionLayer = Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.PowerDirection);
                 this.powerDirectionLayerOldState = powerDirectionLayer.LayerState;
-                powerDirectionLayer.LayerState = LayerState.ReadOnly;
+                powerDirectionLayer.LayerState = LayerState.On;
 
                 LayerInfo deviceLayer = Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.Device);
                 Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.ZoneBoundary).LayerState = deviceLayer.LayerState;
@@ -1178,11 +1178,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             Singleton<ConnectionData>.Instance.ConnectionShapeToReconnect = connectionShape;
 
             LayerInfo textLayerInfo = Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.Text);
-            // The Text layer is shown read-only when the reconnected wire has cross-floor text
+            // The Text layer is switched on when the reconnected wire has cross-floor text
             // parts, so they stay visible while reconnecting.
             if (textLayerInfo.LayerState == LayerState.Off && this.IsReconnectShapeHavingCrossFloorConnecitons())
             {
-                textLayerInfo.LayerState = LayerState.ReadOnly;
+                textLayerInfo.LayerState = LayerState.On;
             }
         }
 
@@ -1273,7 +1273,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         /// <summary>
         /// Starts one rubber band from a shape. A tap source commits its parent wire and gets a new
         /// child tap at the same sort order; any other source is used directly, and composite
-        /// shapes show their RF coverage. The connection layer is turned to read-only if it was
+        /// shapes show their RF coverage. The connection layer is switched on if it was
         /// off, so the new wire is visible.
         /// </summary>
         public void InitializeRubberBandOn(IDrawableShape drawableShape, DrawingCanvas canvas, Point referencePoint)
@@ -1308,7 +1308,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 LayerInfo layerInfo = Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.FloorPlan, layerType);
                 if (layerInfo.LayerState == LayerState.Off)
                 {
-                    layerInfo.LayerState = LayerState.ReadOnly;
+                    layerInfo.LayerState = LayerState.On;
                 }
             }
         }

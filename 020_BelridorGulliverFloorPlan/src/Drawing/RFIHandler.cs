@@ -168,7 +168,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
                 // The states are captured before SwitchOnRFIAndAreaNameLayers overwrites them, so
                 // Exit can put back what the user had. Reversing these two steps would save the
-                // locked state instead.
+                // switched-on state instead.
                 this.oldRFILayerState = LayerInfoManager.Instance.GetLayerInfo(canvas.DrawingLayerController.ControllerType, LayerType.RFI, null).LayerState;
                 this.oldAreaNameLayerState = LayerInfoManager.Instance.GetLayerInfo(canvas.DrawingLayerController.ControllerType, LayerType.AreaName, null).LayerState;
                 this.SwitchOnRFIAndAreaNameLayers();
@@ -265,10 +265,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         /// </summary>
         private void SwitchOnRFIAndAreaNameLayers()
         {
-            // Sets both layers to Locked for the floor-plan controller. Enter calls this only
+            // Sets both layers to On for the floor-plan controller. Enter calls this only
             // after it has saved their previous states.
-            LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.AreaName, null).LayerState = LayerState.Locked;
-            LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.RFI, null).LayerState = LayerState.Locked;
+            LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.AreaName, null).LayerState = LayerState.On;
+            LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.RFI, null).LayerState = LayerState.On;
         }
 
         /// <summary>

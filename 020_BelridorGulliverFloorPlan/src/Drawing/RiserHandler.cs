@@ -514,10 +514,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
                 LayerInfo riserLayerInfo = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.Riser, null);
 
-                // The riser layer state is saved before it is locked, so Exit can restore the
+                // The riser layer state is saved before it is switched on, so Exit can restore the
                 // user's setting.
                 this.riserLayerOldState = riserLayerInfo.LayerState;
-                riserLayerInfo.LayerState = LayerState.Locked;
+                riserLayerInfo.LayerState = LayerState.On;
 
                 // The canvas is recorded before OnSelectedRiserChange, which needs it to update
                 // area opacity.

@@ -160,14 +160,6 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         RequiresReordering,
         Commited,
         Failed,
-        // members named by 047, written here; numbers not in the first commit
-        Active = 6,
-        All = 7,
-        LoadToLitestationMultipleConn = 12,
-        LoadToLitestationOneConn = 13,
-        Relative = 15,
-        TelneriaELIConnOneConn = 20,
-        Valid = 21
     }
 
     /// <summary>What a daylighting click does.</summary>

@@ -364,12 +364,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         /// <summary>
         /// Compares the sensor-connection state of two switch-leg controllers, and only for
-        /// Multiple, Zone and SwitchLeg targets; every other target gives false.
+        /// Multiple, Zones and Unknown targets; every other target gives false.
         /// </summary>
         private bool IsUpdateRequiredForAssignSensorOnBallast(SwitchLegControllerModelView newSelection, SwitchLegControllerModelView oldSelection)
         {
             bool isUpdateRequired = false;
-            if (this.TargetAssignmentType == AssignmentTypeEnum.Multiple || this.TargetAssignmentType == AssignmentTypeEnum.Zone || this.TargetAssignmentType == AssignmentTypeEnum.SwitchLeg)
+            if (this.TargetAssignmentType == AssignmentTypeEnum.Multiple || this.TargetAssignmentType == AssignmentTypeEnum.Zones || this.TargetAssignmentType == AssignmentTypeEnum.Unknown)
             {
                 // True when exactly one of the two controllers has a sensor connection under the
                 // current target type.

@@ -257,7 +257,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// <param name="enclosureModelView">The enclosure model view.</param>
         private void UpdateTargetAssignmentTypeForEnclosure(EnclosureModelView enclosureModelView)
         {
-            // A null enclosure falls to the else branch at the end, which sets SwitchLeg as the
+            // A null enclosure falls to the else branch at the end, which sets Unknown as the
             // default.
             if (enclosureModelView != null)
             {
@@ -289,11 +289,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         {
                             AssignmentTypeEnum enclosureDeviceAssignment = AssignmentTypeEnum.ESN;
                             // Sensor accessors on an ESN enclosure switch the target from ESN to
-                            // SwitchLeg.
+                            // Unknown.
                             if (enclosureModelView.SelectedInputOutputOption is WiredInputSensorAccessor
                                 || enclosureModelView.SelectedInputOutputOption is SensorAccessorForDeviceSensorAssociation)
                             {
-                                enclosureDeviceAssignment = AssignmentTypeEnum.SwitchLeg;
+                                enclosureDeviceAssignment = AssignmentTypeEnum.Unknown;
                             }
 
                             this.UpdateTargetAssignmentType(enclosureDeviceAssignment);
@@ -311,28 +311,28 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             {
                                 var enclosureDeviceCD = enclosureModelView.SelectedComponent as EnclosureDeviceModelView;
                                 // For ceiling devices and power panels, an Input option or a wired
-                                // input sensor gives SwitchLeg; every other option gives Zone.
+                                // input sensor gives Unknown; every other option gives Zones.
                                 if ((enclosureDeviceCD != null && (int)enclosureDeviceCD.DeviceClassType == ((int)AthenaDeviceClassType.CeilingDevice)) || EnclosureTypeExtensionMethods.IsAPowerPanel(enclosureModelView.EnclosureType))
                                 {
-                                    AssignmentTypeEnum enclosureDeviceAssignment = enclosureModelView.SelectedInputOutputOption == InputOutputOptionType.Input || enclosureModelView.SelectedInputOutputOption is WiredInputSensorAccessor ? AssignmentTypeEnum.SwitchLeg : AssignmentTypeEnum.Zone;
+                                    AssignmentTypeEnum enclosureDeviceAssignment = enclosureModelView.SelectedInputOutputOption == InputOutputOptionType.Input || enclosureModelView.SelectedInputOutputOption is WiredInputSensorAccessor ? AssignmentTypeEnum.Unknown : AssignmentTypeEnum.Zones;
                                     this.UpdateTargetAssignmentType(enclosureDeviceAssignment);
                                 }
                                 else
                                 {
                                     var enclosureDeviceRelay = enclosureModelView.SelectedComponent as EnclosureDeviceModelView;
-                                    // A relay defaults to Zone. It becomes SwitchLeg on an input
+                                    // A relay defaults to Zones. It becomes Unknown on an input
                                     // option, on a wired input sensor, or when some device has a
                                     // partition sensor and some device is assigned on a ThirdLink
                                     // link.
                                     if (enclosureDeviceRelay != null && (int)enclosureDeviceRelay.DeviceClassType == ((int)AthenaDeviceClassType.Relay))
                                     {
-                                        AssignmentTypeEnum enclosureDeviceRelayDefaultAssignment = AssignmentTypeEnum.Zone;
+                                        AssignmentTypeEnum enclosureDeviceRelayDefaultAssignment = AssignmentTypeEnum.Zones;
                                         if (enclosureModelView.SelectedInputOutputOption == InputOutputOptionType.Input
                                             || enclosureModelView.SelectedInputOutputOption is WiredInputSensorAccessor
                                             || (enclosureModelView.DeviceModelViewCollection.Any(deviceModelView => deviceModelView.IsPartitionSensorAssigned)
                                             && enclosureModelView.DeviceModelViewCollection.Any(deviceModelView => deviceModelView.IsAssignedToLink && deviceModelView.LinkToCommunicationsMasterDevice.LinkType == LinkType.ThirdLink)))
                                         {
-                                            enclosureDeviceRelayDefaultAssignment = AssignmentTypeEnum.SwitchLeg;
+                                            enclosureDeviceRelayDefaultAssignment = AssignmentTypeEnum.Unknown;
                                         }
 
                                         // A device-group function accessor overrides the relay
@@ -351,24 +351,24 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                     else if (enclosureModelView.SelectedComponent?.ComponentModelInfo.EnclosureInfo != null && enclosureModelView.SelectedComponent.ComponentModelInfo.EnclosureInfo.EnclosureType == EnclosureType.AccessoryDim)
                                     {
                                         // For AccessoryDim the steps run in order and later ones
-                                        // win: PhantomOccupancySensorConnection, then Zone for the
+                                        // win: PhantomOccupancySensorConnection, then Zones for the
                                         // matching product types, then the input-option overrides
                                         // below.
                                         AssignmentTypeEnum assignmentType = AssignmentTypeEnum.PhantomOccupancySensorConnection;
                                         if (GulliverConfiguration.Instance.ProductType.IsQuantumOrStandAloneOrMyRoomProduct())
                                         {
-                                            assignmentType = AssignmentTypeEnum.Zone;
+                                            assignmentType = AssignmentTypeEnum.Zones;
                                         }
                                         if (enclosureModelView.SelectedInputOutputOption is WiredInputSensorAccessor)
                                         {
                                             // With a wired input sensor, a SwitchLegController
-                                            // component gives AccessoryDimBallastAssigned and any
-                                            // other device class gives SwitchLeg.
-                                            assignmentType = ((EnclosureDeviceModelView)enclosureModelView.SelectedComponent).DeviceClassType == AthenaDeviceClassType.SwitchLegController ? AssignmentTypeEnum.AccessoryDimBallastAssigned : AssignmentTypeEnum.SwitchLeg;
+                                            // component gives BallastSensor and any
+                                            // other device class gives Unknown.
+                                            assignmentType = ((EnclosureDeviceModelView)enclosureModelView.SelectedComponent).DeviceClassType == AthenaDeviceClassType.SwitchLegController ? AssignmentTypeEnum.BallastSensor : AssignmentTypeEnum.Unknown;
                                         }
                                         else if (enclosureModelView.SelectedInputOutputOption == InputOutputOptionType.Input)
                                         {
-                                            assignmentType = AssignmentTypeEnum.SwitchLeg;
+                                            assignmentType = AssignmentTypeEnum.Unknown;
                                         }
                                         this.UpdateTargetAssignmentType(assignmentType);
                                     }
@@ -378,18 +378,18 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                         // Trace of the nested conditional: CCO, Relay or Output
                                         // gives PhantomOccupancySensorConnection on a fixture
                                         // controller and Relay otherwise; Link gives ThirdLink;
-                                        // any other accessor type gives SwitchLeg.
-                                        this.UpdateTargetAssignmentType(selectedAccessor.Type == InputOutputOptionType.CCO || selectedAccessor.Type == InputOutputOptionType.Relay || selectedAccessor.Type == InputOutputOptionType.Output ? EnclosureTypeExtensionMethods.IsPowerPakFixtureController(enclosureModelView.EnclosureType) ? AssignmentTypeEnum.PhantomOccupancySensorConnection : AssignmentTypeEnum.Relay : selectedAccessor.Type == InputOutputOptionType.Link ? AssignmentTypeEnum.ThirdLink : AssignmentTypeEnum.SwitchLeg);
+                                        // any other accessor type gives Unknown.
+                                        this.UpdateTargetAssignmentType(selectedAccessor.Type == InputOutputOptionType.CCO || selectedAccessor.Type == InputOutputOptionType.Relay || selectedAccessor.Type == InputOutputOptionType.Output ? EnclosureTypeExtensionMethods.IsPowerPakFixtureController(enclosureModelView.EnclosureType) ? AssignmentTypeEnum.PhantomOccupancySensorConnection : AssignmentTypeEnum.Relay : selectedAccessor.Type == InputOutputOptionType.Link ? AssignmentTypeEnum.ThirdLink : AssignmentTypeEnum.Unknown);
                                     }
                                     else if (enclosureModelView.EnclosureType == EnclosureType.KeypadThreeButton && enclosureModelView.SelectedInputOutputOption is WiredInputSensorAccessor)
                                     {
-                                        this.UpdateTargetAssignmentType(AssignmentTypeEnum.AccessoryDimBallastAssigned);
+                                        this.UpdateTargetAssignmentType(AssignmentTypeEnum.BallastSensor);
                                     }
                                     else
                                     {
-                                        // Every enclosure not matched above gets SwitchLeg in this
+                                        // Every enclosure not matched above gets Unknown in this
                                         // product branch.
-                                        this.UpdateTargetAssignmentType(AssignmentTypeEnum.SwitchLeg);
+                                        this.UpdateTargetAssignmentType(AssignmentTypeEnum.Unknown);
                                     }
                                 }
                             }
@@ -408,7 +408,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         }
                         else if (EnclosureTypeExtensionMethods.IsAPowerPanel(enclosureModelView.EnclosureType))
                         {
-                            this.UpdateTargetAssignmentType(AssignmentTypeEnum.Zone);
+                            this.UpdateTargetAssignmentType(AssignmentTypeEnum.Zones);
                         }
                         else if (enclosureModelView.EnclosureDeviceInfo != null && enclosureModelView.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.TouchPanelDevice)
                         {
@@ -420,7 +420,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         }
                         else if (enclosureModelView.EnclosureDeviceInfo == null || enclosureModelView.SelectedInputOutputOption == InputOutputOptionType.HVACSeeTempSensorsInput || enclosureModelView.EnclosureDeviceInfo.EnclosureDeviceType != EnclosureDeviceType.HVACController || (enclosureModelView.DeviceModelViewCollection.Count > 0 && (int)((EnclosureDeviceModelView)enclosureModelView.SelectedComponent).ObjectType == 202 && (enclosureModelView.SelectedComponent as ThirdPartyDeviceModelView).IsModbusDevice))
                         {
-                            this.UpdateTargetAssignmentType(AssignmentTypeEnum.SwitchLeg);
+                            this.UpdateTargetAssignmentType(AssignmentTypeEnum.Unknown);
                         }
                     }
                 }
@@ -436,7 +436,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             else
             {
-                this.UpdateTargetAssignmentType(AssignmentTypeEnum.SwitchLeg);
+                this.UpdateTargetAssignmentType(AssignmentTypeEnum.Unknown);
             }
         }
 

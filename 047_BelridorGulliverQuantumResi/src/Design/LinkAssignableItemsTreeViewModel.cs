@@ -1724,9 +1724,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// <summary>
         /// Handles OpenAssignmentViewPopup: it marks the popup open, tells the popup which
         /// assignment type to show, and opens it as a modeless dialog. A MyRoomLink always shows
-        /// MyRoomDevices. Otherwise the first AssignmentTypeEnum in a CompositeCollection argument
+        /// Unknown (the link map's devices). Otherwise the first AssignmentTypeEnum in a CompositeCollection argument
         /// is used, with FirstOrDefault giving the enum's default value when none is present.
-        /// Without such an argument, AssignedAssignments is shown.
+        /// Without such an argument, Unknown is shown too.
         /// </summary>
         protected void ViewAssignments(object args)
         {
@@ -1736,7 +1736,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             if (SelectedLinkModelView != null && SelectedLinkModelView.LinkType == LinkType.MyRoomLink)
             {
-                UpdateTargetAssignmentType(AssignmentTypeEnum.MyRoomDevices);
+                UpdateTargetAssignmentType(AssignmentTypeEnum.Unknown);
             }
             else if (selectedItemsInParentAssignment != null)
             {
@@ -1745,7 +1745,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             else
             {
-                UpdateTargetAssignmentType(AssignmentTypeEnum.AssignedAssignments); 
+                UpdateTargetAssignmentType(AssignmentTypeEnum.Unknown); 
             }
 
             ShowViewAsModelessDialog(dialogHandle, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.QuantumResi_common_resourceList_resourceCategory_LinkAssignment));

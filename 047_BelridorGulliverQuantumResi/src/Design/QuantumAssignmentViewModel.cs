@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         }
 
         /// <summary>
-        /// Picks what the root shows. Zone targets load the root's own items. A PicoInputToAreaZone
+        /// Picks what the root shows. Zones targets load the root's own items. A PicoInputToAreaZone
         /// row whose input has sensors shows only the first sensor's area. Every other case lists
         /// all top-level areas. Example: an input with a sensor in a Kitchen area loads the
         /// Kitchen, which becomes the root's single entry; an input with no sensors lists every
@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         protected override void UpdateAssignableItemCollection()
         {
-            if (TargetAssignmentType == AssignmentTypeEnum.Zone)
+            if (TargetAssignmentType == AssignmentTypeEnum.Zones)
             {
                 LoadAssignableItemsForArea(RootAreaModelView);
             }

@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         private void OnAllControllersSelected(object obj)
         {
-           var connectionShape = Singleton<ConnectionData>.Instance.GetConnectionShapes(ConnectionDataState.Valid).FirstOrDefault();
+           var connectionShape = Singleton<ConnectionData>.Instance.GetConnectionShapes(ConnectionDataState.RequiresConfirmation).FirstOrDefault();
             Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.FloorPlanEmergencyChannelsInConnectionBullsEye, PreferenceTypes.Boolean, true);           
             Singleton<ConnectionData>.Instance.RaiseCloseConnectionPopupEvent();
 

@@ -95,10 +95,10 @@ public class DirectConnectionStrategyBase
                     if (connection == null)
                     {
                         // Without a selection the user must choose. The overlay is built only when
-                        // no connection shapes exist yet, so shapes already drawn are kept.
+                        // no connection shape waits for user input, so an overlay already shown is kept.
                         if (Singleton<ConnectionData>.Instance.SelectedConnection == null)
                         {
-                            if (Singleton<ConnectionData>.Instance.GetConnectionShapeCount(ConnectionDataState.All) == 0)
+                            if (Singleton<ConnectionData>.Instance.GetConnectionShapeCount(ConnectionDataState.InUserInput) == 0)
                             {
                                 IGraphicalDomainObject parentSourceShape = connectionOwner.GetAssignedGraphicalObject() as IGraphicalDomainObject;
                                 IGraphicalDomainObject connectableOwnerAssignedGraphicalObject = null;

@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             else
             {
                 // Dont make multiple connection to TELNERIA ELI.
-                if (ConnectionData.Instance.GetConnectionShapes(ConnectionDataState.TelneriaELIConnOneConn).Any())
+                if (ConnectionData.Instance.GetConnectionShapes(ConnectionDataState.RequiresConfirmation).Any())
                 {
                     // A pending single connection to the interface means the user must confirm;
                     // nothing is connected here.

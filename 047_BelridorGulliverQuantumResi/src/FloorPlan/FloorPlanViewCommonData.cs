@@ -1218,11 +1218,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             if (annotateTemplate != null)
             {
-                // The template's layer is activated if it is inactive, before the handler switch.
+                // The template's layer is switched on if it is off, before the handler switch.
                 LayerInfo layerInfo = GetLayerInfoForTemplate(annotateTemplate);
-                if (layerInfo.LayerState == LayerState.Inactive)
+                if (layerInfo.LayerState == LayerState.Off)
                 {
-                    layerInfo.LayerState = LayerState.Active;
+                    layerInfo.LayerState = LayerState.On;
                 }
 
                 // ObjectType picks the handler. An object type not listed here leaves the handler

@@ -87,8 +87,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                    && Singleton<ConnectionData>.Instance.SelectedConnection == null)
                 {
                     // Publishes the options for the pop-up only when no connection shape is
-                    // active; otherwise the stored options are left as they are.
-                    if (Singleton<ConnectionData>.Instance.GetConnectionShapeCount(ConnectionDataState.Active) == 0)
+                    // waiting for user input; otherwise the stored options are left as they are.
+                    if (Singleton<ConnectionData>.Instance.GetConnectionShapeCount(ConnectionDataState.InUserInput) == 0)
                     {
                         Singleton<ConnectionData>.Instance.ConnectionOptionsOverlayData = overlayData;
                     }

@@ -33,11 +33,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             ConnectionStrategyResult connectionResult = CreateStrategyResult(ConnectionStatus.None, null, null, null);
 
-            var connectionShape = ConnectionData.Instance.GetConnectionShapes(ConnectionDataState.LoadToLitestationOneConn).FirstOrDefault();
+            var connectionShape = ConnectionData.Instance.GetConnectionShapes(ConnectionDataState.RequiresCircuitOrderConfirmation).FirstOrDefault();
 
             if (connectionShape == null)
             {
-                connectionShape = ConnectionData.Instance.GetConnectionShapes(ConnectionDataState.LoadToLitestationMultipleConn).FirstOrDefault();
+                connectionShape = ConnectionData.Instance.GetConnectionShapes(ConnectionDataState.RequiresReordering).FirstOrDefault();
             }
 
             // Work proceeds only when no load-to-Litestation shape is recorded or the recorded one

@@ -80,10 +80,10 @@ public class PowerSupplyConnectionCreator : IConnectionCreator
             // selected; a selection that is among the candidates is used directly.
             if (allConnections.Count() > 1 && GetAvailableConnection(allConnections) == null && Singleton<ConnectionData>.Instance.SelectedConnection == null)
             {
-                // The options overlay is filled only when no relative connection shapes are
-                // counted, so an overlay that is already showing is not replaced; the owner may be
+                // The options overlay is filled only when no connection shape waits for user
+                // input, so an overlay that is already showing is not replaced; the owner may be
                 // null when the source's domain object is not an IConnectionOwner.
-                if (Singleton<ConnectionData>.Instance.GetConnectionShapeCount(ConnectionDataState.Relative) == 0)
+                if (Singleton<ConnectionData>.Instance.GetConnectionShapeCount(ConnectionDataState.InUserInput) == 0)
                 {
                     var connectionOwner = sourceGraphicalDo.GetAssociatedDomainObject() as IConnectionOwner;
                     Singleton<ConnectionData>.Instance.ConnectionOptionsOverlayData =
@@ -356,7 +356,7 @@ public class PowerSupplyConnectionCreator : IConnectionCreator
                     // While a connection is in progress or a choice is selected, the placeholder
                     // already shown in the overlay is reused, so the selected placeholder stays in
                     // the candidate list that Connect checks.
-                    if (Singleton<ConnectionData>.Instance.GetConnectionShapeCount(ConnectionDataState.Relative) != 0
+                    if (Singleton<ConnectionData>.Instance.GetConnectionShapeCount(ConnectionDataState.InUserInput) != 0
                      || Singleton<ConnectionData>.Instance.SelectedConnection != null)
                     {
                         linkConnectionForOption =

@@ -85,7 +85,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 {
                     assignmentTypes = new List<AssignmentTypeEnum>();
                     assignmentTypes.Add(AssignmentTypeEnum.Area);
-                    assignmentTypes.Add(AssignmentTypeEnum.Zone);
+                    assignmentTypes.Add(AssignmentTypeEnum.Zones);
                 }
 
                 return assignmentTypes;
@@ -423,13 +423,13 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         }
 
         /// <summary>
-        /// Acts only in Zone mode. It takes the first area from the root's GetAllLeafAreas(false)
+        /// Acts only in Zones mode. It takes the first area from the root's GetAllLeafAreas(false)
         /// that passes ShouldShowAssignableObject, or null if none passes, which empties the zone
         /// list.
         /// </summary>
         private void UpdateSelectedAreaForZonesAssignmentType()
         {
-            if (SelectedAssignmentType == AssignmentTypeEnum.Zone)
+            if (SelectedAssignmentType == AssignmentTypeEnum.Zones)
             {
                 SelectedAreaForZones = ApplicationViewModel
                     .Instance

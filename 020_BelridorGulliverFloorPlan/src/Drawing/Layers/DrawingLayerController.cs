@@ -369,12 +369,12 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
         }
 
         /// <summary>
-        /// Does nothing for a layer that is not Active, so re-ordering an inactive layer never
+        /// Does nothing for a layer that is not On, so re-ordering a layer switched off never
         /// attaches its shapes.
         /// </summary>
         private void AddRemoveGraphicalListInLayerInfo(LayerInfo currentLayerInfo)
         {
-            if(currentLayerInfo.LayerState == LayerState.Active)
+            if(currentLayerInfo.LayerState == LayerState.On)
             {
                 var visibleItemsInCurrentLayer = this.layers[currentLayerInfo].GetVisuals(LayerItemState.Visible);
                 RemoveRangeInGraphicalList(visibleItemsInCurrentLayer);
@@ -481,13 +481,13 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
         /// </summary>
         private void LayerInfo_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // Turning a layer Active resets it and attaches its now-visible shapes. Turning it off
+            // Turning a layer On resets it and attaches its now-visible shapes. Turning it off
             // captures the visible shapes before Reset, so exactly the shapes shown until then are
             // deselected and detached.
             if(e.PropertyName == "LayerState")
             {
                 LayerInfo layerInfo = sender as LayerInfo;
-                if (layerInfo.LayerState == LayerState.Active)
+                if (layerInfo.LayerState == LayerState.On)
                 {
                     this.layers[layerInfo].Reset();
                     AddRangeInGraphicalList(this.layers[layerInfo].GetVisuals(LayerItemState.Visible));

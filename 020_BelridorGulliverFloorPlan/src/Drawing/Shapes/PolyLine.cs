@@ -573,7 +573,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
         protected override RectangleData GetBoundsInternal()
         {
             // Starts from an inverted rectangle so the first point sets all four edges. If the
-            // layer is not Active, or there are no points, it comes back still inverted (Left
+            // layer is not On, or there are no points, it comes back still inverted (Left
             // MaxValue, Right MinValue) instead of empty.
             RectangleData rect = new RectangleData();
             rect.Top = Double.MaxValue;
@@ -584,7 +584,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
             // Without a parent canvas, the layer state is looked up for the floor-plan controller
             // type.
             LayerControlerType canvasType = (canvas == null) ? LayerControlerType.FloorPlan : canvas.DrawingLayerController.ControllerType;
-            if (Singleton<LayerInfoManager>.Instance.GetLayerInfo(canvasType, this.LayerType).LayerState == DomainObjects.FloorPlan.LayerState.Active)
+            if (Singleton<LayerInfoManager>.Instance.GetLayerInfo(canvasType, this.LayerType).LayerState == DomainObjects.FloorPlan.LayerState.On)
             {
                 // Example: points (2,5) and (8,1) give Left 2, Right 8, Top 1, Bottom 5; Top is
                 // the smallest Y.

@@ -560,9 +560,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
             LayerControlerType layerController = (drawingCanvas == null) ? LayerControlerType.FloorPlan : drawingCanvas.DrawingLayerController.ControllerType;
             var layerInfo = Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerController, LayerType, null);
             var layerState = layerInfo.LayerState;
-            // Real bounds are reported for an active layer, and always for reference-text and EDU
+            // Real bounds are reported for a layer that is On, and always for reference-text and EDU
             // callout layers whatever their state.
-            if (layerState == LayerState.Active || LayerType.IsLayerForReferenceText() || LayerType.IsLayerForEDUCallout())
+            if (layerState == LayerState.On || LayerType.IsLayerForReferenceText() || LayerType.IsLayerForEDUCallout())
             {
                 // Built from the normalised Rect, so inverted raw edges still yield ordered
                 // bounds.
