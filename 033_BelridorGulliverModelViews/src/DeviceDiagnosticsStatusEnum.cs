@@ -40,18 +40,9 @@ namespace Belridor.Gulliver.ModelViews {
         Unknown,
         // members named by 047, written here; numbers not in the first commit
         Aborted = 7,
-        ActivatableDeviceRequireFirmwareUpdate = 8,
-        ActivatedCommunicationError = 9,
-        Checking = 10,
-        Connected = 11,
-        DeviceUnreachable = 12,
         Issue = 13,
-        LeapDeviceConnected = 14,
-        NonActivatableDevice = 15,
         NotApplicable = 17,
-        NotConnected = 18,
         Offline = 19,
-        RequireFirmwareUpdate = 20,
         Skipped = 21,
         UpdateInProgress = 22
     }

@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             // conversion here.
             if (ccxDiagnosticsStatus is DeviceDiagnosticsStatusEnum diagnosticsStatus &&
                 (diagnosticsStatus == DeviceDiagnosticsStatusEnum.Unknown ||
-                 diagnosticsStatus is DeviceDiagnosticsStatusEnum.ActivatedCommunicationError or DeviceDiagnosticsStatusEnum.NonActivatableDevice))
+                 diagnosticsStatus is DeviceDiagnosticsStatusEnum.NotResponding or DeviceDiagnosticsStatusEnum.NotActivated))
             {
                 return uninitializedString;
             }

@@ -26,8 +26,8 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             if (values is [IPegasusFirmwareUpgradableObject target, DeviceStatus status])
             {
                 // If the statuses are separate flag bits, a filter of Connected | NotConnected
-                // works like this: a LeapDeviceConnected device maps to Connected, the AND keeps
-                // Connected, and the row shows. A NonActivatableDevice maps to NotActivated, the
+                // works like this: a FirmwareUpToDate device maps to Connected, the AND keeps
+                // Connected, and the row shows. A NotActivated device maps to NotActivated, the
                 // AND drops it, and the row collapses.
                 return (status & GetDeviceStatus(target.DeviceDiagnosticsStatus)) == GetDeviceStatus(target.DeviceDiagnosticsStatus) ? Visibility.Visible: Visibility.Collapsed;
             }
@@ -39,10 +39,10 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         {
             return deviceDiagnosticsStatus switch
             {
-                DeviceDiagnosticsStatusEnum.LeapDeviceConnected => DeviceStatus.Connected,
-                DeviceDiagnosticsStatusEnum.ActivatedCommunicationError => DeviceStatus.NotConnected,
-                DeviceDiagnosticsStatusEnum.ActivatableDeviceRequireFirmwareUpdate => DeviceStatus.RequireFirmwareUpdate,
-                DeviceDiagnosticsStatusEnum.NonActivatableDevice => DeviceStatus.NotActivated,
+                DeviceDiagnosticsStatusEnum.FirmwareUpToDate => DeviceStatus.Connected,
+                DeviceDiagnosticsStatusEnum.NotResponding => DeviceStatus.NotConnected,
+                DeviceDiagnosticsStatusEnum.FirmwareUpdateRequired => DeviceStatus.RequireFirmwareUpdate,
+                DeviceDiagnosticsStatusEnum.NotActivated => DeviceStatus.NotActivated,
                 DeviceDiagnosticsStatusEnum.Unknown => DeviceStatus.Unknown,
                 _ => DeviceStatus.None
             };

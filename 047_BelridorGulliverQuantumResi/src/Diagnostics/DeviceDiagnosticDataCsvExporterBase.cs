@@ -164,13 +164,13 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         /// <returns>Bitwise-converted enum value for the selected drop-down menu item.</returns>
         protected static DeviceStatus GetDeviceStatus(DeviceDiagnosticsStatusEnum deviceDiagnosticsStatus)
         {
-            // Each per-device diagnostic value maps to the DeviceStatus flag of the same name; any
+            // Each status 033's LEAP reader writes maps to the DeviceStatus flag it stands for; any
             // other value, such as UpdateInProgress, falls through to DeviceStatus.None.
             return deviceDiagnosticsStatus switch
             {
-                DeviceDiagnosticsStatusEnum.Connected => DeviceStatus.Connected,
-                DeviceDiagnosticsStatusEnum.NotConnected => DeviceStatus.NotConnected,
-                DeviceDiagnosticsStatusEnum.RequireFirmwareUpdate => DeviceStatus.RequireFirmwareUpdate,
+                DeviceDiagnosticsStatusEnum.FirmwareUpToDate => DeviceStatus.Connected,
+                DeviceDiagnosticsStatusEnum.NotResponding => DeviceStatus.NotConnected,
+                DeviceDiagnosticsStatusEnum.FirmwareUpdateRequired => DeviceStatus.RequireFirmwareUpdate,
                 DeviceDiagnosticsStatusEnum.NotActivated => DeviceStatus.NotActivated,
                 DeviceDiagnosticsStatusEnum.Unknown => DeviceStatus.Unknown,
                 _ => DeviceStatus.None,

@@ -250,11 +250,11 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             {
                 return languageManager.GetString(I18NStringKey.D_NotActivated);
             }
-            else if (device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.NotConnected)
+            else if (device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.NotResponding)
             {
                 return VisualIdManager.GetManager().GetString(I18NStringKey.Device_Diagnostics_NotConnected);
             }
-            else if (device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.Connected)
+            else if (device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.FirmwareUpToDate)
             {
                 return languageManager.GetString(I18NStringKey.Device_Diagnostics_Connected);
             }
@@ -262,7 +262,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             {
                 return VisualIdManager.GetManager().GetString(I18NStringKey.Unknown);
             }
-            else if (device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.RequireFirmwareUpdate)
+            else if (device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.FirmwareUpdateRequired)
             {
                 return VisualIdManager.GetManager().GetString(I18NStringKey.FirmwareUpdateNeeded);
             }
@@ -327,7 +327,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         {
             // Devices that are not activated, not connected or of unknown status get "--" in every
             // link-status column, and the identify data is not read.
-            if (device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.NotActivated || device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.NotConnected || device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.Unknown)
+            if (device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.NotActivated || device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.NotResponding || device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.Unknown)
             {
                 return "--";
             }

@@ -84,24 +84,24 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         }
 
         /// <summary>
-        /// Processors decide first: if all are responding the result is RespondingToLeap, and an
+        /// Processors decide first: if all are Responding the result is RespondingToLeap, and an
         /// empty processor list also counts as all responding. If all processors are not
         /// responding, any device with a communication error gives DeviceNotResponding. A mix with
         /// at least one responding processor gives DeviceNotResponding, and any other mix gives
-        /// None. For example, with one processor RespondingToLeap and one NotRespondingToLeap, both
+        /// None. For example, with one processor Responding and one NoResponse, both
         /// All checks fail and the Any branch gives DeviceNotResponding.
         /// </summary>
         private DeviceResponseStateEnum GetDeviceResponse(List<IFirmwareUpgradableObject> devices, List<ProcessorModelView> procs)
         {
             var status = DeviceResponseStateEnum.None;
 
-            if (procs.All((proc) => proc.ProcessorResponseState == DeviceResponseStateEnum.RespondingToLeap))
+            if (procs.All((proc) => proc.ProcessorResponseState == DeviceResponseStateEnum.Responding))
             {
                 status = DeviceResponseStateEnum.RespondingToLeap;
             }
-            else if (procs.All((proc) => proc.ProcessorResponseState == DeviceResponseStateEnum.NotRespondingToLeap))
+            else if (procs.All((proc) => proc.ProcessorResponseState == DeviceResponseStateEnum.NoResponse))
             {
-                if (devices.Any((device) => device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.ActivatedCommunicationError))
+                if (devices.Any((device) => device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.NotResponding))
                 {
                     status = DeviceResponseStateEnum.DeviceNotResponding;
                 }
@@ -112,7 +112,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                     status = DeviceResponseStateEnum.NotRespondingToLeap;
                 }
             }
-            else if (procs.Any((proc) => proc.ProcessorResponseState == DeviceResponseStateEnum.RespondingToLeap))
+            else if (procs.Any((proc) => proc.ProcessorResponseState == DeviceResponseStateEnum.Responding))
             {
                 status = DeviceResponseStateEnum.DeviceNotResponding;
             }

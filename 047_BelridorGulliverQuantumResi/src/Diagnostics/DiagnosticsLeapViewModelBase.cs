@@ -1,7 +1,7 @@
 /*
  * Refreshes the live diagnostic status of devices on a processor link and reports the outcome to
  * the rest of the screen. RefreshStatus first collects the activated devices, either from an
- * explicit list or from every filtered node on the link, and marks them as Checking. It then runs
+ * explicit list or from every filtered node on the link, and marks them as Refreshing. It then runs
  * the reader as background work. When that work completes, the in-progress flags are cleared, the
  * token source is disposed, the link's issue count is set and a completion event is published. The
  * fields refreshTask and cancellationTokenSource are shared with AbortCurrentlyRunningOperations,
@@ -311,7 +311,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 
         /// <summary>
         /// Sets the flag before any background work starts, so CanEnableOperation turns false at
-        /// once. Every device shows Checking until completion, and only discoverable entries have
+        /// once. Every device shows Refreshing until completion, and only discoverable entries have
         /// their data reset.
         /// </summary>
         private void ConfigureRefreshOperation(bool isRefreshAll, List<ILeapDeviceIdentifyData> activatedLeapDeviceIdentifyDataCollection, List<IFirmwareUpgradableObject> activatedDevices)
@@ -326,7 +326,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             }
 
             activatedLeapDeviceIdentifyDataCollection.OfType<IDiscoverableLinkDeviceIdentifyData>().ForEach(device => device.ResetData());
-            activatedDevices.ForEach(device => device.DeviceDiagnosticsStatus = DeviceDiagnosticsStatusEnum.Checking);
+            activatedDevices.ForEach(device => device.DeviceDiagnosticsStatus = DeviceDiagnosticsStatusEnum.Refreshing);
         }
 
         private void ExecuteRefreshTask(bool isRefreshAll, LinkNodeModelView linkNodeModelView, ProcessorModelView processor, List<ILeapDeviceIdentifyData> activatedLeapDeviceIdentifyDataCollection, List<IFirmwareUpgradableObject> activatedDevices, Action<IEnumerable<IFirmwareUpgradableObject>> onCompletion)
@@ -344,7 +344,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                     // runs sees the previous source, or null.
                     this.cancellationTokenSource = new CancellationTokenSource();
 
-                    // Without a link nothing is read; the devices stay Checking until
+                    // Without a link nothing is read; the devices stay Refreshing until
                     // OnRefreshCompleted resets them to None.
                     if (linkNodeModelView != null)
                     {
@@ -382,7 +382,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                         linkNodeModelView.IssueCount = (uint)activatedDevices.Count(s => s.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.Issue);
                     }
                     // The flags are cleared before this call, and onCompletion runs last so the
-                    // caller sees statuses after leftover Checking values have been reset to None.
+                    // caller sees statuses after leftover Refreshing values have been reset to NotStarted.
                     this.OnRefreshCompleted(activatedDevices);
                     Log.LogInformation("DiagnosticsLeapViewModelBase : ExecuteRefreshTask : {ProcessorId} {ProcessorName} Completed", processor.Id, processor.Name);
                     onCompletion?.Invoke(activatedDevices);
@@ -423,7 +423,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         }
 
         /// <summary>
-        /// Devices still marked Checking, such as those not read because the refresh was cancelled
+        /// Devices still marked Refreshing, such as those not read because the refresh was cancelled
         /// or had no link, are reset to NotStarted. The ClearConnectTypeXRefreshOperationCompleted event
         /// is then published with this view model's UIContext.
         /// </summary>
@@ -436,7 +436,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             }
 
             var clearConnectTypeXRefreshOperationCompleteEvent = new UICommunicationEventArgs(this.UIContext, QuantumResiUICommunicationType.ClearConnectTypeXRefreshOperationCompleted);
-            activatedDevices.Where(device => device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.Checking).
+            activatedDevices.Where(device => device.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.Refreshing).
                 ForEach(device => device.DeviceDiagnosticsStatus = DeviceDiagnosticsStatusEnum.NotStarted);
             activatedDevices.ForEach(device => this.RaisePropertyChangedEvent(nameof(IFirmwareUpgradableObject.DeviceDiagnosticsStatus)));
             this.EventMessenger.PublishUICommunicationEvent<UICommunicationEvent>(clearConnectTypeXRefreshOperationCompleteEvent);

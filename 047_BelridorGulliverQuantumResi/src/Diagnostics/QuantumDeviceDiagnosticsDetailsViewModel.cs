@@ -609,12 +609,12 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
                         // that does not need a firmware update is exported when
                         // ShouldExportDeviceForSelectedStatus accepts it. A device that needs one
                         // is exported only if RequireFirmwareUpdate is selected, it responds as
-                        // ConnectedDevices, and its FirmwareRevStatus reports an available
+                        // Good, and its FirmwareRevStatus reports an available
                         // upgrade. The unbraced foreach below is the body of this if.
                         if ((assignedDevice.DeviceResponseState != DeviceResponseStateEnum.RequireFirmwareUpdate && this.ShouldExportDeviceForSelectedStatus(anyAssignedModelView))
                             || (assignedDevice.DeviceResponseState == DeviceResponseStateEnum.RequireFirmwareUpdate &&
                                 ((this.SelectedDeviceStatus & DeviceStatus.RequireFirmwareUpdate) == DeviceStatus.RequireFirmwareUpdate))
-                                && anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.ConnectedDevices
+                                && anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.Good
                                 && anyAssignedModelView.FirmwareRevStatus != null && anyAssignedModelView.FirmwareRevStatus.IsFirmwareUpgradeAvailable)
 
                             foreach (var propName in propertyList)
@@ -684,7 +684,7 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
                                         }
                                         else if (assignedLinkNodeModelView.LinkType.IsPowerPanelLink())
                                         {
-                                            if (anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.ConnectedDevices)
+                                            if (anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.Good)
                                             {
                                                 val = languageManager.GetString(I18NStringKey.Responding);
                                             }
@@ -701,15 +701,15 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
                                         {
                                             val = languageManager.GetString(I18NStringKey.Unavailable);
                                         }
-                                        else if (anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.DevicesDisconnectedFromProcessor)
+                                        else if (anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.NotResponding)
                                         {
                                             val = VisualIdManager.GetManager().GetString(I18NStringKey.NoResponse);
                                         }
-                                        else if (anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.ConnectedDevices)
+                                        else if (anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.Good)
                                         {
                                             val = languageManager.GetString(I18NStringKey.Responding);
                                         }
-                                        else if (anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.DevicesInDatabase)
+                                        else if (anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.Unknown)
                                         {
                                             val = VisualIdManager.GetManager().GetString(I18NStringKey.Unknown);
                                         }
@@ -727,7 +727,7 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
                                         }
                                         else if (assignedLinkNodeModelView.LinkType.IsPowerPanelLink())
                                         {
-                                            if (anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.ConnectedDevices)
+                                            if (anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.Good)
                                             {
                                                 val = VisualIdManager.GetManager().GetString(I18NStringKey.N_A);
                                             }
@@ -737,7 +737,7 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
                                             }
                                         }
                                         else if (anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.DevicesInDatabaseAnalysis ||
-                                            anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.ConnectedDevices)
+                                            anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.Good)
                                         {
                                             val = VisualIdManager.GetManager().GetString(I18NStringKey.N_A);
                                         }
@@ -745,11 +745,11 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
                                         {
                                             val = "Activate devices.";
                                         }
-                                        else if (anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.DevicesDisconnectedFromProcessor)
+                                        else if (anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.NotResponding)
                                         {
                                             val = "Please refer to troubleshooting tips as follows:  For processor connections.  For communication issues.  For QS Links  For Eco Links.  ESN/QS Problem Isolation Techniques.";
                                         }
-                                        else if (anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.DevicesInDatabase)
+                                        else if (anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.Unknown)
                                         {
                                             val = "Possible reasons for this error include:  This processor for this device is not connected.  This device is stuck in boot mode.";
                                         }
@@ -818,15 +818,15 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
         // States not listed below, including DevicesInDatabaseAnalysis, map to None.
         var deviceStatus = DeviceStatus.None;
 
-        // DevicesInDatabase maps to Unknown, matching the Unknown label used for that state in the
+        // Unknown maps to Unknown, matching the Unknown label used for that state in the
         // export rows.
         switch (deviceResponseState)
         {
-            case DeviceResponseStateEnum.ConnectedDevices:
+            case DeviceResponseStateEnum.Good:
                 deviceStatus = DeviceStatus.Connected;
                 break;
 
-            case DeviceResponseStateEnum.DevicesDisconnectedFromProcessor:
+            case DeviceResponseStateEnum.NotResponding:
                 deviceStatus = DeviceStatus.NotConnected;
                 break;
 
@@ -834,7 +834,7 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
                 deviceStatus = DeviceStatus.NotInDatabase;
                 break;
 
-            case DeviceResponseStateEnum.DevicesInDatabase:
+            case DeviceResponseStateEnum.Unknown:
                 deviceStatus = DeviceStatus.Unknown;
                 break;
         }
@@ -1348,9 +1348,9 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
 
             // If the parent processor does not respond, the link state falls back to the database state.
             if (linkNodeModelView.LinkAssignedTo.ProcessorModelView != null &&
-                            linkNodeModelView.LinkAssignedTo.ProcessorModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.DevicesDisconnectedFromProcessor)
+                            linkNodeModelView.LinkAssignedTo.ProcessorModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.NotResponding)
             {
-                linkNodeModelView.LinkAssignedTo.DeviceResponseStateWithoutBallasts = DeviceResponseStateEnum.DevicesInDatabase;
+                linkNodeModelView.LinkAssignedTo.DeviceResponseStateWithoutBallasts = DeviceResponseStateEnum.Unknown;
             }
             else
             {

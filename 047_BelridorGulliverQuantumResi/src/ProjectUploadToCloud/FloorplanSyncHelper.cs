@@ -420,11 +420,11 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
 
                     switch (artifactDto.FileUploadStatus)
                     {
-                        // NotStarted always re-uploads. FinishedButDoesntExist re-uploads only
+                        // NoFile always uploads. FileUploaded re-uploads only
                         // when the ImageHash tag is missing or differs from the current hash. Any
                         // other status leaves the artifact unchanged.
-                        case FileUploadStatus.NotStarted:
-                        case FileUploadStatus.FinishedButDoesntExist when !artifactDto.ArtifactTags.ContainsKey(ImageHashTag) || artifactDto.ArtifactTags[ImageHashTag] != imageHash:
+                        case FileUploadStatus.NoFile:
+                        case FileUploadStatus.FileUploaded when !artifactDto.ArtifactTags.ContainsKey(ImageHashTag) || artifactDto.ArtifactTags[ImageHashTag] != imageHash:
                             {
                                 // The new hash is saved on the artifact first. The image then goes
                                 // to the blob reference returned by that update.

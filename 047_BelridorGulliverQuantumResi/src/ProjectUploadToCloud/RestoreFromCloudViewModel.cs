@@ -881,7 +881,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
                 // this test, including the version lookup.
                 IEnumerable<ArtifactDto> artifacts = (await artifactApiService.GetAllArtifactsOfPlace(place.Id.Value, tokenSource.Token)).Where(artifact =>
                                                                                                                               artifact.ArtifactType == ArtifactType.ProjectDatabase.ToString() &&
-                                                                                                                              artifact.FileUploadStatus == FileUploadStatus.Completed
+                                                                                                                              artifact.FileUploadStatus == FileUploadStatus.FileUploaded
                                                                                                                               && GetLatestTransferredVersion(artifact).Result != null);
                 // Places with no matching artifact are left out of the list. This also means
                 // ArtifactsDto is never empty for any row in Places.

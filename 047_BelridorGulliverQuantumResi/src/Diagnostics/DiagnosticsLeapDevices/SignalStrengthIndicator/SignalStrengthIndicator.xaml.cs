@@ -73,7 +73,7 @@ public partial class SignalStrengthIndicator : UserControl
 
     /// <summary>
     /// The default NotApplicable shows the "--" label, so the bars appear only once a state other
-    /// than DeviceUnreachable, Offline or NotApplicable is assigned and Status has a value.
+    /// than NotResponding, Offline or NotApplicable is assigned and Status has a value.
     /// </summary>
     public static readonly DependencyProperty DeviceDiagnosticsStatusProperty = DependencyProperty.Register(
         nameof(DeviceDiagnosticsStatus),
@@ -200,7 +200,7 @@ public partial class SignalStrengthIndicator : UserControl
     {
         // These three diagnostics states take priority over Status: the label shows "--" even when
         // a health reading exists.
-        var shouldShowStatusLabel = (this.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.DeviceUnreachable
+        var shouldShowStatusLabel = (this.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.NotResponding
             || this.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.Offline
             || this.DeviceDiagnosticsStatus == DeviceDiagnosticsStatusEnum.NotApplicable);
 
