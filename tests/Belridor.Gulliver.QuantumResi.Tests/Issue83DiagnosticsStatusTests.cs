@@ -10,6 +10,7 @@ using Belridor.Gulliver.QuantumResi.Diagnostics;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Services.Core.LAPFramework;
 using Xunit;
+using DeviceStatus = Belridor.Gulliver.QuantumResi.Diagnostics.DeviceStatus;
 
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
