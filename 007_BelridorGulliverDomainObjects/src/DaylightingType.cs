@@ -14,19 +14,15 @@ namespace Belridor.Gulliver.DomainObjects
         DefaultBelridor = 3,
         DualNode = 4,
         InFixtureCeilingLightSensor = 5,
-        None = 6,
         StandAlone = 7,
-        Undefined = 8,
         // members named by 047, written here; numbers not in the first commit
         Automatic = 9,
         Clerestory = 10,
         ConstantPhase = 11,
         Continuous = 12,
-        Dimmed16Bit = 13,
         HUE_TUNING = 14,
         LinearFluorescent = 15,
         Switched = 16,
-        Switched16Bit = 17,
         SwitchedDaylighting = 18,
         SwitchedLoad = 19
     };

@@ -2,7 +2,7 @@
  * Gives every hybrid keypad a default program on its first button (button number 0) and then saves
  * the project. Keypads are found under the root area of the first domain, or under that domain's
  * first processor system when the product uses a processor-system hierarchy. A first pass gives
- * every first button that has no programming model an advanced toggle model with constant LED
+ * every first button that has no programming model an advanced toggle model with local-load LED
  * logic. A second pass runs the default-programming step on every first button not yet programmed,
  * and it relies on the first pass having given each of them a model.
  */
@@ -85,14 +85,14 @@ namespace Belridor.Gulliver.DomainObjects
             // CreateDefaultProgrammingForHybridKeypad, because the first pass filled every empty
             // first button. Any type other than advanced toggle or simple conditional is replaced.
             // For example, a button holding some other model type gets a new advanced toggle model
-            // with hold allowed and constant LED logic.
+            // with hold allowed and local-load LED logic.
             if (firstButton.ProgrammingModel.ProgrammingModelType !=  ProgrammingModelType.AdvancedToggleProgrammingModel
                 && firstButton.ProgrammingModel.ProgrammingModelType != ProgrammingModelType.SimpleConditionalProgrammingModel ) 
             {
                 firstButton.ProgrammingModel = ProgrammingModelFactory.CreateProgrammingModel(firstButton, ProgrammingModelType.AdvancedToggleProgrammingModel);
                 //Allow Hold
                 firstButton.ProgrammingModel.AllowHold = true;
-                firstButton.ProgrammingModel.LedLogic = LedLogicType.Constant;
+                firstButton.ProgrammingModel.LedLogic = LedLogicType.DefinedByLocalLoad;
             }
             // Runs for every keypad passed in, whether or not its model was replaced above.
             firstButton.AssignDefaultProgrammingToHybridKeypad();
@@ -135,11 +135,11 @@ namespace Belridor.Gulliver.DomainObjects
 
         private static void CreateToggleProgrammingModelForTheFirstHybridButton(ControlStationDevice device)
         {
-            // The LED logic is set to constant, the same value
+            // The LED logic is set to defined-by-local-load, the same value
             // AssignDefaultProgrammingToTheFirstButttonOfTheDevice sets when it replaces a model.
             device.ChildButtons[0].ProgrammingModel = ProgrammingModelFactory.CreateProgrammingModel(device.ChildButtons.Single(button => button.ButtonNumber == 0),
                 ProgrammingModelType.AdvancedToggleProgrammingModel);
-            device.ChildButtons[0].ProgrammingModel.LedLogic = LedLogicType.Constant;
+            device.ChildButtons[0].ProgrammingModel.LedLogic = LedLogicType.DefinedByLocalLoad;
         }
     }
 

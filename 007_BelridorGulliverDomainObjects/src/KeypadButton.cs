@@ -2363,7 +2363,7 @@ namespace Belridor.Gulliver.DomainObjects
                         this.ProgrammingModel = ProgrammingModelFactory.CreateProgrammingModel(this, ProgrammingModelType.AdvancedToggleProgrammingModel);
 
                         this.ProgrammingModel.AllowHold = true;
-                        this.ProgrammingModel.LedLogic = LedLogicType.Local;
+                        this.ProgrammingModel.LedLogic = LedLogicType.DefinedByLocalLoad;
                     }
                     else if (buttonNumber == ResidentialThermostatCalenderButtonNumber && keypad.IsHWQSPalladiomThermostat)
                     {
@@ -2934,7 +2934,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     this.ProgrammingModel = ProgrammingModelFactory.CreateProgrammingModel(this, ProgrammingModelType.AdvancedToggleProgrammingModel);
                     this.ProgrammingModel.AllowHold = true;
-                    this.ProgrammingModel.LedLogic = LedLogicType.Local;
+                    this.ProgrammingModel.LedLogic = LedLogicType.DefinedByLocalLoad;
                 }
 
                 this.AssignDefaultProgrammingToHybridKeypad();
@@ -3065,7 +3065,7 @@ namespace Belridor.Gulliver.DomainObjects
                             //add advanced toggle programming model
                             conditionalState.ProgrammingModel = ProgrammingModelFactory.CreateProgrammingModel(conditionalState, ProgrammingModelType.AdvancedToggleProgrammingModel);
                             conditionalState.ProgrammingModel.AllowHold = true;
-                            conditionalState.ProgrammingModel.LedLogic = LedLogicType.Local;
+                            conditionalState.ProgrammingModel.LedLogic = LedLogicType.DefinedByLocalLoad;
                         }
 
                         advancedProgrammingModels.Add(conditionalState.ProgrammingModel as AdvancedToggleProgrammingModel);
@@ -3078,7 +3078,7 @@ namespace Belridor.Gulliver.DomainObjects
                         {
                             conditionalState.ProgrammingModel = null;
                             conditionalState.ProgrammingModel = ProgrammingModelFactory.CreateProgrammingModel(conditionalState, ProgrammingModelType.AdvancedToggleProgrammingModel);
-                            conditionalState.ProgrammingModel.LedLogic = LedLogicType.Local;
+                            conditionalState.ProgrammingModel.LedLogic = LedLogicType.DefinedByLocalLoad;
                             advancedProgrammingModels.Add(conditionalState.ProgrammingModel as AdvancedToggleProgrammingModel);
                         }
                     }

@@ -29,7 +29,7 @@ namespace Belridor.Gulliver.DataProviderObjects
 
         /// <summary>
         /// This is the gain that GetInFixtureDaylightingGain reports for zones whose daylighting
-        /// design is InFixture.
+        /// design is InternalSensor.
         /// </summary>
         public const int infixtureGainValue = 39;
 
@@ -167,10 +167,10 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             Int32? infixtureGain = null;
 
-            // Comparing a null nullable enum with InFixture is false. So a missing zonable, a
+            // Comparing a null nullable enum with InternalSensor is false. So a missing zonable, a
             // non-daylightable zonable or any other design type all leave the result null. Only
-            // InFixture gives 39.
-            if ((this.emitterController.AssignedZonable as IDaylightable)?.DaylightingDesignType == Belridor.Gulliver.DomainObjects.DaylightingDesignType.InFixture)
+            // InternalSensor gives 39.
+            if ((this.emitterController.AssignedZonable as IDaylightable)?.DaylightingDesignType == Belridor.Gulliver.DomainObjects.DaylightingDesignType.InternalSensor)
             {
                 infixtureGain = infixtureGainValue;
             }

@@ -668,9 +668,9 @@ namespace Belridor.Gulliver.ModelViews
             get
             {
                 // True when any descendant daylighting sensor exists, or when this area's own
-                // DaylightingType is anything other than None.
+                // DaylightingType is anything other than NoDaylighting.
                 bool isDaylightingArea = this.DescendantDaylightingSensors.Any();
-                if (!isDaylightingArea && (this.DaylightingType != DaylightingType.None))
+                if (!isDaylightingArea && (this.DaylightingType != DaylightingType.NoDaylighting))
                 {
                     isDaylightingArea = true;
                 }

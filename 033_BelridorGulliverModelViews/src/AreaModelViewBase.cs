@@ -4428,12 +4428,12 @@ namespace Belridor.Gulliver.ModelViews
 
         /// <summary>
         /// Both counts come from GetDaylightableLoads. The first counts loads that support
-        /// in-fixture daylighting; the second counts loads already set to D2_InFixture design.
+        /// in-fixture daylighting; the second counts loads already set to InternalSensor design.
         /// </summary>
         private void InitializeDescendantInFixtureDaylightingCountsForArea()
         {
             descendantInFixtureDaylightingZonableCount = GetDaylightableLoads().Count((dl) => dl.SupportsInFixtureDaylighting());
-            descendantInFixtureDaylightingProgrammedZonableCount = GetDaylightableLoads().Count((dl) => dl.DaylightingDesignType == DaylightingDesignType.D2_InFixture);
+            descendantInFixtureDaylightingProgrammedZonableCount = GetDaylightableLoads().Count((dl) => dl.DaylightingDesignType == DaylightingDesignType.InternalSensor);
         }
 
         /// <summary>

@@ -1233,14 +1233,14 @@ namespace Belridor.Gulliver.ModelViews
 
         }
         /// <summary>
-        /// True when any leaf area has a daylighting type other than Undefined; an empty tree gives
+        /// True when any leaf area has a daylighting type other than NoDaylighting; an empty tree gives
         /// false.
         /// </summary>
         public bool IsDaylightingAreaInProject()
         {
             var rootAreaModelView = this.RootAreaModelView;
             var leafAreas = rootAreaModelView.GetAllLeafAreas(false);
-            return leafAreas.Any(area => area.DaylightingType != DaylightingType.Undefined);
+            return leafAreas.Any(area => area.DaylightingType != DaylightingType.NoDaylighting);
         }
 
 	    /// <summary>

@@ -480,10 +480,6 @@ namespace Belridor.Gulliver.ModelViews
         Suggestions,
         [I18NInformation(13154)]
         Custom,
-        // members named by 047, written here; numbers not in the first commit
-        ViertiAdvancedCustom = 4,
-        ViertiAdvancedSuggested = 5,
-        ViertiStandard = 6,
         // named by 047's design screens, written here; numbers not in the first commit
         Advanced = 7
     }

@@ -1462,8 +1462,8 @@ namespace Belridor.Gulliver.ModelViews
 
         public override bool IsDaylightingAreaOrContainsDaylightingArea()
         {
-            // A leaf area is a daylighting area exactly when its own DaylightingType is not None.
-            return (DaylightingType != DaylightingType.None);
+            // A leaf area is a daylighting area exactly when its own DaylightingType is not NoDaylighting.
+            return (DaylightingType != DaylightingType.NoDaylighting);
         }
 
         public override bool? HasSwitchLegGroupWithMultipleZone
@@ -3453,7 +3453,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // Recomputed from scratch over the daylightable loads already set to the InFixture
             // design type.
-            this.DescendantInFixtureDaylightingProgrammedZonableCount = this.GetDaylightableLoads().Count(dl => dl.DaylightingDesignType == DaylightingDesignType.InFixture);
+            this.DescendantInFixtureDaylightingProgrammedZonableCount = this.GetDaylightableLoads().Count(dl => dl.DaylightingDesignType == DaylightingDesignType.InternalSensor);
         }
 
         /// <summary>

@@ -638,7 +638,7 @@ namespace Belridor.Gulliver.ModelViews
     public bool HasDaylightingLoadAssignedToIFS =>
         // check whether it has Daylightable SwitchLeg 
         this.AssociatedZonableModelViewCollection.OfType<IDaylightableModelView>()
-            .Any(d => d.DaylightingDesignType == DaylightingDesignType.IFS);
+            .Any(d => d.DaylightingDesignType == DaylightingDesignType.InternalSensor);
 
     /// <summary>
     /// To Determine whether this zone has Emergency Mode Type 0

@@ -1243,19 +1243,19 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                     {
                         switch (daylightable.DaylightingDesignType)
                         {
-                            // NotSet shows an icon only when the in-fixture daylighting preference
-                            // is on and the object supports it. InsideSensor always shows one, and
+                            // NoDaylighting shows an icon only when the in-fixture daylighting preference
+                            // is on and the object supports it. InternalSensor always shows one, and
                             // other design types show nothing.
-                            case DaylightingDesignType.NotSet:
+                            case DaylightingDesignType.NoDaylighting:
                                 if (DaylightPreferences.Instance.IsInFixtureDaylightingFeatureEnabled && daylightable.SupportsInFixtureDaylighting())
                                 {
                                     daylightRowEllipse = this.AddDaylightRowEllipse("InFixtureSensorDaylightGraySun");
                                 }
                                 break;
-                            case DaylightingDesignType.InsideSensor:
+                            case DaylightingDesignType.InternalSensor:
                                 daylightRowEllipse = this.AddDaylightRowEllipse("InFixtureSensorDaylightYellowSun");
                                 break;
-                            case DaylightingDesignType.PerRow:
+                            case DaylightingDesignType.ExternalSensor:
                                 // Per-row daylighting needs a positive row number. Zero or less
                                 // adds neither the icon nor the number.
                                 int rowNum = this.SwitchLegDrawingDataStrategy.GetDaylightRowNumer();
