@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.QuantumResi
         /// <returns>Enumerable of daylightables with their daylight container/row information where they were contained.</returns>
         public IEnumerable<DaylightRetainInfo> GetDaylightRetainInfo(IEnumerable<IDaylightable> daylightables, IDrawableShape shape)
         {
-            // Items with neither a gain group nor the DaylightingDesigner design type yield null
+            // Items with neither a gain group nor the InternalSensor design type yield null
             // and are left out, so the result can be shorter than the input, or empty.
             List<DaylightRetainInfo> daylightRetainInfos = new List<DaylightRetainInfo>();
             foreach (var daylightable in daylightables)
@@ -109,9 +109,9 @@ namespace Belridor.Gulliver.QuantumResi
                 // SortOrder is cast to uint for the row number.
                 daylightRetainInfo = CreateDaylightRetainInfo(((DaylightingRegion)daylightable.GainGroupAssignedTo.BelridorParent).Sensor1, daylightable, (uint)daylightable.GainGroupAssignedTo.SortOrder, shape);
             }
-            else if (daylightable.DaylightingDesignType == DaylightingDesignType.DaylightingDesigner)
+            else if (daylightable.DaylightingDesignType == DaylightingDesignType.InternalSensor)
             {
-                // Without a gain group, only DaylightingDesigner items are recorded, with no
+                // Without a gain group, only InternalSensor items are recorded, with no
                 // sensor and row 0.
                 daylightRetainInfo = CreateDaylightRetainInfo(null, daylightable, 0, shape);
             }
@@ -247,9 +247,9 @@ namespace Belridor.Gulliver.QuantumResi
                         // item's current value; any other type does nothing.
                         switch (daylightRetainInfo.DaylightingDesignType)
                         {
-                            case DaylightingDesignType.DaylightingDesigner:
+                            case DaylightingDesignType.InternalSensor:
                                 // no sensor or don't have row and default assignaments can be made based area daylighting.
-                                daylightRetainInfo.Daylightable.DaylightingDesignType = DaylightingDesignType.DaylightingDesigner;
+                                daylightRetainInfo.Daylightable.DaylightingDesignType = DaylightingDesignType.InternalSensor;
                                 if (gdo != null)
                                 {
                                     // For DS areas just update the shape uses directly for previous userentered switch/fixture assignment.
@@ -257,7 +257,7 @@ namespace Belridor.Gulliver.QuantumResi
                                 }
 
                                 break;
-                            case DaylightingDesignType.Sensor:
+                            case DaylightingDesignType.ExternalSensor:
                                 // retain daylight row when valid.
                                 area.AssignDaylightRow(daylightRetainInfo.Sensor, daylightRetainInfo.Daylightable, daylightRetainInfo.SortOrder);
                                 if (gdo != null)
@@ -405,7 +405,7 @@ namespace Belridor.Gulliver.QuantumResi
                   !IsValidForAreaDaylighting(targetArea.DaylightingType, daylightable.ControlType))
             {
                 // Example: an item in a gain group with a control type other than NonDimming,
-                // moved to a Switched16Bit area, fails here because that area accepts only
+                // moved to a Switching area, fails here because that area accepts only
                 // NonDimming.
                 retVal = false;
             }
@@ -432,17 +432,17 @@ namespace Belridor.Gulliver.QuantumResi
             // type.
             if (controlType.DoesControlTypeSupportDaylighting())
             {
-                // A Dimmed16Bit area accepts only dimmed daylight control types and a
-                // Switched16Bit area accepts only NonDimming; area types not listed stay false.
+                // A Dimming area accepts only dimmed daylight control types and a
+                // Switching area accepts only NonDimming; area types not listed stay false.
                 switch (areaDaylightingType)
                 {
-                    case DaylightingType.Dimmed16Bit:
+                    case DaylightingType.Dimming:
                         retVal = controlType.IsDimmedDaylightControlType();
                         break;
-                    case DaylightingType.Switched16Bit:
+                    case DaylightingType.Switching:
                         retVal = controlType == ControlType.NonDimming;
                         break;
-                    case DaylightingType.None:
+                    case DaylightingType.NoDaylighting:
                         // no restriction for non daylight enabled area.
                         retVal = true;
                         break;
@@ -462,11 +462,11 @@ namespace Belridor.Gulliver.QuantumResi
         /// </returns>
         private bool IsValidDaylightingDesignType(AreaModelView targetArea, IDaylightableModelView daylightable)
         {
-            // Compatible when either side is None or both match; for example, a Sensor area with a
-            // DaylightingDesigner item returns false.
-            return targetArea.DaylightingDesignType == DaylightingDesignType.None
+            // Compatible when either side is NoDaylighting or both match; for example, an ExternalSensor area with a
+            // InternalSensor item returns false.
+            return targetArea.DaylightingDesignType == DaylightingDesignType.NoDaylighting
                 || (targetArea.DaylightingDesignType == daylightable.DaylightingDesignType)
-                || (daylightable.DaylightingDesignType == DaylightingDesignType.None);
+                || (daylightable.DaylightingDesignType == DaylightingDesignType.NoDaylighting);
         }
 
         /// <summary>

@@ -971,7 +971,7 @@ public static class DevicePropertiesChangeHandler
     }
 
     /// <summary>
-    /// Asks only when the assignment's parent is daylightable with the VirtualControl design type
+    /// Asks only when the assignment's parent is daylightable with the InternalSensor design type
     /// and the target fixture is missing or its controller model's device class lacks local
     /// daylighting; a null controller model counts as unsupported. Returns None when no question is
     /// needed, otherwise the Continue/Cancel result.
@@ -981,7 +981,7 @@ public static class DevicePropertiesChangeHandler
         bool displayMessage = false;
         if (fixtureAssignment.BelridorParent is IDaylightable daylightableElement)
         {
-            displayMessage = daylightableElement.DaylightingDesignType == DaylightingDesignType.VirtualControl &&
+            displayMessage = daylightableElement.DaylightingDesignType == DaylightingDesignType.InternalSensor &&
                 (targetFixture is null || !(targetFixture.FixtureControllerModelInfo?.GetDeviceClass().IsLocalDaylightingSupported() ?? false));
         }
 

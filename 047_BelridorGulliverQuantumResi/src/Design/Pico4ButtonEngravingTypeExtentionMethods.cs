@@ -1,6 +1,6 @@
 /*
  * Maps a Pico4ButtonEngravingType to the SelectedEngravingModeType used as the editing mode. The
- * three Vierti values each map to their own mode, and every other value maps to Custom.
+ * Standard, Suggestions and Custom each map to their own mode, and every other value maps to Custom.
  */
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -26,13 +26,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             switch (pico4ButtonEngravingType)
             {
-                case Pico4ButtonEngravingType.ViertiStandard:
+                case Pico4ButtonEngravingType.Standard:
                     selectedEngravingModeType = SelectedEngravingModeType.Standard;
                     break;
-                case Pico4ButtonEngravingType.ViertiAdvancedCustom:
+                case Pico4ButtonEngravingType.Custom:
                     selectedEngravingModeType = SelectedEngravingModeType.Custom;
                     break;
-                case Pico4ButtonEngravingType.ViertiAdvancedSuggested:
+                case Pico4ButtonEngravingType.Suggestions:
                     selectedEngravingModeType = SelectedEngravingModeType.Suggestions;
                     break;
                 // Every other Pico4ButtonEngravingType value ends here and keeps the Custom

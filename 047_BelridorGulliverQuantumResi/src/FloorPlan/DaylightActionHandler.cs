@@ -171,7 +171,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 try
                 {
-                    daylightable.DaylightingDesignType = DaylightingDesignType.InFixture;
+                    daylightable.DaylightingDesignType = DaylightingDesignType.InternalSensor;
                 }
                 catch (PreValidationException preValidationException)
                 {
@@ -186,7 +186,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         /// <summary>
         /// A gain-group membership is removed through the group; otherwise only an in-fixture
-        /// setting is reset to NOTASSIGNED. Items with neither are left unchanged.
+        /// setting is reset to NoDaylighting. Items with neither are left unchanged.
         /// </summary>
         private static void RemoveExistingDaylighting()
         {
@@ -196,9 +196,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     daylightable.GainGroupAssignedTo.UnassignDaylightable(daylightable);
                 }
-                else if (daylightable.DaylightingDesignType == DaylightingDesignType.InFixture)
+                else if (daylightable.DaylightingDesignType == DaylightingDesignType.InternalSensor)
                 {
-                    daylightable.DaylightingDesignType = DaylightingDesignType.NOTASSIGNED;
+                    daylightable.DaylightingDesignType = DaylightingDesignType.NoDaylighting;
                 }
             }
         }

@@ -490,7 +490,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // replacement failed. ShowErrorMessageOnFixtureAssignmentFailure adds the failed ones.
             var shapesToDeselect = new List<GraphicalObjectBase>();
             // Daylightables that were in a gain group or actively daylit before the change. Any of
-            // them left NotDaylit afterwards is reported as lost daylighting.
+            // them left NoDaylighting afterwards is reported as lost daylighting.
             List<IDaylightable> totalDayLightables = new List<IDaylightable>();
             
             // The handler builds a ToList copy of the selection each time it fires and passes the
@@ -522,7 +522,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         // only when it is in a gain group or actively daylit, which is when a loss
                         // could matter.
                         IDaylightable daylightable = (IDaylightable)fAssignment.BelridorParent;
-                        if (daylightable.GainGroupAssignedTo != null || daylightable.DaylightingDesignType == DaylightingDesignType.ActiveDaylight)
+                        if (daylightable.GainGroupAssignedTo != null || daylightable.DaylightingDesignType == DaylightingDesignType.InternalSensor)
                         {
                             totalDayLightables.Add(daylightable);
                         }
@@ -537,7 +537,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         }
 
                         fixtureItems.Add(item);
-                        if (smrt.Emitter.GainGroupAssignedTo != null || smrt.Emitter.DaylightingDesignType == DaylightingDesignType.ActiveDaylight)
+                        if (smrt.Emitter.GainGroupAssignedTo != null || smrt.Emitter.DaylightingDesignType == DaylightingDesignType.InternalSensor)
                         {
                             totalDayLightables.Add(smrt.Emitter);
                         }
@@ -577,7 +577,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         selectedFAs.AddRange(lstAssociatedSwitchLegs.Select(swl => swl.ObservableFixtureAssignments.First(fa => switchLegGroup.AssociatedFixtureGroup.GetAssignedFixtures().Contains(fa.AssignedFixture))));
                         // For switch-leg groups, the switch legs themselves are the daylightables
                         // that are tracked.
-                        totalDayLightables.AddRange(lstAssociatedSwitchLegs.Where(swl => swl.GainGroupAssignedTo != null || swl.DaylightingDesignType == DaylightingDesignType.ActiveDaylight));
+                        totalDayLightables.AddRange(lstAssociatedSwitchLegs.Where(swl => swl.GainGroupAssignedTo != null || swl.DaylightingDesignType == DaylightingDesignType.InternalSensor));
                     }
                 }
 
@@ -828,8 +828,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 }
 
                 // Reported once for the whole replace: daylightables that still exist but are now
-                // NotDaylit lost their daylighting.
-                Singleton<DaylightingUtility>.Instance.ShowDaylightLostInformation(totalDayLightables.Where(daylightable => !daylightable.IsDeleted && daylightable.DaylightingDesignType == DaylightingDesignType.NotDaylit), canvas);
+                // NoDaylighting lost their daylighting.
+                Singleton<DaylightingUtility>.Instance.ShowDaylightLostInformation(totalDayLightables.Where(daylightable => !daylightable.IsDeleted && daylightable.DaylightingDesignType == DaylightingDesignType.NoDaylighting), canvas);
                 // The selection is rebuilt from what is currently selected, minus shapes that
                 // already had the target or that failed, so those end up unselected.
                 var ancesters = FloorPlanRenderer.Instance.GetSelectedGraphicalItems(canvas).ToList();
@@ -927,7 +927,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 // Captured before the change, because ChangeLampType may delete these
                 // daylightables. Being deleted afterwards is the sign that daylighting was lost.
-                List<IDaylightable> totoalDayLights = groupedObjectsBasedOnZoneKey.GetAssignedZonables().OfType<IDaylightable>().Where(daylightable => daylightable.GainGroupAssignedTo != null || daylightable.DaylightingDesignType == DaylightingDesignType.ActiveDaylight).ToList();
+                List<IDaylightable> totoalDayLights = groupedObjectsBasedOnZoneKey.GetAssignedZonables().OfType<IDaylightable>().Where(daylightable => daylightable.GainGroupAssignedTo != null || daylightable.DaylightingDesignType == DaylightingDesignType.InternalSensor).ToList();
                 if (this.CanChangeFixtureForZone(groupedObjectsBasedOnZone, groupedObjectsBasedOnZoneKey))
                 {
                     newZone = groupedObjectsBasedOnZoneKey.ChangeLampType(fixtureToBeAssignedOnZone);
@@ -1039,7 +1039,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // reports the dropped emergency lamps.
                 if (smartLamps.Any() && this.CanChangeFixtureForSmartLamp(smartLamps, fixtureToBeAssignedOnZone))
                 {
-                    List<Emitter> totoalDayLights = smartLamps.Select(lamp => lamp.Emitter).Where(emitter => emitter.GainGroupAssignedTo != null || emitter.DaylightingDesignType == DaylightingDesignType.ActiveDaylight).ToList();
+                    List<Emitter> totoalDayLights = smartLamps.Select(lamp => lamp.Emitter).Where(emitter => emitter.GainGroupAssignedTo != null || emitter.DaylightingDesignType == DaylightingDesignType.InternalSensor).ToList();
                     // A target that cannot be a smart lamp changes the whole zone's lamp type,
                     // after the grouping check and after deactivating any activated lamps.
                     if (fixtureToBeAssignedOnZone != null && !fixtureToBeAssignedOnZone.LoadType.SupportsSmartLamp())
@@ -1141,7 +1141,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                 if (emitterFixtureAssignments.Any())
                 {
-                    List<Emitter> totoalDayLights = emitterFixtureAssignments.Select(efa => (Emitter)efa.BelridorParent).Where(em => em.GainGroupAssignedTo != null || em.DaylightingDesignType == DaylightingDesignType.ActiveDaylight).ToList();
+                    List<Emitter> totoalDayLights = emitterFixtureAssignments.Select(efa => (Emitter)efa.BelridorParent).Where(em => em.GainGroupAssignedTo != null || em.DaylightingDesignType == DaylightingDesignType.InternalSensor).ToList();
                     // A target that cannot drive an emitter changes the whole zone's lamp type
                     // once the grouping check passes.
                     if (fixtureToBeAssignedOnZone != null && !fixtureToBeAssignedOnZone.LoadType.SupportsEmitter())

@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     // Devices  with DaylightingDesignType in none or  Indeterminate or SwitchLegs
                     // not supporting daylighting (e.g FC Sensor downlights)  are excluded from Daylightable load list.   
                     var noOFDaylightableLoads = loads.OfType<IDaylightableModelView>()
-                                                     .Count(dl => dl.DaylightingDesignType  == DaylightingDesignType.None ||
+                                                     .Count(dl => dl.DaylightingDesignType  == DaylightingDesignType.NoDaylighting ||
                                                                                dl.DaylightingDesignType  == DaylightingDesignType.Indeterminate ||
                                                                                !dl.SupportsDaylighting());
                     // The counted loads are the excluded ones, so the box is checked only when
@@ -69,10 +69,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     var daylightableLoad = values[0] as IDaylightableModelView;
                     if (daylightableLoad != null)
                     {
-                        // A single load is checked when its design type is None or Indeterminate,
+                        // A single load is checked when its design type is NoDaylighting or Indeterminate,
                         // and any other type leaves it unchecked.
                         if (daylightableLoad.DaylightingDesignType == DaylightingDesignType.Indeterminate || 
-                          daylightableLoad.DaylightingDesignType == DaylightingDesignType.None)
+                          daylightableLoad.DaylightingDesignType == DaylightingDesignType.NoDaylighting)
                         {
                             isLoadDaylightable = true;
                         }

@@ -212,10 +212,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 // Switched to edit mode before any loads are changed.
                 area.Mode = ModelViewModes.Edit;
-                // The area acts as a toggle. If every supported load in it is already InFixture,
+                // The area acts as a toggle. If every supported load in it is already InternalSensor,
                 // all of them are cleared; otherwise the missing ones are added. Example: 3
-                // supported loads with 2 InFixture adds the third, and a second press sets all 3
-                // to Manual.
+                // supported loads with 2 InternalSensor adds the third, and a second press sets all 3
+                // to NoDaylighting.
                 if (area.AreAllSupportedDaylightableAssignedToIFS())
                 {
                     RemoveIFSDaylighting(area);
@@ -240,10 +240,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             if (area.IsLeaf)
             {
                 // Loads that do not support in-fixture daylighting are never touched, and loads
-                // already InFixture are skipped, so only the changed loads are written.
-                foreach (var load in area.GetDaylightableLoads().Where(ld => ld.SupportsInFixtureDaylighting() && ld.DaylightingDesignType != DaylightingDesignType.InFixture))
+                // already InternalSensor are skipped, so only the changed loads are written.
+                foreach (var load in area.GetDaylightableLoads().Where(ld => ld.SupportsInFixtureDaylighting() && ld.DaylightingDesignType != DaylightingDesignType.InternalSensor))
                 {
-                    load.DaylightingDesignType = DaylightingDesignType.InFixture;
+                    load.DaylightingDesignType = DaylightingDesignType.InternalSensor;
                 }
             }
             else
@@ -263,10 +263,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             if (area.IsLeaf)
             {
-                // All supported loads are set to Manual, including those already Manual.
+                // All supported loads are set to NoDaylighting, including those already NoDaylighting.
                 foreach (var load in area.GetDaylightableLoads().Where(ld => ld.SupportsInFixtureDaylighting()))
                 {
-                    load.DaylightingDesignType = DaylightingDesignType.Manual;
+                    load.DaylightingDesignType = DaylightingDesignType.NoDaylighting;
                 }
             }
             else
@@ -286,10 +286,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             if (zone != null)
             {
-                // The toggle is driven by any supported load not yet InFixture. Example: a zone
-                // with one supported Manual load and one InFixture load adds, and pressing again
+                // The toggle is driven by any supported load not yet InternalSensor. Example: a zone
+                // with one supported NoDaylighting load and one InternalSensor load adds, and pressing again
                 // removes both.
-                if (zone.AssociatedZonableModelViewCollection.OfType<IDaylightableModelView>().Any(l => l.SupportsInFixtureDaylighting() && l.DaylightingDesignType != DaylightingDesignType.InFixture))
+                if (zone.AssociatedZonableModelViewCollection.OfType<IDaylightableModelView>().Any(l => l.SupportsInFixtureDaylighting() && l.DaylightingDesignType != DaylightingDesignType.InternalSensor))
                 {
                     AddIFSDaylighting(zone);
                 }
@@ -306,9 +306,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// <param name="zone">The zone.</param>
         private void AddIFSDaylighting(ZoneModelView zone)
         {
-            foreach (var load in zone.AssociatedZonableModelViewCollection.OfType<IDaylightableModelView>().Where(l => l.SupportsInFixtureDaylighting() && l.DaylightingDesignType != DaylightingDesignType.InFixture))
+            foreach (var load in zone.AssociatedZonableModelViewCollection.OfType<IDaylightableModelView>().Where(l => l.SupportsInFixtureDaylighting() && l.DaylightingDesignType != DaylightingDesignType.InternalSensor))
             {
-                load.DaylightingDesignType = DaylightingDesignType.InFixture;
+                load.DaylightingDesignType = DaylightingDesignType.InternalSensor;
             }
         }
 
@@ -318,11 +318,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// <param name="zone">The zone.</param>
         private void RemoveIFSDaylighting(ZoneModelView zone)
         {
-            // Removal selects loads by their current InFixture value, without the support check
+            // Removal selects loads by their current InternalSensor value, without the support check
             // that adding uses.
-            foreach (var load in zone.AssociatedZonableModelViewCollection.OfType<IDaylightableModelView>().Where(l => l.DaylightingDesignType == DaylightingDesignType.InFixture))
+            foreach (var load in zone.AssociatedZonableModelViewCollection.OfType<IDaylightableModelView>().Where(l => l.DaylightingDesignType == DaylightingDesignType.InternalSensor))
             {
-                load.DaylightingDesignType = DaylightingDesignType.Manual;
+                load.DaylightingDesignType = DaylightingDesignType.NoDaylighting;
             }
         }
 
@@ -332,9 +332,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// <param name="load">The load.</param>
         private void AddRemoveIFSDaylighting(IDaylightableModelView load)
         {
-            // Only InFixture flips to Manual; every other design type becomes InFixture.
-            load.DaylightingDesignType = load.DaylightingDesignType == DaylightingDesignType.InFixture ?
-                            DaylightingDesignType.Manual : DaylightingDesignType.InFixture;
+            // Only InternalSensor flips to NoDaylighting; every other design type becomes InternalSensor.
+            load.DaylightingDesignType = load.DaylightingDesignType == DaylightingDesignType.InternalSensor ?
+                            DaylightingDesignType.NoDaylighting : DaylightingDesignType.InternalSensor;
         }
         #endregion
     }

@@ -1,7 +1,7 @@
 /*
  * Drives the daylighting-sensor programming screen. Selection events from the area tree, the
  * sensor view and the in-fixture sensor table update the chosen area and sensor. They also prompt
- * the view to re-read the list of lights whose daylighting design type is IFS. Entering the
+ * the view to re-read the list of lights whose daylighting design type is InternalSensor. Entering the
  * daylighting-sensor program action re-checks whether the in-fixture option is shown, and resets
  * the design type to Occupancy when it is hidden. Gain-group cell edits arrive through the
  * command, are packed into a three-item list, and move the light into the chosen gain group before
@@ -187,9 +187,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
         protected ICollection<IDaylightableModelView> GetDaylightableLoadsAssignedToIFS()
         {
-            // Keeps only loads whose design type is IFS. ToList takes a snapshot, so a later
+            // Keeps only loads whose design type is InternalSensor. ToList takes a snapshot, so a later
             // change to a load's type shows only after another notification.
-            return SelectedArea.GetDaylightableLoads().Where(dl => dl.DaylightingDesignType == DaylightingDesignType.IFS).ToList();
+            return SelectedArea.GetDaylightableLoads().Where(dl => dl.DaylightingDesignType == DaylightingDesignType.InternalSensor).ToList();
         }
 
         private void ProgramSettingsModifiedCommand(object parameter)
