@@ -797,7 +797,7 @@ namespace Belridor.Gulliver.DomainObjects
                 Project project = Project.Fetch();
                 // The TSP plan type is kept as a project preference; when it is None the condition
                 // inside Any fails for every plan, so the result is false.
-                MaintenanceAndServicePlanType tspWarrantyPlanType = (MaintenanceAndServicePlanType)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_TspPlanType, PreferenceTypes.Project);
+                MaintenanceAndServicePlanType tspWarrantyPlanType = (MaintenanceAndServicePlanType)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.TSPWarranty, PreferenceTypes.Project);
                 // Only non-base plans are considered, and a match needs the plan's response time
                 // type to equal the one the stored TSP type maps to.
                 return ServicePlanAndDurationInfo.GetFilteredServicePlanAndDurationInfos(project.LocationCityInfo.LocationStateInfo.LocationCountryInfo).Where(servicePlan => !servicePlan.IsBasePlan).Any
@@ -809,7 +809,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                MaintenanceAndServicePlanType tspWarrantyPlanType = (MaintenanceAndServicePlanType)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_TspPlanType, PreferenceTypes.Project);
+                MaintenanceAndServicePlanType tspWarrantyPlanType = (MaintenanceAndServicePlanType)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.TSPWarranty, PreferenceTypes.Project);
                 Project project = Project.Fetch();
                 // False when startup was skipped; otherwise true when the project plan is anything
                 // other than PreventativeInspection or a TSP plan is chosen, e.g.
@@ -2491,7 +2491,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             Project project = Project.Fetch();
             uint currentMaintenanceVisitCount = project.AnnualMaintenanceVisit;
-            MaintenanceAndServicePlanType warrantyTypeTSP = (MaintenanceAndServicePlanType)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_TspPlanType, PreferenceTypes.Project);
+            MaintenanceAndServicePlanType warrantyTypeTSP = (MaintenanceAndServicePlanType)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.TSPWarranty, PreferenceTypes.Project);
             int tspMaintenanceVisitCount = (int)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.TSPAnnualMaintenanceVisit, PreferenceTypes.Project);
             // A stored visit count above 10 is reduced by 10 before comparing; e.g. 12 becomes 2,
             // while 5 stays 5.

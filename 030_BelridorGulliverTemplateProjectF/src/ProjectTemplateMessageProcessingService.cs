@@ -1,7 +1,7 @@
 /*
  * Handles template requests arriving as PlaceFirst messages: creating a connected project from a
  * template, opening a downloaded template, and listing the maker-defined skeleton templates. For a
- * user template, an OpenTemplate request is sent to the Connect Sync service, and the local path
+ * user template, a DownloadTemplateRequest is sent to the Connect Sync service, and the local path
  * it returns is passed to the UI service. A maker-defined template is looked up by ID in a list
  * held locally, with no download. Every download goes through DownloadTemplate, which blocks the
  * caller until the reply arrives. On failure, an error is shown and a RefreshPlaceScreen event is
@@ -75,6 +75,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
 
             // The download is requested before the payload type is checked, so it is sent whatever
             // the payload holds.
+            openTemplateRequestDto.MessageType = PlaceFirstMessageTypeEnum.DownloadTemplateRequest.ToString();
             var connectSyncToGuiOpenTemplateResponse = DownloadTemplate(openTemplateRequestDto);
          
             // Both conditions must hold; a successful download whose request payload is not an
@@ -143,7 +144,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
         }
         private void CreateUserDefinedConnectedTemplate(Guid placeId, Guid sourceTemplateId, string newTemplateName)
         {
-            // Creating from a user template reuses the OpenTemplate download; no TemplateName is
+            // Creating from a user template reuses the DownloadTemplateRequest download; no TemplateName is
             // sent, because the new name is applied only when the project is created.
             OpenTemplateRequestDto openTemplateRequestDto = new()
             {
@@ -152,7 +153,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
             };
             PlaceFirstMessageDto requestDto = new()
             {
-                MessageType = PlaceFirstMessageTypeEnum.OpenTemplate.ToString(),
+                MessageType = PlaceFirstMessageTypeEnum.DownloadTemplateRequest.ToString(),
                 Payload = openTemplateRequestDto,
             };
             var connectSyncToGuiOpenTemplateResponse = DownloadTemplate(requestDto);

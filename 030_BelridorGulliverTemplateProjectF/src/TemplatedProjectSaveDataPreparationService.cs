@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
                 saveTemplatedProjectRequestDto.Priority = PlaceFirstRequestPriority.Critical;
                 saveTemplatedProjectRequestDto.Payload = saveTemplateRequestDto;
                 saveTemplatedProjectRequestDto.MessageType =
-                    PlaceFirstMessageTypeEnum.SaveTemplateRequest.ToString();
+                    PlaceFirstMessageTypeEnum.UploadTemplateRequest.ToString();
 
             }
             catch (Exception ex)
@@ -116,7 +116,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
                 saveTemplatedProjectRequestDto.Priority = saveTemplatedSystemRequestDto.GetPlaceFirstRequestPriority();
                 saveTemplatedProjectRequestDto.Payload = saveTemplatedSystemRequestDto;
                 saveTemplatedProjectRequestDto.MessageType =
-                    PlaceFirstMessageTypeEnum.SaveTemplatedSystemRequest.ToString();
+                    PlaceFirstMessageTypeEnum.UploadTemplatedCssRequest.ToString();
             }
             catch (Exception ex)
             {

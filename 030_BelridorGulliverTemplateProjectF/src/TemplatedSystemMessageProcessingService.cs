@@ -143,7 +143,7 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
         var getTemplatedSystemWorkflowTypeRequest = new PlaceFirstMessageDto
         {
             ID = openTemplatedSystemRequestDto.ID,
-            MessageType = PlaceFirstMessageTypeEnum.GetTemplatedSystemWorkflowTypeRequest.ToString(),
+            MessageType = PlaceFirstMessageTypeEnum.OpenTemplatedSystemCssRequest.ToString(),
             Payload = openTemplatedSystemRequestDto.Payload as OpenTemplatedSystemRequestDto
         };
         var guiToConnectSyncCommunicationService = PlaceFirstServicesContainer.GetService<IGuiToConnectSyncServiceCommunicationService>();
@@ -417,7 +417,7 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
         var openTemplateRequest = new PlaceFirstMessageDto
         {
             ID = Guid.NewGuid().ToString(),
-            MessageType = PlaceFirstMessageTypeEnum.GetTemplateRequest.ToString(),
+            MessageType = PlaceFirstMessageTypeEnum.DownloadTemplateRequest.ToString(),
             Payload = templateMessagePayload
         };
         var templateMessageProcessingService = TemplatedProjectServicesContainer.GetTemplateMessageProcessingService();
@@ -426,12 +426,13 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
     }
 
     /// <summary>
-    /// Forwards the given message unchanged and passes null where GetTemplateSystemWorkFlow passes
-    /// a response type; blocks the caller the same way. Returns null when the response payload is
-    /// not a ConnectSyncToGuiOpenTemplatedSystemResponse.
+    /// Forwards the given message as the sync service's templated-system download request and passes
+    /// null where GetTemplateSystemWorkFlow passes a response type; blocks the caller the same way.
+    /// Returns null when the response payload is not a ConnectSyncToGuiOpenTemplatedSystemResponse.
     /// </summary>
     private static ConnectSyncToGuiOpenTemplatedSystemResponse DownloadTemplatedSystem(PlaceFirstMessageDto guiToConnectSyncRequestDto)
     {
+        guiToConnectSyncRequestDto.MessageType = PlaceFirstMessageTypeEnum.DownloadTemplatedCssRequest.ToString();
         var guiToConnectSyncCommunicationService = PlaceFirstServicesContainer.GetService<IGuiToConnectSyncServiceCommunicationService>();
         return Task.Run(() => guiToConnectSyncCommunicationService.SendRequestAndGetResponse(guiToConnectSyncRequestDto, null)).Result.Payload as ConnectSyncToGuiOpenTemplatedSystemResponse;
     }

@@ -56,8 +56,8 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
     private readonly IBelridorI18NReaderInstance languageManager;
 
     /// <summary>
-    /// Fixed at construction. Runtime mode skips the UI reopen and save-event path, and skips
-    /// message dialogs in several failure branches. Configurator mode is the only mode in which
+    /// Fixed at construction. BackgroundWorkerMode skips the UI reopen and save-event path, and skips
+    /// message dialogs in several failure branches. UserInteractionMode is the only mode in which
     /// ShowErrorMessageAndRaiseEventToRefreshPlaces shows a dialog and refreshes places.
     /// </summary>
     private readonly ApplicationModeType currentApplicationMode;
@@ -126,9 +126,9 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
             return (false, errorMessage);
         }
 
-        // In Runtime mode the database prepared above is used directly: the cloud ID is stamped
+        // In BackgroundWorkerMode the database prepared above is used directly: the cloud ID is stamped
         // now and no OpenProject event is published, so no ProjectLoaded handler is needed.
-        if (currentApplicationMode == ApplicationModeType.Runtime)
+        if (currentApplicationMode == ApplicationModeType.BackgroundWorkerMode)
         {
             UpdateProcessorSystemCloudId();
             return (true, errorMessage);
@@ -473,10 +473,10 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
     {
         // Templated system details are cleared in every mode, so any failure leaves no
         // half-prepared templated state behind. The dialog and place refresh happen only in
-        // Configurator mode.
+        // UserInteractionMode.
         TemplatedProjectServicesContainer.GetTemplatedSystemDBService().ClearTemplatedSystemDetails();
 
-        if (currentApplicationMode == ApplicationModeType.Configurator)
+        if (currentApplicationMode == ApplicationModeType.UserInteractionMode)
         {
             // The error dialog is queued on the dispatcher, while the refresh event below is
             // published immediately.
@@ -656,11 +656,11 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
                 ShowErrorMessageAndRaiseEventToRefreshPlaces(languageManager.GetString(I18NStringKey.VT_ProjectSave_ObjToProc));
             }
 
-            // The import is saved to the domain objects before the mode split, so Runtime and
-            // Configurator both persist it. Only Configurator continues with a disk export and
+            // The import is saved to the domain objects before the mode split, so BackgroundWorkerMode and
+            // UserInteractionMode both persist it. Only UserInteractionMode continues with a disk export and
             // reopen.
             Project.SaveProject(false, true);
-            if (currentApplicationMode == ApplicationModeType.Runtime)
+            if (currentApplicationMode == ApplicationModeType.BackgroundWorkerMode)
             {
                 UpdateProcessorSystemCloudId();
                 result = true;
@@ -716,7 +716,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
             // A tolerated import returns Success only if SaveProjectAfterImport succeeds;
             // otherwise it returns None.
             updateResult = SaveProjectAfterImport(updateRecord, exportedData) ? TemplatedSystemUpdateResult.UpdateSucceeded : TemplatedSystemUpdateResult.NoUpdate;
-            if (currentApplicationMode == ApplicationModeType.Configurator && !string.IsNullOrEmpty(infoMessages))
+            if (currentApplicationMode == ApplicationModeType.UserInteractionMode && !string.IsNullOrEmpty(infoMessages))
             {
                 Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowInformation(
                     languageManager.GetString(I18NStringKey.TemplateUpdatedWithSkippedDataSuccessfully, infoMessages));
@@ -730,10 +730,10 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
             var deletedActivatedProcessorsImportResult = importResult.Where(x => x.ImportStatus == ImportStatus.Delete && x.InstanceData is ProcessorInstanceData { SerialNumber: not 0 });
             if (deletedActivatedProcessorsImportResult.Any())
             {
-                // Runtime cannot run the unclaim flow, so it returns
-                // ContactCertifiedTechProcessorNotFound. In Configurator, choosing Cancel leaves
+                // BackgroundWorkerMode cannot run the unclaim flow, so it returns
+                // ContactCertifiedTechProcessorNotFound. In UserInteractionMode, choosing Cancel leaves
                 // FailedToImportTemplatedData.
-                if (currentApplicationMode == ApplicationModeType.Runtime)
+                if (currentApplicationMode == ApplicationModeType.BackgroundWorkerMode)
                 {
                     updateResult = TemplatedSystemUpdateResult.ContactCertifiedTechProcessorNotFound;
                 }
@@ -746,7 +746,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
                     updateResult = TemplatedSystemUpdateResult.TemplateUpdateWaiting;
                 }
             }
-            else if (currentApplicationMode == ApplicationModeType.Configurator)
+            else if (currentApplicationMode == ApplicationModeType.UserInteractionMode)
             {
                 Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowError(languageManager.GetString(I18NStringKey.TemplateUpdateRoomError, infoMessages));
             }

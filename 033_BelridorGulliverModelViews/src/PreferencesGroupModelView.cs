@@ -343,7 +343,7 @@ namespace Belridor.Gulliver.ModelViews
                     preferenceMV.GetValueSource = FillAccountTypeCollection;
                     break;
 
-                case PreferenceInfoType.ShadeDefaultSingleShadeType:
+                case PreferenceInfoType.Load_DefaultShadeType:
                     // The type check is an exact match, not an is-check. A view of a derived type
                     // matches neither branch and keeps its previous GetValueSource. The global and
                     // project variants read their sibling preference from different lists.
@@ -358,8 +358,8 @@ namespace Belridor.Gulliver.ModelViews
 
                     break;
 
-                case PreferenceInfoType.ShadeDefaultSingleShadeCommunicationType:
-                case PreferenceInfoType.ShadeDefaultSingleShadeCommunicationType_Radio:
+                case PreferenceInfoType.Load_DefaultShadeCommunicationType:
+                case PreferenceInfoType.Load_DefaultShadeCommunicationType_RA3:
                     // Communication choices depend on the selected single shade type. The global
                     // and project variants differ only in which list they read that selection
                     // from.
@@ -374,8 +374,8 @@ namespace Belridor.Gulliver.ModelViews
 
                     break;
 
-                case PreferenceInfoType.ShadeDefaultGroupType:
-                case PreferenceInfoType.ShadeDefaultGroupType_Radio:
+                case PreferenceInfoType.Load_DefaultShadeGroupType:
+                case PreferenceInfoType.Load_DefaultShadeGroupType_RA3:
                     // Group type choices depend on both the selected shade type and the selected
                     // communication type, so both sibling preferences must be present in the same
                     // list.
@@ -831,8 +831,8 @@ namespace Belridor.Gulliver.ModelViews
             // RadioRa3 products keep the default group type under the _Radio preference Id, so the
             // Id to look up depends on the configured product type.
             uint defaultShadeGroupType_PreferenceId = (uint)(GulliverConfiguration.Instance.ProductType.IsRadioRa3Product()
-                            ? PreferenceInfoType.ShadeDefaultGroupType_Radio
-                            : PreferenceInfoType.ShadeDefaultGroupType);
+                            ? PreferenceInfoType.Load_DefaultShadeGroupType_RA3
+                            : PreferenceInfoType.Load_DefaultShadeGroupType);
 
             // The global list must contain the group type preference. Find returns null when it is
             // missing, and reading PreferenceValue then throws.
@@ -856,8 +856,8 @@ namespace Belridor.Gulliver.ModelViews
         private ICollection FillShadeTypeForProjectPreference()
         {
             uint defaultShadeGroupType_PreferenceId = (uint)(GulliverConfiguration.Instance.ProductType.IsRadioRa3Product()
-                            ? PreferenceInfoType.ShadeDefaultGroupType_Radio
-                            : PreferenceInfoType.ShadeDefaultGroupType);
+                            ? PreferenceInfoType.Load_DefaultShadeGroupType_RA3
+                            : PreferenceInfoType.Load_DefaultShadeGroupType);
 
             // Reading CurrentPreferencesCollection here can trigger the lazy project build if it
             // has not happened yet.
@@ -883,7 +883,7 @@ namespace Belridor.Gulliver.ModelViews
 
             // The single shade type preference must be in the global list, or reading
             // PreferenceValue on the null result throws.
-            var shadeType = (ShadeType)this.GlobalPreferencesCollection.Find(pref => pref.Id == (uint)PreferenceInfoType.ShadeDefaultSingleShadeType).PreferenceValue;
+            var shadeType = (ShadeType)this.GlobalPreferencesCollection.Find(pref => pref.Id == (uint)PreferenceInfoType.Load_DefaultShadeType).PreferenceValue;
 
             //gets all shade types which have the same shade name as the selected shade type
             IEnumerable<ShadeTypeInfo> shadeComms = Enum.GetValues(typeof(ShadeType))
@@ -922,17 +922,17 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         private ICollection FillShadeGroupTypeForGlobalPreference()
         {
-            ShadeType shadeType = (ShadeType)this.GlobalPreferencesCollection.Find(pref => pref.Id == (uint)PreferenceInfoType.ShadeDefaultSingleShadeType).PreferenceValue;
+            ShadeType shadeType = (ShadeType)this.GlobalPreferencesCollection.Find(pref => pref.Id == (uint)PreferenceInfoType.Load_DefaultShadeType).PreferenceValue;
 
             UInt32 preferenceID;
             // RadioRa3 products keep the communication type under the _Radio preference Id.
             if (GulliverConfiguration.Instance.ProductType.IsRadioRa3Product())
             {
-                preferenceID = (uint)PreferenceInfoType.ShadeDefaultSingleShadeCommunicationType_Radio;
+                preferenceID = (uint)PreferenceInfoType.Load_DefaultShadeCommunicationType_RA3;
             }
             else
             {
-                preferenceID = (uint)PreferenceInfoType.ShadeDefaultSingleShadeCommunicationType;
+                preferenceID = (uint)PreferenceInfoType.Load_DefaultShadeCommunicationType;
             }
 
             // Both sibling preferences must exist in the global list. Their current values drive
@@ -955,7 +955,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             List<ShadeCommunicationType> shadeCommunicationTypes = new List<ShadeCommunicationType>();
 
-            ShadeType shadeType = (ShadeType)this.CurrentPreferencesCollection.Find(pref => pref.Id == (uint)PreferenceInfoType.ShadeDefaultSingleShadeType).PreferenceValue;
+            ShadeType shadeType = (ShadeType)this.CurrentPreferencesCollection.Find(pref => pref.Id == (uint)PreferenceInfoType.Load_DefaultShadeType).PreferenceValue;
 
             //gets all shade types which have the same shade name as the selected shade type
             IEnumerable<ShadeTypeInfo> shadeComms = Enum.GetValues(typeof(ShadeType))
@@ -991,18 +991,18 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         private ICollection FillShadeGroupTypeForProjectPreference()
         {
-            ShadeType shadeType = (ShadeType)this.CurrentPreferencesCollection.Find(pref => pref.Id == (uint)PreferenceInfoType.ShadeDefaultSingleShadeType).PreferenceValue;
+            ShadeType shadeType = (ShadeType)this.CurrentPreferencesCollection.Find(pref => pref.Id == (uint)PreferenceInfoType.Load_DefaultShadeType).PreferenceValue;
 
             UInt32 preferenceID;
             // The communication type Id to read depends on whether the product is RadioRa3, as in
             // the other shade methods.
             if (GulliverConfiguration.Instance.ProductType.IsRadioRa3Product())
             {
-                preferenceID = (uint)PreferenceInfoType.ShadeDefaultSingleShadeCommunicationType_Radio;
+                preferenceID = (uint)PreferenceInfoType.Load_DefaultShadeCommunicationType_RA3;
             }
             else
             {
-                preferenceID = (uint)PreferenceInfoType.ShadeDefaultSingleShadeCommunicationType;
+                preferenceID = (uint)PreferenceInfoType.Load_DefaultShadeCommunicationType;
             }
 
             // Both sibling values come from the project list, and both preferences must be present

@@ -531,13 +531,13 @@ namespace Belridor.Gulliver.ConnectSyncService
         }
 
         /// <summary>
-        /// Scans every queue in the Save group for SaveSystem requests whose templated system
+        /// Scans every queue in the Save group for UploadTemplatedCssRequest requests whose templated system
         /// payload names this template and stores the old version id. The stored value is compared
         /// as a string against Guid.ToString() of the old id.
         /// </summary>
         private static void UpdateAssociatedTemplateVersionIdForPendingRoomUploadRequests(Guid templateId, Guid templateNewVersionId, Guid templateOldVersionId)
         {
-            var uploadQueueRequests = groupServiceForUpload.GetAllQueueMembers().Where(uploadQueueRequest => uploadQueueRequest.PlaceFirstMessageDto.MessageType == PlaceFirstMessageTypeEnum.SaveSystem.ToString() && uploadQueueRequest.PlaceFirstMessageDto.Payload is SaveTemplatedSystemRequestDto systemDto && systemDto.TemplatedSystemCloudInfo.TemplateId == templateId &&
+            var uploadQueueRequests = groupServiceForUpload.GetAllQueueMembers().Where(uploadQueueRequest => uploadQueueRequest.PlaceFirstMessageDto.MessageType == PlaceFirstMessageTypeEnum.UploadTemplatedCssRequest.ToString() && uploadQueueRequest.PlaceFirstMessageDto.Payload is SaveTemplatedSystemRequestDto systemDto && systemDto.TemplatedSystemCloudInfo.TemplateId == templateId &&
                                                                                                                           systemDto.TemplatedSystemCloudInfo.AssociatedTemplateVersionId == templateOldVersionId.ToString());
 
             foreach (var syncServiceRequest in uploadQueueRequests)

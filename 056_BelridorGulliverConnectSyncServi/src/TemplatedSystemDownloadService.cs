@@ -46,7 +46,7 @@ public static partial class TemplatedSystemDownloadService
         // carries the payload even on failure.
         var notification = new PlaceFirstMessageDto
         {
-            MessageType = PlaceFirstMessageTypeEnum.ConnectSyncTemplatedSystemResponse.ToString(),
+            MessageType = PlaceFirstMessageTypeEnum.MsgTypeXCAPIConnectionOpenSync.ToString(),
             ID = message.ID,
             Payload = responsePayload
         };

@@ -11,9 +11,6 @@ namespace Belridor.Gulliver.PlaceFirst
     {
         UserInteractionMode, // App should wait for user's response for any interaction, Eg: to show Confimation Message
         BackgroundWorkerMode, //App should not wait for user's response for any interaction like Confimation Message, Ok to set default parameter
-        // members named by 030, written here; numbers not in the first commit
-        Runtime = 3,
-        Configurator = 4,
         // named by 047, written here; number not in the first commit
         OnPremi = 6
     }

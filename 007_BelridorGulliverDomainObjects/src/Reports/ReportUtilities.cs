@@ -1330,7 +1330,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         /// </summary>
         public static ServicePlanAndDurationInfo GetBaseMaintenanceAndServicePlanModelInfo(Project project)
         {
-            MaintenanceAndServicePlanType maintenanceAndServicePlanType = (MaintenanceAndServicePlanType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.PreferenceMaintainenceType);
+            MaintenanceAndServicePlanType maintenanceAndServicePlanType = (MaintenanceAndServicePlanType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.TSPWarranty);
             List<ServicePlanAndDurationInfo> list = ServicePlanAndDurationInfo.GetFilteredServicePlanAndDurationInfos(project.LocationCityInfo.LocationStateInfo.LocationCountryInfo).FindAll(servicePlan => servicePlan.ServiceResponseTimeType == project.ServiceResponseTimeType && servicePlan.IsProratedSelected == project.IsProratedYearsSelected);
             return list.Find(servicePlan => servicePlan.IsBasePlan);
         }
@@ -1402,9 +1402,9 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         public static uint GetPreventiveMaintenanceVisitQuantityForTSP(Project project)
         {
             uint preventiveMaintenanceVisitCount = 0;
-            MaintenanceAndServicePlanType maintenanceAndServicePlanType = (MaintenanceAndServicePlanType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.PreferenceMaintainenceType);
-            int visitsPerYear = (int)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.PreferenceCertifiedMaintenanceVisitsPerYear);
-            int totalYears = (int)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.PreferenceCertifiedMaintenanceYears);
+            MaintenanceAndServicePlanType maintenanceAndServicePlanType = (MaintenanceAndServicePlanType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.TSPWarranty);
+            int visitsPerYear = (int)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.TSPAnnualMaintenanceVisit);
+            int totalYears = (int)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.TSPNoOfYearsKey);
 
             if (maintenanceAndServicePlanType == MaintenanceAndServicePlanType.Two && totalYears >= 1)
             {
@@ -1427,7 +1427,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         /// </summary>
         public static uint GetTechnologySupportPlanQuantity(Project project)
         {
-            int visitsPerYear = (int)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.PreferenceCertifiedMaintenanceVisitsPerYear);
+            int visitsPerYear = (int)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.TSPAnnualMaintenanceVisit);
             return project.MaintenanceAndServicePlanType == MaintenanceAndServicePlanType.One ? (uint)visitsPerYear + 2 : (uint)visitsPerYear;
         }
 
@@ -1438,7 +1438,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         public static ModelInfo GetWarrantyModelInfoForPhoneOrRemoteStartup(Project project)
         {
             ModelInfo mobileAppModelInfo = null;
-            MaintenanceAndServicePlanType maintenanceAndServicePlanType = (MaintenanceAndServicePlanType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.PreferenceMaintainenceType);
+            MaintenanceAndServicePlanType maintenanceAndServicePlanType = (MaintenanceAndServicePlanType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.TSPWarranty);
             if (project.StartupWarrantyAndDurationInfo.StartupAndWarrantyType != StartupAndWarrantyType.OnSite && ProductInfo.Instance.GetListOfAvailableLicensesModelInfoIdsForLocation(project.LocationCityInfo.LocationStateInfo.LocationCountryInfo).Contains(WarrantyModelNumberForPhoneOrRemoteStartup))
             {
                 // For TSP, LiUTHLUTBASE will be added as MAP plan.

@@ -602,13 +602,13 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
         {
             get
             {
-                return (MaintenanceAndServicePlanType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.TSPMaintenacePlanKey, PreferenceTypes.Project);
+                return (MaintenanceAndServicePlanType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.TSPWarranty, PreferenceTypes.Project);
             }
             set
             {
                 // With no equality check, re-selecting the same plan still writes the preference,
                 // notifies and flags the report.
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.TSPMaintenacePlanKey, PreferenceTypes.Project, value);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.TSPWarranty, PreferenceTypes.Project, value);
                 OnPropertyChanged(nameof(SelectedTSPMaintenanceAndServicePlanType));
                 PublishReportParamsChanged(ReportType.BillOfMaterial);
             }

@@ -279,12 +279,12 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             {
                 supportAllLoadTypes.AddRange(ProductInfoHelper.GetLoadTypesWithDisplayString().Select(p => p.Value).ToList());
             }
-            else if (preferenceType == PreferenceTypes.Global && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.LocationId))
+            else if (preferenceType == PreferenceTypes.Global && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.Location_SelectedStateID))
             {
                 // Converts the stored location preference to a uint and resolves it to a location
                 // state, falling back to the default state for an unknown id. The state's parent
                 // view model is taken to be its country.
-                LocationStateModelView locationStateModelView = ModelViewCache.GetModelView<LocationStateModelView>(LocationState.FetchFromIdOrDefault(Convert.ToUInt32(PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.LocationId, PreferenceTypes.Global))));
+                LocationStateModelView locationStateModelView = ModelViewCache.GetModelView<LocationStateModelView>(LocationState.FetchFromIdOrDefault(Convert.ToUInt32(PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.Location_SelectedStateID, PreferenceTypes.Global))));
                 LocationCountryModelView locationCountryModelView = locationStateModelView.ParentModelView as LocationCountryModelView;
                 // The two false arguments are passed as they stand. Only the LoadType values are
                 // kept; their display strings are dropped.
@@ -343,7 +343,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
 
             // Acts only on the global ShadeType preference, and only when it holds
             // GRAYLUX_HONEYCOMB. It does not consult the list of allowed shade types.
-            if ((preferenceModelView.Id == (uint)PreferenceInfoType.ShadeType) && ((ShadeType)preferenceModelView.PreferenceValue == ShadeType.GRAYLUX_HONEYCOMB))
+            if ((preferenceModelView.Id == (uint)PreferenceInfoType.Load_DefaultShadeType) && ((ShadeType)preferenceModelView.PreferenceValue == ShadeType.GRAYLUX_HONEYCOMB))
             {
                 // Replaces that value with GRAYLUX_HONEYCOMB_SOLITAIRE. Any other shade type value
                 // is left untouched.
@@ -450,7 +450,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                         // preference model view computes its own display value.
                         preferenceModelView.DisplayPreferenceValue = preferenceModelView.CalculateDisplayPreferenceValue();
                         break;
-                    case PreferenceInfoType.ShadeType:
+                    case PreferenceInfoType.Load_DefaultShadeType:
                         if (preferenceModelView.PreferenceValue != null)
                         {
                             ShadeType shadeTypeEnum;
@@ -487,16 +487,16 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                         preferenceModelView.IsDisplayPreferenceValueManipulated = false;
                         break;
 
-                    case PreferenceInfoType.ShadeCommunicationConfiguration:
-                    case PreferenceInfoType.ShadeCommunicationConfiguration_WC:
+                    case PreferenceInfoType.Load_DefaultShadeCommunicationType:
+                    case PreferenceInfoType.Load_DefaultShadeCommunicationType_RA3:
                         preferenceModelView.DisplayPreferenceValue = preferenceModelView.PreferenceValue;
                         preferenceModelView.IsDisplayPreferenceValueManipulated = false;
                         break;
 
-                    case PreferenceInfoType.ShadeGroupType:
+                    case PreferenceInfoType.Load_DefaultShadeGroupType:
                         // Reads the ShadeType preference from the same collection at this moment.
                         // If ShadeType comes earlier in the list, its corrected value is used.
-                        ShadeTypeInfo shadeTypeInfo = ShadeTypeInfo.Fetch((uint)(ShadeType)preferencesCollection.FirstOrDefault(pmv => pmv.Id == (uint)PreferenceInfoType.ShadeType).PreferenceValue);
+                        ShadeTypeInfo shadeTypeInfo = ShadeTypeInfo.Fetch((uint)(ShadeType)preferencesCollection.FirstOrDefault(pmv => pmv.Id == (uint)PreferenceInfoType.Load_DefaultShadeType).PreferenceValue);
                         // Forces the stored group type to match the shade type's own group. This
                         // keeps the two consistent, even in a project whose saved values disagree.
                         if ((ShadeGroupType)preferenceModelView.PreferenceValue != shadeTypeInfo.ShadeGroupType)
@@ -510,7 +510,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
 
                     // The _WC group type is shown as stored; unlike the plain group type, it is
                     // not derived from the shade type.
-                    case PreferenceInfoType.ShadeGroupType_WC:
+                    case PreferenceInfoType.Load_DefaultShadeGroupType_RA3:
                         preferenceModelView.DisplayPreferenceValue = preferenceModelView.PreferenceValue;
                         preferenceModelView.IsDisplayPreferenceValueManipulated = false;
                         break;
@@ -572,7 +572,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                     preferenceModelView.DisplayPreferenceValue = inputParameters[0];
                     break;
 
-                case PreferenceInfoType.ShadeType:
+                case PreferenceInfoType.Load_DefaultShadeType:
                     // ValueSource is copied to an array so that LINQ can search it. Only a value
                     // that matches an item's ItemValue is accepted; any other value leaves the
                     // preference unchanged.
@@ -584,12 +584,12 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                         preferenceModelView.DisplayPreferenceValue = inputParameters[0];
 
                         // Notify that the selected shade communication type (dependency property) has been modified on ShadeType preference change.
-                        OnShadePreferenceChanged(preferenceModelView, PreferenceInfoType.ShadeCommunicationConfiguration);
+                        OnShadePreferenceChanged(preferenceModelView, PreferenceInfoType.Load_DefaultShadeCommunicationType);
 
                         // Notify that the selected shade group type (dependency property) has been modified on ShadeType preference's change.
                         PreferenceInfoType shadeGroupTypePreferenceInfo = Belridor.Gulliver.Infrastructure.Configuration.ProductTypeExtensionMethods.IsRadioRa3Product(GulliverConfiguration.Instance.ProductType)
-                            ? PreferenceInfoType.ShadeGroupType_WC
-                            : PreferenceInfoType.ShadeGroupType;
+                            ? PreferenceInfoType.Load_DefaultShadeGroupType_RA3
+                            : PreferenceInfoType.Load_DefaultShadeGroupType;
                         OnShadePreferenceChanged(preferenceModelView, shadeGroupTypePreferenceInfo);
                         // Returns rather than breaks. Once the cascade has run there is nothing
                         // more to do.
@@ -598,8 +598,8 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
 
                     break;
 
-                case PreferenceInfoType.ShadeCommunicationConfiguration:
-                case PreferenceInfoType.ShadeCommunicationConfiguration_WC:
+                case PreferenceInfoType.Load_DefaultShadeCommunicationType:
+                case PreferenceInfoType.Load_DefaultShadeCommunicationType_RA3:
                     var shadeTypeCommunicationComboBoxItems = new object[preferenceModelView.ValueSource.Count];
                     preferenceModelView.ValueSource.CopyTo(shadeTypeCommunicationComboBoxItems, 0);
                     // Accepted only if the new value equals one of the items in ValueSource.
@@ -611,21 +611,21 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
 
                         // Notify that the selected shade group type (dependency property) has been modified on ShadeCommunicationConfiguration change.
                         PreferenceInfoType shadeGroupTypePreferenceInfo = Belridor.Gulliver.Infrastructure.Configuration.ProductTypeExtensionMethods.IsRadioRa3Product(GulliverConfiguration.Instance.ProductType)
-                            ? PreferenceInfoType.ShadeGroupType_WC
-                            : PreferenceInfoType.ShadeGroupType;
+                            ? PreferenceInfoType.Load_DefaultShadeGroupType_RA3
+                            : PreferenceInfoType.Load_DefaultShadeGroupType;
                         // Group type is re-checked before shade type, because choosing a fallback
                         // shade type depends on the group type's current value.
                         OnShadePreferenceChanged(preferenceModelView, shadeGroupTypePreferenceInfo);
 
                         // Notify that the selected shade type (dependency property) has been modified on ShadeCommunicationConfiguration change.
-                        OnShadePreferenceChanged(preferenceModelView, PreferenceInfoType.ShadeType);
+                        OnShadePreferenceChanged(preferenceModelView, PreferenceInfoType.Load_DefaultShadeType);
                         return;
                     }
 
                     break;
 
-                case PreferenceInfoType.ShadeGroupType:
-                case PreferenceInfoType.ShadeGroupType_WC:
+                case PreferenceInfoType.Load_DefaultShadeGroupType:
+                case PreferenceInfoType.Load_DefaultShadeGroupType_RA3:
                     var shadeGroupTypes = new object[preferenceModelView.ValueSource.Count];
                     preferenceModelView.ValueSource.CopyTo(shadeGroupTypes, 0);
                     // Same membership check as above; a value not found in the source is ignored.
@@ -635,7 +635,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                         preferenceModelView.DisplayPreferenceValue = inputParameters[0];
 
                         // Notify that the selected shade type (dependency property) has been modified.
-                        OnShadePreferenceChanged(preferenceModelView, PreferenceInfoType.ShadeType);
+                        OnShadePreferenceChanged(preferenceModelView, PreferenceInfoType.Load_DefaultShadeType);
                         return;
                     }
 
@@ -692,14 +692,14 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 // Reset happens only when the current value equals none of the available items.
                 if (!shadeValuesArray.Any(shadePreferenceType => shadePreferenceModelView.PreferenceValue.Equals(shadePreferenceType)))
                 {
-                    if ((int)shadePreferenceInfoType == (int)PreferenceInfoType.ShadeType)
+                    if ((int)shadePreferenceInfoType == (int)PreferenceInfoType.Load_DefaultShadeType)
                     {
                         // LIGHTILT is used only when the changed preference is neither project nor
                         // global; otherwise the group type is read from the same group.
                         ShadeGroupType shadeGroupType = ShadeGroupType.LIGHTILT;
                         var defaultShadeGroupType_PreferenceId = (uint)(Belridor.Gulliver.Infrastructure.Configuration.ProductTypeExtensionMethods.IsRadioRa3Product(GulliverConfiguration.Instance.ProductType)
-                            ? PreferenceInfoType.ShadeGroupType_WC
-                            : PreferenceInfoType.ShadeGroupType);
+                            ? PreferenceInfoType.Load_DefaultShadeGroupType_RA3
+                            : PreferenceInfoType.Load_DefaultShadeGroupType);
 
                         if (preferenceModelView.GetType() == typeof(ProjectPreferenceModelView))
                         {

@@ -125,7 +125,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             get
             {
                 return SelectedProjectOptionsSettingsMode == ProjectSettingsMode.CurrentProjectSettings ?
-                    PreferenceTypes.Project : PreferenceTypes.TemplateSettingPreference;
+                    PreferenceTypes.Project : PreferenceTypes.Global;
             }
 
         }
@@ -233,7 +233,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     // The flag is set again after the SelectedColorInfo assignment because that
                     // setter clears it while the import check holds. Without this, later style
                     // changes would stop reading the colour from preferences.
-                    SelectedColorInfo = ColorInfo.Fetch((uint)GetColorForFacePlateStyleFromPreference(PreferenceTypes.TemplateSettingPreference, value));
+                    SelectedColorInfo = ColorInfo.Fetch((uint)GetColorForFacePlateStyleFromPreference(PreferenceTypes.Global, value));
                     updateColorFromPreferenceAfterImport = true;
                 }
             }
@@ -381,7 +381,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     if (transparentLidPreferenceInfoType.HasValue && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(transparentLidPreferenceInfoType.Value))
                     {
                         PreferenceManagerModelView.GetInstance.SetPreferenceValue(transparentLidPreferenceInfoType.Value,
-                            PreferenceTypes.TemplateSettingPreference, value);
+                            PreferenceTypes.Global, value);
                     }
                     this.OnPropertyChanged("HasTranslucentLid");
                 }
@@ -510,7 +510,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(colorPreferenceInfoType))
             {
                 PreferenceManagerModelView.GetInstance.SetPreferenceValue(colorPreferenceInfoType,
-                    PreferenceTypes.TemplateSettingPreference, Convert.ToInt32(selectedColorInfo.Id));
+                    PreferenceTypes.Global, Convert.ToInt32(selectedColorInfo.Id));
             }
         }
 
@@ -696,7 +696,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
 
             foreach (FaceplateSystemGroupInfo faceplateSystemGroupInfo in ProjectModelView
                 .GetSortedChildFaceplateSystemGroupColors(GulliverConfiguration.Instance.ProductType)
-                .Where(f => CanShowColorCategory(f, PreferenceTypes.TemplateSettingPreference)))
+                .Where(f => CanShowColorCategory(f, PreferenceTypes.Global)))
             {
                 faceplateSystemColorInfoToDeviceMap.Add(faceplateSystemGroupInfo, GetTemplates(faceplateSystemGroupInfo));
             }
@@ -904,7 +904,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
 
             // This assignment may clear the after-import flag, which is why the flag is set only
             // on the next line.
-            SelectedColorInfo = FaceplateSystemGroupManager.GetManager().GetFaceplateColor(GetSelectedFaceplateSystemGroupInfo(), PreferenceTypes.TemplateSettingPreference);
+            SelectedColorInfo = FaceplateSystemGroupManager.GetManager().GetFaceplateColor(GetSelectedFaceplateSystemGroupInfo(), PreferenceTypes.Global);
             updateColorFromPreferenceAfterImport = (bool)((UIEventArgs<object>)uiEventArgs).Data;
         }
 
@@ -925,7 +925,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 if (isImportInProgress)
                 {
                     // Migrate the color of new "Translucent window" to old "Transparent windows" preference
-                    ShellViewModel.MigrateColorFromOldToNewPreferance((int)faceplateSystemGroupInfo.Id, PreferenceTypes.TemplateSettingPreference);
+                    ShellViewModel.MigrateColorFromOldToNewPreferance((int)faceplateSystemGroupInfo.Id, PreferenceTypes.Global);
                 }
 
                 PreferenceDomainObjectBase preference = preferenceManager.GetGlobalPreference(colorPreferenceInfoType);
@@ -936,13 +936,13 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     foreach (IDeviceModel deviceModel in faceplateSystemColorInfoToDeviceMap[faceplateSystemGroupInfo])
                     {
                         IDictionary<ColorGroupInfo, List<ColorInfo>> supportedColorGroups = FaceplateSystemGroupManager.GetManager().GetColorGroups(faceplateSystemGroupInfo,
-                            PreferenceTypes.TemplateSettingPreference, true);
+                            PreferenceTypes.Global, true);
                         if (supportedColorGroups.Count > 0)
                         {
                             // some device types have color groups that they support, use appropriate colors
                             deviceModel.ColorInfo = GetColorInfoOnFacetplateStyleChange(supportedColorGroups, colorInfoFromPreference);
                             preferenceManager.SetPreferenceValue(colorPreferenceInfoType,
-                                PreferenceTypes.TemplateSettingPreference, Convert.ToInt32(deviceModel.ColorInfo.Id));
+                                PreferenceTypes.Global, Convert.ToInt32(deviceModel.ColorInfo.Id));
                         }
                         else
                         {
@@ -982,7 +982,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             if (faceplateSystemGroupInfo != null && faceplateSystemGroupInfo.CanChangeFaceplateStyle)
             {
                 FaceplateStyles = FaceplateSystemGroupManager.GetManager().GetSupportedFaceplateStyles(faceplateSystemGroupInfo,
-                    isImportPreference ? PreferenceTypes.TemplateSettingPreference : SelectedPreferenceType).OrderBy(style => style.SortOrder);
+                    isImportPreference ? PreferenceTypes.Global : SelectedPreferenceType).OrderBy(style => style.SortOrder);
                 UpdateFaceplateStyle(FaceplateSystemGroupManager.GetManager().GetFaceplateStyle(faceplateSystemGroupInfo, SelectedPreferenceType), false);
             }
             else
@@ -1212,7 +1212,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             int value = -1;
 
             PreferenceTypes preferenceTypes = (SelectedProjectOptionsSettingsMode == ProjectSettingsMode.CurrentProjectSettings)
-              ? PreferenceTypes.Project : PreferenceTypes.TemplateSettingPreference;
+              ? PreferenceTypes.Project : PreferenceTypes.Global;
             PreferenceDomainObjectBase preference = Singleton<PreferenceManager>.Instance.GetPreference(preferenceInfoType, preferenceTypes);
             if (preference != null)
             {

@@ -197,7 +197,7 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
   {
     if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
     {
-      preferenceManager.SetPreferenceValue(PreferenceInfoType.ProjectLocationSettings, (base.UIContext == QuantumResiUIContext.ProjectProperties && selectedProjectSettingsMode == ProjectSettingsMode.NewProjectSettings) ? PreferenceTypes.Global : PreferenceTypes.GlobalUserCurrentProjectPreference, SelectedProjectLocationSettingsMode);
+      preferenceManager.SetPreferenceValue(PreferenceInfoType.ProjectLocationSettings, (base.UIContext == QuantumResiUIContext.ProjectProperties && selectedProjectSettingsMode == ProjectSettingsMode.NewProjectSettings) ? PreferenceTypes.Global : PreferenceTypes.Project, SelectedProjectLocationSettingsMode);
     }
   }
 
@@ -812,7 +812,7 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
         locationCityModelView = locationCityModelView ?? modelView.GetApplicationCityByNameAndState(selectedCityName);
         if (locationCityModelView == null)
         {
-          LocationTimeZone.Fetch(Convert.ToUInt32(Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.TimeZoneOfMachine, PreferenceTypes.Global).PreferenceValue));
+          LocationTimeZone.Fetch(Convert.ToUInt32(Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.Location_CustomCityTimeZone, PreferenceTypes.Global).PreferenceValue));
           locationCityModelView = modelView.AddNewLocationCity(modelView.LocationCityModelViewCollection[0]);
           ((DomainObjectModelViewBase)locationCityModelView).Name = selectedCityName;
           locationCityModelView.InitializeDefaultValuesForCustomCityFromPreferences();

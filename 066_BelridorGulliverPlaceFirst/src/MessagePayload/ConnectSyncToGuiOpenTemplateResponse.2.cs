@@ -11,8 +11,6 @@ namespace Belridor.Gulliver.PlaceFirst.MessagePayload
         Success,
         Error,
         InProgress,
-        // members named by 047, written here; numbers not in the first commit
-        Failure = 3
     }
 
     [System.Text.Json.Serialization.JsonConverter(typeof(Newtonsoft.Json.Converters.StringEnumConverter))]

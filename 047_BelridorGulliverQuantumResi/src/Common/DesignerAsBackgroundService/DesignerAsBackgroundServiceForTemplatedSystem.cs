@@ -204,7 +204,7 @@ public abstract class DesignerAsBackgroundServiceForTemplatedSystem : DesignerAs
         {
             case StatusCode.Success:
                 return (true, null);
-            case StatusCode.Failure:
+            case StatusCode.Error:
                 // A type not applicable to the project or a missing processor is reported as
                 // SystemStateChanged; any other failure or unknown status becomes
                 // DbGenerationError carrying the result's ErrorDetails.

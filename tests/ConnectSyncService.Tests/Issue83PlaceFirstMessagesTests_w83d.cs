@@ -1,0 +1,85 @@
+using System.Diagnostics;
+using Belridor.Gulliver.ConnectSyncService.MyRoomLocalExport;
+using Belridor.Gulliver.PlaceFirst;
+using Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication;
+using Belridor.Gulliver.PlaceFirst.MessagePayload;
+using Belridor.Gulliver.TelsaTra;
+using Belridor.Gulliver.TelsaTra.Dto;
+using Belridor.Gulliver.TemplateProjectFramework;
+using Belridor.PCDesigner.DatabaseAccessServices.Sqlite;
+using Xunit;
+
+namespace ConnectSyncService.Tests;
+
+/// <summary>
+/// Issue 83, item 3: the designer's templated-system requests (030), sent through 066's pipe client to the program
+/// started as its manager starts it, under the names the program handles, and its replies read as 066 maps them.
+/// </summary>
+public class Issue83PlaceFirstMessagesTests_w83d(SignedInService service) : IClassFixture<SignedInService>
+{
+    [Fact]
+    public async Task ATemplatedSystemOpenIsAnsweredWithItsWorkflowAndItsDownloadAndAMissingSystemIsRefused()
+    {
+        // A place package as an export writes it: a system made from its template's current version.
+        Guid place = Guid.NewGuid(), template = Guid.NewGuid(), artifact = Guid.NewGuid(), version = Guid.NewGuid(), system = Guid.NewGuid();
+        string folder = Directory.CreateTempSubdirectory("package").FullName;
+        Assert.True(MyRoomPlaceExportHelper.CreateCacheDb(folder, "PlaceCache.sqlite"));
+        var db = new SqliteDbAccessService(Path.Combine(folder, "PlaceCache.sqlite"));
+        await db.InsertAsync(new PlaceExportVersionDto { MajorVersion = 1, MinorVersion = 0, ReleaseVersion = 1, Description = "Convert to 1.0.1" });
+        await db.InsertAsync(new PlaceDto { Id = place, Name = "Lakeside" });
+        await db.InsertAsync(new TemplateResponseDto { Id = template, Name = "Office", ProjectDatabaseArtifactId = artifact });
+        await db.InsertAsync(new TemplatedSystemDTO { Id = system, PlaceId = place, TemplateId = template, TemplateVersion = version, Name = "Room 101", ProjectDatabaseArtifactId = artifact });
+        await db.InsertAsync(new TemplatedArtifactDto { Id = artifact, CurrentVersionId = version });
+        await db.InsertAsync(new TemplateArtifactVersionResponseDto { Id = version });
+        string package = Path.Combine(service.Folder, $"{place}-w83d.zip");
+        System.IO.Compression.ZipFile.CreateFromDirectory(folder, package);
+
+        using var program = Process.Start(new ProcessStartInfo("dotnet", [Path.Combine(AppContext.BaseDirectory, "ConnectSyncService.dll"), "False"])
+        {
+            WorkingDirectory = service.Folder,
+            UseShellExecute = false,
+        })!;
+        try
+        {
+            PlaceFirstServicesContainer.Init();
+            var gui = (GuiToConnectSyncCommunicationService)PlaceFirstServicesContainer.GetService<IGuiToConnectSyncServiceCommunicationService>();
+            gui.IsInTestMode = true;
+            string contents = "";
+            for (int attempt = 0; attempt < 60 && contents == "" && !program.HasExited; attempt++)
+            {
+                contents = await gui.SendRequestAndGetResponse(new PlaceFirstMessageDto { ID = "1", MessageType = "ShowCacheContentsRequest" }, 5000);
+                if (contents == "") await Task.Delay(500);
+            }
+
+            // The open the page sends, asked of the program for its workflow by the designer's own service.
+            TemplatedProjectServicesContainer.Init();
+            var designer = (TemplatedSystemMessageProcessingService)TemplatedProjectServicesContainer.GetTemplatedSystemMessageProcessingService(ApplicationModeType.BackgroundWorkerMode);
+            PlaceFirstMessageDto Open(Guid systemId) => new()
+            {
+                ID = Guid.NewGuid().ToString(), MessageType = PlaceFirstMessageTypeEnum.OpenTemplatedSystemRequest.ToString(),
+                Payload = new OpenTemplatedSystemRequestDto { PlaceId = place.ToString(), SystemId = systemId, IsLocal = true, PackagePath = package },
+            };
+            var workflow = designer.GetTemplateSystemWorkFlow(Open(system));
+            Assert.Equal((OpenTemplatedSystemWorkflowType.OpenTemplatedSystem, version, system), (workflow.WorkflowType, workflow.AssociatedTemplateArtifactVersionId, workflow.TemplatedSystemDTO.Id));
+
+            // The system's download is answered under the type 066 reads as the templated-system reply (no type named).
+            var download = await gui.SendRequestAndGetResponse(new PlaceFirstMessageDto
+            {
+                ID = "4", MessageType = PlaceFirstMessageTypeEnum.DownloadTemplatedCssRequest.ToString(), Payload = ((OpenTemplatedSystemRequestDto)Open(system).Payload!),
+            }, (Type)null!);
+            Assert.Equal(PlaceFirstMessageTypeEnum.MsgTypeXCAPIConnectionOpenSync.ToString(), download.MessageType);
+            Assert.IsType<ConnectSyncToGuiOpenTemplatedSystemResponse>(download.Payload);
+
+            // Refused: opening a system the package does not hold ends in an error with no file.
+            PlaceImportUIService.LocalPlacePackagePath = package;
+            var refused = designer.OpenTemplatedSystem(Open(Guid.NewGuid()));
+            Assert.Equal((StatusCode.Error, null), (refused.StatusCode, refused.SystemFilePath));
+        }
+        finally
+        {
+            // Ended without signing out, so the place-first state the later tests share is left as it was.
+            program.Kill();
+            program.WaitForExit();
+        }
+    }
+}
