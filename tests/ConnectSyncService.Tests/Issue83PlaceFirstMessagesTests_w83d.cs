@@ -1,12 +1,9 @@
 using System.Diagnostics;
-using Belridor.Gulliver.ConnectSyncService.MyRoomLocalExport;
 using Belridor.Gulliver.PlaceFirst;
 using Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication;
 using Belridor.Gulliver.PlaceFirst.MessagePayload;
 using Belridor.Gulliver.TelsaTra;
-using Belridor.Gulliver.TelsaTra.Dto;
 using Belridor.Gulliver.TemplateProjectFramework;
-using Belridor.PCDesigner.DatabaseAccessServices.Sqlite;
 using Xunit;
 
 namespace ConnectSyncService.Tests;
@@ -22,17 +19,7 @@ public class Issue83PlaceFirstMessagesTests_w83d(SignedInService service) : ICla
     {
         // A place package as an export writes it: a system made from its template's current version.
         Guid place = Guid.NewGuid(), template = Guid.NewGuid(), artifact = Guid.NewGuid(), version = Guid.NewGuid(), system = Guid.NewGuid();
-        string folder = Directory.CreateTempSubdirectory("package").FullName;
-        Assert.True(MyRoomPlaceExportHelper.CreateCacheDb(folder, "PlaceCache.sqlite"));
-        var db = new SqliteDbAccessService(Path.Combine(folder, "PlaceCache.sqlite"));
-        await db.InsertAsync(new PlaceExportVersionDto { MajorVersion = 1, MinorVersion = 0, ReleaseVersion = 1, Description = "Convert to 1.0.1" });
-        await db.InsertAsync(new PlaceDto { Id = place, Name = "Lakeside" });
-        await db.InsertAsync(new TemplateResponseDto { Id = template, Name = "Office", ProjectDatabaseArtifactId = artifact });
-        await db.InsertAsync(new TemplatedSystemDTO { Id = system, PlaceId = place, TemplateId = template, TemplateVersion = version, Name = "Room 101", ProjectDatabaseArtifactId = artifact });
-        await db.InsertAsync(new TemplatedArtifactDto { Id = artifact, CurrentVersionId = version });
-        await db.InsertAsync(new TemplateArtifactVersionResponseDto { Id = version });
-        string package = Path.Combine(service.Folder, $"{place}-w83d.zip");
-        System.IO.Compression.ZipFile.CreateFromDirectory(folder, package);
+        string package = await MessageTests.Package(Directory.CreateTempSubdirectory("w83d").FullName, place, template, artifact, version, system);
 
         using var program = Process.Start(new ProcessStartInfo("dotnet", [Path.Combine(AppContext.BaseDirectory, "ConnectSyncService.dll"), "False"])
         {

@@ -279,11 +279,12 @@ public class MessageTests : IClassFixture<SignedInService>
         Assert.Equal((StatusCode.Error, "InvalidRequest"), (refused.RequestStatus, refused.ErrorMessage));
     }
 
-    [Fact]
-    public async Task ALocalPackageIsReadForImportAndOpenedLocallyUntilItIsReloaded()
+    /// <summary>
+    /// A place package as an export writes it: the cache database (a floor, a template and a system made from its
+    /// template's current version) and the project files beside it, zipped into the given folder.
+    /// </summary>
+    internal static async Task<string> Package(string into, Guid place, Guid template, Guid artifact, Guid version, Guid system)
     {
-        // A package as an export writes it: the cache database and the project files beside it, zipped.
-        Guid place = Guid.NewGuid(), template = Guid.NewGuid(), artifact = Guid.NewGuid(), version = Guid.NewGuid(), system = Guid.NewGuid();
         string folder = Directory.CreateTempSubdirectory("package").FullName;
         Assert.True(MyRoomPlaceExportHelper.CreateCacheDb(folder, "PlaceCache.sqlite"));
         var db = new SqliteDbAccessService(Path.Combine(folder, "PlaceCache.sqlite"));
@@ -296,8 +297,17 @@ public class MessageTests : IClassFixture<SignedInService>
         await db.InsertAsync(new TemplateArtifactVersionResponseDto { Id = version });
         Directory.CreateDirectory(Path.Combine(folder, "Templates"));
         File.WriteAllBytes(Path.Combine(folder, "Templates", artifact.ToString()), [2, 7]);
-        string package = Path.Combine(service.Folder, $"{place}.zip");
+        string package = Path.Combine(into, $"{place}.zip");
         System.IO.Compression.ZipFile.CreateFromDirectory(folder, package);
+        return package;
+    }
+
+    [Fact]
+    public async Task ALocalPackageIsReadForImportAndOpenedLocallyUntilItIsReloaded()
+    {
+        // A package as an export writes it: the cache database and the project files beside it, zipped.
+        Guid place = Guid.NewGuid(), template = Guid.NewGuid(), artifact = Guid.NewGuid(), version = Guid.NewGuid(), system = Guid.NewGuid();
+        string package = await Package(service.Folder, place, template, artifact, version, system);
 
         try
         {
