@@ -767,7 +767,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         DesignerPreference = 1073741860,
         Display = 1073741861,
         EnumValue = 1073741862,
-        GlobalUserCurrentProjectPreference = 1073741863,
         Initialization = 1073741865,
         Integer = 1073741866,
         Library = 1073741867,
@@ -776,7 +775,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         QsxmlValue = 1073741873,
         Quantum = 1073741874,
         QuantumResi = 1073741875,
-        TemplateSettingPreference = 1073741876,
         Workstation = 1073741877,
         // members named by 047's reports, written here; numbers not in the first commit (past the bits, as the members before)
         AlwaysShowPlaceHolders = 1073741878,
