@@ -322,7 +322,7 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         // Only link nodes that own their link contribute; if several do, the last
                         // one found wins, and with none the empty collection is kept.
-                        sensorsAssigned = linkNode.LinkAssignedTo.GetAssignedSensorsOnLink(SensorTypes.UnAssigned, true);
+                        sensorsAssigned = linkNode.LinkAssignedTo.GetAssignedSensorsOnLink(SensorTypes.None, true);
                     }
                 }
                 var csdSensorConnection = Sensor?.SensorConnectionAssignedTo;

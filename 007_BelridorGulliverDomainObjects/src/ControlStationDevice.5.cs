@@ -150,7 +150,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The false argument is passed to GetAssignedSensors as is; the Where step then drops
             // this device's own Sensor from the result.
-            return GetAssignedSensors(SensorTypes.Undefined, false).Where(s => !(s == Sensor));
+            return GetAssignedSensors(SensorTypes.None, false).Where(s => !(s == Sensor));
         }
 
         public List<object> GetConsolidatedEngravingReportParameters()
@@ -466,7 +466,7 @@ namespace Belridor.Gulliver.DomainObjects
                 if (Is2BKeypad)
                 {
                     // Get all the OCC/Vacy Sensors assigned to the keypad
-                    ReadOnlyCollection<Sensor> assignedSensors = GetAssignedSensors(SensorTypes.Undefined);
+                    ReadOnlyCollection<Sensor> assignedSensors = GetAssignedSensors(SensorTypes.None);
                     // Assigned sensors are split into OccVacy sensors and everything else, and
                     // everything else is counted as photosensors.
                     int occVacyCount = assignedSensors.Count(x => x.SensorInfo.SensorTypes == SensorTypes.OccVacy);

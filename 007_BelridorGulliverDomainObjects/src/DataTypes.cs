@@ -796,17 +796,7 @@ namespace Belridor.Gulliver.DomainObjects
         NotSet = 0,
         Lighting = 2147483650,
         Shading = 2147483651,
-        UnoccupiedSetback = 2147483652,
-        // members named by 014, written here; numbers not in the first commit (no free bit is left: combinations, as 007's above)
-        HyperionModeEnabled = 2147483653,
-        InstantPower = 2147483654,
-        LoadShedAmount = 2147483655,
-        NumberOfSensorFailures = 2147483656,
-        OccupancyActiveState = 2147483657,
-        OccupancyEnabled = 2147483658,
-        ShadeGroupHyperionBrightnessSensorState = 2147483659,
-        ShadeGroupHyperionShadowSensorState = 2147483660,
-        TotalPower = 2147483661
+        UnoccupiedSetback = 2147483652
     }
 
     /// <summary>

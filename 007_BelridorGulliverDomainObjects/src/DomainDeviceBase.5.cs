@@ -820,7 +820,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal virtual void ChangeModelInfoInternal(ModelInfo newModelInfo, Link linkToBePreserved)
         {
             // Get assigned sensor onthe link
-            ReadOnlyCollection<Sensor> assignedSensorOnLink = linkToBePreserved.GetAssignedSensorsOnLink(SensorTypes.Any, true);
+            ReadOnlyCollection<Sensor> assignedSensorOnLink = linkToBePreserved.GetAssignedSensorsOnLink(SensorTypes.None, true);
             // Store all the loads connected to the link
             Dictionary<Zone, uint> mappingsZoneWithAddressOnLink = new Dictionary<Zone, uint>();
             // Each dictionary maps a zone or switch leg to the address it held on the link, so it

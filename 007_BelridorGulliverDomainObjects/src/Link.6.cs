@@ -685,7 +685,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The four sensor types are combined into one bit mask, so a sensor matching any of
             // them is counted.
-            var sensorTypes = SensorTypes.Antenna | SensorTypes.OccupancySensor | SensorTypes.StpDragAction | SensorTypes.ThermostatSystem;
+            var sensorTypes = SensorTypes.Antenna | SensorTypes.Occupancy | SensorTypes.StpDragAction | SensorTypes.ThermostatSystem;
 
           // The total is non-owner nodes plus sensors matching the mask, with the owner never
           // counted. For example, 4 non-owner nodes and 3 matching sensors give 7.

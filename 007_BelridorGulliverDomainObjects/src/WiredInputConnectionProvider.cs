@@ -145,11 +145,11 @@ namespace Belridor.Gulliver.DomainObjects
                     if (device.ModelInfo.EnclosureDeviceInfo is not null && device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType.HideCCIAssignment())
                     {
                         // The flag test (x & F) == F is applied to both bits. A connection typed
-                        // OccupancySensor | DaylightSensor is dropped, while one with only
-                        // OccupancySensor is kept.
+                        // Occupancy | Daylight is dropped, while one with only
+                        // Occupancy is kept.
                         return device.GetSensorConnections()
-                             .Where(sc => !((sc.SensorConnectionDetailInfo.SensorTypes & SensorTypes.OccupancySensor) == SensorTypes.OccupancySensor &&
-                             (sc.SensorConnectionDetailInfo.SensorTypes & SensorTypes.DaylightSensor) == SensorTypes.DaylightSensor))
+                             .Where(sc => !((sc.SensorConnectionDetailInfo.SensorTypes & SensorTypes.Occupancy) == SensorTypes.Occupancy &&
+                             (sc.SensorConnectionDetailInfo.SensorTypes & SensorTypes.Daylight) == SensorTypes.Daylight))
                              .OfType<IConnection>();
                     }
                     // No hidden-assignment rule applies to this enclosure type, so every sensor

@@ -166,19 +166,19 @@ namespace Belridor.Gulliver.DataProviderObjects
 
         public bool LampNearingEndOfLife { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.NumberofLoadswithLampsNearingEndofLife); }
 
-        public bool ShadeGroupHyperionBrightnessSensorState { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.ShadeGroupHyperionBrightnessSensorState); }
+        public bool ShadeGroupHyperionBrightnessSensorState { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.RadioWindowSensorBrightOverrideState); }
 
-        public bool NumberOfSensorFailures { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.NumberOfSensorFailures); }
+        public bool NumberOfSensorFailures { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.NumberofWirelessInputDeviceFailures); }
 
         public bool LightLevelDiscrepancy { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.LightLevelDiscrepancy); }
 
-        public bool ShadeGroupHyperionShadowSensorState { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.ShadeGroupHyperionShadowSensorState); }
+        public bool ShadeGroupHyperionShadowSensorState { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.RadioWindowSensorDarkOverrideState); }
 
-        public bool HyperionModeEnabled { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.HyperionModeEnabled); }
+        public bool HyperionModeEnabled { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.RoofMountCloudyDaySensorAreaStatus); }
 
-        public bool TotalPower { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.TotalPower); }
+        public bool TotalPower { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.MaximumLightingPowerAvailable); }
 
-        public bool InstantPower { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.InstantPower); }
+        public bool InstantPower { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.LightingPowerUsed); }
 
         public bool HyperionEnabled { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.HyperionEnabled); }
 
@@ -186,9 +186,9 @@ namespace Belridor.Gulliver.DataProviderObjects
 
         public bool NumberOfLampFailures { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.NumberOfLampFailures); }
 
-        public bool OccupancyActiveState { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.OccupancyActiveState); }
+        public bool OccupancyActiveState { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.OccupancyMode); }
 
-        public bool LoadShedAmount { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.LoadShedAmount); }
+        public bool LoadShedAmount { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.LoadShedGoal); }
 
         public bool LoadShedAllowed { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.LoadShedAllowed); }
 
@@ -200,7 +200,7 @@ namespace Belridor.Gulliver.DataProviderObjects
 
         public bool OccupancyState { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.OccupancyState); }
 
-        public bool OccupancyEnabled { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.OccupancyEnabled); }
+        public bool OccupancyEnabled { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.PermanentltDisabledOccupancy); }
 
         public bool DayLightingLevel { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.DaylightingLevel); }
 

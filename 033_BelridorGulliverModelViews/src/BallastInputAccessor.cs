@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     // Every sensor the link reports is counted as assigned, even when its pair is
                     // skipped below because it has no connection or is already listed.
-                    foreach (Sensor sensor in associatedLink.Link.GetAssignedSensorsOnLink(SensorTypes.AllSensorTypes, true))
+                    foreach (Sensor sensor in associatedLink.Link.GetAssignedSensorsOnLink(SensorTypes.None, true))
                     {
                         SensorModelView sensorModelView = SensorModelView.GetSensorModelViewFromCache(sensor);
                         var sensorConnection = sensorModelView.SensorConnectionAssignedTo;

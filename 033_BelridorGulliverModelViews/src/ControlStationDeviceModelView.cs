@@ -1289,14 +1289,14 @@ namespace Belridor.Gulliver.ModelViews
                     assignedTo = this.SensorModelView.AssignedTo;
                 }
                 else if (this.SensorConnectionModelViewCollection
-                                .Where(scmv => (scmv.SensorConnection.SensorConnectionDetailInfo.DefaultSensorType & SensorTypes.PartitionSensor) != 0)
+                                .Where(scmv => (scmv.SensorConnection.SensorConnectionDetailInfo.DefaultSensorType & SensorTypes.Partition) != 0)
                                 .Count() > 0)
                 {
                     // Each partition sensor's path is appended with a trailing newline, across
                     // every partition-type connection. Two sensors give two lines.
                     foreach (var sensorConnectionSensor in
                         this.SensorConnectionModelViewCollection
-                            .Where(scmv => (scmv.SensorConnection.SensorConnectionDetailInfo.DefaultSensorType & SensorTypes.PartitionSensor) != 0))
+                            .Where(scmv => (scmv.SensorConnection.SensorConnectionDetailInfo.DefaultSensorType & SensorTypes.Partition) != 0))
                     {
                         foreach (SensorModelView partitionSensor in sensorConnectionSensor.SensorModelViewCollection)
                         {

@@ -1064,7 +1064,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // The given connection is returned directly when its sensor type flags overlap the
             // requested types.
-            if ((sensorConnectionModelView.SensorConnectionDetailInfo.SensorTypes & sensorTypes) > SensorTypes.Unknown)
+            if ((sensorConnectionModelView.SensorConnectionDetailInfo.SensorTypes & sensorTypes) > SensorTypes.None)
             {
                 return sensorConnectionModelView;
             }
@@ -1084,7 +1084,7 @@ namespace Belridor.Gulliver.ModelViews
                 bool foundFirstMatch = false;
                 foreach (SensorConnectionModelViewBase secondaryConnection in SensorConnectionModelViewCollection)
                 {
-                    if ((secondaryConnection.SensorConnectionDetailInfo.SensorTypes & sensorTypes) > SensorTypes.Unknown && groupNumber == secondaryConnection.SensorConnectionDetailInfo.GroupNumber)
+                    if ((secondaryConnection.SensorConnectionDetailInfo.SensorTypes & sensorTypes) > SensorTypes.None && groupNumber == secondaryConnection.SensorConnectionDetailInfo.GroupNumber)
                     {
                         if (!foundFirstMatch)
                         {
@@ -1241,7 +1241,7 @@ namespace Belridor.Gulliver.ModelViews
             // fail; an empty dictionary passes.
             foreach (SensorModelView key in sensorConnectionCollection.Keys)
             {
-                if ((sensorConnectionCollection[key].SensorConnectionDetailInfo.SensorTypes & key.SensorInfo.SensorTypes) <= SensorTypes.Unknown)
+                if ((sensorConnectionCollection[key].SensorConnectionDetailInfo.SensorTypes & key.SensorInfo.SensorTypes) <= SensorTypes.None)
                 {
                     return false;
                 }

@@ -393,10 +393,10 @@ namespace Belridor.Gulliver.ModelViews
 
         /// <summary>
         /// Uses a flag test, (types &amp; flag) == flag. A sensor whose types combine
-        /// PartitionSensor with other flags still counts. Each sensor connection's sensor list is
+        /// Partition with other flags still counts. Each sensor connection's sensor list is
         /// scanned until the first match.
         /// </summary>
-        public bool IsPartitionSensorAssigned { get { return SensorConnectionModelViewCollection.Any(sensorConnection => sensorConnection.SensorModelViewCollection.Any(sensorModelView => (sensorModelView.SensorInfo.SensorTypes & SensorTypes.PartitionSensor) == SensorTypes.PartitionSensor)); } }
+        public bool IsPartitionSensorAssigned { get { return SensorConnectionModelViewCollection.Any(sensorConnection => sensorConnection.SensorModelViewCollection.Any(sensorModelView => (sensorModelView.SensorInfo.SensorTypes & SensorTypes.Partition) == SensorTypes.Partition)); } }
 
         /// <summary>
         /// Is false when the device has no link to a communications master device.
@@ -406,7 +406,7 @@ namespace Belridor.Gulliver.ModelViews
         /// <summary>
         /// Uses the same flag test as IsPartitionSensorAssigned, but for the contact-closure flag.
         /// </summary>
-        public bool IsContactClosureSensorAssigned { get { return SensorConnectionModelViewCollection.Any(sensorConnection => sensorConnection.SensorModelViewCollection.Any(sensorModelView => (sensorModelView.SensorInfo.SensorTypes & SensorTypes.ContactClosureSensor) == SensorTypes.ContactClosureSensor)); } }
+        public bool IsContactClosureSensorAssigned { get { return SensorConnectionModelViewCollection.Any(sensorConnection => sensorConnection.SensorModelViewCollection.Any(sensorModelView => (sensorModelView.SensorInfo.SensorTypes & SensorTypes.ContactClosureInput) == SensorTypes.ContactClosureInput)); } }
 
         public bool IsAnyNonSmartNonEmergencyLoadAssigned { get { return Device.IsAnyNonSmartNonEmergencyLoadAssigned; } }
 

@@ -289,7 +289,7 @@ namespace Belridor.Gulliver.ModelViews {
          {
              bool canAssign = sensorModelView.SensorConnectionAssignedTo == null;
              if (GulliverConfiguration.Instance.ProductType.IsQuantumOrStandAloneOrMyRoomProduct() &&
-                 (sensorModelView.SensorInfo.SensorTypes & SensorTypes.ContactClosure) > 0 &&
+                 (sensorModelView.SensorInfo.SensorTypes & SensorTypes.ContactClosureInput) > 0 &&
                  deviceSensorAssociation != null)
              {
                  canAssign = sensorModelView.DeviceSensorAssociationModelViewCollection
@@ -327,7 +327,7 @@ namespace Belridor.Gulliver.ModelViews {
                           CanAssignLightOrIRSensorOnMyRoomLink(sensorModelView, args.SelectedObject as DomainObjectModelViewBase) &&
                           CanAssignWirelessSensor(sensorModelView, sensorSensorConnectionAssociation, args.DisplayMode) &&
                           IsAssignedOnLink(sensorModelView)) ||
-                         ((sensorModelView.SensorTypes & SensorTypes.ContactClosure) > 0 &&
+                         ((sensorModelView.SensorTypes & SensorTypes.ContactClosureInput) > 0 &&
                           !sensorSensorConnectionAssociation.AssociatedDeviceGroup.DeviceModelViewCollection[0].SensorConnectionModelViewCollection
                               .Any(conn => conn.SensorSensorConnectionAssociationModelViewCollection.Count() != 0) &&
                           sensorSensorConnectionAssociation.AssociatedDeviceGroup.DeviceModelViewCollection[0].SensorConnectionModelViewCollection
@@ -348,7 +348,7 @@ namespace Belridor.Gulliver.ModelViews {
                           IsSensorTypeCompatibleWithDeviceSensorAssociation(sensorSensorConnectionAssociation, sensorModelView.SensorTypes) &&
                           CanAssignLightOrIRSensorOnMyRoomLink(sensorModelView, args.SelectedObject as DomainObjectModelViewBase) &&
                           IsAssignedOnLink(sensorModelView)) ||
-                         ((sensorModelView.SensorTypes & SensorTypes.ContactClosure) > 0 &&
+                         ((sensorModelView.SensorTypes & SensorTypes.ContactClosureInput) > 0 &&
                           sensorSensorConnectionAssociation.AssociatedDeviceGroup.DeviceModelViewCollection[0].SensorConnectionModelViewCollection
                               .Any(conn => conn.SensorConnectionDetailInfo.SensorTypes.Equals(SensorTypes.ContactClosure))));
                      filteredSensors = sensors

@@ -219,7 +219,7 @@ namespace Belridor.Gulliver.ModelViews
         // The daylight and shadow flags are combined, so a connection carrying either flag is
         // counted once.
         return this.GetAssignedSensorsCountOfType(SensorAccessorForSensorConnection.RFdaylightKey,
-          SensorTypes.DaylightSensor | SensorTypes.ShadowSensor);
+          SensorTypes.RFDaylight | SensorTypes.RFShadowSensor);
       }
     }
 
@@ -227,11 +227,11 @@ namespace Belridor.Gulliver.ModelViews
     {
       get
       {
-        // True when any association on any device of the group carries the ShadowSensor flag; a
+        // True when any association on any device of the group carries the RFShadowSensor flag; a
         // group without devices gives false.
         return (((DeviceGroupModelViewBase)Data).DeviceModelViewCollection.SelectMany(
                   device => device.DeviceSensorAssociationModelViewCollection)
-                .Any(association => (association.DeviceSensorAssociationInfo.SensorTypes & SensorTypes.ShadowSensor) > 0));
+                .Any(association => (association.DeviceSensorAssociationInfo.SensorTypes & SensorTypes.RFShadowSensor) > 0));
       }
     }
 
@@ -241,8 +241,8 @@ namespace Belridor.Gulliver.ModelViews
     /// <summary>
     /// Counts connections under sensorKey whose type flags share at least one bit with sensorType
     /// and that hold at least one sensor. For example, if one assigned connection is a daylight
-    /// sensor and another is a shadow sensor, ShadowSensor gives 1 and DaylightSensor |
-    /// ShadowSensor gives 2. An absent key gives 0.
+    /// sensor and another is a shadow sensor, RFShadowSensor gives 1 and RFDaylight |
+    /// RFShadowSensor gives 2. An absent key gives 0.
     /// </summary>
     protected int GetAssignedSensorsCountOfType(string sensorKey, SensorTypes sensorType)
     {

@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.AthenaMigration
                     // stand-alone link gives the stand-alone reasons. Each list is copied before
                     // its items are deleted.
                     link.GetAssignedSwitchLegsOnLink().ToList().ForEach(obj => SwitchlegHelper.Delete(obj, ExceptionHandler, MessageLogger, cancellationToken, linkNode != null ? ActionReasonType.ProcessorLinkTypeNotsupportedForLoads : ActionReasonType.LoadOnStandAloneLinkNotSupported, toolboxPlatformTypes));
-                    link.GetAssignedSensorsOnLink(SensorTypes.Any).ToList().ForEach(obj => SensorHelper.Delete(obj, ExceptionHandler, MessageLogger, cancellationToken, linkNode != null ? ActionReasonType.ProcessorNotSupported : ActionReasonType.StandAloneLinkNotSupported, toolboxPlatformTypes));
+                    link.GetAssignedSensorsOnLink(SensorTypes.None).ToList().ForEach(obj => SensorHelper.Delete(obj, ExceptionHandler, MessageLogger, cancellationToken, linkNode != null ? ActionReasonType.ProcessorNotSupported : ActionReasonType.StandAloneLinkNotSupported, toolboxPlatformTypes));
                     link.GetDirectAssignedDevices().Where(device => !device.IsDeleted).ToList().ForEach(device => { 
                     var deviceOwner = device.BelridorParent as ProjectDomainObjectBase;
                         // A device is left alone when its parent is not a ProjectDomainObjectBase

@@ -295,7 +295,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         {
             // All three conditions must hold. A device that is not a QSIOGen2, or that has only
             // one of the two sensor kinds, passes.
-            return (IsQSIODevice(device) && (IsSensorWithGivenTypeAssignedOnDevice(device, SensorTypes.PartitionSensor)
+            return (IsQSIODevice(device) && (IsSensorWithGivenTypeAssignedOnDevice(device, SensorTypes.Partition)
                 && IsSensorWithGivenTypeAssignedOnDevice(device, SensorTypes.Photocell)));
         }
 
@@ -358,7 +358,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private bool IsCCODaylightPackage(ModelInfo modelInfo)
         {
             // The sensor type is tested with a bitwise AND, so a model with
-            // Photocell|PartitionSensor still counts as a photocell. Only the first entry of
+            // Photocell|Partition still counts as a photocell. Only the first entry of
             // FamilyCategoryInfoList is compared with ColorChangingLEDPackage.
             return modelInfo.FirstSensorInfo != null 
                 && (modelInfo.FirstSensorInfo.SensorTypes & SensorTypes.Photocell) > 0
@@ -413,13 +413,13 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // device already has a partition sensor.
                 if (IsCCODaylightPackage(newModelInfo))
                 {
-                    isSuccess = !IsSensorWithGivenTypeAssignedOnDevice(device, SensorTypes.PartitionSensor);
+                    isSuccess = !IsSensorWithGivenTypeAssignedOnDevice(device, SensorTypes.Partition);
                 }
-                else if ((newModelInfo.FirstSensorInfo.SensorTypes & SensorTypes.PartitionSensor) > 0)
+                else if ((newModelInfo.FirstSensorInfo.SensorTypes & SensorTypes.Partition) > 0)
                 {
-                    // A model with the PartitionSensor flag is refused when the device already has
+                    // A model with the Partition flag is refused when the device already has
                     // a photocell. A photocell model from any other family, without
-                    // PartitionSensor, passes both tests.
+                    // Partition, passes both tests.
                     isSuccess = !IsSensorWithGivenTypeAssignedOnDevice(device, SensorTypes.Photocell);
                 }
             }

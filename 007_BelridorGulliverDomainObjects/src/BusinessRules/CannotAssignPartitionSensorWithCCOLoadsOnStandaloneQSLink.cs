@@ -297,7 +297,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private bool IsPartitionSensorAssigned(DomainDeviceBase device)
         {
             var sensorsAssignedList = new List<Sensor>();
-            sensorsAssignedList.AddRange(device.GetAssignedSensors(SensorTypes.PartitionSensor));
+            sensorsAssignedList.AddRange(device.GetAssignedSensors(SensorTypes.Partition));
             // A partition counts as present if the device has any partition sensor, or any child
             // button group whose standalone template Id equals OneMinutePartitionButtonGroupId. A
             // template-based partition therefore counts even when no sensor is assigned.

@@ -233,7 +233,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// </summary>
         private SensorTypes InCompatibleWirelessSensorTypesForStandAloneQSLink()
         {
-            return SensorTypes.OccupancySensor | SensorTypes.HighMountOccupancySensor |
+            return SensorTypes.Occupancy | SensorTypes.HighMountOccupancySensor |
                 SensorTypes.WallPhototicSensor| SensorTypes.WallOccupancySensor |
                 SensorTypes.HighISMOccupancySensor |SensorTypes.SolarISMSensor | SensorTypes.ISMRetrofitOccupancySensor;
         }

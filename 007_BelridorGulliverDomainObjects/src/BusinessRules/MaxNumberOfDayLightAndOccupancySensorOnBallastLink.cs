@@ -86,19 +86,19 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
         private bool CanAssignSensorToConnection(SensorBase sensorBase, SensorConnection sensorConnectionToBeAssigned)
         {
-            SensorTypes daylightSensor = SensorTypes.DaylightSensor;
+            SensorTypes daylightSensor = SensorTypes.Daylight;
             // Occupancy and vacancy share one combined flag mask and one limit, separate from the
             // daylight limit.
-            SensorTypes occVacSensor = SensorTypes.OccupancySensor | SensorTypes.VacancySensor;
+            SensorTypes occVacSensor = SensorTypes.Occupancy | SensorTypes.Vacancy;
 
             List<Sensor> sensors = new List<Sensor>();
             Link qsLink = null;
 
             if (sensorBase != null && sensorConnectionToBeAssigned != null)
             {
-                if (sensorBase.SensorTypes.HasFlag(SensorTypes.DaylightSensor)
-                    || sensorBase.SensorTypes.HasFlag(SensorTypes.OccupancySensor)
-                    || sensorBase.SensorTypes.HasFlag(SensorTypes.VacancySensor))
+                if (sensorBase.SensorTypes.HasFlag(SensorTypes.Daylight)
+                    || sensorBase.SensorTypes.HasFlag(SensorTypes.Occupancy)
+                    || sensorBase.SensorTypes.HasFlag(SensorTypes.Vacancy))
                 {
                     // The link comes from the connection's parent device; if that device reports
                     // no link, qsLink stays null and the assignment passes.
@@ -150,9 +150,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             List<Sensor> sensors = new List<Sensor>();
 
             // Sensors of none of the three types yield an empty list.
-            if (sensorBase.SensorTypes.HasFlag(SensorTypes.DaylightSensor)
-                || sensorBase.SensorTypes.HasFlag(SensorTypes.OccupancySensor)
-                || sensorBase.SensorTypes.HasFlag(SensorTypes.VacancySensor))
+            if (sensorBase.SensorTypes.HasFlag(SensorTypes.Daylight)
+                || sensorBase.SensorTypes.HasFlag(SensorTypes.Occupancy)
+                || sensorBase.SensorTypes.HasFlag(SensorTypes.Vacancy))
             {
                 // A plain or internal sensor contributes itself and a sensor group contributes
                 // each child sensor; any other object type contributes nothing, so it never counts

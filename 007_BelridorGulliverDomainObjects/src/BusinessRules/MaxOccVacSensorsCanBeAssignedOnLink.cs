@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
             // Mask of the four occupancy and vacancy kinds that are counted, and the filter used
             // for every link and device sensor query below.
-            SensorTypes maxRFOccVacSensorTypes = SensorTypes.OccupancySensor | SensorTypes.VacancySensor|SensorTypes.BilevelOccupancySensor | SensorTypes.BilevelVacancySensor;
+            SensorTypes maxRFOccVacSensorTypes = SensorTypes.RFOccupancy | SensorTypes.RFVacancy|SensorTypes.BilevelOccupancySensor | SensorTypes.BilevelVacancySensor;
             Link link = null;
             List<Sensor> sensorsToBeAssigned = new List<Sensor>();
             // Used only as the sensor type name in the error message tokens.

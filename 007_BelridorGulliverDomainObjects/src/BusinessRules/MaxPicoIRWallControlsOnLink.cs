@@ -75,9 +75,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // comes from the connection's communications master device.
                     var sensorConnection = command.CommandParameters[1] as SensorConnection;
                     var sensorToAssign = command.CommandParameters[2] as SensorBase;
-                    // Only sensors whose flags include IrSensor or WallControl are gathered. Any
+                    // Only sensors whose flags include Infrared or WallControl are gathered. Any
                     // other sensor leaves the link null, so the assignment passes.
-                    if (((sensorToAssign.SensorTypes & SensorTypes.IrSensor) == SensorTypes.IrSensor) || ((sensorToAssign.SensorTypes & SensorTypes.WallControl) == SensorTypes.WallControl))
+                    if (((sensorToAssign.SensorTypes & SensorTypes.Infrared) == SensorTypes.Infrared) || ((sensorToAssign.SensorTypes & SensorTypes.WallControl) == SensorTypes.WallControl))
                     {
                         communicationsLink = sensorConnection.CommunicationsMasterDevice.LinkToCommunicationsMasterDevice;
                         // A sensor group expands to its child sensors, so each member counts
@@ -145,7 +145,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                 else if (targetDevice is ControlStationDevice || targetDevice is EnclosureDevice)
                                 {
                                     sensorsOnLinkToBeAssigned.AddRange(
-                                        targetDevice.GetAssignedSensors(SensorTypes.WallControl | SensorTypes.IrSensor));
+                                        targetDevice.GetAssignedSensors(SensorTypes.WallControl | SensorTypes.Infrared));
                                 }
                             }
                         }
@@ -157,7 +157,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             foreach (EnclosureDevice device in enclosureTarget.GetEnclosureDevices().Where(ed => !ed.IsProcessor))
                             {
                                 sensorsOnLinkToBeAssigned.AddRange(
-                                    device.GetAssignedSensors(SensorTypes.WallControl | SensorTypes.IrSensor));
+                                    device.GetAssignedSensors(SensorTypes.WallControl | SensorTypes.Infrared));
                             }
                         }
                     }
@@ -178,7 +178,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         }
 
                         sensorsOnLinkToBeAssigned.AddRange(
-                            moveAndAssignFromPowerSupplyCommand.DeviceToMove.GetAssignedSensors(SensorTypes.WallControl | SensorTypes.IrSensor));
+                            moveAndAssignFromPowerSupplyCommand.DeviceToMove.GetAssignedSensors(SensorTypes.WallControl | SensorTypes.Infrared));
                     }
                 }
                 else if (command is AddNewStandaloneQSLinkAndAssignDevicesCommand || command is AddNewMyRoomPrimeLinkAndAssignDevicesCommand)
@@ -205,7 +205,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     }
 
                     // Distinct counts a sensor shared by several devices only once.
-                    var totalSensorCount = devicesToBeAssigned.SelectMany(device => device.GetAssignedSensors(SensorTypes.IrSensor | SensorTypes.WallControl)).Distinct().Count();
+                    var totalSensorCount = devicesToBeAssigned.SelectMany(device => device.GetAssignedSensors(SensorTypes.Infrared | SensorTypes.WallControl)).Distinct().Count();
                     var totalControlStationDevices = devicesToBeAssigned.Count(device => device is ControlStationDevice && ((ControlStationDevice)device).IsWallControlDevice);
 
                     // HomeWorksQS compares sensors alone and throws. Other link types add the
@@ -240,7 +240,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     var deviceAssigned = splitLinkCommand.DevicesToUnassignFromSourceLink.OfType<DomainDeviceBase>();
                     if (deviceAssigned != null)
                     {
-                        var totalSensorCount = deviceAssigned.SelectMany(device => device.GetAssignedSensors(SensorTypes.IrSensor | SensorTypes.WallControl)).Distinct().Count();
+                        var totalSensorCount = deviceAssigned.SelectMany(device => device.GetAssignedSensors(SensorTypes.Infrared | SensorTypes.WallControl)).Distinct().Count();
                         var totalControlStationDevices = splitLinkCommand.DevicesToUnassignFromSourceLink.Count(device => device is ControlStationDevice && ((ControlStationDevice)device).IsWallControlDevice);
 
                         // Same split as the link-creation branch: HomeWorksQS throws on the sensor
@@ -272,10 +272,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     {
                         // The true argument is passed to both sensor queries, so each link is
                         // counted the same way.
-                        int linkToMergeFromSensorCount = linkToMergeFrom.GetAssignedSensorsOnLink(SensorTypes.IrSensor | SensorTypes.WallControl, true).Count;
+                        int linkToMergeFromSensorCount = linkToMergeFrom.GetAssignedSensorsOnLink(SensorTypes.Infrared | SensorTypes.WallControl, true).Count;
                         int linkToMergeFromWallControlCount = linkToMergeFrom.GetTotalWallControlsOnLink();
 
-                        int targetLinkSensorCount = targetLink.GetAssignedSensorsOnLink(SensorTypes.IrSensor | SensorTypes.WallControl, true).Count;
+                        int targetLinkSensorCount = targetLink.GetAssignedSensorsOnLink(SensorTypes.Infrared | SensorTypes.WallControl, true).Count;
                         int targetLinkWallControlCount = targetLink.GetTotalWallControlsOnLink();
 
                         // For HomeWorksQS the moving link's wall-control count is left out of the
@@ -398,7 +398,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // Union drops sensors already on the link, so re-assigning one does not count
                     // twice. For example, 10 assigned plus one of those same sensors still gives
                     // 10.
-                    IEnumerable<Sensor> assignedSensors = link.GetAssignedSensorsOnLink(SensorTypes.WallControl | SensorTypes.IrSensor, true).Union(sensorsToBeAssigned);
+                    IEnumerable<Sensor> assignedSensors = link.GetAssignedSensorsOnLink(SensorTypes.WallControl | SensorTypes.Infrared, true).Union(sensorsToBeAssigned);
 
                     // For example, 89 sensors after the union, 1 incoming station and 11 wall
                     // controls give 101 against a limit of 100, so the result is false.

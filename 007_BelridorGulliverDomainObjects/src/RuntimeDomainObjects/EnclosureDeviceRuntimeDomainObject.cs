@@ -1824,7 +1824,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                                 // occupancy. A connection flagged for both occupancy and
                                 // daylighting gets the daylight label. With none of the three
                                 // flags, the label stays null but the entry is still added.
-                                if ((sensorConnectionDetailInfo.SensorTypes & SensorTypes.OccupancySensor) == SensorTypes.OccupancySensor)
+                                if ((sensorConnectionDetailInfo.SensorTypes & SensorTypes.Occupancy) == SensorTypes.Occupancy)
                                 {
                                     sensortype = occupancySensorString;
 
@@ -1932,7 +1932,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                             string sensortype = null;
                             string suffixInDisplay = "\\#" + Reports.RuntimeReports.RuntimeUtilities.GetSensorComponentNumberForESN(sensorConnectionDetailInfo).ToString();
                             bool hasSensor = false;
-                            if ((sensorConnectionDetailInfo.SensorTypes & SensorTypes.OccupancySensor) == SensorTypes.OccupancySensor)
+                            if ((sensorConnectionDetailInfo.SensorTypes & SensorTypes.Occupancy) == SensorTypes.Occupancy)
                             {
                                 sensortype = occupancySensorString;
                                 hasSensor = true;

@@ -99,10 +99,10 @@ public enum VersionOperationTypes
     ALEAngeEscalation = 0x40000000,
     // no operation: the cloud save takes it for "not given"
     Invalid = -1,
-    // members named by 047, written here; numbers not in the first commit
-    BACKGROUND_SERVICE_MIGRATION_TO_BELRIDOR_CONNECT_FROM_SERVER_MODE = 1073741825,
-    CreateControlSystem = 1073741826,
-    Unspecified = 1073741829,
-    Upgrade = 1073741830,
+    // members named by 047, written here; numbers not in the first commit: saved in a project's history, they carry only
+    // bits no first-commit operation has (bit 20, the sign bit; Upgrade shares both)
+    CreateControlSystem = 0x100000,
+    Unspecified = int.MinValue,
+    Upgrade = int.MinValue | 0x100000,
 }
 }

@@ -40,6 +40,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 
         DurationTestFailed = 0x80,
         // members named by 007, written here; numbers not in the first commit
-        NoData = 0x81,
+        NoData = 0x30,
     }
 }

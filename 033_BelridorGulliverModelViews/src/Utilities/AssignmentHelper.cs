@@ -21,12 +21,12 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         public static bool IsWiredOccupancyVacancySensor(this DomainObjectModelViewBase domainObjectModelViewBase)
         {
             SensorModelView sensorModelView = domainObjectModelViewBase as SensorModelView;
-            return sensorModelView != null && ((sensorModelView.SensorInfo.SensorTypes & (ModelInfo.SensorTypes.OccupancySensor | ModelInfo.SensorTypes.VacancySensor)) > 0);
+            return sensorModelView != null && ((sensorModelView.SensorInfo.SensorTypes & (ModelInfo.SensorTypes.Occupancy | ModelInfo.SensorTypes.Vacancy)) > 0);
         }
         public static bool IsWiredDaylightSensor(this DomainObjectModelViewBase domainObjectModelViewBase)
         {
             SensorModelView sensorModelView = domainObjectModelViewBase as SensorModelView;
-            return sensorModelView != null && ((sensorModelView.SensorInfo.SensorTypes & (ModelInfo.SensorTypes.DaylightSensor)) > 0);
+            return sensorModelView != null && ((sensorModelView.SensorInfo.SensorTypes & (ModelInfo.SensorTypes.Daylight)) > 0);
         }
         /// <summary>
         /// Once the cast succeeds, the answer comes entirely from
@@ -39,14 +39,14 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         }
         /// <summary>
         /// Three conditions must all hold: the parent is a SensorGroupModelView, that group's
-        /// HasSecondarySensor equals true, and the sensor carries the InfraredSensor bit. A group
+        /// HasSecondarySensor equals true, and the sensor carries the Infrared bit. A group
         /// whose HasSecondarySensor is not true gives false.
         /// </summary>
         public static bool IsInfraredSensorOfCeilingDevice(this DomainObjectModelViewBase domainObjectModelViewBase)
         {
             SensorModelView sensorModelView = domainObjectModelViewBase as SensorModelView;
             return sensorModelView != null && (sensorModelView.ParentModelView as SensorGroupModelView)!=null && ((sensorModelView.ParentModelView as SensorGroupModelView).HasSecondarySensor).Equals(true) 
-                && ((sensorModelView.SensorInfo.SensorTypes & (ModelInfo.SensorTypes.InfraredSensor)) > 0);
+                && ((sensorModelView.SensorInfo.SensorTypes & (ModelInfo.SensorTypes.Infrared)) > 0);
         }
         /// <summary>
         /// checks if the sensor device contains an infrared.
@@ -56,10 +56,10 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// <returns>true if infrared sensor is contained</returns>
         internal static bool CheckIfDeviceContainsInfraredSensor(SensorBaseModelView sensorModelView)
         {
-            // Either the InfraredSensor or the InfraredReceiver bit is enough here. A sensor with
-            // neither bit returns false without the parent being examined.
+            // The Infrared bit is enough here. A sensor with
+            // no such bit returns false without the parent being examined.
             bool containsInfrared = false;
-            if ((sensorModelView.SensorTypes & (Belridor.Gulliver.InfoObjects.ModelInfo.SensorTypes.InfraredSensor | Belridor.Gulliver.InfoObjects.ModelInfo.SensorTypes.InfraredReceiver)) > 0)
+            if ((sensorModelView.SensorTypes & (Belridor.Gulliver.InfoObjects.ModelInfo.SensorTypes.Infrared | Belridor.Gulliver.InfoObjects.ModelInfo.SensorTypes.Infrared)) > 0)
             {
                 // A control station parent qualifies when IsPICOKeypad() holds and the model's
                 // SystemTypes include Lighting. It also qualifies when the device type is

@@ -84,9 +84,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Freq915MHz = 0x8000000,
         Freq923_925MHz = 0x10000000,
         Freq924_928MHz = 0x20000000,
-        // named by 047's design and programming screens, written here; numbers not in the first commit
-        NoRF = 536870913,
-        Radio2300MHz = 536870914,
-        Radio433MHz = 536870915
+        // named by 047's design and programming screens, written here; numbers not in the first commit (bits no other member has)
+        NoRF = 0x800,
+        Radio2300MHz = 0x1000,
+        Radio433MHz = 0x8000
     }
 }

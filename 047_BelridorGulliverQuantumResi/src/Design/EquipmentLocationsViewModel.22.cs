@@ -419,7 +419,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
     /// <summary>
     /// Finds the first wireless connection on the device that has no sensor and whose type mask,
-    /// ANDed with the sensor's, exceeds NoSensorType. A connection accepting several types
+    /// ANDed with the sensor's, exceeds None. A connection accepting several types
     /// therefore matches a sensor of any one of them. Returns true only if
     /// AssignSensorToBlankSensorConnection reports success.
     /// </summary>
@@ -434,7 +434,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
       var enclosureDeviceModelView = SelectedEnclosureModelView.DeviceModelViewCollection[0] as EnclosureDeviceModelView;
       var SensorConnectionToAssign = enclosureDeviceModelView.SensorConnectionModelViewCollection.FirstOrDefault(sc => sc.SensorConnectionDetailInfo.SensorTypes.IsWireless()
                                                                                                                && sc.SensorSensorConnectionAssociationModelViewCollection.Count == 0
-                                                                                                               && ((sc.SensorConnectionDetailInfo.SensorTypes & sensorModelView.SensorInfo.SensorTypes) > SensorTypes.NoSensorType));
+                                                                                                               && ((sc.SensorConnectionDetailInfo.SensorTypes & sensorModelView.SensorInfo.SensorTypes) > SensorTypes.None));
 
       // Replaces any connection stored by the caller; it is null when no empty matching connection
       // exists.

@@ -207,7 +207,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
 				// SaveMigratedRoom logs and swallows its own failures and returns nothing, so
 				// reaching the next line marks the run successful even when the local write-back
 				// or the CSS upload failed.
-				migrationHelper.SaveMigratedRoom(VersionOperationTypes.BACKGROUND_SERVICE_MIGRATION_TO_BELRIDOR_CONNECT_FROM_SERVER_MODE, openedSystemFilePath);
+				migrationHelper.SaveMigratedRoom(VersionOperationTypes.MigrateToBelridorConnect, openedSystemFilePath);
 
 				success = true;
 				Log.LogInformation("Bulk Migration to Belridor Connect | Completed successfully for {SystemClusterId}.",
@@ -261,7 +261,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
 			{
 				// The version record is written before the flag changes; if writing it throws, the
 				// flag is never cleared and the method returns false.
-				DomainObjects.VersionHistoryManager.SaveVersionHistoryRecord(DatabaseVersionManager.CurrentProjectVersion, VersionOperationTypes.BACKGROUND_SERVICE_MIGRATION_TO_BELRIDOR_CONNECT_FROM_SERVER_MODE);
+				DomainObjects.VersionHistoryManager.SaveVersionHistoryRecord(DatabaseVersionManager.CurrentProjectVersion, VersionOperationTypes.MigrateToBelridorConnect);
 				Project.Instance.IsOnPremProject = false;
                 // This save is what persists the cleared flag; if it throws, the method returns
                 // false even though the in-memory flag is already false.

@@ -20,10 +20,8 @@ namespace Belridor.Gulliver.Infrastructure.AlertFramework
         [I18NInformation(20942)]
         Immediately = 8,
         Mixed = 128,
-        // members named by 007, written here; numbers not in the first commit
-        GroupCollision = 129,
-        Normal = 130,
-        NoNotification = 131,
-        MixedFrequency = 132
+        // members named by 007, written here; numbers not in the first commit (bits no first-commit frequency has)
+        GroupCollision = 16,
+        Normal = 32
     }
 }

@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.Infrastructure.BusinessRuleFramework
         // members named by 007, written here; numbers not in the first commit
         Error = 4,
         HardFail = 8,
-        Confirmation = 130,
+        Confirmation = 160,
         InformationalRule = 16,
         Info = 32,
         ErrorToWarningCultureSpecific = 64,
