@@ -21,6 +21,7 @@ public sealed class ButtonSettingsFolder : IDisposable
                 <add key="ApplicationTempDirectory" value="{Path.Combine(folder, "Temp")}" />
                 <add key="CrashOnMissingI18NStringKeys" value="false" />
               </appSettings>
+              <hyperionDefaults />
             </configuration>
             """, System.Text.Encoding.Unicode);
         Environment.CurrentDirectory = folder;
