@@ -269,7 +269,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Sets HasSchneiderHVAC to true only for the cold-ink button phantom keypad class
             // under the HomeWorks product type. The method never resets the flag to false.
-            if ((GulliverConfiguration.Instance.ProductType == ProductType.HomeWorks) && (this.ModelInfo != null && this.ModelInfo.ControlStationDeviceInfo != null)
+            if ((GulliverConfiguration.Instance.ProductType == ProductType.QuantumResi) && (this.ModelInfo != null && this.ModelInfo.ControlStationDeviceInfo != null)
                 && (this.ModelInfo.ControlStationDeviceInfo.DeviceClassType == DeviceClassType.ColdInkButtonPhantomKeypad))
             {
                 HasSchneiderHVAC = true;

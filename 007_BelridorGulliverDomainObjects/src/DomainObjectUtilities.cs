@@ -1403,9 +1403,9 @@ namespace Belridor.Gulliver.DomainObjects
                 //white tune device don't have vibrancy
                 defaultValue = int.MinValue;
             }
-            else if (GulliverConfiguration.Instance.ProductType == ProductType.Athena)
+            else if (GulliverConfiguration.Instance.ProductType == ProductType.Quantum)
             {
-                // ProductType.Athena uses a fixed default of 25 instead of the ColorModel value.
+                // ProductType.Quantum uses a fixed default of 25 instead of the ColorModel value.
                 defaultValue = 25;
             }
             else

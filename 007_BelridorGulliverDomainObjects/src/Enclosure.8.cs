@@ -440,7 +440,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // gets one.
                         int count = 1;
                         if (GulliverConfiguration.Instance.ProductType ==
-                            ProductType.Athena)
+                            ProductType.Quantum)
                         {
                             count = GetEnclosureDevices().Any(d => d.EnclosureDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.DOMESTIC_ATHENA_BREAKER_INTERFACE)? 1:0;
                         }
@@ -469,7 +469,7 @@ namespace Belridor.Gulliver.DomainObjects
                             else
                                 qp = ContainsQSInterfaceForLegacyPanel ? 1 : 0;
                         }
-                        else if (GulliverConfiguration.Instance.ProductType == ProductType.Athena)
+                        else if (GulliverConfiguration.Instance.ProductType == ProductType.Quantum)
                         {
                             if (GetEnclosureDevices().Any())
                                 qp = ContainsQSInterfaceForLegacyPanel ? 1 : 0;

@@ -234,7 +234,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // FixtureWattage 64.
                         if (oldLoadTypePropertiesType.IsLighting() == false && CurrentLoadTypePropertiesType.IsLighting())
                         {
-                            if (IsUserDefined || GulliverConfiguration.Instance.ProductType == ProductType.RA3) // Calculate fixture wattage for user defined fixtures and RA3 fixtures
+                            if (IsUserDefined || GulliverConfiguration.Instance.ProductType == ProductType.RadioRA2) // Calculate fixture wattage for user defined fixtures and RA3 fixtures
                             {
                                 FixtureWattage = LampQuantity * LampWattage;
                             }

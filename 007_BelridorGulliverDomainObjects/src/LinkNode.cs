@@ -1086,7 +1086,7 @@ namespace Belridor.Gulliver.DomainObjects
                         Link link = RootAreaParent.AddNewLink(linkInfo);
                         link.AssignLinkNode(this);
                         if (!Belridor.Gulliver.Infrastructure.Utilities.PegasusLinkNetworkCredentialGenerator.GenerateCredentialOnLinkCreation
-                            && GulliverConfiguration.Instance.ProductType != ProductType.HomeWorksQS)
+                            && GulliverConfiguration.Instance.ProductType != ProductType.QuantumResi)
                         {
                             break;
                         }

@@ -620,10 +620,10 @@ namespace Belridor.Gulliver.DomainObjects
                 string motionDetectionCharacter;
                 switch (GulliverConfiguration.Instance.ProductType)
                 {
-                    case ProductType.RadioRA3:
+                    case ProductType.RadioRA2:
                         motionDetectionCharacter = "RR";
                         break;
-                    case ProductType.HomeWorks:
+                    case ProductType.QuantumResi:
                         motionDetectionCharacter = "HW";
                         break;
                     case ProductType.QuantumHomeWorks:
@@ -644,10 +644,10 @@ namespace Belridor.Gulliver.DomainObjects
             string controlProtocolCharacter;
             switch (GulliverConfiguration.Instance.ProductType)
             {
-                case ProductType.RadioRA3:
+                case ProductType.RadioRA2:
                     controlProtocolCharacter = "R";
                     break;
-                case ProductType.HomeWorks:
+                case ProductType.QuantumResi:
                     controlProtocolCharacter = "H";
                     break;
                 case ProductType.QuantumHomeWorks:

@@ -344,7 +344,7 @@ namespace Belridor.Gulliver.DomainObjects {
                     case ProductType.QS:
                     case ProductType.MyRoom:
                     case ProductType.QSRadio:
-                    case ProductType.Athena: {
+                    case ProductType.Quantum: {
                             occupancyControlType = Area.OccupancyControlType.None;
                             break;
                         }

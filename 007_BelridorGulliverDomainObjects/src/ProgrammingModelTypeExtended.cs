@@ -29,13 +29,13 @@ namespace Belridor.Gulliver.DomainObjects
             programmingModelTypeOptions.Add(ProgrammingModelType.SingleSceneLowerProgrammingModel);
             programmingModelTypeOptions.Add(ProgrammingModelType.DualActionProgrammingModel);
 
-            // Only an exact RA3 product type adds SimpleConditionalProgrammingModel, placed after
+            // Only an exact RadioRA2 product type adds SimpleConditionalProgrammingModel, placed after
             // dual action and before the jog kinds; any other product gets the eleven common
             // kinds, and advanced toggle, simple dual action and advanced conditional are never
             // offered here.
             switch (GulliverConfiguration.Instance.ProductType)
             {
-                case ProductType.RA3:
+                case ProductType.RadioRA2:
                     programmingModelTypeOptions.Add(ProgrammingModelType.SimpleConditionalProgrammingModel);
                     break;
             }

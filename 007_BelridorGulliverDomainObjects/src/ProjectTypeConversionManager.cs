@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public static readonly Belridor.Gulliver.Infrastructure.DatabaseFramework.DatabaseVersion AthenaDatabaseMinimumVersionForHWQS = new Belridor.Gulliver.Infrastructure.DatabaseFramework.DatabaseVersion(1, 72, 6);
         /// <summary>
-        /// Minimum returned by DatabaseMinimumVersionForAthenaMigration for ProductType.Standalone.
+        /// Minimum returned by DatabaseMinimumVersionForAthenaMigration for ProductType.StandaloneQS.
         /// </summary>
         public static readonly Belridor.Gulliver.Infrastructure.DatabaseFramework.DatabaseVersion AthenaDatabaseMinimumVersionForStandalone = new Belridor.Gulliver.Infrastructure.DatabaseFramework.DatabaseVersion(1, 80, 13);
         /// <summary>
@@ -76,8 +76,8 @@ namespace Belridor.Gulliver.DomainObjects
         public static readonly Belridor.Gulliver.Infrastructure.DatabaseFramework.DatabaseVersion DeviceAutoUpgradeMinumumVersion = new Belridor.Gulliver.Infrastructure.DatabaseFramework.DatabaseVersion(1, 84, 0);
 
         /// <summary>
-        /// Gives 1.72.15 for Quantum and Viper, 1.72.6 for RadiantElegance and 1.80.13 for
-        /// Standalone; any other product type gives null. The product type is read from
+        /// Gives 1.72.15 for Quantum and Viper, 1.72.6 for QuantumResi and 1.80.13 for
+        /// StandaloneQS; any other product type gives null. The product type is read from
         /// GulliverConfiguration on every call, so the result follows the current configuration.
         /// </summary>
         public static Belridor.Gulliver.Infrastructure.DatabaseFramework.DatabaseVersion DatabaseMinimumVersionForAthenaMigration
@@ -89,11 +89,11 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     minimumVersion = AthenaDatabaseMinimumVersionForQuantum;
                 }
-                else if (GulliverConfiguration.Instance.ProductType == ProductType.RadiantElegance)
+                else if (GulliverConfiguration.Instance.ProductType == ProductType.QuantumResi)
                 {
                     minimumVersion = AthenaDatabaseMinimumVersionForHWQS;
                 }
-                else if (GulliverConfiguration.Instance.ProductType == ProductType.Standalone)
+                else if (GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS)
                 {
                     minimumVersion = AthenaDatabaseMinimumVersionForStandalone;
                 }
@@ -293,13 +293,13 @@ namespace Belridor.Gulliver.DomainObjects
             }
             else if (DatabaseVersionManager.IsProductTypeColumnExists && DatabaseVersionManager.CurrentProjectVersion.DBVersion < minDbVersionInQnxQS)
             {
-                // Only RadiantElegance, Quantum and Viper get a message; any other product type
+                // Only QuantumResi, Quantum and Viper get a message; any other product type
                 // below 1.42.14 fails with errorMessage left unset.
                 result.status = ProjectConversionStatus.Failed;
                 ProductType openedProductType = DatabaseVersionManager.CurrentProjectVersion.VersionProductType;
                 switch (openedProductType)
                 {
-                    case ProductType.RadiantElegance:
+                    case ProductType.QuantumResi:
                         result.errorMessage = languageManager.GetString(I18NStringKey.ProductVersionInvalid, "HomeWorks QS");
                         break;
                     case ProductType.Quantum:

@@ -230,7 +230,7 @@ namespace Belridor.Gulliver.DomainObjects
             // An integration id is assigned here only for area scenes, numbers 0 to 16 under an
             // Area, and only when the configured product type equals this one value; IsAreaScene
             // relies on the parent the base constructor has set.
-            if (GulliverConfiguration.Instance.ProductType == ProductType.RadioRA3 && IsAreaScene == true)
+            if (GulliverConfiguration.Instance.ProductType == ProductType.RadioRA2 && IsAreaScene == true)
             {
                 this.SetIntegrationId();
             }

@@ -105,7 +105,7 @@ namespace Belridor.Gulliver.Notifications
                 case ProductType.HomeWorksQSX:
                     requestDto.ApplicationName = "HWQSX";
                     break;
-                case ProductType.RA3:
+                case ProductType.RadioRA2:
                     requestDto.ApplicationName = "RA3";
                     break;
                 case ProductType.MyRoomXC:

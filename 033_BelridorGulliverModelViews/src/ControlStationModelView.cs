@@ -1683,7 +1683,7 @@ namespace Belridor.Gulliver.ModelViews
 			if (deviceModelViewCollection != null && deviceModelViewCollection.Count > 0)
 			{
 				bool isStandAloneWirelessDevice = deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsStandAloneWirelessDevice();
-				if ((GulliverConfiguration.Instance.ProductType == ProductType.Standalone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && (deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.MaestroWaveDimmer || DeviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.EcosystemSensorReceptacle || deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.ArchitecturalReceptacle || isStandAloneWirelessDevice))
+				if ((GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && (deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.MaestroWaveDimmer || DeviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.EcosystemSensorReceptacle || deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.ArchitecturalReceptacle || isStandAloneWirelessDevice))
 				{
 					// Standalone wireless devices get the Function tab in front of the output and
 					// wireless sensor tabs.
@@ -1694,7 +1694,7 @@ namespace Belridor.Gulliver.ModelViews
 					list.Add(new ControlStationZoneControlUIAccessor(this, InputOutputOptionType.StandaloneQSOutput));
 					list.Add(new SensorAccessorForDeviceSensorAssociation(this, InputOutputOptionType.WirelessSensors));
 				}
-				else if ((GulliverConfiguration.Instance.ProductType == ProductType.Standalone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsPicoOrShade4Button())
+				else if ((GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsPicoOrShade4Button())
 				{
 					// If some device has its own input tab, both output and wireless sensors are
 					// shown. If only remote dimmers or switches are present, output alone is
@@ -1709,7 +1709,7 @@ namespace Belridor.Gulliver.ModelViews
 						list.Add(new ControlStationZoneControlUIAccessor(this, InputOutputOptionType.StandaloneQSOutput));
 					}
 				}
-				else if ((GulliverConfiguration.Instance.ProductType == ProductType.Standalone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.TaskTunableCommercialWallDimmer)
+				else if ((GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.TaskTunableCommercialWallDimmer)
 				{
 					// The later dimmer branches are checked only if the first one fails, so a
 					// group containing both device kinds gets the first matching set.
@@ -1730,7 +1730,7 @@ namespace Belridor.Gulliver.ModelViews
 						list.Add(new ControlStationZoneControlUIAccessor(this, InputOutputOptionType.StandaloneQSOutput));
 					}
 				}
-				else if (((GulliverConfiguration.Instance.ProductType == ProductType.Standalone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsMaestroOccVacDimmerSwitch()) || deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsDivaDimmerSwitch() || deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.DaliDimmerInterface_Switch)
+				else if (((GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsMaestroOccVacDimmerSwitch()) || deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsDivaDimmerSwitch() || deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.DaliDimmerInterface_Switch)
 				{
 					// Function appears only when the first device supports function templates.
 					// Wireless sensors appear only when some device has its own input tab.
@@ -1744,7 +1744,7 @@ namespace Belridor.Gulliver.ModelViews
 						list.Add(new SensorAccessorForDeviceSensorAssociation(this, InputOutputOptionType.WirelessSensors));
 					}
 				}
-				else if ((GulliverConfiguration.Instance.ProductType == ProductType.Standalone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsNovaDimmerSwitch())
+				else if ((GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsNovaDimmerSwitch())
 				{
 					if (deviceModelViewCollection[0].IsFunctionTemplateSupported)
 					{
@@ -1758,12 +1758,12 @@ namespace Belridor.Gulliver.ModelViews
 						list.Add(new WiredInputSensorAccessor(this, InputOutputOptionType.Input));
 					}
 				}
-				else if ((GulliverConfiguration.Instance.ProductType == ProductType.Standalone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.SerenaMotorizedShadeInterface)
+				else if ((GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.SerenaMotorizedShadeInterface)
 				{
 					list.Add(new DeviceZoneOutputAccessor(this, InputOutputOptionType.StairwellOutput));
 					list.Add(new SensorAccessorForDeviceSensorAssociation(this, InputOutputOptionType.WirelessSensors));
 				}
-				else if ((GulliverConfiguration.Instance.ProductType == ProductType.Standalone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsRemoteMaestro())
+				else if ((GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsRemoteMaestro())
 				{
 					if (DeviceModelViewCollection.Count > DeviceNotHavingInputTabCount)
 					{
@@ -1799,7 +1799,7 @@ namespace Belridor.Gulliver.ModelViews
 					list.Add(item);
 					list.Add(new HoneywellHVACOutputZoneAccessor(this, InputOutputOptionType.PalladiomHVACZoneOutput));
 					// Sensor states are left out for the StandAlone product.
-					if (GulliverConfiguration.Instance.ProductType != ProductType.Standalone)
+					if (GulliverConfiguration.Instance.ProductType != ProductType.StandaloneQS)
 					{
 						list.Add(new SensorStatesAccessor(this, InputOutputOptionType.SensorState));
 					}
@@ -1841,7 +1841,7 @@ namespace Belridor.Gulliver.ModelViews
 							list.Add(new ControlStationZoneControlUIAccessor(this, InputOutputOptionType.GrafikEyeOutput));
 							if ((1 & (int)deviceModelViewCollection[0].ModelInfo.SystemTypes) != 0)
 							{
-								if (GulliverConfiguration.Instance.ProductType == ProductType.Standalone)
+								if (GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS)
 								{
 									list.Add(new WiredInputSensorAccessor(this, InputOutputOptionType.WiredSensors));
 								}
@@ -1850,7 +1850,7 @@ namespace Belridor.Gulliver.ModelViews
 									list.Add(new WiredInputSensorAccessor(this, InputOutputOptionType.Input));
 								}
 							}
-							if (GulliverConfiguration.Instance.ProductType == ProductType.Standalone)
+							if (GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS)
 							{
 								list.Add(new SensorAccessorForDeviceSensorAssociation(this, InputOutputOptionType.WirelessSensors));
 							}
@@ -1865,7 +1865,7 @@ namespace Belridor.Gulliver.ModelViews
 							// Compares the raw family category and family group numbers of the
 							// first family category to choose between the WiredSensors tab, the
 							// Input tab or neither.
-							if ((int)deviceModelViewCollection[0].ModelInfo.FamilyCategoryInfoList[0].FamilyCategoryType == 180 && GulliverConfiguration.Instance.ProductType == ProductType.Standalone)
+							if ((int)deviceModelViewCollection[0].ModelInfo.FamilyCategoryInfoList[0].FamilyCategoryType == 180 && GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS)
 							{
 								list.Add(new WiredInputSensorAccessor(this, InputOutputOptionType.WiredSensors));
 							}
@@ -1877,7 +1877,7 @@ namespace Belridor.Gulliver.ModelViews
 						// The ballast input tab is added only for StandAlone, when the bit with
 						// value 1 is set, and for the model ids accepted by
 						// VerifyModelNumberToDisplayBallastInputTab.
-						if (GulliverConfiguration.Instance.ProductType == ProductType.Standalone && (1 & (int)deviceModelViewCollection[0].ModelInfo.SystemTypes) != 0 && VerifyModelNumberToDisplayBallastInputTab(DeviceModelViewCollection[0]))
+						if (GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS && (1 & (int)deviceModelViewCollection[0].ModelInfo.SystemTypes) != 0 && VerifyModelNumberToDisplayBallastInputTab(DeviceModelViewCollection[0]))
 						{
 							// Passes along what the first GrafikEye-type link node is assigned to,
 							// or null when there is no such node.

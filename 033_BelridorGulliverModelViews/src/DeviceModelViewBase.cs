@@ -336,7 +336,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
-                if (((GulliverConfiguration.Instance.ProductType == ProductType.HomeWorksQS) && (ModelInfo.PowerSupplyInfo != null)) ||
+                if (((GulliverConfiguration.Instance.ProductType == ProductType.QuantumResi) && (ModelInfo.PowerSupplyInfo != null)) ||
                     (DeviceClassType == DeviceClass.HWQSRP2DaylightSupplementalRelayPicoDeviceClass ||
                      this is EnclosureDeviceModelView enclosureDeviceModelView && enclosureDeviceModelView.EnclosureDeviceType == EnclosureDeviceType.SmartBridgePro2))
                 {
@@ -723,7 +723,7 @@ namespace Belridor.Gulliver.ModelViews
         /// For shades under any product type except the checked one, Description is returned here
         /// in place of the finished-good model number.
         /// </summary>
-        public string BelridorModelNumber { get { return (IsShade && GulliverConfiguration.Instance.ProductType != ProductType.HomeWorksQS) ? Description : ((IFinishedGood)Device).BelridorModelNumber; } }
+        public string BelridorModelNumber { get { return (IsShade && GulliverConfiguration.Instance.ProductType != ProductType.QuantumResi) ? Description : ((IFinishedGood)Device).BelridorModelNumber; } }
 
         public ReadOnlyCollection<ModelInfo> CompatibleModelInfos { get { return Device.CompatibleModelInfos; } }
 

@@ -83,7 +83,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             get { return allDeviceSensorAssociations.ContainsKey(PicoKey) ? allDeviceSensorAssociations[PicoKey].Count : 0; }
         }
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QsWirelessOcm, ProductType.QsWirelessPowpakOcm, ProductType.QuantumPremium, ProductType.QuantumStandard, ProductType.RadioRA3 })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QsWirelessOcm, ProductType.QsWirelessPowpakOcm, ProductType.QuantumPremium, ProductType.QuantumStandard, ProductType.RadioRA2 })]
         public int TotalDaylightAndShadowSensorsCount
         {
             get { return allDeviceSensorAssociations.ContainsKey(RFdaylightKey) ? allDeviceSensorAssociations[RFdaylightKey].Count : 0; }

@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
         internal static void PerformProjectConversion1_88_07To1_88_08(IDBConversionInformation sqlConversionInformation)
         {
             //DE38815: Starts
-            if (GulliverConfiguration.Instance.ProductType == ProductType.RA3)
+            if (GulliverConfiguration.Instance.ProductType == ProductType.RadioRA2)
             {
                 bool checkIsRa2Project = false;
                 // The check script's boolean result alone decides whether the conversion runs. A

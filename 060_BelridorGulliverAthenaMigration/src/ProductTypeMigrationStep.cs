@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.AthenaMigration
                     // The reset must come first, because the two checks below read
                     // GulliverConfiguration.Instance.ProductType and must see the product type set
                     // here.
-                    GulliverConfiguration.Instance.ResetApplication(ProductType.Athena);
+                    GulliverConfiguration.Instance.ResetApplication(ProductType.Quantum);
                     project.IsProcessorAutoFirmwareUpgradeEnabled = GulliverConfiguration.Instance.ProductType.IsProcessorAutoFirmwareUpgradeEnabledByDefault();
                     if (GulliverConfiguration.Instance.ProductType.IsHyperionSupported())
                     {

@@ -133,7 +133,7 @@ public partial class NotificationsTests : IClassFixture<ServiceFolder>, IDisposa
     [Fact]
     public async Task TheProductsMessagesAreFetchedAndASignedOutFetchGetsNone()
     {
-        GulliverConfiguration.Instance.SetProductType(ProductType.RA3);
+        GulliverConfiguration.Instance.SetProductType(ProductType.RadioRA2);
         ServiceFolder.Messages.Publish("RA3", Message("ra3-1"));
         ServiceFolder.Messages.Publish("LD", Message("ld-1"));
 

@@ -38,13 +38,13 @@ public class StartTests
     public void TheHeadlessModeReadsItsArgumentsAsTheReportRunIsStartedAndRefusesAMissingOne()
     {
         // As BackgroundServiceReportPdfProvider starts the report run.
-        var args = new DesignerAsBackgroundServiceStartupArgument(["-report", "-project=/tmp/a=b.db", "-product=RadioRA3", "-openpdf", "-retries=3", "-quiet=false"]);
+        var args = new DesignerAsBackgroundServiceStartupArgument(["-report", "-project=/tmp/a=b.db", "-product=RadioRA2", "-openpdf", "-retries=3", "-quiet=false"]);
         Assert.True(args.HasFlag("-report"));
         Assert.True(args.HasFlag("-OPENPDF"));
         Assert.False(args.HasFlag("-quiet"));
         Assert.False(args.HasFlag("-rt"));
         Assert.Equal("/tmp/a=b.db", args.GetArgument<string>("-project="));
-        Assert.Equal(ProductType.RadioRA3, args.GetOptionalArgument("-product=", ProductType.Unknown));
+        Assert.Equal(ProductType.RadioRA2, args.GetOptionalArgument("-product=", ProductType.Unknown));
         Assert.Equal(3, args.GetOptionalArgument("-retries=", 1));
         Assert.Equal(1, args.GetOptionalArgument("-missing=", 1));
 

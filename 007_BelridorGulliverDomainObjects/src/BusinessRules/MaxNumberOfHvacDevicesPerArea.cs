@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         {
             // Any product type other than the two listed skips the rule entirely, so the add or
             // move is allowed.
-            if ((GulliverConfiguration.Instance.ProductType != ProductType.HomeWorks) &&
+            if ((GulliverConfiguration.Instance.ProductType != ProductType.QuantumResi) &&
                 (GulliverConfiguration.Instance.ProductType != ProductType.TriPanelLCD))
                 return true;
 

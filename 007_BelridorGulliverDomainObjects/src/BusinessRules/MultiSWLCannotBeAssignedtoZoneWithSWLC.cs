@@ -158,7 +158,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 {
                     // Only zones that hold exactly one leg, outside Homeworks, whose controller's
                     // CommunicationsMasterDevice is a control station are examined.
-                    if (switchLegsInZone.Count() == 1 && GulliverConfiguration.Instance.ProductType != ProductType.HomeWorks
+                    if (switchLegsInZone.Count() == 1 && GulliverConfiguration.Instance.ProductType != ProductType.QuantumResi
                         && switchLegsInZone.ElementAt(0).ZonableControllerAssignedTo != null &&
                         switchLegsInZone.ElementAt(0).ZonableControllerAssignedTo.CommunicationsMasterDevice is ControlStationDevice)
                     {
@@ -212,7 +212,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // Outside Homeworks, assigning a discrete fixture group to a switch leg fails when
                 // the leg's controller has a control-station BelridorParent of a named family; this
                 // reads BelridorParent, while the fixture check reads CommunicationsMasterDevice.
-                if (GulliverConfiguration.Instance.ProductType != ProductType.HomeWorks && command is AssignFixtureGroupCommand
+                if (GulliverConfiguration.Instance.ProductType != ProductType.QuantumResi && command is AssignFixtureGroupCommand
                    && ((command as AssignFixtureGroupCommand).Child as FixtureGroup).FixtureGroupType == FixtureGroupType.DiscreteGroup
                    && switchLeg.ZonableControllerAssignedTo != null && switchLeg.ZonableControllerAssignedTo.BelridorParent is ControlStationDevice)
                 {
@@ -254,7 +254,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private bool DoesDeviceSupportMultiLoadZone(Zone zone, Fixture fixture)
         {
             bool result = true;
-            if (GulliverConfiguration.Instance.ProductType != ProductType.HomeWorks && zone != null && zone.GetAssignedSwitchLegs().Any())
+            if (GulliverConfiguration.Instance.ProductType != ProductType.QuantumResi && zone != null && zone.GetAssignedSwitchLegs().Any())
             {
                 if (zone.GetAssignedSwitchLegs().First().ZonableControllerAssignedTo != null)
                 {

@@ -176,21 +176,21 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// Keypad preferences category.
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_CATEGORY_KEYPAD)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.QuantumResi, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType Keypads = new PreferenceGroupType(preferenceCode: 4);
 
 			/// <summary>
 			/// Dimmer preferences category.
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_DIALOG_DEFAULT_DIMMERS)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.QuantumResi, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType Dimmer = new PreferenceGroupType(preferenceCode: 5);
 
 			/// <summary>
 			/// Thermostat preferences category.
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_THERMOSTAT)]
-			[Utilities.ValidProductTypesAttribute(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
+			[Utilities.ValidProductTypesAttribute(Configuration.ProductType.QuantumResi, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType PalladiomThermostat = new PreferenceGroupType(preferenceCode: 65);
 
 			/// <summary>
@@ -200,7 +200,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// inherited check alone.
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PALLADIOM_KEYPADS)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.QisProcessor, Configuration.ProductType.Radiora, Configuration.ProductType.Standalone)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.QuantumResi, Configuration.ProductType.QisProcessor, Configuration.ProductType.Radiora, Configuration.ProductType.StandaloneQS)]
 			public static readonly PreferenceGroupType PalladiomKeypads = new PreferenceGroupType(preferenceCode: 66);
 
 			/// <summary>
@@ -210,7 +210,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// return whichever one Values yields first.
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_GRAFIKT_HYBRID_KEYPADS)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.QuantumResi, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType GrafikTHybridKeypads = new PreferenceGroupType(preferenceCode: 67);
 
 			/// <summary>
@@ -219,11 +219,11 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// 0 for it.
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_NIGHT_PARROT_KEYPADS)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.QuantumResi, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType NightParrotKeypads = new PreferenceGroupType(preferenceCode: 70);
 
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_RFDARTER_KEYPADS)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.QuantumResi, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType RFDarterKeypads = new PreferenceGroupType(preferenceCode: 71);
 
 			/// <summary>
@@ -231,15 +231,15 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// need a code that no member uses yet, and the highest code in this class is 79.
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_RFDARTER_DIMMERS)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.QuantumResi, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType RFDarterDimmers = new PreferenceGroupType(preferenceCode: 72);
 
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_RFDARTER_SWITCH)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.QuantumResi, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType RFDarterSwitches = new PreferenceGroupType(preferenceCode: 73);
 
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_SUNNATA_FAN_CONTROLLER)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.QuantumResi, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType SunnataFanControl = new PreferenceGroupType(preferenceCode: 77);
 
 			/// <summary>
@@ -578,7 +578,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// inherited check still gets false.
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_DALI_INTENSITY_AND_CCT_PICK_LIST_ITEM)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.QuantumResi)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.DaliIntensityAndCct)]
 			public static readonly PreferenceGroupType DaliIntensityCCT = new PreferenceGroupType(preferenceCode: 75);
 
@@ -620,7 +620,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			///  The device report option
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_CATEGORY_DEVICE_ORDER_REPORT)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.QuantumResi, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType DeviceOrderReport = new PreferenceGroupType(preferenceCode: 78);
 
 
@@ -663,7 +663,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// Loads preferences category - Homeworks Digital
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_HOMEWORKS_DIGITAL)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.QuantumResi)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.HomeWorksDigital)]
 			public static readonly PreferenceGroupType HomeWorksDigital = new PreferenceGroupType(preferenceCode: 74);
 

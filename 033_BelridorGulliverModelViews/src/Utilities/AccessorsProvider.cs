@@ -361,7 +361,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                             // Input is added only when the product is not StandAlone and the
                             // device already has at least one sensor association. A device with
                             // none offers no Input tab even when the other conditions hold.
-                            if (GulliverConfiguration.Instance.ProductType != ProductType.Standalone && deviceModelView.DeviceSensorAssociationModelViewCollection.Any())
+                            if (GulliverConfiguration.Instance.ProductType != ProductType.StandaloneQS && deviceModelView.DeviceSensorAssociationModelViewCollection.Any())
                             {
                                 accessors.Add(new WiredInputSensorAccessor(enclosureModelView, InputOutputOptionType.Input));
                             }
@@ -549,7 +549,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                         // These cabinet, room and DIN-rail relay panel outputs get nothing under
                         // the StandAlone product type. For all other products they always get
                         // Output.
-                        if (GulliverConfiguration.Instance.ProductType != ProductType.Standalone)
+                        if (GulliverConfiguration.Instance.ProductType != ProductType.StandaloneQS)
                         {
                             accessors.Add(new EnclosureSwitchLegControllerAccessor(enclosureModelView, InputOutputOptionType.Output, deviceModelView));
 
@@ -660,7 +660,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
             accessors.Add(new SwitchLegAccessor(enclosureModelView, InputOutputOptionType.Loop2, 2, new int[] { 1, 2 }));
             // Input requires all of these to hold: the product type is none of StandAlone, MyRoom
             // or QED2, and the device class is none of the five listed.
-            if (GulliverConfiguration.Instance.ProductType != ProductType.Standalone && GulliverConfiguration.Instance.ProductType != ProductType.MyRoom && GulliverConfiguration.Instance.ProductType != ProductType.QED2 && deviceModelView.DeviceClassType != DomainObjectFramework.DeviceClass.PowerPackLoadAdcapter
+            if (GulliverConfiguration.Instance.ProductType != ProductType.StandaloneQS && GulliverConfiguration.Instance.ProductType != ProductType.MyRoom && GulliverConfiguration.Instance.ProductType != ProductType.QED2 && deviceModelView.DeviceClassType != DomainObjectFramework.DeviceClass.PowerPackLoadAdcapter
                 && deviceModelView.DeviceClassType != DomainObjectFramework.DeviceClass.RelayPackOutput
                 && deviceModelView.DeviceClassType != DomainObjectFramework.DeviceClass.SCBMA_TOB
                 && deviceModelView.DeviceClassType != DomainObjectFramework.DeviceClass.A0V0To10VDimmer

@@ -236,7 +236,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         // For this one product type the flag is set before copying, so
         // UpdateSettingsWithOccupancyGroupValues runs its ancestor recalculation at once instead
         // of through the dispatcher.
-        if (GulliverConfiguration.Instance.ProductType == ProductType.HomeWorks)
+        if (GulliverConfiguration.Instance.ProductType == ProductType.QuantumResi)
         {
           occupancySettingsInitialized = true;
         }

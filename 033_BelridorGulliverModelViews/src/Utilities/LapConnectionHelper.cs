@@ -55,8 +55,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 // other product type gets the commercial file.
                 switch (GulliverConfiguration.Instance.ProductType)
                 {
-                    case ProductType.RA3:
-                    case ProductType.HomeWorks:
+                    case ProductType.RadioRA2:
+                    case ProductType.QuantumResi:
                         return ResidentialCertificateFileName;
                     case ProductType.MyRoom:
                         return MyRoomCertificateFileName;
@@ -75,10 +75,10 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 // expect the MyRoom and Athena subjects.
                 switch (GulliverConfiguration.Instance.ProductType)
                 {
-                    case ProductType.RA3:
+                    case ProductType.RadioRA2:
                         return new List<string> { RootCertificateNameRa3 };
 
-                    case ProductType.HomeWorks:
+                    case ProductType.QuantumResi:
                         return new List<string> { RootCertificateNameHwqs };
 
                     case ProductType.Quantum:
@@ -143,8 +143,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 // use the MyRoom development subject.
                 switch (GulliverConfiguration.Instance.ProductType)
                 {
-                    case ProductType.RA3:
-                    case ProductType.HomeWorks:
+                    case ProductType.RadioRA2:
+                    case ProductType.QuantumResi:
                         return RootCertificateNameForDevelopHwqs;
                     case ProductType.Quantum:
                         return RootCertificateNameForDevelopQuantum;

@@ -14,12 +14,12 @@ public class LegacyPanelInterfaceProvider
     
     public static ILegacyPanelInterfaceStrategy LegacyPanelInterfaceStrategy {
         get {
-            // Hollywood and Athena each get their own strategy; for any other product type the
+            // QuantumResi (HW) and Quantum (Athena) each get their own strategy; for any other product type the
             // field stays null and the getter returns null.
             if (legacyPanelInterfaceStrategy == null) {
-                if (GulliverConfiguration.Instance.ProductType == ProductType.Hollywood) {
+                if (GulliverConfiguration.Instance.ProductType == ProductType.QuantumResi) {
                     legacyPanelInterfaceStrategy = new HWLegacyPanelInterfaceStrategy();
-                } else if (GulliverConfiguration.Instance.ProductType == ProductType.Athena) {
+                } else if (GulliverConfiguration.Instance.ProductType == ProductType.Quantum) {
                     legacyPanelInterfaceStrategy = new AthenaLegacyPanelInterfaceStrategy();
                 }
             }

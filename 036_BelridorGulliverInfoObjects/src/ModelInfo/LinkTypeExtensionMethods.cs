@@ -599,7 +599,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                 case LinkType.MoreSimple:
                     // An exact equality test. Every other product, including those the QS branch
                     // above accepts, gives false for Pegasus and MoreSimple.
-                    result = GulliverConfiguration.Instance.ProductType == ProductType.Hwqs;
+                    result = GulliverConfiguration.Instance.ProductType == ProductType.QuantumResi;
                     break;
             }
 

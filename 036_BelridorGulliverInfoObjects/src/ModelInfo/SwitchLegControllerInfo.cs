@@ -355,7 +355,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
           switch (GulliverConfiguration.Instance.ProductType)
           {
             case ProductType.QSX:
-            case ProductType.HomeWorks:
+            case ProductType.QuantumResi:
               retVal = true;
               break;
             case ProductType.RA2:

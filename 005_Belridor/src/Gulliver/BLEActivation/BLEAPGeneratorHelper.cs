@@ -292,16 +292,16 @@ namespace Belridor.Gulliver.BLEActivation
             string wallConfigProductType = string.Empty;
             switch (productType)
             {
-                case ProductType.HomeWorks:
+                case ProductType.Quantum:
                     wallConfigProductType = "Belridor Athena Project";
                     break;
                 case ProductType.MyRoom:
                     wallConfigProductType = "Belridor myRoom Project";
                     break;
-                case ProductType.RadioRA3:
+                case ProductType.RadioRA2:
                     wallConfigProductType = "Belridor RadioRA 3 Project";
                     break;
-                case ProductType.RadioRA2:
+                case ProductType.QuantumResi:
                     // For this product type the result depends on the global configuration flag,
                     // not only on the argument.
                     if (GulliverConfiguration.Instance.IsMyRoomProject)

@@ -247,7 +247,7 @@ internal class MyProjectsEnclosureImport : MyProjectsBaseImport
     /// </summary>
     private static void AddDefaultLoad(Project project, Area area, Enclosure enclosure)
     {
-        if (GulliverConfiguration.Instance.ProductType == ProductType.Athena)
+        if (GulliverConfiguration.Instance.ProductType == ProductType.Quantum)
         {
             bool isResidentialHvacController =
                 enclosure.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.Controller &&

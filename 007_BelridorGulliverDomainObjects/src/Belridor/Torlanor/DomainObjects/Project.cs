@@ -387,7 +387,7 @@ namespace Belridor.Gulliver.DomainObjects
             // DIMMING.
             switch (TorlanorConfiguration.Instance.ProductType)
             {
-                case Belridor.Gulliver.Infrastructure.Configuration.ProductType.RadioRA3:
+                case Belridor.Gulliver.Infrastructure.Configuration.ProductType.RadioRA2:
                 case Belridor.Gulliver.Infrastructure.Configuration.ProductType.QSForMyRoom:
                 case Belridor.Gulliver.Infrastructure.Configuration.ProductType.RadioRA3ForMyRoom:
                     newProjectType = ProjectType.BELRIDOR_EQ;

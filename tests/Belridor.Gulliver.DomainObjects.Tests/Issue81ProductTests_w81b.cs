@@ -1,0 +1,51 @@
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.DomainObjects.Preferences;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Xunit;
+
+namespace Belridor.Gulliver.DomainObjects.Tests;
+
+/// <summary>Issue 81: the domain objects' own tests of the product in use take their branch for the design-tool product 029's labels pin.</summary>
+[Collection("Configured")]
+public class Issue81ProductTests_w81b
+{
+    static void WithProduct(ProductType productType, Action test)
+    {
+        var configuration = (GulliverConfiguration)GulliverConfiguration.Instance;
+        ProductType before = configuration.ProductType;
+        try
+        {
+            configuration.SetProductType(productType);
+            test();
+        }
+        finally
+        {
+            configuration.SetProductType(before);
+        }
+    }
+
+    [Fact]
+    public void AthenaMigrationMinimumIsTheOneOfEachDesignToolProduct()
+    {
+        // The HWQS minimum for QuantumResi ("Homeworks"), the stand-alone one for StandaloneQS, none for RadioRA2.
+        WithProduct(ProductType.QuantumResi, () =>
+            Assert.Same(ProjectTypeConversionManager.AthenaDatabaseMinimumVersionForHWQS, ProjectTypeConversionManager.DatabaseMinimumVersionForAthenaMigration));
+        WithProduct(ProductType.StandaloneQS, () =>
+            Assert.Same(ProjectTypeConversionManager.AthenaDatabaseMinimumVersionForStandalone, ProjectTypeConversionManager.DatabaseMinimumVersionForAthenaMigration));
+        WithProduct(ProductType.Quantum, () =>
+            Assert.Equal(15, ProjectTypeConversionManager.DatabaseMinimumVersionForAthenaMigration.ReleaseVersion));
+        WithProduct(ProductType.RadioRA2, () => Assert.Null(ProjectTypeConversionManager.DatabaseMinimumVersionForAthenaMigration));
+    }
+
+    [Fact]
+    public void KeypadPreferencesAreOfferedToQuantumResiAndNotToQuantum()
+    {
+        WithProduct(ProductType.QuantumResi, () => Assert.True(PreferenceEnumerations.PreferenceGroupType.Keypads.IsValidForCurrentProduct));
+        WithProduct(ProductType.StandaloneQS, () =>
+        {
+            Assert.True(PreferenceEnumerations.PreferenceGroupType.PalladiomKeypads.IsValidForCurrentProduct);
+            Assert.False(PreferenceEnumerations.PreferenceGroupType.Keypads.IsValidForCurrentProduct);
+        });
+        WithProduct(ProductType.Quantum, () => Assert.False(PreferenceEnumerations.PreferenceGroupType.Keypads.IsValidForCurrentProduct));
+    }
+}
