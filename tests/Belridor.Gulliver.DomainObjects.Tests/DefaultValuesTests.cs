@@ -70,7 +70,7 @@ public class DefaultValuesTests
         }
     }
 
-    private static void InEdition(ProductType productType, Action test)
+    internal static void InEdition(ProductType productType, Action test)
     {
         var configuration = (GulliverConfiguration)GulliverConfiguration.Instance;
         ProductType before = configuration.ProductType;

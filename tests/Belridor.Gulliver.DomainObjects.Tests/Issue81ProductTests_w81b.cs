@@ -9,43 +9,28 @@ namespace Belridor.Gulliver.DomainObjects.Tests;
 [Collection("Configured")]
 public class Issue81ProductTests_w81b
 {
-    static void WithProduct(ProductType productType, Action test)
-    {
-        var configuration = (GulliverConfiguration)GulliverConfiguration.Instance;
-        ProductType before = configuration.ProductType;
-        try
-        {
-            configuration.SetProductType(productType);
-            test();
-        }
-        finally
-        {
-            configuration.SetProductType(before);
-        }
-    }
-
     [Fact]
     public void AthenaMigrationMinimumIsTheOneOfEachDesignToolProduct()
     {
         // The HWQS minimum for QuantumResi ("Homeworks"), the stand-alone one for StandaloneQS, none for RadioRA2.
-        WithProduct(ProductType.QuantumResi, () =>
+        DefaultValuesTests.InEdition(ProductType.QuantumResi, () =>
             Assert.Same(ProjectTypeConversionManager.AthenaDatabaseMinimumVersionForHWQS, ProjectTypeConversionManager.DatabaseMinimumVersionForAthenaMigration));
-        WithProduct(ProductType.StandaloneQS, () =>
+        DefaultValuesTests.InEdition(ProductType.StandaloneQS, () =>
             Assert.Same(ProjectTypeConversionManager.AthenaDatabaseMinimumVersionForStandalone, ProjectTypeConversionManager.DatabaseMinimumVersionForAthenaMigration));
-        WithProduct(ProductType.Quantum, () =>
+        DefaultValuesTests.InEdition(ProductType.Quantum, () =>
             Assert.Equal(15, ProjectTypeConversionManager.DatabaseMinimumVersionForAthenaMigration.ReleaseVersion));
-        WithProduct(ProductType.RadioRA2, () => Assert.Null(ProjectTypeConversionManager.DatabaseMinimumVersionForAthenaMigration));
+        DefaultValuesTests.InEdition(ProductType.RadioRA2, () => Assert.Null(ProjectTypeConversionManager.DatabaseMinimumVersionForAthenaMigration));
     }
 
     [Fact]
     public void KeypadPreferencesAreOfferedToQuantumResiAndNotToQuantum()
     {
-        WithProduct(ProductType.QuantumResi, () => Assert.True(PreferenceEnumerations.PreferenceGroupType.Keypads.IsValidForCurrentProduct));
-        WithProduct(ProductType.StandaloneQS, () =>
+        DefaultValuesTests.InEdition(ProductType.QuantumResi, () => Assert.True(PreferenceEnumerations.PreferenceGroupType.Keypads.IsValidForCurrentProduct));
+        DefaultValuesTests.InEdition(ProductType.StandaloneQS, () =>
         {
             Assert.True(PreferenceEnumerations.PreferenceGroupType.PalladiomKeypads.IsValidForCurrentProduct);
             Assert.False(PreferenceEnumerations.PreferenceGroupType.Keypads.IsValidForCurrentProduct);
         });
-        WithProduct(ProductType.Quantum, () => Assert.False(PreferenceEnumerations.PreferenceGroupType.Keypads.IsValidForCurrentProduct));
+        DefaultValuesTests.InEdition(ProductType.Quantum, () => Assert.False(PreferenceEnumerations.PreferenceGroupType.Keypads.IsValidForCurrentProduct));
     }
 }

@@ -15,7 +15,7 @@ public class CommandTableTests
 {
     private static ControlTypeCommandTypeParameterTypeReference Table => ControlTypeCommandTypeParameterTypeReference.Instance;
 
-    private static void InEdition(ProductType productType, Action test)
+    internal static void InEdition(ProductType productType, Action test)
     {
         var configuration = (GulliverConfiguration)GulliverConfiguration.Instance;
         ProductType before = configuration.ProductType;

@@ -11,25 +11,17 @@ public class Issue81ProductTests_w81b
     [Fact]
     public void PegasusLinksAreSplitForQuantumResiAndQsLinksForTheQuantumFamily()
     {
-        var configuration = (GulliverConfiguration)GulliverConfiguration.Instance;
-        ProductType before = configuration.ProductType;
-        try
+        CommandTableTests.InEdition(ProductType.QuantumResi, () =>
         {
-            configuration.SetProductType(ProductType.QuantumResi);
             Assert.True(LinkType.Pegasus.IsLinkSplittingSupported());
             Assert.True(LinkType.MoreSimple.IsLinkSplittingSupported());
             Assert.False(LinkType.QS.IsLinkSplittingSupported());
-
-            configuration.SetProductType(ProductType.RadioRA2);
-            Assert.False(LinkType.Pegasus.IsLinkSplittingSupported());
-
-            configuration.SetProductType(ProductType.StandaloneQS);
+        });
+        CommandTableTests.InEdition(ProductType.RadioRA2, () => Assert.False(LinkType.Pegasus.IsLinkSplittingSupported()));
+        CommandTableTests.InEdition(ProductType.StandaloneQS, () =>
+        {
             Assert.False(LinkType.Pegasus.IsLinkSplittingSupported());
             Assert.True(LinkType.StandAloneQS.IsLinkSplittingSupported());
-        }
-        finally
-        {
-            configuration.SetProductType(before);
-        }
+        });
     }
 }
