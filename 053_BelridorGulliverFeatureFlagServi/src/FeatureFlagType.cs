@@ -2985,10 +2985,6 @@ public enum FeatureFlagType
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    CuratedContentForResi = 342,
-    [DefaultValueForProductType(false)]
-    [FeatureFlagNamespace("BelridorDesigner")]
-    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
     LegacyExportMyProjects = 343,
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
@@ -3005,24 +3001,12 @@ public enum FeatureFlagType
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    PresenceDetection = 347,
-    [DefaultValueForProductType(false)]
-    [FeatureFlagNamespace("BelridorDesigner")]
-    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
     SwitchServiceconfig = 348,
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
     UploadServicesCloudPost = 349,
-    [DefaultValueForProductType(false)]
-    [FeatureFlagNamespace("BelridorDesigner")]
-    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    Weather = 350,
     // named by 047 (the application), written here; numbers not in the first commit
-    [DefaultValueForProductType(false)]
-    [FeatureFlagNamespace("BelridorDesigner")]
-    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    ShowDevicesOrQSDevices = 351,
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
@@ -3042,14 +3026,6 @@ public enum FeatureFlagType
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    CCA_CCX_ASSIGNMENT_SCREEN = 356,
-    [DefaultValueForProductType(false)]
-    [FeatureFlagNamespace("BelridorDesigner")]
-    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    ShowNewCcaCcxDeviceActivationScreen = 357,
-    [DefaultValueForProductType(false)]
-    [FeatureFlagNamespace("BelridorDesigner")]
-    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
     APP_BASED_PROCESSOR_ACTIVATION = 358,
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
@@ -3066,15 +3042,7 @@ public enum FeatureFlagType
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    SsrccaActivationFeatureFlag = 362,
-    [DefaultValueForProductType(false)]
-    [FeatureFlagNamespace("BelridorDesigner")]
-    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
     UnassociatedDeviceDiscovery = 363,
-    [DefaultValueForProductType(false)]
-    [FeatureFlagNamespace("BelridorDesigner")]
-    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    QrCcaCcxDeviceActivationChangesOct24 = 364,
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
@@ -3087,10 +3055,6 @@ public enum FeatureFlagType
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
     FF_WSS_RESTORE = 367,
-    [DefaultValueForProductType(false)]
-    [FeatureFlagNamespace("BelridorDesigner")]
-    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    EPM_ADD_OBLANIA_SUPPORT_FOR_CCX_PRO = 368,
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
@@ -3326,10 +3290,6 @@ public enum FeatureFlagType
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    CcaAndCcxDeviceActivation = 427,
-    [DefaultValueForProductType(false)]
-    [FeatureFlagNamespace("BelridorDesigner")]
-    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
     QuantumDRDesignNotificationCenter = 428,
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
@@ -3399,14 +3359,6 @@ public enum FeatureFlagType
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
     IFSDaylighting = 445,
-    [DefaultValueForProductType(false)]
-    [FeatureFlagNamespace("BelridorDesigner")]
-    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    FlRd401943CuratedContentLibrary = 446,
-    [DefaultValueForProductType(false)]
-    [FeatureFlagNamespace("BelridorDesigner")]
-    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    FlRd450434ShowGulliverWeather = 447,
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]

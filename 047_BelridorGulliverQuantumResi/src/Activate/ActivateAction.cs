@@ -2,7 +2,7 @@
  * Defines the fixed set of activation choices as static instances with integer codes. Each
  * instance carries a localized-label key, and some carry the product types they apply to. Because
  * the constructor is private, these static fields are the only instances. The Description override
- * swaps in a different label for code 2 when the ShowDevicesOrQSDevices feature flag is on.
+ * swaps in a different label for code 2 when the NewCcaCcxDeviceActivationScreen feature flag is on.
  */
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -67,7 +67,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     // The flag is read on every get, so the label follows the flag's current state
                     // rather than its state at startup.
-                    if (FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.ShowDevicesOrQSDevices))
+                    if (FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.NewCcaCcxDeviceActivationScreen))
                     {
                         text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DS10629_Devices_QSDevices);
                     }

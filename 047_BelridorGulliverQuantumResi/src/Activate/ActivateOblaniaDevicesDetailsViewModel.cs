@@ -231,7 +231,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         public bool IsNewCcaCcxDeviceActivationScreenEnabled
         {
             // Read from the feature flag each time it is accessed; nothing is cached.
-            get => FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.CCA_CCX_ASSIGNMENT_SCREEN);
+            get => FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.NewCcaCcxDeviceActivationScreen);
         }
 
         private PegasusLinkNodeModelView selectedPegasusDevice;

@@ -201,7 +201,7 @@ public class ActivateOblaniaDevicesLeftViewModel : ViewModelBase
     /// <summary>
     /// The expression-bodied getter queries the flag on every read.
     /// </summary>
-    public bool IsNewCcaCcxDeviceActivationScreenEnabled => FeatureFlagType.ShowNewCcaCcxDeviceActivationScreen.IsFeatureFlagEnabled();
+    public bool IsNewCcaCcxDeviceActivationScreenEnabled => FeatureFlagType.NewCcaCcxDeviceActivationScreen.IsFeatureFlagEnabled();
 
     /// <summary>
     /// Inside this class it is changed only through OnActivationChoiceChanged; it decides which

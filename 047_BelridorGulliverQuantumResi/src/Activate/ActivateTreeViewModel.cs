@@ -171,7 +171,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             get
             {
                 // Not cached; every get reads the flag's current state.
-                return FeatureFlagType.SsrccaActivationFeatureFlag.IsFeatureFlagEnabled();
+                return FeatureFlagType.NewCcaCcxDeviceActivationScreen.IsFeatureFlagEnabled();
             }
         }
 

@@ -1,6 +1,6 @@
 /*
  * Builds the activation screen from tabbed regions whose tabs are keyed by ActivateAction: a left
- * navigation region, a details region and, only when the ShowDevicesOrQSDevices flag is on, a top
+ * navigation region, a details region and, only when the NewCcaCcxDeviceActivationScreen flag is on, a top
  * area region. It also registers the ballast-addressing and daylighting pop-ups. References to
  * selected tab contents are kept in fields so that activation events can show a panel directly,
  * without a tab switch. Ballast events pick a details panel from the BallastActivationMode. Events
@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             RegisterTabbedRegion("ActivateDetailsRegion", ConfigureActivateDetailsRegion);
             // The top area region exists only while the flag is on, so
             // ConfigureActivateTopAreaRegion does not run otherwise.
-            if (FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.ShowDevicesOrQSDevices))
+            if (FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.NewCcaCcxDeviceActivationScreen))
             {
                 RegisterTabbedRegion("ActivateTopAreaRegion", ConfigureActivateTopAreaRegion);
             }
@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // The same composer is keyed to ActivateCcaAndCcxDevices when the flag is on, and to
             // ActivateOblaniaDevices when it is off. The details region must use the same rule, so
             // the left and details tabs share an action.
-            if (FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.ShowDevicesOrQSDevices))
+            if (FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.NewCcaCcxDeviceActivationScreen))
             {
                 oblaniaDevicesTreeContent = region.RegisterTab<ActivateOblaniaDevicesLeftViewComposer>(ActivateAction.ActivateCcaAndCcxDevices, "ActivateOblaniaDevicesLeftView");
             }
@@ -104,7 +104,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             activateBallastsDetailContent = region.RegisterTab<ActivateBallastsDetailsViewModel, ActivateBallastsDetailsView>(ActivateAction.ActivateBallasts, "ActivateBallastsDetailsView");
             region.RegisterTab<ActivateQSMDevicesDetailsViewModel, ActivateQSMDevicesDetailsView>(ActivateAction.ActivateQSMDevices, "ActivateQSMDevicesDetailsView");
             region.RegisterTab<DaylightingCalibrationDetailsViewModel, DaylightingCalibrationDetailsView>(ActivateAction.Daylighting, "DaylightingCalibrationDetailsView");
-            if (FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.ShowDevicesOrQSDevices))
+            if (FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.NewCcaCcxDeviceActivationScreen))
             {
                 oblaniaDevicesDetailContent = region.RegisterTab<ActivateOblaniaDevicesDetailsViewComposer>(ActivateAction.ActivateCcaAndCcxDevices, "ActivateOblaniaDevicesDetailsView");
             }

@@ -70,7 +70,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             get
             {
                 // Re-reads the feature flag on every get; nothing is cached.
-                return FeatureFlagType.QrCcaCcxDeviceActivationChangesOct24.IsFeatureFlagEnabled();
+                return FeatureFlagType.NewCcaCcxDeviceActivationScreen.IsFeatureFlagEnabled();
             }
         }
 

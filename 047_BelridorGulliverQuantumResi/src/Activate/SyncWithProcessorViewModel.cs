@@ -96,7 +96,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         {
             get
             {
-                return FeatureFlagType.QrCcaCcxDeviceActivationChangesOct24.IsFeatureFlagEnabled();
+                return FeatureFlagType.NewCcaCcxDeviceActivationScreen.IsFeatureFlagEnabled();
             }
         }
 

@@ -67,7 +67,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
                 // With the flag on, ActivateOblaniaDevices is always removed, and RadioRa3 products
                 // also lose ActivateDevices. With it off, ActivateCcaAndCcxDevices is always
                 // removed.
-                if (FeatureFlagType.EPM_ADD_OBLANIA_SUPPORT_FOR_CCX_PRO.IsFeatureFlagEnabled())
+                if (FeatureFlagType.NewCcaCcxDeviceActivationScreen.IsFeatureFlagEnabled())
                 {
                     activateActions.Remove(ActivateAction.ActivateOblaniaDevices);
                     if(GulliverConfiguration.Instance.ProductType.IsRadioRa3Product())

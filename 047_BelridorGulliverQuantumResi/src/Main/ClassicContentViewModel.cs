@@ -958,7 +958,7 @@ public class ClassicContentViewModel : ViewModelBase
 
                 // Exactly one of the two device-activation entries is kept, chosen by the feature
                 // flag.
-                if (FeatureFlagType.CcaAndCcxDeviceActivation.IsFeatureFlagEnabled())
+                if (FeatureFlagType.NewCcaCcxDeviceActivationScreen.IsFeatureFlagEnabled())
                 {
                     activateActions.Remove(ActivateAction.ActivateOblaniaDevices);
                 }

@@ -189,7 +189,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// name the same attribute class here, because C# lets the Attribute suffix be left off.
         /// </summary>
         [I18NInformation(I18NStringKey.ProgramPresenceDetection)]
-        [FeatureFlagType(FeatureFlagType.PresenceDetection)]
+        [FeatureFlagType(FeatureFlagType.FlRd449839ShowGulliverPresenceDetection)]
         [NotSupportedInTemplateSystemEditLive]
         public static readonly ProgramAction PresenceDetection =
             new ProgramAction(ActionCode.PresenceDetection, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.ProgramDevice), ShowPanel.Left);
@@ -202,7 +202,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
 
         [I18NInformation(I18NStringKey.ProgramWeather)]
-        [FeatureFlagTypeAttribute(FeatureFlagType.Weather)]
+        [FeatureFlagTypeAttribute(FeatureFlagType.EnableWeatherProgramming)]
         public static readonly ProgramAction ProgramWeather =
             new ProgramAction(ActionCode.ProgramWeather, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.ProgramDevice), ShowPanel.None);
 
@@ -212,7 +212,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// </summary>
         [I18NInformation("program.curatedContent.featureName")]
         [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.RadioRA2, ProductType.QuantumResi })]
-        [FeatureFlagTypeAttribute(FeatureFlagType.CuratedContentForResi)]
+        [FeatureFlagTypeAttribute(FeatureFlagType.CuratedContentLibrary)]
         public static readonly ProgramAction CuratedContentLibrary =
              new ProgramAction(ActionCode.CuratedContentLibrary, VisualIdManager.GetManager()
                .GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.Left);

@@ -112,14 +112,14 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             region.RegisterTab<VariableDetailViewComposer>(ProgramAction.DefineVariable, nameof(VariableDetailView));
             region.RegisterTab<NaturalShowMainViewComposer>(ProgramAction.NaturalShow, nameof(NaturalShowMainView));
             // Guarded by the same flag as the curated content library left-navigation tab.
-            if (FeatureFlagType.FlRd401943CuratedContentLibrary.IsFeatureFlagEnabled())
+            if (FeatureFlagType.CuratedContentLibrary.IsFeatureFlagEnabled())
             {
                 region.RegisterTab<CuratedContentLibraryMainViewModel, CuratedContentLibraryMainView>(ProgramAction.CuratedContentLibrary, nameof(CuratedContentLibraryMainView));
             }
 
             // Unlike presence detection and the curated content library, weather gets only a
             // details tab. No left-navigation tab is registered for ProgramWeather.
-            if (FeatureFlagType.FlRd450434ShowGulliverWeather.IsFeatureFlagEnabled())
+            if (FeatureFlagType.EnableWeatherProgramming.IsFeatureFlagEnabled())
             {
                 region.RegisterTab<WeatherProgrammingMainViewComposer>(ProgramAction.ProgramWeather,
                     nameof(WeatherProgrammingMainView));
@@ -171,7 +171,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             region.RegisterTab<CloudIntegrationLeftNavigationViewModel, CloudIntegrationLeftNavigationView>(ProgramAction.ProgramCloudIntegration, nameof(CloudIntegrationLeftNavigationView));
             region.RegisterTab<VariableTreeViewComposer>(ProgramAction.DefineVariable, nameof(VariableTreeView));
             region.RegisterTab<NaturalShowLeftViewModel, NaturalShowLeftView>(ProgramAction.NaturalShow, nameof(NaturalShowLeftView));
-            if (FeatureFlagType.FlRd401943CuratedContentLibrary.IsFeatureFlagEnabled())
+            if (FeatureFlagType.CuratedContentLibrary.IsFeatureFlagEnabled())
             {
                 region.RegisterTab<CuratedContentLibraryLeftViewModel, CuratedContentLibraryLeftView>(ProgramAction.CuratedContentLibrary, nameof(CuratedContentLibraryLeftView));
             }
