@@ -238,7 +238,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
                 Log.LogInformation("myRoomXC | Start importing system data of system database: {SystemId} into template database: {TemplateId} and VersionID: {TemplateVersionId}", updateRecord.TemplatedSystemRecord.SystemId,
                 updateRecord.TemplatedSystemRecord.TemplateId, updateRecord.TemplatedSystemRecord.TemplateArtifactLatestVersionId);
                 // ImportSystemDataAndSave may return Success, a failure code,
-                // TemplateUpdateWaiting or ContactCertifiedTechProcessorNotFound. Its result is
+                // TemplateUpdateWaiting or ActivatedProcessorRemovedFromTemplate. Its result is
                 // passed through unchanged, and errorMessage stays empty here.
                 updateResult = ImportSystemDataAndSave(exportedSystemData, updateRecord);
                 if (updateResult == TemplatedSystemUpdateResult.UpdateSucceeded)
@@ -731,11 +731,11 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
             if (deletedActivatedProcessorsImportResult.Any())
             {
                 // BackgroundWorkerMode cannot run the unclaim flow, so it returns
-                // ContactCertifiedTechProcessorNotFound. In UserInteractionMode, choosing Cancel leaves
+                // ActivatedProcessorRemovedFromTemplate. In UserInteractionMode, choosing Cancel leaves
                 // FailedToImportTemplatedData.
                 if (currentApplicationMode == ApplicationModeType.BackgroundWorkerMode)
                 {
-                    updateResult = TemplatedSystemUpdateResult.ContactCertifiedTechProcessorNotFound;
+                    updateResult = TemplatedSystemUpdateResult.ActivatedProcessorRemovedFromTemplate;
                 }
                 else if (Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowContinueCancel(languageManager.GetString(I18NStringKey.ProcessorDeletedButUnclaimRequired)) == CustomDialogResults.Continue)
                 {

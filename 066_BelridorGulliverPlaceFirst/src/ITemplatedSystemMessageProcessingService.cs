@@ -48,7 +48,6 @@ namespace Belridor.Gulliver.PlaceFirst
         ActivatedProcessorRemovedFromTemplate,
         // members named by 030, written here; numbers not in the first commit
         CannotOpenTemplateDb = 10,
-        ContactCertifiedTechProcessorNotFound = 11,
         TemplateUpdateWaiting = 12,
         TemplatedSystemProcessingFailure = 13,
         NoContentUpdateRequired = 15,
