@@ -713,8 +713,8 @@ namespace Belridor.Gulliver.QuantumResi
             get
             {
                 // The user preference is a flag set, and the cover-page option counts as on only
-                // when the EngravingMillingList bit is set.
-                return ((PreferenceEnumerations.PrintCoverPageUserOptions)CoreInfrastructure.Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceHelper.PrintCoverPagePreferenceGroup, PreferenceHelper.PrintCoverPagePreferenceName, PreferenceTypes.User) & PreferenceEnumerations.PrintCoverPageUserOptions.EngravingMillingList) == PreferenceEnumerations.PrintCoverPageUserOptions.EngravingMillingList;
+                // when the Engraving bit is set, the one the engraving report prints its cover by.
+                return ((PreferenceEnumerations.PrintCoverPageUserOptions)CoreInfrastructure.Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceHelper.PrintCoverPagePreferenceGroup, PreferenceHelper.PrintCoverPagePreferenceName, PreferenceTypes.User) & PreferenceEnumerations.PrintCoverPageUserOptions.Engraving) == PreferenceEnumerations.PrintCoverPageUserOptions.Engraving;
             }
         }
 

@@ -2466,9 +2466,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			OblaniaConfigurationReport = 1 << 24,
 			DevicesReport = 1 << 25,
 			// members named by 047's reports, written here; numbers not in the first commit (bit 17 is unassigned)
-			OptimalBOM = 1 << 17,
-			// named by 047's engraving order wizard (its cover-page option); bit 18 is unassigned
-			EngravingMillingList = 1 << 18
+			OptimalBOM = 1 << 17
 
 		}
 
