@@ -765,7 +765,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 		{
 			get
 			{
-				ApplicationView currentApplicationView = ApplicationView.Legacy;
+				ApplicationView currentApplicationView = ApplicationView.ListView;
 
 				if (GulliverConfiguration.Instance.IsProjectSupportFloorPlan && !ProjectModelView.IsProjectNull && Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.ApplicationView) && PreferenceManagerModelView.GetInstance.IsGlobalDatabaseAvailable)
 				{
@@ -784,7 +784,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 					SetDialogBoxStyle();
 					// The palette position is reset only when entering the floor plan view while
 					// the view state asks for a reset, and never in test mode.
-					if (value == ApplicationView.FloorPlan && ViewStateManager.Instance.IsPaletteResetRequired && !UtilityFunctions.IsInTestMode)
+					if (value == ApplicationView.GraphicalView && ViewStateManager.Instance.IsPaletteResetRequired && !UtilityFunctions.IsInTestMode)
 					{
 						PaletteManager.Instance.ResetPalettePosition();
 					}
@@ -2282,7 +2282,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			DialogBoxStyle dialogBoxStyle;
 			try
 			{
-				dialogBoxStyle = (CurrentApplicationView == ApplicationView.FloorPlan) ? DialogBoxStyle.Floorplan : DialogBoxStyle.Legacy;
+				dialogBoxStyle = (CurrentApplicationView == ApplicationView.GraphicalView) ? DialogBoxStyle.Floorplan : DialogBoxStyle.Legacy;
 			}
 			catch (Exception)
 			{
@@ -2959,7 +2959,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 		{
 			// The floor plan view gets a popup near the mouse; the legacy view gets a modal
 			// information dialog.
-			if (this.CurrentApplicationView == ApplicationView.FloorPlan)
+			if (this.CurrentApplicationView == ApplicationView.GraphicalView)
 			{
 				this.ShowMessageOnCanvasForShape(errorMessage);
 			}

@@ -14,8 +14,6 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// Switches to 'Create new project' mode.
         /// </summary>
         CreateNewProjectInPlaces,
-        CreateNewProjectFromFileBased,
-        // members named by 047, written here; numbers not in the first commit
-        PlaceFirstWelcomeScreen = 3
+        CreateNewProjectFromFileBased
     }
 }

@@ -1,7 +1,7 @@
 /*
  * Decides whether a welcome-screen mode counts as place-first. The answer is true only for
- * PlaceFirstWelcomeScreen and CreateNewProjectInPlaces, and only when the configured product is
- * not MaviSystem.
+ * None (the place-first view, as SwitchToPlaceFirstView sets it) and CreateNewProjectInPlaces,
+ * and only when the configured product is not MaviSystem.
  */
 namespace Belridor.Gulliver.QuantumResi.Common
 {
@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             if (GulliverConfiguration.Instance.ProductType != ProductType.MaviSystem)
             {
                 // Every other mode yields false.
-                if (screenMode == WelcomeAndProductSelectionScreenMode.PlaceFirstWelcomeScreen || screenMode == WelcomeAndProductSelectionScreenMode.CreateNewProjectInPlaces)
+                if (screenMode == WelcomeAndProductSelectionScreenMode.None || screenMode == WelcomeAndProductSelectionScreenMode.CreateNewProjectInPlaces)
                 {
                     result = true;
                 }

@@ -718,7 +718,7 @@ public class ClassicContentViewModel : ViewModelBase
         // Restores only in the Legacy application view and only if something was saved. Assigning
         // through SelectedAction republishes the change events and can show the wait cursor for
         // link assignment.
-        if (ApplicationViewModel.Instance.CurrentApplicationView == Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations.ApplicationView.Legacy
+        if (ApplicationViewModel.Instance.CurrentApplicationView == Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations.ApplicationView.ListView
             && ViewStateManager.Instance.SelectedTab != null)
         {
             this.SelectedAction = ViewStateManager.Instance.SelectedTab;

@@ -68,8 +68,8 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
         internal override void LoadContent()
         {
-            // Any value other than Canvas falls through to the list layout.
-            if (ApplicationViewModel.Instance.CurrentApplicationView == PreferenceEnumerations.ApplicationView.Canvas)
+            // Any value other than GraphicalView falls through to the list layout.
+            if (ApplicationViewModel.Instance.CurrentApplicationView == PreferenceEnumerations.ApplicationView.GraphicalView)
             {
                 CreateViewComposer<CanvasContentViewComposer>("ContentRegion", "CanvasContentView");
             }

@@ -82,10 +82,10 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
         internal override void LoadContent()
         {
-            // Example: with CurrentApplicationView set to Canvas, the region gets
+            // Example: with CurrentApplicationView set to GraphicalView, the region gets
             // CanvasContentViewComposer under the key CanvasContentView; any other value yields
             // ClassicContentViewComposer under ClassicContentView.
-            if (ApplicationViewModel.Instance.CurrentApplicationView == PreferenceEnumerations.ApplicationView.Canvas)
+            if (ApplicationViewModel.Instance.CurrentApplicationView == PreferenceEnumerations.ApplicationView.GraphicalView)
             {
                 CreateViewComposer<CanvasContentViewComposer>("ContentRegion", "CanvasContentView");
             }

@@ -501,7 +501,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                         if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
                         {
                             // Setting default view as Panel View.
-                            Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.PID_APPVIEW, PreferenceTypes.User, PreferenceEnumerations.ApplicationView.PanelView);
+                            Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.PID_APPVIEW, PreferenceTypes.User, PreferenceEnumerations.ApplicationView.ListView);
                         }
                     });
                 }
@@ -727,7 +727,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             // The && chain is evaluated before the conditional, which only converts it to bool.
             // For example, canvas view with a project open but a file operation running gives
             // false.
-            return !FileOperationInProgress && ProjectExists && ApplicationViewModel.Instance.CurrentApplicationView == PreferenceEnumerations.ApplicationView.CanvasView ? true : false;
+            return !FileOperationInProgress && ProjectExists && ApplicationViewModel.Instance.CurrentApplicationView == PreferenceEnumerations.ApplicationView.GraphicalView ? true : false;
         }
 
         public ICommand SwitchProjectModeCommand { get; private set; }
@@ -740,13 +740,13 @@ namespace Belridor.Gulliver.QuantumResi.Main
             // Disable command to prevent button clicks.
             RaiseCanExecuteChanged(SwitchProjectModeCommand);
 
-            if (ApplicationViewModel.Instance.CurrentApplicationView == PreferenceEnumerations.ApplicationView.PanelView)
+            if (ApplicationViewModel.Instance.CurrentApplicationView == PreferenceEnumerations.ApplicationView.ListView)
             {
                 // Going to canvas view can be refused. In that case the flag is cleared here,
                 // because no transition-complete event will arrive to clear it.
                 if (CanSwitchToCanvasView())
                 {
-                    ApplicationViewModel.Instance.CurrentApplicationView = PreferenceEnumerations.ApplicationView.CanvasView;
+                    ApplicationViewModel.Instance.CurrentApplicationView = PreferenceEnumerations.ApplicationView.GraphicalView;
                     DaldeVoUtilities.LogAppCenterEvent("Canvas view opened");
                 }
                 else
@@ -761,7 +761,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             {
                 // Going back to panel view has no precondition. The flag stays set until
                 // OnViewTransitionComplete clears it.
-                ApplicationViewModel.Instance.CurrentApplicationView = PreferenceEnumerations.ApplicationView.PanelView;
+                ApplicationViewModel.Instance.CurrentApplicationView = PreferenceEnumerations.ApplicationView.ListView;
             }
             // Runs on every path, including a refused switch. ImportFloorPlanCommand is re-queried
             // because its availability depends on the current view.

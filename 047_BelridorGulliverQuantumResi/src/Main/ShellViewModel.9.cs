@@ -547,8 +547,8 @@ public partial class ShellViewModel : UIFramework.WpfCore.ViewModelBase, ISuppor
         }
 
         var result = MessageDialogService.ShowYesNo(languageManager.GetString((I18NStringKey)clearMruConfirmationMessage), CustomDialogIcons.Question);
-        // Clearing happens only when the dialog returns Second; any other answer keeps the list.
-        if (result == CustomDialogResults.Second)
+        // Clearing happens only when the user answers Yes; any other answer keeps the list.
+        if (result == CustomDialogResults.Yes)
         {
             foreach (var mruItem in MRUManager.GetMRUList())
             {
@@ -606,7 +606,7 @@ public partial class ShellViewModel : UIFramework.WpfCore.ViewModelBase, ISuppor
         var isProjectSaved = true;
         if (!ProjectModelView.IsProjectNull && ProjectNeedsSave)
         {
-            if (MessageDialogService.ShowYesNo(languageManager.GetString(UIStrings.PROPMPT_TO_SAVE_CUST_SUPP_FILE), CustomDialogIcons.Warning) == CustomDialogResults.Second)
+            if (MessageDialogService.ShowYesNo(languageManager.GetString(UIStrings.PROPMPT_TO_SAVE_CUST_SUPP_FILE), CustomDialogIcons.Warning) == CustomDialogResults.Yes)
             {
                 if (UtilityFunctions.IsInTestMode)
                 {
