@@ -874,7 +874,6 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
         NegativeDialog = 20,
         NeutralDialog = 21,
         No = 22,
-        NoAndSkip = 23,
         NoButton = 24,
         OK = 25,
         Option1 = 26,

@@ -827,18 +827,19 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 });
             }
 
-            // Accept applies the remaining tweaks; Cancel stops the sync; NoAndSkip outside
-            // transfer resets the progress bar, and inside transfer it lets the transfer continue
-            // with the changes skipped.
-            if (result == TriStateDialogResult.Accept)
+            // The second button (yes and sync) applies the remaining tweaks; the third (cancel, in
+            // the transfer flow) stops the sync; the first (no and skip) outside transfer resets the
+            // progress bar, and inside transfer it lets the transfer continue with the changes
+            // skipped.
+            if (result == TriStateDialogResult.Button2)
             {
                 this.ProceedToSyncTweaksWithProject();
             }
-            else if (result == TriStateDialogResult.Cancel)
+            else if (result == TriStateDialogResult.Button3)
             {
                 canContinueSyncing = false;
             }
-            else if (result == TriStateDialogResult.NoAndSkip && !this.IsSyncRequestedFromTransfer)
+            else if (result == TriStateDialogResult.Button1 && !this.IsSyncRequestedFromTransfer)
             {
                 this.ResetProgressbar();
             }
