@@ -34,17 +34,17 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
         [I18NName(10166)]
         [I18NInformation(16023)]
-        [ValidProductTypes(ProductTypes = new[]{ProductType.QSE_CV , ProductType.QSE_CV2, ProductType.QSEInfinityHome, ProductType.QSE })]
+        [ValidProductTypes(ProductTypes = new[]{ProductType.StandaloneQS , ProductType.QSE_CV2, ProductType.QSEInfinityHome, ProductType.QSE })]
         public static DesignAction DefineLinkAssignment;
 
         [I18NName(18000)]
         [I18NInformation(18000)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.QSE_CV, ProductType.QSE_CV2, ProductType.QSEInfinityHome, ProductType.QSE })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.StandaloneQS, ProductType.QSE_CV2, ProductType.QSEInfinityHome, ProductType.QSE })]
         public static DesignAction DefineLineItems;
 
         [I18NName(27085)]
         [I18NInformation(27085)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.QSE_CV, ProductType.QSE_CV2, ProductType.QSEInfinityHome })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.StandaloneQS, ProductType.QSE_CV2, ProductType.QSEInfinityHome })]
         public static DesignAction DefineAreaFunctions;
 
         [I18NName(16374)]
@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
         [I18NName(518)]
         [I18NInformation(518)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.QSE_CV })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.StandaloneQS })]
         public static DesignAction DefineAreaScenes;
 
         [I18NName(36134)]
@@ -137,7 +137,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         public static IList<DesignAction> ValuesForCurrentProduct()
         {
             // Intersect keeps the order of the first sequence, drops duplicates and drops steps
-            // missing from Values. For QSE the result starts with DefineControls, while for QSE_CV
+            // missing from Values. For QSE the result starts with DefineControls, while for StandaloneQS
             // it starts with DefineLoads.
             return GetOrderedValuesForProductType(GulliverConfiguration.Instance.ProductType).Intersect(Values).ToList();
         }
@@ -167,12 +167,12 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
         private static void InitializeValues()
         {
-            // Each list is the display order for its product type. QS is the only type that uses
+            // Each list is the display order for its product type. RadioRA2 is the only type that uses
             // DefineLights, and DefineSubsystem appears in none of the five lists.
             productWiseOrderedValues = new Dictionary<ProductType, IList<DesignAction>>
                 {
                     {
-                        ProductType.QSE_CV, [DefineLoads, DefineShades, DefineControls,
+                        ProductType.StandaloneQS, [DefineLoads, DefineShades, DefineControls,
                             DefineEquipment, DefineLinkAssignment,
                             DefineLineItems, DefineAreaFunctions, DefineAreaScenes]
                     },
@@ -191,7 +191,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                             DefineLinkAssignment, DefineLineItems]
                     },
                     {
-                        ProductType.QS, [DefineControls, DefineLights, DefineShades, DefineEquipment]
+                        ProductType.RadioRA2, [DefineControls, DefineLights, DefineShades, DefineEquipment]
                     }
                 };
         }

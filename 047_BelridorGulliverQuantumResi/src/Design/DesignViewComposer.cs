@@ -24,9 +24,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
         public DesignViewComposer(DesignViewModel designViewModel)
             : base(designViewModel)
         {
-            // Radiora3 projects start on DefineLoads and all other products on DefineControls;
-            // this value is used only when the view state manager has no selection.
-            SelectedTab = GulliverConfiguration.Instance.ProductType == ProductType.RadioRA2 ?  DesignAction.DefineLoads : DesignAction.DefineControls;
+            // Radiora3 projects start on their loads tab (DefineLights, as getLoadsTab gives) and all
+            // other products on DefineControls; this value is used only when the view state manager has no selection.
+            SelectedTab = GulliverConfiguration.Instance.ProductType == ProductType.RadioRA2 ?  DesignAction.DefineLights : DesignAction.DefineControls;
 
             // These region names must match the RegionName values in DesignView.xaml.
             RegisterTabbedRegion("ConfigurationRegion", ConfigureConfigurationRegion);

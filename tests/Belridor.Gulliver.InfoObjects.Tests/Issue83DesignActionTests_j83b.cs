@@ -1,0 +1,34 @@
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Xunit;
+
+namespace Belridor.Gulliver.InfoObjects.Tests;
+
+/// <summary>
+/// Issue 83: the Design tab's actions for the product in use. RadioRA2 (the RadioRA3 product) gets the list that holds
+/// DefineLights, the key of its loads tab; StandaloneQS gets the list with DefineAreaScenes, whose tabs its composer alone
+/// registers. The other products keep their valid actions in code order.
+/// </summary>
+[Collection("Configured")]
+public class Issue83DesignActionTests_j83b
+{
+    [Fact]
+    public void EachProductGetsItsDesignActionsInItsOrder()
+    {
+        CommandTableTests.InEdition(ProductType.RadioRA2, () =>
+        {
+            Assert.Equal([DesignAction.DefineControls, DesignAction.DefineLights, DesignAction.DefineShades, DesignAction.DefineEquipment],
+                DesignAction.ValuesForCurrentProduct());
+            Assert.Null(DesignAction.FromCode(9));
+        });
+        CommandTableTests.InEdition(ProductType.StandaloneQS, () =>
+        {
+            Assert.Equal([DesignAction.DefineLoads, DesignAction.DefineShades, DesignAction.DefineControls, DesignAction.DefineEquipment,
+                    DesignAction.DefineLinkAssignment, DesignAction.DefineLineItems, DesignAction.DefineAreaFunctions, DesignAction.DefineAreaScenes],
+                DesignAction.ValuesForCurrentProduct());
+            Assert.Same(DesignAction.DefineAreaScenes, DesignAction.FromCode(9));
+        });
+        CommandTableTests.InEdition(ProductType.QuantumResi, () =>
+            Assert.DoesNotContain(DesignAction.DefineAreaScenes, DesignAction.ValuesForCurrentProduct()));
+    }
+}
