@@ -7,7 +7,8 @@ namespace Belridor.Gulliver.InfoObjects.Tests;
 /// <summary>
 /// Issue 83: the Design tab's actions for the product in use. RadioRA2 (the RadioRA3 product) gets the list that holds
 /// DefineLights, the key of its loads tab; StandaloneQS gets the list with DefineAreaScenes, whose tabs its composer alone
-/// registers. The other products keep their valid actions in code order.
+/// registers; QuantumResi, the one design-tool product without area functions (029's IsAreaFunctionsSupported), gets the list
+/// without them; Quantum and MyRoom the lists with them.
 /// </summary>
 [Collection("Configured")]
 public class Issue83DesignActionTests_j83b
@@ -29,6 +30,12 @@ public class Issue83DesignActionTests_j83b
             Assert.Same(DesignAction.DefineAreaScenes, DesignAction.FromCode(9));
         });
         CommandTableTests.InEdition(ProductType.QuantumResi, () =>
-            Assert.DoesNotContain(DesignAction.DefineAreaScenes, DesignAction.ValuesForCurrentProduct()));
+            Assert.Equal([DesignAction.DefineControls, DesignAction.DefineLoads, DesignAction.DefineShades, DesignAction.DefineEquipment,
+                    DesignAction.DefineLinkAssignment, DesignAction.DefineLineItems],
+                DesignAction.ValuesForCurrentProduct()));
+        CommandTableTests.InEdition(ProductType.Quantum, () =>
+            Assert.Equal([DesignAction.DefineLoads, DesignAction.DefineShades, DesignAction.DefineControls, DesignAction.DefineEquipment,
+                    DesignAction.DefineLinkAssignment, DesignAction.DefineLineItems, DesignAction.DefineAreaFunctions],
+                DesignAction.ValuesForCurrentProduct()));
     }
 }

@@ -34,22 +34,22 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
         [I18NName(10166)]
         [I18NInformation(16023)]
-        [ValidProductTypes(ProductTypes = new[]{ProductType.StandaloneQS , ProductType.QSE_CV2, ProductType.QSEInfinityHome, ProductType.QSE })]
+        [ValidProductTypes(ProductTypes = new[]{ProductType.StandaloneQS , ProductType.Quantum, ProductType.MyRoom, ProductType.QuantumResi })]
         public static DesignAction DefineLinkAssignment;
 
         [I18NName(18000)]
         [I18NInformation(18000)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.StandaloneQS, ProductType.QSE_CV2, ProductType.QSEInfinityHome, ProductType.QSE })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.StandaloneQS, ProductType.Quantum, ProductType.MyRoom, ProductType.QuantumResi })]
         public static DesignAction DefineLineItems;
 
         [I18NName(27085)]
         [I18NInformation(27085)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.StandaloneQS, ProductType.QSE_CV2, ProductType.QSEInfinityHome })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.StandaloneQS, ProductType.Quantum, ProductType.MyRoom })]
         public static DesignAction DefineAreaFunctions;
 
         [I18NName(16374)]
         [I18NInformation(16374)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.QSE_CV2, ProductType.QSEInfinityHome })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.MyRoom })]
         public static DesignAction DefineSubsystem;
 
         [I18NName(518)]
@@ -137,7 +137,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         public static IList<DesignAction> ValuesForCurrentProduct()
         {
             // Intersect keeps the order of the first sequence, drops duplicates and drops steps
-            // missing from Values. For QSE the result starts with DefineControls, while for StandaloneQS
+            // missing from Values. For QuantumResi the result starts with DefineControls, while for StandaloneQS
             // it starts with DefineLoads.
             return GetOrderedValuesForProductType(GulliverConfiguration.Instance.ProductType).Intersect(Values).ToList();
         }
@@ -177,17 +177,17 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                             DefineLineItems, DefineAreaFunctions, DefineAreaScenes]
                     },
                     {
-                        ProductType.QSE_CV2, [DefineLoads, DefineShades, DefineControls,
+                        ProductType.Quantum, [DefineLoads, DefineShades, DefineControls,
                             DefineEquipment, DefineLinkAssignment,
                             DefineLineItems, DefineAreaFunctions]
                     },
                     {
-                        ProductType.QSEInfinityHome, [DefineLoads, DefineShades, DefineControls,
+                        ProductType.MyRoom, [DefineLoads, DefineShades, DefineControls,
                             DefineEquipment, DefineLinkAssignment,
                             DefineLineItems, DefineAreaFunctions]
                     },
                     {
-                        ProductType.QSE, [DefineControls, DefineLoads, DefineShades, DefineEquipment,
+                        ProductType.QuantumResi, [DefineControls, DefineLoads, DefineShades, DefineEquipment,
                             DefineLinkAssignment, DefineLineItems]
                     },
                     {
