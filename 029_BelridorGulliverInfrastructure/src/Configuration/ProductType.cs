@@ -387,8 +387,6 @@ eRealizeMyLighting = 262,
 ePCDesignerOQPlus = 263,
 eContractorUI = 264,
 QuantumCloud = 265,
-QuantumIndustrial = 266,
-CasetaCommercial = 267,
     // named by 047 (the application), written here; numbers not in the first commit
     Guardian = 268,
     PlaceLighting = 269,

@@ -15,9 +15,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
     /// </summary>
     [ValidProductTypes(ProductTypes = new[]
     {
-        Configuration.ProductType.QuantumCloud,
-        Configuration.ProductType.QuantumIndustrial,
-        Configuration.ProductType.CasetaCommercial,
+        Configuration.ProductType.Quantum,
+        Configuration.ProductType.StandaloneQS,
+        Configuration.ProductType.MyRoom,
     })]
     public class AreaFunctionDetailsViewComposer : CompositeViewComposer<AreaFunctionDetailsView>
     {
