@@ -73,13 +73,14 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // As the report screen's own PDF exports do: the count the paginator's start raised is cleared before
                 // PrintPDFReport, so the export's TaskDone brings WorkInProgress to false.
                 documentViewerDataContext.WorkInProgress = false;
-                Task<Task> export = new FlowDocumentThreadReportPdfProvider()
-                    .InitiateGenerationAsync(documentViewerDataContext, outputPath, openPdf, CancellationToken.None);
+                Task export = new FlowDocumentThreadReportPdfProvider()
+                    .InitiateGenerationAsync(documentViewerDataContext, outputPath, openPdf, CancellationToken.None)
+                    .Unwrap();
                 // This runs on the application's dispatcher, where the export ends (the provider's await resumes there,
                 // and a report package builds its fixed sections there): the dispatcher keeps running until the export
-                // ends, and then the export's own failure, if any, is thrown.
+                // itself (the inner task) ends, and then the export's own failure, if any, is thrown.
                 export.ContinueWith(_ => { }, TaskScheduler.Default).WaitWithPumping();
-                export.GetAwaiter().GetResult().GetAwaiter().GetResult();
+                export.GetAwaiter().GetResult();
 
                 SendProgress(outputPath);
                 Environment.ExitCode = 0;
