@@ -18,14 +18,8 @@ namespace Belridor.Gulliver.ModelViews
 		Updating = 64,
 		// members named by 047, written here; numbers not in the first commit
 		BallastMissing = 0x80,
-		BallastStatusUnknown = 0x100,
-		Failed = 0x200,
-		Fault = 0x400,
 		Indeterminate = 0x800,
-		NoResponse = 0x1000,
-		Ok = 0x2000,
 		Retrieving = 0x4000,
-		Unaddressed = 0x8000,
 		VerificationInProgress = 0x10000
 	}
 }

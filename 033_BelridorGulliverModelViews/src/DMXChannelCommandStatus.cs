@@ -7,10 +7,6 @@ namespace Belridor.Gulliver.ModelViews
 	{
 		Unknown,
 		Succeeded,
-		Failed,
-		// members named by 047, written here; numbers not in the first commit
-		CommandIssuedSucceeded = 3,
-		CommandNotIssued = 4,
-		Error = 5
+		Failed
 	}
 }

@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.ModelViews
         [I18NInformation(12039)]
         Updating = 0x20,
         // members named by 047, written here; numbers not in the first commit
-        All = 0x40,
+        All = Unknown | NotConnected | Connected | NotAssigned | NotActivated | Updating | Failed | Pending | Stale,
         Failed = 0x100,
         Pending = 0x800,
         Stale = 0x1000

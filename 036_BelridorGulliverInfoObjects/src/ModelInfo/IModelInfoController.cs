@@ -1486,7 +1486,6 @@ public interface IModelInfoResourceManager
         WirelessKeypadLink = 570,
         WirelessPegasus = 571,
         Zoned = 572,
-        dmxLoads = 574,
         myRoomPlusIP = 578,
         panelPowerSupplyWireless = 581,
         quantumRTISystem = 582,

@@ -82,7 +82,7 @@ public sealed class DiagnosticsAction : SelectorAction
     public static DiagnosticsAction DiagnoseBallasts = new(DiagnosticsBallastCode);
 
     [I18NInformation(StringResourceID.DIAGNOSE_DMX_LOADS__DESCRIPTION)]
-    [ValidProductTypes(ProductTypes = new[] { ProductTypeType.AthenaLbcp })]
+    [ValidProductTypes(ProductTypes = new[] { ProductTypeType.Quantum })]
     public static DiagnosticsAction DiagnoseDMXLoads = new(DiagnosticsDMXLoadsCode);
 
     /// <summary>

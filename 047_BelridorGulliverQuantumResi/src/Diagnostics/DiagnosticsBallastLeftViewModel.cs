@@ -224,7 +224,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 			// Published after base initialization so subscribers start from the unknown status;
 			// because the setter only reacts to a change, nothing is sent if the field already
 			// held that value.
-			this.SelectedBallastStatus = BallastStatus.BallastStatusUnknown;
+			this.SelectedBallastStatus = BallastStatus.Unknown;
 		}
 
 		/// <summary>
@@ -952,11 +952,11 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 				List<LinkNodeModelView> linkNodeModelViewList = this.GetQSAndDbiLinkNodes();
 				// A link still at Default whose processor answered positively is marked NoFault
 				// directly; otherwise the link computes its own state. For example, a link on a
-				// processor with ResponseReceivedPositive ends as NoFault even if none of its
+				// processor with ResponseReceived (007 sets it when the processor answers) ends as NoFault even if none of its
 				// devices replied.
 				foreach (LinkNodeModelView linkNode in linkNodeModelViewList.Where(p => p.LinkAssignedTo.DeviceResponseStateForBallasts == DeviceResponseStateEnum.Default))
 				{
-					if (linkNode.LinkAssignedTo.ProcessorModelView != null && linkNode.LinkAssignedTo.ProcessorModelView.ResponseReceived == DeviceResponseStateEnum.ResponseReceivedPositive)
+					if (linkNode.LinkAssignedTo.ProcessorModelView != null && linkNode.LinkAssignedTo.ProcessorModelView.ResponseReceived == DeviceResponseStateEnum.ResponseReceived)
 					{
 						linkNode.LinkAssignedTo.DeviceResponseStateForBallasts = DeviceResponseStateEnum.NoFault;
 					}
@@ -970,7 +970,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 				// this runs for every loop, whatever its current state.
 				foreach (LinkNodeModelView loopNode in this.GetLoopNodes(linkNodeModelViewList))
 				{
-					if (loopNode.DeviceModelView.ControllingProcessor != null && loopNode.DeviceModelView.ControllingProcessor.ResponseReceived == DeviceResponseStateEnum.ResponseReceivedPositive)
+					if (loopNode.DeviceModelView.ControllingProcessor != null && loopNode.DeviceModelView.ControllingProcessor.ResponseReceived == DeviceResponseStateEnum.ResponseReceived)
 					{
 						loopNode.LinkAssignedTo.DeviceResponseStateForBallasts = DeviceResponseStateEnum.NoFault;
 					}

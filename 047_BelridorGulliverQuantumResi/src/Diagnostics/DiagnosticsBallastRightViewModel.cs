@@ -537,20 +537,20 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                                 switch (linkNode.BallastStatus)
                                 {
                                     case BallastStatus.Indeterminate:
-                                    case BallastStatus.Ok:
+                                    case BallastStatus.Connected:
                                     case BallastStatus.VerificationInProgress:
                                         propertyValue = VisualIdManager.GetManager().GetString(I18NStringKey.DIA_TXT_InvalidState);
                                         break;
-                                    case BallastStatus.Failed:
+                                    case BallastStatus.HardwareFailure:
                                         propertyValue = "Refer to troubleshooting tips for ballasts and drivers.";
                                         break;
-                                    case BallastStatus.Fault:
+                                    case BallastStatus.LampFailure:
                                         propertyValue = "Please refer troubleshooting information as follows:  For pre-mature lamp  failure.  For lamps not striking.  For lamps that turn off quickly.";
                                         break;
-                                    case BallastStatus.Unaddressed:
+                                    case BallastStatus.NotAddressed:
                                         propertyValue = "Activate and address ballasts.";
                                         break;
-                                    case BallastStatus.NoResponse:
+                                    case BallastStatus.MIA:
                                         propertyValue = "Possible reasons for this status include:  This ballast has become disconnected from the link.  The ballast controller is not connected.";
                                         break;
                                 }
@@ -587,14 +587,14 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             // an empty string.
             switch (linkNode.BallastStatus)
             {
-                case BallastStatus.Ok:
+                case BallastStatus.Connected:
                     deviceStatusBuilder.Append(ViewModelBase.languageManager.GetString(I18NStringKey.DIA_TXT_DeviceStatus_OK));
                     break;
-                case BallastStatus.Failed:
+                case BallastStatus.HardwareFailure:
                     deviceStatusBuilder.Append(ViewModelBase.languageManager.GetString(I18NStringKey.DIA_LINK_InputLoadOnBallast));
                     String failureReason = null;
                     var deviceModelViewBase = linkNode.DeviceModelView as DeviceModelViewBase;
-                    // For Failed, a device whose model info equals the string "0xFFFFFFFF" also
+                    // For HardwareFailure, a device whose model info equals the string "0xFFFFFFFF" also
                     // gets the level-failed text formatted with the bootloader upgrade reason.
                     if (deviceModelViewBase != null && deviceModelViewBase.FirmwareRevStatus != null && deviceModelViewBase.FirmwareRevStatus.ModelInfo.Equals("0xFFFFFFFF"))
                     {
@@ -607,14 +607,14 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                             failureReason = BallastFailureHelper.GetBallastFailure(linkNode.BallastCurrentLevel.Value);
                     }
                     break;
-                case BallastStatus.Fault:
+                case BallastStatus.LampFailure:
                     deviceStatusBuilder.Append(ViewModelBase.languageManager.GetString(I18NStringKey.DIA_TXT_LampFailedOutputIsOff));
                     break;
                 case BallastStatus.Indeterminate:
-                case BallastStatus.NoResponse:
+                case BallastStatus.MIA:
                     deviceStatusBuilder.Append(ViewModelBase.languageManager.GetString(I18NStringKey.DIA_TXT_Devicestatus_NoResponse));
                     break;
-                case BallastStatus.Unaddressed:
+                case BallastStatus.NotAddressed:
                     deviceStatusBuilder.Append(ViewModelBase.languageManager.GetString(I18NStringKey.DIA_TXT_NotAddressed));
                     break;
                 case BallastStatus.VerificationInProgress:
@@ -714,8 +714,8 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         {
             bool shouldExport = false;
             // Treats BallastStatus as flags: a status passes when all its bits are set in
-            // SelectedBallastStatus, and VerificationInProgress never passes. A filter holding Ok
-            // and Fault passes Ok and Fault nodes but not Failed ones.
+            // SelectedBallastStatus, and VerificationInProgress never passes. A filter holding Connected
+            // and LampFailure passes Connected and LampFailure nodes but not HardwareFailure ones.
             if (ballastStatus != BallastStatus.VerificationInProgress && (SelectedBallastStatus & ballastStatus) == ballastStatus)
             {
                 shouldExport = true;
@@ -731,7 +731,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         {
             // Only these five statuses are checked, in this order. The preamble therefore lists
             // labels in this order, however the flags were combined.
-            List<BallastStatus> ballastStatusCollection = new List<BallastStatus> { BallastStatus.Ok, BallastStatus.Failed, BallastStatus.Fault, BallastStatus.Unaddressed, BallastStatus.NoResponse };
+            List<BallastStatus> ballastStatusCollection = new List<BallastStatus> { BallastStatus.Connected, BallastStatus.HardwareFailure, BallastStatus.LampFailure, BallastStatus.NotAddressed, BallastStatus.MIA };
             foreach (var ballast in ballastStatusCollection)
             {
                 if ((SelectedBallastStatus & ballast) == ballast)
@@ -740,20 +740,20 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                     {
                         case BallastStatus.VerificationInProgress:
                             break;
-                        case BallastStatus.Ok:
+                        case BallastStatus.Connected:
                             csvStringBuilder.Append(string.Format("{0} : ", ViewModelBase.languageManager.GetString(I18NStringKey.DIA_TXT_DeviceStatus_OK)));
                             break;
-                        case BallastStatus.Failed:
+                        case BallastStatus.HardwareFailure:
                             csvStringBuilder.Append(string.Format("{0} : ", ViewModelBase.languageManager.GetString(I18NStringKey.DIA_LINK_InputLoadOnBallast)));
                             break;
-                        case BallastStatus.Fault:
+                        case BallastStatus.LampFailure:
                             csvStringBuilder.Append(string.Format("{0} : ", ViewModelBase.languageManager.GetString(I18NStringKey.DIA_TXT_LampFailedOutputIsOff)));
                             break;
-                        case BallastStatus.Unaddressed:
+                        case BallastStatus.NotAddressed:
                             csvStringBuilder.Append(string.Format("{0} : ", ViewModelBase.languageManager.GetString(I18NStringKey.DIA_TXT_NotAddressed)));
                             break;
-                        // NoResponse and Indeterminate share the no-response label.
-                        case BallastStatus.NoResponse:
+                        // MIA and Indeterminate share the no-response label.
+                        case BallastStatus.MIA:
                         case BallastStatus.Indeterminate:
                             csvStringBuilder.Append(string.Format("{0} : ", ViewModelBase.languageManager.GetString(I18NStringKey.DIA_TXT_Devicestatus_NoResponse)));
                             break;

@@ -289,12 +289,12 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         // link details feature for TW link
         public bool IsLinkNodeSupported
         {
-            // True only for a link node whose LinkType is DMX; ResetChannelProperties does nothing
+            // True only for a link node whose LinkType is DMXOutput (the links the DMX loads tree selects); ResetChannelProperties does nothing
             // when this is false.
             get
             {
                 LinkNodeModelView linkNodeModelView = SelectedModelView as LinkNodeModelView;
-                if (linkNodeModelView != null && linkNodeModelView.LinkType == LinkType.DMX)
+                if (linkNodeModelView != null && linkNodeModelView.LinkType == LinkType.DMXOutput)
                 {
                     return true;
                 }
@@ -391,7 +391,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         /// </summary>
         private void SendLevelToHighEndOnLink(object args)
         {
-            CommandStatusOnLink = DMXChannelCommandStatus.CommandNotIssued;
+            CommandStatusOnLink = DMXChannelCommandStatus.Unknown;
 
             LinkNodeModelView linkNud = SelectedModelView as LinkNodeModelView;
 
@@ -399,12 +399,12 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             if (result == null || result.Failed)
             {
                 CommandStatusMessageOnLink = GetHighEndFailureStatusMessage();
-                CommandStatusOnLink = DMXChannelCommandStatus.Error;
+                CommandStatusOnLink = DMXChannelCommandStatus.Failed;
             }
             else
             {
                 CommandStatusMessageOnLink = GetHighEndSuccessStatusMessage();
-                CommandStatusOnLink = DMXChannelCommandStatus.CommandIssuedSucceeded;
+                CommandStatusOnLink = DMXChannelCommandStatus.Succeeded;
             }
         }
 
@@ -413,7 +413,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         /// </summary>
         private void SendLevelToLowEndOnLink(object args)
         {
-            CommandStatusOnLink = DMXChannelCommandStatus.CommandNotIssued;
+            CommandStatusOnLink = DMXChannelCommandStatus.Unknown;
 
             LinkNodeModelView linkNud = SelectedModelView as LinkNodeModelView;
 
@@ -421,12 +421,12 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             if (result == null || result.Failed)
             {
                 CommandStatusMessageOnLink = GetLowEndFailureStatusMessage();
-                CommandStatusOnLink = DMXChannelCommandStatus.Error;
+                CommandStatusOnLink = DMXChannelCommandStatus.Failed;
             }
             else
             {
                 CommandStatusMessageOnLink = GetLowEndSuccessStatusMessage();
-                CommandStatusOnLink = DMXChannelCommandStatus.CommandIssuedSucceeded;
+                CommandStatusOnLink = DMXChannelCommandStatus.Succeeded;
             }
         }
 
@@ -435,7 +435,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         /// </summary>
         private void SendLevelToOffOnLink(object args)
         {
-            CommandStatusOnLink = DMXChannelCommandStatus.CommandNotIssued;
+            CommandStatusOnLink = DMXChannelCommandStatus.Unknown;
 
             LinkNodeModelView linkNud = SelectedModelView as LinkNodeModelView;
 
@@ -443,12 +443,12 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             if (result == null || result.Failed)
             {
                 CommandStatusMessageOnLink = GetOffLevelFailureStatusMessage();
-                CommandStatusOnLink = DMXChannelCommandStatus.Error;
+                CommandStatusOnLink = DMXChannelCommandStatus.Failed;
             }
             else
             {
                 CommandStatusMessageOnLink = GetOffLevelSuccessStatusMessage();
-                CommandStatusOnLink = DMXChannelCommandStatus.CommandIssuedSucceeded;
+                CommandStatusOnLink = DMXChannelCommandStatus.Succeeded;
             }
         }
 
@@ -463,7 +463,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 
             if (channelInfo != null)
             {
-                channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.CommandNotIssued;
+                channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.Unknown;
 
                 LinkNodeModelView linkNud = SelectedModelView as LinkNodeModelView;
 
@@ -471,12 +471,12 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 if (result == null || result.Failed)
                 {
                     channelInfo.CommandStatusMessageOnChannel = GetHighEndFailureStatusMessage();
-                    channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.Error;
+                    channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.Failed;
                 }
                 else
                 {
                     channelInfo.CommandStatusMessageOnChannel = GetHighEndSuccessStatusMessage();
-                    channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.CommandIssuedSucceeded;
+                    channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.Succeeded;
                 }
             }
         }
@@ -491,7 +491,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 
             if (channelInfo != null)
             {
-                channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.CommandNotIssued;
+                channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.Unknown;
 
                 LinkNodeModelView linkNud = SelectedModelView as LinkNodeModelView;
 
@@ -499,12 +499,12 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 if (result == null || result.Failed)
                 {
                     channelInfo.CommandStatusMessageOnChannel = GetLowEndFailureStatusMessage();
-                    channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.Error;
+                    channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.Failed;
                 }
                 else
                 {
                     channelInfo.CommandStatusMessageOnChannel = GetLowEndSuccessStatusMessage();
-                    channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.CommandIssuedSucceeded;
+                    channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.Succeeded;
                 }
             }
         }
@@ -518,7 +518,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             ChannelInfoModel channelInfo = args as ChannelInfoModel;
             if (channelInfo != null)
             {
-                channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.CommandNotIssued;
+                channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.Unknown;
 
                 LinkNodeModelView linkNud = SelectedModelView as LinkNodeModelView;
 
@@ -526,12 +526,12 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 if (result == null || result.Failed)
                 {
                     channelInfo.CommandStatusMessageOnChannel = GetOffLevelFailureStatusMessage();
-                    channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.Error;
+                    channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.Failed;
                 }
                 else
                 {
                     channelInfo.CommandStatusMessageOnChannel = GetOffLevelSuccessStatusMessage();
-                    channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.CommandIssuedSucceeded;
+                    channelInfo.CommandStatusOnChannel = DMXChannelCommandStatus.Succeeded;
                 }
             }
         }
@@ -542,7 +542,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         /// </summary>
         private void SendLevelToHighEndOnChannelRange(object args)
         {
-            CommandStatusOnChannelRange = DMXChannelCommandStatus.CommandNotIssued;
+            CommandStatusOnChannelRange = DMXChannelCommandStatus.Unknown;
 
             LinkNodeModelView linkNud = SelectedModelView as LinkNodeModelView;
 
@@ -550,12 +550,12 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             if (result == null || result.Failed)
             {
                 CommandStatusMessageOnChannelRange = GetHighEndFailureStatusMessage();
-                CommandStatusOnChannelRange = DMXChannelCommandStatus.Error;
+                CommandStatusOnChannelRange = DMXChannelCommandStatus.Failed;
             }
             else
             {
                 CommandStatusMessageOnChannelRange = GetHighEndSuccessStatusMessage();
-                CommandStatusOnChannelRange = DMXChannelCommandStatus.CommandIssuedSucceeded;
+                CommandStatusOnChannelRange = DMXChannelCommandStatus.Succeeded;
             }
         }
 
@@ -564,7 +564,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         /// </summary>
         private void SendLevelToLowEndOnChannelRange(object args)
         {
-            CommandStatusOnChannelRange = DMXChannelCommandStatus.CommandNotIssued;
+            CommandStatusOnChannelRange = DMXChannelCommandStatus.Unknown;
 
             LinkNodeModelView linkNud = SelectedModelView as LinkNodeModelView;
 
@@ -572,12 +572,12 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             if (result == null || result.Failed)
             {
                 CommandStatusMessageOnChannelRange = GetLowEndFailureStatusMessage();
-                CommandStatusOnChannelRange = DMXChannelCommandStatus.Error;
+                CommandStatusOnChannelRange = DMXChannelCommandStatus.Failed;
             }
             else
             {
                 CommandStatusMessageOnChannelRange = GetLowEndSuccessStatusMessage();
-                CommandStatusOnChannelRange = DMXChannelCommandStatus.CommandIssuedSucceeded;
+                CommandStatusOnChannelRange = DMXChannelCommandStatus.Succeeded;
             }
         }
 
@@ -586,7 +586,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         /// </summary>
         private void SendLevelToOffOnChannelRange(object args)
         {
-            CommandStatusOnChannelRange = DMXChannelCommandStatus.CommandNotIssued;
+            CommandStatusOnChannelRange = DMXChannelCommandStatus.Unknown;
 
             LinkNodeModelView linkNud = SelectedModelView as LinkNodeModelView;
 
@@ -594,12 +594,12 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             if (result == null || result.Failed)
             {
                 CommandStatusMessageOnChannelRange = GetOffLevelFailureStatusMessage();
-                CommandStatusOnChannelRange = DMXChannelCommandStatus.Error;
+                CommandStatusOnChannelRange = DMXChannelCommandStatus.Failed;
             }
             else
             {
                 CommandStatusMessageOnChannelRange = GetOffLevelSuccessStatusMessage();
-                CommandStatusOnChannelRange = DMXChannelCommandStatus.CommandIssuedSucceeded;
+                CommandStatusOnChannelRange = DMXChannelCommandStatus.Succeeded;
             }
         }
         #endregion
@@ -646,8 +646,8 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 // along the way.
                 StartChannelOnRange = 1;
                 EndChannelOnRange = 512;
-                CommandStatusOnChannelRange = DMXChannelCommandStatus.CommandNotIssued;
-                CommandStatusOnLink = DMXChannelCommandStatus.CommandNotIssued;
+                CommandStatusOnChannelRange = DMXChannelCommandStatus.Unknown;
+                CommandStatusOnLink = DMXChannelCommandStatus.Unknown;
                 // The unassigned node is rebuilt before UnassignedChannelsNode is raised, so the
                 // tree reads the fresh list.
                 unassignedDefaultNode = new UnassignedChannelsParent();

@@ -1,10 +1,10 @@
 /*
  * Drives the DMX loads tree. It exposes the project's processor systems that have at least one
- * dmxLoads link, as a filtered collection built on first read. It tracks the selected processor
- * system and keeps SelectedNode on that system's first dmxLoads link that is assigned to
+ * DMXOutput link, as a filtered collection built on first read. It tracks the selected processor
+ * system and keeps SelectedNode on that system's first DMXOutput link that is assigned to
  * something. RefreshProcessorSystem runs when the DiagnoseDMXLoads action is chosen, and again on
  * Diagnostics tab selection while that action is current. It picks the first listed system when
- * none is selected. It moves the node selection only when the current node is not a dmxLoads link.
+ * none is selected. It moves the node selection only when the current node is not a DMXOutput link.
  * Processor system selection events also re-select the first link, but only once the view model is
  * initialized.
  */
@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             set
             {
                 // Assigning the same system does nothing. A different system immediately
-                // re-selects its first assigned dmxLoads link, which may clear SelectedNode to
+                // re-selects its first assigned DMXOutput link, which may clear SelectedNode to
                 // null, and only then raises the notification.
                 if (selectedProcessorSystem != value)
                 {
@@ -115,14 +115,14 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         {
             get
             {                
-                // True only for a LinkNodeModelView whose LinkType is dmxLoads; a null node, or a
+                // True only for a LinkNodeModelView whose LinkType is DMXOutput; a null node, or a
                 // node of any other type or link type, gives false.
                 LinkNodeModelView linkModelView = SelectedNode as LinkNodeModelView;
                 if (linkModelView == null)
                 {
                     return false;
                 }
-                return linkModelView.LinkType == LinkType.dmxLoads;
+                return linkModelView.LinkType == LinkType.DMXOutput;
             }
         }
         /// <summary>
@@ -220,11 +220,11 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             if (SelectedProcessorSystem != null)
             {
                 // Flattens every processor's link nodes in collection order and takes the first
-                // dmxLoads link with a non-null LinkAssignedTo. Example: processor A has links
-                // [dmxLoads unassigned, dmxLoads assigned], and processor B has [dmxLoads
+                // DMXOutput link with a non-null LinkAssignedTo. Example: processor A has links
+                // [DMXOutput unassigned, DMXOutput assigned], and processor B has [DMXOutput
                 // assigned]; the result is A's second link. The result is null when no system is
                 // selected or no link qualifies.
-                linkNodeModelView = SelectedProcessorSystem.ProcessorModelViewCollection.SelectMany(p => p.LinkNodeModelViewCollection).Where(p => p.LinkType == LinkType.dmxLoads && p.LinkAssignedTo != null).FirstOrDefault();
+                linkNodeModelView = SelectedProcessorSystem.ProcessorModelViewCollection.SelectMany(p => p.LinkNodeModelViewCollection).Where(p => p.LinkType == LinkType.DMXOutput && p.LinkAssignedTo != null).FirstOrDefault();
             }
             return linkNodeModelView;
         }
@@ -247,8 +247,8 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 // through the setter.
                 SelectedProcessorSystem = ProcessorSystemCollection.FirstOrDefault();
             }
-            // A node the user has already put on a dmxLoads link is kept. Any other node, or none
-            // at all, is replaced by the first assigned dmxLoads link of the selected system.
+            // A node the user has already put on a DMXOutput link is kept. Any other node, or none
+            // at all, is replaced by the first assigned DMXOutput link of the selected system.
             if (!IsLinkNodeSupported)
             {
                 SelectFirstLinkNode();
@@ -261,12 +261,12 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         /// <returns>filtered processor system collection</returns>
         private FilteredCollection<ProcessorSystemModelView> GetProcessorSystemCollectionWithDMXOutputLinktype()
         {
-            // A system is kept when it has processors and one of them has a dmxLoads link. The
+            // A system is kept when it has processors and one of them has a DMXOutput link. The
             // filter does not require that link to be assigned, so a listed system can still give
             // GetFirstLinkNode no result and leave SelectedNode null.
             return new FilteredCollection<ProcessorSystemModelView>(
                 new Predicate<ProcessorSystemModelView>(processorSystem => (processorSystem.ProcessorModelViewCollection.Count > 0 
-                    && (processorSystem.ProcessorModelViewCollection.Any(processorModelView => ((processorModelView.LinkNodeModelViewCollection).Any(linkModelView => linkModelView.LinkType == LinkType.dmxLoads)))))),
+                    && (processorSystem.ProcessorModelViewCollection.Any(processorModelView => ((processorModelView.LinkNodeModelViewCollection).Any(linkModelView => linkModelView.LinkType == LinkType.DMXOutput)))))),
                         ProjectModelView.GetInstance.DomainModelView.AllProcessorSystemModelViewCollection);
         }
 

@@ -823,7 +823,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         }
 
         /// <summary>
-        /// An unresponsive device gives DeviceDisconnected without asking the processor. An
+        /// A device that does not respond (NotResponding) gives DeviceDisconnected without asking the processor. An
         /// ExceptionResponse gives Unknown, and a body with an error status is mapped by name, so
         /// its ErrorCode member names must exist in SwitchLegControllerStatusCode or Enum.Parse
         /// throws. A null response, or a body without an error status, leaves the load's current
@@ -831,7 +831,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         /// </summary>
         private void GetLoadControllerErrorStatus(IIdentifyLoad identifyLoad)
         {
-            if (((SwitchLegModelView)identifyLoad.Load).SwitchLegControllerAssignedTo.DeviceModelView.DeviceResponseState == DeviceResponseStateEnum.UnResponsive)
+            if (((SwitchLegModelView)identifyLoad.Load).SwitchLegControllerAssignedTo.DeviceModelView.DeviceResponseState == DeviceResponseStateEnum.NotResponding)
             {
                 identifyLoad.SwitchLegControllerStatusCode = SwitchLegControllerStatusCode.DeviceDisconnected;
                 return;

@@ -191,9 +191,9 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 }
 
                 bool featureFlagEnabled = Belridor.Gulliver.FeatureFlagServiceProvider.FeatureFlagType.FloorPlan.IsFeatureFlagEnabled();
-                bool isPegasusLink = SelectedProcLinkNodeModelView.LinkType == LinkType.PegasusLink;
+                bool isPegasusLink = SelectedProcLinkNodeModelView.LinkType == LinkType.Pegasus;
                 // Details show only when the FloorPlan flag is on and the link type equals
-                // PegasusLink. For example, flag on with a CCx link gives shouldHide true, and
+                // Pegasus (036 IsPegasus). For example, flag on with a CCx link gives shouldHide true, and
                 // flag off gives true for any link.
                 bool shouldHide = !(featureFlagEnabled && isPegasusLink);
                 // Entries are written only when the flag is on; with the flag off the getter

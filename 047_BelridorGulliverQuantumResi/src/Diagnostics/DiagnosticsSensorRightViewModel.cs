@@ -966,7 +966,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         private bool VerifyInactiveOrNotRespondingProcessorsExist()
         {
             // Scans every processor in every processor system and stops at the first one that is
-            // not activated or whose last response was not Success; a project with no processors
+            // not activated or whose last response was not ResponseReceived (007 sets it when the processor answers); a project with no processors
             // yields false.
             bool response = false;
 
@@ -975,7 +975,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 foreach (ProcessorModelView processorModelView in processorSystemModelView.ProcessorModelViewCollection)
                 {
                     if ((false == processorModelView.IsActivated) ||
-                        (DeviceResponseStateEnum.Success != processorModelView.ResponseReceived))
+                        (DeviceResponseStateEnum.ResponseReceived != processorModelView.ResponseReceived))
                     {
                         response = true;
                         break;

@@ -758,15 +758,16 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 // Reset communication before sending verify command.
                 QuantumResi.CommunicationHelper.ResetCommunicationIfRequired();
                 var processorResponse = ProjectModelView.GetInstance.DomainModelView.PingWithResponseState(checkedProcessors).ProcessorResponseStateEnum;
-                // Errors, NoResponse and any state not listed count as not responding; every
-                // Completed state and PingCompleted count as responding.
+                // Errors, NoResponse and any state not listed count as not responding; a full or
+                // partial reply (007's ProcessorsResponse: ResponseReceived, PartialResponse),
+                // CompletedWithNoTargetResponding and PingCompleted count as responding.
                 switch (processorResponse)
                 {
                     case DeviceResponseStateEnum.Errors:
                         this.isAnyProcessorResponding = false;
                         break;
-                    case DeviceResponseStateEnum.CompletedWithAllTargetsResponding:
-                    case DeviceResponseStateEnum.CompletedWithSomeTargetsResponding:
+                    case DeviceResponseStateEnum.ResponseReceived:
+                    case DeviceResponseStateEnum.PartialResponse:
                     case DeviceResponseStateEnum.CompletedWithNoTargetResponding:
                     case DeviceResponseStateEnum.PingCompleted:
                         this.isAnyProcessorResponding = true;

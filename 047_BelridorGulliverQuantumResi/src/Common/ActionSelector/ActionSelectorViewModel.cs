@@ -5,7 +5,8 @@
  * left, in the view model's UIContext (the screen of that action saves its state, or cancels the change, as the tab
  * control's ApplicationTabChageRequested lets a tab do); then ActionSelectorChangingEvent, on which the
  * tab's ActionSelectCompositeViewComposer loads and shows that action's content, then
- * ActionSelectorChangedEvent, both in the view model's UIContext. The first offered action is
+ * ActionSelectorChangedEvent, both in the view model's UIContext. An ActionSelectorChangedEvent published elsewhere
+ * (a hot key, a screen's link) chooses its action here the same way. The first offered action is
  * chosen when the view model is initialized. Subclasses narrow ActionOptions.
  */
 using Belridor.Gulliver.Infrastructure.Utilities;
@@ -49,6 +50,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     EventMessenger.PublishEvent<ActionSelectorChangedEvent<TAction>, UIEventArgs<TAction>>(new UIEventArgs<TAction>(UIContext, value));
                 }
             }
+        }
+
+        protected override void ConfigureEventSubscriptions()
+        {
+            base.ConfigureEventSubscriptions();
+            // The hot keys and the screens' links publish a chosen action as ActionSelectorChangedEvent "for their own
+            // selectors to pick up" (ClassicContentViewModel.HotKeyTaskSelection); choosing it here loads its tab.
+            SubscribeToEvent<ActionSelectorChangedEvent<TAction>, UIEventArgs<TAction>>(args => SelectedAction = args.Data, args => args.Data != null);
         }
 
         public override void Initialize()
