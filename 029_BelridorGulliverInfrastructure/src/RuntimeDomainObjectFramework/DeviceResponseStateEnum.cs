@@ -102,7 +102,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         ProcessorProjectAllNotResponding = 87,
         ProcessorProjectSomeNotResponding = 88,
         ProcessorTypeMisMatch = 89,
-        RequireFirmwareUpdate = 90,
         RespondingToLeap = 91,
         ResponseError = 92,
         ResponseReceivedAwaitingResponse = 93,

@@ -605,14 +605,14 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
                     var anyAssignedModelViewData = assignedLinkNodeModelView.DeviceModelView as IActivatableObjectModelView;
                     if (anyAssignedModelView != null)
                     {
-                        // Because && binds tighter than ||, this condition has two cases. A device
-                        // that does not need a firmware update is exported when
-                        // ShouldExportDeviceForSelectedStatus accepts it. A device that needs one
-                        // is exported only if RequireFirmwareUpdate is selected, it responds as
+                        // Because && binds tighter than ||, this condition has two cases. A device's
+                        // own row is exported when ShouldExportDeviceForSelectedStatus accepts it. Its
+                        // firmware row (033 LinkModelView adds a second, FirmwareToolAccess entry for an
+                        // activated device) is exported only if RequireFirmwareUpdate is selected, it responds as
                         // Good, and its FirmwareRevStatus reports an available
                         // upgrade. The unbraced foreach below is the body of this if.
-                        if ((assignedDevice.DeviceResponseState != DeviceResponseStateEnum.RequireFirmwareUpdate && this.ShouldExportDeviceForSelectedStatus(anyAssignedModelView))
-                            || (assignedDevice.DeviceResponseState == DeviceResponseStateEnum.RequireFirmwareUpdate &&
+                        if ((assignedDevice.DeviceResponseState != DeviceResponseStateEnum.FirmwareToolAccess && this.ShouldExportDeviceForSelectedStatus(anyAssignedModelView))
+                            || (assignedDevice.DeviceResponseState == DeviceResponseStateEnum.FirmwareToolAccess &&
                                 ((this.SelectedDeviceStatus & DeviceStatus.RequireFirmwareUpdate) == DeviceStatus.RequireFirmwareUpdate))
                                 && anyAssignedModelView.DeviceResponseStateWithoutBallasts == DeviceResponseStateEnum.Good
                                 && anyAssignedModelView.FirmwareRevStatus != null && anyAssignedModelView.FirmwareRevStatus.IsFirmwareUpgradeAvailable)
@@ -678,7 +678,7 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
                                     // other state leaves the cell null.
                                     case "Device Status":
                                         //----------------------------Device Status and Action--------------------//
-                                        if (assignedDevice.DeviceResponseState == DeviceResponseStateEnum.RequireFirmwareUpdate)
+                                        if (assignedDevice.DeviceResponseState == DeviceResponseStateEnum.FirmwareToolAccess)
                                         {
                                             val = VisualIdManager.GetManager().GetString(I18NStringKey.FirmwareNotCurrent);
                                         }
@@ -721,7 +721,7 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
                                         // and disconnected devices get troubleshooting pointers.
                                         // Inactive devices get an activation step, and devices
                                         // known only from the database get possible causes.
-                                        if (assignedDevice.DeviceResponseState == DeviceResponseStateEnum.RequireFirmwareUpdate)
+                                        if (assignedDevice.DeviceResponseState == DeviceResponseStateEnum.FirmwareToolAccess)
                                         {
                                             val = VisualIdManager.GetManager().GetString(I18NStringKey.N_A);
                                         }
