@@ -440,7 +440,7 @@ namespace Belridor.Gulliver.ModelViews
             if (this.DevicesOnLink.Count > 0)
             {
                 string message = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.DoYouWantToChangeTheAreaOfLink);
-                if (Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowContinueCancel(message, null, CustomDialogProminentButton.Second, CustomDialogIcons.Question) == CustomDialogResults.Close)
+                if (Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowContinueCancel(message, null, CustomDialogProminentButton.Second, CustomDialogIcons.Question) == CustomDialogResults.Continue)
                 {
                     // Copied into a fixed list so the loop walks stable items while the
                     // unassignments below change what the link holds.

@@ -182,7 +182,7 @@ namespace Belridor.Gulliver.QuantumResi
             // and the check below skips the migration.
             Singleton<AthenaMigrationCommonData>.Instance.MigratedFolderPath = null;
             var result = FolderBrowserService.ShowDialog();
-            if (result == FolderBrowserCustomDialogResults.ResultOk)
+            if (result == FolderBrowserCustomDialogResults.OK)
             {
                 if (!UtilityFunctions.DoesUserHavePathAccess(FolderBrowserService.SelectedPath))
                 {

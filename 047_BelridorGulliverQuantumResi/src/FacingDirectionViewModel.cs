@@ -307,7 +307,7 @@ namespace Belridor.Gulliver.QuantumResi
 
             // Deletes only after the user answers Yes to a localized confirmation that names the
             // facade. A validation failure during the delete is shown as an error.
-            if (facingDirectionModelView != null && MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.QSPFacingDirectionDeleteConfirmation, facingDirectionModelView.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.Yes)
+            if (facingDirectionModelView != null && MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.QSPFacingDirectionDeleteConfirmation, facingDirectionModelView.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.Delete)
             {
                 try
                 {

@@ -201,8 +201,8 @@ namespace Belridor.Gulliver.QuantumResi
             }
 
             // When the change needs validation and the circuit reports that related feeds need
-            // updating, the user chooses: OK applies the value through UpdateFeedValue, Custom
-            // applies it to this circuit only, and any other result leaves the feed unchanged.
+            // updating, the user chooses: Button2 (edit all) applies the value through UpdateFeedValue,
+            // Button1 (edit only this) applies it to this circuit only, and any other result leaves the feed unchanged.
             if (DeviceUtils.IsValidationRequiredForFeedValue(parentSwl.Feed, newValue) && parentSwl.IsFeedUpdationRequired())
             {
                 TriStateDialogResult triStateDialogResult = MessageDialogService.ShowTriStateMessageBoxWithGrayButton(
@@ -215,11 +215,11 @@ namespace Belridor.Gulliver.QuantumResi
                             dialogWidth: 550,
                             positionOfGrayButton: GrayButtonPosition.Third);
 
-                if (triStateDialogResult == TriStateDialogResult.OK)
+                if (triStateDialogResult == TriStateDialogResult.Button2)
                 {
                     parentSwl.UpdateFeedValue(newValue);
                 }
-                else if (triStateDialogResult == TriStateDialogResult.Custom)
+                else if (triStateDialogResult == TriStateDialogResult.Button1)
                 {
                     parentSwl.UpdateFeedValueOnCurrentSwitchLeg(newValue);
                 }

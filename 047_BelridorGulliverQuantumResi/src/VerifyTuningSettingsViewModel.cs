@@ -2146,8 +2146,8 @@ namespace Belridor.Gulliver.QuantumResi
         /// <returns></returns>
         private ResultofNotifyForSaveUpdatedTrimValues NotifyForSaveUpdatedTrimValues()
         {
-            // Maps the tri-state dialog: first button to Save, second to Don't Save, third to
-            // Cancel. Any other result keeps the Cancel default, so an unexpected answer never
+            // Maps the tri-state dialog: the first button (don't save) to Don't Save, the second
+            // (cancel) to Cancel; First (Save) is shown on no button. Any other result keeps the Cancel default, so an unexpected answer never
             // sends values.
             var result = ResultofNotifyForSaveUpdatedTrimValues.Cancel;
             var dialogResult = this.MessageDialogService.ShowTriStateMessageBoxWithGrayButton(VisualIdManager.GetManager().GetString(VisualIds.VerifyTuningSettingsForVerifyTrim), VisualIdManager.GetManager().GetString(VisualIds.SaveString), VisualIdManager.GetManager().GetString(VisualIds.DontSaveString), VisualIdManager.GetManager().GetString(VisualIds.CancelString), VisualIdManager.GetManager().GetString(VisualIds.CancelLowercaseString), CustomDialogIcons.WarningIcon, null, UtilityFunctions.ActiveWindow(), GrayButtonPosition.Third);
@@ -2156,10 +2156,10 @@ namespace Belridor.Gulliver.QuantumResi
                 case TriStateDialogResult.First:
                     result = ResultofNotifyForSaveUpdatedTrimValues.Save;
                     break;
-                case TriStateDialogResult.Second:
+                case TriStateDialogResult.Button1:
                     result = ResultofNotifyForSaveUpdatedTrimValues.DontSave;
                     break;
-                case TriStateDialogResult.Third:
+                case TriStateDialogResult.Button2:
                     result = ResultofNotifyForSaveUpdatedTrimValues.Cancel;
                     break;
             }

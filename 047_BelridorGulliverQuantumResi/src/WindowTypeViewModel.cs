@@ -678,7 +678,7 @@ namespace Belridor.Gulliver.QuantumResi
         {
             // Asks for confirmation using the window type's name; any answer other than Yes leaves
             // everything unchanged.
-            if (selectedWindowTypeModelView != null && MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.ConfirmWindowTypeDelete, new object[] { selectedWindowTypeModelView.Name }), CustomDialogProminentButton.Cancel) == CustomDialogResults.Yes)
+            if (selectedWindowTypeModelView != null && MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.ConfirmWindowTypeDelete, new object[] { selectedWindowTypeModelView.Name }), CustomDialogProminentButton.Cancel) == CustomDialogResults.Delete)
             {
                 try
                 {

@@ -12,10 +12,6 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 		Retry,
 		Ignore,
 		Yes,
-		No,
-		// members named by 047, written here; numbers not in the first commit
-		DialogOK = 8,
-		ResultOk = 9,
-		Success = 10
+		No
 	}
 }

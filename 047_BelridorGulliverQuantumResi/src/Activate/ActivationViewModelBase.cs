@@ -933,8 +933,8 @@ public abstract class ActivationViewModelBase : ProcessorCommunicationBase, ICom
     /// <summary>
     /// Returns true only when the caller should start activation now; false means either cancelled
     /// or a transfer was started, which resumes activation when it finishes. With a dirty project,
-    /// Option1 saves and syncs, Option2 saves and pings, and anything else cancels. A clean project
-    /// on first entry shows the dialog once, and Option1 with a good OS check transfers. Later
+    /// Button1 saves and syncs, Button2 saves and pings, and anything else cancels. A clean project
+    /// on first entry shows the dialog once, and Button1 with a good OS check transfers. Later
     /// entries only ping.
     /// </summary>
     protected virtual bool SaveAndTransferProject(ProcessorModelView processorModelView)
@@ -944,12 +944,12 @@ public abstract class ActivationViewModelBase : ProcessorCommunicationBase, ICom
         if (ProjectNeedsSave)
         {
             var dialogResult = GetSaveSyncDialogResult();
-            if (dialogResult == TriStateDialogResult.Option1)
+            if (dialogResult == TriStateDialogResult.Button1)
             {
                 return SaveAndSync(processorModelView);
             }
 
-            if (dialogResult == TriStateDialogResult.Option2)
+            if (dialogResult == TriStateDialogResult.Button2)
             {
                 if (!SaveProject() || !PingAndUpgradeOSIfNeeded(processorModelView))
                 {
@@ -968,7 +968,7 @@ public abstract class ActivationViewModelBase : ProcessorCommunicationBase, ICom
             isEnteringActivationForTheFirstTime = false;
             var dialogResult = GetSaveSyncDialogResult();
 
-            if (dialogResult == TriStateDialogResult.Option3)
+            if (dialogResult == TriStateDialogResult.Button3)
             {
                 CancelActivation();
                 return false;
@@ -976,7 +976,7 @@ public abstract class ActivationViewModelBase : ProcessorCommunicationBase, ICom
 
             if (PingAndUpgradeOSIfNeeded(processorModelView))
             {
-                if (dialogResult == TriStateDialogResult.Option1 && IsOSUpgradeDoneSuccessfully)
+                if (dialogResult == TriStateDialogResult.Button1 && IsOSUpgradeDoneSuccessfully)
                 {
                     TransferProject();
                     return false;
@@ -998,9 +998,9 @@ public abstract class ActivationViewModelBase : ProcessorCommunicationBase, ICom
         return true;
     }
     /// <summary>
-    /// Same dialog without a ping on the Option2 path. Setting IsOSUpgradeDoneSuccessfully to true
+    /// Same dialog without a ping on the Button2 path. Setting IsOSUpgradeDoneSuccessfully to true
     /// first also clears isEnteringActivationForTheFirstTime through the setter when the property
-    /// was false, before the check below. On Option2, SaveProject runs even when the project is
+    /// was false, before the check below. On Button2, SaveProject runs even when the project is
     /// clean.
     /// </summary>
     protected bool SaveAndTransferQuantumOrMyRoomProject(ProcessorModelView processorModelView)
@@ -1012,12 +1012,12 @@ public abstract class ActivationViewModelBase : ProcessorCommunicationBase, ICom
         {
             isEnteringActivationForTheFirstTime = false;
             var dialogResult = GetSaveSyncDialogResult();
-            if (dialogResult == TriStateDialogResult.Option1)
+            if (dialogResult == TriStateDialogResult.Button1)
             {
                 return SaveAndSync(processorModelView);
             }
 
-            if (dialogResult == TriStateDialogResult.Option3 || !SaveProject())
+            if (dialogResult == TriStateDialogResult.Button3 || !SaveProject())
             {
                 Log.LogInformation("Attempting to cancel activation as user pressed not save or save failed");
                 CancelActivation();
@@ -1030,7 +1030,8 @@ public abstract class ActivationViewModelBase : ProcessorCommunicationBase, ICom
 
     /// <summary>
     /// Builds a header, four bulleted option lines and a selection prompt, then shows a
-    /// three-button dialog whose result callers compare with Option1, Option2 and Option3.
+    /// three-button dialog whose result callers compare with Button1 (sync and activate),
+    /// Button2 (save and activate) and Button3 (no).
     /// </summary>
     private TriStateDialogResult GetSaveSyncDialogResult()
     {

@@ -1876,7 +1876,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     var rentableSpaceNames = "\n" + string.Join(", ", rentableSpacesDisableGpd.Select(rs => rs.Name));
 
                     var result = this.MessageDialogService.ShowContinueCancel(pve.Message + rentableSpaceNames, prominentButton: CustomDialogProminentButton.Primary);
-                    if (result == CustomDialogResults.Primary)
+                    if (result == CustomDialogResults.Continue)
                     {
                         RentableSpace.DisablePresenceDetectionForAssociatedRentableSpaces(rentableSpacesDisableGpd);
                         areaModelView.Delete();
@@ -2022,7 +2022,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // child, an area holding all floors, the last HVAC used by a third-party HVAC, and
             // processors that must be deactivated first. Activated devices on a link node, or hub
             // enclosures with activated devices, ask Continue/Cancel. Otherwise the plain
-            // confirmation returns true only for its Secondary result.
+            // confirmation returns true only for Delete.
             bool canDelete = true;
             if ((areaModelView.ParentAreaModelView == ApplicationViewModel.Instance.SelectedRootAreaParentModelView.RootAreaModelView && areaModelView.ParentAreaModelView.AreaModelViewCollection.Count == 1) || IsAllFloorsBeDeleted(areaModelView))
             {
@@ -2050,15 +2050,15 @@ namespace Belridor.Gulliver.QuantumResi.Common
             else if (areaModelView.GetAllLeafAreas().Any(area => area.SmartLampModelViewCollection.Any(lamp => lamp.IsActivated)) 
                 || areaModelView.GetAllLeafAreas().Any(area => area.DeviceModelViewCollection.Any(device => device.IsActivated && device.PegasusLinkNode != null)))
             {
-                canDelete = this.MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.DeleteAreaOnlineDevicesForOneProcessor), languageManager.GetString(I18NStringKey.DeleteButton), CustomDialogProminentButton.Second, CustomDialogIcons.Warning) == CustomDialogResults.Primary;
+                canDelete = this.MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.DeleteAreaOnlineDevicesForOneProcessor), languageManager.GetString(I18NStringKey.DeleteButton), CustomDialogProminentButton.Second, CustomDialogIcons.Warning) == CustomDialogResults.Continue;
             }
             else if (areaModelView.GetAllLeafAreas().Any(area => area.EnclosureModelViewCollection.Any(enclosure => enclosure.ModelInfo.EnclosureInfo.EnclosureType.IsClearConnectTypeXHub() && enclosure.ProcessorModelViewCollection.Any(processor => processor.NumberOfActivatedDevices > 0))))
             {
-                canDelete = this.MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.DeleteAreaConnectBridgeDuplicateConnectionType), languageManager.GetString(I18NStringKey.Delete), CustomDialogProminentButton.Second, CustomDialogIcons.Warning) == CustomDialogResults.Primary;
+                canDelete = this.MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.DeleteAreaConnectBridgeDuplicateConnectionType), languageManager.GetString(I18NStringKey.Delete), CustomDialogProminentButton.Second, CustomDialogIcons.Warning) == CustomDialogResults.Continue;
             }
             else
             {
-                canDelete = this.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AreaDelete, areaModelView.Name), CustomDialogProminentButton.None) == CustomDialogResults.Secondary;
+                canDelete = this.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AreaDelete, areaModelView.Name), CustomDialogProminentButton.None) == CustomDialogResults.Delete;
             }
             return canDelete;
         }
@@ -2348,8 +2348,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             else if (!newParent.Area.HasNonAreaChildren())
                             {
                                 // When the candidate has no non-area children, the user chooses
-                                // between nesting under it (Primary) and placing the area beside
-                                // the drop target (Secondary). Cancel, or declining the
+                                // between nesting under it (Button1) and placing the area beside
+                                // the drop target (Button2). Cancel, or declining the
                                 // floor-change warning, leaves the tree unchanged.
                                 var choice = this.MessageDialogService.ShowTriStateMessageBox(languageManager.GetString(I18NStringKey.GraphicalInformationDeletionWarningMessage2, newParent.Area.Name),
                                                                                               VisualIdManager.GetManager().GetString(I18NStringKey.Location),
@@ -2357,13 +2357,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                                                                               VisualIdManager.GetManager().GetString(I18NStringKey.BasedOnTargetPosition),
                                                                                               VisualIdManager.GetManager().GetString(I18NStringKey.Cancel),
                                                                                               CustomDialogIcons.Question, CustomDialogProminentButton.Primary);
-                                if ((choice == TriStateDialogResult.Primary || choice == TriStateDialogResult.Secondary) && HandleGraphicalInformationDeletion(draggedNode, newParent) != DualStateDialogResult.Button2)
+                                if ((choice == TriStateDialogResult.Button1 || choice == TriStateDialogResult.Button2) && HandleGraphicalInformationDeletion(draggedNode, newParent) != DualStateDialogResult.Button2)
                                 {
-                                    if (choice == TriStateDialogResult.Primary && CanMoveArea(draggedNode, newParent))
+                                    if (choice == TriStateDialogResult.Button1 && CanMoveArea(draggedNode, newParent))
                                     {
                                         newParent.MoveArea(draggedNode);
                                     }
-                                    else if (choice == TriStateDialogResult.Secondary && CanMoveArea(draggedNode, sibling.ParentAreaModelView))
+                                    else if (choice == TriStateDialogResult.Button2 && CanMoveArea(draggedNode, sibling.ParentAreaModelView))
                                     {
                                         sibling.ParentAreaModelView.MoveArea(draggedNode, sibling, isBefore);
                                     }

@@ -118,7 +118,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         private List<AssignmentCommandType> motorDirectionStates;
         /// <summary>
         /// Reset to false at the start of every IsEditingAllowedForSharedScene call and set true
-        /// only when the user chose the Blue or Gray answer. While it is true, the setpoint, delta
+        /// only when the user chose the first or second (gray) button. While it is true, the setpoint, delta
         /// and target setters swallow a PreValidationException instead of rethrowing it.
         /// </summary>
         protected bool supressException;
@@ -2080,9 +2080,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         /// <summary>
         /// With no container, editing is always allowed without a prompt. For a shared preset, the
-        /// tri-state dialog decides. Blue localises the preset and reselects the same object and
-        /// command group in the new preset. Gray switches to shared-scene editing. Red refuses the
-        /// edit. Both Blue and Gray set supressException, which the setpoint, delta and target
+        /// tri-state dialog decides. Button1 (change) localises the preset and reselects the same object and
+        /// command group in the new preset. Button2 (no, the gray button) switches to shared-scene
+        /// editing. Button3 (cancel) refuses the edit. Both Button1 and Button2 set supressException, which the setpoint, delta and target
         /// setters use to swallow validation failures.
         /// </summary>
         protected bool IsEditingAllowedForSharedScene()
@@ -2110,7 +2110,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         // following line dereferences the preset read back from the container, so
                         // this relies on the container holding a preset again after the null
                         // assignment.
-                        if (result == TriStateDialogResult.Blue)
+                        if (result == TriStateDialogResult.Button1)
                         {
                             AssignableObjectModelViewBase assignableObject = SelectedPresetAssignmentModelView.AssignableObjectModelView;
                             AssignmentCommandGroup assignmentCommandGroup = SelectedPresetAssignmentModelView.AssignmentCommandGroup;
@@ -2121,7 +2121,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         // Publishes a switch of the program action to DefineSharedScene, then asks
                         // the shared-scene view to select this preset. The edit is still allowed
                         // here.
-                        if (result == TriStateDialogResult.Gray)
+                        if (result == TriStateDialogResult.Button2)
                         {
                             UIEventArgs<ProgramAction> eventArgs = new UIEventArgs<ProgramAction>(UIContext, ProgramAction.DefineSharedScene);
                             EventMessenger.PublishEvent<ActionSelectorChangedEvent<ProgramAction>, UIEventArgs<ProgramAction>>(eventArgs);
@@ -2130,7 +2130,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             supressException = true;
                             retVal = true;
                         }
-                        if (result == TriStateDialogResult.Red)
+                        if (result == TriStateDialogResult.Button3)
                         {
                             retVal = false;
                         }

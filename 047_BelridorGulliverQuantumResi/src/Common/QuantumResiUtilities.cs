@@ -607,7 +607,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     CustomDialogIcons.Warning);
                 switch (result)
                 {
-                    case TriStateDialogResult.Result1:
+                    case TriStateDialogResult.Button1:
                         {
                             // First button: moves the programming screen to DefineSharedScene,
                             // selects this preset in both the SharedScene and DefineSharedScenes
@@ -633,7 +633,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(e);
                         }
                         break;
-                    case TriStateDialogResult.Result2:
+                    case TriStateDialogResult.Button2:
                         {
                             // Second button: detaches the container from the shared preset by
                             // clearing its Preset, then allows the edit on the now separate
@@ -641,7 +641,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             presetContainerModelView.Preset = null;
                         }
                         break;
-                    case TriStateDialogResult.Result3:
+                    case TriStateDialogResult.Button3:
                         isEditingAllowed = false;
                         break;
                     default:
@@ -1234,7 +1234,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             bool result = true;
             if ((skipFixtureControllerCheck || fixtureAssignmentModelView.AssignedFixtureModelView.FixtureControllerModelInfo == null) && fixtureAssignmentModelView.IsParentLoadActivated)
             {
-                result = MessageDialogService.ShowContinueCancel(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.FixtureActivationModifiedCaption), null, CustomDialogProminentButton.Second, CustomDialogIcons.Warning) == CustomDialogResults.Second;
+                result = MessageDialogService.ShowContinueCancel(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.FixtureActivationModifiedCaption), null, CustomDialogProminentButton.Second, CustomDialogIcons.Warning) == CustomDialogResults.Continue;
             }
             
             result = result && DevicePropertiesChangeHandler.DoesUserConfirmToDeleteProgramming(fixtureAssignmentModelView.ParentModelView);

@@ -277,7 +277,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 					presetModificationInfo = PresetModificationInfoType.PresetIsNotShared;
 				}
 
-				// Stays true unless the dialog returns Third, so a First, a Second or any other
+				// Stays true unless the dialog returns Button3, so a Button1, a Button2 or any other
 				// result lets the caller go on.
 				bool updateUseSharedscene = true;
 
@@ -297,11 +297,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
 						languageManager.GetString(I18NStringKey.DefineSharedScene),
 						languageManager.GetString(I18NStringKey.A_Cancel), CustomDialogIcons.Question);
 
-					// First switches to shared-scene definition, Second clears the found
-					// container's preset, and Third cancels by returning false.
+					// Button2 (define shared scene) switches to shared-scene definition, Button1 (unassign
+					// shared scene) clears the found container's preset, and Button3 cancels by returning false.
 					switch (result)
 					{
-						case TriStateDialogResult.First:
+						case TriStateDialogResult.Button2:
 							// Switches the program action to DefineSharedScene, then selects the
 							// shared preset in both the SharedScene and DefineSharedScenes
 							// contexts.
@@ -315,17 +315,17 @@ namespace Belridor.Gulliver.QuantumResi.Common
 							UIEventArgs objSelectedEventArg = new UIEventArgs(QuantumResiUIContext.SharedScene, SelectedAssignObjectType);
 							EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(objSelectedEventArg);
 							break;
-						case TriStateDialogResult.Second:
+						case TriStateDialogResult.Button1:
 							// Only the one container found above loses its preset; any other step
 							// sharing a scene keeps its own.
 							containerModelView.Preset = null;
 							break;
-						case TriStateDialogResult.Third:
+						case TriStateDialogResult.Button3:
 							updateUseSharedscene = false;
 							break;
 					}
 				}
-				// Raised on every path through this branch, because the Second case may have just
+				// Raised on every path through this branch, because the Button1 case may have just
 				// cleared a shared preset.
 				RaisePropertyChangedEvent("HaveAnySharedSceneAssigned");
 				return updateUseSharedscene;

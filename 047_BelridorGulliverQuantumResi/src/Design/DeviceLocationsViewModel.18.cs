@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // slot, or one already holding SelectedZone, goes on silently.
                     if (zoneControlUIModelView != null && zoneControlUIModelView.AssignedZone != SelectedZone && zoneControlUIModelView.AssignedZone != null)
                     {
-                        if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.I18N_0450_DEVICE_ASSIGNED_TO_ANOTHER_ZONE), CustomDialogIcons.Question, null, true) == CustomDialogResults.MB_NO)
+                        if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.I18N_0450_DEVICE_ASSIGNED_TO_ANOTHER_ZONE), CustomDialogIcons.Question, null, true) == CustomDialogResults.No)
                         {
                             return;
                         }
@@ -342,7 +342,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         private void UnassignPartiallyAssignedZoneAndAssignToTargetDevice(object parameter, AssignmentType assignmentType)
         {
-            if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.I18N_5209_LOAD_IS_PARTIALLY_ASSIGN_TO_STATION_DO_YOU_WISH_TO_UNASSIGN_1_ZN_UNASSIGN_AND_CONTINUE_RESSING), CustomDialogIcons.Question, null, true) == CustomDialogResults.MB_YES)
+            if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.I18N_5209_LOAD_IS_PARTIALLY_ASSIGN_TO_STATION_DO_YOU_WISH_TO_UNASSIGN_1_ZN_UNASSIGN_AND_CONTINUE_RESSING), CustomDialogIcons.Question, null, true) == CustomDialogResults.Yes)
             {
                 UnassignAllSwitchLegAssignedForZone();
                 AssignZone(parameter, assignmentType);

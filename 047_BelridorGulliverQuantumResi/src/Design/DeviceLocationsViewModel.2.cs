@@ -526,13 +526,13 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
         {
             switch (base.MessageDialogService.ShowTriStateMessageBoxWithGrayButton(ViewModelBase.languageManager.GetString(I18NStringKey.UnAssignDeleteZonesMessageBoxText), ViewModelBase.languageManager.GetString(I18NStringKey.DeleteUnassignedText), ViewModelBase.languageManager.GetString(I18NStringKey.UnassignText), ViewModelBase.languageManager.GetString(I18NStringKey.DeleteText), ViewModelBase.languageManager.GetString(I18NStringKey.CancelBtn), CustomDialogIcons.Warning))
             {
-                case TriStateDialogResult.LeftButton:
+                case TriStateDialogResult.Button1:
                     foreach (ZoneControlUIModelView item in list)
                     {
                         item.UnassignZone(deleteAssignedZone: true);
                     }
                     break;
-                case TriStateDialogResult.Cancel:
+                case TriStateDialogResult.Button3:
                     result = false;
                     break;
             }

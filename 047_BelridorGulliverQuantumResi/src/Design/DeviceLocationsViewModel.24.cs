@@ -434,11 +434,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // The popup is closed before the confirmation dialog appears.
                 this.ClosePopupView("AssignmentView");
                 var destinationLinkNode = (parameter as LinkAssignmentPlaceholder).AssignedLink;
-                // Returning on Cancel leaves the clipboard content in place, since this return
+                // Returning on No leaves the clipboard content in place, since this return
                 // comes before the inner try.
                 if (destinationLinkNode != null) //replace existing
                 {
-                    if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.PasteRPHInHVACConfiguration), CustomDialogIcons.Warning, null, true) == CustomDialogResults.Cancel)
+                    if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.PasteRPHInHVACConfiguration), CustomDialogIcons.Warning, null, true) == CustomDialogResults.No)
                     {
                         return;
                     }

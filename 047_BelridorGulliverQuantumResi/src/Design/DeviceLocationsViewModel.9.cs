@@ -389,7 +389,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
 				deleteDevice = result == TriStateDialogResult.Yes;
 
-				deleteZone = result != TriStateDialogResult.Cancel;
+				deleteZone = result != TriStateDialogResult.Button2;
 			}
 			else
 			{

@@ -2836,8 +2836,8 @@ public class DevicePickerViewModel : ViewModelBase
             return;
         }
 
-        // Asks for confirmation with the bucket's name; only the primary choice deletes it.
-        bool deleteFlag = this.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.DeleteObject, deviceBucketModelView.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.Primary;
+        // Asks for confirmation with the bucket's name; only Delete deletes it.
+        bool deleteFlag = this.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.DeleteObject, deviceBucketModelView.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.Delete;
 
         if (deleteFlag)
         {

@@ -229,7 +229,7 @@ public static class DevicePropertiesChangeHandler
                 if (loadsToBeRemovedFromSWLC.Count > 0 & isLoadGetRemove)
                 {
                     // Deletion or unassignment happens inside this call, before the model update
-                    // below. Only RightResult comes back as false; any other dialog result returns
+                    // below. Only Button3 (cancel) comes back as false; any other dialog result returns
                     // true without touching the loads.
                     isLoadGetRemove = MessageForUnassignAndDeleteLoad(loadsToBeRemovedFromSWLC, VisualIdManager.GetManager().GetString(VisualID.ChangingPowerPanelPropertyMsg));
                 }
@@ -684,9 +684,8 @@ public static class DevicePropertiesChangeHandler
     /// Chooses the in-wall sensor model after one property changes and selects it. Candidates are
     /// narrowed by the changed property; a direct model choice is taken as it is. Otherwise the
     /// candidate closest to the current model is chosen, preferring ones still compatible with the
-    /// assigned loads. If loads are assigned and the choice is not compatible, LeftResult deletes
-    /// the zones and MiddleResult unassigns them, and both continue with the change; RightResult
-    /// stops it.
+    /// assigned loads. If loads are assigned and the choice is not compatible, Button1 deletes
+    /// the zones and Button2 unassigns them, and both continue with the change; Button3 stops it.
     /// </summary>
     public static void UpdateInWallSensorFilterInfo(SensorProperty changedProperty, object newValue, ControlStationDeviceModelView selectedCSD)
     {
@@ -758,7 +757,7 @@ public static class DevicePropertiesChangeHandler
                 languageManager.GetString(VisualID.RetainAssignedZonesMsgStr), // Retain zones
                 languageManager.GetString(VisualID.CancelText), CustomDialogIcons.Warning);
 
-                if (result == TriStateDialogResult.LeftResult)
+                if (result == TriStateDialogResult.Button1)
                 {
                     // ToList takes a snapshot of the zones before each one is deleted together
                     // with its zonables.
@@ -768,16 +767,16 @@ public static class DevicePropertiesChangeHandler
                     }
                     continueChange = true;
                 }
-                else if (result == TriStateDialogResult.MiddleResult)
+                else if (result == TriStateDialogResult.Button2)
                 {
                     // Unassigns the zones with the argument false; the model change then goes
                     // ahead.
                     selectedCSD.UnassignZones(false);
                     continueChange = true;
                 }
-                else if (result == TriStateDialogResult.RightResult)
+                else if (result == TriStateDialogResult.Button3)
                 {
-                    // Only RightResult blocks the change; any other dialog result leaves
+                    // Only Button3 blocks the change; any other dialog result leaves
                     // continueChange true.
                     continueChange = false;
                 }
@@ -1467,8 +1466,8 @@ public static class DevicePropertiesChangeHandler
 
     /// <summary>
     /// Shows the delete, unassign or keep dialog for the collected controllers. LeftResult deletes
-    /// each assigned switch leg and MiddleResult unassigns it. RightResult returns false with the
-    /// loads untouched, and any other result returns true without changes.
+    /// each assigned switch leg and Button1 (unassign) unassigns it. Button3 (cancel) returns false
+    /// with the loads untouched, and any other result returns true without changes.
     /// </summary>
     private static bool MessageForUnassignAndDeleteLoad(List<SwitchLegControllerModelView> listOfSWLC, string message)
     {
@@ -1483,11 +1482,11 @@ public static class DevicePropertiesChangeHandler
         {
             listOfSWLC.ForEach(swlc => DeleteSwitchLeg(swlc));
         }
-        else if (messageResult == TriStateDialogResult.MiddleResult)
+        else if (messageResult == TriStateDialogResult.Button1)
         {
             listOfSWLC.ForEach(swlc => swlc.UnassignSwitchLeg());
         }
-        if (messageResult == TriStateDialogResult.RightResult)
+        if (messageResult == TriStateDialogResult.Button3)
         {
             isContinued = false;
         }

@@ -528,7 +528,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                     (linkAssignment.LoadModelView is SwitchLegModelView switchView && switchView.IsBallastAddressed)))
                             {
                                 result =
-                                        MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.DevicedectivatedonProjectModeChangeWarningMessage)) == CustomDialogResults.OK;
+                                        MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.DevicedectivatedonProjectModeChangeWarningMessage)) == CustomDialogResults.Continue;
                             }
 
                             if (result)

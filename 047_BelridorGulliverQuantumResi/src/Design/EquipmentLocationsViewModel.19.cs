@@ -615,7 +615,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 }
                                 
                                 else if (userDecisionDialogResults == CustomDialogResults.Cancel ||
-                                        (userDecisionDialogResults == CustomDialogResults.OtherOption &&
+                                        (userDecisionDialogResults == CustomDialogResults.No &&
                                          sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes ==
                                          SensorTypes.Daylight)
                                     )

@@ -92,9 +92,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
       // With no zones assigned, no dialog is shown and the link may be deleted.
       if (link.AssignedZoneNodes.Count > 0)
       {
-        // SecondOption deletes the zones and allows the link deletion, and ThirdOption refuses it.
-        // Any other result, such as FirstOption, leaves the zones untouched and still returns
-        // true.
+        // The first button (yes) deletes the zones and allows the link deletion, and the second
+        // (no) refuses it. Any other result, such as the gray button, leaves the zones untouched
+        // and still returns true.
         var deleteZone = MessageDialogService.ShowTriStateMessageBoxWithGrayButton(ViewModelBase.languageManager.GetString(I18NStringKey.DeleteZoneMessageUI),
                                                                                    ViewModelBase.languageManager.GetString(I18NStringKey.DeleteLinkCaption_LineIsAssignedToLink),
                                                                                    ViewModelBase.languageManager.GetString(I18NStringKey.DeleteZoneYes_LineIsAssignedToZone),
@@ -102,7 +102,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                                                                    ViewModelBase.languageManager.GetString(I18NStringKey.DeleteLinkGrayButton_LineIsAssignedToLink),
                                                                                    CustomDialogIcons.Warning);
 
-        if (deleteZone == TriStateDialogResult.SecondOption)
+        if (deleteZone == TriStateDialogResult.Button1)
         {
           //Delete Zone selected.
           foreach (ZoneModelView associatedZone in link.AssignedZoneNodes.ToList())
@@ -110,7 +110,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             associatedZone.DeleteZoneAndAssociatedZonables();
           }
         }
-        else if (deleteZone == TriStateDialogResult.ThirdOption)
+        else if (deleteZone == TriStateDialogResult.Button2)
         {
           //No selected.
           isPossibleToDeleteLink = false;
@@ -134,14 +134,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                                                                                               ViewModelBase.languageManager.GetString(I18NStringKey.DeleteLinkGrayButton_LineIsAssignedToLink),
                                                                                                               CustomDialogIcons.Warning);
 
-      if (deleteLinkFromBothEnds == TriStateDialogResult.FirstOption)
+      if (deleteLinkFromBothEnds == TriStateDialogResult.Button1)
       {
         // First throws if no node is marked as link owner, and index 0 needs at least one device
         // in the enclosure. When only one node owns a link, both options return the same link.
         return SelectedEnclosureModelView.DeviceModelViewCollection[0].LinkNodeModelViewCollection.First(linkNode => linkNode.LinkNodeInfo.IsLinkOwner == true).LinkAssignedTo;
       }
 
-      if (deleteLinkFromBothEnds == TriStateDialogResult.SecondOption)
+      if (deleteLinkFromBothEnds == TriStateDialogResult.Button2)
       {
         return SelectedEnclosureModelView.DeviceModelViewCollection[0].LinkNodeModelViewCollection.Last(linkNode => linkNode.LinkNodeInfo.IsLinkOwner == true).LinkAssignedTo;
       }
@@ -164,12 +164,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                                                                                                  CustomDialogIcons.Warning);
 
 
-      if (deleteLoopFromOtherDevice == TriStateDialogResult.FirstOption)
+      if (deleteLoopFromOtherDevice == TriStateDialogResult.Button1)
       {
         return SelectedEnclosureModelView.DeviceModelViewCollection[0].LinkNodeModelViewCollection.Last(linkNode => linkNode.LinkNodeInfo.IsLinkOwner == true).LinkAssignedTo;
       }
 
-      if (deleteLoopFromOtherDevice == TriStateDialogResult.SecondOption)
+      if (deleteLoopFromOtherDevice == TriStateDialogResult.Button2)
       {
         return SelectedEnclosureModelView.DeviceModelViewCollection[0].LinkNodeModelViewCollection.First(linkNode => linkNode.LinkNodeInfo.IsLinkOwner == true).LinkAssignedTo;
       }

@@ -315,17 +315,17 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     {
 
                         // Cancel is the default, so the ECO-device and active-processor branches
-                        // below never delete here; only Yes or Continue goes on to delete.
-                        var showMessageBoxResult = TriStateDialogResult.Cancel;
+                        // below never delete here; only Button2 or Button1 goes on to delete.
+                        var showMessageBoxResult = TriStateDialogResult.Button3;
                         // Zigbee 110V enclosures and fake BACnet HVAC controllers get a three-way
                         // choice instead of a plain confirmation.
                         if (enclosureModelView.EnclosureType == EnclosureType.Zigbee110V || enclosureModelView.EnclosureDeviceInfo?.EnclosureDeviceType.IsFakeBacnetHvacController() == true)
                         {
                             string message = ViewModelBase.languageManager.GetString(I18NStringKey.ClimatePlusDeletionMessage);
 
-                            // The result drives the later steps: Yes also deletes the first
-                            // device's zones, Continue deletes only the enclosure, and Cancel
-                            // stops.
+                            // The result drives the later steps: Button2 (delete zones) also deletes
+                            // the first device's zones, Button1 (delete only) deletes only the
+                            // enclosure, and Button3 (cancel) stops.
                             showMessageBoxResult = MessageDialogService.ShowTriStateMessageBoxWithGrayButton(
                                 message, 
                                 ViewModelBase.languageManager.GetString(I18NStringKey.DeleteZones),
@@ -371,17 +371,17 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // deleted.
                             MessageDialogService.ShowError(message);
                         }
-                        else if (MessageDialogService.ShowDeleteCancel(string.Format(VisualIdManager.GetManager().GetString(I18NStringKey.EnclosureWarningDelete), enclosureModelView.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.Yes)
+                        else if (MessageDialogService.ShowDeleteCancel(string.Format(VisualIdManager.GetManager().GetString(I18NStringKey.EnclosureWarningDelete), enclosureModelView.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.Delete)
                         {
-                            // A plain confirmation gives Continue, but wall-station keypads give
-                            // Yes, so deleting a keypad also deletes its first device's zones.
-                            showMessageBoxResult = TriStateDialogResult.Continue;
+                            // A plain confirmation gives Button1, but wall-station keypads give
+                            // Button2, so deleting a keypad also deletes its first device's zones.
+                            showMessageBoxResult = TriStateDialogResult.Button1;
                             if (enclosureModelView.EnclosureType == EnclosureType.WallStationKeypad)
-                                showMessageBoxResult = TriStateDialogResult.Yes;
+                                showMessageBoxResult = TriStateDialogResult.Button2;
                         }
 
-                        // Reached with Yes or Continue from any of the confirmation paths above.
-                        if (showMessageBoxResult != TriStateDialogResult.Cancel)
+                        // Reached with Button2 or Button1 from any of the confirmation paths above.
+                        if (showMessageBoxResult != TriStateDialogResult.Button3)
                         {
                             bool shouldContinue = true;
                             // Hub types with activated devices need a second confirmation, and
@@ -398,8 +398,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 List <ZoneModelView> deletedZoneList = null;
 
                                 // The zones are collected from the first device's switch-leg
-                                // controllers before the enclosure is deleted, and only for Yes.
-                                if (showMessageBoxResult == TriStateDialogResult.Yes)
+                                // controllers before the enclosure is deleted, and only for Button2.
+                                if (showMessageBoxResult == TriStateDialogResult.Button2)
                                 {
                                     deletedZoneList = enclosureModelView.DeviceModelViewCollection[0].SwitchLegControllerModelViewCollection.Select(x => x.AssociatedZone).ToList();
                                 }
@@ -453,7 +453,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // unplug, and any other answer leaves the enclosure in place.
                         if (exception.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ClearConnectProcessorActivationUnplannedPower)
                         {
-                            if (MessageDialogService.ShowYesNo(exception.Message, CustomDialogIcons.Exclamation, null, true) == CustomDialogResults.UnplanUnplug)
+                            if (MessageDialogService.ShowYesNo(exception.Message, CustomDialogIcons.Exclamation, null, true) == CustomDialogResults.Yes)
                             {
                                 // For each first processor in this enclosure, the remaining
                                 // processors of its system, those outside this enclosure, get a

@@ -1189,10 +1189,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
 		/// <param name="value">The value.</param>
 		private void UnAssignGenericPanelAfterConfirmation(int value)
 		{
-			// Continue maps to Custom1, and Cancel, the prominent button, to Custom2. Any answer
-			// other than Continue reverts the view.
+			// Any answer other than Continue reverts the view.
 			if (MessageDialogService.ShowContinueCancel(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.GENERIC_PANEL_UNASSIGN), null,
-				CustomDialogProminentButton.Custom2 /* Cancel */, CustomDialogIcons.Warning) == CustomDialogResults.Custom1 /* Continue */)
+				CustomDialogProminentButton.Custom2 /* Cancel */, CustomDialogIcons.Warning) == CustomDialogResults.Continue)
 			{
 				// The link node that made the assignment is taken from the enclosure's first
 				// switchable link device and unassigned from its link.

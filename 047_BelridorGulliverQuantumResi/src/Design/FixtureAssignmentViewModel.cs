@@ -639,11 +639,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                                     VisualIdManager.GetManager().GetString(I18NStringKey.PopupView_UpdateSelected),
                                                     VisualIdManager.GetManager().GetString(I18NStringKey.UIFramework_General_Button_Cancel),
                                                     CustomDialogIcons.Exclamation);
-                    if(result == TriStateDialogResult.PrimaryButton)
+                    if(result == TriStateDialogResult.Button1)
                     {
                         switchLegModelView.UpdateFeedForAllSWLCAssignedToDevice(newValueAsString);
                     }
-                    else if( result == TriStateDialogResult.SecondaryButton)
+                    else if( result == TriStateDialogResult.Button2)
                     {
                         switchLegModelView.Feed = newValueAsString;
                     }

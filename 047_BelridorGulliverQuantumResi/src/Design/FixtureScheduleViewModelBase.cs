@@ -352,10 +352,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 name = fmv.Name;
                 // A fixture whose associated smart lamp is activated, or with any associated
                 // assignment whose CCX controller is activated, gets a continue/cancel warning
-                // instead; only Yes confirms.
+                // instead; only Continue confirms.
                 if(DeviceUtils.IsAssociatedSmartLampActivated(fmv.Fixture) || fmv.Fixture.ObservableAssociatedFixtureAssignments.Any(fa => DeviceUtils.IsCCXControllerActivated(fa)))
                 {
-                    continueDelete = this.MessageDialogService.ShowContinueCancel(string.Format(languageManager.GetString(I18NStringKey.FixtureScheduleViewModel_DeleteAssociatedFixture_Warning), name), languageManager.GetString(I18NStringKey.SmartLamp_DeleteWarningTitle)) == CustomDialogResults.Yes;
+                    continueDelete = this.MessageDialogService.ShowContinueCancel(string.Format(languageManager.GetString(I18NStringKey.FixtureScheduleViewModel_DeleteAssociatedFixture_Warning), name), languageManager.GetString(I18NStringKey.SmartLamp_DeleteWarningTitle)) == CustomDialogResults.Continue;
                     // Set whatever the user answered, so the plain delete dialog below is not
                     // shown a second time.
                     isFromAssociatedSmartLamp = true;

@@ -228,7 +228,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (SelectedModel is KeypadFilterInfo && SelectedCSD.IsPartitionSensorAssigned)
             {
                 return MessageDialogService.ShowOkCancel(languageManager.GetString(I18NStringKey.GENERIC_WARNING),
-                    UIFramework.WpfCore.Services.CustomDialogIcons.Warning, languageManager.GetString(I18NStringKey.TEXT_CHANGE)) == UIFramework.WpfCore.Services.CustomDialogResults.YesButton;
+                    UIFramework.WpfCore.Services.CustomDialogIcons.Warning, languageManager.GetString(I18NStringKey.TEXT_CHANGE)) == UIFramework.WpfCore.Services.CustomDialogResults.OK;
             }
             // A non-glass finish passes without a prompt, while a glass finish asks the user
             // whether to go on.
@@ -244,7 +244,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         SelectedCSD.LinkToCommunicationsMasterDevice?.LinkInfo.LinkType != LinkType.RadioFrequency ||
                         !SelectedCSD.Is2BKeypad || !SelectedCSD.IsPartitionSensorAssigned || MessageDialogService.ShowOkCancel(
                         languageManager.GetString(I18NStringKey.GENERIC_WARNING), UIFramework.WpfCore.Services.CustomDialogIcons.Warning, languageManager.GetString(I18NStringKey.TEXT_CHANGE))
-                        == UIFramework.WpfCore.Services.CustomDialogResults.YesButton;
+                        == UIFramework.WpfCore.Services.CustomDialogResults.OK;
         }
 
         /// <summary>
@@ -277,7 +277,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     languageManager.GetString(I18NStringKey.COMMON_WPF_BTN_FORGET_IT),
                     UIFramework.WpfCore.Services.CustomDialogIcons.Question);
 
-                // Button1 unassigns the collected zones and proceeds, and NoButton blocks the
+                // Button1 unassigns the collected zones and proceeds, and Button3 (forget it) blocks the
                 // change. Any other result proceeds without unassigning.
                 if (result == UIFramework.WpfCore.Services.TriStateDialogResult.Button1)
                 {
@@ -286,7 +286,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         zoneControlView.UnassignZone(true);
                     }
                 }
-                if (result == UIFramework.WpfCore.Services.TriStateDialogResult.NoButton)
+                if (result == UIFramework.WpfCore.Services.TriStateDialogResult.Button3)
                 {
                     canProceed = false;
                 }

@@ -904,7 +904,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
         {
             // Sets the group's shade type and reports success. On
             // ConflictinShadeTemplateForProject the user is offered a project-wide change of shade
-            // type, which runs only when ShowChangeAllCancel returns DoNotShowThisMessage.
+            // type, which runs only when ShowChangeAllCancel returns ChangeAll.
             // Project.ChangeShadeType then runs inside the busy indicator and the group is set
             // again. A declined dialog returns false.
             shadeModelView.ShadeGroupAssignedTo.ShadeType = shadeType;
@@ -917,7 +917,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                 if (this.MessageDialogService.ShowChangeAllCancel(
                         BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.MasterChangeAllShadeTypes, BelridorEnum.GetValueString(shadeType.GetShadeGroupTypeForShadeType())),
                         string.Empty,
-                        CustomDialogProminentButton.OkIsProminent) == CustomDialogResults.DoNotShowThisMessage)
+                        CustomDialogProminentButton.OkIsProminent) == CustomDialogResults.ChangeAll)
                 {
                     // Busy text is cleared before the indicator is taken, and the using block
                     // scopes the indicator around the project-wide change.
@@ -964,7 +964,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                 if (this.MessageDialogService.ShowChangeAllCancel(
                         BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.MasterChangeAllShadeTypes, BelridorEnum.GetValueString(shadeType.GetShadeGroupTypeForShadeType())),
                         string.Empty,
-                        CustomDialogProminentButton.OkIsProminent) == CustomDialogResults.DoNotShowThisMessage)
+                        CustomDialogProminentButton.OkIsProminent) == CustomDialogResults.ChangeAll)
                 {
                     BusyAnimationIndicator.BusyText = string.Empty;
                     using (BusyAnimationIndicator.GetInstanceForPopUpWindow())
@@ -1531,7 +1531,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                 if (this.MessageDialogService.ShowChangeAllCancel(
                         BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.MasterChangeAllShadeTypes, BelridorEnum.GetValueString(shadeType.GetShadeGroupTypeForShadeType())),
                         string.Empty,
-                        CustomDialogProminentButton.OkIsProminent) == CustomDialogResults.DoNotShowThisMessage)
+                        CustomDialogProminentButton.OkIsProminent) == CustomDialogResults.ChangeAll)
                 {
                     BusyAnimationIndicator.BusyText = string.Empty;
                     using (BusyAnimationIndicator.Instance)
@@ -1643,8 +1643,8 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
     {
         ShadeGroupModelView modifyingShadeGroupModelView = modifyingShadeModelView.ShadeGroupAssignedTo;
         // When the group holds more than one shade the user chooses: First renumbers the whole
-        // group, Second moves only this shade into a new group with the number, and any other
-        // result changes nothing. A single-shade group is renumbered directly.
+        // group, Button1 (moved selected shade) moves only this shade into a new group with the
+        // number, and any other result changes nothing. A single-shade group is renumbered directly.
         if (modifyingShadeGroupModelView.AssociatedZoneModelViewCollection.Count > 1)
         {
             TriStateDialogResult triStateDialogResult = this.MessageDialogService.ShowTriStateMessageBoxWithGrayButton(
@@ -1659,7 +1659,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
             {
                 modifyingShadeGroupModelView.ShadeGroupNumber = enteredShadeGroupNumber;
             }
-            else if (triStateDialogResult == TriStateDialogResult.Second)
+            else if (triStateDialogResult == TriStateDialogResult.Button1)
             {
                 this.ReassignShadeToNewShadeGroup(modifyingShadeModelView).ShadeGroupNumber = enteredShadeGroupNumber;
             }
@@ -1870,7 +1870,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
             {
                 modifyingShadeGroupModelView.Name = enteredShadeGroupName;
             }
-            else if (triStateDialogResult == TriStateDialogResult.Second)
+            else if (triStateDialogResult == TriStateDialogResult.Button1)
             {
                 this.ReassignShadeToNewShadeGroup(modifyingShadeModelView).Name = enteredShadeGroupName;
             }

@@ -1561,14 +1561,14 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             }
             else
             {
-                // Otherwise the user must confirm with Button1. If any leaf area under the floor
+                // Otherwise the user must confirm with Delete. If any leaf area under the floor
                 // then holds an assigned smart lamp, an enclosure with
                 // HasActivatedCcxDeviceAssigned, or a control station device with a BleapLinkNode
                 // and an assigned serial, a second continue/cancel prompt must also be answered
-                // with Button2.
+                // with Continue.
                 result = MessageDialogService.ShowDeleteCancel(languageManager.GetString(
                 I18NStringKey.StringMap_MessageDeleteCancel_DeleteFloorPlan,
-                graphicalSheet.AssociatedDomainObject.Name), prominentButton: CustomDialogProminentButton.Button3) == CustomDialogResults.Button1;
+                graphicalSheet.AssociatedDomainObject.Name), prominentButton: CustomDialogProminentButton.Button3) == CustomDialogResults.Delete;
 
                 if (result)
                 {
@@ -1579,7 +1579,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                             area.GetControlStations().Any(cs => cs.GetControlStationDevices().Any(csd =>
                             csd.BleapLinkNode != null && csd.SerialNumberState == SerialNumberState.Assigned))))
                     {
-                        result = MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.StringMap_Data_DeleteFloorAssignedToProject), languageManager.GetString(I18NStringKey.StringCatalog_MessageBox_Title), CustomDialogProminentButton.Button1) == CustomDialogResults.Button2;
+                        result = MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.StringMap_Data_DeleteFloorAssignedToProject), languageManager.GetString(I18NStringKey.StringCatalog_MessageBox_Title), CustomDialogProminentButton.Button1) == CustomDialogResults.Continue;
                     }
                 }
             }

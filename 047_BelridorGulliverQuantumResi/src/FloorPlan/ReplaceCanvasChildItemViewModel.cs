@@ -360,7 +360,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // replace with an error instead.
             if (selectedEnclosures.Any(gdo => DomainObjectUtilities.HasActivatedCcxDeviceAssigned(gdo.AssociatedDomainObject)))
             {
-                canContinue = this.MessageDialogService.ShowContinueCancel(ViewModelBase.languageManager.GetString(I18NStringKey.REPLACE_ENCLOSURE_WITH_ACTIVATE_CCX_CONFIRMATION), ViewModelBase.languageManager.GetString(I18NStringKey.Replace), prominentButton: CustomDialogProminentButton.Yes) == CustomDialogResults.Yes;
+                canContinue = this.MessageDialogService.ShowContinueCancel(ViewModelBase.languageManager.GetString(I18NStringKey.REPLACE_ENCLOSURE_WITH_ACTIVATE_CCX_CONFIRMATION), ViewModelBase.languageManager.GetString(I18NStringKey.Replace), prominentButton: CustomDialogProminentButton.Yes) == CustomDialogResults.Continue;
             }
             else if (selectedEnclosures.Any(graphicalEnclosure => graphicalEnclosure.AssociatedDomainObject.ObservableProcessors.Any(processor => processor.ShouldDeactivateBeforeDeletion())))
             {
@@ -371,8 +371,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 // Applies only when a selected control station holds a device of the template
                 // being replaced that sits on a link node and has an assigned serial number.
-                // Answering anything but Yes stops the whole device replace.
-                canContinue = this.MessageDialogService.ShowContinueCancel(ViewModelBase.languageManager.GetString(I18NStringKey.REPLACE_PACKAGED_ACTIVATED_LINGRP_CONFIRMATION), ViewModelBase.languageManager.GetString(I18NStringKey.Replace), prominentButton: CustomDialogProminentButton.Yes) == CustomDialogResults.Yes;
+                // Answering anything but Continue stops the whole device replace.
+                canContinue = this.MessageDialogService.ShowContinueCancel(ViewModelBase.languageManager.GetString(I18NStringKey.REPLACE_PACKAGED_ACTIVATED_LINGRP_CONFIRMATION), ViewModelBase.languageManager.GetString(I18NStringKey.Replace), prominentButton: CustomDialogProminentButton.Yes) == CustomDialogResults.Continue;
             }
 
             if (canContinue)
@@ -1224,7 +1224,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
             if (canAskConfirmation)
             {
-                canContinue = this.MessageDialogService.ShowContinueCancel(ViewModelBase.languageManager.GetString(I18NStringKey.CONFIRMATION_FOR_DEACTIVATE_ON_SMARTLAMP_FIXTURE_CHANGE), ViewModelBase.languageManager.GetString(I18NStringKey.Replace), prominentButton: CustomDialogProminentButton.Yes) == CustomDialogResults.Yes;
+                canContinue = this.MessageDialogService.ShowContinueCancel(ViewModelBase.languageManager.GetString(I18NStringKey.CONFIRMATION_FOR_DEACTIVATE_ON_SMARTLAMP_FIXTURE_CHANGE), ViewModelBase.languageManager.GetString(I18NStringKey.Replace), prominentButton: CustomDialogProminentButton.Yes) == CustomDialogResults.Continue;
             }
 
             return canContinue;
@@ -1249,7 +1249,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 (fixtureAssignment.AssignedFixture.LoadType.SupportsSwitchLeg() != targetFixture.LoadType.SupportsSwitchLeg() ||
                     fixtureAssignment.AssignedFixture.FixtureControllerModelInfo != targetFixture.FixtureControllerModelInfo))))
             {
-                canContinue = this.MessageDialogService.ShowContinueCancel(ViewModelBase.languageManager.GetString(I18NStringKey.CONFIRMATION_FOR_DEACTIVATE_ON_SMARTLAMP_FIXTURE_CHANGE), ViewModelBase.languageManager.GetString(I18NStringKey.Replace), prominentButton: CustomDialogProminentButton.Yes) == CustomDialogResults.Yes;
+                canContinue = this.MessageDialogService.ShowContinueCancel(ViewModelBase.languageManager.GetString(I18NStringKey.CONFIRMATION_FOR_DEACTIVATE_ON_SMARTLAMP_FIXTURE_CHANGE), ViewModelBase.languageManager.GetString(I18NStringKey.Replace), prominentButton: CustomDialogProminentButton.Yes) == CustomDialogResults.Continue;
             }
 
             return canContinue;
@@ -1270,7 +1270,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // True without asking when every shape drawn for the zone is part of the selected
             // group. Otherwise a Yes/No dialog naming the target decides. Example: a zone with
             // four lamp shapes of which three are selected shows the dialog.
-            bool canContinue = groupedObjectsBasedOnZoneKey.GetAssignedGraphicalZonables().All(gdo => groupedgraphicalObjectsBasedOnZone.Contains(gdo)) || MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.MESSAGE_BOX_VERIFY_GROUPING, this.SelectedFixture.Name), icon: CustomDialogIcons.Question) == CustomDialogResults.True;
+            bool canContinue = groupedObjectsBasedOnZoneKey.GetAssignedGraphicalZonables().All(gdo => groupedgraphicalObjectsBasedOnZone.Contains(gdo)) || MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.MESSAGE_BOX_VERIFY_GROUPING, this.SelectedFixture.Name), icon: CustomDialogIcons.Question) == CustomDialogResults.Yes;
             return canContinue;
         }
 

@@ -1180,12 +1180,12 @@ public class ClassicContentViewModel : ViewModelBase
         var retryRealTimeText = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Retry);
         var title = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Connection);
 
-        // The result decides the path. No re-runs EnterExitRealTimeMode, whose branch depends on
+        // The result decides the path. Button2 (stay in real time) re-runs EnterExitRealTimeMode, whose branch depends on
         // IsRealTimeModeEnabled at that moment. Other publishes an exit that keeps changes and
         // asks again if a subscriber cancels it. Any other result exits and discards changes.
         TriStateDialogResult response = this.MessageDialogService.ShowTriStateMessageBoxWithGrayButton(message, title, exitRealTimeText, stayRealTimeText, retryRealTimeText, CustomDialogIcons.Warning);
 
-        if (response == TriStateDialogResult.No)
+        if (response == TriStateDialogResult.Button2)
         {
             // user chose to stay in realtime, we should retry by setting the command criteria back to false and then to true
             this.EnterExitRealTimeMode(null);

@@ -483,9 +483,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
             // The recent-files list gets the path the user opened, not the renamed conversion
             // path.
             UpdateMRUList(filePath);
-            // Only Button_3 selects the save-as branch; the Button_4 result given for templated
+            // Only Yes selects the save-as branch; the No result given for templated
             // projects never does.
-            SaveProjectPostConversion(isConvertedProject, result == CustomDialogResults.Button_3);
+            SaveProjectPostConversion(isConvertedProject, result == CustomDialogResults.Yes);
         }
 
         private string GetFileName(string filePath, bool isConvertedProject, bool isCloudConnectedProject)
@@ -548,11 +548,11 @@ namespace Belridor.Gulliver.QuantumResi.Main
             //If Templated project, clicking yes would show the error
             if (ApplicationViewModel.Instance.IsTemplatedProject)
             {
-                result = CustomDialogResults.Button_4;
+                result = CustomDialogResults.No;
             }
             else if (isCloudConnectedProject && !ApplicationViewModel.Instance.IsHydraMigrationRequired)
             {
-                result = CustomDialogResults.Button_3;
+                result = CustomDialogResults.Yes;
             }
             else
             {

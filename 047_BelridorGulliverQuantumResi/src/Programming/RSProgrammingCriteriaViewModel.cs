@@ -159,7 +159,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             // Nothing is published on Cancel. On Ok the payload pairs the guest presence detection
             // programming type with the new standard.
-            if (MessageDialogService.ShowContinueCancel("If you continue, all programming time ranges will be changed. Proceed?", languageManager.GetString(I18NStringKey.TweakingManagerTitle)) == CustomDialogResults.OK)
+            if (MessageDialogService.ShowContinueCancel("If you continue, all programming time ranges will be changed. Proceed?", languageManager.GetString(I18NStringKey.TweakingManagerTitle)) == CustomDialogResults.Continue)
             {
                 var daysAndTimeStandard = new Tuple<PresenceDetectionProgrammingType, TimeStandard>(RentableSpaceProgrammingCriteria.GuestPresenceDetectionProgrammingType, timeStandard);
                 var eventArgs = new Belridor.Gulliver.UIFramework.WpfCore.Events.UICommunicationEventArgs(UIContext, (UICommunicationType)QuantumResiUICommunicationType.PresenceDetectionProgrammingCriteriaTimeStandardChange, daysAndTimeStandard);

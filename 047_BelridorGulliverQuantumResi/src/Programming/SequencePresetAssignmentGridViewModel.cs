@@ -122,7 +122,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                             VisualIdManager.GetManager().GetString(StringResources.CANCEL_BUTTON),
                             CustomDialogIcons.Warning,
                             null, null, GrayButtonPosition.Second);
-                        if (result == TriStateDialogResult.Yes)
+                        if (result == TriStateDialogResult.Button1)
                         {
                             // Yes: Change the assignment to Scene assignment.
                             AssignableObjectModelViewBase assignableObjectModelView = this.SelectedPresetAssignmentModelView.AssignableObjectModelView;
@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
                             supressException = true;
                         }
-                        if (result == TriStateDialogResult.GrayButtonClicked)
+                        if (result == TriStateDialogResult.Button2)
                         {
                             //Navigate to Defince Scene.
                             UIEventArgs<ProgramAction> actionSelectorChangedEventArgs = new UIEventArgs<ProgramAction>(UIContext, ProgramAction.DefineSharedScene);
@@ -150,7 +150,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                             supressException = true;
                             returnValue = true;
                         }
-                        if (result == TriStateDialogResult.No)
+                        if (result == TriStateDialogResult.Button3)
                         {
                             //Do Nothing
                             returnValue = false;

@@ -433,7 +433,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // dialog opens.
                 if (string.IsNullOrEmpty(serviceLocator.SelectedPath) || serviceLocator.SelectedPath.Length > UtilityFunctions.MaxPathLength)
                     serviceLocator.SelectedPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-                if (serviceLocator.ShowDialog() != FolderBrowserCustomDialogResults.DialogOK)
+                if (serviceLocator.ShowDialog() != FolderBrowserCustomDialogResults.OK)
                     return;
                 var folderPath = $"{serviceLocator.SelectedPath}\\{Project.Fetch().Name} - {defaultFileName}";
                 // The folder name combines the project name with defaultFileName; the call returns

@@ -647,18 +647,18 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                             VisualIdManager.GetManager().GetString((I18NStringKey)23856),
                             VisualIdManager.GetManager().GetString((I18NStringKey)23857),
                             CustomDialogIcons.Question, 800, UtilityFunctions.ActiveWindow());
-                // Yes and No both allow the change and differ only in ReCalculateDeviceNumbering;
-                // Cancel or any other result refuses it and leaves the recalculation flag as it
+                // Button1 (yes) and Button2 (no) both allow the change and differ only in ReCalculateDeviceNumbering;
+                // Button3 (cancel) or any other result refuses it and leaves the recalculation flag as it
                 // was.
                 switch (phaseChangeConfirmation)
                 {
-                    case TriStateDialogResult.Cancel:
+                    case TriStateDialogResult.Button3:
                         isAllowed = false;
                         break;
-                    case TriStateDialogResult.Yes:
+                    case TriStateDialogResult.Button1:
                         ProjectModelView.GetInstance.ReCalculateDeviceNumbering = true;
                         break;
-                    case TriStateDialogResult.No:
+                    case TriStateDialogResult.Button2:
                         ProjectModelView.GetInstance.ReCalculateDeviceNumbering = false;
                         break;
                     default:

@@ -202,19 +202,19 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
 
             switch (result)
             {
-                case TriStateDialogResult.PositiveDialog:
+                case TriStateDialogResult.Button1:
                     PerformOSUpgrade();
                     break;
 
                 // Continuing without upgrading runs the same PreCompile then
                 // CompileCleanMemAndSend sequence as the no-upgrade path in
                 // PerformOSUpgradeIfRequired.
-                case TriStateDialogResult.NeutralDialog:
+                case TriStateDialogResult.Button2:
                     PreCompile();
                     CompileCleanMemAndSend(cancellationTokenSource);
                     break;
 
-                case TriStateDialogResult.NegativeDialog:
+                case TriStateDialogResult.Button3:
                     CancelOSUpgrade();
                     break;
             }
