@@ -746,7 +746,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         result = MessageDialogService.ShowDeleteCancel(ViewModelBase.languageManager.GetString(
                             I18NStringKey.ModelViewDeleteSingleConfirmationMessage, associatedZones[0].Name), CustomDialogProminentButton.Cancel);
                     }
-                    if (result == CustomDialogResults.OK)
+                    if (result == CustomDialogResults.Delete)
                     {
                         switchLegGroup.DeleteSwitchLegGroupAndAssociatedSwitchLegs();
                     }
@@ -1193,7 +1193,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     else
                     {
                         deleteSwitchLegGroup = MessageDialogService.ShowDeleteCancel(ViewModelBase.languageManager.GetString(
-                                                                I18NStringKey.ModelViewDeleteConfirmationMessage, assignedFixture.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.OK;
+                                                                I18NStringKey.ModelViewDeleteConfirmationMessage, assignedFixture.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.Delete;
                     }
                     if (deleteSwitchLegGroup)
                     {

@@ -262,22 +262,22 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (modelViewBase is ProcessorSystemModelView processorsystem)
             {
                 // If any processor in the system is activated, a warning naming the system's full
-                // path is shown, and only a Continue result confirms.
+                // path is shown, and only a Yes result confirms.
                 if (processorsystem.ProcessorModelViewCollection.Any(processor => processor.IsActivated))
                 {
                     userTakesAction = this.MessageDialogService.ShowYesNo(
                        SubsystemLeftViewModel.languageManager.GetString(I18NStringKey.S_NOTIFICATION_ACTIVATION_FAILED_DELETION, processorsystem.ProcessorSystem.Path.FullPath),
                        CustomDialogIcons.Warning,
                        null,
-                       true) == CustomDialogResults.Continue;
+                       true) == CustomDialogResults.Yes;
                 }
                 else
                 {
-                    // Otherwise a delete/cancel prompt naming the system is shown, and only an OK
+                    // Otherwise a delete/cancel prompt naming the system is shown, and only a Delete
                     // result confirms.
                     userTakesAction = this.MessageDialogService.ShowDeleteCancel(
                                 languageManager.GetString(I18NStringKey.S_USER_CONFIRMATION_TO_DELETE_SUBSYSTEM_MESSAGE, processorsystem.Name),
-                                CustomDialogProminentButton.Second) == CustomDialogResults.OK;
+                                CustomDialogProminentButton.Second) == CustomDialogResults.Delete;
                 }
             }
 
