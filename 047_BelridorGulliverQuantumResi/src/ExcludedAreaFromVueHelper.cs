@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.QuantumResi
     {
         /// <summary>
         /// Nothing in this class sets this flag back to true, so once the user picks
-        /// ContinueWithWarning or StopWarnings, every later GetUserResponse returns true without
+        /// ContinueDontShowAgain or CancelDontShowAgain, every later GetUserResponse returns true without
         /// showing the dialog.
         /// </summary>
         private static bool canShowConfirmationMessage = true;
@@ -35,10 +35,11 @@ namespace Belridor.Gulliver.QuantumResi
         private static IMessageDialogService MessageDialogService => Singleton<ServiceLocator>.Instance.GetMessageDialogService();
 
         /// <summary>
-        /// The result is true by default, including when no dialog is shown, and only StopWarnings
-        /// and GoBack give false. For example, if the user picks GoBack on the first call, the
+        /// The result is true by default, including when no dialog is shown, and only
+        /// CancelDontShowAgain and CancelShowAgain give false. For example, if the user picks
+        /// CancelShowAgain on the first call, the
         /// result is false and the flag stays true, so the dialog appears again next time. If the
-        /// user picks StopWarnings, this call returns false and every later call returns true.
+        /// user picks CancelDontShowAgain, this call returns false and every later call returns true.
         /// </summary>
         public static bool GetUserResponse()
         {
@@ -57,18 +58,18 @@ namespace Belridor.Gulliver.QuantumResi
 
                 switch (userResponse)
                 {
-                    case ContinueCancelShowAgainResult.ContinueWithWarning:
+                    case ContinueCancelShowAgainResult.ContinueDontShowAgain:
                         canShowConfirmationMessage = false;
                         result = true;
                         break;
                     case ContinueCancelShowAgainResult.Cancel:
                         result = true;
                         break;
-                    case ContinueCancelShowAgainResult.StopWarnings:
+                    case ContinueCancelShowAgainResult.CancelDontShowAgain:
                         canShowConfirmationMessage = false;
                         result = false;
                         break;
-                    case ContinueCancelShowAgainResult.GoBack:
+                    case ContinueCancelShowAgainResult.CancelShowAgain:
                         result = false;
                         break;
                 }

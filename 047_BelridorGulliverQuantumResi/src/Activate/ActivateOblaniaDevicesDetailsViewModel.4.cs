@@ -473,22 +473,22 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                                 languageManager.GetString(I18nConstants.Cancel), CustomDialogIcons.Warning,
                                   CustomDialogProminentButton.Continue);
 
-                // The two NoShow choices switch the local preference off, so later deactivations
+                // The two DontShowAgain choices switch the local preference off, so later deactivations
                 // skip the dialog. Any result not listed keeps confirmation true.
                 switch (result)
                 {
-                    case ContinueCancelShowAgainResult.ContinueNoShow:
+                    case ContinueCancelShowAgainResult.ContinueDontShowAgain:
                         Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.CCXLinkResponsivenessWarning, PreferenceTypes.Local, false);
                         confirmation = true;
                         break;
-                    case ContinueCancelShowAgainResult.Continue:
+                    case ContinueCancelShowAgainResult.ContinueShowAgain:
                         confirmation = true;
                         break;
-                    case ContinueCancelShowAgainResult.CancelNoShow:
+                    case ContinueCancelShowAgainResult.CancelDontShowAgain:
                         Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.CCXLinkResponsivenessWarning, PreferenceTypes.Local, false);
                         confirmation = false;
                         break;
-                    case ContinueCancelShowAgainResult.Cancel:
+                    case ContinueCancelShowAgainResult.CancelShowAgain:
                         confirmation = false;
                         break;
 

@@ -610,8 +610,8 @@ namespace Belridor.Gulliver.QuantumResi.Activation
                 && selectedLinkNodeModelView?.LinkAssignedTo?.DevicesOnLink.Any(device => device is ControlStationDeviceModelView controlStationDeviceModelView
                                                       && controlStationDeviceModelView.ControlStationDeviceInfo?.ControlStationDeviceType == ControlStationDeviceModelType.Sivoia_QS_Scene_Master_2_Button) == true)
             {
-                // Results: ContinueChecked proceeds and stops future prompts; Cancel blocks;
-                // CancelChecked blocks and stops future prompts. A plain Continue matches no case,
+                // Results: ContinueDontShowAgain proceeds and stops future prompts; CancelShowAgain blocks;
+                // CancelDontShowAgain blocks and stops future prompts. ContinueShowAgain matches no case,
                 // so it proceeds and the prompt returns next time.
                 switch (MessageDialogService.ShowCustomContinueCancelShowAgainMessageBox(
                     languageManager.GetString(I18NStringKey.FanSpinWarningContinue),
@@ -621,13 +621,13 @@ namespace Belridor.Gulliver.QuantumResi.Activation
                     UIFramework.WpfCore.Services.CustomDialogIcons.Warning,
                     UIFramework.WpfCore.Services.CustomDialogProminentButton.Cancel))
                 {
-                    case UIFramework.WpfCore.Services.ContinueCancelShowAgainResult.ContinueChecked:
+                    case UIFramework.WpfCore.Services.ContinueCancelShowAgainResult.ContinueDontShowAgain:
                         this.showFanSpinningWarning = false;
                         break;
-                    case UIFramework.WpfCore.Services.ContinueCancelShowAgainResult.Cancel:
+                    case UIFramework.WpfCore.Services.ContinueCancelShowAgainResult.CancelShowAgain:
                         canProceed = false;
                         break;
-                    case UIFramework.WpfCore.Services.ContinueCancelShowAgainResult.CancelChecked:
+                    case UIFramework.WpfCore.Services.ContinueCancelShowAgainResult.CancelDontShowAgain:
                         this.showFanSpinningWarning = false;
                         canProceed = false;
                         break;

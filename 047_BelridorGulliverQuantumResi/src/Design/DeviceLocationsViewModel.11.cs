@@ -228,8 +228,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
 						doNotShowMessageAgain = (bool)preference.PreferenceValue;
 					}
 
-					// The notice is shown only while the stored value is true; once LearnMore or
-					// DontShowMessageAgain writes false, later calls skip the dialog and return
+					// The notice is shown only while the stored value is true; once either
+					// don't-show-again answer writes false, later calls skip the dialog and return
 					// true.
 					if (doNotShowMessageAgain)
 					{
@@ -240,23 +240,24 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             CustomDialogIcons.Question,
 					        CustomDialogProminentButton.DCO))
 					    {
-					        // LearnMore stores false and still lets the switch proceed.
-					        case ContinueCancelShowAgainResult.LearnMore:
+					        // The first button (learn more) with the box checked stores false and still lets the
+					        // switch proceed.
+					        case ContinueCancelShowAgainResult.ContinueDontShowAgain:
 					            PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.IconPackOrLightingPatternPreference, Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.QuantumResi, false);
 					            isContinueOperation = true;
 					            break;
 
-					        case ContinueCancelShowAgainResult.Continue:
+					        case ContinueCancelShowAgainResult.ContinueShowAgain:
 					            isContinueOperation = true;
 					            break;
 
-					        // DontShowMessageAgain stores false and also cancels this switch.
-					        case ContinueCancelShowAgainResult.DontShowMessageAgain:
+					        // The second button with the box checked stores false and also cancels this switch.
+					        case ContinueCancelShowAgainResult.CancelDontShowAgain:
 					            PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.IconPackOrLightingPatternPreference, Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.QuantumResi, false);
 					            isContinueOperation = false;
 					            break;
 
-					        case ContinueCancelShowAgainResult.Cancel:
+					        case ContinueCancelShowAgainResult.CancelShowAgain:
 					            isContinueOperation = false;
 					            break;
 					    }

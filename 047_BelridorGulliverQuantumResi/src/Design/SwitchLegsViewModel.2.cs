@@ -560,7 +560,7 @@ public partial class SwitchLegsViewModel : LoadsViewModelBase, System.ComponentM
                     }
 
                 // No is pressed
-                case ContinueCancelShowAgainResult.Cancel:
+                case ContinueCancelShowAgainResult.CancelShowAgain:
                     {
                         // Cancel blocks the change and leaves the preference as it was.
                         returnValue = false;

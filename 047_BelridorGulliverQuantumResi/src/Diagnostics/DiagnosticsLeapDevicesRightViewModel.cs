@@ -507,20 +507,20 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                     true))
                 {
                     // User clicked Proceed-don't show not show again dialog in future
-                    case ContinueCancelShowAgainResult.ContinueDoNotShowAgain:
+                    case ContinueCancelShowAgainResult.ContinueDontShowAgain:
                         shouldShowDisruptDevicesAlert = false;  // don't show again dialog in future
                         break;
                     // User clicked Proceed-show again dialog in future
-                    case ContinueCancelShowAgainResult.Continue:
+                    case ContinueCancelShowAgainResult.ContinueShowAgain:
                         shouldShowDisruptDevicesAlert = true;  // show again dialog in future
                         break;
                     // User clicked Cancel-don't show not show again dialog in future
-                    case ContinueCancelShowAgainResult.CancelDoNotShowAgain:
+                    case ContinueCancelShowAgainResult.CancelDontShowAgain:
                         shouldPerformOperation = false;
                         shouldShowDisruptDevicesAlert = false;  // don't show again dialog in future
                         break;
                     // User clicked Cancel-show again dialog in future
-                    case ContinueCancelShowAgainResult.Cancel:
+                    case ContinueCancelShowAgainResult.CancelShowAgain:
                         shouldPerformOperation = false;
                         shouldShowDisruptDevicesAlert = true;  // show again dialog in future
                         break;

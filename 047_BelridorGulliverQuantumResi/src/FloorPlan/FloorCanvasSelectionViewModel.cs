@@ -436,7 +436,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.FloorplanPrivacyDisclaimerHeading),
                         BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.PrivacyDisclaimerText),
                         BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ConfirmationMessageBoxContinueButtonText), string.Empty, CustomDialogIcons.Information,
-                        CustomDialogProminentButton.CancelButton, dialogWidth: 600) == ContinueCancelShowAgainResult.Continue)
+                        CustomDialogProminentButton.CancelButton, dialogWidth: 600) == ContinueCancelShowAgainResult.ContinueDontShowAgain)
                     {
                         // Only Continue stores the current time and saves the global preferences
                         // at once, which starts a new suppression period.

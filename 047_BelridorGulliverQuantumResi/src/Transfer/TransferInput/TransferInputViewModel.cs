@@ -2180,19 +2180,19 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferInput
                 // time.
                 switch (continueCancelShowAgainResult)
                 {
-                    case ContinueCancelShowAgainResult.ContinueAndDoNotShowAgainAction:
+                    case ContinueCancelShowAgainResult.ContinueDontShowAgain:
                         ShouldHideAWNNaturalShowMinimumFWVersionAlert = true;
                         doesUserProceedWithoutUpgradingAWN = true;
                         break;
-                    case ContinueCancelShowAgainResult.ContinueAction:
+                    case ContinueCancelShowAgainResult.ContinueShowAgain:
                         ShouldHideAWNNaturalShowMinimumFWVersionAlert = false;
                         doesUserProceedWithoutUpgradingAWN = true;
                         break;
-                    case ContinueCancelShowAgainResult.CancelAndDoNotShowAgainAction:
+                    case ContinueCancelShowAgainResult.CancelDontShowAgain:
                         ShouldHideAWNNaturalShowMinimumFWVersionAlert = true;
                         doesUserProceedWithoutUpgradingAWN = false;
                         break;
-                    case ContinueCancelShowAgainResult.CancelAction:
+                    case ContinueCancelShowAgainResult.CancelShowAgain:
                         ShouldHideAWNNaturalShowMinimumFWVersionAlert = false;
                         doesUserProceedWithoutUpgradingAWN = false;
                         break;
