@@ -194,22 +194,12 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         Unknown = 0x5A,
         // members named by 047, written here; numbers not in the first commit
         DetailedStatus = 91,
-        LiftAndTilt = 92,
-        LowerLift = 93,
-        LowerTilt = 94,
         MotorCommand = 95,
-        RaiseLift = 96,
-        RaiseTilt = 97,
-        SendToLevel = 98,
-        SendToTiltLevel = 99,
-        SetLevel = 100,
         SimulateCCI_TryCompleteSync = 101,
         Status = 102,
         TGRDown = 103,
         TGRUp = 104,
         // members named by 047's zone terminal window, written here; numbers not in the first commit
-        Pulse = 105,
-        GetStatus = 106,
         SetFanDirection = 107,
         SetHvacModeAuto = 108,
         Reset = 109

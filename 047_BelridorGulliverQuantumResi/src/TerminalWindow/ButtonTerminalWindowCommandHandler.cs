@@ -218,7 +218,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
                 // LED-status commands keep only buttons whose HasLed is true, and a null HasLed is
                 // dropped. Other commands drop buttons whose PhysicalButtonType is Control.
                 filteredButtons = filteredButtons.OrderBy(keypadButton => keypadButton.ComponentNumber).ToList();
-                if (SelectedTerminalWindowCommand.CommandType == CommandType.LedState)
+                if (SelectedTerminalWindowCommand.CommandType == CommandType.GetLEDState)
                 {
                     CommandPropertiesWithLevelDictionary[SelectionLevel.Fourth].DataSource = new ObservableCollection<object>(filteredButtons.Where(b => b.HasLed.HasValue && b.HasLed.Value));
                 }
@@ -254,7 +254,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
 
             // For LED status, occupancy sensors, dynamic keypads and GUI-only child components are
             // left out.
-            if (SelectedTerminalWindowCommand.CommandType == CommandType.LedState)
+            if (SelectedTerminalWindowCommand.CommandType == CommandType.GetLEDState)
             {
                 foreach (DeviceModelViewBase device in programmableDevice)
                 {
@@ -300,7 +300,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
             // stays.
             if (CommandPropertiesWithLevelDictionary[SelectionLevel.Fourth].SelectedItem is KeypadButtonModelView)
             {
-                if (SelectedTerminalWindowCommand.CommandType == CommandType.LedState)
+                if (SelectedTerminalWindowCommand.CommandType == CommandType.GetLEDState)
                 {
                     var selectedDevice = CommandPropertiesWithLevelDictionary[SelectionLevel.Third].SelectedItem as ControlStationDeviceModelView;
                     var keypadButton = (KeypadButtonModelView)CommandPropertiesWithLevelDictionary[SelectionLevel.Fourth].SelectedItem;
@@ -328,7 +328,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
             // LED status is sent as a get on the chosen LED, so "/led/7" becomes Url
             // "/led/7/status" with no body. Every other command type uses the base request.
             object requestModel = null;
-            if (SelectedTerminalWindowCommand.CommandType == CommandType.LedState)
+            if (SelectedTerminalWindowCommand.CommandType == CommandType.GetLEDState)
             {
                 requestModel = RequestMessageForGetRequests(LeapActionID + "/status");
             }

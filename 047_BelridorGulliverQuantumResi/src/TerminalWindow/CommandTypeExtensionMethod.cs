@@ -29,47 +29,47 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
             {
                 // Button presses and LED status share one handler, which branches on
                 // SelectedTerminalWindowCommand.CommandType internally.
-                case CommandType.PButton:
-                case CommandType.LedState:
+                case CommandType.SimulateAButtonInteraction:
+                case CommandType.GetLEDState:
                     commandHandler = new ButtonTerminalWindowCommandHandler(commandPropertiesWithLevelDictionary);
                     break;
 
-                case CommandType.ShadeLevel:
-                case CommandType.ShadeTilt:
+                case CommandType.ChangeShadeZoneLevel:
+                case CommandType.GetShadeZoneLevel:
                     commandHandler = new ShadeTerminalWindowCommandHandler(commandPropertiesWithLevelDictionary);
                     break;
 
-                case CommandType.ZoneLevel:
-                case CommandType.ZoneSwitchedLevel:
+                case CommandType.ChangeZoneLevel:
+                case CommandType.GetZoneLevel:
                     commandHandler = new ZoneTerminalWindowCommandHandler(commandPropertiesWithLevelDictionary);
                     break;
 
-                case CommandType.TimeclockScheduleStatus:
+                case CommandType.ExecuteTimeClockEvent:
                     commandHandler = new TimeclockTerminalWindowCommandHandler(commandPropertiesWithLevelDictionary);
                     break;
 
                 // Processor and processor-link handlers are the only ones given IpAddress, which
                 // addresses the processor or subnet to query.
-                case CommandType.ProcessorStatus:
+                case CommandType.ProcessorReboot:
                     commandHandler = new ProcessorTerminalWindowCommandHandler(commandPropertiesWithLevelDictionary, IpAddress);
                     break;
 
-                case CommandType.ProcessorLinkAssignStatus:
-                case CommandType.ProcessorLinkPingStatus:
+                case CommandType.ProcessorLinkHealth:
+                case CommandType.ExtractDeviceLogsByLink:
                     commandHandler = new ProcessorLinkTerminalWindowCommandHandler(commandPropertiesWithLevelDictionary, IpAddress);
                     break;
 
                 // Occupancy level, occupancy mode and PIR test-mode status all go to one handler.
-                case CommandType.OccupancyLevel:
-                case CommandType.OccupancyMode:
-                case CommandType.GetPirTestModeStatus:
+                case CommandType.GetOccupancyStatus:
+                case CommandType.BeginOccupancyTestMode:
+                case CommandType.EndOccupancyTestMode:
                     commandHandler = new OccupancyTerminalWindowCommandHandler(commandPropertiesWithLevelDictionary);
                     break;
 
                 // Both load-shed types share one handler, which chooses the body state from the
                 // command type.
-                case CommandType.LoadSheddingGroup:
-                case CommandType.LoadShedStatus:
+                case CommandType.EnableLoadShed:
+                case CommandType.DisableLoadShed:
                     commandHandler = new LoadShedTerminalWindowCommandHandler(commandPropertiesWithLevelDictionary);
                     break;
 

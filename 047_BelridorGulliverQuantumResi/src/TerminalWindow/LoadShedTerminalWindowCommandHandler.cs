@@ -43,9 +43,9 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
         /// <returns>request object</returns>
         protected override object RequestForLeapMessage()
         {
-            // LoadSheddingGroup sends State "Enabled"; any other type, including LoadShedStatus,
+            // EnableLoadShed sends State "Enabled"; any other type, including DisableLoadShed,
             // sends "Disabled".
-            object data = new { SystemLoadSheddingStatus = new { State = this.SelectedTerminalWindowCommand.CommandType == CommandType.LoadSheddingGroup ? EnabledLoadShed : DisabledLoadShed } };
+            object data = new { SystemLoadSheddingStatus = new { State = this.SelectedTerminalWindowCommand.CommandType == CommandType.EnableLoadShed ? EnabledLoadShed : DisabledLoadShed } };
             return new { CommuniqueType = this.SelectedTerminalWindowCommand.CommuniqueType, Header = new { Url = "/system/loadshedding/status" }, Body = data };
         }
     }

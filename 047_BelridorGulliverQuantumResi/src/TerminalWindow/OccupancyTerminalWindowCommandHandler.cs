@@ -62,11 +62,11 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
             // The mode list is filled for every command type, before the check below decides
             // whether a request can be built yet.
             PopulateDataSourceForLevel(SelectionLevel.Fourth);
-            // GetCumulativeOccupancyState and ReadLocalOccupancySensorCounter need only the area,
-            // so their text is built now; RunOccupancyTest returns empty until a test mode is
+            // GetOccupancyStatus and EndOccupancyTestMode need only the area,
+            // so their text is built now; BeginOccupancyTestMode returns empty until a test mode is
             // chosen at level four.
-            return (SelectedTerminalWindowCommand.CommandType == CommandType.GetCumulativeOccupancyState ||
-                    SelectedTerminalWindowCommand.CommandType == CommandType.ReadLocalOccupancySensorCounter) ? PopulateCommandText() : 
+            return (SelectedTerminalWindowCommand.CommandType == CommandType.GetOccupancyStatus ||
+                    SelectedTerminalWindowCommand.CommandType == CommandType.EndOccupancyTestMode) ? PopulateCommandText() : 
                 EmptyString;
         }
 
@@ -130,10 +130,10 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
                             ApplicationViewModel.Instance.SelectedRootAreaParentModelView.RootAreaModelView.AreaModelViewCollection
                             .Where(areas => !areas.IsLeaf).SelectMany(eachArea => eachArea.ChildLeafAreaModelViewList));
                     // Only these two commands act on an occupancy group, so areas without a device
-                    // that supports local occupancy are removed; GetCumulativeOccupancyState keeps
+                    // that supports local occupancy are removed; GetOccupancyStatus keeps
                     // all leaf areas.
-                    if (SelectedTerminalWindowCommand.CommandType == CommandType.RunOccupancyTest ||
-                       SelectedTerminalWindowCommand.CommandType == CommandType.ReadLocalOccupancySensorCounter)
+                    if (SelectedTerminalWindowCommand.CommandType == CommandType.BeginOccupancyTestMode ||
+                       SelectedTerminalWindowCommand.CommandType == CommandType.EndOccupancyTestMode)
                     {
                         areaAssociatedDevice = areaAssociatedDevice.Where(a => a.DeviceModelViewCollection.Any (d =>d.DeviceClassType.IsLocalOccupancySupported()));
                     }
@@ -214,8 +214,8 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
                 // Occupancy test and sensor-counter commands address the area's occupancy group,
                 // so group Id 7 gives "/occupancygroup/7"; other commands address the area itself,
                 // so area 12 gives "/area/12".
-                case CommandType.RunOccupancyTest:
-                case CommandType.ReadLocalOccupancySensorCounter:
+                case CommandType.BeginOccupancyTestMode:
+                case CommandType.EndOccupancyTestMode:
                     LeapActionID = $"/occupancygroup/{selectedAreaModelView.OccupancyGroupModelView.Id}";
                     break;
                 default:
@@ -241,7 +241,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
                 // Test parameters come from levels four to six and are converted with
                 // Convert.ToString: the mode becomes its enum name and each TimeSpan its default
                 // text, so five minutes is sent as "00:05:00".
-                case CommandType.RunOccupancyTest:
+                case CommandType.BeginOccupancyTestMode:
                     return new
                     {
                         CommuniqueType = SelectedTerminalWindowCommand.CommuniqueType,
@@ -261,7 +261,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
                         }
                     };
                 // The counter read carries only the command type, with no parameters.
-                case CommandType.ReadLocalOccupancySensorCounter:
+                case CommandType.EndOccupancyTestMode:
                     return new
                     {
                         CommuniqueType = SelectedTerminalWindowCommand.CommuniqueType,

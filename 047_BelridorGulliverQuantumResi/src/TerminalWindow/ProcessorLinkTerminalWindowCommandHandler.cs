@@ -84,14 +84,14 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
                 {
                     // Health reports cover every link except wired and sound links, while log
                     // extraction offers only wired links.
-                    case CommandType.ProcessorHealthLink:
+                    case CommandType.ProcessorLinkHealth:
                         foreach (var lnkNode in targetProcessor.LinkNodeModelViewCollection.Where(p => p.LinkType !=
                             LinkType.WiredLink && p.LinkType != LinkType.SoundLink))
                         {
                             CommandPropertiesWithLevelDictionary[selectionLevel].DataSource.Add(lnkNode);
                         }
                         break;
-                    case CommandType.ExtractLogsByLink:
+                    case CommandType.ExtractDeviceLogsByLink:
                         foreach (var lnkNode in targetProcessor.LinkNodeModelViewCollection.Where(p => p.LinkType ==
                             LinkType.WiredLink))
                         {
@@ -137,10 +137,10 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
             object requestMessage = null;
             switch (SelectedTerminalWindowCommand.CommandType)
             {
-                case CommandType.ProcessorHealthLink:
+                case CommandType.ProcessorLinkHealth:
                     requestMessage = RequestMessageForProcessorHealthLink();
                     break;
-                case CommandType.ExtractLogsByLink:
+                case CommandType.ExtractDeviceLogsByLink:
                     requestMessage = RequestMessageForExtractLogsByLink();
                     break;
             }

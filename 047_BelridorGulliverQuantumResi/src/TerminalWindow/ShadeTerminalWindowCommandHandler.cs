@@ -89,25 +89,25 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
                         break;
                     // Actions that take no value disable the fourth level, clearing its list and
                     // selection, so a stale value cannot feed a later request.
-                    case ActionType.RaiseLift:
-                    case ActionType.LowerLift:
+                    case ActionType.ShadeZoneSendToLiftRaise:
+                    case ActionType.ShadeZoneSendToLiftLower:
                     case ActionType.TGRUp:
                     case ActionType.TGRDown:
-                    case ActionType.RaiseTilt:
-                    case ActionType.LowerTilt:
+                    case ActionType.ShadeZoneSendToTiltRaise:
+                    case ActionType.ShadeZoneSendToTiltLower:
                         DisableLevel(SelectionLevel.Fourth);
                         leapCommandMessage = PopulateCommandText();
                         break;
                     // Enabling the fourth level also clears its selection, so the user must enter
                     // a fresh value; the text built here is made before any value has been chosen.
-                    case ActionType.SendToLevel:
-                    case ActionType.SendToTiltLevel:
+                    case ActionType.ShadeZoneSendToLevel:
+                    case ActionType.ShadeZoneSendToTiltLevel:
                         EnableLevel(SelectionLevel.Fourth);
                         leapCommandMessage = PopulateCommandText();
                         break;
                     // Lift and tilt needs a lift value at the fourth level and a tilt value at the
                     // seventh, so both are enabled and cleared.
-                    case ActionType.LiftAndTilt:
+                    case ActionType.ShadeZoneSendToLiftAndTiltLevel:
                         EnableLevel(SelectionLevel.Fourth);
                         EnableLevel(SelectionLevel.Seventh);
                         leapCommandMessage = PopulateCommandText();
@@ -128,7 +128,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
             {
                 ActionType actionType = ((CommandAction)CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType;
                 if (!(CommandPropertiesWithLevelDictionary[SelectionLevel.Fourth].SelectedItem is TerminalWindowCommand) && 
-                    (actionType == ActionType.SendToLevel || actionType == ActionType.SendToTiltLevel || actionType == ActionType.LiftAndTilt))
+                    (actionType == ActionType.ShadeZoneSendToLevel || actionType == ActionType.ShadeZoneSendToTiltLevel || actionType == ActionType.ShadeZoneSendToLiftAndTiltLevel))
                 {
                     return PopulateCommandText();
                 }
@@ -154,7 +154,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
         {
             if (CommandPropertiesWithLevelDictionary[SelectionLevel.Third].SelectedItem is ShadeGroupModelView && 
                 CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem is CommandAction && 
-                ((CommandAction)CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType == ActionType.LiftAndTilt)
+                ((CommandAction)CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType == ActionType.ShadeZoneSendToLiftAndTiltLevel)
             {
                 return PopulateCommandText();
             }
@@ -320,15 +320,15 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
                     {
                         return RequestMessageForGetRequests(LeapActionID + "/status");
                     }
-                case ActionType.SendToLevel:
+                case ActionType.ShadeZoneSendToLevel:
                     {
                         return RequestMessageForShadeZoneSendToLevel(leapCommandBody);
                     }
-                case ActionType.SendToTiltLevel:
+                case ActionType.ShadeZoneSendToTiltLevel:
                     {
                         return RequestMessageForShadeZoneSendToTiltLevel(leapCommandBody);
                     }
-                case ActionType.LiftAndTilt:
+                case ActionType.ShadeZoneSendToLiftAndTiltLevel:
                     {
                         return RequestMessageForShadeZoneSendToLiftAndTiltLevel(leapCommandBody);
                     }

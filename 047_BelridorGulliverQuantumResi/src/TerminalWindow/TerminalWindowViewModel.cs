@@ -748,7 +748,7 @@ public partial class TerminalWindowViewModel : ViewModelBase
                     if ((this.CommandPropertiesWithLevelDictionary[SelectionLevel.Third].SelectedItem is ZoneModelView) &&
                     (this.CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem is CommandAction))
                     {
-                        if (((CommandAction)this.CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType == ActionType.SetLevel)
+                        if (((CommandAction)this.CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType == ActionType.ZoneSetLevel)
                         {
                             this.XLevelValueForSpectrumXYTuningLevel = this.YLevelValueForSpectrumXYTuningLevel = null;
                             this.CommandPropertiesWithLevelDictionary[SelectionLevel.Eighth].SelectedItem = string.Empty;
@@ -836,7 +836,7 @@ public partial class TerminalWindowViewModel : ViewModelBase
         if ((this.CommandPropertiesWithLevelDictionary[SelectionLevel.Third].SelectedItem is ZoneModelView) &&
                     (this.CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem is CommandAction))
         {
-            if (((CommandAction)this.CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType == ActionType.SetLevel)
+            if (((CommandAction)this.CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType == ActionType.ZoneSetLevel)
             {
                 this.ControlTypeOfSelectedZone = ((ZoneModelView)this.CommandPropertiesWithLevelDictionary[SelectionLevel.Third].SelectedItem).ControlType;
                 if (this.ControlTypeOfSelectedZone.IsChromaZoneControlType())
@@ -1014,7 +1014,7 @@ public partial class TerminalWindowViewModel : ViewModelBase
         {
             if (this.CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem is CommandAction)
             {
-                if (((CommandAction)this.CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType == ActionType.SetLevel)
+                if (((CommandAction)this.CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType == ActionType.ZoneSetLevel)
                 {
                     // The Seventh level must hold a ZoneOblaniaLevel here; its value together with
                     // the control type picks the levels to check.
@@ -1637,7 +1637,7 @@ public partial class TerminalWindowViewModel : ViewModelBase
         bool isValid = false;
         if (this.CommandPropertiesWithLevelDictionary[SelectionLevel.Third].SelectedItem is ZoneModelView && this.CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem is CommandAction)
         {
-            if (((CommandAction)this.CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType == ActionType.SetLevel && ((ZoneOblaniaLevel)this.CommandPropertiesWithLevelDictionary[SelectionLevel.Seventh].SelectedItem) == ZoneOblaniaLevel.FullColor)
+            if (((CommandAction)this.CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType == ActionType.ZoneSetLevel && ((ZoneOblaniaLevel)this.CommandPropertiesWithLevelDictionary[SelectionLevel.Seventh].SelectedItem) == ZoneOblaniaLevel.FullColor)
             {
                 isValid = this.IsSpectrumXYTuningLevelValid(value);
             }

@@ -57,16 +57,16 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
 
                 switch (commandAction)
                 {
-                    case ActionType.Pulse:
+                    case ActionType.ZonePulse:
                         return PopulateCommandText();
-                    case ActionType.SetLevel:
+                    case ActionType.ZoneSetLevel:
                         if (CommandPropertiesWithLevelDictionary[SelectionLevel.Third].SelectedItem is ZoneModelView)
                         {
                             EnableLevel(SelectionLevel.Fourth);
                             PopulateDataSourceForFourthLevel(CommandPropertiesWithLevelDictionary[SelectionLevel.Third].SelectedItem);
                         }
                         return PopulateCommandText();
-                    case ActionType.GetStatus:
+                    case ActionType.ZoneGetLevel:
                         return PopulateCommandText();
                     case ActionType.SetFanDirection:
                     case ActionType.SetHvacModeAuto:
@@ -141,7 +141,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
         {
             if (CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem is CommandAction)
             {
-                if (((CommandAction)CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType == ActionType.SetLevel && SelectedTerminalWindowCommand.CommandType == CommandType.QuantumStandardCommand)
+                if (((CommandAction)CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType == ActionType.ZoneSetLevel && SelectedTerminalWindowCommand.CommandType == CommandType.QuantumStandardCommand)
                 {
                     return PopulateCommandText();
                 }
@@ -166,7 +166,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
             {
                 if (CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem is CommandAction)
                 {
-                    if (((CommandAction)CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType == ActionType.SetLevel && ControlTypeOfSelectedZone.IsChromaZoneControlType())
+                    if (((CommandAction)CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType == ActionType.ZoneSetLevel && ControlTypeOfSelectedZone.IsChromaZoneControlType())
                     {
                         return PopulateCommandText();
                     }
@@ -329,10 +329,10 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
 
             switch (commandAction)
             {
-                case ActionType.SetLevel:
+                case ActionType.ZoneSetLevel:
                     requestObject = RequestMessageForZoneSetLevel();
                     break;
-                case ActionType.GetStatus:
+                case ActionType.ZoneGetLevel:
                     requestObject = RequestMessageForGetRequests(LeapActionID + "/status");
                     break;
                 default:
