@@ -22,15 +22,6 @@ namespace Belridor.Gulliver.Infrastructure.NonProductSpecificGlobalPreferences
 		/// Gets value set for API key against preference type ServerModeApiKey.
 		/// </summary>
 		[NonProductSpecificGlobalPreferenceInfo(typeof(string), "")]
-		ServerModeApiKey = 2,
-		// members named by 047, written here; numbers not in the first commit
-		ApiKey = 3,
-		BelridorCloudApiKey = 4,
-		BelridorCloudServerUrl = 5,
-		IsOnMeteredConnectionEnabled = 6,
-		PlaceServerApiKey = 7,
-		QuantumResiAPIKey = 8,
-		QuantumResiServerAddress = 9,
-		ServerBaseApiUrl = 10
+		ServerModeApiKey = 2
 	}
 }

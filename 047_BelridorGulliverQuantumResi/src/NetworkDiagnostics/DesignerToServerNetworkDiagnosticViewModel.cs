@@ -189,11 +189,11 @@ public class DesignerToServerNetworkDiagnosticViewModel : ViewModelBase
     {
         // Both values are read fresh on every call, so an address or key changed in settings while
         // the window is open is picked up by the next run.
-        ServerAddress = ReadSavedPreference(NonProductSpecificGlobalPreferenceType.QuantumResiServerAddress);
+        ServerAddress = ReadSavedPreference(NonProductSpecificGlobalPreferenceType.ServerModeServerUrl);
         // Both values must hold more than whitespace. For example, an address of "   " or a
         // missing key leaves this false, which disables the run command.
         IsServerConfigured = !string.IsNullOrWhiteSpace(ServerAddress)
-            && !string.IsNullOrWhiteSpace(ReadSavedPreference(NonProductSpecificGlobalPreferenceType.QuantumResiAPIKey));
+            && !string.IsNullOrWhiteSpace(ReadSavedPreference(NonProductSpecificGlobalPreferenceType.ServerModeApiKey));
     }
 
     /// <summary>

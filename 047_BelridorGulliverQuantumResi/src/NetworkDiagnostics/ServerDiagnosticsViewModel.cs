@@ -191,11 +191,11 @@ namespace Belridor.Gulliver.QuantumResi.NetworkDiagnostics
 
         internal void ReloadSavedServerSettings()
         {
-            ServerAddress = ReadSavedPreference(NonProductSpecificGlobalPreferenceType.ServerBaseApiUrl);
+            ServerAddress = ReadSavedPreference(NonProductSpecificGlobalPreferenceType.ServerModeServerUrl);
             // Both the address and the API key must be non-blank. With an address but a blank key,
             // the server still counts as not configured.
             IsServerConfigured = !string.IsNullOrWhiteSpace(ServerAddress)
-                && !string.IsNullOrWhiteSpace(ReadSavedPreference(NonProductSpecificGlobalPreferenceType.PlaceServerApiKey));
+                && !string.IsNullOrWhiteSpace(ReadSavedPreference(NonProductSpecificGlobalPreferenceType.ServerModeApiKey));
         }
 
         internal async Task RefreshServerReachabilityAsync()

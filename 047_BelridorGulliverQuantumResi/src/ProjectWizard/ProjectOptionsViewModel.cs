@@ -1141,11 +1141,11 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         {
             get
             {
-                return (bool)nonProductSpecificGlobalPreferenceManager.GetPreferenceValue(NonProductSpecificGlobalPreferenceType.IsOnMeteredConnectionEnabled);
+                return (bool)nonProductSpecificGlobalPreferenceManager.GetPreferenceValue(NonProductSpecificGlobalPreferenceType.IsAppUpdateOnMeteredConnectionEnabled);
             }
             set
             {
-                nonProductSpecificGlobalPreferenceManager.SetPreferenceValue(NonProductSpecificGlobalPreferenceType.IsOnMeteredConnectionEnabled, value);
+                nonProductSpecificGlobalPreferenceManager.SetPreferenceValue(NonProductSpecificGlobalPreferenceType.IsAppUpdateOnMeteredConnectionEnabled, value);
                 OnPropertyChanged("EnableUpdatesOnMeteredConnection");
             }
         }

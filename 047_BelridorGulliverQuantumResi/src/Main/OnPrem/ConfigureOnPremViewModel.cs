@@ -176,8 +176,8 @@ public class ConfigureOnPremViewModel : ViewModelBase
             // Assigns the fields directly, bypassing setter validation, so empty or non-https
             // stored values load without throwing; the notifications below then push them to the
             // view.
-            serverModeServerUrl = nonProductSpecificGlobalPreferenceManager.GetPreferenceValue(NonProductSpecificGlobalPreferenceType.BelridorCloudServerUrl)?.ToString() ?? string.Empty;
-            apiKey = nonProductSpecificGlobalPreferenceManager.GetPreferenceValue(NonProductSpecificGlobalPreferenceType.BelridorCloudApiKey)?.ToString() ?? string.Empty;
+            serverModeServerUrl = nonProductSpecificGlobalPreferenceManager.GetPreferenceValue(NonProductSpecificGlobalPreferenceType.ServerModeServerUrl)?.ToString() ?? string.Empty;
+            apiKey = nonProductSpecificGlobalPreferenceManager.GetPreferenceValue(NonProductSpecificGlobalPreferenceType.ServerModeApiKey)?.ToString() ?? string.Empty;
             RaisePropertyChangedEvent(nameof(ServerModeServerUrl));
             RaisePropertyChangedEvent(nameof(ApiKey));
             RaiseCanExecuteChanged(SaveCommand);
@@ -201,12 +201,12 @@ public class ConfigureOnPremViewModel : ViewModelBase
             // Read before the new URL is written, because ClearPlaceXidIfPlaceNotOnServerAsync
             // needs the old value to decide whether the server changed.
             var previousServerUrl = nonProductSpecificGlobalPreferenceManager
-                                        .GetPreferenceValue(NonProductSpecificGlobalPreferenceType.BelridorCloudServerUrl)
+                                        .GetPreferenceValue(NonProductSpecificGlobalPreferenceType.ServerModeServerUrl)
                                         ?.ToString()
                                     ?? string.Empty;
 
-            nonProductSpecificGlobalPreferenceManager.SetPreferenceValue(NonProductSpecificGlobalPreferenceType.BelridorCloudServerUrl, ServerModeServerUrl);
-            nonProductSpecificGlobalPreferenceManager.SetPreferenceValue(NonProductSpecificGlobalPreferenceType.BelridorCloudApiKey, ApiKey);
+            nonProductSpecificGlobalPreferenceManager.SetPreferenceValue(NonProductSpecificGlobalPreferenceType.ServerModeServerUrl, ServerModeServerUrl);
+            nonProductSpecificGlobalPreferenceManager.SetPreferenceValue(NonProductSpecificGlobalPreferenceType.ServerModeApiKey, ApiKey);
 
             Log.LogInformation("Saved Server URL: {ServerUrl}", ServerModeServerUrl);
 

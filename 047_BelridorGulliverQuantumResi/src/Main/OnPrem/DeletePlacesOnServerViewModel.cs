@@ -68,7 +68,7 @@ public class DeletePlacesOnServerViewModel : OnPremViewModelBase
         GetPreference(NonProductSpecificGlobalPreferenceType.ServerModeServerUrl);
 
     public string ApiKey =>
-        GetPreference(NonProductSpecificGlobalPreferenceType.ApiKey);
+        GetPreference(NonProductSpecificGlobalPreferenceType.ServerModeApiKey);
 
     public bool IsBusy
     {
