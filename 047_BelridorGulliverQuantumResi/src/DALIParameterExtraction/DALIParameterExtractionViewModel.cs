@@ -146,21 +146,21 @@ namespace Belridor.Gulliver.QuantumResi.DALIParameterExtraction
                 {
                     daliParameters = new List<DALIParameter>();
 
-                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.GUIName), BallastCommandType.QueryBallastPropertyRequestGUIName, ParameterValueTypes.String));
-                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.LoopAddress), BallastCommandType.QueryBallastPropertyRequestLoopAddress));
-                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.GroupPresence), BallastCommandType.QueryGroupPresenceRequest));
-                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.DeviceType), BallastCommandType.QueryDeviceTypeRequest));
-                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.VersionNumber), BallastCommandType.QueryVersionNumberRequest));
-                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.Status), BallastCommandType.QueryBallastStatusRequest, ParameterValueTypes.String));
-                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.ActualLevel), BallastCommandType.QueryActualLevelRequest));
-                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.PhysicalMinimum), BallastCommandType.QueryPhysicalMinimumRequest));
-                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.MaximumLevel), BallastCommandType.QueryMaximumLevelRequest));
-                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.MinimumLevel), BallastCommandType.QueryMinimumLevelRequest));
-                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.PermanentFailureLevel), BallastCommandType.QueryPermanentFailureLevelRequest));
+                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.GUIName), BallastCommandType.FetchGUIName, ParameterValueTypes.String));
+                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.LoopAddress), BallastCommandType.FetchShortAddress));
+                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.GroupPresence), BallastCommandType.QueryGroups0To7));
+                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.DeviceType), BallastCommandType.QueryDeviceType));
+                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.VersionNumber), BallastCommandType.QueryVersionNumber));
+                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.Status), BallastCommandType.QueryStatus, ParameterValueTypes.String));
+                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.ActualLevel), BallastCommandType.QueryActualLevel));
+                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.PhysicalMinimum), BallastCommandType.QueryPhysicalMinimumLevel));
+                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.MaximumLevel), BallastCommandType.QueryMaxLevel));
+                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.MinimumLevel), BallastCommandType.QueryMinLevel));
+                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.PermanentFailureLevel), BallastCommandType.QuerySystemFailureLevel));
                     // Fade time and fade rate share one query command. ProcessQueryBallastResponse
                     // tells them apart by name and takes the upper or lower half of the reply.
-                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.FadeTime), BallastCommandType.QueryFadeTimeAndFadeRateRequest));
-                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.FadeRate), BallastCommandType.QueryFadeTimeAndFadeRateRequest));
+                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.FadeTime), BallastCommandType.QueryFadeTimeFadeRate));
+                    daliParameters.Add(new DALIParameter(languageManager.GetString(I18NStringKey.FadeRate), BallastCommandType.QueryFadeTimeFadeRate));
 
                     // Reading the property here returns the field just assigned, so the list is
                     // not rebuilt. The subscription keeps AllDALIParametersSelected in step with
@@ -282,10 +282,10 @@ namespace Belridor.Gulliver.QuantumResi.DALIParameterExtraction
 
             switch (ballastCommandType)
             {
-                case BallastCommandType.QueryBallastPropertyRequestGUIName:
+                case BallastCommandType.FetchGUIName:
                     parameterValue = FetchGUIName(ballastAddressesInSpace[ballastIndexBeingQueried]);
                     break;
-                case BallastCommandType.QueryBallastPropertyRequestLoopAddress:
+                case BallastCommandType.FetchShortAddress:
                     parameterValue = ballastAddressesInSpace[ballastIndexBeingQueried].ToString();
                     break;
             }
@@ -352,7 +352,7 @@ namespace Belridor.Gulliver.QuantumResi.DALIParameterExtraction
 
         /// <summary>
         /// Builds one row for the given loop from the values in order. Entries whose command is
-        /// QueryGroupPresenceUpperRequest are left out, because ProcessQueryBallastResponse has
+        /// QueryGroups8To16 are left out, because ProcessQueryBallastResponse has
         /// already folded that reply into the Group Presence entry.
         /// </summary>
         private void AddBallastDatasForExport(LinkNodeModelView ownerDaliLoop, List<KeyValuePair<DALIParameter, string>> ballastParameters)
@@ -365,7 +365,7 @@ namespace Belridor.Gulliver.QuantumResi.DALIParameterExtraction
             foreach (var parameterQueried in ballastParameters)
             {
                 var parameterValue = parameterQueried.Value;
-                if (parameterQueried.Key.BallastCommandType != BallastCommandType.QueryGroupPresenceUpperRequest)
+                if (parameterQueried.Key.BallastCommandType != BallastCommandType.QueryGroups8To16)
                 {
                     ballastInfo.AddData(parameterQueried.Key.ParameterName, parameterValue, parameterQueried.Key.ParameterValueType);
                 }
@@ -645,17 +645,17 @@ namespace Belridor.Gulliver.QuantumResi.DALIParameterExtraction
                       
                         switch (selectedDaliParameter.BallastCommandType)
                         {
-                            case BallastCommandType.QueryBallastPropertyRequestGUIName:
+                            case BallastCommandType.FetchGUIName:
                                 {
                                     parameterValue = FetchGUIName(miaBallast);
                                     break;
                                 }
-                            case BallastCommandType.QueryBallastStatusRequest:
+                            case BallastCommandType.QueryStatus:
                                 {
                                     parameterValue = notAvailable;
                                     break;
                                 }
-                            case BallastCommandType.QueryBallastPropertyRequestLoopAddress:
+                            case BallastCommandType.FetchShortAddress:
                                 {
                                     parameterValue = miaBallast.ToString();
                                     break;
@@ -686,14 +686,14 @@ namespace Belridor.Gulliver.QuantumResi.DALIParameterExtraction
 
             switch (GetSelectedDaliParameters()[ballastPropertyIndexBeingQueried].BallastCommandType)
             {
-                case BallastCommandType.QueryVersionNumberRequest:
-                case BallastCommandType.QueryDeviceTypeRequest:
-                case BallastCommandType.QueryPhysicalMinimumRequest:
-                case BallastCommandType.QueryActualLevelRequest:
-                case BallastCommandType.QueryMaximumLevelRequest:
-                case BallastCommandType.QueryMinimumLevelRequest:
-                case BallastCommandType.QueryPermanentFailureLevelRequest:
-                case BallastCommandType.QueryGroupPresenceRequest:
+                case BallastCommandType.QueryVersionNumber:
+                case BallastCommandType.QueryDeviceType:
+                case BallastCommandType.QueryPhysicalMinimumLevel:
+                case BallastCommandType.QueryActualLevel:
+                case BallastCommandType.QueryMaxLevel:
+                case BallastCommandType.QueryMinLevel:
+                case BallastCommandType.QuerySystemFailureLevel:
+                case BallastCommandType.QueryGroups0To7:
                     {
                         // For level, type, version and group presence replies, the value recorded
                         // is the index of the first set bit. A result of -1 leaves the value
@@ -705,7 +705,7 @@ namespace Belridor.Gulliver.QuantumResi.DALIParameterExtraction
                         }
                         break;
                     }                        
-                case BallastCommandType.QueryFadeTimeAndFadeRateRequest:
+                case BallastCommandType.QueryFadeTimeFadeRate:
                     if (GetSelectedDaliParameters()[ballastPropertyIndexBeingQueried].ParameterName == languageManager.GetString(I18NStringKey.FadeTime))
                     {
                         // For example, a reply of 0x47 gives a fade time of 4 from the upper half
@@ -717,7 +717,7 @@ namespace Belridor.Gulliver.QuantumResi.DALIParameterExtraction
                         parameterValue = (data & 0x0F).ToString();
                     }
                     break;
-                case BallastCommandType.QueryBallastStatusRequest:
+                case BallastCommandType.QueryStatus:
                     // The raw reply is read as a DaliBallastStatus. A good status gives the
                     // localised operating text; otherwise a no-feedback text carrying the status
                     // error string is used.
@@ -731,11 +731,11 @@ namespace Belridor.Gulliver.QuantumResi.DALIParameterExtraction
                         parameterValue = languageManager.GetString(I18NStringKey.NotAvailableWithDynamicValue, languageManager.GetString(I18NStringKey.NoFeedback), ballastStatus.GetErrorString());
                     }
                    break;
-                case BallastCommandType.QueryGroupPresenceUpperRequest:
+                case BallastCommandType.QueryGroups8To16:
                     // Looks up the Group Presence entry already stored for this ballast. Only when
                     // that entry is empty does the upper reply, shifted up 8 bits, fill it in. The
                     // upper entry itself is still appended below and later left out of the row.
-                    var groupPresence = parametersFetched.FindIndex(x => x.Key.BallastCommandType == BallastCommandType.QueryGroupPresenceRequest);
+                    var groupPresence = parametersFetched.FindIndex(x => x.Key.BallastCommandType == BallastCommandType.QueryGroups0To7);
                     if (string.IsNullOrEmpty(parametersFetched[groupPresence].Value))
                     {
                         var firstSetBitIndex = GetIndexOfFirstSetBit((ushort)(data << 8));
