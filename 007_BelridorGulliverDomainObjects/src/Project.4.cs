@@ -462,10 +462,10 @@ namespace Belridor.Gulliver.DomainObjects
 
             // This check reads Project.Instance, the cached project with id 1, not this object.
             // For cloud projects, HasFlag also matches records whose combined operation flags
-            // include the conversion flag.
+            // include the migration flag.
             if (Project.Instance.IsOnPremProject == false) //Only trying to get values for cloud projects.
             {
-                return history.Any(record => record.OperationType.HasFlag(VersionOperationTypes.ServerModeToConnectModeConversion));
+                return history.Any(record => record.OperationType.HasFlag(VersionOperationTypes.MigrateToBelridorConnect));
             }
 
             return false;

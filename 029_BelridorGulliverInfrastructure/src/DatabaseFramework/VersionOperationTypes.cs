@@ -82,8 +82,6 @@ public enum VersionOperationTypes
 
     [Description("SavePlaceXid")]
     SavePlaceXid = 0x40000,
-    // members named by 007, written here; numbers not in the first commit
-    ServerModeToConnectModeConversion = 0x80000,
     // members named by 066, written here; numbers not in the first commit
     Downgrade = 0x200000,
     AutoSaved = 0x400000,

@@ -95,7 +95,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             RunOnUIThread(() =>
             {
                 //After Save, we want always to get update the Titlebar to removing Asterix mark
-                UICommunicationEventArgs uiCommunicationEventArg = new(UICommunicationType.SaveProject, VersionOperationTypes.ServerModeToConnectModeConversion);
+                UICommunicationEventArgs uiCommunicationEventArg = new(UICommunicationType.SaveProject, VersionOperationTypes.MigrateToBelridorConnect);
                 EventMessenger.PublishUICommunicationEvent(uiCommunicationEventArg);
             });
         }
