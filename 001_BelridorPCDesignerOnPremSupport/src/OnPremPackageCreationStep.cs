@@ -17,7 +17,6 @@ namespace Belridor.PCDesigner.OnPremSupport
         RebootProcessors,
         // members named by 047, written here; numbers not in the first commit
         CreateFullPackage = 9,
-        File_Transfer_Failure = 10,
         LocalPackageFilesCreation = 11,
         PackageFilesUpload = 12,
         ProcessorReboot = 13,

@@ -15,11 +15,8 @@ namespace Belridor.Gulliver.DomainObjects
         Sync,
         [I18NInformationAttribute(ResourceConstants.MY_PROJECTS_OPERATION_TYPE_EXPORT)]
         Export,
-        // members named by 009, written here; numbers not in the first commit
-        Update = 3,
         // members named by 047, written here; numbers not in the first commit
         MyProjectsExportAndSync = 4,
-        MyProjectsImport = 5,
         Save = 6
     }
 

@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.MyProjectsImportExport
                 // Both timestamps get the same string, formatted by DateTime.ToString with the
                 // current culture.
                 myProjectDetails.MyProjectsModifiedAtTimeStamp = myProjectDetails.ExportTimeStamp = DateTime.UtcNow.ToString();
-                myProjectDetails.MyProjectsOperationType = MyProjectsOperationType.Update;
+                myProjectDetails.MyProjectsOperationType = MyProjectsOperationType.Export;
                 myProjectDetails.NeedSave = true;
             }
         }

@@ -15,7 +15,6 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 		No,
 		// members named by 047, written here; numbers not in the first commit
 		DialogOK = 8,
-		ResultOk = 9,
-		Success = 10
+		ResultOk = 9
 	}
 }

@@ -715,9 +715,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     Log.LogError("Package creation failed at {FailedStep}: {ErrorMessage}",
                         result.FailedStep, result.ErrorMessage);
 
-                    // Only File_Transfer_Failure maps to ErrorUploadingPackage; every other failed
+                    // Only UploadPackage maps to ErrorUploadingPackage; every other failed
                     // step maps to ErrorCreatingPackage, and both show the retry button.
-                    PackageCreationProgress = result.FailedStep == OnPremPackageCreationStep.File_Transfer_Failure
+                    PackageCreationProgress = result.FailedStep == OnPremPackageCreationStep.UploadPackage
                         ? OnPremPackageModalProgress.ErrorUploadingPackage
                         : OnPremPackageModalProgress.ErrorCreatingPackage;
 
@@ -796,12 +796,12 @@ namespace Belridor.Gulliver.QuantumResi.Main
         private void PublishUploadCompletionEvent(bool success)
         {
             // Builds a new result rather than forwarding the creator's: a failure is always
-            // reported as File_Transfer_Failure with the generic error text, whatever step
+            // reported as UploadPackage with the generic error text, whatever step
             // actually failed.
             var result = success
                 ? OnPremPackageCreateResult.Success()
                 : OnPremPackageCreateResult.Failure(
-                    OnPremPackageCreationStep.File_Transfer_Failure,
+                    OnPremPackageCreationStep.UploadPackage,
                     languageManager.GetString(I18NStringKey.GenericError));
 
             // The module's own event type is cast to the shared UICommunicationType so it can

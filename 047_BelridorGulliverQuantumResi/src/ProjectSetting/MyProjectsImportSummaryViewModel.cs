@@ -75,7 +75,7 @@ public class MyProjectsImportSummaryViewModel : ViewModelBase
     /// Defaults to a plain import and is replaced by the loading event's data;
     /// CheckIfImportShouldRun and the import tracking logger both read it.
     /// </summary>
-    private MyProjectsOperationType myProjectOperationType = MyProjectsOperationType.MyProjectsImport;
+    private MyProjectsOperationType myProjectOperationType = MyProjectsOperationType.Import;
 
     private static ILogger<MyProjectsImportSummaryViewModel> Log => BelridorLogging<MyProjectsImportSummaryViewModel>.Log;
 

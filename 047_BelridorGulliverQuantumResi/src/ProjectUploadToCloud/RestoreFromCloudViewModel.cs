@@ -720,7 +720,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
 
             // Only a successful result changes the folder. Cancelling the dialog keeps the old
             // one.
-            if (FolderBrowserService.ShowDialog() == FolderBrowserCustomDialogResults.Success)
+            if (FolderBrowserService.ShowDialog() == FolderBrowserCustomDialogResults.OK)
             {
                 SelectedFolderPath = FolderBrowserService.SelectedPath;
             }
