@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
                     commandHandler = new ProcessorLinkTerminalWindowCommandHandler(commandPropertiesWithLevelDictionary, IpAddress);
                     break;
 
-                // Occupancy level, occupancy mode and PIR test-mode status all go to one handler.
+                // Occupancy status and the start and end of the occupancy test mode go to one handler.
                 case CommandType.GetOccupancyStatus:
                 case CommandType.BeginOccupancyTestMode:
                 case CommandType.EndOccupancyTestMode:
