@@ -16,14 +16,11 @@ namespace Belridor.Gulliver.DomainObjects
         InFixtureCeilingLightSensor = 5,
         StandAlone = 7,
         // members named by 047, written here; numbers not in the first commit
-        Automatic = 9,
         Clerestory = 10,
         ConstantPhase = 11,
         Continuous = 12,
         HUE_TUNING = 14,
         LinearFluorescent = 15,
-        Switched = 16,
-        SwitchedDaylighting = 18,
         SwitchedLoad = 19
     };
 

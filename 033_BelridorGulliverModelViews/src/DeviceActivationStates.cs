@@ -28,17 +28,14 @@ namespace Belridor.Gulliver.ModelViews
 		Activating = 9,
 		AlreadyActivated = 12,
 		Assigned = 13,
-		Deactivated = 15,
 		Done = 16,
 		Error = 18,
 		InProcess = 19,
-		Inactivating = 20,
 		Initialized = 21,
 		NotActivated = 23,
 		NotActivatedOrManualPairingRequired = 24,
 		NotStarted = 25,
 		RunningActivate = 26,
-		UNASSIGNED = 28,
 		WaitingForActivation = 29,
 		// named by 047's wireless activation (as QuantumResiActivationStates.DeviceActivationInterrupted); number not in the first commit
 		DeviceActivationInterrupted = 30

@@ -89,7 +89,6 @@ namespace Belridor.Gulliver.ModelViews
         ActivatedRepeaterMode = 26,
         ActivationFailed_Leap_2_257_OrAbove_MustBeUsed = 27,
         ActivationInProgress = 28,
-        Active = 29,
         Cancelled = 30,
         Communicating = 31,
         ConfigurationFileReadError = 32,

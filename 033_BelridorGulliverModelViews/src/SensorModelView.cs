@@ -262,7 +262,7 @@ namespace Belridor.Gulliver.ModelViews
                     // For a wired sensor this reads SensorConnectionAssignedTo.DeviceModelView.
                     // The wired case therefore expects the assignment to be a connection, not only
                     // a device association; otherwise the connection is null.
-                    if ((IsWiredSensor() && SensorConnectionAssignedTo.DeviceModelView.SerialNumberState == SerialNumberState.Assigned)
+                    if ((IsWiredSensor() && SensorConnectionAssignedTo.DeviceModelView.SerialNumberState == SerialNumberState.Verified)
                         || (IsWirelessSensor() && IsActivated))
                     {
                         isAssignedAndActivated = true;
@@ -1117,7 +1117,7 @@ namespace Belridor.Gulliver.ModelViews
         /// taken from the first device association, or else from the first connection association
         /// whose connection is not under this sensor's own parent. First throws when neither
         /// exists. Then the enclosure's activated count goes up by one, the serial state becomes
-        /// Assigned, the status becomes Good, and the change is announced.
+        /// Verified, the status becomes Good, and the change is announced.
         /// </summary>
         public void ActivateDevice()
         {
@@ -1131,7 +1131,7 @@ namespace Belridor.Gulliver.ModelViews
                 parentEnclosureDeviceMV = (EnclosureDeviceModelView)SensorSensorConnectionAssociationCollection.First(sc=>!sc.AssociatedSensorConnection.ParentModelView.Equals(this.ParentModelView)).AssociatedSensorConnection.ParentModelView;
             }
             SensorModelView.UpdateActivatedSensorCountForEnclosure(parentEnclosureDeviceMV, 1);
-            UpdateSerialNumberState(SerialNumberState.Assigned);
+            UpdateSerialNumberState(SerialNumberState.Verified);
             DeviceStatus = DeviceActivationStates.Good;
             OnPropertyChanged("IsActivated");
             parentEnclosureDeviceMV.RaisePropertyChangeFiredWhenSensorActivationStatusIsChanged();
@@ -1606,13 +1606,13 @@ namespace Belridor.Gulliver.ModelViews
                     OnPropertyChanged("DisplayName");
                     break;
                 case "SerialNumberState":
-                    // Only Unknown and Assigned are mapped to a device status. Other serial states
+                    // Only Unknown and Verified are mapped to a device status. Other serial states
                     // leave DeviceStatus unchanged but still raise the IsActivated notification.
                     if (Sensor.SerialNumberState == SerialNumberState.Unknown)
                     {
                         this.DeviceStatus = DeviceActivationStates.None;
                     }
-                    else if (Sensor.SerialNumberState == SerialNumberState.Assigned)
+                    else if (Sensor.SerialNumberState == SerialNumberState.Verified)
                     {
                         this.DeviceStatus = DeviceActivationStates.Good;
                     }

@@ -523,7 +523,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
         /// <summary>
         /// Uses the same confirmation as the subnet change. After the channel is set, every
-        /// assigned device on the link is deactivated and marked UNASSIGNED, so each must be
+        /// assigned device on the link is deactivated and marked NotActivated, so each must be
         /// activated again. If setting the channel throws PreValidationException, the device loop
         /// never runs and false is returned.
         /// </summary>
@@ -539,7 +539,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     foreach (var device in SelectedLinkModelView.AssignedDeviceNodes)
                     {
                         device.DeviceModelView.DeactivateDevice();
-                        device.DeviceModelView.DeviceStatus = DeviceActivationStates.UNASSIGNED;
+                        device.DeviceModelView.DeviceStatus = DeviceActivationStates.NotActivated;
                     }
                     // SystemRFChannel is raised here after the devices are reset, which the subnet
                     // path does not do.

@@ -340,10 +340,10 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 bool confirmation = UserConfirmationForCCXLinkResponsivenessWarning();
                 if (confirmation)
                 {
-                    // The Inactivating status, the pending device and the
+                    // The Activating status, the pending device and the
                     // UnassignNTDeviceQSCommand mode are all recorded before sending. A later
                     // timeout can then pass that device to UpdateDeviceStatusOnDeActivating.
-                    device.DeviceStatus = DeviceActivationStates.Inactivating;
+                    device.DeviceStatus = DeviceActivationStates.Activating;
                     this.deviceCommandSentFor = device;
                     this.currentAddressingCommandMode = CurrentAddressingCommandMode.UnassignNTDeviceQSCommand;
                     // Arms the timer with the deactivation timeout, not the exit-addressing
@@ -413,7 +413,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 // As in activation, the mode and the pending device are set before sending, so a
                 // timeout can find SendingQSUnAssignCommandMode and mark this device.
                 this.IsCurrentlyInActivationCycle = true;
-                deviceModelViewBase.DeviceStatus = DeviceActivationStates.Inactivating;
+                deviceModelViewBase.DeviceStatus = DeviceActivationStates.Activating;
                 this.currentAddressingCommandMode = CurrentAddressingCommandMode.SendingQSUnAssignCommandMode;
                 this.deviceCommandSentForCca = deviceModelView;
                 this.IsWaitingForResponse = true;

@@ -395,13 +395,13 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             }
 
             // Example: a press heard over LEAP, so 255, whose serial matches a device here that is
-            // not activated: the match is dropped, the device is marked Deactivated, and if it is
+            // not activated: the match is dropped, the device is marked not activated, and if it is
             // a repeater the activated repeater count goes down by one.
             if (linkAddress == 255 && this.HeardAndAlreadyActivatedDevice != null && !deviceModelViewBase.IsActivated)
             {
                 //if heard device is already activated, but it is not assigned to link, then store serial number it in the variable.
                 this.HeardAndAlreadyActivatedDevice = null;
-                deviceModelViewBase.DeviceStatus = DeviceActivationStates.Deactivated;
+                deviceModelViewBase.DeviceStatus = DeviceActivationStates.NotActivated;
                 deviceModelViewBase.DeactivateDevice();
 
                 if(deviceModelViewBase.DeviceFamilyType == DeviceFamily.Repeater)

@@ -255,7 +255,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     serialNumberBeforeModified = activatedSensors.FirstOrDefault(p => p.Value == modifiedSensorModelView).Key;
                     // Outside activation mode, a changed serial on an activated sensor deactivates
-                    // it and drops its old key; a non-blank new serial is kept and marked assigned
+                    // it and drops its old key; a non-blank new serial is kept and marked entered
                     // but is not re-registered.
                     if (!IsInAddressingMode && (serialNumberBeforeModified != serialNumberAfterModified))
                     {                       
@@ -264,7 +264,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         if (serialNumberAfterModified != INVALID_SERIAL_NUMBER)
                         {
                             modifiedSensorModelView.SerialNumber = serialNumberAfterModified;
-                            modifiedSensorModelView.UpdateSerialNumberState(SerialNumberState.Assigned);
+                            modifiedSensorModelView.UpdateSerialNumberState(SerialNumberState.EnteredButNotVerified);
                         }
                     }
                     //QBA-103: While in activation mode update serial number from invalid but for blank serial number.
@@ -303,8 +303,8 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 else if(!IsInAddressingMode)
                 {
                     // Outside activation mode, an edit to a sensor that is not activated only
-                    // marks its serial as assigned.
-                    modifiedSensorModelView.UpdateSerialNumberState(SerialNumberState.Assigned);
+                    // marks its serial as entered but not verified.
+                    modifiedSensorModelView.UpdateSerialNumberState(SerialNumberState.EnteredButNotVerified);
                 }
             }
         }

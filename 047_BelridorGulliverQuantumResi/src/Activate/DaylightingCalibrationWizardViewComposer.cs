@@ -116,16 +116,16 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         // region is never assigned here.
                         foreach (ViewComposer viewComposer in viewComposers.Keys.OfType<ViewComposer>())
                         {
-                            // Example: an Automatic zone selects the LightsOnMeasurementView page,
-                            // and a Switched zone selects the SwitchedDaylightingMeasurementView
+                            // Example: a Dimming zone selects the LightsOnMeasurementView page,
+                            // and a Switching zone selects the SwitchedDaylightingMeasurementView
                             // page. A zone of any other type selects no page. The parent must be
                             // an AreaModelView, or the cast throws.
-                            if (((AreaModelView)daylightRegion.ParentModelView).DaylightingType == DaylightingType.Automatic)
+                            if (((AreaModelView)daylightRegion.ParentModelView).DaylightingType == DaylightingType.Dimming)
                             {
                                 if (viewComposer.ViewName == "LightsOnMeasurementView" && viewComposer.View != null)
                                      baseViewModel.CurrentlySelectedPageViewModel = (DaylightingCalibrationViewModel)viewComposer.View.DataContext;
                             }
-                            else if (((AreaModelView)daylightRegion.ParentModelView).DaylightingType == DaylightingType.Switched)
+                            else if (((AreaModelView)daylightRegion.ParentModelView).DaylightingType == DaylightingType.Switching)
                             {
                                 if(viewComposer.ViewName == "SwitchedDaylightingMeasurementView" && viewComposer.View != null)
                                     baseViewModel.CurrentlySelectedPageViewModel = (DaylightingCalibrationViewModel)viewComposer.View.DataContext;

@@ -307,7 +307,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         {
             CurrentlySelectedPageViewModel.OnWizardClosed();
 
-            if (SelectedArea.DaylightingType == DaylightingType.SwitchedDaylighting) // Re-calculate gain.
+            if (SelectedArea.DaylightingType == DaylightingType.Switching) // Re-calculate gain.
             {
                 foreach (GainGroupModelView gainGroup in this.SelectedDaylightingRegion.GainGroupModelViewCollection.Where(gg => gg.AssignedDaylightableModelViewCollection.Count > 0))
                 {
@@ -413,7 +413,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         {
             get
             {
-                if (SelectedArea.DaylightingType == DaylightingType.SwitchedDaylighting)
+                if (SelectedArea.DaylightingType == DaylightingType.Switching)
                 {
                     return SwitchedDaylightingPageIndex;
                 }
@@ -629,7 +629,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         /// </summary>
         private uint GetDefaultScalingFactor(bool wirelessSensor)
         {
-            if (SelectedArea.DaylightingType == DaylightingType.SwitchedDaylighting)
+            if (SelectedArea.DaylightingType == DaylightingType.Switching)
             {
                 return 32;
             }

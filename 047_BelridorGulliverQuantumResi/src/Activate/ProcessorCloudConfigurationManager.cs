@@ -93,8 +93,8 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 			int num = results.Values.Count((ProcessorCloudConfigResult r) => r.Success);
 			int num2 = results.Values.Count((ProcessorCloudConfigResult r) => !r.Success);
 			Log.LogInformation("{Operation} completed | Success: {SuccessCount} | Failed: {FailureCount}", operationName, num, num2);
-			ProcessorStatus successStatus = ProcessorStatus.Active;
-			// Succeeded processors become Active; failed ones get a status chosen here according
+			ProcessorStatus successStatus = ProcessorStatus.Good;
+			// Succeeded processors become Good; failed ones get a status chosen here according
 			// to whether URLs were being cleared or configured.
 			ProcessorStatus failureStatus = (shouldClear ? ProcessorStatus.HardwareFactoryResetFailed : ProcessorStatus.HardwareFactoryResetSucceeded);
 			results.ToList().ForEach(delegate(KeyValuePair<ProcessorModelView, ProcessorCloudConfigResult> kvp)

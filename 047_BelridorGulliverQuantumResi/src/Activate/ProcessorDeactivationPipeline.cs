@@ -65,8 +65,8 @@ public class ProcessorDeactivationPipeline
 
 	private static async Task<PipelineResult> Deactivate(ProcessorModelView processorModelView, CancellationTokenSource cancellationTokenSource)
 	{
-		// Stays Active when CanExecute is false, so the result then reports Active.
-		ProcessorStatus status = ProcessorStatus.Active;
+		// Stays Good when CanExecute is false, so the result then reports Good.
+		ProcessorStatus status = ProcessorStatus.Good;
 		IProcessorDeactivationStep processorDeactivationStep = ActivationStepContainer.GetProcessorDeactivationStep();
 		if (processorDeactivationStep.CanExecute(processorModelView))
 		{
@@ -81,7 +81,7 @@ public class ProcessorDeactivationPipeline
 		{
 			ProcessorStatus = status
 		};
-		if (status != ProcessorStatus.Active)
+		if (status != ProcessorStatus.Good)
 		{
 			pipelineResult.IsSuccessful = false;
 		}
