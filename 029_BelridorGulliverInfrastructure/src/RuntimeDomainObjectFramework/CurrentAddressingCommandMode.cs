@@ -109,7 +109,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         IdentifyingDevice = 72,
         IdentifyingPottedDevice = 73,
         InitializeAddressingModeCommand = 74,
-        MODE_DENOTING_DEVICE_PRESENT_INDICATION = 75,
         None = 76,
         NotInAddressingMode = 77,
         PairAllQSDeviceCommand = 78,

@@ -167,10 +167,10 @@ namespace Belridor.Gulliver.QuantumResi.Activation
                 return null;
             }
 
-            // Device lists are parsed only in MODE_DENOTING_DEVICE_PRESENT_INDICATION; every other
+            // Device lists are parsed only in QueryingCurrentQSDevicesOnLinkMode; every other
             // reply yields null.
             if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.DeviceDefinitionsDictionary) &&
-               currentMode == CurrentAddressingCommandMode.MODE_DENOTING_DEVICE_PRESENT_INDICATION)
+               currentMode == CurrentAddressingCommandMode.QueryingCurrentQSDevicesOnLinkMode)
             {
                 return HandleQueryingCurrentQSDevicesOnLinkNodeResponse(incomingCommand, selectedLink, checkConnectedStatus);
             }
