@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     // Only the unique-address rule leads to the three-button prompt; any other
                     // rule failure is shown as a plain error and the method still returns true.
-                    if (e.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.UniqueIPAddressValidation)
+                    if (e.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.A0006)
                     {
                         // If duplicate IP address is detected at the application level, show a warning message to user and proceed with further actions.
                         TriStateDialogResult uniqueIpAddressDialogResult = MessageDialogService.ShowTriStateMessageBoxWithGrayButton(

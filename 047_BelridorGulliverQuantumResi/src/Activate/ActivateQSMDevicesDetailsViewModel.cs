@@ -361,7 +361,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     // Only a duplicate serial number offers recovery; every other pre-validation
                     // failure is shown as an error and the sensor stays inactive.
-                    if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.DUPLICATE_SERIAL_NUMBER)
+                    if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.SerialNumberUniqueForSensorsException)
                     {
                         // The sensor that already owns the heard serial is looked up among all
                         // sensors in the project, so its AssignedTo can be shown in the warning.

@@ -806,7 +806,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
             // Two rule codes are resolved. A same-area conflict is searched by numeric serial. An
             // H48 link conflict on a domain device is searched by wired-dimmer serial on that
             // device's link. Any other code returns null, and the caller rethrows.
-            if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ObjectWithSameSerialNumberBelongToSameModelArea)
+            if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.SerialNumberUniqueForDeviceIdenticalPropertiesException)
             {
                 linkAssignableObject = DomainObjects.BusinessRules.SerialNumberHelper.CheckForDuplicateSerialNumber(deviceModelViewBase.GetLinkAssignableObject(), newSerialNumber);
             }
