@@ -255,7 +255,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     serialNumberBeforeModified = activatedSensors.FirstOrDefault(p => p.Value == modifiedSensorModelView).Key;
                     // Outside activation mode, a changed serial on an activated sensor deactivates
-                    // it and drops its old key; a non-blank new serial is kept and marked assigned
+                    // it and drops its old key; a non-blank new serial is kept and marked entered
                     // but is not re-registered.
                     if (!IsInAddressingMode && (serialNumberBeforeModified != serialNumberAfterModified))
                     {                       
@@ -264,7 +264,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         if (serialNumberAfterModified != INVALID_SERIAL_NUMBER)
                         {
                             modifiedSensorModelView.SerialNumber = serialNumberAfterModified;
-                            modifiedSensorModelView.UpdateSerialNumberState(SerialNumberState.Assigned);
+                            modifiedSensorModelView.UpdateSerialNumberState(SerialNumberState.EnteredButNotVerified);
                         }
                     }
                     //QBA-103: While in activation mode update serial number from invalid but for blank serial number.
@@ -303,8 +303,8 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 else if(!IsInAddressingMode)
                 {
                     // Outside activation mode, an edit to a sensor that is not activated only
-                    // marks its serial as assigned.
-                    modifiedSensorModelView.UpdateSerialNumberState(SerialNumberState.Assigned);
+                    // marks its serial as entered but not verified.
+                    modifiedSensorModelView.UpdateSerialNumberState(SerialNumberState.EnteredButNotVerified);
                 }
             }
         }
@@ -361,7 +361,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     // Only a duplicate serial number offers recovery; every other pre-validation
                     // failure is shown as an error and the sensor stays inactive.
-                    if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.DUPLICATE_SERIAL_NUMBER)
+                    if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.SerialNumberUniqueForSensorsException)
                     {
                         // The sensor that already owns the heard serial is looked up among all
                         // sensors in the project, so its AssignedTo can be shown in the warning.
