@@ -405,11 +405,6 @@ namespace Belridor.Gulliver.DomainObjects
     {
         StartTime,
         EndTime,
-        // members named by 007, written here; numbers not in the first commit
-        Start,
-        Daily,
-        // members named by 047, written here; numbers not in the first commit
-        End = 4
     }
 
     public enum AccessoryDimmerType

@@ -2,7 +2,7 @@
  * Checks a proposed start time for a rentable-space programming criterion before the command runs.
  * It rejects the time when a live sibling criterion under the same rentable space already uses the
  * same start minutes and offset. The values come from the command's parameters, and the duplicate
- * search runs only for the daily time-range option.
+ * search runs only for the start-time option.
  */
 using System;
 using System.Linq;
@@ -74,7 +74,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             }
 
             // Other time-range options skip the duplicate search and pass.
-            if (option == CriteriaTimeRange.Daily)
+            if (option == CriteriaTimeRange.StartTime)
             {
                 // Nullable equality treats two nulls as equal, so a sibling at minutes 480 with a
                 // null offset conflicts with a new 480 and null offset when both share the guest

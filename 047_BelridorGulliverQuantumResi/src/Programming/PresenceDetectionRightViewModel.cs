@@ -257,7 +257,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 				int? prevCriteriaTimeOfDayOffset = RentableSpaceProgrammingCriteriaList.GetNextStartTimeOffset(previousCriteria);
 				try
 				{
-					newCriteria.UpdateProgrammingCriteriaTime(CriteriaTimeRange.Start, prevCriteriaTimeOfDay, prevCriteriaTimeOfDayOffset);
+					newCriteria.UpdateProgrammingCriteriaTime(CriteriaTimeRange.StartTime, prevCriteriaTimeOfDay, prevCriteriaTimeOfDayOffset);
 				}
 				catch (PreValidationException e)
 				{
@@ -493,7 +493,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 		{
 			// The first argument is the earlier criterion. Its end time and offset become the
 			// second criterion's start time and offset.
-			criteria1.UpdateProgrammingCriteriaTime(CriteriaTimeRange.End,
+			criteria1.UpdateProgrammingCriteriaTime(CriteriaTimeRange.EndTime,
 				criteria2.TimeOfDayStartTime,
 				criteria2.TimeOfDayStartOffset);
 		}
@@ -552,7 +552,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 			int newTimeOfDayOffset = updatedCriteriaInfo.Item3;
 			// Only the start is set here; the re-sort below recomputes every end time, including
 			// the one before this criterion.
-			updatedCriteria.UpdateProgrammingCriteriaTime(CriteriaTimeRange.Start, newTimeOfDay, newTimeOfDayOffset);
+			updatedCriteria.UpdateProgrammingCriteriaTime(CriteriaTimeRange.StartTime, newTimeOfDay, newTimeOfDayOffset);
 			Log.LogInformation(
 					   "myRoomXC | Criteria time changed. ID: {CriteriaId} TimeOfDay: {TimeOfDay} Offset: {Offset}",
 					   updatedCriteria.Id, updatedCriteria.TimeOfDayStartTime, updatedCriteria.TimeOfDayStartOffset);

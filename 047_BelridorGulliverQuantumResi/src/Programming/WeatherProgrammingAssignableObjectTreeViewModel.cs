@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             if (eventArguments.UIContext == QuantumResiUIContext.WeatherProgramming)
             {
                 var bucket = eventArguments.Data as CloudCoverageBucketModelView;
-                if (bucket != null && bucket.ProgrammingModelView.ProgrammingModelType != Gulliver.DomainObjects.ProgrammingModelType.Conditional)
+                if (bucket != null && bucket.ProgrammingModelView.ProgrammingModelType != Gulliver.DomainObjects.ProgrammingModelType.AdvancedConditionalProgramModel)
                 {
                     OnSelectedCloudCoverageBucketChanged(bucket);
                 }

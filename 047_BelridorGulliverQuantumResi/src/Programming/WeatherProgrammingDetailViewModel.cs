@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // The first bucket's model type stands for all buckets, since the setter always
                 // applies one type to every bucket; an empty bucket collection is not handled
                 // here.
-                if (ProjectModelView.GetInstance.CloudCoverageManagerModelView.CloudCoverageBucketModelViewCollection[0].ProgrammingModelType == ProgrammingModelType.Conditional)
+                if (ProjectModelView.GetInstance.CloudCoverageManagerModelView.CloudCoverageBucketModelViewCollection[0].ProgrammingModelType == ProgrammingModelType.AdvancedConditionalProgramModel)
                 {
                     return ProgramType.Conditional;
                 }
@@ -76,7 +76,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     // every bucket.
                     if (!ProjectModelView.GetInstance.CloudCoverageManagerModelView.IsAnyCloudBucketProgrammed || MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.AdvancedConditionalProgrammingMsg), CustomDialogIcons.Warning, languageManager.GetString(I18NStringKey.CaptionChangeType)) == CustomDialogResults.Yes)
                     {
-                        ProgrammingModelType programmingModelTypeToSet = value == ProgramType.Conditional ? ProgrammingModelType.Conditional : ProgrammingModelType.Normal;
+                        ProgrammingModelType programmingModelTypeToSet = value == ProgramType.Conditional ? ProgrammingModelType.AdvancedConditionalProgramModel : ProgrammingModelType.SingleActionProgrammingModel;
                         ProjectModelView.GetInstance.CloudCoverageManagerModelView.CloudCoverageBucketModelViewCollection.ForEach(bucket => bucket.SetProgrammingModel(programmingModelTypeToSet));
 
                         FireProgrammingTypeChangedEvent();
@@ -118,7 +118,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             var uiEventArgs = new UIEventArgs(UIContext, SelectedCloudCoverageBucket.ProgrammingModelView);
             EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(uiEventArgs);
 
-            if (SelectedCloudCoverageBucket.ProgrammingModelType == ProgrammingModelType.Conditional)
+            if (SelectedCloudCoverageBucket.ProgrammingModelType == ProgrammingModelType.AdvancedConditionalProgramModel)
             {
                 uiEventArgs = new UIEventArgs(UIContext, (SelectedCloudCoverageBucket.ProgrammingModelView as AdvancedConditionalProgrammingModelView).TriggerModelViewCollection[0]);
             }

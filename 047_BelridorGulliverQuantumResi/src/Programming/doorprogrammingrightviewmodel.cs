@@ -55,11 +55,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         }
         private void UpdateProgrammingModelOfDoor(DoorModelView doorModelView)
         {
-            // A door without a programming model gets a four-preset model before anything is
+            // A door without a programming model gets a dual-action model before anything is
             // published.
             if (doorModelView.ProgrammingModelView == null)
             {
-                doorModelView.SetProgrammingModel(ProgrammingModelType.FourPresetProgrammingModel);
+                doorModelView.SetProgrammingModel(ProgrammingModelType.DualActionProgrammingModel);
             }
             // The programming model is announced as selected unless it is an advanced conditional
             // model.

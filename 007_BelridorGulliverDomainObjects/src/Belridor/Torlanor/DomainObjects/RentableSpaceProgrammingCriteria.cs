@@ -249,13 +249,13 @@ namespace Belridor.Gulliver.DomainObjects;
 		}
 
 		/// <summary>
-		/// Any value other than Start updates the end pair. Example: (Start, 480, 15) sets
+		/// Any value other than StartTime updates the end pair. Example: (StartTime, 480, 15) sets
 		/// TimeOfDayStartTime to 480 and TimeOfDayStartOffset to 15 and leaves both end fields
 		/// unchanged.
 		/// </summary>
 		internal void UpdateProgrammingCriteriaTimeInternal(CriteriaTimeRange timeToUpdate, int? minutes, int? offset)
 		{
-			if (timeToUpdate == CriteriaTimeRange.Start)
+			if (timeToUpdate == CriteriaTimeRange.StartTime)
 			{
 				TimeOfDayStartTime = minutes;
 				TimeOfDayStartOffset = offset;
