@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The getter creates and fetches the wrapper first; SetNew then gives the new schedule
             // a date list of the DateList type.
-            this.DisableDateListSingleChild.SetNew(DateListType.DateList);
+            this.DisableDateListSingleChild.SetNew(DateListType.TimeClockEventDisabledDates);
         }
 
         private DateListSingleChild DisableDateListSingleChild
@@ -73,7 +73,7 @@ namespace Belridor.Gulliver.DomainObjects
                 if (this.disableDateListSingleChild == null)
                 {
                     this.disableDateListSingleChild = new DateListSingleChild(this,
-                        "DisableDateList", DateListType.DateList);
+                        "DisableDateList", DateListType.TimeClockEventDisabledDates);
                     this.disableDateListSingleChild.Fetch();
                 }
 
@@ -106,7 +106,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (child.ObjectType == ObjectType.DateList)
             {
                 DateList dateList = (DateList)child;
-                if (dateList.DateListType == DateListType.DateList)
+                if (dateList.DateListType == DateListType.TimeClockEventDisabledDates)
                 {
                     this.DisableDateListSingleChild.Set(dateList);
                 }

@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (executionDateListSingleChild == null)
                 {
-                    executionDateListSingleChild = new DateListSingleChild(this, "ExecutionDateList", DateListType.Execution, OnExecutionDateListPropertyChanged);
+                    executionDateListSingleChild = new DateListSingleChild(this, "ExecutionDateList", DateListType.TimeClockEventExecutionDates, OnExecutionDateListPropertyChanged);
                     executionDateListSingleChild.Fetch();
                 }
                 return executionDateListSingleChild;
@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.DomainObjects
         private TimeClockEventScheduleByDate(string name, ProjectDomainObjectBase belridorParent)
             : base(ObjectType.TimeClockEventScheduleByDate, name, belridorParent)
         {
-            this.ExecutionDateListSingleChild.SetNew(DateListType.Execution);
+            this.ExecutionDateListSingleChild.SetNew(DateListType.TimeClockEventExecutionDates);
         }
 
         #endregion
@@ -403,7 +403,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (child.ObjectType == ObjectType.DateList)
             {
                 DateList dateList = (DateList)child;
-                if (dateList.DateListType == DateListType.Execution)
+                if (dateList.DateListType == DateListType.TimeClockEventExecutionDates)
                 {
                     ExecutionDateListSingleChild.Set(dateList);
                 }

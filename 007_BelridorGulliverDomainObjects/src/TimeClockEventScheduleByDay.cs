@@ -101,7 +101,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (exceptionDateListSingleChild == null)
                 {
-                    exceptionDateListSingleChild = new DateListSingleChild(this, "ExceptionDateList", DateListType.Exception, OnExceptionDateListPropertyChanged);
+                    exceptionDateListSingleChild = new DateListSingleChild(this, "ExceptionDateList", DateListType.TimeClockEventExceptionDates, OnExceptionDateListPropertyChanged);
                     exceptionDateListSingleChild.Fetch();
                 }
                 return exceptionDateListSingleChild;
@@ -124,7 +124,7 @@ namespace Belridor.Gulliver.DomainObjects
         private TimeClockEventScheduleByDay(string name, ProjectDomainObjectBase belridorParent)
             : base(ObjectType.TimeClockEventScheduleByDay, name, belridorParent)
         {
-            this.ExceptionDateListSingleChild.SetNew(DateListType.Exception);
+            this.ExceptionDateListSingleChild.SetNew(DateListType.TimeClockEventExceptionDates);
             InitializeStartDate();
         }
 
@@ -374,7 +374,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (child.ObjectType == ObjectType.DateList)
             {
                 DateList dateList = (DateList)child;
-                if (dateList.DateListType == DateListType.Exception)
+                if (dateList.DateListType == DateListType.TimeClockEventExceptionDates)
                 {
                     ExceptionDateListSingleChild.Set(dateList);
                 }

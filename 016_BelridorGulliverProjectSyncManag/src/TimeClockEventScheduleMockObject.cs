@@ -261,7 +261,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                             case DateListType.TimeClockEventDisabledDates:
                                                 newDateList = dayScheduleObject.DisableDateList;
                                                 break;
-                                            case DateListType.Exception:
+                                            case DateListType.TimeClockEventExceptionDates:
                                                 newDateList = dayScheduleObject.ExceptionDateList;
                                                 break;
                                         }
@@ -275,7 +275,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                             case DateListType.TimeClockEventDisabledDates:
                                                 newDateList = dateScheduleObject.DisableDateList;
                                                 break;
-                                            case DateListType.Execution:
+                                            case DateListType.TimeClockEventExecutionDates:
                                                 newDateList = dateScheduleObject.ExecutionDateList;
                                                 break;
                                         }

@@ -15,11 +15,8 @@ public enum DateListType
     // The lists of fixed dates that 022's date-list reader loads.
     Dates,
     MonthDayRecurrence,
-    // members named by 007, written here; numbers not in the first commit
+    // member named by 007, written here; number not in the first commit
     Inclusive = 6,
-    DateList = 7,
-    Execution = 8,
-    Exception = 9,
     // named by 016's ScheduleDateListMockObject (Inclusive's counterpart); number not in the first commit
     Exclusive = 10
 }
