@@ -865,15 +865,15 @@ namespace Belridor.Gulliver.DomainObjects
         public void ConfigureTestGroupTimeclockEvents()
         {
             // Configures each test type separately and skips any whose Domain-wide recurrence is
-            // NoTests, so a Domain with both set to NoTests leaves the timeclock untouched.
+            // Manual, so a Domain with both set to Manual leaves the timeclock untouched.
             Domain currentDomain = this.BelridorParent as Domain;
-            // The NoTests check has to come first, because GetEventRecurrenceForTestRecurrence
+            // The Manual check has to come first, because GetEventRecurrenceForTestRecurrence
             // throws on that value.
-            if (currentDomain.FunctionTestRecurrence != EmergencyTestRecurrence.NoTests)
+            if (currentDomain.FunctionTestRecurrence != EmergencyTestRecurrence.Manual)
             {
                 ConfigureTestGroupTimeclockEventsForSpecificTestType(Belridor.Gulliver.InfoObjects.ReferenceInfo.LevelValuesForDaliEmergencyTesting.Function);
             }
-            if (currentDomain.DurationTestRecurrence != EmergencyTestRecurrence.NoTests)
+            if (currentDomain.DurationTestRecurrence != EmergencyTestRecurrence.Manual)
             {
                 ConfigureTestGroupTimeclockEventsForSpecificTestType(Belridor.Gulliver.InfoObjects.ReferenceInfo.LevelValuesForDaliEmergencyTesting.Duration);
             }
@@ -1155,7 +1155,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             }
 
-            // A NoTests recurrence would throw here, so every caller checks it before reaching
+            // A Manual recurrence would throw here, so every caller checks it before reaching
             // this method.
             GetEventRecurrenceForTestRecurrence(systemWideTestRecurrence, out eventRecurence, out recurrence, out dayOccurenceInMonth);
 
@@ -1240,8 +1240,8 @@ namespace Belridor.Gulliver.DomainObjects
                     recurrence = 12;
                     dayOccurenceInMonth = 1;
                     break;
-                // NoTests and any other unlisted value land here and throw, which is why callers
-                // test for NoTests first.
+                // Manual and any other unlisted value land here and throw, which is why callers
+                // test for Manual first.
                 default:
                     throw new Belridor.Gulliver.Infrastructure.ExceptionFramework.BelridorInvalidArgumentException(Belridor.Gulliver.Infrastructure.I18N.
                         I18NStringKey.GV_DAOUTILITY_INVALID_EMERGENCY_TEST_RECURRENCE);
@@ -1249,7 +1249,7 @@ namespace Belridor.Gulliver.DomainObjects
         }
         /// <summary>
         /// Returns the next date on which this group's function or duration test runs, or null when
-        /// that test type is set to NoTests or no matching schedule exists on the timeclock.
+        /// that test type is set to Manual or no matching schedule exists on the timeclock.
         /// </summary>
         public DateTime? GetNextExecutionDateTime(Gulliver.InfoObjects.ReferenceInfo.LevelValuesForDaliEmergencyTesting testType)
         {
@@ -1266,9 +1266,9 @@ namespace Belridor.Gulliver.DomainObjects
                 testRecurrence = currentDomain.DurationTestRecurrence;
             }
 
-            // Guarding NoTests here keeps GetSchedule from reaching the throwing default branch of
+            // Guarding Manual here keeps GetSchedule from reaching the throwing default branch of
             // GetEventRecurrenceForTestRecurrence.
-            if (testRecurrence != EmergencyTestRecurrence.NoTests)
+            if (testRecurrence != EmergencyTestRecurrence.Manual)
             {
                 returnValue = GetNextExecutionDateTime(GetSchedule(testType ));
             }
@@ -1446,14 +1446,14 @@ namespace Belridor.Gulliver.DomainObjects
 
 
         /// <summary>
-        /// A NoTests duration setting short-circuits to false before any schedule is looked up,
+        /// A Manual duration setting short-circuits to false before any schedule is looked up,
         /// since the lookup would throw on that value.
         /// </summary>
         internal bool IsDurationEmergencyTestPastDue(Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.DaliEmergencyTestResult daliEmergencyTestResult)
         {
             bool returnValue = false;
 
-            if (this.Domain.DurationTestRecurrence != EmergencyTestRecurrence.NoTests && IsEmergencyTestPastDue(Gulliver.InfoObjects.ReferenceInfo.LevelValuesForDaliEmergencyTesting.Duration, daliEmergencyTestResult))
+            if (this.Domain.DurationTestRecurrence != EmergencyTestRecurrence.Manual && IsEmergencyTestPastDue(Gulliver.InfoObjects.ReferenceInfo.LevelValuesForDaliEmergencyTesting.Duration, daliEmergencyTestResult))
             {
                 returnValue = true;
             }
@@ -1471,7 +1471,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             bool returnValue = false;
 
-            if (this.Domain.FunctionTestRecurrence != EmergencyTestRecurrence.NoTests && IsEmergencyTestPastDue(Gulliver.InfoObjects.ReferenceInfo.LevelValuesForDaliEmergencyTesting.Function, daliEmergencyTestResult))
+            if (this.Domain.FunctionTestRecurrence != EmergencyTestRecurrence.Manual && IsEmergencyTestPastDue(Gulliver.InfoObjects.ReferenceInfo.LevelValuesForDaliEmergencyTesting.Function, daliEmergencyTestResult))
             {
                 returnValue = true;
             }

@@ -463,11 +463,11 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Only OFF does anything: other recurrence values leave the timeclock events untouched.
+        /// Only Manual does anything: other recurrence values leave the timeclock events untouched.
         /// </summary>
         private void OnTestRecurrenceChanged(LevelValuesForDaliEmergencyTesting testType, EmergencyTestRecurrence testRecurrence)
         {
-            if (testRecurrence == EmergencyTestRecurrence.OFF)
+            if (testRecurrence == EmergencyTestRecurrence.Manual)
             {
                 var allTimeClockEvents = DaliEmergencyTestingSystemTimeclock.GetChildTimeClockEvents();
                 // Events, assignments, routine links and schedules are all walked from the end, so

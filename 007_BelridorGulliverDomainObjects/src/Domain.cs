@@ -264,10 +264,10 @@ namespace Belridor.Gulliver.DomainObjects
         private bool isEmergencyGroupDefinitionAutomatic = true;
         /// <summary>
         /// Function tests and duration tests keep separate recurrence fields, both starting at
-        /// ONCE_A_WEEK. Changing one leaves the other unchanged.
+        /// Weekly. Changing one leaves the other unchanged.
         /// </summary>
-        private EmergencyTestRecurrence functionTestRecurrence = EmergencyTestRecurrence.ONCE_A_WEEK;
-        private EmergencyTestRecurrence durationTestRecurrence = EmergencyTestRecurrence.ONCE_A_WEEK;
+        private EmergencyTestRecurrence functionTestRecurrence = EmergencyTestRecurrence.Weekly;
+        private EmergencyTestRecurrence durationTestRecurrence = EmergencyTestRecurrence.Weekly;
         /// <summary>
         /// Initialized from DefaultDaliEmergencyDurationTestTimeoutInMinutes: 7 * 24 * 60 = 10080
         /// minutes. That lies within the duration-test range of 60

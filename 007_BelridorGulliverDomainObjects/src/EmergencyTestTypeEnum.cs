@@ -41,10 +41,6 @@ namespace Belridor.Gulliver.DomainObjects
         Quarterly = 4,
         SemiAnnually = 5,
         Annually = 6,
-        // members named by 007, written here; numbers not in the first commit
-        NoTests = 7,
-        OFF = 8,
-        ONCE_A_WEEK = 9
     }
 
     #endregion
