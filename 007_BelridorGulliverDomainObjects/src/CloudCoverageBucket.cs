@@ -68,9 +68,9 @@ namespace Belridor.Gulliver.DomainObjects
         private CloudCoverageBucket(string name, ProjectDomainObjectBase belridorParent)
             : base(ObjectType.CloudCoverageBucket, name, belridorParent)
         {
-            // A newly created range starts with its own local CloudCoverageProg programming model
+            // A newly created range starts with its own local single-action programming model
             // rather than none.
-            this.ProgrammingModelContainer.CreateNewLocalProgrammingModel(ObjectType.CloudCoverageProg);
+            this.ProgrammingModelContainer.CreateNewLocalProgrammingModel(ObjectType.SingleActionProgrammingModel);
         }
 
         internal ProgrammingModelContainer ProgrammingModelContainer

@@ -2469,7 +2469,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         VariableEvaluation = 0x1019C,
         StateEvaluation = 0x1019D,
         EnergyManagerSensor = 0x1019E,
-        CloudCoverageProg = 0x1019F,
         MessageChannel = 0x101A0,
         ProcessorRelay = 0x101A1,
         Controller = 0x101A2,
