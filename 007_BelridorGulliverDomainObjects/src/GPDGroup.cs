@@ -1,7 +1,7 @@
 /*
  * Models a group that owns four programming models: an entry model, an initial vacant model, a
  * delayed vacant model and a default model. Each model sits in its own container, created on first
- * access. Create builds a new group with four local SwitchedPwmWithFade models and names their
+ * access. Create builds a new group with four local SingleActionProgrammingModel models and names their
  * preset containers. FetchInternal returns a cached instance, or loads a row through
  * InitializeFromDatabase when none is cached. Property setters pass a name to SetProperty, and
  * SetPropertyInternal switches on those same names. WriteProperties serializes the timeouts and
@@ -71,10 +71,10 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // All four models must exist before SetContainerName runs, because that method casts
             // each model to SingleActionProgrammingModel to name its preset container.
-            this.EntryProgrammingModelContainer.CreateNewLocalProgrammingModel(Infrastructure.DomainObjectFramework.ObjectType.SwitchedPwmWithFade);
-            this.InitialVacantProgrammingModelContainer.CreateNewLocalProgrammingModel(ObjectType.SwitchedPwmWithFade);
-            this.DelayedVacantProgrammingModelContainer.CreateNewLocalProgrammingModel(ObjectType.SwitchedPwmWithFade);
-            this.DefaultProgrammingModelContainer.CreateNewLocalProgrammingModel(ObjectType.SwitchedPwmWithFade);
+            this.EntryProgrammingModelContainer.CreateNewLocalProgrammingModel(Infrastructure.DomainObjectFramework.ObjectType.SingleActionProgrammingModel);
+            this.InitialVacantProgrammingModelContainer.CreateNewLocalProgrammingModel(ObjectType.SingleActionProgrammingModel);
+            this.DelayedVacantProgrammingModelContainer.CreateNewLocalProgrammingModel(ObjectType.SingleActionProgrammingModel);
+            this.DefaultProgrammingModelContainer.CreateNewLocalProgrammingModel(ObjectType.SingleActionProgrammingModel);
             
             // The initial values go through the property setters, so they take the same
             // SetProperty path as any later edit.

@@ -47,9 +47,9 @@ namespace Belridor.Gulliver.DomainObjects
             : base(ObjectType.NaturalLightOptimizerStage, name, belridorParent)
         {
             // Touching the container first creates it and fetches programming for the current
-            // `Id`, then a local natural-light-optimizer programming model is created before
+            // `Id`, then a local single-action programming model is created before
             // preference defaults are applied.
-            ProgrammingModelContainer.CreateNewLocalProgrammingModel(ObjectType.NaturalLightOptimizerProgrammingModel);
+            ProgrammingModelContainer.CreateNewLocalProgrammingModel(ObjectType.SingleActionProgrammingModel);
             InitializeDefaultValuesFromPreference();
         }
 

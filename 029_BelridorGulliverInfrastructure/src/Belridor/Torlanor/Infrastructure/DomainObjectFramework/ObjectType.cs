@@ -2747,7 +2747,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         FIXTURE_SPS = 0x102E0,
         FIXTURE_LIMELIGHT = 0x102E1,
         None = 0x102E2,
-        SwitchedPwmWithFade = 0x102E3,
         KeypadOccupant = 0x102E7,
         WallStationSensor = 0x102E8,
         GraphicalDomainObject = 0x102E9,
