@@ -892,9 +892,7 @@ namespace Belridor.Gulliver.DomainObjects
         Failed,
         // members named by 047, written here; numbers not in the first commit
         None = 7,
-        NotCompleted = 8,
-        NotStarted = 9,
-        Pending = 10
+        NotStarted = 9
     }
 
     /// <summary>

@@ -106,12 +106,7 @@ namespace Belridor.Gulliver.ModelViews {
         Ok,
         ProcessorNotResponding,
         DeviceNotResponding,
-        SomeInternalError,
-        // members named by 047, written here; numbers not in the first commit
-        CheckNetwork = 5,
-        Failed = 6,
-        GotResponseForUpdate = 7,
-        Timeout = 8
+        SomeInternalError
     }
 
     /// <summary>

@@ -237,13 +237,13 @@ namespace Belridor.Gulliver.QuantumResi
                 }
                 if (result == CustomDialogResults.Delete || result == CustomDialogResults.None)
                 {
-                    // The entry stays in ProjectFiles, marked deleted with status NotCompleted,
-                    // which holds the step at NotCompleted until the manager reports the close and
+                    // The entry stays in ProjectFiles, marked deleted with status InProgress,
+                    // which holds the step at InProgress until the manager reports the close and
                     // OnProjectFileCloseCompleted removes it.
                     Singleton<AsBuiltMergeManager>.Instance.CloseProjectFile(projectFile.FilePath);
                     deleteHappened = true;
                     projectFile.IsDeleted = true;
-                    projectFile.FileLoadActionStatus = ActionStatus.NotCompleted;
+                    projectFile.FileLoadActionStatus = ActionStatus.InProgress;
                     UpdateWizardStepActionStatus();
                 }
             }
@@ -282,9 +282,9 @@ namespace Belridor.Gulliver.QuantumResi
                     // The entry must be listed before loading starts so
                     // OnProjectFileActionCompleted can match the manager's result to it by path.
                     ProjectFiles.Add(fileDisplayInfo);
-                    fileDisplayInfo.FileLoadActionStatus = ActionStatus.NotCompleted;
-                    // Any new load puts the whole step back to NotCompleted until results come in.
-                    AsBuiltWizardStep.AsBuiltStepStatus = ActionStatus.NotCompleted;
+                    fileDisplayInfo.FileLoadActionStatus = ActionStatus.InProgress;
+                    // Any new load puts the whole step back to InProgress until results come in.
+                    AsBuiltWizardStep.AsBuiltStepStatus = ActionStatus.InProgress;
                     Singleton<AsBuiltMergeManager>.Instance.LoadProjectFile(filePath, ProjectLoaderType);
                 }
             }
@@ -392,13 +392,13 @@ namespace Belridor.Gulliver.QuantumResi
 
         protected virtual ActionStatus UpdateWizardStepActionStatus()
         {
-            // Priority is NotCompleted, then Failed, then Successful, and an empty list gives None.
-            // Example: statuses {Successful, Failed} give Failed, while {Successful, NotCompleted, Failed} give
-            // NotCompleted.
+            // Priority is InProgress, then Failed, then Successful, and an empty list gives None.
+            // Example: statuses {Successful, Failed} give Failed, while {Successful, InProgress, Failed} give
+            // InProgress.
             ActionStatus qStepStatus = ActionStatus.None;
-            if (ProjectFiles.Any(file => file.FileLoadActionStatus == ActionStatus.NotCompleted))
+            if (ProjectFiles.Any(file => file.FileLoadActionStatus == ActionStatus.InProgress))
             {
-                qStepStatus = ActionStatus.NotCompleted;
+                qStepStatus = ActionStatus.InProgress;
             }
             else if (ProjectFiles.Any(file => file.FileLoadActionStatus == ActionStatus.Failed))
             {

@@ -448,10 +448,10 @@ namespace Belridor.Gulliver.QuantumResi
         /// </summary>
         private static bool IsAnyFileLoadPending()
         {
-            // True when any entry in QFileDisplayInfos or BelridorDesignerFileInfos still has a
-            // Pending load status.
-            return AsBuiltWizardViewCommonData.Instance.QFileDisplayInfos.Any(q => q.FileLoadActionStatus == ActionStatus.Pending) ||
-                AsBuiltWizardViewCommonData.Instance.BelridorDesignerFileInfos.Any(ld => ld.FileLoadActionStatus == ActionStatus.Pending);
+            // True when any entry in QFileDisplayInfos or BelridorDesignerFileInfos still has an
+            // InProgress load status (a load or close under way).
+            return AsBuiltWizardViewCommonData.Instance.QFileDisplayInfos.Any(q => q.FileLoadActionStatus == ActionStatus.InProgress) ||
+                AsBuiltWizardViewCommonData.Instance.BelridorDesignerFileInfos.Any(ld => ld.FileLoadActionStatus == ActionStatus.InProgress);
         }
 
         /// <summary>

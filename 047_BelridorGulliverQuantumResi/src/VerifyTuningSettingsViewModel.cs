@@ -1791,12 +1791,12 @@ namespace Belridor.Gulliver.QuantumResi
         public void OnCompletionOfHighEndLowEndUpdate(HighEndLowEndUpdateRequestResponses highEndLowEndResponses)
         {
             // Handles every update result according to SelectedTrimOperation at the time the
-            // result arrives. Any result except Timeout stops the timer at once, while Timeout may
-            // instead start a resend. The finally block signals selectedItemChangeWaitHandle on
+            // result arrives. Any result except ProcessorNotResponding (the handler's timeout) stops
+            // the timer at once, while ProcessorNotResponding may instead start a resend. The finally block signals selectedItemChangeWaitHandle on
             // every path and resets the operation unless a resend is under way.
             try
             {
-                if (highEndLowEndResponses != HighEndLowEndUpdateRequestResponses.Timeout)
+                if (highEndLowEndResponses != HighEndLowEndUpdateRequestResponses.ProcessorNotResponding)
                 {
                     this.StopTimer();
                 }
@@ -1807,7 +1807,7 @@ namespace Belridor.Gulliver.QuantumResi
                     // the selected zone or switch leg. During initialization the session values
                     // still equal the earlier device values, so this confirms them, and low-end
                     // adjustment then starts with both toggle flags set.
-                    case HighEndLowEndUpdateRequestResponses.GotResponseForUpdate:
+                    case HighEndLowEndUpdateRequestResponses.Ok:
                         this.CurrentHighEndOnDevice = this.SessionHighEnd;
                         this.CurrentLowEndOnDevice = this.SessionLowEnd;
                         
@@ -1822,14 +1822,14 @@ namespace Belridor.Gulliver.QuantumResi
                             this.SessionLowEndValueChange(this.SelectedNode);
                         }
                         break;
-                    case HighEndLowEndUpdateRequestResponses.CheckNetwork:
+                    case HighEndLowEndUpdateRequestResponses.DeviceNotResponding:
                         this.MessageDialogService.ShowError(ViewModelBase.languageManager.GetString(I18NStringKey.ReportDeviceNotResponding));
                         break;
                     // A timeout while resetting stops and reports. A timeout while initializing
                     // switches to ResettingTrimValues and resends the device values with the timer
                     // still running. A timeout while saving stops the timer and asks to check the
                     // device. Other operations ignore it.
-                    case HighEndLowEndUpdateRequestResponses.Timeout:
+                    case HighEndLowEndUpdateRequestResponses.ProcessorNotResponding:
                         
                         // In High End Adjustment, Timeout is not a bad thing. So restrict it, when we are doing High End Adjustment
                         if (this.SelectedTrimOperation == TrimOperations.ResettingTrimValues)
@@ -1861,7 +1861,7 @@ namespace Belridor.Gulliver.QuantumResi
                         break;
                     // A failed request stops the timer in the check above and shows an error; the
                     // values are left as they were.
-                    case HighEndLowEndUpdateRequestResponses.Failed:
+                    case HighEndLowEndUpdateRequestResponses.SomeInternalError:
                         this.MessageDialogService.ShowError(ViewModelBase.languageManager.GetString(I18NStringKey.TrimSettingRequestFailed));
                         break;
                 }

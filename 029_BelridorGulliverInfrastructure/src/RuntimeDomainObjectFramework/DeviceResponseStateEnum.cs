@@ -71,7 +71,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         UnassignedDeviceExist = 0x34,
         Undefined = 0x35,
         // members named by 047, written here; numbers not in the first commit
-        AllProcessorsOnline = 54,
         CommunicationFailed = 55,
         CommunicationInProgress = 56,
         CompletedWithAllTargetsResponding = 57,
@@ -113,8 +112,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         ResponseSuccess = 96,
         Responsive = 97,
         SomeOrAllProcessorCommunicationModeOffline = 98,
-        SomeOrAllProcessorOffline = 99,
-        SomeProcessingorsResponded = 100,
         Succeeded = 101,
         Success = 102,
         SystemBusy = 103,

@@ -951,9 +951,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 UtilityFunctions.SetDefaultCursor();
                 switch (pingResult.ProcessorResponseStateEnum)
                 {
-                    case DeviceResponseStateEnum.SomeProcessingorsResponded:
+                    case DeviceResponseStateEnum.PartialResponse:
                     case DeviceResponseStateEnum.None:
-                    case DeviceResponseStateEnum.SomeOrAllProcessorOffline:
+                    case DeviceResponseStateEnum.ResponseTimedOut:
                     case DeviceResponseStateEnum.SomeOrAllProcessorCommunicationModeOffline:
                         // If any processors in the system are not online, the Remote IHA Tool cannot be operated.
                         MessageDialogService.ShowError(BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)processorsUnresponsiveErrorMessage));
@@ -966,7 +966,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // Only a full response opens the dialog. An existing selection is pinged again
                     // so its state is fresh; otherwise the first suitable shade is chosen, and the
                     // setter pings it.
-                    case DeviceResponseStateEnum.AllProcessorsOnline:
+                    case DeviceResponseStateEnum.ResponseReceived:
                         if (SelectedShade == null)
                         {
                             SelectFirstActivatedShadeInDatabase();

@@ -1234,7 +1234,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         /// <summary>
         /// Reads the firmware status of every distinct processor that controls an activated shade,
-        /// in parallel. Any FirmwareUpdateRequired makes the result false and shows a single error.
+        /// in parallel. Any FirmwareUpgradeRequired makes the result false and shows a single error.
         /// With no activated shades, nothing is read and the result is true.
         /// </summary>
         private bool CheckLeapVersionOfProcessor()
@@ -1245,7 +1245,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             Parallel.ForEach(distinctProcessorOfActivatedShades,
                 (processor) =>
                 {
-                    if(processor.ReadLeapVersion() == ProcessorStatus.FirmwareUpdateRequired)
+                    if(processor.ReadLeapVersion() == ProcessorStatus.FirmwareUpgradeRequired)
                     {
                         // The parallel bodies only ever write false to this shared flag, so the
                         // outcome does not depend on the order they finish in.

@@ -529,7 +529,7 @@ namespace Belridor.Gulliver.QuantumResi.ConfigureIntegration
             cancellationTokenSource = new CancellationTokenSource();
             // Skips null, inactive or already communicating processors, so at most one query per
             // processor runs at a time.
-            if (processorModelView != null && processorModelView.IsActivated && processorModelView.Status != ProcessorStatus.Communicating)
+            if (processorModelView != null && processorModelView.IsActivated && processorModelView.Status != ProcessorStatus.Updating)
             {
                 long deviceInstance = await processorModelView.UpdateProcessorBACnetSettingStatusAsync(cancellationTokenSource);
                 // Only a positive reported instance is stored; 0 or a negative result keeps the
@@ -808,7 +808,7 @@ namespace Belridor.Gulliver.QuantumResi.ConfigureIntegration
         {
             Task<ProcessorStatus> updateBACNetNetworkSettingsAsync = null;
             // Processors already communicating get no push and a null result.
-            if (processorMV.Status != ProcessorStatus.Communicating)
+            if (processorMV.Status != ProcessorStatus.Updating)
             {
                 updateBACNetNetworkSettingsAsync = processorMV.UpdateBACnetNetworkSettingsAsync(cancellationTokenSource);
 
@@ -820,7 +820,7 @@ namespace Belridor.Gulliver.QuantumResi.ConfigureIntegration
                     {
                         // Success clears the processor's edit records. The listed failure statuses
                         // mark them UpdationFailed, and any other result leaves them at Updating.
-                        if (status.Result == ProcessorStatus.DatabaseUploaded)
+                        if (status.Result == ProcessorStatus.Good)
                         {
                             ClearProcessorData(processorMV);
                         }
@@ -1170,9 +1170,9 @@ namespace Belridor.Gulliver.QuantumResi.ConfigureIntegration
 
         private bool CanEditProcessorSettings(ProcessorModelView processorMV)
         {
-            // Editable when the database is uploaded, or when the status is Unknown and the
-            // processor is neither activated nor has a serial number selected.
-            return processorMV.Status == ProcessorStatus.DatabaseUploaded
+            // Editable when the processor's last query or push left it Good, or when the status is
+            // Unknown and the processor is neither activated nor has a serial number selected.
+            return processorMV.Status == ProcessorStatus.Good
                 || (processorMV.Status == ProcessorStatus.Unknown && !processorMV.IsActivated && !processorMV.IsSerialNumberSelected);
         }
         #endregion //Private methods
