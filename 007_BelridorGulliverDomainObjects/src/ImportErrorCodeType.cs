@@ -24,8 +24,6 @@ namespace Belridor.Gulliver.DomainObjects
         FileCorrupted = 0x03,
         // members named by 047, written here; numbers not in the first commit
         FileNotRead = 4,
-        ImportAllFailure = 5,
-        ImportFailure = 6,
         InsufficientMatch = 7,
         NoError = 8,
         NoImport = 9

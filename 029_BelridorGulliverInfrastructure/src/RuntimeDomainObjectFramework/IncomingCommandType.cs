@@ -227,7 +227,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         ShadeResponseCommand = 0x34,
         ShadeIdentifyResponseCommand = 0x36,
         // members named by 047, written here; numbers not in the first commit
-        MultipleResponseDomainCommand = 58,
         PreSetAndAddressingCommand = 59,
         QSDResponse = 60
     }

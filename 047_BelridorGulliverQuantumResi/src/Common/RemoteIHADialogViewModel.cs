@@ -1848,17 +1848,17 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 DisposeCommandTimer();
 
-                if (command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.MultipleResponseDomainCommand &&
-                    command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.CommandDetails))
+                if (command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.PingLinkDeviceStatus &&
+                    command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.Status))
                 {
                     uint tempParameter = Convert.ToUInt32(
-                        command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.CommandDetails), I18NManager.CurrentCulture);
+                        command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Status), I18NManager.CurrentCulture);
 
-                    // The CommandDetails value is read as a PingLinkDeviceStatusCommand.Status.
+                    // The Status value is read as a PingLinkDeviceStatusCommand.Status.
                     var commandType = (PingLinkDeviceStatusCommand.Status)((int)tempParameter);
 
-                    if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.DeviceId) &&
-                        Convert.ToUInt32(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.DeviceId))
+                    if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ObjectId) &&
+                        Convert.ToUInt32(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ObjectId))
                         == selectedShade.GetDevice().GetSwitchLegControllers().FirstOrDefault().Id) // Pass Proper Device Id
                     {
                         Dispatcher.BeginInvoke(DispatcherPriority.Normal, new SendOrPostCallback(

@@ -557,7 +557,7 @@ namespace Belridor.Gulliver.QuantumResi.IntegrationCommandSets
 					var result = ApplicationViewModel.Instance.SelectedRootAreaParentModelView.ImportIntegrationCommandSets(selectedFilePath);
 					// Only failure codes and FileNotRead produce a message; any other result is
 					// treated as success.
-					if (result == ImportErrorCodeType.ImportFailure || result == ImportErrorCodeType.ImportAllFailure)
+					if (result == ImportErrorCodeType.PartiallySuccessful || result == ImportErrorCodeType.Failed)
 					{
 						MessageDialogService.ShowError(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.IntegrationCommandSetsImportFailureMessage));
 					}
