@@ -36,8 +36,6 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
         Any = 8,
         // members named by 007, written here; numbers not in the first commit
         Sun = 9,
-        Mon = 10,
-        // members named by 047, written here; numbers not in the first commit
-        None = 11
+        Mon = 10
     }
 }

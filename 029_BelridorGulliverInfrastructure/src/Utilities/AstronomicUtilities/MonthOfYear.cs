@@ -53,8 +53,6 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
         // members named by 007, written here; numbers not in the first commit
         Feb = 13,
         Any = 14,
-        Jan = 15,
-        // members named by 047, written here; numbers not in the first commit
-        None = 16
+        Jan = 15
     }
 }
