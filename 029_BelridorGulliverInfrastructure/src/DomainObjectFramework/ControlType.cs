@@ -687,7 +687,6 @@ public enum ControlType
     // members named by 047, written here; numbers not in the first commit
     AC = 942,
     AdvancedShow = 943,
-    AreaSceneButton = 944,
     AudioZoneMuteControl = 945,
     AudioZoneVolumeControl = 946,
     BACnet = 947,
@@ -787,8 +786,6 @@ public enum ControlType
     SPECTRUM_TUNABLE = 1049,
     SPECTURNZONE = 1050,
     Scenemaster_Color = 1052,
-    SequenceStart = 1053,
-    SequenceStop = 1054,
     ShadeGroupZone = 1055,
     ShadowSensor = 1056,
     SheerVenetianShade = 1057,

@@ -474,7 +474,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         {
                             switch (assignableModelView.ControlType)
                             {
-                                case ControlType.AreaSceneButton:
+                                case ControlType.AreaController:
                                     // Scene buttons map to WholeHouse when the assignment is
                                     // programmed for Hyperion or the area's scene is not
                                     // programmed, and to Areas otherwise. For example, an area
@@ -490,11 +490,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                                 case ControlType.Variable:
                                     objecttoAssign = AssignObjectType.Variables;
                                     break;
-                                case ControlType.TimeClock:
+                                case ControlType.TimeClockState:
                                     objecttoAssign = AssignObjectType.TimeClocks;
                                     break;
-                                case ControlType.SequenceStart:
-                                case ControlType.SequenceStop:
+                                case ControlType.Sequencer:
+                                case ControlType.SequencerOpenCloseStop:
                                     objecttoAssign = AssignObjectType.SequenceTasks;
                                     break;
                                 case ControlType.Lighting:
