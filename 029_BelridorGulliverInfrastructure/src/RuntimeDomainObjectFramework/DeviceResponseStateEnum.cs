@@ -71,7 +71,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         UnassignedDeviceExist = 0x34,
         Undefined = 0x35,
         // members named by 047, written here; numbers not in the first commit
-        AllProcessorsOnline = 54,
         CommunicationFailed = 55,
         CommunicationInProgress = 56,
         CompletedWithNoTargetResponding = 58,
@@ -109,8 +108,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         ResponseSuccess = 96,
         Responsive = 97,
         SomeOrAllProcessorCommunicationModeOffline = 98,
-        SomeOrAllProcessorOffline = 99,
-        SomeProcessingorsResponded = 100,
         Succeeded = 101,
         Success = 102,
         SystemBusy = 103,

@@ -951,9 +951,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 UtilityFunctions.SetDefaultCursor();
                 switch (pingResult.ProcessorResponseStateEnum)
                 {
-                    case DeviceResponseStateEnum.SomeProcessingorsResponded:
+                    case DeviceResponseStateEnum.PartialResponse:
                     case DeviceResponseStateEnum.None:
-                    case DeviceResponseStateEnum.SomeOrAllProcessorOffline:
+                    case DeviceResponseStateEnum.ResponseTimedOut:
                     case DeviceResponseStateEnum.SomeOrAllProcessorCommunicationModeOffline:
                         // If any processors in the system are not online, the Remote IHA Tool cannot be operated.
                         MessageDialogService.ShowError(BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)processorsUnresponsiveErrorMessage));
@@ -966,7 +966,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // Only a full response opens the dialog. An existing selection is pinged again
                     // so its state is fresh; otherwise the first suitable shade is chosen, and the
                     // setter pings it.
-                    case DeviceResponseStateEnum.AllProcessorsOnline:
+                    case DeviceResponseStateEnum.ResponseReceived:
                         if (SelectedShade == null)
                         {
                             SelectFirstActivatedShadeInDatabase();
@@ -1848,17 +1848,17 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 DisposeCommandTimer();
 
-                if (command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.MultipleResponseDomainCommand &&
-                    command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.CommandDetails))
+                if (command.IncomingCommandIdentifier.IncomingCommandType == IncomingCommandType.PingLinkDeviceStatus &&
+                    command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.Status))
                 {
                     uint tempParameter = Convert.ToUInt32(
-                        command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.CommandDetails), I18NManager.CurrentCulture);
+                        command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Status), I18NManager.CurrentCulture);
 
-                    // The CommandDetails value is read as a PingLinkDeviceStatusCommand.Status.
+                    // The Status value is read as a PingLinkDeviceStatusCommand.Status.
                     var commandType = (PingLinkDeviceStatusCommand.Status)((int)tempParameter);
 
-                    if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.DeviceId) &&
-                        Convert.ToUInt32(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.DeviceId))
+                    if (command.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.ObjectId) &&
+                        Convert.ToUInt32(command.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ObjectId))
                         == selectedShade.GetDevice().GetSwitchLegControllers().FirstOrDefault().Id) // Pass Proper Device Id
                     {
                         Dispatcher.BeginInvoke(DispatcherPriority.Normal, new SendOrPostCallback(
