@@ -6,9 +6,6 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
 	public enum SupportFileError
 	{
 		ErrorCreatingFile,
-		ErrorUploadingFile,
-		// members named by 047, written here; numbers not in the first commit
-		CreationFailure = 2,
-		UploadFailure = 3
+		ErrorUploadingFile
 	}
 }

@@ -19,10 +19,6 @@ namespace Belridor.Gulliver.FeatureFlagServiceProvider
         ManageQuote = 9,
         // named by 047 (the application), written here; numbers not in the first commit
         OQT = 10,
-        MapWholeHospDTDTCurrent = 11,
-        CloudQaNewProductSharding = 12,
-        CloudQaMulesoftOnly = 13,
-        CloudQaMulesoftFallback = 14,
         QttTagModifications = 15
     }
 }

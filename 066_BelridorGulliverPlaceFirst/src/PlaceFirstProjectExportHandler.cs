@@ -2,7 +2,7 @@
  * Exports the open place-first project to a user-chosen file through one shared handler.
  * ExportProject asks a Yes/No/Cancel question, shows the save dialog and records the chosen path
  * in ExportFilePath. It then either hands off to the saveProject callback or saves and exports
- * directly, and its finally block clears the path and always removes the await_project_export
+ * directly, and its finally block clears the path and always removes the ExportToFile
  * milestone. ExportToFileInPlaceFirst copies a prepared file to ExportFilePath, or exports the
  * project there, and reports the outcome in a dialog. All dialogs run on the UI thread through the
  * given dispatcher.
@@ -132,7 +132,7 @@ namespace Belridor.Gulliver.PlaceFirst
             {
                 // Runs on every path, so the chosen path never outlives this call.
                 ExportFilePath = string.Empty;
-                removeExportMilestone(VersionOperationTypes.await_project_export);
+                removeExportMilestone(VersionOperationTypes.ExportToFile);
             }
         }
 

@@ -49,7 +49,6 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 		EmitterGroup = 23,
 		Group = 24,
 		PasteAssignedLocation = 25,
-		PasteInSelAreaOrleaf = 26,
 		Paste_LoadProperties = 27,
 		PhaseSpecificDeviceLocation = 28,
 		Recent = 29,

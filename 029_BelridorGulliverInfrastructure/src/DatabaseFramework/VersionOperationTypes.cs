@@ -87,7 +87,6 @@ public enum VersionOperationTypes
     // members named by 066, written here; numbers not in the first commit
     Downgrade = 0x200000,
     AutoSaved = 0x400000,
-    await_project_export = 0x800000,
     CreatedPrinceProVersion = 0x1000000,
     ProPrototypeFileUpdated = 0x2000000,
     // members named by 030's TemplatedSystemUIService, written here; numbers not in the first commit

@@ -101,8 +101,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         OtherError = 84,
         PartialSuccess = 85,
         PingCompleted = 86,
-        ProcessorProjectAllNotResponding = 87,
-        ProcessorProjectSomeNotResponding = 88,
         ProcessorTypeMisMatch = 89,
         RequireFirmwareUpdate = 90,
         RespondingToLeap = 91,

@@ -31,7 +31,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             get
             {
-                return PasteSpecialPreferenceFactory.GetPreferenceOptions(PasteTypes.PasteInSelAreaOrleaf);
+                return PasteSpecialPreferenceFactory.GetPreferenceOptions(PasteTypes.Area);
             }
         }
 

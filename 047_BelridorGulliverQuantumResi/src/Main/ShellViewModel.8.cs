@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
         /// <summary>
         /// Exports the current place as a local file; save metadata is recorded first so the export
-        /// handler sees the ExportPlaceAsFile operation type and the older/local flag.
+        /// handler sees the ExportToFile operation type and the older/local flag.
         /// </summary>
         private void ExportToFile(object commandargs)
         {

@@ -781,10 +781,10 @@ namespace Belridor.Gulliver.QuantumResi.Main
             {
                 switch (supportFileError)
                 {
-                    case SupportFileError.CreationFailure:
+                    case SupportFileError.ErrorCreatingFile:
                         FileCreationProgress = SupportFileModalProgress.ErrorCreatingFile;
                         break;
-                    case SupportFileError.UploadFailure:
+                    case SupportFileError.ErrorUploadingFile:
                         FileCreationProgress = SupportFileModalProgress.ErrorUploadingFile;
                         // The upload clock stops here, so analytics reports the time up to the
                         // failure.

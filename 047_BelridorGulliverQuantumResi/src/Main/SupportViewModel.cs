@@ -526,13 +526,13 @@ public class SupportViewModel : ViewModelBase
 		// user and continues on any answer but Cancel. Any other state continues.
 		switch (processorResponseState)
 		{
-			case DeviceResponseStateEnum.ProcessorProjectAllNotResponding:
+			case DeviceResponseStateEnum.NoResponse:
 				{
 					this.MessageDialogService.ShowError(VisualIdManager.GetManager().GetString(I18NStringKey.String_0031_Diagnostics_LimitedProjectResponse));
 					proceed = false;
 					break;
 				}
-			case DeviceResponseStateEnum.ProcessorProjectSomeNotResponding:
+			case DeviceResponseStateEnum.PartialResponse:
 				{
 					proceed = this.MessageDialogService.ShowOkCancel(VisualIdManager.GetManager().GetString(I18NStringKey.String_0030_VirtualDevices_ConfirmationMessage), CustomDialogIcons.Question) != CustomDialogResults.Cancel;
 					break;

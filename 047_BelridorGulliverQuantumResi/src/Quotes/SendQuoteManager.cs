@@ -279,10 +279,10 @@ public class SendQuoteManager : IDisposable
         // Any enum value without a case here gets a NoneQuoteSender.
         return value switch
         {
-            CreateQuoteValue.MapWholeHospDTDTCurrent => new DtdtQuoteSender(),
-            CreateQuoteValue.CloudQaNewProductSharding => new CloudQuoteSender(TelsaTraContainer.GetMuleSoftApiService()),
-            CreateQuoteValue.CloudQaMulesoftOnly => new CloudQuoteSender(TelsaTraContainer.GetMuleSoftRlmApiService()),
-            CreateQuoteValue.CloudQaMulesoftFallback => new DualQuoteSender(new DtdtQuoteSender(), new CloudQuoteSender(TelsaTraContainer.GetMuleSoftApiService())),
+            CreateQuoteValue.DTDTOnly => new DtdtQuoteSender(),
+            CreateQuoteValue.MuleSoftOnly => new CloudQuoteSender(TelsaTraContainer.GetMuleSoftApiService()),
+            CreateQuoteValue.MuleSoftRLMOnly => new CloudQuoteSender(TelsaTraContainer.GetMuleSoftRlmApiService()),
+            CreateQuoteValue.DTDTAndMuleSoftShowDTDT => new DualQuoteSender(new DtdtQuoteSender(), new CloudQuoteSender(TelsaTraContainer.GetMuleSoftApiService())),
             _ => new NoneQuoteSender()
         };
     }
