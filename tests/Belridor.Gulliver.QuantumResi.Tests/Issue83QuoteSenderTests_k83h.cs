@@ -1,5 +1,8 @@
 using System.Runtime.Caching;
+using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
+using Belridor.Gulliver.Infrastructure.myBelridorService;
+using Belridor.Gulliver.Infrastructure.myBelridorService.AuthenticationService;
 using Belridor.Gulliver.QuantumResi.Quotes;
 using Belridor.Gulliver.TelsaTra;
 using Xunit;
@@ -8,9 +11,17 @@ namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>Issue 83 item 4: Quote > Generate quote sends through the sender the CreateQuote flag's value names.</summary>
 [Collection("Cloud")]
-public class Issue83QuoteSenderTests_k83h
+public class Issue83QuoteSenderTests_k83h : IDisposable
 {
-    public Issue83QuoteSenderTests_k83h() => TelsaTraContainer.Init();
+    public Issue83QuoteSenderTests_k83h()
+    {
+        // The cloud senders' services are built for the signed-in user.
+        CommonServicesContainer.Init();
+        Assert.Equal(AuthenticationResult.AuthenticationSuccess, UserManager.Instance.AuthenticateNewUser());
+        TelsaTraContainer.Init();
+    }
+
+    public void Dispose() => UserManager.Instance.RemoveUserDetail();
 
     [Fact]
     public void EachValueOfTheQuoteFlagPicksItsSenderAndAnUnknownValueNone()
