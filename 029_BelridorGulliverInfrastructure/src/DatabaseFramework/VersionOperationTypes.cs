@@ -95,7 +95,6 @@ public enum VersionOperationTypes
     // members named by 047 (the shell's saves and the cloud save), written here; numbers not in the first commit
     Ra3ServerSaved = 0x10000000,
     SILENT_EDIT = 0x20000000,
-    ALEAngeEscalation = 0x40000000,
     // no operation: the cloud save takes it for "not given"
     Invalid = -1,
     // members named by 047, written here; numbers not in the first commit: saved in a project's history, they carry only

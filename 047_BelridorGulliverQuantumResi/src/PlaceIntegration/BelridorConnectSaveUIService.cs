@@ -173,7 +173,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceIntegration
             bool isExportedToLocalPath = false;
             // The export runs whatever the upload result, and its success decides below whether
             // the save-locally prompt is needed.
-            if (((UploadMetaData)metaData).HasMilestoneType(VersionOperationTypes.ALEAngeEscalation))
+            if (((UploadMetaData)metaData).HasMilestoneType(VersionOperationTypes.ExportToFile))
             {
                 isExportedToLocalPath = PlaceFirstProjectExportHandler.Instance.ExportToFileInPlaceFirst(filePath, Dispatcher);
             }

@@ -109,9 +109,9 @@ namespace Belridor.Gulliver.QuantumResi.PlaceIntegration
                 (savedSuccessfully, errorMessage) = await templatedProjectSaveBackendService.SaveTemplateSystemAndSendUploadRequest(ProjectModelView.GetInstance, ProjectModelView.GetInstance.ProcessorSystemsCollection[0], CancellationToken.None, ApplicationViewModel.Instance.LocalFilePath);
             }
 
-            // The local export depends only on the escalation milestone in the save metadata, not
+            // The local export depends only on the export milestone in the save metadata, not
             // on whether the upload succeeded, and it is checked before the reset below.
-            if(PlaceFirstServicesContainer.GetBelridorConnectSaveMetaDataService().SaveMetadata.HasMilestoneType(VersionOperationTypes.ALEAngeEscalation))
+            if(PlaceFirstServicesContainer.GetBelridorConnectSaveMetaDataService().SaveMetadata.HasMilestoneType(VersionOperationTypes.ExportToFile))
             {
                 PlaceFirstProjectExportHandler.Instance.ExportToFileInPlaceFirst(null, Dispatcher);
             }
