@@ -638,7 +638,7 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
   });
 
   /// <summary>
-  /// Lists every MonthOfYear value except None, in the order Enum.GetValues returns them, which is
+  /// Lists every MonthOfYear value except Unknown, in the order Enum.GetValues returns them, which is
   /// ascending by underlying value; Weeks and Days below follow the same pattern for their enums.
   /// </summary>
   public ReadOnlyCollection<MonthOfYear> Months
@@ -648,7 +648,7 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
       List<MonthOfYear> list = new List<MonthOfYear>();
       foreach (object value in Enum.GetValues(typeof(MonthOfYear)))
       {
-        if ((MonthOfYear)value != MonthOfYear.None)
+        if ((MonthOfYear)value != MonthOfYear.Unknown)
         {
           list.Add((MonthOfYear)value);
         }
@@ -664,7 +664,7 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
       List<WeekOfMonth> list = new List<WeekOfMonth>();
       foreach (object value in Enum.GetValues(typeof(WeekOfMonth)))
       {
-        if ((WeekOfMonth)value != WeekOfMonth.None)
+        if ((WeekOfMonth)value != WeekOfMonth.Unknown)
         {
           list.Add((WeekOfMonth)value);
         }
@@ -680,7 +680,7 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
       List<DayOfWeekType> list = new List<DayOfWeekType>();
       foreach (object value in Enum.GetValues(typeof(DayOfWeekType)))
       {
-        if ((DayOfWeekType)value != DayOfWeekType.None)
+        if ((DayOfWeekType)value != DayOfWeekType.Unknown)
         {
           list.Add((DayOfWeekType)value);
         }

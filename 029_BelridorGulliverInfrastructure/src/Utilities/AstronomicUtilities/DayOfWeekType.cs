@@ -37,7 +37,5 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
         // members named by 007, written here; numbers not in the first commit
         Sun = 9,
         Mon = 10,
-        // members named by 047, written here; numbers not in the first commit
-        None = 11
     }
 }

@@ -54,7 +54,5 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
         Feb = 13,
         Any = 14,
         Jan = 15,
-        // members named by 047, written here; numbers not in the first commit
-        None = 16
     }
 }

@@ -40,8 +40,6 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
         ThirdToLastWeek = 8,
 
         [I18NInformation(I18NStringIDs.FourthToLastWeek)]
-        FourthToLastWeek = 9,
-        // members named by 047, written here; numbers not in the first commit
-        None = 10
+        FourthToLastWeek = 9
     }
 }
