@@ -85,7 +85,6 @@ public enum VersionOperationTypes
     // members named by 066, written here; numbers not in the first commit
     Downgrade = 0x200000,
     AutoSaved = 0x400000,
-    await_project_export = 0x800000,
     CreatedPrinceProVersion = 0x1000000,
     ProPrototypeFileUpdated = 0x2000000,
     // members named by 030's TemplatedSystemUIService, written here; numbers not in the first commit
@@ -94,7 +93,6 @@ public enum VersionOperationTypes
     // members named by 047 (the shell's saves and the cloud save), written here; numbers not in the first commit
     Ra3ServerSaved = 0x10000000,
     SILENT_EDIT = 0x20000000,
-    ALEAngeEscalation = 0x40000000,
     // no operation: the cloud save takes it for "not given"
     Invalid = -1,
     // members named by 047, written here; numbers not in the first commit: saved in a project's history, they carry only

@@ -98,8 +98,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         OtherError = 84,
         PartialSuccess = 85,
         PingCompleted = 86,
-        ProcessorProjectAllNotResponding = 87,
-        ProcessorProjectSomeNotResponding = 88,
         ProcessorTypeMisMatch = 89,
         RespondingToLeap = 91,
         ResponseError = 92,
