@@ -167,19 +167,12 @@ namespace Belridor.Gulliver.DomainObjects
         Manual,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         BasicTemplateProgramming = 4,
-        CustomBasicProgramming = 5,
-        FunctionTemplate = 6,
-        TemplateProgramming = 7,
         // members named by 047, written here; numbers not in the first commit
         Bridging = 8,
         GangControl = 9,
         NotSelected = 10,
         PomOverride = 11,
-        QuantumButtonByButton = 12,
         SingleSwitch = 13,
-        StandAlone = 14,
-        StandAloneQuantum = 15,
-        StandardQuantumTemplate = 16,
         Toggle = 17,
         WalkAround = 18
     }

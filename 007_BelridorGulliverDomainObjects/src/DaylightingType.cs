@@ -23,8 +23,7 @@ namespace Belridor.Gulliver.DomainObjects
         HUE_TUNING = 14,
         LinearFluorescent = 15,
         Switched = 16,
-        SwitchedDaylighting = 18,
-        SwitchedLoad = 19
+        SwitchedDaylighting = 18
     };
 
     #endregion public enums

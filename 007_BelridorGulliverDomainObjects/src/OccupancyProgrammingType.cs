@@ -22,7 +22,6 @@ namespace Belridor.Gulliver.DomainObjects
         NoProgram = 7,
         OccupancyScheduleWithPreShutOffEvaluation = 8,
         UntilVacant = 9,
-        VacancyOnly = 10,
         // members named by 047, written here; numbers not in the first commit
         GroupHybridMode = 11
     }

@@ -20,11 +20,6 @@ namespace Belridor.Gulliver.DomainObjects
         Flash,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         Immediate = 5,
-        SceneTimeClockRecall = 6,
-        // members named by 047, written here; numbers not in the first commit
-        AlwaysOnAV = 7,
-        Looping = 8,
-        Scene = 9,
-        Simple = 10
+        SceneTimeClockRecall = 6
     }
 }

@@ -19,7 +19,6 @@ namespace Belridor.Gulliver.DomainObjects
         Astro = 7,
         Emergency = 8,
         OlaOla = 9,
-        SolarClock = 10,
-        Standard = 11
+        SolarClock = 10
     }
 }

@@ -322,7 +322,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 if (buttonByButtonProgTemplate == null)
                 {
-                    buttonByButtonProgTemplate = new ButtonGroupCustomTemplate(ButtonGroupProgrammingType.CustomBasicProgramming);
+                    buttonByButtonProgTemplate = new ButtonGroupCustomTemplate(ButtonGroupProgrammingType.ButtonByButton);
                     // Must run after the field is assigned, because
                     // UpdateButtonByButtonTempProperties writes to the field directly rather than
                     // through this property.
@@ -559,7 +559,7 @@ namespace Belridor.Gulliver.ModelViews
                     // group is in basic template programming, custom basic otherwise.
                     if (ButtonGroupProgrammingType != ButtonGroupProgrammingType.BasicTemplateProgramming)
                     {
-                        ButtonByButtonProgTemplate.ProgrammingType = ButtonGroupProgrammingType.CustomBasicProgramming;
+                        ButtonByButtonProgTemplate.ProgrammingType = ButtonGroupProgrammingType.ButtonByButton;
                     }
                     else
                     {
@@ -583,10 +583,10 @@ namespace Belridor.Gulliver.ModelViews
                 object selectedFunction = null;
                 switch (ButtonGroupProgrammingType)
                 {
-                    case ButtonGroupProgrammingType.TemplateProgramming:
+                    case ButtonGroupProgrammingType.Template:
                         selectedFunction = this.TemplateButtonGroupInfo;
                         break;
-                    case ButtonGroupProgrammingType.CustomBasicProgramming:
+                    case ButtonGroupProgrammingType.ButtonByButton:
                         selectedFunction = this.ButtonByButtonProgTemplate;
                         break;
                     case ButtonGroupProgrammingType.BasicTemplateProgramming:
@@ -983,7 +983,7 @@ namespace Belridor.Gulliver.ModelViews
 
                     if(ButtonGroupProgrammingType != ButtonGroupProgrammingType.BasicTemplateProgramming)
                     {
-                        ButtonGroupProgrammingType = ButtonGroupProgrammingType.TemplateProgramming;
+                        ButtonGroupProgrammingType = ButtonGroupProgrammingType.Template;
                     }
                     
                     RaisePropertyChangedEvent("TemplateButtonGroupInfo");
@@ -1005,7 +1005,7 @@ namespace Belridor.Gulliver.ModelViews
 
                     if (ButtonGroupProgrammingType != ButtonGroupProgrammingType.BasicTemplateProgramming)
                     {
-                        ButtonGroupProgrammingType = ButtonGroupProgrammingType.CustomBasicProgramming;
+                        ButtonGroupProgrammingType = ButtonGroupProgrammingType.ButtonByButton;
                     }
 
                     // Both change notices are raised so the list entry's new label and the new

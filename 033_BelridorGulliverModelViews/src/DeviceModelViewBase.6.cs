@@ -448,7 +448,7 @@ namespace Belridor.Gulliver.ModelViews
             if(DeviceGroupModelView.DeviceModelViewCollection.Count > 1 )
             {
                 // add numbers to display items
-                if ( (buttonGroupProgrammingType == ButtonGroupProgrammingType.FunctionTemplate))
+                if ( (buttonGroupProgrammingType == ButtonGroupProgrammingType.Template))
                 {
                     templateName = firstbuttongroup.ButtonGroupTemplateModelView.WhereProgrammedDisplayString();
                     builder.AppendFormat("({0}) ({1})", Index, templateName);
@@ -457,7 +457,7 @@ namespace Belridor.Gulliver.ModelViews
             }
             else
             {
-                if ( (buttonGroupProgrammingType == ButtonGroupProgrammingType.FunctionTemplate) )
+                if ( (buttonGroupProgrammingType == ButtonGroupProgrammingType.Template) )
                 {
                     templateName = firstbuttongroup.ButtonGroupTemplateModelView.WhereProgrammedDisplayString();
                     builder.AppendFormat(" ({0})", templateName);

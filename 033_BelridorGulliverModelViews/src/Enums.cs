@@ -55,10 +55,8 @@ namespace Belridor.Gulliver.ModelViews {
         Read = 26,
         ReadOnly = 27,
         ReadOnlyMode = 28,
-        ReadWrite = 29,
         Segmented_Layout = 30,
         Update = 31,
-        Viewing = 32,
         Visible = 33
     }
 
@@ -216,11 +214,7 @@ namespace Belridor.Gulliver.ModelViews {
         /// Shade Group Two Control
         /// </summary>
         [I18NInformation(22205)]
-        ShadeGroupTwoControl,
-        // members named by 047, written here; numbers not in the first commit
-        LightingPreset = 3,
-        ShadeGroupOnePreset = 4,
-        ShadeGroupTwoPreset = 5
+        ShadeGroupTwoControl
     }
 
     /// <summary>

@@ -409,7 +409,7 @@ namespace Belridor.Gulliver.QuantumResi
         /// <summary>
         /// Asks only on the first edit. Later calls, even for another object, return the cached
         /// answer. Other objects pass the default command group for their control type. A result of
-        /// PresetEditingActionType.None makes callers drop the edit.
+        /// PresetEditingActionType.SharedPresetEditingCancelledAction makes callers drop the edit.
         /// </summary>
         private PresetEditingActionType GetEditingSharedPresetUserAction(AssignableObjectModelViewBase assignableObjectModelView)
         {
@@ -772,7 +772,7 @@ namespace Belridor.Gulliver.QuantumResi
         {
             var zoneModelView = this.assignableObjectModelView;
 
-            if (GetEditingSharedPresetUserAction(zoneModelView) == PresetEditingActionType.None)
+            if (GetEditingSharedPresetUserAction(zoneModelView) == PresetEditingActionType.SharedPresetEditingCancelledAction)
             {
                 return;
             }
@@ -2003,7 +2003,7 @@ namespace Belridor.Gulliver.QuantumResi
                 // UpdateAssignmentCommandTypeOfZones with NATURAL_SHOW_DAY_NIGHT_MODE_COMMAND.
                 var zoneModelView = this.assignableObjectModelView;
                 var action = GetEditingSharedPresetUserAction(zoneModelView);
-                if (action == PresetEditingActionType.None)
+                if (action == PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     return;
                 }

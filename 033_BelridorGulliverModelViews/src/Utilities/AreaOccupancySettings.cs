@@ -427,7 +427,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
     }
 
     /// <summary>
-    /// Restricts this area's programming types to VacancyOnly when it has vacancy sensors only,
+    /// Restricts this area's programming types to Vacancy when it has vacancy sensors only,
     /// restores the full list when it has occupancy sensors, then rebuilds the lists on its
     /// ancestors.
     /// </summary>
@@ -441,17 +441,17 @@ namespace Belridor.Gulliver.ModelViews.Utilities
       if (vacancySensorCount != 0 || nonVacancySensorCount != 0)
       {
         // Example: 2 vacancy sensors and 0 participating occupancy sensors leave the list as just
-        // VacancyOnly.
+        // Vacancy.
         if (vacancySensorCount > 0 && nonVacancySensorCount == 0)
         {
           this.OccupancyProgrammingTypes.Clear();
-          this.OccupancyProgrammingTypes.Add(OccupancyProgrammingType.VacancyOnly);
+          this.OccupancyProgrammingTypes.Add(OccupancyProgrammingType.Vacancy);
         }
         else if (!this.OccupancyProgrammingTypes.Contains(OccupancyProgrammingType.Occupancy) ||
-          !this.OccupancyProgrammingTypes.Contains(OccupancyProgrammingType.VacancyOnly))
+          !this.OccupancyProgrammingTypes.Contains(OccupancyProgrammingType.Vacancy))
         {
           this.OccupancyProgrammingTypes.Clear();
-          // Adds every enum value, which includes both Occupancy and VacancyOnly.
+          // Adds every enum value, which includes both Occupancy and Vacancy.
           foreach (OccupancyProgrammingType programmingType in Enum.GetValues(typeof(OccupancyProgrammingType)))
           {
             this.OccupancyProgrammingTypes.Add(programmingType);
@@ -490,7 +490,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
             // Scanning stops as soon as both main types are present, because further leaves cannot
             // remove them from the union.
             if (occupancyProgrammingTypes.Contains(OccupancyProgrammingType.Occupancy) &&
-              occupancyProgrammingTypes.Contains(OccupancyProgrammingType.VacancyOnly))
+              occupancyProgrammingTypes.Contains(OccupancyProgrammingType.Vacancy))
             {
               break;
             }

@@ -201,8 +201,8 @@ public class SensorOccupancySettings : NotifiableDependencyObjectBase
         sensorManualTimeout = associatedOccupancyGroupModelView.SensorManualTimeout.Value;
         if (AssociatedOccupancySensorModelView.OccupancySensor.SensorTypes.IsVacancySensor())
         {
-            //In case of Vacancy Sensor, OccupancyProgrammingType is not present,the VacancyOnly is set by default.
-            SensorOccupancyProgrammingType = OccupancyProgrammingType.VacancyOnly;
+            //In case of Vacancy Sensor, OccupancyProgrammingType is not present,the Vacancy is set by default.
+            SensorOccupancyProgrammingType = OccupancyProgrammingType.Vacancy;
         }
         else
         {

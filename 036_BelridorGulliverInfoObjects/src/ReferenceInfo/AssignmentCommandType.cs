@@ -738,7 +738,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         SetLevelAndStatusIntensityAsAuto = 850,
         SetThermostat = 851,
         SetToLimit = 852,
-        ShadeZoneNoChange = 855,
         Shade_DualALevel1 = 856,
         Shade_DualALevel2 = 857,
         SingleActivate = 858,

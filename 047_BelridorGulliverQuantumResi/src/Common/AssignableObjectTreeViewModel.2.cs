@@ -3,7 +3,7 @@
  * selected in the tree, and writes the user's choices back through AssignObjectTypeHandler. Most
  * lists are fetched from the handler again on every read, so they follow SelectedNode without any
  * refresh. The grouped level view and the color-temperature list are cached in fields once built.
- * Each setter asks GetEditingSharedPresetUserAction first and does nothing on CancelChange. When
+ * Each setter asks GetEditingSharedPresetUserAction first and does nothing on SharedPresetEditingCancelledAction. When
  * the change goes ahead, it adds a preset assignment if one is needed, stores the level, and
  * raises the property's change event. The occupancy setters also hold
  * currentCmdGroupToCreateNewPresetAssignment at their command group while they work and reset it
@@ -203,7 +203,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             AssignableObjectModelViewBase assignableObject = this.AssignObjectTypeHandler.GetAssignableObjectForSelectedNode(this.SelectedNode);
             PresetEditingActionType userAction = GetEditingSharedPresetUserAction(assignableObject);
-            if (userAction != PresetEditingActionType.CancelChange)
+            if (userAction != PresetEditingActionType.SharedPresetEditingCancelledAction)
             {
                 if (value != null)
                 {
@@ -282,7 +282,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // Set after the shared-preset question has been answered, and kept for the whole
                 // add-and-set sequence below.
                 this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.OccupiedLevel;
-                if (userAction != PresetEditingActionType.CancelChange)
+                if (userAction != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     PresetAssignmentModelView associatedParameter = this.AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.OccupiedLevel);
                     // A new assignment is added only when the object has none for the
@@ -352,7 +352,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // both the marker field and the existing-assignment check.
                 this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.UnoccupiedLevel;
 
-                if (userAction != PresetEditingActionType.CancelChange)
+                if (userAction != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {                  
                     PresetAssignmentModelView associatedParameter = this.AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.UnoccupiedLevel);
 

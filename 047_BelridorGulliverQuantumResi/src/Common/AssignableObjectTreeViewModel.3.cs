@@ -233,7 +233,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                 // Writes only when editing is allowed. A preset assignment is created first if the
                 // node has none, so the handler always has an assignment to write into.
-                if (GetEditingSharedPresetUserAction(assignableObject) != PresetEditingActionType.None)
+                if (GetEditingSharedPresetUserAction(assignableObject) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     if (assignableObject.AssociatedPresetAssignmentModelView == null) //keypad programming
                         this.AddUpdatePresetAssignmentForAssignableObject(assignableObject);
@@ -274,7 +274,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 var assignableObject = AssignObjectTypeHandler.GetAssignableObjectForSelectedNode(SelectedNode);
                 this.SetCurrentCommandGroup(assignableObject);
                 PresetEditingActionType userAction = GetEditingSharedPresetUserAction(assignableObject);
-                if (userAction != PresetEditingActionType.None)
+                if (userAction != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     // Checks the new level against the locked level of every dimmed zone under the
                     // selection. If any zone rejects it, a message is shown and nothing is changed
@@ -378,7 +378,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 var assignableObject = AssignObjectTypeHandler.GetAssignableObjectForSelectedNode(SelectedNode);
                 var userAction = GetEditingSharedPresetUserAction(assignableObject);
                 this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.OccupancyState;
-                if (userAction != PresetEditingActionType.None)
+                if (userAction != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     // The existing assignment is looked up by command group rather than through
                     // AssociatedPresetAssignmentModelView. This lets a node hold separate
@@ -406,7 +406,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // Uses the same pattern as occupancy, with the NaturalLightOptimizer command group
                 // deciding which assignment is looked up or created.
                 this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.NaturalLightOptimizer;
-                if (userAction != PresetEditingActionType.None)
+                if (userAction != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     if (AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.NaturalLightOptimizer) == null)
                         this.AddUpdatePresetAssignmentForAssignableObject(assignableObject);
@@ -431,7 +431,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // CurrentLevelValue is raised as well, so any view that shows the level reads it
                 // again after the state changes.
                 this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.HyperionState;
-                if (userAction != PresetEditingActionType.None)
+                if (userAction != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     if (AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.HyperionState) == null)
                         this.AddUpdatePresetAssignmentForAssignableObject(assignableObject);
@@ -456,7 +456,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // Uses the same per group pattern as occupancy, with the HyperionMode group, and
                 // also refreshes CurrentLevelValue.
                 this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.HyperionMode;
-                if (userAction != PresetEditingActionType.None)
+                if (userAction != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     if (AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.HyperionMode) == null)
                         this.AddUpdatePresetAssignmentForAssignableObject(assignableObject);
@@ -484,7 +484,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 var assignableObject = SelectedNode as AssignableObjectModelViewBase;
 
-                if (GetEditingSharedPresetUserAction(assignableObject) != PresetEditingActionType.None)
+                if (GetEditingSharedPresetUserAction(assignableObject) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     // Validates against the switched zones under the selection and returns early
                     // if any one rejects the value. Unlike SelectedLevelValue,
@@ -520,7 +520,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 var assignableObject = SelectedNode as AssignableObjectModelViewBase;
 
-                if (GetEditingSharedPresetUserAction(assignableObject) != PresetEditingActionType.None)
+                if (GetEditingSharedPresetUserAction(assignableObject) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
 
                     // Runs the same switched zone lock check as SelectedSwitchedLevelValue,

@@ -5,7 +5,7 @@
  * return null or None when the node has no assignment or its children disagree. Setters follow one
  * order: ask GetEditingSharedPresetUserAction, validate, call
  * AddUpdatePresetAssignmentForAssignableObject so an assignment exists, hand the value to
- * AssignObjectTypeHandler, then raise a change notification. When the user answers DoNotChange, a
+ * AssignObjectTypeHandler, then raise a change notification. When the user answers SharedPresetEditingCancelledAction, a
  * SystemIdle-priority notification is queued instead, so the bound control re-reads and shows the
  * stored value again. The setters share the lazily built lists hvacScheduleStates and motorStates,
  * the fields motorDirectionValue and hvacScheduleStateValue, and
@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // runs, so an assignment created for a control station with active/inactive
                     // intensity is created in the SwitchedZoneIntensity group.
                     SetCurrentCommandGroup(selectedAssignableObjectModelView);
-                    if (GetEditingSharedPresetUserAction(selectedAssignableObjectModelView) != PresetEditingActionType.DoNotChange)
+                    if (GetEditingSharedPresetUserAction(selectedAssignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                     {
                         // The chosen level's DisplayValue is checked against the lock options with
                         // LockUnlockZonesValidation.Both; when the check fails, only the message
@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             RaisePropertyChangedEvent("SelectedLockedLevelValue");
                         }
                     }
-                    // Reset on every path inside this branch, including DoNotChange and a failed
+                    // Reset on every path inside this branch, including SharedPresetEditingCancelledAction and a failed
                     // validation, so the KeyPadLockState group never carries over into the
                     // next assignment that gets created.
                     currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
@@ -127,7 +127,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             set
             {
                 AssignableObjectModelViewBase selectedAssignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
-                if (GetEditingSharedPresetUserAction(selectedAssignableObjectModelView) != PresetEditingActionType.DoNotChange)
+                if (GetEditingSharedPresetUserAction(selectedAssignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     // Unlike the other setters, this one creates an assignment only when none
                     // exists and leaves an existing assignment untouched before the color write.
@@ -173,7 +173,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // The else branch covers a refused shared-preset edit: the SystemIdle notification
                 // makes the text box show the old value again once the current input has been
                 // handled.
-                if (GetEditingSharedPresetUserAction(selectedAssignableObjectModelView) != PresetEditingActionType.DoNotChange)
+                if (GetEditingSharedPresetUserAction(selectedAssignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     // Text that does not convert to an Int32 is dropped without any notification,
                     // so the typed text stays on screen unchanged.
@@ -232,7 +232,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 AssignableObjectModelViewBase selectedAssignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
                 // A refused shared-preset edit queues a SystemIdle refresh, and unparseable text
                 // is dropped without any notification.
-                if (GetEditingSharedPresetUserAction(selectedAssignableObjectModelView) != PresetEditingActionType.DoNotChange)
+                if (GetEditingSharedPresetUserAction(selectedAssignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     if (PresetAssignmentDisplayParameterConverter.ConvertLevelValueFromStringToInt32(value, out levelValueInInt32))
                     {
@@ -260,7 +260,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 int levelValueInInt32;
                 AssignableObjectModelViewBase selectedAssignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
-                if (GetEditingSharedPresetUserAction(selectedAssignableObjectModelView) != PresetEditingActionType.DoNotChange)
+                if (GetEditingSharedPresetUserAction(selectedAssignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     if (PresetAssignmentDisplayParameterConverter.ConvertLevelValueFromStringToInt32(value, out levelValueInInt32))
                     {
@@ -298,7 +298,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             set
             {
                 AssignableObjectModelViewBase selectedNode = SelectedNode as AssignableObjectModelViewBase;
-                if (GetEditingSharedPresetUserAction(selectedNode) != PresetEditingActionType.DoNotChange)
+                if (GetEditingSharedPresetUserAction(selectedNode) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     // A null value here means the binding had nothing to write, for example a
                     // cleared field.
@@ -398,7 +398,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             set
             {
                 AssignableObjectModelViewBase selectedAssignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
-                if (GetEditingSharedPresetUserAction(selectedAssignableObjectModelView) != PresetEditingActionType.DoNotChange)
+                if (GetEditingSharedPresetUserAction(selectedAssignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     // The None marker is never written; the notification is still raised so the
                     // selector re-reads the stored direction.
@@ -438,7 +438,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 PresetEditingActionType editingSharedPresetUserAction;
                 // The user's answer is kept in a variable because the catch block below needs it
                 // to decide whether to rethrow.
-                if ((editingSharedPresetUserAction = GetEditingSharedPresetUserAction(selectedAssignableObjectModelView)) != PresetEditingActionType.DoNotChange)
+                if ((editingSharedPresetUserAction = GetEditingSharedPresetUserAction(selectedAssignableObjectModelView)) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     if (value != null)
                     {
@@ -492,7 +492,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 AssignableObjectModelViewBase selectedAssignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
                 PresetEditingActionType editingSharedPresetUserAction;
-                if ((editingSharedPresetUserAction = GetEditingSharedPresetUserAction(selectedAssignableObjectModelView)) != PresetEditingActionType.DoNotChange)
+                if ((editingSharedPresetUserAction = GetEditingSharedPresetUserAction(selectedAssignableObjectModelView)) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     if (value != null)
                     {
@@ -604,7 +604,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     AssignableObjectModelViewBase selectedAssignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
                     PresetEditingActionType editingSharedPresetUserAction;
-                    if ((editingSharedPresetUserAction = GetEditingSharedPresetUserAction(selectedAssignableObjectModelView)) != PresetEditingActionType.DoNotChange)
+                    if ((editingSharedPresetUserAction = GetEditingSharedPresetUserAction(selectedAssignableObjectModelView)) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                     {
                         if (value != null)
                         {
@@ -665,7 +665,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     AssignableObjectModelViewBase selectedAssignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
                     PresetEditingActionType editingSharedPresetUserAction;
-                    if ((editingSharedPresetUserAction = GetEditingSharedPresetUserAction(selectedAssignableObjectModelView)) != PresetEditingActionType.DoNotChange)
+                    if ((editingSharedPresetUserAction = GetEditingSharedPresetUserAction(selectedAssignableObjectModelView)) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                     {
                         if (value != null)
                         {
@@ -732,7 +732,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 AssignableObjectModelViewBase selectedAssignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
                 
-                if (GetEditingSharedPresetUserAction(selectedAssignableObjectModelView) != PresetEditingActionType.DoNotChange)
+                if (GetEditingSharedPresetUserAction(selectedAssignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     // A null selection is not written, but the notification below still makes the
                     // selector re-read the stored state.
@@ -748,7 +748,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                 //Unexpected thread race noted between Deltas and heat/cool set points so updating all the values again after schedule state is changed for a new preset assignment.
                 RaisePropertyChangedEvent("AdjustSetPoints");
-                // These notifications run on both branches, including DoNotChange, so the
+                // These notifications run on both branches, including SharedPresetEditingCancelledAction, so the
                 // set-point and delta fields refresh even when nothing was written.
                 RaisePropertyChangedEvent("NegativeDeltaValue");
                 RaisePropertyChangedEvent("PositiveDeltaValue");

@@ -76,7 +76,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 AssignableObjectModelViewBase assignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
                 // A None result means the edit must not go ahead. Nothing is stored, and the else
                 // branch only refreshes the binding.
-                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.None)
+                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     // A null value stores nothing, but the property and its dependents are still
                     // re-raised below.
@@ -130,7 +130,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             set
             {
                 AssignableObjectModelViewBase assignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
-                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.None)
+                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     if (value != null)
                     {
@@ -179,7 +179,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             set
             {
                 AssignableObjectModelViewBase assignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
-                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.None)
+                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     // A null value stores nothing, and in this branch no notification is raised
                     // for AdjustDeltaValues itself.
@@ -227,7 +227,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             set
             {
                 AssignableObjectModelViewBase assignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
-                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.None)
+                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     if (value != null)
                     {
@@ -287,7 +287,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // Kept in a local because the catch block below needs the same action type to
                 // decide whether to rethrow.
                 PresetEditingActionType presetEditingActionType = this.GetEditingSharedPresetUserAction(assignableObjectModelView);
-                if (presetEditingActionType != PresetEditingActionType.None)
+                if (presetEditingActionType != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     if (value != null)
                     {
@@ -347,7 +347,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // it back to None at the end. The other intensity setters use the same
                     // bracket.
                     this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.StatusIntensity;
-                    if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.None)
+                    if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                     {
                         this.AddUpdatePresetAssignmentForAssignableObject(assignableObjectModelView);
                         // Turning auto off only ensures the assignment exists; this setter calls
@@ -427,7 +427,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 AssignableObjectModelViewBase assignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
                 this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.StatusIntensity;
-                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.None)
+                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     // UpdateStatusIntensity writes the value and raises both status properties
                     // itself, so nothing more is raised here.
@@ -462,7 +462,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             set
             {
                 AssignableObjectModelViewBase assignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
-                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.None)
+                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     int intensityValue;
                     // Text that does not convert to an integer is dropped: nothing is stored and
@@ -525,7 +525,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             set
             {
                 AssignableObjectModelViewBase assignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
-                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.None)
+                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     int intensityValue;
                     // Unconvertible text stores nothing. The label comes from the selected status
@@ -559,7 +559,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // Names the backlight command group for the edit. SyncStatusIntensity may switch
                 // it to StatusIntensity and then to None before the reset at the end.
                 this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.BacklightIntensity;
-                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.None)
+                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     if (value != null)
                     {                        
@@ -720,7 +720,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             set
             {
                 AssignableObjectModelViewBase assignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
-                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.None)
+                if (this.GetEditingSharedPresetUserAction(assignableObjectModelView) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     // A null value, the third state, stores nothing, leaves the field unchanged
                     // and raises no AdjustSetPoints notification.

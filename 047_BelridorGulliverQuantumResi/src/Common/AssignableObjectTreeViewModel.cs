@@ -575,9 +575,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 AssignableObjectModelViewBase assignableObject = GetAssignableObjectModelViewFromSelectedNode();
                 SetCurrentCommandGroup(assignableObject);
 
-                // When editing a shared preset resolves to DontApply, nothing is written. The
+                // When editing a shared preset resolves to SharedPresetEditingCancelledAction, nothing is written. The
                 // async notification then restores the displayed delay.
-                if(GetEditingSharedPresetUserAction(assignableObject) != PresetEditingActionType.CancelChange)
+                if(GetEditingSharedPresetUserAction(assignableObject) != PresetEditingActionType.SharedPresetEditingCancelledAction)
                 {
                     // A null value creates no assignment and writes nothing, but the property is
                     // still raised so the field redisplays.

@@ -9,10 +9,6 @@ namespace Belridor.Gulliver.QuantumResi.Common
         NotSharedPresetModified = 1,
         PresetModified = 2,
         SharedPresetAddPresetAssignment = 3,
-        SharedPresetModifyParameterValue = 4,
-        // members named by 047, written here; numbers not in the first commit
-        CancelChange = 5,
-        DoNotChange = 6,
-        None = 7
+        SharedPresetModifyParameterValue = 4
     }
 }

@@ -215,12 +215,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			{
 				if (SelectedSequenceModelView != null)
 				{
-					// True when any step holds a shared preset, or when the sequence is of Scene
-					// type and its terminate preset is shared. For example, a Scene sequence with
+					// True when any step holds a shared preset, or when the sequence is an automatic
+					// one and its terminate preset is shared. For example, an automatic sequence with
 					// no shared steps and a shared terminate preset gives true, while the same
-					// case for a non-Scene sequence gives false.
+					// case for a manual sequence gives false.
 					return SelectedSequenceModelView.SequenceStepModelViewCollection.Any(step => step.StepPreset != null && step.StepPreset.IsShared) 
-						   || (SelectedSequenceModelView.SequenceType == SequenceType.Scene && SelectedSequenceModelView.TerminatePreset != null && SelectedSequenceModelView.TerminatePreset.IsShared);
+						   || (SelectedSequenceModelView.SequenceType == SequenceType.AutomaticSequence && SelectedSequenceModelView.TerminatePreset != null && SelectedSequenceModelView.TerminatePreset.IsShared);
 				} 
 
 				return false;

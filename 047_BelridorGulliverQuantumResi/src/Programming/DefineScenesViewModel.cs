@@ -765,7 +765,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // Only areas whose daylighting type is not switched load take the target level.
             ApplyToAllAreas(areaModelView =>
             {
-                if (areaModelView.DaylightingType != DaylightingType.SwitchedLoad)
+                if (areaModelView.DaylightingType != DaylightingType.Switching)
                 {
                     areaModelView.TargetLightLevel = SelectedArea.TargetLightLevel;
                 }
@@ -780,7 +780,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // Only switched-load areas take the turn-off level; others keep theirs.
             ApplyToAllAreas(areaModelView =>
             {
-                if (areaModelView.DaylightingType == DaylightingType.SwitchedLoad)
+                if (areaModelView.DaylightingType == DaylightingType.Switching)
                 {
                     areaModelView.TurnOffLevel = SelectedArea.TurnOffLevel;
                 }
@@ -795,7 +795,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // Only switched-load areas take the minimum level to show.
             ApplyToAllAreas(areaModelView =>
             {
-                if (areaModelView.DaylightingType == DaylightingType.SwitchedLoad)
+                if (areaModelView.DaylightingType == DaylightingType.Switching)
                 {
                     areaModelView.MinimumLightLevelToShow = SelectedArea.MinimumLightLevelToShow;
                 }

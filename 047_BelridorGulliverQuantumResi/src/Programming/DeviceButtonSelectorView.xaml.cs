@@ -690,7 +690,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 {
                     if (button.Visibility == System.Windows.Visibility.Visible && button.Tag != null)
                     {
-                        if (ViewModel.SelectedButtonGroupProgrammingType == ButtonGroupProgrammingType.StandAlone)
+                        if (ViewModel.SelectedButtonGroupProgrammingType == ButtonGroupProgrammingType.Manual)
                         {
                             button.IsChecked = true;
                             break;

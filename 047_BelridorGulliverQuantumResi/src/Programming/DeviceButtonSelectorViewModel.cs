@@ -314,9 +314,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             if (programmableItem != null && programmableItem.ProgrammingModelView == null)
             {
-                // Keypad buttons under StandAloneQuantum fall through both branches and keep a
+                // Keypad buttons under Manual fall through both branches and keep a
                 // null model.
-                if (programmableItem is KeypadButtonModelView && buttonGroupProgrammingType != ButtonGroupProgrammingType.StandAloneQuantum)
+                if (programmableItem is KeypadButtonModelView && buttonGroupProgrammingType != ButtonGroupProgrammingType.Manual)
                 {
                     ProgrammingModelType programmingModelType;
 
@@ -701,7 +701,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// </summary>
         private void ChangeStandAloneMode(DeviceModelViewBase selectedDevice)
         {
-            if (SelectedButtonGroupProgrammingType != ButtonGroupProgrammingType.StandAloneQuantum) //enter into stand alone mode
+            if (SelectedButtonGroupProgrammingType != ButtonGroupProgrammingType.Manual) //enter into stand alone mode
             {
                 SelectProgrammingFunctionOnStandAloneMode();
             }
@@ -714,7 +714,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// <summary>
         /// The first assignment goes through the non-standalone path of the setter, where
         /// SetCustomProgrammingFunction may ask for confirmation, marks the station as manually
-        /// programmed and switches the group to StandAloneQuantum; the second assignment then takes
+        /// programmed and switches the group to Manual; the second assignment then takes
         /// the standalone path, where UpdateTemplate puts the previous function back as the
         /// displayed selection.
         /// </summary>
@@ -725,7 +725,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             SelectedProgrammingFunction = oldProgrammingFunction;
             // Finally marks every group in AllButtonGroupCollection as standalone, not only the
             // selected one.
-            UpdateProgrammingFunctionType(ButtonGroupProgrammingType.StandAloneQuantum);
+            UpdateProgrammingFunctionType(ButtonGroupProgrammingType.Manual);
         }
 
         /// <summary>
@@ -755,22 +755,22 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     // Setting the group type before assigning the function sends the setter down
                     // the non-standalone path and, because the type is already button-by-button,
                     // skips the template-leaving steps in SetCustomProgrammingFunction.
-                    SelectedButtonGroupModelView.ButtonGroupProgrammingType = ButtonGroupProgrammingType.QuantumButtonByButton;
-                    UpdateProgrammingFunctionType(ButtonGroupProgrammingType.QuantumButtonByButton);
-                    SelectedButtonGroupModelView.ButtonByButtonProgTemplate.ProgrammingType = ButtonGroupProgrammingType.QuantumButtonByButton;
+                    SelectedButtonGroupModelView.ButtonGroupProgrammingType = ButtonGroupProgrammingType.ButtonByButton;
+                    UpdateProgrammingFunctionType(ButtonGroupProgrammingType.ButtonByButton);
+                    SelectedButtonGroupModelView.ButtonByButtonProgTemplate.ProgrammingType = ButtonGroupProgrammingType.ButtonByButton;
                     SelectedProgrammingFunction = SelectedButtonGroupModelView.ButtonByButtonProgTemplate;
                     // The buttons had no models while in standalone mode, so they are created now
                     // for the whole device.
-                    SetProgrammingModelForAllButtons(ButtonGroupProgrammingType.QuantumButtonByButton);                    
+                    SetProgrammingModelForAllButtons(ButtonGroupProgrammingType.ButtonByButton);                    
                 }
                 else
                 {
                     this.selectedProgrammingFunction = null;
-                    // With the type already set to StandardQuantumTemplate, the setter's
+                    // With the type already set to Template, the setter's
                     // clear-custom-programming confirmation (which only fires from
-                    // QuantumButtonByButton) is not shown.
-                    SelectedButtonGroupModelView.ButtonGroupProgrammingType = ButtonGroupProgrammingType.StandardQuantumTemplate;
-                    UpdateProgrammingFunctionType(ButtonGroupProgrammingType.StandardQuantumTemplate);
+                    // ButtonByButton) is not shown.
+                    SelectedButtonGroupModelView.ButtonGroupProgrammingType = ButtonGroupProgrammingType.Template;
+                    UpdateProgrammingFunctionType(ButtonGroupProgrammingType.Template);
                     SelectedProgrammingFunction = SelectedButtonGroupModelView.TemplateButtonGroupInfo;
                 }
             }
@@ -787,7 +787,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             ButtonGroupCustomTemplate standAloneProgrammingMode = null;
             if (controlStationDeviceModelView != null && controlStationDeviceModelView.CanBeManuallyProgrammed)
             {
-                standAloneProgrammingMode = new ButtonGroupCustomTemplate(ButtonGroupProgrammingType.StandAloneQuantum);
+                standAloneProgrammingMode = new ButtonGroupCustomTemplate(ButtonGroupProgrammingType.Manual);
             }
             return standAloneProgrammingMode;
         }
@@ -935,7 +935,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
         /// <summary>
         /// Each real change publishes the programming type that views should use: BUTTON publishes
-        /// the selected group's own type, while IR and CCI always publish QuantumButtonByButton;
+        /// the selected group's own type, while IR and CCI always publish ButtonByButton;
         /// the event goes out before the field changes, so listeners still read the old mode.
         /// </summary>
         public ControlStationDisplayMode SelectedDisplayMode
@@ -964,7 +964,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         case ControlStationDisplayMode.IR:
                         case ControlStationDisplayMode.CCI:
                             {
-                                var uiEventArgs = new UIEventArgs(UIContext, ButtonGroupProgrammingType.QuantumButtonByButton);
+                                var uiEventArgs = new UIEventArgs(UIContext, ButtonGroupProgrammingType.ButtonByButton);
                                 this.EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(uiEventArgs);
                                 break;
                             }
@@ -1052,8 +1052,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
                         // Modes before BUTTON are skipped by continue, and the loop stops after
                         // adding BUTTON, so modes after it are dropped as well.
-                        if (this.SelectedButtonGroupProgrammingType == ButtonGroupProgrammingType.StandAloneQuantum ||
-                             this.SelectedButtonGroupProgrammingType == ButtonGroupProgrammingType.StandardQuantumTemplate)
+                        if (this.SelectedButtonGroupProgrammingType == ButtonGroupProgrammingType.Manual ||
+                             this.SelectedButtonGroupProgrammingType == ButtonGroupProgrammingType.Template)
                         {
                             if (mode != ControlStationDisplayMode.BUTTON) //Change recall mode to Button when after enabling manual mode.
                                 continue;
@@ -1080,7 +1080,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         }
 
         /// <summary>
-        /// True only for QuantumButtonByButton; standalone and template programming both count as
+        /// True only for ButtonByButton; standalone and template programming both count as
         /// not custom.
         /// </summary>
         public bool IsCustomSelectedProgrammingFunction
@@ -1088,7 +1088,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             get
             {
                 bool isCustomProgrammingFunction = false;
-                if (this.SelectedButtonGroupModelView.ButtonGroupProgrammingType == ButtonGroupProgrammingType.QuantumButtonByButton)
+                if (this.SelectedButtonGroupModelView.ButtonGroupProgrammingType == ButtonGroupProgrammingType.ButtonByButton)
                 {
                     isCustomProgrammingFunction = true;
                 }
@@ -1227,7 +1227,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             get
             {
                 if (GulliverConfiguration.Instance.ProductType.IsGroupProgrammingSupported() &&
-                    this.SelectedButtonGroupProgrammingType != ButtonGroupProgrammingType.StandardQuantumTemplate)
+                    this.SelectedButtonGroupProgrammingType != ButtonGroupProgrammingType.Template)
                 {
                     return this.SelectedButtonGroupModelView != null && this.SelectedButtonGroupModelView.IsGroupProgrammingSupported;
                 }
@@ -1340,7 +1340,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             RunOnUIThreadAsync(new Action(() =>
             {
                 if (this.SelectedDevice != null &&
-                    this.AllButtonGroupCollection[0].ButtonGroupProgrammingType != ButtonGroupProgrammingType.StandAloneQuantum &&
+                    this.AllButtonGroupCollection[0].ButtonGroupProgrammingType != ButtonGroupProgrammingType.Manual &&
                     this.SelectedDisplayMode == ControlStationDisplayMode.BUTTON)
                 {
                     foreach (KeypadButtonModelView button in this.SelectedDevice.KeypadButtonModelViewCollection)
@@ -1427,7 +1427,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // Outside standalone the value is compared by reference, since both operands are
                 // object, and is then applied as a template or a custom function; in standalone
                 // the value is only displayed through UpdateTemplate.
-                if (this.SelectedButtonGroupModelView.ButtonGroupProgrammingType != ButtonGroupProgrammingType.StandAloneQuantum)
+                if (this.SelectedButtonGroupModelView.ButtonGroupProgrammingType != ButtonGroupProgrammingType.Manual)
                 {
                     if (value != this.selectedProgrammingFunction)
                     {
@@ -1438,7 +1438,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                             // before discarding custom programming, unless the device was just
                             // selected.
                             if (!this.isDeviceChanged && selectedDisplayMode == ControlStationDisplayMode.BUTTON
-                                && this.SelectedButtonGroupModelView.ButtonGroupProgrammingType == ButtonGroupProgrammingType.QuantumButtonByButton)
+                                && this.SelectedButtonGroupModelView.ButtonGroupProgrammingType == ButtonGroupProgrammingType.ButtonByButton)
                             {
                                 if (!ConfirmationForClearCustomProgramming())
                                 {
@@ -1462,14 +1462,14 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                                 }
                             }
                             // Choosing a template clears the station's manual-programming flag
-                            // before the group is switched to StandardQuantumTemplate.
+                            // before the group is switched to Template.
                             ControlStationDeviceModelView control = this.SelectedButtonGroupModelView.ParentModelView as ControlStationDeviceModelView;
                             if (control != null)
                             {
                                 control.IsManuallyProgrammed = false;
                             }
 
-                            this.SelectedButtonGroupModelView.ButtonGroupProgrammingType = ButtonGroupProgrammingType.StandardQuantumTemplate;
+                            this.SelectedButtonGroupModelView.ButtonGroupProgrammingType = ButtonGroupProgrammingType.Template;
                             this.SelectedButtonGroupModelView.TemplateButtonGroupInfo = templateButtonGroupInfo;
                         }
                         else if(!SetCustomProgrammingFunction(value as ButtonGroupCustomTemplate))
@@ -1486,7 +1486,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         // programming and only when the group has not just been put into
                         // standalone.
                         if (GulliverConfiguration.Instance.ProductType.IsTemplateProgrammingSupportedForProduct() &&
-                             this.SelectedButtonGroupModelView.ButtonGroupProgrammingType != ButtonGroupProgrammingType.StandAloneQuantum)
+                             this.SelectedButtonGroupModelView.ButtonGroupProgrammingType != ButtonGroupProgrammingType.Manual)
                         {
                             this.UpdateTemplate(this.selectedProgrammingFunction);
                         }
@@ -1515,7 +1515,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 else
                 {
                     // In standalone only the displayed function and its mapped function template
-                    // change; the group's programming type stays StandAloneQuantum.
+                    // change; the group's programming type stays Manual.
                     this.UpdateTemplate(value);
                     this.RaisePropertyChangedEvent("SelectedProgrammingFunction");
 
@@ -1876,13 +1876,13 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 ControlStationDeviceModelView controlStation = this.SelectedButtonGroupModelView.ParentModelView as ControlStationDeviceModelView;
                 ButtonGroupProgrammingType currentProgrammingType = this.SelectedButtonGroupProgrammingType;
-                if (customProgmming.ProgrammingType == ButtonGroupProgrammingType.StandAloneQuantum && this.SelectedDisplayMode == ControlStationDisplayMode.BUTTON)
+                if (customProgmming.ProgrammingType == ButtonGroupProgrammingType.Manual && this.SelectedDisplayMode == ControlStationDisplayMode.BUTTON)
                 {
                     // Confirmation is skipped right after a device change or when leaving template
                     // programming; accepting marks the station as manually programmed and clears
                     // the selected item.
                     if (isDeviceChanged ||
-                        (currentProgrammingType == ButtonGroupProgrammingType.StandardQuantumTemplate) ||
+                        (currentProgrammingType == ButtonGroupProgrammingType.Template) ||
                         ConfirmationForClearCustomProgramming())
                     {
                         controlStation.IsManuallyProgrammed = true;
@@ -1906,7 +1906,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     {                        
                         controlStation.IsManuallyProgrammed = false;
                     }
-                    if (currentProgrammingType == ButtonGroupProgrammingType.StandardQuantumTemplate)
+                    if (currentProgrammingType == ButtonGroupProgrammingType.Template)
                     {                        
                         UICommunicationEventArgs args = new UICommunicationEventArgs(
                                                                     QuantumResiUICommunicationType.SelectDeviceAtDeviceProgrammingScreen,
@@ -1921,7 +1921,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                             {
                                 if (button.ProgrammingModelView == null)
                                 {   
-                                    SetProgrammingModelForProgrammableItem(button, ButtonGroupProgrammingType.QuantumButtonByButton);
+                                    SetProgrammingModelForProgrammableItem(button, ButtonGroupProgrammingType.ButtonByButton);
                                 }
                             }
                         }
@@ -2008,22 +2008,22 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
             switch (buttonGroupProgrammingType)
             {
-                case ButtonGroupProgrammingType.StandardQuantumTemplate:
+                case ButtonGroupProgrammingType.Template:
                     {
                         // A template type with no template on the new model becomes
                         // button-by-button; standalone becomes button-by-button when the device
                         // can no longer be manually programmed.
                         if (this.selectedButtonGroupModelView.TemplateButtonGroupInfo == null)
                         {
-                            buttonGroupProgrammingType = ButtonGroupProgrammingType.QuantumButtonByButton;
+                            buttonGroupProgrammingType = ButtonGroupProgrammingType.ButtonByButton;
                         }
                         break;                        
                     }
-                case ButtonGroupProgrammingType.StandAloneQuantum:
+                case ButtonGroupProgrammingType.Manual:
                     {
                         if (!SelectedDevice.CanBeManuallyProgrammed)
                         {
-                            buttonGroupProgrammingType = ButtonGroupProgrammingType.QuantumButtonByButton;
+                            buttonGroupProgrammingType = ButtonGroupProgrammingType.ButtonByButton;
                         }
                         break;
                     }
@@ -2038,7 +2038,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // programmed, so existing programming is never overwritten.
                 if(!this.selectedButtonGroupModelView.KeypadButtonModelViewCollection.Any(keypad => keypad.ProgrammingModelView != null && keypad.ProgrammingModelView.IsProgrammed()))
                 {
-                    if(buttonGroupProgrammingType == ButtonGroupProgrammingType.StandardQuantumTemplate)
+                    if(buttonGroupProgrammingType == ButtonGroupProgrammingType.Template)
                     {
                         this.selectedButtonGroupModelView.ButtonGroupTemplateModelView.ApplyTemplateToButtons(false);
                     }
@@ -2063,12 +2063,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
             if (availableProgFunctions.Count > 0 || GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct())
             {
-                // The shared button-by-button entry carries StandAloneQuantum while in standalone,
+                // The shared button-by-button entry carries Manual while in standalone,
                 // so GetCustomProgrammingFunction finds it under the current mode.
-                if(SelectedButtonGroupModelView.ButtonGroupProgrammingType != ButtonGroupProgrammingType.StandAloneQuantum)
-                    this.SelectedButtonGroupModelView.ButtonByButtonProgTemplate.ProgrammingType = ButtonGroupProgrammingType.QuantumButtonByButton;
+                if(SelectedButtonGroupModelView.ButtonGroupProgrammingType != ButtonGroupProgrammingType.Manual)
+                    this.SelectedButtonGroupModelView.ButtonByButtonProgTemplate.ProgrammingType = ButtonGroupProgrammingType.ButtonByButton;
                 else
-                    this.SelectedButtonGroupModelView.ButtonByButtonProgTemplate.ProgrammingType = ButtonGroupProgrammingType.StandAloneQuantum;
+                    this.SelectedButtonGroupModelView.ButtonByButtonProgTemplate.ProgrammingType = ButtonGroupProgrammingType.Manual;
 
                 availableProgFunctions.Add(this.SelectedButtonGroupModelView.ButtonByButtonProgTemplate);
             }
@@ -2082,17 +2082,17 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 switch (this.SelectedButtonGroupModelView.ButtonGroupProgrammingType)
                 {
-                    case ButtonGroupProgrammingType.StandardQuantumTemplate:
+                    case ButtonGroupProgrammingType.Template:
                         {
                             this.SelectedProgrammingFunction = this.SelectedButtonGroupModelView.TemplateButtonGroupInfo;
                             break;
                         }
-                    case ButtonGroupProgrammingType.QuantumButtonByButton:
+                    case ButtonGroupProgrammingType.ButtonByButton:
                         {
                             this.SelectedProgrammingFunction = this.SelectedButtonGroupModelView.ButtonByButtonProgTemplate;
                             break;
                         }
-                    case ButtonGroupProgrammingType.StandAloneQuantum:
+                    case ButtonGroupProgrammingType.Manual:
                         {
                             // Check for HA1 system with stand alone programming case
                             if (this.SelectedButtonGroupModelView.TemplateButtonGroupInfo != null)
@@ -2113,7 +2113,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 // With no usable functions the group is forced to button-by-button, and the enum
                 // value itself becomes the selected function.
-                this.SelectedButtonGroupModelView.ButtonGroupProgrammingType = ButtonGroupProgrammingType.QuantumButtonByButton;
+                this.SelectedButtonGroupModelView.ButtonGroupProgrammingType = ButtonGroupProgrammingType.ButtonByButton;
                 this.SelectedProgrammingFunction = this.SelectedButtonGroupModelView.ButtonGroupProgrammingType;
 
             }
@@ -2185,7 +2185,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         }
 
         /// <summary>
-        /// Selects the first custom function of type QuantumButtonByButton through the setter, so
+        /// Selects the first custom function of type ButtonByButton through the setter, so
         /// the usual events and template mapping run; if none exists, nothing changes.
         /// </summary>
         private void SetCustomProgramming()
@@ -2194,7 +2194,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 ButtonGroupCustomTemplate buttonGroupCustomTemplate = programmingFunction as ButtonGroupCustomTemplate;
 
-                if (buttonGroupCustomTemplate != null && buttonGroupCustomTemplate.ProgrammingType == ButtonGroupProgrammingType.QuantumButtonByButton)
+                if (buttonGroupCustomTemplate != null && buttonGroupCustomTemplate.ProgrammingType == ButtonGroupProgrammingType.ButtonByButton)
                 {
                     this.SelectedProgrammingFunction = programmingFunction;
                     break;
@@ -2234,7 +2234,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 if (buttonGroup.ButtonGroupTemplateModelView != null)
                 {
                     buttonGroup.ButtonGroupTemplateModelView.DeleteAllTemplateAssignments();
-                    buttonGroup.ButtonGroupProgrammingType = ButtonGroupProgrammingType.QuantumButtonByButton;
+                    buttonGroup.ButtonGroupProgrammingType = ButtonGroupProgrammingType.ButtonByButton;
                 }
             }
         }

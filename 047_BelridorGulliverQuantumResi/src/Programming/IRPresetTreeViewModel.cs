@@ -398,16 +398,16 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             get
             {
                 // Starts as Area, which remains the result when there is no connection or when the
-                // control type is not one of the cases listed. Examples: LightingPreset with
-                // AllDevicesInZone gives Device, LightingPreset with TopAndBottomButton gives
-                // Zone, and ShadeGroupOnePreset with shade group one set to Preset gives
+                // control type is not one of the cases listed. Examples: LightControl with
+                // AllDevicesInZone gives Device, LightControl with TopAndBottomButton gives
+                // Zone, and ShadeGroupOneControl with shade group one set to Preset gives
                 // ShadeGroup.
                 AssignObjectType selectedAssignObjectType = AssignObjectType.Area;
                 if (this.InfraredSensorConnectionModelView != null)
                 {
                     switch (this.SelectedIRPresetType)
                     {
-                        case IRPresetType.LightingPreset:
+                        case IRPresetType.LightControl:
                             switch (this.InfraredSensorConnectionModelView.InfraredLightingControlType)
                             {
                                 case DomainObjects.InfraredSensorConnectionLightingControlType.AllDevicesInZone:
@@ -421,7 +421,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                             }
 
                             break;
-                        case IRPresetType.ShadeGroupOnePreset:
+                        case IRPresetType.ShadeGroupOneControl:
                             switch (this.InfraredSensorConnectionModelView.InfraredShadeGroupOneControlType)
                             {
                                 case DomainObjects.InfraredSensorConnectionShadeGroupControlType.Zone:
@@ -432,7 +432,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                             }
 
                             break;
-                        case IRPresetType.ShadeGroupTwoPreset:
+                        case IRPresetType.ShadeGroupTwoControl:
                             switch (this.InfraredSensorConnectionModelView.InfraredShadeGroupTwoControlType)
                             {
                                 case DomainObjects.InfraredSensorConnectionShadeGroupControlType.Zone:
@@ -946,22 +946,22 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         private void SetSelectedIRPresetOnShadeGroupControlTypeChange()
         {
             // The order of the checks decides the result. With shade group one set to Preset and
-            // any other preset selected, the selection moves to ShadeGroupOnePreset, even over a
-            // valid ShadeGroupTwoPreset. If only group two is Preset and it is not selected, the
-            // selection moves to ShadeGroupTwoPreset. If the selected shade-group preset's group
-            // is no longer Preset, the selection falls back to LightingPreset.
-            if (this.SelectedIRPresetType != IRPresetType.ShadeGroupOnePreset && this.InfraredSensorConnectionModelView.InfraredShadeGroupOneControlType == DomainObjects.InfraredSensorConnectionShadeGroupControlType.Preset)
+            // any other preset selected, the selection moves to ShadeGroupOneControl, even over a
+            // valid ShadeGroupTwoControl. If only group two is Preset and it is not selected, the
+            // selection moves to ShadeGroupTwoControl. If the selected shade-group preset's group
+            // is no longer Preset, the selection falls back to LightControl.
+            if (this.SelectedIRPresetType != IRPresetType.ShadeGroupOneControl && this.InfraredSensorConnectionModelView.InfraredShadeGroupOneControlType == DomainObjects.InfraredSensorConnectionShadeGroupControlType.Preset)
             {
-                this.SelectedIRPresetType = IRPresetType.ShadeGroupOnePreset;
+                this.SelectedIRPresetType = IRPresetType.ShadeGroupOneControl;
             }
-            else if (this.SelectedIRPresetType != IRPresetType.ShadeGroupTwoPreset && this.InfraredSensorConnectionModelView.InfraredShadeGroupTwoControlType == DomainObjects.InfraredSensorConnectionShadeGroupControlType.Preset)
+            else if (this.SelectedIRPresetType != IRPresetType.ShadeGroupTwoControl && this.InfraredSensorConnectionModelView.InfraredShadeGroupTwoControlType == DomainObjects.InfraredSensorConnectionShadeGroupControlType.Preset)
             {
-                this.SelectedIRPresetType = IRPresetType.ShadeGroupTwoPreset;
+                this.SelectedIRPresetType = IRPresetType.ShadeGroupTwoControl;
             }
-            else if ((this.SelectedIRPresetType == IRPresetType.ShadeGroupOnePreset && this.InfraredSensorConnectionModelView.InfraredShadeGroupOneControlType != DomainObjects.InfraredSensorConnectionShadeGroupControlType.Preset) ||
-                    (this.SelectedIRPresetType == IRPresetType.ShadeGroupTwoPreset && this.InfraredSensorConnectionModelView.InfraredShadeGroupTwoControlType != DomainObjects.InfraredSensorConnectionShadeGroupControlType.Preset))
+            else if ((this.SelectedIRPresetType == IRPresetType.ShadeGroupOneControl && this.InfraredSensorConnectionModelView.InfraredShadeGroupOneControlType != DomainObjects.InfraredSensorConnectionShadeGroupControlType.Preset) ||
+                    (this.SelectedIRPresetType == IRPresetType.ShadeGroupTwoControl && this.InfraredSensorConnectionModelView.InfraredShadeGroupTwoControlType != DomainObjects.InfraredSensorConnectionShadeGroupControlType.Preset))
             {
-                this.SelectedIRPresetType = IRPresetType.LightingPreset;
+                this.SelectedIRPresetType = IRPresetType.LightControl;
             }
         }
 
@@ -973,8 +973,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             if (this.InfraredSensorConnectionModelView != null)
             {
-                // Any lighting control type change resets the selection to LightingPreset.
-                this.SelectedIRPresetType = IRPresetType.LightingPreset;
+                // Any lighting control type change resets the selection to LightControl.
+                this.SelectedIRPresetType = IRPresetType.LightControl;
 
                 // Raised explicitly because the setter raises it only when the preset type
                 // actually changes, while a new lighting control type can change the assign object

@@ -166,15 +166,15 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // Only one scene is editable at a time, so the current one goes back to read-only
             // first. If parameter is that same scene, it is now read-only and the next block
             // reopens it, so it stays in edit.
-            if (SelectedSharedScene != null && SelectedSharedScene.Mode == ModelViewModes.ReadWrite)
+            if (SelectedSharedScene != null && SelectedSharedScene.Mode == ModelViewModes.Edit)
             {
-                SelectedSharedScene.Mode = ModelViewModes.ReadOnly;
+                SelectedSharedScene.Mode = ModelViewModes.View;
             }
 
-            if (parameter != null && parameter.Mode == ModelViewModes.ReadOnly)
+            if (parameter != null && parameter.Mode == ModelViewModes.View)
             {
                 SelectedSharedScene = parameter;
-                SelectedSharedScene.Mode = ModelViewModes.ReadWrite;
+                SelectedSharedScene.Mode = ModelViewModes.Edit;
             }
         }
 
@@ -183,9 +183,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // Commits an edit by leaving read-write, refreshing the area's custom scene values and
             // raising SharedPresetModelViewCollection so bindings reread the scene; a scene not in
             // edit is left alone.
-            if (parameter != null && parameter.Mode == ModelViewModes.ReadWrite)
+            if (parameter != null && parameter.Mode == ModelViewModes.Edit)
             {
-                parameter.Mode = ModelViewModes.ReadOnly;
+                parameter.Mode = ModelViewModes.View;
                 this.SelectedArea.CustomSharedScenesCollection.RefreshValues();
                 this.SelectedArea.DomainModelView.RaisePropertyChangedEvent("SharedPresetModelViewCollection");
             }
@@ -313,9 +313,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     // SharedScene context.
                     if (this.selectedSharedScene != null)
                     {
-                        if (this.selectedSharedScene.Mode == ModelViewModes.ReadWrite)
+                        if (this.selectedSharedScene.Mode == ModelViewModes.Edit)
                         {
-                            this.selectedSharedScene.Mode = ModelViewModes.ReadOnly;
+                            this.selectedSharedScene.Mode = ModelViewModes.View;
                         }
 
                         this.selectedSharedScene.IsSelected[this.UIContext] = false;
@@ -408,9 +408,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // Same read-only reset as EditPreset, but the new scene is only selected, not opened
             // for editing; a null parameter keeps the current scene, and Title is refreshed either
             // way.
-            if (SelectedSharedScene != null && SelectedSharedScene.Mode == ModelViewModes.ReadWrite)
+            if (SelectedSharedScene != null && SelectedSharedScene.Mode == ModelViewModes.Edit)
             {
-                SelectedSharedScene.Mode = ModelViewModes.ReadOnly;
+                SelectedSharedScene.Mode = ModelViewModes.View;
             }
 
             if (parameter != null)
@@ -451,7 +451,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     // to the view.
                     if (this.SelectedSceneModelView != null)
                     {
-                        this.SelectedSceneModelView.Mode = ModelViewModes.ReadOnly;
+                        this.SelectedSceneModelView.Mode = ModelViewModes.View;
                     }
                     this.RaisePropertyChangedEvent("NumberOfCustomSharedScenes");
                 }

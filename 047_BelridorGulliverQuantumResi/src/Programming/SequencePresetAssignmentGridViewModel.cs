@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 {
                     sharedPresetContainer = seqStepModelView.StepPresetContainer;
                 }
-                else if (sequenceModelView.SequenceType == SequenceType.AlwaysOnAV && sequenceModelView.TerminatePreset.IsShared)
+                else if (sequenceModelView.SequenceType == SequenceType.AutomaticSequence && sequenceModelView.TerminatePreset.IsShared)
                 {
                     sharedPresetContainer = sequenceModelView.TerminatePresetContainer;
                 }

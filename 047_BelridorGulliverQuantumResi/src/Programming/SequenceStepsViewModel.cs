@@ -449,12 +449,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         }
 
         /// <summary>
-        /// For a Simple sequence, selects the first step; this needs the sequence to hold at least
+        /// For a manual sequence, selects the first step; this needs the sequence to hold at least
         /// one step.
         /// </summary>
         private void SelectedSequenceTypeChanged(object parameter)
         {
-            if ((this.Sequence != null) && (this.Sequence.SequenceType == SequenceType.Simple))
+            if ((this.Sequence != null) && (this.Sequence.SequenceType == SequenceType.ManualSequence))
             {
                 this.SelectedSequenceStep = this.Sequence.SequenceStepModelViewCollection[0];
             }
@@ -628,7 +628,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         }
 
         /// <summary>
-        /// Only Simple and Looping are offered, added in the order the enum declares them.
+        /// Only ManualSequence and AutomaticSequence are offered, added in the order the enum declares them.
         /// </summary>
         private void InitializeSequenceTypeCollection()
         {
@@ -637,8 +637,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 switch (sequenceType)
                 {
-                    case SequenceType.Simple:
-                    case SequenceType.Looping:
+                    case SequenceType.ManualSequence:
+                    case SequenceType.AutomaticSequence:
                         this.SequenceTypes.Add(sequenceType);
                         break;
                 }

@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     {
         /// <summary>
         /// A level of -1 means no change: UpdateAssigmmentCommandType turns it into the
-        /// ShadeZoneNoChange command type.
+        /// Unaffected command type.
         /// </summary>
         private const int UnaffectedLevelValue = -1;
 
@@ -265,7 +265,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// <summary>
         /// Shared by the level setter and by the tilt setter for ContinuousShade assignments. For
         /// control types other than ShadeZone, the command type is recomputed before Level is
-        /// written. For example, writing -1 to a non-ShadeZone assignment sets ShadeZoneNoChange
+        /// written. For example, writing -1 to a non-ShadeZone assignment sets Unaffected
         /// and then Level = -1. ShadeZone assignments keep their command type.
         /// </summary>
         private void SetSelectedPresetAssignmentLevel(int value)
@@ -361,13 +361,13 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
         /// <summary>
         /// Example: levelValue 500 on a non-ShadeZone assignment gives the default command type for
-        /// that assignment's control type. levelValue -1 gives ShadeZoneNoChange.
+        /// that assignment's control type. levelValue -1 gives Unaffected.
         /// </summary>
         private void UpdateAssigmmentCommandType(PresetAssignmentModelView presetAssignmentModelView, int levelValue)
         {
             if (levelValue == UnaffectedLevelValue)
             {
-                presetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.ShadeZoneNoChange;
+                presetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.Unaffected;
             }
             else
             {

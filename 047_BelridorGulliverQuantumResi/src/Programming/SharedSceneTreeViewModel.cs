@@ -122,12 +122,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 {
                     if (selectedSharedScene != null)
                     {
-                        // A scene left while it is still being named drops back to Normal, so its
+                        // A scene left while it is still being named drops back to View, so its
                         // item template switches from the editable TextBox to the read-only
                         // TextBlock.
                         if (selectedSharedScene.Mode == ModelViewModes.Creation)
                         {
-                            selectedSharedScene.Mode = ModelViewModes.Normal;
+                            selectedSharedScene.Mode = ModelViewModes.View;
                         }
                         // IsSelected is indexed by UIContext, so the same preset can be selected
                         // independently in other contexts; only this context's flag changes.
@@ -315,9 +315,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 OnPropertyChanged("SharedScenesCollection");
                 //After updating, reselect the same scene.
                 SelectedSharedScene = parameter;
-                // Normal is set last, after the reselection, which swaps the item back to its
+                // View is set last, after the reselection, which swaps the item back to its
                 // read-only template.
-                parameter.Mode = ModelViewModes.Normal;
+                parameter.Mode = ModelViewModes.View;
             }
         }
 
@@ -382,7 +382,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
             // A scene still in Creation mode is not copied, so an unfinished name never reaches
             // the clipboard.
-            if (presetModelView != null && presetModelView.Mode == ModelViewModes.Normal)
+            if (presetModelView != null && presetModelView.Mode == ModelViewModes.View)
             {
                 // CanExecutePasteSharedScene later compares the UIContext stored with the data, so
                 // the paste command is refreshed right after.

@@ -204,7 +204,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         #region Private Methods
 
         /// <summary>
-        /// For a Standard clock named Hall, a weekly event gets "Hall &gt; " followed by the
+        /// For a Default clock named Hall, a weekly event gets "Hall &gt; " followed by the
         /// localized weekly label. Events on other clock types, and a null event, get an empty
         /// string.
         /// </summary>
@@ -216,7 +216,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 var timeClock = timeClockEvent.ParentModelView as TimeClockModelView;
 
-                if (timeClock.TimeClockType == TimeClockType.Standard)
+                if (timeClock.TimeClockType == TimeClockType.Default)
                 {
                     if (timeClockEvent.IsWeeklyEvent)
                     {

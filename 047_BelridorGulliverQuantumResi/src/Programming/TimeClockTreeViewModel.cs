@@ -342,7 +342,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     // Leaving a clock that is being edited runs SetTimeClockInViewMode, which
                     // returns that clock, the selected override event and the selected event to
                     // viewing before the old clock is deselected.
-                    if (selectedTimeClock != null && selectedTimeClock.Mode == ModelViewModes.Editing)
+                    if (selectedTimeClock != null && selectedTimeClock.Mode == ModelViewModes.Edit)
                     {
                         SetTimeClockInViewMode();
                     }
@@ -412,9 +412,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// </summary>
         private void RevertPreviousSelection()
         {
-            if (selectedTimeClockEventModel != null && selectedTimeClockEventModel.Mode == ModelViewModes.Editing)
+            if (selectedTimeClockEventModel != null && selectedTimeClockEventModel.Mode == ModelViewModes.Edit)
             {
-                selectedTimeClockEventModel.Mode = ModelViewModes.Viewing;
+                selectedTimeClockEventModel.Mode = ModelViewModes.View;
                 if (SelectedTimeClock == null)
                 {
                     Log.LogInformation("Selected timeclock is coming null");
@@ -479,9 +479,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // selected.
                 if (value != selectedOverrideEvent)
                 {
-                    if (selectedOverrideEvent != null && selectedOverrideEvent.Mode == ModelViewModes.Editing)
+                    if (selectedOverrideEvent != null && selectedOverrideEvent.Mode == ModelViewModes.Edit)
                     {
-                        selectedOverrideEvent.Mode = ModelViewModes.Viewing;
+                        selectedOverrideEvent.Mode = ModelViewModes.View;
                     }
 
                     if (selectedOverrideEvent != null)
@@ -694,7 +694,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             TimeClockModelView timeClockModelView = ProjectModelView.DomainModelView.AddNewTimeClock();
             SelectedTimeClock = timeClockModelView;
             timeClockModelView.IsExpanded[UIContext] = true;
-            timeClockModelView.Mode = ModelViewModes.Editing;
+            timeClockModelView.Mode = ModelViewModes.Edit;
         }
 
         /// <summary>
@@ -711,7 +711,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
                 SelectedTimeClock = timeClock;
 
-                timeClock.Mode = ModelViewModes.Editing;
+                timeClock.Mode = ModelViewModes.Edit;
             }
         }
 
@@ -733,7 +733,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             if (timeClock != null)
             {
                 // Only the mode changes here; the clock stays selected.
-                timeClock.Mode = ModelViewModes.Viewing;
+                timeClock.Mode = ModelViewModes.View;
             }
         }
 
@@ -797,7 +797,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 SelectedTimeClockEvent = timeClockEventModelView;
                 FillTimeTypes();
                 timeClockEventModelView.LoadTimeClockEventTimeType(false);
-                timeClockEventModelView.Mode = ModelViewModes.Editing;
+                timeClockEventModelView.Mode = ModelViewModes.Edit;
             }
         }
 
@@ -814,7 +814,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 SelectedTimeClockEvent = timeClockEvent;
 
-                timeClockEvent.Mode = ModelViewModes.Editing;
+                timeClockEvent.Mode = ModelViewModes.Edit;
             }
         }
 
@@ -826,7 +826,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             if (timeClockEvent != null)
             {
-                timeClockEvent.Mode = ModelViewModes.Viewing;
+                timeClockEvent.Mode = ModelViewModes.View;
                 // Re-raises the weekly event list on the selected clock so bound views refresh
                 // after editing ends.
                 SelectedTimeClock?.OnPropertyChanged(nameof(SelectedTimeClock.WeeklyTimeClockEvents));
@@ -902,7 +902,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // Only an event in viewing mode is copied; copying one that is being edited does
             // nothing.
             if (parameter is TimeClockEventModelView timeConstraint &&
-                timeConstraint.Mode == ModelViewModes.Viewing)
+                timeConstraint.Mode == ModelViewModes.View)
             {
                 // The clipboard stores this UIContext with the event, and every paste check here
                 // compares it with the current UIContext.
@@ -1052,7 +1052,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             // Same rule as for events: a clock that is being edited is not copied.
             if (parameter is TimeClockModelView timeClockModelView &&
-                timeClockModelView.Mode == ModelViewModes.Viewing)
+                timeClockModelView.Mode == ModelViewModes.View)
             {
                 Singleton<Clipboard>.Instance.SetData(timeClockModelView, UIContext);
                 (PasteTimeClockCommand as DelegateCommand<object>)?.RaiseCanExecuteChanged();
@@ -1089,7 +1089,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         // newly added one.
                         SelectedTimeClock = timeClockModelView;
                         timeClockModelView.IsExpanded[UIContext] = true;
-                        timeClockModelView.Mode = ModelViewModes.Editing;
+                        timeClockModelView.Mode = ModelViewModes.Edit;
                         // The flag is cleared here and again in finally.
                         ProjectModelView.PasteCommandInProgress = false;
                     }
@@ -1401,9 +1401,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // Both branches end in SetOverrideEventInViewMode, so the cascade from clock to
             // override event to event always runs, and each level is switched only if it is being
             // edited.
-            if (SelectedTimeClock != null && SelectedTimeClock.Mode == ModelViewModes.Editing)
+            if (SelectedTimeClock != null && SelectedTimeClock.Mode == ModelViewModes.Edit)
             {
-                SelectedTimeClock.Mode = ModelViewModes.Viewing;
+                SelectedTimeClock.Mode = ModelViewModes.View;
                 SetOverrideEventInViewMode();
             }
             else
@@ -1417,9 +1417,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// </summary>
         private void SetOverrideEventInViewMode()
         {
-            if (SelectedOverrideEvent != null && SelectedOverrideEvent.Mode == ModelViewModes.Editing)
+            if (SelectedOverrideEvent != null && SelectedOverrideEvent.Mode == ModelViewModes.Edit)
             {
-                SelectedOverrideEvent.Mode = ModelViewModes.Viewing;
+                SelectedOverrideEvent.Mode = ModelViewModes.View;
                 SetTimeClockEventInViewMode();
             }
             else
@@ -1433,9 +1433,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// </summary>
         private void SetTimeClockEventInViewMode()
         {
-            if (SelectedTimeClockEvent != null && SelectedTimeClockEvent.Mode == ModelViewModes.Editing)
+            if (SelectedTimeClockEvent != null && SelectedTimeClockEvent.Mode == ModelViewModes.Edit)
             {
-                SelectedTimeClockEvent.Mode = ModelViewModes.Viewing;
+                SelectedTimeClockEvent.Mode = ModelViewModes.View;
             }
         }
 
