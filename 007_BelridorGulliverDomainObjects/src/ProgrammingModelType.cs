@@ -132,8 +132,6 @@ namespace Belridor.Gulliver.DomainObjects
         GroupCourtesy = 82,
         Intensity = 83,
         KeepOnAction = 84,
-        LED = 85,
-        Logic = 86,
         LowerToLevel = 87,
         LowerToLevelAllInOne = 88,
         LowerToPresetOrOff = 89,

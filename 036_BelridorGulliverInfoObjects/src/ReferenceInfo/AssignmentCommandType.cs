@@ -670,8 +670,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Assignment = 773,
         AvailabilitySetting = 774,
         BacklightIntensity = 775,
-        BecomeOccupied = 776,
-        BecomeUnoccupied = 777,
         CCOFadeGo = 778,
         CCOGoToLevel = 779,
         Default = 782,

@@ -359,8 +359,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     // On these products, when the group's model view has no occupancy sensor, the
                     // new scene is assigned to both the occupied and the unoccupied command of its
                     // group.
-                    SelectedPresetModelView.Preset.AddNewPresetAssignment(parentOccupancyGroup, AssignmentCommandType.BecomeOccupied);
-                    SelectedPresetModelView.Preset.AddNewPresetAssignment(parentOccupancyGroup, AssignmentCommandType.BecomeUnoccupied);
+                    SelectedPresetModelView.Preset.AddNewPresetAssignment(parentOccupancyGroup, AssignmentCommandType.SetOccupiedLevelAndEvaluate);
+                    SelectedPresetModelView.Preset.AddNewPresetAssignment(parentOccupancyGroup, AssignmentCommandType.SetUnoccupiedLevelAndEvaluate);
                 }
             }
         }

@@ -209,8 +209,8 @@ public class CalendarLeftNavViewModel : ViewModelBase
         newTimeClockEvent = TimeClock.AddTimeClockEventModelView(TimeclockEventScheduleType.ByDate);
         if (newTimeClockEvent != null && newTimeClockEvent.ProgrammingModelView == null)
         {
-            // A new event that has no programming model gets a latching LED model by default.
-            newTimeClockEvent.SetProgrammingModel(ProgrammingModelType.LED, Gulliver.InfoObjects.ReferenceInfo.LedLogicType.Latching);
+            // A new event that has no programming model gets a single-action model with latching LED logic by default.
+            newTimeClockEvent.SetProgrammingModel(ProgrammingModelType.SingleActionProgrammingModel, Gulliver.InfoObjects.ReferenceInfo.LedLogicType.Latching);
         }
         newTimeClockEvent.TimeOfDay = 2001;
 

@@ -441,11 +441,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
         private void InitializeNewSelection()
         {
-            // An event with no programming model gets a Logic model for ProgramTimeclocks before
+            // An event with no programming model gets a single-action model (LED logic ProgramTimeclocks) before
             // it is marked selected and published.
             if (selectedTimeClockEventModel != null && selectedTimeClockEventModel.ProgrammingModelView == null)
             {
-                selectedTimeClockEventModel.SetProgrammingModel(ProgrammingModelType.Logic, LedLogicType.ProgramTimeclocks);
+                selectedTimeClockEventModel.SetProgrammingModel(ProgrammingModelType.SingleActionProgrammingModel, LedLogicType.ProgramTimeclocks);
             }
         }
 
