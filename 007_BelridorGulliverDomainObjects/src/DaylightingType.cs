@@ -20,8 +20,7 @@ namespace Belridor.Gulliver.DomainObjects
         ConstantPhase = 11,
         Continuous = 12,
         HUE_TUNING = 14,
-        LinearFluorescent = 15,
-        SwitchedLoad = 19
+        LinearFluorescent = 15
     };
 
     #endregion public enums
