@@ -9,7 +9,8 @@ namespace Belridor.Gulliver.DataProviderObjects.Tests;
 /// Issue 80, item 1: the project record 014 hands to the processor reads each BACnet area property from the project's
 /// flags, by the bit its column is paired with (the project table's columns follow the enum's bits).
 /// </summary>
-public class Issue80FlagsTests_w80c : IClassFixture<ButtonSettingsFolder>
+[Collection(nameof(ButtonSettingsFolder))]
+public class Issue80FlagsTests_w80c
 {
     private static ProjectData ProjectWith(BACnetAreaPropertyType properties)
     {

@@ -37,11 +37,18 @@ public sealed class ButtonSettingsFolder : IDisposable
     }
 }
 
+/// <summary>One settings folder for every class that reads it: the search path and the current directory are the process's.</summary>
+[CollectionDefinition(nameof(ButtonSettingsFolder))]
+public class ButtonSettingsCollection : ICollectionFixture<ButtonSettingsFolder>
+{
+}
+
 /// <summary>
 /// The button row that the transfer database takes from 007's button actions: 007 collects the actions a button
 /// needs, and 014's ButtonData splits them into one column per first-commit action.
 /// </summary>
-public class NamedHandOffTests : IClassFixture<ButtonSettingsFolder>
+[Collection(nameof(ButtonSettingsFolder))]
+public class NamedHandOffTests
 {
     [Fact]
     public void UnprogrammedButtonTransmitsItsPressAndReleaseAndNothingElse()
