@@ -1449,8 +1449,6 @@ public interface IModelInfoResourceManager
         QsWl = 530,
         QuantumAdvantageLink = 531,
         QuantumAnyStation = 532,
-        QuantumLoad = 533,
-        QuantumLoadCc = 534,
         QuantumLongHaul = 535,
         QuantumProcessorLink = 536,
         QuantumRFLPhaseProcessorLink = 537,

@@ -770,7 +770,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Initialization = 1073741865,
         Integer = 1073741866,
         Library = 1073741867,
-        LogicalDevicePreferences = 1073741868,
         PartitionZone = 1073741871,
         QsxmlValue = 1073741873,
         Quantum = 1073741874,

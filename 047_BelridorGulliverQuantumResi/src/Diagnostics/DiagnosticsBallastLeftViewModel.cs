@@ -168,7 +168,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 											   processorSystem.ProcessorModelViewCollection
 											   .Any(
 												   processorModelView => processorModelView.LinkNodeModelViewCollection
-													   .Any(linkModelView => linkModelView.LinkType == LinkType.QuantumAnyStation || linkModelView.LinkType == LinkType.DigitalLoad || ((linkModelView.LinkType == LinkType.QuantumLoad || linkModelView.LinkType == LinkType.QuantumLoadCc) &&
+													   .Any(linkModelView => linkModelView.LinkType == LinkType.QuantumAnyStation || linkModelView.LinkType == LinkType.DigitalLoad || ((linkModelView.LinkType == LinkType.QS || linkModelView.LinkType == LinkType.Dbi) &&
 													   linkModelView.DeviceNodesOnAssignedLink
 													   .Count(p =>
 													   {

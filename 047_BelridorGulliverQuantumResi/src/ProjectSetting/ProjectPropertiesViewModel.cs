@@ -765,10 +765,10 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                     try
                     {
                         bool revertFromVersion57 = false;
-                        // The import always passes LogicalDevicePreferences, whatever type was
-                        // used for export. revertFromVersion57 is filled by the call and forwarded
-                        // in the success event.
-                        var errorCode = PreferenceManagerModelView.ImportPreferences(PreferenceTypes.LogicalDevicePreferences, selectedFilePath, out revertFromVersion57);
+                        // The import always passes Global, whatever type was used for export: the
+                        // pages that hear the success event reread the global values, and
+                        // revertFromVersion57 is filled by the global import and forwarded in the event.
+                        var errorCode = PreferenceManagerModelView.ImportPreferences(PreferenceTypes.Global, selectedFilePath, out revertFromVersion57);
 
                         // Corrupted and InvalidVersion each show an error; any code not listed
                         // here shows nothing.
