@@ -39,12 +39,8 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 
 		Emitter,
 		// members named by 047, written here; numbers not in the first commit
-		ControlStationsPasteType = 16,
 		CopyFixtureWithLoad = 17,
 		Cut = 18,
-		DeviceLocations = 19,
-		DeviceLocationsPasteType = 20,
-		DeviceWithProgramming = 21,
 		DuplicateSwitchLeg = 22,
 		EmitterGroup = 23,
 		Group = 24,

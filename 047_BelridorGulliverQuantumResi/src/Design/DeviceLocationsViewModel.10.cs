@@ -212,7 +212,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
 
             Clipboard.Instance.SetData(parameter as DomainObjectModelViewBase, UIContext);
             // Marks the clipboard content as a device to be pasted with its programming.
-            ClipboardContext.Instance.Options.Add(PasteTypes.DeviceWithProgramming, true);
+            ClipboardContext.Instance.Options.Add(PasteTypes.Device, true);
 
             // Raise CanExecuteChanged event so that CanExcecute is called again
             RaiseCanExecuteChanged(PasteDeviceOrEngravingCommand);
@@ -243,7 +243,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
         else if (parameter is ControlStationDeviceModelView)
         {
             Clipboard.Instance.SetData(parameter as DomainObjectModelViewBase, UIContext);
-            ClipboardContext.Instance.Options.Add(PasteTypes.DeviceWithProgramming, true);
+            ClipboardContext.Instance.Options.Add(PasteTypes.Device, true);
             (parameter as DomainObjectModelViewBase).IsCut[UIContext] = false;
 
             isForDeviceLocations = false;

@@ -275,14 +275,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             // Adds only the options that are not already present, so an option already in the
             // table keeps its current entry.
-            foreach (PasteSpecialOption poMenu in PasteSpecialPreferenceFactory.GetPreferenceOptions(PasteTypes.DeviceLocationsPasteType))
+            foreach (PasteSpecialOption poMenu in PasteSpecialPreferenceFactory.GetPreferenceOptions(PasteTypes.Device))
             {
                 if (!ClipboardContext.Instance.Options.ContainsKey(poMenu.PasteSpecialItem))
                 {
                     ClipboardContext.Instance.Options.Add(poMenu.PasteSpecialItem, poMenu);
                 }
             }
-            // Called after the loop so that every update of the device-location options leaves
+            // Called after the loop so that every update of the device options leaves
             // CopyProgramming reset to false.
             this.UpdateClipboardForCopyProgramming();
         }
@@ -292,9 +292,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         private void RemoveClipboardWithDevicePreferences()
         {
-            // Removes only the keys that belong to the device-locations paste type;
+            // Removes only the keys that belong to the device paste type;
             // CopyProgramming and options of other paste types remain.
-            foreach (PasteSpecialOption poMenu in PasteSpecialPreferenceFactory.GetPreferenceOptions(PasteTypes.DeviceLocationsPasteType))
+            foreach (PasteSpecialOption poMenu in PasteSpecialPreferenceFactory.GetPreferenceOptions(PasteTypes.Device))
             {
                 if (ClipboardContext.Instance.Options.ContainsKey(poMenu.PasteSpecialItem))
                 {
@@ -324,9 +324,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         private void UpdateClipboardWithCSPreferences()
         {
-            // Same add-if-absent pattern as the device-location version, but for the
-            // control-station paste type's options.
-            foreach (PasteSpecialOption poMenu in PasteSpecialPreferenceFactory.GetPreferenceOptions(PasteTypes.ControlStationsPasteType))
+            // Same add-if-absent pattern as the device version, but for the
+            // device-location (control station) paste type's options.
+            foreach (PasteSpecialOption poMenu in PasteSpecialPreferenceFactory.GetPreferenceOptions(PasteTypes.DeviceLocation))
             {
                 if (!ClipboardContext.Instance.Options.ContainsKey(poMenu.PasteSpecialItem))
                 {
@@ -341,9 +341,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         private void RemoveClipboardWithCSPreferences()
         {
-            // Removes the control-station paste type's options only; it leaves the CopyProgramming
+            // Removes the device-location paste type's options only; it leaves the CopyProgramming
             // entry in place.
-            foreach (PasteSpecialOption poMenu in PasteSpecialPreferenceFactory.GetPreferenceOptions(PasteTypes.ControlStationsPasteType))
+            foreach (PasteSpecialOption poMenu in PasteSpecialPreferenceFactory.GetPreferenceOptions(PasteTypes.DeviceLocation))
             {
                 if (ClipboardContext.Instance.Options.ContainsKey(poMenu.PasteSpecialItem))
                 {
@@ -512,8 +512,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (Singleton<Clipboard>.Instance.CurrentUIContext == UIContext)
             {
                 // must have valid clipboard context
-                if (ClipboardContext.Instance.Options.ContainsKey(PasteTypes.ControlStationsPasteType) && (bool)ClipboardContext.Instance.Options[PasteTypes.ControlStationsPasteType] ||
-                    ClipboardContext.Instance.Options.ContainsKey(PasteTypes.DeviceLocationsPasteType) && (bool)ClipboardContext.Instance.Options[PasteTypes.DeviceLocationsPasteType])
+                if (ClipboardContext.Instance.Options.ContainsKey(PasteTypes.DeviceLocation) && (bool)ClipboardContext.Instance.Options[PasteTypes.DeviceLocation] ||
+                    ClipboardContext.Instance.Options.ContainsKey(PasteTypes.Device) && (bool)ClipboardContext.Instance.Options[PasteTypes.Device])
                 {
                     // must have valid clipboard object
                     if ((Singleton<Clipboard>.Instance.CurrentClipboardObject is ControlStationDeviceModelView) ||

@@ -214,7 +214,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     SelectedDeviceModelView is SensorBaseModelView)
                 {
                     Singleton<Clipboard>.Instance.SetData(SelectedDeviceModelView, UIContext);
-                    ClipboardContext.Instance.Options.Add(DomainObjects.Preferences.PasteTypes.DeviceLocations, true);
+                    ClipboardContext.Instance.Options.Add(DomainObjects.Preferences.PasteTypes.DeviceLocation, true);
 
                     // These paste commands depend on clipboard contents, so their CanExecute is
                     // re-queried now that data is present.
@@ -297,7 +297,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // This flag is set only by copy, not by cut.
                     isForDeviceLocations = true;
                     Singleton<Clipboard>.Instance.SetData(SelectedDeviceModelView, UIContext);
-                    ClipboardContext.Instance.Options.Add(DomainObjects.Preferences.PasteTypes.DeviceLocations, true);
+                    ClipboardContext.Instance.Options.Add(DomainObjects.Preferences.PasteTypes.DeviceLocation, true);
                     // IsCut is cleared for this UIContext, marking the item as copied rather than
                     // cut.
                     SelectedDeviceModelView.IsCut[UIContext] = false;
