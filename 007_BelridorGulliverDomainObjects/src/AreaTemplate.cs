@@ -1000,7 +1000,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.NaturalLightOptimizerTemplateSettings:
                     return NLOTemplateSettingsSingleChild.SetNew();
 
-                case ObjectType.GuestPresenceDetectionControl:
+                case ObjectType.GuestPresenceDetectionTemplate:
                     return GuestPresenceDetectionTemplateSingleChild.SetNew();
 
                 //Note: All MultiChild are handled in base class

@@ -522,11 +522,11 @@ namespace Belridor.Gulliver.DomainObjects
             // calls that type's Fetch when resolved, and any other type throws.
             switch (parentObjectType)
             {
-                case ObjectType.TimeClockEventScheduleByDay:
+                case ObjectType.EventScheduleByDay:
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, TimeClockEventScheduleByDay.Fetch));
                     break;
 
-                case ObjectType.TimeClockEventScheduleByDate:
+                case ObjectType.EventScheduleByDate:
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, TimeClockEventScheduleByDate.Fetch));
                     break;
 

@@ -254,7 +254,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.EcosystemDriverVirtualSwitchLeg:
                     return SwitchLeg.Fetch(id);
 
-                case ObjectType.DeviceTemplateReadOnly:
+                case ObjectType.DeviceTemplate:
                     return DeviceTemplateReadOnly.Fetch(id);
 
                 case ObjectType.LinkNode:

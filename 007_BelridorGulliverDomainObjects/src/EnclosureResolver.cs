@@ -567,7 +567,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // The template is fetched through the target provider, and AddDeviceInMainArea
                     // adds the enclosure under a unique name.
-                    DeviceTemplateReadOnly targetDeviceTemplate = (DeviceTemplateReadOnly)this.targetProvider.FetchDomainObject(ObjectType.DeviceTemplateReadOnly, targetOfSourceTemplate);
+                    DeviceTemplateReadOnly targetDeviceTemplate = (DeviceTemplateReadOnly)this.targetProvider.FetchDomainObject(ObjectType.DeviceTemplate, targetOfSourceTemplate);
                     quantumEnclosure = this.AddDeviceInMainArea(targetArea, sourceEnclosure, targetDeviceTemplate);
                     
                     // The enclosure mapping is recorded before graphics, so it exists even if the

@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal TimeClockEventScheduleByDate()
         {
-            ObjectType = ObjectType.TimeClockEventScheduleByDate;
+            ObjectType = ObjectType.EventScheduleByDate;
         }
 
         #endregion
@@ -121,7 +121,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// through SetNew.
         /// </summary>
         private TimeClockEventScheduleByDate(string name, ProjectDomainObjectBase belridorParent)
-            : base(ObjectType.TimeClockEventScheduleByDate, name, belridorParent)
+            : base(ObjectType.EventScheduleByDate, name, belridorParent)
         {
             this.ExecutionDateListSingleChild.SetNew(DateListType.TimeClockEventExecutionDates);
         }
@@ -194,12 +194,12 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private static TimeClockEventScheduleByDate FetchInternal(uint id, IBelridorDataReader reader)
         {
-            if (DeleteManager.IsContained(ObjectType.TimeClockEventScheduleByDate, id))
+            if (DeleteManager.IsContained(ObjectType.EventScheduleByDate, id))
             {
                 return null;
             }
 
-            TimeClockEventScheduleByDate timeClockEventScheduleByDate = Cache.GetCache().Get(ObjectType.TimeClockEventScheduleByDate, id) as TimeClockEventScheduleByDate;
+            TimeClockEventScheduleByDate timeClockEventScheduleByDate = Cache.GetCache().Get(ObjectType.EventScheduleByDate, id) as TimeClockEventScheduleByDate;
 
             if (timeClockEventScheduleByDate == null)
             {

@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal TimeClockEventScheduleByDay()
         {
-            ObjectType = ObjectType.TimeClockEventScheduleByDay;
+            ObjectType = ObjectType.EventScheduleByDay;
         }
 
         #endregion
@@ -122,7 +122,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// assignment prunes the disable list and raises a change.
         /// </summary>
         private TimeClockEventScheduleByDay(string name, ProjectDomainObjectBase belridorParent)
-            : base(ObjectType.TimeClockEventScheduleByDay, name, belridorParent)
+            : base(ObjectType.EventScheduleByDay, name, belridorParent)
         {
             this.ExceptionDateListSingleChild.SetNew(DateListType.TimeClockEventExceptionDates);
             InitializeStartDate();
@@ -555,12 +555,12 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private static TimeClockEventScheduleByDay FetchInternal(uint id, IBelridorDataReader reader)
         {
-            if (DeleteManager.IsContained(ObjectType.TimeClockEventScheduleByDay, id))
+            if (DeleteManager.IsContained(ObjectType.EventScheduleByDay, id))
             {
                 return null;
             }
 
-            TimeClockEventScheduleByDay timeClockEventScheduleByDay = Cache.GetCache().Get(ObjectType.TimeClockEventScheduleByDay, id) as TimeClockEventScheduleByDay;
+            TimeClockEventScheduleByDay timeClockEventScheduleByDay = Cache.GetCache().Get(ObjectType.EventScheduleByDay, id) as TimeClockEventScheduleByDay;
 
             if (timeClockEventScheduleByDay == null)
             {

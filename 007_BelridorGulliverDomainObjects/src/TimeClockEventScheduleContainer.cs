@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                return this.TimeClockEventSchedule.ObjectType == ObjectType.TimeClockEventScheduleByDay;
+                return this.TimeClockEventSchedule.ObjectType == ObjectType.EventScheduleByDay;
             }
         }
 
@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 // Any ObjectType other than by-day is reported as ByDate.
-                if (this.TimeClockEventSchedule.ObjectType == ObjectType.TimeClockEventScheduleByDay)
+                if (this.TimeClockEventSchedule.ObjectType == ObjectType.EventScheduleByDay)
                 {
                     return TimeclockEventScheduleType.ByDay;
                 }

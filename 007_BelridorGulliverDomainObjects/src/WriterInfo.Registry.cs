@@ -672,7 +672,7 @@ namespace Belridor.Gulliver.DomainObjects
                 "OverrideTimeType", "ParentID", "ParentObjectType", "SortOrder", "TemplateID",
                 "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId",
                 "WorkEnvironmentType", "WorkSurfaceHeight");
-            Properties(AddWriterInfoItem(ObjectType.GuestPresenceDetectionTemplateSetting, "ins_GuestPresenceDetectionTemplateSetting", "del_GuestPresenceDetectionTemplateSetting", "upd_GuestPresenceDetectionTemplateSetting", "sel_GuestPresenceDetectionTemplateSettingAll"),
+            Properties(AddWriterInfoItem(ObjectType.GuestPresenceDetectionTemplate, "ins_GuestPresenceDetectionTemplateSetting", "del_GuestPresenceDetectionTemplateSetting", "upd_GuestPresenceDetectionTemplateSetting", "sel_GuestPresenceDetectionTemplateSettingAll"),
                 "DatabaseRevision", "DesignRevision", "Id", "IsDayNightWelcomeEnabled", "IsPropertyManagementEnabled",
                 "Name", "ParentAreaTemplateId", "SortOrder", "TemplateID", "TemplateInstanceNumber",
                 "TemplateReferenceID", "TemplateUsedID", "TimeoutPeriod", "WhereUsedId");
@@ -1064,7 +1064,7 @@ namespace Belridor.Gulliver.DomainObjects
                 "BasedOnDocumentDate", "BasedOnDocumentName", "FloorPlanId", "Id", "ImagePath", "ObjectType",
                 "PageNumber", "PixelPerInch", "Revision", "ScaleCanvasValue", "ScalePhysicalValue", "ScaleUnitType",
                 "WhereUsedId");
-            Properties(AddWriterInfoItem(ObjectType.DeviceTemplateReadOnly, "ins_DeviceTemplateReadOnly", "del_DeviceTemplateReadOnly", "upd_DeviceTemplateReadOnly", "sel_DeviceTemplateReadOnlyAll"),
+            Properties(AddWriterInfoItem(ObjectType.DeviceTemplate, "ins_DeviceTemplateReadOnly", "del_DeviceTemplateReadOnly", "upd_DeviceTemplateReadOnly", "sel_DeviceTemplateReadOnlyAll"),
                 "ColorInfoId", "CustomControlData", "Description", "HardwareModelSolutionId", "Id", "IsUserDefined",
                 "ModelInfoId", "ModelNumber", "Name", "ObjectType", "ParentId", "ParentType",
                 "PowerPanelModelSolutionId", "PowerSupplyModelInfoId", "RequiresBackBox", "RequiresPicoPedestal",
@@ -1073,11 +1073,11 @@ namespace Belridor.Gulliver.DomainObjects
             Properties(AddWriterInfoItem(ObjectType.DateList, "ins_DateList", "del_DateList", "upd_DateList", "sel_DateListAll"),
                 "DatabaseRevision", "DateListType", "Dates", "Dates_Processor", "DesignRevision", "Id", "Name",
                 "NeedsTransfer", "ObjectType", "ParentId", "ParentType", "Recurring", "SortOrder", "WhereUsedId");
-            Properties(AddWriterInfoItem(ObjectType.TimeClockEventScheduleByDay, "ins_TimeClockEventScheduleByDay", "del_TimeClockEventScheduleByDay", "upd_TimeClockEventScheduleByDay", "sel_TimeClockEventScheduleByDayAll"),
+            Properties(AddWriterInfoItem(ObjectType.EventScheduleByDay, "ins_TimeClockEventScheduleByDay", "del_TimeClockEventScheduleByDay", "upd_TimeClockEventScheduleByDay", "sel_TimeClockEventScheduleByDayAll"),
                 "DatabaseRevision", "DesignRevision", "EndDate", "EndDate_Processor", "Id", "Name", "NeedsTransfer",
                 "ObjectType", "ParentId", "ParentType", "SortOrder", "StartDate", "StartDate_Processor", "WeekDays",
                 "WhereUsedId");
-            Properties(AddWriterInfoItem(ObjectType.TimeClockEventScheduleByDate, "ins_TimeClockEventScheduleByDate", "del_TimeClockEventScheduleByDate", "upd_TimeClockEventScheduleByDate", "sel_TimeClockEventScheduleByDateAll"),
+            Properties(AddWriterInfoItem(ObjectType.EventScheduleByDate, "ins_TimeClockEventScheduleByDate", "del_TimeClockEventScheduleByDate", "upd_TimeClockEventScheduleByDate", "sel_TimeClockEventScheduleByDateAll"),
                 "DatabaseRevision", "DesignRevision", "DoesOverrideWeeklyEvents", "Id", "Name", "NeedsTransfer",
                 "ObjectType", "ParentId", "ParentType", "SortOrder", "WhereUsedId");
             Properties(AddWriterInfoItem(ObjectType.GraphicalLinkColorAssociation, "ins_GraphicalLinkColorAssociation", "del_GraphicalLinkColorAssociation", "upd_GraphicalLinkColorAssociation", "sel_GraphicalLinkColorAssociationAll"),
@@ -1689,6 +1689,9 @@ namespace Belridor.Gulliver.DomainObjects
                 "ShadeGroupOneControlType", "ShadeGroupOnePresetID", "ShadeGroupOnePresetIDForProcessor",
                 "ShadeGroupTwoControlType", "ShadeGroupTwoPresetID", "ShadeGroupTwoPresetIDForProcessor", "SortOrder",
                 "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
+            Properties(AddWriterInfoItem(ObjectType.PolygonShape, "ins_PolygonShape", "del_PolygonShape", "upd_PolygonShape", "sel_PolygonShapeAll", true),
+                "DatabaseRevision", "DesignRevision", "Id", "Name", "ObjectType", "ParentId", "ParentType",
+                "SortOrder", "WhereUsedId");
             Properties(AddWriterInfoItem(ObjectType.PowerSupplyTLink, "ins_PowerSupplyTLink", "del_PowerSupplyTLink", "upd_PowerSupplyTLink", "sel_PowerSupplyTLinkAll"),
                 "DatabaseRevision", "DesignRevision", "Id", "Name", "ObjectType", "ParentId", "ParentType",
                 "PowerSpplyOutputId", "SortOrder", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID",

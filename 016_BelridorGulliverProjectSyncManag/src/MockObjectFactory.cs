@@ -42,11 +42,11 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     newObject = new TimeclockEventMockObject(objectId, objectType, parentId, parentObjectType);
                     break;
 
-                case ObjectType.TimeClockEventScheduleByDate:
+                case ObjectType.EventScheduleByDate:
                     newObject = new TimeClockEventScheduleByDateMockObject(objectId, objectType, parentId, parentObjectType);
                     break;
 
-                case ObjectType.TimeClockEventScheduleByDay:
+                case ObjectType.EventScheduleByDay:
                     newObject = new TimeclockEventScheduleByDayMockObject(objectId, objectType, parentId, parentObjectType);
                     break;
 

@@ -53,8 +53,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     this.objectTypesResponsibleForTreeCreation = new List<ObjectType>
                     {
                         ObjectType.TimeClockEvent,
-                        ObjectType.TimeClockEventScheduleByDate,
-                        ObjectType.TimeClockEventScheduleByDay,
+                        ObjectType.EventScheduleByDate,
+                        ObjectType.EventScheduleByDay,
                         ObjectType.DateList,
                         ObjectType.ReusableRoutine,
                         ObjectType.ExceptionSchedule,

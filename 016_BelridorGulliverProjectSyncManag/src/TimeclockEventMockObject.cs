@@ -518,7 +518,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     ChildProgrammingModels.Add(childValue);
                     break;
                 case ObjectType.TimeClockEventScheduleContainer:
-                case ObjectType.TimeClockEventScheduleByDate:
+                case ObjectType.EventScheduleByDate:
                     ChildTimeClockEventSchedules.Add(childValue);
                     break;
             }

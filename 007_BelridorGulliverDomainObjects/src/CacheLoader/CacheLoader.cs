@@ -682,7 +682,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.HyperionSettings:
                     HyperionSettings.LoadAllObjectsFromDB(reader);
                     break;
-                case ObjectType.GuestPresenceDetectionTemplateSetting:
+                case ObjectType.GuestPresenceDetectionTemplate:
                     GuestPresenceDetectionTemplateSetting.LoadAllObjectsFromDB(reader);
                     break;
                 case ObjectType.FacingDirection:
@@ -1069,16 +1069,16 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.FloorPlanImage:
                     FloorPlanImage.LoadAllObjectsFromDB(reader);
                     break;
-                case ObjectType.DeviceTemplateReadOnly:
+                case ObjectType.DeviceTemplate:
                     DeviceTemplateReadOnly.LoadAllObjectsFromDB(reader);
                     break;
                 case ObjectType.DateList:
                     DateList.LoadAllObjectsFromDB(reader);
                     break;
-                case ObjectType.TimeClockEventScheduleByDay:
+                case ObjectType.EventScheduleByDay:
                     TimeClockEventScheduleByDay.LoadAllObjectsFromDB(reader);
                     break;
-                case ObjectType.TimeClockEventScheduleByDate:
+                case ObjectType.EventScheduleByDate:
                     TimeClockEventScheduleByDate.LoadAllObjectsFromDB(reader);
                     break;
                 case ObjectType.GraphicalLinkColorAssociation:

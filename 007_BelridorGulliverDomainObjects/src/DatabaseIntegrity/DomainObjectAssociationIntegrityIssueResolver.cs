@@ -231,7 +231,7 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
                         addIntegrityIssue(integrityIssue);
                     }
                     break;
-                case ObjectType.TimeClockEventScheduleByDay:
+                case ObjectType.EventScheduleByDay:
                     // A schedule without a parent is deleted.
                     addIntegrityIssue(CheckAndFixOrphanTimeClockEventScheduleByDay(domainObject as TimeClockEventScheduleByDay));
                     break;

@@ -141,11 +141,11 @@ namespace Belridor.Gulliver.DomainObjects.Factory
                         domainObject = ProgrammingModel.Fetch(objectId);
                         break;
 
-                    case ObjectType.TimeClockEventScheduleByDate:
+                    case ObjectType.EventScheduleByDate:
                         domainObject = TimeClockEventScheduleByDate.Fetch(objectId);
                         break;
 
-                    case ObjectType.TimeClockEventScheduleByDay:
+                    case ObjectType.EventScheduleByDay:
                         domainObject = TimeClockEventScheduleByDay.Fetch(objectId);
                         break;
 

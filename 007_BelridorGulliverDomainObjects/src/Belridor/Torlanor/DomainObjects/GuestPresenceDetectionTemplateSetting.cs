@@ -27,10 +27,10 @@ namespace Belridor.Gulliver.DomainObjects
 
         private GuestPresenceDetectionTemplateSetting()
         {
-            ObjectType = ObjectType.GuestPresenceDetectionTemplateSetting;
+            ObjectType = ObjectType.GuestPresenceDetectionTemplate;
         }
 
-        private GuestPresenceDetectionTemplateSetting(string name, ProjectDomainObjectBase belridorParent) : base(ObjectType.GuestPresenceDetectionTemplateSetting, name, belridorParent)
+        private GuestPresenceDetectionTemplateSetting(string name, ProjectDomainObjectBase belridorParent) : base(ObjectType.GuestPresenceDetectionTemplate, name, belridorParent)
         {
         }
 
@@ -129,12 +129,12 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Deleted settings are never returned, even if still cached, and a cache hit is
             // returned without reading the database again.
-            if (DeleteManager.IsContained(ObjectType.GuestPresenceDetectionTemplateSetting, id))
+            if (DeleteManager.IsContained(ObjectType.GuestPresenceDetectionTemplate, id))
             {
                 return null;
             }
 
-            GuestPresenceDetectionTemplateSetting guestPresenceDetectionTemplatesetting = Cache.GetCache().Get(ObjectType.GuestPresenceDetectionTemplateSetting, id) as GuestPresenceDetectionTemplateSetting;
+            GuestPresenceDetectionTemplateSetting guestPresenceDetectionTemplatesetting = Cache.GetCache().Get(ObjectType.GuestPresenceDetectionTemplate, id) as GuestPresenceDetectionTemplateSetting;
             if (guestPresenceDetectionTemplatesetting == null)
             {
                 guestPresenceDetectionTemplatesetting = new GuestPresenceDetectionTemplateSetting();

@@ -1298,7 +1298,7 @@ namespace Belridor.Gulliver.ModelViews
                         }
                         this.hyperionTemplateSetting = null;
                         break;
-                    case ObjectType.GuestPresenceDetectionTemplateSetting:
+                    case ObjectType.GuestPresenceDetectionTemplate:
                         modelView = ModelViewCache.GetModelView<GuestPresenceDetectionTemplateModelView>(domainObject);
                         if (modelView != null)
                         {
