@@ -36,8 +36,7 @@ namespace Belridor.Gulliver.DomainObjects
         AssignedToDevice = 19,
         NotInstalled = 21,
         NotProgrammed = 22,
-        Required = 23,
-        Unclaimed = 24
+        Required = 23
     }
 
     /// <summary>

@@ -1302,7 +1302,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // Starts discovery of every device on the link, then sets the mode. Replies are routed
             // to HandleQueryingCurrentQSDevicesOnLinkMode until the last packet arrives.
             CcaDeviceActivationManagerInstance.BeginUnassociatedDeviceDiscovery(this.selectedLinkNodeModelView, this, null, "AllDevices");
-            currentAddressingCommandMode = CurrentAddressingCommandMode.CcaUnAssociatedDevicesCommand;
+            currentAddressingCommandMode = CurrentAddressingCommandMode.QueryingCurrentQSDevicesOnLinkMode;
         }
 
         /// <summary>
@@ -1540,7 +1540,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             break;
                         }
 
-                    case CurrentAddressingCommandMode.CcaUnAssociatedDevicesCommand:
+                    case CurrentAddressingCommandMode.QueryingCurrentQSDevicesOnLinkMode:
                         {
                             this.HandleQueryingCurrentQSDevicesOnLinkMode(incomingCommand);
                             break;

@@ -335,7 +335,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                                 HandleReadyToIdentifyQSDevicesFromSpaceModeCommandResponse(incomingCommand);
                             }
                             break;
-                        case CurrentAddressingCommandMode.QueryingCurrentQsDevicesOnLink:
+                        case CurrentAddressingCommandMode.QueryingCurrentQSDevicesOnLinkMode:
                             HandleQueryingCurrentQSDevicesOnLinkMode(incomingCommand);
                             break;
                         case CurrentAddressingCommandMode.IdentifyingPottedDevice:

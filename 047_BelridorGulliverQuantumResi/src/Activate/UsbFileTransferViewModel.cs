@@ -70,7 +70,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         /// </summary>
         private Func<string, FrameworkElement> dynamicMessageContentResolver;
         /// <summary>
-        /// Number of devices that this sync's merge moved out of the Unclaimed state.
+        /// Number of devices that this sync's merge moved out of the unclaimed state (Unknown, what the import gives a device it did not claim).
         /// ShowPostSyncPopup reads it, and it is reset to 0 after every sync.
         /// </summary>
         private int newlyClaimedDevicesCount;
@@ -508,7 +508,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             if(validDevice != null)
                             {
                                 MergeImportedDataIntoProject(importedData);
-                                NewlyClaimedDevicesCount = unclaimedDevices.Count(d => d.SerialNumberState != SerialNumberState.Unclaimed);
+                                NewlyClaimedDevicesCount = unclaimedDevices.Count(d => d.SerialNumberState != SerialNumberState.Unknown);
                                 if (await this.ExportDataToDevice(validDevice))
                                 {
                                     syncStatus |= SyncStatus.ExportSuccess;

@@ -663,11 +663,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // Unclaimed smart lamps from every leaf area are always included.
             var pegasusDevices = lofts
                 .SelectMany(area => area.GetSmartLamps().OfType<IBleapActivatableObject>()) // Get smart lamps in each loft
-                .Where(x => x.SerialNumberState == SerialNumberState.Unclaimed).ToList();
+                .Where(x => x.SerialNumberState == SerialNumberState.Unknown).ToList();
 
             // Control-station devices are added only when unclaimed and attached to a
             // BleapLinkNode, so devices without such a node are left out.
-            pegasusDevices.AddRange(lofts.SelectMany(area => area.GetAllControlStationDevices().OfType<IBleapActivatableObject>().Where(x => x.SerialNumberState == SerialNumberState.Unclaimed && x.BleapLinkNode != null)).ToList());
+            pegasusDevices.AddRange(lofts.SelectMany(area => area.GetAllControlStationDevices().OfType<IBleapActivatableObject>().Where(x => x.SerialNumberState == SerialNumberState.Unknown && x.BleapLinkNode != null)).ToList());
 
             return pegasusDevices;
         }
