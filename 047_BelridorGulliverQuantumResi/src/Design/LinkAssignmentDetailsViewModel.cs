@@ -83,7 +83,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             get
             {
-                if (GulliverConfiguration.Instance.ProductType == ProductType.gQSS)
+                if (GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS)
                 {
                     return true;
                 }
