@@ -240,8 +240,6 @@ namespace Belridor.Gulliver.DomainObjects
         AutoOffSettings = 16,
         AutoOnSettings = 17,
         ColorTemperature = 18,
-        DaylightHarvestingSettings = 19,
-        FanType = 20,
         HyperionAndCcoFixtureControl = 21,
         HyperionNLOControl = 22,
         LightColumn = 23,

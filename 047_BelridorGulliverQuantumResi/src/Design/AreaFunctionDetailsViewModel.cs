@@ -977,7 +977,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 case AreaTemplateType.SequenceOfOperationSettings:
                     title = instance.GetString(19537);
                     break;
-                case AreaTemplateType.DaylightHarvestingSettings:
+                case AreaTemplateType.DaylightHarvesting:
                     title = instance.GetString(19482);
                     break;
                 case AreaTemplateType.AdditionalFunctionalSettings:
@@ -998,7 +998,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 case AreaTemplateType.ManualShadeControlsSettings:
                     title = instance.GetString(20789);
                     break;
-                case AreaTemplateType.FanType:
+                case AreaTemplateType.GuestPresenceDetection:
                     title = instance.GetString(26715);
                     break;
                 case AreaTemplateType.NoAreaTemplateType:
