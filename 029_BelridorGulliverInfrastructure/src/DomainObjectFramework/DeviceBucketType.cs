@@ -13,10 +13,6 @@ public enum DeviceBucketType
     None = 4,
     Personality = 5,
     EngravingGenericDesignDevice = 6,
-    EngravingJunctionBox = 7,
-    // members named by 047, written here; numbers not in the first commit
-    CircuitSelectors = 8,
-    HospitalityBucket = 9,
-    LegacyBucket = 10
+    EngravingJunctionBox = 7
 }
 }

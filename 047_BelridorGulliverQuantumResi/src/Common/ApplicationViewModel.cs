@@ -1202,14 +1202,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			//Get the device toolbox model view
 			DeviceToolboxModelView deviceToolboxModelView = ProjectModelView.GetInstance.GetDeviceToolboxModelView(DesignAction.DefineEquipment);
 
-			DeviceBucketModelView legacyDeviceBucket = deviceToolboxModelView.DeviceBucketModelViewCollection.FirstOrDefault(deviceBucket => deviceBucket.BucketType == DeviceBucketType.LegacyBucket);
+			DeviceBucketModelView legacyDeviceBucket = deviceToolboxModelView.DeviceBucketModelViewCollection.FirstOrDefault(deviceBucket => deviceBucket.BucketType == DeviceBucketType.Legacy);
 
 			//If 'DoNotDisplayLegacyDevicesPreference' is true, which means we need to display legacy devices 
 			if (doNotDisplayLegacyDevices)
 			{
 				if (legacyDeviceBucket == null)
 				{
-					AddQ96DeviceInLegacyDeviceBucket(deviceToolboxModelView.AddNewDeviceBucketModelView(DeviceBucketType.LegacyBucket), uiContext);
+					AddQ96DeviceInLegacyDeviceBucket(deviceToolboxModelView.AddNewDeviceBucketModelView(DeviceBucketType.Legacy), uiContext);
 				}
 				else if (legacyDeviceBucket.FamilyCategoryPlaceholderModelViewCollection.FirstOrDefault(fcph => IsQ96IntegratorFamily(fcph)) == null && addQ96Integrator)
 				{
@@ -1255,13 +1255,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
 			//Get the device toolbox model view
 			DeviceToolboxModelView deviceToolboxModelView = ProjectModelView.GetInstance.GetDeviceToolboxModelView(DesignAction.DefineEquipment);
-			DeviceBucketModelView circuitSelectorPanelBucket = deviceToolboxModelView.DeviceBucketModelViewCollection.FirstOrDefault(deviceBucket => deviceBucket.BucketType == DeviceBucketType.CircuitSelectors);
+			DeviceBucketModelView circuitSelectorPanelBucket = deviceToolboxModelView.DeviceBucketModelViewCollection.FirstOrDefault(deviceBucket => deviceBucket.BucketType == DeviceBucketType.CircuitSelector);
 
 			if (doNotDisplayCircuitSelectorPanel)
 			{
 				if (circuitSelectorPanelBucket == null)
 				{
-					AddCircuitSelectorPanelsInDeviceBucket(deviceToolboxModelView.AddNewDeviceBucketModelView(DeviceBucketType.CircuitSelectors), uiContext);
+					AddCircuitSelectorPanelsInDeviceBucket(deviceToolboxModelView.AddNewDeviceBucketModelView(DeviceBucketType.CircuitSelector), uiContext);
 				}
 				else if (circuitSelectorPanelBucket.FamilyCategoryPlaceholderModelViewCollection.FirstOrDefault(fcph => IsCircuitSelectorPanelFamily(fcph)) == null && addCircuitSelectorPanel)
 				{
@@ -1295,14 +1295,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			//Get the device toolbox model view
 			DeviceToolboxModelView deviceToolboxModelView = ProjectModelView.GetInstance.GetDeviceToolboxModelView(DesignAction.DefineEquipment);
 
-			DeviceBucketModelView hospitalityDeviceBucket = deviceToolboxModelView.DeviceBucketModelViewCollection.FirstOrDefault(deviceBucket => deviceBucket.BucketType == DeviceBucketType.HospitalityBucket);
+			DeviceBucketModelView hospitalityDeviceBucket = deviceToolboxModelView.DeviceBucketModelViewCollection.FirstOrDefault(deviceBucket => deviceBucket.BucketType == DeviceBucketType.HospitalityDevices);
 
 			//If 'DoNotDisplayHospitalltyDevicesPreference' is true, which means we need to display Hospitality devices 
 			if (doNotDisplayHospitalityDevices)
 			{
 				if (hospitalityDeviceBucket == null)
 				{
-					hospitalityDeviceBucket = deviceToolboxModelView.AddNewDeviceBucketModelView(DeviceBucketType.HospitalityBucket);
+					hospitalityDeviceBucket = deviceToolboxModelView.AddNewDeviceBucketModelView(DeviceBucketType.HospitalityDevices);
 					AddHospitalityDevicesInDeviceBucket(hospitalityDeviceBucket, uiContext);
 				}
 				else if (hospitalityDeviceBucket.FamilyCategoryPlaceholderModelViewCollection.FirstOrDefault(fcph => IsMyRoomDevice(fcph.ModelInfo)) == null && addHospitalityDevice)
@@ -1449,7 +1449,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			// Get the device tool box model view
 			DeviceToolboxModelView deviceToolboxModelView = ProjectModelView.GetInstance.GetDeviceToolboxModelView(currentDesignAction);
 
-			DeviceBucketModelView legacyDeviceBucket = deviceToolboxModelView.DeviceBucketModelViewCollection.FirstOrDefault(deviceBucket => deviceBucket.BucketType == DeviceBucketType.LegacyBucket);
+			DeviceBucketModelView legacyDeviceBucket = deviceToolboxModelView.DeviceBucketModelViewCollection.FirstOrDefault(deviceBucket => deviceBucket.BucketType == DeviceBucketType.Legacy);
 			if (isPreferenceEnabled)
 			{
 				AddDevicesToLeagacyTabOnBasisOfPreferenceType(deviceToolboxModelView, uiContext, preferenceInfoType, addDevices);
@@ -1479,7 +1479,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 					};
 				}
 			}
-			else if (prefernceinfoType == PreferenceInfoType.KNETEnabled)
+			else if (prefernceinfoType == PreferenceInfoType.HWQSIlluminationKeypadsFeatureEnabled)
 			{
 				if (uiContext == QuantumResiUIContext.DefineControls)
 				{
@@ -1508,12 +1508,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			
 			if (modelList.Any())
 			{
-				DeviceBucketModelView legacyDeviceBucket = deviceToolboxModelView.DeviceBucketModelViewCollection.FirstOrDefault(deviceBucket => deviceBucket.BucketType == DeviceBucketType.LegacyBucket);
+				DeviceBucketModelView legacyDeviceBucket = deviceToolboxModelView.DeviceBucketModelViewCollection.FirstOrDefault(deviceBucket => deviceBucket.BucketType == DeviceBucketType.Legacy);
 				// A bucket created here is always filled, even when the caller passed addDevices
 				// as false.
 				if (legacyDeviceBucket == null)
 				{
-					legacyDeviceBucket = deviceToolboxModelView.AddNewDeviceBucketModelView(DeviceBucketType.LegacyBucket);
+					legacyDeviceBucket = deviceToolboxModelView.AddNewDeviceBucketModelView(DeviceBucketType.Legacy);
 					addDevices = true;
 				}
 				if (addDevices && legacyDeviceBucket != null)
@@ -1536,7 +1536,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 				{
 					devicestoremove = legacyDeviceBucket.FamilyCategoryPlaceholderModelViewCollection.Where(fcph => fcph.ModelInfo.FamilyCategoryInfoList[0].FamilyGroupType == FamilyGroupType.LegacyDaliDevices).ToList();
 				}
-				else if (preferenceInfoType == PreferenceInfoType.KNETEnabled)
+				else if (preferenceInfoType == PreferenceInfoType.HWQSIlluminationKeypadsFeatureEnabled)
 				{
 					devicestoremove = legacyDeviceBucket.FamilyCategoryPlaceholderModelViewCollection.Where(fcph =>fcph.ModelInfo.FamilyCategoryInfoList[0].FamilyType.IsHWIKeypad()|| fcph.ModelInfo.FamilyCategoryInfoList[0].FamilyType == FamilyType.AthenaPanel).ToList();
 					if (!ProjectModelView.GetInstance.IsQedQ96FeatureEnabled)

@@ -53,7 +53,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // flag off. The toggle handlers pass true for that flag instead.
             if (ProjectModelView.GetInstance.IsNew)
             {
-                ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(false, this.UIContext, PreferenceInfoType.IsHWIFeatureEnabled);
+                ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(false, this.UIContext, PreferenceInfoType.HWQSIlluminationKeypadsFeatureEnabled);
                 ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(false, this.UIContext, PreferenceInfoType.GRXAndGXIFeatureEnabled);
             }
         }
@@ -190,7 +190,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         private void OnHWIKeypadSupportToggled(UICommunicationEventArgs parameter)
         {
-            ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(addDevices: true, UIContext, PreferenceInfoType.IsHWIFeatureEnabled);
+            ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(addDevices: true, UIContext, PreferenceInfoType.HWQSIlluminationKeypadsFeatureEnabled);
 
             if (ProjectModelView.GetInstance.IsHWIKeypadsFeatureEnabled)
             {
@@ -483,7 +483,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     ProjectModelView.GetInstance.ClearToolbox(this.Action);
                     DeviceToolboxModelView deviceToolboxModelView = ProjectModelView.GetInstance.InitializeDeviceToolboxFromReferenceInfo(this.Action);
                     ApplicationViewModel.AddLegacyDeviceBucket(true, this.UIContext);
-                    ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(true, this.UIContext, PreferenceInfoType.IsHWIFeatureEnabled);
+                    ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(true, this.UIContext, PreferenceInfoType.HWQSIlluminationKeypadsFeatureEnabled);
                     ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(true, this.UIContext, PreferenceInfoType.GRXAndGXIFeatureEnabled);                    
                     ApplicationViewModel.AddHospitalityDeviceBucket(true, this.UIContext);
                     ApplicationViewModel.AddCircuitSelectorPanelBucket(true, this.UIContext);
