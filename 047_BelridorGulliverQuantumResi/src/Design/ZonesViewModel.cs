@@ -94,13 +94,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         /// <summary>
         /// Combines one flag per available action. For example, with a zone selected and only paste
-        /// allowed, the result is Zone | Paste. Each flag comes from the current CanExecute of the
+        /// allowed, the result is Cut | Paste. Each flag comes from the current CanExecute of the
         /// matching command, so the result reflects the command state at call time.
         /// </summary>
         protected override EditOption GetEditOptions()
         {
             EditOption editOption = EditOption.None;
-            if (SelectedZoneModelView != null) { editOption |= EditOption.Zone; }
+            if (SelectedZoneModelView != null) { editOption |= EditOption.Cut; }
             if (PasteZoneCommand.CanExecute(null)) { editOption |= EditOption.Paste; }
             if (DuplicateZoneCommand.CanExecute(null)) { editOption |= EditOption.Duplicate; }
             if (CopyZoneCommand.CanExecute(null)) { editOption |= EditOption.Copy; }
