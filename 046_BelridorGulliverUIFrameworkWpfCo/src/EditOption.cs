@@ -18,7 +18,6 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
 		Delete = 0x20,
 		DeleteRow = 0x40,
 		Edit = 0x80,
-		Select = 0x100,
-		Zone = 0x400
+		Select = 0x100
 	}
 }
