@@ -577,14 +577,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (parameter != null && parameter is ZoneModelView)
             {
                 // Order matters. The dialog is prepared and the zone copied to the clipboard
-                // first. The QuickEntry event, with the duplicate action and the recent paste
+                // first. The QuickEntry event, with the duplicate action and the zone paste
                 // type, is published before the modal call, because ShowViewAsModalDialog blocks
                 // until the dialog closes.
                 DialogHandle dialogHandle = PrepareDialog("QuickEntryView");
                 CopyZone(parameter);
 
                 UICommunicationEventArgs args = new UICommunicationEventArgs(UIContext, (UICommunicationType)QuantumResiUICommunicationType.QuickEntry,
-                    new object[] { QuickActionType.DuplicateLoad, PasteTypes.Recent });
+                    new object[] { QuickActionType.DuplicateLoad, PasteTypes.Zone });
 
                 EventMessenger.PublishUICommunicationEvent(args);
                 ShowViewAsModalDialog(dialogHandle, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.StringQuickEntryTitle, null));
