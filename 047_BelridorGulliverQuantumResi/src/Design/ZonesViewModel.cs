@@ -94,13 +94,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         /// <summary>
         /// Combines one flag per available action. For example, with a zone selected and only paste
-        /// allowed, the result is Zone | Paste. Each flag comes from the current CanExecute of the
+        /// allowed, the result is Cut | Paste. Each flag comes from the current CanExecute of the
         /// matching command, so the result reflects the command state at call time.
         /// </summary>
         protected override EditOption GetEditOptions()
         {
             EditOption editOption = EditOption.None;
-            if (SelectedZoneModelView != null) { editOption |= EditOption.Zone; }
+            if (SelectedZoneModelView != null) { editOption |= EditOption.Cut; }
             if (PasteZoneCommand.CanExecute(null)) { editOption |= EditOption.Paste; }
             if (DuplicateZoneCommand.CanExecute(null)) { editOption |= EditOption.Duplicate; }
             if (CopyZoneCommand.CanExecute(null)) { editOption |= EditOption.Copy; }
@@ -577,14 +577,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (parameter != null && parameter is ZoneModelView)
             {
                 // Order matters. The dialog is prepared and the zone copied to the clipboard
-                // first. The QuickEntry event, with the duplicate action and the recent paste
+                // first. The QuickEntry event, with the duplicate action and the zone paste
                 // type, is published before the modal call, because ShowViewAsModalDialog blocks
                 // until the dialog closes.
                 DialogHandle dialogHandle = PrepareDialog("QuickEntryView");
                 CopyZone(parameter);
 
                 UICommunicationEventArgs args = new UICommunicationEventArgs(UIContext, (UICommunicationType)QuantumResiUICommunicationType.QuickEntry,
-                    new object[] { QuickActionType.DuplicateLoad, PasteTypes.Recent });
+                    new object[] { QuickActionType.DuplicateLoad, PasteTypes.Zone });
 
                 EventMessenger.PublishUICommunicationEvent(args);
                 ShowViewAsModalDialog(dialogHandle, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.StringQuickEntryTitle, null));
