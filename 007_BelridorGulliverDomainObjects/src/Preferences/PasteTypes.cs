@@ -47,7 +47,6 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 		PasteAssignedLocation = 25,
 		Paste_LoadProperties = 27,
 		PhaseSpecificDeviceLocation = 28,
-		Recent = 29,
 		ShowDeviceNameExistWarningPopup = 30,
 		ShowPasteAreaWarningPopup = 31,
 		TaskColor = 32,
