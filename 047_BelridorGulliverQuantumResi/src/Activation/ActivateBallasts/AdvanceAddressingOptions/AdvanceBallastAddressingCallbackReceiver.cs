@@ -415,13 +415,13 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
         }
 
         /// <summary>
-        /// QUERY_BALLAST is paired with a DAPC command; every other type returns null.
+        /// QueryGroups0To7 (groups 0-7) is paired with QueryGroups8To16; every other type returns null.
         /// </summary>
         protected static BallastCommandType? GetAdditionalCommand(BallastCommandType ballastCommandType)
         {
-            if (ballastCommandType == BallastCommandType.QUERY_BALLAST)
+            if (ballastCommandType == BallastCommandType.QueryGroups0To7)
             {
-                return BallastCommandType.DAPC;
+                return BallastCommandType.QueryGroups8To16;
             }
             return null;
         }

@@ -258,8 +258,8 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
         }
 
         /// <summary>
-        /// Eleven commands, queried in this order for each driver. GetGroup comes before GetGroups
-        /// on purpose: UpdateBallastProperty skips the GetGroups reply when GetGroup has already
+        /// Eleven commands, queried in this order for each driver. QueryGroups0To7 comes before QueryGroups8To16
+        /// on purpose: UpdateBallastProperty skips the QueryGroups8To16 reply when QueryGroups0To7 has already
         /// set a non-zero group number.
         /// </summary>
         private List<BallastCommandType> AllBallastCommandTypes
@@ -269,17 +269,17 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
                 if (allBallastCommandTypes == null)
                 {
                     allBallastCommandTypes = new List<BallastCommandType>();                    
-                    allBallastCommandTypes.Add(BallastCommandType.GetStatusInformation);
-                    allBallastCommandTypes.Add(BallastCommandType.GetSelectLevel);                    
-                    allBallastCommandTypes.Add(BallastCommandType.GetGroup);
-                    allBallastCommandTypes.Add(BallastCommandType.GetGroups);
-                    allBallastCommandTypes.Add(BallastCommandType.GetDriverType);
-                    allBallastCommandTypes.Add(BallastCommandType.GetVersionNumber);
-                    allBallastCommandTypes.Add(BallastCommandType.GetPhysicalMinimum);
-                    allBallastCommandTypes.Add(BallastCommandType.GetHighEndTrim);
-                    allBallastCommandTypes.Add(BallastCommandType.GetLowEndTrim);
-                    allBallastCommandTypes.Add(BallastCommandType.GetEmergencyLevel);                   
-                    allBallastCommandTypes.Add(BallastCommandType.GetFadeTimeRate);
+                    allBallastCommandTypes.Add(BallastCommandType.QueryStatus);
+                    allBallastCommandTypes.Add(BallastCommandType.QueryActualLevel);                    
+                    allBallastCommandTypes.Add(BallastCommandType.QueryGroups0To7);
+                    allBallastCommandTypes.Add(BallastCommandType.QueryGroups8To16);
+                    allBallastCommandTypes.Add(BallastCommandType.QueryDeviceType);
+                    allBallastCommandTypes.Add(BallastCommandType.QueryVersionNumber);
+                    allBallastCommandTypes.Add(BallastCommandType.QueryPhysicalMinimumLevel);
+                    allBallastCommandTypes.Add(BallastCommandType.QueryMaxLevel);
+                    allBallastCommandTypes.Add(BallastCommandType.QueryMinLevel);
+                    allBallastCommandTypes.Add(BallastCommandType.QuerySystemFailureLevel);                   
+                    allBallastCommandTypes.Add(BallastCommandType.QueryFadeTimeFadeRate);
                 }
                 return allBallastCommandTypes;
             }
@@ -326,7 +326,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
 
         /// <summary>
         /// The loop's communicator is pointed at this instance before any query, so replies reach
-        /// ProcessQueryBallastResponse. Choosing GetAddress turns into a full whole-loop read
+        /// ProcessQueryBallastResponse. Choosing RefreshWholeLoop turns into a full whole-loop read
         /// instead of a per-property pass. Otherwise both cursors restart at 0, and every driver
         /// already listed is queried for the chosen command (and its additional command, if any).
         /// The UI stays disabled until the chain ends.
@@ -336,7 +336,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
             BallastAddressingCommunicationsManager.Instance.GetBallastAddressingCommunicator(SelectedLoop.LinkNode).ChangeReceiver(this);
             StopBallastFlashing();
             ballastCommandTypeToBeQueried = (BallastCommandType)commandParameter;
-            if (ballastCommandTypeToBeQueried == BallastCommandType.GetAddress)
+            if (ballastCommandTypeToBeQueried == BallastCommandType.RefreshWholeLoop)
             {
                 OnReadBallastValuesFromDaliLoop(null);
                 return;
@@ -674,46 +674,46 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
         {
             switch (ballastCommandInProgress)
             {
-                case BallastCommandType.GetDriverType:
+                case BallastCommandType.QueryDeviceType:
                     ballastBeingQueried.DriverType = data;
                     break;
-                case BallastCommandType.GetVersionNumber:
+                case BallastCommandType.QueryVersionNumber:
                     ballastBeingQueried.DriverVersionNumber = data;
                     break;
-                case BallastCommandType.GetPhysicalMinimum:
+                case BallastCommandType.QueryPhysicalMinimumLevel:
                     ballastBeingQueried.PhysicalMinimum = data;
                     break;
-                case BallastCommandType.GetSelectLevel:
+                case BallastCommandType.QueryActualLevel:
                     ballastBeingQueried.CurrrentLevel = data;
                     break;
-                case BallastCommandType.GetHighEndTrim:
+                case BallastCommandType.QueryMaxLevel:
                     ballastBeingQueried.HighEndTrim = data;
                     break;
-                case BallastCommandType.GetLowEndTrim:
+                case BallastCommandType.QueryMinLevel:
                     ballastBeingQueried.LowEndTrim = data;
                     break;
-                case BallastCommandType.GetFadeTimeRate:
+                case BallastCommandType.QueryFadeTimeFadeRate:
                     // One byte carries two nibbles: the upper nibble is the fade time and the
                     // lower nibble is the fade rate. For example, 0x37 gives a fade time of 3 and
                     // a fade rate of 7.
                     ballastBeingQueried.FadeTime = (ushort) ((data & 0xF0) >> 4);
                     ballastBeingQueried.FadeRate = (ushort) (data & 0xF);
                     break;
-                case BallastCommandType.GetEmergencyLevel:
+                case BallastCommandType.QuerySystemFailureLevel:
                     ballastBeingQueried.EmergencyLevel = data;
                     break;
-                case BallastCommandType.GetStatusInformation:
+                case BallastCommandType.QueryStatus:
                     ballastBeingQueried.Status = (DaliBallastStatus)data;
                     break;
-                case BallastCommandType.GetGroup:
+                case BallastCommandType.QueryGroups0To7:
                     // If no bit is set, GroupNumber is left unchanged rather than reset.
                     var index = GetIndexOfFirstSetBit(data);
                     if (index == -1)
                         return;
                     ballastBeingQueried.GroupNumber = (uint)index;
                     break;
-                case BallastCommandType.GetGroups:
-                    // Runs only when GetGroup left the group number at 0. The ushort shift moves
+                case BallastCommandType.QueryGroups8To16:
+                    // Runs only when QueryGroups0To7 left the group number at 0. The ushort shift moves
                     // the low byte into the high byte and drops the original high byte, so 0x0001
                     // becomes 0x0100 before the bit search.
                     if (ballastBeingQueried.GroupNumber != 0)

@@ -852,7 +852,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
                 else
                 {
                     StartTimerAndWaitForResponse(8 * 1000);
-                    processorModelView.QueryBallastProperty(this.SelectedLoop, BallastInfoFetchedFromSpace[ballastIndexBeingQueried].ZeroBasedAddress, BallastCommandType.QueryStatusOnly);
+                    processorModelView.QueryBallastProperty(this.SelectedLoop, BallastInfoFetchedFromSpace[ballastIndexBeingQueried].ZeroBasedAddress, BallastCommandType.QueryStatus);
                 }
             }
             else

@@ -205,24 +205,24 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.VerifyBallas
                 switch (this.SelectedBallastParameter)
                 {
                     case BallastParameter.EmergencyLevel:
-                        setCommandType = BallastCommandType.SetEmergencyLevel;
-                        queryCommandType = BallastCommandType.QueryQuantumEmergencyLevel;
+                        setCommandType = BallastCommandType.StoreDTRAsSystemFailureLevel;
+                        queryCommandType = BallastCommandType.QuerySystemFailureLevel;
                         break;
                     case BallastParameter.FadeRate:
-                        setCommandType = BallastCommandType.SetQuantumFadeRate;
-                        queryCommandType = BallastCommandType.QueryQuantumFadeRate;
+                        setCommandType = BallastCommandType.StoreDTRAsFadeRate;
+                        queryCommandType = BallastCommandType.QueryFadeTimeFadeRate;
                         break;
                     case BallastParameter.FadeTime:
-                        setCommandType = BallastCommandType.SetQuantumFadeTime;
-                        queryCommandType = BallastCommandType.QueryQuantumFadeRate;
+                        setCommandType = BallastCommandType.StoreDTRAsFadeTime;
+                        queryCommandType = BallastCommandType.QueryFadeTimeFadeRate;
                         break;
                     case BallastParameter.HighEndTrim:
-                        setCommandType = BallastCommandType.SetQuantumMaximum;
-                        queryCommandType = BallastCommandType.QueryQuantumMaximumLevel;
+                        setCommandType = BallastCommandType.StoreDTRAsMaxLevel;
+                        queryCommandType = BallastCommandType.QueryMaxLevel;
                         break;
                     case BallastParameter.LowEndTrim:
-                        setCommandType = BallastCommandType.SetQuantumMininum;
-                        queryCommandType = BallastCommandType.QueryQuantumMininumLevel;
+                        setCommandType = BallastCommandType.StoreDTRAsMinLevel;
+                        queryCommandType = BallastCommandType.QueryMinLevel;
                         break;
                 }
                 
