@@ -121,7 +121,7 @@ public class RuntimeObjectsMeetServerTests : IClassFixture<ConfiguredFolder>
         Assert.Empty(Aggregator.Instance.CalculateValues(testRunning));
     }
 
-    private static DeviceCommandServer StartServer()
+    internal static DeviceCommandServer StartServer()
     {
         var system = new SystemDefVO(IPAddress.Loopback);
         system.Processors[ProcessorId] = new ProcessorDefVO(IPAddress.Loopback, true);
