@@ -237,7 +237,6 @@ namespace Belridor.Gulliver.ModelViews
         NotAvailableForDeviceUpgrade = 16,
         // members named by 047, written here; numbers not in the first commit
         CheckNotRequired = 17,
-        Failed = 19,
         Required = 23
     }
     #endregion

@@ -527,7 +527,7 @@ public class SystemTransferManager : TransferFlowManagerBase
 
     /// <summary>
     /// Matches the manager by comparing the string form of the processor's IP address with the
-    /// event's address string; events for unknown addresses are ignored. Complete updates the
+    /// event's address string; events for unknown addresses are ignored. Successful updates the
     /// manager's current command, and any other status goes to its failure handler. Exceptions are
     /// logged and do not propagate to the sender.
     /// </summary>
@@ -538,10 +538,10 @@ public class SystemTransferManager : TransferFlowManagerBase
         var transferManager = GetAllTransferManagers().FirstOrDefault(manager => manager.Processor.IPAddress.ToString() == eventArgs.ProcessorIPAddress);
         if (transferManager != null)
         {
-          string message = eventArgs.UploadStatus == SFTPUploadStatus.Complete ? GUIStringManager.GetString(StringID.FileSentSuccessFully, transferManager.ProcessorPath, stringManager.GetString(StringID.Completed)) :
+          string message = eventArgs.UploadStatus == SFTPUploadStatus.Successful ? GUIStringManager.GetString(StringID.FileSentSuccessFully, transferManager.ProcessorPath, stringManager.GetString(StringID.Completed)) :
               GUIStringManager.GetString(StringID.FailedToTransferFile, transferManager.ProcessorPath, stringManager.GetString(StringID.FailedStatus));
 
-          if (eventArgs.UploadStatus == SFTPUploadStatus.Complete)
+          if (eventArgs.UploadStatus == SFTPUploadStatus.Successful)
           {
             transferManager.UpdateCurrentTransferCommand(message);
           }

@@ -7,7 +7,5 @@ public enum TransferStepStatus
 {
     NotStarted,
     Failed,
-    Succeeded,
-    // members named by 047, written here; numbers not in the first commit
-    Error = 3
+    Succeeded
 }

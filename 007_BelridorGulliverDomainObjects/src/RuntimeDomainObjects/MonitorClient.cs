@@ -341,7 +341,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     // queues an UpdateDeviceArguments entry. A status that a case does not list
                     // changes nothing but still counts as a progress update. For example, a
                     // Component value with status Retry calls ProcessComponentRetry and queues
-                    // nothing, while the same status for CompressedComponent also queues an entry.
+                    // nothing, while the same status for CompressedDatabase also queues an entry.
                     switch (uploadType)
                     {
                         case UploadType.Component:
@@ -370,7 +370,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                                 }
                                 break;
                             }
-                        case UploadType.DeviceSuccess:
+                        case UploadType.Device:
                             {
                                 // Completed and CompletedWithWarning share one path, as do
                                 // Disconnected and DisconnectedWithWarning. The queued entry keeps
@@ -404,7 +404,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                                 }
                                 break;
                             }
-                        case UploadType.Presets:
+                        case UploadType.Preset:
                             {
                                 // Presets handles only Completed and Failed. The component type
                                 // goes to the map but not into the queued entry. FilterTable
@@ -459,7 +459,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                                 }
                                 break;
                             }
-                        case UploadType.CompressedComponent:
+                        case UploadType.CompressedDatabase:
                             {
                                 ushort componentUploadType = (ushort)activityValue.GetParameterValue(ParameterTypeInActivityParametersDictionary.ComponentType);
                                 switch (uploadStatus)

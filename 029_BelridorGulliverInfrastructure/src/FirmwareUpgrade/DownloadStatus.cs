@@ -20,8 +20,6 @@ namespace Belridor.Gulliver.Infrastructure.FirmwareUpgrade
 		///<summary> 
 		/// Firmware download is in-progress.
 		///</summary>
-		InProgress,
-		// members named by 047, written here; numbers not in the first commit
-		Downloading = 4
+		InProgress
 	}
 }

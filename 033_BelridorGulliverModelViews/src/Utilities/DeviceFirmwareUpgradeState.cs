@@ -26,7 +26,6 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         UpgradeComplete,
         // members named by 047, written here; numbers not in the first commit
         Finalizing = 4,
-        ReSyncComplete = 5,
         ReSyncing = 6
     }
 }

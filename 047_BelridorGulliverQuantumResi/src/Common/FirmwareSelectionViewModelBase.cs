@@ -222,7 +222,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         internal bool CanExecuteFirmwareCommand(object sender)
         {
             // Only Downloading turns the commands off; every other status turns them on.
-            return !(DownloadStatus == DownloadStatus.Downloading);
+            return !(DownloadStatus == DownloadStatus.InProgress);
         }
 
         #endregion

@@ -720,7 +720,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             var downloadStatus = (DownloadStatus)args.Data;
 
-            isDownloadingFirmwareFile = downloadStatus == DownloadStatus.Downloading;
+            isDownloadingFirmwareFile = downloadStatus == DownloadStatus.InProgress;
             RaiseCanExecuteChanged(MoveNextCommand);
         }
 
@@ -863,7 +863,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             var unSuccesfulProcessors = processorSystemsThatNeedUpgrade.SelectMany(procSystem => procSystem.ProcessorModelViewCollection)
                                                                 .Where(proc => proc.FirmwareUpgradeProgressStatus != null 
-                                                                        && proc.FirmwareUpgradeProgressStatus.Status == ProcessorFirmwareStatus.Failed);
+                                                                        && proc.FirmwareUpgradeProgressStatus.Status == ProcessorFirmwareStatus.UpgradeFailed);
 
             FailedProcessorCount = unSuccesfulProcessors.Count();
             // Replaces the list of systems to upgrade with only those that still hold a failed
@@ -1066,13 +1066,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// When the manager reports ReSyncComplete, the resync is tallied like a finished upgrade
+        /// When the manager reports UpgradeComplete, the resync is tallied like a finished upgrade
         /// with IsResyncResult true. Any other manager state returns the view to Unknown without
         /// tallying.
         /// </summary>
         private void OnResyncDeviceUpgradeCompleted()
         {
-            if (Singleton<LeapDeviceUpdateManager>.Instance.DeviceFirmwareUpgradeState == DeviceFirmwareUpgradeState.ReSyncComplete)
+            if (Singleton<LeapDeviceUpdateManager>.Instance.DeviceFirmwareUpgradeState == DeviceFirmwareUpgradeState.UpgradeComplete)
             {
                 Log.LogInformation($"Pegasus Firmware Upgrade | class: {nameof(PegasusFirmwareUpgradeWizardViewModel)} | method: {nameof(ReSyncDeviceUpgrade)}, resync complete, refreshing UI");
                 IsResyncResult = true;

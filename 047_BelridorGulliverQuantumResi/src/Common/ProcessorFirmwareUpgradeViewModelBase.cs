@@ -338,7 +338,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         {
                             // Each remote processor is marked Failed with a localized message, so
                             // the UI shows why it was skipped.
-                            remoteProcFWUpgradeManager.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.Failed, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.SystemUpgradeRemoteProcFirmwareMetaDataFileMissing));
+                            remoteProcFWUpgradeManager.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.UpgradeFailed, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.SystemUpgradeRemoteProcFirmwareMetaDataFileMissing));
                         }
 
                         Log.LogInformation("Excluding remote procs as we were unable to download firmware metadata file.");

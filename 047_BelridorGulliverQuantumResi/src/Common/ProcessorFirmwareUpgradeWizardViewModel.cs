@@ -166,7 +166,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             var downloadStatus = (DownloadStatus)args.Data;
             // Any status other than Downloading clears the flag, which lets navigation resume once
             // the provider leaves that state.
-            isDownloadingFirmwareFile = downloadStatus == DownloadStatus.Downloading;
+            isDownloadingFirmwareFile = downloadStatus == DownloadStatus.InProgress;
             RaiseCanExecuteChanged(MoveNextCommand);
             RaiseCanExecuteChanged(FinishCommand);
             RaiseCanExecuteChanged(CancelCommand);

@@ -424,7 +424,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 // again on the next launch.
                 return false;
             }
-            else if (recoveryState == ProjectRecoveryState.AvailableForRecovery)
+            else if (recoveryState == ProjectRecoveryState.RecoveryNeeded)
             {
                 var projectInfo = ProjectStatusFlags.GetProjectInfoForRecoveryDatabase(fileName);
 
@@ -455,7 +455,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         private static ProjectRecoveryState? GetRecoveryState(string filePath)
         {
             // Checks run in order. Validation failure returns null, and a version mismatch returns
-            // CannotBeRecovered. Only a project that passes both is asked for its stored recovery
+            // NotRecoverable. Only a project that passes both is asked for its stored recovery
             // flags.
             if (!ProjectFileManager.CanRecoverProject(filePath))
             {
@@ -468,7 +468,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             if (ConversionManager.IsProjectConversionNecessary(out string databaseVersion, out string softwareVersion, out bool isForwardMigration, filePath) != DatabaseVersionManager.VersionComparisonResult.GUIVersionSame)
             {
                 Log.LogWarning("Project recovery | Leftover project database {FilePath} has version {DatabaseVersion} but software version is {SoftwareVersion}; it cannot be recovered and will be discarded.", filePath, databaseVersion, softwareVersion);
-                return ProjectRecoveryState.CannotBeRecovered;
+                return ProjectRecoveryState.NotRecoverable;
             }
 
             return ProjectStatusFlags.NeedsRecovery(filePath);

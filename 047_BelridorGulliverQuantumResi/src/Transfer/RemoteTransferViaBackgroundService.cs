@@ -337,9 +337,9 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
             {
                 return (true, result);
             }
-            // Only steps with Error status are mapped, so one failed transfer can produce several
+            // Only steps with Failed status are mapped, so one failed transfer can produce several
             // errors, one or more per failed step.
-            foreach (var stepResult in transferResult.TransferStepResults.Values.Where(stepResult => stepResult.Status == TransferStepStatus.Error))
+            foreach (var stepResult in transferResult.TransferStepResults.Values.Where(stepResult => stepResult.Status == TransferStepStatus.Failed))
             {
                 Log.LogError("Bulk Remote Transfer | Transfer step: {StepType} failed with Data: {StepResultData}", stepResult.StepType, (string)JsonConvert.SerializeObject(stepResult.Data));
                 // dynamic is needed because some branches give one SystemSessionError and the

@@ -9,9 +9,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
     {
         Unknown,
         Successful,
-        Failed,
-        // named by 033 (ModelViews), written here; numbers not in the first commit
-        Complete = 3
+        Failed
     }
 
     public enum SFTPDownloadStatus

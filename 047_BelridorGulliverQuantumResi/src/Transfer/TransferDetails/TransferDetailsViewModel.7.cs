@@ -527,7 +527,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                                     continue;
 
                                 //Show firmware pending warning message or show component transfer message
-                                if (argument.FirmwareUpdateStatus == FirmwareUpdateStatus.FirmwareUpdateRequired)
+                                if (argument.FirmwareUpdateStatus == FirmwareUpdateStatus.UpdateRequired)
                                 {
                                     // A device that still needs a firmware update is shown as a
                                     // warning, while the other branch reports the transfer as
@@ -537,7 +537,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                                 }
                                 else
                                 {
-                                    // Any firmware status other than FirmwareUpdateRequired is
+                                    // Any firmware status other than UpdateRequired is
                                     // treated as a completed transfer for that device.
                                     string textMessage = string.Format(CultureInfo.CurrentCulture, "{0}{1}{2}", deviceModelView.FullPathWithoutRootArea, SeperatorString, textTransferComplete);
                                     LogMajorActivity(textMessage, 100, ActivityTaskStatus.Succeeded);

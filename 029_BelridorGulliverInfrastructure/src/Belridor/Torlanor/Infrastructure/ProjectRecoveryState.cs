@@ -8,9 +8,6 @@ namespace Belridor.Gulliver.Infrastructure
         RecoveryNotNeeded,
         RecoveryNeeded,
         NotRecoverable,
-        Unknown,
-        // members named by 047, written here; numbers not in the first commit
-        AvailableForRecovery = 4,
-        CannotBeRecovered = 5
+        Unknown
     }
 }

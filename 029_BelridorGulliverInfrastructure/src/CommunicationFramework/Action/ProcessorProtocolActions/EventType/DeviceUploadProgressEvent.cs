@@ -30,10 +30,6 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             Preset = 0x04,
             FilterTable = 0x05,
             CompressedDatabase = 0x06,
-            // members named by 007, written here; numbers not in the first commit
-            DeviceSuccess = 0x7,
-            Presets = 0x8,
-            CompressedComponent = 0x9,
             // members named by 047, written here; numbers not in the first commit
             PresetDevice = 10,
         }
@@ -72,9 +68,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             False = 0x02,
             // named by 033 (ModelViews), written here; numbers not in the first commit
             UpdateComplete = 0x3,
-            UpdateRequired = 0x4,
-            // members named by 047, written here; numbers not in the first commit
-            FirmwareUpdateRequired = 5
+            UpdateRequired = 0x4
         }
 
         /// <summary>
