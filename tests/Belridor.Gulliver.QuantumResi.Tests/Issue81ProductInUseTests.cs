@@ -57,7 +57,7 @@ public class Issue81ProductInUseTests
     }
 
     /// <summary>Follows one method of the built program by metadata alone, as a switch on the product in use takes it.</summary>
-    private sealed class SwitchFollower
+    internal sealed class SwitchFollower
     {
         private static readonly Dictionary<short, OpCode> OpCodesByValue =
             typeof(OpCodes).GetFields().Select(field => (OpCode)field.GetValue(null)!).ToDictionary(code => code.Value);

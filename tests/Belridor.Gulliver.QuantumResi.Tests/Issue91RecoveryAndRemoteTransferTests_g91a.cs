@@ -1,0 +1,42 @@
+using System.Runtime.CompilerServices;
+using System.Reflection;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.QuantumResi.Transfer;
+using Belridor.ProcessorTransfer;
+using Belridor.ProcessorTransfer.TransferSteps;
+using Xunit;
+
+namespace Belridor.Gulliver.QuantumResi.Tests;
+
+/// <summary>Issue 91: the recovery of a project left open by a crash, and the reasons a failed remote transfer lists.</summary>
+public class Issue91RecoveryAndRemoteTransferTests_g91a
+{
+    [Fact]
+    public void AProjectLeftWithUnsavedChangesIsKeptForRecoveryNotDropped()
+    {
+        // The state 029's status flags store for a project changed since its save (MarkDirty; read back at the next launch).
+        var flags = (ProjectStatusFlags)RuntimeHelpers.GetUninitializedObject(typeof(ProjectStatusFlags));
+        flags.MarkDirty();
+        var stored = (ProjectRecoveryState)typeof(ProjectStatusFlags).GetField("needsSaveDB", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(flags)!;
+
+        // The shell's decision (QueueForRecoveryOrDiscard) reads the stored state back from SQL Server: followed in the
+        // built code, the one state it queues for recovery rather than dropping its database is that state.
+        var shell = new Issue81ProductInUseTests.SwitchFollower(typeof(RemoteTransferViaBackgroundService).Assembly.Location, "ShellViewModel", "QueueForRecoveryOrDiscard");
+        Assert.Equal([(int)stored], shell.ConstantsComparedWithCallTo("GetValueOrDefault"));
+        Assert.Equal(ProjectRecoveryState.RecoveryNeeded, stored);
+    }
+
+    [Fact]
+    public void AFailedStepOfARemoteTransferIsListedAmongItsErrors()
+    {
+        // The audit step with no prepared database to audit fails, as 065 runs it.
+        TransferStepResult audit = new ProcTransferRunAuditRuleStep().Execute(null!, new TransferResult()).Result;
+        var transferResult = new TransferResult();
+        transferResult.TransferStepResults[audit.StepType] = audit;
+
+        var (success, errors) = RemoteTransferViaBackgroundService.GetSystemSessionResultFromTransferResult(transferResult);
+
+        Assert.False(success);
+        Assert.Equal("DbGenerationError", Assert.Single(errors).ErrorType);
+    }
+}
