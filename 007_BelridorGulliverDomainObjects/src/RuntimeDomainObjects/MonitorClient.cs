@@ -406,7 +406,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                             }
                         case UploadType.Preset:
                             {
-                                // Presets handles only Completed and Failed. The component type
+                                // Preset handles only Completed and Failed. The component type
                                 // goes to the map but not into the queued entry. FilterTable
                                 // differs: its Completed entry includes the type and its Failed
                                 // entry does not.

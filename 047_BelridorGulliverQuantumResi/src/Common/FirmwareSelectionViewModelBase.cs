@@ -3,7 +3,7 @@
  * It exposes the provider's status, version, date and error as bindable properties and re-raises
  * each provider property change as its own. Four commands start a download, upload a file picked
  * in a dialog, toggle a more-options popup and open the firmware details page, and all four turn
- * off while the provider reports Downloading. When DownloadStatus changes, the commands are
+ * off while the provider reports InProgress. When DownloadStatus changes, the commands are
  * re-queried and a FirmwareFileDownloadEvent is published in this UIContext, which the wizard uses
  * to lock navigation. Derived classes supply the dialog filter and whether device packages may be
  * uploaded.
@@ -221,7 +221,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// <returns>bool whether the link should be enable or not.</returns>
         internal bool CanExecuteFirmwareCommand(object sender)
         {
-            // Only Downloading turns the commands off; every other status turns them on.
+            // Only InProgress turns the commands off; every other status turns them on.
             return !(DownloadStatus == DownloadStatus.InProgress);
         }
 

@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         private int remainingTimeToWaitForUserInput;
         /// <summary>
         /// True when the last finished job was a resync that the manager reported as
-        /// ReSyncComplete, rather than an upgrade started from this wizard.
+        /// UpgradeComplete, rather than an upgrade started from this wizard.
         /// </summary>
         private bool isResyncResult;
         /// <summary>
@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// </summary>
         private List<ProcessorSystemModelView> processorSystemsThatNeedUpgrade = new List<ProcessorSystemModelView>();
         /// <summary>
-        /// True only while the last firmware file download event reported Downloading. Moving to
+        /// True only while the last firmware file download event reported InProgress. Moving to
         /// the next page and starting the upgrade are both blocked while it is set.
         /// </summary>
         private bool isDownloadingFirmwareFile;
@@ -714,7 +714,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// Any status other than Downloading clears the flag and unblocks navigation.
+        /// Any status other than InProgress clears the flag and unblocks navigation.
         /// </summary>
         private void OnFirmwareFileDownloadStatusChanged(UICommunicationEventArgs args)
         {

@@ -164,7 +164,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         private void OnFirmwareFileDownloadStatusChanged(UICommunicationEventArgs args)
         {
             var downloadStatus = (DownloadStatus)args.Data;
-            // Any status other than Downloading clears the flag, which lets navigation resume once
+            // Any status other than InProgress clears the flag, which lets navigation resume once
             // the provider leaves that state.
             isDownloadingFirmwareFile = downloadStatus == DownloadStatus.InProgress;
             RaiseCanExecuteChanged(MoveNextCommand);

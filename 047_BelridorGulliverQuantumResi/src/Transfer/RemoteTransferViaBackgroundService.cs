@@ -365,7 +365,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
                     result.AddRange(error);
                 }
             }
-            // If Success is false but no step has Error status, the result is (false, empty list).
+            // If Success is false but no step has Failed status, the result is (false, empty list).
             return (false, result);
         }
 
