@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         private int remainingTimeToWaitForUserInput;
         /// <summary>
         /// True when the last finished job was a resync that the manager reported as
-        /// ReSyncComplete, rather than an upgrade started from this wizard.
+        /// UpgradeComplete, rather than an upgrade started from this wizard.
         /// </summary>
         private bool isResyncResult;
         /// <summary>
@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// </summary>
         private List<ProcessorSystemModelView> processorSystemsThatNeedUpgrade = new List<ProcessorSystemModelView>();
         /// <summary>
-        /// True only while the last firmware file download event reported Downloading. Moving to
+        /// True only while the last firmware file download event reported InProgress. Moving to
         /// the next page and starting the upgrade are both blocked while it is set.
         /// </summary>
         private bool isDownloadingFirmwareFile;
@@ -714,13 +714,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// Any status other than Downloading clears the flag and unblocks navigation.
+        /// Any status other than InProgress clears the flag and unblocks navigation.
         /// </summary>
         private void OnFirmwareFileDownloadStatusChanged(UICommunicationEventArgs args)
         {
             var downloadStatus = (DownloadStatus)args.Data;
 
-            isDownloadingFirmwareFile = downloadStatus == DownloadStatus.Downloading;
+            isDownloadingFirmwareFile = downloadStatus == DownloadStatus.InProgress;
             RaiseCanExecuteChanged(MoveNextCommand);
         }
 
@@ -863,7 +863,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             var unSuccesfulProcessors = processorSystemsThatNeedUpgrade.SelectMany(procSystem => procSystem.ProcessorModelViewCollection)
                                                                 .Where(proc => proc.FirmwareUpgradeProgressStatus != null 
-                                                                        && proc.FirmwareUpgradeProgressStatus.Status == ProcessorFirmwareStatus.Failed);
+                                                                        && proc.FirmwareUpgradeProgressStatus.Status == ProcessorFirmwareStatus.UpgradeFailed);
 
             FailedProcessorCount = unSuccesfulProcessors.Count();
             // Replaces the list of systems to upgrade with only those that still hold a failed
@@ -1066,13 +1066,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// When the manager reports ReSyncComplete, the resync is tallied like a finished upgrade
+        /// When the manager reports UpgradeComplete, the resync is tallied like a finished upgrade
         /// with IsResyncResult true. Any other manager state returns the view to Unknown without
         /// tallying.
         /// </summary>
         private void OnResyncDeviceUpgradeCompleted()
         {
-            if (Singleton<LeapDeviceUpdateManager>.Instance.DeviceFirmwareUpgradeState == DeviceFirmwareUpgradeState.ReSyncComplete)
+            if (Singleton<LeapDeviceUpdateManager>.Instance.DeviceFirmwareUpgradeState == DeviceFirmwareUpgradeState.UpgradeComplete)
             {
                 Log.LogInformation($"Pegasus Firmware Upgrade | class: {nameof(PegasusFirmwareUpgradeWizardViewModel)} | method: {nameof(ReSyncDeviceUpgrade)}, resync complete, refreshing UI");
                 IsResyncResult = true;
