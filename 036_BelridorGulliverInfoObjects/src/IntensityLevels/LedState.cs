@@ -43,10 +43,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// </summary>
         [I18NInformation(I18NLabels.Unknown)]
         Unknown = 255,
-        // members named by 007, written here; numbers not in the first commit
-        StaticDim = 260,
-        StepActive = 262,
+        // members named by 007, written here; numbers not in the first commit (free ones below 255: the state is saved as a byte)
+        StaticDim = 5,
+        StepActive = 6,
         // members named by 047, written here; numbers not in the first commit
-        Pulsing = 265,
+        Pulsing = 7,
     }
 }

@@ -492,11 +492,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             OccupancyGroup occupancyGroup = presetMv.Preset.BelridorParent.BelridorParent as OccupancyGroup;
             // If the configured product type qualifies and the preset's grandparent is an
             // occupancy group with no associated occupancy sensor, the new scene is assigned to
-            // both JumpToOccupied and ReturnToUnoccupied of that group.
+            // both the occupied and the unoccupied command of its group.
             if (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && occupancyGroup != null && (presetMv.ParentModelView.ParentModelView as OccupancyGroupModelView).AssociatedOccupancySensorModelView == null)
             {
-                presetMv.Preset.AddNewPresetAssignment(occupancyGroup, AssignmentCommandType.JumpToOccupied);
-                presetMv.Preset.AddNewPresetAssignment(occupancyGroup, AssignmentCommandType.ReturnToUnoccupied);
+                presetMv.Preset.AddNewPresetAssignment(occupancyGroup, AssignmentCommandType.SetOccupiedLevelAndEvaluate);
+                presetMv.Preset.AddNewPresetAssignment(occupancyGroup, AssignmentCommandType.SetUnoccupiedLevelAndEvaluate);
             }
         }
 
