@@ -39,8 +39,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Schedule = 256,
         // members named by 047, written here; numbers not in the first commit
         ColorTemperature = 0x200,
-        Column = 0x400,
+        Column = 32,
         None = 0x800,
-        WholeRoom = 0x1000
+        WholeRoom = 8
     }
 }

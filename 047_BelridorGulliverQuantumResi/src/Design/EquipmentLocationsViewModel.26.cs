@@ -343,7 +343,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// <summary>
         /// Acts only when the parameter is an EnclosureModelView that has a third-party device; any
         /// other parameter is ignored. The assignment view is closed before the yes/no prompt. A
-        /// yes switches the zone configuration to Singles and raises SelectedZoneConfigurationType.
+        /// yes switches the zone configuration to SingleZone and raises SelectedZoneConfigurationType.
         /// </summary>
         private void SetControllerForSplitConfiguration(object parameter)
         {
@@ -356,7 +356,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // leaves it unchanged.
                 if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.EquipmentLocation_SwitchLegControlPanel_AssignToHvac_DisableSplitAlert), Belridor.Gulliver.UIFramework.WpfCore.Services.CustomDialogIcons.Question) == Belridor.Gulliver.UIFramework.WpfCore.Services.CustomDialogResults.Yes)
                 {
-                    modelView.ThirdPartyDevice.ThirdPartyHVACPropertiesModelView.ZoneConfigurationType = ZoneConfigurationTypes.Singles;
+                    modelView.ThirdPartyDevice.ThirdPartyHVACPropertiesModelView.ZoneConfigurationType = ZoneConfigurationTypes.SingleZone;
                     RaisePropertyChangedEvent("SelectedZoneConfigurationType");
                 }
 

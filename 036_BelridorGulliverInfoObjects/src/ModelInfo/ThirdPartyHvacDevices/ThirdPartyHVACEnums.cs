@@ -140,12 +140,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         DryAir = 32768,
         Occupied = 4096,
         // named by 033, written here; numbers not in the first commit
-        EcoOff = 65536,
-        Ignore = 131072,
-        NoValue = 262144,
+        EcoOff = 1 << 5,
+        Ignore = 0,
+        NoValue = 0,
         Variable = 524288,
         // members named by 047, written here; numbers not in the first commit
-        None = 0x100000,
+        None = 0,
         Undefined = 0x200000
     }
 
@@ -300,14 +300,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         // named by 033, written here; numbers not in the first commit
         InlineOnly = 2048,
         SeparateCoolingZoneGroupPerIEM = 8192,
-        SingleZone = 16384,
+        SingleZone = 16,
         SplitZoneOnly = 32768,
         ThreeHVACOneFan = 65536,
         VirtualZonePerStagePerIEM = 131072,
-        Zone1 = 262144,
-        Zone2 = 524288,
+        Zone1 = 4,
+        Zone2 = 8,
         // members named by 047, written here; numbers not in the first commit
-        Singles = 0x100000,
         SplitZoneCool = 0x200000
     }
 
