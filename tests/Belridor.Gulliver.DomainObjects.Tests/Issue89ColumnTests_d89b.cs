@@ -1,3 +1,6 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Belridor.Gulliver.DatabaseMockingFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
@@ -11,6 +14,7 @@ namespace Belridor.Gulliver.DomainObjects.Tests;
 /// Issue 89: the values the jobs set into 007's byte and 16-bit columns (the writers' `(byte)`, `Convert.ToByte` and
 /// `(ushort)`, read back with `GetByte`/`GetUInt16`) are members those columns hold, so they reload as themselves.
 /// </summary>
+[Collection("Configured")]
 public class Issue89ColumnTests_d89b
 {
     // (value a job sets, the column's largest number): the fixture and switch leg's LoadType, the HVAC properties'
@@ -55,5 +59,53 @@ public class Issue89ColumnTests_d89b
 
         // The HVAC screens test an operating mode's absence against None and Ignore, and warn on NoValue.
         Assert.Equal(0, (int)(OperatingModes.None | OperatingModes.Ignore | OperatingModes.NoValue));
+    }
+
+    [Fact]
+    public void An_HVAC_zone_configuration_saved_by_the_writer_reloads_through_the_reader_as_itself()
+    {
+        const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
+        var saved = (ThirdPartyHVACProperties)RuntimeHelpers.GetUninitializedObject(typeof(ThirdPartyHVACProperties));
+        // The parent is seen only through its id and type.
+        var parent = (DomainObjectBase)RuntimeHelpers.GetUninitializedObject(typeof(ThirdPartyHVACProperties));
+        typeof(DomainObjectBase).GetField("objectType", Instance)!.SetValue(parent, ObjectType.Area);
+        typeof(DomainObjectBase).GetField("objectType", Instance)!.SetValue(saved, ObjectType.ThirdPartyHVACProperties);
+        saved.SetParent(new(parent));
+        typeof(ProjectDomainObjectBase).GetField("whereUsed", Instance)!.SetValue(saved, WhereUsedFactory.DoNotCare);
+        typeof(DomainObjectBase).GetField("id", Instance)!.SetValue(saved, 89u);
+        typeof(DomainObjectBase).GetField("name", Instance)!.SetValue(saved, "Palladiom");
+        typeof(ThirdPartyHVACProperties).GetField("modelNumber", Instance)!.SetValue(saved, "QS-HVAC");
+        // 033's Palladiom Modbus accessor sets the split zone's second half.
+        typeof(ThirdPartyHVACProperties).GetField("zoneConfigurationType", Instance)!.SetValue(saved, ZoneConfigurationTypes.Zone2);
+
+        var row = new List<IMockDBTableField>();
+        saved.WriteProperties(RecordingWriter.Into(row));
+        // The select procedure names the row's id after the table.
+        row.Add(new MockDBTableField("ThirdPartyHVACPropertiesId", 89u));
+        using var reader = new MockBelridorDataReader([new MockDBTableRow(row)]);
+        reader.Read();
+        var reloaded = (ThirdPartyHVACProperties)RuntimeHelpers.GetUninitializedObject(typeof(ThirdPartyHVACProperties));
+        typeof(ThirdPartyHVACProperties).GetMethod("InitializeFromDatabase", Instance)!.Invoke(reloaded, [reader]);
+
+        Assert.Equal(ZoneConfigurationTypes.Zone2, reloaded.ZoneConfigurationType);
+    }
+
+    /// <summary>The writer's calls as the row a database would hold.</summary>
+    public class RecordingWriter : DispatchProxy
+    {
+        private List<IMockDBTableField> row = null!;
+
+        public static IWriter Into(List<IMockDBTableField> row)
+        {
+            IWriter writer = Create<IWriter, RecordingWriter>();
+            ((RecordingWriter)(object)writer).row = row;
+            return writer;
+        }
+
+        protected override object? Invoke(MethodInfo? method, object?[]? args)
+        {
+            row.Add(new MockDBTableField((string)args![0]!, args[1]));
+            return null;
+        }
     }
 }
