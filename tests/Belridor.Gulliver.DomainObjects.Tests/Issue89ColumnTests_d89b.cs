@@ -1,0 +1,111 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Belridor.Gulliver.DatabaseMockingFramework;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Xunit;
+
+namespace Belridor.Gulliver.DomainObjects.Tests;
+
+/// <summary>
+/// Issue 89: the values the jobs set into 007's byte and 16-bit columns (the writers' `(byte)`, `Convert.ToByte` and
+/// `(ushort)`, read back with `GetByte`/`GetUInt16`) are members those columns hold, so they reload as themselves.
+/// </summary>
+[Collection("Configured")]
+public class Issue89ColumnTests_d89b
+{
+    // (value a job sets, the column's largest number): the fixture and switch leg's LoadType, the HVAC properties'
+    // ZoneConfigurationType, the manual control setting's ControlType, the project's ProductType (bytes), the HVAC
+    // load's AvailableOperatingModes (16 bits).
+    private static readonly (Enum Value, ulong Max)[] SetByJobs =
+    [
+        (LoadType.EcosystemEmbeddedFixture, byte.MaxValue), (LoadType.FluorescentAbsolute, byte.MaxValue),
+        (LoadType.QuickDALIDimming, byte.MaxValue), (LoadType.AdjustableRelay, byte.MaxValue),
+        (LoadType.BelridorZeroToTenVolt, byte.MaxValue), (LoadType.Genericdalitype8, byte.MaxValue),
+        (LoadType.SmartLightLumarisZone, byte.MaxValue), (LoadType.QuorumRegILRS, byte.MaxValue),
+        (LoadType.NonRegILRS, byte.MaxValue), (ProductType.ALL, byte.MaxValue),
+        (ZoneConfigurationTypes.Zone1, byte.MaxValue), (ZoneConfigurationTypes.Zone2, byte.MaxValue),
+        (ZoneConfigurationTypes.SingleZone, byte.MaxValue), (ManualControlType.WholeRoom, byte.MaxValue),
+        (ManualControlType.Column, byte.MaxValue), (OperatingModes.EcoOff, ushort.MaxValue),
+    ];
+
+    [Fact]
+    public void Each_value_a_job_saves_fits_its_column_and_no_other_member_shares_it()
+    {
+        foreach (var (value, max) in SetByJobs)
+        {
+            ulong number = Convert.ToUInt64(value);
+            Assert.True(number <= max, $"{value.GetType().Name}.{value} = {number}");
+            var sharing = Enum.GetNames(value.GetType()).Where(name => Convert.ToUInt64(Enum.Parse(value.GetType(), name)) == number);
+            Assert.Equal([value.ToString()], sharing);
+            bool isFlags = value.GetType().IsDefined(typeof(FlagsAttribute), false);
+            // A flags member a job sets is one bit that no other member holds.
+            Assert.True(!isFlags || (number & (number - 1)) == 0, $"{value} is one bit");
+        }
+    }
+
+    [Fact]
+    public void A_project_with_no_RF_band_saves_as_the_value_with_no_bit()
+    {
+        // Project.7's writer narrows with Convert.ToByte, which threw for the first commit's default.
+        byte saved = Convert.ToByte(RFFrequencyType.Unspecified);
+        Assert.Equal(RFFrequencyType.Unspecified, (RFFrequencyType)saved);
+        Assert.Empty(RFFrequencyType.Unspecified.GetAllContainedRFFrequencyTypes());
+        Assert.False(ProductInfoHelper.ISRFFrequencySupportedInProject(RFFrequencyType.FourHundredThirtyFourMHz, RFFrequencyType.Unspecified));
+        Assert.True(ProductInfoHelper.ISRFFrequencySupportedInProject(RFFrequencyType.None, RFFrequencyType.Unspecified));
+
+        // The HVAC screens test an operating mode's absence against None and Ignore, and warn on NoValue.
+        Assert.Equal(0, (int)(OperatingModes.None | OperatingModes.Ignore | OperatingModes.NoValue));
+    }
+
+    [Fact]
+    public void An_HVAC_zone_configuration_saved_by_the_writer_reloads_through_the_reader_as_itself()
+    {
+        const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
+        var saved = (ThirdPartyHVACProperties)RuntimeHelpers.GetUninitializedObject(typeof(ThirdPartyHVACProperties));
+        // The parent is seen only through its id and type.
+        var parent = (DomainObjectBase)RuntimeHelpers.GetUninitializedObject(typeof(ThirdPartyHVACProperties));
+        typeof(DomainObjectBase).GetField("objectType", Instance)!.SetValue(parent, ObjectType.Area);
+        typeof(DomainObjectBase).GetField("objectType", Instance)!.SetValue(saved, ObjectType.ThirdPartyHVACProperties);
+        saved.SetParent(new(parent));
+        typeof(ProjectDomainObjectBase).GetField("whereUsed", Instance)!.SetValue(saved, WhereUsedFactory.DoNotCare);
+        typeof(DomainObjectBase).GetField("id", Instance)!.SetValue(saved, 89u);
+        typeof(DomainObjectBase).GetField("name", Instance)!.SetValue(saved, "Palladiom");
+        typeof(ThirdPartyHVACProperties).GetField("modelNumber", Instance)!.SetValue(saved, "QS-HVAC");
+        // 033's Palladiom Modbus accessor sets the split zone's second half.
+        typeof(ThirdPartyHVACProperties).GetField("zoneConfigurationType", Instance)!.SetValue(saved, ZoneConfigurationTypes.Zone2);
+
+        var row = new List<IMockDBTableField>();
+        saved.WriteProperties(RecordingWriter.Into(row));
+        // The select procedure names the row's id after the table.
+        row.Add(new MockDBTableField("ThirdPartyHVACPropertiesId", 89u));
+        using var reader = new MockBelridorDataReader([new MockDBTableRow(row)]);
+        reader.Read();
+        var reloaded = (ThirdPartyHVACProperties)RuntimeHelpers.GetUninitializedObject(typeof(ThirdPartyHVACProperties));
+        typeof(ThirdPartyHVACProperties).GetMethod("InitializeFromDatabase", Instance)!.Invoke(reloaded, [reader]);
+
+        Assert.Equal(ZoneConfigurationTypes.Zone2, reloaded.ZoneConfigurationType);
+    }
+
+    /// <summary>The writer's calls as the row a database would hold.</summary>
+    public class RecordingWriter : DispatchProxy
+    {
+        private List<IMockDBTableField> row = null!;
+
+        public static IWriter Into(List<IMockDBTableField> row)
+        {
+            IWriter writer = Create<IWriter, RecordingWriter>();
+            ((RecordingWriter)(object)writer).row = row;
+            return writer;
+        }
+
+        protected override object? Invoke(MethodInfo? method, object?[]? args)
+        {
+            row.Add(new MockDBTableField((string)args![0]!, args[1]));
+            return null;
+        }
+    }
+}
