@@ -455,7 +455,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             //If Yes is pressed, the preset assignments are deleted and the new command set is applied accordingly
                             if (thirdPartyDeviceModelView.AssociatedPresetAssignmentModelView != null &&
                                 this.MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Presetassignmentswillbedeletedmsg),
-                                CustomDialogIcons.Warning, null, true) == CustomDialogResults.Cancel)
+                                CustomDialogIcons.Warning, null, true) == CustomDialogResults.No)
                             {
                                 return;
                             }

@@ -95,10 +95,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (fixtureToBeDeleted != null)
             {
                 // The prompt names the fixture's load type in singular form; any answer other than
-                // YES leaves the fixture untouched.
+                // Delete leaves the fixture untouched.
                 CustomDialogResults deleteLoadResult = MessageDialogService.ShowDeleteCancel(ViewModelBase.languageManager.GetString(I18NStringKey_Gulliver.SureToDeleteLoadType, fixtureToBeDeleted.LoadType.GetValueString(TextFlavor.Singular)), CustomDialogProminentButton.Cancel);
 
-                if (CustomDialogResults.Yes == deleteLoadResult)
+                if (CustomDialogResults.Delete == deleteLoadResult)
                 {
                     //Note down the index before deleting the fixture as the index will be -1 after its been deleted
                     int index = GetIndex(fixtureToBeDeleted);
