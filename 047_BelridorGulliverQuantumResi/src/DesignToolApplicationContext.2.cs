@@ -542,6 +542,7 @@ namespace Belridor.Gulliver.QuantumResi
             // view is in DiagnosticsSensorLeftView.
             RegisterView(typeof(Diagnostics.DiagnosticsSensorRightView), "DiagnosticsSensorRightView", UIFramework.WpfCore.UIContext.Diagnostics);
             RegisterView(typeof(Diagnostics.DiagnosticsSensorContentView), "DiagnosticsSensorContentView", UIFramework.WpfCore.UIContext.Diagnostics);
+            RegisterView(typeof(Diagnostics.DiagnosticsSensorReadingView), "DiagnosticsSensorReadingView", UIFramework.WpfCore.UIContext.Diagnostics);
 
             // Identify loads        
             RegisterView(typeof(Diagnostics.DiagnosticsIdentifyLoadsContentView), "DiagnosticsIdentifyLoadsContentView", UIFramework.WpfCore.UIContext.Diagnostics);

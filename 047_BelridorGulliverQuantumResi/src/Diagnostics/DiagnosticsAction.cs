@@ -70,7 +70,7 @@ public sealed class DiagnosticsAction : SelectorAction
     public static DiagnosticsAction DiagnoseDevices = new DiagnosticsAction(DiagnosticsQSDevicesCode);
 
     [I18NInformation(StringResourceID.SENSOR_READING__DESCRIPTION)]
-    [ValidProductTypes(ProductTypes = new[] { ProductTypeType.AthenaLbcp })] // For Athena
+    [ValidProductTypes(ProductTypes = new[] { ProductTypeType.Quantum })] // For Athena
     public static DiagnosticsAction SensorReading = new(DiagnosticsSensorReadingCode);
 
     [I18NInformation(StringResourceID.DIAGNOSE_SENSORS)]

@@ -1,6 +1,6 @@
 /*
  * Composer that gets the sensor reading view from the service locator and hands the injected view
- * model to the ViewComposer base, for the QSQuantum and QSQuantumWired product types.
+ * model to the ViewComposer base, for the Quantum and QSQuantumWired product types.
  */
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -10,7 +10,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.Services;
 
 namespace Belridor.Gulliver.QuantumResi.Diagnostics
 {
-    [ValidProductTypesAttribute(ProductTypes = new[] { ProductType.QSQuantum, ProductType.QSQuantumWired })]
+    [ValidProductTypesAttribute(ProductTypes = new[] { ProductType.Quantum, ProductType.QSQuantumWired })]
     public class DiagnosticsSensorReadingViewComposer : ViewComposer
     {
         protected override IView CreateView()

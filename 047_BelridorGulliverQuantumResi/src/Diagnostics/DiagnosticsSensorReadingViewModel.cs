@@ -13,7 +13,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.Events;
 
 namespace Belridor.Gulliver.QuantumResi.Diagnostics
 {
-    [ValidProductTypesAttribute(ProductTypes = new[] { ProductType.QSQuantum, ProductType.QSQuantumWired })]
+    [ValidProductTypesAttribute(ProductTypes = new[] { ProductType.Quantum, ProductType.QSQuantumWired })]
     public class DiagnosticsSensorReadingViewModel : ViewModelBase
     {
        

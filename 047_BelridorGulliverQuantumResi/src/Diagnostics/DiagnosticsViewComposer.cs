@@ -1,6 +1,6 @@
 /*
  * Builds the diagnostics screen by binding each DiagnosticsAction to a tab in the region named
- * DiagnosticsContentRegion, so choosing an action shows its matching content view. Six tabs are
+ * DiagnosticsContentRegion, so choosing an action shows its matching content view. Seven tabs are
  * built by their own composers, while the activity report tab is built from a view model and view
  * pair. Whenever a tab's content loads, the composer first publishes an application-level
  * selection of the Diagnostics main tab and then lets the base class make that tab current.
@@ -20,6 +20,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             RegisterTabbedRegion("DiagnosticsContentRegion", region => {
                 region.RegisterTab<DiagnosticDeviceContentViewComposer>(DiagnosticsAction.DiagnoseDevices, "DiagnosticDeviceContentView");
                 region.RegisterTab<DiagnosticsSensorContentViewComposer>(DiagnosticsAction.DiagnoseSensors, "DiagnosticsSensorContentView");
+                region.RegisterTab<DiagnosticsSensorReadingViewComposer>(DiagnosticsAction.SensorReading, "DiagnosticsSensorReadingView");
                 region.RegisterTab<DiagnosticsBallastContentViewComposer>(DiagnosticsAction.DiagnoseBallasts, "DiagnosticsBallastContentView");
                 region.RegisterTab<DiagnosticsDMXLoadsContentViewComposer>(DiagnosticsAction.DiagnoseDMXLoads, "DiagnosticsDMXLoadsContentView");
                 region.RegisterTab<DiagnosticsLeapDevicesContentViewComposer>(DiagnosticsAction.DiagnoseClearConnectTypeXLoads, "DiagnosticsLeapDevicesContentView");
