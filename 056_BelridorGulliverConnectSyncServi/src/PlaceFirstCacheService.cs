@@ -34,7 +34,7 @@ public class PlaceFirstCacheService : IPlaceFirstCacheService
     private readonly RequestGroupService groupServiceForUpload = RequestGroupService.GetInstance(key: "Save");
 
     /// <summary>
-    /// Builds the response DTO for a <see cref="PlaceFirstMessageTypeEnum.PlaceFirstGetCacheContentsRequest"/> message.
+    /// Builds the response DTO for a <see cref="PlaceFirstMessageTypeEnum.GetCacheContentsRequest"/> message.
     /// </summary>
     /// <param name="message">The request message to build a response for.</param>
     /// <returns>PlaceFirstMessageDto response DTO containing contents of cache.</returns>

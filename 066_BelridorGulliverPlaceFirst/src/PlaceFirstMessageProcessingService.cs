@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.PlaceFirst
             {
                 return;
             }
-            PlaceFirstMessageDto request = CreatePlaceFirstMessageDto(PlaceFirstMessageTypeEnum.OnUserLogout, null, null);
+            PlaceFirstMessageDto request = CreatePlaceFirstMessageDto(PlaceFirstMessageTypeEnum.UserLoggingOut, null, null);
             communicationService.SendRequestToConnectSyncService(request, false);
         }
 

@@ -249,7 +249,7 @@ public partial class PlaceFloorsAndRoomsInfoProvider(bool isLocalPlace)
 
             PlaceFirstMessageDto message = new PlaceFirstMessageDto()
             {
-                MessageType = PlaceFirstMessageTypeEnum.ImportPlaceTemplatedAreasRequest.ToString(),
+                MessageType = PlaceFirstMessageTypeEnum.ImportTemplatedAreasRequest.ToString(),
                 Payload = new ImportPlaceChildDetailsRequestDto()
                 {
                     PlaceID = placeId,

@@ -129,7 +129,7 @@ namespace Belridor.Gulliver.PlaceFirst
             {
                 var importTemplatedAreasRequest = new PlaceFirstMessageDto()
                 {
-                    MessageType = PlaceFirstMessageTypeEnum.ImportPackageChildDetailsRequest.ToString(),
+                    MessageType = PlaceFirstMessageTypeEnum.ImportTemplatedAreasRequest.ToString(),
                     Payload = new ImportPlaceChildDetailsRequestDto()
                     {
                         PackagePath = packagePath

@@ -23,7 +23,7 @@ public class EnumHandOffTests72d : IClassFixture<SignedInService>
     {
         string reply = MessageProcessingService.ProcessReceivedMessage(JsonConvert.SerializeObject(new PlaceFirstMessageDto
         {
-            ID = "4", MessageType = "ShowCacheContentsRequest", Timestamp = DateTime.Now.ToString(PlaceFirstUtilities.TimestampFormat),
+            ID = "4", MessageType = "GetCacheContentsRequest", Timestamp = DateTime.Now.ToString(PlaceFirstUtilities.TimestampFormat),
         }));
 
         Assert.True(PlaceFirstMessageDto.TryParse(reply, out PlaceFirstMessageDto? survey), reply);

@@ -34,7 +34,7 @@ public class Issue83PlaceFirstMessagesTests_w83d(SignedInService service) : ICla
             string contents = "";
             for (int attempt = 0; attempt < 60 && contents == "" && !program.HasExited; attempt++)
             {
-                contents = await gui.SendRequestAndGetResponse(new PlaceFirstMessageDto { ID = "1", MessageType = "ShowCacheContentsRequest" }, 5000);
+                contents = await gui.SendRequestAndGetResponse(new PlaceFirstMessageDto { ID = "1", MessageType = "GetCacheContentsRequest" }, 5000);
                 if (contents == "") await Task.Delay(500);
             }
 

@@ -41,7 +41,7 @@ public class MessageTests : IClassFixture<SignedInService>
         (T)JsonConvert.DeserializeObject<PlaceFirstMessageDto>(reply, new PlaceFirstMessageConverter(typeof(T)))!.Payload!;
 
     private static Dictionary<string, CacheContentsForArtifact> Survey() =>
-        Answer<GetCacheContentsResponseDto>(Send("ShowCacheContentsRequest", null)).CacheContents;
+        Answer<GetCacheContentsResponseDto>(Send("GetCacheContentsRequest", null)).CacheContents;
 
     private static async Task Until(Func<bool> done)
     {
@@ -265,7 +265,7 @@ public class MessageTests : IClassFixture<SignedInService>
             Assert.Equal("Office", Assert.Single(Answer<LocalPackageItemsPayload<List<TemplateResponseDto>>>(Send("ImportTemplateDetailsRequest", new ImportPlaceChildDetailsRequestDto { PackagePath = package })).Items).Name);
             var opened = Answer<ConnectSyncToGuiOpenTemplateResponse>(Send("DownloadTemplateRequest", new OpenTemplateRequestDto { PlaceId = place, TemplateId = template.Id, IsLocal = true, PackagePath = package }));
             Assert.Equal([4, 4], File.ReadAllBytes(opened.TemplatePath!));
-            Assert.Equal("Floor 1", Assert.Single(Answer<LocalPackageItemsPayload<List<AreaSummaryDTO>>>(Send("ImportAreaDetailsRequest", new ImportPlaceChildDetailsRequestDto { PackagePath = package })).Items).Name);
+            Assert.Equal("Floor 1", Assert.Single(Answer<LocalPackageItemsPayload<List<AreaSummaryDTO>>>(Send("ImportTemplatedAreasRequest", new ImportPlaceChildDetailsRequestDto { PackagePath = package })).Items).Name);
             var openedSystem = Answer<ConnectSyncToGuiOpenTemplatedSystemResponse>(Send("DownloadTemplatedCssRequest", new OpenTemplatedSystemRequestDto { PlaceId = place.ToString(), SystemId = system, IsLocal = true, PackagePath = package }));
             Assert.Equal([5, 5], File.ReadAllBytes(openedSystem.TemplatedSystemPath!));
         }
@@ -313,7 +313,7 @@ public class MessageTests : IClassFixture<SignedInService>
         {
             var placeDetails = Answer<PlaceDto>(Send("ImportPlaceDetailsRequest", new ImportPlaceChildDetailsRequestDto { PackagePath = package, PlaceID = place }));
             Assert.Equal("Lakeside", placeDetails.Name);
-            Assert.Equal("Floor 1", Assert.Single(Answer<LocalPackageItemsPayload<List<AreaSummaryDTO>>>(Send("ImportAreaDetailsRequest", new ImportPlaceChildDetailsRequestDto { PackagePath = package })).Items).Name);
+            Assert.Equal("Floor 1", Assert.Single(Answer<LocalPackageItemsPayload<List<AreaSummaryDTO>>>(Send("ImportTemplatedAreasRequest", new ImportPlaceChildDetailsRequestDto { PackagePath = package })).Items).Name);
             Assert.Equal("Office", Assert.Single(Answer<LocalPackageItemsPayload<List<TemplateResponseDto>>>(Send("ImportTemplateDetailsRequest", new ImportPlaceChildDetailsRequestDto { PackagePath = package })).Items).Name);
             Assert.Equal("Room 101", Answer<TemplatedSystemDTO>(Send("ImportTemplatedSystemDetailsRequest", new ImportTemplatedSystemDetailsRequestDto { PackagePath = package, SystemID = system })).Name);
             Assert.Equal("Office", Answer<TemplateResponseDto>(Send("ImportTemplateParentRequest", new ImportTemplateDetailsRequestDto { PackagePath = package, TemplateID = template })).Name);
@@ -329,12 +329,12 @@ public class MessageTests : IClassFixture<SignedInService>
             Assert.Equal(opened.LocalFilePath, localTemplate.TemplatePath);
 
             // The package's contents are the unzipped folder; reloading zips what was written there back into the package.
-            string contents = Send("RequestPackageContents", null);
+            string contents = Send("GetMyRoomXCLocalCachePath", null);
             Assert.Equal(opened.LocalFilePath, Path.Combine(contents, "Templates", artifact.ToString()));
             File.WriteAllBytes(opened.LocalFilePath!, [9, 9, 9]);
             Send("ReloadPackageContents", null);
             Assert.False(Directory.Exists(contents));
-            Assert.Equal("Error", Send("RequestPackageContents", null));
+            Assert.Equal("Error", Send("GetMyRoomXCLocalCachePath", null));
             var reopened = Answer<ConnectSyncToGuiOpenArtifactResponseDto>(Send("OpenLocalRequest", new OpenArtifactRequestDto { ArtifactID = artifact.ToString(), IsLocal = true, PackagePath = package }));
             Assert.Equal([9, 9, 9], File.ReadAllBytes(reopened.LocalFilePath!));
             Send("ReloadPackageContents", null);

@@ -30,7 +30,7 @@ public class ProgramTests(SignedInService service) : IClassFixture<SignedInServi
         string contents = "";
         for (int attempt = 0; attempt < 60 && contents == "" && !program.HasExited; attempt++)
         {
-            contents = await gui.SendRequestAndGetResponse(new PlaceFirstMessageDto { ID = "1", MessageType = "ShowCacheContentsRequest" }, 5000);
+            contents = await gui.SendRequestAndGetResponse(new PlaceFirstMessageDto { ID = "1", MessageType = "GetCacheContentsRequest" }, 5000);
             if (contents == "") await Task.Delay(500);
         }
         Assert.True(PlaceFirstMessageDto.TryParse(contents, out PlaceFirstMessageDto survey, typeof(GetCacheContentsResponseDto)), contents);
@@ -41,7 +41,7 @@ public class ProgramTests(SignedInService service) : IClassFixture<SignedInServi
 
     private static async Task SignOut(Process program, GuiToConnectSyncCommunicationService gui)
     {
-        await gui.SendRequestAndGetResponse(new PlaceFirstMessageDto { ID = "3", MessageType = "SignOutRequest" }, 5000);
+        await gui.SendRequestAndGetResponse(new PlaceFirstMessageDto { ID = "3", MessageType = "UserLoggingOut" }, 5000);
         Assert.True(program.WaitForExit(30000));
         Assert.Equal(0, program.ExitCode);
     }

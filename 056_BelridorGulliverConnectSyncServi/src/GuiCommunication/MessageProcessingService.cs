@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.ConnectSyncService.GuiCommunication
                             return null;
                         });
 
-                    case TelsaTra.PlaceFirstMessageTypeEnum.SignOutRequest:
+                    case TelsaTra.PlaceFirstMessageTypeEnum.UserLoggingOut:
 
                         return RequestHandler(message, messageType, guiToConnectSyncRequestDto =>
                         {
@@ -164,7 +164,7 @@ namespace Belridor.Gulliver.ConnectSyncService.GuiCommunication
                         });
 
                     case TelsaTra.PlaceFirstMessageTypeEnum.ImportPlaceDetailsRequest:
-                    case TelsaTra.PlaceFirstMessageTypeEnum.ImportAreaDetailsRequest:
+                    case TelsaTra.PlaceFirstMessageTypeEnum.ImportTemplatedAreasRequest:
                     case TelsaTra.PlaceFirstMessageTypeEnum.ImportTemplateDetailsRequest:
                         // These three types share one parse as ImportPlaceChildDetailsRequestDto
                         // and differ only inside HandleImportPlaceRequest.
@@ -205,7 +205,7 @@ namespace Belridor.Gulliver.ConnectSyncService.GuiCommunication
                             LocalPackageCachingService.Reset();
                             return null;
                         });
-                    case TelsaTra.PlaceFirstMessageTypeEnum.RequestPackageContents:
+                    case TelsaTra.PlaceFirstMessageTypeEnum.GetMyRoomXCLocalCachePath:
                         // This case skips parsing and replies with the plain path text, not JSON.
                         // A null or whitespace path leaves the reply as ErrorResponse.
                         var pathToCacheFiles = LocalPackageCachingService.GetLocalCachePath();
@@ -220,7 +220,7 @@ namespace Belridor.Gulliver.ConnectSyncService.GuiCommunication
                         return RequestHandler(message, messageType, ConnectSyncServicesContainer.GetPlaceFirstCacheService().ClearCacheOrPendingUpload,
                             typeof(ClearCacheOrPendingUploadRequestDto));
 
-                    case TelsaTra.PlaceFirstMessageTypeEnum.ShowCacheContentsRequest:
+                    case TelsaTra.PlaceFirstMessageTypeEnum.GetCacheContentsRequest:
                         return RequestHandler(message, messageType, ConnectSyncServicesContainer.GetPlaceFirstCacheService().GetCacheContents);
                     default:
                         // Logs the whole unrecognized message; the reply stays ErrorResponse.
@@ -322,7 +322,7 @@ namespace Belridor.Gulliver.ConnectSyncService.GuiCommunication
                 // produces ErrorResponse.
                 switch (messageType)
                 {
-                    case TelsaTra.PlaceFirstMessageTypeEnum.ImportAreaDetailsRequest:
+                    case TelsaTra.PlaceFirstMessageTypeEnum.ImportTemplatedAreasRequest:
                         responseDto = ConnectSyncServicesContainer.GetAreaImportService().GetAreaInfo(guiToConnectSyncRequestDto);
                         break;
                     case TelsaTra.PlaceFirstMessageTypeEnum.ImportTemplateDetailsRequest:
