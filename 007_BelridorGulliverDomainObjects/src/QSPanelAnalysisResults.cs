@@ -21,11 +21,9 @@ namespace Belridor.Gulliver.DomainObjects
         Unaddressed = 6,
         // members named by 007, written here; numbers not in the first commit
         UnAssigned = 7,
-        // named by 065's transfer steps (a processor whose serial number it reported itself; a link device without its licence); numbers not in the first commit
-        Processor_Originated = 9,
+        // named by 065's transfer steps (a link device without its licence); numbers not in the first commit
         LicenseNotFound = 10,
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        Assigned = 11,
         ManuallyEnteredSeriaNumber = 13,
         Prespecified = 14,
         SerialNumberAssigned = 15,

@@ -1540,10 +1540,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private bool CheckIfCanBeDeleted(GraphicalSheet graphicalSheet)
         {
             bool result = false;
-            // Only processors with an assigned serial number count. If any of them must be
-            // deactivated before deletion, every assigned processor is listed and the deletion is
+            // Only processors with a verified (activated) serial number count. If any of them must be
+            // deactivated before deletion, every activated processor is listed and the deletion is
             // refused.
-            var processors = graphicalSheet.AssociatedDomainObject.GetAllProcessors().Where(processor => processor.SerialNumberState == SerialNumberState.Assigned);
+            var processors = graphicalSheet.AssociatedDomainObject.GetAllProcessors().Where(processor => processor.SerialNumberState == SerialNumberState.Verified);
             if (processors.Any(processor => processor.ShouldDeactivateBeforeDeletion()))
             {
                 StringBuilder affectedDevicePath = new StringBuilder();
@@ -1562,9 +1562,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             else
             {
                 // Otherwise the user must confirm with Delete. If any leaf area under the floor
-                // then holds an assigned smart lamp, an enclosure with
+                // then holds an activated smart lamp, an enclosure with
                 // HasActivatedCcxDeviceAssigned, or a control station device with a BleapLinkNode
-                // and an assigned serial, a second continue/cancel prompt must also be answered
+                // and a verified serial, a second continue/cancel prompt must also be answered
                 // with Continue.
                 result = MessageDialogService.ShowDeleteCancel(languageManager.GetString(
                 I18NStringKey.StringMap_MessageDeleteCancel_DeleteFloorPlan,
@@ -1574,10 +1574,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     if (graphicalSheet.AssociatedDomainObject.GetLeafAreaUnderFloor().Any(
                         area => area.ObservableSmartLamps.Any(
-                            lamp => lamp.SerialNumberState == SerialNumberState.Assigned) ||
+                            lamp => lamp.SerialNumberState == SerialNumberState.Verified) ||
                             area.GetAllEnclosures().Any(enc => enc.HasActivatedCcxDeviceAssigned()) ||
                             area.GetControlStations().Any(cs => cs.GetControlStationDevices().Any(csd =>
-                            csd.BleapLinkNode != null && csd.SerialNumberState == SerialNumberState.Assigned))))
+                            csd.BleapLinkNode != null && csd.SerialNumberState == SerialNumberState.Verified))))
                     {
                         result = MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.StringMap_Data_DeleteFloorAssignedToProject), languageManager.GetString(I18NStringKey.StringCatalog_MessageBox_Title), CustomDialogProminentButton.Button1) == CustomDialogResults.Continue;
                     }

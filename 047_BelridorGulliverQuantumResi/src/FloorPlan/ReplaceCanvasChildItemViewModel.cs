@@ -367,7 +367,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 this.MessageDialogService.ShowError(ViewModelBase.languageManager.GetString(I18NStringKey.REPLACE_ENCLOSURE_FAILED_ACTIVE_CCX_CONFIGURED_PROCESSOR));
                 canContinue = false;
             }
-            else if (selectedGCS.Any(gcs => gcs.AssociatedDomainObject.GetControlStationDevices().Any(csd => csd.BleapLinkNode != null && csd.AssociatedTemplate == FloorPlanViewCommonData.GetInstance().TemplateToBeReplaced && csd.SerialNumberState == SerialNumberState.Assigned)))
+            else if (selectedGCS.Any(gcs => gcs.AssociatedDomainObject.GetControlStationDevices().Any(csd => csd.BleapLinkNode != null && csd.AssociatedTemplate == FloorPlanViewCommonData.GetInstance().TemplateToBeReplaced && csd.SerialNumberState == SerialNumberState.Verified)))
             {
                 // Applies only when a selected control station holds a device of the template
                 // being replaced that sits on a link node and has an assigned serial number.

@@ -1,6 +1,6 @@
 /*
  * Writes the transfer database, through the injected traverser, for every processor system that
- * has an assigned Processor_Originated processor, then saves the project. The result details
+ * has an assigned activated (Verified) processor, then saves the project. The result details
  * always carry a user message. It is empty unless a BelridorTransferException supplied one, and the
  * details also hold any exception that was caught.
  */
@@ -48,7 +48,7 @@ public class ProcTransferCreateTransferDBStep : IProcessorTransferStep
             IEnumerable<uint> systemIds = Project.Fetch()
                 .AllProcessorSystems
                 .Where(system => system.GetAssignedProcessors()
-                    .Any(proc => proc.SerialNumberState == SerialNumberState.Processor_Originated))
+                    .Any(proc => proc.SerialNumberState == SerialNumberState.Verified))
                 .Select(system => system.Id);
 
             // With no matching systems, nothing is written or saved and the step reports Failed.
