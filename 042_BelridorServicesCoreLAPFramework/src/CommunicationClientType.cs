@@ -15,8 +15,6 @@ namespace Belridor.Services.Core.LAPFramework
         SFTP = 14,
         // members named by 047, written here; numbers not in the first commit
         None = 18,
-        Passive = 19,
-        WANClient = 21,
-        WiredClient = 22
+        Passive = 19
 	}
 }

@@ -61,8 +61,8 @@ namespace Belridor.Gulliver.QuantumResi
         /// <returns>
         /// Dictionary with processor count keys:
         /// - "Total Activated Processor Count" (count of all activated processors)
-        /// - "Remotely Connected Processor Count" (processors with WAN client)
-        /// - "Locally Connected Processor Count" (processors with wired/local client)
+        /// - "Remotely Connected Processor Count" (processors with an MQTT client)
+        /// - "Locally Connected Processor Count" (processors with a LEAP client)
         /// - "Not Responding Processor Count" (processors without communication client)
         /// </returns>
         private static Dictionary<string, string> GetProcessorCountProperties(
@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.QuantumResi
         {
             // Total counts activated processors in the whole system; the other three count only
             // processors being transferred. Example: 5 processors in the system with 4 activated,
-            // and 3 to transfer (one WAN client, one wired client, one without a client), give 4,
+            // and 3 to transfer (one MQTT client, one LEAP client, one without a client), give 4,
             // 1, 1 and 1. A processor whose client exists but is of some other type falls into
             // none of the three.
             return new Dictionary<string, string>
@@ -82,12 +82,12 @@ namespace Belridor.Gulliver.QuantumResi
 
                 ["Remotely Connected Processor Count"] = processorsToTransfer
                     .Count(proc => proc.DoesCommunicationClientExist &&
-                                   proc.CommunicationClientType == CommunicationClientType.WANClient)
+                                   proc.CommunicationClientType == CommunicationClientType.MQTTCommunicationClient)
                     .ToString(),
 
                 ["Locally Connected Processor Count"] = processorsToTransfer
                     .Count(proc => proc.DoesCommunicationClientExist &&
-                                   proc.CommunicationClientType == CommunicationClientType.WiredClient)
+                                   proc.CommunicationClientType == CommunicationClientType.LeapCommunicationClient)
                     .ToString(),
 
                 ["Not Responding Processor Count"] = processorsToTransfer

@@ -99,7 +99,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         DeviceUnAssignCommand = 55,
         EnterAddressingMode = 56,
         EnterAddressingModeCommand = 57,
-        EnterAddressingQSDeviceCommand = 58,
         EnteredAddressingModeNextPrevious = 59,
         EnteredAddressingModeOnOblaniaNode = 61,
         FetchBallastStatus = 68,

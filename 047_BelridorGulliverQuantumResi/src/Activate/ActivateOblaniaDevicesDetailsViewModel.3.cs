@@ -319,6 +319,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             HandleQSUnAssignCommandResponse(incomingCommand);
                             break;
                         case CurrentAddressingCommandMode.ReadyToIdentifyQSDevicesFromSpaceMode:
+                        case CurrentAddressingCommandMode.ReadyToIdentifyRFDevicesFromSpaceMode:
                         case CurrentAddressingCommandMode.IdentifyingDevice:
                             // The button-press wait timer is created once, lazily, with a 5000 ms
                             // interval, and its Elapsed handler is attached only at creation so

@@ -619,7 +619,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 // None after a completed deactivation, does nothing.
                 switch (this.currentAddressingCommandMode)
                 {
-                    case CurrentAddressingCommandMode.EnterAddressingQSDeviceCommand:
+                    case CurrentAddressingCommandMode.EnteringAddressingMode:
                     case CurrentAddressingCommandMode.RanDeviceAddressingQSDeviceCommand:
                         {
                             // For addressing-mode commands, the command response event is
@@ -657,7 +657,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 // expectations and then marks its pending device as failed.
                 switch (this.currentAddressingCommandMode)
                 {
-                    case CurrentAddressingCommandMode.EnterAddressingQSDeviceCommand:
+                    case CurrentAddressingCommandMode.EnteringAddressingMode:
                     case CurrentAddressingCommandMode.RanDeviceAddressingQSDeviceCommand:
                         {
                             this.PublishCommandResponseEvent();
