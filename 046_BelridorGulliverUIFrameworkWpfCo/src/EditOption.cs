@@ -17,7 +17,6 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
 		// members named by 047, written here; numbers not in the first commit
 		Delete = 0x20,
 		DeleteRow = 0x40,
-		Edit = 0x80,
 		Select = 0x100
 	}
 }

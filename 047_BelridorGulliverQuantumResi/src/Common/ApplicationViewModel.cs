@@ -1286,7 +1286,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			// deleted only when it is not the only bucket and every entry is a MyRoom device.
 			bool doNotDisplayHospitalityDevices = false;
 			//Get preference from the project.
-			PreferenceDomainObjectBase preferenceObject = PreferenceManagerModelView.GetInstance.GetProjectPreference(PreferenceInfoType.DoNotDisplayHospitalltyDevicesPreference);
+			PreferenceDomainObjectBase preferenceObject = PreferenceManagerModelView.GetInstance.GetProjectPreference(PreferenceInfoType.HospitalityDevicesFeature);
 			if (preferenceObject != null)
 			{
 				doNotDisplayHospitalityDevices = (bool)preferenceObject.PreferenceValue;
@@ -1297,7 +1297,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
 			DeviceBucketModelView hospitalityDeviceBucket = deviceToolboxModelView.DeviceBucketModelViewCollection.FirstOrDefault(deviceBucket => deviceBucket.BucketType == DeviceBucketType.HospitalityDevices);
 
-			//If 'DoNotDisplayHospitalltyDevicesPreference' is true, which means we need to display Hospitality devices 
+			//If 'HospitalityDevicesFeature' is true, which means we need to display Hospitality devices 
 			if (doNotDisplayHospitalityDevices)
 			{
 				if (hospitalityDeviceBucket == null)
@@ -1310,7 +1310,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 					AddHospitalityDevicesInDeviceBucket(hospitalityDeviceBucket, uiContext);
 				}
 			}
-			//If 'DoNotDisplayHospitalltyDevicesPreference' is false, means we need to delete the Hospitality device bucket
+			//If 'HospitalityDevicesFeature' is false, means we need to delete the Hospitality device bucket
 			else if (deviceToolboxModelView.DeviceBucketModelViewCollection.Count > 1 && hospitalityDeviceBucket != null)
 			{
 				int hospitalityDevices = hospitalityDeviceBucket.FamilyCategoryPlaceholderModelViewCollection.Count(fcph => !IsMyRoomDevice(fcph.ModelInfo));
@@ -1465,7 +1465,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			// Only two preference types have model lists, and each list depends on the UI context.
 			// Any other combination leaves the list empty, so no bucket is created or changed.
 			List<uint> modelList = new List<uint>();
-			if (prefernceinfoType == PreferenceInfoType.DisplayLDVModelsInLegacyDevicesPreference)
+			if (prefernceinfoType == PreferenceInfoType.GRXAndGXIFeatureEnabled)
 			{
 				if (uiContext == QuantumResiUIContext.DefineControls)
 				{
@@ -1526,13 +1526,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
 		private static void RemoveDevicesOrLegacyTabFromDeviceLocation(DeviceToolboxModelView deviceToolboxModelView, DeviceBucketModelView legacyDeviceBucket, PreferenceInfoType preferenceInfoType)
 		{
 			// Nothing is removed while the legacy bucket is the toolbox's only bucket. The
-			// preference decides which entries go: legacy DALI group models for the LDV
+			// preference decides which entries go: legacy DALI group models for the GRX and GXI
 			// preference; for KNET, HWI keypads and FamilyType.AthenaPanel panels, plus Q96
 			// integrators when the Qed Q96 feature is off.
 			if (deviceToolboxModelView.DeviceBucketModelViewCollection.Count > 1)
 			{
 				var devicestoremove = new List<FamilyCategoryPlaceholderModelView>();
-				if (preferenceInfoType == PreferenceInfoType.DisplayLDVModelsInLegacyDevicesPreference)
+				if (preferenceInfoType == PreferenceInfoType.GRXAndGXIFeatureEnabled)
 				{
 					devicestoremove = legacyDeviceBucket.FamilyCategoryPlaceholderModelViewCollection.Where(fcph => fcph.ModelInfo.FamilyCategoryInfoList[0].FamilyGroupType == FamilyGroupType.LegacyDaliDevices).ToList();
 				}
@@ -1600,7 +1600,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
 			if (preferenceType != PreferenceTypes.Global)
 			{
-				object value = PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.DoNotDisplayHospitalltyDevicesPreference, preferenceType);
+				object value = PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.HospitalityDevicesFeature, preferenceType);
 				if (value != null)
 				{
 					hospitalityDevicesPreferenceValue = (bool)value;

@@ -795,11 +795,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         protected override EditOption GetEditOptions()
         {
-            // Edit and Delete are always offered. The paste options are added only when their
+            // Cut, Copy and Delete are always offered. The paste options are added only when their
             // commands can run with a null parameter, so they reflect the clipboard and the
             // selection. For example, with a cut area on the clipboard, Paste is included but
             // paste special is not.
-            EditOption editOption = EditOption.Edit | EditOption.Delete;
+            EditOption editOption = EditOption.Cut | EditOption.Copy | EditOption.Delete;
 
             if (PasteCommand.CanExecute(null))
             {

@@ -152,14 +152,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
     /// <summary>
     /// Combines flags from the current state. For example, with a load selected and an empty
-    /// clipboard, the result is Copy | Edit. Duplicate is added as well if its shared check passes
+    /// clipboard, the result is Copy | Cut. Duplicate is added as well if its shared check passes
     /// with a null argument.
     /// </summary>
     protected override EditOption GetEditOptions()
     {
       EditOption editOptions = EditOption.None;
       if (this.SelectedLoadViewModel != null)
-        editOptions = EditOption.Copy | EditOption.Edit;
+        editOptions = EditOption.Copy | EditOption.Cut;
       // The command is called with a null argument, so the can-execute methods must accept null.
       if (this.PasteCommand.CanExecute((object) null))
         editOptions |= EditOption.Paste;

@@ -258,9 +258,9 @@ public class MyRoomPropertiesViewModel : ViewModelBase
 
     private void SetMyRoomDevicePreferenceValue(PreferenceTypes preferenceType, bool preferenceValue)
     {
-        if (preferenceManager.DoesPreferenceExist(PreferenceInfoType.MyRoomDevices))
+        if (preferenceManager.DoesPreferenceExist(PreferenceInfoType.HospitalityDevicesFeature))
         {
-            preferenceManager.SetPreferenceValue(PreferenceInfoType.MyRoomDevices, preferenceType, preferenceValue);
+            preferenceManager.SetPreferenceValue(PreferenceInfoType.HospitalityDevicesFeature, preferenceType, preferenceValue);
         }
     }
 
