@@ -192,8 +192,6 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
         Brazil = DCurrBRL,
         Mexico = DCurrMXN,
         China = DCurrCNY,
-        RA2 = RA2All,
-        RadioRA2 = RA2All,
         AdvancedProgramming = 1L << 29,
         BelridorConnect = 1L << 30,
         BelridorServices = 1L << 31,

@@ -168,7 +168,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                 }
                 else
                 {
-                    currentUserchannelType &= ~ChannelTypes.RA2;
+                    currentUserchannelType &= ~ChannelTypes.RA2All;
                 }
             }
 

@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         HomeworksQS = 1 << 5,
         [I18NInformation((int)GeneralLanguageResourceIdInfoObject.ControlTypesSeeTouch),
          Sorting(7),
-         Channel(ChannelTypes.RadioRA2)]
+         Channel(ChannelTypes.RA2All)]
         RadioRA2 = 1 << 6,
         /// <summary>
         /// Wallbox has no I18NInformation attribute, so this declaration gives it no display text.
