@@ -18,9 +18,6 @@ namespace Belridor.Gulliver.DomainObjects
         /// Application based mutual TLS using Belridor Secure Element
         /// </summary>
         [ValidProductTypes(ProductTypes = new ProductType[] {ProductType.QSProcessor})]
-        SecureElementBasedmTLS,
-        // named by 033 (ModelViews), written here; numbers not in the first commit
-        Default = 1,
-        mTLS = 2
+        SecureElementBasedmTLS
     }
 }

@@ -732,13 +732,13 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
-                return ThirdPartyDevice.IntegrationDeviceConnectionType == IntegrationDeviceConnectionType.mTLS;
+                return ThirdPartyDevice.IntegrationDeviceConnectionType == IntegrationDeviceConnectionType.SecureElementBasedmTLS;
             }
             set
             {
-                // Writing false resets the connection type to Default. The getter is true only for
-                // mTLS.
-                ThirdPartyDevice.IntegrationDeviceConnectionType = value ? IntegrationDeviceConnectionType.mTLS : IntegrationDeviceConnectionType.Default;
+                // Writing false resets the connection type to RawTCPConnection. The getter is true only for
+                // SecureElementBasedmTLS.
+                ThirdPartyDevice.IntegrationDeviceConnectionType = value ? IntegrationDeviceConnectionType.SecureElementBasedmTLS : IntegrationDeviceConnectionType.RawTCPConnection;
             }
         }
         
