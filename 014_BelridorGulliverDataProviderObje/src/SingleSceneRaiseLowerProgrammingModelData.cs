@@ -88,7 +88,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// <summary>
         /// Converts BelridorSceneRaiseLower property to long 
         /// </summary>
-        public long LowerToLowEnd => Convert.ToUInt32(singleSceneRaiseLowerProgrammingModel.GetRaiseLowerData(singleSceneRaiseLowerProgrammingModel.Direction).HasFlag(Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.RaiseLowerDirection.DimToLowEnd));
+        public long LowerToLowEnd => Convert.ToUInt32(singleSceneRaiseLowerProgrammingModel.GetRaiseLowerData(singleSceneRaiseLowerProgrammingModel.Direction).HasFlag(Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.RaiseLowerDirection.Lower_To_Low_End));
 
         /// <summary>
         /// Converts BelridorSceneRaiseLower property to long 

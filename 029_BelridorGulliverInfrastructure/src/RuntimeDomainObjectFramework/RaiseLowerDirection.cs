@@ -36,17 +36,16 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         includeLowDimmingScene = 69,
         includeFullOnAndHighEndTrimScene = 70,
         includeFullOnScene = 71,
-        JogToLatchLower = 72,
-        JogToLatchRaise = 73,
-        JogLower = 74,
-        JogRaise = 75,
+        // the jog kinds (set by 007 ProgrammingModelFactory, read by 014 through HasFlag): the OR of the members they name
+        JogToLatchLower = JogToLatch | Lower,
+        JogToLatchRaise = JogToLatch | Raise,
+        JogLower = Jog | Lower,
+        JogRaise = Jog | Raise,
         MotorZoneAOpen = 76,
         NA = 77,
         MotorZoneAClose = 78,
         MotorZoneBOpen = 79,
         MotorZoneBClose = 80,
-        // members named by 014, written here; numbers not in the first commit
-        DimToLowEnd = 81,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         Close = 82,
         CloverOpenCloseHold = 83,
