@@ -260,7 +260,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// Loads preferences category - Preferred Lighting Load
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_AUTO_DETECT)]
-			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.Auto)]
+			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.AutoDetect)]
 			public static readonly PreferenceGroupType AutoDetect = new PreferenceGroupType(preferenceCode: 7);
 
 			/// <summary>
@@ -336,28 +336,28 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// Loads preferences category - 1 Channel DMX 
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_1CH_DMX_INTEGRATION)]
-			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.OneCHDMXIntegration)]
+			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.DMX1ChannelIntegration)]
 			public static readonly PreferenceGroupType DMX1ChannelIntegration = new PreferenceGroupType(preferenceCode: 27);
 
 			/// <summary>
 			/// Loads preferences category - 1 Channel Multipoint Control By Link 
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_1CH_DMX_LIGHTING)]
-			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.MultipointControlByDMXControlLinkLighting)]
+			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.DMX1ChannelLighting)]
 			public static readonly PreferenceGroupType DMX1ChannelLighting = new PreferenceGroupType(preferenceCode: 28);
 
 			/// <summary>
 			/// Loads preferences category - 3 Channel Multipoint Control By Link 
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_3CH_DMX_LIGHTING)]
-			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.MultipointControlByDMXTRGBLighting)]
+			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.DMX3ChannelLighting)]
 			public static readonly PreferenceGroupType DMX3ChannelLighting = new PreferenceGroupType(preferenceCode: 29);
 
 			/// <summary>
 			/// Loads preferences category - Electronic Low Voltage
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_ELECTRONIC_LOW_VOLTAGE)]
-			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.ELV)]
+			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.ElectronicLowVoltage)]
 			public static readonly PreferenceGroupType ElectronicLowVoltage = new PreferenceGroupType(preferenceCode: 30);
 
 			/// <summary>
@@ -462,7 +462,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// Loads preferences category - Magnetic Low Voltage
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_MLV)]
-			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.MLV)]
+			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.MagneticLowVoltage)]
 			public static readonly PreferenceGroupType MagneticLowVoltage = new PreferenceGroupType(preferenceCode: 42);
 
 			/// <summary>

@@ -848,7 +848,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       // older names that 007's preference groups (Preferences/PreferenceEnumerations.cs) use, each with a number of
       // its own: an alias (= the member it spells) would make Enum.ToString of that member print the old name, and
       // BelridorEnum reads a member's I18N/LoadType attributes by that printed name; numbers not in the first commit
-      Auto = 465,
       CCOMaintained = 466,
       DaliIntensityAndCct = 469,
       ELVSwitched = 470,
@@ -866,10 +865,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       MLV = 483,
       MLVSwitched = 484,
       MotorSwitched = 485,
-      MultipointControlByDMXControlLinkLighting = 486,
-      MultipointControlByDMXTRGBLighting = 487,
       NeonColdCathodeSwitched = 488,
-      OneCHDMXIntegration = 489,
       // named by 007's preference groups with no member of that meaning; numbers not in the first commit
       Fluorescent100V = 461,
       FluorescentEcoSystemDALI = 462,
