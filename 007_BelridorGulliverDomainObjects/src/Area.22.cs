@@ -704,7 +704,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 areaItems = new List<AreaItemType> { AreaItemType.Vacancy, AreaItemType.OccVacAdvancedSettings, AreaItemType.Daylight };
             }
-            else if ((sensorType & SensorTypes.Daylight) != 0 && (sensorType & SensorTypes.PhotoSensor) != 0)
+            else if ((sensorType & SensorTypes.LightLevel) != 0 && (sensorType & SensorTypes.PhotoSensor) != 0)
             {
                 // Reached by any type with both the Daylight and Photosensor bits set that matched
                 // none of the exact tests above it.

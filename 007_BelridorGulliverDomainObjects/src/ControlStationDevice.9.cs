@@ -277,8 +277,8 @@ namespace Belridor.Gulliver.DomainObjects
             if (linkInfo.LinkType == LinkType.OmniBusPartition && !IsCustomQSKeypad)
             {
                 ReadOnlyCollection<Sensor> assignedSensors = GetAssignedSensors();
-                int bridgedSensorsCount = assignedSensors.Count(x => x.SensorInfo.SensorTypes == SensorTypes.OccupancySensor);
-                int otherSensorsCount = assignedSensors.Count(x => x.SensorInfo.SensorTypes != SensorTypes.OccupancySensor);
+                int bridgedSensorsCount = assignedSensors.Count(x => x.SensorInfo.SensorTypes == SensorTypes.Occupancy);
+                int otherSensorsCount = assignedSensors.Count(x => x.SensorInfo.SensorTypes != SensorTypes.Occupancy);
 
                 if ((Is2BKeypad && (bridgedSensorsCount > 1 || ((bridgedSensorsCount == 1) && (otherSensorsCount > 0))))
                     || (!Is2BKeypad && (bridgedSensorsCount > 0)))

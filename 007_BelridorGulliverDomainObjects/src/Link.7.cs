@@ -395,7 +395,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // zones, and the device's own area when it is a thermostat or controls a
                     // thermostat's switch leg.
                     List<Area> areaItemTypesChangedList = new List<Area>();
-                    areaItemTypesChangedList.AddRange(device.GetAssignedSensors(SensorTypes.Daylight | SensorTypes.Occupancy)
+                    areaItemTypesChangedList.AddRange(device.GetAssignedSensors(SensorTypes.LightLevel | SensorTypes.Occupancy)
                                                     .Where(s => s.BelridorParent is Area && (s.SensorTypes.IsOccupancySensor() || s.SensorInfo.SensorMountingType == SensorMountingType.SENSOR_MOUNTING_TYPE_D1ESN_INTEGRATED_MODULE))
                                                     .Select(s => s.BelridorParent as Area));
 

@@ -444,7 +444,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Tests the Daylight and OutdoorDaylight bits separately, so either one is enough.
                 // Shadow sensors are ruled out first.
-                return (!this.IsShadowSensor && ((this.SensorInfo.SensorTypes & SensorTypes.Daylight) == SensorTypes.Daylight || (this.SensorInfo.SensorTypes & SensorTypes.OutdoorDaylight) == SensorTypes.OutdoorDaylight));
+                return (!this.IsShadowSensor && ((this.SensorInfo.SensorTypes & SensorTypes.LightLevel) == SensorTypes.LightLevel || (this.SensorInfo.SensorTypes & SensorTypes.OutdoorDaylight) == SensorTypes.OutdoorDaylight));
             }
         }
 
@@ -2720,7 +2720,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case SensorTypes.Infrared:
                     objectName = ObjectType.Connection;
                     break;
-                case SensorTypes.Daylight:
+                case SensorTypes.LightLevel:
                     objectName = ObjectType.DaylightSensorSensorConnection;
                     break;
                 case SensorTypes.Occupancy:

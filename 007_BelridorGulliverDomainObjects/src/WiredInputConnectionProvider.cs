@@ -149,7 +149,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // Occupancy is kept.
                         return device.GetSensorConnections()
                              .Where(sc => !((sc.SensorConnectionDetailInfo.SensorTypes & SensorTypes.Occupancy) == SensorTypes.Occupancy &&
-                             (sc.SensorConnectionDetailInfo.SensorTypes & SensorTypes.Daylight) == SensorTypes.Daylight))
+                             (sc.SensorConnectionDetailInfo.SensorTypes & SensorTypes.LightLevel) == SensorTypes.LightLevel))
                              .OfType<IConnection>();
                     }
                     // No hidden-assignment rule applies to this enclosure type, so every sensor

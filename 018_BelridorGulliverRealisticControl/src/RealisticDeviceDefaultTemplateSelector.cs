@@ -352,7 +352,7 @@ namespace Belridor.Gulliver.RealisticControls
                             // a chance to match it.
                             break;
 
-                        case SensorTypes.Daylight:
+                        case SensorTypes.LightLevel:
                             // ControlStationDeviceInfo can be null at this point, which is why it
                             // is checked before its device class is read.
                             ControlStationDeviceInfo deviceInfo = device.ModelInfo.ControlStationDeviceInfo;

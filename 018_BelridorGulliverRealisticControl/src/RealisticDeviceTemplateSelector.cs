@@ -824,7 +824,7 @@ namespace Belridor.Gulliver.RealisticControls
 					case SensorTypes.Temperature:
 						// Temperature sensors get their picture regardless of mounting type.
 						return RealisticTempSensorTemplate;
-					case SensorTypes.Daylight:
+					case SensorTypes.LightLevel:
 					case SensorTypes.Infrared:
 					case SensorTypes.DaylightPackage:
 						// Without control-station info only a ceiling mounting matches; with it

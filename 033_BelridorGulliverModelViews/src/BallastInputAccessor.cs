@@ -255,7 +255,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
-                return IsCompatibleSensorConnectionAvailable(SensorTypes.Occupancy) || IsCompatibleSensorConnectionAvailable(SensorTypes.Daylight)
+                return IsCompatibleSensorConnectionAvailable(SensorTypes.Occupancy) || IsCompatibleSensorConnectionAvailable(SensorTypes.LightLevel)
                     || IsCompatibleSensorConnectionAvailable(SensorTypes.Infrared);
             }
         }
@@ -298,7 +298,7 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         public static Boolean IsSensorTypeCompatible(SensorTypes sensorType)
         {
-            if ((sensorType & SensorTypes.Occupancy) != SensorTypes.Occupancy && (sensorType & SensorTypes.Infrared) != SensorTypes.Infrared && (sensorType & SensorTypes.Daylight) != SensorTypes.Daylight)
+            if ((sensorType & SensorTypes.Occupancy) != SensorTypes.Occupancy && (sensorType & SensorTypes.Infrared) != SensorTypes.Infrared && (sensorType & SensorTypes.LightLevel) != SensorTypes.LightLevel)
             {
                 return false;
             }
@@ -313,7 +313,7 @@ namespace Belridor.Gulliver.ModelViews
             // and UInt32 operands are widened to long before comparing.
             if ((((sensorTypes & SensorTypes.Occupancy) == SensorTypes.Occupancy) && AssignedOccupancySensorsCount < TotalOccupancySensorsCount)
                 || (((sensorTypes & SensorTypes.Infrared) == SensorTypes.Infrared) && AssignedInfraredSensorsCount < TotalInfraredSensorsCount)
-                || (((sensorTypes & SensorTypes.Daylight) == SensorTypes.Daylight) && AssignedDaylightSensorsCount < TotalDaylightSensorsCount))
+                || (((sensorTypes & SensorTypes.LightLevel) == SensorTypes.LightLevel) && AssignedDaylightSensorsCount < TotalDaylightSensorsCount))
             {
                 return true;
             }
@@ -487,7 +487,7 @@ namespace Belridor.Gulliver.ModelViews
                     this.TotalInfraredSensorsCount = totalInfraredSensorsCount - 1u;
                 }
             }
-            else if ((sensorConnection.SensorConnectionDetailInfo.SensorTypes & SensorTypes.Daylight) == SensorTypes.Daylight)
+            else if ((sensorConnection.SensorConnectionDetailInfo.SensorTypes & SensorTypes.LightLevel) == SensorTypes.LightLevel)
             {
                 if (isIncreased)
                 {
@@ -531,7 +531,7 @@ namespace Belridor.Gulliver.ModelViews
                     this.AssignedInfraredSensorsCount--;
                 }
             }
-            else if ((sensor.SensorInfo.SensorTypes & SensorTypes.Daylight) == SensorTypes.Daylight)
+            else if ((sensor.SensorInfo.SensorTypes & SensorTypes.LightLevel) == SensorTypes.LightLevel)
             {
                 if (isIncreased)
                 {

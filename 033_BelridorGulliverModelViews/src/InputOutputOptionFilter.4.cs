@@ -331,7 +331,7 @@ namespace Belridor.Gulliver.ModelViews {
                           !sensorSensorConnectionAssociation.AssociatedDeviceGroup.DeviceModelViewCollection[0].SensorConnectionModelViewCollection
                               .Any(conn => conn.SensorSensorConnectionAssociationModelViewCollection.Count() != 0) &&
                           sensorSensorConnectionAssociation.AssociatedDeviceGroup.DeviceModelViewCollection[0].SensorConnectionModelViewCollection
-                              .Any(conn => conn.SensorConnectionDetailInfo.SensorTypes.Equals(SensorTypes.ContactClosure))));
+                              .Any(conn => conn.SensorConnectionDetailInfo.SensorTypes.Equals(SensorTypes.ContactClosureInput))));
                      // ToList takes a snapshot for the stored collection, while sensors itself
                      // stays a deferred query.
                      filteredSensors = sensors.OfType<DomainObjectModelViewBase>().ToList();
@@ -350,7 +350,7 @@ namespace Belridor.Gulliver.ModelViews {
                           IsAssignedOnLink(sensorModelView)) ||
                          ((sensorModelView.SensorTypes & SensorTypes.ContactClosureInput) > 0 &&
                           sensorSensorConnectionAssociation.AssociatedDeviceGroup.DeviceModelViewCollection[0].SensorConnectionModelViewCollection
-                              .Any(conn => conn.SensorConnectionDetailInfo.SensorTypes.Equals(SensorTypes.ContactClosure))));
+                              .Any(conn => conn.SensorConnectionDetailInfo.SensorTypes.Equals(SensorTypes.ContactClosureInput))));
                      filteredSensors = sensors
                          .Where(sensorModelView => CanAssignWirelessSensor(sensorModelView, sensorSensorConnectionAssociation, args.DisplayMode))
                          .OfType<DomainObjectModelViewBase>()

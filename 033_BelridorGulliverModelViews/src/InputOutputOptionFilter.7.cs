@@ -664,11 +664,11 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     case AssignmentDisplayMode.UnassignedCompatible:
                     case AssignmentDisplayMode.UnassignedCompatibleAndIncompatible:
-                        sensors = allSensors.Where(sensorModelView => ((sensorModelView.SensorTypes & SensorTypes.Daylight) > 0 && !sensorModelView.IsSensorConnectionAssigned));
+                        sensors = allSensors.Where(sensorModelView => ((sensorModelView.SensorTypes & SensorTypes.LightLevel) > 0 && !sensorModelView.IsSensorConnectionAssigned));
                         break;
                     case AssignmentDisplayMode.UnassignedCompatibleAndAssigned:
                     case AssignmentDisplayMode.UnassignedCompatibleAndIncompatibleAndAssigned:
-                        sensors = allSensors.Where(sensorModelView => ((sensorModelView.SensorTypes & SensorTypes.Daylight) > 0));
+                        sensors = allSensors.Where(sensorModelView => ((sensorModelView.SensorTypes & SensorTypes.LightLevel) > 0));
                         break;
                 }
                 if (area.IsLeaf)

@@ -200,7 +200,7 @@ namespace Belridor.Gulliver.ModelViews
       get
       {
         return this.GetAssignedSensorsCountOfType(SensorAccessorForSensorConnection.RFoccupancyKey,
-          SensorTypes.OccupancySensor);
+          SensorTypes.RFOccupancy);
       }
     }
 

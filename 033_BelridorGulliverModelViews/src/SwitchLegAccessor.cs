@@ -1075,7 +1075,7 @@ namespace Belridor.Gulliver.ModelViews
                 isSensorCompatibleToEnclosureAssignment = true;
             else if ((sensorTypes & SensorTypes.Pico) > 0 && enclosureAssignment.InfraredSensorConnection != null)
                 isSensorCompatibleToEnclosureAssignment = true;
-            else if ((sensorTypes & SensorTypes.Daylight) > 0 && enclosureAssignment.DaylightSensorConnection != null)
+            else if ((sensorTypes & SensorTypes.LightLevel) > 0 && enclosureAssignment.DaylightSensorConnection != null)
                 isSensorCompatibleToEnclosureAssignment = true;
 
             return isSensorCompatibleToEnclosureAssignment;

@@ -86,7 +86,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
         private bool CanAssignSensorToConnection(SensorBase sensorBase, SensorConnection sensorConnectionToBeAssigned)
         {
-            SensorTypes daylightSensor = SensorTypes.Daylight;
+            SensorTypes daylightSensor = SensorTypes.LightLevel;
             // Occupancy and vacancy share one combined flag mask and one limit, separate from the
             // daylight limit.
             SensorTypes occVacSensor = SensorTypes.Occupancy | SensorTypes.Vacancy;
@@ -96,7 +96,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
             if (sensorBase != null && sensorConnectionToBeAssigned != null)
             {
-                if (sensorBase.SensorTypes.HasFlag(SensorTypes.Daylight)
+                if (sensorBase.SensorTypes.HasFlag(SensorTypes.LightLevel)
                     || sensorBase.SensorTypes.HasFlag(SensorTypes.Occupancy)
                     || sensorBase.SensorTypes.HasFlag(SensorTypes.Vacancy))
                 {
@@ -150,7 +150,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             List<Sensor> sensors = new List<Sensor>();
 
             // Sensors of none of the three types yield an empty list.
-            if (sensorBase.SensorTypes.HasFlag(SensorTypes.Daylight)
+            if (sensorBase.SensorTypes.HasFlag(SensorTypes.LightLevel)
                 || sensorBase.SensorTypes.HasFlag(SensorTypes.Occupancy)
                 || sensorBase.SensorTypes.HasFlag(SensorTypes.Vacancy))
             {

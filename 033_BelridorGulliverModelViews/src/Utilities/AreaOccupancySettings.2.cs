@@ -489,7 +489,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities {
             foreach (SensorBaseModelView sensorBaseModelView in this.AssociatedAreaModelView.SensorsAndCSDSensorsModelViewCollection) {
                 // Both plain and retractable vacancy sensor types count, across the combined
                 // sensor and CSD sensor collection.
-                if (sensorBaseModelView.SensorTypes == SensorTypes.VacancySensor || sensorBaseModelView.SensorTypes == SensorTypes.VacancyRetractable) {
+                if (sensorBaseModelView.SensorTypes == SensorTypes.Vacancy || sensorBaseModelView.SensorTypes == SensorTypes.VacancyRetractable) {
                     VacancySensorCount++;
                 }
             }

@@ -26,7 +26,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         public static bool IsWiredDaylightSensor(this DomainObjectModelViewBase domainObjectModelViewBase)
         {
             SensorModelView sensorModelView = domainObjectModelViewBase as SensorModelView;
-            return sensorModelView != null && ((sensorModelView.SensorInfo.SensorTypes & (ModelInfo.SensorTypes.Daylight)) > 0);
+            return sensorModelView != null && ((sensorModelView.SensorInfo.SensorTypes & (ModelInfo.SensorTypes.LightLevel)) > 0);
         }
         /// <summary>
         /// Once the cast succeeds, the answer comes entirely from

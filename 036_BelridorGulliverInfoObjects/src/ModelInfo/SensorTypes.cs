@@ -56,7 +56,6 @@ public enum SensorTypes
     OpenClose = 1073741830,
     Glass = 1073741831,
     Temperature = 738197504,
-    Daylight = 33554432,
     OutdoorDaylight = 838860800,
     MultiSensor = 1073741839,
     DoorPosition = 872415232,
@@ -89,7 +88,6 @@ public enum SensorTypes
     Wall = 771751936,
     EmergencyLightingSensors = 1073741863,
     BODYTEMPSENSOR = 905969664,
-    VacancySensor = 1073741865,
     DaylightSensor = 973078528,
     BilevelOccupancySensor = 1006632960,
     BilevelVacancySensor = 1308622848,
@@ -329,7 +327,6 @@ public enum SensorTypes
     DryContact = 369098752,
     BelridorDigitalData = 436207616,
     LightingMicrophoneInput = 1073742104,
-    PresenceSensor = 1073742105,
     RFSensor = 1073742106,
     kVisionSensor = 1073742107
 }

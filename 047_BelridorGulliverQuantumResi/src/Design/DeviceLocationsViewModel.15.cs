@@ -176,7 +176,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // goes through the view model's own UnassignSensor, which receives the
                             // whole connection; other cases unassign sensors directly on the
                             // connection.
-                            if (sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.Daylight)
+                            if (sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.LightLevel)
                             {
                                 UnassignSensor(sensorConnectionModelView);
                             }
@@ -438,7 +438,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // A daylight first sensor goes through the view model's UnassignSensor, which
                 // takes the whole connection. Any other type is removed from the connection
                 // directly.
-                if (sensorConnectionMV.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.Daylight)
+                if (sensorConnectionMV.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.LightLevel)
                 {
                     UnassignSensor(sensorConnectionMV);
                 }
@@ -461,7 +461,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // The first search asks for a ballast with free Daylight and Infrared inputs. If none
             // is found, Infrared is dropped and a Daylight-only ballast is tried.
             List<SensorTypes> sensorTypes = new List<SensorTypes>();
-            sensorTypes.Add(SensorTypes.Daylight);
+            sensorTypes.Add(SensorTypes.LightLevel);
             sensorTypes.Add(SensorTypes.Infrared);
 
             DeviceGroupModelViewBase deviceGroup = SelectedDeviceModelView as DeviceGroupModelViewBase;
@@ -473,7 +473,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 EnclosureDeviceModelView ballastInEnclosure = quantitySet.GetBallastWithAvailableSensorConnections(sensorTypes);
                 if (ballastInEnclosure != null)
                 {
-                    if (DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(ballastInEnclosure, SensorTypes.Daylight))
+                    if (DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(ballastInEnclosure, SensorTypes.LightLevel))
                     {
                         // Each child sensor is mapped to a connection found through the first
                         // connection's device for that sensor's type. Dictionary.Add throws if the
@@ -494,7 +494,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // sensor connection rather than a per-sensor mapping.
                     sensorTypes.Remove(SensorTypes.Infrared);
                     ballastInEnclosure = quantitySet.GetBallastWithAvailableSensorConnections(sensorTypes);
-                    if (ballastInEnclosure != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(ballastInEnclosure, SensorTypes.Daylight))
+                    if (ballastInEnclosure != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(ballastInEnclosure, SensorTypes.LightLevel))
                     {
                         return AssignSensorGroupToSensorConnections(ballastInEnclosure.SensorConnectionModelViewCollection[0], sensorGroupModelView);
                     }

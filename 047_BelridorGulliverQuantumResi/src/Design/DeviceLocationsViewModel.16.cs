@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // and HasMoreThan16DaylightSensorsProgrammed reports true. In any other
                         // Yes case canAssignSensors stays false and AssignSensorGroupSensors
                         // decides from the daylight flag alone.
-                        if (currentBallast != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(currentBallast, SensorTypes.Daylight))
+                        if (currentBallast != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(currentBallast, SensorTypes.LightLevel))
                         {
                             canAssignSensors = UnassignSensorsOfSensorGroupFromSensorConnections(sensorConnectionModelViewCollection);
                         }
@@ -175,7 +175,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         if (isDaylightSensorConnectionAssigned | isIRSensorConnectionAssigned)
                         {
                             // Daylight sensor connection is assigned to processor, prompt the user to unassign and proceed with new assignment
-                            if (sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.Daylight || sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.EvolveDaylight)
+                            if (sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.LightLevel || sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.EvolveDaylight)
                             {
                                 // The drop target's first sensor is indexed here, so this path
                                 // expects the connection to already hold a sensor. Only Daylight
@@ -192,13 +192,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                     // As in the controller variant, Yes frees the group's
                                     // connections only when the ballast is known and over its
                                     // daylight limit.
-                                    if (currentBallast != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(currentBallast, SensorTypes.Daylight))
+                                    if (currentBallast != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(currentBallast, SensorTypes.LightLevel))
                                     {
                                         canAssignSensors = UnassignSensorsOfSensorGroupFromSensorConnections(sensorConnectionModelViewCollection);
                                     }
                                 }
                                 else if (dialogResult == CustomDialogResults.Cancel ||
-                                    (dialogResult == CustomDialogResults.No && sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.Daylight))
+                                    (dialogResult == CustomDialogResults.No && sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.LightLevel))
                                 {
                                     // Do not assign the sensor group, just return.
                                     return false;
@@ -220,7 +220,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 // limit, canAssignSensors stays false. Because the daylight flag
                                 // is false here, AssignSensorGroupSensors still detaches the group
                                 // and reattaches every non-EvolveDaylight sensor.
-                                if (currentBallast != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(currentBallast, SensorTypes.Daylight))
+                                if (currentBallast != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(currentBallast, SensorTypes.LightLevel))
                                 {
                                     //Yes by default happens when there is only one daylight sensor on loop and max ballast limit already reached, unassign the daylight sensor here.
                                     sensorConnectionModelView.UnassignSensor(sensorConnectionModelView.SensorModelViewCollection[0]);
@@ -324,7 +324,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 if (scModelView.SensorModelViewCollection.Count > 0 && scModelView.SensorModelViewCollection[0].SensorConnectionAssignedTo != null)
                 {
-                    if (scModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.Daylight)
+                    if (scModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.LightLevel)
                     {
                         // Daylight sensors are detached through this class's UnassignSensor for
                         // the whole connection. Other types are detached directly and announced

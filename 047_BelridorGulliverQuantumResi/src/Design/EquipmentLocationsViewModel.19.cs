@@ -102,7 +102,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // takes its fallback branch.
                         if (dialogResult == CustomDialogResults.Yes)
                         {
-                            if (ballastView != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(ballastView, SensorTypes.Daylight))
+                            if (ballastView != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(ballastView, SensorTypes.LightLevel))
                             {
                                 canAssignToSensorConnection =
                                         UnassignSensorsOfSensorGroupFromSensorConnections(sensorConnectionModelViewCollection);
@@ -194,7 +194,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // IR connection.
             List<SensorTypes> sensorInfos = new List<SensorTypes>()
                                                 {
-                                                    SensorTypes.Daylight,
+                                                    SensorTypes.LightLevel,
                                                     SensorTypes.Infrared
                                                 };
 
@@ -209,7 +209,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // If the preferred ballast fails this check, the method returns false without
                 // trying the daylight-only fallback.
-                if (DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(preferredBallast, SensorTypes.Daylight))
+                if (DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(preferredBallast, SensorTypes.LightLevel))
                 {
                     Dictionary<SensorModelView, SensorConnectionModelViewBase> sensorConnectionModelViewCollection =
                             new Dictionary<SensorModelView, SensorConnectionModelViewBase>();
@@ -240,7 +240,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         SelectedEnclosureModelView.DeviceModelViewCollection[0].GetBallastWithAvailableSensorConnections(
                                                     sensorInfos, ((BallastInputAccessor)SelectedEnclosureModelView.SelectedAccessor).AssociatedLink);
                 
-                if (preferredBallast != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(preferredBallast, SensorTypes.Daylight))
+                if (preferredBallast != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(preferredBallast, SensorTypes.LightLevel))
                 {
                     return AssignSensorGroupToSensorConnections(preferredBallast.SensorConnectionModelViewCollection[0], sensorGroup);
                 }
@@ -387,7 +387,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         isSensorGroupInPowPak = true;
                     }
                     else if (sensorConnectionSet.Value.SensorModelViewCollection.Count != 0 &&
-                             (sensorConnectionSet.Key.SensorInfo.SensorTypes == SensorTypes.Daylight &&
+                             (sensorConnectionSet.Key.SensorInfo.SensorTypes == SensorTypes.LightLevel &&
                              sensorConnectionSet.Value != sensorConnectionModelView || 
                              sensorConnectionSet.Key.SensorInfo.SensorTypes == SensorTypes.Infrared))
                     {
@@ -519,7 +519,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 if (sensorConnectionModelView.SensorModelViewCollection.Count > 0 && 
                     sensorConnectionModelView.SensorModelViewCollection[0].SensorConnectionAssignedTo != null)
                 {
-                    if (sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.Daylight)
+                    if (sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.LightLevel)
                     {
                         // Daylight sensors are removed through UnAssignSensor with a placeholder
                         // for the connection. Other sensor types are detached directly and then
@@ -598,7 +598,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // Reads the clicked connection's first sensor, so the connection must
                             // hold at least one. A dialog is offered only when that sensor is
                             // daylight or IR.
-                            if(sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.Daylight
+                            if(sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.LightLevel
                                || sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.Infrared)
                             {
                                 userDecisionDialogResults =
@@ -608,7 +608,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 // the HasMoreThan16DaylightSensorsProgrammed check.
                                 if (userDecisionDialogResults == CustomDialogResults.Yes)
                                 {
-                                    if (ballastView != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(ballastView, SensorTypes.Daylight))
+                                    if (ballastView != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(ballastView, SensorTypes.LightLevel))
                                     {
                                         canAssignSensors = UnassignSensorsOfSensorGroupFromSensorConnections(sensorConnectionModelViewCollection);
                                     }
@@ -617,7 +617,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 else if (userDecisionDialogResults == CustomDialogResults.Cancel ||
                                         (userDecisionDialogResults == CustomDialogResults.No &&
                                          sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes ==
-                                         SensorTypes.Daylight)
+                                         SensorTypes.LightLevel)
                                     )
                                 {
                                     return false;
@@ -633,7 +633,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         }
                         else if (ConfirmOverrideAlreadyAssignedSensor())
                         {
-                            if (ballastView != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(ballastView, SensorTypes.Daylight))
+                            if (ballastView != null && DeviceUtils.HasMoreThan16DaylightSensorsProgrammed(ballastView, SensorTypes.LightLevel))
                             {
                                 SensorModelView sensorToUnAssign = sensorConnectionModelView.SensorModelViewCollection[0];
                                 sensorConnectionModelView.UnassignSensor(sensorToUnAssign);

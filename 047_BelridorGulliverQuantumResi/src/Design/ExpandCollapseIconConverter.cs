@@ -87,9 +87,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // association.
                         var allWirelessSensorsForQSM = areaModelView.SensorsAndCSDSensorsModelViewCollection
                             .Where(p => (
-                                (p.SensorTypes == SensorTypes.PresenceSensor ||
-                                 p.SensorTypes == SensorTypes.VacancySensor ||
-                                 p.SensorTypes == SensorTypes.Daylight)
+                                (p.SensorTypes == SensorTypes.Occupancy ||
+                                 p.SensorTypes == SensorTypes.Vacancy ||
+                                 p.SensorTypes == SensorTypes.LightLevel)
                                 && p.ParentModelView is ControlStationDeviceModelView
                                 && ((((p.ParentModelView as ControlStationDeviceModelView).LinkNodeModelViewCollection.Count == 0) ||
                                     (((p.ParentModelView as ControlStationDeviceModelView).LinkNodeModelViewCollection.Count != 0) &&
