@@ -179,19 +179,9 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
         /// </summary>
         All = LDB | DesVive | DesmyRoom | DesQuantum | CommAll | QTT | DCurrCAD | DCurrUSD | DCurrGBP | DCurrEUR | DCurrINR | DCurrJPY | DCurrBRL | DCurrMXN | DCurrCNY | LDBlockUsageTrac | LSI | HWQSAll | LDAlpha | LDLegacymyRoom| CommmyRoomLegacy | LDBeta | RA2All | IrvineChannel | Oblania | Beta_BelridorDesignerPlus_DTDTPhaseOne | Beta_BelridorDesignerPlus_DTDT_OQT_Hybrid | OQT,
 
-        // The channels that the catalogue (036) names: the currency channels and RadioRA 2 under the
-        // names its currency, toolbox and family types use, and the other channels of its report
-        // pages, toolbox platforms and shade communication types, from bit 29 on (hence long).
+        // The channels that the catalogue (036) names: the channels of its report pages, toolbox
+        // platforms and shade communication types, from bit 29 on (hence long).
         NONE = None,
-        US = DCurrUSD,
-        Canada = DCurrCAD,
-        UnitedKingdom = DCurrGBP,
-        Europe = DCurrEUR,
-        India = DCurrINR,
-        Japan = DCurrJPY,
-        Brazil = DCurrBRL,
-        Mexico = DCurrMXN,
-        China = DCurrCNY,
         AdvancedProgramming = 1L << 29,
         BelridorConnect = 1L << 30,
         BelridorServices = 1L << 31,

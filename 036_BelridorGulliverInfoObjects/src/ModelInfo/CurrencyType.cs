@@ -25,24 +25,24 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// </summary>
         [I18NInformation(19734)]
         [I18NInformation(TextFlavor.Label, 31824)]
-        [Channel(ChannelTypes.US | ChannelTypes.Design | ChannelTypes.PCDesigner)]
+        [Channel(ChannelTypes.DCurrUSD | ChannelTypes.Design | ChannelTypes.PCDesigner)]
         UnitedStatesDollar = 1,
 
         [I18NInformation(19735)]
         [I18NInformation(TextFlavor.Label, 31924)]
-        [Channel(ChannelTypes.Canada | ChannelTypes.Design | ChannelTypes.PCDesigner)]
+        [Channel(ChannelTypes.DCurrCAD | ChannelTypes.Design | ChannelTypes.PCDesigner)]
         CanadianDollar,
 
         [I18NInformation(19736)]
         [I18NInformation(TextFlavor.Label, 206)]
-        [Channel(ChannelTypes.UnitedKingdom)]
+        [Channel(ChannelTypes.DCurrGBP)]
         Pound,
 
         /// <summary>
         /// Value 4, with only a default text id and a single channel.
         /// </summary>
         [I18NInformation(19737)]
-        [Channel(ChannelTypes.Europe)]
+        [Channel(ChannelTypes.DCurrEUR)]
         Euro,
 
         /// <summary>
@@ -50,27 +50,27 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// </summary>
         [I18NInformation(19738)]
         [I18NInformation(TextFlavor.Label, 19658)]
-        [Channel(ChannelTypes.India)]
+        [Channel(ChannelTypes.DCurrINR)]
         IndianRupee = 6,
 
         [I18NInformation(19739)]
         [I18NInformation(TextFlavor.Label, 19659)]
-        [Channel(ChannelTypes.Japan)]
+        [Channel(ChannelTypes.DCurrJPY)]
         JapaneseYen,
 
         [I18NInformation(19740)]
         [I18NInformation(TextFlavor.Label, 19660)]
-        [Channel(ChannelTypes.Brazil)]
+        [Channel(ChannelTypes.DCurrBRL)]
         BrazilianReal,
 
         [I18NInformation(19741)]
         [I18NInformation(TextFlavor.Label, 19661)]
-        [Channel(ChannelTypes.Mexico)]
+        [Channel(ChannelTypes.DCurrMXN)]
         MexicanPeso,
 
         [I18NInformation(19742)]
         [I18NInformation(TextFlavor.Label, 19662)]
-        [Channel(ChannelTypes.China)]
+        [Channel(ChannelTypes.DCurrCNY)]
         Renminbi,
         // members named by 007, written here; numbers not in the first commit
         USD = 11,
