@@ -645,7 +645,7 @@ namespace Belridor.Gulliver.ModelViews
                     case SensorTypes.PicoRemote2B:
                         esnInputSensorConnections.Add(new WiredDevicePlaceholder(sensorConnectionModelView, null));
                         break;
-                    case SensorTypes.ContactClosure:
+                    case SensorTypes.ContactClosureInput:
                         contactInputSensorConnections.Add(new WiredDevicePlaceholder(sensorConnectionModelView, null));
                         break;
                     case SensorTypes.AdaptiveReceiver:
