@@ -28,10 +28,7 @@ namespace Belridor.Gulliver.DomainObjects
         Assigned = 11,
         ManuallyEnteredSeriaNumber = 13,
         Prespecified = 14,
-        SerialNumberAssigned = 15,
         Undefined = 16,
-        Unset = 17,
-        Valid = 18,
         // members named by 047, written here; numbers not in the first commit
         AssignedToDevice = 19,
         NotInstalled = 21,

@@ -195,11 +195,11 @@ public class FixtureAssignmentModelView : DomainObjectModelViewBase, IParentMode
     {
         get
         {
-            // A load counts as activated when its controller's communications master has a serial
-            // number assigned; a load on a link also needs an addressed ballast. For example, an
+            // A load counts as activated when its controller's communications master has a verified
+            // serial number; a load on a link also needs an addressed ballast. For example, an
             // assigned serial with no link gives true, while the same load on a link with an
             // unaddressed ballast gives false.
-            if (SwitchLegModelView.SwitchLeg.ZonableControllerAssignedTo != null && SwitchLegModelView.SwitchLeg.ZonableControllerAssignedTo.CommunicationsMasterDevice.SerialNumberState == SerialNumberState.SerialNumberAssigned)
+            if (SwitchLegModelView.SwitchLeg.ZonableControllerAssignedTo != null && SwitchLegModelView.SwitchLeg.ZonableControllerAssignedTo.CommunicationsMasterDevice.SerialNumberState == SerialNumberState.Verified)
             {
                 if (SwitchLegModelView.IsAssignedToLink)
                 {

@@ -2813,7 +2813,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // A Valid serial number counts the node as both assigned and activated in the
                 // summary; any other state counts it as assigned only.
-                if (linkNodeModelView.DeviceModelView.SerialNumberState == SerialNumberState.Valid)
+                if (linkNodeModelView.DeviceModelView.SerialNumberState.IsValid())
                 {
                     this.UpdateActivatedDeviceDictionaryOnActivationProgress(linkNodeModelView, 1, 1);
                 }
@@ -2923,7 +2923,7 @@ namespace Belridor.Gulliver.ModelViews
                 DeviceModelViewBase deviceModelView = linkNodeModelView.DeviceModelView as DeviceModelViewBase;
                 if (deviceModelView != null)
                 {
-                    if (deviceModelView.GetDevice().SerialNumberState == SerialNumberState.Valid)
+                    if (deviceModelView.GetDevice().SerialNumberState.IsValid())
                     {
                         this.UpdateDevicesDictionaries(deviceTypesForActivationSummary, 1, 1);
                     }

@@ -4797,7 +4797,7 @@ namespace Belridor.Gulliver.ModelViews
         /// <summary>
         /// Walks every leaf area under the root. Processors are deactivated when
         /// deactivateProcessor is set and other devices when deactivateDevices is set; devices
-        /// whose serial number state is Unset are skipped.
+        /// whose serial number state is Unknown (never activated, or deactivated) are skipped.
         /// </summary>
         public void ResetActivationDataForAllDevices(bool deactivateProcessor, bool deactivateDevices)
         {
@@ -4807,7 +4807,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     if ((device.IsProcessor && deactivateProcessor) || (!device.IsProcessor && deactivateDevices))
                     {
-                        if (device.SerialNumberState != SerialNumberState.Unset)
+                        if (device.SerialNumberState != SerialNumberState.Unknown)
                         {
                             device.DeactivateDevice();
                         }
@@ -4822,7 +4822,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     area.SmartLampModelViewCollection.ForEach(lamp =>
                     {
-                        if (lamp.SerialNumberState != SerialNumberState.Unset)
+                        if (lamp.SerialNumberState != SerialNumberState.Unknown)
                         {
                             lamp.DeactivateDevice();
                         }
@@ -4830,7 +4830,7 @@ namespace Belridor.Gulliver.ModelViews
 
                     area.SensorModelViewCollection.ForEach(sensor =>
                     {
-                        if (sensor.SerialNumberState != SerialNumberState.Unset)
+                        if (sensor.SerialNumberState != SerialNumberState.Unknown)
                         {
                             sensor.DeactivateDevice(null);
                         }
@@ -4841,7 +4841,7 @@ namespace Belridor.Gulliver.ModelViews
 
         /// <summary>
         /// Deactivates the sensors attached to a non-processor device, skipping null entries and
-        /// sensors with an Unset serial number state.
+        /// sensors with an Unknown serial number state.
         /// </summary>
         private void ResetActivationDataForChildSensors(bool deactivateDevices, DeviceModelViewBase device)
         {
@@ -4852,7 +4852,7 @@ namespace Belridor.Gulliver.ModelViews
 
             device.SensorModelViewCollection.ForEach(sensor =>
             {
-                if (sensor != null && sensor.SerialNumberState != SerialNumberState.Unset)
+                if (sensor != null && sensor.SerialNumberState != SerialNumberState.Unknown)
                 {
                     sensor.DeactivateDevice(null);
                 }

@@ -356,7 +356,7 @@ public class SensorBaseModelView : RuntimeDomainObjectModelViewBase, IDeviceProp
     public virtual bool IsActivated => false;
     public virtual DomainObjects.SerialNumberState SerialNumberState
     {
-        get => DomainObjects.SerialNumberState.Unset;
+        get => DomainObjects.SerialNumberState.Unknown;
         protected set
         {
             //virtual will be over ridden by child class

@@ -158,7 +158,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // A link node whose parent device has a valid serial number takes precedence: the
             // primary-device dialog, with Cancel as the prominent button, allows removal only on
             // Continue, and the generic warning is then not shown.
-            if (connectables.OfType<PegasusLinkNode>().Select(linkNode => linkNode.BelridorParent).OfType<DomainDeviceBase>().Any(enc => enc.SerialNumberState == SerialNumberState.Valid))
+            if (connectables.OfType<PegasusLinkNode>().Select(linkNode => linkNode.BelridorParent).OfType<DomainDeviceBase>().Any(enc => enc.SerialNumberState.IsValid()))
             {
                 isRemoveAllConnections = this.MessageDialogService.ShowContinueCancel(
                     ViewModelBase.languageManager.GetString(I18NStringKey.PrimaryDeviceWarning),
