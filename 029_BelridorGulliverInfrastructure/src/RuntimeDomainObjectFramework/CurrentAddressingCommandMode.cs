@@ -89,7 +89,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         ActivateSensors = 44,
         COMMAND_TIMEOUT = 45,
         ChangeComponentNumberOfDeviceCommand = 47,
-        CommunicatorDeviceDeactivate = 48,
         DeviceAssignCommand = 49,
         DeviceDeactivateCommand = 50,
         DeviceIdentify = 51,

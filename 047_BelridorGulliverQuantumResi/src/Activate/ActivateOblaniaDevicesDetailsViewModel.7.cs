@@ -472,7 +472,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         {
             if (!this.IsNewCcaCcxDeviceActivationScreenEnabled || this.SelectedProcLinkNodeModelView is PegasusLinkNodeModelView)
             {
-                if (this.currentAddressingCommandMode == CurrentAddressingCommandMode.CommunicatorDeviceDeactivate)
+                if (this.currentAddressingCommandMode == CurrentAddressingCommandMode.UnassignNTDeviceQSCommand)
                 {
                     // Serial number 0 means no device was targeted, and it is only logged.
                     uint commandSerialNumber = (this.deviceCommandSentFor != null) ? this.deviceCommandSentFor.SerialNumber : 0;
