@@ -361,7 +361,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                 switch (argument.UploadStatus)
                 {
                     // If upload status is process start
-                    case UploadStatus.Start:
+                    case UploadStatus.Started:
                         {
                             // If start device uplod progress is not required then continue
                             if (!isStartDeviceUploadProgressRequired)

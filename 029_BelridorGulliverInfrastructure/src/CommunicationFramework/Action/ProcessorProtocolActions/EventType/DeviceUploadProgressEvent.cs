@@ -61,7 +61,6 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             FirmwareUpdate = 14,
             PstFailure = 15,
             RefDeviceMalfuntionFound = 16,
-            Start = 17,
             StartUploadCompressedDatabase = 18,
         }
 
