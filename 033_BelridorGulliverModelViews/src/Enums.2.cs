@@ -93,7 +93,6 @@ namespace Belridor.Gulliver.ModelViews
         ConfigurationFileReadError = 32,
         ConfigurationNotOverriden = 33,
         Connected = 34,
-        ConnectionEstablished = 35,
         ConnectionSuccessful = 37,
         CouldNotRetrieveVersion = 38,
         DhcpOrStaticMustBeReenabled = 40,

@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
         /// <summary>
         /// Opens a LEAP connection and pushes the network settings. Only when that reports
-        /// ConnectionEstablished does it also update the NTP server settings, whose result then
+        /// Good does it also update the NTP server settings, whose result then
         /// becomes the processor status. It returns the final match statuses keyed by string.
         /// </summary>
         private async Task<Dictionary<string, NetworkSettingsStatus>> CheckPairedProcessorNetworkingSettingsAsync(ProcessorModelView processorModelView)
@@ -115,7 +115,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 await Task.Run(async () =>
                 {
                     var status = processorModelView.UpdateNetworkSettings(ref leapClient, CancellationTokenSource.Token);
-                    var first = status == ProcessorStatus.ConnectionEstablished ? await UpdateNTPServerSettingsAsync(processorModelView, status) : status;
+                    var first = status == ProcessorStatus.Good ? await UpdateNTPServerSettingsAsync(processorModelView, status) : status;
                     processorModelView.UpdateProcessorStatus(first);
                     settingStatuses = processorModelView.UpdateNetworkSettingsMatchStatus(ref leapClient);
                 });
