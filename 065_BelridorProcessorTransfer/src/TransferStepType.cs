@@ -15,12 +15,5 @@ public enum TransferStepType
     RunAuditRules,
     CreateTransferDatabase,
     UploadTransferDatabase,
-    InformProcessorAfterDBUpload,
-    // members named by 047, written here; numbers not in the first commit
-    DataPump = 10,
-    GetLinkedProcessorsOrAllHubsInSystem = 11,
-    GetProcessorConnectivityInformation = 12,
-    GetUpgradeInformation = 13,
-    RemoteTransfer = 14,
-    SearchForMissingInformation = 15
+    InformProcessorAfterDBUpload
 }

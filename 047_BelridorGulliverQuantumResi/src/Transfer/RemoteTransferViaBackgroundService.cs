@@ -344,16 +344,16 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
                 Log.LogError("Bulk Remote Transfer | Transfer step: {StepType} failed with Data: {StepResultData}", stepResult.StepType, (string)JsonConvert.SerializeObject(stepResult.Data));
                 // dynamic is needed because some branches give one SystemSessionError and the
                 // connectivity branches give a sequence; the type check below picks Add or
-                // AddRange. For GetProcessorConnectivityInformation, a null Data passes null on,
+                // AddRange. For CheckProcessorConnectionStatus, a null Data passes null on,
                 // which the parser turns into an empty list.
                 dynamic error = stepResult.StepType switch
                 {
-                    TransferStepType.GetLinkedProcessorsOrAllHubsInSystem => GetSystemSessionError(BulkTransferSystemUploadErrorTypes.NoProcessorFoundForSystem),
-                    TransferStepType.RemoteTransfer => GetSystemSessionError(BulkTransferSystemUploadErrorTypes.DbGenerationError, stepResult.Data.AuditErrorMessages),
-                    TransferStepType.GetUpgradeInformation => ParseMultiSystemSessionErrorsResponse(stepResult.Data.ProcessorConnectivityErrors),
-                    TransferStepType.DataPump => GetSystemSessionError(BulkTransferSystemUploadErrorTypes.UnsynchronizedEdits),
-                    TransferStepType.SearchForMissingInformation => GetSystemSessionError(BulkTransferSystemUploadErrorTypes.DbGenerationError, new string[] { stepResult.Data.UserMessage }),
-                    TransferStepType.GetProcessorConnectivityInformation => ParseMultiSystemSessionErrorsResponse(stepResult.Data?.ProcessorConnectivityErrors),
+                    TransferStepType.CheckProcessorActivationStatus => GetSystemSessionError(BulkTransferSystemUploadErrorTypes.NoProcessorFoundForSystem),
+                    TransferStepType.RunAuditRules => GetSystemSessionError(BulkTransferSystemUploadErrorTypes.DbGenerationError, stepResult.Data.AuditErrorMessages),
+                    TransferStepType.UpgradeProcessorFirmware => ParseMultiSystemSessionErrorsResponse(stepResult.Data.ProcessorConnectivityErrors),
+                    TransferStepType.SyncProcessorTweak => GetSystemSessionError(BulkTransferSystemUploadErrorTypes.UnsynchronizedEdits),
+                    TransferStepType.CreateTransferDatabase => GetSystemSessionError(BulkTransferSystemUploadErrorTypes.DbGenerationError, new string[] { stepResult.Data.UserMessage }),
+                    TransferStepType.CheckProcessorConnectionStatus => ParseMultiSystemSessionErrorsResponse(stepResult.Data?.ProcessorConnectivityErrors),
                     _ => GetSystemSessionError(BulkTransferSystemUploadErrorTypes.DbGenerationError),
                 };
                 if (error is SystemSessionError<ISystemSessionError>)

@@ -17,7 +17,7 @@ namespace Belridor.ProcessorTransfer.TransferSteps;
 [BelridorLogging]
 public class ProcTransferRunAuditRuleStep : IProcessorTransferStep
 {
-    public TransferStepType StepType => TransferStepType.UploadTransferDatabase;
+    public TransferStepType StepType => TransferStepType.RunAuditRules;
 
     private static ILogger<ProcTransferRunAuditRuleStep> Log => BelridorLogging<ProcTransferRunAuditRuleStep>.Log;
 
