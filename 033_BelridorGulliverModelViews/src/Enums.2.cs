@@ -87,7 +87,6 @@ namespace Belridor.Gulliver.ModelViews
         ActivatedClaimed = 24,
         ActivatedOffline = 25,
         ActivatedRepeaterMode = 26,
-        ActivationFailed_Leap_2_257_OrAbove_MustBeUsed = 27,
         ActivationInProgress = 28,
         Cancelled = 30,
         ConfigurationFileReadError = 32,
@@ -100,8 +99,6 @@ namespace Belridor.Gulliver.ModelViews
         HardwareFactoryResetSucceeded = 44,
         IncompatibleFirmwareVersion = 45,
         InvalidResponse = 46,
-        LeapVersionIncompatible = 47,
-        LeapVersionValidationFailed_nonFatal = 48,
         NTPServerAddressNotSet = 49,
         NoDatabase = 50,
         NotActivatable = 51,
@@ -141,7 +138,6 @@ namespace Belridor.Gulliver.ModelViews
         Deactivating = 7,
         Discovered = 8,
         None = 9,
-        Online = 10,
         Rebooting = 11,
         UpdatingConfiguration = 12
     }

@@ -59,9 +59,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     }
                 }
 
-                // Unless the processor is already Online, its status is shown as DataMatch on the
+                // Unless the processor is already Connected, its status is shown as DataMatch on the
                 // processor's own dispatcher before it is pinged.
-                if (processor.ConnectionStatus != ProcessorConnectionStatus.Online)
+                if (processor.ConnectionStatus != ProcessorConnectionStatus.Connected)
                 {
                     processor.Dispatcher.Invoke(() => processor.ConnectionStatus = ProcessorConnectionStatus.DataMatch);
                 }

@@ -185,14 +185,14 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 			foreach (ProcessorModelView processor in processors)
 			{
 				ProcessorStatus processorStatus = processor.CheckLeapVersionCompatiblity(3, 248);
-				if (processorStatus == ProcessorStatus.ActivationFailed_Leap_2_257_OrAbove_MustBeUsed)
+				if (processorStatus == ProcessorStatus.FirmwareUpgradeRequired)
 				{
 					processor.UpdateProcessorStatus(ProcessorStatus.HardwareFactoryResetSucceeded);
 					string text = $"{((DomainObjectModelViewBase)processor).Name} ({processor.IPAddress})";
 					list.Add(text);
 					Log.LogWarning("Processor {ProcessorName} has incompatible leap version. Upgrade required to version 2.{RequiredVersion} or higher.", text, 248);
 				}
-				else if (processorStatus == ProcessorStatus.LeapVersionValidationFailed_nonFatal)
+				else if (processorStatus == ProcessorStatus.ValidationFailure)
 				{
 					Log.LogError("Unable to validate leap version for processor {Name} ({IPAddress}). Please ensure the processor is connected.", ((DomainObjectModelViewBase)processor).Name, processor.IPAddress);
 					return false;

@@ -208,7 +208,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // to the caller's catch.
                 Parallel.ForEach(processors, (processor, state) =>
                 {
-                    if (processor.ReadLeapVersion() == ProcessorStatus.LeapVersionIncompatible)
+                    if (processor.ReadLeapVersion() == ProcessorStatus.FirmwareUpgradeRequired)
                     {
                         isFirmwareUpgradeRequired = true;
                         state.Stop();
