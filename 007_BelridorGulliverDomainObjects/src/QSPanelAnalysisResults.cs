@@ -26,10 +26,7 @@ namespace Belridor.Gulliver.DomainObjects
         // named by 033 (ModelViews), written here; numbers not in the first commit
         ManuallyEnteredSeriaNumber = 13,
         Prespecified = 14,
-        SerialNumberAssigned = 15,
         Undefined = 16,
-        Unset = 17,
-        Valid = 18,
         // members named by 047, written here; numbers not in the first commit
         AssignedToDevice = 19,
         NotInstalled = 21,
