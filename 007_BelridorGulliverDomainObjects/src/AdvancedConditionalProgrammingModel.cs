@@ -188,7 +188,7 @@ namespace Belridor.Gulliver.DomainObjects {
 		/// </summary>
 		private void CreateChildTriggers() {
 			switch (this.BelridorParent.ObjectType) {
-				case ObjectType.KeypadButton:
+				case ObjectType.Button:
 					KeypadButton keypadButton = (KeypadButton)this.BelridorParent;
 					DomainDeviceBase jboxDevice = keypadButton.BelridorParent as DomainDeviceBase;
 					if ((keypadButton != null && keypadButton.IsIRButton.GetValueOrDefault()) || (jboxDevice != null && jboxDevice.DeviceClassType.IsDeviceClassSupportedForPICO()) || keypadButton.IsVingCardButton) {
@@ -570,7 +570,7 @@ namespace Belridor.Gulliver.DomainObjects {
 		/// </summary>
 		protected override void SetParent(ObjectType parentObjectType, uint? parentID) {
 			switch (parentObjectType) {
-				case ObjectType.KeypadButton:
+				case ObjectType.Button:
 					SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, KeypadButton.Fetch));
 					break;
 				case ObjectType.TimeClockEvent:
@@ -694,7 +694,7 @@ namespace Belridor.Gulliver.DomainObjects {
 			switch (parent.ObjectType) {
 				case ObjectType.SensorConnection:
 				case ObjectType.OccupancyGroup:
-				case ObjectType.KeypadButton:
+				case ObjectType.Button:
 				case ObjectType.Door:
 				case ObjectType.TimeClockEvent:
 				case ObjectType.ConditionalState:
@@ -762,7 +762,7 @@ namespace Belridor.Gulliver.DomainObjects {
 			IBelridorI18NReaderInstance belridorI18NReaderInstance = BelridorI18NReader.GetReader().GetInstance();
 			switch (trigger.TriggerType) {
 				case TriggerType.Press:
-					if (parentObject.ObjectType == ObjectType.KeypadButton) {
+					if (parentObject.ObjectType == ObjectType.Button) {
 						retVal = belridorI18NReaderInstance.GetString(I18NStringFileMapping.Instance.GPDStrings.SourceUnitOn, I18NManager.CurrentCulture);
 					} else if (parentObject.ObjectType == ObjectType.SensorConnection) {
 						retVal = belridorI18NReaderInstance.GetString(I18NStringFileMapping.Instance.GPDStrings.Close, I18NManager.CurrentCulture);
@@ -773,7 +773,7 @@ namespace Belridor.Gulliver.DomainObjects {
 					}
 					break;
 				case TriggerType.Release:
-					if (parentObject.ObjectType == ObjectType.KeypadButton) {
+					if (parentObject.ObjectType == ObjectType.Button) {
 						retVal = belridorI18NReaderInstance.GetString(I18NStringFileMapping.Instance.GPDStrings.SourceUnitOff, I18NManager.CurrentCulture);
 					} else if (parentObject.ObjectType == ObjectType.SensorConnection) {
 						retVal = belridorI18NReaderInstance.GetString(I18NStringFileMapping.Instance.GPDStrings.Open, I18NManager.CurrentCulture);
@@ -784,12 +784,12 @@ namespace Belridor.Gulliver.DomainObjects {
 					}
 					break;
 				case TriggerType.DoubleTap:
-					if (parentObject.ObjectType == ObjectType.KeypadButton) {
+					if (parentObject.ObjectType == ObjectType.Button) {
 						retVal = belridorI18NReaderInstance.GetString(I18NStringFileMapping.Instance.GPDStrings.DoubleTap, I18NManager.CurrentCulture);
 					}
 					break;
 				case TriggerType.Hold:
-					if (parentObject.ObjectType == ObjectType.KeypadButton) {
+					if (parentObject.ObjectType == ObjectType.Button) {
 						retVal = belridorI18NReaderInstance.GetString(I18NStringFileMapping.Instance.GPDStrings.SourceUnitHold, I18NManager.CurrentCulture);
 					}
 					break;

@@ -348,8 +348,8 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     isHeldButtonActionAllowed = false;
                 }
-                else if (GetAncestorObject(ObjectType.KeypadButton) != null &&
-                    (GetAncestorObject(ObjectType.KeypadButton) as KeypadButton).IsIRButton == true)
+                else if (GetAncestorObject(ObjectType.Button) != null &&
+                    (GetAncestorObject(ObjectType.Button) as KeypadButton).IsIRButton == true)
                 {
                     isHeldButtonActionAllowed = false;
                 }
@@ -1113,7 +1113,7 @@ namespace Belridor.Gulliver.DomainObjects
             // other parent throws NotImplementedException.
             switch (parent.ObjectType)
             {
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                     KeypadButton actionButton = (KeypadButton)parent;
                     actionButton.CreateProgrammingModel(ObjectType.AdvancedToggleProgrammingModel);
                     newProgrammingModel = (AdvancedToggleProgrammingModel)actionButton.ProgrammingModelContainer.ProgrammingModel;
@@ -1132,7 +1132,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             // oldButton is the keypad button above the new model, not above this one. Ordinary
             // buttons and parents without a button get the full single-child property copy.
-            KeypadButton oldButton = newProgrammingModel.GetAncestorObject(ObjectType.KeypadButton) as KeypadButton;
+            KeypadButton oldButton = newProgrammingModel.GetAncestorObject(ObjectType.Button) as KeypadButton;
             if (oldButton == null || (oldButton != null && !oldButton.IsDimmerOrGrafikTSliderButton))
             {
                 this.CopySingleChildProperty(newProgrammingModel);
@@ -1197,7 +1197,7 @@ namespace Belridor.Gulliver.DomainObjects
         protected override bool CanCloneDoubleTap(ProgrammingModel copiedProgrammingModel)
         {
             bool returnValue = copiedProgrammingModel.IsDoubleTapApplicable();
-            KeypadButton oldButton = copiedProgrammingModel.GetAncestorObject(ObjectType.KeypadButton) as KeypadButton;
+            KeypadButton oldButton = copiedProgrammingModel.GetAncestorObject(ObjectType.Button) as KeypadButton;
             if (oldButton != null && oldButton.IsDimmerOrGrafikTSliderButton)
             {
                 // With C# precedence this reads (returnValue && AllowDoubleTap != null) ?
@@ -2225,7 +2225,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.SensorConnection:
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, SensorConnection.Fetch));
                     break;
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, KeypadButton.Fetch));
                     break;
                 case ObjectType.TimeClockEvent:

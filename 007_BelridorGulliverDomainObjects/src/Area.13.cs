@@ -379,9 +379,9 @@ namespace Belridor.Gulliver.DomainObjects
                 #endregion
 
                 #region Zone
-                case ObjectType.Shade:
+                case ObjectType.ShadeZone:
                 case ObjectType.HorizontalShade:
-                case ObjectType.SoftSheerShade:
+                case ObjectType.SoftSheerZone:
                     // Plain, horizontal and soft sheer shade zones share one insert method, which
                     // uses the object type to pick the zone kind.
                     return ChildZones.InsertNewShade(childObjectType, index, name);
@@ -805,9 +805,9 @@ namespace Belridor.Gulliver.DomainObjects
             if (shadeType == ShadeType.ConstantBackgroundSheer)
                 zone = (ShadeZone)this.AddNewChildInternal(ObjectType.HorizontalShade, name);
             else if(shadeType.IsSoftSheerShade())
-                zone = (ShadeZone)this.AddNewChildInternal(ObjectType.SoftSheerShade, name);
+                zone = (ShadeZone)this.AddNewChildInternal(ObjectType.SoftSheerZone, name);
             else
-                zone = (ShadeZone)this.AddNewChildInternal(ObjectType.Shade, name);
+                zone = (ShadeZone)this.AddNewChildInternal(ObjectType.ShadeZone, name);
             return zone;
         }
 

@@ -40,7 +40,7 @@ namespace Belridor.Gulliver.DomainObjects
                         handler = new DeviceAutoLinkConnectionHandler(autoLinkProcessor, isDeviceMoved);
                         break;
                     // Shade-type objects get the shade handler instead.
-                    case ObjectType.Shade:
+                    case ObjectType.ShadeZone:
                     case ObjectType.ProcShade:
                     case ObjectType.CompositeActivityShade:
                         handler = new ShadeAutoLinkConnectionHandler(autoLinkProcessor, isDeviceMoved);

@@ -816,7 +816,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             // The command adds the button and returns the device. The result is cast to
             // ControlStationDevice, and the cast throws if it is another type.
-            ControlStationDevice controlStationDevice = (ControlStationDevice)((ICommand)new AddNewChildCommand(this, ObjectType.KeypadButton, childName)).Execute();
+            ControlStationDevice controlStationDevice = (ControlStationDevice)((ICommand)new AddNewChildCommand(this, ObjectType.Button, childName)).Execute();
             // The new button is taken as the last entry of ChildButtons, so this relies on the
             // command appending it at the end.
             return controlStationDevice.ChildButtons[ChildButtons.Count - 1];

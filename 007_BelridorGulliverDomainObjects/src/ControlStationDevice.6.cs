@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.DomainObjects
             // C# evaluates the indexer's receiver before its argument, so Execute has already run
             // when ChildButtons.Count is read. For example, if 4 buttons exist after the command,
             // index 3 is returned.
-            return ((ControlStationDevice)((ICommand)new AddNewChildCommand(this, ObjectType.KeypadButton)).Execute()).ChildButtons[this.ChildButtons.Count - 1];
+            return ((ControlStationDevice)((ICommand)new AddNewChildCommand(this, ObjectType.Button)).Execute()).ChildButtons[this.ChildButtons.Count - 1];
         }
 
         /// <summary>

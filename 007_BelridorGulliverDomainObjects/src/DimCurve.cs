@@ -45,10 +45,10 @@ namespace Belridor.Gulliver.DomainObjects
         #region Constructor/Destructor
         private DimCurve()
         {
-            ObjectType = ObjectType.DimCurve;
+            ObjectType = ObjectType.WarmDimCurve;
         }
 
-        protected DimCurve(DimCurveDefinitionInfo curveInfo, Project belridorParent) : base(ObjectType.DimCurve, NameFromCurveId(curveInfo.Id), belridorParent)
+        protected DimCurve(DimCurveDefinitionInfo curveInfo, Project belridorParent) : base(ObjectType.WarmDimCurve, NameFromCurveId(curveInfo.Id), belridorParent)
         {
             this.dimCurveInfo = curveInfo;
         }
@@ -118,10 +118,10 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Ids registered with DeleteManager yield null even if the object is still cached or
             // stored.
-            if (DeleteManager.IsContained(ObjectType.DimCurve, id))
+            if (DeleteManager.IsContained(ObjectType.WarmDimCurve, id))
                 return null;
 
-            var dimCurve = Cache.GetCache().Get(ObjectType.DimCurve, id) as DimCurve;
+            var dimCurve = Cache.GetCache().Get(ObjectType.WarmDimCurve, id) as DimCurve;
 
             if (dimCurve == null)
             {

@@ -562,7 +562,7 @@ namespace Belridor.Gulliver.DomainObjects
                     ChildPowerSupplyOutputs.LoadItem((PowerSupplyOutput)child);
                     break;
 
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                     ChildButtons.LoadItem((KeypadButton)child);
                     break;
 

@@ -655,7 +655,7 @@ namespace Belridor.Gulliver.DomainObjects
             string name;
             // Only keypad buttons get a generated name from the button list; every other object
             // type gets baseName back unchanged.
-            if (objectType == DomainObjectFramework.ObjectType.KeypadButton)
+            if (objectType == DomainObjectFramework.ObjectType.Button)
                 name = ChildButtons.GenerateNextObjectNameInList(baseName);
             else
                 name = baseName;

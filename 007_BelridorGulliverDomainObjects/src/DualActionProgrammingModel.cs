@@ -614,7 +614,7 @@ namespace Belridor.Gulliver.DomainObjects
 				case ObjectType.ContactClosureInputSensorConnection:
 					SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, SensorConnection.Fetch));
 					break;
-				case ObjectType.KeypadButton:
+				case ObjectType.Button:
 					SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, KeypadButton.Fetch));
 					break;
 				case ObjectType.PartitionWall:
@@ -880,7 +880,7 @@ namespace Belridor.Gulliver.DomainObjects
 			DualActionProgrammingModel dualActionProgrammingModel;
 			switch (parent.ObjectType)
 			{
-				case ObjectType.KeypadButton:
+				case ObjectType.Button:
 					var keypadButton = (KeypadButton)parent;
 					keypadButton.CreateProgrammingModel(ObjectType.DualActionProgrammingModel);
 					dualActionProgrammingModel = (DualActionProgrammingModel)keypadButton.ProgrammingModelContainer.ProgrammingModel;
@@ -1397,7 +1397,7 @@ namespace Belridor.Gulliver.DomainObjects
 			PresetAssignment presetAssignment2 = null;
 			if (syncReleasePreset && !ReleasePreset.ContainsAssignableObject(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup))
 			{
-				if (GetAncestorObject(ObjectType.KeypadButton) is KeypadButton)
+				if (GetAncestorObject(ObjectType.Button) is KeypadButton)
 				{
 					presetAssignment2 = ReleasePreset.AddNewPresetAssignment(itemIndex, presetAssignment.AssignableObject, assignmentCommandType);
 				}

@@ -299,7 +299,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                return GetAncestorObject(ObjectType.KeypadButton) as KeypadButton;
+                return GetAncestorObject(ObjectType.Button) as KeypadButton;
             }
         }
 
@@ -2201,7 +2201,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return;
                 }
 
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                 {
                     this.SetParent(new Infrastructure.ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID,
                                KeypadButton.Fetch));

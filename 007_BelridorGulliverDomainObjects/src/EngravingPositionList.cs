@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.MTPXControlStationDevice:
                     OwnerOfTheList = ControlStationDevice.Fetch(OwnerOfTheList.Id);
                     break;
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                     OwnerOfTheList = KeypadButton.Fetch(OwnerOfTheList.Id);
                     break;
                 case ObjectType.ContactClosureInputSensorConnection:
@@ -182,7 +182,7 @@ namespace Belridor.Gulliver.DomainObjects
                         AddNew(engravingPositionInfo);
                     }
                 }
-                else if (OwnerOfTheList.ObjectType == ObjectType.KeypadButton)
+                else if (OwnerOfTheList.ObjectType == ObjectType.Button)
                 {
                     // Keypad buttons build their defaults in AddEngravingToButtons.
                     AddEngravingToButtons();

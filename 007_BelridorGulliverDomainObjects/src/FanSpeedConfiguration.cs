@@ -70,7 +70,7 @@ public class FanSpeedConfiguration : ProjectDomainObjectBase
     {
         // Used only when an object is about to be filled from the database, so it sets no default
         // speeds.
-        ObjectType = ObjectType.FanSpeedConfiguration;
+        ObjectType = ObjectType.FanConfiguration;
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ public class FanSpeedConfiguration : ProjectDomainObjectBase
     /// </summary>
     /// <param name="name"></param>
     /// <param name="belridorParent"></param>
-    protected FanSpeedConfiguration(string name, DomainDeviceBase belridorParent) : base(ObjectType.FanSpeedConfiguration, name, belridorParent)
+    protected FanSpeedConfiguration(string name, DomainDeviceBase belridorParent) : base(ObjectType.FanConfiguration, name, belridorParent)
     {
         // A newly created configuration starts at Two, Three, Five and Six for low, medium,
         // medium-high and high.
@@ -150,12 +150,12 @@ public class FanSpeedConfiguration : ProjectDomainObjectBase
     private static FanSpeedConfiguration FetchInternal(uint id, IBelridorDataReader reader)
     {
         // Check if object is deleted and removed from cache as well.
-        if (DeleteManager.IsContained(ObjectType.FanSpeedConfiguration, id))
+        if (DeleteManager.IsContained(ObjectType.FanConfiguration, id))
             return null;
 
         // Only objects that `InitializeFromDatabase` added to the cache are found here; instances
         // made through `Create` are never cached.
-        FanSpeedConfiguration instance = Cache.GetCache().Get(ObjectType.FanSpeedConfiguration, id) as FanSpeedConfiguration;
+        FanSpeedConfiguration instance = Cache.GetCache().Get(ObjectType.FanConfiguration, id) as FanSpeedConfiguration;
 
         if (instance == null)
         {

@@ -1045,13 +1045,14 @@ namespace Belridor.Gulliver.DomainObjects
         private static Fixture FetchFixture(IBelridorDataReader reader)
         {
             Fixture fixture;
-            // The ObjectType column decides which concrete class is built. SHADE_FIXTURE and
-            // DIRECTIONALLED_FIXTURE both become ShadeFixture, which receives the type read from
+            // The ObjectType column decides which concrete class is built. SHADE_FIXTURE, the venetian
+            // blind fixture and DIRECTIONALLED_FIXTURE become ShadeFixture, which receives the type read from
             // the row.
             ObjectType fixtureObjectType = (ObjectType)reader.GetUInt32("ObjectType");
             switch (fixtureObjectType)
             {
                 case ObjectType.ShadeFixture:
+                case ObjectType.VenetianBlindFixture:
                 case ObjectType.DIRECTIONALLED_FIXTURE:
                     fixture = new ShadeFixture(fixtureObjectType);
                     break;

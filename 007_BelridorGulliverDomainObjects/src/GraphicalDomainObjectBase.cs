@@ -142,7 +142,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// Type of the graphical item.
         /// </param>
         protected GraphicalDomainObjectBase(GraphicalItemType graphicalItemType)
-            : this(ObjectType.GraphicalDomainObject, graphicalItemType)
+            : this(ObjectType.GraphicalItem, graphicalItemType)
         {
         }
 
@@ -176,7 +176,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// The belridor parent.
         /// </param>
         protected GraphicalDomainObjectBase(GraphicalItemType graphicalItemType, string name, ProjectDomainObjectBase belridorParent)
-            : this(ObjectType.GraphicalDomainObject, graphicalItemType, name, belridorParent)
+            : this(ObjectType.GraphicalItem, graphicalItemType, name, belridorParent)
         {
         }
 

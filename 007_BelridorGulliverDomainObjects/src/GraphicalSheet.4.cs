@@ -307,7 +307,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal override void MoveChildInternal(DomainObjectBase child)
         {
-            if (child.ObjectType == ObjectType.GraphicalDomainObject)
+            if (child.ObjectType == ObjectType.GraphicalItem)
             {
                 GraphicalDomainObjectBase graphicalObject = (GraphicalDomainObjectBase)child;
                 // The item is added to this sheet before its associated graphical objects are

@@ -708,7 +708,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The target's model is cleared before the paste, using the container of a keypad
                 // button or of an argument; other target types are not cleared.
-                if (target.ObjectType == ObjectType.KeypadButton)
+                if (target.ObjectType == ObjectType.Button)
                 {
                     KeypadButton kpbtn = (KeypadButton)target;
                     kpbtn.ProgrammingModelContainer.Clear();

@@ -116,11 +116,11 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Parameterless path used by FetchInternal; every field is filled afterwards by
             // InitializeFromDatabase.
-            ObjectType = ObjectType.KeypadButton;
+            ObjectType = ObjectType.Button;
         }
 
         protected KeypadButton(string name, ButtonInfo buttonInfo, DomainDeviceBase belridorParent)
-            : base(ObjectType.KeypadButton, name, belridorParent)
+            : base(ObjectType.Button, name, belridorParent)
         {
             // A new button cannot be built without its hardware description, because the number,
             // default programming and IR engraving below all come from it.
@@ -163,7 +163,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// ButtonInfo lookup uses buttonNumber, which stays 0 unless set.
         /// </summary>
         protected KeypadButton(string name, ProjectDomainObjectBase belridorParent)
-            : base(ObjectType.KeypadButton, name, belridorParent)
+            : base(ObjectType.Button, name, belridorParent)
         {
         }
 
@@ -1248,7 +1248,7 @@ namespace Belridor.Gulliver.DomainObjects
         private static KeypadButton FetchInternal(uint id, IBelridorDataReader reader)
         {
             // A button pending deletion is never returned, even while it is still cached.
-            if (DeleteManager.IsContained(ObjectType.KeypadButton, id))
+            if (DeleteManager.IsContained(ObjectType.Button, id))
             {
                 return null;
             }
@@ -1257,7 +1257,7 @@ namespace Belridor.Gulliver.DomainObjects
             // the row is read through the sel_Button procedure, and the reader argument is
             // replaced by that query's reader, so a caller's reader contributes only the id taken
             // from it.
-            var keypadButton = Cache.GetCache().Get(ObjectType.KeypadButton, id) as KeypadButton;
+            var keypadButton = Cache.GetCache().Get(ObjectType.Button, id) as KeypadButton;
             if (keypadButton == null)
             {
                 using (IDBProvider dbprov = DataAccessManager.NewProjectProvider("sel_Button"))
@@ -1456,7 +1456,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             switch (parent.ObjectType)
             {
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                     var buttonParent = (KeypadButton)parent;
                     switch (buttonParent.ButtonType)
                     {
@@ -1527,7 +1527,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     if (ProgrammingModel != null && !ProgrammingModel.IsGlobal)
                     {
-                        if (target.ObjectType == ObjectType.KeypadButton)
+                        if (target.ObjectType == ObjectType.Button)
                         {
                             buttonTarget.ProgrammingModelContainer.Clear();
                         }

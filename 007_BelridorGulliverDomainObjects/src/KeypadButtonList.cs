@@ -331,14 +331,14 @@ namespace Belridor.Gulliver.DomainObjects
             this.OwnerOfTheList.SuppressListChangedEvent = true;
 
             CacheGetAllChildrenResult cacheResult =
-                    Cache.GetCache().GetAllChildren(this.OwnerOfTheList.Id, ObjectType.KeypadButton);
+                    Cache.GetCache().GetAllChildren(this.OwnerOfTheList.Id, ObjectType.Button);
 
             // Any status other than None means the cache already tracks KeypadButton children for
             // this owner. The list is then built from memory and the database is not queried.
             if (cacheResult.ChildrenCacheStatus !=
                     ObjectTypeLoadStatus.None)
             {
-                this.CreateListFromMemory(cacheResult, new ObjectType[] { ObjectType.KeypadButton }, true);
+                this.CreateListFromMemory(cacheResult, new ObjectType[] { ObjectType.Button }, true);
             }
             else
             {

@@ -218,7 +218,7 @@ namespace Belridor.Gulliver.DomainObjects {
             MasterRaiseLowerProgrammingModel target = null;
 
             switch (parent.ObjectType) {
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                     KeypadButton keypadButton = (KeypadButton)parent;
                     keypadButton.CreateProgrammingModel(ObjectType.MasterRaiseLowerProgrammingModel);
                     target = (MasterRaiseLowerProgrammingModel)keypadButton.ProgrammingModelContainer.ProgrammingModel;
@@ -316,7 +316,7 @@ namespace Belridor.Gulliver.DomainObjects {
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, Domain.Fetch));
                     break;
 
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, KeypadButton.Fetch));
                     break;
 

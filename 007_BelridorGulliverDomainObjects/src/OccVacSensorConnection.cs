@@ -63,11 +63,11 @@ namespace Belridor.Gulliver.DomainObjects
 		/// Sets only the object type, so sensitivity stays Null and timeout stays 90 until other
 		/// code assigns them.
 		/// </summary>
-		internal OccVacSensorConnection() => ObjectType = ObjectType.OccVacSensorConnection;
+		internal OccVacSensorConnection() => ObjectType = ObjectType.OccupancyVacancySensorConnection;
 
 		private OccVacSensorConnection(string name, SensorConnectionDetailInfo sensorConnectionDetailInfo,
 			DomainDeviceBase belridorParent)
-			: base(ObjectType.OccVacSensorConnection, name, sensorConnectionDetailInfo, belridorParent)
+			: base(ObjectType.OccupancyVacancySensorConnection, name, sensorConnectionDetailInfo, belridorParent)
 		{
 			// QS product defaults to High sensitivity
 			if(GulliverConfiguration.Instance.ProductType.IsQuantumOrStandAloneOrMyRoomProduct())

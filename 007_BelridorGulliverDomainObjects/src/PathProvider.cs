@@ -119,7 +119,7 @@ namespace Belridor.Gulliver.DomainObjects
                         {
                             return currentArea.Name;
                         }
-                    case ObjectType.KeypadButton:
+                    case ObjectType.Button:
                         KeypadButton kButton = (KeypadButton)itemWhosPathIsDesired;
                         // A button may sit under a regular or a slider control station; if neither
                         // ancestor exists kStation stays null and the dereference on the return
@@ -167,9 +167,9 @@ namespace Belridor.Gulliver.DomainObjects
                         // An assignment has no name of its own here; it is shown by its owner,
                         // tested in this fixed order: keypad button, contact closure input,
                         // partition wall, scene, then shared preset. The first owner found wins.
-                        if (assignment.GetAncestorObject(ObjectType.KeypadButton) != null)
+                        if (assignment.GetAncestorObject(ObjectType.Button) != null)
                         {
-                            return ((KeypadButton)assignment.GetAncestorObject(ObjectType.KeypadButton)).Path.UserUnderstandablePath;
+                            return ((KeypadButton)assignment.GetAncestorObject(ObjectType.Button)).Path.UserUnderstandablePath;
                         }
                         if (assignment.GetAncestorObject(ObjectType.ContactClosureInputSensorConnection) != null)
                         {

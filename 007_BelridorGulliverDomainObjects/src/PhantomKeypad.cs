@@ -176,7 +176,7 @@ namespace Belridor.Gulliver.DomainObjects
             DomainObjectBase newChild;
             // Buttons take the phantom path, which creates the paired LED and picks the next free
             // button number. Every other child type goes to the base class.
-            if (childObjectType == ObjectType.KeypadButton)
+            if (childObjectType == ObjectType.Button)
             {
                 newChild = AddNewPhantomKeypadButton(name);
             }
@@ -200,7 +200,7 @@ namespace Belridor.Gulliver.DomainObjects
             DomainObjectBase newChild;
             // Used when the button number must be kept, as when a button is cloned into another
             // keypad. For any other child type the number is ignored.
-            if (childObjectType == ObjectType.KeypadButton)
+            if (childObjectType == ObjectType.Button)
             {
                 newChild = AddNewPhantomKeypadButton(name, buttonComponentNumber);
             }

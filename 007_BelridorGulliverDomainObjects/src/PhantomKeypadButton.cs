@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.DomainObjects
             // button's properties onto the chosen target.
             switch (parent.ObjectType)
             {
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                     {
                         // Pasting onto an existing keypad button reuses that button as the target,
                         // so no button or LED is created.
@@ -117,7 +117,7 @@ namespace Belridor.Gulliver.DomainObjects
                             // unique among its keypad buttons. The component number is kept, so
                             // button 5 stays 5, while its new LED takes the next free LED number.
                             var area = newParent.BelridorParent.BelridorParent as Area;
-                            newClone = newParent.AddNewChildInternal(ObjectType.KeypadButton, area.GetNextAvailableNameInList(ObjectType.KeypadButton, Name), this.ComponentNumber) as PhantomKeypadButton;
+                            newClone = newParent.AddNewChildInternal(ObjectType.Button, area.GetNextAvailableNameInList(ObjectType.Button, Name), this.ComponentNumber) as PhantomKeypadButton;
                         }
                         break;
                     }

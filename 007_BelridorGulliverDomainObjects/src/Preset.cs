@@ -2473,7 +2473,7 @@ namespace Belridor.Gulliver.DomainObjects
                             newObj = container.Preset;
                         }
 
-                        KeypadButton button = container.Preset.GetAncestorObject(ObjectType.KeypadButton) as KeypadButton;
+                        KeypadButton button = container.Preset.GetAncestorObject(ObjectType.Button) as KeypadButton;
                         // When the source is shared or global and the target button is not a
                         // dimmer or GrafikT slider button, the target points at a scene instead of
                         // receiving copied assignments: a newly created shared scene if

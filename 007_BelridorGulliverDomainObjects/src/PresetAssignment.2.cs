@@ -611,7 +611,7 @@ public partial class PresetAssignment : ProjectDomainObjectBase, IAssignmentComm
     {
         bool isHybridKeypadLocalLoad = false;
         // With no keypad button ancestor, the keypad stays null and the result stays false.
-        KeypadButton keypadButton = (KeypadButton) this.GetAncestorObject(ObjectType.KeypadButton);
+        KeypadButton keypadButton = (KeypadButton) this.GetAncestorObject(ObjectType.Button);
         ControlStationDevice hybridKeypad = null;
         if(keypadButton != null)
         {

@@ -511,7 +511,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void CreateTemplateAssignment()
         {
-            KeypadButton button = (KeypadButton)GetAncestorObject(ObjectType.KeypadButton);
+            KeypadButton button = (KeypadButton)GetAncestorObject(ObjectType.Button);
 
             if (button != null)
             {

@@ -944,7 +944,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             switch (child.ObjectType)
             {
-                case ObjectType.SensorEventHandler:
+                case ObjectType.SensorModeManager:
                     SensorEventHandlerSingleChild.Set((SensorModeManager)child);
                     return;
                 case ObjectType.SensorSensorConnectionAssociation:

@@ -433,7 +433,7 @@ namespace Belridor.Gulliver.DomainObjects
           sensorConnectionTypes.Add(
             ObjectType.HumiditySensorConnection);
           sensorConnectionTypes.Add(
-            ObjectType.OccVacSensorConnection);
+            ObjectType.OccupancyVacancySensorConnection);
           sensorConnectionTypes.Add(
             ObjectType.QSTemperatureSensorConnection);
         }
@@ -633,7 +633,7 @@ namespace Belridor.Gulliver.DomainObjects
           case ObjectType.QSTemperatureSensorConnection:
             sensorConnection = new QSTemperatureSensorConnection();
             break;
-          case ObjectType.OccVacSensorConnection:
+          case ObjectType.OccupancyVacancySensorConnection:
             sensorConnection = new OccVacSensorConnection();
             break;
           default:

@@ -90,14 +90,14 @@ public class SensorModeManager : DomainControlBase,
     {
         // Used only by FetchInternal; every field except ObjectType is filled afterwards by
         // InitializeFromDatabase.
-        ObjectType = ObjectType.SensorEventHandler;
+        ObjectType = ObjectType.SensorModeManager;
     }
 
     /// <summary>
     /// Initializes a new instance of the <see cref="SensorModeManager"/> class.
     /// </summary>
     protected SensorModeManager(string name, ProjectDomainObjectBase belridorParent)
-        : base(ObjectType.SensorEventHandler, name, belridorParent)
+        : base(ObjectType.SensorModeManager, name, belridorParent)
     {
         // Defaults for a newly created manager; the start and end times of day get fixed default
         // values and both offsets start at zero.
@@ -457,13 +457,13 @@ public class SensorModeManager : DomainControlBase,
     private static SensorModeManager FetchInternal(uint id, IBelridorDataReader reader)
     {
         // Objects pending deletion return null, even when a cached instance exists.
-        if(DeleteManager.IsContained(ObjectType.SensorEventHandler, id))
+        if(DeleteManager.IsContained(ObjectType.SensorModeManager, id))
         {
             return null;
         }
         // On a cache hit the existing instance is returned and the reader's row is not applied to
         // it.
-        SensorModeManager cachedObject = Cache.GetCache().Get(ObjectType.SensorEventHandler, id) as SensorModeManager;
+        SensorModeManager cachedObject = Cache.GetCache().Get(ObjectType.SensorModeManager, id) as SensorModeManager;
         if (cachedObject == null)
         {
             cachedObject = new SensorModeManager();

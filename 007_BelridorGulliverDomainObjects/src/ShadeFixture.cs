@@ -899,7 +899,7 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			// Only these two kinds are allowed; SetShadeType switches between exactly these two
 			// depending on the shade type.
-			if (newObjectType == ObjectType.ShadeFixture || newObjectType == ObjectType.VenetianShadeFixture)
+			if (newObjectType == ObjectType.ShadeFixture || newObjectType == ObjectType.VenetianBlindFixture)
 				return true;
 			return false;
 		}
@@ -1353,7 +1353,7 @@ namespace Belridor.Gulliver.DomainObjects
 			// Shade types that count as venetian use the venetian fixture object type and all
 			// others use the standard one; the object type changes only when it differs.
 			var objectType = shadeType.IsShadeSameAsVenetian() ?
-				ObjectType.VenetianShadeFixture : ObjectType.ShadeFixture;
+				ObjectType.VenetianBlindFixture : ObjectType.ShadeFixture;
 			if (objectType != ObjectType.Unknown && ObjectType != objectType)
 				ChangeObjectType(objectType);
 			((QSShadeLoadTypeProperties)this.CurrentLoadTypeProperties).UpdateShadeTypeDependentProperties();

@@ -219,7 +219,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             switch (parent.ObjectType)
             {
-                case Gulliver.Infrastructure.DomainObjectFramework.ObjectType.KeypadButton:
+                case Gulliver.Infrastructure.DomainObjectFramework.ObjectType.Button:
                     clone = (SimpleConditionalProgrammingModel)((KeypadButton)parent).CreateSimpleConditionalProgrammingModelInternal(this.Variable);
                     break;
                 case Gulliver.Infrastructure.DomainObjectFramework.ObjectType.TimeClockEvent:
@@ -919,7 +919,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.Domain:
                     this.SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, Domain.Fetch));
                     break;
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                     this.SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, KeypadButton.Fetch));
                     break;
                 case ObjectType.ContactClosureInputSensorConnection:

@@ -504,7 +504,7 @@ public class SimpleDualActionProgrammingModel : ProgrammingModel
         SimpleDualActionProgrammingModel clonedPogrammingModel;
         switch (parent.ObjectType)
         {
-            case ObjectType.KeypadButton:
+            case ObjectType.Button:
                 var keypadButton = (KeypadButton)parent;
                 keypadButton.CreateProgrammingModel(ObjectType);
                 clonedPogrammingModel = (SimpleDualActionProgrammingModel)keypadButton.ProgrammingModelContainer
@@ -1061,7 +1061,7 @@ public class SimpleDualActionProgrammingModel : ProgrammingModel
             case ObjectType.Project:
                 SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, Domain.Fetch));
                 return;
-            case ObjectType.KeypadButton:
+            case ObjectType.Button:
                 SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, KeypadButton.Fetch));
                 return;
             case ObjectType.PartitionWall:

@@ -424,7 +424,7 @@ namespace Belridor.Gulliver.DomainObjects
       SingleSceneRaiseLowerProgrammingModel clone;
       switch (parent.ObjectType)
       {
-        case ObjectType.KeypadButton:
+        case ObjectType.Button:
           KeypadButton sensorKeypadButton = (KeypadButton)parent;
           sensorKeypadButton.CreateProgrammingModel(ObjectType.SingleSceneRaiseLowerProgrammingModel);
           clone = (SingleSceneRaiseLowerProgrammingModel)sensorKeypadButton.ProgrammingModelContainer.ProgrammingModel!;
@@ -478,7 +478,7 @@ namespace Belridor.Gulliver.DomainObjects
         case ObjectType.Room:
           SetParent(new(parentID, Domain.Fetch));
           break;
-        case ObjectType.KeypadButton:
+        case ObjectType.Button:
           SetParent(new(parentID, KeypadButton.Fetch));
           break;
         case ObjectType.PartitionWall:

@@ -585,7 +585,7 @@ namespace Belridor.Gulliver.DomainObjects
         private static SwitchLegController FetchSwitchLegController(IBelridorDataReader reader)
         {
             // Chooses the concrete class from the row's ObjectType column; unknown or plain types
-            // fall to the base class, and both shade types share ShadeSwitchLegController, which
+            // fall to the base class, and the shade types share ShadeSwitchLegController, which
             // receives the exact type.
             SwitchLegController switchLegController;
             ObjectType objectType = (ObjectType)reader.GetUInt32("ObjectType").Value;
@@ -600,6 +600,8 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.MotorSwitchLegController:
                     switchLegController = new MotorSwitchLegController();
                     break;
+                case ObjectType.ShadeSwitchLegController:
+                case ObjectType.VenetianBlindSwitchLegController:
                 case ObjectType.ShadeTopSwitchLegController:
                 case ObjectType.ShadeBottomSwitchLegController:
                     switchLegController = new ShadeSwitchLegController(objectType);

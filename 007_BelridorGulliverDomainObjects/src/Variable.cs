@@ -1080,7 +1080,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.SimpleConditionalProgrammingModel:
                     AssociatedSimpleConditionalProgrammingModels.LoadItem((SimpleConditionalProgrammingModel)child);
                     break;
-                case ObjectType.SensorEventHandler:
+                case ObjectType.SensorModeManager:
                     AssignedSensorEventHandlers.LoadItem((SensorModeManager)child);
                     break;
                 default:
@@ -1103,7 +1103,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.SimpleConditionalProgrammingModel:
                     this.AssociatedSimpleConditionalProgrammingModels.AddItem((SimpleConditionalProgrammingModel)itemToAssign);
                     break;
-                case ObjectType.SensorEventHandler:
+                case ObjectType.SensorModeManager:
                     this.AssignedSensorEventHandlers.AddItem((SensorModeManager)itemToAssign);
                     OnPropertyChanged("HasSensorEventHandler");
                     break;
@@ -1126,7 +1126,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.SimpleConditionalProgrammingModel:
                     this.AssociatedSimpleConditionalProgrammingModels.RemoveItem((SimpleConditionalProgrammingModel)itemToUnassign);
                     break;
-                case ObjectType.SensorEventHandler:
+                case ObjectType.SensorModeManager:
                     this.AssignedSensorEventHandlers.RemoveItem((SensorModeManager)itemToUnassign);
                     break;
                 default:

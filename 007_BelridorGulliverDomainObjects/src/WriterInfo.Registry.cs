@@ -3,9 +3,10 @@
  * WriterInfo's static constructor calls, registers each object type whose domain class writes itself. The
  * entries were generated from the classes' WriteProperties (with the base classes, the write methods they call
  * and the property objects they hand the writer to): the object types that CacheLoader loads, with the class
- * that writes them, and the other classes that write themselves under an ObjectType of their own, except the types
- * that a reader hands CacheLoader (the open's load list, the rules' and conversions' loads) and its switch has no
- * case for: CacheLoader returns at once for a type with no row and throws for one it cannot load. Each class's
+ * that writes them, and the other classes that write themselves under an ObjectType of their own; the types that
+ * a reader hands CacheLoader (the open's load list, the rules' and conversions' loads) share their class's item and
+ * its case in CacheLoader's switch, and the visited types no object carries get the processor-only row (no procedure:
+ * DBWriter finds the row, CacheLoader returns at once). Each class's
  * item names its stored procedures in the form the code calls (ins_, del_, upd_, sel_...All; a class that
  * writes several object types passes the type to its select-all procedure), and maps each property, under the
  * name the class writes it, to the parameter of that name; the other types of a class, and the derived types
@@ -83,6 +84,9 @@ namespace Belridor.Gulliver.DomainObjects
             AddWriterInfoItem(ObjectType.SwitchLegController, ObjectType.MotorSwitchLegController);
             AddWriterInfoItem(ObjectType.SwitchLegController, ObjectType.ShadeTopSwitchLegController);
             AddWriterInfoItem(ObjectType.SwitchLegController, ObjectType.ShadeBottomSwitchLegController);
+            AddWriterInfoItem(ObjectType.SwitchLegController, ObjectType.DaliEmergencySwitchLegController);
+            AddWriterInfoItem(ObjectType.SwitchLegController, ObjectType.ShadeSwitchLegController);
+            AddWriterInfoItem(ObjectType.SwitchLegController, ObjectType.VenetianBlindSwitchLegController);
             Properties(AddWriterInfoItem(ObjectType.ControlStation, "ins_ControlStation", "del_ControlStation", "upd_ControlStation", "sel_ControlStationAll"),
                 "BoxNumber", "ColorInfoId", "ColorInfoId_Processor", "CustomFaceplateModelNumber", "CustomSortOrder",
                 "DatabaseRevision", "DesignRevision", "Guid", "HasTranslucentCover", "Id", "Name", "ObjectType",
@@ -124,6 +128,7 @@ namespace Belridor.Gulliver.DomainObjects
             AddWriterInfoItem(ObjectType.Dimmer, ObjectType.Router);
             AddWriterInfoItem(ObjectType.Dimmer, ObjectType.DMXControlStationDevice);
             AddWriterInfoItem(ObjectType.Dimmer, ObjectType.LoadControlStationDevice);
+            AddWriterInfoItem(ObjectType.Dimmer, ObjectType.ControlStationDevice);
             Properties(AddWriterInfoItem(ObjectType.Fixture, "ins_Fixture", "del_Fixture", "upd_Fixture", "sel_FixtureAll", true),
                 "AbsoluteMinimumLevel", "AssociatedFixtureGroupId", "AvailableFanSpeeds", "AvailableMiscModes",
                 "AvailableMiscModes_Processor", "AvailableOperatingModes", "BallastFactor", "BallastInfoId",
@@ -220,8 +225,8 @@ namespace Belridor.Gulliver.DomainObjects
             AddWriterInfoItem(ObjectType.Zone, ObjectType.DeprecatedFixtureProgramming);
             AddWriterInfoItem(ObjectType.Zone, ObjectType.DeprecatedZoneProgramming);
             AddWriterInfoItem(ObjectType.Zone, ObjectType.EmitterZone);
-            AddWriterInfoItem(ObjectType.Zone, ObjectType.ChromaLamp);
             AddWriterInfoItem(ObjectType.Zone, ObjectType.DeviceZone);
+            AddWriterInfoItem(ObjectType.Zone, ObjectType.ChromaZone);
             Properties(AddWriterInfoItem(ObjectType.Sensor, "ins_Sensor", "del_Sensor", "upd_Sensor", "sel_SensorAll", true),
                 "AfterHoursTimeout", "AssociatedTemplateId", "BACNetId", "ColorInfo", "CommunicationsMasterDeviceID",
                 "ComponentNumberInCommunicationsMaster", "CustomSortOrder", "DatabaseRevision", "DesignRevision",
@@ -311,6 +316,7 @@ namespace Belridor.Gulliver.DomainObjects
                 "ParentId", "ParentType", "QSInterfaceBaudRate", "SortOrder", "TemplateID", "TemplateInstanceNumber",
                 "TemplateReferenceID", "TemplateUsedID", "WhereUsedId", "Xid");
             AddWriterInfoItem(ObjectType.LinkNode, ObjectType.TLinkNode);
+            AddWriterInfoItem(ObjectType.LinkNode, ObjectType.PegasusLinkNode);
             Properties(AddWriterInfoItem(ObjectType.GreenPhyLinkNode, "ins_GreenPhyLinkNode", "del_GreenPhyLinkNode", "upd_GreenPhyLinkNode", "sel_GreenPhyLinkNodeAll"),
                 "AddressOnLink", "AddressOnLinkForProcessor", "ClaimedTime", "ClaimerGUID", "DatabaseRevision",
                 "DesignRevision", "Guid", "Id", "IPv6Address", "IsBallastAddressed", "IsLinkOwner", "IsLinlorneRen",
@@ -441,7 +447,7 @@ namespace Belridor.Gulliver.DomainObjects
                 "Id", "IsCalibrated", "Level", "Level_DualStageDaylighting", "Level_PROCESSOR", "Name", "ObjectType",
                 "ParentId", "ParentType", "SortOrder", "TargetLightLevel", "TemplateID", "TemplateInstanceNumber",
                 "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
-            Properties(AddWriterInfoItem(ObjectType.KeypadButton, "ins_KeypadButton", "del_KeypadButton", "upd_KeypadButton", "sel_KeypadButtonAll", true),
+            Properties(AddWriterInfoItem(ObjectType.Button, "ins_KeypadButton", "del_KeypadButton", "upd_KeypadButton", "sel_KeypadButtonAll", true),
                 "BacklightLevel", "ButtonActions", "ButtonGroupID", "ButtonInfoId", "ButtonNumber", "ButtonType",
                 "CommunicationsMasterDeviceID", "ComponentNumber", "ComponentNumberForProcessor",
                 "ComponentNumberInCommunicationsMaster", "ContactClosureInputNormalState", "CorrespondingLedId",
@@ -492,6 +498,7 @@ namespace Belridor.Gulliver.DomainObjects
             AddWriterInfoItem(ObjectType.ProgrammingModel, ObjectType.ProgrammingModel_BPP);
             AddWriterInfoItem(ObjectType.ProgrammingModel, ObjectType.IntLocation);
             AddWriterInfoItem(ObjectType.ProgrammingModel, ObjectType.Rule);
+            AddWriterInfoItem(ObjectType.ProgrammingModel, ObjectType.SingleActionProgrammingModel);
             Properties(AddWriterInfoItem(ObjectType.SensorConnection, "ins_SensorConnection", "del_SensorConnection", "upd_SensorConnection", "sel_SensorConnectionAll", true),
                 "CommunicationsMasterDeviceID", "ComponentNumber", "ComponentNumberInCommunicationsMaster",
                 "DatabaseRevision", "DesignRevision", "Id", "ModelInfoID", "Name", "ObjectType", "ParentId",
@@ -507,6 +514,15 @@ namespace Belridor.Gulliver.DomainObjects
             AddWriterInfoItem(ObjectType.SensorConnection, ObjectType.AnalogOutputConnection);
             AddWriterInfoItem(ObjectType.SensorConnection, ObjectType.QsKeypadLedConnection);
             AddWriterInfoItem(ObjectType.SensorConnection, ObjectType.IrLedConnection);
+            AddWriterInfoItem(ObjectType.SensorConnection, ObjectType.InfraredSensorConnection);
+            AddWriterInfoItem(ObjectType.SensorConnection, ObjectType.ContactClosureInputSensorConnection);
+            AddWriterInfoItem(ObjectType.SensorConnection, ObjectType.DaylightingSensorConnection);
+            AddWriterInfoItem(ObjectType.SensorConnection, ObjectType.RFShadowSensorConnection);
+            AddWriterInfoItem(ObjectType.SensorConnection, ObjectType.RFDaylightingSensorConnection);
+            AddWriterInfoItem(ObjectType.SensorConnection, ObjectType.RFOccupancyVacancySensorConnection);
+            AddWriterInfoItem(ObjectType.SensorConnection, ObjectType.RFTemperatureSensorConnection);
+            AddWriterInfoItem(ObjectType.SensorConnection, ObjectType.HumiditySensorConnection);
+            AddWriterInfoItem(ObjectType.SensorConnection, ObjectType.QSTemperatureSensorConnection);
             Properties(AddWriterInfoItem(ObjectType.AreaMode, "ins_AreaMode", "del_AreaMode", "upd_AreaMode", "sel_AreaModeAll", true),
                 "AssignmentCommandParameter", "AssignmentCommandParameter1", "AssignmentCommandParameter2",
                 "AssignmentCommandParameter3", "AssignmentCommandParameter4", "AssignmentCommandParameterType",
@@ -514,6 +530,8 @@ namespace Belridor.Gulliver.DomainObjects
                 "ObjectType", "ParentId", "SortOrder", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID",
                 "TemplateUsedID", "WhereUsedId");
             AddWriterInfoItem(ObjectType.AreaMode, ObjectType.AreaModeButtonLink);
+            AddWriterInfoItem(ObjectType.AreaMode, ObjectType.NightLightMode);
+            AddWriterInfoItem(ObjectType.AreaMode, ObjectType.EmergencyMode);
             Properties(AddWriterInfoItem(ObjectType.TimeClockModeAssociation, "ins_TimeclockAssignableObjectAssociation", "del_TimeclockAssignableObjectAssociation", "upd_TimeclockAssignableObjectAssociation", "sel_TimeclockAssignableObjectAssociationAll", true),
                 "AssignableObjectAssignedToIDForTimeClock", "AssignableObjectTypeForTimeClock",
                 "AssignmentCommandGroup", "ControlType", "DatabaseRevision", "DesignRevision", "Id", "Name",
@@ -795,6 +813,9 @@ namespace Belridor.Gulliver.DomainObjects
             AddWriterInfoItem(ObjectType.SLSPMLigntingZone, ObjectType.SLSPMSceneZone);
             AddWriterInfoItem(ObjectType.SLSPMLigntingZone, ObjectType.SLSPMShadeZone);
             AddWriterInfoItem(ObjectType.SLSPMLigntingZone, ObjectType.ZoneControlUI);
+            AddWriterInfoItem(ObjectType.SLSPMLigntingZone, ObjectType.HeatingVentilationAirConditioningZoneControlUI);
+            AddWriterInfoItem(ObjectType.SLSPMLigntingZone, ObjectType.SliderZoneControlUI);
+            AddWriterInfoItem(ObjectType.SLSPMLigntingZone, ObjectType.DMXChannelZoneControlUI);
             Properties(AddWriterInfoItem(ObjectType.FaceplateSystemGroupColor, "ins_FaceplateSystemGroupColor", "del_FaceplateSystemGroupColor", "upd_FaceplateSystemGroupColor", "sel_FaceplateSystemGroupColorAll"),
                 "ColorInfo", "DatabaseRevision", "DesignRevision", "FaceplateSystemGroupInfo", "HasTranslucentLid",
                 "Id", "Name", "ObjectType", "ParentProjectID", "ParentProjectID_Processor", "ParentType", "SortOrder",
@@ -1055,11 +1076,11 @@ namespace Belridor.Gulliver.DomainObjects
             Properties(AddWriterInfoItem(ObjectType.HvacZoneAreaAssociation, "ins_HvacZoneAreaAssociation", "del_HvacZoneAreaAssociation", "upd_HvacZoneAreaAssociation", "sel_HvacZoneAreaAssociationAll"),
                 "Id", "ObjectType", "ParentId", "ParentType", "SortOrder", "TemplateID", "TemplateInstanceNumber",
                 "TemplateReferenceID", "TemplateUsedID", "WhereUsedId", "ZoneId");
-            Properties(AddWriterInfoItem(ObjectType.GraphicalDevice, "ins_GraphicalDomainObject", "del_GraphicalDomainObject", "upd_GraphicalDomainObject", "sel_GraphicalDomainObjectAll", true),
+            Properties(AddWriterInfoItem(ObjectType.GraphicalItem, "ins_GraphicalDomainObject", "del_GraphicalDomainObject", "upd_GraphicalDomainObject", "sel_GraphicalDomainObjectAll", true),
                 "AssociatedDomainObjectId", "AssociatedDomainObjectType", "DrawingData", "DrawingDataType",
                 "FloorHeight", "GraphicalItemType", "Id", "IsDefault", "Name", "ObjectType", "ParentId", "SortOrder",
                 "WhereUsedId");
-            AddWriterInfoItem(ObjectType.GraphicalDevice, ObjectType.GraphicalArea);
+            AddWriterInfoItem(ObjectType.GraphicalItem, ObjectType.GraphicalArea);
             Properties(AddWriterInfoItem(ObjectType.FloorPlanImage, "ins_FloorPlanImage", "del_FloorPlanImage", "upd_FloorPlanImage", "sel_FloorPlanImageAll"),
                 "BasedOnDocumentDate", "BasedOnDocumentName", "FloorPlanId", "Id", "ImagePath", "ObjectType",
                 "PageNumber", "PixelPerInch", "Revision", "ScaleCanvasValue", "ScalePhysicalValue", "ScaleUnitType",
@@ -1090,7 +1111,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "ObjectType", "ParentId", "ParentType", "ProgrammingModelId", "SensorEnableTimeMode",
                 "SensorLoggingOptionsBitmap", "SortOrder", "StartTimeOfDay", "StartTimeOffset", "TemplateID",
                 "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.SensorModeManager, ObjectType.SensorEventHandler);
             Properties(AddWriterInfoItem(ObjectType.SensorMode, "ins_SensorMode", "del_SensorMode", "upd_SensorMode", "sel_SensorModeAll"),
                 "AssociatedVariableState", "HighEnd", "HighEnd_Processor", "Id", "IsSystemMode", "LowEnd",
                 "LowEnd_Processor", "ModeNumber", "Name", "ObjectType", "ParentId", "ParentType", "SortOrder",
@@ -1220,7 +1240,7 @@ namespace Belridor.Gulliver.DomainObjects
             Properties(AddWriterInfoItem(ObjectType.DeviceFirmwareUpdateSchedule, "ins_DeviceFirmwareUpdateSchedule", "del_DeviceFirmwareUpdateSchedule", "upd_DeviceFirmwareUpdateSchedule", "sel_DeviceFirmwareUpdateScheduleAll"),
                 "CCXDeviceAutoFirmwareUpgradeTimeOffset", "Id", "IsCCXDeviceAutoFirmwareUpgradeEnabled", "Name",
                 "ParentID", "SortOrder", "WhereUsedId");
-            Properties(AddWriterInfoItem(ObjectType.DimCurve, "ins_DimCurve", "del_DimCurve", "upd_DimCurve", "sel_DimCurveAll"),
+            Properties(AddWriterInfoItem(ObjectType.WarmDimCurve, "ins_DimCurve", "del_DimCurve", "upd_DimCurve", "sel_DimCurveAll"),
                 "DimCurveObjectID", "ParentID", "SortOrder", "WarmDimCurveId", "WhereUsedId", "Xid");
             Properties(AddWriterInfoItem(ObjectType.SensorSettings, "ins_SensorSettings", "del_SensorSettings", "upd_SensorSettings", "sel_SensorSettingsAll"),
                 "Id", "ParentID", "ParentType", "Sensitivity", "SensorModeType", "TemplateID",
@@ -1252,7 +1272,7 @@ namespace Belridor.Gulliver.DomainObjects
                 "DefaultState", "Id", "IsEnabled", "ParentID", "ParentType");
             Properties(AddWriterInfoItem(ObjectType.CloudCoverageBucket, "ins_CloudCoverageBucket", "del_CloudCoverageBucket", "upd_CloudCoverageBucket", "sel_CloudCoverageBucketAll"),
                 "Id", "MaxCloudCoverage", "MinCloudCoverage", "Name", "ParentID", "ParentType", "SortOrder");
-            Properties(AddWriterInfoItem(ObjectType.FanSpeedConfiguration, "ins_FanSpeedConfiguration", "del_FanSpeedConfiguration", "upd_FanSpeedConfiguration", "sel_FanSpeedConfigurationAll"),
+            Properties(AddWriterInfoItem(ObjectType.FanConfiguration, "ins_FanSpeedConfiguration", "del_FanSpeedConfiguration", "upd_FanSpeedConfiguration", "sel_FanSpeedConfigurationAll"),
                 "HighSpeed", "Id", "LowSpeed", "MediumHighSpeed", "MediumSpeed", "ParentId", "XId");
             Properties(AddWriterInfoItem(ObjectType.ProductConfigurationInformation, "ins_ProductConfigurationInformation", "del_ProductConfigurationInformation", "upd_ProductConfigurationInformation", "sel_ProductConfigurationInformationAll"),
                 "ConfigurationId", "Environment", "Id", "LastUpdated", "ParentObjectId", "ParentObjectType", "Status");
@@ -1788,8 +1808,8 @@ namespace Belridor.Gulliver.DomainObjects
             AddWriterInfoItem(ObjectType.ShadeFixture, ObjectType.BelridorShadeFixture);
             AddWriterInfoItem(ObjectType.ShadeFixture, ObjectType.BelridorKoMaxxlFixture);
             AddWriterInfoItem(ObjectType.ShadeFixture, ObjectType.ShutterFixture);
-            AddWriterInfoItem(ObjectType.ShadeFixture, ObjectType.ShadeSwitchLeg);
             AddWriterInfoItem(ObjectType.ShadeFixture, ObjectType.ShutterSwitchLeg);
+            AddWriterInfoItem(ObjectType.ShadeFixture, ObjectType.VenetianBlindFixture);
             Properties(AddWriterInfoItem(ObjectType.ShadeGroupButtonGroupTemplate, "ins_ShadeGroupButtonGroupTemplate", "del_ShadeGroupButtonGroupTemplate", "upd_ShadeGroupButtonGroupTemplate", "sel_ShadeGroupButtonGroupTemplateAll"),
                 "ButtonGroupTemplateType", "DatabaseRevision", "Id", "Name", "ObjectTypeForProcessor",
                 "ParentButtonGroupID", "ParentIdForProcessor", "ParentObjectType", "ShadeGroupsToControl", "SortOrder",
@@ -1813,7 +1833,8 @@ namespace Belridor.Gulliver.DomainObjects
                 "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId", "WindowCount",
                 "WindowHeight", "WindowWidths", "Xid");
             AddWriterInfoItem(ObjectType.ShadePowerSwitchLeg, ObjectType.ShadeSwitchLegMotorizedDrapery);
-            Properties(AddWriterInfoItem(ObjectType.Shade, "ins_ShadeZone", "del_ShadeZone", "upd_ShadeZone", "sel_ShadeZoneAll", true),
+            AddWriterInfoItem(ObjectType.ShadePowerSwitchLeg, ObjectType.ShadeSwitchLeg);
+            Properties(AddWriterInfoItem(ObjectType.ShadeZone, "ins_ShadeZone", "del_ShadeZone", "upd_ShadeZone", "sel_ShadeZoneAll", true),
                 "AddressOnLink", "BACNetId", "CommunicationsMasterDeviceID", "ComponentNumber",
                 "ComponentNumberInCommunicationsMaster", "ControlType", "Cool1Power", "Cool1Power_PROCESSOR",
                 "Cool2Power", "Cool2Power_PROCESSOR", "DatabaseRevision", "DesignRevision", "EmergencyHeatPower",
@@ -1825,8 +1846,9 @@ namespace Belridor.Gulliver.DomainObjects
                 "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "UniqueID",
                 "UniqueID_PROCESSOR", "WhereUsedId", "Xid", "ZoneColorInfo", "ZoneConfiguration", "ZoneDescription",
                 "ZoneLayer", "ZoneMasterId", "ZoneNumber", "ZoneType");
-            AddWriterInfoItem(ObjectType.Shade, ObjectType.HawaiiBlind);
-            AddWriterInfoItem(ObjectType.Shade, ObjectType.SevenSeriesBlind);
+            AddWriterInfoItem(ObjectType.ShadeZone, ObjectType.HawaiiBlind);
+            AddWriterInfoItem(ObjectType.ShadeZone, ObjectType.SevenSeriesBlind);
+            AddWriterInfoItem(ObjectType.ShadeZone, ObjectType.SoftSheerZone);
             Properties(AddWriterInfoItem(ObjectType.ShapeContainer, "ins_ShapeContainer", "del_ShapeContainer", "upd_ShapeContainer", "sel_ShapeContainerAll"),
                 "DatabaseRevision", "DesignRevision", "Id", "Name", "ParentAreaId", "SortOrder", "WhereUsedId");
             Properties(AddWriterInfoItem(ObjectType.ShapePoint, "ins_ShapePoint", "del_ShapePoint", "upd_ShapePoint", "sel_ShapePointAll"),
@@ -1912,6 +1934,10 @@ namespace Belridor.Gulliver.DomainObjects
                 "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "TerminatePresetId",
                 "TerminatePresetIdForProcessor", "TerminationCondition", "Time", "UseAutoTrackingForSequence",
                 "WhereUsedId");
+            AddWriterInfoItem(ObjectType.VenetianBlindZone, false, WrittenTo.Processor);
+            AddWriterInfoItem(ObjectType.VenetianBlindSwitchLeg, false, WrittenTo.Processor);
+            AddWriterInfoItem(ObjectType.FaceplateSystemColor, false, WrittenTo.Processor);
+            AddWriterInfoItem(ObjectType.GraphicalFloorPlan, false, WrittenTo.Processor);
         }
 
         /// <summary>

@@ -365,7 +365,8 @@ namespace Belridor.Gulliver.DomainObjects
             ObjectType objectType = (ObjectType)reader.GetUInt32("ObjectType").Value;
             switch (objectType)
             {
-                case ObjectType.Shade:
+                case ObjectType.ShadeZone:
+                case ObjectType.SoftSheerZone:
                 case ObjectType.HawaiiBlind:
                 case ObjectType.SevenSeriesBlind:
                     zone = new ShadeZone(objectType);
@@ -379,7 +380,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.DeviceZone:
                     zone = new DeviceZone();
                     break;
-                case ObjectType.ChromaLamp:
+                case ObjectType.ChromaZone:
                     zone = new ChromaZone();
                     break;
                 default:

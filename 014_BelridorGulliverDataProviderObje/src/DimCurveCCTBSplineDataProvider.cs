@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // Shared with the other dim curve providers; only the filter below tells them
                 // apart.
-                return ObjectType.DimCurve;
+                return ObjectType.WarmDimCurve;
             }
         }
 

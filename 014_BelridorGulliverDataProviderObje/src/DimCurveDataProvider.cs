@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// <summary>
         ///     The source domain object type for this data provider.
         /// </summary>
-        public override ObjectType SourceDomainObjectType { get { return ObjectType.DimCurve; } }
+        public override ObjectType SourceDomainObjectType { get { return ObjectType.WarmDimCurve; } }
 
         /// <summary>
         /// Each access forwards to the shared static logger, so the provider keeps no logger field

@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // Shared with the other dim curve providers; the filter below is what tells this
                 // one apart.
-                return ObjectType.DimCurve;
+                return ObjectType.WarmDimCurve;
             }
         }
 

@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // The same type as the other dim curve providers; only the filter below separates
                 // them.
-                return ObjectType.DimCurve;
+                return ObjectType.WarmDimCurve;
             }
         }
 

@@ -23,7 +23,7 @@ public class FanSpeedConfigurationDataProvider : DataProviderBase
     /// Names the single object type this provider reads; the record is built in GetDataObjects
     /// below.
     /// </summary>
-    public override ObjectType SourceDomainObjectType => ObjectType.FanSpeedConfiguration;
+    public override ObjectType SourceDomainObjectType => ObjectType.FanConfiguration;
 
     #endregion
 

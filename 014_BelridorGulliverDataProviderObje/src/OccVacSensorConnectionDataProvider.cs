@@ -27,7 +27,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             // Fixes the kind of domain object this provider works on; the record below assumes
             // objects of this type.
-            get { return ObjectType.OccVacSensorConnection; }
+            get { return ObjectType.OccupancyVacancySensorConnection; }
         }   
 
         /// <summary>

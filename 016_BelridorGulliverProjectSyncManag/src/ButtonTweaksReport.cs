@@ -73,7 +73,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             {
                 var mockKeypadButtonTweaksCollectionList = ProjectSyncManagerInstance
                     .ProjectMockObjectsCollection
-                    .FindAll(mockObject => mockObject.ObjectType.Equals(ObjectType.KeypadButton))
+                    .FindAll(mockObject => mockObject.ObjectType.Equals(ObjectType.Button))
                     .Cast<KeypadButtonMockObject>()
                     .ToList();
                 return SkipAddTweakDartDeviceProgramming(mockKeypadButtonTweaksCollectionList);

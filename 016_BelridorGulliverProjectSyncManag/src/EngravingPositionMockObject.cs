@@ -142,7 +142,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
         /// Returns parent object type as keypad button
         /// </summary>
         internal override IEnumerable<ObjectType> ParentObjectTypeList =>
-            this.parentObjectTypeList ?? (this.parentObjectTypeList = new List<ObjectType> { ObjectType.KeypadButton });
+            this.parentObjectTypeList ?? (this.parentObjectTypeList = new List<ObjectType> { ObjectType.Button });
 
         /// <summary>
         /// Gets the logger of this class.

@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     newObject = new ExceptionScheduleMockObject(objectId, objectType, parentId, parentObjectType);
                     break;
 
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                     newObject = new KeypadButtonMockObject(objectId, objectType, parentId, parentObjectType);
                     break;
 

@@ -118,7 +118,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     objectTypes.Add(ObjectType.PresetAssignment);
                     break;
                 case MockObjectTreeType.KeypadButton:
-                    objectTypes.Add(ObjectType.KeypadButton);
+                    objectTypes.Add(ObjectType.Button);
                     objectTypes.Add(ObjectType.ButtonGroup);
                     objectTypes.Add(ObjectType.ControlStationDevice);
                     objectTypes.Add(ObjectType.AST_DEVICE_CONFIGURATION);

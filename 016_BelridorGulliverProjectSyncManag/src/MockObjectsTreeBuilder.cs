@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         ObjectType.KeypadController,
                         ObjectType.LedController,
                         ObjectType.LEDGroup,
-                        ObjectType.KeypadButton,
+                        ObjectType.Button,
                         ObjectType.EngravingPosition,
                         ObjectType.AdvancedToggleProgrammingModel,
                         ObjectType.Preset,

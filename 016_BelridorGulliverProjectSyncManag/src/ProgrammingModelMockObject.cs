@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 // protected field.
                 if ( parentObjectTypeList == null )
                 {
-                    parentObjectTypeList = new List<ObjectType>() { ObjectType.KeypadButton };
+                    parentObjectTypeList = new List<ObjectType>() { ObjectType.Button };
                 }
                 return parentObjectTypeList;
             }

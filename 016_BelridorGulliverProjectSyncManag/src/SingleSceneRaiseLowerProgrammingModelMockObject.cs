@@ -101,7 +101,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 {
                     parentObjectTypeList = new List<ObjectType>
                     {
-                        ObjectType.KeypadButton
+                        ObjectType.Button
                     };
                 }
 

@@ -1829,7 +1829,7 @@ namespace Belridor.Gulliver.ModelViews
                     // The as cast gives null if the first OccVacSensorConnection entry is not an
                     // OccVacSensorConnectionModelView, and a null result is looked up again on the
                     // next read.
-                    this.occVacSensorConnectionModelView = this.SensorConnectionModelViewCollection.FirstOrDefault((s) => s.ObjectType == ObjectType.OccVacSensorConnection) as OccVacSensorConnectionModelView;
+                    this.occVacSensorConnectionModelView = this.SensorConnectionModelViewCollection.FirstOrDefault((s) => s.ObjectType == ObjectType.OccupancyVacancySensorConnection) as OccVacSensorConnectionModelView;
                 }
 
                 return this.occVacSensorConnectionModelView;

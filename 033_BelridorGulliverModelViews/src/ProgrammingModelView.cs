@@ -471,7 +471,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     return [];
                 }
-                KeypadButtonModelView keypadButtonModelView = GetAncestorObject(ObjectType.KeypadButton) as KeypadButtonModelView;
+                KeypadButtonModelView keypadButtonModelView = GetAncestorObject(ObjectType.Button) as KeypadButtonModelView;
 
                 if (keypadButtonModelView != null &&
                     (keypadButtonModelView.IsSunnataLoadControllerButton ||
@@ -522,7 +522,7 @@ namespace Belridor.Gulliver.ModelViews
 
         // False when there is no keypad button ancestor.
         public bool IsSunnataLoadControllerButtonProgrammingModel
-            => (this.GetAncestorObject(ObjectType.KeypadButton) as KeypadButtonModelView)?.IsSunnataLoadControllerButton ?? false;
+            => (this.GetAncestorObject(ObjectType.Button) as KeypadButtonModelView)?.IsSunnataLoadControllerButton ?? false;
 
 
         // False when there is no control station device ancestor. Reset uses it to choose between
@@ -963,7 +963,7 @@ namespace Belridor.Gulliver.ModelViews
         public void SetAllowHoldForProgrammingModelType()
         {
             ControlStationDeviceModelView controlStationDeviceMV = GetAncestorObject(ObjectType.ControlStationDevice) as ControlStationDeviceModelView;
-            KeypadButtonModelView keypadButton = GetAncestorObject(ObjectType.KeypadButton) as KeypadButtonModelView;
+            KeypadButtonModelView keypadButton = GetAncestorObject(ObjectType.Button) as KeypadButtonModelView;
             switch (ProgrammingModelType)
             {
                 case ProgrammingModelType.SingleActionProgrammingModel:
@@ -988,7 +988,7 @@ namespace Belridor.Gulliver.ModelViews
                     {
                         this.AllowHold = false;
                     }
-                    else if (GetAncestorObject(ObjectType.KeypadButton) != null)
+                    else if (GetAncestorObject(ObjectType.Button) != null)
                     {
                         this.AllowHold = true;
                     }
@@ -1017,7 +1017,7 @@ namespace Belridor.Gulliver.ModelViews
                     {
                         this.AllowHold = false;
                     }
-                    else if (GetAncestorObject(ObjectType.KeypadButton) != null)
+                    else if (GetAncestorObject(ObjectType.Button) != null)
                     {
                         this.AllowHold = true;
                     }
@@ -1343,7 +1343,7 @@ namespace Belridor.Gulliver.ModelViews
 
             if (this.GetAncestorObject(ObjectType.FanMasterLevelControlProfile) == null)
             {
-                KeypadButtonModelView keypadButton = GetAncestorObject(ObjectType.KeypadButton) as KeypadButtonModelView;
+                KeypadButtonModelView keypadButton = GetAncestorObject(ObjectType.Button) as KeypadButtonModelView;
                 if (keypadButton != null && keypadButton.IsSinglePresetKeypadButton)
                 {
                     return;
@@ -1392,7 +1392,7 @@ namespace Belridor.Gulliver.ModelViews
 
             if (this.GetAncestorObject(ObjectType.FanMasterLevelControlProfile) == null)
             {
-                if (this.GetAncestorObject(ObjectType.KeypadButton) != null && (this.GetAncestorObject(ObjectType.KeypadButton) as KeypadButtonModelView).IsIRButton.GetValueOrDefault())
+                if (this.GetAncestorObject(ObjectType.Button) != null && (this.GetAncestorObject(ObjectType.Button) as KeypadButtonModelView).IsIRButton.GetValueOrDefault())
                 {
                     return;
                 }
@@ -1432,7 +1432,7 @@ namespace Belridor.Gulliver.ModelViews
             }
             if (this.GetAncestorObject(ObjectType.FanMasterLevelControlProfile) == null)
             {
-                if (this.GetAncestorObject(ObjectType.KeypadButton) != null && (this.GetAncestorObject(ObjectType.KeypadButton) as KeypadButtonModelView).IsIRButton.GetValueOrDefault())
+                if (this.GetAncestorObject(ObjectType.Button) != null && (this.GetAncestorObject(ObjectType.Button) as KeypadButtonModelView).IsIRButton.GetValueOrDefault())
                 {
                     return;
                 }
@@ -1746,7 +1746,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // Outside a sensor event handler, the variable name is appended in parentheses, so
                 // node text T becomes "T (V)" for a variable named V.
-                bool isConditionalInFeature = GetAncestorObject(ObjectType.SensorEventHandler) != null;
+                bool isConditionalInFeature = GetAncestorObject(ObjectType.SensorModeManager) != null;
 
                 if (!isConditionalInFeature)
                 {
@@ -1756,7 +1756,7 @@ namespace Belridor.Gulliver.ModelViews
 
                 if (isConditionalInFeature)
                 {
-                    var manager = GetAncestorObject(ObjectType.SensorEventHandler) as SensorEventHandlerModelView;
+                    var manager = GetAncestorObject(ObjectType.SensorModeManager) as SensorEventHandlerModelView;
                     // Inside a sensor event handler, conditional states are reported in order of
                     // the low end of their variable state range. Elsewhere, children are reported
                     // in Index order.
@@ -1813,7 +1813,7 @@ namespace Belridor.Gulliver.ModelViews
                         return;
                     }
 
-                    bool isConditional = GetAncestorObject(ObjectType.SensorEventHandler) != null;
+                    bool isConditional = GetAncestorObject(ObjectType.SensorModeManager) != null;
                     // Adds one child node per reported slot. Conditional models show "(S)". Other
                     // models show the slot's DefaultName followed by " (S)", or append only
                     // DefaultName when the scene is reported as a shared scene. With a chroma

@@ -2958,7 +2958,7 @@ namespace Belridor.Gulliver.ModelViews
                 loadTypes.AddRange(Zone.AvailableZoneTypes);
                 loadTypes.AddRange(new List<ObjectType>()
                 {
-                    ObjectType.KeypadButton,
+                    ObjectType.Button,
                     ObjectType.KeypadLED,
                     ObjectType.ControlStationButton,
                     ObjectType.ControlStationButtonLED

@@ -170,7 +170,7 @@ namespace Belridor.Gulliver.ModelViews
                     viewRoot = ModelViewCache.GetModelView<QSTemperatureSensorConnectionModelView>(domainObject);
                     break;
 
-                case ObjectType.OccVacSensorConnection:
+                case ObjectType.OccupancyVacancySensorConnection:
                     viewRoot = ModelViewCache.GetModelView<OccVacSensorConnectionModelView>(domainObject);
                     break;
 

@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 				ProjectDomainObjectBase devUnit;
 				// Ancestors are tried in a fixed order (button, then contact-closure input, then
 				// occupancy group), and the first one found is the only one reported.
-				devUnit = acpModel.GetAncestorObject(ObjectType.KeypadButton) as ProjectDomainObjectBase;
+				devUnit = acpModel.GetAncestorObject(ObjectType.Button) as ProjectDomainObjectBase;
 				if (devUnit != null)
 				{
 					// Fills the template with the owner-kind label, read in the current culture,
@@ -91,7 +91,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 						// These ancestor lookups do not depend on the trigger, so every pass of
 						// the loop gets the same three results.
 						cci = acpModel.GetAncestorObject(ObjectType.ContactClosureInputSensorConnection) as ContactClosureInputSensorConnection;
-						button = acpModel.GetAncestorObject(ObjectType.KeypadButton) as KeypadButton;
+						button = acpModel.GetAncestorObject(ObjectType.Button) as KeypadButton;
 						occupGroup = acpModel.GetAncestorObject(ObjectType.OccupancyGroup) as OccupancyGroup;
 						associatedSystemsForSourceObject = ProcessorToSystemMap.Instance.GetSystemAddressesForProcessorIds(observableTrigger.ProcessorsToTransferToIds);
 

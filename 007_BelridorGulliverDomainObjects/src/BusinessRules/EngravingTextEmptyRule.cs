@@ -83,7 +83,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 {
                     // processorSystem holds the nearest KeypadButton ancestor, or null when there
                     // is none.
-                    var processorSystem = engravingPosition.GetAncestorObject( ObjectType.KeypadButton)  as KeypadButton;
+                    var processorSystem = engravingPosition.GetAncestorObject( ObjectType.Button)  as KeypadButton;
                     if (processorSystem != null && processorSystem.IsAliasTextSupported && !processorSystem.CanHaveEmptyAliasText)
                     {
                         errorMessageStringKey = I18NStringKey.GulliverCommon_CommonErrorMessages_AliasTextEntriesCannotBeEmpty;

@@ -100,7 +100,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 return new ValidationError(BelridorI18NReader.GetReader().GetInstance().GetExceptionString(BelridorI18NStrings.DA_ASSIGNMENT_NOT_COMPATIBLE_WITH_THIS_PRESET, device.Path.UserUnderstandablePath), errorMessage, severity);
 
             }
-            else if (presetAssignment.TryGetAncestorObject(ObjectType.KeypadButton, out parent))
+            else if (presetAssignment.TryGetAncestorObject(ObjectType.Button, out parent))
             {
                 KeypadButton keypadButton = (KeypadButton)parent;
                 return new ValidationError(BelridorI18NReader.GetReader().GetInstance().GetExceptionString(BelridorI18NStrings.DA_ASSIGNMENT_NOT_COMPATIBLE_WITH_THIS_PRESET, keypadButton.Path.UserUnderstandablePath), errorMessage, severity);

@@ -380,14 +380,23 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.AreaGroup:
                     AreaGroup.LoadAllObjectsFromDB(reader);
                     break;
+                case ObjectType.DaliEmergencySwitchLegController:
+                case ObjectType.ShadeSwitchLegController:
+                case ObjectType.VenetianBlindSwitchLegController:
+                case ObjectType.HVACSwitchLegController:
+                case ObjectType.MotorSwitchLegController:
                 case ObjectType.SwitchLegController:
                     SwitchLegController.LoadAllObjectsFromDB(reader);
                     break;
                 case ObjectType.ControlStation:
                     ControlStation.LoadAllObjectsFromDB(reader);
                     break;
-                // Five device kinds share the ControlStationDevice loader, and no type argument is
+                // Six device kinds share the ControlStationDevice loader, and no type argument is
                 // passed to tell them apart.
+                case ObjectType.ControlStationDevice:
+                case ObjectType.DMXControlStationDevice:
+                case ObjectType.SliderControlStationDevice:
+                case ObjectType.ReceptacleControlStationDevice:
                 case ObjectType.Dimmer:
                 case ObjectType.MainRepeater:
                 case ObjectType.PowerSupply:
@@ -395,6 +404,10 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.Router:
                     ControlStationDevice.LoadAllObjectsFromDB(reader);
                     break;
+                case ObjectType.VenetianBlindFixture:
+                case ObjectType.ShadeFixture:
+                case ObjectType.LedFixture:
+                case ObjectType.LedClassicFixture:
                 case ObjectType.Fixture:
                     Fixture.LoadAllObjectsFromDB(reader);
                     break;
@@ -402,9 +415,15 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.FixtureAssignment:
                     FixtureAssignment.LoadAllObjectsFromDB(reader);
                     break;
+                case ObjectType.ShadeSwitchLeg:
                 case ObjectType.SwitchLeg:
                     SwitchLeg.LoadAllObjectsFromDB(reader);
                     break;
+                case ObjectType.ChromaZone:
+                case ObjectType.ShadeZone:
+                case ObjectType.SoftSheerZone:
+                case ObjectType.HVACZone:
+                case ObjectType.PhantomHVACZone:
                 case ObjectType.Zone:
                     Zone.LoadAllObjectsFromDB(reader);
                     break;
@@ -448,6 +467,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 // Link nodes and TLink nodes share the LinkNode loader, as links and TLinks share
                 // the Link loader below; the TLinkSegment, TLinkSegmentNode and TLinkTerminator
                 // cases further down use the TLink and TLinkNode classes instead.
+                case ObjectType.PegasusLinkNode:
                 case ObjectType.LinkNode:
                 case ObjectType.TLinkNode:
                     LinkNode.LoadAllObjectsFromDB(reader);
@@ -455,6 +475,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.GreenPhyLinkNode:
                     GreenPhyLinkNode.LoadAllObjectsFromDB(reader);
                     break;
+                case ObjectType.PegasusLink:
                 case ObjectType.Link:
                 case ObjectType.TLink:
                     Link.LoadAllObjectsFromDB(reader);
@@ -518,7 +539,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.DaylightingSetPointLevelAssignment:
                     DaylightingSetPointLevelAssignment.LoadAllObjectsFromDB(reader);
                     break;
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                     KeypadButton.LoadAllObjectsFromDB(reader);
                     break;
                 case ObjectType.DisplayComponent:
@@ -546,6 +567,14 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 // The ProgrammingModel loader is shared by these three types and also by
                 // ProgrammingState, IfGroup, DefaultActionState, ProgrammingModel_BPP, IntLocation
                 // and Rule further down.
+                case ObjectType.SingleActionProgrammingModel:
+                case ObjectType.ToggleProgrammingModel:
+                case ObjectType.MasterRaiseLowerProgrammingModel:
+                case ObjectType.SingleSceneRaiseLowerProgrammingModel:
+                case ObjectType.DualActionProgrammingModel:
+                case ObjectType.AdvancedToggleProgrammingModel:
+                case ObjectType.SimpleConditionalProgrammingModel:
+                case ObjectType.AdvancedConditionalProgrammingModel:
                 case ObjectType.ProgrammingModel:
                 case ObjectType.ProgrammingModel_IO:
                 case ObjectType.ProgrammingModel_QSExtension:
@@ -557,12 +586,27 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.SensorConnection:
                     SensorConnection.LoadAllObjectsFromDB(reader, ObjectType.SensorConnection);
                     break;
+                case ObjectType.InfraredSensorConnection:
+                case ObjectType.ContactClosureInputSensorConnection:
+                case ObjectType.DaylightingSensorConnection:
+                case ObjectType.RFShadowSensorConnection:
+                case ObjectType.RFDaylightingSensorConnection:
+                case ObjectType.RFOccupancyVacancySensorConnection:
+                case ObjectType.RFTemperatureSensorConnection:
+                case ObjectType.HumiditySensorConnection:
+                case ObjectType.OccupancyVacancySensorConnection:
+                case ObjectType.PicoSensorConnection:
+                case ObjectType.QSTemperatureSensorConnection:
+                    SensorConnection.LoadAllObjectsFromDB(reader, type);
+                    break;
                 case ObjectType.MethodConnection:
                     SensorConnection.LoadAllObjectsFromDB(reader, ObjectType.MethodConnection);
                     break;
                 case ObjectType.VariableLinkingSensorVariable:
                     SensorConnection.LoadAllObjectsFromDB(reader, ObjectType.VariableLinkingSensorVariable);
                     break;
+                case ObjectType.NightLightMode:
+                case ObjectType.EmergencyMode:
                 case ObjectType.AreaMode:
                     // The AreaMode loader takes the object type first and the reader second, the
                     // reverse of SensorConnection; AreaModeButtonLink and both DomainMode cases
@@ -572,12 +616,15 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.AreaModeButtonLink:
                     AreaMode.LoadAllObjectsFromDB(ObjectType.AreaModeButtonLink, reader);
                     break;
+                case ObjectType.TimeclockAssignableObjectAssociation:
                 case ObjectType.TimeClockModeAssociation:
                     // Time clock mode associations are read by the
                     // TimeclockAssignableObjectAssociation class, whose name does not match the
                     // enum member.
                     TimeclockAssignableObjectAssociation.LoadAllObjectsFromDB(reader);
                     break;
+                case ObjectType.DomainNightLightMode:
+                case ObjectType.DomainEmergencyMode:
                 case ObjectType.DomainMode:
                     DomainMode.LoadAllObjectsFromDB(ObjectType.DomainMode, reader);
                     break;
@@ -600,6 +647,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.Sequence:
                     Sequence.LoadAllObjectsFromDB(reader);
                     break;
+                case ObjectType.SecurityMode:
                 case ObjectType.SequenceStep:
                     SequenceStep.LoadAllObjectsFromDB(reader);
                     break;
@@ -609,6 +657,9 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.ButtonGroup:
                     ButtonGroup.LoadAllObjectsFromDB(reader);
                     break;
+                case ObjectType.AreaSceneButtonGroupTemplate:
+                case ObjectType.ZoneButtonGroupTemplate:
+                case ObjectType.ShadeGroupButtonGroupTemplate:
                 case ObjectType.ButtonGroupTemplate:
                     ButtonGroupTemplate.LoadAllObjectsFromDB(reader);
                     break;
@@ -809,6 +860,9 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.SLSPMLigntingZone:
                 case ObjectType.SLSPMSceneZone:
                 case ObjectType.SLSPMShadeZone:
+                case ObjectType.HeatingVentilationAirConditioningZoneControlUI:
+                case ObjectType.SliderZoneControlUI:
+                case ObjectType.DMXChannelZoneControlUI:
                 case ObjectType.ZoneControlUI:
                     // The three SLSPM zone kinds share the ZoneControlUI loader with ZoneControlUI
                     // itself.
@@ -946,6 +1000,10 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                     // object type as the second argument.
                     HyperionOverrideSettings.LoadAllObjectsFromDB(reader, ObjectType.HyperionOverrideSettings);
                     break;
+                case ObjectType.HyperionShadowSettings:
+                case ObjectType.HyperionIndirectBrightnessSettings:
+                    HyperionOverrideSettings.LoadAllObjectsFromDB(reader, type);
+                    break;
                 case ObjectType.HyperionAreaOverrideSettings:
                     HyperionOverrideSettings.LoadAllObjectsFromDB(reader, ObjectType.HyperionAreaOverrideSettings);
                     break;
@@ -1059,7 +1117,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.HvacZoneAreaAssociation:
                     HvacZoneAreaAssociation.LoadAllObjectsFromDB(reader);
                     break;
-                case ObjectType.GraphicalDevice:
+                case ObjectType.GraphicalItem:
                 case ObjectType.GraphicalArea:
                     // Graphical devices and graphical areas go through the generic
                     // GraphicalDomainObject loader, closed over ProjectDomainObjectBase and
@@ -1162,6 +1220,10 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.PoESwitch:
                     PoESwitch.LoadAllObjectsFromDB(reader);
                     break;
+                case ObjectType.LinearSmartLamp:
+                case ObjectType.GPDGroup:
+                    GPDGroup.LoadAllObjectsFromDB(reader);
+                    break;
                 case ObjectType.SmartLampBase:
                     SmartLampBase.LoadAllObjectsFromDB(reader);
                     break;
@@ -1203,7 +1265,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.DeviceFirmwareUpdateSchedule:
                     DeviceFirmwareUpdateSchedule.LoadAllObjectsFromDB(reader);
                     break;
-                case ObjectType.DimCurve:
+                case ObjectType.WarmDimCurve:
                     DimCurve.LoadAllObjectsFromDB(reader);
                     break;
 
@@ -1242,7 +1304,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.CloudCoverageBucket:
                     CloudCoverageBucket.LoadAllObjectsFromDB(reader);
                     break;
-                case ObjectType.FanSpeedConfiguration:
+                case ObjectType.FanConfiguration:
                     FanSpeedConfiguration.LoadAllObjectsFromDB(reader);
                     break;
                 case ObjectType.ProductConfigurationInformation:

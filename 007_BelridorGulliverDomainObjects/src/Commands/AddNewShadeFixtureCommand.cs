@@ -92,10 +92,10 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         protected override void ExecuteDo()
         {
             // IsShadeSameAsVenetian chooses the object type. A venetian-like shade gets
-            // ObjectType.VenetianShadeFixture, and any other shade gets ObjectType.ShadeFixture.
+            // ObjectType.VenetianBlindFixture, and any other shade gets ObjectType.ShadeFixture.
             // The returned fixture is stored, so AddedChildShadeFixture is available only after
             // execution.
-            AddedChildShadeFixture = ((Project)Target).AddNewShadeFixtureInternal(shadeType.IsShadeSameAsVenetian() ? ObjectType.VenetianShadeFixture : ObjectType.ShadeFixture, name, shadeType, shadeCommunicationType, index);
+            AddedChildShadeFixture = ((Project)Target).AddNewShadeFixtureInternal(shadeType.IsShadeSameAsVenetian() ? ObjectType.VenetianBlindFixture : ObjectType.ShadeFixture, name, shadeType, shadeCommunicationType, index);
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                 // Every case makes the same call on a different class, because the method is
                 // reached through each concrete class rather than one shared type. A new
                 // programmable type needs its own case here, or it falls through to the default.
-                case ObjectType.KeypadButton: ((KeypadButton)Target).CreateProgrammingModelInternal(programmingModelObjectType);
+                case ObjectType.Button: ((KeypadButton)Target).CreateProgrammingModelInternal(programmingModelObjectType);
                     break;
                 case ObjectType.ContactClosureInputSensorConnection: ((ContactClosureInputSensorConnection)Target).CreateProgrammingModelInternal(programmingModelObjectType);
                     break;

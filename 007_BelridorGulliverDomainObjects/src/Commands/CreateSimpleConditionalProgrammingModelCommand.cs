@@ -67,7 +67,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             // each class is left to build the new model.
             switch (Target.ObjectType)
             {
-                case ObjectType.KeypadButton: ((KeypadButton)Target).CreateSimpleConditionalProgrammingModelInternal(variableObject);
+                case ObjectType.Button: ((KeypadButton)Target).CreateSimpleConditionalProgrammingModelInternal(variableObject);
                     break;
                 case ObjectType.TimeClockEvent: ((TimeClockEvent)Target).CreateSimpleConditionalProgrammingModelInternal(variableObject);
                     break;

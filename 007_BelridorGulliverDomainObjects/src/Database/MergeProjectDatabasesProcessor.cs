@@ -1167,7 +1167,7 @@ namespace Belridor.Gulliver.DomainObjects.Database
 
                     case ObjectType.EmitterChannel:
                     case ObjectType.Panel:
-                    case ObjectType.KeypadButton:
+                    case ObjectType.Button:
                     case ObjectType.ControlStationGang:
                     case ObjectType.HandleableProgrammingModelWithKeypadButtons:
                     case ObjectType.HandleableProgrammingModelWithButtonSensorIOExpander:

@@ -109,9 +109,9 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             //Finally the Shade count!
             if (lscLoadShadeCounts.LSC_ShadeCount > 0)
             {
-                // The shade line reuses the ballast-count lookup, keyed by ObjectType.Shade
+                // The shade line reuses the ballast-count lookup, keyed by ObjectType.ShadeZone
                 // instead of Fixture.
-                BOMData bomData = BOMDataProvider.GetBallastCountInfoFor(ObjectType.Shade);
+                BOMData bomData = BOMDataProvider.GetBallastCountInfoFor(ObjectType.ShadeZone);
                 Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo shadeModelInfo = ModelInfoController.GetController().GetModelInfo(bomData.ModelInfoId);
                 IBelridorI18NReaderInstance i18nReader = BelridorI18NReader.GetReader().GetInstance();
                 // Unlike the other lines, the description here is a localized string formatted

@@ -30,7 +30,7 @@ public static class ProcessorSyncingDuplicateObjectHandler
             ObjectType.LoadGroup,
             ObjectType.Keypad,
             ObjectType.BELRIDOR_CLOUD_LPD_DEVICE,
-            ObjectType.Shade,
+            ObjectType.ShadeZone,
             ObjectType.TimeClock,
             ObjectType.TimeClockEvent,
             ObjectType.Zone,
@@ -51,7 +51,7 @@ public static class ProcessorSyncingDuplicateObjectHandler
     {
         return new List<ObjectType>
         {
-            ObjectType.Shade,
+            ObjectType.ShadeZone,
             ObjectType.TimeClock,
             ObjectType.TimeClockEvent,
             ObjectType.BELRIDOR_CLOUD_LPD_DEVICE,

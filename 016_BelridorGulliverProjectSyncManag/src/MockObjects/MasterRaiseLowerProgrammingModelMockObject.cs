@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.ProjectSyncManager.MockObjects
         /// <summary>
         /// Only a keypad button is accepted as parent.
         /// </summary>
-        internal override IEnumerable<ObjectType> ParentObjectTypeList => new ObjectType[] {  ObjectType.KeypadButton };
+        internal override IEnumerable<ObjectType> ParentObjectTypeList => new ObjectType[] {  ObjectType.Button };
 
         /// <summary>
         /// The "as" cast returns null when the id belongs to a different kind of programming model,

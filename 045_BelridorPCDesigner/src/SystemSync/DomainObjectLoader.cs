@@ -41,7 +41,7 @@ public class DomainObjectLoader : OverallProcess.IDomainObjectLoader
                 ObjectType.FixtureAssignment => Gulliver.DomainObjects.FixtureAssignment.Fetch(id),
                 ObjectType.ControlStationDevice => Gulliver.DomainObjects.ControlStationDevice.Fetch(id),
                 ObjectType.ControlStation => Gulliver.DomainObjects.ControlStation.Fetch(id),
-                ObjectType.KeypadButton => Gulliver.DomainObjects.KeypadButton.Fetch(id),
+                ObjectType.Button => Gulliver.DomainObjects.KeypadButton.Fetch(id),
                 ObjectType.EngravingPosition => Gulliver.DomainObjects.EngravingPosition.Fetch(id),
                 ObjectType.Link => Gulliver.DomainObjects.Link.Fetch(id),
                 ObjectType.LinkNode => Gulliver.DomainObjects.LinkNode.Fetch(id),

@@ -2894,7 +2894,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                     }
                                 }
                                 break;
-                            case Infrastructure.DomainObjectFramework.ObjectType.Shade:
+                            case Infrastructure.DomainObjectFramework.ObjectType.ShadeZone:
                                 AreaModelView parent7 = assignableObjectModelView.ParentModelView as AreaModelView;
                                 if (parent7 != null)
                                 {
@@ -2921,7 +2921,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                     parent3.UpdateTheActiveAssignableObjectCount(-1, AssignObjectType.OtherControlPointType);
                                 }
                                 break;
-                            case Infrastructure.DomainObjectFramework.ObjectType.KeypadButton:
+                            case Infrastructure.DomainObjectFramework.ObjectType.Button:
                                 AreaModelView parent5 = assignableObjectModelView as AreaModelView;
                                 parent5.UpdateAssociatedPresetCountForAssociatedAreas(presetAssignmentModelView.AssignmentCommandGroup, -1);
                                 break;

@@ -415,9 +415,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                                 }
                             }
                             //For IR buttons, we do want to expose preset region only for scene based programming
-                            else if (programmingModelView.GetAncestorObject(ObjectType.KeypadButton) != null)
+                            else if (programmingModelView.GetAncestorObject(ObjectType.Button) != null)
                             {
-                                if ((programmingModelView.GetAncestorObject(ObjectType.KeypadButton) as KeypadButtonModelView)
+                                if ((programmingModelView.GetAncestorObject(ObjectType.Button) as KeypadButtonModelView)
                                     .IsIRButton == true)
                                 {
                                     // An IR button keeps presets only for SceneRaiseLower or

@@ -190,7 +190,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // False when no action is selected or it has no KeypadButton ancestor; otherwise
                 // the button's IsKeySwitch decides.
                 if (SelectedProgrammingModelView != null)
-                    keypadButtonModelView = SelectedProgrammingModelView.GetAncestorObject(ObjectType.KeypadButton) as KeypadButtonModelView;
+                    keypadButtonModelView = SelectedProgrammingModelView.GetAncestorObject(ObjectType.Button) as KeypadButtonModelView;
 
                 return keypadButtonModelView != null && keypadButtonModelView.IsKeySwitch;
             }

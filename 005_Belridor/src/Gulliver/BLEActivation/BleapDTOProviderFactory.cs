@@ -27,7 +27,7 @@ namespace Belridor.Gulliver.BLEActivation
             objectTypeToDTOProviderRegistry.Add(ObjectType.SeeTouchLogicalDevicePrimary, new DomainObjectToBleapZonesDTOAdapter());
             objectTypeToDTOProviderRegistry.Add(ObjectType.EnclosureDevice, new EnclosureDeviceDOToBleapDevicesDTOAdapter());
             objectTypeToDTOProviderRegistry.Add(ObjectType.Load, new DomainObjectToBleapZonesDTOAdapter());
-            objectTypeToDTOProviderRegistry.Add(ObjectType.Shade, new DomainObjectToBleapZonesDTOAdapter());
+            objectTypeToDTOProviderRegistry.Add(ObjectType.ShadeZone, new DomainObjectToBleapZonesDTOAdapter());
 
             // CCX devices
             objectTypeToDTOProviderRegistry.Add(ObjectType.SmartLamp, new SmartLampDOToBleapDevicesDTOAdapter());

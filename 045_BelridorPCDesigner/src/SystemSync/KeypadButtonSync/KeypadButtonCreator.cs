@@ -57,7 +57,7 @@ namespace Belridor.PCDesigner.SystemSync.KeypadButtonSync
             }
             catch (Exception exception)
             {
-                diagnosticCollector.AddNonRecoverableError(new DomainObjectCreationError(stagedButton, ObjectType.KeypadButton, exception.Message));
+                diagnosticCollector.AddNonRecoverableError(new DomainObjectCreationError(stagedButton, ObjectType.Button, exception.Message));
             }
             // If UpdateDomainObject throws, keypadButton is already set. The error is recorded,
             // but Create still copies properties onto the returned button.
@@ -99,7 +99,7 @@ namespace Belridor.PCDesigner.SystemSync.KeypadButtonSync
             {
                 // Exceptions from the property setter are recorded as an update error against the
                 // KeypadButton type.
-                diagnosticCollector.AddNonRecoverableError(new DomainObjectUpdationError(stagedButton, ObjectType.KeypadButton, exception.Message));
+                diagnosticCollector.AddNonRecoverableError(new DomainObjectUpdationError(stagedButton, ObjectType.Button, exception.Message));
             }
         }
 

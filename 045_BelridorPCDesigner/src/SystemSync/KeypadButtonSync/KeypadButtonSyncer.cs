@@ -79,7 +79,7 @@ internal sealed class KeypadButtonSyncer : IDomainObjectSyncer
                 // non-recoverable ObjectSyncFailedError, and then the loop moves on to the next
                 // entry.
                 Log.LogError(ex);
-                diagnosticCollector.AddNonRecoverableError(new ObjectSyncFailedError(stagedButton, Gulliver.Infrastructure.DomainObjectFramework.ObjectType.KeypadButton, ex));
+                diagnosticCollector.AddNonRecoverableError(new ObjectSyncFailedError(stagedButton, Gulliver.Infrastructure.DomainObjectFramework.ObjectType.Button, ex));
             }
         }
     }
@@ -88,13 +88,13 @@ internal sealed class KeypadButtonSyncer : IDomainObjectSyncer
 
     private void UpdateKeypadButton(StagedButton stagedButton)
     {
-        var watchDogTimerInfo = (KeypadButton)domainObjectLoader.Fetch(stagedButton.ObjectId, Gulliver.Infrastructure.DomainObjectFramework.ObjectType.KeypadButton);
+        var watchDogTimerInfo = (KeypadButton)domainObjectLoader.Fetch(stagedButton.ObjectId, Gulliver.Infrastructure.DomainObjectFramework.ObjectType.Button);
 
         // If the KeypadButton for an existing staged button cannot be fetched, this is reported as
         // a recoverable DomainObjectDoesNotExist error and the button is not recreated.
         if (watchDogTimerInfo is null)
         {
-            diagnosticCollector.AddRecoverableError(new DomainObjectDoesNotExist<StagedButton>(stagedButton, Gulliver.Infrastructure.DomainObjectFramework.ObjectType.KeypadButton));
+            diagnosticCollector.AddRecoverableError(new DomainObjectDoesNotExist<StagedButton>(stagedButton, Gulliver.Infrastructure.DomainObjectFramework.ObjectType.Button));
             return;
         }
 

@@ -73,7 +73,7 @@ namespace Belridor.PCDesigner.SystemSync.OverallProcess
                 ObjectType.ControlStation => new ControlStationSyncer(_domainObjectLoader, _diagnosticCollector),
                 ObjectType.ControlStationDevice => new ControlStationDeviceSyncer(_domainObjectLoader, _diagnosticCollector, _stagedObjectsRepository),
                 ObjectType.EngravingPosition => new EngravingPositionSyncer(_domainObjectLoader, _diagnosticCollector),
-                ObjectType.KeypadButton => new KeypadButtonSyncer(_domainObjectLoader, _diagnosticCollector),
+                ObjectType.Button => new KeypadButtonSyncer(_domainObjectLoader, _diagnosticCollector),
                 ObjectType.ZoneControlUI => new ZoneControlUISyncer(_domainObjectLoader, _diagnosticCollector),
                 ObjectType.SwitchLegController => new SwitchLegControllerSyncer(_domainObjectLoader, _diagnosticCollector),
                 ObjectType.PegasusLinkNode => new PegasusLinkNodeSyncer(_domainObjectLoader, _diagnosticCollector),

@@ -47,7 +47,7 @@ namespace Belridor.PCDesigner.SystemSync.OverallProcess
             ObjectType.ControlStationDevice,
 			ObjectType.PegasusLinkNode,
 			ObjectType.Led,
-			ObjectType.KeypadButton
+			ObjectType.Button
         };
     }
 }

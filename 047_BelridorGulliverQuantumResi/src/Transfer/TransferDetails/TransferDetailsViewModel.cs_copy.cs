@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                     switch (argument.ObjectType)
                     {
                         #region keypadButton
-                        case ObjectType.KeypadButton:
+                        case ObjectType.Button:
                             KeypadButton keypadButton = KeypadButton.Fetch((uint)argument.DomainObjectId);
                             if (keypadButton != null)
                             {

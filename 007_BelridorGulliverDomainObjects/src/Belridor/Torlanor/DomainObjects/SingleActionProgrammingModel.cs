@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.DomainObjects
                 if (presetContainer == null)
                 {
                     ContactClosureInputSensorConnection contactClosureInputSensorConnection = (ContactClosureInputSensorConnection)this.GetAncestorObject(ObjectType.ContactClosureInputSensorConnection);
-                    KeypadButton parentKeypadButton = this.GetAncestorObject(ObjectType.KeypadButton) as KeypadButton;
+                    KeypadButton parentKeypadButton = this.GetAncestorObject(ObjectType.Button) as KeypadButton;
                     if (contactClosureInputSensorConnection != null)
                     {
                         // A contact closure connection supplies its own default preset name
@@ -343,7 +343,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // checks run top to bottom, and later checks are skipped once an earlier one
                 // matches.
                 bool ctrlButtonAllowed = true;
-                KeypadButton kButton = this.GetAncestorObject(ObjectType.KeypadButton) as KeypadButton;
+                KeypadButton kButton = this.GetAncestorObject(ObjectType.Button) as KeypadButton;
                 // Programming inside a timeclock schedule never allows a held button action.
                 if (GetAncestorObject(ObjectType.TimeclockSchedule) != null)
                 {
@@ -1140,7 +1140,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             switch (parent.ObjectType)
             {
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                     {
                         KeypadButton keypadButton = (KeypadButton)parent;
                         keypadButton.CreateProgrammingModel(ObjectType.SingleActionProgrammingModel);
@@ -1312,7 +1312,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // True when the parent keypad button reports IsSunnataLoadControllerButton and its
                 // ButtonNumber equals that of the last entry in its control station device's
                 // ChildButtons.
-                KeypadButton parentKeypadButton = this.GetAncestorObject(ObjectType.KeypadButton) as KeypadButton;
+                KeypadButton parentKeypadButton = this.GetAncestorObject(ObjectType.Button) as KeypadButton;
                 if (parentKeypadButton?.IsSunnataLoadControllerButton == true
                 && (parentKeypadButton?.BelridorParent as ControlStationDevice)?.ChildButtons.LastOrDefault()?.ButtonNumber == parentKeypadButton?.ButtonNumber)
                 {
@@ -1877,7 +1877,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // Contact closure connections are fetched through SensorConnection.Fetch.
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, SensorConnection.Fetch));
                     break;
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, KeypadButton.Fetch));
                     break;
                 case ObjectType.TimeClockEvent:

@@ -889,7 +889,7 @@ namespace Belridor.Gulliver.DomainObjects
             // NotImplementedException.
             switch (parent.ObjectType)
             {
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                     KeypadButton keypadButton = (KeypadButton)parent;
                     keypadButton.CreateProgrammingModel(ObjectType.ToggleProgrammingModel);
                     // The keypad button creates the model, and the clone is then read back from
@@ -1268,7 +1268,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.SensorConnection:
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, SensorConnection.Fetch));
                     break;
-                case ObjectType.KeypadButton:
+                case ObjectType.Button:
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, KeypadButton.Fetch));
                     break;
                 case ObjectType.TimeClockEvent:

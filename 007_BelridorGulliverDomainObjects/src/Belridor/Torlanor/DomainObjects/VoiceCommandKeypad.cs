@@ -109,7 +109,7 @@ namespace Belridor.Gulliver.DomainObjects
             DomainObjectBase retVal;
             // Only voice command buttons take the paired button-and-LED path; all other child
             // types keep the base behaviour.
-            if (childObjectType == ObjectType.KeypadButton)
+            if (childObjectType == ObjectType.Button)
             {
                 retVal = this.AddNewVoiceCommandButton(name);
             }

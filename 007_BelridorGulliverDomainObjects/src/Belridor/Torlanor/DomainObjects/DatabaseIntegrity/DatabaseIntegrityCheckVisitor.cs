@@ -226,7 +226,7 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
                 ObjectType.PlannerState,
                 ObjectType.V2Phantom,
                 ObjectType.Sensor,
-                ObjectType.Shade,
+                ObjectType.ShadeZone,
                 ObjectType.Switch,
                 ObjectType.Program,
                 ObjectType.RuleBasedEngineEntity,
