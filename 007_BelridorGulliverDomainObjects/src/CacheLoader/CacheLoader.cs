@@ -391,7 +391,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.ControlStation:
                     ControlStation.LoadAllObjectsFromDB(reader);
                     break;
-                // Six device kinds share the ControlStationDevice loader, and no type argument is
+                // These device kinds share the ControlStationDevice loader, and no type argument is
                 // passed to tell them apart.
                 case ObjectType.ControlStationDevice:
                 case ObjectType.DMXControlStationDevice:
@@ -564,7 +564,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.EngravingStyle:
                     EngravingStyle.LoadAllObjectsFromDB(reader);
                     break;
-                // The ProgrammingModel loader is shared by these three types and also by
+                // The ProgrammingModel loader is shared by these types and also by
                 // ProgrammingState, IfGroup, DefaultActionState, ProgrammingModel_BPP, IntLocation
                 // and Rule further down.
                 case ObjectType.SingleActionProgrammingModel:
@@ -864,7 +864,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.SliderZoneControlUI:
                 case ObjectType.DMXChannelZoneControlUI:
                 case ObjectType.ZoneControlUI:
-                    // The three SLSPM zone kinds share the ZoneControlUI loader with ZoneControlUI
+                    // The SLSPM zone kinds and the zone control UI kinds share the ZoneControlUI loader with ZoneControlUI
                     // itself.
                     ZoneControlUI.LoadAllObjectsFromDB(reader);
                     break;
