@@ -2,13 +2,11 @@ using System.Runtime.CompilerServices;
 using System.Reflection;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.QuantumResi.Transfer;
-using Belridor.ProcessorTransfer;
-using Belridor.ProcessorTransfer.TransferSteps;
 using Xunit;
 
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
-/// <summary>Issue 91: the recovery of a project left open by a crash, and the reasons a failed remote transfer lists.</summary>
+/// <summary>Issue 91: the recovery of a project left open by a crash (the reasons a failed remote transfer lists: Issue91StepFailuresTests_h91b).</summary>
 public class Issue91RecoveryAndRemoteTransferTests_g91a
 {
     [Fact]
@@ -24,19 +22,5 @@ public class Issue91RecoveryAndRemoteTransferTests_g91a
         var shell = new Issue81ProductInUseTests.SwitchFollower(typeof(RemoteTransferViaBackgroundService).Assembly.Location, "ShellViewModel", "QueueForRecoveryOrDiscard");
         Assert.Equal([(int)stored], shell.ConstantsComparedWithCallTo("GetValueOrDefault"));
         Assert.Equal(ProjectRecoveryState.RecoveryNeeded, stored);
-    }
-
-    [Fact]
-    public void AFailedStepOfARemoteTransferIsListedAmongItsErrors()
-    {
-        // The audit step with no prepared database to audit fails, as 065 runs it.
-        TransferStepResult audit = new ProcTransferRunAuditRuleStep().Execute(null!, new TransferResult()).Result;
-        var transferResult = new TransferResult();
-        transferResult.TransferStepResults[audit.StepType] = audit;
-
-        var (success, errors) = RemoteTransferViaBackgroundService.GetSystemSessionResultFromTransferResult(transferResult);
-
-        Assert.False(success);
-        Assert.Equal("DbGenerationError", Assert.Single(errors).ErrorType);
     }
 }
