@@ -523,10 +523,10 @@ namespace Belridor.Gulliver.DomainObjects
                     case ObjectType.ToggleProgrammingModel:
                     case ObjectType.AdvancedToggleProgrammingModel:
                         {
-                            // The first non-null ancestor wins, checked in this order: dimmed
-                            // keypad button, dimmed-and-shade keypad button, integration command
-                            // argument.
-                            DomainObjectBase button = GetAncestorObject(ObjectType.DimmedKeypadButton) ?? GetAncestorObject(ObjectType.DimmedAndShadeKeypadButton) ?? GetAncestorObject(ObjectType.IntegrationCommandArgument);
+                            // The first non-null ancestor wins, checked in this order: keypad
+                            // button (dimmed, or dimmed and shade: both carry Button), integration
+                            // command argument.
+                            DomainObjectBase button = GetAncestorObject(ObjectType.Button) ?? GetAncestorObject(ObjectType.IntegrationCommandArgument);
                             owningButton = button;
 
                             // Three reasons reject the model: no owner, a shade-button control
@@ -902,7 +902,7 @@ namespace Belridor.Gulliver.DomainObjects
             // field is left untouched otherwise.
             if (IsVariableProgramming)
             {
-                KeypadButton button = this.GetAncestorObject(ObjectType.DimmedKeypadButton) as KeypadButton;
+                KeypadButton button = this.GetAncestorObject(ObjectType.Button) as KeypadButton;
                 if (button != null)
                 {
                     SimpleConditionalProgrammingModel svc = button.ProgrammingModel as SimpleConditionalProgrammingModel;
@@ -1413,7 +1413,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 // Only dimmed keypad button ancestors are considered; anything else gives false.
-                KeypadButton button = this.GetAncestorObject(ObjectType.DimmedKeypadButton) as KeypadButton;
+                KeypadButton button = this.GetAncestorObject(ObjectType.Button) as KeypadButton;
                 return (button != null && button.IsDeviceGrafikT);
             }
         }
@@ -1423,7 +1423,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 // The is-test also gives false when no dimmed keypad button ancestor exists.
-                return this.GetAncestorObject(ObjectType.DimmedKeypadButton) is VoiceCommandButton;
+                return this.GetAncestorObject(ObjectType.Button) is VoiceCommandButton;
             }
         }
         
@@ -1474,7 +1474,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Shade-button models never qualify, whatever their ancestors.
             if (this.LightingControlType != LightingControlType.ShadeButton)
             {
-                KeypadButton button = this.GetAncestorObject(ObjectType.DimmedKeypadButton) as KeypadButton;
+                KeypadButton button = this.GetAncestorObject(ObjectType.Button) as KeypadButton;
                 if (button != null)
                 {
                     // Every condition must hold: a multi-preset button, not RF PICO, no shade
@@ -1594,9 +1594,9 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Loads all dimmed keypad buttons into the cache first, which may query the database,
             // so the scan below sees every button.
-            CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.DimmedKeypadButton);
+            CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.Button);
 
-            foreach (var item in Cache.GetCache().GetAll(ObjectType.DimmedKeypadButton))
+            foreach (var item in Cache.GetCache().GetAll(ObjectType.Button))
             {
                 var button = item as KeypadButton;
                 // Deleted buttons are skipped, and matching is by reference to this instance.
@@ -1691,7 +1691,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             if (controlStationDevice != null && controlStationDevice.IsPalladiomKeypad == true)
             {
-                KeypadButton keypadButton = this.GetAncestorObject(ObjectType.DimmedKeypadButton) as KeypadButton;
+                KeypadButton keypadButton = this.GetAncestorObject(ObjectType.Button) as KeypadButton;
 
                 if (keypadButton != null)
                 {

@@ -820,7 +820,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Puts an already loaded child into the matching list by type; any other type throws.
             switch (child.ObjectType)
             {
-                case ObjectType.DynamicKeypadButton:
+                case ObjectType.Button:
                     this.ChildDynamicKeypadButtons.LoadItem((DynamicKeypadButton)child);
                     break;
                 case ObjectType.ButtonGroup:
