@@ -47,12 +47,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// </summary>
         public SecurityModeAssignableObjectTreeViewModel()
         {
-            // Uses the display string and integer value of GoToLevelOption.Restore with the Select
+            // Uses the display string and integer value of GoToLevelOption.Restore with the GotoLevelWithOptions
             // command, so the entry can sit in a level list beside the ordinary options.
             this.restoreCommandObject = new ParameterValueDisplayObject(
                 BelridorEnum.GetValueString(GoToLevelOption.Restore),
                 (int)GoToLevelOption.Restore,
-                AssignmentCommandType.Select);
+                AssignmentCommandType.GotoLevelWithOptions);
         }
 
         /// <summary>
@@ -525,10 +525,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // When the node supports locking options, an Execute option takes the GoToColor
                 // value; every other option keeps its own value.
                 var value = option.DisplayObjectCommand == AssignmentCommandType.Execute && supportsLockingOptions ? (int)GoToLevelForColorLightsOption.GoToColor : option.DisplayValue;
-                // SwitchLED and RampLED always become Select, and Execute becomes Select only when
+                // SwitchLED and RampLED always become GotoLevelWithOptions, and Execute becomes GotoLevelWithOptions only when
                 // locking is supported; the other commands pass through unchanged.
                 var command = option.DisplayObjectCommand == AssignmentCommandType.SwitchLED || option.DisplayObjectCommand == AssignmentCommandType.RampLED || (supportsLockingOptions
-                                 && option.DisplayObjectCommand == AssignmentCommandType.Execute) ? AssignmentCommandType.Select : option.DisplayObjectCommand;
+                                 && option.DisplayObjectCommand == AssignmentCommandType.Execute) ? AssignmentCommandType.GotoLevelWithOptions : option.DisplayObjectCommand;
                 // Every option is copied into a new display object, so the input collection and
                 // its items are never modified here.
                 levelParameterValueCollection.Add(new ParameterValueDisplayObject(option.DisplayString, value, command));
