@@ -21,11 +21,7 @@ public class Issue83PlaceFirstMessagesTests_w83d(SignedInService service) : ICla
         Guid place = Guid.NewGuid(), template = Guid.NewGuid(), artifact = Guid.NewGuid(), version = Guid.NewGuid(), system = Guid.NewGuid();
         string package = await MessageTests.Package(Directory.CreateTempSubdirectory("w83d").FullName, place, template, artifact, version, system);
 
-        using var program = Process.Start(new ProcessStartInfo("dotnet", [Path.Combine(AppContext.BaseDirectory, "ConnectSyncService.dll"), "False"])
-        {
-            WorkingDirectory = service.Folder,
-            UseShellExecute = false,
-        })!;
+        using var program = ProgramTests.Start(service);
         try
         {
             PlaceFirstServicesContainer.Init();

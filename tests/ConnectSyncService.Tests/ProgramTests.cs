@@ -15,7 +15,8 @@ namespace ConnectSyncService.Tests;
 /// </summary>
 public class ProgramTests(SignedInService service) : IClassFixture<SignedInService>
 {
-    private Process Start() => Process.Start(new ProcessStartInfo("dotnet", [Path.Combine(AppContext.BaseDirectory, "ConnectSyncService.dll"), "False"])
+    /// <summary>Starts the program as the desktop program's manager does, from the signed-in service folder.</summary>
+    internal static Process Start(SignedInService service) => Process.Start(new ProcessStartInfo("dotnet", [Path.Combine(AppContext.BaseDirectory, "ConnectSyncService.dll"), "False"])
     {
         WorkingDirectory = service.Folder,
         UseShellExecute = false,
@@ -49,7 +50,7 @@ public class ProgramTests(SignedInService service) : IClassFixture<SignedInServi
     [Fact]
     public async Task TheProgramAnswersThroughThePipeRefusesAnUnknownRequestAndEndsAtSignOut()
     {
-        using var program = Start();
+        using var program = Start(service);
         try
         {
             var gui = await Connect(program);
@@ -69,7 +70,7 @@ public class ProgramTests(SignedInService service) : IClassFixture<SignedInServi
     [Fact]
     public async Task APlaceSaveTheStorageRefusesReachesTheDesktopProgramAsAPlaceFirstNotice()
     {
-        using var program = Start();
+        using var program = Start(service);
         try
         {
             var gui = await Connect(program);
