@@ -291,7 +291,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Tracks the frequency for RF Product transfomers
         /// </summary>
-        private RFFrequencyType rfProductFrequency = RFFrequencyType.Unspecified;
+        private RFFrequencyType rfProductFrequency = RFFrequencyType.None;
 
         /// <summary>
         /// Tracks the most common used transformer plug in the project

@@ -50,12 +50,14 @@ public class Issue89ColumnTests_d89b
     [Fact]
     public void A_project_with_no_RF_band_saves_as_the_value_with_no_bit()
     {
-        // Project.7's writer narrows with Convert.ToByte, which threw for the first commit's default.
-        byte saved = Convert.ToByte(RFFrequencyType.Unspecified);
-        Assert.Equal(RFFrequencyType.Unspecified, (RFFrequencyType)saved);
-        Assert.Empty(RFFrequencyType.Unspecified.GetAllContainedRFFrequencyTypes());
-        Assert.False(ProductInfoHelper.ISRFFrequencySupportedInProject(RFFrequencyType.FourHundredThirtyFourMHz, RFFrequencyType.Unspecified));
-        Assert.True(ProductInfoHelper.ISRFFrequencySupportedInProject(RFFrequencyType.None, RFFrequencyType.Unspecified));
+        // Project.7's writer narrows with Convert.ToByte, which threw for the first commit's default; the wizard's city
+        // list, which walks Enum.GetValues, meets the value with no bit once.
+        byte saved = Convert.ToByte(RFFrequencyType.None);
+        Assert.Equal(RFFrequencyType.None, (RFFrequencyType)saved);
+        Assert.Single(Enum.GetValues<RFFrequencyType>(), value => value == RFFrequencyType.None);
+        Assert.Empty(RFFrequencyType.None.GetAllContainedRFFrequencyTypes());
+        Assert.False(ProductInfoHelper.ISRFFrequencySupportedInProject(RFFrequencyType.FourHundredThirtyFourMHz, RFFrequencyType.None));
+        Assert.True(ProductInfoHelper.ISRFFrequencySupportedInProject(RFFrequencyType.None, RFFrequencyType.None));
 
         // The HVAC screens test an operating mode's absence against None and Ignore, and warn on NoValue.
         Assert.Equal(0, (int)(OperatingModes.None | OperatingModes.Ignore | OperatingModes.NoValue));

@@ -72,7 +72,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Hz915 = 65536,
         Other = 131072,
         US915_0_9W = 262144,
-        Unspecified = 0,
         ModelSpecific = 1048576,
         Band1 = 2097152,
         Band2 = 4194304,

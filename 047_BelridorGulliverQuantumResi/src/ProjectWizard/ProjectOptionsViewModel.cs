@@ -614,8 +614,8 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         private IList<RFFrequencyType> GetRFFrequencyListForExistingDemoModeProject()
         {
             rfFrequencyList = new List<RFFrequencyType>();
-            rfFrequencyList.Add(RFFrequencyType.Unspecified);
-            if (RfProductFrequency != RFFrequencyType.Unspecified)
+            rfFrequencyList.Add(RFFrequencyType.None);
+            if (RfProductFrequency != RFFrequencyType.None)
             {
                 rfFrequencyList.Add(RfProductFrequency);
                 IsRFFrequencyDropdownEnabled = true;
@@ -630,12 +630,12 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         private IList<RFFrequencyType> GetRFFrequencyListForDemoMode()
         {
             rfFrequencyList = new List<RFFrequencyType>();
-            rfFrequencyList.Add(RFFrequencyType.Unspecified);
+            rfFrequencyList.Add(RFFrequencyType.None);
             foreach (RFFrequencyType rfFrequency in Enum.GetValues(typeof(RFFrequencyType)))
             {
                 switch (rfFrequency)
                 {
-                    case RFFrequencyType.Unspecified:
+                    case RFFrequencyType.None:
                     case RFFrequencyType.NoRF:
                         break;
                     default:
@@ -2678,7 +2678,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 {
                     RFFrequencyList = GetRFFrequencyListForExistingDemoModeProject();
                 }
-                RfProductFrequency = RFFrequencyType.Unspecified;
+                RfProductFrequency = RFFrequencyType.None;
             }
         }
 
