@@ -78,7 +78,7 @@ public class DiscoveryAndUdpTests : IClassFixture<DiscoveryFolder>
         return device;
     }
 
-    [Fact(Skip = "On this machine the check's discovery gets no reply in about half the test runs (all retries of a run alike, alone or after other classes, cause not found); named in the README")]
+    [Fact]
     public void TheStartupCheckPicksTheNicOfTheProcessorFoundWhenTheSavedAddressIsNotOnThisMachine()
     {
         using var processor = Processor("0011AABBCC21", "Gulliver", "Processor");

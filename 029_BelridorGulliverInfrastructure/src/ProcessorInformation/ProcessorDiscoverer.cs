@@ -65,6 +65,11 @@ public sealed class ProcessorDiscoverer : IDisposable
     private void DiscoveryRoutine()
     {
         IDictionary<string, Dictionary<TxtRecordFields, string>> previousRound = new Dictionary<string, Dictionary<TxtRecordFields, string>>();
+
+        // Discover checks each reply against 038's device catalogue, which is built on first use with no
+        // guard against two threads (033 calls Discover under a lock, one NIC at a time). Built here, before
+        // the NICs are discovered side by side, so that no two rounds build it at once and leave it broken.
+        _ = DeviceInfo.DeviceTagInfos;
         while (this.discovering)
         {
             ConcurrentDictionary<string, Dictionary<TxtRecordFields, string>> round = new ();
