@@ -174,7 +174,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             get
             {
-                return this.DoNotDisturbStateLevelValueCollection.FirstOrDefault(level => level.DisplayValue == this.AssignObjectTypeHandler.GetRoomPropertyParameterSelectedLevelValue(this.SelectedNode, AssignmentCommandParameterType.DoNotDisturbActive).DisplayValue);
+                return this.DoNotDisturbStateLevelValueCollection.FirstOrDefault(level => level.DisplayValue == this.AssignObjectTypeHandler.GetRoomPropertyParameterSelectedLevelValue(this.SelectedNode, AssignmentCommandParameterType.DoNotDisturbState).DisplayValue);
             }
             set
             {
@@ -186,7 +186,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             get
             {
-                return this.MakeUpRoomStateLevelValueCollection.FirstOrDefault(level => level.DisplayValue == this.AssignObjectTypeHandler.GetRoomPropertyParameterSelectedLevelValue(this.SelectedNode, AssignmentCommandParameterType.MakeUpRoomActive).DisplayValue);
+                return this.MakeUpRoomStateLevelValueCollection.FirstOrDefault(level => level.DisplayValue == this.AssignObjectTypeHandler.GetRoomPropertyParameterSelectedLevelValue(this.SelectedNode, AssignmentCommandParameterType.MakeUpRoomState).DisplayValue);
             }
             set
             {
@@ -252,7 +252,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             get
             {
-                return this.AssignObjectTypeHandler.GetRoomPropertyParameterLevelValues(AssignmentCommandParameterType.DoNotDisturbActive);
+                return this.AssignObjectTypeHandler.GetRoomPropertyParameterLevelValues(AssignmentCommandParameterType.DoNotDisturbState);
             }
         }
 
@@ -260,7 +260,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             get
             {
-                return this.AssignObjectTypeHandler.GetRoomPropertyParameterLevelValues(AssignmentCommandParameterType.MakeUpRoomActive);
+                return this.AssignObjectTypeHandler.GetRoomPropertyParameterLevelValues(AssignmentCommandParameterType.MakeUpRoomState);
             }
         }
 

@@ -72,15 +72,15 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     value = rentableSpaceModelView.InitialEntryPendingLevelValue;
                     break;
 
-                case AssignmentCommandParameterType.TurnDownScenePending:
+                case AssignmentCommandParameterType.TurnDownSceneActivationPending:
                     value = rentableSpaceModelView.TurnDownSceneActivationPendingLevelValue;
                     break;
 
-                case AssignmentCommandParameterType.DoNotDisturb:
+                case AssignmentCommandParameterType.DoNotDisturbState:
                     value = rentableSpaceModelView.DoNotDisturbStateLevelValue;
                     break;
 
-                case AssignmentCommandParameterType.MakeUpRoom:
+                case AssignmentCommandParameterType.MakeUpRoomState:
                     value = rentableSpaceModelView.MakeUpRoomStateLevelValue;
                     break;
 
@@ -100,9 +100,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
             switch (parameterType)
             {
                 case AssignmentCommandParameterType.AutomationEnabled:
-                case AssignmentCommandParameterType.TurnDownScenePending:
-                case AssignmentCommandParameterType.DoNotDisturb:
-                case AssignmentCommandParameterType.MakeUpRoom:
+                case AssignmentCommandParameterType.TurnDownSceneActivationPending:
+                case AssignmentCommandParameterType.DoNotDisturbState:
+                case AssignmentCommandParameterType.MakeUpRoomState:
                     // The four on/off states share the RoomPropertyState wording: Active is 1,
                     // Inactive is 0, and Vary takes its number from the enum value itself rather
                     // than a fixed literal.
@@ -131,7 +131,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         /// <summary>
         /// The target is found from valueToSet.ParameterType, not from a separate argument. For
-        /// example, an entry built above for DoNotDisturb is always stored in
+        /// example, an entry built above for DoNotDisturbState is always stored in
         /// DoNotDisturbStateLevelValue. The object must be a RentableSpaceModelView and valueToSet
         /// must not be null, because both are dereferenced.
         /// </summary>
@@ -145,13 +145,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 case AssignmentCommandParameterType.AutomationEnabled:
                     rentableSpaceModelView.AutomationEnabledLevelValue = valueToSet;
                     break;
-                case AssignmentCommandParameterType.DoNotDisturb:
+                case AssignmentCommandParameterType.DoNotDisturbState:
                     rentableSpaceModelView.DoNotDisturbStateLevelValue = valueToSet;
                     break;
-                case AssignmentCommandParameterType.MakeUpRoom:
+                case AssignmentCommandParameterType.MakeUpRoomState:
                     rentableSpaceModelView.MakeUpRoomStateLevelValue = valueToSet;
                     break;
-                case AssignmentCommandParameterType.TurnDownScenePending:
+                case AssignmentCommandParameterType.TurnDownSceneActivationPending:
                     rentableSpaceModelView.TurnDownSceneActivationPendingLevelValue = valueToSet;
                     break;
                 case AssignmentCommandParameterType.InitialEntryPending:
