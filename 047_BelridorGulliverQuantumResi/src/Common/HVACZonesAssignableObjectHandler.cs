@@ -303,7 +303,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
                 }
 
                 break;
-            case AssignmentCommandParameterType.FanSpeed:
+            case AssignmentCommandParameterType.HvacFanSpeed:
                 var hvacFanSpeedValue = (ParameterValueDisplayObject)value;
                 // A null fan speed also returns before any zone is visited.
                 if (value == null) return;
@@ -405,7 +405,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
                 assignableObject.AssociatedPresetAssignmentModelView.HvacOperatingModeValue =
                     (HvacOperatingMode)parameterValueDisplayObject.DisplayValue;
                 break;
-            case AssignmentCommandParameterType.FanSpeed:
+            case AssignmentCommandParameterType.HvacFanSpeed:
                 if (parameterValueDisplayObject == null)
                     return;
                 assignableObject.AssociatedPresetAssignmentModelView.HvacFanSpeedValue =
