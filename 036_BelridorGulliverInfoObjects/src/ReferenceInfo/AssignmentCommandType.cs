@@ -705,7 +705,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Intensity = 812,
         IntensityValue = 813,
         LevelToFadeFromLast = 201,
-        LoadShedFade = 816,
         LockDisable = 817,
         LockUnlock = 818,
         MultiSpectrumGoToLevel = 202,

@@ -276,7 +276,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         /// <summary>
         /// Preference values are used only when a preset is selected and its UsePreferenceValues is
-        /// true. The DefineLoadShed action reads the LoadShedFade command type instead of the
+        /// true. The DefineLoadShed action reads the load-shed fade (the GoToGreenTrim default) instead of the
         /// normal fade.
         /// </summary>
         public int? FadeValue
@@ -289,7 +289,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // With no selected preset, usePreference is false.
                     bool usePreference = SelectedPresetModelView != null ? SelectedPresetModelView.UsePreferenceValues : false;
                     if (SelectedProgramAction == ProgramAction.DefineLoadShed)
-                        return AssignObjectTypeHandler.GetFadeValueForLoadShed(selectedAssignableObjectModelView, AssignmentCommandType.LoadShedFade, usePreference);
+                        return AssignObjectTypeHandler.GetFadeValueForLoadShed(selectedAssignableObjectModelView, AssignmentCommandType.GoToGreenTrim, usePreference);
                     else
                         return AssignObjectTypeHandler.GetFadeValue(selectedAssignableObjectModelView, usePreference);
                 }
