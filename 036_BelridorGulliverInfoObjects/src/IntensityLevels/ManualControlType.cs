@@ -34,11 +34,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         // members named by 007, written here; numbers not in the first commit
         TouchscreenQuickControl = 16,
         // named by 033, written here; numbers not in the first commit
-        Button = 64,
         PictureWallScene = 128,
         Schedule = 256,
         // members named by 047, written here; numbers not in the first commit
-        ColorTemperature = 0x200,
+        ColorTemperature = 64,
         Column = 32,
         None = 0x800,
         WholeRoom = 8

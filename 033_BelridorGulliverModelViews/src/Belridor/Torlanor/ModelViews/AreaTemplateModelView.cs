@@ -1174,7 +1174,7 @@ namespace Belridor.Gulliver.ModelViews
                 // A control counts for a function type when its button group's FunctionType holds
                 // every bit of that type. Buttons are counted separately from schedules and
                 // picture wall scenes.
-                var manualControwithButtonGroup = this.ManualControlTemplateSettingModelViewCollection.Where(manualControl => (manualControl.StandAloneQSTemplateButtonGroupInfo.FunctionType & manualControlFunctionType) == manualControlFunctionType && manualControl.ControlType == ManualControlType.Button);
+                var manualControwithButtonGroup = this.ManualControlTemplateSettingModelViewCollection.Where(manualControl => (manualControl.StandAloneQSTemplateButtonGroupInfo.FunctionType & manualControlFunctionType) == manualControlFunctionType && manualControl.ControlType == ManualControlType.Column);
                 var manualControschedule = this.ManualControlTemplateSettingModelViewCollection.Where(manualControl => (manualControl.StandAloneQSTemplateButtonGroupInfo.FunctionType & manualControlFunctionType) == manualControlFunctionType && (manualControl.ControlType == ManualControlType.Schedule || manualControl.ControlType == ManualControlType.PictureWallScene));
                 string schedule;
                 // Zero, one and more map to three different localized strings. For example, two
