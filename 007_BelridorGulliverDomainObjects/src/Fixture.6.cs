@@ -950,14 +950,13 @@ namespace Belridor.Gulliver.DomainObjects
                 case "AvailableOperatingModes":
                     LoadAllConditionsOfAssociatedZone();
                     oldValue = AvailableOperatingModes;
-                    // The mode flags are converted through a byte, so only bits within one byte
-                    // can be set.
-                    HeatingVentilationAirConditioningProperties("AvailableOperatingModes").AvailableOperatingModes = (OperatingModes)(Convert.ToByte(propertyValue));
+                    // The mode flags are converted through the 16 bits the load properties write and read.
+                    HeatingVentilationAirConditioningProperties("AvailableOperatingModes").AvailableOperatingModes = (OperatingModes)(Convert.ToUInt16(propertyValue));
                     break;
                 case "AvailableFanSpeeds":
                     LoadAllConditionsOfAssociatedZone();
                     oldValue = AvailableFanSpeeds;
-                    HeatingVentilationAirConditioningProperties("AvailableFanSpeeds").AvailableFanSpeeds = (FanSpeeds)(Convert.ToByte(propertyValue));
+                    HeatingVentilationAirConditioningProperties("AvailableFanSpeeds").AvailableFanSpeeds = (FanSpeeds)(Convert.ToUInt16(propertyValue));
                     break;
                 case "AvailableMiscModes":
                     oldValue = AvailableMiscModes;

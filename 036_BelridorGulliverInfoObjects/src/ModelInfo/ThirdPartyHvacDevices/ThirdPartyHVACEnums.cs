@@ -146,7 +146,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         Variable = 524288,
         // members named by 047, written here; numbers not in the first commit
         None = 0,
-        Undefined = 0x200000
+        Undefined = 0
     }
 
     /// <summary>
