@@ -646,7 +646,7 @@ namespace Belridor.Gulliver.ModelViews
         string operatingModesWarning = (string) null;
         // Null means no warning. A warning is given only when the assigned zone is an HVAC zone
         // view and no operating mode is available.
-        if (this.AssignedZone is HVACZoneModelView && this.AvailableOperatingModes == OperatingModes.NoValue)
+        if (this.AssignedZone is HVACZoneModelView && this.AvailableOperatingModes == OperatingModes.Unknown)
           operatingModesWarning = VisualIdManager.GetManager().GetString(I18NStringKey.HVACZone_AvailableOperatingModesWarningMsg);
         return operatingModesWarning;
       }

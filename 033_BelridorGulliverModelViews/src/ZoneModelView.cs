@@ -2815,7 +2815,7 @@ namespace Belridor.Gulliver.ModelViews
     {
       // Toggles one operating mode flag in the same way, with Ignore as the no-flag value in the
       // test. There is no clear-all case here.
-      if ((this.AssignedFixtureModelView.AvailableOperatingModes & currentOperatingMode) == OperatingModes.Ignore)
+      if ((this.AssignedFixtureModelView.AvailableOperatingModes & currentOperatingMode) == OperatingModes.Unknown)
       {
         this.AssignedFixtureModelView.AvailableOperatingModes |= currentOperatingMode;
       }

@@ -59,8 +59,9 @@ public class Issue89ColumnTests_d89b
         Assert.False(ProductInfoHelper.ISRFFrequencySupportedInProject(RFFrequencyType.FourHundredThirtyFourMHz, RFFrequencyType.None));
         Assert.True(ProductInfoHelper.ISRFFrequencySupportedInProject(RFFrequencyType.None, RFFrequencyType.None));
 
-        // The HVAC screens test an operating mode's absence against None and Ignore, and warn on NoValue.
-        Assert.Equal(0, (int)(OperatingModes.None | OperatingModes.Ignore | OperatingModes.NoValue));
+        // The HVAC screens test an operating mode's absence against the value with no bit, and 007's mode parameter list
+        // (HVACZone.GetOperatingModeParameters, walking Enum.GetValues) meets it once.
+        Assert.Single(Enum.GetValues<OperatingModes>(), mode => mode == OperatingModes.Unknown);
     }
 
     [Fact]

@@ -440,7 +440,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// <summary>
         /// Excludes Undefined and builds a new list on every read.
         /// </summary>
-        public List<OperatingModes> AllOperatingModes => Enum.GetValues(typeof(OperatingModes)).Cast<OperatingModes>().Where(p => p != OperatingModes.Undefined).ToList();        
+        public List<OperatingModes> AllOperatingModes => Enum.GetValues(typeof(OperatingModes)).Cast<OperatingModes>().Where(p => p != OperatingModes.Unknown).ToList();        
 
         public int SelectedLoads
         {

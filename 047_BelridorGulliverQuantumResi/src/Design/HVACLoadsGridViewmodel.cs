@@ -348,7 +348,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             ZoneModelView zoneMV = (ZoneModelView)parameterList[0];
             OperatingModes operatingMode = (OperatingModes)parameterList[1];
 
-            if ((zoneMV.AssignedFixtureModelView.AvailableOperatingModes & operatingMode) == OperatingModes.None)
+            if ((zoneMV.AssignedFixtureModelView.AvailableOperatingModes & operatingMode) == OperatingModes.Unknown)
             {
                 zoneMV.AssignedFixtureModelView.AvailableOperatingModes |= operatingMode;
             }

@@ -141,12 +141,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         Occupied = 4096,
         // named by 033, written here; numbers not in the first commit
         EcoOff = 1 << 5,
-        Ignore = 0,
-        NoValue = 0,
-        Variable = 524288,
-        // members named by 047, written here; numbers not in the first commit
-        None = 0,
-        Undefined = 0
+        Variable = 524288
     }
 
     /// <summary>
