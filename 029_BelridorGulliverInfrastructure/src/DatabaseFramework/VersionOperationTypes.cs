@@ -91,7 +91,7 @@ public enum VersionOperationTypes
     CloudLinkTemplateUI = 0x4000000,
     CloudLinkUpdateTemplate = 0x8000000,
     // members named by 047 (the shell's saves and the cloud save), written here; numbers not in the first commit
-    Ra3ServerSaved = 0x10000000,
+    Ra3ServerTemplateSaved = 0x10000000,
     SILENT_EDIT = 0x20000000,
     // no operation: the cloud save takes it for "not given"
     Invalid = -1,

@@ -504,8 +504,8 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
         /// <summary>
         /// Returns true only for non-ResiSR products in place-first mode. In that case it takes the
-        /// first entry that GetVersionHistory returns carrying either server-saved flag, and
-        /// reports true only if that entry has the plain server-saved flag. If the first matching
+        /// first entry that GetVersionHistory returns carrying MigrateToServerMode or the template-saved
+        /// flag, and reports true only if that entry records the migration to server mode. If the first matching
         /// entry is template-saved, or there is no matching entry, it returns false.
         /// </summary>
         private bool ShouldCloseProjectIfMigratedToServer()
@@ -515,13 +515,13 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 return false;
             }
 
-            var lastOperationOnProject = DomainObjects.VersionHistoryManager.Instance.GetVersionHistory().FirstOrDefault(r => r.OperationType.HasFlag(Infrastructure.DatabaseFramework.VersionOperationTypes.Ra3ServerSaved) || r.OperationType.HasFlag(Infrastructure.DatabaseFramework.VersionOperationTypes.Ra3ServerSaved));
+            var lastOperationOnProject = DomainObjects.VersionHistoryManager.Instance.GetVersionHistory().FirstOrDefault(r => r.OperationType.HasFlag(Infrastructure.DatabaseFramework.VersionOperationTypes.MigrateToServerMode) || r.OperationType.HasFlag(Infrastructure.DatabaseFramework.VersionOperationTypes.Ra3ServerTemplateSaved));
             if (lastOperationOnProject == null)
             {
                 return false;
             }
 
-            return lastOperationOnProject.OperationType.HasFlag(Infrastructure.DatabaseFramework.VersionOperationTypes.Ra3ServerSaved);
+            return lastOperationOnProject.OperationType.HasFlag(Infrastructure.DatabaseFramework.VersionOperationTypes.MigrateToServerMode);
         }
 
         /// <summary>
