@@ -657,8 +657,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Derives the type from a single child fixture with the expected load-type properties.
             // Zero or several assignments, or any other fixture, give Unknown. Venetian and soft
-            // sheer shades make this a power switch leg, and the zone becomes ShadePower or
-            // SoftSheerShadePower respectively; every other type makes it a plain switch leg.
+            // sheer shades make this a power switch leg, and the zone becomes VenetianBlindZone or
+            // SoftSheerZone respectively; every other type makes it a plain switch leg.
             ShadeType newShadeType = ShadeType.Unknown;
             ShadeType oldShadeType = currentShadeType;
             if (ChildFixtureAssignments.Count == 1)
@@ -672,15 +672,15 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         if(ObjectType != ObjectType.ShadePowerSwitchLeg)
                             this.ChangeObjectType(ObjectType.ShadePowerSwitchLeg);
-                        if(shadeZone != null && shadeZone.ObjectType != ObjectType.ShadePower)
-                            shadeZone.ChangeObjectType(ObjectType.ShadePower);
+                        if(shadeZone != null && shadeZone.ObjectType != ObjectType.VenetianBlindZone)
+                            shadeZone.ChangeObjectType(ObjectType.VenetianBlindZone);
                     }
                     else if(newShadeType.IsSoftSheerShade())
                     {
                         if(ObjectType != ObjectType.ShadePowerSwitchLeg)
                             this.ChangeObjectType(ObjectType.ShadePowerSwitchLeg);
-                        if(shadeZone != null && shadeZone.ObjectType != ObjectType.SoftSheerShadePower)
-                            shadeZone.ChangeObjectType(ObjectType.SoftSheerShadePower);
+                        if(shadeZone != null && shadeZone.ObjectType != ObjectType.SoftSheerZone)
+                            shadeZone.ChangeObjectType(ObjectType.SoftSheerZone);
                     }
                     else
                     {

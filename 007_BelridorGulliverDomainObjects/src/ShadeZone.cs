@@ -218,11 +218,11 @@ public class ShadeZone : Zone, IAssociationObject<ShadeZone, ShadeGroup>
     }
 
     protected override bool CanChangeObjectType(ObjectType newObjectType) {
-        // A shade zone may change only to ShadeZone, ShadeGroupZone or HyperionZone; any other
+        // A shade zone may change only to ShadeZone, VenetianBlindZone or SoftSheerZone; any other
         // target is refused.
         if (newObjectType == ObjectType.ShadeZone ||
-            newObjectType == ObjectType.ShadeGroupZone ||
-            newObjectType == ObjectType.HyperionZone)
+            newObjectType == ObjectType.VenetianBlindZone ||
+            newObjectType == ObjectType.SoftSheerZone)
             return true;
         return false;
     }

@@ -1934,7 +1934,7 @@ namespace Belridor.Gulliver.DomainObjects
                 "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "TerminatePresetId",
                 "TerminatePresetIdForProcessor", "TerminationCondition", "Time", "UseAutoTrackingForSequence",
                 "WhereUsedId");
-            AddWriterInfoItem(ObjectType.VenetianBlindZone, false, WrittenTo.Processor);
+            AddWriterInfoItem(ObjectType.ShadeZone, ObjectType.VenetianBlindZone);
             AddWriterInfoItem(ObjectType.VenetianBlindSwitchLeg, false, WrittenTo.Processor);
             AddWriterInfoItem(ObjectType.FaceplateSystemColor, false, WrittenTo.Processor);
             AddWriterInfoItem(ObjectType.GraphicalFloorPlan, false, WrittenTo.Processor);

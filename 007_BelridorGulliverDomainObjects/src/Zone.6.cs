@@ -367,6 +367,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 case ObjectType.ShadeZone:
                 case ObjectType.SoftSheerZone:
+                case ObjectType.VenetianBlindZone:
                 case ObjectType.HawaiiBlind:
                 case ObjectType.SevenSeriesBlind:
                     zone = new ShadeZone(objectType);

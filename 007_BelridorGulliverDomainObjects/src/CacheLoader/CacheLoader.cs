@@ -422,6 +422,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.ChromaZone:
                 case ObjectType.ShadeZone:
                 case ObjectType.SoftSheerZone:
+                case ObjectType.VenetianBlindZone:
                 case ObjectType.HVACZone:
                 case ObjectType.PhantomHVACZone:
                 case ObjectType.Zone:
