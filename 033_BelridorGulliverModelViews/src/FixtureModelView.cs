@@ -674,7 +674,7 @@ namespace Belridor.Gulliver.ModelViews
         // combination containing Always does not qualify.
         if (this.IsAssociatedWithPhantomHVACZone())
         {
-          if (this.AvailableFanSpeeds == FanSpeeds.NoValue)
+          if (this.AvailableFanSpeeds == FanSpeeds.Unknown)
             fanSpeedsWarning = VisualIdManager.GetManager().GetString(I18NStringKey.HVACZone_AvailableFanSpeedsWarningMsg);
           else if (HVACZoneModelView.AllFanSpeeds.All<FanSpeeds>((Func<FanSpeeds, bool>) (v => (this.AvailableFanSpeeds & v) == v)))
             fanSpeedsWarning = VisualIdManager.GetManager().GetString(I18NStringKey.HVACZone_HasAllAvailableFanSpeedWarningMsg);

@@ -2788,16 +2788,16 @@ namespace Belridor.Gulliver.ModelViews
     /// </summary>
     public void UpdateSupportedFanSpeeds(FanSpeeds currentFanSpeed)
     {
-      // Ignore clears every available fan speed. Any other speed is toggled, added when absent and
+      // Unknown (no speed) clears every available fan speed. Any other speed is toggled, added when absent and
       // removed when present. Example: available Low|High with Medium toggled gives
       // Low|Medium|High, and toggling High then gives Low|Medium.
-      if (currentFanSpeed == FanSpeeds.Ignore)
+      if (currentFanSpeed == FanSpeeds.Unknown)
       {
-        this.AssignedFixtureModelView.AvailableFanSpeeds = FanSpeeds.Ignore;
+        this.AssignedFixtureModelView.AvailableFanSpeeds = FanSpeeds.Unknown;
       }
       else
       {
-        if ((this.AssignedFixtureModelView.AvailableFanSpeeds & currentFanSpeed) == FanSpeeds.Ignore)
+        if ((this.AssignedFixtureModelView.AvailableFanSpeeds & currentFanSpeed) == FanSpeeds.Unknown)
         {
           this.AssignedFixtureModelView.AvailableFanSpeeds |= currentFanSpeed;
         }
@@ -2813,7 +2813,7 @@ namespace Belridor.Gulliver.ModelViews
     /// </summary>
     public void UpdateSupportedOperatingModes(OperatingModes currentOperatingMode)
     {
-      // Toggles one operating mode flag in the same way, with Ignore as the no-flag value in the
+      // Toggles one operating mode flag in the same way, with Unknown as the no-flag value in the
       // test. There is no clear-all case here.
       if ((this.AssignedFixtureModelView.AvailableOperatingModes & currentOperatingMode) == OperatingModes.Unknown)
       {

@@ -72,9 +72,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         Circulate = 2048,
         // named by 033, written here; numbers not in the first commit
         Always = 4096,
-        ECO = 8192,
-        Ignore = 16384,
-        NoValue = 32768
+        ECO = 8192
     }
 
     /// <summary>
