@@ -363,8 +363,8 @@ namespace Belridor.Gulliver.ModelViews
                 List<ParameterValueDisplayObject> paramValues = new List<ParameterValueDisplayObject>(GetHvacOperatingModeDisplayParameterValues());
                 // SingleOrDefault throws if two parameters carry the same display value, so the
                 // domain list is expected to hold each mode at most once.
-                ParameterValueDisplayObject heatValue = paramValues.SingleOrDefault(param => param.DisplayValue == (uint)OperatingModes.Heat);
-                ParameterValueDisplayObject coolValue = paramValues.SingleOrDefault(param => param.DisplayValue == (uint)OperatingModes.Cool);
+                ParameterValueDisplayObject heatValue = paramValues.SingleOrDefault(param => param.DisplayValue == (uint)HvacOperatingMode.Heat);
+                ParameterValueDisplayObject coolValue = paramValues.SingleOrDefault(param => param.DisplayValue == (uint)HvacOperatingMode.Cool);
                 ParameterValueDisplayObject variableValue = paramValues.SingleOrDefault(param => param.DisplayValue == (uint)OperatingModes.Variable);
                 // Example: Heat with Cool gives Both; Variable alone also gives Both; Heat alone
                 // gives HeatOnly; Cool alone gives CoolOnly; none of the three gives None.
