@@ -544,67 +544,67 @@ namespace Belridor.Gulliver.ModelViews
         /// <summary>
         /// Returns the Heat Set Point Parameter Type
         /// </summary>
-        public AssignmentCommandParameterType HeatSetPointParameterType => ControlType == ControlType.IRxHvac ? AssignmentCommandParameterType.HeatSetPoint : AssignmentCommandParameterType.None;
+        public AssignmentCommandParameterType HeatSetPointParameterType => ControlType == ControlType.HeatingVentilationAirConditioning ? AssignmentCommandParameterType.HeatSetPointLevel : AssignmentCommandParameterType.None;
 
         /// <summary>
         /// Returns the Cool Set Point Parameter Type
         /// </summary>
-        public AssignmentCommandParameterType CoolSetPointParameterType => ControlType == ControlType.IRxHvac ? AssignmentCommandParameterType.CoolSetPoint : AssignmentCommandParameterType.None;
+        public AssignmentCommandParameterType CoolSetPointParameterType => ControlType == ControlType.HeatingVentilationAirConditioning ? AssignmentCommandParameterType.CoolSetPointLevel : AssignmentCommandParameterType.None;
 
         /// <summary>
         /// Returns the Negative Delta Heat Cool Setpoint Parameter Type
         /// </summary>
-        public AssignmentCommandParameterType NegativeDeltaParameterType => ControlType == ControlType.IRxHvac ? AssignmentCommandParameterType.NegativeDeltaHeatCoolSetpoint : AssignmentCommandParameterType.None;
+        public AssignmentCommandParameterType NegativeDeltaParameterType => ControlType == ControlType.HeatingVentilationAirConditioning ? AssignmentCommandParameterType.NegativeDeltaValue : AssignmentCommandParameterType.None;
 
         /// <summary>
         /// Returns the Positive Delta Heat Cool Setpoint Parameter Type
         /// </summary>
-        public AssignmentCommandParameterType PositiveDeltaParameterType => ControlType == ControlType.IRxHvac ? AssignmentCommandParameterType.PositiveDeltaHeatCoolSetpoint : AssignmentCommandParameterType.None;
+        public AssignmentCommandParameterType PositiveDeltaParameterType => ControlType == ControlType.HeatingVentilationAirConditioning ? AssignmentCommandParameterType.PositiveDeltaValue : AssignmentCommandParameterType.None;
 
         /// <summary>
         /// Returns the Hvac Schedule State Parameter Type
         /// </summary>
-        public AssignmentCommandParameterType HvacScheduleStateParameterType => ControlType == ControlType.IRxHvac ? AssignmentCommandParameterType.HvacScheduleState : AssignmentCommandParameterType.None;
+        public AssignmentCommandParameterType HvacScheduleStateParameterType => ControlType == ControlType.HeatingVentilationAirConditioning ? AssignmentCommandParameterType.HvacScheduleState : AssignmentCommandParameterType.None;
 
         /// <summary>
         /// Returns the Adjust HeatCool Setpoints Parameter Type
         /// </summary>
-        public AssignmentCommandParameterType AdjustSetPointsParameterType => ControlType == ControlType.IRxHvac ? AssignmentCommandParameterType.AdjustHeatCoolSetPoints : AssignmentCommandParameterType.None;
+        public AssignmentCommandParameterType AdjustSetPointsParameterType => ControlType == ControlType.HeatingVentilationAirConditioning ? AssignmentCommandParameterType.AdjustSetPoints : AssignmentCommandParameterType.None;
 
         /// <summary>
         /// Returns the Adjust Delta Setpoint Parameter Type
         /// </summary>
-        public AssignmentCommandParameterType AdjustDeltaParameterType => ControlType == ControlType.IRxHvac ? AssignmentCommandParameterType.AdjustDeltaHeatCoolSetpoint : AssignmentCommandParameterType.None;
+        public AssignmentCommandParameterType AdjustDeltaParameterType => ControlType == ControlType.HeatingVentilationAirConditioning ? AssignmentCommandParameterType.AdjustDeltaValues : AssignmentCommandParameterType.None;
 
         /// <summary>
         /// Returns the Adjust Target Setpoint Parameter Type
         /// </summary>
-        public AssignmentCommandParameterType AdjustTargetParameterType => ControlType == ControlType.IRxHvac ? AssignmentCommandParameterType.AdjustTargetSetpoint : AssignmentCommandParameterType.None;
+        public AssignmentCommandParameterType AdjustTargetParameterType => ControlType == ControlType.HeatingVentilationAirConditioning ? AssignmentCommandParameterType.AdjustTarget : AssignmentCommandParameterType.None;
 
         /// <summary>
         /// Returns the Target Setpoint Parameter Type
         /// </summary>
-        public AssignmentCommandParameterType TargetSetPointParameterType => ControlType == ControlType.IRxHvac ? AssignmentCommandParameterType.TargetSetPoint : AssignmentCommandParameterType.None;
+        public AssignmentCommandParameterType TargetSetPointParameterType => ControlType == ControlType.HeatingVentilationAirConditioning ? AssignmentCommandParameterType.TargetSetPoint : AssignmentCommandParameterType.None;
 
         /// <summary>
         /// Returns the Hvac Operating Mode Parameter Type
         /// </summary>
-        public AssignmentCommandParameterType HvacOperatingModeParameterType => ControlType == ControlType.IRxHvac ? AssignmentCommandParameterType.HvacOperatingMode : AssignmentCommandParameterType.None;
+        public AssignmentCommandParameterType HvacOperatingModeParameterType => ControlType == ControlType.HeatingVentilationAirConditioning ? AssignmentCommandParameterType.HvacOperatingMode : AssignmentCommandParameterType.None;
 
         /// <summary>
         /// Returns the Hvac Fan Speed Parameter Type
         /// </summary>
-        public AssignmentCommandParameterType HvacFanSpeedParameterType => ControlType == ControlType.IRxHvac ? AssignmentCommandParameterType.FanSpeedForIRxHvac : AssignmentCommandParameterType.None;
+        public AssignmentCommandParameterType HvacFanSpeedParameterType => ControlType == ControlType.HeatingVentilationAirConditioning ? AssignmentCommandParameterType.HvacFanSpeed : AssignmentCommandParameterType.None;
 
         /// <summary>
         /// Returns the Green Offset Parameter Type
         /// </summary>
-        public AssignmentCommandParameterType GreenOffsetParameterType => ControlType == ControlType.IRxHvac ? AssignmentCommandParameterType.GreenOffset : AssignmentCommandParameterType.None;
+        public AssignmentCommandParameterType GreenOffsetParameterType => ControlType == ControlType.HeatingVentilationAirConditioning ? AssignmentCommandParameterType.GreenOffset : AssignmentCommandParameterType.None;
 
         /// <summary>
         /// Returns the Hvac System Mode Parameter Type
         /// </summary>
-        public AssignmentCommandParameterType HVACSystemModeParameterType => ControlType == ControlType.IRxHvac ? AssignmentCommandParameterType.HVACSystemMode : AssignmentCommandParameterType.None;
+        public AssignmentCommandParameterType HVACSystemModeParameterType => ControlType == ControlType.HeatingVentilationAirConditioning ? AssignmentCommandParameterType.HVACSystemMode : AssignmentCommandParameterType.None;
 
         /// <summary>
         /// Returns the Step Number Parameter Type

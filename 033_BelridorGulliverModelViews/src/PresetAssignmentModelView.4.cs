@@ -306,7 +306,7 @@ namespace Belridor.Gulliver.ModelViews
 					case AssignmentCommandType.ActivateTimeclock:
 						this.level = this.InitializeAssignmentCommandParameterModelView(this.AssignableObjectModelView.TimeClockModeParameterType);
                         break;
-					case AssignmentCommandType.SetTemperature:
+					case AssignmentCommandType.UpdateHVACData:
 						this.heatSetPoint = this.InitializeAssignmentCommandParameterModelView(this.AssignableObjectModelView.HeatSetPointParameterType);
 						this.coolSetPoint = this.InitializeAssignmentCommandParameterModelView(this.AssignableObjectModelView.CoolSetPointParameterType);
 						int scheduleStateCommandParameter = this.InitializeAssignmentCommandParameterModelView(this.AssignableObjectModelView.HvacScheduleStateParameterType);
@@ -326,7 +326,7 @@ namespace Belridor.Gulliver.ModelViews
 							this.adjustSetPoints = false;
 						}
 						break;
-					case AssignmentCommandType.SetDeltaTemperature:
+					case AssignmentCommandType.AdjustHvacZoneDeltas:
 						this.negativeDeltaValue = this.InitializeAssignmentCommandParameterModelView(this.AssignableObjectModelView.NegativeDeltaParameterType);
 						this.positiveDeltaValue = this.InitializeAssignmentCommandParameterModelView(this.AssignableObjectModelView.PositiveDeltaParameterType);
 						int scheduleStateCommandParameter2 = this.InitializeAssignmentCommandParameterModelView(this.AssignableObjectModelView.HvacScheduleStateParameterType);
@@ -339,13 +339,13 @@ namespace Belridor.Gulliver.ModelViews
 						HVACZoneModelView hvacZoneModelView2 = this.AssignableObjectModelView as HVACZoneModelView;
 						if (hvacZoneModelView2 != null && hvacZoneModelView2.AvailableSetPointValueForHVACZones == AvailableSetPointValueForHVACZones.None)
 						{
-							// Unlike the SetTemperature case, these go through the properties, and
+							// Unlike the UpdateHVACData case, these go through the properties, and
 							// nothing is written to the assignment directly here.
 							this.AdjustTarget = false;
 							this.AdjustDeltaValues = false;
 						}
 						break;
-					case AssignmentCommandType.SetHVACSystemMode:
+					case AssignmentCommandType.HVACGoToSystemMode:
 						this.hvacSystemMode = (HVACSystemMode)this.InitializeAssignmentCommandParameterModelView(this.AssignableObjectModelView.HVACSystemModeParameterType);
 						this.heatSetPoint = this.InitializeAssignmentCommandParameterModelView(this.AssignableObjectModelView.HeatSetPointParameterType);
 						this.coolSetPoint = this.InitializeAssignmentCommandParameterModelView(this.AssignableObjectModelView.CoolSetPointParameterType);

@@ -536,7 +536,6 @@ public enum ControlType
     HvacZoneShadeWithSetpoint = 787,
     HybridLLWithDim = 788,
     Hybrid_Control_Station = 789,
-    IRxHvac = 790,
     InputOnlyGroupControl = 792,
     KeypadButton = 793,
     KeypadControl = 794,
