@@ -694,8 +694,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         GoToLevelWithStatusIntensityAuto = 803,
         GoToLevelWithoutStatusIntensityAuto = 804,
         GrafikTLoadControl = 805,
-        GreenOffset = 806,
-        HVACScheduleState = 807,
         HoldingPositionDown = 808,
         HoldingPositionUp = 809,
         IndependentLocking = 200,

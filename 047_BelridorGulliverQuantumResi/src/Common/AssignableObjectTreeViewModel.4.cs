@@ -325,7 +325,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// Built once from the HVAC defaults for HVACScheduleState and cached in
+        /// Built once from the HVAC defaults for UpdateHVACData and cached in
         /// hvacScheduleStates. The read-only wrapper keeps callers from changing the cached list.
         /// HvacScheduleStateValue looks its values up in this list.
         /// </summary>
@@ -335,7 +335,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 if (hvacScheduleStates == null)
                 {
-                    hvacScheduleStates = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.HeatingVentilationAirConditioning, AssignmentCommandType.HVACScheduleState));
+                    hvacScheduleStates = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.HeatingVentilationAirConditioning, AssignmentCommandType.UpdateHVACData));
                 }
                 return hvacScheduleStates.AsReadOnly();
             }

@@ -451,7 +451,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
                 // The count goes up by one per linked zone, so an area with 2 HVAC zones in this
                 // preset ends up 2 higher.
                 area.UpdateTheActiveAssignableObjectCount(1, CurrentAssignObjectType);
-                if (presetAssignment.AssignmentCommandType == AssignmentCommandType.GreenOffset)
+                if (presetAssignment.AssignmentCommandType == AssignmentCommandType.HVACGoToSystemMode)
                 {
                     // Single throws unless exactly one default HVAC GreenOffset parameter matches
                     // both the assignment's GreenOffset value and its command type. A preset
@@ -459,7 +459,7 @@ public class HVACZonesAssignableObjectHandler : ZoneAssignObjectTypeHandler
                     // here.
                     ParameterValueDisplayObject greenOffsetParameter =
                         AssignableObjectModelViewBase.GetDefaultListOfParameters(
-                                ControlType.HeatingVentilationAirConditioning, AssignmentCommandType.GreenOffset)
+                                ControlType.HeatingVentilationAirConditioning, AssignmentCommandType.HVACGoToSystemMode)
                             .Single(parameter => parameter.DisplayValue == presetAssignment.GreenOffset && 
                                                  parameter.DisplayObjectCommand == presetAssignment.AssignmentCommandType);
                     area.UpdateGreenOffsetValue(greenOffsetParameter);
