@@ -700,8 +700,8 @@ namespace Belridor.Gulliver.DomainObjects
                     }
 
 
-                    var heatSetPoint = this.GetAssignmentCommandParameter(AssignmentCommandParameterType.HeatSetPoint);
-                    var coolSetPoint = this.GetAssignmentCommandParameter(AssignmentCommandParameterType.CoolSetPoint);
+                    var heatSetPoint = this.GetAssignmentCommandParameter(AssignmentCommandParameterType.HeatSetPointLevel);
+                    var coolSetPoint = this.GetAssignmentCommandParameter(AssignmentCommandParameterType.CoolSetPointLevel);
                     if (heatSetPoint != null && coolSetPoint != null)
                     {
                         double heatSetPointValue = Convert.ToDouble(heatSetPoint.ParameterValue);
@@ -715,8 +715,8 @@ namespace Belridor.Gulliver.DomainObjects
                         {
                             // Math.Round uses banker's rounding by default, so 72.5 becomes 72 and
                             // 73.5 becomes 74.
-                            this.SetAssignmentCommandParameter(AssignmentCommandParameterType.HeatSetPoint, (int)Math.Round(heatSetPointValue));
-                            this.SetAssignmentCommandParameter(AssignmentCommandParameterType.CoolSetPoint, (int)Math.Round(coolSetPointValue));
+                            this.SetAssignmentCommandParameter(AssignmentCommandParameterType.HeatSetPointLevel, (int)Math.Round(heatSetPointValue));
+                            this.SetAssignmentCommandParameter(AssignmentCommandParameterType.CoolSetPointLevel, (int)Math.Round(coolSetPointValue));
                         }
                     }
                 }
