@@ -496,6 +496,13 @@ public partial class PresetAssignment : ProjectDomainObjectBase, IAssignmentComm
                 this.assignableObject = Area.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
             case ObjectType.Zone:
+            case ObjectType.ShadeZone:
+            case ObjectType.SoftSheerZone:
+            case ObjectType.VenetianBlindZone:
+            case ObjectType.HVACZone:
+            case ObjectType.PhantomHVACZone:
+            case ObjectType.DeviceZone:
+            case ObjectType.ChromaZone:
             case ObjectType.MOTIONSENSORPRESENCEZONE:
             case ObjectType.MOTIONSENSORVACANCYZONE:
             case ObjectType.RETROFITSENSORWALLSTATIONZONE:

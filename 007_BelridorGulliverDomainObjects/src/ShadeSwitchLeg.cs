@@ -646,7 +646,7 @@ namespace Belridor.Gulliver.DomainObjects
             switch (newObjectType)
             {
                 case ObjectType.ShadeSwitchLeg:
-                case ObjectType.ShadePowerSwitchLeg:
+                case ObjectType.VenetianBlindSwitchLeg:
                     return true;
                 default:
                     return false;
@@ -670,15 +670,15 @@ namespace Belridor.Gulliver.DomainObjects
                     var shadeZone = AssociatedZone as ShadeZone;
                     if(newShadeType == ShadeType.VenetianBlinds)
                     {
-                        if(ObjectType != ObjectType.ShadePowerSwitchLeg)
-                            this.ChangeObjectType(ObjectType.ShadePowerSwitchLeg);
+                        if(ObjectType != ObjectType.VenetianBlindSwitchLeg)
+                            this.ChangeObjectType(ObjectType.VenetianBlindSwitchLeg);
                         if(shadeZone != null && shadeZone.ObjectType != ObjectType.VenetianBlindZone)
                             shadeZone.ChangeObjectType(ObjectType.VenetianBlindZone);
                     }
                     else if(newShadeType.IsSoftSheerShade())
                     {
-                        if(ObjectType != ObjectType.ShadePowerSwitchLeg)
-                            this.ChangeObjectType(ObjectType.ShadePowerSwitchLeg);
+                        if(ObjectType != ObjectType.VenetianBlindSwitchLeg)
+                            this.ChangeObjectType(ObjectType.VenetianBlindSwitchLeg);
                         if(shadeZone != null && shadeZone.ObjectType != ObjectType.SoftSheerZone)
                             shadeZone.ChangeObjectType(ObjectType.SoftSheerZone);
                     }
@@ -891,7 +891,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Types the extension method counts as the same as Venetian start as power switch
             // legs; all others start as plain switch legs.
             if (shadeType.IsShadeSameAsVenetian())
-                return new ShadeSwitchLeg(ObjectType.ShadePowerSwitchLeg, name, parent, shadeType);
+                return new ShadeSwitchLeg(ObjectType.VenetianBlindSwitchLeg, name, parent, shadeType);
             else
                 return new ShadeSwitchLeg(ObjectType.ShadeSwitchLeg, name, parent, shadeType);
         }
@@ -899,7 +899,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal static ShadeSwitchLeg Create(String name, Area parent, ShadeType shadeType, FabricType fabric)
         {
             if (shadeType.IsShadeSameAsVenetian())
-                return new ShadeSwitchLeg(ObjectType.ShadePowerSwitchLeg, name, parent, shadeType, fabric);
+                return new ShadeSwitchLeg(ObjectType.VenetianBlindSwitchLeg, name, parent, shadeType, fabric);
             else
                 return new ShadeSwitchLeg(ObjectType.ShadeSwitchLeg, name, parent, shadeType, fabric);
         }

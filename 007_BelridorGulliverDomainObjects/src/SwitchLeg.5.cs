@@ -492,6 +492,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 case ObjectType.ShadeSwitchLeg:
                 case ObjectType.ShadeSwitchLegMotorizedDrapery:
+                case ObjectType.VenetianBlindSwitchLeg:
                     switchLeg = new ShadeSwitchLeg(objectType);
                     break;
                 case ObjectType.DeviceSwitchLeg:

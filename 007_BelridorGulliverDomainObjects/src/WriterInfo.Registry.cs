@@ -1815,7 +1815,7 @@ namespace Belridor.Gulliver.DomainObjects
                 "ParentButtonGroupID", "ParentIdForProcessor", "ParentObjectType", "ShadeGroupsToControl", "SortOrder",
                 "SortOrderForProcessor", "TemplateButtonGroupInfoID", "TemplateID", "TemplateInstanceNumber",
                 "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
-            Properties(AddWriterInfoItem(ObjectType.ShadePowerSwitchLeg, "ins_ShadeSwitchLeg", "del_ShadeSwitchLeg", "upd_ShadeSwitchLeg", "sel_ShadeSwitchLegAll", true),
+            Properties(AddWriterInfoItem(ObjectType.ShadeSwitchLeg, "ins_ShadeSwitchLeg", "del_ShadeSwitchLeg", "upd_ShadeSwitchLeg", "sel_ShadeSwitchLegAll", true),
                 "AbsoluteMaximumLevel", "AbsoluteMaximumLevel_PROCESSOR", "AbsoluteMinimumLevel",
                 "AbsoluteMinimumLevel_PROCESSOR", "AFCI", "AssociatedZoneId", "BallastInterfaceID", "BurnInTime",
                 "CalibrationPoint", "CalibrationPoint_PROCESSOR", "CloseLimit", "CloseLimit_PROCESSOR",
@@ -1832,8 +1832,8 @@ namespace Belridor.Gulliver.DomainObjects
                 "ShadeType_PROCESSOR", "ShadeValidationResult", "SideChannels", "SortOrder", "TemplateID",
                 "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId", "WindowCount",
                 "WindowHeight", "WindowWidths", "Xid");
-            AddWriterInfoItem(ObjectType.ShadePowerSwitchLeg, ObjectType.ShadeSwitchLegMotorizedDrapery);
-            AddWriterInfoItem(ObjectType.ShadePowerSwitchLeg, ObjectType.ShadeSwitchLeg);
+            AddWriterInfoItem(ObjectType.ShadeSwitchLeg, ObjectType.ShadeSwitchLegMotorizedDrapery);
+            AddWriterInfoItem(ObjectType.ShadeSwitchLeg, ObjectType.VenetianBlindSwitchLeg);
             Properties(AddWriterInfoItem(ObjectType.ShadeZone, "ins_ShadeZone", "del_ShadeZone", "upd_ShadeZone", "sel_ShadeZoneAll", true),
                 "AddressOnLink", "BACNetId", "CommunicationsMasterDeviceID", "ComponentNumber",
                 "ComponentNumberInCommunicationsMaster", "ControlType", "Cool1Power", "Cool1Power_PROCESSOR",
@@ -1935,7 +1935,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "TerminatePresetIdForProcessor", "TerminationCondition", "Time", "UseAutoTrackingForSequence",
                 "WhereUsedId");
             AddWriterInfoItem(ObjectType.ShadeZone, ObjectType.VenetianBlindZone);
-            AddWriterInfoItem(ObjectType.VenetianBlindSwitchLeg, false, WrittenTo.Processor);
             AddWriterInfoItem(ObjectType.FaceplateSystemColor, false, WrittenTo.Processor);
             AddWriterInfoItem(ObjectType.GraphicalFloorPlan, false, WrittenTo.Processor);
         }

@@ -62,9 +62,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private ZoneColorInfo zoneColor = new ZoneColorInfo();
         /// <summary>
-        /// Static, so every Zone instance shares this one list of three object types.
+        /// Static, so every Zone instance shares this one list; it is AvailableZoneTypes (its getter's own list is never
+        /// built) and holds the types the zone classes carry, under which the cache holds them.
         /// </summary>
-        private static List<ObjectType> zoneTypes = new List<ObjectType> { ObjectType.Zone, ObjectType.WirelessZone,ObjectType.WrlsEmergency};
+        private static List<ObjectType> zoneTypes = new List<ObjectType> { ObjectType.Zone, ObjectType.WirelessZone,ObjectType.WrlsEmergency,
+            ObjectType.ShadeZone, ObjectType.SoftSheerZone, ObjectType.VenetianBlindZone, ObjectType.HVACZone, ObjectType.PhantomHVACZone, ObjectType.DeviceZone, ObjectType.ChromaZone};
         private Belridor.Gulliver.Infrastructure.ObjectActivationState objectActivationState;
         private ZoneConfigurations zoneConfiguration;
         private ZoneLayerType zoneLayer;

@@ -425,6 +425,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.VenetianBlindZone:
                 case ObjectType.HVACZone:
                 case ObjectType.PhantomHVACZone:
+                case ObjectType.DeviceZone:
                 case ObjectType.Zone:
                     Zone.LoadAllObjectsFromDB(reader);
                     break;

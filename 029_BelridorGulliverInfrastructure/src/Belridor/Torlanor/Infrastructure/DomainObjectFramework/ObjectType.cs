@@ -3252,7 +3252,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         BoltOrVeluxShade = 0x10523,
         ZonableDevice = 0x10524,
         GraphicalShadeSwitchLeg = 0x10526,
-        ShadePowerSwitchLeg = 5009,
         EnergiSavrNodeS = 0x1052A,
         EnergiSavrNodeSNR = 0x1052B,
         ShadeGroupZone = 0x1052C,

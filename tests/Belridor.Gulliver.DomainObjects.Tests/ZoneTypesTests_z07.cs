@@ -1,0 +1,156 @@
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Runtime.CompilerServices;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Xunit;
+
+namespace Belridor.Gulliver.DomainObjects.Tests;
+
+/// <summary>
+/// The reopen: a preset assignment's row names its assignable object by the type the save wrote (the object's own
+/// ObjectType), and the zone fetch finds an already-loaded zone in the cache under that type. A shade switch leg that
+/// turns venetian or soft sheer (RecalculateShadeType) carries VenetianBlindSwitchLeg, which the save visits.
+/// </summary>
+[Collection("Configured")]
+public class ZoneTypesTests_z07
+{
+    private const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
+
+    [Fact]
+    public void A_preset_assignment_to_a_typed_zone_reopens_through_the_zone_fetch()
+    {
+        // The types the zone classes carry (FetchZone builds each); a row of any of them takes the Zone case, not the
+        // default's NotImplementedException.
+        ObjectType[] zoneTypes = [ObjectType.HVACZone, ObjectType.PhantomHVACZone, ObjectType.ShadeZone, ObjectType.SoftSheerZone,
+            ObjectType.VenetianBlindZone, ObjectType.DeviceZone, ObjectType.ChromaZone];
+        int zoneCase = CaseFor(ObjectType.Zone);
+        Assert.NotEqual(CaseFor(ObjectType.Dummy), zoneCase);
+        Assert.All(zoneTypes, type => Assert.Equal(zoneCase, CaseFor(type)));
+
+        // The HVAC zone the open already loaded is the one the fetch returns (the cache holds it under HVACZone).
+        var zone = new HVACZone();
+        typeof(DomainObjectBase).GetField("id", Instance)!.SetValue(zone, 87_007u);
+        // The parent area is seen only through its id and type (Area itself names WPF types).
+        var area = (DomainObjectBase)RuntimeHelpers.GetUninitializedObject(typeof(ThirdPartyHVACProperties));
+        typeof(DomainObjectBase).GetField("objectType", Instance)!.SetValue(area, ObjectType.Area);
+        zone.SetParent(new(area));
+        // The cache is internal to the infrastructure assembly; the domain objects reach it as the test does here.
+        Type cacheType = typeof(IDomainObject).Assembly.GetType("Belridor.Gulliver.Infrastructure.CachingFramework.Cache", true)!;
+        object cache = cacheType.GetMethod("GetCache", BindingFlags.NonPublic | BindingFlags.Static)!.Invoke(null, null)!;
+        cacheType.GetMethod("Add", [typeof(IDomainObject)])!.Invoke(cache, [zone]);
+        try
+        {
+            Assert.Same(zone, Zone.Fetch(zone.Id));
+        }
+        finally
+        {
+            cacheType.GetMethod("Remove", [typeof(IDomainObject)])!.Invoke(cache, [zone]);
+        }
+    }
+
+    [Fact]
+    public void A_venetian_or_soft_sheer_shade_leg_takes_the_venetian_leg_type_and_the_save_writes_it()
+    {
+        var leg = new ShadeSwitchLeg(ObjectType.ShadeSwitchLeg);
+        typeof(DomainObjectBase).GetField("id", Instance)!.SetValue(leg, 87_009u);
+        leg.SuppressEvent = true;
+        // RecalculateShadeType's venetian and soft-sheer branch, then its roller branch.
+        leg.ChangeObjectType(ObjectType.VenetianBlindSwitchLeg);
+        Assert.Equal(ObjectType.VenetianBlindSwitchLeg, leg.ObjectType);
+        leg.ChangeObjectType(ObjectType.ShadeSwitchLeg);
+        Assert.Equal(ObjectType.ShadeSwitchLeg, leg.ObjectType);
+        // Any other type is still refused.
+        Assert.ThrowsAny<Exception>(() => leg.ChangeObjectType(ObjectType.VenetianBlindZone));
+
+        // The save visits VenetianBlindSwitchLeg and writes it with the shade switch leg's procedures.
+        Assert.Contains(ObjectType.VenetianBlindSwitchLeg, Visitor.ObjectTypesToVisit);
+        new DBWriter(DatabaseName.Project).Initialize(ObjectType.VenetianBlindSwitchLeg);
+        Assert.Equal("ins_ShadeSwitchLeg", WriterInfo.InfoDictionary[ObjectType.VenetianBlindSwitchLeg].InsertStoredProcedure);
+    }
+
+    private static readonly Dictionary<short, OpCode> OpCodesByValue = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static)
+        .Select(field => (OpCode)field.GetValue(null)!).ToDictionary(opCode => opCode.Value);
+
+    /// <summary>
+    /// Follows PresetAssignment.InitializeFromDatabase's switch on the row's AssignableObjectType through its IL (the
+    /// method names WPF types, which do not load here) to the offset where the chosen case starts.
+    /// </summary>
+    private static int CaseFor(ObjectType value)
+    {
+        MethodInfo method = typeof(PresetAssignment).GetMethod("InitializeFromDatabase", Instance)!;
+        byte[] il = method.GetMethodBody()!.GetILAsByteArray()!;
+        int at = 0, calls = -1;
+        // The switch starts once the column is read: ldstr "AssignableObjectType", the reader's call, then .Value.
+        while (calls < 2)
+        {
+            short code = il[at] == 0xFE ? unchecked((short)(0xFE00 | il[at + 1])) : il[at];
+            OpCode opCode = OpCodesByValue[code];
+            at += opCode.Size;
+            if (opCode == OpCodes.Ldstr && method.Module.ResolveString(BitConverter.ToInt32(il, at)) == "AssignableObjectType")
+            {
+                calls = 0;
+            }
+            else if (calls >= 0 && (opCode == OpCodes.Call || opCode == OpCodes.Callvirt))
+            {
+                calls++;
+            }
+            at += opCode.OperandType switch
+            {
+                OperandType.InlineNone => 0,
+                OperandType.ShortInlineBrTarget or OperandType.ShortInlineI or OperandType.ShortInlineVar => 1,
+                OperandType.InlineVar => 2,
+                OperandType.InlineI8 or OperandType.InlineR => 8,
+                OperandType.InlineSwitch => 4 + 4 * BitConverter.ToInt32(il, at),
+                _ => 4,
+            };
+        }
+        var stack = new Stack<long>([(uint)value]);
+        var locals = new Dictionary<int, long>();
+        while (true)
+        {
+            int start = at;
+            int op = il[at++];
+            int Int32() { int v = BitConverter.ToInt32(il, at); at += 4; return v; }
+            int Int8() => (sbyte)il[at++];
+            switch (op)
+            {
+                case 0x00: break;                                              // nop
+                case >= 0x06 and <= 0x09: stack.Push(locals.GetValueOrDefault(op - 0x06)); break;
+                case >= 0x0A and <= 0x0D: locals[op - 0x0A] = stack.Pop(); break;
+                case 0x11: stack.Push(locals.GetValueOrDefault(il[at++])); break;
+                case 0x13: locals[il[at++]] = stack.Pop(); break;
+                case >= 0x15 and <= 0x1E: stack.Push(op - 0x16); break;       // ldc.i4.m1 .. ldc.i4.8
+                case 0x1F: stack.Push(Int8()); break;
+                case 0x20: stack.Push(Int32()); break;
+                case 0x59: { long b = stack.Pop(); stack.Push((uint)(stack.Pop() - b)); break; }
+                case 0x2B: { int offset = Int8(); at += offset; break; }      // br.s
+                case 0x38: { int offset = Int32(); at += offset; break; }     // br
+                case >= 0x2E and <= 0x37:                                      // beq.s .. blt.un.s
+                case >= 0x3B and <= 0x44:                                      // beq .. blt.un
+                {
+                    int offset = op >= 0x3B ? Int32() : Int8();
+                    long b = stack.Pop(), a = stack.Pop();
+                    bool taken = (op >= 0x3B ? op - 0x3B : op - 0x2E) switch
+                    {
+                        0 => a == b, 1 => a >= b, 2 => a > b, 3 => a <= b, 4 => a < b,
+                        5 => a != b, 6 => (ulong)a >= (ulong)b, 7 => (ulong)a > (ulong)b, 8 => (ulong)a <= (ulong)b, _ => (ulong)a < (ulong)b,
+                    };
+                    if (taken) at += offset;
+                    break;
+                }
+                case 0x45:                                                     // switch
+                {
+                    int count = Int32();
+                    int end = at + 4 * count;
+                    long index = stack.Pop();
+                    at = index >= 0 && index < count ? end + BitConverter.ToInt32(il, at + 4 * (int)index) : end;
+                    break;
+                }
+                default:
+                    // The first instruction of the chosen case (its `this.assignableObject = ...`, or the default's throw).
+                    return start;
+            }
+        }
+    }
+}
