@@ -69,9 +69,6 @@ public class ZoneTypesTests_z07
         Assert.Equal("ins_ShadeSwitchLeg", WriterInfo.InfoDictionary[ObjectType.VenetianBlindSwitchLeg].InsertStoredProcedure);
     }
 
-    private static readonly Dictionary<short, OpCode> OpCodesByValue = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static)
-        .Select(field => (OpCode)field.GetValue(null)!).ToDictionary(opCode => opCode.Value);
-
     /// <summary>
     /// Follows PresetAssignment.InitializeFromDatabase's switch on the row's AssignableObjectType through its IL (the
     /// method names WPF types, which do not load here) to the offset where the chosen case starts.
@@ -85,7 +82,7 @@ public class ZoneTypesTests_z07
         while (calls < 2)
         {
             short code = il[at] == 0xFE ? unchecked((short)(0xFE00 | il[at + 1])) : il[at];
-            OpCode opCode = OpCodesByValue[code];
+            OpCode opCode = Issue87ProjectSaveTests_p87.OpCodesByValue[code];
             at += opCode.Size;
             if (opCode == OpCodes.Ldstr && method.Module.ResolveString(BitConverter.ToInt32(il, at)) == "AssignableObjectType")
             {
@@ -95,62 +92,9 @@ public class ZoneTypesTests_z07
             {
                 calls++;
             }
-            at += opCode.OperandType switch
-            {
-                OperandType.InlineNone => 0,
-                OperandType.ShortInlineBrTarget or OperandType.ShortInlineI or OperandType.ShortInlineVar => 1,
-                OperandType.InlineVar => 2,
-                OperandType.InlineI8 or OperandType.InlineR => 8,
-                OperandType.InlineSwitch => 4 + 4 * BitConverter.ToInt32(il, at),
-                _ => 4,
-            };
+            at += Issue87ProjectSaveTests_p87.OperandSize(opCode, il, at);
         }
-        var stack = new Stack<long>([(uint)value]);
-        var locals = new Dictionary<int, long>();
-        while (true)
-        {
-            int start = at;
-            int op = il[at++];
-            int Int32() { int v = BitConverter.ToInt32(il, at); at += 4; return v; }
-            int Int8() => (sbyte)il[at++];
-            switch (op)
-            {
-                case 0x00: break;                                              // nop
-                case >= 0x06 and <= 0x09: stack.Push(locals.GetValueOrDefault(op - 0x06)); break;
-                case >= 0x0A and <= 0x0D: locals[op - 0x0A] = stack.Pop(); break;
-                case 0x11: stack.Push(locals.GetValueOrDefault(il[at++])); break;
-                case 0x13: locals[il[at++]] = stack.Pop(); break;
-                case >= 0x15 and <= 0x1E: stack.Push(op - 0x16); break;       // ldc.i4.m1 .. ldc.i4.8
-                case 0x1F: stack.Push(Int8()); break;
-                case 0x20: stack.Push(Int32()); break;
-                case 0x59: { long b = stack.Pop(); stack.Push((uint)(stack.Pop() - b)); break; }
-                case 0x2B: { int offset = Int8(); at += offset; break; }      // br.s
-                case 0x38: { int offset = Int32(); at += offset; break; }     // br
-                case >= 0x2E and <= 0x37:                                      // beq.s .. blt.un.s
-                case >= 0x3B and <= 0x44:                                      // beq .. blt.un
-                {
-                    int offset = op >= 0x3B ? Int32() : Int8();
-                    long b = stack.Pop(), a = stack.Pop();
-                    bool taken = (op >= 0x3B ? op - 0x3B : op - 0x2E) switch
-                    {
-                        0 => a == b, 1 => a >= b, 2 => a > b, 3 => a <= b, 4 => a < b,
-                        5 => a != b, 6 => (ulong)a >= (ulong)b, 7 => (ulong)a > (ulong)b, 8 => (ulong)a <= (ulong)b, _ => (ulong)a < (ulong)b,
-                    };
-                    if (taken) at += offset;
-                    break;
-                }
-                case 0x45:                                                     // switch
-                {
-                    int count = Int32();
-                    int end = at + 4 * count;
-                    long index = stack.Pop();
-                    at = index >= 0 && index < count ? end + BitConverter.ToInt32(il, at + 4 * (int)index) : end;
-                    break;
-                }
-                default:
-                    // The first instruction of the chosen case (its `this.assignableObject = ...`, or the default's throw).
-                    return start;
-            }
-        }
+        // The case's first instruction is its `this.assignableObject = ...` (or the default's throw).
+        return Issue87ProjectSaveTests_p87.SwitchTarget(il, at, new Stack<long>([(uint)value]), null);
     }
 }
