@@ -270,6 +270,7 @@ namespace Belridor.Gulliver.DomainObjects
             switch (parentSwitchLeg.ObjectType)
             {
                 case ObjectType.ShadeSwitchLeg:
+                case ObjectType.VenetianBlindSwitchLeg:
                     // No fixture is set yet, so SetAssignedFixture takes its first-assignment
                     // branch. That branch accepts this fixture even though it is not user-defined.
                     SetAssignedFixture(ShadeFixture.Create(ObjectType.ShadeFixture, "Override Fixture", this));

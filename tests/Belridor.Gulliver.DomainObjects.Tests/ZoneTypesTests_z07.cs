@@ -63,6 +63,9 @@ public class ZoneTypesTests_z07
         // Any other type is still refused.
         Assert.ThrowsAny<Exception>(() => leg.ChangeObjectType(ObjectType.VenetianBlindZone));
 
+        // The reopen builds the leg's fixture assignments by their parent's type.
+        Assert.IsType<SwitchLegFixtureAssignment>(Factory.DomainObjectFactory.CreateFixtureAssignment(ObjectType.VenetianBlindSwitchLeg));
+
         // The save visits VenetianBlindSwitchLeg and writes it with the shade switch leg's procedures.
         Assert.Contains(ObjectType.VenetianBlindSwitchLeg, Visitor.ObjectTypesToVisit);
         new DBWriter(DatabaseName.Project).Initialize(ObjectType.VenetianBlindSwitchLeg);
