@@ -27,6 +27,11 @@ public class ZoneTypesTests_z07
         int zoneCase = CaseFor(ObjectType.Zone);
         Assert.NotEqual(CaseFor(ObjectType.Dummy), zoneCase);
         Assert.All(zoneTypes, type => Assert.Equal(zoneCase, CaseFor(type)));
+        // Its twin in the project sync (016's preset assignment mock objects keep the object's own type).
+        MethodInfo syncFetch = typeof(Factory.DomainObjectFactory).GetMethod(nameof(Factory.DomainObjectFactory.GetAssignableObject))!;
+        int syncZoneCase = Issue87ProjectSaveTests_p87.SwitchTarget(syncFetch, ObjectType.Zone);
+        Assert.NotEqual(Issue87ProjectSaveTests_p87.SwitchTarget(syncFetch, ObjectType.Dummy), syncZoneCase);
+        Assert.All(zoneTypes, type => Assert.Equal(syncZoneCase, Issue87ProjectSaveTests_p87.SwitchTarget(syncFetch, type)));
 
         // The HVAC zone the open already loaded is the one the fetch returns (the cache holds it under HVACZone).
         var zone = new HVACZone();

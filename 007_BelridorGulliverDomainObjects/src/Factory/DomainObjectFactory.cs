@@ -41,6 +41,13 @@ namespace Belridor.Gulliver.DomainObjects.Factory
                 case ObjectType.ColorableHomeWorksQSZone:
                 case ObjectType.ColorableRa2Zone:
                 case ObjectType.Zone:
+                case ObjectType.ShadeZone:
+                case ObjectType.SoftSheerZone:
+                case ObjectType.VenetianBlindZone:
+                case ObjectType.HVACZone:
+                case ObjectType.PhantomHVACZone:
+                case ObjectType.DeviceZone:
+                case ObjectType.ChromaZone:
                 case ObjectType.NonDimmingZone:
                 case ObjectType.MicroDetectorRelayZone:
                 case ObjectType.TimeClockRelayZone:
