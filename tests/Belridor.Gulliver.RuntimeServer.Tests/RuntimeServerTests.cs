@@ -89,9 +89,12 @@ public class RuntimeServerTests : IClassFixture<ConfiguredFolder>
             WaitUntil(() => client.Values.Count == 1);
             Tolerator.Instance.HandleTelemetry(new RuntimeTelemetry(zoneLevel, (ushort)52));
             Tolerator.Instance.HandleTelemetry(new RuntimeTelemetry(zoneLevel, (ushort)70));
-            WaitUntil(() => client.Values.Count == 2);
+            WaitUntil(() => client.Values.Any(v => Equals(v.ParameterValue, (ushort)70)));
 
-            Assert.Equal(new object[] { (ushort)50, (ushort)70 }, client.Values.Select(v => v.ParameterValue));
+            // The subscription queues the value at once (UpdateProxyImmediatelyOnSubscription); a push loop that drains it
+            // after the cache took 50 but before the tolerator queued 50 sends 50 twice: repeats are allowed, 52 (inside the
+            // tolerance) is not.
+            Assert.Equal(new object[] { (ushort)50, (ushort)70 }, client.Values.Select(v => v.ParameterValue).Distinct());
             Assert.Equal((ushort)70, MonitorCache.Instance.GetLastUpdatedValue(zoneLevel).ParameterValue);
         }
         finally
