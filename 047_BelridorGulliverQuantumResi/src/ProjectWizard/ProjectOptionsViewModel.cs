@@ -608,7 +608,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         }
 
         /// <summary>
-        /// Offers Unspecified plus the project's current frequency when one is set, and enables the
+        /// Offers None plus the project's current frequency when one is set, and enables the
         /// RF dropdown in that case. It also replaces the rfFrequencyList field directly.
         /// </summary>
         private IList<RFFrequencyType> GetRFFrequencyListForExistingDemoModeProject()
@@ -624,7 +624,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         }
 
         /// <summary>
-        /// Lists every frequency except Unspecified (which is added first), NoRF and Radio2300MHz.
+        /// Lists every frequency except None (which is added first), NoRF and Radio2300MHz.
         /// Radio433MHz is also left out for products matched by IsQuantumResiOrRadioRa3.
         /// </summary>
         private IList<RFFrequencyType> GetRFFrequencyListForDemoMode()
@@ -1089,7 +1089,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
 
         public bool IsRFProductsIncluded
         {
-            // Only NoRF counts as excluding RF; Unspecified still counts as included.
+            // Only NoRF counts as excluding RF; None still counts as included.
             get
             {
                 return RfProductFrequency != RFFrequencyType.NoRF;
@@ -2669,7 +2669,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             else
             {
                 // Demo projects get the full demo list or the existing-demo list, and the
-                // frequency is then reset to Unspecified.
+                // frequency is then reset to None.
                 if (IsEnabled[UIContext])
                 {
                     RFFrequencyList = GetRFFrequencyListForDemoMode();
