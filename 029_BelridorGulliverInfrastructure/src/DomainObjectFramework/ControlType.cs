@@ -725,7 +725,6 @@ public enum ControlType
     HandheldInterfaceControl = 987,
     HelpButton = 988,
     HumiditySensor = 989,
-    HvacZonePlaceholder = 990,
     IRReceiver = 991,
     IRRemote = 992,
     JunctionLevel = 993,

@@ -426,7 +426,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         HYPLevelAssignment = 217,
         HallwayAssignments = 218,
         HelpButton = 219,
-        HvacPlaceholderZone = 220,
         HvacSensorAssociation = 221,
         HyperionLightingGroup = 222,
         HyperionStates = 223,

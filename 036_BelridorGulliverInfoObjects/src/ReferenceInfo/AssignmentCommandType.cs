@@ -723,8 +723,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         SetCIExyYandVibrancy = 844,
         SetGreenOffsetValue = 845,
         SetGroupProperty = 846,
-        SetHvacZoneState = 847,
-        SetLevelAndGreenOffset = 848,
         SetLevelAndStatusIntensity = 849,
         SetLevelAndStatusIntensityAsAuto = 850,
         SetThermostat = 851,

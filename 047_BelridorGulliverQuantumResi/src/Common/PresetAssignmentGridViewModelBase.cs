@@ -1233,9 +1233,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             get
             {
-                // Always the default list for the HVAC zone placeholder with
-                // SetLevelAndGreenOffset, whichever row is selected.
-                return AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.HvacZonePlaceholder, AssignmentCommandType.SetLevelAndGreenOffset);
+                // Always the default list for the HVAC zone's control type with
+                // HVACGoToSystemMode, whichever row is selected.
+                return AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.HeatingVentilationAirConditioning, AssignmentCommandType.HVACGoToSystemMode);
             }
         }
 
@@ -1387,7 +1387,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// Computed once from the HVAC zone placeholder defaults and kept for later reads; each
+        /// Computed once from the HVAC defaults for UpdateHVACData and kept for later reads; each
         /// read returns a new read-only wrapper over the same list.
         /// </summary>
         public ReadOnlyCollection<ParameterValueDisplayObject> HvacScheduleStates
@@ -1396,7 +1396,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 if (hvacScheduleStates == null)
                 {
-                    hvacScheduleStates = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.HvacZonePlaceholder, AssignmentCommandType.SetHvacZoneState));
+                    hvacScheduleStates = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.HeatingVentilationAirConditioning, AssignmentCommandType.UpdateHVACData));
                 }
                 return hvacScheduleStates.AsReadOnly();
             }
@@ -2870,9 +2870,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                         parent1.UpdateTheActiveAssignableObjectCount(-1, AssignObjectType.MechanicalLoad);
                                         break;
                                     }
-                                    else if (assignableObjectModelView.ControlType == ControlType.HvacZonePlaceholder)
+                                    else if (assignableObjectModelView.ControlType == ControlType.HeatingVentilationAirConditioning)
                                     {
-                                        parent1.UpdateTheActiveAssignableObjectCount(-1, AssignObjectType.HvacPlaceholderZone);
+                                        parent1.UpdateTheActiveAssignableObjectCount(-1, AssignObjectType.HVACZone);
                                         break;
                                     }
                                     else if (assignableObjectModelView.ControlType == ControlType.OblaniaLoad)
