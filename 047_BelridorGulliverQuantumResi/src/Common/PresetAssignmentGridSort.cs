@@ -103,7 +103,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 return string.Empty;
             }
             AssignableObjectModelViewBase assignableObjectModelView = modelView.AssignableObjectModelView;
-            if (assignableObjectModelView.ControlType == ControlType.HvacZone)
+            if (assignableObjectModelView.ControlType == ControlType.HeatingVentilationAirConditioning)
             {
                 if (assignableObjectModelView is HVACZoneModelView hvacModelView)
                 {
@@ -113,7 +113,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
             // Reached for an HVAC zone only when its model view is not an HVACZoneModelView, since
             // that type already returned above.
-            if (assignableObjectModelView.ControlType == ControlType.HvacZone && modelView.AssignmentCommandType == AssignmentCommandType.SetThermostat)
+            if (assignableObjectModelView.ControlType == ControlType.HeatingVentilationAirConditioning && modelView.AssignmentCommandType == AssignmentCommandType.SetThermostat)
             {
                 return stringReader.GetString(I18NStringKey.NoPreset);
             }
@@ -274,7 +274,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // HVAC zones show the green offset in the project's temperature unit. Celsius goes
             // through a relative conversion, and any other unit is treated as Fahrenheit and shown
             // unconverted.
-            if (modelView.AssignableObjectModelView.ControlType == ControlType.HvacZone)
+            if (modelView.AssignableObjectModelView.ControlType == ControlType.HeatingVentilationAirConditioning)
             {
                 if (ProjectModelView.GetInstance.TemperatureUnits == TemperatureUnitType.Celsius)
                 {
