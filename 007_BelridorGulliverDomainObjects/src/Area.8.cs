@@ -245,24 +245,24 @@ namespace Belridor.Gulliver.DomainObjects
             // HVAC entries and adds the copies beside them.
             if (options.Count > 1 && options.ContainsKey(Belridor.Gulliver.DomainObjects.Preferences.PasteSpecialAreaOptionType.LoadSchedule) && !((PasteSpecialOption)options[Belridor.Gulliver.DomainObjects.Preferences.PasteSpecialAreaOptionType.LoadSchedule]).IsPasteModeAppend)
             {
-                List<Zone> list = newArea.ChildZones.Where((Zone zone) => zone.ControlType == ControlType.HvacZone).ToList();
+                List<Zone> list = newArea.ChildZones.Where((Zone zone) => zone.ControlType == ControlType.HeatingVentilationAirConditioning).ToList();
                 // Deletion works on a list taken before any item is deleted, so removing zones
                 // from newArea does not disturb the loop.
                 for (int num = list.Count - 1; num >= 0; num--)
                 {
                     list[num].Delete(false);
                 }
-                List<SwitchLeg> list2 = newArea.ChildSwitchLegs.Where((SwitchLeg switchLeg) => switchLeg.ControlType == ControlType.HvacZone).ToList();
+                List<SwitchLeg> list2 = newArea.ChildSwitchLegs.Where((SwitchLeg switchLeg) => switchLeg.ControlType == ControlType.HeatingVentilationAirConditioning).ToList();
                 for (int num2 = list2.Count - 1; num2 >= 0; num2--)
                 {
                     list2[num2].Delete(false);
                 }
             }
-            foreach (Zone item in ChildZones.Where((Zone zone) => zone.ControlType == ControlType.HvacZone).ToList())
+            foreach (Zone item in ChildZones.Where((Zone zone) => zone.ControlType == ControlType.HeatingVentilationAirConditioning).ToList())
             {
                 item.PasteIn(newArea);
             }
-            foreach (SwitchLeg item2 in ChildSwitchLegs.Where((SwitchLeg switchLeg) => switchLeg.ControlType == ControlType.HvacZone).ToList())
+            foreach (SwitchLeg item2 in ChildSwitchLegs.Where((SwitchLeg switchLeg) => switchLeg.ControlType == ControlType.HeatingVentilationAirConditioning).ToList())
             {
                 item2.PasteIn(newArea);
             }

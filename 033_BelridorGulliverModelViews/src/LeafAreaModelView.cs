@@ -610,7 +610,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
-                // Built from the zones whose ControlType is HvacZone. After that,
+                // Built from the zones whose ControlType is HeatingVentilationAirConditioning. After that,
                 // zoneModelView_PropertyChanged and the zone collection handler add and remove
                 // members as control types change.
                 if (this.hvacZonesCollection == null)
@@ -618,7 +618,7 @@ namespace Belridor.Gulliver.ModelViews
                     this.hvacZonesCollection = new ObservableCollection<ZoneModelView>();
                     foreach (ZoneModelView child in this.ZoneModelViewCollection)
                     {
-                        if (child.ControlType == ControlType.HvacZone)
+                        if (child.ControlType == ControlType.HeatingVentilationAirConditioning)
                         {
                             this.hvacZonesCollection.Add(child);
                         }
@@ -2373,12 +2373,12 @@ namespace Belridor.Gulliver.ModelViews
         private void zoneModelView_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             ZoneModelView zoneModelView = sender as ZoneModelView;
-            // A LoadType or ControlType change that makes a zone an HvacZone moves it from
+            // A LoadType or ControlType change that makes a zone an HVAC zone moves it from
             // ZonesCollection to HVACZonesCollection. The two property names pass false and true
             // respectively to the integration-ID count update.
             if (e.PropertyName == "LoadType")
             {
-                if (zoneModelView.ControlType == ControlType.HvacZone)
+                if (zoneModelView.ControlType == ControlType.HeatingVentilationAirConditioning)
                 {
                     if (!this.HVACZonesCollection.Contains(zoneModelView))
                     {
@@ -2403,7 +2403,7 @@ namespace Belridor.Gulliver.ModelViews
                     areaModelView.UpdateDescendentZoneProperties();
                 }
 
-                if (zoneModelView.ControlType == ControlType.HvacZone)
+                if (zoneModelView.ControlType == ControlType.HeatingVentilationAirConditioning)
                 {
                     if (!this.HVACZonesCollection.Contains(zoneModelView))
                     {
