@@ -545,7 +545,7 @@ public partial class PresetAssignment : ProjectDomainObjectBase, IAssignmentComm
             case ObjectType.Sequence:
                 this.assignableObject = Sequence.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.HYPERIONDEVICE:
+            case ObjectType.HyperionInfo:
                 this.assignableObject = HyperionInfo.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
             case ObjectType.DaliEmergencyTestGroup:

@@ -139,7 +139,7 @@ namespace Belridor.Gulliver.DomainObjects
                 switch (ObjectType)
                 {
                     case ObjectType.ShadeSwitchLeg:
-                    case ObjectType.WCShadeSwitchLeg:
+                    case ObjectType.VenetianBlindSwitchLeg:
                         // Both shade object types are expected to be ShadeSwitchLeg instances, and
                         // their shade type, fabric and communication type go to the new shade
                         // switch leg.

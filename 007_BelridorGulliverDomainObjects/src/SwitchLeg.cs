@@ -143,7 +143,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// List which holds switch leg types.
         /// </summary>
-        private static List<ObjectType> switchLegTypes = new List<ObjectType>() { ObjectType.SwitchLeg, ObjectType.HIGHPOWERSWITCH, ObjectType.ELVSWITCH, ObjectType.ECOSYSTEMSWITCH, ObjectType.SPECTRUMTUNABLESWITCH, ObjectType.ShadeSwitchLeg, ObjectType.VenetianBlindSwitchLeg };
+        private static List<ObjectType> switchLegTypes = new List<ObjectType>() { ObjectType.SwitchLeg, ObjectType.HIGHPOWERSWITCH, ObjectType.ELVSWITCH, ObjectType.ECOSYSTEMSWITCH, ObjectType.SPECTRUMTUNABLESWITCH, ObjectType.ShadeSwitchLeg, ObjectType.VenetianBlindSwitchLeg, ObjectType.DeviceSwitchLeg };
 
         /// <summary>
         /// Object activation state.

@@ -81,7 +81,7 @@ public class ZoneTypesTests_z07
     /// Follows PresetAssignment.InitializeFromDatabase's switch on the row's AssignableObjectType through its IL (the
     /// method names WPF types, which do not load here) to the offset where the chosen case starts.
     /// </summary>
-    private static int CaseFor(ObjectType value)
+    internal static int CaseFor(ObjectType value)
     {
         MethodInfo method = typeof(PresetAssignment).GetMethod("InitializeFromDatabase", Instance)!;
         byte[] il = method.GetMethodBody()!.GetILAsByteArray()!;
