@@ -177,7 +177,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return newArea;
                 case ObjectType.Zone:
 				case ObjectType.ShadeZone:
-                case ObjectType.VenetianZone:
+                case ObjectType.VenetianBlindZone:
 					// Plain, shade and venetian zones all share AddNewShade, which receives the
 					// requested type to tell them apart.
 					return this.ChildZones.AddNewShade(childObjectType);
@@ -209,7 +209,7 @@ namespace Belridor.Gulliver.DomainObjects
 					return newSwitchLeg;
 
 				case ObjectType.ShadeSwitchLeg:
-				case ObjectType.VenetianSwitchLeg:
+				case ObjectType.VenetianBlindSwitchLeg:
 					var newShadeSwitchLeg = this.ChildSwitchLegs.AddNewShade(childObjectType);
                     // CP-17981: followup- ReCalculate Profession license in case of newly created Venetian switchleg.
                     ReEvaluateLicenseForLoadType(newShadeSwitchLeg.LoadType);
@@ -627,7 +627,7 @@ namespace Belridor.Gulliver.DomainObjects
 
 				case ObjectType.Zone:
 				case ObjectType.ShadeZone:
-                case ObjectType.VenetianZone:
+                case ObjectType.VenetianBlindZone:
 					return this.ChildZones.AddNewShade(childObjectType, name);
                 case ObjectType.PhantomHVACZone:
                     return this.ChildZones.AddNewPhantomHVACZone(childObjectType, name);
@@ -657,7 +657,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return newSwitchLeg;
 
 				case ObjectType.ShadeSwitchLeg:
-				case ObjectType.VenetianSwitchLeg:
+				case ObjectType.VenetianBlindSwitchLeg:
 					var newShadeSwitchLeg = this.ChildSwitchLegs.AddNewShade(childObjectType, name);
                     // CP-17981: followup- ReCalculate Profession license in case of newly created Venetian switchleg.
                     ReEvaluateLicenseForLoadType(newShadeSwitchLeg.LoadType);
@@ -785,7 +785,7 @@ namespace Belridor.Gulliver.DomainObjects
 
 				case ObjectType.Zone:
 				case ObjectType.ShadeZone:
-				case ObjectType.VenetianZone:
+				case ObjectType.VenetianBlindZone:
                     return this.ChildZones.InsertNewShade(childObjectType, index);
                 case ObjectType.PhantomHVACZone:
                     return this.ChildZones.InsertNewPhantomHVACZone(childObjectType, index);
@@ -811,7 +811,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return insertedSwitchLeg;
 
 				case ObjectType.ShadeSwitchLeg:
-				case ObjectType.VenetianSwitchLeg:
+				case ObjectType.VenetianBlindSwitchLeg:
 					var insertedShadeSwitchLeg = this.ChildSwitchLegs.InsertNewShade(childObjectType, index);
                     //CP-17981: ReEvaluate license on adding new leaf
                     ReEvaluateLicenseForLoadType(insertedShadeSwitchLeg.LoadType);

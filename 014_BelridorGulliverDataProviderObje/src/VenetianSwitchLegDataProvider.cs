@@ -16,7 +16,7 @@ namespace Belridor.Gulliver.DataProviderObjects
 
 		public override ObjectType SourceDomainObjectType
 		{
-			get { return ObjectType.VenetianSwitchLeg; }
+			get { return ObjectType.VenetianBlindSwitchLeg; }
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 /*
  * Maps venetian zone objects to VenetianZoneData records one to one, with SourceDomainObjectType
- * naming ObjectType.VenetianZone as the kind this provider reads.
+ * naming ObjectType.VenetianBlindZone as the kind this provider reads.
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.DomainObjects;
@@ -16,7 +16,7 @@ namespace Belridor.Gulliver.DataProviderObjects
 
         public override ObjectType SourceDomainObjectType
         {
-            get { return ObjectType.VenetianZone; }
+            get { return ObjectType.VenetianBlindZone; }
         }
 
         /// <summary>

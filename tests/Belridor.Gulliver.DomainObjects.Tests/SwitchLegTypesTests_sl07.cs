@@ -3,6 +3,7 @@ using System.Reflection.Emit;
 using System.Reflection.Metadata;
 using System.Reflection.Metadata.Ecma335;
 using System.Reflection.PortableExecutable;
+using System.Runtime.CompilerServices;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Xunit;
 
@@ -50,6 +51,17 @@ public class SwitchLegTypesTests_sl07
 
         // The preset assignment load: a HyperionInfo (the type its class carries) takes a case, not the default's throw.
         Assert.NotEqual(ZoneTypesTests_z07.CaseFor(ObjectType.Dummy), ZoneTypesTests_z07.CaseFor(ObjectType.HyperionInfo));
+    }
+
+    [Fact]
+    public void The_transfer_reads_venetian_legs_and_zones_under_the_types_they_carry()
+    {
+        // 014's venetian providers read the cache and CacheLoader under their SourceDomainObjectType; a venetian leg and
+        // zone carry VenetianBlindSwitchLeg and VenetianBlindZone (ShadeSwitchLeg.RecalculateShadeType).
+        Assert.Equal(ObjectType.VenetianBlindSwitchLeg, ((DataProviderObjects.DataProviderBase)RuntimeHelpers.GetUninitializedObject(
+            typeof(DataProviderObjects.VenetianSwitchLegDataProvider))).SourceDomainObjectType);
+        Assert.Equal(ObjectType.VenetianBlindZone, ((DataProviderObjects.DataProviderBase)RuntimeHelpers.GetUninitializedObject(
+            typeof(DataProviderObjects.VenetianZoneDataProvider))).SourceDomainObjectType);
     }
 
     /// <summary>

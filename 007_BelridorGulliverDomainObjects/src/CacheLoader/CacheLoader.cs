@@ -416,6 +416,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                     FixtureAssignment.LoadAllObjectsFromDB(reader);
                     break;
                 case ObjectType.ShadeSwitchLeg:
+                case ObjectType.VenetianBlindSwitchLeg:
                 case ObjectType.SwitchLeg:
                     SwitchLeg.LoadAllObjectsFromDB(reader);
                     break;
