@@ -409,7 +409,7 @@ namespace Belridor.Gulliver.DomainObjects
                     ReEvaluateLicenseForLoadType(switchlegs.LoadType);
                     return switchlegs;
                 case ObjectType.ShadeSwitchLeg:
-                case ObjectType.SoftSheerShadeSwitchLeg:
+                case ObjectType.VenetianBlindSwitchLeg:
                     // Shade and soft sheer shade switch legs share one insert method, which uses
                     // the object type to pick the leg kind.
                     var shadeSwitchlegs = ChildSwitchLegs.InsertNewShade(childObjectType, index, name);

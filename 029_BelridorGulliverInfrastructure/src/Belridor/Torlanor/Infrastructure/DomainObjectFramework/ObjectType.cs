@@ -2174,7 +2174,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         SensorBase = 0x10040,
         HorizontalShade = 5008,
         PhantomHVACSystem = 0x10044,
-        SoftSheerShadeSwitchLeg = 0x10045,
         NonPendantController = 0x10046,
         PendantController = 0x10047,
         OptionsStation = 0x10048,
