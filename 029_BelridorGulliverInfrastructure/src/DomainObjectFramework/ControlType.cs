@@ -756,7 +756,6 @@ public enum ControlType
     NonDimmableLoad = 1019,
     NonDimmingBallast = 1020,
     NonLevelingShadeGroup = 1022,
-    OblaniaLamp = 1023,
     OblaniaLoad = 1024,
     OccupancyScene = 1025,
     OperableWalls = 1026,

@@ -181,10 +181,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// Table of which control types accept each setting. Keypad covers OblaniaLamp, BACnet,
+        /// Table of which control types accept each setting. Keypad covers Oblania, BACnet,
         /// motorized devices and HVAC zones. Level adds dimmed and enhanced PEQ petite zones to all
         /// of those except Keypad-only rules. Shade covers the four shade types, and ColorSwatch
-        /// covers OblaniaLamp only. It matches the switch in SettingSelected, so both must change
+        /// covers Oblania only. It matches the switch in SettingSelected, so both must change
         /// together.
         /// </summary>
         public Dictionary<EditableSettingType, ICollection<ControlType>> SelectedEditableSettingList
@@ -197,19 +197,19 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     { EditableSettingType.Keypad, new Collection<ControlType>
                     {
-                        ControlType.OblaniaLamp,
+                        ControlType.Oblania,
                         ControlType.BACnet,
                         ControlType.MotorizedDevice,
-                        ControlType.HvacZone
+                        ControlType.HeatingVentilationAirConditioning
                     }},
                     { EditableSettingType.Level, new Collection<ControlType>
                     {
-                        ControlType.OblaniaLamp,
-                        ControlType.DimmedZone,
+                        ControlType.Oblania,
+                        ControlType.Dimmed,
                         ControlType.EnhancedPEQPetiteZone,
                         ControlType.BACnet,
                         ControlType.MotorizedDevice,
-                        ControlType.HvacZone
+                        ControlType.HeatingVentilationAirConditioning
                     }},
                     { EditableSettingType.Shade, new Collection<ControlType>
                     {
@@ -220,7 +220,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     }},
                     { EditableSettingType.ColorSwatch, new Collection<ControlType>
                     {
-                        ControlType.OblaniaLamp
+                        ControlType.Oblania
                     }}
                 };
                 }
@@ -724,7 +724,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                     // The default setting is recomputed only on the first selection or when the
                     // control type changes. This keeps the user's choice when moving between rows
-                    // of the same type: Keypad stays chosen when stepping from one OblaniaLamp row
+                    // of the same type: Keypad stays chosen when stepping from one Oblania row
                     // to another.
                     if (null == selectedPresetAssignmentModelView ||
                         (null != valueToSelect &&
@@ -3041,7 +3041,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         /// <summary>
         /// Works only in real-time mode, and accepts a setting only for the control types listed
-        /// for it in SelectedEditableSettingList; ColorSwatch and Keypad also require OblaniaLamp
+        /// for it in SelectedEditableSettingList; ColorSwatch and Keypad also require Oblania
         /// availability. A request that does not qualify leaves the current setting unchanged.
         /// </summary>
         private void SettingSelected(object parameter)
@@ -3052,7 +3052,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 switch (editableSettingType)
                 {
                     case EditableSettingType.ColorSwatch:
-                        if (SelectedPresetAssignmentModelView.AssignmentControlType == ControlType.OblaniaLamp)
+                        if (SelectedPresetAssignmentModelView.AssignmentControlType == ControlType.Oblania)
                         {
                             if (SelectedPresetAssignmentModelView.IsEditableSettingAvailableForOblania(EditableSettingType.ColorSwatch))
                             {
@@ -3063,12 +3063,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     case EditableSettingType.Level:
                         switch (SelectedPresetAssignmentModelView.AssignmentControlType)
                         {
-                            case ControlType.DimmedZone:
+                            case ControlType.Dimmed:
                             case ControlType.EnhancedPEQPetiteZone:
-                            case ControlType.OblaniaLamp:
+                            case ControlType.Oblania:
                             case ControlType.BACnet:
                             case ControlType.MotorizedDevice:
-                            case ControlType.HvacZone:
+                            case ControlType.HeatingVentilationAirConditioning:
                                 SelectedEditableSetting = EditableSettingType.Level;
                                 break;
                         }
@@ -3087,10 +3087,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     case EditableSettingType.Keypad:
                         switch (SelectedPresetAssignmentModelView.AssignmentControlType)
                         {
-                            case ControlType.OblaniaLamp:
+                            case ControlType.Oblania:
                             case ControlType.BACnet:
                             case ControlType.MotorizedDevice:
-                            case ControlType.HvacZone:
+                            case ControlType.HeatingVentilationAirConditioning:
                                 if (SelectedPresetAssignmentModelView.IsEditableSettingAvailableForOblania(EditableSettingType.Keypad))
                                 {
                                     SelectedEditableSetting = EditableSettingType.Keypad;
@@ -3465,12 +3465,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 switch (presetAssignment.AssignmentControlType)
                 {
-                    case ControlType.DimmedZone:
+                    case ControlType.Dimmed:
                     case ControlType.EnhancedPEQPetiteZone:
-                    case ControlType.OblaniaLamp:
+                    case ControlType.Oblania:
                     case ControlType.BACnet:
                     case ControlType.MotorizedDevice:
-                    case ControlType.HvacZone:
+                    case ControlType.HeatingVentilationAirConditioning:
                         SelectedEditableSetting = EditableSettingType.Level;
                         break;
                     case ControlType.SheerVenetianShade:
