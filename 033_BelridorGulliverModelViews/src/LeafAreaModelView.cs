@@ -2114,10 +2114,10 @@ namespace Belridor.Gulliver.ModelViews
                         // tunable goes to colour temperature, chroma to colour level.
                         switch (zoneModelView.ControlType)
                         {
-                            case ControlType.DimmedZone:
-                            case ControlType.MotorZone:
-                            case ControlType.VariableSpeedFanZone:
-                            case ControlType.PulsedCCO:
+                            case ControlType.Dimmed:
+                            case ControlType.OpenCloseStop:
+                            case ControlType.FanSpeed:
+                            case ControlType.ContactClosurePulsed:
                                 if (isRestoreLevel)
                                 {
                                     this.UpdateRestoreLevelValue(paramValueDisplayObject);
@@ -2131,13 +2131,13 @@ namespace Belridor.Gulliver.ModelViews
                             case ControlType.ColorTunable:
                                 this.UpdateColorTempValue(paramValueDisplayObject);
                                 break;
-                            case ControlType.ChromaZone:
+                            case ControlType chromaControlType when chromaControlType.IsChromaZoneControlType():
                                 this.UpdateColorLevelValue(paramValueDisplayObject);
                                 break;
-                            case ControlType.SwitchedZone:
-                            case ControlType.MaintainedCCO:
-                            case ControlType.FanZone:
-                            case ControlType.ReceptacleZone:
+                            case ControlType.Switched:
+                            case ControlType.ContactClosureMaintained:
+                            case ControlType.FanExhaust:
+                            case ControlType.ReceptacleSwitch:
                                 if (isRestoreLevel)
                                 {
                                     this.UpdateRestoreSwitchedLevelValue(paramValueDisplayObject);
@@ -2148,7 +2148,7 @@ namespace Belridor.Gulliver.ModelViews
                                 }
 
                                 break;
-                            case ControlType.SwitchedLighting:
+                            case ControlType.DMX1ChannelIntegration:
                                 this.UpdateLevelValue(paramValueDisplayObject);
                                 break;
                             case ControlType.VenetianZone:
@@ -2170,7 +2170,7 @@ namespace Belridor.Gulliver.ModelViews
                     // assignment shape the assigned load type. When it has none, every zone of the
                     // kind does. Example: two dimmed zones, one assigned, with an active count of
                     // 1: only the assigned zone counts.
-                    if (zoneModelView.ControlType == ControlType.DimmedZone || zoneModelView.ControlType == ControlType.ColorTunable || zoneModelView.ControlType == ControlType.SwitchedZone || zoneModelView.ControlType == ControlType.ChromaZone || zoneModelView.ControlType.IsChromaZoneControlType())
+                    if (zoneModelView.ControlType == ControlType.Dimmed || zoneModelView.ControlType == ControlType.ColorTunable || zoneModelView.ControlType == ControlType.Switched || zoneModelView.ControlType.IsChromaZoneControlType())
                     {
                         if ((this.DescendantActiveZoneObjectCount > 0 && zoneModelView.AssociatedPresetAssignmentModelView != null) || this.DescendantActiveZoneObjectCount == 0)
                         {
@@ -2178,7 +2178,7 @@ namespace Belridor.Gulliver.ModelViews
                         }
                     }
 
-                    if (zoneModelView.ControlType == ControlType.ReceptacleZone)
+                    if (zoneModelView.ControlType == ControlType.ReceptacleSwitch)
                     {
                         if ((this.DescendantActiveReceptacleZoneObjectCount > 0 && zoneModelView.AssociatedPresetAssignmentModelView != null) || this.DescendantActiveReceptacleZoneObjectCount == 0)
                         {
@@ -2186,7 +2186,7 @@ namespace Belridor.Gulliver.ModelViews
                         }
                     }
 
-                    if (zoneModelView.ControlType == ControlType.SwitchedLighting)
+                    if (zoneModelView.ControlType == ControlType.DMX1ChannelIntegration)
                     {
                         if ((this.DescendantActiveDMXIntegrationZoneObjectCount > 0 && zoneModelView.AssociatedPresetAssignmentModelView != null) || this.DescendantActiveDMXIntegrationZoneObjectCount == 0)
                         {
@@ -2194,7 +2194,7 @@ namespace Belridor.Gulliver.ModelViews
                         }
                     }
 
-                    if (zoneModelView.ControlType == ControlType.FanZone || zoneModelView.ControlType == ControlType.VariableSpeedFanZone)
+                    if (zoneModelView.ControlType == ControlType.FanExhaust || zoneModelView.ControlType == ControlType.FanSpeed)
                     {
                         if ((this.DescendantActiveFanLoadZoneObjectCount > 0 && zoneModelView.AssociatedPresetAssignmentModelView != null) || this.DescendantActiveFanLoadZoneObjectCount == 0)
                         {
@@ -3921,7 +3921,7 @@ namespace Belridor.Gulliver.ModelViews
 
         private bool DescendantMotorLoadZonesFilter(object zonemodelView)
         {
-            if (((ZoneModelView)zonemodelView).ControlType == ControlType.MotorZone)
+            if (((ZoneModelView)zonemodelView).ControlType == ControlType.OpenCloseStop)
             {
                 return true;
             }
@@ -3936,7 +3936,7 @@ namespace Belridor.Gulliver.ModelViews
 
         private bool DescendantAllDMXIntegrationZonesFilter(object zonemodelView)
         {
-            return ((ZoneModelView)zonemodelView).ControlType == ControlType.SwitchedLighting;
+            return ((ZoneModelView)zonemodelView).ControlType == ControlType.DMX1ChannelIntegration;
         }
 
         private bool DescendantDevicesFilter(object devicemodelView)
@@ -3959,7 +3959,7 @@ namespace Belridor.Gulliver.ModelViews
         private bool DescendantContactClosuresZonesFilter(object zonemodelView)
         {
             ZoneModelView zone = (ZoneModelView)zonemodelView;
-            if (zone.ControlType == ControlType.MaintainedCCO || zone.ControlType == ControlType.PulsedCCO)
+            if (zone.ControlType == ControlType.ContactClosureMaintained || zone.ControlType == ControlType.ContactClosurePulsed)
             {
                 return true;
             }
@@ -3969,7 +3969,7 @@ namespace Belridor.Gulliver.ModelViews
 
         private bool DescendantDimmedZonesFilter(object zonemodelView)
         {
-            if (((ZoneModelView)zonemodelView).ControlType == ControlType.DimmedZone)
+            if (((ZoneModelView)zonemodelView).ControlType == ControlType.Dimmed)
             {
                 return true;
             }
@@ -4014,9 +4014,9 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     switch (zoneModelView.ControlType)
                     {
-                        case ControlType.DimmedZone:
-                        case ControlType.ChromaZone:
-                        case ControlType.SwitchedLighting:
+                        case ControlType.Dimmed:
+                        case ControlType chromaControlType when chromaControlType.IsChromaZoneControlType():
+                        case ControlType.DMX1ChannelIntegration:
                         case ControlType.VenetianZone:
                         case ControlType.VenetianZoneNLO:
                         case ControlType.VenetianZoneNLO2:

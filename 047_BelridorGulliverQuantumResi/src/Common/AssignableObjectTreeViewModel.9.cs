@@ -243,7 +243,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     AssignObjectTypeHandler.SetSelectedLevelValue(
                     SelectedNode as AssignableObjectModelViewBase, GetParameterValueDisplayObjectForAssignmentCommandType(expectedLevel,
-                            AssignmentCommandType.FlashOn, ControlType.DimmedZone));
+                            AssignmentCommandType.FlashOn, ControlType.Dimmed));
                     return;
                 }
             }
@@ -447,7 +447,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         // When whole areas are programmed and the settings don't call for default
                         // values, a switched zone that had no assignment before starts at level 1,
                         // which is on, instead of the new assignment's own level.
-                        if (assignableObjectModelView.ControlType == ControlType.SwitchedZone
+                        if (assignableObjectModelView.ControlType == ControlType.Switched
                             && SelectedAssignObjectType == AssignObjectType.Area
                             && assignableObjectModelView.AssociatedPresetAssignmentModelView == null
                             && !ShouldPresetAssignmentHaveDefaultValues())

@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// <summary>
         /// Level sentinels shared with UpdateAssignmentCommandType: -1 maps to GoToLevel,
         /// StopLevelValue (-2) to StopRunning, OpenLevelValue (-3) to Open and CloseLevelValue (-4)
-        /// to Close. IsLevelValueValid lets DimmedZone and OblaniaLoad rows accept only -1 among
+        /// to Close. IsLevelValueValid lets Dimmed and OblaniaLoad rows accept only -1 among
         /// them.
         /// </summary>
         private const int UnaffectedLevelValue = -1;
@@ -2745,7 +2745,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// Any whole number is accepted, except that DimmedZone and OblaniaLoad rows must be at least
+        /// Any whole number is accepted, except that Dimmed and OblaniaLoad rows must be at least
         /// -1. So '-2' is rejected there but accepted for other control types, where it maps to
         /// StopRunning.
         /// </summary>
@@ -2756,7 +2756,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
             if (isParsed)
             {
-                if (SelectedPresetAssignmentModelView.AssignmentControlType == ControlType.DimmedZone ||
+                if (SelectedPresetAssignmentModelView.AssignmentControlType == ControlType.Dimmed ||
                     SelectedPresetAssignmentModelView.AssignmentControlType == ControlType.OblaniaLoad)
                 {
                     isParsed = expectedIntegerValue >= -1;
