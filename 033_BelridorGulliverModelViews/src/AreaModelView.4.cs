@@ -524,8 +524,8 @@ namespace Belridor.Gulliver.ModelViews
         protected bool DescendentZonesFilter(object zone)
         {
             ZoneModelView zoneModelView = (ZoneModelView)zone;
-            return (zoneModelView.ControlType == ControlType.DimmedLoad
-                || zoneModelView.ControlType == ControlType.SwitchedLoad
+            return (zoneModelView.ControlType == ControlType.Dimmed
+                || zoneModelView.ControlType == ControlType.Switched
                 || zoneModelView.ControlType == ControlType.NonDimmedLoad
                 || zoneModelView.ControlType == ControlType.HighSpeedConventional
                 || zoneModelView.ControlType.IsChromaZoneControlType());
@@ -542,8 +542,8 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         protected bool DescendantDimmedAndSwitchedZonesFilter(ZoneModelView zoneModelView)
         {
-            return (zoneModelView.ControlType == ControlType.DimmedLoad
-                || zoneModelView.ControlType == ControlType.SwitchedLoad
+            return (zoneModelView.ControlType == ControlType.Dimmed
+                || zoneModelView.ControlType == ControlType.Switched
                 || zoneModelView.ControlType == ControlType.NonDimmedLoad
                 || zoneModelView.ControlType.IsChromaZoneControlType());
         }
@@ -554,32 +554,32 @@ namespace Belridor.Gulliver.ModelViews
         protected bool DescendantFanLoadZonesFilter(object zone)
         {
             ZoneModelView zoneModelView = (ZoneModelView)zone;
-            return (zoneModelView.ControlType == ControlType.FanLoad || zoneModelView.ControlType == ControlType.LCHFanLoad);
+            return (zoneModelView.ControlType == ControlType.FanSpeed || zoneModelView.ControlType == ControlType.FanExhaust);
         }
 
         protected bool DescendantReceptacleZonesFilter(object zoneModelView)
         {
-            return (((ZoneModelView)zoneModelView).ControlType == ControlType.ReceptacleOnOff);
+            return (((ZoneModelView)zoneModelView).ControlType == ControlType.ReceptacleSwitch);
         }
 
         protected bool DescendantAllHvacZonesFilter(object zone)
         {
-            return (((ZoneModelView)zone).ControlType == ControlType.HeatOrCoolZone);
+            return (((ZoneModelView)zone).ControlType == ControlType.HeatingVentilationAirConditioning);
         }
 
         protected bool DescendantAllSingleSetPointHvacZonesFilter(object zone)
         {
             // Because && short-circuits, the cast to HVACZoneModelView only runs for
-            // HeatOrCoolZone zones.
-            return (((ZoneModelView)zone).ControlType == ControlType.HeatOrCoolZone && ((HVACZoneModelView)zone).DoesSupportSingleSetPoint);
+            // HeatingVentilationAirConditioning zones.
+            return (((ZoneModelView)zone).ControlType == ControlType.HeatingVentilationAirConditioning && ((HVACZoneModelView)zone).DoesSupportSingleSetPoint);
         }
 
         protected bool DescendantAllZonesFilter(object zone)
         {
             ZoneModelView zoneModelView = (ZoneModelView)zone;
-            // Accepts every zone except shades, NoControl and ReceptacleOnOff, so HVAC, fan and
+            // Accepts every zone except shades, NoControl and ReceptacleSwitch, so HVAC, fan and
             // lighting zones all pass.
-            return !(zoneModelView.ControlType.IsShadeControlType() || zoneModelView.ControlType == ControlType.NoControl || zoneModelView.ControlType == ControlType.ReceptacleOnOff);
+            return !(zoneModelView.ControlType.IsShadeControlType() || zoneModelView.ControlType == ControlType.NoControl || zoneModelView.ControlType == ControlType.ReceptacleSwitch);
         }
 
         protected bool EngravableDevicesFilter(object deviceModelView)
@@ -883,7 +883,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             if (zoneModelView.HasIntegrationId)
             {
-                if (zoneModelView.ControlType == ControlType.HeatOrCoolZone)
+                if (zoneModelView.ControlType == ControlType.HeatingVentilationAirConditioning)
                 {
                     //For HVAC Zone, Remove the Old Count and update the New Count
                     if (isValueAdded) UpdateIntegrationIDZoneCount(-1, zoneModelView.Id);
