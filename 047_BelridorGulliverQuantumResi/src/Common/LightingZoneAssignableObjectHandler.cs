@@ -1268,7 +1268,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
 				if (zone != null)
 				{
-					if (zone.ControlType == ControlType.Lighting || zone.ControlType == ControlType.ColorTemp || zone.ControlType == ControlType.Switching || zone.ControlType == ControlType.ColorTuning || zone.ControlType.IsChromaZoneControlType())
+					if (zone.ControlType == ControlType.Dimmed || zone.ControlType == ControlType.WhiteTune || zone.ControlType == ControlType.Switched || zone.ControlType == ControlType.ColorTuning || zone.ControlType.IsChromaZoneControlType())
 					{
 						AreaModelView area = zone.AreaModelView;
 						zone.AssociatedPresetAssignmentModelView = presetAssignment;
@@ -1282,13 +1282,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
 							// Single requires exactly one entry of LevelParameterCollection whose
 							// value and command equal the assignment's, and throws otherwise.
 							ParameterValueDisplayObject parameter = presetAssignment.LevelParameterCollection.Single(parameter => parameter.DisplayValue == presetAssignment.Level && parameter.DisplayObjectCommand == presetAssignment.AssignmentCommandType);
-							// Lighting and the Chroma, ChromaWarmDim and ChromaTunableWhite types
-							// update the room's level. Switching, ColorTuning and ColorTemp update
+							// Dimmed and the Chroma, ChromaWarmDim and ChromaTunableWhite types
+							// update the room's level. Switched, ColorTuning and WhiteTune update
 							// their own room aggregates. ChromaFullColor has no case and updates
 							// no level aggregate.
 							switch (zone.ControlType)
 							{
-								case ControlType.Lighting:
+								case ControlType.Dimmed:
 								case ControlType.Chroma:
 								case ControlType.ChromaWarmDim:
 								case ControlType.ChromaTunableWhite:
@@ -1302,7 +1302,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
 									break;
 
-								case ControlType.Switching:
+								case ControlType.Switched:
 									area.UpdateSwitchedLevelValue(parameter);
 									break;
 
@@ -1310,7 +1310,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 									area.UpdateColorLevelValue(parameter);
 									break;
 
-								case ControlType.ColorTemp:
+								case ControlType.WhiteTune:
 									area.UpdateColorTempValue(parameter);
 									break;
 							}
