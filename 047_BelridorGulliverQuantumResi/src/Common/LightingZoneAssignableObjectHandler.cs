@@ -336,11 +336,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			if (displayValue != null)
 			{
 				// An option whose text ends in the Kelvin sign is a colour-temperature choice.
-				// Only ColorTemp zones take its command and value; lighting, switching and chroma
+				// Only WhiteTune zones take its command and value; lighting, switching and chroma
 				// zones keep their settings.
 				if (displayValue.DisplayString.EndsWith(I18NUtilities.KelvinSign))
 				{
-					zoneCollection.Where(zone => zone.ControlType == ControlType.ColorTemp).ToList().ForEach(zone =>
+					zoneCollection.Where(zone => zone.ControlType == ControlType.WhiteTune).ToList().ForEach(zone =>
 					{
 						// The previous command and level are saved first, so a
 						// PreValidationException from either setter puts both back and leaves the
@@ -362,8 +362,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
 				else
 				{
 					// Select is used for its side effects. The ToList at the end forces the lazy
-					// query to run; without it no Lighting zone would change.
-					zoneCollection.Where(zone => zone.ControlType == ControlType.Lighting).Select(zone =>
+					// query to run; without it no Dimmed zone would change.
+					zoneCollection.Where(zone => zone.ControlType == ControlType.Dimmed).Select(zone =>
 					{
 						int previousLevel = zone.AssociatedPresetAssignmentModelView.Level;
 						AssignmentCommandType previousCommand = zone.AssociatedPresetAssignmentModelView.AssignmentCommandType;
@@ -433,7 +433,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 					// Colour-temperature zones follow only GoTo options from the non-Kelvin list;
 					// any other command leaves them unchanged. There is no try block here, so a
 					// PreValidationException from these setters leaves this method.
-					zoneCollection.Where(zone => zone.ControlType == ControlType.ColorTemp).ToList().ForEach(zone =>
+					zoneCollection.Where(zone => zone.ControlType == ControlType.WhiteTune).ToList().ForEach(zone =>
 					{
 						if (displayValue.DisplayObjectCommand == AssignmentCommandType.Goto)
 						{
@@ -442,7 +442,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 						}
 					});
 
-					zoneCollection.Where(zone => zone.ControlType == ControlType.Switching).Select(zone =>
+					zoneCollection.Where(zone => zone.ControlType == ControlType.Switched).Select(zone =>
 					{
 						// A switching zone counts as coming off a flash only when its current
 						// command is a flash command and its LevelOptions is nonzero.
@@ -497,7 +497,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 									// 100 and -1 becomes 0.
 									if (zone.AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.Goto || zone.AssociatedPresetAssignmentModelView.AssignmentCommandType.IsFlashCommand())
 									{
-										if (zone.ControlType == ControlType.Switching)
+										if (zone.ControlType == ControlType.Switched)
 										{
 											zone.AssociatedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.Toggle;
 										}
@@ -537,7 +537,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			{
 				// Only switching zones are written. Dimmer local loads are always skipped; CCO
 				// loads are skipped only when the option is a flash command.
-				zoneCollection.Where(zone => zone.ControlType == ControlType.Switching && !zone.AssociatedPresetAssignmentModelView.IsDimmerLocalLoad && (!zone.LoadType.IsCCOLoadType() || !parameterDisplayValue.DisplayObjectCommand.IsFlashCommand())).Select(zone =>
+				zoneCollection.Where(zone => zone.ControlType == ControlType.Switched && !zone.AssociatedPresetAssignmentModelView.IsDimmerLocalLoad && (!zone.LoadType.IsCCOLoadType() || !parameterDisplayValue.DisplayObjectCommand.IsFlashCommand())).Select(zone =>
 				{
 					// Follows the same rule as the level update. A zone on IndependentLocking
 					// keeps that command unless the option is a flash. A zone coming off a flash
