@@ -164,27 +164,27 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			List<ParameterValueDisplayObject> listOfLevelOptions = null;
 			ICollection<ControlType> controlTypesAvailable = this.GetControlTypesAvailableInArea(areaModelView);
 			if (controlTypesAvailable.Any(type => type.IsChromaZoneControlType()) &&
-			    !controlTypesAvailable.Contains(ControlType.Lighting) &&
-			    !controlTypesAvailable.Contains(ControlType.Switching))
+			    !controlTypesAvailable.Contains(ControlType.Dimmed) &&
+			    !controlTypesAvailable.Contains(ControlType.Switched))
 			{
 				// The cast to List relies on GetLevelValueCollectionForAreas returning a List,
 				// which the override in this class does.
 				listOfLevelOptions = (List<ParameterValueDisplayObject>)this.GetLevelValueCollectionForAreas(ControlType.Chroma, areaModelView, AssignmentCommandParameterType.Level);
 			}
-			else if (controlTypesAvailable.Contains(ControlType.Switching) && !controlTypesAvailable.Contains(ControlType.Lighting))
+			else if (controlTypesAvailable.Contains(ControlType.Switched) && !controlTypesAvailable.Contains(ControlType.Dimmed))
 			{
 				if (!controlTypesAvailable.Any(type => type.IsChromaZoneControlType()))
 				{
-					listOfLevelOptions = (List<ParameterValueDisplayObject>)this.GetLevelValueCollectionForAreas(ControlType.Switching, areaModelView, AssignmentCommandParameterType.SwitchedLevel);
+					listOfLevelOptions = (List<ParameterValueDisplayObject>)this.GetLevelValueCollectionForAreas(ControlType.Switched, areaModelView, AssignmentCommandParameterType.SwitchedLevel);
 				}
 				else
 				{
-					listOfLevelOptions = (List<ParameterValueDisplayObject>)this.GetLevelValueCollectionForAreas(ControlType.Lighting, areaModelView, AssignmentCommandParameterType.Level);
+					listOfLevelOptions = (List<ParameterValueDisplayObject>)this.GetLevelValueCollectionForAreas(ControlType.Dimmed, areaModelView, AssignmentCommandParameterType.Level);
 				}
 			}
 			else
 			{
-				listOfLevelOptions = (List<ParameterValueDisplayObject>)this.GetLevelValueCollectionForAreas(ControlType.Lighting, areaModelView, AssignmentCommandParameterType.Level);
+				listOfLevelOptions = (List<ParameterValueDisplayObject>)this.GetLevelValueCollectionForAreas(ControlType.Dimmed, areaModelView, AssignmentCommandParameterType.Level);
 			}
 
 			return listOfLevelOptions;
@@ -241,25 +241,25 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			List<ParameterValueDisplayObject> listOfLevelOptions = null;
 			ICollection<ControlType> controlTypesAvailable = this.GetControlTypesAvailableInZoneLayer(zoneLayerModelView);
 			if (controlTypesAvailable.Any(type => type.IsChromaZoneControlType()) &&
-				!controlTypesAvailable.Contains(ControlType.Lighting) &&
-				!controlTypesAvailable.Contains(ControlType.Switching))
+				!controlTypesAvailable.Contains(ControlType.Dimmed) &&
+				!controlTypesAvailable.Contains(ControlType.Switched))
 			{
 				listOfLevelOptions = (List<ParameterValueDisplayObject>)this.GetLevelValueCollectionOfControlTypeForZoneLayers(ControlType.Chroma, zoneLayerModelView, AssignmentCommandParameterType.Level);
 			}
-			else if (controlTypesAvailable.Contains(ControlType.Switching) && !controlTypesAvailable.Contains(ControlType.Lighting))
+			else if (controlTypesAvailable.Contains(ControlType.Switched) && !controlTypesAvailable.Contains(ControlType.Dimmed))
 			{
 				if (!controlTypesAvailable.Any(type => type.IsChromaZoneControlType()))
 				{
-					listOfLevelOptions = (List<ParameterValueDisplayObject>)this.GetLevelValueCollectionOfControlTypeForZoneLayers(ControlType.Switching, zoneLayerModelView, AssignmentCommandParameterType.SwitchedLevel);
+					listOfLevelOptions = (List<ParameterValueDisplayObject>)this.GetLevelValueCollectionOfControlTypeForZoneLayers(ControlType.Switched, zoneLayerModelView, AssignmentCommandParameterType.SwitchedLevel);
 				}
 				else
 				{
-					listOfLevelOptions = (List<ParameterValueDisplayObject>)this.GetLevelValueCollectionOfControlTypeForZoneLayers(ControlType.Lighting, zoneLayerModelView, AssignmentCommandParameterType.Level);
+					listOfLevelOptions = (List<ParameterValueDisplayObject>)this.GetLevelValueCollectionOfControlTypeForZoneLayers(ControlType.Dimmed, zoneLayerModelView, AssignmentCommandParameterType.Level);
 				}
 			}
 			else
 			{
-				listOfLevelOptions = (List<ParameterValueDisplayObject>)this.GetLevelValueCollectionOfControlTypeForZoneLayers(ControlType.Lighting, zoneLayerModelView, AssignmentCommandParameterType.Level);
+				listOfLevelOptions = (List<ParameterValueDisplayObject>)this.GetLevelValueCollectionOfControlTypeForZoneLayers(ControlType.Dimmed, zoneLayerModelView, AssignmentCommandParameterType.Level);
 			}
 
 			return listOfLevelOptions;
@@ -904,7 +904,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			if (areaModelView.DescendantActiveZoneObjectCount != 0)
 			{
 				ICollection<ControlType> controlTypesAvailable = this.GetControlTypesAvailableInArea(areaModelView);
-				if (controlTypesAvailable.Contains(ControlType.Lighting) && !controlTypesAvailable.Contains(ControlType.Switching) && !controlTypesAvailable.Contains(ControlType.ColorTuning))
+				if (controlTypesAvailable.Contains(ControlType.Dimmed) && !controlTypesAvailable.Contains(ControlType.Switched) && !controlTypesAvailable.Contains(ControlType.ColorTuning))
 				{
 					if (!areaModelView.IsVaryingRestoreLevelValue)
 					{
@@ -951,7 +951,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			if (zoneLayerModelView.DescendantActiveZoneObjectCount != 0)
 			{
 				ICollection<ControlType> controlTypesAvailable = this.GetControlTypesAvailableInZoneLayer(zoneLayerModelView);
-				if (controlTypesAvailable.Contains(ControlType.Lighting) && !controlTypesAvailable.Contains(ControlType.Switching) && !controlTypesAvailable.Contains(ControlType.ColorTuning))
+				if (controlTypesAvailable.Contains(ControlType.Dimmed) && !controlTypesAvailable.Contains(ControlType.Switched) && !controlTypesAvailable.Contains(ControlType.ColorTuning))
 				{
 					if (!zoneLayerModelView.IsVaryingRestoreLevelValue)
 					{
