@@ -319,10 +319,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     switch (lockUnlockZonesValidation)
                     {
                         case LockUnlockZonesValidation.Switched:
-                            zones = GetZoneModelViewCollection(area).Where(x => x.ControlType == ControlType.SwitchedLoad).ToList();
+                            zones = GetZoneModelViewCollection(area).Where(x => x.ControlType == ControlType.Switched).ToList();
                             break;
                         case LockUnlockZonesValidation.Dimmed:
-                            zones = GetZoneModelViewCollection(area).Where(x => x.ControlType == ControlType.DimmedLoad).ToList();
+                            zones = GetZoneModelViewCollection(area).Where(x => x.ControlType == ControlType.Dimmed).ToList();
                             break;
                         case LockUnlockZonesValidation.Both:
                             zones = GetZoneModelViewCollection(area).ToList();
