@@ -897,7 +897,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         protected bool SetHoldTimeForVariableProgrammingFromExistingProgrammingModels()
         {
-            // For variable programming under a dimmed keypad button, copies the hold time of the
+            // For variable programming under a keypad button, copies the hold time of the
             // first conditional state whose model has one. Returns whether a value was copied; the
             // field is left untouched otherwise.
             if (IsVariableProgramming)
@@ -1412,7 +1412,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                // Only dimmed keypad button ancestors are considered; anything else gives false.
+                // Only keypad button ancestors are considered; anything else gives false.
                 KeypadButton button = this.GetAncestorObject(ObjectType.Button) as KeypadButton;
                 return (button != null && button.IsDeviceGrafikT);
             }
@@ -1422,7 +1422,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                // The is-test also gives false when no dimmed keypad button ancestor exists.
+                // The is-test also gives false when no keypad button ancestor exists.
                 return this.GetAncestorObject(ObjectType.Button) is VoiceCommandButton;
             }
         }
@@ -1592,7 +1592,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public bool IsProgrammedToAButton()
         {
-            // Loads all dimmed keypad buttons into the cache first, which may query the database,
+            // Loads all keypad buttons into the cache first, which may query the database,
             // so the scan below sees every button.
             CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.Button);
 
