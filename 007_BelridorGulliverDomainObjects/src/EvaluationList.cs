@@ -33,17 +33,18 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public override void Fetch()
         {
-            // Only actions and evaluations can own this list. Before loading, the owner reference
-            // is replaced with whatever that type's Fetch returns for the same Id. Any other type
-            // throws BelridorInvalidArgumentException with the owner's type and the default item
-            // name.
+            // Only conditional actions and relationships can own this list (the parent types an
+            // evaluation's SetParent takes). Before loading, the owner reference is replaced with
+            // whatever the ActionBase or EvaluationBase Fetch returns for the same Id. Any other
+            // type throws BelridorInvalidArgumentException with the owner's type and the default
+            // item name.
             switch(OwnerOfTheList.ObjectType)
             {
-                case ObjectType.ActionBase:
+                case ObjectType.ConditionalAction:
                     this.OwnerOfTheList = (ProjectDomainObjectBase)ActionBase.Fetch(OwnerOfTheList.Id);
                     break;
 
-                case ObjectType.EvaluationBase:
+                case ObjectType.Relationship:
                     this.OwnerOfTheList = (ProjectDomainObjectBase)EvaluationBase.Fetch(OwnerOfTheList.Id);
                     break;
 

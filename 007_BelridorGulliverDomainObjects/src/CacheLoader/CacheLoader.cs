@@ -1223,10 +1223,10 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.PoESwitch:
                     PoESwitch.LoadAllObjectsFromDB(reader);
                     break;
-                case ObjectType.LinearSmartLamp:
                 case ObjectType.GPDGroup:
                     GPDGroup.LoadAllObjectsFromDB(reader);
                     break;
+                case ObjectType.LinearSmartLamp:
                 case ObjectType.SmartLampBase:
                     SmartLampBase.LoadAllObjectsFromDB(reader);
                     break;

@@ -2676,7 +2676,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         VISORControlStationDevice = 0x102A4,
         ContactClosureOutputSensorConnection = 0x102A5,
         EvaluationBase = 0x102A6,
-        ActionBase = 0x102A7,
         BacnetShadeSwitchLeg = 0x102A8,
         BelridorCloudShadeSwitchLeg = 0x102A9,
         PersonalizationButton = 0x102AB,
