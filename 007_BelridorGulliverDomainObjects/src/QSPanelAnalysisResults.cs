@@ -24,7 +24,6 @@ namespace Belridor.Gulliver.DomainObjects
         // named by 065's transfer steps (a link device without its licence); numbers not in the first commit
         LicenseNotFound = 10,
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        ManuallyEnteredSeriaNumber = 13,
         Prespecified = 14,
         Undefined = 16,
         // members named by 047, written here; numbers not in the first commit

@@ -480,10 +480,10 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         public void ActivateDevice()
         {
-            // Activation consists only of marking the serial number as manually entered. The lamp
+            // Activation consists only of marking the serial number as verified (the lamp's IsActivated). The lamp
             // reports that change, and the SerialNumberState case above then updates DeviceStatus
             // and the link count.
-            this.SerialNumberState = Belridor.Gulliver.DomainObjects.SerialNumberState.ManuallyEnteredSeriaNumber;
+            this.SerialNumberState = Belridor.Gulliver.DomainObjects.SerialNumberState.Verified;
         }
 
         /// <summary>
