@@ -212,42 +212,43 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
         WallmountSensors = 1L << 56,
         drabevio = 1L << 57,
         rF = 1L << 58,
-        // members named by 007, written here; numbers not in the first commit. From Superuser on: bit 62 with one of the
-        // bits 29-48, which no channel name gives a user (none of those members has a product type), so no first-commit
+        // members named by 007, written here; numbers not in the first commit. From Superuser on: bit 63, which no other
+        // member carries (the Pricing_* bits 59-62 are read as currency channels), with one of the bits 29-48, which no
+        // channel name gives a user (none of those members has a product type), so no first-commit
         // channel's bit; the offline and owner channels carry the name the code reads (no ValidProductTypes: the reader
         // maps only channels that offer a product, so they give an offline user no product)
         Pricing_CAN = 576460752303423488,
         Pricing_Custom = 1152921504606846976,
         Pricing_INT = 2305843009213693952,
         Pricing_USD = 4611686018427387904,
-        Superuser = (1L << 62) | (1L << 29),
-        OblaniaSystemChannel = (1L << 62) | (1L << 30),
-        NoChannels = (1L << 62) | (1L << 31),
+        Superuser = (1L << 63) | (1L << 29),
+        OblaniaSystemChannel = (1L << 63) | (1L << 30),
+        NoChannels = (1L << 63) | (1L << 31),
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        DirectToDistributorSSOUser = (1L << 62) | (1L << 32),
-        QSE_CI_NWK_E = (1L << 62) | (1L << 33),
-        QSE_NWK_D = (1L << 62) | (1L << 34),
-        QSE_NWK_E = (1L << 62) | (1L << 35),
-        QSE_NWK_WBX_E = (1L << 62) | (1L << 36),
-        QSE_R_BH_E = (1L << 62) | (1L << 37),
+        DirectToDistributorSSOUser = (1L << 63) | (1L << 32),
+        QSE_CI_NWK_E = (1L << 63) | (1L << 33),
+        QSE_NWK_D = (1L << 63) | (1L << 34),
+        QSE_NWK_E = (1L << 63) | (1L << 35),
+        QSE_NWK_WBX_E = (1L << 63) | (1L << 36),
+        QSE_R_BH_E = (1L << 63) | (1L << 37),
         // named by 047 (the application), written here; numbers not in the first commit
-        SDK = (1L << 62) | (1L << 38),
-        ClientServer = (1L << 62) | (1L << 39),
-        Specifier = (1L << 62) | (1L << 40),
-        PoE = (1L << 62) | (1L << 41),
+        SDK = (1L << 63) | (1L << 38),
+        ClientServer = (1L << 63) | (1L << 39),
+        Specifier = (1L << 63) | (1L << 40),
+        PoE = (1L << 63) | (1L << 41),
         // named by 047 (the application), written here; numbers not in the first commit
         [Display(Name = "Owner")]
-        Owner = (1L << 62) | (1L << 42),
+        Owner = (1L << 63) | (1L << 42),
         [Display(Name = "Development")]
-        Development = (1L << 62) | (1L << 43),
+        Development = (1L << 63) | (1L << 43),
         [Display(Name = "GenericOffline")]
-        GenericOffline = (1L << 62) | (1L << 44),
+        GenericOffline = (1L << 63) | (1L << 44),
         [Display(Name = "RetailerGeneral")]
-        RetailerGeneral = (1L << 62) | (1L << 45),
+        RetailerGeneral = (1L << 63) | (1L << 45),
         [Display(Name = "RetailerSpecific")]
-        RetailerSpecific = (1L << 62) | (1L << 46),
+        RetailerSpecific = (1L << 63) | (1L << 46),
         [Display(Name = "ManufacturerNonSpecific")]
-        ManufacturerNonSpecific = (1L << 62) | (1L << 47),
-        MyALSChannel = (1L << 62) | (1L << 48)
+        ManufacturerNonSpecific = (1L << 63) | (1L << 47),
+        MyALSChannel = (1L << 63) | (1L << 48)
     }
 }
