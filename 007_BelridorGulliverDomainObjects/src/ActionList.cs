@@ -46,9 +46,9 @@ namespace Belridor.Gulliver.DomainObjects
             if (!OwnerOfTheList.IsNew)
             {
                 CacheGetAllChildrenResult cacheGetAllChildrenResult = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ActionBase.AvailableActionTypes);
-                // Any load status other than NONE means the cache already holds this trigger's
-                // actions, so the list is built from memory with no database call.
-                if (cacheGetAllChildrenResult.ChildrenCacheStatus != ObjectTypeLoadStatus.None)
+                // Any load status other than AllObjectsNotLoaded means the cache already holds this
+                // trigger's actions, so the list is built from memory with no database call.
+                if (cacheGetAllChildrenResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
                 {
                     CreateListFromMemory(cacheGetAllChildrenResult, ActionBase.AvailableActionTypes.ToArray(), true);
                 }

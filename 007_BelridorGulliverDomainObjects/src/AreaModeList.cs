@@ -48,9 +48,9 @@ namespace Belridor.Gulliver.DomainObjects
             // method.
             OwnerOfTheList.SuppressListChangedEvent = true;
             CacheGetAllChildrenResult cacheResult = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, AreaMode.AvailableAreaModeTypes);
-            // Any cached mode of either type makes the list come from memory; the database is
-            // queried only when none are cached.
-            if (cacheResult.ChildrenCacheStatus != ObjectTypeLoadStatus.NoObjectsOfSpecifiedTypeExistInCache)
+            // The database is queried only when the cache has not loaded the mode types
+            // (AllObjectsNotLoaded); any other status builds the list from memory.
+            if (cacheResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 CreateListFromMemory(cacheResult, AreaMode.AvailableAreaModeTypes.ToArray(), true);
             }

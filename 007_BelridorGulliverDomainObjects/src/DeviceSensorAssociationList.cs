@@ -47,9 +47,9 @@ namespace Belridor.Gulliver.DomainObjects
 
             var childrenCacheStatus = Cache.GetCache().GetAllChildren(this.OwnerOfTheList.Id, ObjectType.DeviceSensorAssociation);
 
-            // Any load status other than None means the children are already in memory, so no
-            // query runs.
-            if (childrenCacheStatus.ChildrenCacheStatus != ObjectTypeLoadStatus.None)
+            // Any load status other than AllObjectsNotLoaded means the children are already in
+            // memory, so no query runs.
+            if (childrenCacheStatus.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 this.CreateListFromMemory(childrenCacheStatus, new[] { ObjectType.DeviceSensorAssociation }, false);
             }

@@ -36,9 +36,9 @@ namespace Belridor.Gulliver.DomainObjects
             OwnerOfTheList.SuppressListChangedEvent = true;
 
             CacheGetAllChildrenResult requestObject = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.EmitterChannelConfig);
-            // Any status other than NONE means the cache already holds this project's setups, so
-            // no database query is made.
-            if (requestObject.ChildrenCacheStatus != ObjectTypeLoadStatus.None)
+            // Any status other than AllObjectsNotLoaded means the cache already holds this
+            // project's setups, so no database query is made.
+            if (requestObject.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 //Add all the actual non-deleted EmitterChannelConfigs to the list.
                 this.CreateListFromMemory(requestObject, new ObjectType[] { ObjectType.EmitterChannelConfig }, true);

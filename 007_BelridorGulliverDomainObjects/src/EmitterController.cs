@@ -505,7 +505,7 @@ namespace Belridor.Gulliver.DomainObjects
             OwnerOfTheList.SuppressListChangedEvent = true;
 
             CacheGetAllChildrenResult children = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.EmitterController);
-            if (children.ChildrenCacheStatus != ObjectTypeLoadStatus.NeverLoaded)
+            if (children.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 CreateListFromMemory(children, [ObjectType.EmitterController], true);
             }

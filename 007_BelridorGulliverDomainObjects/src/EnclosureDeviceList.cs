@@ -68,9 +68,9 @@ OwnerOfTheList.SuppressListChangedEvent = true;
 
 CacheGetAllChildrenResult cachedEnclosureDeviceResult = Belridor.Gulliver.Infrastructure.CachingFramework.Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.EnclosureDevice);
 
-// Any status other than NotAvailable means the cache already knows this enclosure's devices, so
+// Any status other than AllObjectsNotLoaded means the cache already knows this enclosure's devices, so
 // the database is not queried.
-if (cachedEnclosureDeviceResult.ChildrenCacheStatus != ObjectTypeLoadStatus.NotAvailable)
+if (cachedEnclosureDeviceResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
 {
 CreateListFromMemory(cachedEnclosureDeviceResult, new[] { ObjectType.EnclosureDevice }, true);
 }
@@ -95,7 +95,7 @@ base.Add(enclosureDevice);
 // cache-or-database pattern.
 cachedEnclosureDeviceResult = Belridor.Gulliver.Infrastructure.CachingFramework.Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.Processor);
 
-if (cachedEnclosureDeviceResult.ChildrenCacheStatus != ObjectTypeLoadStatus.NotAvailable)
+if (cachedEnclosureDeviceResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
 {
 // When the cache reports processors but gives a null id collection, this pass adds nothing.
 if (cachedEnclosureDeviceResult.ChildIdCollection != null)
@@ -135,7 +135,7 @@ base.Add(processor);
 // the cache lacks them, whether or not the owner is new.
 cachedEnclosureDeviceResult = Belridor.Gulliver.Infrastructure.CachingFramework.Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.ThirdPartyDevice);
 
-if (cachedEnclosureDeviceResult.ChildrenCacheStatus != ObjectTypeLoadStatus.NotAvailable)
+if (cachedEnclosureDeviceResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
 {
 if (cachedEnclosureDeviceResult.ChildIdCollection != null)
 {
@@ -170,7 +170,7 @@ base.Add(thirdPartyDevice);
 // Connect bridges follow the same pattern, and their database branch also does not check IsNew.
 cachedEnclosureDeviceResult = Belridor.Gulliver.Infrastructure.CachingFramework.Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.BelridorConnectBridge);
 
-if (cachedEnclosureDeviceResult.ChildrenCacheStatus != ObjectTypeLoadStatus.NotAvailable)
+if (cachedEnclosureDeviceResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
 {
 if (cachedEnclosureDeviceResult.ChildIdCollection != null)
 {

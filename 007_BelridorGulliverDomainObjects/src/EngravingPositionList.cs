@@ -114,10 +114,10 @@ namespace Belridor.Gulliver.DomainObjects
         {
             //Set the event flags as we are updating the objects from cache or DB.
             OwnerOfTheList.SuppressListChangedEvent = true;
-            // Any status other than NotAttempted means the cache result is used as it is, and the
+            // Any status other than AllObjectsNotLoaded means the cache result is used as it is, and the
             // database is not queried.
             CacheGetAllChildrenResult cacheGetAllChildrenResult = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.EngravingPosition);
-            if (cacheGetAllChildrenResult.ChildrenCacheStatus != ObjectTypeLoadStatus.NotAttempted)
+            if (cacheGetAllChildrenResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 CreateListFromMemory(cacheGetAllChildrenResult, new ObjectType[] { ObjectType.EngravingPosition }, true);
             }

@@ -35,10 +35,10 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 CacheGetAllChildrenResult cacheResult = Cache.GetCache().GetAllChildren(Owner.Id, EvaluationBase.AvailableEvaluationTypes);
 
-                // Any status other than NewlyCreated means the cache already knows this parent's
-                // children, so they are taken from memory. NewlyCreated means they must be read
-                // from the database.
-                if(cacheResult.ChildrenCacheStatus != ObjectTypeLoadStatus.NewlyCreated)
+                // Any status other than AllObjectsNotLoaded means the cache already knows this parent's
+                // children, so they are taken from memory. AllObjectsNotLoaded means they must be
+                // read from the database.
+                if(cacheResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
                 {
                     System.Collections.Generic.List<EvaluationBase> newActionList = new System.Collections.Generic.List<EvaluationBase>();
 

@@ -65,10 +65,10 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 CacheGetAllChildrenResult cacheResult = Cache.GetCache().GetAllChildren(parentActionID, EvaluationBase.AvailableEvaluationTypes);
 
-                // Any status other than NewlyCreated means the cache already holds this parent's
-                // children, so the list is built from memory. NewlyCreated means the rows must be
-                // read from the database.
-                if(cacheResult.ChildrenCacheStatus != ObjectTypeLoadStatus.NewlyCreated)
+                // Any status other than AllObjectsNotLoaded means the cache already holds this
+                // parent's children, so the list is built from memory. AllObjectsNotLoaded means the
+                // rows must be read from the database.
+                if(cacheResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
                 {
                     // The list is built from the cached child ids, looked up across every
                     // available evaluation type.

@@ -60,9 +60,9 @@ namespace Belridor.Gulliver.DomainObjects
             // Asks the cache for every FixtureAssignment child of the owner; the returned status
             // says whether the cache can answer.
             CacheGetAllChildrenResult childrenList = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.FixtureAssignment);
-            // Any status other than NowEmpty means the cached children are used and the database
-            // is not read.
-            if (childrenList.ChildrenCacheStatus != ObjectTypeLoadStatus.NowEmpty)
+            // Any status other than AllObjectsNotLoaded means the cached children are used and the
+            // database is not read.
+            if (childrenList.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 CreateListFromMemory(childrenList, new ObjectType[] { ObjectType.FixtureAssignment }, true);
             }

@@ -333,10 +333,10 @@ namespace Belridor.Gulliver.DomainObjects
             CacheGetAllChildrenResult cacheResult =
                     Cache.GetCache().GetAllChildren(this.OwnerOfTheList.Id, ObjectType.Button);
 
-            // Any status other than None means the cache already tracks KeypadButton children for
-            // this owner. The list is then built from memory and the database is not queried.
+            // Any status other than AllObjectsNotLoaded means the cache already tracks KeypadButton
+            // children for this owner. The list is then built from memory and the database is not queried.
             if (cacheResult.ChildrenCacheStatus !=
-                    ObjectTypeLoadStatus.None)
+                    ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 this.CreateListFromMemory(cacheResult, new ObjectType[] { ObjectType.Button }, true);
             }

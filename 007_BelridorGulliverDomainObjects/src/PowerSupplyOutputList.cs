@@ -52,8 +52,8 @@ namespace Belridor.Gulliver.DomainObjects
         private void FetchVariableList(uint parentSystemId)
         {
             CacheGetAllChildrenResult getAllChildrenFromCacheResult = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.PowerSupplyOutput);
-            // Any status other than Unknown builds the list from memory with no database call.
-            if (getAllChildrenFromCacheResult.ChildrenCacheStatus != ObjectTypeLoadStatus.Unknown)
+            // Any status other than AllObjectsNotLoaded builds the list from memory with no database call.
+            if (getAllChildrenFromCacheResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 this.CreateListFromMemory(getAllChildrenFromCacheResult, new ObjectType[] { ObjectType.PowerSupplyOutput }, true);
             }

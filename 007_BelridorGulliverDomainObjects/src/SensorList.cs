@@ -96,10 +96,10 @@ namespace Belridor.Gulliver.DomainObjects
             //
             // If we have the list cached, create objects from the cached version of the list.
             //
-            if (cacheGetAllChildrenResult.ChildrenCacheStatus != ObjectTypeLoadStatus.None)
+            if (cacheGetAllChildrenResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
-                // Any status other than None means the cache holds these children, so the list is
-                // built from memory and the database is not queried.
+                // Any status other than AllObjectsNotLoaded means the cache holds these children, so
+                // the list is built from memory and the database is not queried.
                 this.CreateListFromMemory(cacheGetAllChildrenResult, Sensor.AvailableSensorObjectTypes.ToArray(), false);
             }
             else if (!this.OwnerOfTheList.IsNew)    // If the list is not cached and the parent exists in the database.

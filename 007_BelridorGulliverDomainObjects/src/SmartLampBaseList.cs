@@ -40,9 +40,9 @@ namespace Belridor.Gulliver.DomainObjects
             // Looks up the cached children of this area by its Id, limited to the smart lamp
             // object types.
             CacheGetAllChildrenResult cacheGetAllChildrenResult = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, SmartLampBase.AvailableSmartLampTypes);
-            // Any status other than DoesNotExistInCache takes the memory path, so the database is
+            // Any status other than AllObjectsNotLoaded takes the memory path, so the database is
             // read only when nothing about these children is cached.
-            if (cacheGetAllChildrenResult.ChildrenCacheStatus != ObjectTypeLoadStatus.DoesNotExistInCache)
+            if (cacheGetAllChildrenResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 // A new area that is not in the cache takes neither branch and is left with an
                 // empty list, since it has no stored rows yet.

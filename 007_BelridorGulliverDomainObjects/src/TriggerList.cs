@@ -84,9 +84,9 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 CacheGetAllChildrenResult cacheResult = Cache.GetCache().GetAllChildren(parentID, ObjectType.Trigger);
 
-                // Any cache status other than None means that triggers for this parent are already
-                // known to the cache, so the list is built from memory without a query.
-                if (cacheResult.ChildrenCacheStatus != ObjectTypeLoadStatus.None)
+                // Any cache status other than AllObjectsNotLoaded means that triggers for this parent
+                // are already known to the cache, so the list is built from memory without a query.
+                if (cacheResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
                 {
                     CreateListFromMemory(cacheResult, new ObjectType[] { ObjectType.Trigger }, true);
                 }

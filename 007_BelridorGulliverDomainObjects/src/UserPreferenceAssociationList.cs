@@ -43,9 +43,9 @@ namespace Belridor.Gulliver.DomainObjects
 
             // Check cache
             CacheGetAllChildrenResult cacheGetAllChildrenResult = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.UserPreferenceAssociation);
-            // Unless the cache reports this child type as LoadedFromDB, the list is built from the
-            // cached children; otherwise rows are read from the database.
-            if (cacheGetAllChildrenResult.ChildrenCacheStatus != ObjectTypeLoadStatus.LoadedFromDB)
+            // Unless the cache reports this child type as AllObjectsNotLoaded, the list is built
+            // from the cached children; otherwise rows are read from the database.
+            if (cacheGetAllChildrenResult.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 // Child collection is wholly in Cache
                 CreateListFromMemory(cacheGetAllChildrenResult, new ObjectType[] { ObjectType.UserPreferenceAssociation }, false);

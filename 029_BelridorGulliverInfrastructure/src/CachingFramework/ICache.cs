@@ -128,15 +128,4 @@ public enum ObjectTypeLoadStatus
     /// If the database does not contain any objects of a particular type that have to be loaded
     /// </summary>
     ObjectsDoNotExist,
-    // members named by 007, written here; numbers not in the first commit
-    NoObjectsOfSpecifiedTypeExistInCache,
-    Unknown,
-    None,
-    NeverLoaded,
-    NotAvailable,
-    NotAttempted,
-    NewlyCreated,
-    NowEmpty,
-    DoesNotExistInCache,
-    LoadedFromDB,
 }

@@ -60,10 +60,10 @@ namespace Belridor.Gulliver.DomainObjects
             this.OwnerOfTheList.SuppressListChangedEvent = true;
             CacheGetAllChildrenResult cacheStatus = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ZoneControlUI.AvailableZoneControlUITypes);
 
-            // Any status other than Unknown means the cache already has a record of this owner's
-            // zone control U/I children. The list is then built from memory and the database is
+            // Any status other than AllObjectsNotLoaded means the cache already has a record of this
+            // owner's zone control U/I children. The list is then built from memory and the database is
             // not queried.
-            if (cacheStatus.ChildrenCacheStatus != ObjectTypeLoadStatus.Unknown)
+            if (cacheStatus.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 CreateListFromMemory(cacheStatus, ZoneControlUI.AvailableZoneControlUITypes.ToArray(), true);
             }

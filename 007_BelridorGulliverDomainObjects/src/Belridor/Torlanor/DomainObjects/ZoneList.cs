@@ -176,9 +176,9 @@ namespace Belridor.Gulliver.DomainObjects
             this.OwnerOfTheList.SuppressListChangedEvent = true;
             CacheGetAllChildrenResult cacheStatus = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, Zone.AvailableZoneTypes);
             
-            // A known cache status means the cache already holds this owner's zone children, so
-            // the list is built from memory.
-            if (cacheStatus.ChildrenCacheStatus != ObjectTypeLoadStatus.Unknown)
+            // Any status other than AllObjectsNotLoaded means the cache already holds this owner's
+            // zone children, so the list is built from memory.
+            if (cacheStatus.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
                 CreateListFromMemory(cacheStatus, Zone.AvailableZoneTypes.ToArray(), true);
             }
