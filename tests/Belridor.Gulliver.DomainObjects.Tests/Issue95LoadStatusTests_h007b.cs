@@ -1,3 +1,4 @@
+using System.Reflection;
 using Belridor.Gulliver.DatabaseMockingFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
@@ -6,12 +7,33 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 95 item 2, on the reopen: a child list whose types the cache has not loaded in full (Cache.GetAllChildren
-/// answers AllObjectsNotLoaded) reads its rows from the project database instead of building itself from memory.
+/// Issue 95 item 2: a relationship's child evaluations. Once the open has loaded the evaluation types (the cache loader
+/// marks each loaded), the list is built from memory; a child list whose types the cache has not loaded in full
+/// (Cache.GetAllChildren answers AllObjectsNotLoaded) reads its rows from the project database.
 /// </summary>
 [Collection("Configured")]
 public class Issue95LoadStatusTests_h007b
 {
+    [Fact]
+    public void ARelationshipsChildEvaluationsAreReadWithoutAThrow()
+    {
+        using var reader = new MockBelridorDataReader([Row(9501, ObjectType.ConditionalAction, 9500), Row(9502, ObjectType.Relationship, 9501)]);
+        EvaluationBase.LoadAllObjectsFromDB(reader);
+        var root = (Relationship)EvaluationBase.Fetch(9501);
+        var nested = (Relationship)EvaluationBase.Fetch(9502);
+        SetEvaluationTypesLoaded(true);
+        try
+        {
+            // The list re-fetches its owner under the type the relationship carries, then the nested one is added and counted.
+            root.AddNewConditionInternal(nested);
+            Assert.Same(nested, Assert.Single(root.GetConditions()));
+        }
+        finally
+        {
+            SetEvaluationTypesLoaded(false);
+        }
+    }
+
     [Fact]
     public void AReopenedRelationshipReadsItsChildEvaluationsFromTheProjectDatabase()
     {
@@ -26,6 +48,17 @@ public class Issue95LoadStatusTests_h007b
         var thrown = Assert.Throws<BelridorException>(() => root.GetConditions());
         Assert.Contains("EvaluationList.FetchAEvaluationList", thrown.StackTrace);
         Assert.Contains("DataAccessManager.NewProjectProvider", thrown.StackTrace);
+    }
+
+    /// <summary>What the cache loader records after it has read all objects of a type (Cache.SetAllObjectsLoaded).</summary>
+    private static void SetEvaluationTypesLoaded(bool loaded)
+    {
+        Type cacheType = typeof(ObjectType).Assembly.GetType("Belridor.Gulliver.Infrastructure.CachingFramework.Cache")!;
+        object cache = cacheType.GetMethod("GetCache", BindingFlags.NonPublic | BindingFlags.Static)!.Invoke(null, null)!;
+        foreach (ObjectType type in EvaluationBase.AvailableEvaluationTypes)
+        {
+            cacheType.GetMethod("SetAllObjectsLoaded")!.Invoke(cache, [type, loaded]);
+        }
     }
 
     private static MockDBTableRow Row(uint id, ObjectType parentType, uint parentId) => new(new[]
