@@ -480,9 +480,9 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         public void ActivateDevice()
         {
-            // Activation consists only of marking the serial number as verified (the lamp's IsActivated). The lamp
-            // reports that change, and the SerialNumberState case above then updates DeviceStatus
-            // and the link count.
+            // Activation consists only of marking the serial number as verified, the state the
+            // lamp's IsActivated reads. The lamp reports that change, and the SerialNumberState case
+            // above then updates DeviceStatus and the link count.
             this.SerialNumberState = Belridor.Gulliver.DomainObjects.SerialNumberState.Verified;
         }
 
