@@ -43,7 +43,7 @@ public class OnPremExportService : IOnPremDataExportService
 			string filePath = Path.Combine(CreateChildDirectoryForExportData(exportPath), fileName);
 			// Write the data to the specified file
 			OnPremSupportContainer.GetService<IFileSystem>()
-				.WriteAllAsync(filePath, jsondata, cancellationTokenSource.Token);
+				.WriteAllAsync(filePath, jsondata, cancellationTokenSource.Token).GetAwaiter().GetResult();
             logger.Log.Invoke("OnPrem Json data Export | Export data is written to file " + filePath);
 		}
 		catch (Exception ex)
