@@ -169,7 +169,7 @@ namespace Belridor.Gulliver.DomainObjects.Test
             // certainly a hit & trial
             distinctInnerJoinCommands.AddRange(
                 storedProcedureDependencies.Keys
-                    .Where(spName => storedProcedureDependencies[spName].Count(dependency => tableDefinitions.ContainsKey(dependency)) > 1).ToList());
+                    .Where(spName => storedProcedureDependencies[spName].Where(dependency => tableDefinitions.ContainsKey(dependency)).Distinct().Count() > 1).ToList());
 
             // Distinct is needed because a procedure can satisfy both selection rules and appear
             // twice in the list.
@@ -229,12 +229,13 @@ namespace Belridor.Gulliver.DomainObjects.Test
                 {
                     // The walk goes at most two levels deep: a dependent procedure with no command
                     // of its own contributes the commands of the procedures it references, and
-                    // each name taken in is marked handled.
+                    // each name taken in is marked handled unless the outer command is a select.
                     if (commands.ContainsKey(innerDependency))
                     {
                         mockCommandInfos.Add(commands[innerDependency]);
 
-                        handledCommands.Add(innerDependency);
+                        if (!(command is MockDBSelectCommandInfo))
+                            handledCommands.Add(innerDependency);
                     }
                     else
                     {
@@ -245,7 +246,8 @@ namespace Belridor.Gulliver.DomainObjects.Test
                             {
                                 mockCommandInfos.Add(commands[innerDependency2]);
 
-                                handledCommands.Add(innerDependency2);
+                                if (!(command is MockDBSelectCommandInfo))
+                                    handledCommands.Add(innerDependency2);
                             }
                         }
                     }
