@@ -70,7 +70,7 @@ namespace Belridor.Gulliver.DatabaseMockingFramework
                             // "5" matches an int field holding 5, and an unconvertible value makes
                             // Convert.ChangeType throw.
                             if (mdtr.TryGetFieldByName(kvp.Key, out var mdtf)
-                                && ((mdtf.FieldValue is null && kvp.Value is null) || (mdtf.FieldValue is object && object.Equals(mdtf.FieldValue, Convert.ChangeType(kvp.Value, mdtf.FieldValue.GetType())))))
+                                && ((mdtf.FieldValue is null && kvp.Value is null) || (mdtf.FieldValue is object && kvp.Value is object && object.Equals(mdtf.FieldValue, Convert.ChangeType(kvp.Value, mdtf.FieldValue.GetType())))))
                                 return true;
                             return false;
                         });
@@ -122,7 +122,7 @@ namespace Belridor.Gulliver.DatabaseMockingFramework
                     return table.Rows.Where(mdtr =>
                     {
                         if (mdtr.TryGetFieldByName(columnName, out var mdtf)
-                            && ((mdtf.FieldValue is null && value is null) || (mdtf.FieldValue is object && object.Equals(mdtf.FieldValue, Convert.ChangeType(value, mdtf.FieldValue.GetType())))))
+                            && ((mdtf.FieldValue is null && value is null) || (mdtf.FieldValue is object && value is object && object.Equals(mdtf.FieldValue, Convert.ChangeType(value, mdtf.FieldValue.GetType())))))
                             return true;
 
                         return false;
