@@ -361,7 +361,7 @@ namespace Belridor.Gulliver.DatabaseMockingFramework
         public int GetRecordCount() {
             // Counts every row the reader was built from, regardless of how many Read has already
             // passed.
-            return rows.Length;
+            return rows == null ? 0 : rows.Length;
         }
 
         public sbyte GetSByte(string fieldName) {
