@@ -45,7 +45,7 @@ public class MockDBProvider : IMockDBProvider
     /// <summary>
     /// Mock DB's command info.
     /// </summary>
-    private static readonly Dictionary<string, IMockDBCommandInfo> commandInfos;
+    private static readonly ConcurrentDictionary<string, IMockDBCommandInfo> commandInfos;
     /// <summary>
     /// The database store
     /// </summary>
@@ -131,7 +131,7 @@ public class MockDBProvider : IMockDBProvider
         // already registered, so call RemoveCommandInfo first to replace one. The registry is
         // static and shared by every test class. Keys use the default ordinal, case-sensitive
         // comparison, matching the exact CommandText lookups in the execute methods.
-        commandInfos.Add(commandInfo.StoredProcedureName, commandInfo);
+        ((IDictionary<string, IMockDBCommandInfo>)commandInfos).Add(commandInfo.StoredProcedureName, commandInfo);
     }
 
     /// <summary>
@@ -142,7 +142,7 @@ public class MockDBProvider : IMockDBProvider
     {
         // Removing a name that is not registered returns false and is ignored, so this can be
         // called unconditionally before re-registering.
-        commandInfos.Remove(storedProcedureName);
+        commandInfos.TryRemove(storedProcedureName, out _);
     }
 
     /// <summary>
@@ -304,7 +304,7 @@ public class MockDBProvider : IMockDBProvider
     /// </summary>
     static MockDBProvider()
     {
-        commandInfos = new Dictionary<string, IMockDBCommandInfo>();
+        commandInfos = new ConcurrentDictionary<string, IMockDBCommandInfo>();
         databaseStore = new ConcurrentDictionary<string, ConcurrentDictionary<string, IMockDBTable>>();
         registeredTestClasses = new List<string>();
         // The collections above must exist before these two registrations run, because both call
