@@ -74,7 +74,16 @@ namespace Belridor.Gulliver.DatabaseMockingFramework
             if (value is MockDbDataParameter mockDbDataParameter)
             {
                 mockDbDataParameters.Add(mockDbDataParameter);
-                RebuildLookup();
+                try
+                {
+                    RebuildLookup();
+                }
+                catch
+                {
+                    mockDbDataParameters.RemoveAt(mockDbDataParameters.Count - 1);
+                    RebuildLookup();
+                    throw;
+                }
                 return parameterNameToIndexLookup[mockDbDataParameter.ParameterName];
             }
             else
