@@ -59,12 +59,18 @@ namespace Belridor.Gulliver.BLEActivation
                 }
                 else
                 {
-                    // LEAPVersion is passed through ToString to the Version string constructor,
-                    // which throws on text it cannot parse rather than returning a failure code.
-                    var bleapFileVersion = new Version(response.PingResponse.LEAPVersion.ToString());
+                    // LEAPVersion is passed through ToString to Version.TryParse; text it cannot
+                    // parse is treated as a malformed ping response.
+                    Version bleapFileVersion;
+                    if (!Version.TryParse(response.PingResponse.LEAPVersion.ToString(), out bleapFileVersion))
+                    {
+                        validationResult.ImportErrorCode = ImportErrorCodeType.Failed;
+                        Log.LogInformation("Bleap response does not have a valid ping response version.");
+                        validationResult.ExceptionMessage = languageReader.GetString(I18NStringKey.MSG_BLEAP_IMPORT_VALIDATION_FAILED);
+                    }
                     // Version equality compares every component, unset ones included, so "1.2" and
                     // "1.2.0" are not equal because the first has no build number.
-                    if (!bleapFileVersion.Equals(fileVersion))
+                    else if (!bleapFileVersion.Equals(fileVersion))
                     {
                         Log.LogInformation("Bleap file version ({BleapFileVersion}) does not match with expected version {ExpectedVersion}.", response.PingResponse.LEAPVersion, fileVersion);
                         validationResult.ImportErrorCode = ImportErrorCodeType.Failed;
