@@ -4,7 +4,7 @@
  * disappears. Each Add method builds and starts a ManagementEventWatcher, whose EventArrived
  * handler filters the event and invokes the stored callback. The two process watchers share
  * currentDependency, so the latest Add call decides which name both of them match. The USB methods
- * reuse the onProcessStart, onProcessStop and startWatcher fields, so using them on the same
+ * reuse the onProcessStart, onProcessStop, startWatcher and stopWatcher fields, so using them on the same
  * instance as the process watchers replaces the earlier callback or watcher.
  */
 using System;
@@ -18,8 +18,8 @@ namespace Belridor.Gulliver.UsbCommunicationFramework;
 internal class WindowsManagementWatcher : IDisposable
 {
     /// <summary>
-    /// Holds the creation-event watcher, but both USB methods also reassign it. Dispose stops only
-    /// the watcher it holds last.
+    /// Holds the creation-event watcher, but the USB attach method also reassigns it. Dispose stops
+    /// only the watcher it holds last.
     /// </summary>
     private ManagementEventWatcher startWatcher;
     private ManagementEventWatcher stopWatcher;
@@ -123,7 +123,7 @@ internal class WindowsManagementWatcher : IDisposable
 
     /// <summary>
     /// Creates and starts a watcher for Win32_USBHub deletion events that invokes
-    /// UsbDeviceDetached. It does not stop the attach watcher, and it replaces the startWatcher
+    /// UsbDeviceDetached. It does not stop the attach watcher, and it replaces the stopWatcher
     /// field.
     /// </summary>
     internal void RemoveUsbDeviceWatcher(Action UsbDeviceDetached)
@@ -134,10 +134,10 @@ internal class WindowsManagementWatcher : IDisposable
         q.EventClassName = "__InstanceDeletionEvent";
         q.WithinInterval = new TimeSpan(0, 0, 3);
         q.Condition = "TargetInstance ISA 'Win32_USBHub'";
-        startWatcher = new ManagementEventWatcher(scope, q);
-        startWatcher.EventArrived -= new EventArrivedEventHandler(UsbDeviceRemoved);
-        startWatcher.EventArrived += new EventArrivedEventHandler(UsbDeviceRemoved);
-        startWatcher.Start();
+        stopWatcher = new ManagementEventWatcher(scope, q);
+        stopWatcher.EventArrived -= new EventArrivedEventHandler(UsbDeviceRemoved);
+        stopWatcher.EventArrived += new EventArrivedEventHandler(UsbDeviceRemoved);
+        stopWatcher.Start();
     }
 
     private void UsbDeviceAdded(object sender, EventArrivedEventArgs e)
