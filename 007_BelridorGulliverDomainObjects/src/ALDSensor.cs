@@ -384,8 +384,8 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Targets that are not ALDSensor are ignored. ALDSetting and IntensityContrast go through
         /// the setters, so a differing contrast also refreshes the target's derived intensities and
-        /// marks it dirty. Gain is copied straight into the field, with no validation, change event
-        /// or dirty mark.
+        /// marks it dirty. Gain also goes through its setter, so a differing gain marks the target
+        /// dirty.
         /// </summary>
         protected override void CopySingleChildPropertyInternal(DomainObjectBase target)
         {
@@ -394,7 +394,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 targetDomainObject.ALDSetting = ALDSetting;
                 targetDomainObject.IntensityContrast = IntensityContrast;
-                targetDomainObject.gain = gain;
+                targetDomainObject.Gain = Gain;
             }
         }
 
