@@ -1313,7 +1313,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (OnLevelPreset.ObservablePresetAssignments.Count > 0)
                 {
-                    if (OnLevelPreset.ObservablePresetAssignments[0].AssignableObject is ModeSequence || OffLevelPreset.ObservablePresetAssignments[0].AssignableObject is ModeSequence)
+                    if (OnLevelPreset.ObservablePresetAssignments[0].AssignableObject is ModeSequence || (OffLevelPreset.ObservablePresetAssignments.Count > 0 && OffLevelPreset.ObservablePresetAssignments[0].AssignableObject is ModeSequence))
                     {
                         return true;
                     }
