@@ -68,6 +68,8 @@ namespace Belridor.Gulliver.DomainObjects.Alerts
                     new AssociationList<UserAreaAlertConfigurationAssociation, UserAlertConfiguration>
                     (this, "AssociatedUserAreaAlertConfigurationAssociation");
 
+            try
+            {
             // A configuration that has never been saved has no rows, so it keeps an empty list.
             if (!IsNew)
             {
@@ -104,9 +106,18 @@ namespace Belridor.Gulliver.DomainObjects.Alerts
             {
                 MarkClean();
             }
-            // Suppression goes back to the saved value rather than to false, so a caller that had
-            // events off keeps them off.
-            base.SuppressEvent = savedSuppressEvent;
+            }
+            catch
+            {
+                this.userAreaAlertConfigurationAssociations = null;
+                throw;
+            }
+            finally
+            {
+                // Suppression goes back to the saved value rather than to false, so a caller that had
+                // events off keeps them off.
+                base.SuppressEvent = savedSuppressEvent;
+            }
         }
 
         /// <summary>
