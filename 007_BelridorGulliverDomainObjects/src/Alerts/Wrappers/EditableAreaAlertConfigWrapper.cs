@@ -330,7 +330,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts.Wrappers
                     //if any child fails to verify and fouls the calculation type to anything else direct, move on to merging routine
                     foreach (Area childArea in associatedArea.GetAreas())
                     {
-                        (childArea.AreaAlertConfigWrapper as EditableAreaAlertConfigWrapper).RemoveUser(alertType, user, false);
+                        AreaToWrapAlertConfigAssn = (childArea.AreaAlertConfigWrapper as EditableAreaAlertConfigWrapper).RemoveUser(alertType, user, false);
 
                         if (GetCalculationType(alertType) != CalculationType.FromChild)
                             break;
