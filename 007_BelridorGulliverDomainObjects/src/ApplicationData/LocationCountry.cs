@@ -135,7 +135,10 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData
         internal static LocationCountry CreateNewIfNotInCacheElseReturnCachedVersion(IBelridorDataReader reader, bool editable)
         {
             LocationCountry locationCountry = FetchInternal(LocationCountry.GetLocationCountryIdFromReader(reader), reader);
-            locationCountry.Editable = editable;
+            if (locationCountry != null)
+            {
+                locationCountry.Editable = editable;
+            }
             return locationCountry;
         }
 
