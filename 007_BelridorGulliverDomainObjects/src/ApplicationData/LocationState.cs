@@ -199,9 +199,11 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData {
             // The id is read from the current row first, so the cache can be checked before the
             // rest of the row is parsed.
             LocationState locationState = FetchInternal(GetLocationStateIdFromReader(reader), reader);
-            // Editable is set on every call, so a cached instance takes the flag of whichever
-            // caller fetched it most recently.
-            locationState.Editable = editable;
+            // Editable is set on every call that returns a state, so a cached instance takes the
+            // flag of whichever caller fetched it most recently.
+            if(locationState != null) {
+                locationState.Editable = editable;
+            }
             return locationState;
         }
 
