@@ -46,9 +46,9 @@ namespace Belridor.Gulliver.DomainObjects
 
 	    public override Point? GetLeftTopPoint()
 	    {
-			// Gives the point YRadius above the center, ignoring the angles and rotation, e.g.
-			// center (0,0) gives (0,-5).
-			return new Point(Center.X, Center.Y - YRadius);
+			// Gives the point XRadius left of and YRadius above the center, ignoring the angles and rotation, e.g.
+			// center (0,0) gives (-5,-5).
+			return new Point(Center.X - XRadius, Center.Y - YRadius);
 	    }
 	}
 }
