@@ -398,7 +398,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // A real change is stored and then announced, which marks the area dirty. Setting
                 // the same sheet again does neither.
                 AssociatedGraphicalFloorPlan = newGraphicalSheet;
-                RaisePropertyChangeAndMarkDirty("AssociatedGraphcialFloorPlan");
+                RaisePropertyChangeAndMarkDirty("AssociatedGraphicalFloorPlan");
             }
         }
 
