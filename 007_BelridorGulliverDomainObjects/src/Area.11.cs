@@ -241,10 +241,8 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
                         sortedZones.Add(zone.ZoneNumber, zone);
                     break;
                 default:
-                    // SortOrder is turned into text before it is compared, so 10 sorts before 9:
-                    // "10_…" comes before "9_…".
-                    sortKey = zone.SortOrder.ToString();
-                    sortedZones.Add(sortKey + "_" + zone.Id, zone);
+                    // SortOrder is compared as a number, and the zone Id keeps the keys distinct.
+                    sortedZones.Add(Tuple.Create(zone.SortOrder, zone.Id), zone);
                     break;
             }
 
