@@ -350,6 +350,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // drawn on the canvas; see AssignTemplate.
                     AssignTemplate(modelInfo, enclosure);
                     AddGraphicalDevice(enclosure, modelInfo);
+                    Project.Fetch().UpdatePoEWarnings();
                     return enclosure;
 
                 case ObjectType.Sensor:
