@@ -352,7 +352,7 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
                     // recorded under their fixture assignments, like switch legs.
                     if(zonable.BelridorParent is SmartLamp smartLamp)
                     {
-                        childShapes.Add(smartLamp, ((GraphicalSmartLamp)smartLamp.DefaultAssignedGraphicalObject).GetDrawingData());
+                        childShapes[smartLamp] = ((GraphicalSmartLamp)smartLamp.DefaultAssignedGraphicalObject).GetDrawingData();
                     }
                     else
                     {
