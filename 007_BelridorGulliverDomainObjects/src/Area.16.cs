@@ -55,9 +55,9 @@ namespace Belridor.Gulliver.DomainObjects
                 var associatedSwitchLegs = receptacleDevices.Select(device => device.AssociatedSwitchLeg).Where(swl => !swl.BelridorParent.Equals(this)).ToList();
                 foreach (var swlGrp in associatedSwitchLegs.GroupBy(swl => swl.AssociatedZone))
                 {
-                    // The comparison uses the count of moving legs across all groups, not only the
-                    // legs in this group.
-                    if (swlGrp.Key.GetAssignedSwitchLegs().Count() > associatedSwitchLegs.Count)
+                    // The comparison uses the count of moving legs in this group only, not the
+                    // legs across all groups.
+                    if (swlGrp.Key.GetAssignedSwitchLegs().Count() > swlGrp.Count())
                     {
                         //If we are moving multiple receptacle switch leg, we need to make sure they are created on the same zone.
                         Zone assignedZone = AddNewZone();
