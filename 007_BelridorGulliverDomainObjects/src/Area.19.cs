@@ -323,12 +323,12 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// The index goes to the command, but the result is still taken from the end of
-        /// ChildPresets, not from that index.
+        /// The index goes to the command, and the result is taken from that index in
+        /// ChildPresets.
         /// </summary>
         public Preset AddNewPreset(int index, string name)
         {
-            return ((Area)(new AddNewPresetCommand(this, PresetType.SharedScene, name, index).Execute())).ChildPresets.Last();
+            return ((Area)(new AddNewPresetCommand(this, PresetType.SharedScene, name, index).Execute())).ChildPresets[index];
         }
 
         /// <summary>
