@@ -345,8 +345,11 @@ namespace Belridor.Gulliver.DomainObjects
             hvacDevice.AssignPhantomHVACZoneOnDevice(phantomHVACZone != null);
            
             // The device's first switch leg controller gets the first switch leg assigned to the
-            // zone. This step reads the zone, so it needs a zone to be present.
-            hvacDevice.ObservableSwitchLegControllers.First().AssignSwitchLeg(phantomHVACZone.GetAssignedSwitchLegs().First());
+            // zone. This step reads the zone, so it is skipped when no zone is present.
+            if (phantomHVACZone != null)
+            {
+                hvacDevice.ObservableSwitchLegControllers.First().AssignSwitchLeg(phantomHVACZone.GetAssignedSwitchLegs().First());
+            }
 
             // Assign Control Station Device to HVAC device
             LinkNode thermostatLinkNode = palladiomThermostatDevice.ChildLinkNodes.FirstOrDefault(linkNode => linkNode.LinkNodeInfo.IsLinkOwner && linkNode.LinkType == LinkType.LumiverLowVoltageLink);
