@@ -1225,12 +1225,12 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="ancestorArea">The ancestor area.</param>
         private void SetCalculationParentTo(Area ancestorArea, AlertTypes alertType)
         {
-            // For each child area, sets this area's editable wrapper entry in CalculationParent
+            // For each child area, sets that child's editable wrapper entry in CalculationParent
             // for the alert type to the ancestor's editable wrapper, then recurses into that
             // child; an area with no child areas changes nothing.
             foreach (Area childArea in this.GetAreas())
             {
-                (this.AreaAlertConfigWrapper as EditableAreaAlertConfigWrapper).CalculationParent[alertType] = ancestorArea.AreaAlertConfigWrapper as EditableAreaAlertConfigWrapper;
+                (childArea.AreaAlertConfigWrapper as EditableAreaAlertConfigWrapper).CalculationParent[alertType] = ancestorArea.AreaAlertConfigWrapper as EditableAreaAlertConfigWrapper;
                 childArea.SetCalculationParentTo(ancestorArea, alertType);
             }
         }
