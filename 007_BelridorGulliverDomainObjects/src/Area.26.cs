@@ -828,10 +828,12 @@ namespace Belridor.Gulliver.DomainObjects
             {                
                 existingZone = switchLeg.AssociatedZone;
 
-                // During a paste, switchlegs that already have a zone are skipped. Neither index
-                // nor processedZones moves forward for them.
+                // During a paste, switchlegs that already have a zone are skipped. Their zone is
+                // still recorded and the index still moves forward, so positions stay aligned.
                 if (pastedSwitchLegGroup != null && existingZone != null)
                 {              
+                    processedZones.Add(existingZone);
+                    ++index;
                     continue;
                 }
                 currentZone = GetZoneWithSameFixture(switchLeg);
