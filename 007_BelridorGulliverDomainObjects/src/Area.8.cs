@@ -141,7 +141,7 @@ namespace Belridor.Gulliver.DomainObjects
             IDictionary<object, object> options = ClipboardContext.Instance.Options;
             // Runs when neither the LoadSchedule nor the DevicesAndEquipments option is present,
             // or when either one is selected.
-            if (!options.ContainsKey(Belridor.Gulliver.DomainObjects.Preferences.PasteSpecialAreaOptionType.LoadSchedule) && !options.ContainsKey(Belridor.Gulliver.DomainObjects.Preferences.PasteSpecialAreaOptionType.DevicesAndEquipments) || ((PasteSpecialOption)options[Belridor.Gulliver.DomainObjects.Preferences.PasteSpecialAreaOptionType.LoadSchedule]).IsOptionSelected || ((PasteSpecialOption)options[Belridor.Gulliver.DomainObjects.Preferences.PasteSpecialAreaOptionType.DevicesAndEquipments]).IsOptionSelected)
+            if (!options.ContainsKey(Belridor.Gulliver.DomainObjects.Preferences.PasteSpecialAreaOptionType.LoadSchedule) && !options.ContainsKey(Belridor.Gulliver.DomainObjects.Preferences.PasteSpecialAreaOptionType.DevicesAndEquipments) || (options.ContainsKey(Belridor.Gulliver.DomainObjects.Preferences.PasteSpecialAreaOptionType.LoadSchedule) && ((PasteSpecialOption)options[Belridor.Gulliver.DomainObjects.Preferences.PasteSpecialAreaOptionType.LoadSchedule]).IsOptionSelected) || (options.ContainsKey(Belridor.Gulliver.DomainObjects.Preferences.PasteSpecialAreaOptionType.DevicesAndEquipments) && ((PasteSpecialOption)options[Belridor.Gulliver.DomainObjects.Preferences.PasteSpecialAreaOptionType.DevicesAndEquipments]).IsOptionSelected))
             {
                 // True when the LoadSchedule option is absent or selected. When it is false,
                 // enclosures flagged IsAdvancedBelridorDevice are left out of the enclosure pass
