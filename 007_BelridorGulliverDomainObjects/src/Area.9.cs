@@ -774,6 +774,7 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
             }
             else
             {
+                hasFacingDirectionChanged = facingDirection != null;
                 facingDirection = null;
             }
 
