@@ -656,10 +656,16 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                         else
                         {
-                            // Non-leaf children are not updated themselves. Recursion starts at
-                            // their child areas, each of which goes through the full check again.
-                            childArea.ChildAreas.ToList().ForEach(a => 
-                            this.UpdateCountForSheetOnCopyingArea(a, oldSheet, newSheet));
+                            // Non-leaf children are not updated themselves. Their non-sheet leaf
+                            // child areas have devices moved directly, and every other child area
+                            // goes through the full check again.
+                            childArea.ChildAreas.ToList().ForEach(a =>
+                            {
+                                if (a.IsLeaf && !a.IsSheet())
+                                    this.UpdateCountForDevices(a, oldSheet, newSheet);
+                                else
+                                    this.UpdateCountForSheetOnCopyingArea(a, oldSheet, newSheet);
+                            });
                         }
                     }
                 }
