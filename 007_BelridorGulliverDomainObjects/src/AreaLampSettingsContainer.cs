@@ -161,6 +161,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             uint? oldValue = lampLifeExpectancy;
             uint? oldMinLampLifeExpectancyInChildSwitchLegs = minLampLifeExpectancyInChildSwitchLegs;
+            minLampLifeExpectancyInChildSwitchLegs = null;
             uint? minLampLifeExpectancy = null;
 
             foreach (Area childArea in ((Area)Owner).GetAreas())
@@ -276,6 +277,7 @@ namespace Belridor.Gulliver.DomainObjects
             // pre-warning time is tracked, and differing children turn the value into MixedValue.
             ushort? oldValue = lampPreWarningTime;
             uint? oldMaxPreWarningTimeInChildSwitchLegs = maxPreWarningTimeInChildSwitchLegs;
+            maxPreWarningTimeInChildSwitchLegs = null;
             ushort? maxPreWarningTime = null;
 
             foreach (Area childArea in ((Area)Owner).GetAreas())
