@@ -158,7 +158,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                     foreach (Area childArea in childAreas)
                     {
-                        Add(childArea);
+                        AddInternal(childArea);
                     }
                 }
 
