@@ -46,7 +46,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Events stay suppressed for the whole load and are switched back on at the end of the
             // method.
-            OwnerOfTheList.SuppressListChangedEvent = true;
+            Area originalOwner = OwnerOfTheList;
+            originalOwner.SuppressListChangedEvent = true;
             CacheGetAllChildrenResult cacheResult = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, AreaMode.AvailableAreaModeTypes);
             // The database is queried only when the cache has not loaded the mode types
             // (AllObjectsNotLoaded); any other status builds the list from memory.
@@ -61,6 +62,7 @@ namespace Belridor.Gulliver.DomainObjects
                     provider.Add("@InpAreaID", parentAreaId);
                     IBelridorDataReader reader = provider.ExecuteReader();
                     OwnerOfTheList = Area.Fetch(parentAreaId);
+                    OwnerOfTheList.SuppressListChangedEvent = true;
                     while (reader.Read())
                     {
                         // Each row goes through the cache check, so a mode loaded earlier is
@@ -70,6 +72,7 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                 }
             }
+            originalOwner.SuppressListChangedEvent = false;
             OwnerOfTheList.SuppressListChangedEvent = false;
         }
 
