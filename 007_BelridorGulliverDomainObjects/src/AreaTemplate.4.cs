@@ -199,7 +199,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (AutoOnTemplateType != areaTemplate.AutoOnTemplateType ||
                 autoOffTemplateType != areaTemplate.autoOffTemplateType ||
                 (OccupancyTemplateSettings != null || areaTemplate.OccupancyTemplateSettings != null) &&
-                !OccupancyTemplateSettings.IsCloneOf(areaTemplate.OccupancyTemplateSettings) ||
+                (OccupancyTemplateSettings == null || !OccupancyTemplateSettings.IsCloneOf(areaTemplate.OccupancyTemplateSettings)) ||
                 (AfterHoursSettings != null || areaTemplate.AfterHoursSettings != null) &&
                 !AfterHoursSettings.IsCloneOf(areaTemplate.AfterHoursSettings) ||
                 (DaylightHarvestSettings != null || areaTemplate.DaylightHarvestSettings != null) &&
