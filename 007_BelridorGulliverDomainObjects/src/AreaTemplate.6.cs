@@ -351,7 +351,7 @@ namespace Belridor.Gulliver.DomainObjects {
                     // state prefix is written only in the non-capable case.
                     if (isGuestPresenceDetectionForTemperatureSelected) {
 
-                        this.AddTemperatureComfortModeText(stringbuilder, !isGuestPresenceDetectionForLightAndTemperatureCapable);
+                        this.AddTemperatureComfortModeText(stringbuilder, !isGuestPresenceDetectionForLightAndTemperatureCapable, locale);
                     }
 
                     if (isGuestPresenceDetectionForLightSelected && !isGuestPresenceDetectionForLightAndTemperatureCapable) {
@@ -365,7 +365,7 @@ namespace Belridor.Gulliver.DomainObjects {
                         // also follows the vacant details, so it appears after both the occupied
                         // and the vacant part.
                         if (isGuestPresenceDetectionForTemperatureSelected) {
-                            this.AddTemperatureComfortModeText(stringbuilder, !isGuestPresenceDetectionForLightAndTemperatureCapable);
+                            this.AddTemperatureComfortModeText(stringbuilder, !isGuestPresenceDetectionForLightAndTemperatureCapable, locale);
                         }
                     }
 
@@ -374,7 +374,7 @@ namespace Belridor.Gulliver.DomainObjects {
                             _ = stringbuilder.Append(Environment.NewLine);
                         }
                         _ = stringbuilder.Append(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.LIGHT_GPD_VACANT_SETTING_DETAILS, locale));
-                        this.AddTemperatureComfortModeText(stringbuilder, !isGuestPresenceDetectionForLightAndTemperatureCapable);
+                        this.AddTemperatureComfortModeText(stringbuilder, !isGuestPresenceDetectionForLightAndTemperatureCapable, locale);
                     }
                 }
                 else {
@@ -389,7 +389,7 @@ namespace Belridor.Gulliver.DomainObjects {
                         _ = stringbuilder.Append(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.LIGHT_GPD_OCCUPIED_VACANT_DETAILS, locale));
                     }
 
-                    this.AddTemperatureComfortModeText(stringbuilder, !isGuestPresenceDetectionForLightAndTemperatureCapable);
+                    this.AddTemperatureComfortModeText(stringbuilder, !isGuestPresenceDetectionForLightAndTemperatureCapable, locale);
                 }
 
                 // Temperature detection always adds this second no-welcome line, whether or not
