@@ -561,7 +561,7 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                         break;
                     case AreaTemplateType.OccVac:
-                        if (areaTemplateToGenerate.OccupancyTemplateSettings.OccupiedLevel == 100)
+                        if (areaTemplateToGenerate.OccupancyTemplateSettings != null && areaTemplateToGenerate.OccupancyTemplateSettings.OccupiedLevel == 100)
                         {
                             areaTemplateToGenerate.OccupancyTemplateSettings.OccupiedLevel = -2;
                         }
