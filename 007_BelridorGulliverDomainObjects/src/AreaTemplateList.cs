@@ -29,10 +29,10 @@ namespace Belridor.Gulliver.DomainObjects
 
         public override void Fetch()
         {
-            // The owner is fetched before loading and restored afterwards, because
+            // The owner is kept before loading and restored afterwards, because
             // FetchAreaTemplateList replaces OwnerOfTheList with a freshly fetched project.
             uint parentId = OwnerOfTheList.Id;
-            var oldBelridorParent = Project.Fetch(parentId);
+            var oldBelridorParent = OwnerOfTheList;
             FetchAreaTemplateList(parentId);
             // Labels are recalculated only after every row has been added.
             this.ForEach(areaTemplate => areaTemplate.ReCalculateLabel());
