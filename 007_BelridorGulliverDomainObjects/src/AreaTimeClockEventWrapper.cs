@@ -527,7 +527,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return true;
                 case AffectedByType.Parent:
                     //Check that the parent does not have it as a Direct and/or Parent.
-                    return ParentAreaWrapper != null && !ParentAreaWrapper.Contains(timeClockEvent, AffectedByType.Direct | AffectedByType.Parent);
+                    return ParentAreaWrapper == null || !ParentAreaWrapper.Contains(timeClockEvent, AffectedByType.Direct | AffectedByType.Parent);
                 default:
                     // Combined and other values are never removable here.
                     return false;
