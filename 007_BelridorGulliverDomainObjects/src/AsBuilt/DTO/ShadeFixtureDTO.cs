@@ -48,7 +48,7 @@ namespace AsBuilt.DTO
             // A switch leg whose controller sits on an enclosure device without link nodes is
             // always kept. With link nodes, it is kept only if one of its assigned links has an
             // owner-less link type.
-            if ((switchLeg.ZonableControllerAssignedTo.BelridorParent as EnclosureDevice).GetLinkNodes().Any())
+            if ((switchLeg.ZonableControllerAssignedTo?.BelridorParent as EnclosureDevice)?.GetLinkNodes().Any() == true)
             {
                 return switchLeg.GetLinksAssignedTo().Any(link => link.LinkInfo.LinkType.IsOwnerLess());
             }
