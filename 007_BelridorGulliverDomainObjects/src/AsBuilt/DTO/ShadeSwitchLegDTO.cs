@@ -26,7 +26,8 @@ namespace AsBuilt.DTO
             AssociatedZoneId = shadeSwitchLeg.AssociatedZone.Id;
             // Records the device two levels up: the parent of the controller the leg is assigned
             // to, which is the same object IsStandalone treats as an EnclosureDevice.
-            ConnectedDeviceID = shadeSwitchLeg.ZonableControllerAssignedTo.BelridorParent.Id;
+            if (shadeSwitchLeg.ZonableControllerAssignedTo != null)
+                ConnectedDeviceID = shadeSwitchLeg.ZonableControllerAssignedTo.BelridorParent.Id;
             WindowWidths = shadeSwitchLeg.WindowWidths;
             OperatorSideType = shadeSwitchLeg.OperatorSideType;
             ShadeOperator = shadeSwitchLeg.ShadeOperator;
@@ -84,11 +85,11 @@ namespace AsBuilt.DTO
         // is part of a standalone configuration.
         private bool IsStandalone(SwitchLeg switchLeg)
         {
-            // When the enclosure device has no link nodes, the leg is always standalone. When link
+            // Without an enclosure device or its link nodes, the leg is always standalone. When link
             // nodes exist, the leg is standalone only if at least one of its assigned links has an
             // owner-less link type. For example, two link nodes and only owned links give false.
-            var linknodes = switchLeg.ZonableControllerAssignedTo.BelridorParent as EnclosureDevice;
-            if (linknodes.GetLinkNodes().Any())
+            var linknodes = switchLeg.ZonableControllerAssignedTo?.BelridorParent as EnclosureDevice;
+            if (linknodes?.GetLinkNodes().Any() == true)
             {
                 return switchLeg.GetLinksAssignedTo().Any(link => link.LinkInfo.LinkType.IsOwnerLess());
             }
