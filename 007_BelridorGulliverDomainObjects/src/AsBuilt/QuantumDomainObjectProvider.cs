@@ -272,7 +272,7 @@ namespace Belridor.Gulliver.DomainObjects.AsBuilt
 
 		public bool DoesQuantumSupportsShadeStampings()
 		{
-			return DatabaseVersionManager.CurrentProjectOriginalVersion.GUIVersion.MajorVersion >= 4 || (!(DatabaseVersionManager.CurrentProjectOriginalVersion.GUIVersion.MinorVersion < 3));
+			return DatabaseVersionManager.CurrentProjectOriginalVersion.GUIVersion.MajorVersion >= 4 || (DatabaseVersionManager.CurrentProjectOriginalVersion.GUIVersion.MajorVersion == 3 && !(DatabaseVersionManager.CurrentProjectOriginalVersion.GUIVersion.MinorVersion < 3));
 		}
 
 		public bool DoesQuantumSupportsShadeTemplates()
