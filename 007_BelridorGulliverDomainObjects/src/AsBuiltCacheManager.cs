@@ -22,30 +22,26 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// If two threads both pass the check, TryAdd keeps only the first cache and the indexer
+        /// If two threads request the same GUID at once, GetOrAdd keeps only the first cache and
         /// returns that one to both.
         /// </summary>
         public AsBuiltCache GetCache(Guid dataProviderGuid)
         {
-            if (!projectToAsBuiltCacheMap.ContainsKey(dataProviderGuid))
-            {
-                projectToAsBuiltCacheMap.TryAdd(dataProviderGuid, new AsBuiltCache());
-            }
-            return projectToAsBuiltCacheMap[dataProviderGuid];
+            return projectToAsBuiltCacheMap.GetOrAdd(dataProviderGuid, guid => new AsBuiltCache());
         }
 
         /// <summary>
-        /// Disposes the cache before removing it; returns false when the GUID had no cache.
+        /// Removes the cache and disposes it; returns false when the GUID had no cache.
         /// </summary>
         public bool RemoveCache(Guid dataProviderGuid)
         {
-            if (projectToAsBuiltCacheMap.ContainsKey(dataProviderGuid))
-            {
-                projectToAsBuiltCacheMap[dataProviderGuid].Dispose();
-            }
-
             AsBuiltCache storedCacheInfo;
-            return projectToAsBuiltCacheMap.TryRemove(dataProviderGuid, out storedCacheInfo);
+            if (projectToAsBuiltCacheMap.TryRemove(dataProviderGuid, out storedCacheInfo))
+            {
+                storedCacheInfo.Dispose();
+                return true;
+            }
+            return false;
         }
 
         public void RemoveAllCache()
