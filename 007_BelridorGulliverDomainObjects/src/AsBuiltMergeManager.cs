@@ -97,9 +97,27 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="callbackAction">Action invoked when all tasks have completed</param>
         public void CancelAllTask(System.Action callbackAction)
         {
+            var invoked = 0;
+            System.Action invokeWhenIdle = () =>
+            {
+                bool idle;
+                lock (runningWorkers)
+                {
+                    idle = runningWorkers.All(w => !w.IsBusy);
+                }
+                if (idle && Interlocked.Exchange(ref invoked, 1) == 0)
+                {
+                    callbackAction.Invoke();
+                }
+            };
+            List<BackgroundWorker> workers;
+            lock (runningWorkers)
+            {
+                workers = runningWorkers.ToList();
+            }
             // Iterates a copy because each worker removes itself from runningWorkers when it
             // completes, which can happen while this loop is still running.
-            runningWorkers.ToList().ForEach(worker =>
+            workers.ForEach(worker =>
             {
                 // This only sets CancellationPending, and the DoWork method has to check it; of
                 // the operations here only the merge does, so loads, saves and closes run to the
@@ -107,16 +125,17 @@ namespace Belridor.Gulliver.DomainObjects
                 worker.CancelAsync();
                 // This handler is added after the removal handler from PerformAsyncTask, so when
                 // it runs the finishing worker has already left runningWorkers. Example: with two
-                // cancelled workers, the first to finish leaves a count of 1 and does nothing, and
-                // the second leaves 0 and fires the callback.
-                worker.RunWorkerCompleted += (s, e) =>
-                {
-                    if (runningWorkers.Count == 0)
-                    {
-                        callbackAction.Invoke();
-                    }
-                };
+                // cancelled workers, the first to finish still sees the second busy and does
+                // nothing, and the second sees no busy worker and fires the callback.
+                worker.RunWorkerCompleted += (s, e) => invokeWhenIdle();
             });
+            // Covers workers that finished before their handler was attached. With no worker
+            // listed nothing fires here: closing the wizard during floor matching waits for
+            // OnAutoGenerateFloorMatching instead.
+            if (workers.Count > 0)
+            {
+                invokeWhenIdle();
+            }
         }
         #endregion
 
@@ -129,7 +148,7 @@ namespace Belridor.Gulliver.DomainObjects
         public void LoadProjectFile(string filePath, ProjectLoaderType projectLoaderType)
         {
             // Returns at once. The outcome arrives later through OnProjectFileActionCompleted, and
-            // a loaded provider appears in DataProviders only when that completion has run.
+            // a loaded provider appears in DataProviders once it has passed validation.
             LoadProjectFileAsync(filePath, projectLoaderType);
         }
 
@@ -278,9 +297,10 @@ namespace Belridor.Gulliver.DomainObjects
         private void LoadProjectFile_Completed(object sender, RunWorkerCompletedEventArgs e)
         {
             var result = e.Result as ProjectFileActionResult;
-            // Load and reload both end here. Only a successful result adds its provider, which is
-            // why a rejected file never enters DataProviders.
-            if (result != null && result.Status == ActionStatus.Successful)
+            // Load and reload both end here. Validation has normally added the provider already, so
+            // only a successful result whose provider is missing adds it; a rejected file never
+            // enters DataProviders.
+            if (result != null && result.Status == ActionStatus.Successful && !dataProviders.Contains((IDomainObjectProvider)result.ResultObject))
             {
 
                 dataProviders.Add((IDomainObjectProvider)result.ResultObject);
@@ -355,8 +375,8 @@ namespace Belridor.Gulliver.DomainObjects
                     return;
                 }
 
-                // The provider is only carried in the result here; LoadProjectFile_Completed adds
-                // it to the list when the worker completes.
+                // ValidateCountryAndVoltage has already added the provider to the list; it is also
+                // carried in the result here.
                 e.Result = new ProjectFileActionResult(ProjectFileActionType.LoadFile, ActionStatus.Successful, projectFilePath, dataProviderProxy);
             }
             catch (Exception ex)
@@ -399,8 +419,8 @@ namespace Belridor.Gulliver.DomainObjects
         private void ReLoadProjectFileAsync(string filePath)
         {
             // No progress handler is passed, so progress arrives only through
-            // OnLoadingProgressUpdated. Completion reuses the load handler, so a successful reload
-            // puts the provider back into DataProviders.
+            // OnLoadingProgressUpdated. Completion reuses the load handler, and a successful reload
+            // has put the provider back into DataProviders during validation.
             PerformAsyncTask(ReLoadProjectFile_DoWork, LoadProjectFile_Completed, null, new string[] { filePath });
         }
 
@@ -796,7 +816,7 @@ namespace Belridor.Gulliver.DomainObjects
         #endregion
 
         /// <summary>
-        /// Validates the Country and Voltage of new project before adding it to the list
+        /// Validates the Country and Voltage of new project and adds it to the list when compatible
         /// </summary>
         /// <param name="dataProviderProxy">DataProvider of the Project file being validated</param>
         /// <param name="projectLoaderType">Loader type</param>
@@ -848,6 +868,10 @@ namespace Belridor.Gulliver.DomainObjects
                             validate = newProjectInfo.Equals(ConvertProjectInfoDTOToProjectInfo(firstLdProjectInfo));
                         }
                     }
+                }
+                if (validate)
+                {
+                    dataProviders.Add(dataProviderProxy);
                 }
             }
             return validate;
@@ -920,13 +944,19 @@ namespace Belridor.Gulliver.DomainObjects
             worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(OnCompleted);
             worker.WorkerSupportsCancellation = true;
             // Registered before the worker starts, so CancelAllTask can see it at once.
-            runningWorkers.Add(worker);
+            lock (runningWorkers)
+            {
+                runningWorkers.Add(worker);
+            }
             // Subscribed after OnCompleted, so the operation's completion handler runs while the
             // worker is still listed, and handlers added later by CancelAllTask run after it is
             // gone.
             worker.RunWorkerCompleted += (s, e) =>
             {
-                runningWorkers.Remove(worker);
+                lock (runningWorkers)
+                {
+                    runningWorkers.Remove(worker);
+                }
             };
             // The array becomes e.Argument in the DoWork method.
             worker.RunWorkerAsync(parameters);
