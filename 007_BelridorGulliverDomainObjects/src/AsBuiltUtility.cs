@@ -277,10 +277,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>True/False</returns>
         internal static bool IsQuantumVersionLessThan3_4()
         {
-            // True only for major version 3 with minor version 3 or below, such as 3.3 or 3.0.
-            // Versions 3.4, 2.9 and 4.0 all give false.
-            if (DatabaseVersionManager.CurrentProjectOriginalVersion.GUIVersion.MajorVersion == 3
-                && DatabaseVersionManager.CurrentProjectOriginalVersion.GUIVersion.MinorVersion <= 3)
+            // True for any major version below 3, and for major version 3 with minor version 3 or
+            // below, such as 3.3 or 3.0. Versions 3.4 and 4.0 give false.
+            if (DatabaseVersionManager.CurrentProjectOriginalVersion.GUIVersion.MajorVersion < 3
+                || (DatabaseVersionManager.CurrentProjectOriginalVersion.GUIVersion.MajorVersion == 3
+                && DatabaseVersionManager.CurrentProjectOriginalVersion.GUIVersion.MinorVersion <= 3))
             {
                 return true;
             }
