@@ -184,7 +184,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (assignmentCommandParameterFetchDelegate != null) return;
             assignmentCommandParameterFetchDelegate = assignmnentCommandParameterDelegate;
-            foreach (var item in this.parameters)
+            foreach (var item in this.Parameters)
             {
                 item.UpdateAssignmnentCommandParameterDelegate(assignmnentCommandParameterDelegate);
             }
@@ -253,7 +253,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public void Delete(int index)
         {
-            parameters.RemoveAt(index);
+            Parameters.RemoveAt(index);
         }
 
         
