@@ -269,7 +269,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         void ICollection<C>.CopyTo(C[] array, int arrayIndex)
         {
-            throw new Exception(stringManager.GetExceptionString(0x2080, new object[] { "AssociationList", "CopyTo" }));
+            this.FullyMaterializedList.CopyTo(array, arrayIndex);
         }
 
         int ICollection<C>.Count
@@ -289,12 +289,11 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Returns false for null or absent items. The check uses itemList, so a pending fetch does
-        /// not run first.
+        /// Returns false for null or absent items. The check runs any pending fetch first.
         /// </summary>
         bool ICollection<C>.Remove(C item)
         {
-            if (item == null || !this.itemList.Contains(item))
+            if (item == null || !this.FullyMaterializedList.Contains(item))
             {
                 return false;
             }
