@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.DomainObjects
             var processorSystem = Project.Fetch().AllProcessorSystems.FirstOrDefault();
             // Lazy query that is re-run each time it is enumerated below (Count, First, Any and
             // the ordering step).
-            IEnumerable<Processor> assignedProcessors = processorSystem?.GetAssignedProcessors().Where(proc => !proc.IsDeleted);
+            IEnumerable<Processor> assignedProcessors = processorSystem?.GetAssignedProcessors().Where(proc => !proc.IsDeleted) ?? Enumerable.Empty<Processor>();
 
             // With exactly one processor, it is returned without checking link types or free
             // addresses.
