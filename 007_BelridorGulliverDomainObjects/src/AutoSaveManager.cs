@@ -154,6 +154,9 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Disabling first makes listeners see false before the instance is dropped.
                 instance.Disable();
+
+                CommandManager.Instance.BeforeExecutingCommandTransactionEvent -= instance.BeforeExecutingCommandTransactionEventHandler;
+                CommandManager.Instance.AfterExecutingCommandTransactionEvent -= instance.AfterExecutingCommandTransactionEventHandler;
             }
 
             instance = null;
