@@ -76,9 +76,12 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         // Gives the cached instance when one exists, so the same option object is
                         // shared and not duplicated. A row whose option is queued for deletion
-                        // yields null, and that null is added to the list.
+                        // yields null, and that row is skipped.
                         AvailableOption availableOption = AvailableOption.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-                        this.Add(availableOption);
+                        if (availableOption != null)
+                        {
+                            this.Add(availableOption);
+                        }
                     }
 
                     this.OwnerOfTheList.SuppressListChangedEvent = false;
