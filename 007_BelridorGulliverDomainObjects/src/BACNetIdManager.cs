@@ -212,7 +212,8 @@ namespace Belridor.Gulliver.DomainObjects
             }
 
             /// <summary>
-            /// Set by every mutating call. It is cleared by Save after a write and by CancelEdit,
+            /// Set by every mutating call. It is cleared by Save after a write and restored by
+            /// CancelEdit to its value before the session,
             /// and Save writes nothing while it is false.
             /// </summary>
             public bool IsDirty
@@ -949,6 +950,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// When false, CanAssignBACnetID refuses every object. Reset restores the default of true.
         /// </summary>
         private bool isBACnetIDSupported = true;
+
+        /// <summary>
+        /// Dirty flag as it was when the current edit session began. CancelEdit restores it.
+        /// </summary>
+        private bool isDirtyBeforeEdit;
         #endregion
 
         #region Public Properties
@@ -1225,7 +1231,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             if (newBACNetId < minBacNetId || newBACNetId > maxBacNetId)
             {
-                throw new BelridorException(I18NStringKey.AssignedBacNetIdIsOutOfAllowableRange, minAllowableBacNetId, maxAllowableBacNetId);
+                throw new BelridorException(I18NStringKey.AssignedBacNetIdIsOutOfAllowableRange, minBacNetId, maxBacNetId);
             }
         }
 
@@ -1541,7 +1547,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (this.State.Mode == Mode.Edit)
                 {
-                    if (dataRow.RowState == DataRowState.Added)
+                    if (dataRow.RowState == DataRowState.Added && Convert.ToUInt32(dataRow[BACNetIdColumnName]) == NotApplicable)
                     {
                         State.BACNetIdDataTable.Rows.Remove(dataRow);
                     }
@@ -1783,6 +1789,7 @@ namespace Belridor.Gulliver.DomainObjects
                     dataRow[BACNetIdLastValidValueColumnName] = dataRow[BACNetIdColumnName];
                 }
             }
+            isDirtyBeforeEdit = State.IsDirty;
             State.Mode = Mode.Edit;
         }
 
@@ -1870,7 +1877,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Rows with committed value 0 were added during this session, so they are removed. Every
         /// other row keeps its committed value, and the edit values disappear with their columns.
-        /// The dirty flag is cleared.
+        /// The dirty flag returns to its value from before the session.
         /// </summary>
         public void CancelEdit()
         {
@@ -1889,7 +1896,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
             }
 
-            State.IsDirty = false;
+            State.IsDirty = isDirtyBeforeEdit;
             State.Mode = Mode.Readonly;
 
             State.BACNetIdDataTable.Columns.Remove(BACNetIdEditValueColumnName);
@@ -2109,7 +2116,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     if (dataRow.RowState != DataRowState.Deleted)
                     {
-                        if (dataRow[BACNetIdLastValidValueColumnName] != dataRow[BACNetIdEditValueColumnName])
+                        if (dataRow[BACNetIdLastValidValueColumnName] != DBNull.Value && !Equals(dataRow[BACNetIdLastValidValueColumnName], dataRow[BACNetIdEditValueColumnName]))
                         {
                             switch (ConvertToEnum<ObjectType>(dataRow[BACNetAssignableObjectTypeColumnName]))
                             {
@@ -2333,6 +2340,7 @@ namespace Belridor.Gulliver.DomainObjects
                 else
                 {
                     State.SetBACNetIdInDataRow(dataRow, newBACNetId);
+                    State.IsDirty = true;
                 }
                 return !hasDuplicateBacNetId;
             }
