@@ -88,7 +88,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Multiplies by 10 raised to the number of missing digits, so a value already at the
             // target length is multiplied by 1.
-            return (baseAddress *= Convert.ToInt64(Math.Pow(10, (numberOfDigits - baseAddress.ToString().Length))));
+            return (baseAddress *= Convert.ToInt64(Math.Pow(10, Math.Max(0, numberOfDigits - baseAddress.ToString().Length))));
         }
 
         public static void UpdateBacnetId(int baseAddress)
