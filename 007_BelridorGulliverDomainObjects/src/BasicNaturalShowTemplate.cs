@@ -365,7 +365,7 @@ namespace Belridor.Gulliver.DomainObjects
                     && this.Vibrancy >= MinimumAllowVibrancyValue
                     && this.Vibrancy <= MaximumAllowVibrancyValue
                     && ValidateTimeValues()
-                    && this.DisplayName.Length <= MaximumAllowableNameLength;
+                    && this.DisplayName != null && this.DisplayName.Length <= MaximumAllowableNameLength;
         }
 
         /// <summary>
