@@ -173,7 +173,7 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData.Commands
 
         public override object[] CommandParameters
         {
-            get { return new object[] { Target, childName, index, timeZone }; }
+            get { return new object[] { Target, childName, index, CityToCopy != null ? (object)CityToCopy : timeZone }; }
         }
     }
 }
