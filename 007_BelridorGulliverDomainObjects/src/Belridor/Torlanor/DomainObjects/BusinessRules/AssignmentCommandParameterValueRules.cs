@@ -101,7 +101,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // receives the localized message with its bounds.
                     throw new PreValidationException(I18NStringKey.Error_SpinHelpers_InvalidSpinValueWithCommaSeperator,
                         "0",
-                        8191.ToString());
+                        MaxFadeValue.ToString());
                 }
                 return true;
             }
