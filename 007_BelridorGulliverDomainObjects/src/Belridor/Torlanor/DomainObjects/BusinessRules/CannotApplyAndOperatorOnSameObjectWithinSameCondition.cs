@@ -273,12 +273,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
     {
       bool returnValue = true;
 
-      // Each condition in the tree, the edited one included, is compared using the proposed
-      // operand object together with the edited condition's current property.
+      // Each other condition in the tree is compared using the proposed operand object together
+      // with the edited condition's current property.
       foreach (EvaluationBase evaluationBase in relationship.GetConditions())
       {
         Condition secondCondition = evaluationBase as Condition;
-        if (secondCondition != null)
+        if (secondCondition != null && secondCondition.Id != condition.Id)
         {
           if (!ValidateCondition(secondCondition, condition, firstOperandObject))
           {
