@@ -313,7 +313,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
           // The shade is valid when at least one of its power types is offered by the supply. If
           // ShadeTypeInfo.Fetch gave null, the list is empty and Any returns false. Example: shade
           // power types {A, B} against supply {B} pass; against {C} they fail.
-          toReturn = powerSupplyDevice.ModelInfo.ShadePowerSupplyInfo.PowerTypes.Any(pt => shadePowerTypes.Contains(pt));
+          toReturn = powerSupplyDevice.ModelInfo.ShadePowerSupplyInfo?.PowerTypes.Any(pt => shadePowerTypes.Contains(pt)) == true;
         }
       }
       return toReturn;
