@@ -67,7 +67,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             {
                 MoveGraphicalShapesCommandParameter commandParameters =
                     ((MoveGraphicalShapesCommand)command).MoveGraphicalShapesCommandParameter;
-                // The loop returns on its first pass, so only the first affected area is verified.
+                // Every affected area is verified, and the rule fails on the first area that fails.
                 // With no affected areas the rule passes.
                 foreach (var parameter in commandParameters.GetAllAffectedAreas())
                 {
@@ -80,7 +80,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         area = ((GraphicalArea)parameter.GraphicalDomainObject).AssociatedDomainObject;
                     }
                     commandParameters.GetChildObjectsToMoveIn<GraphicalDomainObjectBase>(area);
-                    return VerifyRule(commandParameters.GetChildObjectsToMoveIn<GraphicalDomainObjectBase>(area));
+                    if (!VerifyRule(commandParameters.GetChildObjectsToMoveIn<GraphicalDomainObjectBase>(area)))
+                        return false;
                 }
             }
             else if (command is PasteAreaCommand)
