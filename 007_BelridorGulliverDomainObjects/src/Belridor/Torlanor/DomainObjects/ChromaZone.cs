@@ -177,7 +177,7 @@ public class ChromaZone : Zone
                 // project curve list each time it is enumerated. It yields the project DimCurve
                 // objects whose DimCurveInfo.Id equals an available definition's Id, in the order
                 // of the definitions.
-                availableWarmDimCurves = AvailableWarmDimCurveInfos.Join(availableDimCurves, 
+                availableWarmDimCurves = (AvailableWarmDimCurveInfos ?? Enumerable.Empty<DimCurveDefinitionInfo>()).Join(availableDimCurves, 
                                                                          (DimCurveDefinitionInfo curveInfo) => curveInfo.Id, 
                                                                          curveDO => curveDO.DimCurveInfo.Id, 
                                                                          (DimCurveDefinitionInfo curveInfo, DimCurve curveDO) => curveDO);
