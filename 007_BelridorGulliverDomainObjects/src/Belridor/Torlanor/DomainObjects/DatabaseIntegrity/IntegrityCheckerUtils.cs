@@ -67,7 +67,13 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
                 // The query text is logged as a structured value, so the failing statement appears
                 // beside the exception.
                 Log.LogError(ex, "{SqlQuery}", sqlQuery);
+                db.Dispose();
                 // Rethrow the exception to preserve its original stack trace for better debugging
+                throw;
+            }
+            catch
+            {
+                db.Dispose();
                 throw;
             }
         }
