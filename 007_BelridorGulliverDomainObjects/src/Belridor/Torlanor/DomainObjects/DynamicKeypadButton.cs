@@ -495,7 +495,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Returns null when HasLed is false. Audio buttons return their stored link. Other buttons
         /// search the parent's dynamic LEDs for the one whose LedInfoId equals the model entry's
-        /// LED info id, so their parent must be a TouchscreenKeypadUserInterface.
+        /// LED info id, and return null when their parent is not a TouchscreenKeypadUserInterface.
         /// </summary>
         public override Led GetCorrespondingLed()
         {
@@ -508,7 +508,12 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 return correspondingLed;
             }
-            foreach (DynamicLed tsLed in ((TouchscreenKeypadUserInterface)BelridorParent)
+            TouchscreenKeypadUserInterface tsParent = BelridorParent as TouchscreenKeypadUserInterface;
+            if (tsParent == null)
+            {
+                return null;
+            }
+            foreach (DynamicLed tsLed in tsParent
                                     .GetChildDynamicLeds())
             {
                 if (tsLed.LedInfoId.Value == TouchscreenButtonInfo.TouchLedInfo.Id)
