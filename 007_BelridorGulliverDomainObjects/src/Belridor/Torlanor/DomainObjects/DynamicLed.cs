@@ -88,6 +88,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     Log.LogInformation("No corresponding button for {TypeName} led id {LedId}, led number {LedNumber} !", 
                         GetType().Name,id,this.ledNumber);
+                    return (ushort)this.ledNumber;
                 }
                 return (ushort)(StartingComponentNumber +
                     (correspondingbutton.ComponentNumber - correspondingbutton.StartingComponentNumber));
