@@ -90,6 +90,7 @@ namespace Belridor.Gulliver.DomainObjects
                     listOfRPMEnumerator.MoveNext();
                     linkOfLegacyPanelInterface = listOfRPMEnumerator.Current;
                     maxrpmInCurrentLink += 6;
+                    maxNoOfRPMOnQPLink = 6;
                 }
                 // The address on the current link is Position minus the offset of earlier links.
                 var linkOfCurrentRPM = rpm.Position - maxrpmInCurrentLink;
