@@ -77,9 +77,9 @@ namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
                         // set across concurrent uploads.
                         lock (LockObject)
                         {
-                            // An empty name map falls back to the raw device file name in the
-                            // message.
-                            if ((FileUploader.requester).DeviceFileNameToWindowsFilename.Count != 0)
+                            // A file name with no entry in the name map falls back to the raw
+                            // device file name in the message.
+                            if ((FileUploader.requester).DeviceFileNameToWindowsFilename.ContainsKey(firmwareFileName))
                                 MessageString.Append(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.NetworkReport_FirmwareUploadProgress, (FileUploader.requester).DeviceFileNameToWindowsFilename[firmwareFileName], ProcessorSystem.Fetch(systemId).Name));
                             else
                                 MessageString.Append(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.NetworkReport_FirmwareUploadProgress, firmwareFileName, ProcessorSystem.Fetch(systemId).Name));
@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
                             // The Failed entry carries the builder's whole text so far, which can
                             // include messages appended by other failed uploads sharing it.
                             FirmwareFileUploadProgressInfo progressInfo;
-                            if ((FileUploader.requester).DeviceFileNameToWindowsFilename.Count != 0)
+                            if ((FileUploader.requester).DeviceFileNameToWindowsFilename.ContainsKey(firmwareFileName))
                                 progressInfo = new FirmwareFileUploadProgressInfo(ProcessorSystem.Fetch(systemId), (FileUploader.requester).DeviceFileNameToWindowsFilename[firmwareFileName], FirmwareOperationStatus.Failed, MessageString.ToString());
                             else
                                 progressInfo = new FirmwareFileUploadProgressInfo(ProcessorSystem.Fetch(systemId), firmwareFileName, FirmwareOperationStatus.Failed, MessageString.ToString());
