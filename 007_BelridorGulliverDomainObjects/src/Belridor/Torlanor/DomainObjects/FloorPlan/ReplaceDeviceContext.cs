@@ -306,8 +306,9 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
                         // recalculation back on for this link.
                         ResetLinkProperties(connectedLink, restoreLinkAssignmentType);
 
-                        // The whole newLinks list is appended on every pass of this loop.
-                        updatedLinks.AddRange(newLinks);
+                        // Links in newLinks that the caller's list does not hold yet are appended
+                        // on each pass of this loop.
+                        updatedLinks.AddRange(newLinks.Where(newLink => !updatedLinks.Contains(newLink)).ToList());
                     }
 
                 }
@@ -528,7 +529,7 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
                     var childDeviceName = connectionResult.DeviceInfo.ChildDeviceName[i];
                     if (enclosure.GetEnclosureDevices().Any(ed => ed.Name.Equals(childDeviceName)))
                     {
-                        childDeviceName = enclosure.GetNextAvailableNameInList(ObjectType.ControlStationDevice, childDeviceName);
+                        childDeviceName = enclosure.GetNextAvailableNameInList(enclosure.GetEnclosureDevices()[i].ObjectType, childDeviceName);
                     }
                     enclosure.GetEnclosureDevices()[i].Name = childDeviceName;
                 }
@@ -564,10 +565,10 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
                                 }
                             }
                         });
-                        // In this branch, remote area associations are restored only when the new
-                        // device has button groups.
-                        SetRemoteAreaAssociations(connectionResult, domainDevice);
                     }
+                    // Remote area associations are restored whether or not the new device has
+                    // button groups.
+                    SetRemoteAreaAssociations(connectionResult, domainDevice);
                 }
                 catch (PreValidationException)
                 {
