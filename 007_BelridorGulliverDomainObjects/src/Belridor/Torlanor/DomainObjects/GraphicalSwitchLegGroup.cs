@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         /// <summary>
         /// Each zone appears once. A leg with no zone contributes a null entry. The order follows
-        /// the switch-leg enumeration, and AddClonedZonesToCache pairs zones by that position.
+        /// the switch-leg enumeration.
         /// </summary>
         public IEnumerable<Zone> AssociatedZones
         {
@@ -509,12 +509,12 @@ namespace Belridor.Gulliver.DomainObjects
             GraphicalDomainObjectBase clonedGraphicalDomainObject = (parent as GraphicalSheet).AddNewGraphicalObject(GraphicalItemType.SwitchLegGroup, associatedDo.Name, associatedDo, DrawingData.Clone());
 
             // When the source is the default, every graphic reached from the clone's group except
-            // the source loses its default flag. The connection-representative check below may
+            // the clone loses its default flag. The connection-representative check below may
             // then make the clone the default again.
             if (IsDefaultGraphicalObject)
             {
                 ((GraphicalSwitchLegGroup)clonedGraphicalDomainObject).GetAssociatedGraphicalSwitchLegGroups().
-                   Where(gdo => gdo != this).ForEach((gswgp) => { gswgp.IsDefaultGraphicalObject = false; });
+                   Where(gdo => gdo != clonedGraphicalDomainObject).ForEach((gswgp) => { gswgp.IsDefaultGraphicalObject = false; });
             }
             else
             {
@@ -553,7 +553,7 @@ namespace Belridor.Gulliver.DomainObjects
             // in the same paste reuse those zones.
             AddClonedZonesToCache((SwitchLegGroup)associatedDo);
 
-            ((GraphicalSwitchLegGroup)clonedGraphicalDO).AssociatedDomainObject.GetAssociatedSwitchLegs().ForEach((swl) => { swl.ResetEmergencyModeType(); });
+            ((GraphicalSwitchLegGroup)clonedGraphicalDO)?.AssociatedDomainObject.GetAssociatedSwitchLegs().ForEach((swl) => { swl.ResetEmergencyModeType(); });
             return clonedGraphicalDO;
         }
 
@@ -823,26 +823,21 @@ namespace Belridor.Gulliver.DomainObjects
         #region Private Methods
 
         /// <summary>
-        /// Pairs zones by position: source zones [Z1, null, Z2] and pasted zones [P1, P0, P2] give
-        /// Z1 to P1 and Z2 to P2. It assumes both sequences list zones in the same order, skips
-        /// null source zones and keeps the first mapping for a zone.
+        /// Maps each source zone to the zone of the pasted counterpart of a source leg in that
+        /// zone, found through the clipboard cache. It skips null source zones and keeps the first
+        /// mapping for a zone.
         /// </summary>
         private void AddClonedZonesToCache(SwitchLegGroup clonedAssiciatedDO)
         {
-            //Fetching all zones associated with switchlegs for Copy
-            IEnumerable<Zone> associatedGroupDOZones = AssociatedZones;
-
-            //Fetching all zones associated with switchlegs for Paste
-            IEnumerable<Zone> pastedDOZones = ((GraphicalSwitchLegGroup)clonedAssiciatedDO.DefaultAssignedGraphicalObject).AssociatedZones;
-
-            for (int cnt = 0; cnt < associatedGroupDOZones.Count(); cnt++)
+            foreach (SwitchLeg copiedSwitchLeg in AssociatedDomainObject.GetAssociatedSwitchLegs())
             {
-                Zone copiedSwitchLegZone = associatedGroupDOZones.ElementAt(cnt);
-                Zone pastedSwitchLegZone = pastedDOZones.ElementAt(cnt);
+                Zone copiedSwitchLegZone = copiedSwitchLeg.AssociatedZone;
 
                 if (copiedSwitchLegZone != null &&
+                    ClipboardContext.Instance.Cache.ContainsKey(copiedSwitchLeg) &&
                     !ClipboardContext.Instance.Cache.ContainsKey(copiedSwitchLegZone))
                 {
+                    Zone pastedSwitchLegZone = ((SwitchLeg)ClipboardContext.Instance.Cache[copiedSwitchLeg]).AssociatedZone;
                     ClipboardContext.Instance.Cache.Add(copiedSwitchLegZone, pastedSwitchLegZone);
                 }
             }
