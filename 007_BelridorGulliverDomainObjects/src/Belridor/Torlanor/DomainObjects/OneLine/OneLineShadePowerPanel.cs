@@ -89,6 +89,8 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
                 if (oneLinePowerSupplyOutputs == null)
                 {
                     oneLinePowerSupplyOutputs = new System.Collections.Generic.List<IOneLinePowerSupplyOutput>();
+                    try
+                    {
                     // deviceNumber starts at 1 and grows only when a new shade wrapper is created.
                     // outputNumber starts at 0 and grows once per output entry.
                     int deviceNumber = 1;
@@ -230,6 +232,12 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
                             outputNumber += 1;
                             deviceNumber += 1;
                         }
+                    }
+                    }
+                    catch
+                    {
+                        oneLinePowerSupplyOutputs = null;
+                        throw;
                     }
                     // The list is no longer null at this point, so the build block never runs
                     // again and the cleared field is never read afterwards.
