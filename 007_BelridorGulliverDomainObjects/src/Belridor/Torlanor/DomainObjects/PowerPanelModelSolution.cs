@@ -374,8 +374,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Copies the configuration into a new instance. The ReadOnlyCollection properties are
         /// copied by reference, so both instances share the same lists. The private caches are not
-        /// copied, so the clone rebuilds them from the project on first use. Comments and FeedSize
-        /// are not in the initializer and start at their defaults.
+        /// copied, so the clone rebuilds them from the project on first use.
         /// </summary>
         public PowerPanelModelSolution CloneInternal()
 		{
@@ -384,6 +383,7 @@ namespace Belridor.Gulliver.DomainObjects
                 CustomBreakerSize = this.CustomBreakerSize, ModelNumbersSupportedForPowerPanelVoltage = this.ModelNumbersSupportedForPowerPanelVoltage, PanelSizesSupportedForPowerPanelVoltage = this.PanelSizesSupportedForPowerPanelVoltage, LoadsSupportedForPowerPanelVolatageAndSize = this.LoadsSupportedForPowerPanelVolatageAndSize, CircuitSelectorsSupportedForCurrentVoltage = this.CircuitSelectorsSupportedForCurrentVoltage,
                 VoltagesSupportedByPowerPanel = this.VoltagesSupportedByPowerPanel, XPModuleCount = this.XPModuleCount, DimmingModuleCount = this.DimmingModuleCount, AdaptiveModuleCount = this.AdaptiveModuleCount, ELVModuleCount = this.ELVModuleCount, FanSpeedModuleCount = this.FanSpeedModuleCount, MotorModuleCount = this.MotorModuleCount, TVMModuleCount = this.TVMModuleCount,
                 PanelType = this.PanelType, ContainedModelInfoListId = this.ContainedModelInfoListId, AICRating = this.AICRating, GenericPanelVoltage = this.GenericPanelVoltage,
+                FeedSize = this.FeedSize, Comments = this.Comments,
                 IsCEDevice =  IsCEDevice
             };
 		}
@@ -447,7 +447,7 @@ namespace Belridor.Gulliver.DomainObjects
 				if (voltageValue == (int)Project.Fetch().MostCommonVoltage || voltageValue == (int)Project.Fetch().AlternateVoltage)
 				{
 					// The separator is added before the voltage is mapped, so it is present even
-					// when the mapping below appends nothing.
+					// when the spec-grade mapping below appends nothing.
 					if (voltageString.Length > 0)
 					{
 						voltageString += "/";
@@ -515,10 +515,10 @@ namespace Belridor.Gulliver.DomainObjects
 						case VoltageTypes.Volts347_600_Wye_50Hz:
 							voltageString += this.i18NManager.GetString(I18NStringKey.ValueOnly, cultureInfo, "347");
 							break;
-						// A voltage missing from this table empties the whole voltage string,
-						// including parts appended for earlier voltages in the loop.
+						// A voltage missing from this table appends nothing, and the separator
+						// added for it is removed. Earlier voltages are kept.
 						default:
-							voltageString = string.Empty;
+							voltageString = voltageString.TrimEnd('/');
 							break;
 					}
 				}
