@@ -60,6 +60,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             {
                 System.Threading.Thread.Sleep(1);
             }
+            waitingTimer.Dispose();
 
             // This second pass adds the rows; an area still without a count by now is left out.
             GetLampFailureStatus(area, true);
@@ -94,6 +95,10 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                     // add to list of area ids and subscribe to property changed to check for NumberOfLampsFailed to have value
                     areaIds.Add(area.Id);
                     areaRDO.PropertyChanged += new PropertyChangedEventHandler(areaRuntimeDomainObject_PropertyChanged);
+                }
+                if (addToDataTable)
+                {
+                    areaRDO.PropertyChanged -= new PropertyChangedEventHandler(areaRuntimeDomainObject_PropertyChanged);
                 }
                 // Only a positive count gives a row, so 3 failed lamps gives (Id, 3) and 0 gives
                 // no row.
