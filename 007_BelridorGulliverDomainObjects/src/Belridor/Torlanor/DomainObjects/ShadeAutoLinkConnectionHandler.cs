@@ -139,7 +139,7 @@ namespace Belridor.Gulliver.DomainObjects
                         }
 
                         link.AssignLinkNodeAndReArrange(
-                            enclosureDevice.GetLinkNodes().FirstOrDefault(ln => !ln.LinkNodeInfo.IsLinkOwner), null, false);
+                            linkNode, null, false);
                     }
                 }
             }
