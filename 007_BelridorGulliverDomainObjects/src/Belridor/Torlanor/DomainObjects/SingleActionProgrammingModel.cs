@@ -1289,7 +1289,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         protected override bool CanCloneHoldPreset(ProgrammingModel copiedProgrammingModel)
         {
-            bool retValue = copiedProgrammingModel.GetAncestorObject(ObjectType.ContactClosureInputSensorConnection) == null || copiedProgrammingModel.GetAncestorObject(ObjectType.IntegrationCommandArgument) == null;
+            bool retValue = copiedProgrammingModel.GetAncestorObject(ObjectType.ContactClosureInputSensorConnection) == null && copiedProgrammingModel.GetAncestorObject(ObjectType.IntegrationCommandArgument) == null;
             if (retValue)
             {
                 // After the ancestor check, a SingleActionProgrammingModel target for which
