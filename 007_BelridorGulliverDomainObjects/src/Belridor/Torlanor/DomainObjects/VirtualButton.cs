@@ -148,7 +148,15 @@ namespace Belridor.Gulliver.DomainObjects
         {
             writer.Write("ComponentNumber", ComponentNumber);
             // Reading Value here loads the LED if it has not been loaded yet.
-            writer.Write("CorrespondingLedId", this.correspondingLed.Value.Id);
+            Led led = GetCorrespondingLed();
+            if (led != null)
+            {
+                writer.Write("CorrespondingLedId", led.Id);
+            }
+            else
+            {
+                writer.Write("CorrespondingLedId", (int?)null);
+            }
             writer.Write("PositionInTemplate", (byte)0); // this is required to be zero so that transfer works fine because OLAP accesses ChildEngravingPositions not with this keyword but with id value
         }
 
@@ -213,7 +221,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public override Led GetCorrespondingLed()
         {
-            return this.correspondingLed.Value;
+            return this.correspondingLed != null ? this.correspondingLed.Value : null;
         }
 
         #endregion Methods
