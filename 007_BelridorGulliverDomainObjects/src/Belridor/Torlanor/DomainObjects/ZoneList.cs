@@ -952,10 +952,10 @@ namespace Belridor.Gulliver.DomainObjects
                 item.Name = this.GenerateNextAvailableName;
             }
 
-            // Recomputes the stored number without gap filling: one above the highest
-            // number-updatable zone other than item. Only when that reaches 999 is the lowest free
-            // number used.
-            item.ZoneNumber = GetNextZoneNumberFromItem(item, false);
+            // Below 999 the stored number is the one the name was derived from. Otherwise it is
+            // recomputed without gap filling: one above the highest number-updatable zone other
+            // than item. Only when that reaches 999 is the lowest free number used.
+            item.ZoneNumber = zoneNumberToAssign < 999 ? zoneNumberToAssign : GetNextZoneNumberFromItem(item, false);
         }
     }
 }
