@@ -743,11 +743,15 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Compares by value against each processor's address in the assigned processor system,
         /// skipping processors with no address. Only processors are checked, not other devices.
-        /// Reads ProcessorSystemAssignedTo directly, so a processor system must be assigned.
+        /// With no processor system assigned there is nothing to conflict with, so the result is true.
         /// </summary>
         public bool CanAssignIPWithoutConflict(System.Net.IPAddress targetIPAddress)
         {
             bool result = true;
+            if (ProcessorSystemAssignedTo == null)
+            {
+                return result;
+            }
             foreach (var processor in ProcessorSystemAssignedTo.GetAssignedProcessors())
             {
                 if (processor.IPAddress != null && processor.IPAddress.Equals(targetIPAddress))
