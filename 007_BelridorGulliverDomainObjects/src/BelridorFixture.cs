@@ -838,7 +838,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // Properties not handled here go to Fixture. The model string is re-announced
                     // whenever the base returns a previous value other than the incoming one.
                     originalPropertyValue = base.SetPropertyInternal(propertyName, propertyValue);
-                    if (originalPropertyValue != propertyValue)
+                    if (!object.Equals(originalPropertyValue, propertyValue))
                     {
                         RaisePropertyChangeAndMarkDirty("ManufacturerModel");
                     }
@@ -1112,6 +1112,7 @@ namespace Belridor.Gulliver.DomainObjects
             fixture.UpdateDimension(FixtureLoadType);
             fixture.UpdateDimension(Lamps);
             fixture.UpdateDimension(Wattage);
+            fixture.UpdateDimension(Size);
             fixture.UpdateDimension(DefaultControls);
             fixture.UpdateDimension(Options);
             fixture.UpdateDimension(MountingType);
