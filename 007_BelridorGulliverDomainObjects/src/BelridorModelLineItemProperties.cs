@@ -297,6 +297,8 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                     else
                     {
+                        this.color = null;
+
                         // This is only a starting value: the loop below may replace it, and
                         // because color is then non-null, the faceplate fallback after the loop is
                         // skipped.
