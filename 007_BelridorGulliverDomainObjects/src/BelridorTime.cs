@@ -148,7 +148,7 @@ namespace Belridor.Gulliver.DomainObjects
 
 			// Only hours above 12 are reduced, so 13 becomes 1 while 12 stays 12, giving "1:30 PM"
 			// and "12:00 PM" for a fixed time.
-			hours = hours - (hours > 12 ? 12 : 0);
+			hours = hours - (hours > 12 ? 12 : 0) + (hours == 0 && this == FixedTime ? 12 : 0);
 
 			return GetTimeString(hours, minutes, ampm);
 		}
