@@ -281,9 +281,16 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             else // else check engraving positions for the given control station device
                             {
 
-                                // For device engraving, alignment is checked only on the button
-                                // positions, including buttons with IsAliasTextSupported; the
-                                // device's own positions are not checked here.
+                                // For device engraving, alignment is checked on the device's own
+                                // positions and on the button positions, including buttons with
+                                // IsAliasTextSupported.
+                                foreach (var engravingPosition in device.ObservableEngravingPositions)
+                                {
+                                    if ((engravingPosition.PositionInfo.AllowableJustifications & engravingJustifications) != engravingJustifications)
+                                    {
+                                        return false;
+                                    }
+                                }
                                 foreach (KeypadButton keypadButton in device.GetChildButtons())
                                 {
                                     foreach (EngravingPosition position in keypadButton.EngravingMembers)
