@@ -22,11 +22,15 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
     /// </summary>
     class AreaDaylightingTypeValidation : PreValidationBusinessRuleBase
     {
+        private readonly I18NStringKey defaultErrorMessageStringKey;
+        private readonly string defaultErrorMessage;
         private AreaDaylightingTypeValidation(Type domainObjectType, Type commandType, I18NStringKey errorMessageStringKey)
             : 
             base(commandType, domainObjectType, errorMessageStringKey)
         {
             this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.AreaDaylightingTypeCannotBeChanged;
+            this.defaultErrorMessageStringKey = this.errorMessageStringKey;
+            this.defaultErrorMessage = this.errorMessage;
         }
         /// <summary>
         /// <para>Factory method to create an instance of AreaDaylightingTypeValidation.</para>
@@ -51,6 +55,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         {
             bool validationPassed = false;
             ControlType controlType = ControlType.None;
+            this.errorMessageStringKey = this.defaultErrorMessageStringKey;
+            this.errorMessage = this.defaultErrorMessage;
 
             // The command is cast without a check, so any other command type throws
             // InvalidCastException.
