@@ -1175,7 +1175,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     if (isValidData && parameterValue != int.MinValue)
                     {
                         // The template is fetched by id and may be null. The CCT branch guards
-                        // against null, but the white-tune branch reads the template directly.
+                        // against null, and the white-tune branch rejects a missing template.
                         var colorSwatchTemplate = ColorSwatchTemplate.Fetch((uint)parameterValue);
                         var loadType = GetLoadTypeFromPresetAssignment(presetAssignment);
                         // On a CCT control, a swatch whose CCT colour the load type cannot produce
@@ -1189,7 +1189,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         // make them CCT-only.
                         if (presetAssignment.AssignableObject.ControlType.IsWhiteTuneSmartLamp())
                         {
-                            isValidData = ColorModel.IsCCTOnly(colorSwatchTemplate.CCTColor, colorSwatchTemplate.Vibrancy);
+                            isValidData = colorSwatchTemplate != null && ColorModel.IsCCTOnly(colorSwatchTemplate.CCTColor, colorSwatchTemplate.Vibrancy);
                         }
                     }
                     break;
