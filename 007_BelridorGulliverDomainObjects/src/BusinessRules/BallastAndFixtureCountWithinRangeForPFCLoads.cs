@@ -587,7 +587,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // The proposed total after the addition, e.g. 2 + 1 = 3, which still fits a PowPak
                 // load.
                 uint updatedFixtureQty = switchLeg.TotalFixtureQuantity + incrementedFixtureQty;
-                if (switchLeg.ZonableControllerAssignedTo != null)
+                if (switchLeg.ZonableControllerAssignedTo == null)
                 {
                     throw new PreValidationException(I18NStringKey.SwitchLegSmartLampIntegratedControl_Error, BusinessRulesErrorCodeEnum.ValidationError_PFCFeatures);
                 }
