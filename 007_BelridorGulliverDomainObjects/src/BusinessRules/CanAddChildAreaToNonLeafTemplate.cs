@@ -32,7 +32,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         {
             // Error code reported whenever this rule fails, whichever check failed.
             this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.SaveFailedBecauseDevicesMustBeUnassignedFromTemplateForAddRemoveChildAreas;
+            this.defaultErrorMessageStringKey = errorMessageStringKey;
         }
+
+        private readonly I18NStringKey defaultErrorMessageStringKey;
 
         #endregion
 
@@ -58,6 +61,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// <returns> true if a rule validates successfully, false otherwise.</returns>        
         protected override bool ValidateRule(ICommand command, Infrastructure.DomainObjectFramework.IDomainObject target)
         {
+            this.errorMessageStringKey = this.defaultErrorMessageStringKey;
             if (command is AddNewChildCommand && target is Area)
             {
                 return CanAddNewChild(command, target);
@@ -175,8 +179,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // an instance nor a sheet.
                     if (!(newParent.IsLeaf) || newParent.IsTemplateArea || newParent.IsInstanceArea || newParent.IsSheet())
                     {
-                        // The key is written to the instance field, so it remains the message key
-                        // for later failures reported by this same rule object.
+                        // The key is written to the instance field; ValidateRule restores the
+                        // original key before each later validation.
                         this.errorMessageStringKey = I18NStringKey.AreaTemplateAllowedOnlyUnderLeafAreaButNotSheetsMissingError;
                         result = false;
                     }
