@@ -187,7 +187,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 				var area = pasteAreaCommand.PasteParameter.ObjectsToPaste.Select(pasteParameter => pasteParameter.GraphicalObjectToPaste).FirstOrDefault() as GraphicalArea;
 				if (area != null)
 				{
-					return ValidateRule(area.AssociatedDomainObject as Area, pasteAreaCommand.ObjectsToMoveInArea.OfType<GraphicalDomainObjectBase>());
+					return ValidateRule(area.AssociatedDomainObject as Area, pasteAreaCommand.ObjectsToMoveInArea.OfType<GraphicalDomainObjectBase>().Select(
+						graphicalDomainObject => ((IGraphicalDomainObject)graphicalDomainObject).GetAssociatedDomainObject()));
 				}
 			}
 			return value;
