@@ -217,7 +217,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         }
                         else
                         {
-                            message = string.Empty;
+                            message = null;
                         }
                     }
                 }
