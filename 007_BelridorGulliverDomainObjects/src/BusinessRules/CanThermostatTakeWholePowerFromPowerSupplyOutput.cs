@@ -97,8 +97,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 {
                     foreach (GraphicalDomainObjectBase graphicalDomainObject in allChildObjects)
                     {
-                        ControlStationDevice controlStationDevice = ((GraphicalControlStation)graphicalDomainObject).AssociatedDomainObject.ObservableControlStationDevices[0];
-                        if (!VerifyCompanionThermostatIsOnlyDeviceOnPowerSupplyOutput(controlStationDevice))
+                        ControlStationDevice controlStationDevice = ((GraphicalControlStation)graphicalDomainObject).AssociatedDomainObject.ObservableControlStationDevices.FirstOrDefault();
+                        if (controlStationDevice != null && !VerifyCompanionThermostatIsOnlyDeviceOnPowerSupplyOutput(controlStationDevice))
                         {
                             return false;
                         }
@@ -132,7 +132,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
         private bool VerifyIfObjectsToMoveIncludeMasterPalladiomThermostat(IEnumerable<GraphicalDomainObjectBase> allChildObjctsToMove)
         {
-            return allChildObjctsToMove.Any(d => ((GraphicalControlStation)d).AssociatedDomainObject.ObservableControlStationDevices[0].IsMasterPalladiomThermostat);
+            return allChildObjctsToMove.Any(d => ((GraphicalControlStation)d).AssociatedDomainObject.ObservableControlStationDevices.FirstOrDefault()?.IsMasterPalladiomThermostat == true);
         }
 
         private bool VerifyCompanionThermostatIsOnlyDeviceOnPowerSupplyOutput(ControlStationDevice controlStationDevice)
