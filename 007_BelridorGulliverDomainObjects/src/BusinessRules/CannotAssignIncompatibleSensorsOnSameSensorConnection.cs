@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             else if (command is MoveGraphicalShapesCommand)
             {
                 MoveGraphicalShapesCommandParameter commandParameter = ((MoveGraphicalShapesCommand)command).MoveGraphicalShapesCommandParameter;
-                // The loop returns on its first pass, so only the first affected area is examined.
+                // Every affected area is examined, and the loop returns false on the first that fails.
                 // With no affected areas, control falls through and the command is accepted.
                 foreach (GraphicalDomainObjectParameter parameter in commandParameter.GetAllAffectedAreas())
                 {
@@ -147,7 +147,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         area = ((GraphicalArea)parameter.GraphicalDomainObject).AssociatedDomainObject;
                     }
 
-                    return AreMovingAllSiblingSensors(commandParameter.GetChildObjectsToMoveIn<GraphicalSensor>(area));
+                    if (!AreMovingAllSiblingSensors(commandParameter.GetChildObjectsToMoveIn<GraphicalSensor>(area)))
+                    {
+                        return false;
+                    }
                 }
             }
             // Allow to paste sensors only to any area and only if all the sibling sensors are being pasted
