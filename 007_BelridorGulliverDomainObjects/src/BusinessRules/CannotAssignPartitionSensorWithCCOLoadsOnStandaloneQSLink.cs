@@ -5,7 +5,7 @@
  * child button group that uses the one-minute partition template. ValidateRule looks at the
  * command type to find the devices and link involved, then passes them to
  * VerifyQSIOAssignmentOnStandaloneQSLink, CanAssignQSIOWithLoadsAndPartitionOnLink or
- * CanAssignSensor. Most paths fail the rule by returning false, but adding a switch leg to a
+ * CanAssignSensor. Most paths fail the rule by returning false, but adding a CCO switch leg to a
  * partitioned device, or a partition sensor to a device with CCO loads, throws
  * PreValidationException with a fixed string ID and this rule's error code.
  */
@@ -133,9 +133,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         }
                         break;
                    case AssignItemCommand:
-                        // The incoming switch leg's load type is not examined here: any switch leg
-                        // is refused for a standalone-link QSIOGen2 device that already has a
-                        // partition.
+                        // A switch leg with a CCO load type is refused for a standalone-link
+                        // QSIOGen2 device that already has a partition.
                         if (((AssignItemCommand)command).Child is SwitchLeg && target is SwitchLegController)
                         {
                             var targetController = target as SwitchLegController;
@@ -144,6 +143,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             if ((device.LinkToCommunicationsMasterDevice != null) &&
                                 device.LinkToCommunicationsMasterDevice.LinkInfo.LinkType.Equals(LinkType.QSWired_Standalone)
                                 && IsQSIODevice(device) 
+                                && switchLegToAssign.LoadType.IsCCOLoadType()
                                 && IsPartitionSensorAssigned(device))
                             {
                                 // This throws instead of returning false, so the message comes
