@@ -133,6 +133,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     IEnumerable<EnclosureDevice> shadeControllers = ((ShadeGroup)target)
                                                                     .ObservableAssignedZones
                                                                     .SelectMany(zone => zone.GetAssignedShadeSwitchLegs())
+                                                                    .Where(switchLeg => switchLeg.ZonableControllerAssignedTo != null)
                                                                     .Select(switchLeg => (EnclosureDevice)(switchLeg.ZonableControllerAssignedTo.BelridorParent));
                     // Standalone QS and MyRoom link types count as incompatible for a shade sensor
                     // association.
@@ -188,7 +189,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                 // Whether a failure throws the sensor message or returns plain
                                 // false depends on IsLinkSupportedByShadeAssociatedSensor for that
                                 // same link type.
-                                if (!isRuleValid && shadeEnclosure.IsLinkSupportedByShadeAssociatedSensor(powerSupplyParent.LinkToCommunicationsMasterDevice.LinkInfo.LinkType))
+                                if (!isRuleValid && !shadeEnclosure.IsLinkSupportedByShadeAssociatedSensor(powerSupplyParent.LinkToCommunicationsMasterDevice.LinkInfo.LinkType))
                                 {
                                     LinkType linkType = powerSupplyParent.LinkToCommunicationsMasterDevice.LinkInfo.LinkType;
                                     throw new PreValidationException((I18NStringKey)shadowSensorErrorStringId, this.businessRulesErrorCodeEnum, BelridorEnum.GetValueString(linkType));
