@@ -143,10 +143,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     var mergeToLink = (Link)command.CommandParameters[1];
 
                     // Nodes on the merged link are tested against the command's
-                    // DestinationLinkType, but the exception message names the parent link's type.
+                    // DestinationLinkType, and the exception message names that type.
                     if (!mergeToLink.ObservableAssignedLinkNodes.All(linknode => IsLinkTypeNonRestricted(linknode, currentCommand.DestinationLinkType)))
                     {
-                        throw new PreValidationException(I18NKeyConstants.NOT_A_VALID_LINKTYPE, parentLinkOfMergeToLink.LinkInfo.LinkType.GetValueString());
+                        throw new PreValidationException(I18NKeyConstants.NOT_A_VALID_LINKTYPE, currentCommand.DestinationLinkType.GetValueString());
                     }
 
                 }
