@@ -87,9 +87,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             var numberOfProcessorsInProject = Project.Fetch().GetRootArea().GetAllProcessors().Count;
 
             // An area whose processor count equals the project total holds all of them, so 3 of 3
-            // fails while 2 of 3 passes. In a project with no processors, an area with none also
-            // matches 0 == 0 and fails.
-            if (area != null && area.GetAllProcessors().Count == numberOfProcessorsInProject)
+            // fails while 2 of 3 passes. In a project with no processors, any area may be deleted.
+            if (area != null && numberOfProcessorsInProject >= MinNumberOfProcessorsAllowedInRA3 && area.GetAllProcessors().Count == numberOfProcessorsInProject)
             {
                 canDelete = false;
             }
