@@ -165,7 +165,13 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // Each device is checked as a move into the target, so a device from a cord-mount
                 // station, or any device going into a non-empty cord-mount target, blocks the
                 // gang; All stops at the first failure.
-                return ((GangGraphicalControlStationCommand)command).GraphicalControlStations.Select(gcs => gcs.AssociatedDomainObject).SelectMany(cs => cs.ObservableControlStationDevices).All(csd =>
+                var gangedDevices = ((GangGraphicalControlStationCommand)command).GraphicalControlStations.Select(gcs => gcs.AssociatedDomainObject).SelectMany(cs => cs.ObservableControlStationDevices).ToList();
+                if (targetControlStation.UsePicoCordMount &&
+                    targetControlStation.GetControlStationDevices().Count + gangedDevices.Count(csd => csd.BelridorParent != targetControlStation) > 1)
+                {
+                    return false;
+                }
+                return gangedDevices.All(csd =>
                 {
                     // Create a temporary command for validation
                     ICommand validationcommand = new MoveChildCommand(targetControlStation, csd);
