@@ -155,7 +155,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
             // Architrave-appearance devices may only gang with each other; see the helper for the
             // cases.
-            if(!this.IsHWISlimKeypadWithSeeTouchAppearanceTypeGangable(controlStation, controlStationDeviceInfo))
+            if(controlStationDeviceInfo == null || !this.IsHWISlimKeypadWithSeeTouchAppearanceTypeGangable(controlStation, controlStationDeviceInfo))
             {
                 return false;
             }
@@ -257,7 +257,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             var targetDeviceFamily = FamilyType.Unknown;
             if (existingControlStationDevices.Count > 0)
             {
-                var targetDevice =  existingControlStationDevices.FirstOrDefault(d => d.ModelInfo.FamilyCategoryModelInfoList.Count > 0);
+                var targetDevice =  existingControlStationDevices.FirstOrDefault(d => d.ModelInfo.FamilyCategoryInfoList.Count > 0);
                 if(targetDevice!= null)
                 {
                     targetDeviceFamily = targetDevice.ModelInfo.FamilyCategoryInfoList[0].FamilyType;
