@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 var updatedWhiteTuningFixtureGroupData = ((UpdateWhiteTuningFixtureGroupDataCommand)command).WhiteTuningFixtureGroupData;
                 foreach (var fixture in ((FixtureGroup)target).GetAssignedFixtures())
                 {
-                    bool isInterfaceChanging = true;
+                    bool isInterfaceChanging = false;
 
                     // New load type, wattage and quantity come from the command's data, keyed by
                     // the fixture's white-tune type. Dimming range, lamp type and current ballast
