@@ -124,11 +124,11 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // The affected object is either the Area itself or a GraphicalArea, in which
                     // case its associated domain object is used.
                     Area affectedArea = graphicalDomainObjectParameter.GraphicalDomainObject as Area ?? ((GraphicalArea)graphicalDomainObjectParameter.GraphicalDomainObject).AssociatedDomainObject;
-                    if (affectedArea.IsInstanceArea)
+                    if (affectedArea.IsInstanceArea && commandParameter.GetChildObjectsToMoveIn<GraphicalDomainObjectBase>(affectedArea).Any())
                     {
-                        // Returns at the first instance area found: the move passes only if no
-                        // child objects move into it, and later affected areas are not examined.
-                        return toBeReturned = !commandParameter.GetChildObjectsToMoveIn<GraphicalDomainObjectBase>(affectedArea).Any();
+                        // Returns at the first instance area that child objects move into; instance
+                        // areas that receive no children do not end the check.
+                        return toBeReturned = false;
                     }
                 }
             }
