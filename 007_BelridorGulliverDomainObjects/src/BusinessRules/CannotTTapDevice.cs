@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
                 // Also refused when none of the device's connectables offers a link connection of
                 // the command link's type and no DestinationLinkType is given.
-                if ((connectionInfo.GetConnectablesThatCanConnect().FirstOrDefault(connectable => connectable.ConnectionTypes.Any(type => type is LinkConnection && ((LinkConnection)type).LinkType == addNewGraphicalTTapLinkCommand.Link.LinkInfo.LinkType)) is null)
+                if ((connectionInfo?.GetConnectablesThatCanConnect().FirstOrDefault(connectable => connectable.ConnectionTypes.Any(type => type is LinkConnection && ((LinkConnection)type).LinkType == addNewGraphicalTTapLinkCommand.Link.LinkInfo.LinkType)) is null)
                     && (addNewGraphicalTTapLinkCommand.DestinationLinkType is null))
                 {
                     return false;
