@@ -342,6 +342,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         .Select(fa => fa.BelridorParent)
                         .OfType<SwitchLeg>()
                         .Select(swl => swl.AssociatedZone)
+                        .Where(zone => zone != null)
                         .SelectMany(zone => zone.GetAssignedSwitchLegs());
 
                     // Ensure that zone is not mixed with legacy and powpak switch legs
