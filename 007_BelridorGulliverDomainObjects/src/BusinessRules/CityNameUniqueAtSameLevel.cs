@@ -3,7 +3,7 @@
  * property changes or when a new city is added beneath a state. Both ValidateRule overloads reduce
  * their input to a trimmed name and a state id, then pass them to IsUniqueCityName. That method
  * fetches the state again and asks it for a city of that name. The rule passes when the state
- * cannot be fetched and fails only when the lookup returns a city.
+ * cannot be fetched and fails only when the lookup returns a city other than the one being edited.
  */
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
             // The new name is trimmed before the lookup, so " Springfield " is checked as
             // "Springfield"; propertyValue must be non-null for ToString to be called.
-            return this.IsUniqueCityName((propertyValue.ToString().Trim()), ParentState);
+            return this.IsUniqueCityName((propertyValue.ToString().Trim()), ParentState, target as LocationCity);
         }
 
         /// <summary>
@@ -106,9 +106,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         }
 
         /// <summary>
-        /// Shared by both paths: true means the name is free under the state with the given Id.
+        /// Shared by both paths: true means the name is free under the state with the given Id,
+        /// or is held only by the city being edited.
         /// </summary>
-        private bool IsUniqueCityName(string cityName, uint locationStateId)
+        private bool IsUniqueCityName(string cityName, uint locationStateId, LocationCity editedCity = null)
         {
             // The state is fetched by Id rather than taken from the caller, so both overloads end
             // in the same lookup.
@@ -120,9 +121,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             {
                 return true;
             }
-            // Nothing here excludes the city being edited from the match, so any city the lookup
-            // returns under this state breaks the rule.
-            if (parentState.GetApplicationCityByNameAndState(cityName) != null)
+            // The city being edited is skipped, so only another city the lookup returns under
+            // this state breaks the rule.
+            LocationCity existingCity = parentState.GetApplicationCityByNameAndState(cityName);
+            if (existingCity != null && (editedCity == null || existingCity.Id != editedCity.Id))
             {
                 // return false for duplicate City Name also for fresh update of City.
                 return false;
