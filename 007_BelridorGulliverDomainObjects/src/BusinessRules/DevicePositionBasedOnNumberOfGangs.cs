@@ -15,6 +15,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System.Collections.ObjectModel;
+using System.Collections.Generic;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
@@ -140,14 +141,20 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 {
                     // Valid only if every device of every station being ganged can be placed here;
                     // the check stops at the first failure, and an empty set of devices passes.
+                    List<bool> gangKinds = controlStationDevices.Select(csd => csd.ModelInfo.ControlStationDeviceInfo.IsSingleGangDevice).ToList();
                     return ((GangGraphicalControlStationCommand)command).GraphicalControlStations.Select(
                         gcs => gcs.AssociatedDomainObject).SelectMany(cs => cs.ObservableControlStationDevices).All(csd =>
                         {
                             //Create move child command to check whether it is a valid move
                             ICommand moveChildCommand = new MoveChildCommand(controlStation, csd);
+                            // The device joins the run built so far: it must match the last kind
+                            // or be the first of its kind.
+                            bool kind = csd.ModelInfo.ControlStationDeviceInfo.IsSingleGangDevice;
+                            bool fitsRun = gangKinds[gangKinds.Count - 1] == kind || !gangKinds.Contains(kind);
+                            gangKinds.Add(kind);
                             // Each device re-enters this method as a MoveChildCommand targeting
                             // the current station, so it gets the same position rules as a drag.
-                            return ValidateRule(moveChildCommand, controlStation);
+                            return fitsRun && ValidateRule(moveChildCommand, controlStation);
                         });
                 }
                 // Counts the existing devices of the same gang kind as the incoming one, which
