@@ -1,7 +1,7 @@
 /*
  * Keeps system user login IDs unique across the project, through two paths that share the same
  * list of users taken from the project. Editing a user's LoginId property fails when another user
- * already has that ID under a case-sensitive comparison, while the user being edited is skipped.
+ * already has that ID under a case-insensitive comparison, while the user being edited is skipped.
  * Adding a user fails when any existing user has the new ID under a case-insensitive comparison.
  * The rule is built with either a property name or a command type, and the matching Create
  * overload decides which path the framework uses.
@@ -56,8 +56,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 foreach (SystemUser systemUser in systemUsers)
                 {
                     // The edited user is skipped through Equals, so saving an unchanged ID passes;
-                    // ignoreCase is false, so "Admin" and "admin" count as different here.
-                    if (!selectedSystemUser.Equals(systemUser) && string.Compare(propertyValue.ToString(), systemUser.LoginId, false, I18NManager.InvariantCulture) == 0)
+                    // ignoreCase is true, so "Admin" and "admin" count as the same here.
+                    if (!selectedSystemUser.Equals(systemUser) && string.Compare(propertyValue.ToString(), systemUser.LoginId, true, I18NManager.InvariantCulture) == 0)
                     {
                         return false;
                     }
