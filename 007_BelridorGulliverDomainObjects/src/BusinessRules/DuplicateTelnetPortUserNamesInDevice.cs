@@ -1,7 +1,7 @@
 /*
  * Keeps telnet port user names unique among the ports under one owner, where the owner is a
  * processor system or a domain device. A property edit compares the new name with the sibling
- * ports of the edited port, skipping the port itself, and matches case-sensitively. An add command
+ * ports of the edited port, skipping the port itself, and ignores case. An add command
  * compares the trimmed new name with the target owner's ports and ignores case. The Create
  * overload chosen decides which of the two ValidateRule paths applies.
  */
@@ -63,9 +63,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             {
                 foreach (TelnetPort port in telnetPorts)
                 {
-                    // The edited port is skipped, so keeping its current name passes; case
-                    // matters, so "User" and "user" do not clash on this path.
-                    if (!telnetPort.Equals(port) && string.Compare(propertyValue.ToString(), port.UserName, false, I18NManager.InvariantCulture) == 0)
+                    // The edited port is skipped, so keeping its current name passes; case is
+                    // ignored, as on the add path.
+                    if (!telnetPort.Equals(port) && string.Compare(propertyValue.ToString(), port.UserName, true, I18NManager.InvariantCulture) == 0)
                     {
                         return false;
                     }
