@@ -249,7 +249,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             // must equal the fixture's LoadType, a direct load-type comparison
                             // rather than a control-type one. A child that is neither a
                             // FixtureAssignment nor a SmartLamp falls through and passes.
-                            if(smartLamp.GetAssociatedZone().ObservableAssignedZonables.Count != 1)
+                            if(smartLamp.GetAssociatedZone() != null && smartLamp.GetAssociatedZone().ObservableAssignedZonables.Count != 1)
                             {
                                 return (smartLamp.GetAssociatedZone()?.LoadType == fixture.LoadType);
                             }
