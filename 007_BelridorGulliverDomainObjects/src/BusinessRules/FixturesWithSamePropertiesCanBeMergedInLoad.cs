@@ -406,12 +406,13 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         }
 
         /// <summary>
-        /// The target leg must have at least one assignment, because index 0 supplies the fixture
-        /// it is compared with.
+        /// A target leg with no assignments passes; otherwise its first assignment supplies the
+        /// fixture it is compared with.
         /// </summary>
         private bool ValidateMerge(SwitchLeg target, FixtureAssignment fixtureAssignmentToMove)
         {
-            var isValid = CanFixturesExistsInSameLoad(fixtureAssignmentToMove.AssignedFixture, target.GetFixtureAssignments()[0].AssignedFixture);
+            var firstTargetAssignment = target.GetFixtureAssignments().FirstOrDefault();
+            var isValid = firstTargetAssignment == null || CanFixturesExistsInSameLoad(fixtureAssignmentToMove.AssignedFixture, firstTargetAssignment.AssignedFixture);
             return isValid;
         }
 
