@@ -366,7 +366,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     WhiteTuneFixtureData whiteTuneFixtureData = whiteTuningFixtureGroupData[fixture.GetWhiteTuneFixtureType()];
                     // Validates the proposed high and low ends from the command data rather than
                     // the fixture's current values.
-                    ValidateHighEndWithLoadType("PhysicalHighEnd", whiteTuneFixtureData.HighEnd, (byte)whiteTuneFixtureData.LowEnd, whiteTuneFixtureData.LoadType);
+                    ValidateHighEndWithLoadType("PhysicalHighEnd", whiteTuneFixtureData.HighEnd, (ushort)whiteTuneFixtureData.LowEnd, whiteTuneFixtureData.LoadType);
 
                     UInt32 minRange = LoadTypeDefaultValues.GetMinAllowableHighEnd(whiteTuneFixtureData.LoadType);
                     UInt32 maxRange = LoadTypeDefaultValues.GetMaxAllowableHighEnd(whiteTuneFixtureData.LoadType);
