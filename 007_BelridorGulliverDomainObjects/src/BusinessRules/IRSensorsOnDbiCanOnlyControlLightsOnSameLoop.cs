@@ -72,8 +72,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         foreach (PresetAssignment presetAssignment in infraredSensorConnection.LightingPreset.GetChildPresetAssignments())
                         {
                             IAssignableObject presetAssignableObject = presetAssignment.AssignableObject;
-                            // Both start empty, so a preset assignment that is neither an Area nor
-                            // a Zone is not found in the empty list and goes to the else branch.
+                            // Both start empty; a preset assignment that is neither an Area nor
+                            // a Zone is skipped.
                             IEnumerable<SwitchLeg> assignedSwitchLegs = new List<SwitchLeg>();
                             AssignableObjectList assignableObjectList = new AssignableObjectList();
                             if (presetAssignableObject is Area)
@@ -89,6 +89,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                 Zone zone = (presetAssignableObject as Zone);
                                 presetAssignableObjectPath = zone.Path.UserUnderstandablePath;
                                 assignedSwitchLegs = zone.GetAssignedSwitchLegs();
+                            }
+                            else
+                            {
+                                continue;
                             }
                             // In the same loop, the area or zone is still reported for switch legs
                             // whose controller is reached through another link.
