@@ -221,9 +221,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             {
                 var linkInfo = ModelInfoController.GetController().GetLinkInfo(LinkType.MyRoomPrimeLink);
                 AddNewMyRoomPrimeLinkAndAssignDevicesCommand addNewMyRoomPrimeLinkAndAssignDevicesCommand = (AddNewMyRoomPrimeLinkAndAssignDevicesCommand)command;
-                // Uses >= so the call fails once the list size reaches the MyRoomPrimeLink
+                // Uses > so the call fails once the list size exceeds the MyRoomPrimeLink
                 // maximum.
-                if (addNewMyRoomPrimeLinkAndAssignDevicesCommand.DevicesToAssignOnLink != null && addNewMyRoomPrimeLinkAndAssignDevicesCommand.DevicesToAssignOnLink.Count() >= linkInfo.MaximumNumberOfDevices)
+                if (addNewMyRoomPrimeLinkAndAssignDevicesCommand.DevicesToAssignOnLink != null && addNewMyRoomPrimeLinkAndAssignDevicesCommand.DevicesToAssignOnLink.Count() > linkInfo.MaximumNumberOfDevices)
                 {
                     throw new PreValidationException(Strings.BusRules_AssignedLink_Added_Max_Allowed_ErrorMsg, businessRulesErrorCodeEnum, linkInfo.MaximumNumberOfDevices);
                 }
