@@ -151,14 +151,11 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             else if (target is ControlStationDevice controlStationDevice && command is ChangeModelInfoForDeviceCommand modeltoChange)
             {
                 
-                // Only the first assigned switch leg whose AssignedFixture collection is non-null
-                // is examined. If that collection is empty, the device passes without looking at
-                // later legs.
-                var assignedSwitchLeg = controlStationDevice.GetAssignedSwitchLegs().FirstOrDefault(switchLeg => switchLeg.AssignedFixture != null);
-                if (assignedSwitchLeg != null && assignedSwitchLeg.AssignedFixture.Count > 0)
-                {
-                    isCompatible = IsCompatibleForDevice(assignedSwitchLeg.LoadType, modeltoChange.NewModelInfo);
-                }
+                // Every assigned switch leg with a non-empty AssignedFixture collection is
+                // examined, and the check stops at the first incompatible one.
+                isCompatible = controlStationDevice.GetAssignedSwitchLegs()
+                    .Where(switchLeg => switchLeg.AssignedFixture != null && switchLeg.AssignedFixture.Count > 0)
+                    .All(switchLeg => IsCompatibleForDevice(switchLeg.LoadType, modeltoChange.NewModelInfo));
             }
             else if (target is Zone zone)
             {
@@ -213,14 +210,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 ModelInfo newModelInfo = replaceCanvasChildItemCommand.Template.ModelInfo;
                 foreach (ControlStationDevice device in target1.GetControlStationDevices())
                 {
-                    var assignedSwitchLeg = device.GetAssignedSwitchLegs().FirstOrDefault(switchLeg => switchLeg.AssignedFixture != null);
-                    if (assignedSwitchLeg != null && assignedSwitchLeg.AssignedFixture.Any())
+                    isCompatible = device.GetAssignedSwitchLegs()
+                        .Where(switchLeg => switchLeg.AssignedFixture != null && switchLeg.AssignedFixture.Any())
+                        .All(switchLeg => IsCompatibleForDevice(switchLeg.LoadType, newModelInfo));
+                    if (!isCompatible)
                     {
-                        isCompatible = IsCompatibleForDevice(assignedSwitchLeg.LoadType, newModelInfo);
-                        if (!isCompatible)
-                        {
-                            break;
-                        }
+                        break;
                     }
                 }
             }
@@ -238,13 +233,13 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         isCompatible = IsCompatibleForDevice(switchLeg.LoadType, targetDevice.ModelInfo);
                     }
                     // When the controller already holds a switch leg whose zone has fixtures, this
-                    // second check runs after the first one, and its result is the one returned.
+                    // second check runs after the first one, and both must pass.
                     if (switchLegController.AssignedSwitchLeg != null)
                     {
                         Zone associatedZone = switchLegController.AssignedSwitchLeg.AssociatedZone;
                         if (switchLegController.AssignedSwitchLeg != null && targetDevice != null && associatedZone != null && associatedZone.AssignedFixture.Count > 0)
                         {
-                            isCompatible = IsCompatibleForDevice(associatedZone.AssignedFixture.FirstOrDefault().LoadType, targetDevice.ModelInfo);
+                            isCompatible = isCompatible && IsCompatibleForDevice(associatedZone.AssignedFixture.FirstOrDefault().LoadType, targetDevice.ModelInfo);
                         }
                     }
                 }
