@@ -57,9 +57,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             Project projectObj = target as Project;
             bool returnValue = true;
 
-            // A null value passes without any check, even during submittal; only a non-null empty
-            // string fails below.
-            if (propertyValue != null)
+            // A null number is treated like an empty string below; a null phase passes without any
+            // check.
+            if (propertyValue != null || !PropertyName.Equals("ProjectPhase"))
             {
                 if (PropertyName.Equals("QuotationNumber") || PropertyName.Equals("Number") || PropertyName.Equals("QuotationRevisionId"))
                 {
