@@ -142,7 +142,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 				// in an emergency mode.
 				if (target is ControlStationDevice && !Project.Fetch().AreELCDsAvailable)
 				{
-					ZoneControlUI zoneControlUI2 = ((ControlStationDevice)target).ObservableZoneControlUIs.First((ZoneControlUI zcui) => zcui.AssociatedSwitchLegController != null && zcui.AssociatedSwitchLegController.OutputNumber == updateLoadInterfaceCommand.OutputNumber);
+					ZoneControlUI zoneControlUI2 = ((ControlStationDevice)target).ObservableZoneControlUIs.FirstOrDefault((ZoneControlUI zcui) => zcui.AssociatedSwitchLegController != null && zcui.AssociatedSwitchLegController.OutputNumber == updateLoadInterfaceCommand.OutputNumber);
 					if (zoneControlUI2 != null && zoneControlUI2.AssignedZone != null && !zoneControlUI2.AssignedZone.IsDeleted && zoneControlUI2.AssignedZone.IsSmartLoadZone() && ((ControlStationDevice)target).GetSensorConnections().Any((SensorConnection p) => p.GetAssignedSensors().Any()) && zoneControlUI2.AssignedZone.GetAssignedSwitchLegs().First().EmergencyModeType.IsEmergencyModeType())
 					{
 						flag = false;
@@ -384,7 +384,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 						}
 						// When an LSI fixture gains the LSIEmergency option, each distinct parent
 						// switch leg of its assignments must be allowed to become emergency.
-						if (target is LSIFixture && base.PropertyName == "OptionTypes" && ((LSIOptionType)propertyValue & LSIOptionType.LSIEmergency) == LSIOptionType.LSIEmergency && fixture.GetAllFixtureAssignments().GroupBy((FixtureAssignment fa) => fa.BelridorParent).Any((IGrouping<DomainObjectBase, FixtureAssignment> grp) => !CheckIfSwitchlegCanBeEmergency((SwitchLeg)grp.Key)))
+						if (target is LSIFixture && base.PropertyName == "OptionTypes" && ((LSIOptionType)propertyValue & LSIOptionType.LSIEmergency) == LSIOptionType.LSIEmergency && fixture.GetAllFixtureAssignments().GroupBy((FixtureAssignment fa) => fa.BelridorParent).Any((IGrouping<DomainObjectBase, FixtureAssignment> grp) => grp.Key is SwitchLeg && !CheckIfSwitchlegCanBeEmergency((SwitchLeg)grp.Key)))
 						{
 							flag = false;
 						}
