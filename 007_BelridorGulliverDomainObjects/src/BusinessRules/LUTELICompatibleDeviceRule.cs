@@ -198,7 +198,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     var device = (ControlStationDevice)target;
                     // Finds the zone control UI whose switch-leg controller sits on the output
                     // number the load interface update targets.
-                    var zCtrlUi = device.ObservableZoneControlUIs.First(zcui => zcui.AssociatedSwitchLegController != null && zcui.AssociatedSwitchLegController.OutputNumber == updateLoadInterfaceCommand.OutputNumber);
+                    var zCtrlUi = device.ObservableZoneControlUIs.FirstOrDefault(zcui => zcui.AssociatedSwitchLegController != null && zcui.AssociatedSwitchLegController.OutputNumber == updateLoadInterfaceCommand.OutputNumber);
 
                     // Only a live smart-load zone is examined here; any other zone falls through
                     // with isValid still true.
@@ -902,10 +902,14 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // A resulting load type of None skips validation, and the edit passes.
                 if (loadTypeToSet != LoadType.None)
                 {
-                    // The ballast validated is always the default for the resulting load type, or
-                    // null if no default pair exists.
-                    var ballasModelInterfacePair = BallastCalculator.GetDefaultBallastForLoadType(loadTypeToSet);
-                    ballastInfoToSet = ballasModelInterfacePair?.ModelInfo;
+                    // When the load type changes, the ballast validated is the default for the
+                    // resulting load type, or null if no default pair exists.
+                    if (loadTypeToSet != fixture.LoadType)
+                    {
+                        var ballasModelInterfacePair = BallastCalculator.GetDefaultBallastForLoadType(loadTypeToSet);
+                        ballastInfoToSet = ballasModelInterfacePair?.ModelInfo;
+                    }
+
                     isValid = ValidateFixture(fixture, powerToSet, voltageToSet, loadTypeToSet, ballastInfoToSet);
 
                     if (isValid && fixture.LoadType != LoadType.None)
