@@ -109,11 +109,11 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 MergeLinksCommand mergeLinksCommand = (MergeLinksCommand)command;
                 Link linkToMoveAssignmentsTo = command.CommandParameters[0] as Link;
                 Link linkToMoveAssignmentsFrom = command.CommandParameters[1] as Link;
-                // Nodes are tested against the command's DestinationLinkType, but the message
-                // names the receiving link's current type.
+                // Nodes are tested against the command's DestinationLinkType, and the message
+                // names that type.
                 if (!linkToMoveAssignmentsFrom.ObservableAssignedLinkNodes.All(linknode => linknode.IsCompatibleWithLinkType(mergeLinksCommand.DestinationLinkType)))
                 {
-                    throw new PreValidationException(I18NStringKey.TheDevicesCannotBeMovedToLinkDueToIncompatibility, linkToMoveAssignmentsTo.LinkInfo.LinkType.GetValueString());
+                    throw new PreValidationException(I18NStringKey.TheDevicesCannotBeMovedToLinkDueToIncompatibility, mergeLinksCommand.DestinationLinkType.GetValueString());
                 }
             }
             else if (command is MergeLinkAsTTapCommand && ((bool)command.CommandParameters[2]))
