@@ -183,11 +183,14 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         {
                             // For a single-zone controller device the switchleg's current link
                             // type is not used. Instead, the check passes if any owner link node
-                            // is compatible with any ballast link type of the new load. This
-                            // result is returned immediately and decides the whole command, so
-                            // later switchlegs are not checked.
+                            // is compatible with any ballast link type of the new load. A failure
+                            // rejects the whole command; a pass moves on to the later
+                            // switchlegs.
                             List<LinkType> linkTypes = newLoadType.Value.GetCompatibleBallastLinkTypes();
-                            return targetDevice.GetLinkNodes().Any(ln => ln.LinkNodeInfo.IsLinkOwner && linkTypes.Any(lt => ln.IsCompatibleWithLinkType(lt)));
+                            if (!targetDevice.GetLinkNodes().Any(ln => ln.LinkNodeInfo.IsLinkOwner && linkTypes.Any(lt => ln.IsCompatibleWithLinkType(lt))))
+                            {
+                                return false;
+                            }
                         }
                         else if (!CanBeAssignedOnLink(newLoadType.Value, switchleg.AssociatedBallastLink.LinkInfo.LinkType))
                         {
