@@ -133,7 +133,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // Fails when the destination leg already holds an assignment whose AssignedFixture
                 // equals the moving one's. For example, moving an assignment for fixture F onto a
                 // leg with an F assignment fails, while a leg holding only G passes.
-                isValid = !destinationFixtureAssignment.GetFixtureAssignments().Any(fa => fa.AssignedFixture.Equals(fixtureAssignmentToMove.AssignedFixture));
+                isValid = fixtureAssignmentToMove.AssignedFixture == null
+                    || !destinationFixtureAssignment.GetFixtureAssignments().Any(fa => fixtureAssignmentToMove.AssignedFixture.Equals(fa.AssignedFixture));
             }
 
             return isValid;
