@@ -44,12 +44,13 @@ internal class LoadTypeCompatibleWithLoad : PreValidationBusinessRuleBase
 
         var fixture = target as Fixture;
         // A fixture target with at least two parameters carries either a smart lamp or a fixture
-        // assignment at index 1. The expression groups as (smart lamp and load supports smart
-        // lamps) or IsValidLoadType, so a non-assignment value makes IsValidLoadType return true.
+        // assignment at index 1. A smart lamp needs the load to support smart lamps; otherwise
+        // IsValidLoadType decides, so a non-assignment value makes IsValidLoadType return true.
         if (fixture != null && command.CommandParameters.Count() > 1)
         {
-            isValidRule = ((object[])command.CommandParameters)[1] is SmartLampBase && fixture.LoadType.SupportsSmartLamp()
-                || IsValidLoadType(((object[])command.CommandParameters)[1] as FixtureAssignment, fixture.LoadType);
+            isValidRule = ((object[])command.CommandParameters)[1] is SmartLampBase
+                ? fixture.LoadType.SupportsSmartLamp()
+                : IsValidLoadType(((object[])command.CommandParameters)[1] as FixtureAssignment, fixture.LoadType);
         }
         else if (command is AddNewSmartLampCommand)
         {
@@ -151,7 +152,7 @@ internal class LoadTypeCompatibleWithLoad : PreValidationBusinessRuleBase
     {
         // Example: an assigned fixture of Fluorescent_Instant asked to become
         // Fluorescent_Instant_Battery returns false. Any other pair returns true.
-        switch (fixtureAssignment.AssignedFixture.LoadType)
+        switch (fixtureAssignment.AssignedFixture?.LoadType)
         {
             case LoadType.Fluorescent_Instant:
                 return loadType != LoadType.Fluorescent_Instant_Battery;
