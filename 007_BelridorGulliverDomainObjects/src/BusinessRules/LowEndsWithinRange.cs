@@ -61,6 +61,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private LowEndsWithinRange(Type domainObjectType, Type commandType, I18NStringKey errorMessageStringKey)
             : base(commandType, domainObjectType, errorMessageStringKey)
         {
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.HighEndLowEndRangeExceeded;
         }
 
         public static LowEndsWithinRange Create(Type domainObjectType, Type commandType, I18NStringKey errorMessageStringKey)
@@ -236,6 +237,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // Here the property value is a LoadType. Only the colour load derived from it is
                 // used, and each fixture's existing physical low end is rechecked under it.
                 FixtureGroup.GetLoadTypesForWhiteTuningFixtureGroupForGivenLoadType((LoadType)propertyValue, out LoadType colorLoad, out _);
+                isValid = true;
                 fixtureGroup.GetAssignedFixtures()
                             .Where(fix => fix.IsPhysicalHighEndLowEndSupported())
                             .ForEach(fix =>
