@@ -48,9 +48,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             {
                 // The HVAC zone comes from the companion's first zone control UI, and that zone
                 // names the master thermostat.
-                HVACZone HVACAssignedZone = palladiomThermostat.ChildZoneControlUIs[0].AssignedZone as HVACZone;
-                ControlStationDevice? masterThermostat = HVACAssignedZone.MasterPalladiomthermostat;
-                return VerifyIfMasterandCompanionInSameSubsystem(masterThermostat, palladiomThermostat);
+                HVACZone? HVACAssignedZone = palladiomThermostat.ChildZoneControlUIs[0].AssignedZone as HVACZone;
+                ControlStationDevice? masterThermostat = HVACAssignedZone?.MasterPalladiomthermostat;
+                return (masterThermostat == null) ? null : VerifyIfMasterandCompanionInSameSubsystem(masterThermostat, palladiomThermostat);
             }
             return null;
         }
