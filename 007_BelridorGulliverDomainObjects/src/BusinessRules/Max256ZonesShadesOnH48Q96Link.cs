@@ -111,11 +111,11 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             {
                 // Takes the first enclosure device of the requested type on the destination link,
                 // then that device's master link node.
-                LinkNode? linkNode = (linkOnWhichDeviceToAssign.ObservableAssignedLinkNodes.FirstOrDefault(p => p.BelridorParent is EnclosureDevice && (p.BelridorParent as EnclosureDevice).ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == enclosureDeviceType).BelridorParent as EnclosureDevice).ChildLinkNodes.FirstOrDefault(ln => ln.LinkType == LinkType.Master);
+                LinkNode? linkNode = (linkOnWhichDeviceToAssign.ObservableAssignedLinkNodes.FirstOrDefault(p => p.BelridorParent is EnclosureDevice && (p.BelridorParent as EnclosureDevice).ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == enclosureDeviceType)?.BelridorParent as EnclosureDevice)?.ChildLinkNodes.FirstOrDefault(ln => ln.LinkType == LinkType.Master);
                 // The comparison is greater than or equal here, so a master link that already
                 // holds exactly 256 zones is full and blocks the assignment. A master node with no
                 // assigned link passes.
-                if (linkNode.LinkAssignedTo != null && linkNode.LinkAssignedTo.GetAssignedZones().Count >= MaxCountOfZonesShadesOnH48Q96Link)
+                if (linkNode?.LinkAssignedTo != null && linkNode.LinkAssignedTo.GetAssignedZones().Count >= MaxCountOfZonesShadesOnH48Q96Link)
                 {
                     isSuccess = false;
                 }
