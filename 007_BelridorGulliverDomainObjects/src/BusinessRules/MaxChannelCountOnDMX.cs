@@ -209,9 +209,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             }
 
                             //if total assigned channels count is more than maximum, return false to prevent execution of further commands
-                            if ((totalAssignedSwitchLegChannelCount + fixUpdationExcessChannelCount) > GulliverConfiguration.Instance.ProductType.GetNumberOfMaximumChannelsAllowedPerDMX(Project.Fetch().Is512LoadsOnDMXFeatureEnabled))
+                            if ((totalAssignedSwitchLegChannelCount + fixUpdationExcessChannelCount) > (int)GetMaximumSupportedChannels(switchLeg.Key))
                             {
-                                // The first device over the configured per-DMX maximum refuses the
+                                // The first device over its supported maximum refuses the
                                 // whole command, and later groups are not examined.
                                 return false;
                             }
