@@ -307,7 +307,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 }
                 else
                 {
-                    newLinkInfo = ModelInfoController.GetController().GetLinkInfo(LinkType.MyRoomPrimeQS);
+                    newLinkInfo = ModelInfoController.GetController().GetLinkInfo(LinkType.MyRoomPrimeLink);
                     devices = (command as AddNewMyRoomPrimeLinkAndAssignDevicesCommand).DevicesToAssignOnLink;
                 }
 
