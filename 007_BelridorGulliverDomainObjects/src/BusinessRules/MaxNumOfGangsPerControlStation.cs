@@ -204,6 +204,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // command.
                 foreach (ModelInfo modelInfo in modelInfoList)
                 {
+                    boxSize = controlStation.BoxSize;
+
                     // For IsViertiKeypad faceplates this call also resets errorMessageStringKey,
                     // so the message override below must come after it to take effect.
                     uint maxGangSize = CalculateMaximumGangSize(modelInfo, controlStation);
