@@ -177,7 +177,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             // If the UI currently controls a smart-load zone, judged by that
                             // zone's first switchleg, that zone's switchlegs leave the link and
                             // are subtracted.
-                            if ((zoneControlUI.AssignedZone != null) && (zoneControlUI.AssignedZone.GetAssignedSwitchLegs().First().IsSmartLoad))
+                            if ((zoneControlUI.AssignedZone != null) && zoneControlUI.AssignedZone.GetAssignedSwitchLegs().Any() && (zoneControlUI.AssignedZone.GetAssignedSwitchLegs().First().IsSmartLoad))
                             {
                                 switchlegsToUnassign = zoneControlUI.AssignedZone.GetAssignedSwitchLegs().Count();
                             }
@@ -382,12 +382,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     {
                         // The new white-tuning load type for each fixture's white-tune type
                         // decides the flag handed to ValidateFixture.
-                        bool newLoadsWillCreate = Fixture.CanAllowMultipleFixtureQuantity(whiteTuningFixtureGroupData[assignedFixture.GetWhiteTuneFixtureType()].LoadType);
+                        bool newLoadsWillCreate = !Fixture.CanAllowMultipleFixtureQuantity(whiteTuningFixtureGroupData[assignedFixture.GetWhiteTuneFixtureType()].LoadType);
                         if(!ValidateFixture(assignedFixture, newLoadsWillCreate))
                         {
-                            // The loop stops at the first fixture for which ValidateFixture
+                            // The command fails at the first fixture for which ValidateFixture
                             // returns false.
-                            break;
+                            return false;
                         }
                     }
                 }
