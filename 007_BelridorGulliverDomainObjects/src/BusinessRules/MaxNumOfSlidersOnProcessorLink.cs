@@ -73,7 +73,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // The destination link is taken from CommandParameters[1], the same position
                     // the other assignment rules read.
                     link = command.CommandParameters[1] as Link;
-                    shouldValidate = IsSliderCountBelowMaximum(link);
+                    shouldValidate = link.GetAssignedLinkNodes().Any(s => ReferenceEquals(s, target)) || IsSliderCountBelowMaximum(link);
                 }
             }
             else if (command is AssignAndReArrangeDevicesOnPowerSupplyOutput)
