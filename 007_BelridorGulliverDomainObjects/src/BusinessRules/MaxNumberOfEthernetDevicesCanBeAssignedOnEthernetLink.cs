@@ -63,11 +63,11 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 {
                     Processor consumerKeypadParent = target as Processor;
 
-                    // Uses an exact comparison: with five devices already on the processor the
-                    // sixth throws, while four let the fifth through.
+                    // Uses an at-least comparison: with five or more devices already on the processor
+                    // the next one throws, while four let the fifth through.
                     if (consumerKeypadParent != null && assignItemCommand.Child is ThirdPartyDevice)
                     {
-                        if (consumerKeypadParent.ObservableThirdPartyDevices.Count == MaxThirdPartyDevicesOnEthernetLink)
+                        if (consumerKeypadParent.ObservableThirdPartyDevices.Count >= MaxThirdPartyDevicesOnEthernetLink)
                         {
                             throw new PreValidationException(I18NStringKey.ETHERNET_EXCEED_COUNT_ON_LINK, businessRulesErrorCodeEnum, MaxThirdPartyDevicesOnEthernetLink);
                         }
