@@ -216,7 +216,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     }
                     // The private ValidateRule overload adds the processors in the enclosures
                     // moving into this area to the processors in the area's other enclosures.
-                    return ValidateRule(moveGraphicalShapesCommandParameters.GetChildObjectsToMoveIn<GraphicalEnclosure>(movingArea), allGraphicalEnclosures, movingArea);
+                    if (!ValidateRule(moveGraphicalShapesCommandParameters.GetChildObjectsToMoveIn<GraphicalEnclosure>(movingArea), allGraphicalEnclosures, movingArea))
+                        return false;
                 }
             }
             else if (command is PasteAreaCommand)
