@@ -133,12 +133,11 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
                 if (deletedFloor.IsWareHouseAreaExist)
                 {
-                    // This branch counts control stations that hold at least one slider device,
-                    // not the devices themselves. It then adds that number to the warehouse area's
-                    // device count.
+                    // This branch counts the slider devices held by the control stations of the
+                    // deleted area. It then adds that number to the warehouse area's device count.
                     var allQSSliders = (((DeleteAreaGraphicalObjectCommand)command).ChildObjects).OfType<GraphicalControlStation>().Where(gCS => gCS.AssociatedDomainObject.ObservableControlStationDevices.Any(csd => csd is SliderControlStationDevice)).Select(gCS => gCS.AssociatedDomainObject);
                     var warehouseArea = deletedFloor.GetWarehouseArea();
-                    canAdd = (allQSSliders.Count() + GetQSSlidersDeviceCount(warehouseArea)) <= MaxQSSliderInArea;
+                    canAdd = (allQSSliders.SelectMany(cs => cs.ObservableControlStationDevices).Count(csd => csd.ObjectType == ObjectType.QSSliderControlStationDevice) + GetQSSlidersDeviceCount(warehouseArea)) <= MaxQSSliderInArea;
                 }
                 else
                 {
@@ -223,9 +222,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     {
                         if (DoesControlStationHaveQSSlider(targetControlStation))
                         {
-                            // The check uses the model of the station's first slider device. This
-                            // mirrors adding one more slider to an area that is already full.
-                            if (CannotAddAnotherQSSlider(area, targetControlStation.ObservableControlStationDevices.First(p => p.ObjectType == ObjectType.QSSliderControlStationDevice).ModelInfo))
+                            // The check counts every slider device arriving with the station, or
+                            // one for a single moved device, on top of the area's current count.
+                            int arrivingQSSliders = childToMove is ControlStationDevice ? 1 : targetControlStation.GetControlStationDevices().Count(p => p.ObjectType == ObjectType.QSSliderControlStationDevice);
+                            if (GetQSSlidersDeviceCount(area) + arrivingQSSliders > MaxQSSliderInArea)
                             {
                                 canAdd = false;
                             }
@@ -257,7 +257,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         }
 
         /// <summary>
-        /// Returns true only when the model is a slider and the area holds exactly 15 slider
+        /// Returns true only when the model is a slider and the area holds 15 or more slider
         /// devices. With 14, adding one reaches 15 and passes.
         /// </summary>
         private static bool CannotAddAnotherQSSlider(Area area, ModelInfo modelInfo)
@@ -266,7 +266,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
             if (modelInfo.ControlStationDeviceInfo != null && modelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.QSSlider)
             {
-                if (GetQSSlidersDeviceCount(area) == MaxQSSliderInArea)
+                if (GetQSSlidersDeviceCount(area) >= MaxQSSliderInArea)
                 {
                     canAdd = true;
                 }
