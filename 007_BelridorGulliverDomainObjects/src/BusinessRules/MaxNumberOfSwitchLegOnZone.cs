@@ -381,8 +381,11 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // is checked for room for one more leg.
                 var zone = ((SwitchLeg)((object[])((SplitFixtureAssignmentCommand)command).CommandParameters)[0]).AssociatedZone;
                 int switchLegsToBeAdded = 1;
-                var maxSwitchlegsOnZone = zone.GetMaxAssignedSwitchLegCount();
-                valid = IsNumberOfSwitchLegsAllowedOnZone(zone, switchLegsToBeAdded, maxSwitchlegsOnZone);
+                if (zone != null)
+                {
+                    var maxSwitchlegsOnZone = zone.GetMaxAssignedSwitchLegCount();
+                    valid = IsNumberOfSwitchLegsAllowedOnZone(zone, switchLegsToBeAdded, maxSwitchlegsOnZone);
+                }
             }
             else if (command is SplitSwitchLegGroupCommand)
             {
@@ -391,7 +394,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // Smart-load legs are left out, and the rest are grouped by zone. Each zone is
                     // then checked against its own maximum with the number of legs it would
                     // receive.
-                    foreach (var switchLegsGroupedByZone in switchLegGroupTobeSplit.GetAssociatedSwitchLegs().Where(swl => !swl.IsSmartLoad).GroupBy(swl => swl.AssociatedZone))
+                    foreach (var switchLegsGroupedByZone in switchLegGroupTobeSplit.GetAssociatedSwitchLegs().Where(swl => !swl.IsSmartLoad && swl.AssociatedZone != null).GroupBy(swl => swl.AssociatedZone))
                     {
                         int switchLegsToBeAdded = switchLegsGroupedByZone.Count();
                         var maxSwitchlegsOnZone = switchLegsGroupedByZone.Key.GetMaxAssignedSwitchLegCount();
