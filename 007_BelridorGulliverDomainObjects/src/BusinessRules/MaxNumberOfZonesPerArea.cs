@@ -379,6 +379,11 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 				var  VerifyZoneCountOnMovereply =  VerifyZoneCountOnMove(childToMove, target);
 				bool isValid = VerifyZoneCountOnMovereply.isValid;
 				int zoneCount = VerifyZoneCountOnMovereply.moveZoneCount;
+				// For an area, isValid says whether the moved area is within the maximum.
+				if (childToMove.ObjectType == ObjectType.Area)
+				{
+					return isValid;
+				}
 				// target is cast with as, so a move into a control station passes a null area to
 				// the check.
 				if (isValid)
@@ -1093,7 +1098,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 						continue;
 					}
 
-					lightingZonesInArea = GetLightingZonesCount(area);
+					lightingZonesInArea = GetLightingZonesCount(childArea);
 
 					if (lightingZonesInArea > MaxZonesPerArea)
 					{
