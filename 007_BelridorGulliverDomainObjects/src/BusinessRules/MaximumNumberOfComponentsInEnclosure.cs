@@ -154,7 +154,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     }
                     if (addComponentCommand.ModelInfo.IsWireLandingBoard())
                     {
-                        if (targetEnclosure.ResiPanelSolution.WLBModuleCount > 0)
+                        if (targetEnclosure.ResiPanelSolution != null && targetEnclosure.ResiPanelSolution.WLBModuleCount > 0)
                         {
                             if (targetEnclosure.ObservablePanelComponents.Count(component => component.ComponentModelInfo.IsWireLandingBoard()) >= targetEnclosure.ResiPanelSolution.WLBModuleCount)
                             {
@@ -165,7 +165,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     }
                     if (addComponentCommand.ModelInfo.IsPowerSupplyForQSPanel())
                     {
-                        if (targetEnclosure.ResiPanelSolution.PSModuleCount > 0)
+                        if (targetEnclosure.ResiPanelSolution != null && targetEnclosure.ResiPanelSolution.PSModuleCount > 0)
                         {
                             if (targetEnclosure.ObservablePanelComponents.Count(component => component.ComponentModelInfo.IsPowerSupplyForQSPanel()) >= targetEnclosure.ResiPanelSolution.PSModuleCount)
                             {
@@ -176,7 +176,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     }
                     if (addComponentCommand.ModelInfo.IsDINModuleForQSPanel())
                     {
-                        if (targetEnclosure.ResiPanelSolution.ESNModuleCount > 0)
+                        if (targetEnclosure.ResiPanelSolution != null && targetEnclosure.ResiPanelSolution.ESNModuleCount > 0)
                         {
                             if (targetEnclosure.ObservablePanelComponents.Count(component => component.ComponentModelInfo.IsDINModuleForQSPanel()) >= targetEnclosure.ResiPanelSolution.ESNModuleCount)
                             {
