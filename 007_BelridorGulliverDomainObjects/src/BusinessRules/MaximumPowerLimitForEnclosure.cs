@@ -178,6 +178,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         break;
                     }
                 }
+                return isValidCommand;
             }
             else if (command is MoveChildCommand && target is SwitchLeg)
             {
@@ -256,9 +257,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             else if (command is UpdateAssignedFixtureCommand)
             {
                 var updateFixtureCommand = (UpdateAssignedFixtureCommand)command;
-                // No new fixture, or a FixtureGroup as the new object, is accepted without any
-                // power check.
-                if (updateFixtureCommand.NewFixtureObject == null || updateFixtureCommand.NewFixtureObject is FixtureGroup)
+                // No new fixture is accepted without any power check.
+                if (updateFixtureCommand.NewFixtureObject == null)
                 {
                     return true;
                 }
@@ -520,9 +520,11 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
         private FixtureParameters GetUpdatedFixtureParameter(CommandBase command, Fixture fixture, FixtureAssignment fa, FixtureParameters fixtureParameters)
         {
-            // Only the white-tuning group command produces new values here. The group data for
+            // The white-tuning group command and the multi-zone update produce new values here.
+            // For white tuning, the group data for
             // this fixture's white-tune type supplies lamp wattage times lamp quantity and that
-            // load type's boost, while the assignment keeps its own fixture count. Every other
+            // load type's boost, while the assignment keeps its own fixture count. A multi-zone
+            // update takes the new fixture's wattage and load type. Every other
             // command gets default(FixtureParameters).
             if (command is UpdateWhiteTuningFixtureGroupDataCommand)
             {
@@ -530,6 +532,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 var fixtureData = updateCommand.WhiteTuningFixtureGroupData[fixture.GetWhiteTuneFixtureType()];
                 return CreateFixtureParameters(
                     fixtureData.LampWattage * fixtureData.LampQuantity, fixtureData.LoadType, fa.NumberOfFixtures);
+            }
+            if (command is UpdateMultiZoneFixtureAssignmentCommand)
+            {
+                return CreateFixtureParameters(fixture.FixtureWattage, fixture.LoadType, fa.NumberOfFixtures);
             }
             return default(FixtureParameters);
         }
@@ -548,11 +554,11 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
         private ZoneParameters GetUpdateZoneParameter(CommandBase command, Fixture fixture, ZoneParameters zoneParameters)
         {
-            // A direct fixture change reuses UpdateZoneParameters. A white-tuning change takes
+            // A direct or multi-zone fixture change reuses UpdateZoneParameters. A white-tuning change takes
             // load type and voltage from the group data for the fixture's white-tune type and
             // recomputes the load circuit rating with the same formula, but leaves ballast info
             // alone. Any other command gets default(ZoneParameters).
-            if (command is UpdateAssignedFixtureCommand)
+            if (command is UpdateAssignedFixtureCommand || command is UpdateMultiZoneFixtureAssignmentCommand)
             {
                 return UpdateZoneParameters(fixture, zoneParameters);
             }
