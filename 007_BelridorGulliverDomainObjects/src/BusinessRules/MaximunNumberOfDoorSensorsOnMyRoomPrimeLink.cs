@@ -105,11 +105,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     if (destinationLink != null && destinationLink.LinkInfo.LinkType == LinkType.NWK_QSM_DCE_PRMNTBOND_LINK)
                     {
                         // Moving a device onto this link type is refused when the device carries
-                        // at least one door contact and the link already has four; with three on
-                        // the link the move passes.
-                        if (device.GetAssignedSensors(SensorTypes.DoorContact).Count > 0)
+                        // at least one door contact and its door contacts added to the link's
+                        // would exceed four. A node already on the link is re-arranged, and its
+                        // door contacts are already in the link's count.
+                        if (device.GetAssignedSensors(SensorTypes.DoorContact).Count > 0 && !destinationLink.GetAssignedLinkNodes().Contains((LinkNode)target))
                         {
-                            if (destinationLink.GetAssignedSensorsOnLink(SensorTypes.DoorContact).Count > maxNumberOfDoorContactSensorsAssignedOnMYRoomPrimeLink - 1)
+                            if (destinationLink.GetAssignedSensorsOnLink(SensorTypes.DoorContact).Count + device.GetAssignedSensors(SensorTypes.DoorContact).Count > maxNumberOfDoorContactSensorsAssignedOnMYRoomPrimeLink)
                             {
                                 canExecuteCommand = false;
                             }
