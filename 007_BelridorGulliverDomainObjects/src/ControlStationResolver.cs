@@ -592,7 +592,7 @@ internal class ControlStationResolver : IResolver
     // QMode<3.4 and LDP>3.3.
     private bool IsReceptacleWithLoadNotSupportedInQuantum()
     {
-        return DatabaseVersionManager.CurrentProjectOriginalVersion.GUIVersion.MajorVersion == 3 && DatabaseVersionManager.CurrentProjectOriginalVersion.GUIVersion.MinorVersion <= 3;
+        return AsBuiltUtility.IsQuantumVersionLessThan3_4();
     }
 
     /// <summary>

@@ -1425,15 +1425,14 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// True when the project's original GUI version has a major of at most 3 and a minor of at
-        /// most 3. Example: major 3, minor 2 gives true; major 3, minor 4 gives false.
+        /// True when the project's original GUI version is below 3.4. Example: major 3, minor 2
+        /// gives true; major 3, minor 4 gives false.
         /// </summary>
         private bool IsIntegratedControllerDroppedInMigration
         {
             get
             {
-                var projectVersion = DatabaseVersionManager.CurrentProjectOriginalVersion.GUIVersion;
-                return projectVersion.MajorVersion <= 3 && projectVersion.MinorVersion <= 3;
+                return AsBuiltUtility.IsQuantumVersionLessThan3_4();
             }
         }
 
