@@ -98,7 +98,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             {
                                 // Systems are matched by gateway value rather than by identity, so
                                 // the bridge's own system is scanned as well.
-                                if (belridorConnectBridge.ProcessorSystemAssignedTo.DefaultGateway != null && belridorConnectBridge.ProcessorSystemAssignedTo.DefaultGateway.Equals(processorSystem.DefaultGateway))
+                                if (belridorConnectBridge.ProcessorSystemAssignedTo?.DefaultGateway != null && belridorConnectBridge.ProcessorSystemAssignedTo.DefaultGateway.Equals(processorSystem.DefaultGateway))
                                 {
                                     foreach (Processor processor in processorSystem.GetAssignedProcessors())
                                     {
