@@ -173,9 +173,11 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         // not an Area is a GraphicalArea.
                         Area targetArea = usdParameter.GraphicalDomainObject as Area ?? ((GraphicalArea)usdParameter.GraphicalDomainObject).AssociatedDomainObject;
                         valid = ValidateMultipleGDOsMoveRule(targetArea, moveGraphicalShapesCommandParameter.GetChildObjectsToMoveIn<GraphicalDomainObjectBase>(targetArea).ToList());
-                        // The loop stops after the first affected area, so only the objects moving
-                        // into that area are checked.
-                        break;//Only one Area will be there to move
+                        // Every affected area is checked, and the first area that fails ends the loop.
+                        if (!valid)
+                        {
+                            break;
+                        }
                     }
                 }
                 else if (command is PasteAreaCommand)
