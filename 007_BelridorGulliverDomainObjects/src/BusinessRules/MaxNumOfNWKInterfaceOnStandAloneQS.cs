@@ -83,7 +83,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     IRootAreaParent rootAreaParent = target as IRootAreaParent;
                     // The new link does not exist yet, so its limits come from the LinkInfo for
                     // the link type the command creates: Quantum for a standalone QS link,
-                    // MyRoomPrime otherwise.
+                    // MyRoomPrimeLink otherwise.
                     LinkInfo linkInfo = null;
                     IEnumerable<DomainDeviceBase> domainDeviceList = null;
                     if (command is AddNewStandaloneQSLinkAndAssignDevicesCommand)
@@ -93,7 +93,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     }
                     else
                     {
-                        linkInfo = ModelInfoController.GetController().GetLinkInfo(LinkType.MyRoomPrime);
+                        linkInfo = ModelInfoController.GetController().GetLinkInfo(LinkType.MyRoomPrimeLink);
                         domainDeviceList = (command as AddNewMyRoomPrimeLinkAndAssignDevicesCommand).DevicesToAssignOnLink;
                     }
                     uint maximumNumberOfNWKInterface = linkInfo.MaximumNumberOfNWKInterface;
