@@ -1074,10 +1074,10 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
         private void HandleInitializeAddressingResponse(Dictionary<LinkNode, IncomingCommandValue> commandStatus)
         {
             // Only failure replies are acted on: Failed, CompleteWithErrors and Timeout build an
-            // error text, and a non-empty text sends the flow to the error path. Complete leaves
-            // the wait armed, and ProcessUnaddressedBallastsResponse is the next method here that
-            // stops it. A null reply returns early without taking the error path, leaving the
-            // armed wait to expire.
+            // error text, and a non-empty text is shown and sends the flow to the error path.
+            // Complete leaves the wait armed, and ProcessUnaddressedBallastsResponse is the next
+            // method here that stops it. A null reply shows the not-communicating text and takes
+            // the error path before returning.
             string errorMessage = string.Empty;
             if (SelectedLoop != null)
             {
@@ -1085,6 +1085,8 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
                 if (commandStatus[SelectedLoop.LinkNode] == null)
                 {
                     errorMessage = Environment.NewLine + languageManager.GetString(ProcessorNotCommunicatingErrorStringId, ProcessorModelView.DeviceName);
+                    MessageDialogService.ShowInformation(languageManager.GetString(I18NData.I18N_QDESIGNER_DF_ADDRESSEXTRACTION_TIMEOUT) + errorMessage);
+                    UpdateDisplayOnAddressingModeError();
                     return;
                 }
                 else
@@ -1107,6 +1109,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
 
                 if (!string.IsNullOrEmpty(errorMessage))
                 {
+                    MessageDialogService.ShowInformation(errorMessage);
                     UpdateDisplayOnAddressingModeError();
                 }
             }
