@@ -24,6 +24,8 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
 {
     public class UnaddressBallastViewModelBase : AdvanceBallastDiagnosticViewModelBase
     {
+        private List<BallastInfo> ballastsBeingUnaddressed = new List<BallastInfo>();
+
         #region Public Properties
 
         /// <summary>
@@ -71,7 +73,8 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
             ActivationState = BallastActivationState.UnAddressingBallasts;
             // The total is fixed here. The response handler compares the running
             // TotalBallastsUpdated count against it to know when the run is done.
-            TotalBallastsSelected = BallastsToUpdate.Count;
+            ballastsBeingUnaddressed = BallastsToUpdate;
+            TotalBallastsSelected = ballastsBeingUnaddressed.Count;
             TotalBallastsUpdated = 0;
             StopBallastFlashing();
             UnaddressBallast();
@@ -141,11 +144,11 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
         private void UnaddressBallast()
         {
             // Runs on a background task and sends the ballast at index TotalBallastsUpdated after
-            // the response timer starts. The run therefore moves through BallastsToUpdate one
-            // ballast per response.
+            // the response timer starts. The run therefore moves through the ballasts captured at
+            // the start of the run, one ballast per response.
             Task.Factory.StartNew(() =>
             {
-                var ballastToUpdate = BallastsToUpdate[TotalBallastsUpdated];
+                var ballastToUpdate = ballastsBeingUnaddressed[TotalBallastsUpdated];
                 StartTimerAndWaitForResponse(timeoutForBallastUpdation);
                 ProcessorModelView.ChangeComponentNumberOfDevice(SelectedLoop, ballastToUpdate.ZeroBasedAddress, ComponentNumberToUnAssignBallast);
             });
@@ -234,16 +237,16 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
         protected override void OnAddressingResponseFinalized()
         {
             base.OnAddressingResponseFinalized();
-            // Only the first TotalBallastsUpdated entries are deactivated, which are the ballasts
-            // confirmed unaddressed. The owner's device is reached through the switch-leg
+            // Only the first TotalBallastsUpdated entries of the run's captured list are
+            // deactivated, which are the ballasts confirmed unaddressed. The owner's device is reached through the switch-leg
             // controller or the emitter controller.
             for (int i = 0; i < TotalBallastsUpdated; i++)
             {
-                if (BallastsToUpdate[i].OwnerZonable is SwitchLegModelView switchLeg)
+                if (ballastsBeingUnaddressed[i].OwnerZonable is SwitchLegModelView switchLeg)
                 {
                     switchLeg.SwitchLegControllerAssignedTo.DeviceModelView.DeactivateDevice();
                 }
-                else if (BallastsToUpdate[i].OwnerZonable is EmitterModelView emitter)
+                else if (ballastsBeingUnaddressed[i].OwnerZonable is EmitterModelView emitter)
                 {
                     emitter.EmitterControllerModelView.DeviceModelView.DeactivateDevice();
                 }
