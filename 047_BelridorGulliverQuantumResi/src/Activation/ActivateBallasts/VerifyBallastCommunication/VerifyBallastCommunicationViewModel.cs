@@ -156,7 +156,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.VerifyBallas
             ushort loadAddress = 0;
             // Hex parse without a 0x prefix: "FF" gives 255, while empty text, "0xFF" or anything
             // over FFFF fails and nothing is sent. The parsed number goes out as the load address.
-            if (this.sentValue != null && ushort.TryParse(this.sentValue, System.Globalization.NumberStyles.HexNumber, I18NManager.CurrentCulture, out loadAddress))
+            if (this.SelectedLoop != null && this.sentValue != null && ushort.TryParse(this.sentValue, System.Globalization.NumberStyles.HexNumber, I18NManager.CurrentCulture, out loadAddress))
             {
                 // Replies on this loop are redirected to this object before the query goes out, so
                 // ProcessQueryBallastResponse receives the answer.
@@ -192,7 +192,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.VerifyBallas
         {
             ushort inputAddress = 0;
             
-            if (this.sentValue != null && ushort.TryParse(this.sentValue, System.Globalization.NumberStyles.HexNumber, I18NManager.CurrentCulture, out inputAddress))
+            if (this.SelectedLoop != null && this.sentValue != null && ushort.TryParse(this.sentValue, System.Globalization.NumberStyles.HexNumber, I18NManager.CurrentCulture, out inputAddress))
             {
                 // Both command types start at -1, which no case assigns, so a parameter the switch
                 // does not handle leaves them unset and the check below sends nothing.
