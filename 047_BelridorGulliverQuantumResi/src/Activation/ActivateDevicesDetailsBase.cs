@@ -113,6 +113,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
         /// </summary>
         private bool showFanSpinningWarning = true;
         private Dictionary<ErrorResponseType, List<int>> errorCodeToInterfaceMap;
+        private EventHandler<IdentifyResponseRecievedEventArgs> deviceStartIdentifyResponseHandler;
         protected bool canProceedAnyway;
         protected DeviceModelViewBase lastIdentifiedDevice;
         /// <summary>
@@ -1308,12 +1309,13 @@ namespace Belridor.Gulliver.QuantumResi.Activation
             // The lambda captures the device, so the response handler knows which row the identify
             // response belongs to.
             EventHandler<IdentifyResponseRecievedEventArgs> deviceStartIdentify_ResponseReceived = (sender, e) => DeviceStartIdentify_ResponseReceived(e, deviceModelViewBase);
+            deviceStartIdentifyResponseHandler = deviceStartIdentify_ResponseReceived;
             identifyRequestHandler.DeviceStartIdentifyResponseRecieved -= deviceStartIdentify_ResponseReceived;
             identifyRequestHandler.DeviceStartIdentifyResponseRecieved += deviceStartIdentify_ResponseReceived;
         }
         private void UnsubscribeForDeviceStartIdentifyResponse(DeviceModelViewBase deviceModelViewBase)
         {
-            EventHandler<IdentifyResponseRecievedEventArgs> deviceStartIdentify_ResponseReceived = (sender, e) => DeviceStartIdentify_ResponseReceived(e, deviceModelViewBase);
+            EventHandler<IdentifyResponseRecievedEventArgs> deviceStartIdentify_ResponseReceived = deviceStartIdentifyResponseHandler;
             identifyRequestHandler.DeviceStartIdentifyResponseRecieved -= deviceStartIdentify_ResponseReceived;
         }
         private void DeviceStartIdentify_ResponseReceived(IdentifyResponseRecievedEventArgs identifyResponseRecievedEventArgs, DeviceModelViewBase deviceModelViewBase)
