@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
             }
 
             // Runs before UploadToCloudAsync, which uploads a .sqlite file from the transfer log
-            // directory; errors are logged inside and do not stop the upload attempt.
+            // directory; errors are logged inside and rethrown, so no upload is attempted.
             GenerateProjectSQLiteDB();
             Log.LogInformation("ABPA | SQLite File generated successfully");
 
@@ -205,7 +205,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
 
     /// <summary>
     /// Traverses all processor system ids with no cancellation; any exception is logged and
-    /// swallowed, so AppSyncing carries on to the upload.
+    /// rethrown, so AppSyncing stops before the upload.
     /// </summary>
     private void GenerateProjectSQLiteDB()
     {
@@ -218,6 +218,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
       catch (Exception ex)
       {
         Log.LogError(ex, "An error occured generating SQL file  {ErrorMessage}", ex);
+        throw;
       }
     }
     private async Task UploadToCloudAsync()
