@@ -90,6 +90,10 @@ namespace Belridor.Gulliver.QuantumResi.Activation
                     {
                         SelectedAction = ProgramAction.ProgramDevices;
                     }
+                    if (SelectedAction == ProgramAction.ProgramDoor && !actionOptions.Contains(SelectedAction))
+                    {
+                        SelectedAction = ProgramAction.ProgramDevices;
+                    }
                     // Cloud integration stays in the list but is deselected when the first
                     // processor system has no Connect bridge. With no processor systems, the
                     // selection is left as is.
