@@ -228,10 +228,9 @@ namespace Belridor.Gulliver.QuantumResi.Activation
                     UpdateDeviceConnectedState(listOfActivatedDevices, activatedDevice);
                 }
             }
-            // This runs after every packet, not only the last one. Activated devices not heard so
-            // far are set to Disconnected. If a later packet hears one of them, it is still in the
-            // list, so UpdateDeviceConnectedState sets it back to Connected.
-            if (checkConnectedStatus)
+            // This runs only after the last packet. Activated devices not heard in any packet of
+            // this refresh are set to Disconnected.
+            if (checkConnectedStatus && PacketNumber >= TotalNumberOfPackets)
             {
                 //To disconnect all unresponsive devices
                 DisconnectAllMissingDevices(listOfActivatedDevices);
