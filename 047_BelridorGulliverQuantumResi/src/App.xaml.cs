@@ -131,6 +131,8 @@ namespace Belridor.Gulliver.QuantumResi
         /// </summary>
         private Dictionary<string, string> analyticsProperties = new Dictionary<string, string>();
 
+        private bool prerequisiteInstallationFailed;
+
         public App()
         {
             // Set in the constructor so it is in place before any TextBox is created.
@@ -203,6 +205,8 @@ namespace Belridor.Gulliver.QuantumResi
 
                 // Install prerequisites if not installed
                 AddActionExecutionTimeToAnalytic(() => InstallPrerequisitesIfAnyMissing(), "Duration: Install Prerequisites");
+                if (prerequisiteInstallationFailed)
+                    return;
 
                 // Shown only after prerequisites are handled, so any installation dialog appears
                 // without the splash.
@@ -337,6 +341,7 @@ namespace Belridor.Gulliver.QuantumResi
             {
                 Log.LogError(ex);
                 messageDialogService.ShowError(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.PrerequisiteInstallerMessageTitle), false);
+                prerequisiteInstallationFailed = true;
                 Application.Current.Shutdown();
             }
         }
