@@ -468,9 +468,9 @@ namespace Belridor.Gulliver.QuantumResi
         /// </summary>
         private bool AreAllLDFloorMappped()
         {
-            // Counts matched entries against available source floors: for example, 3 entries and 3
-            // source floors gives true, and OnAddFloor then refuses to add.
-            return AsBuiltWizardViewCommonData.Instance.MatchedFloorInfos.Count >= AsBuiltWizardViewCommonData.Instance.AvailableLDFloors.Count;
+            // True when every available source floor is selected by some matched entry, and
+            // OnAddFloor then refuses to add.
+            return AsBuiltWizardViewCommonData.Instance.AvailableLDFloors.All(ldFloor => AsBuiltWizardViewCommonData.Instance.MatchedFloorInfos.Any(matchedFloor => matchedFloor.SelectedBelridorDesignerFloorInfos.Contains(ldFloor)));
         }
         #endregion
 
