@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.QuantumResi.AssignableObjectTree.Converters
             {
               // A DisplayValue of byte.MaxValue appends nothing. Any other value is shown as the
               // localized HvacScheduleState name.
-              string commaDelimitedString = scheduleStateDisplayObject.DisplayValue == byte.MaxValue ? string.Empty : this.GetCommaDelimitedString(displayString, BelridorEnum.GetValueString((Enum) (HvacScheduleState) scheduleStateDisplayObject.DisplayValue, (CultureInfo) null));
+              string commaDelimitedString = scheduleStateDisplayObject == null || scheduleStateDisplayObject.DisplayValue == byte.MaxValue ? string.Empty : this.GetCommaDelimitedString(displayString, BelridorEnum.GetValueString((Enum) (HvacScheduleState) scheduleStateDisplayObject.DisplayValue, (CultureInfo) null));
               displayString += commaDelimitedString;
             }
           }
