@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.QuantumResi.AssignableObjectTree.Converters
 
             var assignObjectType = (AssignObjectType)values[0];
             var totalAssignableObjectCount = (int)values[1];
-            var areaModelView = values[noOfAssociatedAssignments + 2] as AreaModelView;
+            var areaModelView = values.Length > (noOfAssociatedAssignments + 2) ? values[noOfAssociatedAssignments + 2] as AreaModelView : null;
 
             // Example: active counts 3 and 5 with a total of 8 give an active count of 5.
             var activeAssignableObjectCount = values.Skip(2).Take(noOfAssociatedAssignments).Cast<int>().Max();
