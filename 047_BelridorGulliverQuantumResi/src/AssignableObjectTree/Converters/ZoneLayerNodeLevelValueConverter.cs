@@ -180,11 +180,11 @@ namespace Belridor.Gulliver.QuantumResi.AssignableObjectTree.Converters
 
             // && binds tighter than ||, so each null check guards only its own restore test; a
             // restore option on either the normal or the switched-load value adds the suffix built
-            // from GoToLevelOption.First.
+            // from the Restore text.
             if (zoneLayerModelView.RestoreLevelValue != null && m.GotoLevelOptionExtensionMethods.IsRestoreLevelValue((GoToLevelOption)zoneLayerModelView.RestoreLevelValue.DisplayValue) ||
                 zoneLayerModelView.RestoreLevelValueForSwitchedLoads != null && m.GotoLevelOptionExtensionMethods.IsRestoreLevelValue((GoToLevelOption)zoneLayerModelView.RestoreLevelValueForSwitchedLoads.DisplayValue))
             {
-                levelSummary += VisualIdManager.GetManager().GetString((I18NStringKey)stringIdToDisplayvalueInParenthesis, new object[] { GoToLevelOption.First });
+                levelSummary += VisualIdManager.GetManager().GetString((I18NStringKey)stringIdToDisplayvalueInParenthesis, new object[] { BelridorEnum.GetValueString(GoToLevelOption.Restore) });
             }
 
             return levelSummary;
