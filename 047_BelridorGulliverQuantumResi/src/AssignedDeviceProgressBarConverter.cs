@@ -41,8 +41,8 @@ namespace Belridor.Gulliver.QuantumResi
                     return Binding.DoNothing;
                 }
                 // Example: available 40 and maximum 30 give 40 - 30 - 5 = 5 remaining, while an
-                // available count of 30 or less gives 0.
-                if (availableDeviceCount <= maxValueForProgressBar)
+                // available count of 35 or less gives 0.
+                if (availableDeviceCount <= maxValueForProgressBar + numberOfReservedAddressForRepeater)
                 {
                     assistantValueForProgressBar = 0;
                 }
