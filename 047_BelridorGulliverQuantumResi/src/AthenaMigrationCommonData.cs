@@ -327,6 +327,7 @@ namespace Belridor.Gulliver.QuantumResi
                             ProjectStatusFlags.GetInstance.SetRecoveryNotNeeded();
 
                             // Holds Disable handle for EstimateData
+                            projectRecoveryDisableHandle?.Dispose();
                             projectRecoveryDisableHandle = ProjectStatusFlags.GetInstance.DisableBlock();
                         }
                         else
