@@ -375,7 +375,7 @@ namespace Belridor.Gulliver.QuantumResi
             string placeFirstFilePath = PlaceFirstUtilities.GetPlaceFirstFileSavePath(true, Project.Fetch().Guid);
             if (!BelridorConnectSaveUIService.Instance.SaveAthenaMigratedProjectOnCloud(placeFirstFilePath))
             {
-                Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowError(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Failed_To_Save_Project), false);
+                throw new InvalidOperationException(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Failed_To_Save_Project));
             }
         }
 
