@@ -27,7 +27,7 @@ namespace Belridor.Gulliver.QuantumResi
             }
             else if (id == 0)
             {
-                error = stringManager.GetString(I18NStringKey.NButton_Error, null);
+                error = stringManager.GetString(I18NStringKey.ConfigureBACnetIntegrationBACnetIDMustBeGreaterThanZeroValidationError, null);
             }
             else
             {
