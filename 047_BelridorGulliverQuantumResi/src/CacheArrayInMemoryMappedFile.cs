@@ -52,12 +52,21 @@ namespace Belridor.Gulliver.QuantumResi
             {
                 // Two keys with the same ToString() text share one map name, so they read and
                 // write the same memory.
+                Remove(key);
                 MemoryMappedFile mmf = MemoryMappedFile.CreateOrOpen(key.ToString(),value.Length);
-                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor(0, value.Length))
+                try
                 {
-                    // The view is filled before the dictionary is touched, so a failure here
-                    // leaves any earlier entry for the key in place.
-                    accessor.WriteArray(0, value, 0, value.Length);
+                    using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor(0, value.Length))
+                    {
+                        // The view is filled before the dictionary is updated, so a failure here
+                        // leaves no entry for the key.
+                        accessor.WriteArray(0, value, 0, value.Length);
+                    }
+                }
+                catch
+                {
+                    mmf.Dispose();
+                    throw;
                 }
                 if (dictionary.ContainsKey(key))
                 {
