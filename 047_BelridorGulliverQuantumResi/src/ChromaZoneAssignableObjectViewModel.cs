@@ -1756,7 +1756,7 @@ namespace Belridor.Gulliver.QuantumResi
                 }
                 else if (assignableObjectModelView is ZoneLayerModelView zoneLayerModelView)
                 {
-                    if (zoneLayerModelView.ActiveChromaZoneCollection.OfType<ChromaZoneModelView>() is List<ChromaZoneModelView> activeChromaZoneModelViews && activeChromaZoneModelViews.All(zone => zone.IsWarmDimSupported))
+                    if (zoneLayerModelView.ActiveChromaZoneCollection.OfType<ChromaZoneModelView>().ToList() is List<ChromaZoneModelView> activeChromaZoneModelViews && activeChromaZoneModelViews.All(zone => zone.IsWarmDimSupported))
                     {
                         isChromaZoneHasWarmDimCurveID = this.IsAssignableObjectHasWarmDimCurveID(zoneLayerModelView.ActiveChromaZoneCollection.OfType<ChromaZoneModelView>());
                     }
@@ -1781,7 +1781,7 @@ namespace Belridor.Gulliver.QuantumResi
             // int.MinValue gives false, because that marks no curve.
             var isChromaZoneHasWarmDimCurveID = false;
 
-            if (chromaZoneModelViews.All(zone => zone.IsWarmDimSupported && zone.AssociatedPresetAssignmentModelView != null))
+            if (chromaZoneModelViews.Any() && chromaZoneModelViews.All(zone => zone.IsWarmDimSupported && zone.AssociatedPresetAssignmentModelView != null))
             {
                 var warmDimCurveID = chromaZoneModelViews.FirstOrDefault().AssociatedPresetAssignmentModelView.WarmDimCurveId;
                 isChromaZoneHasWarmDimCurveID = chromaZoneModelViews.All(chromaZone => chromaZone.AssociatedPresetAssignmentModelView.WarmDimCurveId == warmDimCurveID && chromaZone.AssociatedPresetAssignmentModelView.WarmDimCurveId != int.MinValue);
@@ -2277,6 +2277,7 @@ namespace Belridor.Gulliver.QuantumResi
                         SelectedColorSwatch = null;
                         SelectedNaturalShowModelView = null;
                         ClearColorModelProperties();
+                        this.selectedKaleidoDisplay = this.kaleidoDisplayViewModelList.FirstOrDefault(display => display.Id == value);
                     }
 
                     OnPropertyChanged("KaleidoDisplayID");
