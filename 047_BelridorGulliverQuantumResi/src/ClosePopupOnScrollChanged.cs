@@ -50,6 +50,7 @@ namespace Belridor.Gulliver.QuantumResi
             if (scrollViewer != null)
             {
                 scrollViewer.ScrollChanged -= scrollViewer_ScrollChanged;
+                scrollViewer.RemoveHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler(scrollViewer_ScrollChanged));
             }
         }
 
