@@ -89,9 +89,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     // The restore is deferred to a timer tick on the UI thread instead of running
                     // inside the filter, and this message is still passed on.
-                    setFocusTimer = new Timer();
-                    setFocusTimer.Interval = 50;
-                    setFocusTimer.Tick += new EventHandler(setFocusTimer_Tick);
+                    if (setFocusTimer == null)
+                    {
+                        setFocusTimer = new Timer();
+                        setFocusTimer.Interval = 50;
+                        setFocusTimer.Tick += new EventHandler(setFocusTimer_Tick);
+                    }
+                    setFocusTimer.Stop();
                     setFocusTimer.Start();
                 }
             }
