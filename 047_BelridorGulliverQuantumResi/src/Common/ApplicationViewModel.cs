@@ -241,6 +241,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 		{
 			ProductSelectionToolCommand = new DelegateCommand<object>(this.ProductSelection);
 			TogglePalladiumThermostatCommand = new DelegateCommand<object>(this.TogglePalladiumThermostatFeature, CanTogglePalladiumThermostatFeature);
+			ToggleQSGEcoDaliFeatureCommand = new DelegateCommand<object>(this.ToggleQSGEcoDaliFeature, CanToggleQSGEcoDaliFeature);
 			Toggle512LoadsOnDMXFeatureCommand = new DelegateCommand<object>(this.Toggle512LoadsOnDMXFeature, CanToggle512LoadsOnDMXFeature);
 			CreateAssociationWithHvacZoneCommand = new DelegateCommand<object>(this.CreateAssociationWithHvacZone);
 			EnableI18NTestCommand = new DelegateCommand<object>(this.EnableI18NTesting);
@@ -1076,7 +1077,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 					if (isOlderVersionProjectInPlaces != value)
 					{
 						isOlderVersionProjectInPlaces = value;
-						this.OnPropertyChanged("isOlderVersionProjectInPlaces");
+						this.OnPropertyChanged("IsOlderVersionProjectInPlaces");
 					}
 				}
 				else
@@ -1084,7 +1085,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 					if (isOlderVersionProjectInPlaces)
 					{
 						isOlderVersionProjectInPlaces = false;
-						this.OnPropertyChanged("isOlderVersionProjectInPlaces");
+						this.OnPropertyChanged("IsOlderVersionProjectInPlaces");
 					}
 				}
 			}
@@ -1104,7 +1105,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 					if (isLocalProject != value)
 					{
 						isLocalProject = value;
-						this.OnPropertyChanged("isLocalProject");
+						this.OnPropertyChanged("IsLocalProject");
 					}
 				}
 				else
@@ -1112,7 +1113,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 					if (isLocalProject)
 					{
 						isLocalProject = false;
-						this.OnPropertyChanged("isLocalProject");
+						this.OnPropertyChanged("IsLocalProject");
 					}
 				}
 			}
@@ -1770,9 +1771,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
 							// with enclosureAssignment on it.
 							foreach (EnclosureAssignment item in ((EnclosureModelView)((DomainObjectModelViewBase)enclosureDeviceModelView).ParentModelView).EnclosureAssignmentCollection)
 							{
-								enclosureAssignment = item;
-								if (switchLegView.SwitchLegControllerAssignedTo.Equals(enclosureAssignment.Assignment))
+								if (switchLegView.SwitchLegControllerAssignedTo.Equals(item.Assignment))
 								{
+									enclosureAssignment = item;
 									break;
 								}
 							}
