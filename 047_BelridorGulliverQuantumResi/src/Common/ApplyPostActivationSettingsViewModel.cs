@@ -59,11 +59,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             get
             {
-                if (cancellationTokenSource == null)
+                lock (lockObject)
                 {
-                    cancellationTokenSource = new CancellationTokenSource();
+                    if (cancellationTokenSource == null)
+                    {
+                        cancellationTokenSource = new CancellationTokenSource();
+                    }
+                    return cancellationTokenSource;
                 }
-                return cancellationTokenSource;
             }
         }
 
@@ -228,7 +231,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
             postActivationSettingsToApply = input.PostActivationSettingsToApply;
             // Clearing first makes a repeated event start from scratch; only activated processors
             // get rows, and each starts at Initial.
-            PostActivationSettingsResult.Clear();
+            lock (lockObject)
+            {
+                PostActivationSettingsResult.Clear();
+            }
             foreach (ProcessorModelView proc in input.Processors.Where(proc => proc.IsActivated))
             {
                 AddProcessorResult(proc, PostActivationSettingsStepsResult.Initial);
@@ -266,6 +272,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             try
             {
+                var token = CancellationTokenSource.Token;
                 // The order matters because the master device list step only takes rows at
                 // LoobkeyDone or MasteDeviceListFailed. For example, with only MasteDeviceList
                 // set, CompleteTheStep moves Initial rows to LoobkeyDone and
@@ -281,6 +288,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     CompleteTheStep(PostActivationSettingsToApply.Loobkey);
                 }
 
+                token.ThrowIfCancellationRequested();
                 if (postActivationSettingsToApply.HasFlag(PostActivationSettingsToApply.MasteDeviceList))
                 {
                     Log.LogInformation("Started applying master device list...");
@@ -306,8 +314,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
             }
             catch (Exception ex)
             {
-                // Exceptions from either step, including those raised by the waits, are only
-                // logged, and the state keeps whatever value it had when the exception was thrown.
+                // Exceptions from either step, including those raised by the waits, are logged
+                // and reported as a failure.
+                ApplyPostActivationSettingsState = ApplyPostActivationSettingsState.SettingsFailedForSomeProcs;
                 Log.LogError(ex);
             }
         }
@@ -340,13 +349,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     {
                         try
                         {
-                            // An exception thrown while starting an upload is swallowed; that
-                            // processor gets no task, so its row is not updated by this step.
+                            // An exception thrown while starting an upload gives that processor
+                            // no task, and its row is marked as failed.
                             var uploadStatusTask = processor.UpdateMasterDeviceList(masterDeviceListResult, CancellationTokenSource);
                             retrySyncTaskList.Add(Tuple.Create(processor, uploadStatusTask));
                         }
                         catch
                         {
+                            AddProcessorResult(processor, PostActivationSettingsStepsResult.MasteDeviceListFailed);
                         }
                     }
                 }
@@ -379,10 +389,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
             }
             else
             {
-                PostActivationSettingsResult.Add(new PostActivationSettingResult(processor)
+                lock (lockObject)
                 {
-                    PostActivationSettingsStepsResult = postActivationSettingsStep
-                });
+                    PostActivationSettingsResult.Add(new PostActivationSettingResult(processor)
+                    {
+                        PostActivationSettingsStepsResult = postActivationSettingsStep
+                    });
+                }
             }
         }
 
@@ -490,8 +503,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     // Disposal and reset run even if Cancel throws, so the next access to
                     // CancellationTokenSource creates a new source.
-                    cancellationTokenSource.Dispose();
-                    cancellationTokenSource = null;
+                    lock (lockObject)
+                    {
+                        cancellationTokenSource?.Dispose();
+                        cancellationTokenSource = null;
+                    }
                 }
             }
         }
