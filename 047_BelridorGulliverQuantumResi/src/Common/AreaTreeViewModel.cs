@@ -1098,7 +1098,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 }
 
                 // Make any previously selected areas unselected.  Without this, more than one area node will show being selected.
-                this.SelectedNode.IsSelected[this.UIContext] = false;
+                if (this.SelectedNode != null)
+                {
+                    this.SelectedNode.IsSelected[this.UIContext] = false;
+                }
                 subareaModelView.IsSelected[this.UIContext] = true;
                 // Add mode marks the node as waiting for its name. UpdateArea later moves it to
                 // Edit, and CanUpdateArea accepts only nodes that are not already in Edit.
@@ -1769,7 +1772,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                     // For copies, the paste special options are removed again so the next paste
                     // starts from the defaults.
-                    if (!Singleton<Clipboard>.Instance.CurrentClipboardObject.IsCut[this.UIContext])
+                    if (!pastingModelView.IsCut[this.UIContext])
                     {
                         this.RemoveClipboardWithPreferences();
                     }
@@ -1862,6 +1865,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         {
                             areaModelView.Delete();
                         }
+                        else
+                        {
+                            this.MessageDialogService.ShowError(pve.Message);
+                        }
                     }
                 }
                 else if (pve.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.CannotDeleteAreaBecauseItHasConstraintWithEntitiesOutsideOfArea)
@@ -1879,8 +1886,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     if (result == CustomDialogResults.Continue)
                     {
                         RentableSpace.DisablePresenceDetectionForAssociatedRentableSpaces(rentableSpacesDisableGpd);
-                        areaModelView.Delete();
                         var linkWithAddressOnLinkForWiredDimmer = GetLinkWithAddressOnLinkForWiredDimmer(areaModelView);
+                        areaModelView.Delete();
                         SetAddressOnLinkForWiredDimmer(linkWithAddressOnLinkForWiredDimmer);
                     }
                 }
