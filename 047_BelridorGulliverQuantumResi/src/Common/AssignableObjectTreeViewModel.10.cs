@@ -294,7 +294,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                     otherPresetContainsMatchingAssignment = presetContainerModelView.Preset != null &&
                                     presetContainerModelView.Preset.ContainsAssignableObject(securitySequence);
                                     otherPresetContainsAssignment = otherPresetContainsMatchingAssignment ? presetContainerModelView.Preset.PresetAssignmentModelViewCollection.Count > 1 :
-                                        presetContainerModelView.Preset.PresetAssignmentModelViewCollection.Count > 0 || presetContainerModelView.Preset.IsShared;
+                                        presetContainerModelView.Preset != null && (presetContainerModelView.Preset.PresetAssignmentModelViewCollection.Count > 0 || presetContainerModelView.Preset.IsShared);
                                 }
                             }
                         }
@@ -357,7 +357,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                 presetModificationType == PresetModificationInfoType.PresetModifiedForComplimentary)
                             {
                                 PresetContainerModelView presetAtReferenceTab = GetPressPresetContainerModelView();
-                                if (presetAtReferenceTab.Preset.IsShared)
+                                if (presetAtReferenceTab != null && presetAtReferenceTab.Preset != null && presetAtReferenceTab.Preset.IsShared)
                                 {
                                     presetAtReferenceTab.Preset = null;
                                 }
@@ -401,7 +401,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         {
                             if (presetContainerModelView.PresetType == PresetType.DoubleTapForSpace)
                             {
-                                presetContainerModelView.Preset.DeleteAllPresetAssignments();
+                                if (presetContainerModelView.Preset != null)
+                                {
+                                    presetContainerModelView.Preset.DeleteAllPresetAssignments();
+                                }
                             }
                         }
                     }
