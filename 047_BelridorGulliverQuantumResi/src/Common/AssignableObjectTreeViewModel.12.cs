@@ -494,6 +494,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             }
             catch (PreValidationException ex)
             {
+                AssignableObjectValueCalculator.Instance.Commit();
                 // Raising HasProgramming on the object makes its bound check box read its real
                 // state again after the failed edit.
                 if (assignableObjectModelView != null)
