@@ -340,6 +340,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // read always counts as a change.
                 if (this.isStatusIntensityAuto != value)
                 {
+                    bool? previousIsStatusIntensityAuto = this.isStatusIntensityAuto;
                     this.isStatusIntensityAuto = value;
 
                     AssignableObjectModelViewBase assignableObjectModelView = SelectedNode as AssignableObjectModelViewBase;
@@ -362,6 +363,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     }
                     else
                     {
+                        this.isStatusIntensityAuto = previousIsStatusIntensityAuto;
                         RaisePropertyChangedEventAsync("IsStatusIntensityAuto", System.Windows.Threading.DispatcherPriority.Render);
                     }
 
