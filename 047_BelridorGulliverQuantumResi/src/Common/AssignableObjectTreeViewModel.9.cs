@@ -361,14 +361,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 }
                 else
                 {
-                    allAreaNotAssigned.Add(areaModelView.FullPathWithoutRootArea);
+                    allAreaNotAssigned.Add(areaModelView?.FullPathWithoutRootArea);
                 }
             }
             // All the failed paths go into a single warning, one per line, so the user sees one
             // dialog rather than one per area.
             if (allAreaNotAssigned.Any())
             {
-                HandleIfAssignableObjectCouldNotBeProgrammed(areaModelView, string.Join("\n", allAreaNotAssigned));
+                HandleIfAssignableObjectCouldNotBeProgrammed(assignableObjectModelViewBase, string.Join("\n", allAreaNotAssigned));
             }
         }
 
