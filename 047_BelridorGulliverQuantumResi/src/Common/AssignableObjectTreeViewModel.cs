@@ -423,9 +423,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
             }
             set
             {
-                // When the view is inactive, the change is refused. The async notification makes
-                // the bound selector read the unchanged Preset back.
-                if (IsCurrentViewActive())
+                // When the view is inactive or no container is set, the change is refused. The
+                // async notification makes the bound selector read the unchanged Preset back.
+                if (IsCurrentViewActive() && PresetContainerModelView != null)
                 {
                     if (PresetContainerModelView.Preset != value)
                     {
