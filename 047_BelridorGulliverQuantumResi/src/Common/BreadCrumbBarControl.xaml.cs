@@ -63,7 +63,7 @@ public partial class BreadCrumbBarControl : UserControl, INotifyPropertyChanged
     /// </summary>
     public static DependencyProperty PostFixProperty = DependencyProperty.Register("PostFix", typeof(string), typeof(BreadCrumbBarControl), new PropertyMetadata(string.Empty, OnPostFixPropertyChanged));
 
-    public static readonly DependencyProperty ShowProjectNameOnlyProperty = DependencyProperty.Register("ShowProjectNameOnly", typeof(bool), typeof(StretchingTreeViewItem), new UIPropertyMetadata(false));
+    public static readonly DependencyProperty ShowProjectNameOnlyProperty = DependencyProperty.Register("ShowProjectNameOnly", typeof(bool), typeof(BreadCrumbBarControl), new UIPropertyMetadata(false));
 
     public static readonly DependencyProperty ShowDefaultFontColorProperty = DependencyProperty.Register("ShowDefaultFontColor", typeof(bool), typeof(BreadCrumbBarControl));
 
@@ -441,6 +441,7 @@ public partial class BreadCrumbBarControl : UserControl, INotifyPropertyChanged
             // GenerateFullPath falls back to FullPath.
             if (!currentModelViewObject.IsDeleted && currentModelViewObject.GetAncestorObject(Infrastructure.DomainObjectFramework.ObjectType.Area) == null)
             {
+                currentModelViewObject.PropertyChanged += ModelViewBasePropertyChangeHandler;
                 this.ModelViewCollection.Insert(0, currentModelViewObject);
             }
             else if (!currentModelViewObject.IsDeleted)
@@ -734,9 +735,9 @@ public partial class BreadCrumbBarControl : UserControl, INotifyPropertyChanged
 
     private void BreadCrumbListBox_PreviewMouseDoubleClick(object sender, MouseButtonEventArgs e)
     {
-        if (this.MouseClickCommand != null)
+        if (this.MouseDoubleClickCommand != null)
         {
-            this.MouseClickCommand.Execute(this.MouseClickCommandParameter);
+            this.MouseDoubleClickCommand.Execute(this.MouseDoubleClickCommandParameter);
         }
     }
 
