@@ -75,14 +75,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
             return returnValue;
         }
         /// <summary>
-        /// A link for which IsMyRoomRFLink is true is never available. Otherwise a channel is taken
+        /// A link for which IsMyRoomRFLink is true is always available. Otherwise a channel is taken
         /// when some other RF link has the same value and CanHaveSameRFFrequency false. Example:
         /// link A on 15 that cannot share makes 15 unavailable for link B, and a null value matches
         /// any link whose channel is also null.
         /// </summary>
         private bool IsRfFrequencyAvailable(LinkModelView selectedLinkModelView, byte? value)
         {
-            return !LinkTypeExtensionMethods.IsMyRoomRFLink(selectedLinkModelView.LinkType) && !applicationViewModel.SelectedRootAreaParentModelView.LinkModelViewCollection.Any(link =>
+            return LinkTypeExtensionMethods.IsMyRoomRFLink(selectedLinkModelView.LinkType) || !applicationViewModel.SelectedRootAreaParentModelView.LinkModelViewCollection.Any(link =>
                         LinkTypeExtensionMethods.IsRFLink(link.LinkType) && link.SystemRFChannel == value && !link.Equals(selectedLinkModelView) && !link.CanHaveSameRFFrequency);
         }
     }
