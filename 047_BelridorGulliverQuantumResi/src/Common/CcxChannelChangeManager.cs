@@ -432,6 +432,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// </summary>
         private void InitializeAndStartTimer()
         {
+            progressTimer?.Dispose();
             progressTimer = new System.Timers.Timer();
 
             progressTimer.Interval = ProgressUpdateInterval;
@@ -467,6 +468,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
             ProgressBarForLiveChannelUpdate = new ProgressBar();
             
             ApplicationViewModel.Instance.InitializeProgressBar(ProgressBarForLiveChannelUpdate);
+            progressBarText = VisualIdManager.GetManager().GetI18NManager().
+                GetString(I18NStringKey.QRESIProgressBarMessageDefaultState);
             ProgressBarForLiveChannelUpdate.Initialize(progressBarText);
             ProgressBarForLiveChannelUpdate.ShowValueInStatusText = true;
             InitializeAndStartTimer();
@@ -515,7 +518,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 // Should come in the end after all processing is done, to remove any event bindings.
                 if (progressTimer != null)
+                {
                     progressTimer.Elapsed -= ProgressBarTimerElapsed;
+                    progressTimer.Dispose();
+                }
 
                 // Runs for every status, so the bar is always handed back to the application view
                 // model for disposal.
