@@ -230,18 +230,20 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// The selection field is reset without a notification or callback. Name and Label go
-        /// through their setters, so a name or label callback that is still attached receives an
-        /// empty string before the delegates are dropped.
+        /// The selection field is reset without a notification or callback. The Name and Label
+        /// fields are reset directly with a notification, so no name or label callback is called
+        /// before the delegates are dropped.
         /// </summary>
         private void CleanUp()
         {
             allColorOptions.Clear();
             usedColorOptions.Clear();
             selectedColorOption = string.Empty;
-            Name = string.Empty;
+            name = string.Empty;
+            RaisePropertyChangedEvent(nameof(Name));
             ShowName = false;
-            Label = string.Empty;
+            label = string.Empty;
+            RaisePropertyChangedEvent(nameof(Label));
             if (OnSelectedColorOptionChanged != null)
             {
                 // Every delegate in the multicast list is unsubscribed before the field is set to
@@ -259,6 +261,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     OnNameChanged -= (Action<string>)action;
                 }
                 OnNameChanged = null;
+            }
+            if (OnLabelChanged != null)
+            {
+                foreach (var action in OnLabelChanged.GetInvocationList())
+                {
+                    OnLabelChanged -= (Action<string>)action;
+                }
+                OnLabelChanged = null;
             }
         }
     }
