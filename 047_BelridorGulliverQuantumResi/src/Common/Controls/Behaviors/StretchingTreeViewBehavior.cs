@@ -86,14 +86,14 @@ namespace Belridor.Gulliver.QuantumResi.Common.Controls.Behaviors
                 // reset to null, setting true again fires the callback and expands again, whereas
                 // without the reset a second true would be ignored. The reset re-enters this
                 // callback with null, which the is bool check rejects, so it does not recurse.
-                treeView.SetValue(ToggleExpandCollapseProperty, null);
+                treeView.SetCurrentValue(ToggleExpandCollapseProperty, null);
             }
 
         }
 
         public static bool GetToggleExpandCollapse(DependencyObject treeView)
         {
-            return (bool)treeView.GetValue(ToggleExpandCollapseProperty);
+            return (bool?)treeView.GetValue(ToggleExpandCollapseProperty) ?? false;
         }
 
         /// <summary>
