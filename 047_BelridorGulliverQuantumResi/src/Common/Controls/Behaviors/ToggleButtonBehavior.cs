@@ -89,9 +89,13 @@ namespace Belridor.Gulliver.QuantumResi.Common.Controls.Behaviors
                 else
                 {
                     // This toggles false to true. A null (indeterminate) state stays null, because
-                    // negating a null bool? yields null. The event is left unhandled here, so
-                    // later key handling still runs.
+                    // negating a null bool? yields null. When the button itself is the original
+                    // source the event is handled, so the button's own key handling cannot undo it.
                     tb.IsChecked = !tb.IsChecked;
+                    if (e.OriginalSource == sender)
+                    {
+                        e.Handled = true;
+                    }
                 }
             }
         }
