@@ -17,10 +17,17 @@ public class AffectedIntensityRangeConverter : IValueConverter
     /// </summary>
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
     {
-        // Convert.ToUInt32 turns null into 0, which gives false, and throws for negative or
-        // non-numeric input; 100 gives true, 101 false.
-        uint parsed = System.Convert.ToUInt32(value);
-        return parsed >= 1 && parsed <= 100;
+        // Convert.ToUInt32 turns null into 0, which gives false; negative or non-numeric
+        // input also gives false; 100 gives true, 101 false.
+        try
+        {
+            uint parsed = System.Convert.ToUInt32(value);
+            return parsed >= 1 && parsed <= 100;
+        }
+        catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is InvalidCastException)
+        {
+            return false;
+        }
     }
 
     public object ConvertBack(object value, Type targetTypes, object parameter, CultureInfo culture)
