@@ -66,6 +66,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 if (currentKeypadButton != value)
                 {
+                    if (currentKeypadButton != null)
+                    {
+                        RemovePropertyChangeListener(currentKeypadButton.EngravingData, EngravingViewModel_PropertyChanged);
+                    }
+
                     currentKeypadButton = value;
 
                     if (SelectedKeypadButton != null)
@@ -363,7 +368,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             get
             {
                 // Reads None when no button is selected.
-                return this.SelectedKeypadButton?.FirstEngravingPositionModelView.ContentPosition ?? EngravingContentPosition.None;
+                return this.SelectedKeypadButton?.FirstEngravingPositionModelView?.ContentPosition ?? EngravingContentPosition.None;
             }
 
             set
