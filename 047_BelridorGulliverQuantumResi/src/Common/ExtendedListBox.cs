@@ -78,6 +78,10 @@ public class ExtendedListBox : ListBox
         // item.
         if (e.NewValue.ToString() != string.Empty)
         {
+            if (!string.IsNullOrEmpty(e.OldValue as string))
+            {
+                ((d as ListBox).Items.SortDescriptions).Remove(new SortDescription((string)e.OldValue, ListSortDirection.Ascending));
+            }
             ((d as ListBox).Items.SortDescriptions).Add(new SortDescription(e.NewValue.ToString(), ListSortDirection.Ascending));
             (d as ListBox).Items.IsLiveSorting = false;
         }
