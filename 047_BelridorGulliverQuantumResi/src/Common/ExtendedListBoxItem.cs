@@ -67,7 +67,7 @@ public class ExtendedListBoxItem : ListBoxItem
         {
             if (!this.ParentListBox.IsCustomSelectionMode || this.ParentListBox.ExtendedListBoxSelectionTrigger == ExtendedListBoxSelectionMode.MouseDown)
             {
-                base.OnMouseLeftButtonDown(e);
+                base.OnMouseRightButtonDown(e);
             }
         }
     }
