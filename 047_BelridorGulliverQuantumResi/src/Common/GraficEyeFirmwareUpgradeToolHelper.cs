@@ -84,18 +84,19 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 try
                 {
-                    // StartInfo is built only when the Process object is first created. Later
-                    // launches reuse that path and working directory even if the project frequency
-                    // has changed since.
+                    // StartInfo is created only when the Process object is first created. The path
+                    // and working directory are refreshed on every launch so that they follow the
+                    // current project frequency.
                     if (qsgUpgradeToolProcess == null)
                     {
                         qsgUpgradeToolProcess = new Process();
-                        qsgUpgradeToolProcess.StartInfo = new ProcessStartInfo(GetUpgradeApplicationFullPath());
-                        // The working directory is set to the folder holding the updater
-                        // executable.
-                        qsgUpgradeToolProcess.StartInfo.WorkingDirectory = GetProcessWorkingDirectory();
+                        qsgUpgradeToolProcess.StartInfo = new ProcessStartInfo();
                         qsgUpgradeToolProcess.StartInfo.UseShellExecute = true;
                     }
+                    qsgUpgradeToolProcess.StartInfo.FileName = GetUpgradeApplicationFullPath();
+                    // The working directory is set to the folder holding the updater
+                    // executable.
+                    qsgUpgradeToolProcess.StartInfo.WorkingDirectory = GetProcessWorkingDirectory();
                     qsgUpgradeToolProcess.Start();
                 }
                 catch (Exception)
