@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.QuantumResi.Common.GroupProgramming
                             presetAssignment =>
                                 presetAssignment.AssignableObjectModelView.Equals(assignableObjectModelView)) != null)
                     {
-                        break;
+                        continue;
                     }
 
                     // The base helper catches and logs any failure, so a rejected add on one
