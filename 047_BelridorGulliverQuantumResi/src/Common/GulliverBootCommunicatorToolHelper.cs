@@ -1,8 +1,8 @@
 /*
  * Launches the processor boot tool, found under a Tools folder beside the executing assembly, as a
- * child process with shell execute off and standard output redirected. One Process object is
+ * child process with shell execute off and standard output not redirected. One Process object is
  * created on the first launch and started again on later calls. Closing asks the main window to
- * close when the tool is still running, but never disposes or clears the Process object.
+ * close when the tool is still running, then releases the Process object's resources but never clears it.
  */
 using System;
 using System.Diagnostics;
@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     gbcToolProcess = new Process();
                     gbcToolProcess.StartInfo = new ProcessStartInfo(GetUpgradeApplicationFullPath());
                     gbcToolProcess.StartInfo.UseShellExecute = false;
-                    gbcToolProcess.StartInfo.RedirectStandardOutput =  true;
+                    gbcToolProcess.StartInfo.RedirectStandardOutput =  false;
                 }
                 // Unlike the firmware helper, Start is not wrapped in a try block, so its
                 // exceptions reach the caller.
@@ -47,11 +47,20 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
         public void CloseGulliverBootCommunicatorToolPopup()
         {
-            // Closes only a process that was started and has not exited. Otherwise this does
-            // nothing.
-            if (gbcToolProcess != null && !gbcToolProcess.HasExited)
+            // Asks the main window to close only for a process that was started and has not
+            // exited, then releases the Process object's resources.
+            if (gbcToolProcess != null)
             {
-                gbcToolProcess.CloseMainWindow();
+                try
+                {
+                    if (!gbcToolProcess.HasExited)
+                    {
+                        gbcToolProcess.CloseMainWindow();
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                }
                 gbcToolProcess.Close();
             }
         }
