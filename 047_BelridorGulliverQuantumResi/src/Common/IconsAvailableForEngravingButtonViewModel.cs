@@ -49,6 +49,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         private Char? _IconCharacter;
         public const char DefaultIconCharacter = '\u000B';
         private EngravingIconTypes _SelectedTabName;
+        private Action _SelectedEngravingListenerRemover;
         #endregion
 
         #region Uncategorized Methods
@@ -107,6 +108,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 if (_SelectedEngravingSlotNumber != value)
                 {
+                    RemoveSelectedEngravingListener();
                     _SelectedEngravingSlotNumber = value;
                     // The engraving for the new slot is looked up on the selected device when it
                     // is a control station device, and otherwise on the selected control station.
@@ -119,11 +121,15 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             EngravingViewModel_PropertyChanged);
                         AddPropertyChangeListener(((ControlStationDeviceModelView)SelectedDevice).FaceplateEngravings[_SelectedEngravingSlotNumber], 
                             EngravingViewModel_PropertyChanged);
+                        var faceplateEngraving = ((ControlStationDeviceModelView)SelectedDevice).FaceplateEngravings[_SelectedEngravingSlotNumber];
+                        _SelectedEngravingListenerRemover = () => RemovePropertyChangeListener(faceplateEngraving, EngravingViewModel_PropertyChanged);
                     }
                     else if (_SelectedControlStation != null)
                     {
                         RemovePropertyChangeListener(SelectedControlStation.FaceplateEngravings[_SelectedEngravingSlotNumber], EngravingViewModel_PropertyChanged);
                         AddPropertyChangeListener(SelectedControlStation.FaceplateEngravings[_SelectedEngravingSlotNumber], EngravingViewModel_PropertyChanged);
+                        var stationEngraving = SelectedControlStation.FaceplateEngravings[_SelectedEngravingSlotNumber];
+                        _SelectedEngravingListenerRemover = () => RemovePropertyChangeListener(stationEngraving, EngravingViewModel_PropertyChanged);
                     }
                     this.RaisePropertyChangedEvent("SelectedEngravingSlotNumber");
                     // EngravingText is also notified when the listened engraving's Text changes,
@@ -165,19 +171,21 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 if (value != _SelectedDevice)
                 {
+                    RemoveSelectedEngravingListener();
                     _SelectedDevice = value;
                     RaisePropertyChangedEvent("SelectedDevice");
-                    // The backing field is reset without the setter, so the assignment below sees
-                    // a change unless the lowest key is 0. For example, keys {2, 3} select slot 2
-                    // and attach a listener, while keys {0, 1} leave slot 0 with no listener
-                    // attached and no slot notification.
+                    // The backing field is reset without the setter, and set just off the lowest
+                    // key before the assignment below, so the setter always sees a change and
+                    // attaches a listener to the lowest slot.
                     _SelectedEngravingSlotNumber = 0;
                     var controlStationDevice = SelectedDevice as ControlStationDeviceModelView;
                     // A device that is not a control station device, or one with no faceplate
                     // engravings, stays on slot 0.
                     if (controlStationDevice != null && controlStationDevice.FaceplateEngravings.Count > 0)
                     {
-                        SelectedEngravingSlotNumber = controlStationDevice.FaceplateEngravings.Keys.Min();
+                        var lowestSlot = controlStationDevice.FaceplateEngravings.Keys.Min();
+                        _SelectedEngravingSlotNumber = lowestSlot + 1;
+                        SelectedEngravingSlotNumber = lowestSlot;
                     }
                 }
             }
@@ -193,7 +201,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 if (_SelectedKeypadButton != value)
                 {
-                    // The field is stored first because the helpers below read
+                    if (_SelectedKeypadButton != null && _SelectedKeypadButton.FirstEngravingPositionModelView != null)
+                    {
+                        RemovePropertyChangeListener(_SelectedKeypadButton.FirstEngravingPositionModelView, EngravingViewModel_PropertyChanged);
+                    }
+                    // The field is stored before the helpers below run because they read
                     // SelectedKeypadButton and must see the new button.
                     _SelectedKeypadButton = value;
                     if (SelectedKeypadButton != null)
@@ -430,6 +442,15 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     }
                 }
                 TextAlignmentList = textAlignmentList;
+            }
+        }
+
+        private void RemoveSelectedEngravingListener()
+        {
+            if (_SelectedEngravingListenerRemover != null)
+            {
+                _SelectedEngravingListenerRemover();
+                _SelectedEngravingListenerRemover = null;
             }
         }
 
