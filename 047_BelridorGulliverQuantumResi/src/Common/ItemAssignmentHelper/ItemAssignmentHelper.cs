@@ -26,6 +26,7 @@ namespace Belridor.Gulliver.QuantumResi.Common.ItemAssignmentHelper
         /// other threads.
         /// </summary>
         private static volatile ItemAssignmentHelper instance = null;
+        private static readonly object syncRoot = new object();
         private ZoneControlUIPlaceHolder selectedZoneControlUIPlaceHolder;
 
         private bool isAssignMoveLoadsPopupClosed = true;
@@ -55,9 +56,12 @@ namespace Belridor.Gulliver.QuantumResi.Common.ItemAssignmentHelper
             {
                 if (instance == null)
                 {
-                    if (instance == null)
+                    lock (syncRoot)
                     {
-                        instance = new ItemAssignmentHelper();
+                        if (instance == null)
+                        {
+                            instance = new ItemAssignmentHelper();
+                        }
                     }
                 }
 
