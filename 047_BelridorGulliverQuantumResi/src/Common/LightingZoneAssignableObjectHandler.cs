@@ -820,8 +820,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
 		/// <param name="value">value of CCT param</param>
 		private void UpdateCCTValueParameterForAssignableObjectUsingZoneLayer(ZoneLayerModelView zoneLayerModelView, object value)
 		{
-			// The CCT aggregate is reset here but not set to the new value.
+			// The CCT aggregate is reset here and set to the new value.
 			zoneLayerModelView.ResetCCTValue();
+			zoneLayerModelView.UpdateCCTValue((int)value);
 
 			zoneLayerModelView.ActiveChromaZoneCollection.ForEach(zone =>
 			{
@@ -1381,7 +1382,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
 							area.UpdateAutoVibrancyValue(presetAssignment.IsAutoVibrancyOn);
 							area.UpdateWarmDimCurveIdValue(presetAssignment.WarmDimCurveId);
 
-							this.UpdateChromaPresetAssignmentsForZoneLayerFromSelectedPreset(presetAssignment, zone.ZoneLayerModelView);
+							if (zone.ZoneLayerModelView != null)
+							{
+								this.UpdateChromaPresetAssignmentsForZoneLayerFromSelectedPreset(presetAssignment, zone.ZoneLayerModelView);
+							}
 						}
 					}
 				}
