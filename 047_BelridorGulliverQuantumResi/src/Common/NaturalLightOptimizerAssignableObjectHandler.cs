@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // so does a parent with no leaves. Anything that is not an area returns false.
                 if (area.IsLeaf)
                 {
-                    isAllAssigned = (area.NaturalLightOptimizer.AssociatedPresetAssignmentModelView != null);
+                    isAllAssigned = (area.NaturalLightOptimizer?.AssociatedPresetAssignmentModelView != null);
                 }
                 else
                 {
@@ -196,7 +196,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 AreaModelView area = assignableObject as AreaModelView;
                 if (area != null && area.IsLeaf)
                 {
-                    associatedPresetAssignment = area.NaturalLightOptimizer.AssociatedPresetAssignmentModelView;
+                    associatedPresetAssignment = area.NaturalLightOptimizer?.AssociatedPresetAssignmentModelView;
                 }
             }
 
