@@ -317,14 +317,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 foreach (var device in devicesOnOtherProcessor)
                 {
                     stringBuilder.AppendLine();
-                    string fullName = GetFullName(device);
+                    string fullName = DomainObjectImporter.MakeValueCsvFriendly(GetFullName(device));
                     stringBuilder.Append(fullName);
                     stringBuilder.Append(',');
                     // Rows in this group take the path of the device's own controlling processor;
                     // the other two groups use the processor they iterate.
-                    stringBuilder.Append(device.ControllingProcessor.FullPathWithoutAreaWithAngleSeparator);
+                    stringBuilder.Append(DomainObjectImporter.MakeValueCsvFriendly(device.ControllingProcessor.FullPathWithoutAreaWithAngleSeparator));
                     stringBuilder.Append(',');
-                    stringBuilder.Append(device.PegasusLinkNode.LinkAssignedTo.Name);
+                    stringBuilder.Append(DomainObjectImporter.MakeValueCsvFriendly(device.PegasusLinkNode.LinkAssignedTo.Name));
                     stringBuilder.Append(',');
                     stringBuilder.Append(orCreate.GetString(I18NStringKey.Abp_Message_No_Response));
                 }
@@ -338,12 +338,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     foreach (var device in noResponseProcessor.GetAssignedActivatedPegasusDevices())
                     {
                         stringBuilder.AppendLine();
-                        string fullName = GetFullName(device);
+                        string fullName = DomainObjectImporter.MakeValueCsvFriendly(GetFullName(device));
                         stringBuilder.Append(fullName);
                         stringBuilder.Append(',');
-                        stringBuilder.Append(noResponseProcessor.FullPathWithoutAreaWithAngleSeparator);
+                        stringBuilder.Append(DomainObjectImporter.MakeValueCsvFriendly(noResponseProcessor.FullPathWithoutAreaWithAngleSeparator));
                         stringBuilder.Append(',');
-                        stringBuilder.Append(device.PegasusLinkNode.LinkAssignedTo.Name);
+                        stringBuilder.Append(DomainObjectImporter.MakeValueCsvFriendly(device.PegasusLinkNode.LinkAssignedTo.Name));
                         stringBuilder.Append(',');
                         stringBuilder.Append(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.DialogText_ProcessorNotResponding));
                     }
@@ -357,12 +357,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     foreach (var device in noResponseProcessor.GetAssignedActivatedPegasusDevices())
                     {
                         stringBuilder.AppendLine();
-                        string fullName = GetFullName(device);
+                        string fullName = DomainObjectImporter.MakeValueCsvFriendly(GetFullName(device));
                         stringBuilder.Append(fullName);
                         stringBuilder.Append(',');
-                        stringBuilder.Append(noResponseProcessor.FullPathWithoutAreaWithAngleSeparator);
+                        stringBuilder.Append(DomainObjectImporter.MakeValueCsvFriendly(noResponseProcessor.FullPathWithoutAreaWithAngleSeparator));
                         stringBuilder.Append(',');
-                        stringBuilder.Append(device.PegasusLinkNode.LinkAssignedTo.Name);
+                        stringBuilder.Append(DomainObjectImporter.MakeValueCsvFriendly(device.PegasusLinkNode.LinkAssignedTo.Name));
                         stringBuilder.Append(',');
                         stringBuilder.Append(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Abp_Message_NotAvailableForDeviceUpgrade));
                     }
