@@ -494,8 +494,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			if (areaModelViewParent != null && areaModelViewParent != ApplicationViewModel.Instance.SelectedRootAreaParentModelView.RootAreaModelView)
 			{
                 //Select or Deselect if at least one area is selected or no area is selected 
-                //Checks if any of the sibling areas in the instance and non-templated collection are visible and selected and assigns the result to the parent area view model
-				if (areaModelViewParent.InstanceAndNonTemplatedAreaCollection.Any(area => { return IsVisibleInTreeView(area) && area.IsSelected[UIContext];}))
+                //Checks if any of the sibling areas in the instance and non-templated collection, or any enclosure of the parent area, are visible and selected and assigns the result to the parent area view model
+				if (areaModelViewParent.InstanceAndNonTemplatedAreaCollection.Any(area => { return IsVisibleInTreeView(area) && area.IsSelected[UIContext];})
+					|| areaModelViewParent.EnclosureModelViewCollection.Any(enclosure => { return IsVisibleInTreeView(enclosure) && enclosure.IsSelected[UIContext];}))
 				{
 					areaModelViewParent.IsSelected[UIContext] = true;
 				}
@@ -515,8 +516,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			if (areaModelViewParent != null)
 			{
                 //Select or Deselect if at least one enclosure is selected or no enclosure is selected 
-                //Checks if any of the sibling enclosures in the enclosures collection are visible and selected and assigns the result to the parent area view model
-                if (areaModelViewParent.EnclosureModelViewCollection.Any(enclosure => { return IsVisibleInTreeView(enclosure) && enclosure.IsSelected[UIContext];}))
+                //Checks if any of the sibling enclosures in the enclosures collection, or any child area of the parent area, are visible and selected and assigns the result to the parent area view model
+                if (areaModelViewParent.EnclosureModelViewCollection.Any(enclosure => { return IsVisibleInTreeView(enclosure) && enclosure.IsSelected[UIContext];})
+					|| areaModelViewParent.InstanceAndNonTemplatedAreaCollection.Any(area => { return IsVisibleInTreeView(area) && area.IsSelected[UIContext];}))
 				{
                     areaModelViewParent.IsSelected[UIContext] = true;
                 }
