@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// </summary>
         private int totalDeviceSelectedForFirmwareRead;
         /// <summary>
-        /// Created anew for each firmware read on the worker thread and handed to every parallel
+        /// Created anew for each firmware read on the calling thread and handed to every parallel
         /// per-processor read, so one Cancel reaches all of them.
         /// </summary>
         private CancellationTokenSource cancellationTokenSource;
@@ -118,7 +118,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             get
             {
-                return $"{DevicesProcessedForFirmwareRead * 100 / TotalDeviceSelectedForFirmwareRead}%";
+                return TotalDeviceSelectedForFirmwareRead == 0 ? "0%" : $"{DevicesProcessedForFirmwareRead * 100 / TotalDeviceSelectedForFirmwareRead}%";
             }
         }
 
@@ -341,6 +341,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 procToDeviceMap.Add(proc, proc.GetAssignedActivatedPegasusDevices().Where((device) => filter == null || filter(device)).ToList());
             }
 
+            cancellationTokenSource = new CancellationTokenSource();
             // Set on the calling thread before the task starts, so the view shows the checking
             // state right away.
             PegasusFirmwareUpgradeViewState = PegasusFirmwareUpgradeViewState.CheckingDeviceFirmwareVersion;
@@ -352,7 +353,6 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // Counts devices across all processors; for example, 3 devices on one
                     // processor and 5 on another give 8.
                     TotalDeviceSelectedForFirmwareRead = procToDeviceMap.Values.SelectMany(devices=>devices).Count();
-                    cancellationTokenSource = new CancellationTokenSource();
 
                     // Runs one read per processor concurrently. Each read gets the same token
                     // source, so cancelling stops every processor's read.
