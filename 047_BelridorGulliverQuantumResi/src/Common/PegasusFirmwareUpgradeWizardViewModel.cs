@@ -1131,21 +1131,21 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 }
                 finally
                 {
-                    // Unlike the resync, the handler removal, the completion tally, the progress
-                    // flag and the handle set all run on the dispatcher, so a waiting caller
-                    // resumes only after the results have been recorded.
+                    // As with the resync, the handler removal, the progress flag and the handle
+                    // set run here, and only the completion tally runs on the dispatcher. A
+                    // waiting caller can therefore resume before the results have been recorded.
+                    devicesToUpgrade.ForEach(device =>
+                    {
+                        RemovePropertyChangeListener(device, Device_PropertyChanged);
+                    });
                     Dispatcher.BeginInvoke(new Action(() =>
                     {
                         IsResyncResult = false;
                         Log.LogInformation($"Pegasus Firmware Upgrade | class: {nameof(PegasusFirmwareUpgradeWizardViewModel)} | method: {nameof(UpgradeDevices)}, upgrade complete, refreshing UI");
-                        devicesToUpgrade.ForEach(device =>
-                        {
-                            RemovePropertyChangeListener(device, Device_PropertyChanged);
-                        });
                         OnFirmwareUpgradeCompleted();
-                        isUpgradeInProgress = false;
-                        upgradeInProgressWaitHandle.Set();
                     }));
+                    isUpgradeInProgress = false;
+                    upgradeInProgressWaitHandle.Set();
                 }
             });
         }
@@ -1171,9 +1171,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 var failedDevice = devicesToUpgrade.Where(device => device.DeviceFirmwareStatus.IsUpgradeFailed());
                 foreach (var device in failedDevice)
                 {
-                    if (!AreasWithFailedDevices.Contains(GetParentArea(device)))
+                    AreaModelView failedArea = GetParentArea(device);
+                    if (failedArea != null && !AreasWithFailedDevices.Contains(failedArea))
                     {
-                        AreasWithFailedDevices.Add(GetParentArea(device));
+                        AreasWithFailedDevices.Add(failedArea);
                     }
                 }
                 FailedDevicesCount = failedDevice.Count();
