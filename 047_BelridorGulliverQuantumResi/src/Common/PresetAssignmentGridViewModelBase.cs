@@ -2923,7 +2923,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                 break;
                             case Infrastructure.DomainObjectFramework.ObjectType.Button:
                                 AreaModelView parent5 = assignableObjectModelView as AreaModelView;
-                                parent5.UpdateAssociatedPresetCountForAssociatedAreas(presetAssignmentModelView.AssignmentCommandGroup, -1);
+                                parent5?.UpdateAssociatedPresetCountForAssociatedAreas(presetAssignmentModelView.AssignmentCommandGroup, -1);
                                 break;
                             case Infrastructure.DomainObjectFramework.ObjectType.ProgrammableSwitch:
                                 assignableObjectModelView.AreaModelView.UpdateTheActiveAssignableObjectCount(-1, AssignObjectType.BallastOrSwitch);
@@ -3318,7 +3318,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     }
                     break;
                 case AssignmentCommandType.SetStatusIntensity:
-                    if (parameterPresetAssignment.Level < 255 && IsEditingAllowedForSharedScene())
+                    if (selectedEditableSetting == EditableSettingType.Level && parameterPresetAssignment.Level < 255 && IsEditingAllowedForSharedScene())
                     {
                         parameterPresetAssignment.Level++;
                         return;
