@@ -408,7 +408,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 AddToProcessorSystemToStateDictionary(processorSystemModelView, true);
                 if (processorModelView.FirmwareRevStatus != null && processorModelView.FirmwareRevStatus.IsFirmwareUpgradeAvailable)
                 {
-                    isOsUpgradeAvailable = false;
+                    isOsUpgradeAvailable = true;
                 }
             }
             else
@@ -670,7 +670,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             for (var nextValue = Increment + this.ProgressBarCurrentValue;
                 (finalValue - nextValue) >= Increment;
-                nextValue = Increment + ProgressBarCurrentValue + finalValue)
+                nextValue = Increment + ProgressBarCurrentValue)
             {
                 SetProgressBarValueAndUpdateText(nextValue);
             }
