@@ -87,6 +87,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             if (processorFirmwareUpgradeMode == ProcessorFirmwareUpgradeMode.UpgradeDuringTransfer)
             {
+                cancellationTokenSource?.Cancel();
                 // Resetting the wizard during a transfer also sends TransferState.Cancel to the
                 // transfer context.
                 EventMessenger.PublishUICommunicationEvent<UICommunicationEvent>(new UICommunicationEventArgs(UIContext.Transfer, (UICommunicationType)QuantumResiUICommunicationType.TransferEvents, new List<object> { TransferState.Cancel }));
