@@ -309,13 +309,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             try
             {
-                // A deferred query: each processor is mapped to a manager from the factory. The
-                // flag tells the factory whether a device firmware package is being upgraded.
-                var processorFirmwareUpgradeManagers = from proc in processors
+                // Each processor is mapped once to a manager from the factory, and the list is kept.
+                // The flag tells the factory whether a device firmware package is being upgraded.
+                var processorFirmwareUpgradeManagers = (from proc in processors
                     select CoreInfrastructure.Singleton<ProcessorFirmwareUpgradeManagerFactoryProvider>
                         .Instance
                         .GetProcessorFirmwareUpgradeFactory()
-                        .GetProcessorFirmwareUpgradeManager(proc, IsUpgradingDeviceFirmwareUpgradePackage());
+                        .GetProcessorFirmwareUpgradeManager(proc, IsUpgradingDeviceFirmwareUpgradePackage())).ToList().AsEnumerable();
                 // An empty list skips both parallel passes and logs an error, but completion is
                 // still reported through finally.
                 if (processorFirmwareUpgradeManagers.Any())
