@@ -170,6 +170,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             RaiseCanExecuteChanged(MoveNextCommand);
             RaiseCanExecuteChanged(FinishCommand);
             RaiseCanExecuteChanged(CancelCommand);
+            RaiseCanExecuteChanged(MovePreviousCommand);
         }
 
         /// <summary>
