@@ -402,14 +402,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 }
 
                 // The area branch is an else-if of the chroma zone check. It asks only when some
-                // non-processor device under the area is already controlled by the chosen
-                // processor and is activated.
+                // non-processor device under the area is activated and controlled by a processor
+                // other than the chosen one.
                 if (device is ChromaZoneModelView chromaZoneModelView && chromaZoneModelView.IsActivated &&
                     this.MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.ConfirmBlockerMsgDBLoad), CustomDialogIcons.Question) == CustomDialogResults.No)
                 {
                     isSelectionValid = false;
                 }
-                else if (selectedAreaMV != null && selectedAreaMV.AllDevices.Any(dev => dev.ControllingProcessor == newProcessorModelView && dev.IsActivated && !dev.IsProcessor) &&
+                else if (selectedAreaMV != null && selectedAreaMV.AllDevices.Any(dev => dev.ControllingProcessor != newProcessorModelView && dev.IsActivated && !dev.IsProcessor) &&
                     this.MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.ConfirmBlockerMsgDBLoad), CustomDialogIcons.Question) == CustomDialogResults.No)
                 {
                     isSelectionValid = false;
