@@ -108,6 +108,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 				{
 					showValueInStatusText = value;
 					OnPropertyChanged("ShowValueInStatusText");
+					OnPropertyChanged(nameof(StatusText));
 				}
 			}
 		}
@@ -166,7 +167,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
 		public void Initialize(string statusText)
 		{
-			Value = 0;
+			Value = MinimumValue;
 			StatusText = statusText;
 		}
 
@@ -206,7 +207,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 		protected virtual void SetProgressBarText(ProgressBarTextEventArgs e)
 		{
 			// Looks up the label for the event's string key through the shared I18N reader, and
-			// restarts the value at 0.
+			// restarts the value at MinimumValue.
 			Initialize(languageManager.GetString(e.LabelStringKey, null));
 		}
 
