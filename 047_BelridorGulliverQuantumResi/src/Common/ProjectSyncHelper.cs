@@ -138,7 +138,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         private UIFramework.WpfCore.Services.CustomDialogIcons dialogPopupIcon;
 
         /// <summary>
-        /// Created fresh by each SyncARDModifications run and stays null until the first one; the
+        /// Created fresh by each SyncARDModifications run and null in a session without one; the
         /// result dialog and the analytics events read it only when it is set.
         /// </summary>
         private IDiagnosticCollector diagnosticCollector;
@@ -616,6 +616,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // sync starts without earlier messages or tweak counts.
             this.userFacingNonRecoverableErrorMessages.Clear();
             this.userFacingRecoverableErrorMessages.Clear();
+            this.diagnosticCollector = null;
             ProjectSyncManager.Cleanup();
         }
 
