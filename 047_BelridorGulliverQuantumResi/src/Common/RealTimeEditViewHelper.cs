@@ -352,7 +352,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             DomainModelView domainMV = ProjectModelView.GetInstance.DomainModelView;
             foreach (ProcessorSystemModelView processorSystemModelView in domainMV.AllProcessorSystemModelViewCollection)
             {
-                processorSystemModelView.ProcessorModelViewCollection.CollectionChanged -= ProcessorModelViewCollection_CollectionChanged;
+                RemoveListenersForSystem(processorSystemModelView);
             }
             domainMV.AllProcessorSystemModelViewCollection.CollectionChanged -= ProcessorSystemModelViewCollection_CollectionChanged;
         }
