@@ -209,6 +209,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         if (selectedShadeRuntimeDomainObject != null)
                         {
                             selectedShadeRuntimeDomainObject.UnSubsribePropertyValue();
+                            RemovePropertyChangeListener(selectedShadeRuntimeDomainObject, SwitchLegControllerRuntimeDomainObject_PropertyChanged);
                         }
                     }
 
@@ -940,8 +941,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 processors = ProjectModelView.GetInstance.DomainModelView.AllProcessorSystemModelViewCollection[0].ProcessorModelViewCollection.ToList();
             }
 
-            // With no processors, nothing is pinged, no dialog opens and no ClearModalDialog is
-            // published.
+            // With no processors, nothing is pinged and no dialog opens; ClearModalDialog is
+            // still published.
             if (processors.Count > 0)
             {
                 // PingWithResponseState returns its result directly, so the wait cursor covers the
@@ -982,6 +983,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         ShowViewAsModalDialog(dialogHandle, languageManager.GetString((I18NStringKey)17639), false);
                         break;
                 }
+            }
+            else
+            {
+                UICommunicationEventArgs uiCommunicationEventArgs = new UICommunicationEventArgs(UICommunicationType.ClearModalDialog);
+                EventMessenger.PublishUICommunicationEvent<ModalDialogOpenClose>(uiCommunicationEventArgs);
             }
         }
 
@@ -1268,6 +1274,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // Disposes the timer before closing so the pending timeout is not scheduled to fire
             // afterwards.
             DisposeCommandTimer();
+            if (selectedShadeRuntimeDomainObject != null)
+            {
+                RemovePropertyChangeListener(selectedShadeRuntimeDomainObject, SwitchLegControllerRuntimeDomainObject_PropertyChanged);
+            }
             ResetGUI();
             ClosePopupView("RemoteIHADialogView");
         }
@@ -1279,6 +1289,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
             if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)confirmCloseRemoteIHADialogMessage), CustomDialogIcons.Question) == CustomDialogResults.Yes)
             {
                 DisposeCommandTimer();
+                if (selectedShadeRuntimeDomainObject != null)
+                {
+                    RemovePropertyChangeListener(selectedShadeRuntimeDomainObject, SwitchLegControllerRuntimeDomainObject_PropertyChanged);
+                }
                 ResetGUI();
                 ClosePopupView("RemoteIHADialogView");
             }
@@ -1391,6 +1405,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// </summary>
         private void CommandTimeOut(object stateObject)
         {
+            // A timer that a newer request has replaced no longer reports anything.
+            if (!ReferenceEquals(stateObject, commandWaitTimer))
+            {
+                return;
+            }
+
             DisposeCommandTimer();
 
             //Re-Set the IPSTATUS base on the availability of the Processor.
@@ -1563,7 +1583,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             bool retval = false;
 
             if (closeLimit != string.Empty && CalibrationPoint != string.Empty && OpenLimit != string.Empty &&
-                GetDoubleValueFromText(closeLimit) < calibrationPoint && calibrationPoint < openLimit)
+                GetPositiveDoubleValueFromText(closeLimit) >= 0 && GetPositiveDoubleValueFromText(closeLimit) < calibrationPoint && calibrationPoint < openLimit)
             {
                 retval = true;
             }
