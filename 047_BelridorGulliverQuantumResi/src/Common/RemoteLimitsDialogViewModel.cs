@@ -1087,15 +1087,18 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 UtilityFunctions.SetWaitCursor();
                 var status = ProjectModelView.GetInstance.DomainModelView.PingWithResponseState(gsusToPing);
                 // The unresponsive-system error and the ClearModalDialog event follow only when
-                // the returned state is none of the seven listed states. When it is one of them,
-                // this method does nothing further.
-                if (status.ProcessorResponseStateEnum != DeviceResponseStateEnum.DeviceDidNotRespond &&
-                    status.ProcessorResponseStateEnum != DeviceResponseStateEnum.CommunicationFailed &&
-                    status.ProcessorResponseStateEnum != DeviceResponseStateEnum.SystemOnDifferentVersion &&
-                    status.ProcessorResponseStateEnum != DeviceResponseStateEnum.SystemBusy &&
-                    status.ProcessorResponseStateEnum != DeviceResponseStateEnum.SystemInDifferentMode &&
-                    status.ProcessorResponseStateEnum != DeviceResponseStateEnum.InstallationRunning &&
-                    status.ProcessorResponseStateEnum != DeviceResponseStateEnum.SystemDBTooOldForThisVersion)
+                // the returned state is one of the listed states, among them the timed-out and
+                // partial answers this ping gives. When it is none of them, this method does
+                // nothing further.
+                if (status.ProcessorResponseStateEnum == DeviceResponseStateEnum.ResponseTimedOut ||
+                    status.ProcessorResponseStateEnum == DeviceResponseStateEnum.PartialResponse ||
+                    status.ProcessorResponseStateEnum == DeviceResponseStateEnum.DeviceDidNotRespond ||
+                    status.ProcessorResponseStateEnum == DeviceResponseStateEnum.CommunicationFailed ||
+                    status.ProcessorResponseStateEnum == DeviceResponseStateEnum.SystemOnDifferentVersion ||
+                    status.ProcessorResponseStateEnum == DeviceResponseStateEnum.SystemBusy ||
+                    status.ProcessorResponseStateEnum == DeviceResponseStateEnum.SystemInDifferentMode ||
+                    status.ProcessorResponseStateEnum == DeviceResponseStateEnum.InstallationRunning ||
+                    status.ProcessorResponseStateEnum == DeviceResponseStateEnum.SystemDBTooOldForThisVersion)
                 {
                     UtilityFunctions.SetDefaultCursor();
                     MessageDialogService.ShowError(
@@ -1416,6 +1419,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // while the mode is being left.
             this.DisposeCommandTimer();
             this.StopFineTuneContinueTimer();
+            RemoteLimitSetOperation operationToStop = this.lastRemoteLimitSetOperation;
             // True only after a successful enter that has not since been exited or timed out, so a
             // failed enter never sends an exit on close.
             if (exitRemoteLimitSetModeOnClose)
@@ -1439,6 +1443,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             remoteLimitSetModeActive = false;
             // Sends the stop for the last go-to or identify, if any. StopRemoteLimitSetWiggle does
             // not check the mode flag, so it still runs here.
+            this.lastRemoteLimitSetOperation = operationToStop;
             StopRemoteLimitSetWiggle(null);
         }
 
