@@ -408,7 +408,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         }
                     }
 
-                    return this.LockedLevelParameterValueCollection.First(p => p.DisplayValue == selectedValue);
+                    return base.LockedLevelParameterValueCollection.First(p => p.DisplayValue == selectedValue);
                 }
 
                 return selectedLockedLevelValue;
