@@ -260,22 +260,22 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// Deletes the partial temp file, then reports failure. Every exception is swallowed here,
-        /// so the fail callback runs only when the delete succeeds.
+        /// Deletes the partial temp file, then reports failure. Exceptions from the delete are
+        /// swallowed, and the fail callback runs either way.
         /// </summary>
         private void client_DownloadFileCancelled(object sender, ProgressChangedEvent e)
         {
             try
             {
                 File.Delete(tempPathForCache);
-                if (specSheetDownloadCallbacks != null)
-                {
-                    specSheetDownloadCallbacks.SpecSheetDownloadFailCallback();
-                }
             }
             catch
             {
 
+            }
+            if (specSheetDownloadCallbacks != null)
+            {
+                specSheetDownloadCallbacks.SpecSheetDownloadFailCallback();
             }
         }
 
@@ -379,7 +379,16 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // Equality is enough because the count never rises above the limit.
             if (payloadToDownloadedPathMap.Count == requestToKeepInHistoryBeforeRolling)
             {
+                var evictedPath = (string)payloadToDownloadedPathMap[0];
                 payloadToDownloadedPathMap.RemoveAt(0);
+                try
+                {
+                    File.Delete(evictedPath);
+                }
+                catch (Exception deleteException)
+                {
+                    Log.LogError(deleteException);
+                }
             }
             payloadToDownloadedPathMap.Add(originalPayload, downloadPath);
         }
