@@ -85,10 +85,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
             base.OnItemsChanged(e);
             if (e.Action == NotifyCollectionChangedAction.Remove)
             {
-                // Runs only when the removed index was at least 2. Example: removing the item at
+                // Runs only when the removed index was at least 1. Example: removing the item at
                 // index 3 looks at the container at index 2, which is selected only if it is
                 // visible, selectable and nothing else is selected.
-                if ((e.OldStartingIndex - 1) > 0)
+                if ((e.OldStartingIndex - 1) >= 0)
                 {
                     var tvItem = ItemContainerGenerator.ContainerFromIndex(e.OldStartingIndex - 1) as TreeViewItem;
                     if (tvItem != null && tvItem.Visibility == Visibility.Visible && SelectedItem is null && tvItem is StretchingTreeViewItem && ((StretchingTreeViewItem)tvItem).CanSelect )
