@@ -326,9 +326,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         private StretchingTreeViewItem? ItemToSelectDownWard(int index)
         {
-            // Index 0 ends the search before its container is checked, so this backward search
-            // never picks the first child.
-            if (index == 0)
+            // A negative index ends the search, so this backward search checks every earlier
+            // child down to the first.
+            if (index < 0)
             {
                 return null;
             }
