@@ -163,10 +163,9 @@ namespace Belridor.Gulliver.QuantumResi.Common.SyncFramework
                     ISyncProcessResult result = systemSyncer.Sync();
 
                     ProcessSyncResult(result);
-                    // True is returned whenever Sync returns, even if ProcessSyncResult recorded
-                    // errors. Errors in the result therefore change SyncStatus but still lead to
-                    // the save and the success dialog.
-                    return true;
+                    // True is returned only when ProcessSyncResult recorded a successful status.
+                    // Errors in the result therefore skip the save and lead to the error dialog.
+                    return SyncStatus == CloudSyncStatus.CloudDataSyncSuccessful;
                 }
                 catch (SyncException exception)
                 {
