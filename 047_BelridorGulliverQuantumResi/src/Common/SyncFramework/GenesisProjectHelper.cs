@@ -112,10 +112,11 @@ namespace Belridor.Gulliver.QuantumResi.Common.SyncFramework
             }
             catch (Exception ex)
             {
-                // A failed call ends paging but keeps the pages already added, so the caller may
-                // get a partial or empty list rather than an exception.
+                // A failed call ends paging and is rethrown, so the caller never gets a partial
+                // or empty list in place of an exception.
                 Log.LogError(ex, "Genesis Import | Failed to get areas for design option: {DesignOptionId}. Error type: {ErrorType}",
                     designOptionId, ex.GetType().Name);
+                throw;
             }
 
             Log.LogInformation("Genesis Import | Number of area's received from design option: {AreaCount}.", areaDtos.Count);
