@@ -272,7 +272,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                     // Swaps the old minute part for the new one: with offset 150 (2:30), entering
                     // 15 gives 150 + 15 - 30 = 135, which reads as 2:15.
-                    this.UpdateAndSetLocalTimeProperties(Math.Abs(this.timeOffset) + newTime - currentTime);
+                    this.UpdateAndSetLocalTimeProperties(this.timeOffset - currentTime + (this.timeOffset < 0 ? -newTime : newTime));
                 }
             }
         }
