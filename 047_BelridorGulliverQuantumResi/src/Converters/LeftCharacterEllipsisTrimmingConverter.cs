@@ -45,9 +45,9 @@ namespace Belridor.Gulliver.QuantumResi.Converters
                 // An unset name gives an empty string regardless of the other inputs.
                 if (values[0] != DependencyProperty.UnsetValue)
                 {
-                    // If a width or the font family is unset, the name is returned untrimmed
-                    // because nothing can be measured.
-                    if (values[1] != DependencyProperty.UnsetValue && values[2] != DependencyProperty.UnsetValue && values[3] != DependencyProperty.UnsetValue)
+                    // If a width, the font family or the font size is unset, the name is returned
+                    // untrimmed because nothing can be measured.
+                    if (values[1] != DependencyProperty.UnsetValue && values[2] != DependencyProperty.UnsetValue && values[3] != DependencyProperty.UnsetValue && values[4] != DependencyProperty.UnsetValue)
                     {
                         displayValue = values[0].ToString();
 
