@@ -207,7 +207,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // With 99 existing switch legs, First 1 and Last 5 give 5 − (−95 + 100) = 0,
                     // so nothing is added. The clipboard is cleared only when loads are actually
                     // added.
-                    if (useLastLoadNumer > 0 && useLastLoadNumer >= firstLoadNumber)
+                    if (switchLegCount > 0 && useLastLoadNumer > 0 && useLastLoadNumer >= firstLoadNumber)
                     {  
                         ((sourceModelView.ParentModelView) as AreaModelView).AddChildLoads(sourceModelView.GetAssignedSwitchLegModelViews().First(), this.baseName, this.firstLoadNumber, useLastLoadNumer);
                         Singleton<Clipboard>.Instance.ClearClipboard();
