@@ -46,6 +46,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             InfoObjects.ModelInfo.LinkType linkType = linkModelView.LinkType;
 
+            if (values[2] == DependencyProperty.UnsetValue)
+            {
+                return false;
+            }
             bool includeUnassignedDevicesInLinkParentArea = (bool)values[2];
 
             // Slots 3 and 4 fall back to All when they are unset.
