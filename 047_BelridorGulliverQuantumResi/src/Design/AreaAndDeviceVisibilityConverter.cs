@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // An area is tested through its devices, so it stays visible only while at least
                 // one of them is available for the link.
-                if (values[0] is AreaModelView)
+                if (values[0] is AreaModelView && values[12] != DependencyProperty.UnsetValue)
                 {
                     return LinkAssignableDeviceFilterHelper.IsAnyDeviceInAreaAvailableForLinkAssignment(values[0] as AreaModelView, (bool)values[1],
                     (LinkAssignableItemType)values[2],
@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                      (LinkModelView)values[12])
                         ? Visibility.Visible : Visibility.Collapsed;
                 }
-                else if (values[0] is DeviceModelViewBase)
+                else if (values[0] is DeviceModelViewBase && values[12] != DependencyProperty.UnsetValue)
                 {
                     return LinkAssignableDeviceFilterHelper.DoesDevicePassFilter(values[0] as DeviceModelViewBase, (bool)values[1],
                     (LinkAssignableItemType)values[2],
