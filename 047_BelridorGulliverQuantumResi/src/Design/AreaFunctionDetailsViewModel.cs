@@ -168,9 +168,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             get
             {
-                // Requires SelectedArea to be set. The other template-backed properties of this
+                // Null while no area is selected. The other template-backed properties of this
                 // view model read through this getter.
-                return SelectedArea.AssociatedAreaTemplate;
+                return SelectedArea?.AssociatedAreaTemplate;
             }
 
             set
@@ -1067,9 +1067,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     RaisePropertyChangedEventForSummaryPropertiesOfSelectedAreaTemplate();
                 }
 
-                // Requires SelectedArea to be set. The summary is refreshed only for leaf areas
+                // The template is checked first. The summary is refreshed only for leaf areas
                 // that have a template.
-                if (SelectedArea.IsLeaf && SelectedAreaTemplate != null)
+                if (SelectedAreaTemplate != null && SelectedArea.IsLeaf)
                 {
                     SelectedAreaTemplate.OnPropertyChanged("SequenceOfOperationSummary");
                 }
@@ -1295,17 +1295,19 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // Detaches from the outgoing template, so its later edits no longer raise
                     // events here.
                     RemovePropertyChangeListener(belridorPropertyChangingEventArgs.OldValue as AreaTemplateModelView, AreaTemplateModelView_PropertyChanged);
+                    RemoveCollectionChangeListener(((AreaTemplateModelView)belridorPropertyChangingEventArgs.OldValue).ManualControlTemplateSettingModelViewCollection, ManualControlTemplateSettingModelViewCollection_CollectionChanged);
                 }
 
                 if (belridorPropertyChangingEventArgs.NewValue != null)
                 {
-                    // Attaches to the incoming template and raises the four auto-type properties,
-                    // which read through the area's template.
+                    // Attaches to the incoming template and defers raising the four auto-type
+                    // properties, which read through the area's template, until after the swap.
                     AddPropertyChangeListener(belridorPropertyChangingEventArgs.NewValue as AreaTemplateModelView, AreaTemplateModelView_PropertyChanged);
-                    RaisePropertyChangedEvent("AutoOnTemplateType");
-                    RaisePropertyChangedEvent("AutoOffTemplateType");
-                    RaisePropertyChangedEvent("AutoControlShadeTemplateType");
-                    RaisePropertyChangedEvent("AutoControlTemperatureTemplateType");
+                    AddCollectionChangeListener(((AreaTemplateModelView)belridorPropertyChangingEventArgs.NewValue).ManualControlTemplateSettingModelViewCollection, ManualControlTemplateSettingModelViewCollection_CollectionChanged);
+                    RaisePropertyChangedEventAsync("AutoOnTemplateType", DispatcherPriority.Render);
+                    RaisePropertyChangedEventAsync("AutoOffTemplateType", DispatcherPriority.Render);
+                    RaisePropertyChangedEventAsync("AutoControlShadeTemplateType", DispatcherPriority.Render);
+                    RaisePropertyChangedEventAsync("AutoControlTemperatureTemplateType", DispatcherPriority.Render);
                 }
             }
         }
