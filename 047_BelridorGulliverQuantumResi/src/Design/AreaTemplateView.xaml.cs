@@ -94,10 +94,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
         private void TextBox_PreviewKeyUp(object sender, KeyEventArgs e)
         {
             // Stop bubbling to views for key combinations the text box handles itself
-            if (keyCombinationsToStopBubblingFor.Any(x => x.Item1 == e.Key && (x.Item2 == null || (Keyboard.Modifiers & x.Item2) == Keyboard.Modifiers)))
+            if (keyCombinationsToStopBubblingFor.Any(x => x.Item1 == e.Key && (x.Item2 == null || Keyboard.Modifiers == x.Item2)))
             {
-                // A match needs the held modifiers to be a subset of the listed one: Delete alone
-                // or Ctrl+Delete both match (Ctrl & Ctrl == Ctrl), but Ctrl+Shift+Delete does not.
+                // A match needs the held modifiers to equal the listed one: Ctrl+Delete matches,
+                // but Delete alone or Ctrl+Shift+Delete does not.
                 e.Handled = true;
             }
             return;
