@@ -41,6 +41,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // The parameter must be a boxed bool; a null or non-bool parameter makes this unboxing
             // throw.
             bool showFullPath = (bool)parameter;
+            this.preFix = string.Empty;
+            this.postFix = string.Empty;
             LinkModelView linkModelView = value as LinkModelView;
             LinkNodeModelView linkNodeModelView = value as LinkNodeModelView;
             // Checked in order: a link first, then a link node whose device class is not a QSM
