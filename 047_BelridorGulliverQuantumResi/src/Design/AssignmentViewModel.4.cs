@@ -511,7 +511,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 if (parentAreaMv.AreaModelViewCollection.Count == parentAreaMv.AreaModelViewCollection.Count(area => area.IsSelected.ContainsContext(UIContext) && area.IsSelected[UIContext] == true))
                 {
                     parentAreaMv.IsSelected[UIContext] = true;
-                    selectedAreas.Add(areaModelView);
+                    if (!selectedAreas.Contains(areaModelView))
+                        selectedAreas.Add(areaModelView);
                     SelectParentAreaHiearchy(parentAreaMv);
                 }
             }
