@@ -460,7 +460,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 if (modelView.ObjectType == ObjectType.SwitchLeg || (int)modelView.ObjectType == 316)
                 {
-                    UpdateFilteredSwitchLegForZone(modelView);
+                    UpdateFilteredSwitchLegForZone((modelView as IZonableModelView)?.AssociatedZone);
                 }
             }
 
