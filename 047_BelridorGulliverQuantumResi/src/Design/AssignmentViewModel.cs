@@ -472,9 +472,9 @@ public partial class AssignmentViewModel : TreeViewModel
     /// <param name="areaModelView">AreaModelView</param>
     protected void UpdateDescendantAssignableObjectExist(AreaModelView areaModelView)
     {
-        // Whether the area has any assignable items decides the flag; the write below happens only
-        // when the stored flag differs from this value.
-        bool assignableObjectExist = areaModelView.AssignableItemsCollection.Count > 0;
+        // Whether the area has any assignable items decides the flag, and Macromation always counts
+        // as having them; the write below happens only when the stored flag differs from this value.
+        bool assignableObjectExist = areaModelView.AssignableItemsCollection.Count > 0 || this.targetAssignmentType == AssignmentTypeEnum.Macromation;
         if (areaModelView.IsDescendantAssignableObjectExist != assignableObjectExist)
         {
             if (this.targetAssignmentType == AssignmentTypeEnum.Macromation)
