@@ -219,8 +219,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (panelKit.ShouldArrangeEquipmentsForPanel())
             {
                 // Iterates over a copy because Move changes the live collection, and changing an
-                // ObservableCollection while enumerating it throws.
-                var items = new ObservableCollection<DeviceDefaultModelView>(deviceDefaultModelViewCollection);
+                // ObservableCollection while enumerating it throws. The copy is ordered by target
+                // index so pinned modules are placed from the top down.
+                var items = new ObservableCollection<DeviceDefaultModelView>(deviceDefaultModelViewCollection.OrderBy(d =>
+                    d.ModelInfo.Id == ProcessorModelInfoID_International || d.ModelInfo.Id == ProcessorModelInfoID_USandCanada ? 0 :
+                    d.ModelInfo.Id == QSEIOModelInfoID ? 1 : d.ModelInfo.Id == NWKModelInfoID ? 2 : d.ModelInfo.Id == DMXModelInfoID ? 3 : 4));
                 int index = 0;
                 foreach (var item in items)
                 {
@@ -228,11 +231,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     {
                         case ProcessorModelInfoID_International:
                         case ProcessorModelInfoID_USandCanada:
-                            // Each Move shifts the items between the old and new index by one, so
-                            // a later move can push an earlier-placed module down. For example,
-                            // the snapshot [A, QSEIO, Processor, NWK] gives: QSEIO stays at 1; the
-                            // processor moves to 0, giving [Processor, A, QSEIO, NWK]; then NWK
-                            // moves from 3 to 2, giving [Processor, A, NWK, QSEIO].
+                            // Each Move shifts the items between the old and new index by one;
+                            // because items are visited in target-index order, a later move does
+                            // not push an earlier-placed module down. For example, the list
+                            // [A, QSEIO, Processor, NWK] becomes [Processor, QSEIO, NWK, A].
                             index = DeviceDefaultModelViewCollection.IndexOf(item);
                             DeviceDefaultModelViewCollection.Move(index, 0);
                             break;
