@@ -158,8 +158,8 @@ namespace Belridor.Gulliver.QuantumResi.Design.BaudRateSettings
 
             if (enclosureDeviceModelView != null)
             {
-                // The rate is read from the first non-processor link of the device that was found.
-                this.SelectedInterfaceBaudRate = enclosureDeviceModelView.LinkNodes.FirstOrDefault(ln => !LinkTypeExtensionMethods.IsProcessorQSLinkType(ln.LinkType)).QSInterfaceBaudRate;
+                // The rate is read from the first non-processor link with a rate set on the device that was found.
+                this.SelectedInterfaceBaudRate = enclosureDeviceModelView.LinkNodes.FirstOrDefault(ln => !LinkTypeExtensionMethods.IsProcessorQSLinkType(ln.LinkType) && ln.QSInterfaceBaudRate != QSInterfaceBaudRate.UnSpecified).QSInterfaceBaudRate;
                 this.RaisePropertyChangedEvent(nameof(this.SelectedInterfaceBaudRate));
             }
         }
