@@ -154,6 +154,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 if (isNewItem)
                 {
                     belridorFixtureModelView = AddNewBelridorFixture();
+                    if (belridorFixtureModelView == null)
+                    {
+                        return;
+                    }
                 }
                 UpdatePropertyForBelridorFixture(columnIdentifier, belridorFixtureModelView, newValue, isNewValueValid);
             }
