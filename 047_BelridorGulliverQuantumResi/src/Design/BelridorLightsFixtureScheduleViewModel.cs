@@ -393,8 +393,7 @@ public class BelridorLightsFixtureScheduleViewModel : UserDefinedFixtureSchedule
                 // currentValue is the selected type pair, which AddNewSmartLampFixture uses to
                 // pick the load type. The ref parameter stays null, but the new fixture is now
                 // SelectedFixtureModelView.
-                this.AddNewFixture(currentValue);
-                isValid = true;
+                isValid = this.AddNewSmartLampFixture(currentValue) != null;
             }
             else
             {
