@@ -29,7 +29,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// <returns>Visibility</returns>
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // values[0] must be a boxed bool; an unset binding value makes this cast throw.
+            // values[0] must be a boxed bool; an unset binding value collapses the breadcrumb.
+            if (!(values[0] is bool))
+                return Visibility.Collapsed;
             var isScopeCompleteAreaList = (bool)values[0];
             var isQnProduct = GulliverConfiguration.Instance.ProductType.IsQuantumOrStandAloneOrMyRoomProduct();
 
