@@ -545,6 +545,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.UpdateExistingFixtureAssignmentZone)
                         {
                             MessageDialogService.ShowError(ex.Message);
+                            modifiedSwitchLegs.Add(switchLegModelView);
                         }
                         else if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.WarnChangingLoadTypeOfSmartLamp)
                         {
@@ -571,6 +572,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                         zone.UnassignSwitchLeg(switchLeg);
                                         switchLeg.FixtureAssignmentModelView.AssignedFixtureModelView = fixtureModelView;
                                         switchLeg.EmergencyLevel = 100;
+                                        modifiedSwitchLegs.Add(switchLeg);
                                     }
                                     SwitchLegsViewModel.DeleteZone(zone);
                                 }
@@ -1310,7 +1312,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     }
                     switchLegGroup.AssociatedSwitchLegModelViews.ToList().ForEach(swl =>
                     {
-                        associatedZone.AssignSwitchLeg(swl);
+                        associatedZone?.AssignSwitchLeg(swl);
                     });
                 }
                 finally
