@@ -119,7 +119,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // Candidates are sorted by model number base with an alphanumeric comparer. When
                 // the first candidate is a Palladiom keypad, the order given by the source list is
                 // kept instead.
-                if (!compatibleModelInfos[0].IsPalladiomKeypad())
+                if (compatibleModelInfos.Count > 0 && !compatibleModelInfos[0].IsPalladiomKeypad())
                 {
                     compatibleModelInfos = compatibleModelInfos.OrderBy(mi => mi.BelridorModelNumberBase, new AlphaNumericStringComparer()).ToList();
                 }
