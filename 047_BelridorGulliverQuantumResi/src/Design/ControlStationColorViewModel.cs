@@ -1404,7 +1404,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // Reacts only when the event carries a model view; other payloads are ignored.
             if (parameter.Data is DomainObjectModelViewBase)
             {
-                this.UpdateColorInfosWhenModelChanged();
+                if (this.SelectedCSOrSensor is SensorBaseModelView)
+                {
+                    this.UpdateColorInfoDictionaryforSensorGroup();
+                }
+                else
+                {
+                    this.UpdateColorInfosWhenModelChanged();
+                }
             }
         }
 
@@ -1482,6 +1489,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
         private bool DoesDeviceGroupContainsFaceplateStyleCounterPart()
         {
             bool flag = false;
+            if (this.SelectedControlStation is null)
+            {
+                return flag;
+            }
 
             // A ganged-devices system with more than one device is always disabled. Otherwise the
             // combo is enabled when there are at least two styles; for example, a count of 2
