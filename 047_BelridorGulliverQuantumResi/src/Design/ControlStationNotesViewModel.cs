@@ -48,8 +48,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         private void OnEquipmentSelected(EnclosureModelView enclosure)
         {
-                // The enclosure itself is never stored; its first device becomes the selection.
-                SelectedDevice = enclosure.DeviceModelViewCollection[0];
+                // The enclosure itself is never stored; its first device, if any, becomes the selection.
+                SelectedDevice = enclosure.DeviceModelViewCollection.Count > 0 ? enclosure.DeviceModelViewCollection[0] : null;
         }
 
         public DomainObjectModelViewBase SelectedDevice
