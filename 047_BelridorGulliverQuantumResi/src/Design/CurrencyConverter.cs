@@ -80,7 +80,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             // A null or unparsable input gives -1, which falls in the negative range that Convert
             // shows as unassigned.
-            return -1;
+            return -1.0;
         }
     }
 }
