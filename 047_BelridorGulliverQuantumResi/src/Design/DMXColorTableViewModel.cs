@@ -94,8 +94,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 if (selectedCyanMagentaYellowKeyColorTableRowModelView != value)
                 {
+                    if (selectedCyanMagentaYellowKeyColorTableRowModelView != null)
+                    {
+                        RemovePropertyChangeListener(selectedCyanMagentaYellowKeyColorTableRowModelView, SelectedCyanMagentaYellowKeyColorTableRowModelView_PropertyChanged);
+                    }
                     selectedCyanMagentaYellowKeyColorTableRowModelView = value;
-                    // A null row leaves SelectedColor and the listeners as they were. Only the
+                    // A null row leaves SelectedColor as it was. Only the
                     // property change is raised.
                     if (selectedCyanMagentaYellowKeyColorTableRowModelView != null)
                     {
@@ -366,6 +370,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 maxStartEndValue = SelectedStartZoneIntensityForInterpolate; 
             }
 
+            if (SelectedDMX == null)
+            {
+                return;
+            }
             CyanMagentaYellowKeyColorTableModelView cyanMagentaYellowKeyColorTableModelView = SelectedDMX.CyanMagentaYellowKeyColorTableModelView;
             // Only rows strictly between the bounds are checked for a colour name. Bounds 10 and
             // 20 check rows 11 to 19, and equal or adjacent bounds check none.
@@ -397,6 +405,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         private void ImportColorTable(object parameter)
         {
+            if (SelectedDMX == null)
+            {
+                return;
+            }
             OpenFileService.Filter = "CSV Files (*.csv)|*.csv";
             if (OpenFileService.ShowDialog() == true)
             {
@@ -438,6 +450,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         private void ExportColorTable(object parameter)
         {
+            if (SelectedDMX == null)
+            {
+                return;
+            }
             SaveFileService.Filter = "CSV Files (*.csv)|*.csv";
             SaveFileService.DefaultExt = CSV_FILE_EXTENSION;
             // The save dialog starts with the device name as the file name and .csv as the default
@@ -511,11 +527,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     byte cyanvalue = SelectedColor.Cyan;
                     byte magentaValue = SelectedColor.Magenta;
                     byte yellowValue = SelectedColor.Yellow;
+                    byte keyValue = SelectedColor.Key;
 
                     SelectedCyanMagentaYellowKeyColorTableRowModelView.CyanValue = cyanvalue;
                     SelectedCyanMagentaYellowKeyColorTableRowModelView.MagentaValue = magentaValue;
                     SelectedCyanMagentaYellowKeyColorTableRowModelView.YellowValue = yellowValue;
-                    SelectedCyanMagentaYellowKeyColorTableRowModelView.KeyValue = SelectedColor.Key;
+                    SelectedCyanMagentaYellowKeyColorTableRowModelView.KeyValue = keyValue;
                 }
             }
         }
