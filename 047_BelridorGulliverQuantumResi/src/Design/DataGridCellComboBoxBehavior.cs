@@ -60,6 +60,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // SubTree capture sends clicks anywhere in the app to the cell, which lets the
                 // cell see the click that should end editing.
                 Mouse.Capture(dataGridCell, CaptureMode.SubTree);
+                dataGridCell.PreviewMouseDown -= ParentGridCell_PreviewMouseDown;
+                dataGridCell.KeyDown -= ParentGridCell_KeyDown;
                 dataGridCell.PreviewMouseDown += ParentGridCell_PreviewMouseDown;
                 dataGridCell.KeyDown += ParentGridCell_KeyDown;
             }
