@@ -18,6 +18,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         public override void Initialize()
         {
             base.Initialize();
+            SetViewProperties();
         }
 
         protected override void ConfigureEventSubscriptions()
