@@ -60,6 +60,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				// kept. The rest of the setter runs even when the value is unchanged.
 				if (selectedControlStationSensor != value)
 				{
+					if (selectedControlStationSensor is INotifyPropertyChanged oldSensor)
+					{
+						RemovePropertyChangeListener(oldSensor, SelectedControlStationRFSensor_PropertyChanged);
+						RemovePropertyChangeListener(oldSensor, SelectedControlStationSensor_PropertyChanged);
+					}
 					selectedControlStationSensor = value;
 					SelectedControlStationDevice = null;
 				}
