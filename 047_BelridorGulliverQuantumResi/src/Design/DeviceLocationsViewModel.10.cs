@@ -555,7 +555,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
             }
 
             // Cut content is pasted once and then the clipboard is emptied.
-            if (Clipboard.Instance.CurrentClipboardObject.IsCut[UIContext])
+            if (isPastingFinished && Clipboard.Instance.CurrentClipboardObject.IsCut[UIContext])
             {
                 Clipboard.Instance.ClearClipboard();
             }
@@ -600,7 +600,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
         ClosePopupView("PasteSpecialDeviceLocationView");
         // For copied content, the preferences written into the clipboard are removed again, so
         // later pastes of the same object do not carry them.
-        if (!Clipboard.Instance.CurrentClipboardObject.IsCut[UIContext])
+        if (Clipboard.Instance.CurrentClipboardObject != null && !Clipboard.Instance.CurrentClipboardObject.IsCut[UIContext])
         {
             RemoveClipboardWithCSPreferences();
             RemoveClipboardWithDevicePreferences();
