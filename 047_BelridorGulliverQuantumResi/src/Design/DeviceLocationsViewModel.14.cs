@@ -378,13 +378,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // values such as boxed numbers are accepted.
                 case "Fixture Qty":
                     uint updateFixtureQty = 0;
-                    if (uint.TryParse(zonePlaceHolderModifiedArgs.NewValue.ToString(), out updateFixtureQty))
+                    if (uint.TryParse(zonePlaceHolderModifiedArgs.NewValue.ToString(), out updateFixtureQty) && updateFixtureQty <= int.MaxValue)
                     {
                         try
                         {
-                            // The text already parsed as unsigned, so the quantity is
-                            // non-negative. Convert.ToInt32 throws OverflowException for values
-                            // above int.MaxValue, and only PreValidationException is caught here.
+                            // The text already parsed as unsigned and no larger than int.MaxValue,
+                            // so the quantity is non-negative and Convert.ToInt32 can't overflow.
+                            // Only PreValidationException is caught here.
                             int totalFixtureQuantity = Convert.ToInt32(zonePlaceHolderModifiedArgs.NewValue);
                             if (AssignedZone.TotalFixtureQuantity != totalFixtureQuantity)
                             {
