@@ -227,15 +227,16 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         {
                             // The check uses the collection as it stands after any unassignment
                             // above, so an emptied connection always gets here.
-                            if (sensorConnectionModelView.ProgrammingModelView != null && sensorConnectionModelView.ProgrammingModelView.IsProgrammed())
+                            if (continueAssignment && sensorConnectionModelView.ProgrammingModelView != null && sensorConnectionModelView.ProgrammingModelView.IsProgrammed())
                             {
+                                bool replacementConfirmed = askBeforeReplacement;
                                 askBeforeReplacement = false;
                                 dialogResult = CustomDialogResults.Yes;
-                                // If the replacement block above ran, silentAssignmentMessage is
+                                // If the replacement above was confirmed, silentAssignmentMessage is
                                 // already non-empty, so the reset is taken as confirmed and no
-                                // second dialog is shown. Only when it is empty does the user see
-                                // a separate reset prompt.
-                                if (string.IsNullOrEmpty(silentAssignmentMessage))
+                                // second dialog is shown. Otherwise the user sees a separate
+                                // reset prompt.
+                                if (string.IsNullOrEmpty(silentAssignmentMessage) || !replacementConfirmed)
                                 {
                                     silentAssignmentMessage = languageManager.GetString(I18NStringKey.ChangingDeviceWillResetDeviceProgramming, null);
                                     dialogResult = MessageDialogService.ShowYesNo(silentAssignmentMessage, CustomDialogIcons.Alert);
@@ -395,7 +396,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     else if (sensorModelView.SensorInfo.SensorTypes != SensorTypes.MyRoom
                         && newSensorConnectionModelView.ProgrammingModelView != null && newSensorConnectionModelView.ProgrammingModelView.IsProgrammed())
                     {
-                        continueAssignment = true;
+                        continueAssignment = false;
                         silentAssignmentMessage = ViewModelBase.languageManager.GetString(I18NStringKey.ChangingDeviceWillResetDeviceProgramming, null);
                         if (MessageDialogService.ShowYesNo(silentAssignmentMessage, CustomDialogIcons.Alert) == CustomDialogResults.Yes)
                         {
