@@ -465,7 +465,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 }
 
                 // Warn the user if the zone is not assigned on a processor when it must be.
-                if ( !isZoneAssignedToLink && assignedController.IsAssignableOnEthernet)
+                if ( !isZoneAssignedToLink && assignedController != null && assignedController.IsAssignableOnEthernet)
                 {
                     // A controller that is not on a link but is assignable on Ethernet can still
                     // count, when it is a third-party device that is a LEAP-supported model or
