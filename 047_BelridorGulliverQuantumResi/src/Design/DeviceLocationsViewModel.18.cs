@@ -156,11 +156,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                         // leg.
                                         if (SelectedZone.GetAssignedSwitchLegModelViews().All(swl => !swl.IsIntegratedControlSwitchleg))
                                         {
-                                            // The flag is set whether or not the user agrees, so
-                                            // the rollback and rethrow below are skipped in both
-                                            // cases.
-                                            UnassignPartiallyAssignedZoneAndAssignToTargetDevice(parameter, assignmentType);
-                                            isAssignedToTargetDevice = true;
+                                            // The flag is set only when the user agrees, so a No
+                                            // answer still runs the rollback and rethrow below.
+                                            isAssignedToTargetDevice = UnassignPartiallyAssignedZoneAndAssignToTargetDevice(parameter, assignmentType);
                                         }
                                     }
                                     if (!isAssignedToTargetDevice)
@@ -337,16 +335,18 @@ namespace Belridor.Gulliver.QuantumResi.Design
         }
 
         /// <summary>
-        /// On Yes, empties every switch leg assignment of the zone and repeats AssignZone with the
-        /// same arguments; on No nothing changes.
+        /// On Yes, empties every switch leg assignment of the zone, repeats AssignZone with the
+        /// same arguments and returns true; on No nothing changes and false is returned.
         /// </summary>
-        private void UnassignPartiallyAssignedZoneAndAssignToTargetDevice(object parameter, AssignmentType assignmentType)
+        private bool UnassignPartiallyAssignedZoneAndAssignToTargetDevice(object parameter, AssignmentType assignmentType)
         {
             if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.I18N_5209_LOAD_IS_PARTIALLY_ASSIGN_TO_STATION_DO_YOU_WISH_TO_UNASSIGN_1_ZN_UNASSIGN_AND_CONTINUE_RESSING), CustomDialogIcons.Question, null, true) == CustomDialogResults.Yes)
             {
                 UnassignAllSwitchLegAssignedForZone();
                 AssignZone(parameter, assignmentType);
+                return true;
             }
+            return false;
         }
 
         /// <summary>
@@ -495,6 +495,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// <param name="parameter">The parameter.</param>
         private void CutZone(object parameter)
         {
+            // The listener leaves the slot cut before, which this cut replaces on the clipboard.
+            base.RemovePropertyChangeListener(Singleton<Clipboard>.Instance.CurrentClipboardObject as INotifyPropertyChanged, cutObject_PropertyChanged);
             //Add it to the clipboard.
             Singleton<Clipboard>.Instance.SetData(SelectedZoneControlUIPlaceHolder.ZoneControlUIModelView, UIContext);
             // The clipboard object is read back, so the listener is attached to whatever the
@@ -515,6 +517,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// <param name="parameter">The parameter.</param>
         private void CutHVACZone(object parameter)
         {
+            // The listener leaves the slot cut before, which this cut replaces on the clipboard.
+            base.RemovePropertyChangeListener(Singleton<Clipboard>.Instance.CurrentClipboardObject as INotifyPropertyChanged, cutObject_PropertyChanged);
             //Add it to the clipboard.
             Singleton<Clipboard>.Instance.SetData(parameter as HVACZoneControlUIModelView, UIContext);
             // Same steps as CutZone, but the slot comes from the parameter rather than the
