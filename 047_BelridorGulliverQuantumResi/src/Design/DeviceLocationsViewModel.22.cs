@@ -270,6 +270,8 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
                 this.UpdateSelectedDeviceSensorAssociation(wiredDevicePlaceholder.DeviceSensorAssociationModelView);
             }
         }
+
+        this.RaiseCanExecuteForSensorConnection();
     }
 
     /// <summary>
