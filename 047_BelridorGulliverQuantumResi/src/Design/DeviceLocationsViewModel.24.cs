@@ -80,7 +80,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         private void UnAssignHvacLoad(object parameter)
         {
 
-            ZoneControlUIModelView zoneControlUIModelView = parameter as HVACZoneControlUIModelView;
+            ZoneControlUIModelView zoneControlUIModelView = parameter as ZoneControlUIModelView;
             if (zoneControlUIModelView == null)
             {
                 zoneControlUIModelView = (parameter as ZoneControlUIPlaceHolder).ZoneControlUIModelView;
@@ -395,7 +395,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 var copiedLinkNode = (Singleton<Clipboard>.Instance.CurrentClipboardObject as LinkAssignmentPlaceholder).AssignedLink;
                 var destinationLinkNode = parameter as LinkAssignmentPlaceholder;
-                if ((Singleton<Clipboard>.Instance.CurrentClipboardObject as LinkAssignmentPlaceholder).ZoneConfigurationType == destinationLinkNode.ZoneConfigurationType
+                if (destinationLinkNode != null && (Singleton<Clipboard>.Instance.CurrentClipboardObject as LinkAssignmentPlaceholder).ZoneConfigurationType == destinationLinkNode.ZoneConfigurationType
                     && copiedLinkNode != null && !copiedLinkNode.IsDeleted
                     && copiedLinkNode.LinkAssignedTo != null
                     && copiedLinkNode.DeviceModelView is ThirdPartyDeviceModelView
