@@ -493,6 +493,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         private void SetEmergencyStatus(ControlStationModelView controlStationModelView)
         {
+            List<Action> restoreActions = new List<Action>();
             try
             {
                 // The station's flag is read once before the loop, so every device receives the
@@ -500,7 +501,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 bool newEmergencyStatus = !controlStationModelView.IsEmergencyController;
                 controlStationModelView.DeviceModelViewCollection.ForEach(deviceModelView =>
                 {
+                    bool oldEmergencyStatus = deviceModelView.IsEmergencyController;
                     deviceModelView.IsEmergencyController = newEmergencyStatus;
+                    restoreActions.Add(() => deviceModelView.IsEmergencyController = oldEmergencyStatus);
                 });
             }
             catch (PreValidationException exception)
@@ -508,6 +511,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // The station's change notification makes the bound toggle re-read the actual flag
                 // after the refused change, and the validation message is then shown as an error
                 // dialog.
+                restoreActions.ForEach(restore => restore());
                 controlStationModelView.OnPropertyChanged("IsEmergencyController");
                 this.MessageDialogService.ShowError(exception.Message);
             }
