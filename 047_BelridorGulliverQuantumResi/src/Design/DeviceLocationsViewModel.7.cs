@@ -456,9 +456,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     {
                         controlStationDeviceModelView.SelectedInputOutputOption = options[0];
                     }
-                    // The event always carries options[0], even when the station already had a
-                    // different option selected.
-                    statusArgs = new UIEventArgs(UIContext, new object[] { options[0], options });
+                    // The event carries the station's selected option, which defaults to
+                    // options[0] when none was set.
+                    statusArgs = new UIEventArgs(UIContext, new object[] { controlStationDeviceModelView.SelectedInputOutputOption, options });
                 }
 
             }
