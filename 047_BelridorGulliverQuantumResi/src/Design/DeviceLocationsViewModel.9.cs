@@ -49,6 +49,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 		{
 			// Business-rule failures raised by Delete arrive as PreValidationException and are
 			// handled in the catch below. Any other exception is not caught here.
+			DomainObjectModelViewBase deleteDeviceModelView = null;
 			try
 			{
 				// Set only when the station holds a QResi dimmer or 0-10 power pak, a fan speed
@@ -59,7 +60,6 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				// The "AssignmentView" popup is closed before any confirmation dialog is shown.
 				ClosePopupView("AssignmentView");
 
-				DomainObjectModelViewBase deleteDeviceModelView = null;
 				// A non-null parameter that is not a DomainObjectModelViewBase becomes null
 				// through the as cast. In that case nothing is deleted and no event is raised.
 				if (parameter != null)
@@ -287,17 +287,17 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				{
 					SensorModelView currentSensorModelView = null;
 					// For a control station, the sensor is the first daylight sensor of its first
-					// device. Otherwise the selection itself is treated as the sensor.
-					if (selectedDeviceModelView is ControlStationModelView)
+					// device. Otherwise the location being deleted is treated as the sensor.
+					if (deleteDeviceModelView is ControlStationModelView)
 					{
-						ControlStationModelView selectedControlStationModelView = (ControlStationModelView)selectedDeviceModelView;
+						ControlStationModelView selectedControlStationModelView = (ControlStationModelView)deleteDeviceModelView;
 
 						currentSensorModelView = selectedControlStationModelView.DeviceModelViewCollection[0].SensorModelViewCollection
 													.First(sensor => sensor.ObjectType == ObjectType.DaylightSensor);
 					}
 					else
 					{
-						currentSensorModelView = selectedDeviceModelView as SensorModelView;
+						currentSensorModelView = deleteDeviceModelView as SensorModelView;
 					}
 					var associatedRentableSpaces = currentSensorModelView.GetRentableSpacesToDisableGPD();
 					// The space names follow the exception text on a new line, comma-separated,
@@ -313,7 +313,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 						RentableSpace.DisablePresenceDetectionForAssociatedRentableSpaces(associatedRentableSpaces);
 
 						// Delete the sensor after disabling Presence Detections to avoid exception
-						selectedDeviceModelView.Delete();
+						deleteDeviceModelView.Delete();
 
 						if (SelectedArea.ControlStationSensorModelViewCollection.Count == 0)
 						{
