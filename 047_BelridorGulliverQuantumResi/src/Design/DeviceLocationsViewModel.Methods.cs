@@ -537,6 +537,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             var sourceCS = dragdropEventArgs.DragDropData.Data as ControlStationModelView;
             var targetCSD = dragdropEventArgs.DragDropData.DraggedItem as ControlStationDeviceModelView;
             ControlStationModelView targetCS;
+            var isNewCS = false;
             if (targetCSD == null)
             {
                 //Create a new cs when user drags an existing family category on to the next cs
@@ -544,6 +545,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // The new station plays the role of targetCS, so it is deleted below once the move
                 // leaves it empty.
                 targetCS = AddNewControlStationAndControlStationDevice(0, 0, model.SelectedModelInfo);
+                if (targetCS == null)
+                {
+                    return;
+                }
+
+                isNewCS = true;
                 targetCSD = (ControlStationDeviceModelView)targetCS.DeviceModelViewCollection[0];
             }
             else
@@ -667,6 +674,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             }
 
                             MessageDialogService.ShowError(ex.Message, false);
+                            if (isNewCS)
+                            {
+                                targetCS.Delete();
+                            }
                             return;
                         }
 
@@ -680,6 +691,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             targetCS.Delete();
                         }
                     }
+                }
+                else if (isNewCS)
+                {
+                    targetCS.Delete();
                 }
             }
             else if ((dragdropEventArgs.DragDropData.DraggedItem as ControlStationDeviceModelView) is not null and ControlStationDeviceModelView controlStation)
