@@ -545,8 +545,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// <summary>
         /// Setting a group also selects its parent, which the cast requires to be a
         /// ControlStationDeviceModelView. If the parent is a different device, SelectedCSDModelView
-        /// overwrites selectedButtonGroup with that device's first group, so a later group picked
-        /// on another device does not stay selected. Picking a group on the current device keeps
+        /// overwrites selectedButtonGroup with that device's first group, so the chosen group is
+        /// written back and announced afterwards. Picking a group on the current device keeps
         /// it, because the parent setter returns early. Null only clears the field.
         /// </summary>
         public ButtonGroupModelView SelectedButtonGroup {
@@ -557,6 +557,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 selectedButtonGroup = value;
                 if (selectedButtonGroup != null){
                     SelectedCSDModelView = (ControlStationDeviceModelView)selectedButtonGroup.ParentModelView;
+                    selectedButtonGroup = value;
+                    RaisePropertyChangedEvent("SelectedButtonGroup");
                     }
                 }
             }
