@@ -1397,6 +1397,9 @@ public class DevicePickerViewModel : ViewModelBase
         }
         // After this call, isDevicePickerInitialized is false, so the next open runs the full
         // background load again.
+        this.SystemTypeCollection ??= new Dictionary<ModelInfoListType, IDictionary<SystemTypes, bool>>();
+        this.DeviceStylesCollection ??= new Dictionary<ModelInfoListType, IDictionary<DeviceStyles, bool>>();
+        this.DeviceFamiliesCollection ??= new Dictionary<ModelInfoListType, IDictionary<FamilyType, bool>>();
         this.LoadFilterOptions();
         this.isDevicePickerInitialized = false;
 
@@ -2922,8 +2925,8 @@ public class DevicePickerViewModel : ViewModelBase
     /// </summary>
     private void InitializeBucketDevices()
     {
-        // Needs both a list and a bucket. It sets RelatedFamilyCategoryPlaceholder to null on
-        // every listed entry.
+        // Needs both a list and a bucket. Every listed entry's RelatedFamilyCategoryPlaceholder
+        // becomes the bucket's placeholder holding that entry, or null when none does.
         if (this.CategorizedDeviceList != null && this.SelectedDeviceBucket != null)
         {
             foreach (var categoryDevice in this.CategorizedDeviceList.Values)
@@ -2936,6 +2939,7 @@ public class DevicePickerViewModel : ViewModelBase
                     {
                         if (familyCat.DeviceModel != null && familyCategoryInfoModelView == familyCat.DeviceModel)
                         {
+                            familyCategoryInfoModelView.RelatedFamilyCategoryPlaceholder = familyCat;
                             break;
                         }
                     }
