@@ -40,7 +40,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
 
             // Check what is chosen from the dictionary
-            if (values[3] != DependencyProperty.UnsetValue)
+            if (values[3] != DependencyProperty.UnsetValue && values[3] != null)
             {
                 return values[3];
             }
