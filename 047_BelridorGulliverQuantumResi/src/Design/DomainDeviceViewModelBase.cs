@@ -739,7 +739,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             // Closes the popup once the selected zone has no keypads left. In the single-keypad
             // branch, SelectedHVACZone is the zone set earlier by ShowAssignedSeeTempKeypads.
-            if (SelectedHVACZone.AssociatedZoneControlUIModelViewCollection.Count == 0)
+            if (SelectedHVACZone?.AssociatedZoneControlUIModelViewCollection.Count == 0)
             {
                 this.IsAssignedSeeTempKeypadsPopupOpen = false;
             }
