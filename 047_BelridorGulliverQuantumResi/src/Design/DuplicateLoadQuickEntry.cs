@@ -124,8 +124,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // ValidateValue only checks that the text is not empty.
                         var numToDuplicate = Convert.ToInt32(value, System.Globalization.CultureInfo.CurrentCulture);
 						var validationMessage = I18NStringKey.STRING_MSG_ATHENA_ERROR_PASTE_COUNT_MORE_THAN_99;
-						// Only the zonable and smart lamp branches overwrite this; the shade
-						// branch leaves it equal to the requested number.
+						// The zonable and smart lamp branches overwrite this; the shade branch
+						// overwrites it only for a shade zone assigned to a shade group.
 						var returnCount = numToDuplicate;
                         switch (domainObject.ObjectType)
                         {
@@ -160,7 +160,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                                         // The link check needs one link per pasted zone, so a
                                         // group of 3 zones copied 4 times checks room for 12.
-                                        QuantumResiUtilities.ValidateLinkAvailabilityForShades(areaModelView, (numOfZonesPresent * numToDuplicate), shadeGroupModelView.ShadeType, shadeGroupModelView.ShadeCommunicationType);
+                                        if (shadeGroupModelView is not null)
+                                        {
+                                            QuantumResiUtilities.ValidateLinkAvailabilityForShades(areaModelView, (numOfZonesPresent * numToDuplicate), shadeGroupModelView.ShadeType, shadeGroupModelView.ShadeCommunicationType);
+                                        }
                                     }
 
                                     if (shadeZoneModelView is not null
@@ -170,6 +173,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                         // zones there and 5 copies requested, only 3 are made.
                                         numToDuplicate = GetExpectedCopiedCount(shadeZoneModelView.ShadeGroupAssignedTo.AssociatedZoneModelViewCollection.Count, numToDuplicate);
                                         validationMessage = I18NStringKey.STRING_MSG_ATHENA_ERROR_SHADE_ZONES_COUNT_MORE_THAN_99;
+                                        returnCount = numToDuplicate;
                                     }
 
                                     areaModelView.DuplicateObjects(domainObject, numToDuplicate);
@@ -292,7 +296,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 			var returnResult = GetExpectedCopiedCount(zone.AssociatedZonableModelViewCollection.Count, copiedCount);
 			// Each new lamp's emitter joins the original zone unless it is already there; a
 			// rejection here is not caught and goes straight to ExecuteAction's catch.
-			areaModelView.DuplicateObject(smartLamp, copiedCount).Select(sl => sl.EmitterModelView).OfType<IZonableModelView>().Where(z => z.AssociatedZone != zone).ForEach(zonable => zone.AssignZonable(zonable));
+			areaModelView.DuplicateObject(smartLamp, returnResult).Select(sl => sl.EmitterModelView).OfType<IZonableModelView>().Where(z => z.AssociatedZone != zone).ForEach(zonable => zone.AssignZonable(zonable));
 			return returnResult;
 		}
 
