@@ -202,6 +202,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // On the new-item row the edited value goes to the fixture created here, not to
                 // the row's data context.
                 ecosystemEmbeddedFixtureModelView = AddNewEcosystemFixture();
+                if (ecosystemEmbeddedFixtureModelView == null)
+                {
+                    return;
+                }
             }
 
             bool isNewValueValid = true;
