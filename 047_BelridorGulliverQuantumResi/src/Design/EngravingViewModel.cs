@@ -218,11 +218,17 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             set
             {
-                // On a real change, the listener is detached and then attached again on the new
-                // slot's FaceplateEngravingsData entry. This keeps a single subscription on that
-                // entry, so edits to its Text reach EngravingViewModel_PropertyChanged.
+                // On a real change, the listener leaves the old slot's FaceplateEngravingsData
+                // entry, and is detached and then attached again on the new slot's entry. This
+                // keeps a single subscription on that entry, so edits to its Text reach
+                // EngravingViewModel_PropertyChanged.
                 if (selectedEngravingSlotNumber != value)
                 {
+                    if (SelectedControlStation != null && SelectedControlStation.FaceplateEngravingsData.ContainsKey(selectedEngravingSlotNumber))
+                    {
+                        RemovePropertyChangeListener(SelectedControlStation.FaceplateEngravingsData[selectedEngravingSlotNumber],
+                            EngravingViewModel_PropertyChanged);
+                    }
                     selectedEngravingSlotNumber = value;
                     if (SelectedControlStation != null && SelectedControlStation.FaceplateEngravingsData.Count > 0)
                     {
@@ -299,7 +305,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // that is not a 4-button Pico, the engraving type is forced to Custom. That
                 // assignment also updates SelectedEngravingModeType through the
                 // SelectedEngravingType setter.
-                if (!result && !selectedControlStationDevice.ModelInfo.Is4ButtonPico)
+                if (!result && selectedControlStationDevice?.ModelInfo.Is4ButtonPico != true)
                 {
                     SelectedEngravingType = EngravingType.Custom;
                 }
@@ -1064,10 +1070,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // every getter that reads it sees the new device immediately.
                 if (value != selectedDevice)
                 {
+                    if (selectedDevice != null)
+                    {
+                        RemovePropertyChangeListener(selectedDevice, selectedDevice_PropertyChanged);
+                    }
                     selectedDevice = value;
                     selectedControlStationDevice = value as ControlStationDeviceModelView;
 
-                    RemovePropertyChangeListener(selectedDevice, selectedDevice_PropertyChanged);
                     AddPropertyChangeListener(selectedDevice, selectedDevice_PropertyChanged);
 
                     // Afterwards the slot field is zeroed without notification. The
@@ -1794,16 +1803,17 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         private void DisposePreviousEngravingInputProviderAndHelper()
         {
-            // Each is disposed only if present; the references stay set until OnDeviceSelected
-            // replaces them.
+            // Each is disposed only if present, and its reference is then cleared.
             if (EngravingInputDataProvider != null)
             {
                 EngravingInputDataProvider.Dispose();
+                EngravingInputDataProvider = null;
             }
 
             if (EngravingHelper != null)
             {
                 EngravingHelper.Dispose();
+                EngravingHelper = null;
             }
         }
 
