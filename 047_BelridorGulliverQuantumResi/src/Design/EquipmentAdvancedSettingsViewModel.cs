@@ -130,13 +130,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // Reads straight through to the selected link, so it always shows that link's
                 // current subnet address.
-                return this.selectedLinkModelView.SubnetAddress;
+                return this.selectedLinkModelView?.SubnetAddress;
             }
             set
             {
                 // If any activated devices are assigned to the link, the user must confirm first.
                 // Answering No skips the assignment and shows nothing else.
-                if (CanProceedToChangeSubnetAddress())
+                if (this.selectedLinkModelView != null && CanProceedToChangeSubnetAddress())
                 {
                     try
                     {
@@ -276,9 +276,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         this.CcxChannelChangeViewModel.RaiseCheckProcEvent(UICommunicationType.ProvisioningProcessorsEnded);
                     }
 
-                    // SelectedChannel and ShouldShowWarningText are derived from the selected
-                    // link, so they are re-raised together with it.
+                    // SubnetAddress, SelectedChannel and ShouldShowWarningText are derived from the
+                    // selected link, so they are re-raised together with it.
                     base.RaisePropertyChangedEvent("SelectedLinkModelView");
+                    base.RaisePropertyChangedEvent("SubnetAddress");
                     base.RaisePropertyChangedEvent("SelectedChannel");
                     base.RaisePropertyChangedEvent("ShouldShowWarningText");
                 }
