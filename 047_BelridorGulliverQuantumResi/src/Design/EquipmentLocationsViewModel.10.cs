@@ -301,9 +301,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         if (uint.TryParse(newValue, out totalFixtureQty))
                         {
                             // TotalFixtureQuantity is an int, so the parsed uint is converted; a
-                            // value above int.MaxValue makes Convert.ToInt32 throw
-                            // OverflowException, which is not caught by the handler below.
-                            if (zoneModelView.TotalFixtureQuantity != Convert.ToInt32(totalFixtureQty))
+                            // value above int.MaxValue is reported as an invalid number instead.
+                            if (totalFixtureQty > int.MaxValue)
+                            {
+                                errorMessage = ViewModelBase.languageManager.GetString(I18NStringKey.Pleaseenteravalidnumber);
+                            }
+                            else if (zoneModelView.TotalFixtureQuantity != Convert.ToInt32(totalFixtureQty))
                             {
                                 zoneModelView.TotalFixtureQuantity = Convert.ToInt32(totalFixtureQty);
                             }
@@ -743,11 +746,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     FireFilterChangedEvent(false, QuantumResiUIContext.DefineEquipment);
 
                     // Clear the clipboard if the same device assignment object copied.
-                    var currentDeviceAssignment = Singleton<Clipboard>.Instance.CurrentClipboardObject as DeviceAssignment;
-                    // The clipboard is cleared only when it holds a DeviceAssignment whose device
-                    // equals the removed one, so a later paste cannot reuse that assignment.
-                    if (currentDeviceAssignment != null && currentDeviceAssignment.Assignment != null && 
-                        deviceAssignment.Assignment != null && deviceAssignment.Assignment.Equals(currentDeviceAssignment.Assignment))
+                    var currentClipboardDevice = Singleton<Clipboard>.Instance.CurrentClipboardObject as DeviceModelViewBase;
+                    // The clipboard is cleared only when it holds the removed device, so a later
+                    // paste cannot reuse that device.
+                    if (currentClipboardDevice != null && Assignmentdevice.Equals(currentClipboardDevice))
                     {
                         Singleton<Clipboard>.Instance.ClearClipboard();
                     }
