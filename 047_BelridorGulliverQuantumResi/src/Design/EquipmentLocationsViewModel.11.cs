@@ -165,7 +165,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 if (parameter is DeviceAssignment assignment)
                 {
                     // control station is being assigned to an enclosure position.
-                    AssignWiredDimmerOnH48Interface(assignment, ControlStationDeviceToBeAssigned);
+                    if (!AssignWiredDimmerOnH48Interface(assignment, ControlStationDeviceToBeAssigned))
+                    {
+                        return;
+                    }
                     // Clearing the pending device ends this add operation.
                     ControlStationDeviceToBeAssigned = null;
 
@@ -414,12 +417,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // Both are read before unassigning so the old link and address are still at hand for
             // the address update below.
             var linkNode = unAssignedDevice.LinkNodeModelViewCollection[0];
+            var oldLink = linkNode.LinkAssignedTo;
+            var addressOnLink = linkNode.AddressOnLink;
             // The zone is reached through the device's first switch leg controller; it is null
             // when the associated zone is not a ShadeZoneModelView.
             var shadeZone = unAssignedDevice.SwitchLegControllerModelViewCollection[0].AssignedSwitchLeg.AssociatedZone as ShadeZoneModelView;
 
             ApplicationViewModel.UnassignQedShade(unAssignedDevice);
-            ApplicationViewModel.UpdateAddressOnLinkForUnassignedDevices(linkNode.LinkAssignedTo, linkNode.AddressOnLink);
+            ApplicationViewModel.UpdateAddressOnLinkForUnassignedDevices(oldLink, addressOnLink);
 
             // The null-forgiving operator only silences the compiler warning; a null zone is still
             // returned as null.
