@@ -322,7 +322,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                             // the leg is reattached through AssignSwitchLegToLink,
                                             // and only then does this device take the requested
                                             // address.
-                                            deviceToSwap.LinkNodeResponsibleForLinkAssignment.AddressOnLink = oldValue;
+                                            linkNode.AddressOnLink = oldValue;
                                             AssignSwitchLegToLink(enclosureAssignment1, assignedSwitchLeg);
 
                                             // at last set the current device address
@@ -383,11 +383,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
         private void HandleFixtureQuantityChangeForPowerPakZeroToTen(DataGridCellArgs outputGridModifiedArgs, SwitchLegModelView assignedSwitchLeg)
         {
             // Warns only for PowPakZeroToTenV enclosures when the new quantity exceeds
-            // FixtureQuantityLimitForZeroTenVoltLoadsForPowPak. Convert.ToInt32 turns a string
-            // such as "31" into a number before the comparison, and because this method only shows
-            // a message, nothing is rejected.
-            if ((assignedSwitchLeg.SwitchLegControllerAssignedTo.ParentModelView as EnclosureDeviceModelView).EnclosureDeviceType == EnclosureDeviceType.PowPakZeroToTenV &&
-                  Convert.ToInt32(outputGridModifiedArgs.NewValue) > EquipmentLocationsViewModel.FixtureQuantityLimitForZeroTenVoltLoadsForPowPak)
+            // FixtureQuantityLimitForZeroTenVoltLoadsForPowPak. int.TryParse turns a string such
+            // as "31" into a number before the comparison; text that is not a number, or a parent
+            // that is not an enclosure device, shows nothing. Because this method only shows a
+            // message, nothing is rejected.
+            var parentEnclosureDevice = assignedSwitchLeg.SwitchLegControllerAssignedTo.ParentModelView as EnclosureDeviceModelView;
+            int fixtureQuantity;
+            if (parentEnclosureDevice != null && parentEnclosureDevice.EnclosureDeviceType == EnclosureDeviceType.PowPakZeroToTenV &&
+                  int.TryParse(Convert.ToString(outputGridModifiedArgs.NewValue), out fixtureQuantity) && fixtureQuantity > EquipmentLocationsViewModel.FixtureQuantityLimitForZeroTenVoltLoadsForPowPak)
             {
                 // The warning joins two localized texts with a single space, read through
                 // VisualIdManager's I18N manager rather than the view model's languageManager.
@@ -650,11 +653,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     else
                     {
                         // For any other validation code the new zone is deleted only while it has
-                        // no members, and no message is shown.
+                        // no members, and the message is shown.
                         if (zoneModelViewToBeCreated != null && zoneModelViewToBeCreated.AssociatedZonableModelViewCollection.Count == 0)
                         {
                             zoneModelViewToBeCreated.Delete();
                         }
+
+                        this.MessageDialogService.ShowError(preValidationException.Message, false, null);
                     }
                 }
             }
@@ -729,6 +734,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     {
                         switchLegModelView.UnassignFromLink();
                         zoneModelView.AssignSwitchLeg(switchLegModelView);
+                        success = true;
                     }
                 }
                 else
