@@ -43,9 +43,9 @@ public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
     {
         // A business-rule rejection from either branch lands in the catch below, which may still
         // unassign the sensor after the user confirms.
+        SensorModelView associatedSensorModelView = null;
         try
         {
-            SensorModelView associatedSensorModelView = null;
 
             // Refreshes the shared wiredDevicePlaceholder from the clicked item; both branches and
             // the catch read that field rather than the raw parameter.
@@ -136,9 +136,9 @@ public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
             // continues, presence detection is disabled on them and the unassignment is repeated.
             if (bre.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.DisableGPD)
             {
-                // This path casts parameter directly, so it expects the command to have been
-                // invoked with the sensor itself rather than a connection or placeholder.
-                SensorModelView sensorModelView = (SensorModelView)parameter;
+                // Uses the sensor passed as parameter, or otherwise the sensor resolved from the
+                // connection or association row in the try block above.
+                SensorModelView sensorModelView = parameter as SensorModelView ?? associatedSensorModelView;
                 IEnumerable<RentableSpace> rsToDisableGPD = sensorModelView.GetRentableSpacesToDisableGPD();
                 // Builds a newline followed by the affected space names separated by commas. For
                 // spaces named A and B, the dialog text ends with a new line reading "A, B".
