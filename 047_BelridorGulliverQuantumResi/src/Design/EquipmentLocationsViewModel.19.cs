@@ -342,9 +342,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             foreach (SensorModelView sensor in sensorConnectionModelViewCollection.Keys)
             {
-                // When no sensor was detached above, every key is placed. When at least one was
-                // detached, only the sensors that had been assigned before are placed.
-                if (!hasUnassignedSensors || !sensorsToAssign.Contains(sensor))
+                // Every key is placed, both the sensors detached above and the ones that had no
+                // connection yet.
+                if (hasUnassignedSensors || sensorsToAssign.Count > 0)
                 {
                     // The real slot is looked up on the owning device by the mapped connection's
                     // 1-based Index, so every map value must be non-null with Index of at least 1.
