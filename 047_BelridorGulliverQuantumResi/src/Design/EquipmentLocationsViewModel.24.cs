@@ -361,7 +361,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 }
                             }
 
-                            else if (sensorConnectionToAssign != null && selectedSensorGroup != null)
+                            else if (sensorConnectionToAssign != null)
                             {
                                 if (!CheckPreConditionBeforeUnAssigningWirelessSensor(sensorConnectionToAssign, sensorToReassign))
                                 {
@@ -424,9 +424,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             sensorToReassign.AssignDeviceSensorAssociation(sourceDSA);
                         }
 
-                        if (sensor != null)
+                        if (sensor != null && dsaToAssign != null)
                         {
                             AssignWirelessSensorToDeviceSensorAssociation(dsaToAssign, sensor, false);
+                        }
+                        else if (sensor != null)
+                        {
+                            AssignWirelessSensorToSensorConnection(sensorConnectionToAssign, sensor, false);
                         }
                     }
                 }
