@@ -379,18 +379,6 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 SwitchLegModelView targetSwitchLegModelView = null;
                 ClosePopupView("AssignmentView");
 
-                // The check first sets the clipboard zone's cool setpoint range to the target
-                // device's first fixture range. If that is rejected, the error quotes the target
-                // range and the clipboard is cleared, which abandons the cut.
-                if (!AreHeatCoolSetpoinsValidOfZoneBeingPasted(targetSwitchLegControllerMV))
-                {
-                    var targetFixtureMV = (SelectedEnclosureDeviceModelView as ThirdPartyDeviceModelView).SwitchLegControllerModelViewCollection[0].AssociatedZone.AssignedFixtureModelView;
-                    MessageDialogService.ShowError(ViewModelBase.languageManager.GetString(I18NStringKey.ProjectValidateMended_DialogContent_12, TemperatureConverter.GetAbsoluteTemperatureString(ProjectModelView.GetInstance.TemperatureUnits,
-                    targetFixtureMV.MinCoolSetpoint), TemperatureConverter.GetAbsoluteTemperatureString(ProjectModelView.GetInstance.TemperatureUnits, targetFixtureMV.MaxCoolSetpoint)));
-                    Singleton<Clipboard>.Instance.ClearClipboard();
-                    return;
-                }
-
                 SwitchLegControllerModelView copiedSwitchLegControllerMV = Singleton<Clipboard>.Instance.CurrentClipboardObject as SwitchLegControllerModelView;
                 ThirdPartyDeviceModelView sourceDevice = copiedSwitchLegControllerMV.DeviceModelView as ThirdPartyDeviceModelView;
                 DeviceModelViewBase targetDevice = SelectedEnclosureDeviceModelView;
@@ -426,6 +414,18 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         targetSwitchLegModelView = targetSwitchLegControllerMV.AssignedSwitchLeg;
                     }
                 }
+
+                // The check sets the clipboard zone's cool setpoint range to the target
+                // device's first fixture range. If that is rejected, the error quotes the target
+                // range and the clipboard is cleared, which abandons the cut.
+                if (!AreHeatCoolSetpoinsValidOfZoneBeingPasted(targetSwitchLegControllerMV))
+                {
+                    var targetFixtureMV = (SelectedEnclosureDeviceModelView as ThirdPartyDeviceModelView).SwitchLegControllerModelViewCollection[0].AssociatedZone.AssignedFixtureModelView;
+                    MessageDialogService.ShowError(ViewModelBase.languageManager.GetString(I18NStringKey.ProjectValidateMended_DialogContent_12, TemperatureConverter.GetAbsoluteTemperatureString(ProjectModelView.GetInstance.TemperatureUnits,
+                    targetFixtureMV.MinCoolSetpoint), TemperatureConverter.GetAbsoluteTemperatureString(ProjectModelView.GetInstance.TemperatureUnits, targetFixtureMV.MaxCoolSetpoint)));
+                    Singleton<Clipboard>.Instance.ClearClipboard();
+                    return;
+                }
                 SwitchLegModelView originalSourceSwitchLegModelView = null;
                 SwitchLegControllerModelView newTargetSwitchLegController = null;
                 try
@@ -458,11 +458,17 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         {
                             string name = originalSourceSwitchLegModelView.AssociatedZone.UniqueID;
                             originalSourceSwitchLegModelView.AssociatedZone.UniqueID = string.Empty;
-                            newTargetSwitchLegController = targetDevice.AddNewSwitchControllerToDevice();
-                            newTargetSwitchLegController.AssignSwitchLeg(originalSourceSwitchLegModelView);
-                            targetSwitchLegControllerMV.UnassignSwitchLeg();
-                            targetSwitchLegControllerMV.Delete();
-                            originalSourceSwitchLegModelView.AssociatedZone.UniqueID = name;
+                            try
+                            {
+                                newTargetSwitchLegController = targetDevice.AddNewSwitchControllerToDevice();
+                                newTargetSwitchLegController.AssignSwitchLeg(originalSourceSwitchLegModelView);
+                                targetSwitchLegControllerMV.UnassignSwitchLeg();
+                                targetSwitchLegControllerMV.Delete();
+                            }
+                            finally
+                            {
+                                originalSourceSwitchLegModelView.AssociatedZone.UniqueID = name;
+                            }
                         }
                     }
                     else
