@@ -766,7 +766,7 @@ public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
         if (deviceGroupLocation is EnclosureModelView)
         {
             EnclosureModelView enclosureModelView = deviceGroupLocation as EnclosureModelView;
-            return EquipmentLocationsUtility.IsEnclosureVisibleOnEquipmentLocations(enclosureModelView) && enclosureModelView.DeviceModelViewCollection.Any() && enclosureModelView.DeviceModelViewCollection[0].EnclosureDeviceInfo.EnclosureDeviceType != EnclosureDeviceType.SEE_TEMP_IN_LCD_KEYPAD;
+            return EquipmentLocationsUtility.IsEnclosureVisibleOnEquipmentLocations(enclosureModelView) && enclosureModelView.DeviceModelViewCollection.Any() && enclosureModelView.DeviceModelViewCollection[0].EnclosureDeviceInfo?.EnclosureDeviceType != EnclosureDeviceType.SEE_TEMP_IN_LCD_KEYPAD;
         }
         return base.NeedToBringIntoView(deviceGroupLocation);
     }
