@@ -264,7 +264,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 if(modelView != null && modelView.ThirdPartyHVACPropertiesModelView != null)
                     manufacturer = modelView.ThirdPartyHVACPropertiesModelView.Name;
                 else if (this.SelectedEnclosureModelView != null && this.SelectedEnclosureModelView.DeviceModelViewCollection.Count > 0)
-                    manufacturer = (this.SelectedEnclosureModelView.DeviceModelViewCollection[0] as ThirdPartyDeviceModelView)?.ThirdPartyHVACPropertiesModelView.Name;
+                    manufacturer = (this.SelectedEnclosureModelView.DeviceModelViewCollection[0] as ThirdPartyDeviceModelView)?.ThirdPartyHVACPropertiesModelView?.Name;
 
                 return manufacturer;
             }
@@ -275,10 +275,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 {
                     ThirdPartyDeviceModelView modelView = this.SelectedEnclosureDeviceModelView as ThirdPartyDeviceModelView;
                     // With no third-party device selected, the enclosure's first device becomes
-                    // the selection when it is third-party. The local modelView still holds null,
-                    // so the rest of this call changes nothing beyond that selection.
+                    // the selection when it is third-party, and the rest of this call applies to
+                    // that device.
                     if (modelView == null && this.SelectedEnclosureModelView !=null && this.SelectedEnclosureModelView.DeviceModelViewCollection.Count > 0 && (this.SelectedEnclosureModelView.DeviceModelViewCollection[0] as ThirdPartyDeviceModelView)!=null)
-                        this.SelectedEnclosureDeviceModelView = this.SelectedEnclosureModelView.DeviceModelViewCollection[0] as ThirdPartyDeviceModelView;
+                        this.SelectedEnclosureDeviceModelView = modelView = this.SelectedEnclosureModelView.DeviceModelViewCollection[0] as ThirdPartyDeviceModelView;
 
                     // A null value, a name equal to the current one, or a device without HVAC
                     // properties is ignored.
