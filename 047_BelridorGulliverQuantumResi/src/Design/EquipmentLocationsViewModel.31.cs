@@ -230,7 +230,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                         // Otherwise an LPMEPOST device in a modular panel gets DeviceName in first
                         // place. SwitchLegOutput is always appended after it.
-                        if (enclosureDeviceModelView.EnclosureDeviceInfo != null && enclosureDeviceModelView.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.LPMEPOST && ((EnclosureModelView)enclosureDeviceModelView.ParentModelView).IsModularPanel)
+                        if (enclosureDeviceModelView != null && enclosureDeviceModelView.EnclosureDeviceInfo != null && enclosureDeviceModelView.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.LPMEPOST && ((EnclosureModelView)enclosureDeviceModelView.ParentModelView).IsModularPanel)
                         {
                             this.AddOptionToListAtIndex(0, optionTypes, InputOutputOptionType.DeviceName);
                         }
@@ -298,7 +298,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 {
                     this.AddOptionToList(optionTypes, InputOutputOptionType.SwitchLegOutput);
                 }
-                else if (CanAddDefaultOptionType(enclosure))
+                else if (null != enclosure && CanAddDefaultOptionType(enclosure))
                 {
                     this.AddDefaultOptionTypes(optionTypes);
                 }
