@@ -90,9 +90,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                     foreach (var switchLegControllerInfo in switchLegControllerInfoList)
                     {
-                        // The loop runs from the first output number through
-                        // NumberOfSwitchLegControllers, inclusive.
-                        for (uint output = switchLegControllerInfo.OutputNumberOfFirstSwitchLegController; output <= switchLegControllerInfo.NumberOfSwitchLegControllers; ++output)
+                        // The loop runs over the controller's outputs, from the first output number
+                        // for NumberOfSwitchLegControllers outputs.
+                        for (uint output = switchLegControllerInfo.OutputNumberOfFirstSwitchLegController; output < switchLegControllerInfo.OutputNumberOfFirstSwitchLegController + switchLegControllerInfo.NumberOfSwitchLegControllers; ++output)
                         {
                             // Outputs with no device properties entry are skipped; their
                             // assignments are left alone.
@@ -116,10 +116,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         }
 
                     }
-                    // The new model is applied only when it has at least one switch-leg
-                    // controller; otherwise only the property change itself remains.
-                    this.selectedEnclosureDeviceModelView.ChangeModelInfo(newModelInfo);
                 }
+                // The new model is applied whether or not it has switch-leg controllers.
+                this.selectedEnclosureDeviceModelView.ChangeModelInfo(newModelInfo);
             }
         }
 
