@@ -117,10 +117,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         var thirdPartyDevice = enclosureModelView.DeviceModelViewCollection[0] as ThirdPartyDeviceModelView;
                         thirdPartyDevice.Version = new Version("1.0.0.0");
 
-                        // For these product types a free zone is reused as in the BACnet case. The
-                        // early return after the XML check skips the phantom-zone setup and also
-                        // the mode, expand, select, transformer-plug and column steps below; the
-                        // finally block still runs.
+                        // For these product types a free zone is reused as in the BACnet case.
+                        // After the XML check, the phantom-zone setup below is skipped; the mode,
+                        // expand, select, transformer-plug and column steps still run.
+                        bool zoneAssigned = false;
                         if (GulliverConfiguration.Instance.ProductType.IsQuantumOrStandAloneQS() ||
                             GulliverConfiguration.Instance.ProductType == ProductType.Archipelago)
                         {
@@ -131,23 +131,26 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 thirdPartyDevice.AddNewSwitchControllerToDevice();
                                 thirdPartyDevice.SwitchLegControllerModelViewCollection[0].AssignSwitchLeg(availableZone);
                                 AlertUserInCaseThirdPartyXMLIsCorrupt();
-                                return;
+                                zoneAssigned = true;
                             }
                         }
 
-                        // With no free zone, fan coil unit controllers and residential HVAC
-                        // enclosures get the phantom zone on their first existing switch-leg
-                        // controller, which must already exist. Other controllers use the
-                        // device-level method.
-                        if (thirdPartyDevice.ModelInfo.IsFanCoilUnitController() || enclosureModelView.IsResidentialHVAC)
-                            thirdPartyDevice.AddPhantomHVACZoneAndCorrespondingSwitchLegToSwitchLegController(
-                                thirdPartyDevice.SwitchLegControllerModelViewCollection[0]);
-                        else                                                        
-                            thirdPartyDevice.AddPhantomHVACZoneAndCorrespondingSwitchLeg();
+                        if (!zoneAssigned)
+                        {
+                            // With no free zone, fan coil unit controllers and residential HVAC
+                            // enclosures get the phantom zone on their first existing switch-leg
+                            // controller, which must already exist. Other controllers use the
+                            // device-level method.
+                            if (thirdPartyDevice.ModelInfo.IsFanCoilUnitController() || enclosureModelView.IsResidentialHVAC)
+                                thirdPartyDevice.AddPhantomHVACZoneAndCorrespondingSwitchLegToSwitchLegController(
+                                    thirdPartyDevice.SwitchLegControllerModelViewCollection[0]);
+                            else                                                        
+                                thirdPartyDevice.AddPhantomHVACZoneAndCorrespondingSwitchLeg();
 
-                        // The XML warning comes after the device is fully set up, so the enclosure
-                        // stays in the area whatever the file state.
-                        AlertUserInCaseThirdPartyXMLIsCorrupt();
+                            // The XML warning comes after the device is fully set up, so the enclosure
+                            // stays in the area whatever the file state.
+                            AlertUserInCaseThirdPartyXMLIsCorrupt();
+                        }
                     }
                 }
                 enclosureModelView.Mode = ModelViewModes.New;
@@ -369,8 +372,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 }
 
                 ProjectModelView.PasteCommandInProgress = true;
-                // The method acts on the clipboard object's type, but moves the enclosure passed
-                // in, or the current selection when none was passed.
+                // The method acts on the clipboard object's type, and moves the clipboard
+                // enclosure to the place of the enclosure passed in, or of the current selection
+                // when none was passed.
                 IContextAware context = Clipboard.Instance.CurrentClipboardObject;
                 bool clearClipboard = false;
                 ClosePopupView("AssignmentView");
