@@ -109,7 +109,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // Selection on the first enclosure device's assignments is cleared before a
                     // new row is marked, so the previously chosen assignment does not stay
                     // highlighted next to the new one.
-                    ClearSelectionOfEnclosureAssignment(SelectedEnclosureModelView.DeviceModelViewCollection[0] as EnclosureDeviceModelView);
+                    if (SelectedEnclosureModelView.DeviceModelViewCollection.Count > 0)
+                    {
+                        ClearSelectionOfEnclosureAssignment(SelectedEnclosureModelView.DeviceModelViewCollection[0] as EnclosureDeviceModelView);
+                    }
                     // Divider rows are skipped, and the first real assignment becomes the
                     // selection. If every row is a divider, nothing is selected and rowType stays
                     // null.
@@ -369,7 +372,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     {
                         Log.LogInformation("EquipmentLocationsViewModel.FetchRowTypeForSelectedTab() called for SelectedEnclosureModelView: {EnclosureModelView}", SelectedEnclosureModelView.ToString());
                     }
-                    rowType = SelectedSwitchLegController = (SelectedEnclosureModelView.SelectedAccessor as EnclosureSwitchLegControllerAccessor).SwitchLegControllerModelViewCollection[0];
+                    rowType = SelectedSwitchLegController = (SelectedEnclosureModelView.SelectedAccessor as EnclosureSwitchLegControllerAccessor).SwitchLegControllerModelViewCollection.FirstOrDefault();
                 }
                 else if (SelectedEnclosureModelView.DeviceModelViewCollection.Count > 0)
                 {
@@ -480,10 +483,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // The first power supply output connection is the row. It is cast to
                     // PowerSupplyOutputModelView and highlighted, and it counts as assigned when
                     // AssignedPowerDrawnDevices lists at least one device.
-                    rowType = SelectedEnclosureModelView.PowerSupplyOutputConnections[0];
-                    selectedPowerSupplyOutputModelView = rowType as PowerSupplyOutputModelView;
-                    selectedPowerSupplyOutputModelView.IsSelected[UIContext] = true;
-                    isAssigned = selectedPowerSupplyOutputModelView.AssignedPowerDrawnDevices != null && selectedPowerSupplyOutputModelView.AssignedPowerDrawnDevices.Count > 0;
+                    if (SelectedEnclosureModelView.PowerSupplyOutputConnections.Count > 0)
+                    {
+                        rowType = SelectedEnclosureModelView.PowerSupplyOutputConnections[0];
+                        selectedPowerSupplyOutputModelView = rowType as PowerSupplyOutputModelView;
+                        selectedPowerSupplyOutputModelView.IsSelected[UIContext] = true;
+                        isAssigned = selectedPowerSupplyOutputModelView.AssignedPowerDrawnDevices != null && selectedPowerSupplyOutputModelView.AssignedPowerDrawnDevices.Count > 0;
+                    }
                 }
             }
             else if (selectedType == InputOutputOptionType.Maestro)
