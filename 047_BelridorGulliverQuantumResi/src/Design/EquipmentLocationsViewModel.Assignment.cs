@@ -448,7 +448,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         private bool IsEligibleForHVACTargetAssignmentUpdate(EnclosureModelView enclosureModelView)
         {
             return enclosureModelView.EnclosureDeviceInfo != null && enclosureModelView.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.HVACController && enclosureModelView.SelectedInputOutputOption != InputOutputOptionType.HVACSeeTempSensorsInput
-                && (enclosureModelView.DeviceModelViewCollection.Count == 0 || !(enclosureModelView.SelectedComponent as ThirdPartyDeviceModelView).IsModbusDevice)
+                && (enclosureModelView.DeviceModelViewCollection.Count == 0 || (enclosureModelView.SelectedComponent as ThirdPartyDeviceModelView)?.IsModbusDevice != true)
                 && TargetAssignmentType != AssignmentTypeEnum.ControlStation;
         }
 
