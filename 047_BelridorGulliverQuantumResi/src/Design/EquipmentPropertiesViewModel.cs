@@ -56,6 +56,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
 						RemovePropertyChangeListener(selectedEnclosureModelView.DeviceModelViewCollection[0].SwitchLegControllerModelViewCollection[0].AssociatedZone.AssignedFixtureModelView, AssignedFixtureModelView_PropertyChanged);
 					}
 
+					if (selectedEnclosureModelView != null)
+					{
+						RemovePropertyChangeListener(selectedEnclosureModelView, SelectedEnclosureModelView_PropertyChanged);
+					}
+
 					selectedEnclosureModelView = value;
 					// The incoming CoolMaster enclosure gets the same pair of listeners. Set-point
 					// edits on its first leg's fixture then reach the other legs, and removing
