@@ -25,9 +25,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            // A missing or unresolved area or filter gives null rather than false, so the target
-            // receives no bool at all.
-            if (values == null || values.Length < 2 || values[0] == null || values[1] == null ||
+            // A missing or unresolved area, filter or output-view flag gives null rather than
+            // false, so the target receives no bool at all.
+            if (values == null || values.Length < 3 || values[0] == null || values[1] == null || values[2] == null ||
                 values[0] == DependencyProperty.UnsetValue || values[1] == DependencyProperty.UnsetValue)
                 return null;
             var areaModelView = (values[0] as AreaModelView);
