@@ -308,11 +308,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         /// <summary>
         /// This returns false when the group or its fixture collection is null. Otherwise it
-        /// applies the product-type load-type check to the element at index 1 of the collection.
+        /// applies the product-type load-type check to the element at index 0 of the collection.
         /// </summary>
         private bool CheckLoadTypeSupportedOnEditMultiFixture(FixtureGroupModelView fixtureGroupModelView)
         {
-            return fixtureGroupModelView?.AssociatedFixtureModelViewCollection?[1].LoadType.IsLoadTypeSupportedOnEditFixture(GulliverConfiguration.Instance.ProductType) ?? false;
+            return fixtureGroupModelView?.AssociatedFixtureModelViewCollection?[0].LoadType.IsLoadTypeSupportedOnEditFixture(GulliverConfiguration.Instance.ProductType) ?? false;
         }
 
         protected override void OnDispose()
