@@ -260,7 +260,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 switch (propertyPath)
                 {
                     case "ZoneName":
-                        if (!String.IsNullOrEmpty(newValue.ToString()))
+                        if (newValue != null && !String.IsNullOrEmpty(newValue.ToString()))
                         {
                             selectedHvacZone.Name = newValue.ToString();
                         }
@@ -268,7 +268,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         break;
 
                     case "UID":
-                        if (!String.IsNullOrEmpty(newValue.ToString()))
+                        if (newValue != null && !String.IsNullOrEmpty(newValue.ToString()))
                         {
                             selectedHvacZone.UniqueID = newValue.ToString();
                         }
@@ -436,15 +436,16 @@ namespace Belridor.Gulliver.QuantumResi.Design
             return canCopyThirdPartyZone;
         }
         /// <summary>
-        /// With a zone selected and a pasteable zone on the clipboard, the result is
-        /// Copy|Cut|Paste; with nothing selected and no zone on the clipboard, it is None.
+        /// With a non-HVAC zone selected and a pasteable zone on the clipboard, the result is
+        /// Copy|Cut|Paste, and an HVAC zone gets no Cut; with nothing selected and no zone on the
+        /// clipboard, it is None.
         /// </summary>
         protected override EditOption GetEditOptions()
         {
             EditOption editOption = EditOption.None;
             if (SelectedZoneModelView != null)
             {
-                editOption = EditOption.Copy | EditOption.Cut;
+                editOption = SelectedZoneModelView.ObjectType == ObjectType.HVACZone ? EditOption.Copy : EditOption.Copy | EditOption.Cut;
             }
 
             if (PasteZoneCommand.CanExecute(null))
