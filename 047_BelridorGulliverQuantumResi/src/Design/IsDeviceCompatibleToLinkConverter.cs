@@ -88,6 +88,7 @@ public class IsDeviceCompatibleToLinkConverter : IMultiValueConverter
                 // Check if a device is assigned to a link (this will happen for PowerSupply type devices,
                 // LVDinRails, HWQSDinRails, and GC DimmerMasters [HWQS] [WQS]
                 if (deviceMV.IsAssignedToLink && !EthernetModelView.IsAssignedOnEthernet(deviceMV) 
+                    && deviceMV.LinkNodeResponsibleForLinkAssignment != null
                     && deviceMV.LinkNodeResponsibleForLinkAssignment.LinkAssignedTo != linkMV)
                 {
                     // Devices assigned on Ethernet skip this test, so only a non-Ethernet
