@@ -29,7 +29,7 @@ public class IsValidCommunicationmodeConverter : IMultiValueConverter
 
             // The second value is copied into a list and searched with CommunicationMode's default
             // equality; the first value must be a CommunicationMode for the cast to succeed.
-            var commCollection = new List<CommunicationMode>(values[1] as IEnumerable<CommunicationMode>);
+            var commCollection = new List<CommunicationMode>(values[1] as IEnumerable<CommunicationMode> ?? Array.Empty<CommunicationMode>());
             doesContainsValue = commCollection.Contains(comunicationMode);
         }
 
