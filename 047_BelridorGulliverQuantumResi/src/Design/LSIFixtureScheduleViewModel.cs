@@ -349,6 +349,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // For the grid's new-item row the fixture is created here, so the edit is
                     // applied to a fixture held in the project collection.
                     lsiFixtureModelView = this.AddNewLSIFixture();
+                    if (lsiFixtureModelView == null)
+                    {
+                        return;
+                    }
                 }
 
                 UpdatePropertyForLSIFixture(columnIdentifier, lsiFixtureModelView, newValue, isNewValueValid);
@@ -395,6 +399,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (SelectedLSIFixtureModelView == null)
             {
                 AddNewLSIFixture();
+                if (SelectedLSIFixtureModelView == null)
+                {
+                    return;
+                }
                 SelectedLSIFixtureModelView.OptionTypes = LSIOptionType.None;
             }
 
