@@ -360,6 +360,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // compatibility check and warning text below depend on, since they read
                 // SelectedLedFixtureModelView and not the parameter.
                 ledFixtureModelView = AddNewLedFixture();
+                if (ledFixtureModelView == null) return;
             }
 
             bool isNewValueValid = true;
