@@ -157,9 +157,9 @@ public class LimelightFixtureScheduleViewModel : FixtureScheduleViewModelBase
         // Delete is always enabled because CanDeleteFixture returns true.
         this.DeleteFixtureCommand = new DelegateCommand<object>(this.DeleteFixture, this.CanDeleteFixture);
 
-        // The listener watches the Belridor fixture collection and re-raises FixturesCollection, so
+        // The listener watches the Limelight fixture collection and re-raises FixturesCollection, so
         // the grid rebinds whenever that collection reports a change.
-        this.AddPropertyChangeListener(this.ProjectModelView.BelridorFixtureModelViewCollection, this.FixtureModelViewCollection_PropertyChanged);
+        this.AddPropertyChangeListener(this.ProjectModelView.LimelightFixtureModelViewCollection, this.FixtureModelViewCollection_PropertyChanged);
     }
 
     /// <summary>
@@ -251,6 +251,11 @@ public class LimelightFixtureScheduleViewModel : FixtureScheduleViewModelBase
 
         this.SelectedFixtureModelView = fixtureModelView;
 
+        if (fixtureModelView == null)
+        {
+            return;
+        }
+
         try
         {
             // Column identifiers that are not listed here are ignored. The combo-box columns
@@ -316,7 +321,7 @@ public class LimelightFixtureScheduleViewModel : FixtureScheduleViewModelBase
         // A non-string value becomes null through the as-cast and fails to parse, as do blank,
         // negative or fractional text. For example, "12" stores 12 and "-3" shows the message.
         // Failure throws nothing, so the caller's catch is skipped, and a deleted new fixture
-        // stays selected.
+        // is cleared from the selection here.
         if (uint.TryParse(parameter as string, out uint result))
         {
             this.SelectedFixtureModelView.LampQuantity = result;
@@ -327,6 +332,7 @@ public class LimelightFixtureScheduleViewModel : FixtureScheduleViewModelBase
             if (isNew)
             {
                 this.SelectedFixtureModelView.Delete();
+                this.SelectedFixtureModelView = null;
             }
 
             this.MessageDialogService.ShowError(VisualIdManager.GetManager().GetString(I18NStringKey.NumericValueMissing));
@@ -351,6 +357,7 @@ public class LimelightFixtureScheduleViewModel : FixtureScheduleViewModelBase
             if (isNew)
             {
                 this.SelectedFixtureModelView.Delete();
+                this.SelectedFixtureModelView = null;
             }
 
             this.MessageDialogService.ShowError(VisualIdManager.GetManager().GetString(I18NStringKey.NumericValueMissing));
@@ -377,6 +384,7 @@ public class LimelightFixtureScheduleViewModel : FixtureScheduleViewModelBase
             if (isNew)
             {
                 this.SelectedFixtureModelView.Delete();
+                this.SelectedFixtureModelView = null;
             }
 
             this.MessageDialogService.ShowError(ViewModelBase.languageManager.GetString(I18NStringKey.InvalidBelridorFixtureName));
