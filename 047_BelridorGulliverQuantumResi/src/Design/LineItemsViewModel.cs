@@ -44,8 +44,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         private AreaModelView selectedArea;
         /// <summary>
-        /// The SelectedArea setter also writes this field directly, which sets the selection
-        /// without raising SelectedLineItemModelView or refreshing cut and delete.
+        /// The SelectedArea setter also writes this field directly, then raises
+        /// SelectedLineItemModelView and refreshes cut and delete. It publishes no edit options,
+        /// since an area can be chosen while another design screen is shown.
         /// </summary>
         private LineItemModelView selectedLineItemModelView;
         /// <summary>
@@ -142,6 +143,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // Selection jumps to the first item of the new area. It becomes null when the
                     // area has no items or no collection.
                     selectedLineItemModelView = selectedArea.LineItemModelViewCollection?.FirstOrDefault();
+                    RaisePropertyChangedEvent(nameof(SelectedLineItemModelView));
+                    RaiseCanExecuteChanged<object>(CutLineItemCommand);
+                    RaiseCanExecuteChanged<object>(DeleteLineItemCommand);
                 }
 
                 // Raised even when the area is unchanged, because CanPasteLineItem compares the
