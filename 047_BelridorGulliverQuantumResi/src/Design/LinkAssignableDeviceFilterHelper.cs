@@ -106,11 +106,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				return false;
 			}
 			// A door on a generic panel is rejected when the link it owns has no assigned device
-			// nodes. A door with no owner link node passes this check.
+			// nodes. A door with no owner link node, or whose owner link node is not on a link,
+			// passes this check.
 			if (device.EnclosureDeviceInfo != null && enclosureModelView != null && enclosureModelView.IsGenericPanel && device.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.Door)
 			{
 				LinkNodeModelView linkNodeModelView = device.LinkNodeModelViewCollection.FirstOrDefault((LinkNodeModelView linkNodeView) => linkNodeView.IsLinkOwner);
-				if (linkNodeModelView != null && linkNodeModelView.LinkAssignedTo.AssignedDeviceNodes.Count == 0)
+				if (linkNodeModelView != null && linkNodeModelView.LinkAssignedTo != null && linkNodeModelView.LinkAssignedTo.AssignedDeviceNodes.Count == 0)
 				{
 					return false;
 				}
