@@ -111,6 +111,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         /// attached to this particular instance.
         /// </summary>
         private IdentifyRequestHandler identifyRequestHandler;
+        private EventHandler<IdentifyResponseRecievedEventArgs> unaddressedDeviceStartIdentifyResponseHandler;
         // 25 seconds is the QS Timeout + Xerxes Query Time + 1 Seconds.
         private const int StartIdentifyShadeRequestTimeOutInMilliSeconds = 25000;
         /// <summary>
@@ -1854,6 +1855,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             {
                 UnaddressedDeviceStartIdentify_ResponseReceived(e, deviceHeardInfo);
             };
+            unaddressedDeviceStartIdentifyResponseHandler = identifyResponseRecieved;
 
             identifyRequestHandler.DeviceStartIdentifyResponseRecieved -= identifyResponseRecieved;
             identifyRequestHandler.DeviceStartIdentifyResponseRecieved += identifyResponseRecieved;
@@ -1861,10 +1863,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
         private void UnsubscribeForUnaddressedDeviceStartIdentifyResponse(DeviceHeardInfo deviceHeardInfo)
         {
-            EventHandler<IdentifyResponseRecievedEventArgs> identifyResponseRecieved = (sender, e) =>
-            {
-                UnaddressedDeviceStartIdentify_ResponseReceived(e, deviceHeardInfo);
-            };
+            EventHandler<IdentifyResponseRecievedEventArgs> identifyResponseRecieved = unaddressedDeviceStartIdentifyResponseHandler;
 
             identifyRequestHandler.DeviceStartIdentifyResponseRecieved -= identifyResponseRecieved;
         }
