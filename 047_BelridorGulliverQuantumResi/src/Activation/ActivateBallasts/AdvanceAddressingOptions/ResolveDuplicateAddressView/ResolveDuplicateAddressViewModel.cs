@@ -37,6 +37,8 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
         /// </summary>
         Dictionary<ushort, UInt32> ballastAddressCountMap = null;
 
+        private List<BallastInfo> ballastsBeingUnaddressed = new List<BallastInfo>();
+
         /// <summary>
         /// Created lazily on first read, so callers never see null; ResetActivationState empties it
         /// between runs.
@@ -95,9 +97,8 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
         /// </summary>
         public List<BallastInfo> BallastsToUpdate
         {
-            // Recomputed on every read from the current selections; UnaddressBallast indexes into
-            // it with TotalBallastsUpdated, so the selection and the list order must not change
-            // while unaddressing runs.
+            // Recomputed on every read from the current selections; a run captures it once, and
+            // UnaddressBallast indexes that copy with TotalBallastsUpdated.
             get
             {
                 return BallastInfoFetchedFromSpace.Where(b => b.IsSelected==true).ToList();
@@ -343,7 +344,8 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
             }
             // The target count is captured once before the chain starts, and the response handler
             // compares against it.
-            TotalBallastsSelected = BallastsToUpdate.Count;
+            ballastsBeingUnaddressed = BallastsToUpdate;
+            TotalBallastsSelected = ballastsBeingUnaddressed.Count;
             TotalBallastsUpdated = 0;
             this.StopBallastFlashing();
             ActivationState = BallastActivationState.UnAddressingBallasts;
@@ -374,7 +376,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
             // TotalBallastsUpdated.
             var taskAddBallast = Task.Factory.StartNew(() =>
             {
-                var ballastToUpdate = BallastsToUpdate[TotalBallastsUpdated];
+                var ballastToUpdate = ballastsBeingUnaddressed[TotalBallastsUpdated];
                 StartTimerAndWaitForResponse(timeoutForBallastUpdation);
                 processorModelView.ChangeComponentNumberOfDevice(SelectedLoop, ballastToUpdate.ZeroBasedAddress, ComponentNumberToUnAssignBallast);
             });
