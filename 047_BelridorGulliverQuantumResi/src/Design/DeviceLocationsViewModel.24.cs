@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 ZoneControlUIModelView zoneControlUIModelView = parameter as ZoneControlUIModelView;
                 if (zoneControlUIModelView == null)
                 {
-                    zoneControlUIModelView = (parameter as ZoneControlUIPlaceHolder).ZoneControlUIModelView;
+                    zoneControlUIModelView = (parameter as ZoneControlUIPlaceHolder)?.ZoneControlUIModelView;
                 }
 
                 // The null-conditional lets a placeholder without a zone control yield false
