@@ -506,8 +506,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 }
 
                 // The payload pairs the current selection with the full option list: the
-                // enclosure's selected accessor if it has one, otherwise the first option. With no
-                // accessor and no options, nothing is published.
+                // enclosure's selected accessor if it has one, otherwise its selected option (the
+                // first option when none was set). With no accessor and no options, nothing is
+                // published.
                 UIEventArgs eventArgs = null;
                 if (this.selectedEnclosureModelView.SelectedAccessor != null)
                 {
@@ -515,7 +516,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 }
                 else if (inputOutputOptions.Count > 0)
                 {
-                    eventArgs = new UIEventArgs(this.UIContext, new object[] { inputOutputOptions[0], inputOutputOptions });
+                    eventArgs = new UIEventArgs(this.UIContext, new object[] { this.selectedEnclosureModelView.SelectedInputOutputOption, inputOutputOptions });
                 }
 
                 if (eventArgs != null)
