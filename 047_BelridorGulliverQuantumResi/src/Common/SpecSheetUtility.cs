@@ -180,19 +180,19 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         {
                             // On failure the temp file is deleted and the fail callback runs, then
                             // the exception is rethrown. If the delete itself throws, that error
-                            // is logged and the fail callback is skipped.
+                            // is logged and the fail callback still runs.
                             Log.LogError(e);
                             try
                             {
                                 File.Delete(tempPathForCache);
-                                if (specSheetDownloadCallbacks != null)
-                                {
-                                    specSheetDownloadCallbacks.SpecSheetDownloadFailCallback();
-                                }
                             }
                             catch (Exception deleteException)
                             {
                                 Log.LogError(deleteException);
+                            }
+                            if (specSheetDownloadCallbacks != null)
+                            {
+                                specSheetDownloadCallbacks.SpecSheetDownloadFailCallback();
                             }
                             throw;
                         }
