@@ -102,7 +102,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         private int successfullyUpgradedDevicesCount;
         private int validationTimedOutDeviceCount;
         /// <summary>
-        /// Created fresh on the worker task for each resync or upgrade.
+        /// Created fresh for each resync (on the worker task) or upgrade (on the calling thread).
         /// CancelDeviceUpgradeInProgress cancels it once, and checking IsCancellationRequested
         /// first makes a repeated cancel do nothing.
         /// </summary>
@@ -1107,6 +1107,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // Marks the run as on-demand. OnFirmwareUpgradeCompleted and Device_PropertyChanged
             // skip their work when the manager reports Background instead.
             Singleton<LeapDeviceUpdateManager>.Instance.UpgradePriority = DeviceUpgradeCategory.OnDemandUpgrade;
+            // Set before the cancel button is offered, so a cancel pressed at once reaches this run.
+            Singleton<LeapDeviceUpdateManager>.Instance.IsCancellationRequested = false;
+            cancellationTokenSource = new CancellationTokenSource();
             PegasusFirmwareUpgradeViewState = PegasusFirmwareUpgradeViewState.UpgradingDevices;
 
             devicesToUpgrade.ForEach(device =>
@@ -1119,8 +1122,6 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 try
                 {
-                    Singleton<LeapDeviceUpdateManager>.Instance.IsCancellationRequested = false;
-                    cancellationTokenSource = new CancellationTokenSource();
                     isUpgradeInProgress = true;
                     upgradeInProgressWaitHandle.Reset();
                     Singleton<LeapDeviceUpdateManager>.Instance.UpgradeDevices(devicesToUpgrade, cancellationTokenSource);
