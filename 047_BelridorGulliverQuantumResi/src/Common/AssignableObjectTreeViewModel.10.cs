@@ -189,9 +189,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             {
                                 // When several containers are double-tap ones, the last in the
                                 // collection decides; the flag is set when its preset holds any
-                                // assignment or is shared.
-                                isPressForSpace = presetContainerModelView.Preset.PresetAssignmentModelViewCollection.Count > 0 ||
-                                    presetContainerModelView.Preset.IsShared;
+                                // assignment or is shared. A container with no preset gives false.
+                                isPressForSpace = presetContainerModelView.Preset != null && (presetContainerModelView.Preset.PresetAssignmentModelViewCollection.Count > 0 ||
+                                    presetContainerModelView.Preset.IsShared);
                             }
                         }
                     }
