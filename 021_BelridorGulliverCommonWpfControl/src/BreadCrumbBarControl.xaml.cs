@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.CommonWpfControls
 
 		public static readonly DependencyProperty ShowProjectNameOnlyProperty =
 			DependencyProperty.Register("ShowProjectNameOnly", typeof(bool),
-			typeof(StretchingTreeViewItem), new UIPropertyMetadata(false));
+			typeof(BreadCrumbBarControl), new UIPropertyMetadata(false));
 
 		public static readonly DependencyProperty ShowDefaultFontColorProperty =
 			DependencyProperty.Register("ShowDefaultFontColor", typeof(bool), typeof(BreadCrumbBarControl));
@@ -314,6 +314,7 @@ namespace Belridor.Gulliver.CommonWpfControls
 					{
 						// A model view with no DeviceGroup ancestor is stored on its own, with no
 						// walk up the tree.
+						dataContext.PropertyChanged += ModelViewBasePropertyChangeHandler;
 						ModelViewCollection.Insert(0, dataContext);
 					}
 					else if (!dataContext.IsDeleted)
