@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.CommonWpfControls
 
         public static bool GetToggleExpandCollapse(DependencyObject treeView)
         {
-            return (bool)treeView.GetValue(ToggleExpandCollapseProperty);
+            return (bool?)treeView.GetValue(ToggleExpandCollapseProperty) ?? false;
         }
 
         public static void SetToggleExpandCollapse(DependencyObject treeView, bool value)
@@ -98,7 +98,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                 // Resetting to null makes the next assignment of the same value count as a change.
                 // The callback raised by this reset has a null NewValue, which the bool check
                 // ignores.
-                treeView.SetValue(ToggleExpandCollapseProperty, null);
+                treeView.SetCurrentValue(ToggleExpandCollapseProperty, null);
             }
         }
 
