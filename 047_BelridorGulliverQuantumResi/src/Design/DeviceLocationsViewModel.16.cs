@@ -371,11 +371,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             foreach (SensorModelView sensorModelView in sensorConnectionModelViewCollection.Keys)
             {
-                // With no rehoming every sensor is assigned; once any sensor was rehomed, only
-                // sensors attached on entry are reattached and those free on entry stay free. For
-                // example, with A attached and B, C free, only A is placed; with all three free,
-                // all three are placed.
-                if (!isRehomed || !sensorModelViewList.Contains(sensorModelView))
+                // Every sensor is assigned, both the ones rehomed above and the ones that were
+                // free on entry. For example, with A attached and B, C free, all three are placed.
+                if (isRehomed || sensorModelViewList.Count > 0)
                 {
                     // Uses the mapped connection's own device and converts its 1-based Index to a
                     // position in that device's collection.
