@@ -828,15 +828,14 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 					deviceParameters.DeviceProperties.Clear();
 
 					// Controller infos are taken in order of their first output number. Each one
-					// walks output numbers upward from its first while they are not above its
-					// NumberOfSwitchLegControllers. Where the current device has a controller with
-					// a switchleg at that number, the switchleg's zone parameters are copied in;
-					// other outputs are left empty.
+					// walks its NumberOfSwitchLegControllers output numbers upward from its first.
+					// Where the current device has a controller with a switchleg at that number,
+					// the switchleg's zone parameters are copied in; other outputs are left empty.
 					List<SwitchLegControllerInfo> switchLegControllerInfoList = changeModelInfo.NewModelInfo.SwitchLegControllerInfoList.OrderBy(p => p.OutputNumberOfFirstSwitchLegController).ToList();
 					foreach (SwitchLegControllerInfo slcInfo in switchLegControllerInfoList)
 					{
 						uint outputNumber = slcInfo.OutputNumberOfFirstSwitchLegController;
-						while (outputNumber <= slcInfo.NumberOfSwitchLegControllers)
+						while (outputNumber < slcInfo.OutputNumberOfFirstSwitchLegController + slcInfo.NumberOfSwitchLegControllers)
 						{
 							var slcController = device.ChildSwitchLegControllers.FirstOrDefault(p => p.OutputNumber == outputNumber);
 							if (slcController != null && slcController.AssignedSwitchLeg != null)
