@@ -418,7 +418,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         {
                             this.UpdateTargetAssignmentType(AssignmentTypeEnum.PhantomHVACZoneOutput);
                         }
-                        else if (enclosureModelView.EnclosureDeviceInfo == null || enclosureModelView.SelectedInputOutputOption == InputOutputOptionType.HVACSeeTempSensorsInput || enclosureModelView.EnclosureDeviceInfo.EnclosureDeviceType != EnclosureDeviceType.HVACController || (enclosureModelView.DeviceModelViewCollection.Count > 0 && (int)((EnclosureDeviceModelView)enclosureModelView.SelectedComponent).ObjectType == 202 && (enclosureModelView.SelectedComponent as ThirdPartyDeviceModelView).IsModbusDevice))
+                        else if (enclosureModelView.EnclosureDeviceInfo == null || enclosureModelView.SelectedInputOutputOption == InputOutputOptionType.HVACSeeTempSensorsInput || enclosureModelView.EnclosureDeviceInfo.EnclosureDeviceType != EnclosureDeviceType.HVACController || (enclosureModelView.DeviceModelViewCollection.Count > 0 && enclosureModelView.SelectedComponent != null && (int)((EnclosureDeviceModelView)enclosureModelView.SelectedComponent).ObjectType == 202 && (enclosureModelView.SelectedComponent as ThirdPartyDeviceModelView).IsModbusDevice))
                         {
                             this.UpdateTargetAssignmentType(AssignmentTypeEnum.Unknown);
                         }
