@@ -1742,11 +1742,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// <returns></returns>
         protected virtual bool IsValidFixture(ref FixtureModelView fixtureModelView, string columnIdentifier, object newValue)
         {
-            // Returns false only for an empty-row edit of the Ballast column, which creates
-            // nothing. Any other empty-row edit creates the fixture before the edit is applied and
-            // sets isFixtureCreatedThroughEmptyRow. In the product types checked, a LoadType edit
-            // creates the fixture with the chosen type; other columns use AddNewFixture with
-            // DefaultLoadType.
+            // Returns false for an empty-row edit of the Ballast column, which creates nothing,
+            // and when the fixture can't be created. Any other empty-row edit creates the fixture
+            // before the edit is applied and sets isFixtureCreatedThroughEmptyRow. In the product
+            // types checked, a LoadType edit creates the fixture with the chosen type; other
+            // columns use AddNewFixture with DefaultLoadType.
             bool isValid = false;
 
             if (fixtureModelView == null)
@@ -1765,8 +1765,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     {
                         fixtureModelView = AddNewFixture(true);
                     }
-                    isValid = true;
-                    isFixtureCreatedThroughEmptyRow = true;
+                    isValid = fixtureModelView != null;
+                    isFixtureCreatedThroughEmptyRow = isValid;
                 }
             }
             else
