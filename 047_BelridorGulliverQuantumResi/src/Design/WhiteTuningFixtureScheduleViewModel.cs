@@ -402,6 +402,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (whiteTuningFixtureGroupModelView == null)
             {
                 whiteTuningFixtureGroupModelView = AddNewFixtureGroup(false);
+                if (whiteTuningFixtureGroupModelView == null)
+                {
+                    return;
+                }
                 isFixtureCreatedThroughEmptyRow = true;
             }
 
