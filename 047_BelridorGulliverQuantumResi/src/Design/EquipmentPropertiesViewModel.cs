@@ -1375,10 +1375,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
 		private void InitializeSensorSettings()
 		{
-			var device = SelectedEnclosureModelView.DeviceModelViewCollection[0].Device as EnclosureDevice;
+			var device = SelectedEnclosureModelView.DeviceModelViewCollection.FirstOrDefault()?.Device as EnclosureDevice;
 			// Values are loaded only for devices whose class supports local occupancy. For other
-			// devices the fields keep their previous values.
-			if (device.DeviceClassType.IsLocalOccupancySupported())
+			// devices, or an enclosure with no device, the fields keep their previous values.
+			if (device != null && device.DeviceClassType.IsLocalOccupancySupported())
 			{
 				Area area = SelectedEnclosureModelView.AreaModelView.Area;
 				// Precedence is device, then area, then project, matching the seeding used when
