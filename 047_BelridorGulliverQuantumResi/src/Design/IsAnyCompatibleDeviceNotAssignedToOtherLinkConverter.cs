@@ -116,7 +116,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // A device already tied to this link also counts, through its
                             // responsible link node or its first power-supply association. A
                             // device tied to another link does not.
-                            if ((deviceModelView.IsAssignedToLink && deviceModelView.LinkNodeResponsibleForLinkAssignment.LinkAssignedTo == linkModelView)
+                            if ((deviceModelView.IsAssignedToLink && deviceModelView.LinkNodeResponsibleForLinkAssignment?.LinkAssignedTo == linkModelView)
                                 || (deviceModelView.PowerSupplyLinkAssociationModelViewCollection.Count > 0 && deviceModelView.PowerSupplyLinkAssociationModelViewCollection[0].LinkAssignedTo == linkModelView))
                                 return true;
                         }
