@@ -132,6 +132,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				// Only a real change re-raises, republishes and rehooks listeners.
 				if (selectedControlStationDevice != value)
 				{
+					if (selectedControlStationDevice is ControlStationDeviceModelView oldDevice)
+					{
+						RemovePropertyChangeListener(oldDevice, controlStationDevice_PropertyChanged);
+						oldDevice.ErrorOccurredOnCustomKeypadUpdate -= controlStationDevice_ErrorOccurredOnCustomKeypadUpdate;
+					}
 					selectedControlStationDevice = value;
 					RaisePropertyChangedEvent("SelectedControlStationDevice");
 					OnControlStationDeviceChange();
