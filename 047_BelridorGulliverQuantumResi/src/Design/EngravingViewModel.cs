@@ -744,6 +744,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // before the mode switches to button engraving.
                 if (currentKeypadButton != value)
                 {
+                    if (currentKeypadButton != null && currentKeypadButton.FirstEngravingPositionModelView != null)
+                    {
+                        RemovePropertyChangeListener(currentKeypadButton.FirstEngravingPositionModelView, EngravingViewModel_PropertyChanged);
+                    }
                     currentKeypadButton = value;
                     if (SelectedKeypadButton != null)
                     {
@@ -758,8 +762,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         }
                         else
                         {
-                            // A button with no engraving positions has no icon, and the listener
-                            // and font lists are left as they were.
+                            // A button with no engraving positions has no icon and no listener, and the
+                            // font lists are left as they were.
                             IconCharacter = null;
                         }
                         SetSelectedTab();
