@@ -169,7 +169,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
 
             // Device lists are parsed only in QueryingCurrentQSDevicesOnLinkMode; every other
             // reply yields null.
-            if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.DeviceDefinitionsDictionary) &&
+            if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.DeviceDefintions) &&
                currentMode == CurrentAddressingCommandMode.QueryingCurrentQSDevicesOnLinkMode)
             {
                 return HandleQueryingCurrentQSDevicesOnLinkNodeResponse(incomingCommand, selectedLink, checkConnectedStatus);
@@ -181,10 +181,10 @@ namespace Belridor.Gulliver.QuantumResi.Activation
         {
 
             List<DevicePresentCommand.DeviceDefinition> devicePresentList =
-               (List<DevicePresentCommand.DeviceDefinition>)incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.DeviceDefinitionsDictionary);
+               (List<DevicePresentCommand.DeviceDefinition>)incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.DeviceDefintions);
 
             PacketNumber = Convert.ToInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.PacketNumber));
-            TotalNumberOfPackets = Convert.ToInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.TotalPackets));
+            TotalNumberOfPackets = Convert.ToInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.TotalNumberOfPackets));
 
             // Packet 1 resets both lists and later packets add to them, so a reply sequence has to
             // begin with packet 1.
