@@ -762,8 +762,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         }
                         else
                         {
-                            // A button with no engraving positions has no icon and no listener, and the
-                            // font lists are left as they were.
+                            // A button with no engraving positions has no icon and no listener,
+                            // and the font lists are left as they were.
                             IconCharacter = null;
                         }
                         SetSelectedTab();

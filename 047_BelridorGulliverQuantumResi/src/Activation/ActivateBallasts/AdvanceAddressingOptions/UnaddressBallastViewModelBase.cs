@@ -238,8 +238,8 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
         {
             base.OnAddressingResponseFinalized();
             // Only the first TotalBallastsUpdated entries of the run's captured list are
-            // deactivated, which are the ballasts confirmed unaddressed. The owner's device is reached through the switch-leg
-            // controller or the emitter controller.
+            // deactivated, which are the ballasts confirmed unaddressed. The owner's device is
+            // reached through the switch-leg controller or the emitter controller.
             for (int i = 0; i < TotalBallastsUpdated; i++)
             {
                 if (ballastsBeingUnaddressed[i].OwnerZonable is SwitchLegModelView switchLeg)
