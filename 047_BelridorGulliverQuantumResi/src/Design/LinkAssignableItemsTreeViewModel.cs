@@ -325,6 +325,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// OverrideWorkSequencer.
         /// </summary>
         private IWorkSequencer sequencer;
+        private INotifyPropertyChanged listenedProcessorSystem;
         /// <summary>
         /// Without a sequencer argument, a DefaultWorkSequencer bound to this view model's
         /// Dispatcher is used.
@@ -1198,7 +1199,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             ToggleCollapseAllState(null); 
             SelectedModelView = args.Data as DomainObjectModelViewBase;
-            SelectedPanelLink = this.SelectedLinkModelView; 
+            selectedPanelLink = this.SelectedLinkModelView;
+            RaisePropertyChangedEvent("SelectedPanelLink");
         }
 
         /// <summary>
@@ -1694,6 +1696,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             if (ProductTypeExtensionMethods.IsQuantumResiOrRadioRa3(GulliverConfiguration.Instance.ProductType))
             {
+                if (listenedProcessorSystem != null)
+                {
+                    RemovePropertyChangeListener(listenedProcessorSystem, SelectedProcessorSystem_PropertyChanged);
+                }
+                listenedProcessorSystem = ApplicationViewModel.Instance.SelectedRootAreaParentModelView as INotifyPropertyChanged;
                 RemovePropertyChangeListener(ApplicationViewModel.Instance.SelectedRootAreaParentModelView as INotifyPropertyChanged, SelectedProcessorSystem_PropertyChanged);
                 AddPropertyChangeListener(ApplicationViewModel.Instance.SelectedRootAreaParentModelView as INotifyPropertyChanged, SelectedProcessorSystem_PropertyChanged);                
             }
@@ -1966,7 +1973,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     }
 
                     // Nothing happens when the target already holds this same leg.
-                    if (chaSwitchlegController.AssignedSwitchLeg != assignableSwitchleg)
+                    if (chaSwitchlegController != null && chaSwitchlegController.AssignedSwitchLeg != assignableSwitchleg)
                     {
                         if (chaSwitchlegController.AssignedSwitchLeg != null && MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.QuantumResi_todo_LinkAssignment_20180207_1311_693439), CustomDialogIcons.Question) == CustomDialogResults.No)
                         {
@@ -1996,7 +2003,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 }
             }
 
-            if (result)
+            if (result && selectedChannelSwitchLegControllerModelView != null)
             {
                 selectedChannelSwitchLegControllerModelView.IsSelected[UIContext] = true;
             }
