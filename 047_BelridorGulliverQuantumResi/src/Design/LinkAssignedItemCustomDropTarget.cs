@@ -440,6 +440,7 @@ public class LinkAssignedItemCustomDropTarget : DefaultDropTarget, IDropTarget
 
     private void extendedHoverTimer_Tick(object sender, EventArgs e)
     {
+        KillExtendedHoverTimer();
 
         // A pending collapsed node takes priority; the pending output is expanded only when no
         // such node is waiting.
@@ -451,6 +452,7 @@ public class LinkAssignedItemCustomDropTarget : DefaultDropTarget, IDropTarget
         if (targetPowerSupplyOutputModelViewToExpand != null)
         {
             targetPowerSupplyOutputModelViewToExpand.IsExpanded[QuantumResiUIContext.LinkAssignedItemTree] = true;
+            targetPowerSupplyOutputModelViewToExpand = null;
             return;
         }
     }
