@@ -272,7 +272,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(uiEventArgs);
 
             ShowViewAsModalDialog(dialogHandle,
-                BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.AssignPowerSupplyTitle, CultureInfo.InvariantCulture));
+                BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.AssignPowerSupplyTitle));
         }
 
         /// <summary>
