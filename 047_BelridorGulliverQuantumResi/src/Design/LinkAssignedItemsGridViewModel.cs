@@ -245,7 +245,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             // On links that RequireTTapLink nothing is rebuilt, and DevicesOnLink keeps whatever
             // it held before.
-            if (!this.selectedLinkModelView.RequiresTTapLink)
+            if (this.selectedLinkModelView != null && !this.selectedLinkModelView.RequiresTTapLink)
             {
                 ObservableCollection<ILinkAssignableModelView> linkAssignedDevices = this.SelectedLinkModelView.FilteredDeviceOnLink;
                 devicesOnLink = new ObservableDictionary<int, List<ILinkAssignableModelView>>();
@@ -1219,7 +1219,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     break;
                 case ("Address"):
                     // Address edits apply only to DALI, DBI scroll-order and PowerPanel links.
-                    // PowerPanel cells are converted through their string form with uint.Parse.
+                    // PowerPanel cells are converted through their hexadecimal string form with uint.Parse.
                     // For the other two, a value that is not a boxed uint becomes a null address.
                     if (LinkModelView.LinkType == LinkType.Dali || LinkModelView.LinkType == LinkType.DbiScrollOrder || LinkModelView.LinkType == LinkType.PowerPanel)
                     {
@@ -1227,7 +1227,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         uint? addressToBeChanged = null;
                         if (LinkModelView.LinkType == LinkType.PowerPanel)
                         {
-                            addressToBeChanged = uint.Parse(cellArgs.NewValue.ToString());
+                            addressToBeChanged = uint.Parse(cellArgs.NewValue.ToString(), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
                         }
                         else
                         {
