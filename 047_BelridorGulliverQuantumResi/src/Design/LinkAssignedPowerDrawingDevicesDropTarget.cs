@@ -70,7 +70,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 
                 if (canScroll)
                 {
-                    e.Effects = DragDropEffects.Move;
+                    if (e.Effects != DragDropEffects.None)
+                    {
+                        e.Effects = DragDropEffects.Move;
+                    }
                     Scroll((DependencyObject)sender, e);
                 }
                 e.Handled = true;
