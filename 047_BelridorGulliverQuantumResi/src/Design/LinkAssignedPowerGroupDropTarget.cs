@@ -49,7 +49,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (defaultDragSource != null)
             {
                 // The result is applied only after the compatibility check, because that check
-                // assigns e.Effects itself; a valid target then sets Move at the end.
+                // assigns e.Effects itself; a valid target then sets Move at the end unless the
+                // check refused the drop.
                 bool isValidTarget = DecideDropTarget(e);
 
                 // The source object is tried both as a single device and as a device list; the
@@ -98,7 +99,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 }
                 if (isValidTarget)
                 {
-                    e.Effects = DragDropEffects.Move;
+                    if (e.Effects != DragDropEffects.None)
+                    {
+                        e.Effects = DragDropEffects.Move;
+                    }
                     DefaultDropTarget.Scroll(sender as DependencyObject, e, true);
                 }
                 // The event is marked handled whenever the data carried this target's key, so
