@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 }
                 // Each read overwrites the current choice with the first entry, so any view that
                 // re-reads the list resets the selection.
-                SelectedPowerSupply = powerSupplyList[0];
+                SelectedPowerSupply = powerSupplyList.FirstOrDefault();
                 return powerSupplyList;
             }
         }
@@ -193,9 +193,15 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // For links requiring T-tap wiring, the reorder and the tree-node move
                             // both run with automatic reordering off.
                             linkNodeModelViewAssignedTo.LinkAssignedTo.SkipReordering = true;
-                            linkNodeModelViewAssignedTo.LinkAssignedTo.ReorderDevices(powerSupplyModelView.DeviceModelViewCollection[0], SelectedDeviceModelViewBase, null);
-                            ManageTTapLinkAfterAddingPowerSupply(powerSupplyModelView, linkNodeModelViewAssignedTo);
-                            linkNodeModelViewAssignedTo.LinkAssignedTo.SkipReordering = false;
+                            try
+                            {
+                                linkNodeModelViewAssignedTo.LinkAssignedTo.ReorderDevices(powerSupplyModelView.DeviceModelViewCollection[0], SelectedDeviceModelViewBase, null);
+                                ManageTTapLinkAfterAddingPowerSupply(powerSupplyModelView, linkNodeModelViewAssignedTo);
+                            }
+                            finally
+                            {
+                                linkNodeModelViewAssignedTo.LinkAssignedTo.SkipReordering = false;
+                            }
                         }
                         else
                         {
@@ -295,13 +301,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 SelectedDeviceModelViewBase = SelectedTLinkNodeModelView.DeviceModelView;
             }
             OnPropertyChanged("IsExistingPowerSupplyOnLinkAvailable");
-            // For a shade, the list is rebuilt here and First picks the default from it; First
-            // throws if no entry is found.
+            // For a shade, the list is rebuilt here and the first supply that is neither a DIN
+            // rail panel nor a cellular supply becomes the default; with none, nothing is chosen.
             if (SelectedDeviceModelViewBase != null && SelectedDeviceModelViewBase.IsShade)
             {
                 // Set the default power supply in case of a shade.
-                SelectedPowerSupply = PowerSupplyList.First(powersupply => powersupply.EnclosureDeviceInfo.EnclosureDeviceType != EnclosureDeviceType.QSDinRailPanel
-                || powersupply.EnclosureDeviceInfo.EnclosureDeviceType != EnclosureDeviceType.CellularPowerSupply);
+                SelectedPowerSupply = PowerSupplyList.FirstOrDefault(powersupply => powersupply.EnclosureDeviceInfo.EnclosureDeviceType != EnclosureDeviceType.QSDinRailPanel
+                && powersupply.EnclosureDeviceInfo.EnclosureDeviceType != EnclosureDeviceType.CellularPowerSupply);
             }
         }
     }
