@@ -572,7 +572,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // Returns the selected link's associated area only when that area is flagged as a
                 // warehouse area; otherwise the result is null.
-                return ((LinkModelView)SelectedStandaloneNode).AssociatedArea.IsWarehouseArea ? ((LinkModelView)SelectedStandaloneNode).AssociatedArea : null;
+                LinkModelView selectedLink = SelectedStandaloneNode as LinkModelView;
+                return selectedLink != null && selectedLink.AssociatedArea.IsWarehouseArea ? selectedLink.AssociatedArea : null;
             }
         }
 
@@ -1188,7 +1189,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if ((ln2 != null) && (ln2.LinkAssignedTo != null))
             {
                 ln2.LinkAssignedTo.RaiseChannelPropertyChange();
-                if ((ln2.LinkType == LinkType.Emergency) && (ln2.DeviceNodesOnAssignedLink.FirstOrDefault().DeviceModelView) is DeviceModelViewBase)
+                if ((ln2.LinkType == LinkType.Emergency) && (ln2.DeviceNodesOnAssignedLink.FirstOrDefault()?.DeviceModelView) is DeviceModelViewBase)
                 {
                     device = (DeviceModelViewBase)ln2.DeviceNodesOnAssignedLink.FirstOrDefault().DeviceModelView;
                 }
@@ -1198,7 +1199,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 link.RaiseChannelPropertyChange();
                 if (link.LinkType == LinkType.Emergency)
                 {
-                    device = (DeviceModelViewBase)link.AssignedDeviceNodes.FirstOrDefault().DeviceModelView;
+                    device = (DeviceModelViewBase)link.AssignedDeviceNodes.FirstOrDefault()?.DeviceModelView;
                 }
             }
 
@@ -2579,7 +2580,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // makes the result false and stops the scan. Other devices and nodes without a device
             // are ignored.
             bool isAllShadeAssignedToPowerSupply = true;
-            if (this.SelectedStandaloneNode != null)
+            if (this.SelectedStandaloneNode != null && this.LinkAssignedToSelectedLinkNode != null)
             {
                 foreach (LinkNodeModelView linkNode in this.LinkAssignedToSelectedLinkNode.LinkNodeModelViewCollection)
                 {
