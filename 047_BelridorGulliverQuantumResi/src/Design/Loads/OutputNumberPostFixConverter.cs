@@ -56,14 +56,14 @@ namespace Belridor.Gulliver.QuantumResi.Design.Loads
         }
 
         /// <summary>
-        /// Only an emitter controller whose parent is a DeviceModelViewBase gets a suffix. The zone
+        /// Only an emitter controller whose parent is a DeviceModelViewBase in an enclosure gets a suffix. The zone
         /// comes from the controller's assigned emitter, and no output number is passed, so the
         /// default of 0 applies.
         /// </summary>
         private string HandleEmitterController(EmitterControllerModelView emitterController)
         {
             string postFixText = string.Empty;
-            if (emitterController.ParentModelView is DeviceModelViewBase emitterControllerParentModelView)
+            if (emitterController.ParentModelView is DeviceModelViewBase emitterControllerParentModelView && emitterControllerParentModelView.ModelInfo.EnclosureDeviceInfo != null)
             {
                 postFixText = GetPostFixForDevice(emitterControllerParentModelView, emitterController.AssignedEmitterModelView.AssociatedZone);
             }
