@@ -234,6 +234,7 @@ namespace Belridor.Gulliver.QuantumResi.Design.Loads.ProductConfiguration
                             productReferenceKey,
                             selection.Name,
                             selection.SalesforceEnvironment));
+                    RemoveHostInfoBootstrap();
                     hostInfoScriptId = hostInfoBootstrapId;
 
                     webView.Source = new Uri(selection.MfeUrl);
