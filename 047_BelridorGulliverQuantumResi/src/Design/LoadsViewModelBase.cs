@@ -862,11 +862,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         /// <summary>
         /// Uses the load type of the selected area's last qualifying switch leg.
-        /// GetLastSwitchLegInArea must find one, because its LoadType is read directly.
+        /// When GetLastSwitchLegInArea finds none, NoConfiguration is used.
         /// </summary>
         protected void AddNewSwitchLegWithLastUsedLoadTypeAddAssignToZone(ZoneModelView zoneModelView)
         {
-            AddSwitchLegToZoneAndAssignLoad(GetLastSwitchLegInArea(SelectedAreaModelView).LoadType, zoneModelView);
+            AddSwitchLegToZoneAndAssignLoad(GetLastSwitchLegInArea(SelectedAreaModelView)?.LoadType ?? LoadType.NoConfiguration, zoneModelView);
         }
 
         /// <summary>
