@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value is IList && parameter != null && parameter.ToString() == "PicoHasRaiseLower")
+            if (value is IList && ((IList)value).Count > 0 && parameter != null && parameter.ToString() == "PicoHasRaiseLower")
             {
                 // The list must be non-empty, since item [0] is read up front, and every item must
                 // be a PicoFilterInfo or the cast throws.
