@@ -2,7 +2,7 @@
  * Builds a model picker's item list from a List<ModelInfo>. It drops models by search mode, by the
  * keystroke-hidden preference, by the selected toolbox platforms and by user channel, and sorts
  * them by base model number when ProductType.IsQuantumResiOrRadioRa3() holds. Filtering works on
- * the list object it is given, and the result is copied into a CompositeCollection. That
+ * a copy of the list it is given, and the result is copied into a CompositeCollection. That
  * collection may start with a bare true entry, which a bool-aware ConvertBack such as
  * DeviceSelectedModelInfoConverter's can tell apart from a ModelInfo. Any exception is logged, and
  * whatever was added before it is returned.
@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // Anything in values[0] that is not a List<ModelInfo> yields an empty collection.
                 if (values.Any() && values[0] is List<ModelInfo>)
                 {
-                    var input = (List<ModelInfo>)values[0];
+                    var input = new List<ModelInfo>((List<ModelInfo>)values[0]);
                     if (input != null)
                     {
                         bool IsSearch = false;
@@ -116,20 +116,22 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             if (!(input[0].ModelAppearance is ModelAppearanceType.DPMKits) && input[0].FamilyCategoryInfoList[0].FamilyCategoryType != FamilyCategoryType.QsNumpad && !(GulliverConfiguration.Instance.ProductType.IsRadioRa3Product() && /* Radio Ra3 Panel */ input[0].EnclosureInfo != null))
                             {
                                 // Sort the models alphabetically
-                                SortedList<string, ModelInfo> sortedList = new SortedList<string, ModelInfo>(new AlphaNumericStringComparer());
+                                SortedList<string, List<ModelInfo>> sortedList = new SortedList<string, List<ModelInfo>>(new AlphaNumericStringComparer());
 
                                 foreach (var modelInfo in input)
                                 {
-                                    // SortedList rejects duplicate keys, so two models with the
-                                    // same BelridorModelNumberBase make Add throw. The catch then
-                                    // returns only what was added before, which is at most the
-                                    // leading true.
-                                    sortedList.Add(modelInfo.BelridorModelNumberBase, modelInfo);
+                                    // Models that share a BelridorModelNumberBase are grouped
+                                    // under one key and keep their incoming order.
+                                    if (!sortedList.ContainsKey(modelInfo.BelridorModelNumberBase))
+                                    {
+                                        sortedList.Add(modelInfo.BelridorModelNumberBase, new List<ModelInfo>());
+                                    }
+                                    sortedList[modelInfo.BelridorModelNumberBase].Add(modelInfo);
                                 }
 
                                 // input now refers to a new list, so the channel filter below no
                                 // longer changes the bound list.
-                                input = sortedList.Select(modelInfo => modelInfo.Value).ToList();
+                                input = sortedList.SelectMany(modelInfo => modelInfo.Value).ToList();
                             }
                         }
 
