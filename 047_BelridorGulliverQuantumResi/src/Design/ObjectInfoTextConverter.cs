@@ -54,16 +54,16 @@ namespace Belridor.Gulliver.QuantumResi.Design
             bool isDaylight = false;
             // values[10] is read only when values[9] is not a bool, so the first bool of the two
             // decides the daylight flag.
-            if (values[9] is bool)
+            if (values.Length > 9 && values[9] is bool)
             {
                 isDaylight = (bool)values[9];
             }
-            else if (values[10] is bool)
+            else if (values.Length > 10 && values[10] is bool)
             {
                 isDaylight = (bool)values[10];
             }
 
-            if (isDaylight && values[11] is WiringControlType)
+            if (isDaylight && values.Length > 11 && values[11] is WiringControlType)
             {
                 displayOptionValueString = BelridorEnum.GetValueString((WiringControlType)values[11], TextFlavor.UserVisible);
             }
@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                 // For a switching load, the area in values[7] is searched for a zone of the same
                 // name with more than one assigned switch leg; only a match changes the load text.
-                if (loadType == LoadType.Switching && values[7] != DependencyProperty.UnsetValue)
+                if (loadType == LoadType.Switching && values.Length > 7 && values[7] != DependencyProperty.UnsetValue)
                 {
                     var areaModelView = (values[7] as AreaModelView);
                     var zoneModelViewCollection = areaModelView.ZoneModelViewCollection.Where(zoneModelView => zoneModelView.Name == objectName
@@ -124,16 +124,16 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             else if (objectType == ObjectType.SensorGroup || objectType == ObjectType.ShadeGroupSensorAssignment)
             {
-                var sensorGroup = values[7] as SensorGroupModelView;
+                var sensorGroup = values.Length > 7 ? values[7] as SensorGroupModelView : null;
                 // A shade-group sensor group with a secondary sensor shows its own name. Otherwise
-                // the text in values[6] is used, which is null when that slot is not a string.
+                // the text in values[6] is used, which is null when that slot is missing or not a string.
                 if (sensorGroup != null && sensorGroup.ObjectType == ObjectType.ShadeGroupSensorGroup && sensorGroup.HasSecondarySensor)
                 {
                     objectInfo = sensorGroup.Name;
                 }
                 else
                 {
-                    objectInfo = values[6] as string;
+                    objectInfo = values.Length > 6 ? values[6] as string : null;
                 }
             }
 
