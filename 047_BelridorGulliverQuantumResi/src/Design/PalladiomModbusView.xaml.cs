@@ -7,6 +7,7 @@
  */
 using System;
 using System.Windows.Controls;
+using System.Windows.Threading;
 using Belridor.Gulliver.ModelViews;
 
 namespace Belridor.Gulliver.QuantumResi.Design
@@ -84,9 +85,21 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // The flags cannot change while a row edit is pending, for example while the first
+                // row is being added, so the refresh runs again once that edit has ended.
+                System.Diagnostics.Trace.TraceWarning("RefreshCanUserAddNewRow deferred: " + ex.Message);
+                hvacGrid.RowEditEnding -= HvacGrid_RowEditEnding;
+                hvacGrid.RowEditEnding += HvacGrid_RowEditEnding;
             }
+        }
+
+        private void HvacGrid_RowEditEnding(object sender, DataGridRowEditEndingEventArgs e)
+        {
+            hvacGrid.RowEditEnding -= HvacGrid_RowEditEnding;
+            // The edit is committed or cancelled after this event, so the refresh is queued behind it.
+            Dispatcher.BeginInvoke(new Action(RefreshCanUserAddNewRow), DispatcherPriority.Background);
         }
         private void Items_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
