@@ -81,7 +81,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         private void AddNewPartitionWall(object parameter)
         {
-            // Needs an area to have been selected first, because SelectedArea starts as null.
+            // Does nothing until an area has been selected, because SelectedArea starts as null.
+            if (this.SelectedArea == null)
+            {
+                return;
+            }
+
             this.SelectedArea.AddNewPartitionWallModelView();
         }
 
