@@ -189,13 +189,15 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 ControlStationDeviceModelView controlStationDeviceModelView = deviceModelViewBase as ControlStationDeviceModelView;
                 var backboxboxModelForDevice = GetBackboxModelFromAddedOptions(controlStationDeviceModelView);
 
-                if (backboxboxModelForDevice != null && backboxboxModelForDevice != selectedBackboxboxModel)
+                if (backboxboxModelForDevice != null && (selectedBackboxboxModel == null ||
+                    backboxboxModelForDevice.AvailableOptionalModelInfo.Id != selectedBackboxboxModel.AvailableOptionalModelInfo.Id))
                 {
                     backboxboxModelForDevice.Delete();
+                    backboxboxModelForDevice = null;
                 }
 
-                // The selected backbox model is added only to devices that had no backbox when the
-                // loop reached them, and nothing is added when the selected device has no backbox.
+                // The selected backbox model is added only to devices left without a backbox at
+                // this point, and nothing is added when the selected device has no backbox.
                 if (selectedBackboxboxModel != null && backboxboxModelForDevice == null)
                 {
                     controlStationDeviceModelView.AddNewBackBox(selectedBackboxboxModel.AvailableOptionalModelInfo);
