@@ -330,7 +330,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             // The current backbox option is recorded for RestoreRetainedAvailableOption to use
             // after the model changes. It is null when no backbox is used. For other families the
-            // field is left unchanged, not cleared.
+            // field is cleared, so no earlier value carries over.
+            this.oldAvailableOptionalModelInfo = null;
             if (this.SelectedModel is FilterInfoBase)
             {
                 if (((FilterInfoBase)this.SelectedModel).Family == FamilyType.Pico ||
