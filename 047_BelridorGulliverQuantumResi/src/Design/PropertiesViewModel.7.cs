@@ -237,11 +237,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         private static List<ControlStationDeviceModelView> GetAllPalladiomThermostatDevices()
         {
-            // Takes every device whose IsPalladiomThermostat is true, with no other condition
-            // applied.
+            // Takes every device that is not deleted and whose IsPalladiomThermostat is true.
             var allThermostatDevices = ApplicationViewModel.Instance.SelectedRootAreaParentModelView.RootAreaModelView
                 .GetAllLeafAreas().SelectMany(p => p.ControlStationModelViewCollection).SelectMany(controlStation =>
-                      controlStation.DeviceModelViewCollection).Where(device => device.IsPalladiomThermostat).Cast<ControlStationDeviceModelView>().ToList();
+                      controlStation.DeviceModelViewCollection).Where(device => !(device.IsDeleted) && device.IsPalladiomThermostat).Cast<ControlStationDeviceModelView>().ToList();
             return allThermostatDevices;
         }
 
