@@ -368,9 +368,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         private void ShowAdvancedGrafikTHybridKeypadProperties(object parameters)
         {
-            // Sets the flag rather than toggling it, so repeated invocations leave the panel shown
-            // and this command never hides it.
-            ProjectModelView.GetInstance.ShowAdvancedGrafikTHybridKeypadProperties = true;
+            // Toggles the flag on the shared singleton, so invoking the command twice restores the
+            // previous visibility.
+            ProjectModelView.GetInstance.ShowAdvancedGrafikTHybridKeypadProperties = !ProjectModelView.GetInstance.ShowAdvancedGrafikTHybridKeypadProperties;
         }
 
         /// <summary>
