@@ -625,13 +625,15 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                             // Acts only when the chosen detail info names a different shade type
                             // than the group's current one. The concrete ShadeType comes from the
                             // info's technology, shade type and communication type, and the detail
-                            // info is stored on the group after ChangeShadeType returns.
+                            // info is stored on the group after ChangeShadeType succeeds.
                             if (shadeTypeInfo.ShadeTypeString != modifyingShadeModelView.ShadeGroupAssignedTo.ShadeType.GetShadeName())
                             {
                                 var shadeFixtureMV = (ShadeFixtureModelView)modifyingShadeModelView.AssignedFixtureModelView;
                                 shadeType = Singleton<ShadeTypeCalculator>.Instance.GetShadeType(shadeTypeInfo.Technology, shadeTypeInfo.ShadeType, shadeTypeInfo.ShadeCommunicationType);
-                                this.ChangeShadeType(modifyingShadeModelView, shadeType);
-                                modifyingShadeModelView.ShadeGroupAssignedTo.ShadeDetailInfo = shadeTypeInfo;
+                                if (this.ChangeShadeType(modifyingShadeModelView, shadeType))
+                                {
+                                    modifyingShadeModelView.ShadeGroupAssignedTo.ShadeDetailInfo = shadeTypeInfo;
+                                }
                             }
                         }
 
@@ -1180,7 +1182,10 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                     // stores the detail info on the new shade's group.
                     shadeType = Singleton<ShadeTypeCalculator>.Instance.GetDefaultShadeType(shadeTypeInfo.ShadeTypeString);
                     modifyingShadeModelView = this.AddNewShade(modifyingShadeModelView, shadeType);
-                    modifyingShadeModelView.ShadeGroupAssignedTo.ShadeDetailInfo = shadeTypeInfo;
+                    if (modifyingShadeModelView != null)
+                    {
+                        modifyingShadeModelView.ShadeGroupAssignedTo.ShadeDetailInfo = shadeTypeInfo;
+                    }
                 }
 
                 break;
@@ -1293,7 +1298,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                         catch (PreValidationException ex)
                         {
                             this.MessageDialogService.ShowError(ex.Message, false, null);
-                            modifyingShadeModelView!.DeleteZoneAndAssociatedZonables();
+                            modifyingShadeModelView?.DeleteZoneAndAssociatedZonables();
                             return null;
                         }
 
@@ -1332,7 +1337,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
 
                     if (shadeGroupModel != null)
                     {
-                        shadeGroupModel.AddNewShadeAndAssign();
+                        modifyingShadeModelView = shadeGroupModel.AddNewShadeAndAssign();
                     }
                     else
                     {
@@ -1377,11 +1382,12 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                     {
                         modifyingShadeModelView = this.SelectedAreaModelView.AddNewShadeModelView(Project.Fetch().GetDefaultShadeTypeForShadeAddedInProject());
                         ((ShadeFixtureModelView)modifyingShadeModelView.AssignedFixtureModelView!).WindowHeight = newWindowHeight;
+                        this.isNewShadeCreatedThroughEmptyRow = true;
                     }
                     catch (PreValidationException ex)
                     {
                         // Removes the new shade again when setting its height fails validation.
-                        modifyingShadeModelView.DeleteZoneAndAssociatedZonables();
+                        modifyingShadeModelView?.DeleteZoneAndAssociatedZonables();
                         this.MessageDialogService.ShowError(ex.Message, false, null);
                     }
                 }
@@ -1411,6 +1417,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
 
                         modifyingShadeModelView = this.SelectedAreaModelView.AddNewShadeModelView(Project.Fetch().GetDefaultShadeTypeForShadeAddedInProject());
                         ((ShadeFixtureModelView)modifyingShadeModelView.AssignedFixtureModelView!).WindowWidth = newWindowWidth;
+                        this.isNewShadeCreatedThroughEmptyRow = true;
                     }
                     catch (PreValidationException ex)
                     {
@@ -1426,6 +1433,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                 // default-type shade and write the typed value straight to its fixture.
                 modifyingShadeModelView = this.SelectedAreaModelView.AddNewShadeModelView(Project.Fetch().GetDefaultShadeTypeForShadeAddedInProject());
                 ((ShadeFixtureModelView)modifyingShadeModelView.AssignedFixtureModelView!).TopTreatment = (TopTreatment)propertyNewValue;
+                this.isNewShadeCreatedThroughEmptyRow = true;
                 break;
 
             case "SideChannel":
@@ -1438,6 +1446,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
 
                     modifyingShadeModelView = this.SelectedAreaModelView.AddNewShadeModelView(Project.Fetch().GetDefaultShadeTypeForShadeAddedInProject());
                     ((ShadeFixtureModelView)modifyingShadeModelView.AssignedFixtureModelView!).SideChannels = (SideChannelTypes)propertyNewValue;
+                    this.isNewShadeCreatedThroughEmptyRow = true;
                 }
 
                 break;
@@ -1452,7 +1461,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                     catch (PreValidationException ex)
                     {
                         // Deletes the shade again when its mount type is rejected.
-                        modifyingShadeModelView!.DeleteZoneAndAssociatedZonables();
+                        modifyingShadeModelView?.DeleteZoneAndAssociatedZonables();
                         this.MessageDialogService.ShowError(ex.Message, false, null);
                     }
                 }
@@ -1469,7 +1478,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                     catch (PreValidationException ex)
                     {
                         // Deletes the shade again when its other details are rejected.
-                        modifyingShadeModelView!.DeleteZoneAndAssociatedZonables();
+                        modifyingShadeModelView?.DeleteZoneAndAssociatedZonables();
                         this.MessageDialogService.ShowError(ex.Message, false, null);
                     }
                 }
@@ -1481,6 +1490,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                     // Only creates the shade; ModifyShade's ShadeTemplate case then applies the
                     // template to it.
                     modifyingShadeModelView = this.SelectedAreaModelView.AddNewShadeModelView(Project.Fetch().GetDefaultShadeTypeForShadeAddedInProject());
+                    this.isNewShadeCreatedThroughEmptyRow = true;
                 }
 
                 break;
