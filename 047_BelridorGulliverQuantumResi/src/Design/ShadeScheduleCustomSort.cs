@@ -2,8 +2,8 @@
  * Orders rows of the shade schedule grid for a custom column sort. cellArgs supplies the column
  * identifier and the sort direction. Compare picks a value from each shade with
  * ActualObjectToCompare and compares the two values in that direction. Null values go first when
- * ascending and last when descending. A pair in which either shade has no shade group always
- * returns -1.
+ * ascending and last when descending. A shade with no shade group goes before one that has a
+ * shade group, and two shades without one tie.
  */
 using System.Collections;
 using System.ComponentModel;
@@ -52,8 +52,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 return 0;
 
             // Both shades need a group because several columns read ShadeGroupAssignedTo.
-            // Otherwise the method returns -1, which ranks the first argument first whichever
-            // order the pair arrives in.
+            // Otherwise a shade without a group ranks first, and two shades without one tie.
             if(shade1.ShadeGroupAssignedTo != null && shade2.ShadeGroupAssignedTo != null)
             {
                 object thing1 = ActualObjectToCompare(object1);
@@ -84,7 +83,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 return temp;
             }
 
-            return -1;
+            if(shade1.ShadeGroupAssignedTo == null && shade2.ShadeGroupAssignedTo == null)
+                return 0;
+
+            return shade1.ShadeGroupAssignedTo == null ? -1 : 1;
         }
 
         /// <summary>
