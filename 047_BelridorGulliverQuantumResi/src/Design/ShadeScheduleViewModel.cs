@@ -1003,6 +1003,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                     shadeGroup.Delete();
                                 }
                                 MessageDialogService.ShowError(languageManager.GetString(I18NStringKey.ShadeGroup_WarningMessageForShadeQuantity, languageManager.GetString(I18NStringKey.GeneralConstructs_ShadeLower).ToLower()));
+                                if (selectedModelView != null)
+                                {
+                                    AddCollectionChangeListener(selectedModelView.AssociatedZoneModelViewCollection, AssociatedZoneModelViewCollection_CollectionChanged);
+                                }
                                 return;
                             }
 
@@ -1014,6 +1018,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 var result = MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.ExcessShadesMessage), CustomDialogIcons.Question);
                                 if (result != CustomDialogResults.Yes)
                                 {
+                                    if (selectedModelView != null)
+                                    {
+                                        AddCollectionChangeListener(selectedModelView.AssociatedZoneModelViewCollection, AssociatedZoneModelViewCollection_CollectionChanged);
+                                    }
                                     return;
                                 }
                             }
