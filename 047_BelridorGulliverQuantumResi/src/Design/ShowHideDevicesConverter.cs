@@ -76,7 +76,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     if (familyCategoryInfo.IsMyRoomPalladiomThermostat() || familyCategoryInfo.FamilyCategoryType == FamilyCategoryType.MyRoomQsThermostatVantage)
                     {
                         // if both Phantom buttons and Thermostat preference is off
-                        if (values.Length > 7 && values[7] is bool && !((bool)values[4]) && !((bool)values[7]))
+                        if (values.Length > 7 && values[7] is bool && values[4] is bool && !((bool)values[4]) && !((bool)values[7]))
                         {
                             retVal = Visibility.Collapsed;
                         }
