@@ -52,8 +52,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 if (customizeColumnFixturesPreferences == null)
                 {
                     bool isPresent = false;
-                    // A null result and a list containing id 408 both leave isPresent false; only
-                    // a non-null list lacking id 408 sets it true.
+                    // A null result and a non-null list lacking id 408 both set isPresent true;
+                    // only a list containing id 408 leaves it false.
                     var pr = GlobalPreferenceManager.GetManager().GetAllGlobalPreferenceValues();
                     // Will be null if no global preferences are present
                     if (pr != null)
@@ -62,6 +62,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         {
                             isPresent = true;
                         }
+                    }
+                    else
+                    {
+                        isPresent = true;
                     }
                     // get these custom prefs
                     _ = base.CustomizeColumnFixturesPreferences;
