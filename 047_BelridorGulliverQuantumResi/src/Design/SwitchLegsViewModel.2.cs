@@ -457,6 +457,7 @@ public partial class SwitchLegsViewModel : LoadsViewModelBase, System.ComponentM
             loadViewModel.LoadModelView.PropertyChanged -= EmitterFixtureAssignmentModelView_PropertyChanged;
         }
 
+        UnhookSwitchLegModelViewPropertyChanged(loadViewModel);
         AllLoads.Remove(loadViewModel);
         loadViewModel.Destroy();
 
@@ -555,7 +556,7 @@ public partial class SwitchLegsViewModel : LoadsViewModelBase, System.ComponentM
                 case ContinueCancelShowAgainResult.ContinueDoNotShowAgain:
                     {
                         Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.DisplayLoadTypeWarning, PreferenceTypes.UserPreference, false);
-                        returnValue = false;
+                        returnValue = true;
                         break;
                     }
 
