@@ -394,7 +394,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     }
                     else
                     {
-                        parentZone.AssignZonable(switchLegModelView);
+                        var existingZone = parentZone;
+                        parentZone = null;
+                        existingZone.AssignZonable(switchLegModelView);
                     }
                 }
             }
@@ -667,7 +669,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // Only a single-fixture-only fixture on a zoned assignment collects matching loads
                 // across the zone.
-                if (fixtureAssignmentModelView.AssignedFixtureModelView.CanHaveSingleFixtureOnly &&
+                if (fixtureAssignmentModelView.AssignedFixtureModelView?.CanHaveSingleFixtureOnly == true &&
                     fixtureAssignmentModelView.AssociatedZone is not null)
                 {
                     FixtureModelView selectedFixtureModelView = fixtureAssignmentModelView.AssignedFixtureModelView;
@@ -698,7 +700,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         return switchLegs;
                     }
                 }
-                else if (fixtureAssignmentModelView.AssociatedZone.GetAssignedSwitchLegModelViews().Count() == 1)
+                else if (fixtureAssignmentModelView.AssociatedZone is not null &&
+                    fixtureAssignmentModelView.AssociatedZone.GetAssignedSwitchLegModelViews().Count() == 1)
                 {
                     switchLegs = fixtureAssignmentModelView.AssociatedZone.GetAssignedSwitchLegModelViews().ToList<SwitchLegModelView>();
                     return switchLegs;
