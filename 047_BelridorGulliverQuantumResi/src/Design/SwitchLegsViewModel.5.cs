@@ -247,7 +247,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                     // Runs after the type is written and compares the original type with the new
                     // one to decide whether levels are reset.
-                    UpdateEmergencyAndNightlight(originalSwitchLeg, originalAssignedLoadType, newSelectedLoadType);
+                    if (originalSwitchLeg != null)
+                    {
+                        UpdateEmergencyAndNightlight(originalSwitchLeg, originalAssignedLoadType, newSelectedLoadType);
+                    }
 
                     result = true;
 
