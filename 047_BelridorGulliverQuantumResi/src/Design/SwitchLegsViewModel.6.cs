@@ -170,7 +170,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // Only a FixtureAssignmentViewModel exposes the group chain, so any other row type
                 // with a grouped fixture yields null here.
-                domainObj = (model is FixtureAssignmentViewModel fixtureAssignmentViewModel) ? fixtureAssignmentViewModel.FixtureAssignmentModelView.AssociatedSwitchLegGroupModelViews?.FirstOrDefault().AssociatedSwitchLegModelViews?.FirstOrDefault()?.AssociatedZone : null;
+                domainObj = (model is FixtureAssignmentViewModel fixtureAssignmentViewModel) ? fixtureAssignmentViewModel.FixtureAssignmentModelView.AssociatedSwitchLegGroupModelViews?.FirstOrDefault()?.AssociatedSwitchLegModelViews?.FirstOrDefault()?.AssociatedZone : null;
             }
             else
             {
@@ -360,6 +360,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         }
                     }
                 }
+                isLoadCreatedThroughEmptyRow = false;
             }
         }     
 
@@ -517,6 +518,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // This runs on every path, including rethrows, so the handler never outlives the
                 // edit.
                 DomainDeviceBase.OnAssignedInterfaceChanged -= onAssignedInterfaceChanged;
+                isLoadCreatedThroughEmptyRow = false;
             }
         }
 
