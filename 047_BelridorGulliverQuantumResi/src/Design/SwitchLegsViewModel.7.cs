@@ -271,6 +271,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // deleted by the finally block.
                     this.MessageDialogService.ShowError(preValidationException.Message, false);
                 }
+                else
+                {
+                    throw;
+                }
             }
             finally
             {
