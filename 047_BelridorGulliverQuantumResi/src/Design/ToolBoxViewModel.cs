@@ -412,7 +412,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 }
 
                 AddDeviceCommand.RaiseCanExecuteChanged();
-                RaisePropertyChangedEvent("selectedFamilyCategoryPlaceholderModelView");
+                RaisePropertyChangedEvent("SelectedFamilyCategoryPlaceholderModelView");
             }
         }
 
@@ -717,7 +717,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             foreach (FamilyCategoryInfo familyCategoryInfo in Project.Fetch().GetDPMModelsNotToBeAddedInTheProject().SelectMany(m => m.FamilyCategoryInfoList))
             {
-                FamilyCategoryPlaceholderModelView p = deviceBucket.FamilyCategoryPlaceholderModelViewCollection.FirstOrDefault(p => p.ModelInfo.FamilyCategoryInfoList.Contains(familyCategoryInfo));
+                FamilyCategoryPlaceholderModelView p = deviceBucket.FamilyCategoryPlaceholderModelViewCollection.FirstOrDefault(p => p.ModelInfo != null && p.ModelInfo.FamilyCategoryInfoList.Contains(familyCategoryInfo));
                 if (p != null)
                     DeleteFamilyCategoryPlaceholder(p);
             }
