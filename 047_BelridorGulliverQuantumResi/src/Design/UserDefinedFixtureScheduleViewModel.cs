@@ -460,8 +460,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 if (voltageCompensationValues == null)
                 {
                     voltageCompensationValues = new List<KeyValuePair<bool, string>>();
-                    voltageCompensationValues.Add(new KeyValuePair<bool, string>(true, languageManager.GetString(I18NStringKey.OFF)));
-                    voltageCompensationValues.Add(new KeyValuePair<bool, string>(false, languageManager.GetString(I18NStringKey.ON)));
+                    voltageCompensationValues.Add(new KeyValuePair<bool, string>(false, languageManager.GetString(I18NStringKey.OFF)));
+                    voltageCompensationValues.Add(new KeyValuePair<bool, string>(true, languageManager.GetString(I18NStringKey.ON)));
                 }
 
                 return voltageCompensationValues;
@@ -901,12 +901,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         }
                     }
 
-                    // This counts zone entries, not devices, so it is true as soon as one zone was
-                    // found. The retry re-enters this method with the same value; if it fails the
+                    // This counts freed devices across all zones, so it is true only when at least
+                    // one device was freed. The retry re-enters this method with the same value; if it fails the
                     // same way again, the same handling runs again. Afterwards each freed device
                     // is assigned back to its zone, and its control station's placeholders are
                     // rebuilt.
-                    if (devicesToUnassign.Values.Count > 0)
+                    if (devicesToUnassign.Values.Sum(devices => devices.Count) > 0)
                     {
                         EditLoadType(parameter, fixtureModelView);
                         foreach (var zone in devicesToUnassign.Keys)
