@@ -779,6 +779,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             catch (Exception ex)
             {
+                isNewZoneCreatedThroughEmptyRow = false;
                 MessageDialogService.ShowError(ex.Message);
             }
         }
@@ -979,9 +980,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     }
 
 
-                    // Called with the captured load types whether or not the fixture was actually
-                    // replaced.
-                    UpdateEmergencyAndNightlight(assignedFixtureLoadType, newLoadType);
+                    // Called with the captured load types only when the zone's fixture load type
+                    // changed, so a declined or refused change leaves the levels alone.
+                    if (selectedZoneModelView.AssignedFixtureModelView?.LoadType != assignedFixtureLoadType)
+                        UpdateEmergencyAndNightlight(assignedFixtureLoadType, newLoadType);
                 }
                 else
                 {
@@ -1300,7 +1302,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // without prompts.
                         SelectedZoneModelView.LoadType = selectedLoadType;
                     }
-                    UpdateEmergencyAndNightlight(assignedLoadType, selectedLoadType);
+                    UpdateEmergencyAndNightlight(assignedLoadType, SelectedZoneModelView.LoadType);
                 }
 
 
@@ -1547,13 +1549,19 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 }
                 catch (PreValidationException x)
                 {
-                    // Only these rule codes are shown. Any other PreValidationException from a
-                    // quantity change ends here with no message.
+                    // These rule codes are shown. Any other PreValidationException from a
+                    // quantity change is shown too, and removes a zone created for this edit.
                     if (x.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.LighsourceInBallastMaximumNumberOfFixturesSmartLoad || x.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.LightSourcesMaximumNumberOfFixturesSmartLoad
                         //US 147445, 151305
                         || x.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.SmartLoadFixtureQuantityZero
                         || x.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.NotSmartLoadFixtureQuantityAlreadyDone)
                     {
+                        MessageDialogService.ShowError(x.Message);
+                    }
+                    else
+                    {
+                        if (isNewZoneCreatedThroughEmptyRow)
+                            DeleteZoneWithoutConfirmation(selectedZoneModelView);
                         MessageDialogService.ShowError(x.Message);
                     }
                 }
@@ -1574,7 +1582,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         private void SetFixtureQuantiyForSmartLoad(int totalFixtureQuanity)
         {
             // When the first leg has a zonable controller, rule failures are reported here.
-            // Otherwise they propagate to EditTotalFixtureQty, which shows only its listed codes.
+            // Otherwise they propagate to EditTotalFixtureQty, which reports them.
             if (selectedZoneModelView.FirstSwitchLegModelView.ZonableControllerModelView != null) //DT-RA3-DVRT/MECO
             {
                 try
