@@ -952,7 +952,7 @@ namespace Belridor.Gulliver.QuantumResi
 
 				// These popups are built with parameterless constructors and never read
 				// RegisteredViews, so viewName has no effect on them.
-				case "IntegrationIdOffsetPopUpView":
+				case nameof(IntegrationIdOffsetPopupView):
 					return new IntegrationIdOffsetPopupView();
 				case nameof(ChangePassphrasePopupView):
 					return new ChangePassphrasePopupView();
