@@ -128,17 +128,22 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 // published after the update; the two must stay balanced, or the blocker stays up.
                 this.EventMessenger.PublishUICommunicationEvent<ModalDialogOpenClose>(modalDialogArgs);
 
-                // update processor IPL versions
-                ProcessorVersionManager.UpdateIPLVersionForProcessorSystemsWithActivatedProcessors();
+                try
+                {
+                    // update processor IPL versions
+                    ProcessorVersionManager.UpdateIPLVersionForProcessorSystemsWithActivatedProcessors();
+                }
+                finally
+                {
+                    // Disposal waits for the update call to return, so the bar receives every
+                    // increment and completion event raised during the update.
+                    Dispatcher.Invoke((Action)(() => DisposeProgressBar(processorSystemPingProgressBar)));
 
-                // Disposal waits for the update call to return, so the bar receives every
-                // increment and completion event raised during the update.
-                Dispatcher.Invoke((Action)(() => DisposeProgressBar(processorSystemPingProgressBar)));
-
-                // The blocker is cleared only after the progress bar has been disposed and the
-                // cursor restored.
-                modalDialogArgs = new UICommunicationEventArgs(UICommunicationType.ClearModalDialog);
-                this.EventMessenger.PublishUICommunicationEvent<ModalDialogOpenClose>(modalDialogArgs);
+                    // The blocker is cleared only after the progress bar has been disposed and the
+                    // cursor restored.
+                    modalDialogArgs = new UICommunicationEventArgs(UICommunicationType.ClearModalDialog);
+                    this.EventMessenger.PublishUICommunicationEvent<ModalDialogOpenClose>(modalDialogArgs);
+                }
             }
 
         }
