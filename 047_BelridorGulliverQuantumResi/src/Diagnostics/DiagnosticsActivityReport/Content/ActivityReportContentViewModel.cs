@@ -777,6 +777,8 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Co
             // The field is set directly so no delayed search starts. The change notice still
             // clears the search box in the view.
             this.searchQuery = string.Empty;
+            this.lastExecutedFilter = string.Empty;
+            this.IsSearchQueryStringNonempty = false;
             RaisePropertyChangedEvent("SearchQuery");
 
             if (this.ShowWelcomeMessage)
@@ -823,84 +825,89 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Co
             // the log strategy. With fewer than two items, nothing is loaded, but the in-progress
             // flag is still cleared at the end.
             Log.LogInformation("[ActivityReport] OnContentViewLoaded triggered.");
-            var list = args.Data as List<object>;
-            if (list != null && list.Count >= 2)
+            try
             {
-                this.ShowFilterActivitesButton = true;
-
-                this.FilePaths = list[0] as List<string>;
-                var logStrategy = list[1] as ILogStrategy;
-
-                Log.LogInformation("[ActivityReport] Strategy type: {StrategyType}, File count: {FileCount}",
-                    logStrategy?.GetType().Name, FilePaths?.Count ?? 0);
-
-                this.SelectedProcessorLogType = logStrategy.GetLogType();
-
-                // Log lines are parsed using the identifier-to-category-name map, so Initialize
-                // must have built it first.
-                List<ProcessorLogBase> parsedLogs = logStrategy.FetchProcessorLogs(this.FilePaths, IdentifierToEventMapping);
-
-                Log.LogInformation("[ActivityReport] Total parsed logs: {LogCount}", parsedLogs?.Count);
-
-                // Clean decompressed Byte files
-                logStrategy.CleanDecompressedFileDirectory();
-
-                // Sorting newest first puts the latest entry at index 0, which sets the range end.
-                // The end stays at now unless the newest entry is at or after now; then it moves
-                // to that entry's time. On the first load, the start is set to seven days before
-                // the newest entry. Example: newest entry 10:00 on day 20, now 09:00 on day 25:
-                // end is 09:00 day 25, start is 10:00 day 13.
-                if (parsedLogs.Count > 0)
+                var list = args.Data as List<object>;
+                if (list != null && list.Count >= 2)
                 {
-                    parsedLogs.Sort((x, y) => y.DateTime.CompareTo(x.DateTime));
+                    this.ShowFilterActivitesButton = true;
 
-                    // The end is set before the start so the start is never checked against an
-                    // older, smaller end.
-                    ToDateTime = DateTime.Now;
-                    if (ToDateTime.CompareTo(parsedLogs[0].DateTime) <= 0)
+                    this.FilePaths = list[0] as List<string>;
+                    var logStrategy = list[1] as ILogStrategy;
+
+                    Log.LogInformation("[ActivityReport] Strategy type: {StrategyType}, File count: {FileCount}",
+                        logStrategy?.GetType().Name, FilePaths?.Count ?? 0);
+
+                    this.SelectedProcessorLogType = logStrategy.GetLogType();
+
+                    // Log lines are parsed using the identifier-to-category-name map, so Initialize
+                    // must have built it first.
+                    List<ProcessorLogBase> parsedLogs = logStrategy.FetchProcessorLogs(this.FilePaths, IdentifierToEventMapping);
+
+                    Log.LogInformation("[ActivityReport] Total parsed logs: {LogCount}", parsedLogs?.Count);
+
+                    // Clean decompressed Byte files
+                    logStrategy.CleanDecompressedFileDirectory();
+
+                    // Sorting newest first puts the latest entry at index 0, which sets the range end.
+                    // The end stays at now unless the newest entry is at or after now; then it moves
+                    // to that entry's time. On the first load, the start is set to seven days before
+                    // the newest entry. Example: newest entry 10:00 on day 20, now 09:00 on day 25:
+                    // end is 09:00 day 25, start is 10:00 day 13.
+                    if (parsedLogs.Count > 0)
                     {
-                        ToDateTime = parsedLogs[0].DateTime;
-                    }
+                        parsedLogs.Sort((x, y) => y.DateTime.CompareTo(x.DateTime));
 
-                    if (firstFetch)
+                        // The end is set before the start so the start is never checked against an
+                        // older, smaller end.
+                        ToDateTime = DateTime.Now;
+                        if (ToDateTime.CompareTo(parsedLogs[0].DateTime) <= 0)
+                        {
+                            ToDateTime = parsedLogs[0].DateTime;
+                        }
+
+                        if (firstFetch)
+                        {
+                            firstFetch = false;
+                            FromDateTime = parsedLogs[0].DateTime.AddDays(DEFAULT_TIME_RANGE_OFFSET);
+                        }
+
+                        // Show processor logs
+                        switch (this.SelectedProcessorLogType)
+                        {
+                            case ProcessorLogType.Gulliver:
+                                // The strategy's reported log type must match the parsed entry type,
+                                // or Cast throws while the list is built.
+                                this.GulliverProcessorLogs = parsedLogs.Cast<GulliverProcessorLog>().ToList();
+                                // Processor details count as available when at least one entry has a
+                                // non-empty serial number.
+                                this.IsProcessorDetailAvailable = this.GulliverProcessorLogs.Exists(p => p.SerialNumber != string.Empty);
+                                break;
+                            case ProcessorLogType.Athena:
+                                this.AthenaProcessorLogs = parsedLogs.Cast<AthenaProcessorLog>().ToList();
+                                break;
+                            default:
+                                break;
+                        }
+
+                        // Runs the filter right away so the grid reflects the new data without the
+                        // user pressing the filter button.
+                        this.FilterActivities(null);
+                    }
+                    else
                     {
-                        firstFetch = false;
-                        FromDateTime = parsedLogs[0].DateTime.AddDays(DEFAULT_TIME_RANGE_OFFSET);
+                        Log.LogInformation("[ActivityReport] No processor logs found. Displaying empty state.");
+                        // With no entries, only the range is reset to the last seven days; the
+                        // previous lists and the grid state stay as they were.
+                        ToDateTime = DateTime.Now;
+                        FromDateTime = DateTime.Now.AddDays(DEFAULT_TIME_RANGE_OFFSET);
                     }
-
-                    // Show processor logs
-                    switch (this.SelectedProcessorLogType)
-                    {
-                        case ProcessorLogType.Gulliver:
-                            // The strategy's reported log type must match the parsed entry type,
-                            // or Cast throws while the list is built.
-                            this.GulliverProcessorLogs = parsedLogs.Cast<GulliverProcessorLog>().ToList();
-                            // Processor details count as available when at least one entry has a
-                            // non-empty serial number.
-                            this.IsProcessorDetailAvailable = this.GulliverProcessorLogs.Exists(p => p.SerialNumber != string.Empty);
-                            break;
-                        case ProcessorLogType.Athena:
-                            this.AthenaProcessorLogs = parsedLogs.Cast<AthenaProcessorLog>().ToList();
-                            break;
-                        default:
-                            break;
-                    }
-
-                    // Runs the filter right away so the grid reflects the new data without the
-                    // user pressing the filter button.
-                    this.FilterActivities(null);
-                }
-                else
-                {
-                    Log.LogInformation("[ActivityReport] No processor logs found. Displaying empty state.");
-                    // With no entries, only the range is reset to the last seven days; the
-                    // previous lists and the grid state stay as they were.
-                    ToDateTime = DateTime.Now;
-                    FromDateTime = DateTime.Now.AddDays(DEFAULT_TIME_RANGE_OFFSET);
                 }
             }
-
-            this.fileInProgress = false;
+            finally
+            {
+                this.fileInProgress = false;
+            }
         }
 
         /// <summary>
