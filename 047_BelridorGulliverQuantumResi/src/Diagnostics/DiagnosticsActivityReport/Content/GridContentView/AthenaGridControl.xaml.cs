@@ -26,14 +26,13 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Co
         }
 
         /// <summary>
-        /// The column is looked up by the current cell's display index, and only the clipboard
+        /// The column is taken from the current cell, and only the clipboard
         /// entry for that column is kept.
         /// </summary>
         private void ExtendedDataGrid_CopyingRowClipboardContent(object sender, DataGridRowClipboardEventArgs e)
         {
             // Get current cell value
-            int column = AthenaProcessorLogGrid.CurrentCell.Column.DisplayIndex;
-            var currentColumn = ((DataGrid)AthenaProcessorLogGrid).Columns[column];
+            var currentColumn = AthenaProcessorLogGrid.CurrentCell.Column;
 
             // Find matching DataGridClipboardCellContent element for it in the ClipboardRowContent collection
             var cellToCopy = e.ClipboardRowContent.Find(item => item.Column == currentColumn);
@@ -53,7 +52,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Co
         {
 
             // The Control bit is tested with a mask, so Ctrl+Shift+C also matches.
-            if ((e.Key == Key.C) && ((ModifierKeys.Control & Keyboard.Modifiers) == ModifierKeys.Control))
+            if ((e.Key == Key.C) && ((ModifierKeys.Control & Keyboard.Modifiers) == ModifierKeys.Control) && selectedtext != null)
             {
                 Clipboard.Clear();
                 Clipboard.SetText(selectedtext);
