@@ -26,14 +26,13 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Co
             InitializeComponent();
         }
         /// <summary>
-        /// The grid's current cell picks the column, by display index, and every other column's
+        /// The grid's current cell picks the column, and every other column's
         /// clipboard entry is dropped.
         /// </summary>
         private void ExtendedDataGrid_CopyingRowClipboardContent(object sender, DataGridRowClipboardEventArgs e)
         {
             // Get current cell value
-            int column = ProcessorLogGrid.CurrentCell.Column.DisplayIndex;
-            var currentColumn = ((DataGrid)ProcessorLogGrid).Columns[column];
+            var currentColumn = ProcessorLogGrid.CurrentCell.Column;
 
             // Find matching DataGridClipboardCellContent element for it in the ClipboardRowContent collection
             var cellToCopy = e.ClipboardRowContent.Find(item => item.Column == currentColumn);
