@@ -75,10 +75,10 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Lo
         {
             get
             {
-                // The '/' in the format is the current culture's date separator. TimeOfDay prints
+                // The date is written with invariant rules, so '/' is always a slash. TimeOfDay prints
                 // hh:mm:ss and adds seven fraction digits when there is a fraction, e.g.
                 // 14:00:59.6600000.
-                return $"{this.dateTime:MM/dd/yyyy} {this.dateTime.TimeOfDay}";
+                return $"{this.dateTime.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture)} {this.dateTime.TimeOfDay}";
             }
         }
 
