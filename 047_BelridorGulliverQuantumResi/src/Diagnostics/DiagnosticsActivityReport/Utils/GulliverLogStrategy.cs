@@ -38,6 +38,10 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Ut
         /// the extracted folder does.
         /// </summary>
         private List<string> zipFilesVisited;
+        /// <summary>
+        /// Path list of the ParseFiles call whose folder is being scanned for nested archives.
+        /// </summary>
+        private List<string> parentFilePaths = new List<string>();
 
         /// <summary>
         /// GetProcessorLogFilePaths and LogStrategyFactory test the lowered name for the first two
@@ -136,6 +140,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Ut
                     // Runs after this archive's entries are written, so any .zip it contained is
                     // already in the folder and is extracted into the same folder by a recursive
                     // ParseFiles.
+                    parentFilePaths = result.FilePaths;
                     CheckForUnvisitedZipFiles();
                 }
             }
@@ -173,6 +178,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Ut
             // archive again.
             if (zipFilesVisited == null)
                 zipFilesVisited = new List<string>();
+            List<string> filePathsOfParent = parentFilePaths;
 
             string[]? files = Directory.EnumerateFiles(decompressedDirectory, "*.*", SearchOption.AllDirectories).Where(f => f.EndsWith(".zip") || f.EndsWith(".rar")).ToArray();
             foreach (string filePath in files)
@@ -183,7 +189,10 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Ut
                     zipFilesVisited.Add(zipFileName);
                     if (Path.GetExtension(filePath) == ".zip")
                     {
-                        ParseFiles(filePath);
+                        ZipResult nestedResult = ParseFiles(filePath);
+                        if (!nestedResult.Success)
+                            throw new InvalidDataException(nestedResult.ErrorMessage);
+                        filePathsOfParent.AddRange(nestedResult.FilePaths);
                     }
                 }
             }
