@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Ut
                             // The value after the first ':' is parsed. Any nonzero value falls
                             // through to test this same entry's name for a text log and then moves
                             // on.
-                            if ((byte)int.Parse(splitContent[1].Trim()) == 0)
+                            if (int.Parse(splitContent[1].Trim()) == 0)
                                 return new AthenaLogStrategy();
                         }
                     }
