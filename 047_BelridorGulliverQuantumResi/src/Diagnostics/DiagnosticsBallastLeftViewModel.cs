@@ -292,10 +292,13 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 		/// </summary>
 		protected override void OnDispose()
 		{
-			// The timer is disposed only while the stop source exists and is not yet cancelled, so
-			// this call must come before DiagnosticsStopCommandCancelToken; in the other order the
-			// timer would be left running.
-			this.DisposeDiagnosticsTimer(this.diagnosticsStopCommandCancellationToken);
+			// The wait timer is disposed whatever the state of the stop source, so its callback
+			// does not run against a disposed view model.
+			if (this.diagnosticsWaitTimer != null)
+			{
+				this.diagnosticsWaitTimer.Dispose();
+				this.diagnosticsWaitTimer = null;
+			}
 			// Then all three jobs are told to stop; cancellation is cooperative, so a running loop
 			// ends at its next token check.
 			this.DiagnosticsStopCommandCancelToken();
@@ -542,10 +545,11 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 			this.DiagnosticsCommandCancelToken();
 
 			//Send Diagnostics command
-			this.diagnsoticsCommandCancellationToken = new CancellationTokenSource();
+			var commandCancellationToken = new CancellationTokenSource();
+			this.diagnsoticsCommandCancellationToken = commandCancellationToken;
 			var sendCommand = Task.Run(() =>
 			{
-				this.SendCommandForDiagnostics(this.diagnsoticsCommandCancellationToken);
+				this.SendCommandForDiagnostics(commandCancellationToken);
 			});
 		}
 
@@ -888,6 +892,11 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 				if (!cancellationTokenSource.IsCancellationRequested)
 				{
 					// Set the timer to give the ballast response time
+					if (this.diagnosticsWaitTimer != null)
+					{
+						this.diagnosticsWaitTimer.Dispose();
+					}
+
 					this.diagnosticsWaitTimer = new Timer(this.DiagnosticsCommandTimeOut);
 					// One-shot: due after 5000 ms, with period Timeout.Infinite, so the callback
 					// runs once on a pool thread. The timer is armed only if the pass ended
