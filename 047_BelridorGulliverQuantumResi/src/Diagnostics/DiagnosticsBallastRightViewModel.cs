@@ -353,6 +353,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                     linkId = linkNode.LinkNodeInfo.Description;
                     string saberSuite = VisualIdManager.GetManager().GetString(I18NStringKey.DIA_LBL_GanderLampTxt);
                     nodePath = PathProvider.Separator + saberSuite + " " + linkId;
+                    isSaberSuiteDevice = true;
                 }//Quantum_Export_CSV and RS3_Export_CSV : Antenna Link Assignment Uses description
                 else
                 {
@@ -604,7 +605,10 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                     else
                     {
                         if (linkNode.BallastCurrentLevel != null)
+                        {
                             failureReason = BallastFailureHelper.GetBallastFailure(linkNode.BallastCurrentLevel.Value);
+                            deviceStatusBuilder.Append(ViewModelBase.languageManager.GetString(I18NStringKey.DIA_TXT_LevelOnBallastFailed, failureReason));
+                        }
                     }
                     break;
                 case BallastStatus.LampFailure:
@@ -1122,16 +1126,23 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         private void DiagnosticsCommandTimeOut(object stateObject)
         {
             // Runs once when the refresh timer fires. It disposes the timer, then settles the
-            // statuses if the selection is still a ballast link node. A cancelled token throws
-            // before the update.
+            // statuses if the selection is still a ballast link node. A cancelled token stops
+            // the update, and the cancellation is only logged.
             DisposeDiagnosticsTimer();
 
             if (SelectedModelView is LinkNodeModelView linkNodeModelView)
             {
                 if (linkNodeModelView.IsLinkTypeBallast)
                 {
-                    cancellationTokenSource?.Token.ThrowIfCancellationRequested();
-                    UpdateStatusForLink(linkNodeModelView, cancellationTokenSource);
+                    try
+                    {
+                        cancellationTokenSource?.Token.ThrowIfCancellationRequested();
+                        UpdateStatusForLink(linkNodeModelView, cancellationTokenSource);
+                    }
+                    catch (OperationCanceledException)
+                    {
+                        Log.LogInformation("DiagnosticsBallastRightViewModel : DiagnosticsCommandTimeOut Task Cancelled!");
+                    }
                 }
             }
         } //Communication Timeout
