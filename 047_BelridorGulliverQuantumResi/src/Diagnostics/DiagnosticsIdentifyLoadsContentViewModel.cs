@@ -305,14 +305,22 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 // Cancellation is logged and absorbed here, leaving result at its starting value.
                 Log.LogInformation("Processor communication verification was canceled.");
             }
+            catch (AggregateException ex) when (ex.Flatten().InnerExceptions.All(e => e is OperationCanceledException))
+            {
+                Log.LogInformation("Processor communication verification was canceled.");
+            }
+            catch (AggregateException ex)
+            {
+                Log.LogError(ex, "Processors communication verification failed.");
+            }
             finally
             {
-                // A result is published only while the field still holds the task running this
-                // code. Example: a check is running when the tab is selected again, so the field
-                // now points to a queued continuation whose status is not Running yet; the older
-                // check finishes without writing, and the fetching state set by the newer call
-                // stays.
-                if(processorCommVerificationTask?.Status == TaskStatus.Running)
+                // A result is published only while the field still holds a running task and this
+                // run's token is the newest one. Example: a check is running when the tab is
+                // selected again, so the field now points to a queued continuation whose status is
+                // not Running yet; the older check finishes without writing, and the fetching state
+                // set by the newer call stays.
+                if(cancellationToken == cancellationTokenSource.Token && processorCommVerificationTask?.Status == TaskStatus.Running)
                 {
                     ProcessorCommunicationStatus = result;
                 }
