@@ -132,10 +132,9 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         private void OnDiagnosticsTabDeSelected(UIEventArgs args)
         {
             isDiagnosticsTabSelected = false;
-            // Writing the field bypasses the setter, so no deselect event is published and
-            // IsSelected is left unchanged; on the next opening SelectFirstLeafArea sees null and
-            // picks the first leaf again.
-            selectedArea = null;
+            // Clearing through the setter publishes the deselect event and clears IsSelected; on
+            // the next opening SelectFirstLeafArea sees null and picks the first leaf again.
+            SelectedArea = null;
         }
     }
     #endregion
