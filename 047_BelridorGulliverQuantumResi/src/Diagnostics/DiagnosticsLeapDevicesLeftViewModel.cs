@@ -273,11 +273,11 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             // Any earlier refresh is cancelled before a new source replaces it, so only the newest
             // refresh holds an uncancelled source.
             CancelToken();
-            cancellationTokenSource = new CancellationTokenSource();
+            CancellationTokenSource tokenSource = new CancellationTokenSource();
+            cancellationTokenSource = tokenSource;
 
-            // The lambda reads the cancellationTokenSource field when the work runs, not when it
-            // is scheduled.
-            sequencer.ScheduleBackgroundWork(() => RefreshProcessorResponseState(cancellationTokenSource), TaskCreationOptions.None);
+            // The lambda uses the source created for this refresh, captured when it is scheduled.
+            sequencer.ScheduleBackgroundWork(() => RefreshProcessorResponseState(tokenSource), TaskCreationOptions.None);
         }
 
         private void OnDiagnosticsTabDeSelected(UIEventArgs args)
