@@ -874,6 +874,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 if (currentFlashingLoad != null)
                 {
                     StopIdentifyNodeCommandHandler(null);
+                    sendCommandTask.WaitWithPumping();
                 }
             }
 
@@ -949,12 +950,12 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         private void UpdateColumnVisibility()
         {
             // Only the Location and Firmware bits change; every other bit keeps its value.
-            // Example: starting from 31 (bits 0 to 4 set) with ShowAdvancedColumns true, clearing
-            // bit 2 gives 27 and clearing bit 4 gives 11. With it false, starting from 0 gives 4
+            // Example: starting from 31 (bits 0 to 4 set) with ShowAdvancedColumns false, clearing
+            // bit 2 gives 27 and clearing bit 4 gives 11. With it true, starting from 0 gives 4
             // and then 20.
             long columns = visibleColumns;
 
-            if (ShowAdvancedColumns)
+            if (!ShowAdvancedColumns)
             {
                 // Hide Location and Firmware columns
                 columns = HideColumnAtPosition(columns, displayIndexOfLocation);
