@@ -46,8 +46,8 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         /// </summary>
         protected Task refreshTask;
         /// <summary>
-        /// Created inside the background work rather than when the work is scheduled, so it is null
-        /// until the first refresh starts running. The completion callback disposes it.
+        /// Created on the calling thread when the work is scheduled, before the background work
+        /// starts. The completion callback disposes the source of its own refresh.
         /// </summary>
         protected CancellationTokenSource cancellationTokenSource;
 
@@ -335,15 +335,16 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             // DefaultWorkSequencer on this view model's Dispatcher.
             var workSequencer = this.WorkSequencer ?? new DefaultWorkSequencer(this.Dispatcher);
 
+            // Replaces the shared source on every refresh before the work is scheduled, so an
+            // abort issued at any point of this refresh sees its source.
+            var refreshCancellationTokenSource = new CancellationTokenSource();
+            this.cancellationTokenSource = refreshCancellationTokenSource;
+
             // The first delegate is the background work. The second runs after it finishes and
             // does not use its result.
             this.refreshTask = workSequencer.ScheduleBackgroundWork(
                 () =>
                 {
-                    // Replaces the shared source on every run, so an abort issued before this line
-                    // runs sees the previous source, or null.
-                    this.cancellationTokenSource = new CancellationTokenSource();
-
                     // Without a link nothing is read; the devices stay Refreshing until
                     // OnRefreshCompleted resets them to None.
                     if (linkNodeModelView != null)
@@ -354,10 +355,10 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                         if (Belridor.Gulliver.FeatureFlagServiceProvider.FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(Belridor.Gulliver.FeatureFlagServiceProvider.FeatureFlagType.OptimiseFirmwareUpdateTime) & isRefreshAll)
                         {
                             Log.LogInformation("DiagnosticsLeapViewModelBase : ExecuteRefreshTask : {ProcessorId} {ProcessorName} Started", processor.Id, processor.Name);
-                            this.DeviceDiagnosticsDataReader.ReadAllDevicesStatusAssignedOnLink(activatedLeapDeviceIdentifyDataCollection, linkNodeModelView, this.cancellationTokenSource, workSequencer);
+                            this.DeviceDiagnosticsDataReader.ReadAllDevicesStatusAssignedOnLink(activatedLeapDeviceIdentifyDataCollection, linkNodeModelView, refreshCancellationTokenSource, workSequencer);
                         }
                         else
-                            this.DeviceDiagnosticsDataReader.ReadDeviceStatus(processor, activatedLeapDeviceIdentifyDataCollection, linkNodeModelView.LinkType, this.cancellationTokenSource);
+                            this.DeviceDiagnosticsDataReader.ReadDeviceStatus(processor, activatedLeapDeviceIdentifyDataCollection, linkNodeModelView.LinkType, refreshCancellationTokenSource);
                     }
                 },
                 result =>
@@ -372,7 +373,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                     {
                         this.IsRefreshDeviceOperationInProgress = false;
                     }
-                    this.cancellationTokenSource?.Dispose();                   
+                    refreshCancellationTokenSource.Dispose();
 
                     if (linkNodeModelView != null)
                     {
