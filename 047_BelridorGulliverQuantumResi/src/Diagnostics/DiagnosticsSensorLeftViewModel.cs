@@ -267,9 +267,10 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 Task.Run(() => { InitializeRuntimeProperties(runtimePropertiesCancellationToken); });
             }
 
-            diagnosticsCommandCancellationToken = new CancellationTokenSource();
-            // As above, the task uses whichever source the field holds when it begins.
-            Task.Run(() => { SendCommandForDiagnostics(diagnosticsCommandCancellationToken); });
+            var commandCancellationToken = new CancellationTokenSource();
+            diagnosticsCommandCancellationToken = commandCancellationToken;
+            // The task uses the source created for this run, even if the field is replaced later.
+            Task.Run(() => { SendCommandForDiagnostics(commandCancellationToken); });
         }
         private void InitializeRuntimeProperties(CancellationTokenSource cancellationTokenSource)
         {
@@ -382,8 +383,14 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                     {
                         // This constructor creates the timer unarmed; Change arms it, and the
                         // callback runs on a pool thread.
-                        diagnosticsWaitTimer = new Timer(DiagnosticsCommandTimeOut);
-                        diagnosticsWaitTimer.Change(CommandTimeOutInterval, Timeout.Infinite);
+                        var waitTimer = new Timer(DiagnosticsCommandTimeOut);
+                        waitTimer.Change(CommandTimeOutInterval, Timeout.Infinite);
+                        Interlocked.Exchange(ref diagnosticsWaitTimer, waitTimer)?.Dispose();
+                        if (cancellationTokenSource.IsCancellationRequested)
+                        {
+                            Interlocked.CompareExchange(ref diagnosticsWaitTimer, null, waitTimer);
+                            waitTimer.Dispose();
+                        }
                     }
                 }
             }
@@ -480,10 +487,10 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         {
             // The null check makes repeated calls harmless, as happens when abort and the callback
             // both run.
-            if (diagnosticsWaitTimer != null)
+            Timer timer = Interlocked.Exchange(ref diagnosticsWaitTimer, null);
+            if (timer != null)
             {
-                diagnosticsWaitTimer.Dispose();
-                diagnosticsWaitTimer = null;
+                timer.Dispose();
             }
         }
 
