@@ -630,6 +630,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 area.OnPropertyChanged("DescendantActivatedMotorZonesCount");
                 area.OnPropertyChanged("DescendantActivatedCCOMaintainedZonesCount");
                 area.OnPropertyChanged("DescendantActivatedFanZonesCount");
+                area.OnPropertyChanged("DescendantActivatedIntegrationZonesCount");
             }
         }
 
@@ -712,7 +713,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             this.OnPropertyChanged("IsWaitingForResponse");
             this.isAnyProcessorResponding = true;
             this.OnPropertyChanged("IsAnyProcessorResponding");
-            if (!IsExecutingTestCases)
+            if (!IsExecutingTestCases && !this.processorFinder.IsBusy)
             {
                 this.processorFinder.RunWorkerAsync();
             }
