@@ -333,6 +333,7 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
         // re-evaluates this test when the state changes.
         if (this.SelectedModelView != null &&
             this.SelectedModelView is LinkNodeModelView &&
+            ((LinkNodeModelView)this.SelectedModelView).LinkAssignedTo != null &&
             ((LinkNodeModelView)this.SelectedModelView).LinkAssignedTo.DeviceResponseStateWithoutBallasts != DeviceResponseStateEnum.DevicesInDatabaseAnalysis)
         {
             returnValue = true;
@@ -1282,18 +1283,26 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
         // stops listening for not-in-database replies, then settles states.
         this.DisposeDiagnosticsTimer();
         Singleton<DeviceNotInDatabaseCommunicator>.Instance.UnregisterForCommandReceivedEvent();
-        // If the run was cancelled in the meantime, the token throws here and no states are
-        // updated.
-        cancellationTokenSource?.Token.ThrowIfCancellationRequested();
-        if (this.SelectedModelView is LinkNodeModelView)
+        try
         {
-            LinkNodeModelView linkView = this.SelectedModelView as LinkNodeModelView;
-            // Settles the link and device states still under analysis, honoring the same
-            // cancellation token.
-            this.UpdateStatusForLink(linkView, cancellationTokenSource);
-            // Then updates the link's not-in-database collection through
-            // DevicesNotInDatabaseHelper.
-            DevicesNotInDatabaseHelper.UpdateDeviceNotInDatabaseCollection(linkView);
+            // If the run was cancelled in the meantime, the token throws here and no states are
+            // updated.
+            cancellationTokenSource?.Token.ThrowIfCancellationRequested();
+            if (this.SelectedModelView is LinkNodeModelView)
+            {
+                LinkNodeModelView linkView = this.SelectedModelView as LinkNodeModelView;
+                // Settles the link and device states still under analysis, honoring the same
+                // cancellation token.
+                this.UpdateStatusForLink(linkView, cancellationTokenSource);
+                // Then updates the link's not-in-database collection through
+                // DevicesNotInDatabaseHelper.
+                DevicesNotInDatabaseHelper.UpdateDeviceNotInDatabaseCollection(linkView);
+            }
+        }
+        catch (OperationCanceledException)
+        {
+            // Log Task Cancelled Message
+            Log.LogInformation("QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsCommandTimeOut Task Cancelled!");
         }
     }
 
