@@ -57,6 +57,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 		/// thread-pool thread, not the UI thread.
 		/// </summary>
 		private System.Threading.Timer diagnosticsWaitTimer;
+		private readonly object diagnosticsTimerLock = new object();
 		/// <summary>
 		/// Delay in milliseconds (five seconds) between sending the link commands and settling any
 		/// states that are still unanswered.
@@ -238,14 +239,18 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 		}
 
 		/// <summary>
-		/// Disposes any pending timer, but only if the stop-token source is still live. It then
-		/// cancels all three token sources without disposing them.
+		/// Cancels all three token sources without disposing them, and disposes any pending
+		/// timer.
 		/// </summary>
 		protected override void OnDispose()
 		{
-			DisposeDiagnosticsTimer(diagnosticsStopCommandCancellationToken);
 			DiagnosticsStopCommandCancelToken();
 			DiagnosticsCommandCancelToken();
+			lock (diagnosticsTimerLock)
+			{
+				this.diagnosticsWaitTimer?.Dispose();
+				this.diagnosticsWaitTimer = null;
+			}
 			RuntimePropertiesCancelToken();
 			base.OnDispose();
 		}
@@ -434,10 +439,11 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 			// Cancels the previous run before replacing the source, so at most one link refresh
 			// loop keeps going.
 			DiagnosticsCommandCancelToken();
-			diagnosticsCommandCancellationToken = new CancellationTokenSource();
+			var commandCancellationTokenSource = new CancellationTokenSource();
+			diagnosticsCommandCancellationToken = commandCancellationTokenSource;
 			_ = Task.Run(() =>
 			{
-				SendCommandForDiagnostics(diagnosticsCommandCancellationToken);
+				SendCommandForDiagnostics(commandCancellationTokenSource);
 			});
 		}
 
@@ -591,9 +597,16 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 		{
 			try
 			{
-				// This call disposes the timer only while the stop-token source is live. After
-				// StartDiagnosticsForDevices has cancelled that source, the call has no effect.
-				DisposeDiagnosticsTimer(this.diagnosticsStopCommandCancellationToken);
+				// A timer left from an earlier run is disposed before this run starts, unless this
+				// run has already been superseded.
+				lock (diagnosticsTimerLock)
+				{
+					if (!cancellationTokenSource.IsCancellationRequested)
+					{
+						this.diagnosticsWaitTimer?.Dispose();
+						this.diagnosticsWaitTimer = null;
+					}
+				}
 				if (!GulliverConfiguration.Instance.IsCommunicationModeOnline || (RootAreaModelView == null))
 				{
 					return;
@@ -629,12 +642,16 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 				}
 				// The timer is armed only when every link was processed without cancellation. A
 				// run that was cancelled therefore never settles states on its own.
-				if (!cancellationTokenSource.IsCancellationRequested)
+				lock (diagnosticsTimerLock)
 				{
-					diagnosticsWaitTimer = new Timer(DiagnosticsCommandTimeOut);
-					// A period of Timeout.Infinite makes the timer fire once, 5000 ms after this
-					// call.
-					diagnosticsWaitTimer.Change(CommandTimeOutInterval, Timeout.Infinite);
+					if (!cancellationTokenSource.IsCancellationRequested)
+					{
+						diagnosticsWaitTimer?.Dispose();
+						diagnosticsWaitTimer = new Timer(DiagnosticsCommandTimeOut);
+						// A period of Timeout.Infinite makes the timer fire once, 5000 ms after this
+						// call.
+						diagnosticsWaitTimer.Change(CommandTimeOutInterval, Timeout.Infinite);
+					}
 				}
 			}
 			catch (OperationCanceledException)
@@ -762,10 +779,13 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 		{
 			// Disposes only when a timer exists and the given source is non-null and not
 			// cancelled. Otherwise the timer, pending or not, is kept.
-			if (this.diagnosticsWaitTimer != null && cancellationTokenSource != null && !cancellationTokenSource.IsCancellationRequested)
+			lock (diagnosticsTimerLock)
 			{
-				this.diagnosticsWaitTimer.Dispose();
-				this.diagnosticsWaitTimer = null;
+				if (this.diagnosticsWaitTimer != null && cancellationTokenSource != null && !cancellationTokenSource.IsCancellationRequested)
+				{
+					this.diagnosticsWaitTimer.Dispose();
+					this.diagnosticsWaitTimer = null;
+				}
 			}
 		}
 
