@@ -424,6 +424,7 @@ public class EditFixturePopupViewModel : ViewModelBase
             {
                 // The details list is replaced first, because CanUseTapeLightAssistant and
                 // ShouldShowInFixtureSensorSettings below both read its first element.
+                var previousTapeLightConfiguration = this.SwitchLegsDetails?.FirstOrDefault()?.TapeLightConfiguration;
                 this.SwitchLegsDetails = this.GetSwitchLegDetails(this.GetZonables(drawComponent));
 
                 if (drawComponent.UnderneathDomainObject is SmartLamp && this.CanUseTapeLightAssistant)
@@ -431,7 +432,7 @@ public class EditFixturePopupViewModel : ViewModelBase
                     // The previous tape light configuration is disposed before a new one is
                     // created for the lamp, so a repeated selection of the same lamp does not
                     // leave the old view model alive.
-                    this.SwitchLegsDetails[0].TapeLightConfiguration?.Dispose();
+                    previousTapeLightConfiguration?.Dispose();
                     // The lambdas defer wait indicator and URL handling to the moment the tape
                     // light view model uses them.
                     this.SwitchLegsDetails[0].TapeLightConfiguration = new TapeLightConfigurationViewModel(new TapeLightConfigurationViewModelContext(
@@ -490,6 +491,8 @@ public class EditFixturePopupViewModel : ViewModelBase
         OnPropertyChanged(nameof(ShowOnlyZoneDetails));
         OnPropertyChanged(nameof(SwitchLegsDetails));
         OnPropertyChanged(nameof(CanUseTapeLightAssistant));
+        OnPropertyChanged(nameof(MaximumTapeLength));
+        OnPropertyChanged(nameof(MaximumTapeLengthMessage));
     }
 
     #endregion
