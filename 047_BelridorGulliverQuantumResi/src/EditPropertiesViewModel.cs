@@ -162,8 +162,8 @@ namespace Belridor.Gulliver.QuantumResi
         /// </summary>
         private void SetAvailableComponent()
         {
-            // Only QS DIN rail panels get a new list; for other panels, or for null,
-            // QSPanelGroupedAvailableComponent keeps whatever list it had before.
+            // Only QS DIN rail panels get a filled list; for other panels, or for null,
+            // QSPanelGroupedAvailableComponent is set to an empty list.
             if (SelectedPanel != null && SelectedPanel.ModelInfo.EnclosureInfo.EnclosureType.IsQSDinRailPanel())
             {
                 // Entries are appended in a fixed order: DIN modules, control modules, power
@@ -179,6 +179,11 @@ namespace Belridor.Gulliver.QuantumResi
                 // the change is raised by hand because the property is a plain auto-property.
                 this.QSPanelGroupedAvailableComponent = new ListCollectionView(availableQSPanelComponents);
                 this.QSPanelGroupedAvailableComponent.GroupDescriptions.Add(new PropertyGroupDescription("PanelModuleType"));
+                this.OnPropertyChanged("QSPanelGroupedAvailableComponent");
+            }
+            else
+            {
+                this.QSPanelGroupedAvailableComponent = new ListCollectionView(new List<PanelPositionTypeCompatibleModelInfo>());
                 this.OnPropertyChanged("QSPanelGroupedAvailableComponent");
             }
         }
