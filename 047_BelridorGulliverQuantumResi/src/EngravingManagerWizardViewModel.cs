@@ -614,10 +614,14 @@ namespace Belridor.Gulliver.QuantumResi
                     if (!hasPermission.Result)
                     {
                         this.MessageDialogService.ShowError(hasPermission.Message, false);
+                        this.IsEngravingOrderProcessingInProgress = false;
+                        RaiseCanExecuteChanged();
                     }
                     else if (!standardOrderhasPermission.Result)
                     {
                         this.MessageDialogService.ShowError(standardOrderhasPermission.Message, false);
+                        this.IsEngravingOrderProcessingInProgress = false;
+                        RaiseCanExecuteChanged();
                     }
                     else
                     {
@@ -634,9 +638,11 @@ namespace Belridor.Gulliver.QuantumResi
                 catch (Exception ex)
                 {
                     // Any failure while reserving files or exporting is logged and shown to the
-                    // user, and the busy flag is left as it is.
+                    // user, and the busy flag is cleared so another folder can be chosen.
                     Log.LogError(ex);
                     this.MessageDialogService.ShowError(ex.Message, false);
+                    this.IsEngravingOrderProcessingInProgress = false;
+                    RaiseCanExecuteChanged();
                 }
             }
             else
@@ -674,6 +680,8 @@ namespace Belridor.Gulliver.QuantumResi
                     if (!hasPermission.Result)
                     {
                         this.MessageDialogService.ShowError(hasPermission.Message, false);
+                        this.IsEngravingOrderProcessingInProgress = false;
+                        RaiseCanExecuteChanged();
                     }
                     else
                     {
@@ -687,6 +695,8 @@ namespace Belridor.Gulliver.QuantumResi
                 {
                     Log.LogError(ex);
                     this.MessageDialogService.ShowError(ex.Message, false);
+                    this.IsEngravingOrderProcessingInProgress = false;
+                    RaiseCanExecuteChanged();
                 }
             }
             else // User cancelled form save as dialog to set save location.
