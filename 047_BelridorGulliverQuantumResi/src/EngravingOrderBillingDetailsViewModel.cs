@@ -454,5 +454,9 @@ public class EngravingOrderBillingDetailsViewModel : ViewModelBase
 		// Attached after the first contact is chosen; later additions and removals keep the
 		// selection and the per-contact Description listeners in step.
 		AddCollectionChangeListener(projectModelView.ContactInformationModelViewCollection, ContactInformationModelViewCollection_CollectionChanged);
+		foreach (ContactInformationModelView contactInformationModelView in projectModelView.ContactInformationModelViewCollection)
+		{
+			AddPropertyChangeListener(contactInformationModelView, contactInformationModelView_PropertyChanged);
+		}
 	}
 }
