@@ -91,6 +91,10 @@ namespace Belridor.Gulliver.QuantumResi
                 reportOption.IsReportVisible = true;
             }
            
+            if (reportOption is null)
+            {
+                return;
+            }
             //// notify View to refresh report
             reportContext = reportOption.ReportType.UIContext;
             UICommunicationEventArgs eventArgs = new(reportContext, QuantumResiUICommunicationType.RefreshReport, reportOption);
