@@ -729,6 +729,11 @@ namespace Belridor.Gulliver.QuantumResi.FirmwareUpgrade
 				this.IsCancelled = true;
                 if (!this.IsTestCaseRunning)
                 {
+					if (remainingTimeTimer != null)
+					{
+						this.StopTimer();
+						remainingTimeTimer.Dispose();
+					}
 					remainingTimeTimer = new Timer(GetTimeoutForUpgradingFirmware());
 					this.StartTimer();
                 }
@@ -746,10 +751,17 @@ namespace Belridor.Gulliver.QuantumResi.FirmwareUpgrade
 			// UpdateCurrentDeviceFirmwareUpdateTypeModelViewStatus always moves on. With the
 			// cancel flag set, UpgradeFirmwareForNextDeviceType starts nothing and the stage goes
 			// to UpgradeFinished. The timer is then stopped so it fires once per cancel.
-			this.CurrentDeviceFirmwareUpdateTypeModelView.FirmwareUpgradeStatus = FirmwareUpgradeStatus.Fail;
-			this.CurrentDeviceFirmwareUpdateTypeModelView.NumberOfDeviceFilesLeftToSend = 0;
-			UpdateCurrentDeviceFirmwareUpdateTypeModelViewStatus();
-			this.StopTimer();
+			this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new System.Threading.SendOrPostCallback(delegate
+			{
+				if (sender != remainingTimeTimer || !remainingTimeTimer.Enabled)
+				{
+					return;
+				}
+				this.CurrentDeviceFirmwareUpdateTypeModelView.FirmwareUpgradeStatus = FirmwareUpgradeStatus.Fail;
+				this.CurrentDeviceFirmwareUpdateTypeModelView.NumberOfDeviceFilesLeftToSend = 0;
+				UpdateCurrentDeviceFirmwareUpdateTypeModelViewStatus();
+				this.StopTimer();
+			}), null);
 		}
 
 		/// <summary>
@@ -1022,6 +1034,10 @@ namespace Belridor.Gulliver.QuantumResi.FirmwareUpgrade
 			this.CurrentFirmwareUpgradeStage = FirmwareUpgradeStages.UpgradeInProgress;
 			this.ActivityMessageCollection.Clear();
 			this.IsCancelled = false;
+			if (remainingTimeTimer != null)
+			{
+				this.StopTimer();
+			}
 
             // Attaches the progress handler once per distinct link used by the ticked types.
             // ResetDeviceOSFirmwareUpdateDisplay removes it at the end of the run.
@@ -1055,13 +1071,15 @@ namespace Belridor.Gulliver.QuantumResi.FirmwareUpgrade
 			int totalCount = 0;
 			if(CurrentDeviceFirmwareUpdateTypeModelView!=null)
 			{ 
-			  // Averages link progress over the links in the current type's count map by dividing
-			  // each link's value by the link count and summing; two links at 50 and 70 give 25 +
-			  // 35 = 60. Returns 0 when no type has started or the map is empty.
+			  // Averages link progress over the links in the current type's count map by summing
+			  // the links' values and dividing by the link count; two links at 50 and 70 give
+			  // 120 / 2 = 60. Returns 0 when no type has started or the map is empty.
 			  totalCount = CurrentDeviceFirmwareUpdateTypeModelView.NumberOfDevicesToUpdateMap.Count;
 
 			   foreach (var link in CurrentDeviceFirmwareUpdateTypeModelView.NumberOfDevicesToUpdateMap.Keys )
-				   totalProgress += (link.UpdateProgress / totalCount);
+				   totalProgress += link.UpdateProgress;
+			   if (totalCount > 0)
+				   totalProgress = totalProgress / totalCount;
 			}
 
 			return totalProgress;
@@ -1502,6 +1520,10 @@ namespace Belridor.Gulliver.QuantumResi.FirmwareUpgrade
 			// and finishing the 5-minute type leaves 8.
 			if (this.CurrentDeviceFirmwareUpdateTypeModelView.NumberOfDeviceFilesLeftToSend == 0)
 			{
+				if (remainingTimeTimer != null)
+				{
+					this.StopTimer();
+				}
 				this.TotalApproximateRemainingTimeToUpgrade -= this.CurrentDeviceFirmwareUpdateTypeModelView.ApproximateTimeToUpdateDeviceType;
 				this.ResetCurrentDeviceFirmwareUpdateTypeModelView();
 				this.UpgradeFirmwareForNextDeviceType();
