@@ -367,6 +367,11 @@ namespace Belridor.Gulliver.QuantumResi.FirmwareUpgrade
         /// </summary>
         private void StartDiagnosticsThreads()
         {
+            // An earlier run that is still refreshing or waiting on its timer will finish the count.
+            if ((initializeRuntimePropertiesThread != null && initializeRuntimePropertiesThread.IsAlive) || firmwareUpgradeWaitTimer != null)
+            {
+                return;
+            }
             // starting new thread
             initializeRuntimePropertiesThread = new Thread(InitializeRuntimeProperties);
             // The thread runs InitializeRuntimeProperties off the UI thread, because that method
