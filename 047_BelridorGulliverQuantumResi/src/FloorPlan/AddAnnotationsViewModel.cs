@@ -582,7 +582,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // The project creates the template under the current name. Colour, width and
             // visibility are set on the returned object afterwards.
             LineAnnotationTemplate lineAnnotationTemplate = Project.AddNewLineAnnotationTemplate(AnnotationName);
-            string colorString = this.AnnotationColor.ToString();
+            string colorString = (this.AnnotationColor ?? FloorPlanUtilities.DefaultColorOption).ToString();
             lineAnnotationTemplate.LineColor = (Color)ColorConverter.ConvertFromString(colorString);
             lineAnnotationTemplate.LineWidth = (int)Weight; 
             // Every new template starts with ReportDisplayState set to LayerState.On.
@@ -592,9 +592,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private void AddPerimeterAnnotation()
         {
             PerimeterAnnotationTemplate perimeterAnnotationTemplate = Project.AddNewPerimeterAnnotationTemplate(AnnotationName);
-            string colorString = this.AnnotationColor.ToString();
+            string colorString = (this.AnnotationColor ?? FloorPlanUtilities.DefaultColorOption).ToString();
             // Only the perimeter uses both brushes: one for the outline and one for the fill.
-            string fillString = this.AnnotationFill.ToString();
+            string fillString = (this.AnnotationFill ?? FloorPlanUtilities.DefaultFillOption).ToString();
             perimeterAnnotationTemplate.LineColor = (Color)ColorConverter.ConvertFromString(colorString);
             perimeterAnnotationTemplate.FillColor = (Color)ColorConverter.ConvertFromString(fillString);
             perimeterAnnotationTemplate.LineWidth = (int)Weight;
@@ -608,7 +608,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
              // The cloud is the only kind that stores the description text.
              cloudAnnotationTemplate.Description = AnnotationDescription;
 
-            string colorString = this.AnnotationColor.ToString();
+            string colorString = (this.AnnotationColor ?? FloorPlanUtilities.DefaultColorOption).ToString();
             cloudAnnotationTemplate.LineColor = (Color)ColorConverter.ConvertFromString(colorString);
             cloudAnnotationTemplate.LineWidth = (int)Weight;
             // Style is truncated to int, so the chosen cloud style keeps only its whole part.
@@ -619,7 +619,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private void AddNoteAnnotation()
         {
             NoteAnnotationTemplate noteAnnotationTemplate = Project.AddNewNoteAnnotationTemplate(AnnotationName);
-            string colorString = this.AnnotationColor.ToString();
+            string colorString = (this.AnnotationColor ?? FloorPlanUtilities.DefaultColorOption).ToString();
             // For notes the chosen colour becomes the font colour, not a line colour.
             noteAnnotationTemplate.FontColor = (Color)ColorConverter.ConvertFromString(colorString);
             noteAnnotationTemplate.FontSize = FontSize;
@@ -690,6 +690,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         /// </summary>
         private void ResetFields()
         {
+            this.SelectedTemplate = null;
             this.fontSize = 12;
             this.weight = 2d;
             this.style = 2d;
