@@ -41,13 +41,16 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         /// <summary>
         /// Error mode applies when any assigned area has a non-empty error message for any item
-        /// type; otherwise warning mode applies, even if no warnings exist. validationMessages is
-        /// not changed here, so the message lists keep what an earlier Area call stored or stay
-        /// empty.
+        /// type; otherwise warning mode applies, even if no warnings exist. validationMessages holds
+        /// the results of every assigned area for every item type.
         /// </summary>
         public void Initialize(AreaTemplate areaTemplate)
         {
             Initialize();
+
+            validationMessages = areaTemplate.GetAssignedAreas()
+                                 .SelectMany(area => Enum.GetValues(typeof(AreaItemType)).Cast<AreaItemType>()
+                                                         .Select(item => area.AreaValidationResult[item]));
 
             if (areaTemplate.GetAssignedAreas().Any(area =>
                                                    Enum.GetValues(typeof(AreaItemType)).Cast<AreaItemType>()
