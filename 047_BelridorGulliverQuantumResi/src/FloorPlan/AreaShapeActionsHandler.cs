@@ -352,6 +352,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                                     drawingCanvas.DeleteShape(currentShape);
                                 }
                             }
+                            else
+                            {
+                                drawingCanvas.DeleteShape(currentShape);
+                            }
                         }
                         else
                         {
