@@ -323,7 +323,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // the same colour written in different letter case compares equal between them.
                 IEnumerable<string> allColors = ModelInfoController.GetController().Instance.AreaTemplateColorInfos
                     .OrderBy(item => item.SortOrder).Select(colorInfo => colorInfo.BackgroundColor.ToUpper());
-                IEnumerable<string> usedColors = Project.ObservableAreaTemplates.Select(x =>
+                IEnumerable<string> usedColors = Project.ObservableAreaTemplates.Where(x => x.TemplateColorInfo != null).Select(x =>
                     x.TemplateColorInfo.BackgroundColor.ToUpper());
                 // The current colour is passed as stored, not upper-cased, and is null when the
                 // template has no colour info.
