@@ -346,7 +346,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     }
                 };
 
-            GraphicalDomainObjectBase graphicalObject = shape.ParentGraphicalItem as GraphicalDomainObjectBase;
+            GraphicalDomainObjectBase graphicalObject = shape?.ParentGraphicalItem as GraphicalDomainObjectBase;
+            if (graphicalObject == null)
+                return;
 
             // A hub's own range is not checked; moving it affects the devices it serves. Each
             // connected device in the hub's parent is re-evaluated, with its composite shape
@@ -481,12 +483,14 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         /// <summary>
         /// Compares the container recorded before the move with the current one, so a device
-        /// dragged within the same container does not show the mounting-height popup again. The
-        /// shape must be a CompositeShape.
+        /// dragged within the same container does not show the mounting-height popup again. Nothing
+        /// is shown when the shape is not a CompositeShape.
         /// </summary>
         private static void ShowCoverageWarningAfterShapeMove(IDrawableShape shape)
         {
             CompositeShape compositeShape = shape as CompositeShape;
+            if (compositeShape == null)
+                return;
 
             IDrawableShape containerShapeBeforeMove = compositeShape.GetContainerShapeBeforeMove();
 
@@ -1041,13 +1045,13 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // This can happen only when we create chain connection between linkconnection and Area directly (may be smartlamp)
                 // In this case first try to find smartlamp for source and then for destination and assign connactableowner accordingly.
 
-                var smartLamps = sourceDOConnectables.Select(connectable => connectable.GetUnderneathDomainObject<SmartLamp>());
+                var smartLamps = sourceDOConnectables.Select(connectable => connectable.GetUnderneathDomainObject<SmartLamp>()).Where(lamp => lamp != null);
                 
-                // Select yields one entry per connectable, nulls included, so destinations are
-                // tried only when there are no source connectables at all.
+                // Connectables without a smart lamp underneath are dropped, so destinations are
+                // tried when no source connectable has one.
                 if (!smartLamps.Any())
                 {
-                    smartLamps = destinationDOConnectables.Select(connectable => connectable.GetUnderneathDomainObject<SmartLamp>());
+                    smartLamps = destinationDOConnectables.Select(connectable => connectable.GetUnderneathDomainObject<SmartLamp>()).Where(lamp => lamp != null);
                 }
                 connectableOwner = smartLamps.FirstOrDefault();
             }
