@@ -82,11 +82,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 selectedConnection = connectionResult.Connections.FirstOrDefault(conn => conn.AllowMoreConnectable);
             }
             
-            if (connectionStatus != ConnectionStatus.InUserInput)
+            if (connectionStatus != ConnectionStatus.InUserInput && connectionStatus != ConnectionStatus.Failed)
             {
                 // Goes ahead with either a picked connection or a gang selection whose connection
                 // types include the requested type. With neither, the status stays as set earlier,
-                // which is None unless the owner was not connectable.
+                // which is None.
                 if(selectedConnection != null || 
                     (Singleton<ConnectionData>.Instance.SelectedConnectionForGangedDevices != null
                     && Singleton<ConnectionData>.Instance.SelectedConnectionForGangedDevices.ConnectionTypes.Contains(connectionType)))
