@@ -79,6 +79,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             string sensorOnTransmitter = GetMessageWhenSensorAssignedOnTransmitter(connectionOwner, connectableOwner);
             if (sensorOnTransmitter != null && !string.IsNullOrEmpty(sensorOnTransmitter))
             {
+                if (strBuilder.Length > 0)
+                {
+                    strBuilder.AppendLine();
+                }
                 strBuilder.Append(sensorOnTransmitter);
             }
 
@@ -389,7 +393,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // returns an empty string.
             if (!(connectionOwner != null && connectableOwner != null && connectionOwner is ControlStation controlStation)) return string.Empty;
 
-            if(connectableOwner is OccupancySensor occupancySensor)
+            if(connectableOwner is OccupancySensor occupancySensor && controlStation.ObservableControlStationDevices.FirstOrDefault() != null)
             {
                 // Asks the station's first device whether assigning this occupancy sensor would
                 // delete existing area occupancy programming. A message is returned only when the
