@@ -362,10 +362,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     // Row numbers arrive 1-based and the area methods take a 0-based index, so row
                     // 2 is passed as 1. When the area accepts the row, gain-group assignments of
-                    // the entire passed list are cleared first.
+                    // that area's daylightables are cleared first.
                     if (groupedDaylightables.Key.CanAssignDaylightRow(sensor, groupedDaylightables, daylightRowNumber - 1))
                     {
-                        UnassignAllDaylightables(daylightables);
+                        UnassignAllDaylightables(groupedDaylightables);
                     }
                     // AssignDaylightRow is called even when CanAssignDaylightRow returned false.
                     groupedDaylightables.Key.AssignDaylightRow(sensor, groupedDaylightables, daylightRowNumber - 1);
