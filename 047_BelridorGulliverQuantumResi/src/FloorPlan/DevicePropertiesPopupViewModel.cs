@@ -124,6 +124,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
           {
             RemovePropertyChangeListener(previousEnclosure.PegasusLink, SelectedLinkView_PropertyChanged);
           }
+          if (selectedShape?.UnderneathDomainObject is Enclosure previousCcaEnclosure && GetAssociatedCCALink(previousCcaEnclosure) is Link previousCcaLink)
+          {
+            RemovePropertyChangeListener(previousCcaLink, SelectedCCALinkView_PropertyChanged);
+          }
 
           selectedShape = value;
           // Must be updated before the notifications and the switch-leg lookup below, because
