@@ -104,10 +104,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                             }
                         }
 
-                        // Uses the station under the drop point whenever there is one, and
-                        // otherwise the station just assigned to the shape. Every device on that
+                        // Uses the station just assigned to the shape whenever there is one, and
+                        // otherwise the station under the drop point. Every device on that
                         // station, old and new, then has its default loads reassigned.
-                        var graphicalControlStation = parentGraphicalControlStation ?? newDeviceShape.ParentGraphicalItem as GraphicalControlStation;
+                        var graphicalControlStation = newDeviceShape.ParentGraphicalItem as GraphicalControlStation ?? parentGraphicalControlStation;
                         if (graphicalControlStation != null)
                         {
                             foreach (ControlStationDevice csd in (graphicalControlStation.AssociatedDomainObject as ControlStation)!.ObservableControlStationDevices)
@@ -316,14 +316,14 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     double diffSize = Math.Abs(parentShape.GetBounds().Left);
                     parentShape.Move(diffSize, 0, true);
                 }
-                if (parentShape.GetBounds().Top < 0)
-                {
-                    double diffSize = Math.Abs(parentShape.GetBounds().Top);
-                    parentShape.Move(0, diffSize, true);
-                }
                 if (parentShape.GetBounds().Bottom > size.Height)
                 {
                     double diffSize = size.Height - parentShape.GetBounds().Bottom;
+                    parentShape.Move(0, diffSize, true);
+                }
+                if (parentShape.GetBounds().Top < 0)
+                {
+                    double diffSize = Math.Abs(parentShape.GetBounds().Top);
                     parentShape.Move(0, diffSize, true);
                 }
             }
