@@ -426,7 +426,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 if (panelAsEnclosure.IsQSDinRailPanel || panelAsEnclosure.IsLegacyPanel)
                 {
-                    if (connection is Link )
+                    if (connection is Link && !alreadyProcessedConnectableAndConnectionMap.ContainsKey(panelAsEnclosure.Id))
                     {
                         alreadyProcessedConnectableAndConnectionMap.Add(panelAsEnclosure.Id, connection);
                     }
