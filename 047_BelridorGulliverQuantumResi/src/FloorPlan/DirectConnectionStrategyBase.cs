@@ -353,7 +353,7 @@ public class DirectConnectionStrategyBase
                 {
                     if (connectionOwner is ILinkConnectionOwner)
                     {
-                        inputConnection = (connectionOwner as ILinkConnectionOwner).ConvertToCompatibleConnection(inputConnection, connectable);
+                        connection = (connectionOwner as ILinkConnectionOwner).ConvertToCompatibleConnection(connection, connectable);
                     }
 
                     // The first success ends the loop and clears any failure recorded earlier.
