@@ -220,6 +220,11 @@ public class FixtureShapeActionsHandler
                     graphicalSwitchLegGroup.AssociatedDomainObject.GetAssociatedSwitchLegs().ForEach(swl =>
                     {
                         zone = swl.AssociatedZone;
+                        if (zone == null)
+                        {
+                            return;
+                        }
+
                         isZoneMovement = zone.GetAssignedZonables().Count == graphicalSwitchLegGroup.AssociatedDomainObject.GetAssociatedSwitchLegs().Where(Swl => Swl.AssociatedZone == zone).Count();
                         // Several legs can share a zone. The first entry is kept, and all entries
                         // for the same zone compute the same value anyway.
@@ -530,10 +535,10 @@ public class FixtureShapeActionsHandler
                 break;
 
             case SwitchLegGroup switchLegGroup:
-                // Both LINQ queries are deferred. They are not enumerated here but at the redraw
-                // below, after the deletion has run.
-                var zonableControllers = switchLegGroup.GetAssociatedSwitchLegs().Where(swl => swl.ZonableControllerAssignedTo != null).Select(swl => swl.ZonableControllerAssignedTo);
-                IEnumerable<DomainDeviceBase> dependentDomainDevices = zonableControllers?.Select(zonableController => ((DomainDeviceBase)zonableController.BelridorParent).CommunicationsMasterDevice);
+                // Both LINQ queries are enumerated here, before the deletion runs, and the results
+                // are used for the redraw below.
+                var zonableControllers = switchLegGroup.GetAssociatedSwitchLegs().Where(swl => swl.ZonableControllerAssignedTo != null).Select(swl => swl.ZonableControllerAssignedTo).ToList();
+                IEnumerable<DomainDeviceBase> dependentDomainDevices = zonableControllers?.Select(zonableController => ((DomainDeviceBase)zonableController.BelridorParent).CommunicationsMasterDevice).ToList();
 
                 // When every associated group shape is selected, all associated groups are deleted
                 // together. Otherwise only this group and its switch legs go.
