@@ -545,7 +545,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             var files = GetFiles(dragArgs);
 
             var dragDropEffect = DragDropEffects.None;
-            if (files.Any())
+            if (files != null && files.Any())
             {
                 dragDropEffect = DragDropEffects.Move;
                 IsFileDraggingOver = true;
@@ -802,9 +802,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                             // 90 on a page already at 90 becomes 180.
                             floor.RotationAmount += currentRotation;
 
-                            // Only totals of exactly 90, 180 and 270 keep a rotation; any other
-                            // total, such as 0 or 360, writes 0 and keeps the "0d" suffix.
-                            switch (floor.RotationAmount)
+                            // The total is reduced to 0-359 degrees first; only 90, 180 and 270
+                            // keep a rotation, and 0 writes 0 and keeps the "0d" suffix.
+                            switch (((floor.RotationAmount % 360) + 360) % 360)
                             {
                                 case 90:
                                     theDoc.SetInfo(theDoc.Page, "/Rotate", "90");
@@ -825,9 +825,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
 
                             // The name is the source name up to its first dot, then the page
-                            // number and the rotation. Source "plan.v2.pdf", page 3, total 180
-                            // gives "plan_3_180d.pdf".
-                            var tempName = Path.Combine(tmpDir.DirectoryName, fi.Name.Split('.')[0] + "_" + floor.PageNumber.ToString() + "_" + resultRotation + ".pdf");
+                            // number, the rotation and a unique suffix. Source "plan.v2.pdf",
+                            // page 3, total 180 gives "plan_3_180d_<suffix>.pdf".
+                            var tempName = Path.Combine(tmpDir.DirectoryName, fi.Name.Split('.')[0] + "_" + floor.PageNumber.ToString() + "_" + resultRotation + "_" + Guid.NewGuid().ToString("N") + ".pdf");
                             theDoc.Save(tempName);
 
                             var prevDoc = DocumentFactory.GetDocument(tempName);
@@ -850,8 +850,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         }
 
         /// <summary>
-        /// Deletes a preview's document file only when the temporary folder path contains the
-        /// source file's directory path as a substring and the file still exists.
+        /// Deletes a preview's document file only when the file's directory path contains the
+        /// temporary folder path, so only the rotated copies made there go, and the file still
+        /// exists.
         /// </summary>
         private void tempPDFClear(TempDirectory tmpDir)
         {
@@ -860,7 +861,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             Parallel.ForEach(Floors, floor =>
             {
                 FileInfo fi = new(floor.SourcePath);
-                if (tmpDir.DirectoryName.Contains(fi.DirectoryName))
+                if (fi.DirectoryName.Contains(tmpDir.DirectoryName))
                 {
                     if (File.Exists(floor.FloorDocument.Path))
                     {
