@@ -367,7 +367,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // Stays 0 when no template is selected, which disables the command.
             uint count = 0;
 
-            if (template != null)
+            if (template != null && SelectedFloor != null)
             {
                 // Looks up the template's users on the current floor by floor id; for example, 3
                 // users there enables Select All and 0 disables it.
@@ -736,8 +736,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                             if (associatedDomainObject is ControlStation controlStation)
                             {
-                                // A station whose devices use more than one template leaves
-                                // template null and moves on, so a later item can still set it.
+                                // A station whose devices use more than one template ends the
+                                // search, and the method returns null.
                                 if (controlStation.ObservableControlStationDevices.Count > 0)
                                 {
                                     template = controlStation.ObservableControlStationDevices[0].AssociatedTemplate;
@@ -753,6 +753,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                                     if (isTemplateInvalid)
                                     {
                                         template = null;
+                                        isAllSelectedItemsBelridorModels = false;
+                                        break;
                                     }
                                 }
 
