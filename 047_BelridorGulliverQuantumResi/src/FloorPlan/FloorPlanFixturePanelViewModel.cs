@@ -399,6 +399,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // Detaches the collection listener added in ConfigureCommands before base disposal
             // runs.
             StopListeningToRequiredCollectionChanges();
+            floorPlanViewCommonData.PropertyChanged -= FloorPlanViewCommonData_PropertyChanged;
+            foreach (Fixture fixture in Project.Fetch().ObservableFixtures)
+            {
+                fixture.PropertyChanged -= Fixture_PropertyChanged;
+            }
             base.OnDispose();
         }
 
@@ -570,7 +575,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // The check reads SelectedFixture; the parameter only decides which branch
                 // applies.
                 var fixtureObject = SelectedFixture;
-                if (fixtureObject is Fixture)
+                if (SelectedFloor == null)
+                {
+                    canSelectAll = false;
+                }
+                else if (fixtureObject is Fixture)
                 {
                     // Counts are keyed by floor id; a count of zero on the selected floor disables
                     // the command.
@@ -592,7 +601,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 var loadType = (Infrastructure.DomainObjectFramework.LoadType)parameter;
                 if (loadType.IsHvac())
                 {
-                    canSelectAll = Project.Fetch().UndefinedHVACFixtureAssignmentsCountOnFloors[SelectedFloor.Id] != 0;
+                    canSelectAll = SelectedFloor != null && Project.Fetch().UndefinedHVACFixtureAssignmentsCountOnFloors[SelectedFloor.Id] != 0;
                 }
             }
             return canSelectAll;
