@@ -191,7 +191,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // popup open. The selected item is always taken from that list, so the first check
                 // only short-circuits. CommitAndExitFloorEditingSession reads this value before
                 // closing the popups to decide whether to leave editing mode.
-                return SelectedGraphicalFloorPlanItem.IsFloorNameSearchPopupOpen ||
+                return SelectedGraphicalFloorPlanItem?.IsFloorNameSearchPopupOpen == true ||
                     GraphicalFloorPlanItems.Any(item => item.IsFloorNameSearchPopupOpen == true);
             }
         }
