@@ -65,6 +65,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         /// closed, or when a handler other than Scale is selected.
         /// </summary>
         private bool isScaleFloorPlanOnBoardingPopUpOpened;
+        /// <summary>
+        /// The RFI that SelectedRFI_PropertyChanged is currently attached to.
+        /// </summary>
+        private RFI subscribedRFI;
         #endregion
 
 
@@ -551,6 +555,12 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     break;
                 case SelectedRFIPropertyName:
                     {
+                        if (subscribedRFI != null)
+                        {
+                            ((BindableBase)subscribedRFI).PropertyChanged -= SelectedRFI_PropertyChanged;
+                            subscribedRFI = null;
+                        }
+
                         if (SelectedRFI == null)
                         {
                             // When the RFI is cleared while the RFI tool is active, the handler
@@ -575,6 +585,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                             ((BindableBase)SelectedRFI).PropertyChanged -= SelectedRFI_PropertyChanged;
                             ((BindableBase)SelectedRFI).PropertyChanged += SelectedRFI_PropertyChanged;
+                            subscribedRFI = SelectedRFI;
                         }
                     }
                     break;
