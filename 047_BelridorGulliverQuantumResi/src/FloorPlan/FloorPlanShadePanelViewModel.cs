@@ -575,6 +575,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             if (e.PropertyName == "Status")
             {
                 OnPropertyChanged(nameof(IsConnectedToShadeService));
+                OnPropertyChanged(nameof(IsInternetAvailable));
             }
         }
 
@@ -746,6 +747,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 if (DeleteFromFloorPlanCommand != null)
                 {
                     ((DelegateCommand<object>)DeleteFromFloorPlanCommand).RaiseCanExecuteChanged();
+                }
+                if (SelectAllCommand != null)
+                {
+                    ((DelegateCommand<object>)SelectAllCommand).RaiseCanExecuteChanged();
                 }
                 // The floor property name is forwarded so SelectedFloor is read again, and the
                 // aggregated state is announced with it.
