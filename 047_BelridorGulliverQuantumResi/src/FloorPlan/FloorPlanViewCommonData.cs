@@ -616,7 +616,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                             isShadeDrawModeSelected = (bool)shadeModePreference.PreferenceValue;
                     }
 
-                    return isShadeDrawModeSelected.Value;
+                    return isShadeDrawModeSelected ?? false;
                 }
 
                 return false;
@@ -1569,7 +1569,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // Each branch restores through the property setter, whose change handler selects the
             // matching handler type. DomainDeviceBase can be a power supply or an area-function
             // device, so LastSelectedHandlerType decides between them. A setter given the value it
-            // already holds does nothing.
+            // already holds does nothing, so for a selection still held while pasting its change
+            // handler is called directly.
             if (lastSelectedObject is DeviceTemplateReadOnly)
             {
                 this.SelectedTemplate = lastSelectedObject as DeviceTemplateReadOnly;
@@ -1577,6 +1578,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             else if (lastSelectedObject is ShadeParameters)
             {
                 this.SelectedShadeParameters = lastSelectedObject as ShadeParameters;
+                OnSelectedShadeParametersChanged();
             }
             else if (lastSelectedObject is FixtureStampParameters)
             {
@@ -1589,6 +1591,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             else if (lastSelectedObject is AreaTemplate)
             {
                 ViewStateManager.Instance.SelectedAreaTemplate = lastSelectedObject as AreaTemplate;
+                OnSelectedAreaTemplateChanged();
             }
             else if (lastSelectedObject is DomainDeviceBase && LastSelectedHandlerType == HandlerType.PowerAssignment)
             {
@@ -1598,15 +1601,18 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             else if (lastSelectedObject is RFI)
             {
                 this.SelectedRFI = lastSelectedObject as RFI;
+                OnSelectedRFIChanged();
             }
             else if (lastSelectedObject is DomainDeviceBase && LastSelectedHandlerType == HandlerType.AreaSelection)
             {
                 this.SelectedAreaFunctionDevice = lastSelectedObject as DomainDeviceBase;
+                OnSelectedAreaFunctionDeviceChanged();
             }
 
             else if (lastSelectedObject is Riser)
             {
                 this.SelectedRiser = lastSelectedObject as Riser;
+                OnSelectedRiserChanged(selectedRiser);
             }
             else
             {
@@ -1730,6 +1736,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 }
 
                 ViewStateManager.Instance.PropertyChanged -= new PropertyChangedEventHandler(ViewStateManager_PropertyChannged);
+                SetFloorValidationForAreaTemplates(floorPlanCanvas as DrawingCanvas, null);
+                SetFloorValidationForRiser(floorPlanCanvas as DrawingCanvas, null);
                 // Resets the singleton so the next Instance or GetInstance call creates a fresh
                 // object with default state.
                 instance = null;
