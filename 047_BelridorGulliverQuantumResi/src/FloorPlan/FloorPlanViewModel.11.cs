@@ -100,9 +100,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         singleLayerCoverageApplicable = selectedShape.LayerType.IsLayerForDeviceCoverage();
                     }
 
-                    // Assigned on every device shape rather than accumulated, so the value comes
-                    // from the most recent device shape processed.
-                    isReOrderConnectionApplicable = CanReOderConnectedDevices(selectedShape);
+                    // Accumulated across shapes, so any one shape that can reorder keeps the
+                    // flag on.
+                    isReOrderConnectionApplicable = isReOrderConnectionApplicable || CanReOderConnectedDevices(selectedShape);
                     // Re-evaluated on each shape until it turns true; third-party or BACnet HVAC
                     // devices never enable copy.
                     if (!isCopyApplicable)
