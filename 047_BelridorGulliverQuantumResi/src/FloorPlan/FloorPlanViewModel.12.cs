@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     // Receptacle control options need special handling because the controller doesn't "connect" to anything, so we cannot
                     // check for that answer.  Instead, we have to check other receptacle devices on the SwitchLeg to see if any of those
                     // are controllers.  If any are receptacle controllers, then the options must remain available.
-                    retVal = !(fixtureAssignment.BelridorParent as SwitchLeg).GetFixtureAssignments().Any(fa => fa.GetAssociatedReceptacleDevices().First().ModelInfo.ReceptacleInfo.IsReceptacleController);
+                    retVal = !(fixtureAssignment.BelridorParent as SwitchLeg).GetFixtureAssignments().Any(fa => fa.GetAssociatedReceptacleDevices().FirstOrDefault()?.ModelInfo.ReceptacleInfo.IsReceptacleController == true);
                 }
                 else if (device.ConnectedTo().All(conn => conn is PowerSupplyOutput && ((PowerSupplyOutput)conn).IsDeviceSpecificPluginPowerSupplyOutput))
                 {
@@ -385,7 +385,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 if (drawableShape.GetType() == typeof(ConnectionShape))
                 {
                     var con = ((ConnectionShape)drawableShape).GetOwnerConnection();
-                    if (con != null) deviceConnections.Add(GetConnectionType(con));
+                    var ownerConnectionType = con != null ? GetConnectionType(con) : null;
+                    if (ownerConnectionType != null) deviceConnections.Add(ownerConnectionType);
                     continue;
                 }
 
