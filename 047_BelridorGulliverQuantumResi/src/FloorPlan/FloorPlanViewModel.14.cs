@@ -270,11 +270,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             if (handler != null)
             {
                 // For a device, takes the first connection that reaches a processor over a wired
-                // link type or passes the wired-input test; unlike IsReconnectOptionRequired, this
-                // filter does not exclude connections with child T-tap shapes.
+                // link type or passes the wired-input test; like IsReconnectOptionRequired, this
+                // filter excludes connections with child T-tap shapes.
                 if (selectedShape.ParentGraphicalItem != null && selectedShape.ParentGraphicalItem.GraphicalItemType.IsDevice())
                 {
-                    connectionShape = drawingCanvas.GetConnectionShapesForShape(selectedShape).FirstOrDefault(cs => this.IsConnectedToProcessor(cs) && cs.GetOwnerConnection() != null && cs.GetOwnerConnection().ConnectionTypes.Any(cType => LinkConnectionTypeExtensionMethods.IsWiredLinkConnection(cType))
+                    connectionShape = drawingCanvas.GetConnectionShapesForShape(selectedShape).FirstOrDefault(cs => !cs.ChildTTapShapes.Any() && this.IsConnectedToProcessor(cs) && cs.GetOwnerConnection() != null && cs.GetOwnerConnection().ConnectionTypes.Any(cType => LinkConnectionTypeExtensionMethods.IsWiredLinkConnection(cType))
                             || this.IsReconnectWiredInputConnetionValid(cs, selectedShape));
                 }
                 else
