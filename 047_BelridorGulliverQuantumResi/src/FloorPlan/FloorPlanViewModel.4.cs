@@ -235,11 +235,12 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                             if (!IsBeingMovedToSameArea(childShape.ParentGraphicalItem, areaParent))
                                 listGraphicalItems.Add(childShape.ParentGraphicalItem);
 
-                        // The method returns on the first hidden parent area it finds, so children
-                        // under later keys are never examined. Example: keys {-1, 7, 9} with 7
-                        // hidden: -1 is skipped, the children of 7 that leave 7 are checked, and
-                        // key 9 is not reached.
-                        return IsControllableDevice(listGraphicalItems);
+                        // The method returns true at the first hidden parent area whose leaving
+                        // children include a controllable device; otherwise later keys are examined.
+                        // Example: keys {-1, 7, 9} with 7 and 9 hidden: -1 is skipped, the children
+                        // of 7 that leave 7 are checked, and then those of 9.
+                        if (IsControllableDevice(listGraphicalItems))
+                            return true;
                     }
                 }
             }
