@@ -141,7 +141,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     //Resetting the connection shape
                     ConnectionShape sConnShape = parentCanvas.GetConnectionShapesForShape(connShape.ConnectionSource)
-                                                 .FirstOrDefault(conn => conn.ConnectionDestination == connShape.ConnectionSource || conn.ConnectionDestination == connShape.ConnectionDestination);
+                                                 .FirstOrDefault(conn => (conn.ConnectionSource == connShape.ConnectionDestination && conn.ConnectionDestination == connShape.ConnectionSource) || conn.ConnectionDestination == connShape.ConnectionDestination);
                     // If no live connection matches, or the canvas is null, the disposed shape is
                     // returned as it came in.
                     if (sConnShape != null)
