@@ -545,6 +545,12 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                 }
 
+                // No shape of type T was found, so the bounds are still inverted.
+                if (finalBounds.Left > finalBounds.Right)
+                {
+                    return;
+                }
+
                 // Continuing the example, the width is 60 minus 10, which is 50, and the height is
                 // 40 minus 5, which is 35, giving a Rect at (10, 5) of size 50 by 35. Inflate then
                 // pushes every side out by the padding, so the width and height each grow by twice
