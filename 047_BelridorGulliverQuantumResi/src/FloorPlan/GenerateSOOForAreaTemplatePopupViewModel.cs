@@ -133,7 +133,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                 applyToGraphicalAreas.ToList().ForEach(graphicalArea =>
                 {
-                    graphicalArea.AssociatedRiser.UnassignGraphicalObject(graphicalArea);
+                    if (graphicalArea.AssociatedRiser != null)
+                    {
+                        graphicalArea.AssociatedRiser.UnassignGraphicalObject(graphicalArea);
+                    }
 
                     newRiser.AssignGraphicalArea(graphicalArea);
                 });
