@@ -47,7 +47,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // assignment is not within its own parent enclosure.
             var portsConnetedWithBuildingNetwork = poEPortToConnect != null ? poEPortToConnect.ParentEnclosure.ObservablePoESwitches.SelectMany(sw => sw.GetPoEPorts()).Where(port => port.PoEPortAssignedTo != null && !port.IsAssignedToSameParentEnclosure).ToList() : null;
 
-            poEPortToConnect.IsConnectedToBuildingNetwork = true;
+            if (poEPortToConnect != null)
+                poEPortToConnect.IsConnectedToBuildingNetwork = true;
             // The redraw is skipped when no port qualifies, which also keeps the First call in the
             // redraw from running on an empty list.
             if (portsConnetedWithBuildingNetwork != null && portsConnetedWithBuildingNetwork.Any())
