@@ -91,6 +91,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                         //Handle shade power HWI as communication master along with TLINK - if shadepower device is assigned to link as communication master along with power supply output, merge com master link for two shade power supply devices.
                         sourceLinkParam = GetMergeLinkParamForConnectable(connectionInfo);
+                        if (!sourceLinkParam.HasValue)
+                        {
+                            return new ConnectionActionResult { Status = status, Errormessage = errorMessage };
+                        }
                         // Canvases are gathered before the assignment moves, so the T-tap shape is
                         // drawn on every sheet that showed the source link.
                         IList<DrawingCanvas> drawingCanvasForPowerAssociationLink = FloorPlanRenderer.Instance.GetAllCanvasThatContainShapeFor(sourceLinkParam.Value.Link);
