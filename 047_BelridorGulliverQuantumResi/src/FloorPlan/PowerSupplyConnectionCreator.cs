@@ -76,9 +76,9 @@ public class PowerSupplyConnectionCreator : IConnectionCreator
                 return connectionActionResult;
             }
 
-            // The user has to choose only when there are several candidates and nothing is
+            // The user has to choose only when there are several candidates and none of them is
             // selected; a selection that is among the candidates is used directly.
-            if (allConnections.Count() > 1 && GetAvailableConnection(allConnections) == null && Singleton<ConnectionData>.Instance.SelectedConnection == null)
+            if (allConnections.Count() > 1 && GetAvailableConnection(allConnections) == null)
             {
                 // The options overlay is filled only when no connection shape waits for user
                 // input, so an overlay that is already showing is not replaced; the owner may be
