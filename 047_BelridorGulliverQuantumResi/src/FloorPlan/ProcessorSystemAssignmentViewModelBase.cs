@@ -120,6 +120,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                             if (oldProcessorSystem != null)
                             {
+                                processor.ProcessorSystemAssignedTo?.UnassignProcessor(processor);
                                 oldProcessorSystem.AssignProcessor(processor, oldProcessorSystem.GetNextAvailableProcessorNumberInSystem());
                             }
                             else 
