@@ -408,7 +408,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private void RefreshAssociatedRFI()
         {
             AssociatedRFIs.Clear();
-            var rfiList = selectedAreas.SelectMany(area => area.GetAssociatedRFIs()).ToList();
+            var rfiList = selectedAreas.SelectMany(area => area.GetAssociatedRFIs()).Distinct().ToList();
             rfiList.Sort(new RFISort());
             rfiList.ForEach(rfi =>{ AssociatedRFIs.Add(rfi); });
 
@@ -548,6 +548,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     MessageDialogService.ShowError(bre.Message);
                     Log.LogError(bre);
+                    canAssignRFI = false;
                 }
                 // Raised once per processed area.
                 OnPropertyChanged(nameof(SelectedAreas));
