@@ -36,6 +36,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         /// refills this instance in place, so the getter always returns the same object.
         /// </summary>
         private ObservableDictionary<CrossFloorConnectionType, ObservableList<KeyValuePair<GraphicalSheet, List<ProjectDomainObjectBase>>>> numberOfDevicesFloorWise;
+        /// <summary>
+        /// The note whose PropertyChanged this instance currently listens to, or null.
+        /// </summary>
+        private GraphicalNote parentGraphicalNote;
 
         public ReferenceTextPopupViewModel()
         {
@@ -120,10 +124,21 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             base.OnDispose();
             if (ownerShape != null)
             {
+                if (ownerShape is INotifyPropertyChanged drawableShape)
+                {
+                    drawableShape.PropertyChanged -= ParentShape_PropertyChanged;
+                }
+
                 if (ownerShape.ParentGraphicalItem is GraphicalNote graphicalNote)
                 {
                     graphicalNote.PropertyChanged -= ParentGraphicalNote_PropertyChanged;
                 }
+            }
+
+            if (this.parentGraphicalNote != null)
+            {
+                this.parentGraphicalNote.PropertyChanged -= ParentGraphicalNote_PropertyChanged;
+                this.parentGraphicalNote = null;
             }
 
             FloorPlanViewCommonData.GetInstance().PropertyChanged -= FloorPlanViewCommonData_PropertyChanged;
@@ -131,6 +146,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         public void SetParentShape(IDrawableShape parentShape)
         {
+            if (this.ownerShape is INotifyPropertyChanged previousShape)
+            {
+                previousShape.PropertyChanged -= ParentShape_PropertyChanged;
+            }
+
             this.ownerShape = parentShape;
             if (parentShape is INotifyPropertyChanged drawableShape)
             {
@@ -165,6 +185,12 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         private void OnParentShapeChange()
         {
+            if (this.parentGraphicalNote != null)
+            {
+                this.parentGraphicalNote.PropertyChanged -= ParentGraphicalNote_PropertyChanged;
+                this.parentGraphicalNote = null;
+            }
+
             if (ownerShape != null)
             {
                 if (ownerShape.ParentGraphicalItem is GraphicalNote graphicalNote)
@@ -173,6 +199,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     // handlers on one note.
                     graphicalNote.PropertyChanged -= ParentGraphicalNote_PropertyChanged;
                     graphicalNote.PropertyChanged += ParentGraphicalNote_PropertyChanged;
+                    this.parentGraphicalNote = graphicalNote;
                     this.UpdateConnectionsText(graphicalNote);
                 }
             }
