@@ -322,14 +322,15 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             return this.ownerShadeSwlGdo.ShadeValidationState == ShadeValidationState.ContainsDeviation;
         }
         /// <summary>
-        /// A null shape is ignored. The first pass removes handlers from the new shape, the stored
-        /// fixture and graphic, and the manager. The fields are then reassigned, and the second
-        /// pass subscribes to the new objects.
+        /// A null shape is ignored. The first pass removes handlers from the stored and new
+        /// shapes, the stored fixture and graphic, and the manager. The fields are then
+        /// reassigned, and the second pass subscribes to the new objects.
         /// </summary>
         public void SetParentShape(IDrawableShape parentShape)
         {
             if (parentShape != null)
             {
+                HookPropertyChange(this.ownerShape, ParentShape_PropertyChanged, true);
                 HookPropertyChange(parentShape, ParentShape_PropertyChanged, true);
                 HookPropertyChange(this.shadeFixture, this.ShadeFixture_PropertyChanged, true);
                 HookPropertyChange(this.ownerShadeSwlGdo, this.ParentGraphicalItem_PropertyChanged, true);
