@@ -70,8 +70,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     {
                         // Groups devices by the TLink that owns each device's visible TLinkNode,
                         // so that devices on different TLinks can be told apart.
-                        var groupedSourceDevices = connectedDeviceListSource.GroupBy(item => ((TLinkNode)item.GetVisibleTLinkNodeForDevice() as TLinkNode).BelridorParent as TLink);
-                        var groupedDestinationDevices = connectedDeviceListDestination.GroupBy(item => ((TLinkNode)item.GetVisibleTLinkNodeForDevice() as TLinkNode).BelridorParent as TLink);
+                        var groupedSourceDevices = connectedDeviceListSource.GroupBy(item => ((TLinkNode)item.GetVisibleTLinkNodeForDevice() as TLinkNode)?.BelridorParent as TLink);
+                        var groupedDestinationDevices = connectedDeviceListDestination.GroupBy(item => ((TLinkNode)item.GetVisibleTLinkNodeForDevice() as TLinkNode)?.BelridorParent as TLink);
 
                         // Takes the first source group, in source order, whose TLink also appears
                         // among the destination groups. If none matches, both device lists stay
@@ -102,8 +102,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     }
                     
                     // The device only one, what about the UpLink which included this 
-                    TLinkNode lastDestinationTlinkNode = isTheSmallerDeviceInSortOrder ? connectedDeviceListSource.Select(item => item.GetVisibleTLinkNodeForDevice(parentConnection as Link)).OrderBy(item => item.SortOrder).FirstOrDefault() :
-                                                                                         connectedDeviceListDestination.Select(item => item.GetVisibleTLinkNodeForDevice(parentConnection as Link)).OrderBy(item => item.SortOrder).FirstOrDefault();
+                    TLinkNode lastDestinationTlinkNode = isTheSmallerDeviceInSortOrder ? connectedDeviceListSource.Select(item => item.GetVisibleTLinkNodeForDevice(parentConnection as Link)).Where(item => item != null).OrderBy(item => item.SortOrder).FirstOrDefault() :
+                                                                                         connectedDeviceListDestination.Select(item => item.GetVisibleTLinkNodeForDevice(parentConnection as Link)).Where(item => item != null).OrderBy(item => item.SortOrder).FirstOrDefault();
 
                     // The upper bound chosen just above is the lowest-ordered node on the side
                     // picked by the flag. This list is the opposite side, which is searched for
@@ -209,8 +209,15 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                                     PowerAssignmentManager.IsUpstreamPowerEnabledInDeviceRearrangement = false;
                                     // Upstream power rearrangement is switched off only around
                                     // this insertion call and is switched back on right after it.
-                                    GraphicalTLinkNode node = parentTlink.AddNewTTapConnection(link, graphicalDomainObject, tappingOrder);
-                                    PowerAssignmentManager.IsUpstreamPowerEnabledInDeviceRearrangement = true;
+                                    GraphicalTLinkNode node;
+                                    try
+                                    {
+                                        node = parentTlink.AddNewTTapConnection(link, graphicalDomainObject, tappingOrder);
+                                    }
+                                    finally
+                                    {
+                                        PowerAssignmentManager.IsUpstreamPowerEnabledInDeviceRearrangement = true;
+                                    }
 
                                     Link link2 = (Link)node.AssociatedDomainObject.GetAncestorObject(ObjectType.Link);
                                     // The inserted node can end up on a different Link than the
