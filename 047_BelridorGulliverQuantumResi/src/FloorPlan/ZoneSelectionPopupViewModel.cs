@@ -130,7 +130,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // This writes null into the shared preferences, so the cleared selection is seen
                 // beyond this view model.
                 this.SelectedZone = null;
-                this.OnPropertyChanged("SelectedConnection");
+                this.OnPropertyChanged(nameof(SelectedZone));
 
             }
         }
