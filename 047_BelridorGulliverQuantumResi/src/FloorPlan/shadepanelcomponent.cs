@@ -379,7 +379,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         /// </summary>
         private void AddShadeToList(ShadeSwitchLeg effectedShadeSwitchleg)
         {
-            this.shadeSwitchLegsOnFloor.Add(effectedShadeSwitchleg);
+            if (!this.shadeSwitchLegsOnFloor.Contains(effectedShadeSwitchleg))
+            {
+                this.shadeSwitchLegsOnFloor.Add(effectedShadeSwitchleg);
+            }
             effectedShadeSwitchleg.PropertyChanged -= ShadeSwitchLeg_PropertyChanged;
             effectedShadeSwitchleg.PropertyChanged += ShadeSwitchLeg_PropertyChanged;
         }
