@@ -325,8 +325,8 @@ namespace Belridor.Gulliver.QuantumResi.IntegrationCommandSets
                         {
                             case "Nickname": 
                                 integrationCommandModelView = SelectedIntegrationCommandSetModelView.AddNewIntegrationCommand(newValue.ToString());
-                                integrationCommandModelView.CommandDirection = integrationCommandDirection;
                                 isIntegrationCommandCreatedThroughEmptyRow = true;
+                                integrationCommandModelView.CommandDirection = integrationCommandDirection;
                                 break;
                             case "Command":
                                 integrationCommandModelView = SelectedIntegrationCommandSetModelView.AddNewIntegrationCommandWithNextAvailableName(newValue.ToString());
@@ -363,7 +363,6 @@ namespace Belridor.Gulliver.QuantumResi.IntegrationCommandSets
 					StackTrace stackTrace = new StackTrace(true);
 					Log.LogInformation("{StackTrace}", stackTrace.ToString());
 				}
-				AutoSaveManager.Instance.Enable();
 			}
 			catch (PreValidationException preValidationException)
 			{
@@ -403,6 +402,10 @@ namespace Belridor.Gulliver.QuantumResi.IntegrationCommandSets
 					}
 					MessageDialogService.ShowError(preValidationException.Message);
 				}
+			}
+			finally
+			{
+				AutoSaveManager.Instance.Enable();
 			}
 			// Reset after success and after handled exceptions alike, so the next edit starts
 			// clean.
@@ -597,8 +600,14 @@ namespace Belridor.Gulliver.QuantumResi.IntegrationCommandSets
 						return;
 					}
 					UtilityFunctions.SetWaitCursor();
-					ApplicationViewModel.Instance.SelectedRootAreaParentModelView.ExportIntegrationCommandSets(fileName);
-					UtilityFunctions.SetDefaultCursor();
+					try
+					{
+						ApplicationViewModel.Instance.SelectedRootAreaParentModelView.ExportIntegrationCommandSets(fileName);
+					}
+					finally
+					{
+						UtilityFunctions.SetDefaultCursor();
+					}
 				}
 			}
 		}
