@@ -208,8 +208,8 @@ namespace Belridor.Gulliver.QuantumResi.IntegrationCommandSets
                         if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.IntegrationCommandSetDisableRentableSpaceGPD)
                         {
                             // The rentable spaces whose presence detection would have to be
-                            // disabled are read from the currently selected set.
-                            IEnumerable<RentableSpace> rentableSpacesToDisable = this.SelectedIntegrationCommandSetModelView.IntegrationCommandSet.GetRentableSpacesToDisableGPD();
+                            // disabled are read from the set being deleted.
+                            IEnumerable<RentableSpace> rentableSpacesToDisable = integrationcommandSetModelView.IntegrationCommandSet.GetRentableSpacesToDisableGPD();
                             // For spaces named A and B the warning gets "\nA, B" added, so the
                             // names appear on a new line under the exception message.
                             string rentableSpacesNames = "\n" + string.Join(", ", rentableSpacesToDisable.Select(rs => rs.Name));
