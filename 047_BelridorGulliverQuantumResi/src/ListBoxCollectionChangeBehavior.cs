@@ -1,8 +1,8 @@
 /*
  * Attaches to a ListBox and, once the list box has loaded, listens for changes to its item
  * collection so that every add, remove or reset moves focus onto the list box. The collection
- * handler is hooked in Loaded rather than in OnAttached, and OnDetaching removes only the Loaded
- * handler.
+ * handler is hooked in Loaded rather than in OnAttached, and OnDetaching removes both the Loaded
+ * handler and the collection handler.
  */
 using System.Collections.Specialized;
 using System.Windows;
@@ -24,6 +24,7 @@ namespace Belridor.Gulliver.QuantumResi
         {
             base.OnDetaching();
             AssociatedObject.Loaded -= new RoutedEventHandler(AssociatedObject_Loaded);
+            ((INotifyCollectionChanged)AssociatedObject.Items).CollectionChanged -= RFIPopupView_CollectionChanged;
         }
 
         void AssociatedObject_Loaded(object sender, RoutedEventArgs e)
