@@ -56,19 +56,27 @@ namespace Belridor.Gulliver.QuantumResi.Main
 				// effect once the old copy is deleted.
 				if (!destinationFileInfo.Exists)
 				{
-					// The resource name is the namespace-style prefix plus the file name. An
-					// unknown name gives a null stream, and the resulting exception reaches the
-					// general catch below.
-					using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Belridor.Gulliver.QuantumResi.CertificateInstallationGuide." + sourcePDFName))
+					try
 					{
-						using (FileStream output = new FileStream(destinationFileInfo.FullName, FileMode.Create))
+						// The resource name is the namespace-style prefix plus the file name. An
+						// unknown name gives a null stream; the partial copy is then deleted and the
+						// exception reaches the general catch below.
+						using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Belridor.Gulliver.QuantumResi.CertificateInstallationGuide." + sourcePDFName))
 						{
-							// The copy runs one byte at a time for exactly stream.Length bytes.
-							for (int i = 0; i < stream.Length; i++)
+							using (FileStream output = new FileStream(destinationFileInfo.FullName, FileMode.Create))
 							{
-								output.WriteByte((byte)stream.ReadByte());
+								// The copy runs one byte at a time for exactly stream.Length bytes.
+								for (int i = 0; i < stream.Length; i++)
+								{
+									output.WriteByte((byte)stream.ReadByte());
+								}
 							}
 						}
+					}
+					catch
+					{
+						destinationFileInfo.Delete();
+						throw;
 					}
 				}
 
