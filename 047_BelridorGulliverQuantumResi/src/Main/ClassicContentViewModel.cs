@@ -124,9 +124,8 @@ public class ClassicContentViewModel : ViewModelBase
             if (this.selectedApplicationMainTabIndex != value)
             {
                 //Log application events for Tag Opened.
-                ApplicationMainTab tabOpenedEvent = ApplicationMainTab.FromOrdinal(this.selectedApplicationMainTabIndex);
-                // The tab name logged here comes from the index held before this assignment,
-                // because the field has not been updated yet.
+                ApplicationMainTab tabOpenedEvent = ApplicationMainTab.FromOrdinal(value);
+                // The tab name logged here is the tab being opened, read from the incoming index.
                 DaldeVoUtilities.LogAppCenterEvent("Tab Opened",
                     new Dictionary<string, string> { { "Tab Name", tabOpenedEvent.Name } });
 
