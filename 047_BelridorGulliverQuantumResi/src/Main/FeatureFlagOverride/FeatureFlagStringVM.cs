@@ -97,6 +97,7 @@ namespace Belridor.Gulliver.QuantumResi.Main.FeatureFlagOverride
             // when the save fails, and the failure is reported through FlagSaveError.
             SetOverride(PendingValue);
             IsEditing = false;
+            RaisePropertyChangedEvent(nameof(PendingValue));
         }
 
         public ICommand CancelEditCommand { get; }
