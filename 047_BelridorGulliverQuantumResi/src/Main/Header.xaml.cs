@@ -89,9 +89,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
                             // Cursor position as a fraction of the window width, used to keep the
                             // cursor over the same fraction of the restored window, 5 units below
-                            // its top. For example, X 300 over Width 1200 gives 0.25, so Left
-                            // becomes cursor X minus a quarter of Width.
-                            var percent = e.GetPosition(this).X / Application.Current.MainWindow.Width;
+                            // its top. For example, X 300 over ActualWidth 1200 gives 0.25, so Left
+                            // becomes cursor X minus a quarter of the restored Width.
+                            var percent = e.GetPosition(this).X / Application.Current.MainWindow.ActualWidth;
 
                             Application.Current.MainWindow.WindowState = WindowState.Normal;
                             Application.Current.MainWindow.Top = appMousePos.Y - 5;
