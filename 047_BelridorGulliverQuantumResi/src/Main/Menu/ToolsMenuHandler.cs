@@ -184,12 +184,14 @@ public class ToolsMenuHandler : Singleton<ToolsMenuHandler>
         {
             case ActivationState.EnteringAddressingMode:
                 isInActivationMode = true;
-                // Entering only sets the flag; no command is re-queried here.
+                // Entering sets the flag and re-queries the terminal command.
+                ((DelegateCommand<object>)ToolsMenuItem.RunTerminalWindow.Command).RaiseCanExecuteChanged();
                 return;
             case ActivationState.AddressingModeExited:
                 isInActivationMode = false;
-                // Leaving addressing mode re-queries the shade commands.
+                // Leaving addressing mode re-queries the shade and terminal commands.
                 CheckIfShadeOperationsEnabled();
+                ((DelegateCommand<object>)ToolsMenuItem.RunTerminalWindow.Command).RaiseCanExecuteChanged();
                 return;
         }
     }
