@@ -143,8 +143,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 this.activeNotificationTimeout = null;
             }
 
-            // The close can run on a timer thread, so hiding the popup and publishing the hide
-            // message are marshalled to the UI thread.
+            // Hiding the popup and publishing the hide message are marshalled to the UI thread.
             RunOnUIThread(() =>
             {
                 ClosePopupView("NotificationView");
@@ -263,6 +262,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
             // notifications that were never shown stay in the queue.
             if (notifications.Any(notification => ActiveNotification?.MessageId == notification))
             {
+                this.activeNotificationTimeout?.Stop();
+                this.activeNotificationTimeout?.Dispose();
+                this.activeNotificationTimeout = null;
                 RunOnUIThread(() =>
                 {
                     ClosePopupView("NotificationView");
@@ -397,7 +399,13 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 this.activeNotificationTimeout = new Timer(interval) { AutoReset = false };
                 activeNotificationTimeout.Elapsed += (sender, e) =>
                 {
-                    OnNotificationClose(NotificationStatusType.Snoozed);
+                    RunOnUIThread(() =>
+                    {
+                        if (sender == this.activeNotificationTimeout)
+                        {
+                            OnNotificationClose(NotificationStatusType.Snoozed);
+                        }
+                    });
                 };
                 activeNotificationTimeout.Start();
             }
