@@ -4,8 +4,8 @@
  * pre-flight checks, stopping with ErrorMessage at the first that fails. Once past them, a start
  * method builds one row per cluster, sets IsProcessStarted and schedules the run on the work
  * sequencer. The run marks rows InProgress and listens to the processing service's per-system
- * event, moving each result onto the UI thread. IsInitializing stays true until each start
- * method's finally, so the view shows either the initializing text or the results.
+ * event, moving each result onto the UI thread. IsInitializing stays true until the run is
+ * scheduled or the start method's finally, so the view shows either the initializing text or the results.
  */
 using System;
 using System.Collections.Generic;
@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.QuantumResi.Main.OnPrem
         {
             this.workSequencer = workSequencer;
             // The dialog opens in the initializing view and leaves it only when a start method
-            // finishes or the payload type is unsupported.
+            // schedules its run or finishes, or the payload type is unsupported.
             isInitializing = true;
         }
 
@@ -205,7 +205,8 @@ namespace Belridor.Gulliver.QuantumResi.Main.OnPrem
                 IsProcessStarted = true;
                 
                 // The view shows the results panel only once IsInitializing turns false, which
-                // happens in the finally after this await returns.
+                // happens here so per-system results show while the run is in progress.
+                IsInitializing = false;
                 await workSequencer.ScheduleBackgroundWork(() =>
                 {
                     RunBulkOnPremUpload(bulkUploadDto, resolvedPlaceXid, localPackagePath);
@@ -233,6 +234,7 @@ namespace Belridor.Gulliver.QuantumResi.Main.OnPrem
                 }
                 ResetSystemRows(bulkMigrationToBelridorConnectDto.SystemClusters.Select(cluster => new XCBulkOperationSingleSystem(cluster.Id, cluster.Name)));
                 IsProcessStarted = true;
+                IsInitializing = false;
 
                 // The path of the open local place package is handed to the processor service.
                 var localPackagePath = PlaceXidHelper.GetOpenLocalPlacePackagePath();
@@ -263,6 +265,7 @@ namespace Belridor.Gulliver.QuantumResi.Main.OnPrem
 
                 IsProcessStarted = true;
                 
+                IsInitializing = false;
                 await workSequencer.ScheduleBackgroundWork(() =>
                 {
                     RunBulkQSFirmwareUpgrade(bulkQSFirmwareUpgradeDto);
@@ -422,8 +425,8 @@ namespace Belridor.Gulliver.QuantumResi.Main.OnPrem
         /// </summary>
         private async Task<bool> CheckPlaceExistsOnServerAsync(string placeXid)
         {
-            // Only Unauthorized failures are caught here. Any other exception propagates out
-            // through StartBulkOnPremUploadAsync, whose finally still clears IsInitializing.
+            // Unauthorized failures get their own message; any other failure is logged and its
+            // text shown as the error.
             try
             {
                 // A non-null place returned for the id counts as found; null means the place is
@@ -444,6 +447,12 @@ namespace Belridor.Gulliver.QuantumResi.Main.OnPrem
                 Log.LogError(ex, "Bulk server-mode Upload | Unauthorized while looking up place {PlaceXid}; the configured API key is not valid.",
                     placeXid);
                 ErrorMessage = languageManager.GetString((I18NStringKey)37957);
+                return false;
+            }
+            catch (Exception ex)
+            {
+                Log.LogError(ex, "Bulk server-mode Upload | Failed to look up place {PlaceXid} on the server.", placeXid);
+                ErrorMessage = ex.Message;
                 return false;
             }
         }
