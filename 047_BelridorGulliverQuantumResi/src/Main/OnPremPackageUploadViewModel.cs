@@ -419,6 +419,11 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 ErrorMessage = languageManager.GetString(I18NStringKey.InvalidAPIKeyMessage);
                 ShowConfigureButton = true;
             }
+            catch (Exception ex)
+            {
+                Log.LogError(ex, "Error when initializing place selection: {Message}", ex.Message);
+                ErrorMessage = languageManager.GetString(I18NStringKey.GenericError);
+            }
         }
         /// <summary>
         /// An open local package is preferred over the cloud lookup; with neither a package path
@@ -521,13 +526,6 @@ namespace Belridor.Gulliver.QuantumResi.Main
         /// </remarks>
         private async void CreatePackage(object parameter)
         {
-            // A chosen place's Xid and name are synced first; with no selection, a new place is
-            // generated later in EnsureIntegrationDetailsAndPlace.
-            if (SelectedPlace != null)
-            {
-                await OnPremUtility.SyncDetailsOnUploadAsync(SelectedPlace.Xid, SelectedPlace.Name);
-            }
-
             Log.LogInformation("Starting package creation and upload");
 
             PrepareForPackageCreation();
@@ -537,6 +535,13 @@ namespace Belridor.Gulliver.QuantumResi.Main
             string packagePath = string.Empty;
             try
             {
+                // A chosen place's Xid and name are synced first; with no selection, a new place is
+                // generated later in EnsureIntegrationDetailsAndPlace.
+                if (SelectedPlace != null)
+                {
+                    await OnPremUtility.SyncDetailsOnUploadAsync(SelectedPlace.Xid, SelectedPlace.Name);
+                }
+
                 // Use work sequencer for background execution
                 await workSequencer.ScheduleBackgroundWork(async () =>
                 {
