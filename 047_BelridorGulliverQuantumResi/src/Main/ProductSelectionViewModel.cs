@@ -143,14 +143,18 @@ public class ProductSelectionViewModel : ViewModelBase
 		{
 			// Clearing the cache makes the next read of ProductTypeViewModels, on the UI thread
 			// below, rebuild the list together with its grouping.
+			productTypeViewModels?.ForEach(viewModel => viewModel.Destroy());
 			productTypeViewModels = null;
 			RunOnUIThread(() =>
 			{
+				// The controller is null here if the view model was disposed before this ran.
+				if (ProductTypeController == null)
+				{
+					return;
+				}
 				// If the controller now offers a single type that differs from the configured
 				// product type, that type is selected at once. With two or more entries, or when
-				// the only entry is already the configured type, nothing is selected. The
-				// controller may already be null here if the view model was disposed before this
-				// ran.
+				// the only entry is already the configured type, nothing is selected.
 				if (ProductTypeViewModels.Count == 1 && ProductTypeViewModels.First().ProductType != GulliverConfiguration.Instance.ProductType)
 				{
 					ProductTypeController?.SetProductType(ProductTypeViewModels.First());
