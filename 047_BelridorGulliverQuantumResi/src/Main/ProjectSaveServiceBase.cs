@@ -81,6 +81,7 @@ public abstract class ProjectSaveServiceBase : IProjectSaveService
     protected virtual bool SaveProject()
     {
         bool projectSaved = false;
+        bool saveResult = false;
         Log.LogInformation("Saving Project file\r\nFile Path:{FilePath}", saveParameter.FilePath);
         if (BeforeSaveOperation())
         {
@@ -114,21 +115,22 @@ public abstract class ProjectSaveServiceBase : IProjectSaveService
                 // Blocks until the task ends while pumping messages, so the UI-thread work the
                 // save posts, such as the progress bar and error dialogs, can still run.
                 task.WaitWithPumping();
+                saveResult = projectSaved;
             }
             else
             {
-                projectSaved = true;
+                saveResult = true;
             }
         }
 
         // Synchronous callers get AfterSaveProject only on success; the async case is covered by
         // the continuation above.
-        if (!saveParameter.IsAsync & projectSaved)
+        if (!saveParameter.IsAsync & saveResult)
         {
             saveParameter.AfterSaveProject?.Invoke();
         }
 
-        return projectSaved;
+        return saveResult;
     }
 
     /// <summary>
