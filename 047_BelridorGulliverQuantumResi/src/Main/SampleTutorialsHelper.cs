@@ -89,10 +89,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
                             string filePath = Directory.GetFiles(path, "*.xml").FirstOrDefault();
                             XmlDocument xdoc = new XmlDocument();
                             xdoc.Load(filePath);
-                            // Walks the children of the document's second top-level node (index
-                            // 1). For a file that begins with an XML declaration, that node is the
-                            // root element.
-                            foreach (XmlNode node in xdoc.ChildNodes[1].ChildNodes)
+                            // Walks the children of the document's root element, whether or not
+                            // the file begins with an XML declaration.
+                            foreach (XmlNode node in xdoc.DocumentElement.ChildNodes)
                             {
                                 PopulateISampleTutorialItem(node, sampleTutorialItems);
                             }
