@@ -533,9 +533,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
                         fileToRecover = FilesToRecover[0].Value;
                     }
 
-                    // A missing file shows a warning and skips every recovery step; the finally
+                    // A missing or unselected file shows a warning and skips every recovery step; the finally
                     // block then shows the recovery screen again instead of updating shades.
-                    if (!File.Exists(fileToRecover.FullName))
+                    if (fileToRecover == null || !File.Exists(fileToRecover.FullName))
                     {
                         MessageDialogService.ShowWarning(languageManager.GetString(StringKeyDefinitions.ID_S_RECOVER_FAILED_TO_EXIST));
                         proceedWithRecovery = false;
@@ -598,12 +598,14 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     ExceptionProcessor.ProcessException(belridorException, belridorException.Severity);
                 }
                 MessageDialogService.ShowError(belridorException.Message);
+                proceedWithRecovery = false;
             }
             catch (IOException e)
             {
                 // IO failures are passed on at Information severity and their message is shown.
                 ExceptionProcessor.ProcessException(e, ExceptionSeverity.Information);
                 MessageDialogService.ShowError(e.Message);
+                proceedWithRecovery = false;
             }
             finally
             {
