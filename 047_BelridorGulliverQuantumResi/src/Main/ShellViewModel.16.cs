@@ -207,7 +207,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     });
 
                     // CoreProgressBar's ShowProgressBar must be called by UI Thread.
-                    UtilityFunctions.RunOnUIThreadAsync(Dispatcher.CurrentDispatcher, new Action(() =>
+                    UtilityFunctions.RunOnUIThreadAsync(Dispatcher, new Action(() =>
                     {
                         ShowProgressBar(projectLoadingProgressBar, message);
                     }), DispatcherPriority.Normal);
