@@ -451,8 +451,10 @@ namespace Belridor.Gulliver.QuantumResi.Main
 				{
 					helpFileKeyValue = new Dictionary<string, string>();
 					// Only the first file in the sample projects directory that matches
-					// xmlExtension is read.
-					using (var reader = new XmlTextReader(Directory.GetFiles(GulliverCoreConfiguration.Instance.SampleProjectsFileDirectory, xmlExtension).FirstOrDefault()))
+					// xmlExtension is read; with none, the dictionary stays empty.
+					string helpFile = Directory.GetFiles(GulliverCoreConfiguration.Instance.SampleProjectsFileDirectory, xmlExtension).FirstOrDefault();
+					if (helpFile != null)
+					using (var reader = new XmlTextReader(helpFile))
 					{
 						// With no resolver set, external resources referenced by the XML are not
 						// resolved.
