@@ -367,7 +367,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
                 // A failed save sets Cancel on the event args, so the code that published the save
                 // event can see that the save did not complete.
-                if(!saveSuccessful)
+                if(!saveSuccessful && args != null)
                 {
                     args.Cancel = true;
                 }
