@@ -201,8 +201,18 @@ namespace Belridor.Gulliver.QuantumResi.Main
         private async void SyncProjectWithCloud(object parameter)
         {
             IsCloudStatusRefreshing = true;
-            await System.Threading.Tasks.Task.Run(() => SyncProjectWithCloud(ModelViews.ProjectModelView.GetInstance.ProjectSavePath));
-            IsCloudStatusRefreshing = false;
+            try
+            {
+                await System.Threading.Tasks.Task.Run(() => SyncProjectWithCloud(ModelViews.ProjectModelView.GetInstance.ProjectSavePath));
+            }
+            catch (Exception ex)
+            {
+                Log.LogError(ex, "Exception while refreshing cloud status: {ExceptionMessage}", ex.Message);
+            }
+            finally
+            {
+                IsCloudStatusRefreshing = false;
+            }
         }
         public ICommand OpenProjectCommand { get; private set; }
 
