@@ -546,6 +546,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             // Detaches the recent-files handler so the recent-files collection no longer calls
             // into this view model.
             MRUManager.RecentFilesCollection.CollectionChanged -= RecentFilesCollection_CollectionChanged;
+            RemoteServiceUtilities.OnInternetStatusChanged -= InternetStatusChanged;
             ((IDisposable)NotificationManager.Instance).Dispose();
             // The base cleanup runs last, after this class has released its own handlers and the
             // notification manager.
