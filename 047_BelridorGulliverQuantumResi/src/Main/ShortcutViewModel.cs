@@ -234,17 +234,22 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
                     mutex.WaitOne();
 
+                    outputFile.Refresh();
                     if (!outputFile.Exists)
                     {
+                        // Written to a side file and then moved into place, so the quick check
+                        // never sees a partly written file.
+                        string tempPath = outputFile.FullName + ".tmp";
                         // The manifest resource name is the namespace and folder path followed by
                         // the file name.
                         using (Stream input = Assembly.GetExecutingAssembly().GetManifestResourceStream("Belridor.Gulliver.QuantumResi.Main.Shortcut." + shortcutJsonFileName))
-                        using (FileStream output = new FileStream(outputFile.FullName, FileMode.Create))
+                        using (FileStream output = new FileStream(tempPath, FileMode.Create))
                             for (int i = 0; i < input.Length; i++)
                             {
                                 // Copies exactly input.Length bytes, one at a time.
                                 output.WriteByte((byte)input.ReadByte());
                             }
+                        File.Move(tempPath, outputFile.FullName);
                     }
                 }
                 catch (Exception e)
@@ -259,6 +264,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     {
                         // Released only when a mutex was obtained.
                         mutex.ReleaseMutex();
+                        mutex.Dispose();
                     }
 
 
