@@ -100,7 +100,7 @@ public sealed class RemoteServicesSupportInfo
     /// type and versions. A record with DB parts 5, 2 and 1 prints "DB:5.2.1".
     /// </summary>
     static string GetVersionHistoryText(VersionHistoryRecord record)
-        => $"{record.VersionOperationDate:yyyy-MM-dd/HH:mm}: {record.VersionProductType} {record.OperationType} DB:{GetDBVersion(record)} GUI:{GetGuiVersion(record)}";
+        => $"{record.VersionOperationDate:yyyy-MM-dd'/'HH':'mm}: {record.VersionProductType} {record.OperationType} DB:{GetDBVersion(record)} GUI:{GetGuiVersion(record)}";
 
     public override string ToString() => SummaryText;
 }
