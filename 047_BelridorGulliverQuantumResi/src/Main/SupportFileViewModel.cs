@@ -62,8 +62,8 @@ namespace Belridor.Gulliver.QuantumResi.Main
         /// </summary>
         private const string dateDisplayFormat = "MM/dd/yyyy HH:mm";
         /// <summary>
-        /// Set only when a processor is activated at dialog open; otherwise it keeps its earlier
-        /// value or the DateTime default, which is never later than now, so no confirmation
+        /// Set from the project when a processor is activated at dialog open; otherwise reset to
+        /// the DateTime default, which is never later than now, so no confirmation
         /// appears.
         /// </summary>
         private DateTime processorLoggingEndTime;
@@ -374,6 +374,10 @@ namespace Belridor.Gulliver.QuantumResi.Main
             {
                 processorLoggingEndTime = ProjectModelView.GetInstance.LoggingEndTime.ToLocalTime();
             }
+            else
+            {
+                processorLoggingEndTime = default;
+            }
             // Resets to NotStarted so Create is enabled again after an earlier success.
             FileCreationProgress = SupportFileModalProgress.NotStarted;
             FileCreationStatusMessage = languageManager.GetString(I18NStringKey.STR_11066);
@@ -381,6 +385,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             UploadStatus = languageManager.GetString(I18NStringKey.STR_16587);
             ErrorMessage = string.Empty;
             filePath = string.Empty;
+            IdentifierCode = null;
             IdentifierCodeCopied = false;
             SupportFileDownloaded = false;
             CanExtractDeviceLogs = false;
@@ -555,6 +560,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 DisableUI();
                 totalProgressClock = new Stopwatch();
                 totalProgressClock.Start();
+                uploadProgressClock = null;
                 FileCreationProgress = SupportFileModalProgress.CreatingFile;
 
                 // A GUID in the folder name gives each run its own temp directory, so repeated
@@ -569,6 +575,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 }
 
                 cancellationTokenSource = new CancellationTokenSource();
+                CancellationToken cancellationToken = cancellationTokenSource.Token;
 
                 // The parameter object, including the file name with its timestamp, is built on
                 // the worker thread when it starts, reading filePath as it stands then.
@@ -586,7 +593,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                         GeneratePlaceFirstFileList = file => PlaceFirstUtilities.GeneratePlaceFirstFileList(file)
                     };
 
-                    SupportFileProvider.Create(this, supportFileParameter, cancellationTokenSource.Token);
+                    SupportFileProvider.Create(this, supportFileParameter, cancellationToken);
 
                 });
                 // Background threads do not keep the process alive if the application exits
