@@ -596,9 +596,9 @@ public class SupportViewModel : ViewModelBase
 	{
 		if (!ProjectModelView.IsProjectNull)
 		{
-			// Lazily yields activated processors from the first processor system's collection
-			// only; StartLoggingProcess enumerates it once in Any and again in ForEach.
-			foreach (var processor in ProjectModelView.GetInstance.DomainModelView.AllProcessorSystemModelViewCollection[0].ProcessorModelViewCollection)
+			// Lazily yields activated processors from every processor system's collection;
+			// StartLoggingProcess enumerates it once in Any and again in ForEach.
+			foreach (var processor in ProjectModelView.GetInstance.DomainModelView.AllProcessorSystemModelViewCollection.SelectMany(x => x.ProcessorModelViewCollection))
 			{
 				if (processor.IsActivated)
 				{
