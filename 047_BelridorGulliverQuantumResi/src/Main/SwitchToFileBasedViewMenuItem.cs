@@ -45,6 +45,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 				case nameof(ProductTypeController.IsPlaceFirstViewAvailable):
 				case nameof(ShellViewModel.IsUserAccessAllowedForCurrentProduct):
 				case nameof(ShellViewModel.ProjectExists):
+				case nameof(ShellViewModel.FileOperationInProgress):
 					{
 						OnPropertyChanged(nameof(IsAvailable));
 						break;
