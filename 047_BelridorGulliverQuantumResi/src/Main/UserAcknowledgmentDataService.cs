@@ -29,6 +29,8 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
 		private List<UserAcknowledgment> userAcknowledgements;
 
+		private bool userAcknowledgmentsReadFailed;
+
 		public UserAcknowledgmentDataService()
 		{
 			userAcknowledgmentDataFilePath = Path.Combine(GulliverCoreConfiguration.Instance.AppCommonLocalApplicationData, userAcknowledgmentFileName);
@@ -54,6 +56,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 			// The list is created before the read, so a missing or unreadable file leaves an empty
 			// list rather than null.
 			userAcknowledgements = new List<UserAcknowledgment>();
+			userAcknowledgmentsReadFailed = false;
 
 			try
 			{
@@ -64,6 +67,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 			}
 			catch (Exception e)
 			{
+				userAcknowledgmentsReadFailed = e is IOException || e is UnauthorizedAccessException;
 				Log.LogError(e, "Failed to de-serialize user's acknowledgments from {UserAcknowledgmentDataFilePath}", userAcknowledgmentDataFilePath);
 			}
 
@@ -93,8 +97,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
 		{
 			try
 			{
-				// If nothing was ever loaded, or the cache was cleared, nothing is written.
-				if (userAcknowledgements != null)
+				// If nothing was ever loaded, the cache was cleared, or the file could not be read,
+				// nothing is written.
+				if (userAcknowledgements != null && !userAcknowledgmentsReadFailed)
 				{
 					string serializedData = JsonConvert.SerializeObject(userAcknowledgements);
 					File.WriteAllText(userAcknowledgmentDataFilePath, serializedData);
