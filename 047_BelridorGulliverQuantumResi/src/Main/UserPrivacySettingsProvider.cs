@@ -41,6 +41,8 @@ namespace Belridor.Gulliver.QuantumResi.Main
 		/// </summary>
 		private List<UserPrivacySettingsData> userPrivacySettingsDataList;
 
+		private bool userPrivacySettingsReadFailed;
+
 		public event PropertyChangedEventHandler PropertyChanged;
 
 		private static IUserPrivacySettingsProvider instance = null;
@@ -203,15 +205,20 @@ namespace Belridor.Gulliver.QuantumResi.Main
 				}
 				catch (Exception ex)
 				{
-					// Any read failure is logged and the list stays empty. The next write then
-					// replaces the file with only the records held in memory.
+					// Any other read failure is logged and the list stays empty. The file is then
+					// not written, so other users' records in it are kept.
 					Log.LogError(ex);
+					userPrivacySettingsReadFailed = true;
 				}
 			}
 		}
 
 		private void WriteUserPrivacySettings()
 		{
+			if (userPrivacySettingsReadFailed)
+			{
+				return;
+			}
 			if (!File.Exists(privacySettingsFilePath))
 			{
 				File.Create(privacySettingsFilePath).Close();
