@@ -47,6 +47,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     {
                         childMenuitem.PropertyChanged += ChildMenuitem_PropertyChanged;
                     });
+                    OnPropertyChanged(nameof(IsAvailable));
                     break;
                 case NotifyCollectionChangedAction.Remove:
                     IList oldItems = e.OldItems;
@@ -57,6 +58,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     {
                         childMenuitem.PropertyChanged -= ChildMenuitem_PropertyChanged;
                     });
+                    OnPropertyChanged(nameof(IsAvailable));
                     break;
 
             }
