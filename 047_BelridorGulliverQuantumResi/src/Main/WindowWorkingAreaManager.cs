@@ -74,8 +74,15 @@ namespace Belridor.Gulliver.QuantumResi.Main
 			// Populate the structure using the Shell API
 			UtilityFunctions.SHAppBarMessage((int)ABMsg.ABM_GETTASKBARPOS, ref taskbarData);
 
-			// Get screen edge the taskbar is docked on
-			int edge = GetEdge(taskbarData.rc);
+			// Get screen edge the taskbar is docked on, using the rectangle relative to its monitor's origin
+			var taskbarMonitorData = new MONITORINFO();
+			UtilityFunctions.GetMonitorInfo(monitorContainingTaskbar, taskbarMonitorData);
+			RECT rcTaskbar = taskbarData.rc;
+			rcTaskbar.left -= taskbarMonitorData.rcMonitor.left;
+			rcTaskbar.right -= taskbarMonitorData.rcMonitor.left;
+			rcTaskbar.top -= taskbarMonitorData.rcMonitor.top;
+			rcTaskbar.bottom -= taskbarMonitorData.rcMonitor.top;
+			int edge = GetEdge(rcTaskbar);
 
 			// Get state of auto-hide for this taskbar
 			bool autoHide = Convert.ToBoolean(UtilityFunctions.SHAppBarMessage((int)ABMsg.ABM_GETSTATE, ref taskbarData));
