@@ -89,9 +89,9 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                     sectionRootAreaDto.NonPhysicalProductInstances = licenseAndServicesDataService
                         .CreateNonPhysicalProductDtos(area, filterDtos).ToList();
 
-                    // The root's product list is rebuilt here with the area filters, replacing any
+                    // The root's product list is rebuilt here with the material filters, replacing any
                     // list assigned earlier.
-                    this.CreatePhysicalProductInstances(area, flattenedAreaDto, filterDtos?.AreaFilters);
+                    this.CreatePhysicalProductInstances(area, flattenedAreaDto, filterDtos?.MaterialFilters);
                     // Packages are appended to the list assigned two statements above, after the
                     // license and service records.
                     this.CalculateAndAddPackages(area, sectionRootAreaDto, filterDtos);
