@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                 // AddFixtureAssignmentDtos add nothing for this assignment.
                 var modelNumber = fixture.ManufacturerModel != null ? fixture.ManufacturerModel : string.Empty;
                 AddFixtureAssignmentDtos(physicalProductInstanceDtos, fixtureAssignment, modelNumber, productCategory);
-                pulseControlRequiredToBeQuoted = pulseControlRequiredToBeQuoted || AddSilvusWithPulseControlDtoIfRequired(physicalProductInstanceDtos, fixtureAssignment, productCategory);
+                pulseControlRequiredToBeQuoted = AddSilvusWithPulseControlDtoIfRequired(physicalProductInstanceDtos, fixtureAssignment, productCategory) || pulseControlRequiredToBeQuoted;
             }
 
             return physicalProductInstanceDtos;
