@@ -125,9 +125,10 @@ namespace Belridor.Gulliver.QuantumResi.PlaceIntegration
                 Singleton<GuiNotificationService>.Instance.HideNotification(NotificationType.ProjectNotOfflineCompatible);
                 SetPlaceFirstSaveMetaDataIfInPlaceFirstMode(Infrastructure.DatabaseFramework.VersionOperationTypes.Save);
             } catch (Exception ex) {
-                // Failures are only logged here, with no error dialog, and the cursor is still
+                // Failures are logged and shown in an error dialog, and the cursor is still
                 // restored below.
                 Log.LogError(ex, "PlaceDataMismatch: Failed to reset GUID and cloud for project : {ProjectName}.", ProjectModelView.GetInstance.Name);
+                MessageDialogService.ShowError(ex.Message);
             }
 
             UtilityFunctions.SetDefaultCursor();
