@@ -324,7 +324,7 @@ namespace Belridor.Gulliver.QuantumResi.PrerequisiteInstallation
                         // Looks for the installation whose first condition is the required LocalDB
                         // version check.
                         var baseSQLInstall = prerequisite.Installations?.FirstOrDefault(
-                            i => i.InstallConditions?.First().ConditionType == InstallationConditionType.IS_REQUIRED_VERSION_OF_SQL_LOCALDB_INSTALLED);
+                            i => i.InstallConditions?.FirstOrDefault()?.ConditionType == InstallationConditionType.IS_REQUIRED_VERSION_OF_SQL_LOCALDB_INSTALLED);
 
                         if (baseSQLInstall != null)
                         {
