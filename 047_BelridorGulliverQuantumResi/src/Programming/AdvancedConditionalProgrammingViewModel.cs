@@ -175,7 +175,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 // Recomputed on every read from the selected trigger's programming model view, so
                 // it is only meaningful while a trigger is selected.
-                return ApplicationViewModel.Instance.GetCurrentSharedSceneParent(SelectedProgrammingModelView.AreaModelView, false);
+                return SelectedProgrammingModelView == null ? null : ApplicationViewModel.Instance.GetCurrentSharedSceneParent(SelectedProgrammingModelView.AreaModelView, false);
             }
         }
 
