@@ -89,6 +89,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         // SelectedTriggersAndActions, which clears the trigger and so turns the
                         // scenes tab on.
                         SelectedTriggersAndActions = null;
+                        triggersAndActions = null;
+                        RaisePropertyChangedEvent(nameof(TriggersAndActions));
                     }
                     OnPropertyChanged(nameof(SelectedAdvancedConditionalProgrammingModelView));
                 }
