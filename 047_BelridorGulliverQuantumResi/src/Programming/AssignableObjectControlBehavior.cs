@@ -61,7 +61,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
     private static void OnCloseLevelValueComboOnPopupClose(object sender, EventArgs e)
     {
-      ComboBox levelValueComboBox = UtilityFunctions.FindChild<ComboBox>((sender as UserControl), "LevelValueCombo");
+      ComboBox levelValueComboBox = UtilityFunctions.FindChild<ComboBox>((((Popup)sender).Child as FrameworkElement), "LevelValueCombo");
       // When no combo box named LevelValueCombo is found, the handler does nothing.
       if (levelValueComboBox != null)
       {
