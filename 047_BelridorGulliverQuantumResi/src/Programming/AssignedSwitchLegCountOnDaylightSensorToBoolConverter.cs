@@ -20,7 +20,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // values[0] is parsed from its string form, and values[1] must be a
             // ZonableModelViewCollection. Example: a count of 2 against 3 daylighting loads gives
             // null, 0 against 3 gives false, and 3 against 3 gives true.
-            if (values.Any(value => value != DependencyProperty.UnsetValue && value != null) && Int32.TryParse(values[0].ToString(), out int dsSwitchLegCount))
+            if (values.Any(value => value != DependencyProperty.UnsetValue && value != null) && Int32.TryParse(values[0]?.ToString(), out int dsSwitchLegCount))
             {
                 var loads = values[1] as ZonableModelViewCollection;
                 if (loads != null)
