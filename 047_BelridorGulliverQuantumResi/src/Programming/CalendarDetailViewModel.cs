@@ -538,6 +538,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // CurrentDate from the new year and month.
                 currentYear = selectedDate.Year;
                 OnPropertyChanged("Year");
+                if (currentMonth == selectedDate.Month - 1)
+                {
+                    this.CurrentDate = new DateTime(currentYear, currentMonth + 1, 1);
+                }
             }
 
             if (currentMonth != selectedDate.Month - 1)
