@@ -39,6 +39,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
 {
     public partial class AssignableObjectTreeViewModel : TreeViewModel
     {
+        private INotifyPropertyChanged listenedVariableCollection;
+
         /// <summary>
         /// Resets the tree to its starting state for the newly selected root area: the
         /// assign-object type comes from the product-type check and the filter goes back to the
@@ -58,11 +60,15 @@ namespace Belridor.Gulliver.QuantumResi.Common
             }
             SelectedFilterType = AreaFilterType.CurrentArea;
 
-            // Removing before adding keeps exactly one subscription when this runs more than once,
-            // for example on each processor-system selection. Without the removal, the handler
-            // would fire once for every earlier call.
-            RemovePropertyChangeListener(ApplicationViewModel.Instance.SelectedRootAreaParentModelView.VariableModelViewCollectionWithoutVacationMode, VariableModelViewCollectionWithoutVacationMode_PropertyChanged);
-            AddPropertyChangeListener(ApplicationViewModel.Instance.SelectedRootAreaParentModelView.VariableModelViewCollectionWithoutVacationMode, VariableModelViewCollectionWithoutVacationMode_PropertyChanged);
+            // Removing from the collection listened to before, which after a processor-system
+            // selection belongs to the previous system, keeps exactly one subscription when this
+            // runs more than once.
+            if (listenedVariableCollection != null)
+            {
+                RemovePropertyChangeListener(listenedVariableCollection, VariableModelViewCollectionWithoutVacationMode_PropertyChanged);
+            }
+            listenedVariableCollection = ApplicationViewModel.Instance.SelectedRootAreaParentModelView.VariableModelViewCollectionWithoutVacationMode;
+            AddPropertyChangeListener(listenedVariableCollection, VariableModelViewCollectionWithoutVacationMode_PropertyChanged);
 
         }
 
