@@ -1457,6 +1457,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                     {
                         modifyingShadeModelView = this.SelectedAreaModelView.AddNewShadeModelView(Project.Fetch().GetDefaultShadeTypeForShadeAddedInProject());
                         ((ShadeFixtureModelView)modifyingShadeModelView.AssignedFixtureModelView!).MountType = propertyNewValue.ToString();
+                        this.isNewShadeCreatedThroughEmptyRow = true;
                     }
                     catch (PreValidationException ex)
                     {
@@ -1474,6 +1475,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                     {
                         modifyingShadeModelView = this.SelectedAreaModelView.AddNewShadeModelView(Project.Fetch().GetDefaultShadeTypeForShadeAddedInProject());
                         ((ShadeFixtureModelView)modifyingShadeModelView.AssignedFixtureModelView!).OtherShadeDetails = propertyNewValue.ToString();
+                        this.isNewShadeCreatedThroughEmptyRow = true;
                     }
                     catch (PreValidationException ex)
                     {
