@@ -972,8 +972,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             if (newShadeDetails.ShadeTypeString != shadeGroup.ShadeType.GetShadeName())
                             {
                                 shadeType = Singleton<ShadeTypeCalculator>.Instance.GetShadeType(newShadeDetails.Technology, newShadeDetails.ShadeType, newShadeDetails.ShadeCommunicationType);
-                                ChangeShadeTypeForGroup(shadeGroup, shadeType);
-                                shadeGroup.ShadeDetailInfo = newShadeDetails;
+                                if (ChangeShadeTypeForGroup(shadeGroup, shadeType))
+                                {
+                                    shadeGroup.ShadeDetailInfo = newShadeDetails;
+                                }
                             }
                             break;
                         case "ShadeGroup": // Shade group/technology
