@@ -1300,7 +1300,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         ShadeDetailInfo newShadeDetails = (ShadeDetailInfo)propertyNewValue;
                         shadeType = Singleton<ShadeTypeCalculator>.Instance.GetDefaultShadeType(newShadeDetails.ShadeTypeString);
                         AddNewShadeGroupWithType(ref shadeGroup, ref defaultShadeModelView, shadeType);
-                        shadeGroup.ShadeDetailInfo = newShadeDetails;
+                        if (shadeGroup != null)
+                        {
+                            shadeGroup.ShadeDetailInfo = newShadeDetails;
+                        }
                     }
                     else if (propertyPath == "ShadeGroup")
                     {
