@@ -611,8 +611,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 // otherwise the change goes ahead without asking.
                                 if (!isShadeTypeAffectingDrawState || ShowMessageDialogBoxForShade())
                                 {
-                                    ChangeShadeType(shadeFixtureModelView, shadeType);
-                                    shadeFixtureModelView.ShadeDetailInfo = shadeDetailInfo; //When ShadeGroup is changed to sheer, Q96 should be the default.
+                                    if (ChangeShadeType(shadeFixtureModelView, shadeType))
+                                    {
+                                        shadeFixtureModelView.ShadeDetailInfo = shadeDetailInfo; //When ShadeGroup is changed to sheer, Q96 should be the default.
+                                    }
                                 }
                                 // Runs even when the user declined the change; it publishes
                                 // FixtureTypeChanged only if the fixture has actually lost coupler
