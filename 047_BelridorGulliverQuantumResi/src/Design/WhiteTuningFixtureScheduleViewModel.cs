@@ -86,7 +86,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             get
             {
-                return IntensityBallastList.Any(ballast => ballast.BallastInfo.IsUnspecifiedBallast);
+                return IntensityBallastList != null && IntensityBallastList.Any(ballast => ballast.BallastInfo.IsUnspecifiedBallast);
             }
         }
         /// <summary>
