@@ -53,7 +53,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Co
 
             // This matches whenever Control is among the held modifiers, so extra modifiers do not
             // block it.
-            if ((e.Key == Key.C) && ((ModifierKeys.Control & Keyboard.Modifiers) == ModifierKeys.Control))
+            if ((e.Key == Key.C) && ((ModifierKeys.Control & Keyboard.Modifiers) == ModifierKeys.Control) && selectedtext != null)
             {
                 // The clipboard is cleared first, so only the stored cell text remains on it.
                 Clipboard.Clear();
