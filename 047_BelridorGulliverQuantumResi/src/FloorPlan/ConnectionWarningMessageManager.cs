@@ -414,7 +414,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // through to the group test and then to the empty result.
             if(connectableOwner is SensorGroup sensorGroup)
             {
-                if (sensorGroup.IsDaylightSensor)
+                if (sensorGroup.IsDaylightSensor && controlStation.ObservableControlStationDevices.FirstOrDefault() != null)
                 {
                     // The first daylight child sensor is the one tested, so a group flagged as
                     // daylight must contain at least one child flagged as daylight, or First
