@@ -316,11 +316,15 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             }
             else if (e.PropertyName == "SelectedFloor")
             {
-                // The floor can change before ConfigureCommands has run, so the command is checked
-                // for null; a new floor changes which devices can be deleted.
+                // The floor can change before ConfigureCommands has run, so the commands are checked
+                // for null; a new floor changes which devices can be deleted or selected.
                 if (DeleteFromFloorPlanCommand != null)
                 {
                     ((DelegateCommand<object>)DeleteFromFloorPlanCommand).RaiseCanExecuteChanged();
+                }
+                if (SelectAllCommand != null)
+                {
+                    ((DelegateCommand<object>)SelectAllCommand).RaiseCanExecuteChanged();
                 }
 
                 // Forwarded synchronously under the same name so SelectedFloor bindings refresh.
