@@ -240,15 +240,15 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // A removed assignment matters only if the switch leg still has receptacle
                     // devices and the removed one held the flag or is marked deleted. Then the
-                    // station of the first remaining assignment's first receptacle is recalculated
-                    // so the flag can pass on. This relies on the removed item still reporting its
-                    // SwitchLeg parent.
+                    // station of the first receptacle of the first remaining assignment that has
+                    // one is recalculated so the flag can pass on. This relies on the removed item
+                    // still reporting its SwitchLeg parent.
                     if (((SwitchLeg)fA.BelridorParent).GetAllAssociatedReceptacleDevices().Any())
                     {
                         GraphicalControlStation gCS = fA.GetAssignedGraphicalObject() as GraphicalControlStation;
                         if ((gCS != null && IsGraphicalControlStationConnectionRepresentative(gCS, fA)) || fA.IsDeleted)
                         {
-                            FixtureAssignment fixtureAssignment = ((SwitchLeg)fA.BelridorParent).ObservableFixtureAssignments.FirstOrDefault(fa => !ReferenceEquals(fa, fA));
+                            FixtureAssignment fixtureAssignment = ((SwitchLeg)fA.BelridorParent).ObservableFixtureAssignments.FirstOrDefault(fa => !ReferenceEquals(fa, fA) && fa.GetAssociatedReceptacleDevices().Any());
                             if (fixtureAssignment != null)
                             {
                                 RecalculateConnectionRepresentative(fixtureAssignment.GetAssociatedReceptacleDevices().First().BelridorParent as ControlStation);
