@@ -61,8 +61,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         if (sourceDevices.Any() && destinationDevices.Any())
                         {
                             // Grouping the devices based on the TLink
-                            var groupedSourceDevices = sourceDevices.GroupBy(item => item.GetVisibleTLinkNodeForDevice(null).BelridorParent as TLink);
-                            var groupedDestinationDevices = destinationDevices.GroupBy(item => item.GetVisibleTLinkNodeForDevice(null).BelridorParent as TLink);
+                            var groupedSourceDevices = sourceDevices.GroupBy(item => item.GetVisibleTLinkNodeForDevice(null)?.BelridorParent as TLink);
+                            var groupedDestinationDevices = destinationDevices.GroupBy(item => item.GetVisibleTLinkNodeForDevice(null)?.BelridorParent as TLink);
 
                             // Getting common group key (TLink) between source and destination
                             var matchedGroupInSourceAndDestination = groupedSourceDevices.FirstOrDefault(sourceGroupKey => groupedDestinationDevices
@@ -95,9 +95,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         // The first node is the lowest sort order on the later side: the source
                         // when reversed, otherwise the destination.
                         var firstDestinationTlinkNode = reverseOrdering ? sourceDevices.Select(item => item.GetVisibleTLinkNodeForDevice(null))
-                                        .OrderBy(item => item.SortOrder).FirstOrDefault() :
+                                        .Where(item => item != null).OrderBy(item => item.SortOrder).FirstOrDefault() :
                                       destinationDevices.Select(item => item.GetVisibleTLinkNodeForDevice(null))
-                                        .OrderBy(item => item.SortOrder).FirstOrDefault();
+                                        .Where(item => item != null).OrderBy(item => item.SortOrder).FirstOrDefault();
 
                         var candidateDevices = reverseOrdering ? destinationDevices : sourceDevices;
                         // The last node is the highest node on the other side that still sorts
