@@ -263,8 +263,15 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             appBarData.hWnd = trayWnd;
             UtilityFunctions.SHAppBarMessage((int)ABMsg.ABM_GETTASKBARPOS, ref appBarData);
             // GetTaskBarPosition fills appBarData.rc with the taskbar rectangle, which GetEdge
-            // turns into an edge value.
-            uEdge = GetEdge(appBarData.rc);
+            // turns into an edge value once it is made relative to its monitor's origin.
+            MONITORINFO taskbarMonitorInfo = new MONITORINFO();
+            UtilityFunctions.GetMonitorInfo(monitorContainingTaskbar, taskbarMonitorInfo);
+            RECT rcTaskbar = appBarData.rc;
+            rcTaskbar.left -= taskbarMonitorInfo.rcMonitor.left;
+            rcTaskbar.right -= taskbarMonitorInfo.rcMonitor.left;
+            rcTaskbar.top -= taskbarMonitorInfo.rcMonitor.top;
+            rcTaskbar.bottom -= taskbarMonitorInfo.rcMonitor.top;
+            uEdge = GetEdge(rcTaskbar);
 
             // Lookup TaskBar Appbar data.If return true then set window as pop-up to prevent maximize 
             // window over the TaskBar.
