@@ -398,14 +398,14 @@ namespace Belridor.Gulliver.QuantumResi.Main
         }
 
         /// <summary>
-        /// Lazily yields activated processors from the first processor system only, and yields
-        /// nothing when no project is loaded.
+        /// Lazily yields activated processors from every processor system, and yields nothing
+        /// when no project is loaded.
         /// </summary>
         private static IEnumerable<ProcessorModelView> GetListOfActivatedProcessors()
         {
             if (!ProjectModelView.IsProjectNull)
             {
-                foreach (ProcessorModelView activatedProcessor in ProjectModelView.GetInstance.DomainModelView.AllProcessorSystemModelViewCollection[0].ProcessorModelViewCollection)
+                foreach (ProcessorModelView activatedProcessor in ProjectModelView.GetInstance.DomainModelView.AllProcessorSystemModelViewCollection.SelectMany(x => x.ProcessorModelViewCollection))
                 {
                     if (activatedProcessor.IsActivated)
                     {
