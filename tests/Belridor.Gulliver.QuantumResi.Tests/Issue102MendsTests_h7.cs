@@ -10,6 +10,7 @@ namespace Belridor.Gulliver.QuantumResi.Tests;
 /// <summary>
 /// Issue 102: mends of 047's Main folder that a run shows without WPF.
 /// </summary>
+[Collection("Cloud")]
 public class Issue102MendsTests_h7
 {
     [Fact]
