@@ -11,7 +11,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Windows.Input;
 using Belridor.Gulliver.DomainObjects;
