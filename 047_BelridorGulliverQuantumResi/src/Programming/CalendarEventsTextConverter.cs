@@ -18,6 +18,10 @@ public class CalendarEventsTextConverter : IMultiValueConverter
     public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
     {
         CalendarDetailViewModel calendarDetailViewModel = values[0] as CalendarDetailViewModel;
+        if (calendarDetailViewModel == null)
+        {
+            return string.Empty;
+        }
         // values[1] is the cell's date; when it is not a DateTime, the text stays empty.
         DateTime? visibleInfoBarDateTime = values[1] as DateTime?;
 
