@@ -198,6 +198,7 @@ public class CalendarLeftNavViewModel : ViewModelBase
         {
             SelectedDates.Clear();
             OnPropertyChanged("SelectedDates");
+            OnPropertyChanged("ByDateEventsHeading");
             ((DelegateCommand<object>)AddRemoveEventAssociationCommand).RaiseCanExecuteChanged();
         }
     }
