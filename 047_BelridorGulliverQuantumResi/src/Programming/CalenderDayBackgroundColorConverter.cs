@@ -24,9 +24,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
             TimeClockModelView timeClockModelView = values[0] as TimeClockModelView;
             DateTime? calendarDay = values[1] as DateTime?;
-            bool hasOtherMonthClass = (bool)values[2];
+            bool hasOtherMonthClass = !(values[2] is bool) || (bool)values[2];
 
-            if (!hasOtherMonthClass)
+            if (!hasOtherMonthClass && timeClockModelView != null && calendarDay.HasValue)
             {
                 // Only by-date events are checked here; weekly events do not change the
                 // background.
