@@ -82,9 +82,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             get
             {
-                // Needs at least one processor system in the collection. When there are several,
+                // Null when the collection holds no processor system. When there are several,
                 // only the first is used.
-                return ProjectModelView.GetInstance.DomainModelView.AllProcessorSystemModelViewCollection[0];
+                var processorSystems = ProjectModelView.GetInstance.DomainModelView.AllProcessorSystemModelViewCollection;
+                return processorSystems.Count > 0 ? processorSystems[0] : null;
             }
         }
 
