@@ -196,9 +196,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     {
       // Asks for confirmation using the selected button's name; Cancel leaves everything
       // unchanged.
-      if (this.MessageDialogService.ShowOkCancel(languageManager.GetString(I18NStringKey.ConfirmDeleteButton, this.SelectedButton.Name), CustomDialogIcons.Question, null) == CustomDialogResults.OK)
+      if (this.SelectedButton != null && this.MessageDialogService.ShowOkCancel(languageManager.GetString(I18NStringKey.ConfirmDeleteButton, this.SelectedButton.Name), CustomDialogIcons.Question, null) == CustomDialogResults.OK)
       {
         this.SelectedButton.Delete();
+        this.SelectedButton = null;
 
         // Default to first button
         SelectDefaultButton();
@@ -217,6 +218,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
           newButton = this.VoiceCommandKeypad.AddNewButton();
         }
+      }
+      catch (System.FormatException)
+      {
       }
       catch (PreValidationException exception)
       {
