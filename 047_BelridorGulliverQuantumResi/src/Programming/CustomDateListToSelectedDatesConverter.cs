@@ -40,7 +40,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // any unset entry, or fewer than three values, returns the empty list.
                 if (!values.Any(v => v == DependencyProperty.UnsetValue) && values.Length > 2)
                 {
-                    IEnumerable<CustomDate> customDates = values[1] as IEnumerable<CustomDate>;
+                    IEnumerable<CustomDate> customDates = values[1] as IEnumerable<CustomDate> ?? Enumerable.Empty<CustomDate>();
                     //It can be iterated with any year since the fields to be compared with is Months and days.
                     var currentYear = ((DateTime)values[2]).Year;
                     foreach (CustomDate date in customDates)
