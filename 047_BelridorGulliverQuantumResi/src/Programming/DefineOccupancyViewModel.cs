@@ -196,8 +196,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     {
                         if (SelectedSensor != null)
                         {
-                            SelectedArea = (AreaModelView)SelectedSensor.GetAncestorObject(ObjectType.Area);
+                            AreaModelView owningArea = (AreaModelView)SelectedSensor.GetAncestorObject(ObjectType.Area);
                             SelectedSensor = null;
+                            SelectedArea = owningArea;
                         }
                        
                     }
@@ -308,7 +309,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             // The conditions short-circuit from left to right, so the confirmation dialog only
             // appears when CanClearExecute reports that clearing is possible.
-            if (SelectedOccupancyGroupModelView.CanClearExecute() && this.ConfirmFromUser() && SelectedOccupancyGroupModelView.ProgrammingModelView != null)
+            if (SelectedOccupancyGroupModelView != null && SelectedOccupancyGroupModelView.CanClearExecute() && this.ConfirmFromUser() && SelectedOccupancyGroupModelView.ProgrammingModelView != null)
             {
                 SelectedOccupancyGroupModelView.ProgrammingModelView.ClearPresetAssignments();
                 // If the group that was just cleared is the object on the clipboard, the clipboard
@@ -473,7 +474,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         private void OnOccupancyControlTypeChanged(UIEventArgs args)
         {
             //reset clipboard if user copped OCC data of the area
-            if (EqualityComparer<object>.Default.Equals(Singleton<Clipboard>.Instance.CurrentClipboardObject, this.SelectedArea))
+            if (this.SelectedArea != null && EqualityComparer<object>.Default.Equals(Singleton<Clipboard>.Instance.CurrentClipboardObject, this.SelectedArea.OccupancyGroupModelView))
             {
                 Singleton<Clipboard>.Instance.ClearClipboard();
             }
@@ -951,7 +952,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     this.SelectedArea = this.GetNextLeafAreaWithOccupancySensor(rootArea);
                 }
             }
-            else if (this.IsAreasWithoutSensorVisible && this.SelectedArea != null)
+            else if (this.IsAreasWithoutSensorVisible && this.SelectedArea == null)
             {
                 base.SelectFirstLeafArea();
             }
