@@ -470,12 +470,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     if (selectedArea != null)
                     {
                         // A persisted area that is no longer a leaf or has been deleted is
-                        // replaced by the next leaf area after it. This uses GetNextLeafArea, not
-                        // the shade-filtered search, and returns at once.
+                        // replaced by the next leaf area with shades after it. When there is
+                        // none, the fallback search below runs.
                         if (!selectedArea.IsLeaf || selectedArea.IsDeleted)
                         {
-                            SelectedArea = GetNextLeafArea(selectedArea);
-                            return;
+                            selectedArea = GetNextLeafAreaWithShades(selectedArea);
                         }
                     }
                     // When the cache lookup returns null, this clears SelectedArea, and the check
