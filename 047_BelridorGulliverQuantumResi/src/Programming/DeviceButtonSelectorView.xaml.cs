@@ -171,6 +171,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             // Hooks PropertyChanged on the new view model, so that a change of device or display
             // mode reloads the shown device.
+            var oldViewModel = e.OldValue as DeviceButtonSelectorViewModel;
+            if (oldViewModel != null)
+            {
+                oldViewModel.PropertyChanged -= ViewModel_PropertyChanged;
+            }
             if (ViewModel != null)
             {
                 ViewModel.PropertyChanged += ViewModel_PropertyChanged;
@@ -397,7 +402,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             ViewModel.KeypadButtonSelected(keypadButtonModelView.ComponentNumber);
             // In Toggle and SingleSwitch group programming, the matched toggle button is left
             // unchecked after the selection.
-            if (ViewModel.SelectedButtonGroupProgrammingType == ButtonGroupProgrammingType.Toggle || ViewModel.SelectedButtonGroupProgrammingType == ButtonGroupProgrammingType.SingleSwitch)
+            if (button != null && (ViewModel.SelectedButtonGroupProgrammingType == ButtonGroupProgrammingType.Toggle || ViewModel.SelectedButtonGroupProgrammingType == ButtonGroupProgrammingType.SingleSwitch))
             {
                 button.IsChecked = false;
             }
@@ -976,6 +981,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     this.InputBindings.Clear();
                     HostWindow = null;
                     DataContextChanged -= LeftNavButtonSelectorView_DataContextChanged;
+                    if (ViewModel != null)
+                    {
+                        ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
+                    }
                     // currentDevice is cleared only inside this branch, that is, only when a
                     // functions combo box was captured.
                     if (availableFunctionsComboBox != null)
