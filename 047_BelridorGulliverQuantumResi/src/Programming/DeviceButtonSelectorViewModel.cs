@@ -199,10 +199,16 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         private void DisposePreviousEngravingInputProviderAndHelper()
         {
             if (EngravingInputDataProvider != null)
+            {
                 EngravingInputDataProvider.Dispose();
+                EngravingInputDataProvider = null;
+            }
 
             if (EngravingHelper != null)
+            {
                 EngravingHelper.Dispose();
+                EngravingHelper = null;
+            }
         }
 
         protected override void OnDispose()
