@@ -124,7 +124,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     RaisePropertyChangedEvent(nameof(IsProgrammingOptionAvailable));
 
                     // When programming needs to be allowed for "No Programming" Sunnata Load Controller devices add presets to device buttons.
-                    if (value && programmableItemModelView.ParentModelView is ControlStationDeviceModelView sunnataLoadController &&
+                    if (value && programmableItemModelView?.ParentModelView is ControlStationDeviceModelView sunnataLoadController &&
                         sunnataLoadController.IsSunnataLoadControllerWithNoProgramming)
                     {
                         AddPresetAssignmentsToSunnataLoadcontrollerButtons();
