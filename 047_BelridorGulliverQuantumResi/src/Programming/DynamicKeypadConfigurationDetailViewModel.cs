@@ -362,7 +362,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
                     // When this keypad is the device's first page, it is flagged directly in the
                     // Programming context. SelectedDynamicKeypadElement is not changed.
-                    if (totalPageCount == 0)
+                    if (totalPageCount == 0 && keypad != null)
                     {
                         keypad.IsSelected[UIContext.Programming] = true;
                     }
