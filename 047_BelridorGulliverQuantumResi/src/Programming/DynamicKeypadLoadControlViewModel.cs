@@ -323,6 +323,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     {
                         // Force the UI to update the selected zone.
                         this.RunOnUIThreadAsync(() => zone.OnPropertyChanged("CurrentTouchScreenZone"));
+                        return;
                     }
                     else
                     {
