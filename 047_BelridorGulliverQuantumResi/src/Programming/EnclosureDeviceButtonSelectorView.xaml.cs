@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 	/// </summary>
 	public partial class EnclosureDeviceButtonSelectorView : UserControl, WpfCore.IView, WpfCore.IUIContextAware
 	{
+		private KeyBinding clearKeyBinding;
+
 		private EnclosureDeviceButtonSelectorViewModel ViewModel
 		{
 			get { return DataContext as EnclosureDeviceButtonSelectorViewModel; }
@@ -72,7 +74,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 		private void EnclosureDeviceButtonSelectorView_Loaded(object sender, RoutedEventArgs e)
 		{
 			// Hookup power-up clearing keybinding
-			InputBindings.Add(new KeyBinding(ViewModel.ClearDeviceCustomProgrammingAndEngravingCommand, Key.Delete, ModifierKeys.Alt));
+			if (clearKeyBinding != null)
+			{
+				InputBindings.Remove(clearKeyBinding);
+			}
+			clearKeyBinding = new KeyBinding(ViewModel.ClearDeviceCustomProgrammingAndEngravingCommand, Key.Delete, ModifierKeys.Alt);
+			InputBindings.Add(clearKeyBinding);
 		}
 
 		private void CCITabContentControl_Loaded(object sender, RoutedEventArgs e)
