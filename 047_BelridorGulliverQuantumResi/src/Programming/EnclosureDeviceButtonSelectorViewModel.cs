@@ -298,11 +298,16 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 					{
 						cciInput.ProgrammingModelView.SetAllowHoldForProgrammingModelType();
 					}
-					// Removing before adding keeps exactly one subscription when the same input is
-					// selected again.
-					RemoveCollectionChangeListener(cciInput.SensorModelViewCollection, OnProgrammableItem_SensorCollection_Changed);
-					AddCollectionChangeListener(cciInput.SensorModelViewCollection, OnProgrammableItem_SensorCollection_Changed);
 				}
+			}
+
+			var selectedCci = SelectedProgrammableItem as ContactClosureInputSensorConnectionModelView;
+			if (selectedCci != null)
+			{
+				// Removing before adding keeps exactly one subscription when the same input is
+				// selected again.
+				RemoveCollectionChangeListener(selectedCci.SensorModelViewCollection, OnProgrammableItem_SensorCollection_Changed);
+				AddCollectionChangeListener(selectedCci.SensorModelViewCollection, OnProgrammableItem_SensorCollection_Changed);
 			}
 		}
 
