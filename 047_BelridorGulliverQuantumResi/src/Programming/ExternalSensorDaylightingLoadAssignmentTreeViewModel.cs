@@ -833,9 +833,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             foreach (IZonableModelView zonable in zone.AssociatedZonableModelViewCollection)
             {
-                // The cast requires every zonable in the zone to be daylightable.
-                IDaylightableModelView daylightable = (IDaylightableModelView)zonable;
-                UpdateSelectedRow(daylightable, rowIndex);
+                // Zonables that are not daylightable are skipped.
+                IDaylightableModelView daylightable = zonable as IDaylightableModelView;
+                if (daylightable != null)
+                {
+                    UpdateSelectedRow(daylightable, rowIndex);
+                }
             }
         }
 
