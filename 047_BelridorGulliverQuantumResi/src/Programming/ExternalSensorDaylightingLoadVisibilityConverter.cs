@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             // Example: a bound count of 0 gives false, and 2 gives true.
-            int numExternalSensors = (int)values[1]; //DL Sensors
+            int numExternalSensors = values[1] is int ? (int)values[1] : 0; //DL Sensors
             return numExternalSensors > 0 ;
         }
 
