@@ -389,6 +389,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         EventMessenger.PublishEvent<ObjectDeSelectedEvent, UIEventArgs>(selectedEvent);
                     }
 
+                    SelectedSecondaryDaylightingSensor = null;
+
                     // The field must be set before SelectSecondaryDaylightingSensor, which reads
                     // the new primary's regions.
                     selectedDeviceModelView = value;
