@@ -154,6 +154,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         }
                         else if (selectedProgrammableItemModelView.ProgrammingModelView != null)
                         {
+                            this.SelectedVariableModelView = null;
                             if (selectedProgrammableItemModelView.ProgrammingModelView.ProgrammingModelType == ProgrammingModelType.StandardConditional)
                             {
                                 this.SelectedProgramType = ProgramType.Conditional;
@@ -162,6 +163,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                             {
                                 this.SelectedProgramType = ProgramType.Normal;
                             }
+                        }
+                        else
+                        {
+                            this.SelectedVariableModelView = null;
+                            selectedProgramType = ProgramType.Normal;
+                            OnPropertyChanged("SelectedProgramType");
                         }
                         // Cleared so that ProgramTypes is rebuilt for the new item, because
                         // whether Conditional is offered depends on the item.
