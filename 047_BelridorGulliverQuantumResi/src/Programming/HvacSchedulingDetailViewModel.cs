@@ -73,6 +73,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 					}
 
 					OnPropertyChanged();
+					OnPropertyChanged(nameof(CanEnableAnotherHvacDailySchedule));
 				}
 			}
 		}
@@ -131,7 +132,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 		/// Indicates whether or not the number of daily schedules is less than the <see cref="IHVACSchedulable.MaximumHVACScheduleCount"/>
 		/// </summary>
 		public bool CanEnableAnotherHvacDailySchedule => 
-			this.CurrentHvacZone.CanEnableAnotherHvacDailySchedule();
+			this.CurrentHvacZone?.CanEnableAnotherHvacDailySchedule() ?? false;
 		#endregion
 
 		#region Commands
@@ -335,7 +336,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 			{
 				if (parameter is HvacDailyScheduleModelView hvacDailyScheduleModelView)
 				{
-					if (hvacDailyScheduleModelView.Mode == ModelViewModes.View)
+					if (hvacDailyScheduleModelView.Mode == ModelViewModes.Edit)
 					{
 						this.UpdateHvacSchedule(parameter);
 					}
@@ -551,7 +552,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 						byte newMinutes = (byte)(dateTime - DateTime.Today).Minutes;
 						byte newHours = (byte)(dateTime - DateTime.Today).Hours;
 
-						if (newHours >= 0 && newMinutes >= 0)
+						if (dateTime >= DateTime.Today)
 						{
 							try
 							{
