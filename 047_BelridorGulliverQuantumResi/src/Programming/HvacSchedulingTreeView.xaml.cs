@@ -51,6 +51,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 		/// <param name="e"></param>
 		private void HvacSchedulingTreeViewView_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
 		{
+			if (e.OldValue is HvacSchedulingTreeViewModel oldViewModel)
+			{
+				oldViewModel.PropertyChanged -= ViewModel_PropertyChanged;
+			}
+
 			// Only a data context of type HvacSchedulingTreeViewModel gets a handler.
 			if (ViewModel != null)
             {
