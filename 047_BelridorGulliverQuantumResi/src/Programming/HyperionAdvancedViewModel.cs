@@ -190,7 +190,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// </summary>
         public ushort? OverrideTime
         {
-            get => Convert.ToUInt16(HyperionSettings.OverrideTime);
+            get => HyperionSettings.OverrideTime.HasValue ? Convert.ToUInt16(HyperionSettings.OverrideTime) : (ushort?)null;
             set
             {
                 HyperionSettings.OverrideTime = value;
