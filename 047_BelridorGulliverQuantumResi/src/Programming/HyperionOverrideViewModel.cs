@@ -813,10 +813,13 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     // Walks up the parent chain and expands each ancestor up to and including
                     // rootArea. Example: for leaf C under B under root A, the loop expands B, then
                     // A, then stops.
-                    while (tempArea != rootArea)
+                    while (tempArea != null && tempArea != rootArea)
                     {
                         tempArea = tempArea.ParentAreaModelView;
-                        tempArea.IsExpanded[this.UIContext] = true;
+                        if (tempArea != null)
+                        {
+                            tempArea.IsExpanded[this.UIContext] = true;
+                        }
                     }
                 }
             }
