@@ -945,6 +945,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// </summary>
         private void SetSelectedIRPresetOnShadeGroupControlTypeChange()
         {
+            if (this.InfraredSensorConnectionModelView == null)
+            {
+                return;
+            }
+
             // The order of the checks decides the result. With shade group one set to Preset and
             // any other preset selected, the selection moves to ShadeGroupOneControl, even over a
             // valid ShadeGroupTwoControl. If only group two is Preset and it is not selected, the
