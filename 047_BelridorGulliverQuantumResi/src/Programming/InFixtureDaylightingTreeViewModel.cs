@@ -104,10 +104,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             }
             private set
             {
+                bool changed = isAssignmentFailure != value;
                 isAssignmentFailure = value;
-                // Change notification is raised only when the flag becomes true; setting it back
-                // to false at the start of a command sends no notification.
-                if (isAssignmentFailure)
+                // Change notification is raised whenever the flag is true, and also when it is
+                // set back to false from true.
+                if (isAssignmentFailure || changed)
                 {
                     RaisePropertyChangedEvent("IsAssignmentFailure");
                 }
