@@ -1035,7 +1035,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     break;
                 case IntegrableObjectType.AreaScenes:
                     // Scenes are evaluated with LINQ All and Any over the area's scene collection.
-                    hasAllIntegrationId = areaModelView.SceneModelViewCollection.All(sceneModelView => sceneModelView.HasIntegrationId);
+                    hasAllIntegrationId = areaModelView.SceneModelViewCollection.Any() && areaModelView.SceneModelViewCollection.All(sceneModelView => sceneModelView.HasIntegrationId);
                     hasPartialIntegrationId = areaModelView.SceneModelViewCollection.Any(sceneModelView => sceneModelView.HasIntegrationId);
                     break;
                 case IntegrableObjectType.ThermostatMode:
