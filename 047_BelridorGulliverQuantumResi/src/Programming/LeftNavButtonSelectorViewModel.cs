@@ -224,7 +224,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         var allLeafAreas = ApplicationViewModel.Instance.SelectedRootAreaParentModelView.RootAreaModelView.GetAllLeafAreas(false);
                         foreach (var area in allLeafAreas)
                         {
-                            DeviceGroupModelViewBase deviceGroupInArea = (DeviceGroupModelViewBase)area.ProgrammableDeviceCollection.Where(p => (p is DeviceGroupModelViewBase) ? !(p as DeviceGroupModelViewBase).HasOnlyUnprogrammedDimmer : true).FirstOrDefault();
+                            DomainObjectModelViewBase deviceGroupInArea = area.ProgrammableDeviceCollection.Where(p => (p is DeviceGroupModelViewBase) ? !(p as DeviceGroupModelViewBase).HasOnlyUnprogrammedDimmer : true).FirstOrDefault();
                             if (deviceGroupInArea != null)
                             {
                                 this.SelectedDeviceGroupModelView = deviceGroupInArea;
