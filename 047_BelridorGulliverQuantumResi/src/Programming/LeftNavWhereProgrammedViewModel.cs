@@ -625,7 +625,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     // leaves themselves, and takes the first whose occupancy group is programmed;
                     // Union removes an area found by both parts. For example, top area A with
                     // leaves A1 and A2, followed by a leaf B, is tried as A1, A2 and then B.
-                    nodeToSelect = areaList.SelectMany(area => area.GetAllLeafAreas(false)).Union(areaList.Where(area => area.IsLeaf)).FirstOrDefault(leafArea => leafArea.OccupancyGroupModelView.IsProgrammed);
+                    nodeToSelect = areaList.SelectMany(area => area.GetAllLeafAreas(false)).Union(areaList.Where(area => area.IsLeaf)).FirstOrDefault(leafArea => leafArea.OccupancyGroupModelView != null && leafArea.OccupancyGroupModelView.IsProgrammed);
                     break;
                 case AssignObjectType.NaturalLightOptimizerDevice:
                     var naturalLightAreaList = SourceCollection.Cast<AreaModelView>();
