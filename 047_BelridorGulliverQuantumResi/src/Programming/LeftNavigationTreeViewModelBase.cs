@@ -164,7 +164,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 // Recomputed on every read. The group setter raises CurrentDevices after a new
                 // group has been stored.
-                return this.GetDevicesForDeviceGroup(SelectedDeviceGroupModelView);
+                return SelectedDeviceGroupModelView == null ? null : this.GetDevicesForDeviceGroup(SelectedDeviceGroupModelView);
             }
         }
 
@@ -256,7 +256,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 // Delegates to the virtual IsValidDevice, so a subclass's validity rule applies
                 // here as well.
-                return IsValidDevice(this.SelectedDeviceModelView);
+                return this.SelectedDeviceModelView != null && IsValidDevice(this.SelectedDeviceModelView);
             }
         }
 
