@@ -114,7 +114,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     e.Key == Key.Left ||
                     e.Key == Key.Right)
                 {
-                    SetValue(UserSelectedDateProperty, SelectedDate);
+                    SetValue(UserSelectedDateProperty, SelectedDate ?? UserSelectedDate);
                     OnUserSelectedDatesChanged(new RoutedEventArgs(UserSelectedDatesChangedEvent));
                     // Example: with the 31st selected, Right moves to the 1st of the next month;
                     // the months differ, so the month event carries both dates, and then
