@@ -648,7 +648,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 			List<ShadeGroupModelView> list = AreAllNLOShadeDirectionsAssigned(areaModelView);
 			if (list.Any())
 			{
-				string message = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UI_NLO_AreaHasMultipleNLOs);
+				string message = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UI_NLO_ShadeFacingDirectionNotAssigned);
 				list.ForEach(delegate (ShadeGroupModelView facadeDirection)
 				{
 					// Each shade without a facing direction adds a new line with its path under
