@@ -88,7 +88,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// </summary>
         public NaturalShowModelViewCollection NaturalShows => ProjectModelView.GetInstance.NaturalShowModelViewCollection;
 
-        public bool DoesAffectsIntensityForSelectedShow => SelectedNaturalShow.DoesAffectIntensity;
+        public bool DoesAffectsIntensityForSelectedShow => SelectedNaturalShow?.DoesAffectIntensity ?? false;
 
         public uint? SelectedNaturalShowTemplateId
         {
