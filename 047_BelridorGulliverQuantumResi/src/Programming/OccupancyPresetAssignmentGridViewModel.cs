@@ -527,8 +527,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
         private void PopulateOccupancySceneCollection()
         {
-            // Without an area the previous choices are left untouched.
-            if (SelectedArea != null)
+            // Without an area or a preset the previous choices are left untouched.
+            if (SelectedArea != null && SelectedPresetModelView != null)
             {
                 if (occupancySceneCollection == null)
                 {
@@ -709,6 +709,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // run.
             SelectedSensor = null;
             SelectedArea = args.Data as AreaModelView;
+            OnAdvancedOccupancySettingsClosed(args);
         }
 
         private void OnSelectedSensorChanged(UIEventArgs args)
