@@ -96,6 +96,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
         private void AddButton(object obj)
         {
+            if (SelectedDevice == null)
+                return;
+
             try
             {
                 // Supported devices are always control stations, so the cast holds, and the new
