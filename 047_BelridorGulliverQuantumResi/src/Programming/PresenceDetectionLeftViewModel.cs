@@ -91,7 +91,19 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // notifications and the ObjectSelectedEvent.
                 if (this.selectedRentableSpace != value)
                 {
+                    if (this.selectedRentableSpace != null)
+                    {
+                        this.RemovePropertyChangeListener(this.selectedRentableSpace,
+                            this.HandleSelectedRentableSpacePropertyChanged);
+                    }
+
                     this.selectedRentableSpace = value;
+                    if (value != null)
+                    {
+                        this.AddPropertyChangeListener(value,
+                            this.HandleSelectedRentableSpacePropertyChanged);
+                    }
+
                     this.RaisePropertyChangedEvent("SelectedRentableSpace");
                     // Every property below is computed from the selected space, so each must be
                     // re-raised or the bindings keep showing the previous space's values.
@@ -238,10 +250,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     // For example, with 150 s stored and an input of 45, every group gets 2*60+45
                     // = 165 s. Seconds above 59 are not rejected here: 75 with 2 minutes stores
                     // 195 s, which then reads back as 3 min 15 s.
+                    var minutes = this.SelectedInitialTimeoutMinutes.Value;
                     this.SelectedRentableSpace.GetChildPresenceDetectionGroups().
                         ForEach(pdGroup => pdGroup.InitialVacancyTimeoutInSeconds =
-                            (this.SelectedInitialTimeoutMinutes.Value * 60) + value.Value);
+                            (minutes * 60) + value.Value);
 
+                    this.RaisePropertyChangedEvent("SelectedInitialTimeoutMinutes");
                     this.RaisePropertyChangedEvent("SelectedInitialTimeoutSeconds");
                     this.RaisePropertyChangedEvent("ShowInitialTimeoutConflictMessage");
                 }
@@ -311,10 +325,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 if (value != this.SelectedDelayedTimeoutSeconds && value != null &&
                     this.SelectedDelayedTimeoutMinutes != null)
                 {
+                    var minutes = this.SelectedDelayedTimeoutMinutes.Value;
                     this.SelectedRentableSpace.GetChildPresenceDetectionGroups().
                         ForEach(pdGroup => pdGroup.DelayedVacancyTimeoutInSeconds =
-                            (this.SelectedDelayedTimeoutMinutes.Value * 60) + value.Value);
+                            (minutes * 60) + value.Value);
 
+                    this.RaisePropertyChangedEvent("SelectedDelayedTimeoutMinutes");
                     this.RaisePropertyChangedEvent("SelectedDelayedTimeoutSeconds");
                 }
             }
@@ -443,6 +459,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 if (CustomDialogResults.Yes == result)
                 {
                     this.SelectedRentableSpace.DisablePresenceDetectionIndication();
+                    this.RaisePropertyChangedEvent("SelectedInitialTimeoutMinutes");
+                    this.RaisePropertyChangedEvent("SelectedInitialTimeoutSeconds");
+                    this.RaisePropertyChangedEvent("SelectedDelayedTimeoutMinutes");
+                    this.RaisePropertyChangedEvent("SelectedDelayedTimeoutSeconds");
                 }
 
                 // Raised even after No: the checkbox toggles itself on click and is bound one way,
