@@ -311,12 +311,15 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 			}
 
 			// populate the criteria lists for each PresenceDetectionProgrammingType
-			foreach (var criteria in SelectedRentableSpace.GetChildRentableSpaceProgrammingCriteria()
-				.Where(c => !c.IsDeleted)
-				.OrderBy(c => c.TimeOfDayStartTime)
-				.ThenBy(c => c.TimeOfDayStartOffset))
+			if (SelectedRentableSpace != null)
 			{
-				AddCriteriaToMap(new RSProgrammingCriteriaViewModel(criteria));
+				foreach (var criteria in SelectedRentableSpace.GetChildRentableSpaceProgrammingCriteria()
+					.Where(c => !c.IsDeleted)
+					.OrderBy(c => c.TimeOfDayStartTime)
+					.ThenBy(c => c.TimeOfDayStartOffset))
+				{
+					AddCriteriaToMap(new RSProgrammingCriteriaViewModel(criteria));
+				}
 			}
 
 			RaisePropertyChangedEvent(nameof(ProgrammingTypeToCriteriaViewModelMap));
