@@ -225,7 +225,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             this.presetContainerModelViewCollection = null;
             // For an occupancy-group parent the warning-level container is appended again, since
             // the rebuilt view holds only the filtered source items.
-            if (this.SelectedProgrammingModelView != null && this.SelectedProgrammingModelView.ParentModelView is OccupancyGroupModelView parentModelView)
+            if (this.SelectedProgrammingModelView != null && this.SelectedProgrammingModelView.ParentModelView is OccupancyGroupModelView parentModelView && parentModelView.GetAssociatedArea().AreaOccupancyControlType != Area.OccupancyControlType.NULL && parentModelView.WarningLevelProgrammingModelView != null)
                 this.PresetContainerModelViewCollection?.Add(parentModelView.WarningLevelProgrammingModelView.FirstPresetContainer);
             // Bindings are told the collection changed, because the field now holds a new object.
             this.OnPropertyChanged("PresetContainerModelViewCollection");
