@@ -142,6 +142,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     // Only the reverse-logic flag is reset per device. The remembered programming
                     // model and LED logic carry over to the next device.
                     RememberedIsReversedLogicUsed = false;
+                    if (selectedDevice is ControlStationDeviceModelView previousControlStationDevice)
+                    {
+                        RemovePropertyChangeListener(previousControlStationDevice, controlStationDevice_PropertyChanged);
+                    }
                     selectedDevice = value;
                     // The subclass hook runs after the field is stored but before the
                     // property-changed notification, so it sees the new device while bindings
@@ -773,8 +777,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         private bool CanPasteProgrammableItem(object sender)
         {
             bool canPaste = false;
-            // Items copied in another UI context can never be pasted here.
-            if (Clipboard.Instance.CurrentUIContext == UIContext)
+            // Items copied in another UI context can never be pasted here, and nothing is pasted
+            // without a selected item to paste onto.
+            if (Clipboard.Instance.CurrentUIContext == UIContext && SelectedProgrammableItem != null)
             {
                 if (Clipboard.Instance.CurrentClipboardObject is KeypadButtonModelView ||
                     Clipboard.Instance.CurrentClipboardObject is
