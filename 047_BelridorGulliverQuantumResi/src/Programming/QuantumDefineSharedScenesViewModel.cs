@@ -274,7 +274,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             set
             {
                 // Example: going from 3 to 5 calls AddSharedScenes(2) and selects the item at
-                // index 5 + NumberOfDefaultGPDSharedScenes - 1. Going from 5 to 3 calls
+                // index 5 - 1, the last in the sorted list. Going from 5 to 3 calls
                 // RemoveSharedScenes(2) and keeps the selection. Either way the paste command's
                 // CanExecute is re-queried.
                 var oldPresetCount = this.NumberOfCustomSharedScenes;
@@ -284,7 +284,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     if (deltaNoOfPresets > 0)
                     {
                         this.SelectedArea.AddSharedScenes(deltaNoOfPresets);
-                        this.SelectedSharedScene = this.SelectedArea.CustomSharedScenesCollection.ToList()[value + Singleton<DefaultAssignableObjectValues>.Instance.NumberOfDefaultGPDSharedScenes - 1];
+                        this.SelectedSharedScene = this.SelectedArea.CustomSharedScenesCollection.ToList()[value - 1];
                     }
                     else
                     {
@@ -396,10 +396,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         protected override void SelectedScene_PropertyChanged(PropertyChangeEventArgs eventArgs)
         {
             // When the selected scene is marked deleted, selection moves to the area's first
-            // custom shared scene.
+            // custom shared scene, or is cleared when none remain.
             if (eventArgs.Value.PropertyName == "IsDeleted" && SelectedSharedScene.IsDeleted)
             {
-                SelectedSharedScene = this.SelectedArea.CustomSharedScenesCollection.ToList()[0];
+                SelectedSharedScene = this.SelectedArea.CustomSharedScenesCollection.FirstOrDefault();
             }
         }
 
