@@ -1491,9 +1491,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     private void SetAllColorAndVibrancyValues()
     {
       // Skipped when colour is unticked, when the area has no chroma zone, or when levels are
-      // being set to 0. SelectedLevel is read first, so a level must be selected even with levels
-      // unticked.
-      if (!this.SetColorAndVibrancy || !this.SelectedAreaModelView.HasChromaZone || this.SelectedLevel.DisplayValue == 0 && this.SetLevelValues)
+      // being set to 0. A null SelectedLevel does not count as a level of 0.
+      if (!this.SetColorAndVibrancy || !this.SelectedAreaModelView.HasChromaZone || this.SelectedLevel?.DisplayValue == 0 && this.SetLevelValues)
         return;
       foreach (PresetAssignmentModelView assignmentModelView in (Collection<PresetAssignmentModelView>) ((PresetModelView) this.SelectedSceneModelView).PresetAssignmentModelViewCollection)
       {
@@ -1576,7 +1575,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
           }
           // Once colour is written, a ticked level that differs from the stored one is written
           // again. For the -1 level this always happens, because SetLevelValue stored 65280.
-          if (assignmentModelView.IsLevelPropertyApplicable() && this.SetLevelValues && this.SelectedLevel.DisplayValue != assignmentModelView.Level)
+          if (assignmentModelView.IsLevelPropertyApplicable() && this.SetLevelValues && this.SelectedLevel != null && this.SelectedLevel.DisplayValue != assignmentModelView.Level)
             this.SetLevelValue(assignmentModelView);
         }
       }
@@ -1829,8 +1828,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
           this.RemovePropertyChangeListener(this.colorModel, new Action<PropertyChangeEventArgs>(this.ColorModel_PropertyChanged));
           this.ColorModel = ColorModel.Create(this.selectedColorSwatch.ColorSwatchTemplate.CCTColor, this.selectedColorSwatch.ColorSwatchTemplate.CIE1931X, this.selectedColorSwatch.ColorSwatchTemplate.CIE1931Y);
           this.AddPropertyChangeListener(this.colorModel, new Action<PropertyChangeEventArgs>(this.ColorModel_PropertyChanged));
-          this.IsAutoVibrancyOn = this.selectedColorSwatch.ColorSwatchTemplate.IsAutoVibrancyOn;
-          this.Vibrancy = this.selectedColorSwatch.ColorSwatchTemplate.Vibrancy;
+          ColorSwatchTemplate deletedTemplate = this.selectedColorSwatch.ColorSwatchTemplate;
+          this.IsAutoVibrancyOn = deletedTemplate.IsAutoVibrancyOn;
+          this.Vibrancy = deletedTemplate.Vibrancy;
           this.DeselectColorSwatchTemplate();
           this.OnPropertyChanged("SelectedColorSwatch");
           this.OnPropertyChanged("ColorModel");
