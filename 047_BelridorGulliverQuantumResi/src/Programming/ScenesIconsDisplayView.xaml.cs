@@ -1,6 +1,6 @@
 /*
  * Closes the scene icon picker dialog as soon as the user double-clicks the icons control or
- * releases a key inside it, so picking an icon ends the dialog without using the done button.
+ * releases the Enter key inside it, so picking an icon ends the dialog without using the done button.
  */
 using Belridor.Gulliver.CoreInfrastructure;
 using System.Windows.Controls;
@@ -22,8 +22,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
         private void IconsDisplayControlPreviewKeyUp(object sender, KeyEventArgs e)
         {
-            // PreviewKeyUp is a tunneling event raised for every key, so releasing any key,
-            // including arrow keys, closes the picker.
+            // PreviewKeyUp is a tunneling event raised for every key, so only the Enter key
+            // closes the picker; arrow keys and Tab still move between icons.
+            if (e.Key != Key.Enter)
+            {
+                return;
+            }
             Singleton<ServiceLocator>.Instance.GetDialogService().Close("ScenesIconsDisplayView");
         }
     }
