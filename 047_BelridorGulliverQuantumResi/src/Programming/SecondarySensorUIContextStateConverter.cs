@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // leaves the source untouched through Binding.DoNothing.
             if (value != DependencyProperty.UnsetValue)
             {
-                UIContext context = GetUIContext(this.currentContext);
+                UIContext context = GetUIContext(parameter);
                 ContextualValue<bool> cv = new ContextualValue<bool>(null, string.Empty, context, (bool)value);
                 returnValues[0] = cv;
             }
