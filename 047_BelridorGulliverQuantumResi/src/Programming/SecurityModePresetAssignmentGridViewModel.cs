@@ -109,7 +109,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // Only the UnaffecteWhenEntering bits of LevelOptions are tested, so an assignment
             // whose options also carry other bits still resolves to the restore entry added by
             // LevelParameterValueCollection.
-            if (SelectedPresetModelView.ParentModelView as SecurityModeSequenceModelView != null && (SelectedPresetAssignmentModelView.LevelOptions &
+            if (SelectedPresetAssignmentModelView != null && SelectedPresetModelView.ParentModelView as SecurityModeSequenceModelView != null && (SelectedPresetAssignmentModelView.LevelOptions &
                          (int)Enums.GoToLevelOption.UnaffecteWhenEntering) == (int)Enums.GoToLevelOption.UnaffecteWhenEntering)
             {
                selectedLevelValue = LevelParameterValueCollection.First
