@@ -277,8 +277,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             this.SelectedArea = areaModelView;
             // SelectedArea is read back after the assignment, so if the setter rejected the value,
-            // the flag is set on the area that stays selected.
-            this.SelectedArea.IsSelected[UIContext] = true;
+            // the flag is set on the area that stays selected, if there is one.
+            if (this.SelectedArea != null)
+            {
+                this.SelectedArea.IsSelected[UIContext] = true;
+            }
         }
 
         private void UpdateSelectedArea()
