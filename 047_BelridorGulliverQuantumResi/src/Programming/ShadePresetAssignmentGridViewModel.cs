@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 {
 	public class ShadePresetAssignmentGridViewModel : PresetAssignmentGridViewModelBase
 	{
+		private ShadeGroupModelView? listenedShadeGroupModelView;
+
 		/// <summary>
 		/// Only ShadeType matters here because each visibility getter recomputes from the current
 		/// type, so raising these four names makes the grid query them again.
@@ -216,12 +218,18 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 		protected override void SelectedPresetModelViewChanged()
 		{
 			base.SelectedPresetModelViewChanged();
+            if (listenedShadeGroupModelView != null)
+            {
+                RemovePropertyChangeListener(listenedShadeGroupModelView, ShadeGroupModelView_PropertyChanged);
+                listenedShadeGroupModelView = null;
+            }
             // Removing before adding keeps the handler from being attached twice when the same
             // shade group is selected again.
             if (IsSelectedPresetShadePreset())
             {
-                RemovePropertyChangeListener(SelectedShadePresetShadeGroupModelView, ShadeGroupModelView_PropertyChanged);
-                AddPropertyChangeListener(SelectedShadePresetShadeGroupModelView, ShadeGroupModelView_PropertyChanged);
+                listenedShadeGroupModelView = SelectedShadePresetShadeGroupModelView;
+                RemovePropertyChangeListener(listenedShadeGroupModelView, ShadeGroupModelView_PropertyChanged);
+                AddPropertyChangeListener(listenedShadeGroupModelView, ShadeGroupModelView_PropertyChanged);
             }
 		}
 
