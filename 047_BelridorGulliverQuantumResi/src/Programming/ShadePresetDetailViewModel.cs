@@ -425,9 +425,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 if (this.tilt != value)
                 {
                     // Any value the selected assignment reports as unsupported for soft sheer is
-                    // replaced by SoftSheerMaxTiltValue before it is stored. This needs a selected
-                    // assignment.
-                    if (selectedPresetAssignmentModelView.IsTiltValueNotSupportedForSoftSheer(value))
+                    // replaced by SoftSheerMaxTiltValue before it is stored. With no selected
+                    // assignment the value is stored as given.
+                    if (selectedPresetAssignmentModelView != null && selectedPresetAssignmentModelView.IsTiltValueNotSupportedForSoftSheer(value))
                     {
                         value = SoftSheerMaxTiltValue;
                     }
