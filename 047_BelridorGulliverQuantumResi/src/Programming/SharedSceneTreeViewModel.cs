@@ -37,8 +37,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// </summary>
         private PresetModelView selectedSharedScene;
         /// <summary>
-        /// Created lazily on the first read of SharedScenesCollection and reused after that; this
-        /// class never resets it.
+        /// Created lazily on the first read of SharedScenesCollection and reused until the
+        /// processor system selection changes, which resets it.
         /// </summary>
         private FilteredCollection<PresetModelView> sharedScenesCollection;
         #endregion
@@ -212,6 +212,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             // Raised first so bindings read the collection again before any default selection is
             // applied.
+            sharedScenesCollection = null;
             RaisePropertyChangedEvent("SharedScenesCollection");
             // No default selection is made until initialization has completed.
             if (base.Initialized)
@@ -291,13 +292,16 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// <param name="presetModelView">command parameter as ProgramPresetModelView type</param>
         private void EditSharedScene(PresetModelView presetModelView)
         {
-            // Falls back to the current selection when no scene is passed, so callers must provide
-            // either a parameter or a selection.
+            // Falls back to the current selection when no scene is passed; with neither, nothing
+            // happens.
             if (presetModelView != null)
             {
                 SelectedSharedScene = presetModelView;
             }
-            SelectedSharedScene.Mode = ModelViewModes.Creation;
+            if (SelectedSharedScene != null)
+            {
+                SelectedSharedScene.Mode = ModelViewModes.Creation;
+            }
         }
 
         /// <summary> 
@@ -354,9 +358,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 {
                     this.MessageDialogService.ShowError(ex.Message, false);
                 }
-                // Runs whether or not the delete succeeded. It keeps an existing selection, picks
-                // the first scene only when nothing is selected, and clears the selection when the
-                // list is empty.
+                // Runs whether or not the delete succeeded. It keeps a selection still in the list,
+                // otherwise picks the first scene, and clears the selection when the list is empty.
                 SelectFirstSharedSceneIfExists();
             }
         }
@@ -523,7 +526,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             if ((this.SharedScenesCollection != null) && (this.SharedScenesCollection.Count > 0))
             {
                 // If the shared scene is already selected and if that exists, then do not change the scene selection. Otherwise, Select the first shared scene in the list.
-                if (this.selectedSharedScene == null)
+                if (this.selectedSharedScene == null || !SharedScenesCollection.Contains(this.selectedSharedScene))
                 {
                     SelectedSharedScene = SharedScenesCollection.First();
                 }
