@@ -94,6 +94,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
          protected override void OnSelectedDeviceChanged()
         {
             base.OnSelectedDeviceChanged();
+            this.selectedIntegrationCommand = null;
 
             // Devices that are not third-party devices, or whose command set has no programmable
             // commands, leave the programmable item as the base class set it.
@@ -111,6 +112,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // SelectedThirdPartyDevice is derived from SelectedDevice, so its change is raised on
             // every device change, whatever the device type.
             this.OnPropertyChanged("SelectedThirdPartyDevice");
+            this.OnPropertyChanged("SelectedIntegrationCommand");
         }
 
         protected override void OnObjectSelected(UIEventArgs args)
