@@ -249,12 +249,13 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         // Get the Tab for which index was changed
                         TabItem tabItem = tabControl.ItemContainerGenerator.ContainerFromItem(tabControl.SelectedItem) as TabItem;
 
-                        if (tabItem.Name == "WeeklyScheduleTab" || tabItem.Name == "ExceptionsTab")
+                        if (tabItem != null && (tabItem.Name == "WeeklyScheduleTab" || tabItem.Name == "ExceptionsTab"))
                             timeClockTreeViewModel.IsWeekyTabSelected = true;
 
                         // Picks from the visible ListView inside the selected tab rather than from
                         // model collections, so an existing row selection is respected.
-                        SelectTimeClockEvent(UtilityFunctions.FindVisualChild<ListView>((tabItem.Content as ContentControl), false));
+                        if (tabItem != null)
+                            SelectTimeClockEvent(UtilityFunctions.FindVisualChild<ListView>((tabItem.Content as ContentControl), false));
                     }
                     else
                     {
