@@ -1017,8 +1017,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 var dayOfWeek = (WeekDays)Enum.Parse(typeof(WeekDays), propertyName!);
                 bool isAssosiatedWithDayOfWeek = SelectedTimeClockEvent?.IsEventAssociatedWithDayOfWeek(dayOfWeek) ?? false;
                 // Adding a day is always allowed, but removing one only when the event has more
-                // than two assigned days: with three days one is removed, with two the warning is
-                // shown and nothing changes. With no selected event nothing happens.
+                // than one assigned day. AssignedWeekdaysCount also counts WeekDays.None, so two
+                // days give 3 and one is removed, one day gives 2 and the warning is shown and
+                // nothing changes. With no selected event nothing happens.
                 if (!isAssosiatedWithDayOfWeek || SelectedTimeClockEvent?.AssignedWeekdaysCount > 2)
                 {
                     SelectedTimeClockEvent?.SetEventAssociationWithDayOfWeek(dayOfWeek, !isAssosiatedWithDayOfWeek);
