@@ -3,8 +3,8 @@
  * in a dependency property. Each part setter builds the total the new part would give and checks
  * it against the optional minimum. Only then does it store the part and set Value. A minimum
  * breach throws, and the XAML bindings use ValidatesOnExceptions, so the exception message shows
- * as a validation error on the box. Setting Value runs ValueChanged, which pushes the split-out
- * parts back through the same setters.
+ * as a validation error on the box. Setting Value runs ValueChanged, which stores the split-out
+ * parts directly and announces them, without checking them against the minimum.
  */
 using System;
 using System.ComponentModel;
@@ -163,12 +163,14 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // parts.
             TimeSpan value = TimeSpan.FromSeconds(Convert.ToDouble(args.NewValue));
 
-            // Each setter writes Value again from the new part and the older ones, re-entering
-            // ValueChanged. Going from 0 to 3,723, Value passes through 3,600 and 3,720 before
-            // settling on 3,723, and each nested callback sees a consistent split.
-            control.Hours = value.Hours;
-            control.Minutes = value.Minutes;
-            control.Seconds = value.Seconds;
+            // The parts are stored directly, so Value is not written again and no partial total
+            // is checked against the minimum.
+            control.hours = value.Hours;
+            control.minutes = value.Minutes;
+            control.seconds = value.Seconds;
+            control.OnPropertyChanged("Hours");
+            control.OnPropertyChanged("Minutes");
+            control.OnPropertyChanged("Seconds");
         }
 
         #endregion
