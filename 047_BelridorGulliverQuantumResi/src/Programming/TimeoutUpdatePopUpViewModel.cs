@@ -351,7 +351,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 OnAreaModelViewSelected(args);
             }
-            else if (args.Data is SensorModelView)
+            else if (args.Data is OccupancySensorModelView)
             {
                 OnSensorModelViewSelected(args);
             }
