@@ -37,6 +37,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// Set only by SetCurrentArea; ShowUseCurrentAreaScenes is true while it is non-null.
         /// </summary>
         private AreaModelView areaModelView = null;
+        /// <summary>
+        /// The parent whose shared-scene collection currently carries the collection listener.
+        /// </summary>
+        private ISharedSceneParentModelView listenedSharedSceneParent = null;
 
         #endregion
 
@@ -197,7 +201,14 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // an empty collection. For example, with A selected, a new parent holding B and C
             // selects B, while one holding A and C keeps A.
             RaisePropertyChangedEvent(nameof(CurrentSharedSceneParent));
-            if (!CurrentSharedSceneParent.SharedPresetModelViewCollection.Contains(SelectedPresetModelView))
+            ISharedSceneParentModelView currentParent = CurrentSharedSceneParent;
+            if (listenedSharedSceneParent != null && currentParent != null && listenedSharedSceneParent != currentParent)
+            {
+                RemoveCollectionChangeListener(listenedSharedSceneParent.SharedPresetModelViewCollection, PresetModelViewCollection_CollectionChanged);
+                AddCollectionChangeListener(currentParent.SharedPresetModelViewCollection, PresetModelViewCollection_CollectionChanged);
+                listenedSharedSceneParent = currentParent;
+            }
+            if (currentParent != null && !currentParent.SharedPresetModelViewCollection.Contains(SelectedPresetModelView))
             {
                 SelectFirstSharedScene();
             }
@@ -301,13 +312,17 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// <param name="eventArguments">Event arguments.</param>
         protected override void OnProcessorSystemDeSelected(UIEventArgs eventArguments)
         {
-            // With no parent there is nothing to detach, and the selection is kept.
+            if (listenedSharedSceneParent != null)
+            {
+                RemoveCollectionChangeListener(listenedSharedSceneParent.SharedPresetModelViewCollection, PresetModelViewCollection_CollectionChanged);
+                listenedSharedSceneParent = null;
+            }
+
+            // With no parent the selection is kept.
             if (CurrentSharedSceneParent != null)
             {
-                // The listener is removed from the collection of the parent current at
-                // deselection. Clearing the selection afterwards is what lets
-                // OnProcessorSystemSelected attach a listener again.
-                RemoveCollectionChangeListener(CurrentSharedSceneParent.SharedPresetModelViewCollection, PresetModelViewCollection_CollectionChanged);
+                // The listener is removed from the collection it was attached to. Clearing the
+                // selection afterwards is what lets OnProcessorSystemSelected attach a listener again.
                 this.SelectedPresetModelView = null;
             }
         }
@@ -324,6 +339,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
              if (this.SelectedPresetModelView == null)
              {
                  AddCollectionChangeListener(CurrentSharedSceneParent.SharedPresetModelViewCollection, PresetModelViewCollection_CollectionChanged);
+                 listenedSharedSceneParent = CurrentSharedSceneParent;
                  // An empty collection leaves the selection null.
                  if (CurrentSharedSceneParent.SharedPresetModelViewCollection.Count > 0)
                  {
