@@ -276,7 +276,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 this.SelectedVariableModelView = variableModelView;
             }
 
-            SelectedVariableModelView.Mode = ModelViewModes.Edit;
+            if (SelectedVariableModelView != null)
+            {
+                SelectedVariableModelView.Mode = ModelViewModes.Edit;
+            }
         }
 
         #endregion
@@ -327,10 +330,14 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 }
 
                 // Runs whether or not the delete succeeded. For example, deleting the only
-                // variable leaves Count at 0, so the selection is not changed.
+                // variable leaves Count at 0, so the selection is cleared.
                 if (SelectedRootAreaParentModelView.VariableModelViewCollectionWithoutVacationMode.Count > 0)
                 {
                     this.SelectedVariableModelView = SelectedRootAreaParentModelView.VariableModelViewCollectionWithoutVacationMode.Values[0];
+                }
+                else
+                {
+                    this.SelectedVariableModelView = null;
                 }
             }
         }
