@@ -86,7 +86,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // Picks the first door of the first leaf area that has any doors, in tree order,
                 // so at least one such area must exist for this to run.
                 DoorModelView DefaultDoor = ProjectModelView.GetInstance.RootAreaModelView.GetAllLeafAreas(false).Where(area => area.ChildDoors.Any()).First().ChildDoors.First();
+                if (selectedDoor != null)
+                {
+                    selectedDoor.IsSelected[this.UIContext] = false;
+                }
                 DefaultDoor.IsSelected[this.UIContext] = true;
+                selectedDoor = DefaultDoor;
 
                 // The door itself is announced only for the ProgramDoor action, while its
                 // programming model below is announced for every programming action.
