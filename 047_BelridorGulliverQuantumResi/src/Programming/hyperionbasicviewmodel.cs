@@ -309,9 +309,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             }
             else
             {
-                // With no rows, only CountOfParticipatingShades is reset; the sensor count keeps
-                // its last value.
+                // With no rows, both counts are reset and the grid visibility is re-read.
                 ProgrammingHyperionCommonData.CountOfParticipatingShades = 0;
+                ProgrammingHyperionCommonData.CountOfParticipatingShadesWithSensor = 0;
+                OnPropertyChanged(nameof(IsShadeGroupVisible));
             }
 
 
@@ -348,6 +349,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 else
                 {
                     ProgrammingHyperionCommonData.CountOfParticipatingShades = 0;
+                    ProgrammingHyperionCommonData.CountOfParticipatingShadesWithSensor = 0;
+                    OnPropertyChanged(nameof(IsShadeGroupVisible));
                     return;
                 }
             }
@@ -391,11 +394,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         void ParticipatingInHyperion(object parameter)
         {
             // Acts only when the checkbox has just been cleared; checking it does nothing here.
-            // The parameter decides, but the window type and facing direction are cleared on
-            // SelectedItem.
+            // The parameter decides, and its window type and facing direction are cleared.
             if (!(parameter as ShadeGroup).IsShadeGroupParticipating)
             {
-                ShadeGroup selectedShade = SelectedItem as ShadeGroup;
+                ShadeGroup selectedShade = parameter as ShadeGroup;
                 if (selectedShade.WindowType != null)
                 {
                     selectedShade.WindowType = null;
@@ -482,9 +484,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         if (selectedShadeGroup.FacingDirection != (cellArgs.NewValue as FacingDirection))
                         {
                             selectedShadeGroup.FacingDirection = cellArgs.NewValue as FacingDirection;
-                            // Adds to the counts without checking whether this shade was already
-                            // counted; a full recount happens on a tab change or when the wizard
-                            // closes.
+                            // Recounts the participating shades from the listed shade groups.
                             UpdateParticipatingShadeCount();
                         }
                         break;
@@ -534,15 +534,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// </summary>
         private void UpdateParticipatingShadeCount()
         {
-            // Raises the counts whenever the selected shade group is affected, whatever its
-            // earlier state.
-            if (SelectedItem is ShadeGroup && (SelectedItem as ShadeGroup).IsAffectedbyHyperion)
+            // Recounts the counts from the list, so a shade already counted is not counted twice.
+            if (SelectedItem is ShadeGroup && AreaShadeGroupList != null)
             {
-                ProgrammingHyperionCommonData.CountOfParticipatingShades++;
-                if ((SelectedItem as ShadeGroup).ObservableChildShadeGroupSensorAssociations.Count > 0)
-                {
-                    ProgrammingHyperionCommonData.CountOfParticipatingShadesWithSensor++;
-                }
+                ProgrammingHyperionCommonData.CountOfParticipatingShades = AreaShadeGroupList.Where(areashade => (areashade.ObjectType == ObjectType.ShadeGroup) && (areashade as ShadeGroup).IsAffectedbyHyperion).Count();
+                ProgrammingHyperionCommonData.CountOfParticipatingShadesWithSensor = AreaShadeGroupList.Where(areashade => (areashade.ObjectType == ObjectType.ShadeGroup) && (areashade as ShadeGroup).IsAffectedbyHyperion && ((areashade as ShadeGroup).ObservableChildShadeGroupSensorAssociations.Count > 0)).Count();
             }
         }
 
