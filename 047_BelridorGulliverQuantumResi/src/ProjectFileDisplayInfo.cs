@@ -194,7 +194,7 @@ namespace Belridor.Gulliver.QuantumResi
                         break;
 
                     case ProgressStage.AfterSettingExternalDependencies:
-                        statusText = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Cancelling);
+                        statusText = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Processing);
                         break;
 
                     case ProgressStage.LoadingFile:
