@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.QuantumResi
         /// </summary>
         private T GetValueFromColumn<T>(DataRow row, string columnName)
         {
-            if (row.Table.Columns.Contains(columnName))
+            if (row.Table.Columns.Contains(columnName) && !row.IsNull(columnName))
                 return (T)row[columnName];
             else
                 return default(T);
