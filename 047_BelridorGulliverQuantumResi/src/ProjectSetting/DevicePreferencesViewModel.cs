@@ -546,7 +546,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                     applyToAllEnum = ApplyToAllEnum.LED;
                     break;
                 case PreferenceInfoType.DefaultDimmerFanSpeed:
-                    applyToAllEnum = ApplyToAllEnum.BacklightIntensity;
+                    applyToAllEnum = ApplyToAllEnum.FanSpeed;
                     break;
                 case PreferenceInfoType.ProtectedPresetForFansEnabled:
                 case PreferenceInfoType.DefaultFanSpeed:
