@@ -36,9 +36,9 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 {
                     List<ParameterValueDisplayObject> fadeFastParameters = new List<ParameterValueDisplayObject>();
                     // The candidates are the default Raise parameters for the Pico control type;
-                    // First throws when no display string matches.
+                    // the display value passes through as it is when no display string matches.
                     fadeFastParameters.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType.Pico, AssignmentCommandGroup.Raise));
-                    preferenceValue = fadeFastParameters.First(displayObject => displayObject.DisplayString == displayValue.ToString());
+                    preferenceValue = fadeFastParameters.FirstOrDefault(displayObject => displayObject.DisplayString == System.Convert.ToString(displayValue)) ?? displayValue;
                 }
                 else if (preference.Id == 143u ||
                         preference.Id == 977u)
@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                     // Compares each level's localized string with the display text; with no match,
                     // FirstOrDefault yields the enum's default value, not the display value.
                     preferenceValue = new List<LevelValuesForDimmerFanSpeed>() { LevelValuesForDimmerFanSpeed.NoChange, LevelValuesForDimmerFanSpeed.Increase10, LevelValuesForDimmerFanSpeed.Increase1, LevelValuesForDimmerFanSpeed.Low, LevelValuesForDimmerFanSpeed.Decrease10, LevelValuesForDimmerFanSpeed.High }
-                                         .FirstOrDefault(levelValue => BelridorEnum.GetValueString(levelValue, typeof(I18NInformationAttribute), null) == displayValue.ToString());
+                                         .FirstOrDefault(levelValue => BelridorEnum.GetValueString(levelValue, typeof(I18NInformationAttribute), null) == System.Convert.ToString(displayValue));
                 }
                 // OrInputZone DefaultPreset
                 else if (preference.Id == 130u || preference.Id == 707u
@@ -55,9 +55,9 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                     List<ParameterValueDisplayObject> lockedPresetDimmerValues = PreferencesGroupModelView.FilledLockedPresetDimmerValueCollection();
                     // The value is replaced only on a match, so an unmatched display value passes
                     // through as it is.
-                    if (lockedPresetDimmerValues.Any(lockedPreset => lockedPreset.DisplayString == displayValue.ToString()))
+                    if (lockedPresetDimmerValues.Any(lockedPreset => lockedPreset.DisplayString == System.Convert.ToString(displayValue)))
                     {
-                        preferenceValue = lockedPresetDimmerValues.First(lockedPreset => lockedPreset.DisplayString == displayValue.ToString());
+                        preferenceValue = lockedPresetDimmerValues.First(lockedPreset => lockedPreset.DisplayString == System.Convert.ToString(displayValue));
                     }
                 }
                 //Urgency Mode
@@ -65,13 +65,13 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 {
                     List<int> gracePeriodItems = new List<int>();
                     // Collects the GracePeriodValues members as ints, and the match below compares
-                    // their decimal text, so a display value of "30" selects 30; First throws if
-                    // no member matches.
+                    // their decimal text, so a display value of "30" selects 30; with no match the
+                    // display value passes through as it is.
                     foreach(int value in Enum.GetValues(typeof(GracePeriodValues)))
                     {
                         gracePeriodItems.Add(value);
                     }
-                    preferenceValue = gracePeriodItems.First(displayObject => displayObject.ToString().Equals(displayValue.ToString()));
+                    preferenceValue = gracePeriodItems.Cast<object>().FirstOrDefault(displayObject => displayObject.ToString().Equals(System.Convert.ToString(displayValue))) ?? displayValue;
                 }
 
             }
