@@ -524,14 +524,19 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
         }
 
         /// <summary>
-        /// Returns true when the parameter list has fewer than three items. With three or more,
-        /// every item must be non-null, and the new value at index 0 must differ from the previous
-        /// value at index 2.
+        /// Returns false when the parameter is not a list, and true when the list has fewer than
+        /// three items. With three or more, every item must be non-null, and the new value at
+        /// index 0 must differ from the previous value at index 2.
         /// </summary>
         private bool CanExecutePreferenceValueModified(object parameters)
         {
             var canExecute = true;
             var inputParameters = parameters as List<object>;
+            if (inputParameters == null)
+            {
+                return false;
+            }
+
             if (inputParameters.Count >= 3)
             {
                 canExecute = inputParameters.All(parameter => parameter != null);
