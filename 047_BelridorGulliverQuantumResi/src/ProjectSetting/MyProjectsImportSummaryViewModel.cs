@@ -474,10 +474,15 @@ public class MyProjectsImportSummaryViewModel : ViewModelBase
             {
                 HandleEventUpdate(messageType, languageManager.GetString(messageStringKey, controlStation.Path.FullPathWithoutRootArea));
             });
-            // dequeue fetched control station
-            queuedControlStationsForEngravingFetch.Remove(controlStation);
-            // Check if all control stations has been fetched
-            if (queuedControlStationsForEngravingFetch?.Any() != true)
+            bool allFetched;
+            lock (syncObj)
+            {
+                // dequeue fetched control station
+                bool removed = queuedControlStationsForEngravingFetch.Remove(controlStation);
+                // Check if all control stations has been fetched
+                allFetched = removed && queuedControlStationsForEngravingFetch?.Any() != true;
+            }
+            if (allFetched)
             {
                 // When the last pending station is removed, the popup is marked closable and a
                 // final message is posted.
