@@ -290,6 +290,12 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                     }
                     preferenceModelViewBase.DisplayPreferenceValue = parameterList[(int)PreferenceModelViewEventParameter.NewValue];
                     break;
+                case PreferenceInfoType.HoldRaiseLowerRate:
+                case PreferenceInfoType.TapRaiseLowerRate:
+                    // Inverse of the load conversion: the shown value is stored in quarter units.
+                    preferenceModelViewBase.PreferenceValue = (int)Math.Round(Convert.ToDouble(parameterList[(int)PreferenceModelViewEventParameter.NewValue], I18NManager.CurrentCulture.NumberFormat) / 0.25);
+                    preferenceModelViewBase.DisplayPreferenceValue = parameterList[(int)PreferenceModelViewEventParameter.NewValue];
+                    break;
                 default:
                     // Every other type stores and shows the new value unchanged.
                     preferenceModelViewBase.DisplayPreferenceValue = parameterList[(int)PreferenceModelViewEventParameter.NewValue];
