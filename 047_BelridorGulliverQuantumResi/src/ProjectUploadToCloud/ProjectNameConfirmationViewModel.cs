@@ -255,6 +255,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
             catch (Exception ex)
             {
                 Log.LogError(ex, "Exception occurred while creating new project.");
+                UtilityFunctions.SetDefaultCursor();
             }
             finally
             {
@@ -292,6 +293,8 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
             }
             finally
             {
+                UtilityFunctions.SetDefaultCursor();
+
                 // Unlike CreateNewProject, save and close run here on every path, and the save is
                 // tagged with PlaceFirstProjectSave.
                 var args = new UICommunicationEventArgs(UICommunicationType.SaveProject, VersionOperationTypes.Save);
