@@ -66,6 +66,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
         private ProjectDownloadData selectedProjectDownloadData;
         private double downloadProgress;
         private CancellationTokenSource cancellationTokenSource;
+        private readonly object cancellationTokenSourceLock = new object();
         private string selectedFolderPath;
         private string errorString;
         /// <summary>
@@ -152,9 +153,8 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
                 if (searchPlaceName != value)
                 {
                     searchPlaceName = value;
-                    // The change notice is raised under the name of the backing field, not under
-                    // SearchPlaceText.
-                    OnPropertyChanged("SearchPlaceName");
+                    // The change notice is raised under the name of this property.
+                    OnPropertyChanged(nameof(SearchPlaceText));
 
                     // Assumes FilteredPlaces has already been built by FetchPlacesAsync.
                     FilteredPlaces.RefreshValues();
@@ -395,13 +395,16 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
         {
             get
             {
-                // A source that has been cancelled cannot be reset, so it is replaced rather than
-                // reused.
-                if (cancellationTokenSource == null || cancellationTokenSource.IsCancellationRequested)
+                lock (cancellationTokenSourceLock)
                 {
-                    cancellationTokenSource = new CancellationTokenSource();
+                    // A source that has been cancelled cannot be reset, so it is replaced rather than
+                    // reused.
+                    if (cancellationTokenSource == null || cancellationTokenSource.IsCancellationRequested)
+                    {
+                        cancellationTokenSource = new CancellationTokenSource();
+                    }
+                    return cancellationTokenSource;
                 }
-                return cancellationTokenSource;
             }
         }
 
@@ -600,8 +603,8 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
             ErrorString = string.Empty;
             try
             {
-                // GetLatestTransferredVersion returns null both when no version matches and when
-                // its lookup throws, so either case leads to the latest-version path below.
+                // GetLatestTransferredVersion returns null when no version matches or a non-service
+                // error occurs, so either case leads to the latest-version path below.
                 ArtifactVersionDto latestTransferredVersion = await GetLatestTransferredVersion(SelectedArtifact);
                 ArtifactDto artifactToDownload;
                 if (latestTransferredVersion != null)
@@ -945,9 +948,13 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
                     lastTransferredVersion = latestArtifactVersion.FirstOrDefault(x => x.ArtifactTags == null || (x.ArtifactTags.ContainsKey("Milestone") && x.ArtifactTags["Milestone"] == VersionOperationTypes.Transferred.GetDescription()));
                 } while (lastTransferredVersion == null && !string.IsNullOrWhiteSpace(continuationToken));
             }
+            catch (ServiceRequestFailureException)
+            {
+                throw;
+            }
             catch (Exception ex)
             {
-                // Errors are logged and the method returns whatever was found so far, which is
+                // Other errors are logged and the method returns whatever was found so far, which is
                 // null when no page matched.
                 Log.LogError(ex, "Restore last transferred | An error occurred while fetching artifact version for artifact {ArtifactName} due to exception : {ExceptionMessage} ", artifact.Name, ex.Message);
             }
@@ -987,16 +994,19 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
         /// </summary>
         private void CancelCurrentOperation()
         {
-            if (cancellationTokenSource != null)
+            lock (cancellationTokenSourceLock)
             {
-                if (cancellationTokenSource.Token.CanBeCanceled)
+                if (cancellationTokenSource != null)
                 {
-                    cancellationTokenSource.Cancel();
+                    if (cancellationTokenSource.Token.CanBeCanceled)
+                    {
+                        cancellationTokenSource.Cancel();
+                    }
+                    cancellationTokenSource.Dispose();
+                    // Setting the field to null lets the property create a fresh source for the next
+                    // operation.
+                    cancellationTokenSource = null;
                 }
-                cancellationTokenSource.Dispose();
-                // Setting the field to null lets the property create a fresh source for the next
-                // operation.
-                cancellationTokenSource = null;
             }
         }
 
