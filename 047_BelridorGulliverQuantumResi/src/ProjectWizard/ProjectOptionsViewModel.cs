@@ -3072,6 +3072,10 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     {
                         deviceList.ForEach(d => UpdateEmergencyStatusForDevice(d, true));
                         SetIsALCRIncluded(newValue, false);
+                        if (Project.IsELCDAvailable != newValue)
+                        {
+                            deviceList.ForEach(d => UpdateEmergencyStatusForDevice(d, false));
+                        }
                     }
                     catch
                     {
