@@ -471,7 +471,7 @@ namespace Belridor.Gulliver.QuantumResi.Quotes
         // Example: save path 240 characters, original name 30 and copied name 50. That gives 240 +
         // 50 - 30 = 260, which is 5 over 255, so the original name is cut to 25 characters.
         var overLengthOffset = currentFileNameLength - CPQQuoteViewModel.MaxCharAllowedInFileName;
-        var oCopiedFileName = originalPrjFileName.Substring(0, originalPrjFileName.Length - overLengthOffset);
+        var oCopiedFileName = originalPrjFileName.Substring(0, Math.Max(0, originalPrjFileName.Length - overLengthOffset));
         // Only the original-name part is shortened. The project, quotation and revision suffix and
         // the extension are always kept whole.
         copiedFileName = $"{oCopiedFileName}_{details.ProjectNumber}_{details.QuotationNumber}_{details.QuotationRevisionId}{ProjectDatabaseFileExtension.GetDefaultExtension()}";
