@@ -157,7 +157,7 @@ namespace Belridor.Gulliver.QuantumResi.Quotes.MaterialDifferenceView
                     }
                     else if (SourceQuantity < TargetReleasedQuantity)
                     {
-                        quantityDiff = (TargetUnreleasedQuantity != 0 ? "-" : string.Empty) + TargetUnreleasedQuantity.ToString() + "*";
+                        quantityDiff = (TargetUnreleasedQuantity > 0 ? "-" : string.Empty) + TargetUnreleasedQuantity.ToString() + "*";
                     }
                 }
                 return quantityDiff;
