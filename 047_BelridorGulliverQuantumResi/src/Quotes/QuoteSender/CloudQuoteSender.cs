@@ -284,7 +284,7 @@ namespace Belridor.Gulliver.QuantumResi.Quotes.QuoteSender
                             throw new ServiceRequestFailureException(message.InternalMessage, ServiceRequestFailureType.InternalServerError);
 
                         case MessageCode.EvaluationEngineFailure: //INTERNAL ERROR
-                            throw new ServiceRequestFailureException(message.InternalMessage, ServiceRequestFailureType.PricingRequestForbidden);
+                            throw new ServiceRequestFailureException(message.InternalMessage, ServiceRequestFailureType.InternalServerError);
 
                         default: //ignore the error response
                             break;
