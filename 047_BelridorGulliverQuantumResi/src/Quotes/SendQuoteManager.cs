@@ -129,6 +129,7 @@ public class SendQuoteManager : IDisposable
                 ErrorResponses.Add(new ErrorResponse(0, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ToolStripString_ShowingPartialQuoteWarning)));
             }
 
+            cancellationToken.ThrowIfCancellationRequested();
             result = await PrepareAndSendDesignOptionDto(quoteDetails, cancellationToken);
 
             ErrorResponses.AddRange(result.ErrorDetails);
