@@ -194,6 +194,7 @@ namespace Belridor.Gulliver.QuantumResi
                 catch (PreValidationException ex)
                 {
                     ShowErrorMessage(ex);
+                    IsRFIAssignedOnProject = false;
                 }
                 finally
                 {
