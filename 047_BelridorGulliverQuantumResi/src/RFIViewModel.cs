@@ -213,6 +213,10 @@ namespace Belridor.Gulliver.QuantumResi
             // Reverses the spell-checker, RFI-list and messenger subscriptions set up in
             // ConfigureEventSubscriptions and the AllRFI getter.
             SpellChecker.Instance.PropertyChanged -= new PropertyChangedEventHandler(Instance_PropertyChanged);
+            if (selectedRFI != null)
+            {
+                selectedRFI.PropertyChanged -= new PropertyChangedEventHandler(SelectedRFI_PropertyChanged);
+            }
             base.OnDispose();
             RemoveCollectionChangeListener(Project.Fetch().ObservableRFIs, OnObservableRFIsCollectionChanged);
             EventMessenger.UnsubscribeAll(this);
