@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.QuantumResi
             if (darkRampSlopeParameter.sunriseDarkRampStart
                 == HyperionShadowSettings.Defaults.DefaultRampSlopeParameter.sunriseDarkRampStart
                 && darkRampSlopeParameter.sunriseDarkLowAngleCutOff
-                == HyperionShadowSettings.Defaults.DefaultRampSlopeParameter.sunsetDarkLowAngleCutOff
+                == HyperionShadowSettings.Defaults.DefaultRampSlopeParameter.sunriseDarkLowAngleCutOff
                 && darkRampSlopeParameter.sunriseDarkRampEnd
                 == HyperionShadowSettings.Defaults.DefaultRampSlopeParameter.sunriseDarkRampEnd
                 && darkRampSlopeParameter.sunsetDarkRampStart
@@ -75,7 +75,7 @@ namespace Belridor.Gulliver.QuantumResi
             if (darkRampSlopeParameter.sunriseDarkRampStart
                 == HyperionShadowSettings.Defaults.ConservativeRampSlopeParameter.sunriseDarkRampStart
                 && darkRampSlopeParameter.sunriseDarkLowAngleCutOff
-                == HyperionShadowSettings.Defaults.ConservativeRampSlopeParameter.sunsetDarkLowAngleCutOff
+                == HyperionShadowSettings.Defaults.ConservativeRampSlopeParameter.sunriseDarkLowAngleCutOff
                 && darkRampSlopeParameter.sunriseDarkRampEnd
                 == HyperionShadowSettings.Defaults.ConservativeRampSlopeParameter.sunriseDarkRampEnd
                 && darkRampSlopeParameter.sunsetDarkRampStart
@@ -101,7 +101,7 @@ namespace Belridor.Gulliver.QuantumResi
             if (holdVisorRampSlopeParameter.sunriseDarkRampStart
                 == HyperionHoldVisorOverrideSettings.Defaults.DefaultRampSlopeParameter.sunriseDarkRampStart
                 && holdVisorRampSlopeParameter.sunriseDarkLowAngleCutOff
-                == HyperionHoldVisorOverrideSettings.Defaults.DefaultRampSlopeParameter.sunsetDarkLowAngleCutOff
+                == HyperionHoldVisorOverrideSettings.Defaults.DefaultRampSlopeParameter.sunriseDarkLowAngleCutOff
                 && holdVisorRampSlopeParameter.sunriseDarkRampEnd
                 == HyperionHoldVisorOverrideSettings.Defaults.DefaultRampSlopeParameter.sunriseDarkRampEnd
                 && holdVisorRampSlopeParameter.sunsetDarkRampStart
@@ -116,7 +116,7 @@ namespace Belridor.Gulliver.QuantumResi
             if (holdVisorRampSlopeParameter.sunriseDarkRampStart
                 == HyperionHoldVisorOverrideSettings.Defaults.ConservativeRampSlopeParameter.sunriseDarkRampStart
                 && holdVisorRampSlopeParameter.sunriseDarkLowAngleCutOff
-                == HyperionHoldVisorOverrideSettings.Defaults.ConservativeRampSlopeParameter.sunsetDarkLowAngleCutOff
+                == HyperionHoldVisorOverrideSettings.Defaults.ConservativeRampSlopeParameter.sunriseDarkLowAngleCutOff
                 && holdVisorRampSlopeParameter.sunriseDarkRampEnd
                 == HyperionHoldVisorOverrideSettings.Defaults.ConservativeRampSlopeParameter.sunriseDarkRampEnd
                 && holdVisorRampSlopeParameter.sunsetDarkRampStart
