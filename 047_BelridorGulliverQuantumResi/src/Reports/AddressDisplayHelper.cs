@@ -134,8 +134,10 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // pass only strings longer than boxWidth, as IndexOf's start index requires.
             if (charFound == -1)
             {
-                // Finding last index.
-                charFound = remaningValue.LastIndexOf(' ', 0);
+                // Finding the last space of the current line, from the box width back to the
+                // line's start, so a break is never put right after an earlier one.
+                int lineStart = remaningValue.LastIndexOf(NewLineChars, boxWidth) + 1;
+                charFound = remaningValue.LastIndexOf(' ', boxWidth, boxWidth - lineStart + 1);
                 if (charFound != -1)
                 {
                     // Creating new line from space found.
