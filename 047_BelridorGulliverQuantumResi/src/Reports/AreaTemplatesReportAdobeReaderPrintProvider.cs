@@ -46,6 +46,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // The entry's default value holds the executable path.
                 processinfo.FileName = adobe_reader_key.GetValue(string.Empty).ToString(); 
+                adobe_reader_key.Close();
                 processinfo.ErrorDialog = false;
                 // UseShellExecute must be false for CreateNoWindow to take effect and for FileName
                 // to be run directly as an executable.
@@ -54,9 +55,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                 // Example command line for printing PDF
                 processinfo.Arguments = "\"" + fileName + "\"";
-                Process.Start(processinfo);
+                using (Process.Start(processinfo)) { }
                 processinfo.Arguments = string.Format(" /p \"{0}\" ", fileName);
-                Process.Start(processinfo);
+                using (Process.Start(processinfo)) { }
             }
         }
     }
