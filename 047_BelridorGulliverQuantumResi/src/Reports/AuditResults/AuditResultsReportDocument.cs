@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.AuditResults
         public AuditResultsReportDocument(bool printCoverPage, Collection<AuditResult> auditData)
             : base(printCoverPage, false, Array.Empty<ReportTemplateModelView>())
         {
-            CoverPageHeaderText = new FormattedText(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.Name_Of_AuditResultReport, CultureInfo.InstalledUICulture),
+            CoverPageHeaderText = new FormattedText(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.Name_Of_AuditResultReport, CultureInfo.CurrentUICulture),
                    CultureInfo.CurrentCulture,
                    CurrentCultureFlowDirection,
                    coverPageHeaderHeadingTypeface,
