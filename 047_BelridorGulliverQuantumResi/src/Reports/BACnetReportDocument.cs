@@ -253,7 +253,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // Fields must stay in the same order as CreateNetworkSettingColumnAccessors,
                     // or values fall under the wrong heading. A null cell is DBNull, whose
                     // ToString gives an empty field.
-                    streamWriter.Write("\"" + row["ProcessorName"]?.ToString() + "\",\""
+                    streamWriter.Write("\"" + row["ProcessorName"]?.ToString()?.Replace("\"", "\"\"") + "\",\""
                         + row["NetworkNumber"]?.ToString() + "\",\"" + row["Port"]?.ToString() + "\",\""
                         + row["BBMDIPAddress"]?.ToString() + "\",\"" + row["BBMDTimeToLive"]?.ToString() + "\"");
                 }
@@ -298,7 +298,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // even when the category name repeats the previous area's.
                     lastCategoryName = null;
                     streamWriter.Write(streamWriter.NewLine);
-                    streamWriter.Write("\"" + row["AreaPath"]?.ToString() + "\"");
+                    streamWriter.Write("\"" + row["AreaPath"]?.ToString()?.Replace("\"", "\"\"") + "\"");
                     streamWriter.Write(streamWriter.NewLine);
                     var objectNameHeader = languageManagerUI.GetString(BACNetIdZoneNameColumnHeader, ReportUtilities.ReportCultureInfo);
                     // The first column heading is built from the localized zone-name text here,
@@ -319,7 +319,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                 // Only the object name and ID are written; the area and category are implied by
                 // the lines above.
-                streamWriter.Write("\"" + row["ObjectName"]?.ToString() + "\",\"" + row["BACNetID"]?.ToString() + "\"");
+                streamWriter.Write("\"" + row["ObjectName"]?.ToString()?.Replace("\"", "\"\"") + "\",\"" + row["BACNetID"]?.ToString() + "\"");
             }
         }
 
@@ -345,9 +345,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                 // Field order must match CreateBACNetIdColumnAccessors: device name, full path,
                 // network number, ID.
-                streamWriter.Write("\"" + row["DomainControlBaseObjectName"]?.ToString() + "\",\""
-                    + row["DomainControlBaseObjectFullPath"]?.ToString() + "\",\"" + row["NetworkNumber"]?.ToString() + "\",\""
-                    + row["BACNetID"]?.ToString() + "\"");
+                streamWriter.Write("\"" + row["DomainControlBaseObjectName"]?.ToString()?.Replace("\"", "\"\"") + "\",\""
+                    + row["DomainControlBaseObjectFullPath"]?.ToString()?.Replace("\"", "\"\"") + "\",\"" + row["NetworkNumber"]?.ToString()?.Replace("\"", "\"\"") + "\",\""
+                    + row["BACNetID"]?.ToString()?.Replace("\"", "\"\"") + "\"");
             }
         }
 
