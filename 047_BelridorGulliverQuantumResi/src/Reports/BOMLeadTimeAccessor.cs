@@ -85,9 +85,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 string value = string.Empty;
                 if (parameter is ProjectReportItem)
                 {
-                    // The measured text is LeadTime's ToString result, while the cell itself shows
-                    // LeadTimeAsString.
-                    value = (parameter as ProjectReportItem).LeadTime.ToString();
+                    // The measured text is the same text the cell itself shows.
+                    value = GetValue(parameter) as string ?? string.Empty;
                 }
                 width = GetTextWidth(value);
 			}
