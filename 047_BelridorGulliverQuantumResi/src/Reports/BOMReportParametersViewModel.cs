@@ -715,7 +715,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         private void UpdateAreaGroupToFloorMap(AreaGroup areaGroup)
         {
-            if (areaGroupFloorMaps != null)
+            if (areaGroupFloorMaps != null && areaGroup.GroupType == AreaGroupType.Custom)
             {
                 var newFloor = areaGroup.DefaultParentFloor?.AssociatedDomainObject.GetParentFloor();
                 var newKeyValuePair = AreaGroupFloorMaps.FirstOrDefault(pAG => pAG.Key == newFloor);
@@ -933,9 +933,16 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                 if (siblingAreaGroup != null)
                 {
-                    // Every group of the dragged floor is moved relative to the same sibling, in
-                    // bucket order.
-                    source.Value.ForEach(ag => project.MoveAreaGroup(ag, siblingAreaGroup, moveBefore));
+                    // Every group of the dragged floor is moved in bucket order; when moving after,
+                    // each group follows the one moved before it so the order is kept.
+                    source.Value.ForEach(ag =>
+                    {
+                        project.MoveAreaGroup(ag, siblingAreaGroup, moveBefore);
+                        if (!moveBefore)
+                        {
+                            siblingAreaGroup = ag;
+                        }
+                    });
 
                     RecreateAreaGroupCollection();
 
