@@ -368,6 +368,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             int originalCount = selectedRows.Count() - 1;
             List<DataRow> remainedItemsDrawn = new List<DataRow>();
+            if (originalCount <= 0)
+            {
+                InsertBreak();
+                return remainedItemsDrawn;
+            }
 
             // CopyToDataTable builds a new table of copied rows. Drawing uses the copies, while
             // the returned list holds the original rows, which the caller's Except compares by
