@@ -68,6 +68,10 @@ namespace Belridor.Gulliver.QuantumResi.Reports
     {
         public object Convert(object[] values, System.Type targetType, object parameter, CultureInfo culture)
         {
+            if (!(values[0] is PreferenceEnumerations.ProjectInformationSectionOptions))
+            {
+                return false;
+            }
             PreferenceEnumerations.ProjectInformationSectionOptions user = (PreferenceEnumerations.ProjectInformationSectionOptions)values[0];
 			// values[0] is cast directly to the flags enum, while values[1] is parsed from its
 			// string form.
