@@ -315,7 +315,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                             // Null and UIElement values add nothing, which leaves an empty field
                             // between delimiters.
-                            if ((valueToWrite != null) && !(valueToWrite is UIElement))
+                            if ((valueToWrite != null) && !(valueToWrite is UIElement) && !column.HideColumnInCsv)
                             {
                                 this.content.Append(valueToWrite);
                             }
