@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             this.ReportDocument.AddColumns(columnList);
             // The result of Execute is cast to the typed DMX channel table so its ID and path
             // column names can be read from the table itself.
-            RuntimeReports.ReportDataSet.DMXChannelReportDataTable reportData = (RuntimeReports.ReportDataSet.DMXChannelReportDataTable)reportTemplateModelView.Execute();
+            RuntimeReports.ReportDataSet.DMXChannelReportDataTable reportData = reportTemplateModelView != null ? (RuntimeReports.ReportDataSet.DMXChannelReportDataTable)reportTemplateModelView.Execute() : null;
 
             if (reportData != null && reportData.Rows.Count > 0)
             {
