@@ -753,25 +753,42 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     var packageUri = "pack://report_" + Guid.NewGuid() + ".xps";
 
                     PackageStore.AddPackage(new Uri(packageUri), package);
-                    Singleton<ReportCancellationTokenProvider>.Instance.Token.ThrowIfCancellationRequested();
-                    var xpsDoc = new XpsDocument(package, CompressionOption.SuperFast, packageUri);
+                    XpsDocument xpsDoc = null;
+                    try
+                    {
+                        Singleton<ReportCancellationTokenProvider>.Instance.Token.ThrowIfCancellationRequested();
+                        xpsDoc = new XpsDocument(package, CompressionOption.SuperFast, packageUri);
 
-                    var serializer = new XpsSerializationManager(new XpsPackagingPolicy(xpsDoc), false);
-                    Singleton<ReportCancellationTokenProvider>.Instance.Token.ThrowIfCancellationRequested();
+                        var serializer = new XpsSerializationManager(new XpsPackagingPolicy(xpsDoc), false);
+                        Singleton<ReportCancellationTokenProvider>.Instance.Token.ThrowIfCancellationRequested();
 
-                    // Reapplied before every page, so page-number settings changed after the build
-                    // still take effect.
-                    this.backgroundPaginator.StartPageNumber = StartingPageNumber;
-                    this.backgroundPaginator.PrintPageNumbers = PrintPageNumbers;
-                    FixedPage fixedPage = backgroundPaginator.GetFixedPage(localPage);
-                    Singleton<ReportCancellationTokenProvider>.Instance.Token.ThrowIfCancellationRequested();
+                        // Reapplied before every page, so page-number settings changed after the build
+                        // still take effect.
+                        this.backgroundPaginator.StartPageNumber = StartingPageNumber;
+                        this.backgroundPaginator.PrintPageNumbers = PrintPageNumbers;
+                        FixedPage fixedPage = backgroundPaginator.GetFixedPage(localPage);
+                        Singleton<ReportCancellationTokenProvider>.Instance.Token.ThrowIfCancellationRequested();
 
-                    // The live page is saved to the package and then disposed on the worker. The
-                    // viewer receives only a page rebuilt from the XPS data on UIDisaptcher,
-                    // because WPF objects belong to the thread that created them.
-                    serializer.SaveAsXaml(fixedPage);
-                    UtilityFunctions.DisposeFixedPage(fixedPage);
-                    fixedPage = null;
+                        // The live page is saved to the package and then disposed on the worker. The
+                        // viewer receives only a page rebuilt from the XPS data on UIDisaptcher,
+                        // because WPF objects belong to the thread that created them.
+                        serializer.SaveAsXaml(fixedPage);
+                        UtilityFunctions.DisposeFixedPage(fixedPage);
+                        fixedPage = null;
+                    }
+                    catch (OperationCanceledException)
+                    {
+                        if (xpsDoc != null)
+                        {
+                            DisposeXpsDocument(xpsDoc);
+                        }
+                        else
+                        {
+                            PackageStore.RemovePackage(new Uri(packageUri));
+                            package.Close();
+                        }
+                        throw;
+                    }
                     // With no listener, or once processing is cancelled, the package is closed at
                     // once instead of being cached.
                     if (FixedPageGeneratedEvent != null && !CancelProcessing)
@@ -791,9 +808,10 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
         internal virtual void DisposePage(int pageNumber)
         {
-            // Closes the page's XPS document and package but leaves its entries in xpsDocs and
-            // fixedPages; RemovePageFromFixedPages both disposes and removes.
+            // Closes the page's XPS document and package and drops it from xpsDocs, but leaves the
+            // page in fixedPages; RemovePageFromFixedPages both disposes and removes.
             DisposeXpsDocument(xpsDocs[pageNumber]);
+            xpsDocs.Remove(pageNumber);
         }
 
         private void DeserializeXpsToFixedPage(XpsDocument xpsDoc, int pageNumber)
@@ -805,15 +823,19 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 DispatcherOperation operation = Dispatcher.CurrentDispatcher.BeginInvoke(new Action(() =>
                         {
                             FixedDocumentSequence seq = xpsDoc.GetFixedDocumentSequence();
-                            if (Singleton<ReportCancellationTokenProvider>.Instance.Token.IsCancellationRequested)
+                            if (Singleton<ReportCancellationTokenProvider>.Instance.Token.IsCancellationRequested || this.MarkedForRelease
+                                || fixedPages.ContainsKey(pageNumber) || xpsDocs.ContainsKey(pageNumber))
                             {
+                                DisposeXpsDocument(xpsDoc);
                                 return;
                             }
                             // Only page 0 is read, because each package holds the single page
                             // serialized for it in GetXpsDocuments.
                             FixedPage fixedPage = (FixedPage)seq.DocumentPaginator.GetPage(0).Visual;
-                            if (Singleton<ReportCancellationTokenProvider>.Instance.Token.IsCancellationRequested)
+                            if (Singleton<ReportCancellationTokenProvider>.Instance.Token.IsCancellationRequested || this.MarkedForRelease)
                             {
+                                UtilityFunctions.DisposeFixedPage(fixedPage);
+                                DisposeXpsDocument(xpsDoc);
                                 return;
                             }
                             // The XPS document is cached with its page so that Dispose and
@@ -831,7 +853,12 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     return;
                 }
                 // Kept by page index; Dispose empties this map without aborting the operations.
+                this.dispatcherOperations.Remove(pageNumber);
                 this.dispatcherOperations.Add(pageNumber, operation);
+            }
+            else
+            {
+                DisposeXpsDocument(xpsDoc);
             }
         }
 
