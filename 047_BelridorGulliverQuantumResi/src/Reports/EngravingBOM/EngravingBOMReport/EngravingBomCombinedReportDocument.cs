@@ -117,12 +117,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports.EngravingBOM.EngravingBOMReport
 
         public override Paginator GetReportPaginator()
         {
-            // Two slots, one per entry of localReportTypeList. The reversed list places the
+            // One slot per document returned by GetDocumentList. The reversed list places the
             // parts-list paginator first and the engraving paginator second.
-            var paginatorList = new Paginator[2];
+            IList<ReportDocumentBase> subDocuments = this.GetDocumentList();
+            var paginatorList = new Paginator[subDocuments.Count];
 
             int index = 0;
-            foreach (ReportDocumentBase subDoc in this.GetDocumentList().Reverse())
+            foreach (ReportDocumentBase subDoc in subDocuments.Reverse())
             {
                 paginatorList[index++] = subDoc.GetReportPaginator();
             }
