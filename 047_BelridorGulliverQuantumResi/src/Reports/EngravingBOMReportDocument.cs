@@ -247,7 +247,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             this.ReportDocument.AddColumns(engravingInfoReportColumnAccesors);
             DataTable bomReportResults = reportTemplate.Execute();
             // Which line-item columns appear depends on the price columns the result contains.
-            IList<IReportColumnAccessor> engravingBomReportCoulumnAccesors = this.GetEngravingBomColumnAccessors(bomReportResults);
+            IList<IReportColumnAccessor> engravingBomReportCoulumnAccesors = bomReportResults != null ? this.GetEngravingBomColumnAccessors(bomReportResults) : null;
             if (bomReportResults != null && bomReportResults.Rows.Count > 0)
             {
                 List<DataRow> engravingBomReports = new List<DataRow>();
