@@ -21,7 +21,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                 // Rows whose selected device is deleted still get content, as do rows where
                 // engraving is supported; other rows yield null.
-                if (engravingReportData.IsEngravingSupported || engravingReportData.SelectedDevice == null)
+                if (engravingReportData.SelectedDevice == null || engravingReportData.IsEngravingSupported)
                 {
                     EngravingReportContent content;
                     // The lock is static, so content creation runs one call at a time across all
