@@ -47,6 +47,10 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// DataContext is not a DeviceModelViewBase.
         /// </summary>
         private DeviceModelViewBase currentDevice;
+        /// <summary>
+        /// Window whose preview events are hooked while the view is loaded.
+        /// </summary>
+        private Window hookedWindow;
         #endregion private fields
 
         public EngravingReportView(UIContext uiContext)
@@ -176,14 +180,14 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     UIElement gridParent = textBox.FindVisualParent<Grid>();
                     if (gridParent is not null)
                     {
-                        this.PopupHostingIconSelectorEngraving.PlacementTarget = gridParent;
+                        placementTarget = gridParent;
                     }
                     
-                    // mark the 'selected' engraving box as the anchor to place the popup
+                    // otherwise mark the 'selected' engraving box as the anchor to place the popup
                     // it was earlier the radio button tag i.e the component number, which opened up the popup
                     // this ensures dragging the window/selecting another device will close it, but is not
                     // completely dependent on the same.
-                    placementTarget = textBox;
+                    placementTarget ??= textBox;
                 }
             }
 
@@ -205,10 +209,25 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 hostWindow.PreviewMouseDown += this.hostWindow_PreviewMouseDown;
                 hostWindow.PreviewMouseWheel += this.hostWindow_PreviewMouseWheel;
                 hostWindow.PreviewKeyDown += this.hostWindow_PreviewKeyDown;
+                this.hookedWindow = hostWindow;
+                this.Unloaded -= this.EngravingReportView_Unloaded;
+                this.Unloaded += this.EngravingReportView_Unloaded;
 
                 // The initial panel comes from the view model's NeedOrderEngraving; DataContext is
                 // expected to be an EngravingReportViewModel.
                 UpdateViewAsPerShowHowToOrderEngravingView(((sender as EngravingReportView).DataContext as EngravingReportViewModel).NeedOrderEngraving);
+            }
+        }
+
+        private void EngravingReportView_Unloaded(object sender, RoutedEventArgs e)
+        {
+            this.Unloaded -= this.EngravingReportView_Unloaded;
+            if (this.hookedWindow is not null)
+            {
+                this.hookedWindow.PreviewMouseDown -= this.hostWindow_PreviewMouseDown;
+                this.hookedWindow.PreviewMouseWheel -= this.hostWindow_PreviewMouseWheel;
+                this.hookedWindow.PreviewKeyDown -= this.hostWindow_PreviewKeyDown;
+                this.hookedWindow = null;
             }
         }
 
