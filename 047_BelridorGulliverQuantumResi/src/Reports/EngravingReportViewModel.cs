@@ -565,10 +565,12 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             if (EngravingInputDataProvider != null)
             {
                 EngravingInputDataProvider.Dispose();
+                EngravingInputDataProvider = null;
             }
             if (EngravingHelper != null)
             {
                 EngravingHelper.Dispose();
+                EngravingHelper = null;
             }
         }
 
