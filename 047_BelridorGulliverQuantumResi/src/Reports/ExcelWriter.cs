@@ -141,14 +141,21 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 }
                 else
                 {
-                    File.Delete(this.filename);
+                    try
+                    {
+                        File.Delete(this.filename);
+                    }
+                    catch (IOException)
+                    {
+                        throw new BelridorException((I18NStringKey)13582); // PMS13582 = The file is already open - please close the file before running the report again
+                    }
                 }
             }
 
             this.excel = new Microsoft.Office.Interop.Excel.ApplicationClass();
             // Version is a string converted to a number. When it is too low, Excel is quit before
             // the exception so no rejected Excel process keeps running.
-            if (Convert.ToDouble(this.excel.Version) < 11)
+            if (Convert.ToDouble(this.excel.Version, System.Globalization.CultureInfo.InvariantCulture) < 11)
             {
                 this.excel.Quit();
                 throw new BelridorException((I18NStringKey)13583); // PMS13583 = Excel - Version Not Supported - Operation cannot proceed further
@@ -437,7 +444,16 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
             // The workbook is saved with the xlWorkbookNormal format and exclusive access to the
             // constructor's path, then closed, and then Excel quits.
-            this.wb.SaveAs(this.filename, XlFileFormat.xlWorkbookNormal, null, null, false, false, Microsoft.Office.Interop.Excel.XlSaveAsAccessMode.xlExclusive, null, null, null, null, null);
+            try
+            {
+                this.wb.SaveAs(this.filename, XlFileFormat.xlWorkbookNormal, null, null, false, false, Microsoft.Office.Interop.Excel.XlSaveAsAccessMode.xlExclusive, null, null, null, null, null);
+            }
+            catch
+            {
+                this.wb.Close(false, null, null);
+                this.excel.Quit();
+                throw;
+            }
             this.wb.Close(true, this.filename, null);
             this.excel.Quit();
             // Clearing wb and excel ends the instance: a second Write, or any drawing call
