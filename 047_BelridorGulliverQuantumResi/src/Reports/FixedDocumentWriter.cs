@@ -201,9 +201,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <param name="data">Data (TextBlock/Border)</param>
         protected void AddCell(Grid grid, int row, int col, UIElement data)
         {
-            grid.ColumnDefinitions.Add(new ColumnDefinition());
-            grid.SetValue(Grid.RowProperty, row);
-            grid.SetValue(Grid.ColumnProperty, col);
+            if (grid.ColumnDefinitions.Count <= col)
+            {
+                grid.ColumnDefinitions.Add(new ColumnDefinition());
+            }
+
+            data.SetValue(Grid.RowProperty, row);
+            data.SetValue(Grid.ColumnProperty, col);
             grid.Children.Add(data);
         }
 
