@@ -420,7 +420,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             DrawingVisual coverPageFooter = Document.GetCoverPageFooter(pageMarginAdjustedWidth);
             // For example, a 1056 page with 25 margins and a 100 footer puts the footer top at
             // 1056 - 150 = 906.
-            double footerTop = this.PageSize.Height - (margin.Top + margin.Bottom + coverPageFooter.ContentBounds.Height);
+            double footerTop = this.PageSize.Height - (margin.Top + margin.Bottom + (coverPageFooter?.ContentBounds.Height ?? 0));
 
             coverPage.Children.Add(backgroundVisual);
 
