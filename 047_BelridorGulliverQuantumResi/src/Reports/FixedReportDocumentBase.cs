@@ -102,6 +102,16 @@ public abstract class FixedReportDocumentBase : ReportDocumentBase
 
             Log.LogInformation("Operation Canceled Exception Raised");
         }
+        catch (Exception ex)
+        {
+            // On any other failure the callback gets an empty row list, so the section is built
+            // empty and the load still ends.
+            object result = new object[] { new ArrayList(), reportLoadedCallback };
+
+            e.Result = result;
+
+            Log.LogError(ex, "Report data load failed");
+        }
     }
 
     /// <summary>
