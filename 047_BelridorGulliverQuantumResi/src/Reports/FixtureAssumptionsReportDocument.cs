@@ -253,7 +253,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 {
                     // Wrapping in quotes keeps commas and line breaks in the notes within one CSV
                     // field.
-                    customNotes = "\"" + customNotes + "\"";
+                    customNotes = "\"" + customNotes.Replace("\"", "\"\"") + "\"";
                     reportWriter.AppendData(Environment.NewLine, false);
                     reportWriter.AppendData(customNotes, false);
                     reportWriter.AppendData(Environment.NewLine, false);
@@ -407,7 +407,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 {
                     // The height of the first fragment bounds how much of the shorter text fits on
                     // the same page.
-                    textHeight = CalculateTextHeight(breakedRows[0][fixtureNotesName].ToString(), fixtureNotesAccessor.Name);
+                    textHeight = CalculateTextHeight(breakedRows[0][fixtureNotesName].ToString(), biggerTextColumn);
                     textAfterBreak = breakedRows[0][fixtureDescriptionName].ToString();
                     breakIndex = GetIndexOfLastCharUptoWhichTextCanBeAddedInPage(textAfterBreak, textHeight, smallerTextColumn);
                     if (breakIndex > 0)
@@ -497,7 +497,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             int index = customText.LastIndexOf(" ");
             if (index > 0)
             {
-                string text = customText.Substring(0, index - 1);
+                string text = customText.Substring(0, index);
                 if (CalculateTextHeight(text, columnOfReport) > availableHeight)
                 {
                     index = GetIndexOfParaThatCanBeAddedToPage(text, availableHeight, columnOfReport);
