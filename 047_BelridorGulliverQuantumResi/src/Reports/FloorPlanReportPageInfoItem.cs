@@ -1,8 +1,8 @@
 /*
  * Wraps one floor plan report page type for a selection list. For ordinary types the page info is
  * fetched once by type. For Recommended it is the narrowest stored page whose limits hold the
- * widest and tallest floor plan in the project, and it is recalculated when plans are removed or
- * change Size. Each change of page info raises PropertyChanged for both the info and DisplayName,
+ * widest and tallest floor plan in the project, and it is recalculated when plans are added, removed
+ * or change Size. Each change of page info raises PropertyChanged for both the info and DisplayName,
  * so a bound list refreshes its label.
  */
 namespace Belridor.Gulliver.QuantumResi.Reports
@@ -112,8 +112,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <param name="e">Information about the event.</param>
         private void ObservableGraphicalFloorPlans_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // Added plans only get the Size handler, and no recalculation runs until one of them
-            // changes Size. Removed plans are detached and the page is recalculated. Other
+            // Added plans get the Size handler and the page is recalculated. Removed plans are
+            // detached and the page is recalculated. Other
             // actions, such as Replace or Reset, are ignored.
             switch (e.Action)
             {
@@ -124,6 +124,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                         floorPlan.PropertyChanged += this.GraphicalFloorPlan_PropertyChanged;
                     }
 
+                    this.RecalculateFloorPlanReportPageInfo();
                     break;
                 case NotifyCollectionChangedAction.Remove:
                     foreach (GraphicalSheet floorPlan in e.OldItems)
