@@ -52,6 +52,12 @@ namespace Belridor.Gulliver.QuantumResi.Reports;
                 });
             }
 
+            // A token that was already cancelled runs the callback at once; do not start the export.
+            if (tcs.Task.IsCompleted)
+            {
+                await tcs.Task;
+            }
+
             // Subscribing before PrintPDFReport starts means a WorkInProgress change raised during
             // that call is not missed.
             dvDataContext.PropertyChanged += workCompleteHandler;
