@@ -295,10 +295,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         protected virtual void OnSelectedFloorPlanReportPageTypeChanged()
         {
-            // Requires the selected type to be among the sizes in FloorPlanReportPageInfoItemList,
-            // since the FirstOrDefault result is dereferenced directly.
-            SelectedFloorPlanReportPageInfo = FloorPlanReportPageInfoItemList.
-                FirstOrDefault(item => item.FloorPlanReportPageType == selectedFloorPlanReportPageType).FloorPlanReportPageInfo;
+            // Falls back to the first size in FloorPlanReportPageInfoItemList when the selected
+            // type is not among the supported sizes.
+            FloorPlanReportPageInfoItem selectedItem = FloorPlanReportPageInfoItemList.
+                FirstOrDefault(item => item.FloorPlanReportPageType == selectedFloorPlanReportPageType) ??
+                FloorPlanReportPageInfoItemList.First();
+            selectedFloorPlanReportPageType = selectedItem.FloorPlanReportPageType;
+            SelectedFloorPlanReportPageInfo = selectedItem.FloorPlanReportPageInfo;
 
             // Only the SelectedFloorPlanReportPageType name is raised, although
             // SelectedFloorPlanReportPageInfo and IsNoteRequire change with it.
