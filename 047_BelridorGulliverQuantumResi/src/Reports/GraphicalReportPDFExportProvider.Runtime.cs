@@ -96,7 +96,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         protected virtual void SavePDFFile(string outputPath)
         {
-            using (pdfDocument)
+            try
             {
                 GraphicalReportCommonData.PagesBefore = this.parameters.PagesBefore;
                 GraphicalReportCommonData.PagesAfter = this.parameters.PagesAfter;
@@ -139,6 +139,10 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                 pdfDocument.SetValidPatternTypeForEveryInvalidPage();
                 pdfDocument.Save(outputPath);
+            }
+            finally
+            {
+                pdfDocument?.Dispose();
             }
         }
 
@@ -363,8 +367,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                         // points. That page is then placed like any other PDF source.
                         using (Stream stream = new FileStream(floorPlanImage.AbsoluteImagePath, FileMode.Open, FileAccess.Read, FileShare.Read))
                         {
-                            Image sourceImage = Image.FromStream(stream, false, false);
-
+                            using (Image sourceImage = Image.FromStream(stream, false, false))
                             using (var document = PDFProvider.GetPDFDocument())
                             {
                                 document.SetMediaBox(new System.Windows.Rect(0, 0, GetPDFUnits(sourceImage.Width),
