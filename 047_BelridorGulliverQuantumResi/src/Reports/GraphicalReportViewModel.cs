@@ -303,6 +303,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             base.OnDispose();
             // The base disposal runs first, then the shared view data is cleared.
             GraphicalReportCommonDataForView.ClearData();
+            GraphicalReportCommonDataForView.PropertyChanged -= new PropertyChangedEventHandler(ReportViewCommonData_PropertyChanged);
         }
 
         void GraphicalFloorPlans_CollectionChanged(CollectionChangeEventArgs eventArgs)
@@ -522,6 +523,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 case "LayoutMode":
                 {
                     OnPropertyChanged("IsQuickZoomInModeVisible");                    
+                    RaiseCanExecuteChanged(ZoomInCommand);
+                    RaiseCanExecuteChanged(ZoomOutCommand);
                     break;
                 }
 
