@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports;
 
                 // The 7 added here is the gap after the label; the file name is drawn at this
                 // width - 7 + 10, which is 10 units past the measured label.
-                double FileNameLabelWidth = GetTextWidth(displayString, footerTextTypeFace, footerFontSize) + 7;
+                double FileNameLabelWidth = GetTextWidth(displayString, footerLabelTypeFace, footerFontSize) + 7;
 
                 //Set FileName
                 SetFileName();
