@@ -303,13 +303,14 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <param name="accesorsList">The accesors list.</param>
 		private void DrawReportMap(List<DataRow> reportItems, IList<IReportColumnAccessor> accesorsList)
         {
-            // The footer visual for argument 0 is measured, and its content height is added to the
-            // footerHeight that SetPageProperties set. A null visual leaves footerHeight
-            // unchanged.
+            // The footer visual for argument 0 is measured, and its content height is added to a
+            // local copy of the footerHeight that SetPageProperties set. A null visual leaves the
+            // copy equal to footerHeight.
+            double totalFooterHeight = footerHeight;
             Visual footerVisual = this.GetFooterVisual(0);
             if (footerVisual != null)
             {
-                footerHeight += VisualTreeHelper.GetContentBounds(footerVisual).Height;
+                totalFooterHeight += VisualTreeHelper.GetContentBounds(footerVisual).Height;
             }
 
             // A fresh header visual is built only to measure its content height, so HeaderText
@@ -325,7 +326,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // Rows get the page height minus footer, header, top margin and 5 more, e.g. 1056 − 60
             // − 40 − 48 − 5 = 903. They are added with an empty group title and the final flag
             // false.
-            ReportDocument.AddRowsInGroup(reportItems, accesorsList, string.Empty, this.PageSize.Height - footerHeight - actualHeaderVisualHeight - TopMargin - 5, false);
+            ReportDocument.AddRowsInGroup(reportItems, accesorsList, string.Empty, this.PageSize.Height - totalFooterHeight - actualHeaderVisualHeight - TopMargin - 5, false);
         }
 
         /// <summary>
