@@ -74,7 +74,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 				presetAssignmentID = Convert.ToString(parameter.GetType().GetProperty("PresetAssignmentId").GetValue(parameter, null));
 			}
 			// Without an id the lookup is skipped and NA is returned.
-			if (presetAssignmentID != null)
+			if (!string.IsNullOrEmpty(presetAssignmentID))
 			{
 				// The id text must parse as an unsigned 32-bit integer; the assignment is resolved
 				// through the model view cache.
@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
 				// Top-down/bottom-up rollers and QED shades show the level as lift and BlindsTilt
 				// as tilt.
-				if (shadeGroup.ShadeType == ShadeType.ROLLER_TDBU || shadeGroup.ShadeType == ShadeType.QED)
+				if (shadeGroup != null && (shadeGroup.ShadeType == ShadeType.ROLLER_TDBU || shadeGroup.ShadeType == ShadeType.QED))
 				{
 					liftvalue = System.Convert.ToString(valueConverter.Convert(presetAssignmentModelView.Level, null, BindingTargetType.String, null));
                     tiltvalue = System.Convert.ToString(valueConverter.Convert(presetAssignmentModelView.BlindsTilt, null, BindingTargetType.String, null));
@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 					object[] objString1 = {liftvalue, "  /  ", tiltvalue};
                     displayValue = System.Convert.ToString(stringConcatConveter.Convert(objString1, null, null, null));
 				}
-                else if (shadeGroup.ShadeType == ShadeType.Sheer_Shade_Bottom_To_Top)
+                else if (shadeGroup != null && shadeGroup.ShadeType == ShadeType.Sheer_Shade_Bottom_To_Top)
                 {
                     // Bottom-to-top sheer shades pair the level with ViewPrivacy instead of
                     // BlindsTilt.
