@@ -114,7 +114,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     break;
                 case AssignObjectType.HVACKEYPAD:
                     // HVAC keypads show only the localized zone label, with no object name.
-                    addendum = VisualIdManager.GetManager().GetString(I18NStringKey.HVACZone);
+                    addendum = VisualIdManager.GetManager().GetString(I18NStringKey.HVACZone, ReportUtilities.ReportCultureInfo);
                     break;
                 case AssignObjectType.HVACSENSOR:      
                     // HVAC sensors show just the sensor's name.
@@ -128,7 +128,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // The addendum is passed to GetString for the soft-switch string, and the result
                 // is enclosed in parentheses.
-                addendum = string.Format("({0})", VisualIdManager.GetManager().GetString(I18NStringKey.KeypadProgReportSoftSwitchString, addendum));
+                addendum = string.Format("({0})", VisualIdManager.GetManager().GetString(I18NStringKey.KeypadProgReportSoftSwitchString, ReportUtilities.ReportCultureInfo, addendum));
             }
             return addendum;
         }
