@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             ProcessStartInfo startInfo = new ProcessStartInfo();
             // If the key or its default value is missing, Print returns without starting anything,
             // but the export has already been written.
-            RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\AcroRd32.exe");
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\AcroRd32.exe"))
             if (key != null)
             {
                 // An empty name reads the default value of the key, which holds the reader's
@@ -41,9 +41,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                     // Two separate processes are started, one with the file alone and one with the
                     // /p switch added, and neither is waited on.
-                    Process.Start(startInfo);
+                    using (Process.Start(startInfo)) { }
                     startInfo.Arguments = string.Format(" /p {0} ", content);
-                    Process.Start(startInfo);
+                    using (Process.Start(startInfo)) { }
                 }
             }
         }
