@@ -23,7 +23,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             // Both values must be boxed LoopLayoutReportBooleanOptions; anything else, including
-            // an unset binding value, makes the cast throw.
+            // an unset binding value, leaves the option unchecked.
+            if (!(values[0] is PreferenceEnumerations.LoopLayoutReportBooleanOptions) || !(values[1] is PreferenceEnumerations.LoopLayoutReportBooleanOptions))
+                return false;
             PreferenceEnumerations.LoopLayoutReportBooleanOptions reportCategory = ((PreferenceEnumerations.LoopLayoutReportBooleanOptions)values[0]);
             PreferenceEnumerations.LoopLayoutReportBooleanOptions preferenceNames = ((PreferenceEnumerations.LoopLayoutReportBooleanOptions)values[1]);
 
