@@ -61,8 +61,14 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             if (DeviceDrawingStrategy.DeviceNameVisibilityProvider == null)
             {
                 DeviceDrawingStrategy.DeviceNameVisibilityProvider = new DeviceNameParameterInLoopLayoutReportData(PreferenceInfoType.LoopLayoutReportShowDeviceName);
-                base.SavePDFFile(outputPath);
-                DeviceDrawingStrategy.DeviceNameVisibilityProvider = null;
+                try
+                {
+                    base.SavePDFFile(outputPath);
+                }
+                finally
+                {
+                    DeviceDrawingStrategy.DeviceNameVisibilityProvider = null;
+                }
             }
             else
             {
