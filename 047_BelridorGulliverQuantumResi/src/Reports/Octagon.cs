@@ -62,6 +62,7 @@ public class Octagon : Shape
 			AddPoint(0.0, height - num);
 			AddPoint(0.0, num);
 			pathGeometry.Figures.Add(figure);
+			pathGeometry.Transform = new TranslateTransform(base.StrokeThickness / 2.0, base.StrokeThickness / 2.0);
 			octagonGeometry = pathGeometry;
 		}
 	}
