@@ -62,7 +62,7 @@ internal sealed class OutOfProcessXpsToPdfConverter : IXpsToPdfConverter
         startInfo.CreateNoWindow = true;
         startInfo.UseShellExecute = true;
         Log.LogInformation("ConvertXPSToPDF | Starting PDFEngine process.");
-        var process = Process.Start(startInfo);
+        using var process = Process.Start(startInfo);
         // With openPdf true the engine is left running, and no exit code is tracked or logged.
         if (!openPdf)
         {
