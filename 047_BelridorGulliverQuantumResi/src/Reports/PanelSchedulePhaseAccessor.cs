@@ -65,7 +65,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             }
             // The span is capped at the table's row count, so a 3-row table never gets more than
             // 3.
-            return Math.Min(mergeCount, dataRow.Table.Rows.Count);
+            return dataRow != null ? Math.Min(mergeCount, dataRow.Table.Rows.Count) : mergeCount;
         }
 
         public override object GetValue(object parameter)
