@@ -394,8 +394,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             int indexOfPanel = 0;
             double loadTypeHeight = 0;
             double panelDescriptionHeight = 0;
-            // escCountSinceGP is only ever set to 1, so isNewESNPowerPanel is true for the first
-            // panel that reaches the default branch below and false for every later one.
+            // escCountSinceGP is set to 1 by ESN-style panels and reset to 0 by power panels, so
+            // isNewESNPowerPanel is true for the first ESN-style panel after a power panel, or at
+            // the start, and false for the ESN-style panels that follow it.
             int escCountSinceGP = 0;
             bool isNewESNPowerPanel = false;
 
@@ -425,6 +426,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                         case EnclosureType.QSDinRail:
                         case EnclosureType.QSDinRailWithBatteryBackup:
                         case EnclosureType.QSDinRailWithCellularGateway:
+                            escCountSinceGP = 0;
                             break;
                         default:
                             enclosureType = EnclosureType.ESN;
@@ -2226,8 +2228,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
         /// <summary>
         /// CSV totals for QS DIN rail panels: the first list holds a label per distinct phase and
-        /// the second the matching total. Every row is counted here, including rows whose phase is
-        /// "-", and each row is cast to PanelScheduleReportRow.
+        /// the second the matching total. Rows whose phase is "-" are skipped, empty wattage
+        /// counts as 0, and each row is cast to PanelScheduleReportRow.
         /// </summary>
         private static List<List<object>> GetQSDinRailPanelTotalWattageSummaryColumns(List<DataRow> panel)
         {
@@ -2236,11 +2238,15 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             Dictionary<string, uint> wattageDictionary = new Dictionary<string, uint>();
             foreach (PanelScheduleReportRow row in panel)
             {
+                if (row.Phase == "-")
+                {
+                    continue;
+                }
                 if (!wattageDictionary.ContainsKey(row.Phase))
                 {
                     wattageDictionary.Add(row.Phase, 0);
                 }
-                wattageDictionary[row.Phase] += (uint.Parse(row.Wattage != string.Empty ? row.Wattage : "0"));
+                wattageDictionary[row.Phase] += (uint.Parse(!string.IsNullOrEmpty(row.Wattage) ? row.Wattage : "0"));
             }
             foreach (string phase in wattageDictionary.Keys)
             {
