@@ -24,12 +24,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection
             StringBuilder sb = new StringBuilder();
             StringBuilder lineString = new StringBuilder();
             String tempPath = fullPath;
-            // With chopLastPart the path must contain a backslash, because the index found is used
-            // as the substring length.
+            // With chopLastPart a path without a backslash has only one part, so nothing remains.
             if (chopLastPart)
             {
                 Int32 lastPathSeperator = tempPath.LastIndexOf(PATH_SEPARATOR);
-                tempPath = tempPath.Substring(0, lastPathSeperator);    
+                tempPath = lastPathSeperator >= 0 ? tempPath.Substring(0, lastPathSeperator) : String.Empty;    
             }
 
             foreach (String pathPart in tempPath.Split(PATH_SEPARATOR.ToCharArray()))
