@@ -56,11 +56,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection.PoEDxfViews
             Belridor.Gulliver.FloorPlan.Configuration.FontConfiguration fontConfig = PoEReportConfigurationData.ProcConfiguration.FontConfiguration;
             // Only the family and size of the processor font settings are used; the drawn height
             // comes from the fixed constant below.
-            Font fontData = new Font(fontConfig.FontFamily.Source, (float)fontConfig.FontSize);
-            // The flag picks the out-connection or in-connection wording. The height is the 0.08
-            // constant times the Y scale factor; for example, a factor of 0.5 gives 0.04. Width is
-            // left as NaN and the text hangs down from its top-left corner.
-            this.dxfDrawUtility.DrawText(connectedItem.GetReferenceText(isOutConnection), this.DxfPageModel, transformedInsertionPoint, fontData, referenceTextHeight * Singleton<PoEReportRenderer>.Instance.PoEPageContentScaleFactor.Y, double.NaN, DxfAttachmentPoint.TopLeft);
+            using (Font fontData = new Font(fontConfig.FontFamily.Source, (float)fontConfig.FontSize))
+            {
+                // The flag picks the out-connection or in-connection wording. The height is the 0.08
+                // constant times the Y scale factor; for example, a factor of 0.5 gives 0.04. Width is
+                // left as NaN and the text hangs down from its top-left corner.
+                this.dxfDrawUtility.DrawText(connectedItem.GetReferenceText(isOutConnection), this.DxfPageModel, transformedInsertionPoint, fontData, referenceTextHeight * Singleton<PoEReportRenderer>.Instance.PoEPageContentScaleFactor.Y, double.NaN, DxfAttachmentPoint.TopLeft);
+            }
         }
 
         #endregion Private Methods
