@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection.PoEDxfViews
             // After the Y flip, subtracting moves the line downward. For example, a bottom margin
             // of 12 with a Y factor of 1 places it 12 / 96 = 0.125 below the text baseline point.
             Point underlineEndPointStart = new Point(transformedInsertionPoint.X, transformedInsertionPoint.Y - floorConfiguration.Margin.Bottom * Singleton<PoEReportRenderer>.Instance.PoEPageContentScaleFactor.Y / 96);
-            Point underlineEndPointEnd = new Point(transformedInsertionPoint.X + drawingData.Bounds.Width * Singleton<PoEReportRenderer>.Instance.PoEPageContentScaleFactor.Y / 96, underlineEndPointStart.Y);
+            Point underlineEndPointEnd = new Point(transformedInsertionPoint.X + drawingData.Bounds.Width * Singleton<PoEReportRenderer>.Instance.PoEPageContentScaleFactor.X / 96, underlineEndPointStart.Y);
             this.dxfDrawUtility.DrawLines(new List<Point>() { underlineEndPointStart, underlineEndPointEnd }.AsReadOnly(), this.DxfPageModel, LineType.Normal);
         }
 
