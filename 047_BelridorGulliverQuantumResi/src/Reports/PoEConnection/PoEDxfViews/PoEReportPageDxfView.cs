@@ -63,10 +63,12 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection.PoEDxfViews
                 Point transformedInsertionPointOfVersionText = transformedPageBounds.TopLeft;
                 // Only the family and size of the footer font settings are used; the drawn height
                 // is the constant below.
-                Font footerFont = new Font(PoEReportConfigurationData.PageFooterFontConfiguration.FontFamily.Source, (float)PoEReportConfigurationData.PageFooterFontConfiguration.FontSize);
-                // Unlike the other report text, the footer height is the fixed 0.08 and is not
-                // multiplied by the page content scale factor.
-                this.dxfDrawUtility.DrawText(ReportUtility.GetVersionText(), this.DxfPageModel, transformedInsertionPointOfVersionText, footerFont, FooterTextHeight, double.NaN, OneLineDrawLibrary.DxfAttachmentPoint.TopLeft);
+                using (Font footerFont = new Font(PoEReportConfigurationData.PageFooterFontConfiguration.FontFamily.Source, (float)PoEReportConfigurationData.PageFooterFontConfiguration.FontSize))
+                {
+                    // Unlike the other report text, the footer height is the fixed 0.08 and is not
+                    // multiplied by the page content scale factor.
+                    this.dxfDrawUtility.DrawText(ReportUtility.GetVersionText(), this.DxfPageModel, transformedInsertionPointOfVersionText, footerFont, FooterTextHeight, double.NaN, OneLineDrawLibrary.DxfAttachmentPoint.TopLeft);
+                }
             }
         }
 
