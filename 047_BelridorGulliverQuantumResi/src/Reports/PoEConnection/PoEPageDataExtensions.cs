@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection
             }
 
             //PoE Devices
-            foreach (var dev in poePageData.Floors.SelectMany(f => f.ConnectedDevices).Where(p => p.PoEPortAssignTo.PageNumber != p.PageNumber))
+            foreach (var dev in poePageData.Floors.SelectMany(f => f.ConnectedDevices).Where(p => p.PoEPortAssignTo != null && p.PoEPortAssignTo.PageNumber != p.PageNumber))
             {
                 if (!levelConnectionCount.ContainsKey(dev.PoEPortAssignTo.ConnectionLevel))
                 {
