@@ -188,6 +188,10 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         private void RaiseFloorRelatedPropertyChanged()
         {            
+            if (floorsPerPage == 0)
+            {
+                floorsPerPage = TotalFloorCount;
+            }
             OnPropertyChanged(nameof(TotalFloorCount));
             OnPropertyChanged(nameof(FloorsPerPage));
             OnPropertyChanged(nameof(ReportPageCount));
