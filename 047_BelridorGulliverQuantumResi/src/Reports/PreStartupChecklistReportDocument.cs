@@ -1295,9 +1295,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 }
 
                 // Only the first group gets a sample row, drawn in SampleDataCellStyle from its
-                // first buffered row. AddSampleRow indexes the buffer without a check, so the
-                // first group must have at least one row besides its header.
-                if (outerCount == 0)
+                // first buffered row. The count check keeps an empty buffer from being indexed.
+                if (outerCount == 0 && this.myRoomPlusDataTable.Rows.Count > 0)
                 {
                     this.AddSampleRow();
                 }
