@@ -113,7 +113,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // submit stays disabled.
             bool canExecute = false;
 
-            if (SelectedProjectPhase.Equals(Belridor.Gulliver.DomainObjects.ProjectPhaseType.Design) || SelectedProjectPhase.Equals(Belridor.Gulliver.DomainObjects.ProjectPhaseType.Bid) || 
+            if (object.Equals(SelectedProjectPhase, Belridor.Gulliver.DomainObjects.ProjectPhaseType.Design) || object.Equals(SelectedProjectPhase, Belridor.Gulliver.DomainObjects.ProjectPhaseType.Bid) || 
                 (!string.IsNullOrWhiteSpace(ProjectNumber) && !string.IsNullOrWhiteSpace(QuotationNumber) && !string.IsNullOrWhiteSpace(QuotationRevisionId)))
             {
                 canExecute = true;
