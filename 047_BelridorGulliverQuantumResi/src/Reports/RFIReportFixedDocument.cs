@@ -160,7 +160,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             IList<IReportColumnAccessor> columnAccessors = this.CreateColumnAccessors(tablularTemplate, WriteTo.DocumentViewer);
             this.ReportDocument.AddColumns(columnAccessors);
 
-            DataTable dataSource = tablularTemplate.Execute();
+            DataTable dataSource = tablularTemplate?.Execute();
             if (dataSource != null && dataSource.Rows.Count > 0)
             {
                 bool isFirstTime = true;
