@@ -218,10 +218,10 @@ public class RFIReportParametersViewModel : ReportParametersViewModelBase
         var dateValue = default(DateTime);
         try
         {
-            // Parsing uses the invariant culture, which reads numeric dates month first whatever
-            // the user's culture is. Any failure, including null input, is rethrown as
+            // Parsing uses the current culture, the same one that formats the displayed dates.
+            // Any failure, including null input, is rethrown as
             // BelridorException with the minimum-date message key.
-            dateValue = DateTime.Parse(date, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.None);
+            dateValue = DateTime.Parse(date, DateTimeFormatInfo.CurrentInfo, DateTimeStyles.None);
         }
         catch
         {
@@ -322,7 +322,7 @@ public class RFIReportParametersViewModel : ReportParametersViewModelBase
 
     private void PublishReportParamsOnContactChange(string originalValue,string newValue)
     {
-        if (string.Compare(originalValue, newValue) == 0)
+        if (string.Compare(originalValue, newValue) != 0)
         {
             PublishReportParamsChanged(ReportType.RFIReport);
         }
