@@ -57,6 +57,7 @@ public class RealisticDeviceControlToImageConverter : IValueConverter
         PngBitmapEncoder pngImage = new PngBitmapEncoder();
         pngImage.Frames.Add( BitmapFrame.Create(renderBitmap));
         pngImage.Save(bitmapstream);
+        bitmapstream.Position = 0;
 
         BitmapImage BitmapImageGroup = new BitmapImage();
         BitmapImageGroup.BeginInit();
