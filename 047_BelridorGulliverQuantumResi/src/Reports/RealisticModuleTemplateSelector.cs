@@ -105,7 +105,7 @@ public class RealisticModuleTemplateSelector : DataTemplateSelector
                 {
                     template = RealisticAdaptiveSwitching1ATemplate;
                 }
-                else if (loadWiringContent.ModelAppearance.Equals(ModelAppearanceType.DPMKits.DPM_ControlAssemblyRealistic))
+                else if (loadWiringContent.ModelAppearance != null && loadWiringContent.ModelAppearance.Equals(ModelAppearanceType.DPMKits.DPM_ControlAssemblyRealistic))
                 {
                     template = ControlAssemblyRealisticControlTemplate;
                 }
