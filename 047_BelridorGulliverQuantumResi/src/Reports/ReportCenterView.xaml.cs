@@ -186,9 +186,9 @@ public partial class ReportCenterView : System.Windows.Controls.UserControl, IVi
     /// <param name="eventArgs"></param>
     private void ClearModalDialog(UICommunicationEventArgs eventArgs)
     {
-        // The clear is skipped only for the report-center context, so clears from the quote
-        // context still reach ClearingModalDialog.
-        if (eventArgs.UIContext != QuantumResiUIContext.ReportCenter)
+        // The clear is skipped for the report-center and quote contexts, matching the contexts
+        // that show skips.
+        if (eventArgs.UIContext != QuantumResiUIContext.ReportCenter && eventArgs.UIContext != QuantumResiUIContext.Quote)
         {
             UtilityFunctions.ClearingModalDialog(this, modalDialogAdorner);
         }
