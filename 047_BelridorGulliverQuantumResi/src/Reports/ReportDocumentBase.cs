@@ -684,7 +684,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                         - GetTextWidth(languageManager.GetString(I18NStringKey.Ellipses_String_Cover_Page_Header, null), textTypeFace, textSize) - 5;
                     // The stem is everything before the first occurrence of the extension string
                     // in the name.
-                    string baseFileName = text.Substring(0, text.IndexOf(languageManager.GetString(I18NStringKey.Xps_Extension, null)));
+                    string baseFileName = text.Substring(0, text.IndexOf(languageManager.GetString(I18NStringKey.Xps_Extension, null), StringComparison.CurrentCultureIgnoreCase));
                     char[] baseFileNameChars = baseFileName.ToCharArray();
                     double cumulativeTextWidth = availableTextWidth;
                     StringBuilder truncatedBaseFileName = new StringBuilder();
