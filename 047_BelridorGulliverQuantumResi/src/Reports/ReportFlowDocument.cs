@@ -180,11 +180,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                 return this.runningHeight;
             }
-            // The write is skipped when the value equals the backing field; otherwise the
-            // container, if any, and the field both receive it.
+            // The write is skipped when the value equals the backing field and the container
+            // height, if any; otherwise the container, if any, and the field both receive it.
             set
             {
-                if (this.runningHeight != value)
+                if (this.runningHeight != value || (this.columnContainer != null && this.columnContainer.RunningHeight != value))
                 {
                     if (this.columnContainer != null)
                     {
@@ -551,7 +551,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
             // When showHeader is false no cells are measured, so 0 is added here.
             RunningHeight += headerCellHeight;
-            if (!isGroupIsEmpty && showHeader)
+            if (columnCount > 0 && showHeader)
             {
                 table.RowGroups[0].Rows.Add(columnHeaderRow);
                 table.RowGroups[0].Rows.Add(columnHeaderRowTwo);
@@ -2006,11 +2006,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             tableCell.Style = ReportUtility.GetResource<Style>(accessor.Style);
 
             // Set Row Span of the cell
-            if (RowSpanCalc == true)
+            if (RowSpanCalc == true && dataList != null)
             {
                 // With RowSpanCalc the accessor gets the count of items from this one to the end:
-                // in a list of 5, the item at index 2 passes 3. dataList must be provided in this
-                // mode.
+                // in a list of 5, the item at index 2 passes 3. Without dataList the item's own
+                // span is used.
                 tableCell.RowSpan = accessor.GetRowSpan(dataList.Count - dataList.IndexOf(data));
             }
             else
@@ -2335,7 +2335,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             table.Style = Application.Current.FindResource("ReportTableStyle") as Style;
             table.RowGroups.Add(new TableRowGroup());
 
-            Section section = new Section() { Margin = new Thickness(0), Padding = new Thickness(0), BreakPageBefore = breakPageBefore };
+            Section section = new Section() { Margin = new Thickness(0), Padding = new Thickness(0), BreakPageBefore = false };
             if (breakPageBefore)
             {
                 this.InsertBreak();
@@ -2352,24 +2352,29 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             }
 
             runningHeight += headerHeight;
+            // The table reaches the document root before the other rows, so a row that does not
+            // fit starts a new table placed after the break.
+            section.Blocks.Add(table);
+            this.FlowDocument.Blocks.Add(section);
             double height = 0;
             foreach (TableRow row in otherRows)
             {
                 // Each row is measured by its first cell only.
                 height = CalculateCellHeight(row.Cells.First(), width);
-                table.RowGroups[0].Rows.Add(row);
                 if (availableHeight - runningHeight < height)
                 {
                     this.InsertBreak();
+                    table = new Table();
+                    table.Columns.Add(new TableColumn() { Width = new GridLength(60, GridUnitType.Pixel) });
+                    table.Columns.Add(new TableColumn() { Width = new GridLength(900, GridUnitType.Pixel) });
+                    table.Style = Application.Current.FindResource("ReportTableStyle") as Style;
+                    table.RowGroups.Add(new TableRowGroup());
+                    this.GetBlockCollection().Add(table);
                 }
 
+                table.RowGroups[0].Rows.Add(row);
                 runningHeight += height;
             }
-
-            // The table reaches the document root only after all rows are added, inside a section
-            // whose page-break flag came from the header check.
-            section.Blocks.Add(table);
-            this.FlowDocument.Blocks.Add(section);
         }
 
         private double GetHeightOfHeaderRows(List<TableRow> rows, double width)
@@ -2442,9 +2447,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                         // itself; if not, the table is removed, a break inserted and the category
                         // recomputed for the remaining products.
                         cellHeight = categoryHeight > rowheight ? categoryHeight : rowheight;
-                        if (availableHeight - runningHeight < cellHeight && this.FlowDocument.Blocks.Contains(table))
+                        if (availableHeight - runningHeight < cellHeight && this.GetBlockCollection().Contains(table))
                         {
-                            this.FlowDocument.Blocks.Remove(table);
+                            this.GetBlockCollection().Remove(table);
                             RemoveExtraCellsFromTable(table);
 
                             InsertBreak();
@@ -2487,13 +2492,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     }
 
                     firstRowHeight += rowheight;
-                    this.runningHeight += rowheight;
+                    this.RunningHeight += rowheight;
                     // When the last product that fits is placed and the rows are shorter than the
                     // category cell, the difference is added: rows of 30 and 30 beside a category
                     // of 102 add 42 more.
                     if (firstRowHeight < categoryHeight && (contentRowCount + 1) == noOfProductInOnePage)
                     {
-                        this.runningHeight += categoryHeight - firstRowHeight;
+                        this.RunningHeight += categoryHeight - firstRowHeight;
                     }
 
                     table.RowGroups[0].Rows.Add(tableRow);
@@ -3040,9 +3045,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
             double headerHeight = this.CalculateFirstRowHeight(dataList, accessors);
             // A group whose first row does not fit is moved whole behind a break.
-            if (availableHeight - runningHeight < headerHeight && this.FlowDocument.Blocks.Contains(table))
+            if (availableHeight - runningHeight < headerHeight && this.GetBlockCollection().Contains(table))
             {
-                this.FlowDocument.Blocks.Remove(table);
+                this.GetBlockCollection().Remove(table);
                 InsertBreak();
 
                 table = GenerateNewGroupTable(accessors, Groupheader, availableHeight, OneRowHeight);
