@@ -250,7 +250,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports;
                                 this.GetTextWidth(extLanguageManager.GetString(I18NStringKey.ReportBottomMarginHWQSOmmisionMarkString, null), textTypeFace, textSize) - 5; //padding
 
                 // Takes the characters before the first occurrence of the extension string.
-                var truncatableFileName = text.ToCharArray(0, text.IndexOf(extLanguageManager.GetString(I18NStringKey.ProjectView_FileTitle_FileProperties_FileExtensionQDFX, null))); //truncate .qdfx
+                var truncatableFileName = text.ToCharArray(0, text.IndexOf(extLanguageManager.GetString(I18NStringKey.ProjectView_FileTitle_FileProperties_FileExtensionQDFX, null), System.StringComparison.CurrentCultureIgnoreCase)); //truncate .qdfx
 
                 var csum = avalWidth;
                 var truncatedString = new StringBuilder();
