@@ -208,11 +208,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                                      where !reportType.IsStandalone && !ReportOptionsList.Any((ReportOption r) => r.ReportType == reportType)  // don't add if it already exists in the list
                                      select reportType)
                 {
-                    // The position comes from the full supported list, which also holds standalone
-                    // types. For example, with supported [A, S, B] where S is standalone and the
-                    // list is empty, A at 0 is added, then B at 2 is at least the count of 1, so
-                    // it is appended, giving [A, B].
-                    int index = ReportType.SupportedReportTypes.IndexOf(item);
+                    // The position comes from the supported types that are not standalone, so
+                    // standalone types do not shift it. For example, with supported [A, S, B]
+                    // where S is standalone and the list is empty, A at 0 is added, then B at 1
+                    // is at least the count of 1, so it is appended, giving [A, B].
+                    int index = ReportType.SupportedReportTypes.Where(r => !r.IsStandalone).ToList().IndexOf(item);
                     if (!reportOptionCache.Any(rOption => rOption.ReportType == item))  // check cache first
                     {
                         var reportOption = new ReportOption(item);
