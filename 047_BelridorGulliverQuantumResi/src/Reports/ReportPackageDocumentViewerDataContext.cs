@@ -186,11 +186,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports;
                     engravingReportDocument = ReportType.Engraving.GetDocument(false, true, new ReportTemplateModelView[]
                         {ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.Engraving)});
 
-                    // Unlike the other two sections, engraving receives the package total
-                    // unchanged.
+                    // Like the other two sections, engraving receives the package total minus
+                    // its own pages.
                     engravingReportDocument.CreateReportDataAsync(ReportDataGenerated,
                         engravingStartPageNumber,
-                        ReportDocument.TotalPageCountInReport);
+                        ReportDocument.TotalPageCountInReport - (engravingEndPageNumber - engravingStartPageNumber + 1));
                 }
                 else
                 {
@@ -286,6 +286,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports;
             // before its cache entry is removed.
             UtilityFunctions.DisposeFixedPage(fixedPages[pageNumber]);
             fixedPages.Remove(pageNumber);
+            dispatcherOperations.Remove(pageNumber);
         }
 
         private void ReportDataGenerated(IList reportData, ReportType reportType)
