@@ -79,6 +79,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 		/// </summary>
 		private readonly List<ReportType> reportTypeList = [];
 
+		/// <summary>
+		/// The table of contents block last added to this document's flow content
+		/// </summary>
+		private Block tableOfContentBlock;
+
 		#endregion
 
 		#region Methods
@@ -100,6 +105,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 			// Add this to the document by default
 			documents.Add(this);
 
+			// Each call builds the section list afresh
+			reportTypeList.Clear();
+
 			// Iterate through all the visible options and get the content to be added
 			foreach (var option in ReportOption.GetAllOptions(false))
 			{
@@ -111,8 +119,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
 				// Sections are added only when isBeforeOneLine is true; with false, no option
 				// passes and the result holds only this document. A type already in reportTypeList
-				// is skipped. That field lives on the instance and is not cleared here, so a
-				// second call on the same instance returns only the types not added before.
+				// is skipped. That field is cleared at the start of each call, so a second call
+				// on the same instance returns the same sections again.
 				if (isBeforeOneLine && option.IsReportVisibleInReportPackage && !reportTypeList.Exists(reportT => reportT == option.ReportType))
 				{
 					// Get the localized string name of the report
@@ -328,7 +336,12 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
 			// The list box goes in as one block at the end of this document's flow content, after
 			// the paginator was already created and counted.
-			ReportDocument.FlowDocument.Blocks.Add(ReportUtility.CreateDataBlock(tocListBox));
+			if (tableOfContentBlock != null)
+			{
+				ReportDocument.FlowDocument.Blocks.Remove(tableOfContentBlock);
+			}
+			tableOfContentBlock = ReportUtility.CreateDataBlock(tocListBox);
+			ReportDocument.FlowDocument.Blocks.Add(tableOfContentBlock);
 		}
 
 		/// <summary>
