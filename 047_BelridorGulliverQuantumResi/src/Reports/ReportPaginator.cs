@@ -176,9 +176,9 @@ public class ReportPaginator: Paginator
             // The cache holds weak references, so a page visual may already have been collected.
             // Only a live target is reused; otherwise the page is rebuilt and its cache entry is
             // replaced.
-            if (visualCache.ContainsKey(pageNumber) && visualCache[pageNumber].IsAlive)
+            if (visualCache.ContainsKey(pageNumber) && visualCache[pageNumber].Target is ContainerVisual cachedVisual)
             {
-                visual = visualCache[pageNumber].Target as ContainerVisual;
+                visual = cachedVisual;
             }
             else
             {
