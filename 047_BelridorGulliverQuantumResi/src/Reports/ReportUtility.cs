@@ -321,6 +321,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // The proposed width is truncated to int (127.1 becomes 127) and the height is
                 // left unbounded, so the label reports its wrapped size.
                 var size = lbl.GetPreferredSize(new System.Drawing.Size((int)colWidth, int.MaxValue));
+                var lblFont = lbl.Font;
+                lbl.Dispose();
+                lblFont.Dispose();
                 cellHeight = size.Height;
                 // If the preferred width still exceeds the column, the height is multiplied by the
                 // number of lines needed. For example, width 300 in a 127.1 column gives
@@ -795,7 +798,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // this item to the end as their data, not the item itself. Otherwise they
                     // receive the item.
                     int rowSpan = rowSpanCalc
-                        ? GetMaxRowSpan(dataList.Count - dataList.IndexOf(dataItem), accessors)
+                        ? GetMaxRowSpan(dataList.Count - itemIndex, accessors)
                         : GetMaxRowSpan(dataItem, accessors);
 
                     if (groupIndex == groupedItemIndex)
