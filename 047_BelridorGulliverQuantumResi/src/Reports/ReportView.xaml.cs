@@ -483,7 +483,8 @@ public partial class ReportView : UserControl, IView, IUIContextAware
         if ((parent is null) || (parent.Cursor != Cursors.Hand))
         {
             Point posCursor = e.GetPosition(this);
-            if (posCursor.X <= scrollViewer.ViewportWidth && posCursor.Y < scrollViewer.ViewportHeight) // make sure we still can use the scrollbars
+            Point posInHost = e.GetPosition(scrollViewer);
+            if (posInHost.X <= scrollViewer.ViewportWidth && posInHost.Y < scrollViewer.ViewportHeight) // make sure we still can use the scrollbars
             {
                 lastDragPoint = posCursor;
                 // Capture keeps mouse moves and the button release coming to the scroll viewer
