@@ -590,14 +590,14 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         }
 
         /// <summary>
-        /// Acts only while a download or PDF save is active and CanDownloadSpecSheets returns true.
+        /// Acts only while a download or PDF save is active and CanDownloadSpecSheets returns false.
         /// Screens other than the bill of materials cancel their PDF save. On the bill of materials
         /// screen, a pending request is resolved as a failure and an active download is cancelled.
         /// Error dialogs go through the application dispatcher.
         /// </summary>
         private void NetworkChange_NetworkAddressChanged(object sender, EventArgs e)
         {
-            if (this.SpecSheetDownloadState != SpecSheetDownloadState.None && this.specSheetUtility.CanDownloadSpecSheets())
+            if (this.SpecSheetDownloadState != SpecSheetDownloadState.None && !this.specSheetUtility.CanDownloadSpecSheets())
             {
                 if (this.ReportType != ReportType.BillOfMaterial)
                 {
@@ -2464,17 +2464,17 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public ICommand OrderEngravingCommand { get; private set; }
 
         /// <summary>
-        /// Closes any earlier popup and marks the wizard open before checking. With internet and
-        /// loaded engraving data it opens the wizard modally. Otherwise it shows the could-not-load
+        /// Closes any earlier popup. With internet and loaded engraving data it marks the wizard
+        /// open and opens it modally. Otherwise it shows the could-not-load
         /// popup, which closes on an outside click. The flag is cleared when the wizard view
         /// unloads.
         /// </summary>
         private void OrderEngraving(object parameter)
         {
             ClosePopup();
-            isEngravingManagerWizardOpen = true;
             if (RemoteServiceUtilities.IsconnectedToInternet && LoadEngravingData())
             {
+                isEngravingManagerWizardOpen = true;
                 DialogHandle dialog = this.PrepareDialog("EngravingManagerWizard");
                 this.ShowViewAsModalDialog(dialog, languageManager.GetString(I18NStringKey.EngravingManagerSupportedProductTypes));
             }
