@@ -301,7 +301,7 @@ public class ResizableContentControl : ContentControl
 		}
 		else if (parentCanvas.ActualWidth - base.ActualWidth > 0.0)
 		{
-			Canvas.SetLeft(this, (!(num < 0.0)) ? (parentCanvas.ActualWidth - base.ActualWidth) : 0.1);
+			Canvas.SetLeft(this, (!(num <= 0.0)) ? (parentCanvas.ActualWidth - base.ActualWidth) : 0.1);
 		}
 		if (num2 > 0.0)
 		{
@@ -316,7 +316,7 @@ public class ResizableContentControl : ContentControl
 		}
 		else if (parentCanvas.ActualHeight - base.ActualHeight > 0.0)
 		{
-			Canvas.SetTop(this, (!(num2 < 0.0)) ? (parentCanvas.ActualHeight - base.ActualHeight) : 0.1);
+			Canvas.SetTop(this, (!(num2 <= 0.0)) ? (parentCanvas.ActualHeight - base.ActualHeight) : 0.1);
 		}
 	}
 }
