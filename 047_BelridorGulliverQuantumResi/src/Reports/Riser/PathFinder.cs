@@ -144,12 +144,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             }
             else
             {
-                // A right-facing source leaves past its cell's right edge but takes its lane
-                // number from the sink's right counter; otherwise it takes a left lane from its
-                // own counter.
+                // A right-facing source leaves past its cell's right edge on a lane from its own
+                // right counter; otherwise it takes a left lane from its own counter.
                 if (source.ConnectionPosition == ConnectionPosition.Right)
                 {
-                    wiringPipeIndex = sink.VerticalWiringPipes.GetWiringPipeIndex(VerticalWiringLocation.Right);
+                    wiringPipeIndex = source.VerticalWiringPipes.GetWiringPipeIndex(VerticalWiringLocation.Right);
                     point = new Point(source.CellBounds.Right + wiringPipeIndex * source.CellBoundsOffset.Right / VerticalWiringPipes.TotalPipes, point.Y);
                     lines.Add(point);
                 }
