@@ -131,6 +131,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                     // Groups connected items by the connection they report, so each group becomes
                     // one chain of lines.
                     var connectableGroupByConnection = connectables
+                                                        .Where(connectable => (connectable as IRiserConnectedItem).GetConnectedTo() != null)
                                                         .GroupBy(connectable => (connectable as IRiserConnectedItem).GetConnectedTo())
                                                         .ToDictionary(group => group.Key, group => group.ToList());
 
