@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             }
             else
             {
-                dxfPageModelsMap.TryAdd(riserItemKey, new Tuple<IControlIntentItemDecorator, IDxfPageModel>(decorator, dxfPageModel));
+                dxfPageModelsMap[riserItemKey] = new Tuple<IControlIntentItemDecorator, IDxfPageModel>(decorator, dxfPageModel);
             }
         }
 
