@@ -292,7 +292,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 
             // A border is drawn only for a captioned view marked visible; it needs
             // configuration.Border and innerPanel to be set.
-            if (riserViewData.IsBorderVisible && !string.IsNullOrEmpty(riserViewData.Text))
+            if (this.configuration != null && riserViewData.IsBorderVisible && !string.IsNullOrEmpty(riserViewData.Text))
             {
                 var pen = new Pen(new SolidColorBrush(this.configuration.Border.BorderColor), this.configuration.Border.BorderWidth);
                 // The dash pattern is one dash length followed by one gap length from the border
