@@ -62,11 +62,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                 // configuration is not a RiserGridViewConfiguration.
                 Belridor.Gulliver.FloorPlan.Configuration.FontConfiguration pageFooterFont = ((RiserGridViewConfiguration)riserViewData.DrawingConfiguration).PageFooterFont;
 
-                var font = new Font(pageFooterFont.FontFamily.Source, (float)pageFooterFont.FontSize);
-                // Passing NaN as the width gives the footer no wrapping width, unlike panel text,
-                // which wraps to the panel width.
-                dxfDrawUtility.DrawText(ReportUtility.GetVersionText(), DxfPageModel, insertionPoint, font,
-                    FooterTextHeight, double.NaN, DxfAttachmentPoint.TopLeft);
+                using (var font = new Font(pageFooterFont.FontFamily.Source, (float)pageFooterFont.FontSize))
+                {
+                    // Passing NaN as the width gives the footer no wrapping width, unlike panel text,
+                    // which wraps to the panel width.
+                    dxfDrawUtility.DrawText(ReportUtility.GetVersionText(), DxfPageModel, insertionPoint, font,
+                        FooterTextHeight, double.NaN, DxfAttachmentPoint.TopLeft);
+                }
             }
         }
 
