@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                 if (!string.IsNullOrEmpty(riserViewData.Text))
                 {
                     Point point = RiserTransformationGroup.Transform(riserDrawingData.TextInsertionPoint);
-                    var font = GetFont();
+                    using (var font = GetFont())
                     // The text height scales with the grid Y factor, for example 0.08 × 1.5 =
                     // 0.12. The panel's transformed width is the wrap width.
                     dxfDrawUtility.DrawText(riserViewData.Text, this.DxfPageModel, point, font,
@@ -162,7 +162,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                 // The text starts after the icon plus the gap, at the icon's centre height. The
                 // MiddleLeft attachment centres it vertically on that line.
                 var insertPoint2 = new Point(insertPoint1.X + latyerIconWidth + tx, centerPoint.Y);
-                var font = GetFont();
+                using (var font = GetFont())
                 dxfDrawUtility.DrawText(annotationData.DisplayText, this.DxfPageModel, insertPoint2, font,
                     0.1 *
                     Singleton<RiserRenderer>.Instance.RiserGridScaleFactor.Y, double.NaN, DxfAttachmentPoint.MiddleLeft);
