@@ -59,8 +59,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             this.configuration = riserViewData.DrawingConfiguration as RiserGridViewConfiguration;
             // The cast requires RiserGridViewData, and rows and columns must exist before
             // AddChildRange places children into them.
-            this.UpdateGridLayout((RiserGridViewData)riserViewData);
             this.VerticalAlignment = VerticalAlignment.Stretch;
+            this.UpdateGridLayout((RiserGridViewData)riserViewData);
             this.SetBindings();
         }
 
@@ -222,12 +222,18 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                     {
                         if (columnsWidthList.Count == 0)
                         {
-                            columnsWidthList = grpPanel.ColumnsMinimumWidths;
+                            columnsWidthList = new List<double>(grpPanel.ColumnsMinimumWidths);
                         }
                         else
                         {
                             for (var columnIndex = 0; columnIndex < grpPanel.ColumnsMinimumWidths.Count; columnIndex++)
                             {
+                                if (columnIndex >= columnsWidthList.Count)
+                                {
+                                    columnsWidthList.Add(grpPanel.ColumnsMinimumWidths[columnIndex]);
+                                    continue;
+                                }
+
                                 columnsWidthList[columnIndex] = columnsWidthList[columnIndex] < grpPanel.ColumnsMinimumWidths[columnIndex]
                                     ? grpPanel.ColumnsMinimumWidths[columnIndex] : columnsWidthList[columnIndex];
                             }
@@ -449,6 +455,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             }
 
             ////row points
+            if (this.RowDefinitions.Count == 0)
+            {
+                return drawingData;
+            }
+
             var rowHeightSum = this.RowDefinitions[0].ActualHeight;
             // The first row point is the bottom of the header row, so row 0 must exist, and it
             // does only when there was child view data.
