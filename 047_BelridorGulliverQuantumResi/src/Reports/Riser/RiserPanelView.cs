@@ -283,6 +283,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
         /// </summary>
         protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
         {
+            base.OnRenderSizeChanged(sizeInfo);
             if (DataContext is IRiserViewData && (DataContext as IRiserViewData).ViewType == RiserViewType.Network)
                 Singleton<RiserRenderer>.Instance.RiserNetworkItemScaleFactor = RiserUtility.GetScaleFactor(this);
         }
