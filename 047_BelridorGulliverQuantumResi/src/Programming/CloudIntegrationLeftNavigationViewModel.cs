@@ -151,8 +151,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     {
       get
       {
-        // Always the first processor system in the project's collection.
-        return ProjectModelView.GetInstance.DomainModelView.AllProcessorSystemModelViewCollection[0];
+        // The first processor system in the project's collection, or null when it holds none.
+        var processorSystems = ProjectModelView.GetInstance.DomainModelView.AllProcessorSystemModelViewCollection;
+        return processorSystems.Count > 0 ? processorSystems[0] : null;
       }
     }
 
@@ -270,8 +271,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     private void OnProgramActionChanged(UIEventArgs<ProgramAction> eventArguments)
     {
       // The keypad loads only once: later selections of this action keep the keypad already set,
-      // and nothing loads while the processor has no cloud container.
-      if (this.VoiceCommandKeypad == null && this.ProcessorSystem.CloudContainerModelView != null)
+      // and nothing loads while there is no processor system or it has no cloud container.
+      if (this.VoiceCommandKeypad == null && this.ProcessorSystem != null && this.ProcessorSystem.CloudContainerModelView != null)
       {
         SelectVoiceKeypadDevice();
       }
