@@ -65,6 +65,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// Set by Dispose(bool); a second Dispose call skips the cleanup.
         /// </summary>
         private bool disposed = false;
+        private KeyBinding clearKeyBinding;
         /// <summary>
         /// Every RealisticProgrammableDevice passed to RealisticDevice_Loaded, each held once.
         /// Dispose walks this list to detach handlers and clear bindings.
@@ -134,7 +135,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// </summary>
         private void DeviceButtonSelectorView_Loaded(object sender, RoutedEventArgs e)
         {
-            this.InputBindings.Add(new KeyBinding(ViewModel.ClearDeviceCustomProgrammingAndEngravingCommand, Key.Delete, ModifierKeys.Alt));
+            if (clearKeyBinding != null)
+            {
+                this.InputBindings.Remove(clearKeyBinding);
+            }
+            clearKeyBinding = new KeyBinding(ViewModel.ClearDeviceCustomProgrammingAndEngravingCommand, Key.Delete, ModifierKeys.Alt);
+            this.InputBindings.Add(clearKeyBinding);
             HostWindow = Window.GetWindow(this);
         }
         #endregion Constructor
