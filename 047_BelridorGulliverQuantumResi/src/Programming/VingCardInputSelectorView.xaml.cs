@@ -17,6 +17,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     /// </summary>
     public partial class VingCardInputSelectorView : UserControl, IView
     {
+        private KeyBinding clearKeyBinding;
+
         public VingCardInputSelectorView(UIContext uiContext)
         {
             UIContext = uiContext;
@@ -59,7 +61,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         private void VingCardInputSelectorView_Loaded(object sender, RoutedEventArgs e)
         {
             // Add the keybindings after loading to allow parent datacontext to be set
-            this.InputBindings.Add(new KeyBinding(this.ViewModel.ClearDeviceCustomProgrammingAndEngravingCommand, Key.Delete, ModifierKeys.Alt));
+            if (clearKeyBinding != null)
+            {
+                this.InputBindings.Remove(clearKeyBinding);
+            }
+            clearKeyBinding = new KeyBinding(this.ViewModel.ClearDeviceCustomProgrammingAndEngravingCommand, Key.Delete, ModifierKeys.Alt);
+            this.InputBindings.Add(clearKeyBinding);
         }
 
     }
