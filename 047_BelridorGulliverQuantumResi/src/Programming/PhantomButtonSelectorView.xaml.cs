@@ -25,6 +25,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     /// </summary>
     public partial class PhantomButtonSelectorView : UserControl, WpfCore.IView, WpfCore.IUIContextAware
     {
+        private KeyBinding clearKeyBinding;
+
         private PhantomButtonSelectorViewModel ViewModel
         {
             get { return DataContext as PhantomButtonSelectorViewModel; }
@@ -62,7 +64,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         private void PhantomButtonSelectorView_Loaded(object sender, RoutedEventArgs e)
         {
             // Hookup power-up clearing keybinding
-            InputBindings.Add(new KeyBinding(ViewModel.ClearDeviceCustomProgrammingAndEngravingCommand, Key.Delete, ModifierKeys.Alt));
+            if (clearKeyBinding != null)
+            {
+                InputBindings.Remove(clearKeyBinding);
+            }
+            clearKeyBinding = new KeyBinding(ViewModel.ClearDeviceCustomProgrammingAndEngravingCommand, Key.Delete, ModifierKeys.Alt);
+            InputBindings.Add(clearKeyBinding);
         }
 
         private void SpellHighlightingTextBox_LostFocus(object sender, RoutedEventArgs e)
