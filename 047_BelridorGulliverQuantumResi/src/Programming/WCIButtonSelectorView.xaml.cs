@@ -18,6 +18,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     /// </summary>
     public partial class WCIButtonSelectorView : UserControl, IView
     {
+        private KeyBinding clearKeyBinding;
+
         public WCIButtonSelectorView(UIContext uiContext)
         {
             UIContext = uiContext;
@@ -59,7 +61,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         private void WCIButtonSelectorView_Loaded(object sender, RoutedEventArgs e)
         {
             // Add the keybindings after loading to allow parent datacontext to be set
-            this.InputBindings.Add(new KeyBinding(this.ViewModel.ClearDeviceCustomProgrammingAndEngravingCommand, Key.Delete, ModifierKeys.Alt));
+            if (clearKeyBinding != null)
+            {
+                this.InputBindings.Remove(clearKeyBinding);
+            }
+            clearKeyBinding = new KeyBinding(this.ViewModel.ClearDeviceCustomProgrammingAndEngravingCommand, Key.Delete, ModifierKeys.Alt);
+            this.InputBindings.Add(clearKeyBinding);
             // This repeats the first-button selection that the view model makes on a device
             // change. It covers a device that was already selected before the view finished
             // loading.
