@@ -70,8 +70,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 			{
 				presetAssignmentID = Convert.ToString(parameter.GetType().GetProperty("PresetAssignmentId").GetValue(parameter, null));
 			}
-			// A row type without the property skips the lookup and keeps NA.
-			if (presetAssignmentID != null)
+			// A row type without the property, or a row without an id, skips the lookup and keeps
+			// NA.
+			if (!string.IsNullOrEmpty(presetAssignmentID))
 			{
 				// The id text must parse as an unsigned 32-bit integer; the assignment is then
 				// resolved through the model view cache.
