@@ -919,8 +919,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
         }
 
         /// <summary>
-        /// The setter notifies only when the value becomes true. Callers that need a refresh after
-        /// a declined prompt raise IsAssignmentFailure themselves.
+        /// The setter notifies when the value is true or changes back to false. Callers that need a
+        /// refresh after a declined prompt raise IsAssignmentFailure themselves.
         /// </summary>
         public bool IsAssignmentFailure
         {
@@ -928,9 +928,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             private set
             {
+                bool changed = isAssignmentFailure != value;
                 isAssignmentFailure = value;
                 
-                if (isAssignmentFailure == true)
+                if (isAssignmentFailure == true || changed)
                 {
                     RaisePropertyChangedEvent("IsAssignmentFailure");
                 }
