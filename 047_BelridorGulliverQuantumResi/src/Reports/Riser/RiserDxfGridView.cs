@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                 // transformation, inside the grid's left edge.
                 var startX = RiserTransformationGroup.Transform(new Point(drawingData.Bounds.Left + 5, 0)).X;
                 
-                var floorsFont = new Font(configuration.RowFont.FontFamily.Source, (float)configuration.RowFont.FontSize);
+                using var floorsFont = new Font(configuration.RowFont.FontFamily.Source, (float)configuration.RowFont.FontSize);
                 var timesPoints = drawingData.RowPoints;
                 var floorCount = 1; //first point is to simply build the grid so skip. 
                 // Headers pair with row points from index 1, so there must be at least one more
@@ -120,7 +120,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                     RiserTransformationGroup.Transform(p));
 
                 var riserIndex = 0;
-                var risersFont = new Font(configuration.ColumnFont.FontFamily.Source, (float)configuration.ColumnFont.FontSize);
+                using var risersFont = new Font(configuration.ColumnFont.FontFamily.Source, (float)configuration.ColumnFont.FontSize);
                 
                 var startX = gridBounds.Left;
 
