@@ -105,7 +105,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             // non-empty text; if any is missing, the text is skipped without error.
             if (drawingData != null && configuration != null && configuration.Font!= null && !string.IsNullOrEmpty(riserViewData.Text))
             {
-                var font = new Font(configuration.Font.FontFamily.Source, (float)configuration.Font.FontSize);
+                using var font = new Font(configuration.Font.FontFamily.Source, (float)configuration.Font.FontSize);
                 var dxftransformationPoint = RiserTransformationGroup.Transform(drawingData.TextInsertionPoint);
                 
                 // Text height is a tenth of the vertical grid scale. For example, scale Y 20 gives
