@@ -121,11 +121,10 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
            
             // Only visible, titled items get a border; empty text means no border, even when
             // IsBorderVisible is true.
-            if (drawingData != null && riserViewData.IsBorderVisible && !string.IsNullOrEmpty(riserViewData.Text))
+            if (drawingData != null && configuration != null && riserViewData.IsBorderVisible && !string.IsNullOrEmpty(riserViewData.Text))
             {
                 var bounds = RiserTransformationGroup.TransformBounds(drawingData.Bounds);
-                // This path reads configuration.Border, so a visible titled item needs a
-                // RiserViewConfiguration. Dash width and offset are scaled by the grid factor.
+                // Dash width and offset are scaled by the grid factor.
                 var dashLengths = GetTransformedDashLengths(Singleton<RiserRenderer>.Instance.RiserGridScaleFactor, configuration.Border.BorderDashWidth, configuration.Border.BorderDashOffset);
                 dxfDrawUtility.DrawRectangle(bounds, DxfPageModel, Report.LineType.Dashed, null, dashLengths.ToArray());
             }
