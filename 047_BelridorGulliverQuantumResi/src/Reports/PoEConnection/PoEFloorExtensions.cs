@@ -21,12 +21,12 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection
         /// <returns></returns>
         public static IEnumerable<IPoEConnectionLevelSupported> GetAllConnectedItems(this IPoEFloorData poeFloorData)
         {
-            var connectedDevices = poeFloorData.ConnectedDevices.Where(p => !string.IsNullOrEmpty(p.PoEPortAssignTo.FloorName) && !p.PoEPortAssignTo.FloorName.Equals(poeFloorData.FloorName)).OfType<IPoEConnectionLevelSupported>();
+            var connectedDevices = poeFloorData.ConnectedDevices.Where(p => p.PoEPortAssignTo != null && !string.IsNullOrEmpty(p.PoEPortAssignTo.FloorName) && !p.PoEPortAssignTo.FloorName.Equals(poeFloorData.FloorName)).OfType<IPoEConnectionLevelSupported>();
             var connectedPoEDeviceItems = poeFloorData.PoEDevices.SelectMany(d => d.Ports).Where(p => p.IsInConnectedOnAnotherPage()).Select(p => p.ConnectedTo);
             var concatConnectedItems = connectedDevices.Concat(connectedPoEDeviceItems);
 
             // Concat keeps duplicates, and none of the filters run until the result is enumerated.
-            var connectedPoEDevices = poeFloorData.ConnectedDevices.Where(p => p.PoEPortAssignTo.PageNumber != p.PageNumber).Select(p => p.PoEPortAssignTo);
+            var connectedPoEDevices = poeFloorData.ConnectedDevices.Where(p => p.PoEPortAssignTo != null && p.PoEPortAssignTo.PageNumber != p.PageNumber).Select(p => p.PoEPortAssignTo);
             return concatConnectedItems.Concat(connectedPoEDevices);
         }
     }
