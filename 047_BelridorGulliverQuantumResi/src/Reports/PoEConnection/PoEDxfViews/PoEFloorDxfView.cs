@@ -52,10 +52,12 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection.PoEDxfViews
             PoEDrawingData drawingData = Singleton<PoEPageDrawingDataManager>.Instance.GetDrawingData(floorData.Id);
             Point transformedInsertionPoint = this.PoETransformationGroup.Transform(drawingData.InsertionPoint);
             var floorConfiguration = PoEReportConfigurationData.FloorConfiguration;
-            Font fontData = new Font(floorConfiguration.FontConfiguration.FontFamily.Source, (float)floorConfiguration.FontConfiguration.FontSize);
-            // The text is anchored at its bottom-left corner, so it sits above the insertion point
-            // while the underline is drawn below it.
-            this.dxfDrawUtility.DrawText(floorData.FloorName, DxfPageModel, transformedInsertionPoint, fontData, FloorTextHeight * Singleton<PoEReportRenderer>.Instance.PoEPageContentScaleFactor.Y, double.NaN, DxfAttachmentPoint.BottomLeft);
+            using (Font fontData = new Font(floorConfiguration.FontConfiguration.FontFamily.Source, (float)floorConfiguration.FontConfiguration.FontSize))
+            {
+                // The text is anchored at its bottom-left corner, so it sits above the insertion point
+                // while the underline is drawn below it.
+                this.dxfDrawUtility.DrawText(floorData.FloorName, DxfPageModel, transformedInsertionPoint, fontData, FloorTextHeight * Singleton<PoEReportRenderer>.Instance.PoEPageContentScaleFactor.Y, double.NaN, DxfAttachmentPoint.BottomLeft);
+            }
             // After the Y flip, subtracting moves the line downward. For example, a bottom margin
             // of 12 with a Y factor of 1 places it 12 / 96 = 0.125 below the text baseline point.
             Point underlineEndPointStart = new Point(transformedInsertionPoint.X, transformedInsertionPoint.Y - floorConfiguration.Margin.Bottom * Singleton<PoEReportRenderer>.Instance.PoEPageContentScaleFactor.Y / 96);
