@@ -3013,7 +3013,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Any difference in a compared field makes GetRampSlopeType move on to the next
             // reference or to Custom.
             return rampSlopeParameter.sunriseDarkRampStart == reference.sunriseDarkRampStart
-                && rampSlopeParameter.sunriseDarkLowAngleCutOff == reference.sunsetDarkLowAngleCutOff
+                && rampSlopeParameter.sunriseDarkLowAngleCutOff == reference.sunriseDarkLowAngleCutOff
                 && rampSlopeParameter.sunriseDarkRampEnd == reference.sunriseDarkRampEnd
                 && rampSlopeParameter.sunsetDarkRampStart == reference.sunsetDarkRampStart
                 && rampSlopeParameter.sunsetDarkLowAngleCutOff == reference.sunsetDarkLowAngleCutOff
