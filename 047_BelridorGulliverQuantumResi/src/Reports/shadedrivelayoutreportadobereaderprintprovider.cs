@@ -42,17 +42,18 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 //Open the file with the locally installed Adobe reader
                 startInfo.FileName = key.GetValue(string.Empty).ToString();
+                key.Close();
                 // The executable path from the key's default value is run directly, without the
                 // shell and without a console window.
                 startInfo.ErrorDialog = false;
                 startInfo.UseShellExecute = false;
                 startInfo.CreateNoWindow = true;
                 startInfo.Arguments = "\"" + exportPath + "\"";
-                Process.Start(startInfo);
+                using (Process.Start(startInfo)) { }
 
                 //Print the file to the default printer
                 startInfo.Arguments = string.Format(" /p \"{0}\" ", exportPath);
-                Process.Start(startInfo);
+                using (Process.Start(startInfo)) { }
             }
         }
         #endregion
