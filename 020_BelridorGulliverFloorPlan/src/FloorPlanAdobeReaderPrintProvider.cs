@@ -49,6 +49,7 @@ namespace Belridor.Gulliver.FloorPlan
             if (rk_app != null)
             {
                 p_start_info.FileName = rk_app.GetValue("").ToString();
+                rk_app.Close();
                 p_start_info.ErrorDialog = false;
                 // Shell execution is off, so the path from the registry is started directly as an
                 // executable with no console window.
@@ -57,9 +58,9 @@ namespace Belridor.Gulliver.FloorPlan
                 // The path is quoted so that spaces survive. The first start opens the file, and
                 // the second reuses the same start info with /p to print it.
                 p_start_info.Arguments = "\"" + fileToPrint + "\"";
-                Process.Start(p_start_info);
+                using (Process.Start(p_start_info)) { }
                 p_start_info.Arguments = string.Format(" /p \"{0}\" ", fileToPrint);
-                Process.Start(p_start_info);
+                using (Process.Start(p_start_info)) { }
             }
         }
         #endregion
