@@ -254,16 +254,16 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                         FillColumnDictionary(accesorsList);
                         // Sorting the link entries
                         selectedRows = selectedRows
-                            .OrderBy(row => row["FixtureQuantity"])
-                            .OrderBy(row => row["Fixture"])
-                            .OrderBy(row => row["Emergency"])
-                            .OrderBy(row => row["Interface"])
-                            .OrderBy(row => row["LoadType"])
-                            .OrderBy(row => row["Voltage"])
-                            .OrderBy(row => row["FixtureGroupID"])
-                            .OrderBy(row => row["ZoneName"])
-                            .OrderBy(row => row["ZoneSortOrder"])
-                            .OrderBy(row => row["AreaFullPath"])
+                            .OrderBy(row => row.IsNull("FixtureQuantity") ? null : row["FixtureQuantity"])
+                            .OrderBy(row => row.IsNull("Fixture") ? null : row["Fixture"])
+                            .OrderBy(row => row.IsNull("Emergency") ? null : row["Emergency"])
+                            .OrderBy(row => row.IsNull("Interface") ? null : row["Interface"])
+                            .OrderBy(row => row.IsNull("LoadType") ? null : row["LoadType"])
+                            .OrderBy(row => row.IsNull("Voltage") ? null : row["Voltage"])
+                            .OrderBy(row => row.IsNull("FixtureGroupID") ? null : row["FixtureGroupID"])
+                            .OrderBy(row => row.IsNull("ZoneName") ? null : row["ZoneName"])
+                            .OrderBy(row => row.IsNull("ZoneSortOrder") ? null : row["ZoneSortOrder"])
+                            .OrderBy(row => row.IsNull("AreaFullPath") ? null : row["AreaFullPath"])
                             .ToArray();
 
                         // Column header height and first row height feed ShouldAddPageBreak, which
