@@ -14,6 +14,7 @@ namespace Belridor.Gulliver.QuantumResi.Tests;
 /// the program can run (the contexts build WPF views and do not load here, so the switch is followed in the built
 /// program's code), and the workflow stage the shell reads before it offers the product choice.
 /// </summary>
+[Collection("Cloud")]
 public class Issue81ProductInUseTests
 {
     [Fact]
