@@ -312,6 +312,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// <param name="eventArguments">Event arguments.</param>
         protected override void OnProcessorSystemDeSelected(UIEventArgs eventArguments)
         {
+            // The listener is removed from the collection it was attached to.
             if (listenedSharedSceneParent != null)
             {
                 RemoveCollectionChangeListener(listenedSharedSceneParent.SharedPresetModelViewCollection, PresetModelViewCollection_CollectionChanged);
@@ -321,8 +322,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // With no parent the selection is kept.
             if (CurrentSharedSceneParent != null)
             {
-                // The listener is removed from the collection it was attached to. Clearing the
-                // selection afterwards is what lets OnProcessorSystemSelected attach a listener again.
+                // Clearing the selection is what lets OnProcessorSystemSelected attach a listener
+                // again.
                 this.SelectedPresetModelView = null;
             }
         }
