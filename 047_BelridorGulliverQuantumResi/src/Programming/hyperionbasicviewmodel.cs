@@ -374,14 +374,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// </summary>
         private void UpdateCountOfParticipatingShades()
         {
-            if (AreaShadeGroupList != null)
-            {
-                // A full recount. The ObjectType test comes before the as-cast in the && chain, so
-                // area rows never reach the ShadeGroup members. Example: 3 shade groups, 2
-                // affected, 1 of these with a sensor association gives counts of 2 and 1.
-                ProgrammingHyperionCommonData.CountOfParticipatingShades = AreaShadeGroupList.Where(areashade => (areashade.ObjectType == ObjectType.ShadeGroup) && (areashade as ShadeGroup).IsAffectedbyHyperion).Count();
-                ProgrammingHyperionCommonData.CountOfParticipatingShadesWithSensor = AreaShadeGroupList.Where(areashade => (areashade.ObjectType == ObjectType.ShadeGroup) && (areashade as ShadeGroup).IsAffectedbyHyperion && ((areashade as ShadeGroup).ObservableChildShadeGroupSensorAssociations.Count > 0)).Count();
-            }
+            RecountParticipatingShades();
             // These notifications are raised even when the list is null, so the drop-down sources
             // are always re-read.
             OnPropertyChanged(nameof(WindowTypeCollection));
@@ -535,8 +528,22 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         private void UpdateParticipatingShadeCount()
         {
             // Recounts the counts from the list, so a shade already counted is not counted twice.
-            if (SelectedItem is ShadeGroup && AreaShadeGroupList != null)
+            if (SelectedItem is ShadeGroup)
             {
+                RecountParticipatingShades();
+            }
+        }
+
+        /// <summary>
+        /// Counts the participating shades, and those of them with a sensor, from the listed shade groups.
+        /// </summary>
+        private void RecountParticipatingShades()
+        {
+            if (AreaShadeGroupList != null)
+            {
+                // A full recount. The ObjectType test comes before the as-cast in the && chain, so
+                // area rows never reach the ShadeGroup members. Example: 3 shade groups, 2
+                // affected, 1 of these with a sensor association gives counts of 2 and 1.
                 ProgrammingHyperionCommonData.CountOfParticipatingShades = AreaShadeGroupList.Where(areashade => (areashade.ObjectType == ObjectType.ShadeGroup) && (areashade as ShadeGroup).IsAffectedbyHyperion).Count();
                 ProgrammingHyperionCommonData.CountOfParticipatingShadesWithSensor = AreaShadeGroupList.Where(areashade => (areashade.ObjectType == ObjectType.ShadeGroup) && (areashade as ShadeGroup).IsAffectedbyHyperion && ((areashade as ShadeGroup).ObservableChildShadeGroupSensorAssociations.Count > 0)).Count();
             }
