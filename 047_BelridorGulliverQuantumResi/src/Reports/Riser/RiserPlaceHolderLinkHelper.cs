@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             if (devices.Any(e => RiserUtility.IsCCXorKNETConnectableDevice(e)) ||
                 controlStations.Any(cs => RiserUtility.IsCCXorKNETConnectableDevice(cs)))
             {
-                 List <LinkType> linkType = SupportedLinkTypes.ToList();
+                 List <LinkType> linkType = SupportedLinkTypes.Where(t => t != LinkType.SmartBridgeWireLink).ToList();
                  linkType.Add(LinkType.SmartBridgeWireLink);  
                    SupportedLinkTypes = linkType;
             }
