@@ -48,7 +48,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                 List<IRiserView> items = new List<IRiserView>();
                 foreach (var item in riserViewData.ChildViewData.OrderBy(item => item.SortOrder))
                 {
-                    items.Add(CreateRiserControl(item, controlCreatorStrategy));
+                    IRiserView child = CreateRiserControl(item, controlCreatorStrategy);
+                    if (child != null)
+                    {
+                        items.Add(child);
+                    }
                 }
 
                 if (items.Any())
