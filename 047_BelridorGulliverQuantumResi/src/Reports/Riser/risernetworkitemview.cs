@@ -96,7 +96,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                 // Adds one connection point per connection of the data context. While stored
                 // points remain, they are taken from the dictionary's values in reverse order, and
                 // every connection beyond them reuses the first value. With stored values a, b and
-                // three connections, the points are b, a, a.
+                // three connections, the points are b, a, a; with none stored, each is the canvas origin.
                 for (int i =0; i <  connectionCount;i++)
                 {
                     if(i < connectionPoints.Count)
@@ -107,7 +107,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                     else
                         drawingData.ConnectionPoints.Add(new ConnectionPoint(EndPointType.Radius,
                                                     RiserUtility.TranslatedPoint(contentControl,
-                                                    connectionPoints.Values.First(),
+                                                    connectionPoints.Values.FirstOrDefault(),
                                                     top)));
 
                 }
