@@ -601,7 +601,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         private int GetIndexOfParaThatCanBeAddedToPage(string customText, double pageOffset)
         {
             //Handles both \r\n and \n used for new line..
-            int index = customText.LastIndexOf("\r\n") != -1 ? customText.LastIndexOf("\r\n") - 1 : customText.LastIndexOf("\n") - 1;
+            int index = customText.LastIndexOf("\r\n") != -1 ? customText.LastIndexOf("\r\n") - 1 : Math.Max(customText.LastIndexOf("\n") - 1, -1);
             if (index != -1)
             {
                 string temptext1 = customText.Substring(0, index + 1);
