@@ -81,15 +81,16 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     if (!string.IsNullOrEmpty(errors) && (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsErrorVisibleInShadeScheduleReport, PreferenceTypes.System))
                     {
                         sb.Append(errors);
-                        // The separator depends only on whether a later list is non-empty. For
+                        // The separator depends on whether a later list is non-empty and shown. For
                         // example, errors "1,4" and warnings "2", with both shown, give "1,4,2".
-                        if (!string.IsNullOrEmpty(warnings) || !string.IsNullOrEmpty(notices))
+                        if ((!string.IsNullOrEmpty(warnings) && (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsWarningVisibleInShadeScheduleReport, PreferenceTypes.System))
+                            || (!string.IsNullOrEmpty(notices) && (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShadeScheduleReportShowNoteColumn_Notice, PreferenceTypes.System)))
                             sb.Append(",");
                     }
                     if (!string.IsNullOrEmpty(warnings) && (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsWarningVisibleInShadeScheduleReport, PreferenceTypes.System))
                     {
                         sb.Append(warnings);
-                        if (!string.IsNullOrEmpty(notices))
+                        if (!string.IsNullOrEmpty(notices) && (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShadeScheduleReportShowNoteColumn_Notice, PreferenceTypes.System))
                             sb.Append(",");
                     }
                     if (!string.IsNullOrEmpty(notices) && (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShadeScheduleReportShowNoteColumn_Notice, PreferenceTypes.System))
