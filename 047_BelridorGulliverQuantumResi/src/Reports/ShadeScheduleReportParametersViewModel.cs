@@ -476,14 +476,15 @@ public class ShadeScheduleReportParametersViewModel : ReportParametersViewModelB
         set
         {
             // A null value throws on ToString, so null is never stored here. The setter notifies
-            // IsShadeGroupNumberCustomizable as well because that getter is derived from this
-            // value.
+            // IsShadeGroupNumberCustomizable and ShowWindowCountColumn as well because those
+            // getters are derived from this value.
             this.selectedValue = value.ToString();
             // Writes the grouping into ViewOptionParameter, so that parameter must already be set.
             // OnReportTemplateSelected attaches it before assigning SelectedValue.
             this.UpdateReportView(this.selectedValue.ToString());
             this.OnPropertyChanged(nameof(this.SelectedValue));
             this.OnPropertyChanged(nameof(this.IsShadeGroupNumberCustomizable));
+            this.OnPropertyChanged(nameof(this.ShowWindowCountColumn));
         }
     }
 
