@@ -16,8 +16,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             Thickness val = new Thickness();
-            // An unset binding value gives a zero Thickness on every side.
-            if (value != DependencyProperty.UnsetValue)
+            // A null or unset binding value gives a zero Thickness on every side.
+            if (value != null && value != DependencyProperty.UnsetValue)
             {
                  double thicknessVal = 0.0;
                  // TryParse uses the current culture, and text it can't parse leaves the value at
