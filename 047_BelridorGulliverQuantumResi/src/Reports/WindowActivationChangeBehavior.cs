@@ -28,6 +28,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             set { SetValue(ActivateWindowCommandProperty, value); }
         }
 
+        private Window? _window;
+
         protected override void OnAttached()
         {
             base.OnAttached();
@@ -37,10 +39,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
         void AssociatedObject_Unloaded(object sender, RoutedEventArgs e)
         {
-            var parent = Utilities.GetParentDependencyObject<Window>(AssociatedObject);
+            var parent = _window;
             if (parent != null)
             {
                 parent.Activated -= parent_Activated;
+                _window = null;
             }
         }
 
@@ -51,6 +54,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             var parent = Utilities.GetParentDependencyObject<Window>(AssociatedObject);
             if (parent != null)
             {
+                _window = parent;
                 parent.Activated += parent_Activated;
             }
         }
