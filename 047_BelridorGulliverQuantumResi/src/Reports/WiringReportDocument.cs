@@ -464,12 +464,16 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
         /// <summary>
         /// Appends one total line per phase for a spec-grade panel. The feed type is read from the
-        /// first row, so at least one row is needed. Rows whose wattage is empty or the NA string
+        /// first row, so a panel without rows adds no totals. Rows whose wattage is empty or the NA string
         /// are skipped, and the rest are parsed as Int32 with NumberFormat. A sum of 0 prints as
         /// NA; otherwise it prints as the number, a space and the ID_5093 string.
         /// </summary>
         private void CreateSummarySectionForTotalWattageOnEachPhase(List<DataRow> dataRows)
         {
+            if (dataRows.Count == 0)
+            {
+                return;
+            }
             PowerPanelFeedType panelType = (PowerPanelFeedType)Enum.Parse(typeof(PowerPanelFeedType), dataRows[0].Field<string>("FeedType"));
             switch(panelType)
             {
