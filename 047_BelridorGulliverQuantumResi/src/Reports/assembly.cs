@@ -626,7 +626,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
               }
               if (((Collection<KeypadButtonModelView>) deviceModel.KeypadButtonModelViewCollection).Count > 0)
               {
-                foreach (KeypadButtonModelView keypadButtonModelView in (Collection<KeypadButtonModelView>) ((ControlStationDeviceModelView) deviceModel).KeypadButtonModelViewCollection)
+                foreach (KeypadButtonModelView keypadButtonModelView in (Collection<KeypadButtonModelView>) deviceModel.KeypadButtonModelViewCollection)
                 {
                   // Selects the first button with IsIRButton explicitly false and a ButtonInfoId
                   // set; buttons whose IsIRButton is unset are skipped.
