@@ -157,7 +157,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsErrorVisibleInShadeDriveLayoutReport, PreferenceTypes.User, value);
                     this.isErrorVisible = value;
                     this.OnPropertyChanged(nameof(IsErrorVisible));
-                    this.PublishReportParamsChanged(ReportType.ShadeSchedule);
+                    this.PublishReportParamsChanged(ReportType.ShadeDriveLayout);
                 }
             }
         }
@@ -180,7 +180,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsWarningVisibleInShadeDriveLayoutReport, PreferenceTypes.User, value);
                     this.isWarningVisible = value;
                     this.OnPropertyChanged(nameof(IsWarningVisible));
-                    this.PublishReportParamsChanged(ReportType.ShadeSchedule);
+                    this.PublishReportParamsChanged(ReportType.ShadeDriveLayout);
                 }
             }
         }
@@ -204,7 +204,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsDeviationVisibleInShadeDriveLayoutReport, PreferenceTypes.User, value);
                     this.isDeviationVisible = value;
                     this.OnPropertyChanged(nameof(IsDeviationVisible));
-                    this.PublishReportParamsChanged(ReportType.ShadeSchedule);
+                    this.PublishReportParamsChanged(ReportType.ShadeDriveLayout);
                 }
             }
         }
