@@ -118,6 +118,12 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             UniformPanel panel = obj as UniformPanel;
             if (panel != null)
             {
+                UniformWrapPanelSizeProvider oldProvider = args.OldValue as UniformWrapPanelSizeProvider;
+                if (oldProvider != null)
+                {
+                    oldProvider.PropertyChanged -= panel.WrapPanelSizeProvider_PropertyChanged;
+                }
+
                 if (panel.WrapPanelSizeProvider != null)
                 {
                     // In case of binding change, remove the event first and then add
