@@ -200,7 +200,7 @@ namespace Belridor.Gulliver.QuantumResi
                 // The change goes through UpdatePowerPanelModelSolution with the new value and the
                 // current value, read through the getter before the update, rather than by
                 // assigning the feed type directly.
-                if (SelectedPanel.PowerPanelModelSolution.PowerPanelFeedType != value)
+                if (SelectedPanel.PowerPanelModelSolution != null && SelectedPanel.PowerPanelModelSolution.PowerPanelFeedType != value)
                 {
                     SelectedPanel.UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.PowerPanelFeedType, value, SelectedPowerPanelFeedType));
                     RaisePropertyChangeEvents();
@@ -331,7 +331,7 @@ namespace Belridor.Gulliver.QuantumResi
         /// </summary>
         private bool CanOpenAddModulePopUp(object arg)
         {
-            if (ResiPanelGroupedAvailableComponent.OfType<PanelPositionTypeCompatibleModelInfo>().Any(component => SelectedPanel.CanExecuteAddNewComponent(component.ModelInfo)))
+            if (SelectedPanel != null && ResiPanelGroupedAvailableComponent != null && ResiPanelGroupedAvailableComponent.OfType<PanelPositionTypeCompatibleModelInfo>().Any(component => SelectedPanel.CanExecuteAddNewComponent(component.ModelInfo)))
             {
                 return true;
             }
@@ -662,6 +662,8 @@ namespace Belridor.Gulliver.QuantumResi
             RaisePropertyChangedEvent("HasModuleWireHarness");
             RaisePropertyChangedEvent("HasDPMWireHarness");
             RaisePropertyChangedEvent("SelectedPowerPanelFeedType");
+            RaisePropertyChangedEvent("PanelLabel");
+            RaisePropertyChangedEvent("IsAFCIDinRailPanel");
             ((IDelegateCommandCanExecute)AddOrReplaceModuleToCommand).RaiseCanExecuteChanged();
             ((IDelegateCommandCanExecute)OpenAddModuleOptionCommand).RaiseCanExecuteChanged();
             // Skipped when no panel is selected, which is the case during ResetPanel.
