@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.QuantumResi
             // fully visible. For tabs A, B, C and D with only C and D fully shown, A and then B
             // are remembered, and B is brought into view.
             TabItem firstControlTab = tabs[0];
-            foreach (TabItem tab in tabs.Where(tab => tab.Visibility != Visibility.Collapsed))
+            foreach (TabItem tab in tabs.Where(tab => tab != null && tab.Visibility != Visibility.Collapsed))
             {
                 if (IsTabVisible(tab))
                 {
@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.QuantumResi
             // This mirrors ScrollPrevious from the end. With A and B fully shown, D and then C are
             // remembered, and C scrolls in.
             TabItem firstControlTab = tabs[^1];
-            foreach (TabItem tab in tabs.Where(tab => tab.Visibility != Visibility.Collapsed).Reverse())
+            foreach (TabItem tab in tabs.Where(tab => tab != null && tab.Visibility != Visibility.Collapsed).Reverse())
             {
                 if (IsTabVisible(tab))
                 {
