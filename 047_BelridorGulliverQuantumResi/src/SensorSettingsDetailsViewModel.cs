@@ -326,9 +326,9 @@ namespace Belridor.Gulliver.QuantumResi
         /// <param name="obj">default parameter type</param>
         private void SensorSettingsApplyToArea(object obj)
         {
-            // The area receives the device's own settings, or the project's when the device has
-            // none. The area's current settings are never the source here.
-            area.ApplySensorSettings(enclosureDevice.SensorSettings ?? Project.Fetch().SensorSettings);
+            // The area receives the device's own settings, or the area's or project's when the
+            // device has none.
+            area.ApplySensorSettings(enclosureDevice.SensorSettings ?? area.SensorSettings ?? Project.Fetch().SensorSettings);
             OnSensorSettingsLevelChanged();
             MessageDialogService.ShowInformation(languageManager.GetString(I18NStringKey.SettingAppliedSuccessfully));
         }
