@@ -14,6 +14,7 @@ namespace Belridor.Gulliver.QuantumResi.SessionExceptionCache
     {
         public LastSessionExceptionCacheView(UIContext uiContext)
         {
+            UIContext = uiContext;
             InitializeComponent();
         }
 
