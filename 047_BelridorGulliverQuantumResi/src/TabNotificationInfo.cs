@@ -309,11 +309,10 @@ namespace Belridor.Gulliver.QuantumResi
                     // See if this QS link has any emergency loads
                     if (linkModelView.NumberOfAssignedEmergencyLightingInterfaces > 0)
                     {
-                        shouldShowLineInputAssignNotificationMessage = true;
-                        // if the loads are assigned in switch legs of non-processor devices on the link, then don't show the notification message
-                        if (linkModelView.DevicesOnLink.Any(p => !p.IsProcessor && p.AssignedSwitchLegs.Any(q => q.EmergencyModeType)))
+                        // if the loads are not assigned in switch legs of non-processor devices on the link, then show the notification message
+                        if (!linkModelView.DevicesOnLink.Any(p => !p.IsProcessor && p.AssignedSwitchLegs.Any(q => q.EmergencyModeType)))
                         {
-                            shouldShowLineInputAssignNotificationMessage = false;
+                            shouldShowLineInputAssignNotificationMessage = true;
                             break;
                         }
                     }
