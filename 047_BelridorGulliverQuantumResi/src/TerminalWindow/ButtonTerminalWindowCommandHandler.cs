@@ -178,7 +178,8 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
                                         CommandPropertiesWithLevelDictionary[SelectionLevel.Fourth].DataSource.Add(commandAction);
                                     }
 
-                                    break;
+                                    EnableLevel(SelectionLevel.Fourth);
+                                    return;
 
                                 default:
                                     filteredButtons = keypad.KeypadButtonModelViewCollection;
@@ -204,8 +205,8 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
                         }
 
                         CommandPropertiesWithLevelDictionary[SelectionLevel.Fourth].DataSource = new ObservableCollection<object>(sensors);
-
-                        break;
+                        EnableLevel(SelectionLevel.Fourth);
+                        return;
 
                     // Only buttons explicitly marked as not IR are kept; a button whose IsIRButton
                     // is null is excluded.
