@@ -86,7 +86,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
             object selectedFourthLevelItem = GetIntegerValueFromSelectedLevel(SelectionLevel.Fourth);
 
             // For level 0, the eighth level is not applicable. So disabling it explicitly.
-            if (selectedFourthLevelItem != null && (int)selectedFourthLevelItem == 0)
+            if (selectedFourthLevelItem != null && !(selectedFourthLevelItem is string) && (int)selectedFourthLevelItem == 0)
             {
                 DisableLevel(SelectionLevel.Eighth);
             }
