@@ -315,9 +315,17 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
         // Code that gets executed upon completion of Audit rule execution
         private void AuditRuleRunCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Also runs after a cancelled or failed DoWork, and then builds rows from whichever
-            // map was last received, which may be from an earlier run.
+            // Also runs after a cancelled or failed DoWork; the map is then dropped so no rows
+            // are built from an earlier run.
+            if (e.Error != null || e.Cancelled)
+            {
+                auditResultsDictionary = null;
+            }
             TransformData();
+            if (e.Error != null)
+            {
+                MessageDialogService.ShowError(e.Error.Message);
+            }
             // Re-enables the UI that RunAuditRules disabled before opening the dialog.
             EnableUI();
             IsAuditRulesRunning = false;
@@ -332,7 +340,16 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
             // which raises AuditRuleRunCompleted.
             IsAuditRulesRunning = true;
             ProgressBarText = 0;
+            if (backgroundWorker.CancellationPending)
+            {
+                e.Cancel = true;
+                return;
+            }
             ProjectModelView.AuditProject(transferStatusObject);
+            if (backgroundWorker.CancellationPending)
+            {
+                e.Cancel = true;
+            }
         }
 
         private void RunAuditRules(UICommunicationEventArgs parameter)
