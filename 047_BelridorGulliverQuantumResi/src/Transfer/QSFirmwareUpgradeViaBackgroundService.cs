@@ -183,7 +183,7 @@ public class QSFirmwareUpgradeViaBackgroundService
 
             // A thermostat with a null FirmwareRevStatus counts as not up to date here, but the
             // filter below leaves it out. So with one such thermostat and one current thermostat,
-            // nothing is selected and UpgradeDevices returns "No devices to upgrade".
+            // nothing is selected and the job ends below as a success with nothing to do.
             bool allThermostatsUpToDate = thermostats.TrueForAll(
                 thermostat => thermostat.FirmwareRevStatus is not null
                            && thermostat.FirmwareRevStatus.IsFirmwareUptodate);
@@ -206,6 +206,14 @@ public class QSFirmwareUpgradeViaBackgroundService
             var devicesToUpgrade = thermostats.Where(
                 thermostat => thermostat.FirmwareRevStatus is not null
                            && !thermostat.FirmwareRevStatus.IsFirmwareUptodate);
+
+            if (!devicesToUpgrade.Any())
+            {
+                // Not an error, because application may need silent upgrade.
+                success = true;
+                errorReason = "No outdated Palladiom Thermostats found; nothing to do";
+                return;
+            }
 
             (success, errorReason) = UpgradeDevices(devicesToUpgrade, firmwareFilePath);
         }
