@@ -201,8 +201,9 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
             }
             catch (Exception ex)
             {
-                // The exception text becomes the error passed to FinalizeAndCleanup; success keeps
-                // whatever value it had when the exception was thrown.
+                // The exception text becomes the error passed to FinalizeAndCleanup, and the run
+                // is reported as failed.
+                success = false;
                 errorMessage = ex.Message;
                 Log.LogError(ex, "Bulk Upload | Unhandled exception for {SystemClusterId}.", systemClusterId);
             }
