@@ -180,9 +180,11 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
             catch(Exception ex)
             {
                 // Unexpected exceptions, including ones from the blocking upload calls, are logged
-                // but not reported to the cloud, and the error details are null.
+                // and reported to the cloud as a generic DbGenerationError, which is also returned.
                 Log.LogError(ex, "Bulk Remote Transfer | Exception received while bulk remote transfer");
-                return (false, default);
+                var exceptionError = GetSystemSessionError(BulkTransferSystemUploadErrorTypes.DbGenerationError);
+                ReportErrorToCloud(exceptionError);
+                return (false, new[] { exceptionError });
             }
             finally
             {
