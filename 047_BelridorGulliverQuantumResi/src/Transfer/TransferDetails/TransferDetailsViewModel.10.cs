@@ -66,10 +66,13 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                 var setLOOBKeyTasks = new List<Task>();
                 foreach (var processor in loobKeyMissingProcessors)
                 {
-                    // Checked before each task is queued. Cancellation throws
-                    // OperationCanceledException here and stops further queuing, while tasks
+                    // Checked before each task is queued. Cancellation returns here and stops
+                    // further queuing, while tasks
                     // already started still receive the token through SetMissingLOOBKey.
-                    cancellationTokenSource.Token.ThrowIfCancellationRequested();
+                    if (cancellationTokenSource.Token.IsCancellationRequested)
+                    {
+                        return;
+                    }
                     setLOOBKeyTasks.Add(Task.Run(() => { processor.SetMissingLOOBKey(cancellationTokenSource.Token); }, new CancellationTokenSource().Token));
                 }
 
