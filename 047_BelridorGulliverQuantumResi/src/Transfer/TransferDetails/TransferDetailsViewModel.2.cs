@@ -253,13 +253,9 @@ public partial class TransferDetailsViewModel : OSUpgradeBase
         UpdateApplicationProgressBarForTransfer(textPerformFilePublishing, 50),
         DispatcherPriority.DataBind);
 
-        //Disable auto save to avoid ADO.Net save exception
-        using (AutoSaveManager.Instance.DisableBlock())
-        {
-            // The async void call returns at its first await. The disable block therefore wraps
-            // only the start of the publish.
-            PublishFileAsync();
-        }
+        // The async void call returns at its first await. The publish itself keeps auto save
+        // disabled until it completes.
+        PublishFileAsync();
     }
 
     /// <summary>
@@ -268,6 +264,8 @@ public partial class TransferDetailsViewModel : OSUpgradeBase
     private async void PublishFileAsync()
     {
         FilePublishResult result = FilePublishResult.FailedtoZipFiles;
+        //Disable auto save to avoid ADO.Net save exception
+        using var autoSaveDisableBlock = AutoSaveManager.Instance.DisableBlock();
         // The database client is cast to FileClient, and null is passed where the floor-plan
         // publish passes isTransformationRequired.
         await Task.Factory.StartNew(() => { result = ((FileClient)DatabaseFileClient.GetInstance)!.PublishFile(ProjectModelView.GetInstance.ProjectSavePath, null)!; },
