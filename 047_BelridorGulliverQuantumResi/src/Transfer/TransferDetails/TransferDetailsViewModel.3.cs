@@ -322,8 +322,8 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
         /// Setup runs only in online mode and only if the transfer was not already cancelled. It
         /// sets missing LOOB keys, updates the master device list and, when no processor is
         /// connected remotely, applies security settings. The transfer then starts only if
-        /// IsTransferInProgress is still true. Because this is async void, failures are logged here
-        /// and not reported to any caller.
+        /// IsTransferInProgress is still true. Because this is async void, failures are logged and
+        /// reported here, not to any caller.
         /// </summary>
         private async void CompileCleanMemAndSend(CancellationTokenSource cancellationTokenSource)
         {
@@ -379,6 +379,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
             catch (Exception ex)
             {
                 Log.LogError(ex);
+                UpdateTransferStateAndShowErrorMessage(ex.Message);
             }
         }
 
