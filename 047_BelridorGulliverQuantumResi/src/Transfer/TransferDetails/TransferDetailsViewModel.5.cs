@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
          LogCoastalSourcesNonDefaultHighEndTrimEvent();
          // Per-run state is cleared here because the same view model can run StartTransfer again
          // after an earlier finish, fail or cancel.
-         this.componentsCompleted = 0; this.isPostTransferStepComplete = false; this.proceedsFurtherAfterTimeMismatchWarningMessage = false;
+         this.componentsCompleted = 0; this.isPostTransferStepComplete = false; this.proceedsFurtherAfterTimeMismatchWarningMessage = false; this.totalComponentsExpected = 0;
          try
          {
             #region Subscribe to Events within TransferSession
@@ -169,13 +169,13 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                            canFinishTransfer = false;
                            ComponentTransferComplete();
                         }
-                        else if (totalComponentsExpected != 0)
+                        else if (totalComponentsExpected == 0)
                         {
                            // Projects with no device components were displaying a modal of (0/0) at the end of a transfer.
                            var totalDeviceComponents = DeviceComponentMap.TransferProgressParameters?.TotalDeviceComponents ?? 0;
-                           // totalComponentsExpected keeps any value set in an earlier run,
-                           // because this method assigns it only on the component path. For
-                           // example, a count of 4 kept from before plus a TotalDeviceComponents
+                           // totalComponentsExpected is reset at the start of each run and
+                           // assigned only on the component path, so it is 0 here. For
+                           // example, a TotalDeviceComponents
                            // of 2 leads here and reports FinishWithNoComponentToTransfer. A
                            // TotalDeviceComponents of 0 falls through, so the run finishes
                            // normally.
@@ -339,17 +339,14 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
          finally
          {
             #region UnSubscribe
-            // Runs on every exit path, including the early returns. AuditResults is removed only
-            // for the product types checked below.
+            // Runs on every exit path, including the early returns. AuditResults is removed here
+            // as well.
             transferStatusObjectForListeningTranferToProc.CurrentCommandFailed -= transferStatusObject_CurrentActivityFailed;
             transferStatusObjectForListeningTranferToProc.PropertyChanged -= transferStatusObject_PropertyChanged;
             transferStatusObjectForListeningTranferToProc.ExtractPersistentDataFailed -= transferStatusObject_ExtractPersistentDataFailed;
             transferStatusObjectForListeningTranferToProc.DeviceUploadSubscription -= transferStatusObject_SubscribeDeviceUploadProgress;
             transferStatusObjectForListeningTranferToProc.NonTransferDataEvent -= TransferStatusObject_NonTransferDataWarnings;
-            if (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct())
-            {
-               transferStatusObjectForListeningTranferToProc.AuditResults -= transferStatusObject_AuditResults;
-            }
+            transferStatusObjectForListeningTranferToProc.AuditResults -= transferStatusObject_AuditResults;
             #endregion UnSubscribe
             // Make sure above TransferGuid property is set to NULL always.
             ProjectModelView.GetInstance.ResetTransferGuid();
