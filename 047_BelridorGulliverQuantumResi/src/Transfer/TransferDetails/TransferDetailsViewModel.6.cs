@@ -177,8 +177,6 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
         {
             string transferWarning = Belridor.Gulliver.UIFramework.WpfCore.ViewModelBase.languageManager.GetString(Belridor.Gulliver.Infrastructure.I18N.I18NStringKey.QuantumResi_TransferWarningMessage, e.Message);
             LogMajorActivity(transferWarning, 100, Belridor.Gulliver.QuantumResi.Common.ActivityTaskStatus.Warning);
-            // Right after logging, the last major activity line is given the Succeeded status.
-            LastMajorActivityTransferMessage.TaskStatus = Belridor.Gulliver.QuantumResi.Common.ActivityTaskStatus.Succeeded;
         }
         /// <summary>
         /// Dispatches on the name of the property that changed. Names other than the four handled
