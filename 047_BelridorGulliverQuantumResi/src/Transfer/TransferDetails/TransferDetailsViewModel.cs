@@ -975,9 +975,8 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
             this.textPerformFilePublishing = languageManager.GetString(I18NStringKey.TransferInformationMessageFileMessageSingleSystemText, I18NManager.CurrentUICulture);
             this.textPerformFloorplanPublishing = languageManager.GetString(I18NStringKey.TransferInformationMessageFloorplanMessageSingleSystemText, I18NManager.CurrentUICulture);
             this.textFilePublishingComplete = languageManager.GetString(I18NStringKey.TransferInformationMessageFileMessagePublishingDoneText, I18NManager.CurrentUICulture);
-            // This text is loaded with I18NManager.CurrentCulture, unlike the others, which use
-            // CurrentUICulture.
-            this.txtFloorplanPublishingComplete = languageManager.GetString(I18NStringKey.TransferInformationMessageFloorplanMessagePublishingDoneText, I18NManager.CurrentCulture);
+            // This text is loaded with I18NManager.CurrentUICulture, like the others.
+            this.txtFloorplanPublishingComplete = languageManager.GetString(I18NStringKey.TransferInformationMessageFloorplanMessagePublishingDoneText, I18NManager.CurrentUICulture);
 
             this.textPresetTransferFailed = languageManager.GetString(I18NStringKey.TransferInformationMessagePresetsDataError, I18NManager.CurrentUICulture);
             // textTransferring uses the same InitializingDatabase key as textDatabaseLinking, so
