@@ -806,6 +806,8 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferInput
                     // A new delegate to the same instance method compares equal to the one added
                     // in Initialize, so this removes the original handler.
                     clockTimer.Elapsed -= new ElapsedEventHandler(clockTimer_Elapsed);
+                    clockTimer.Stop();
+                    clockTimer.Dispose();
                 }
                 if (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct())
                 {
@@ -2738,7 +2740,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferInput
                     {
                         this.ProcessorPingCompleted(processorSystem);
                         this.RaiseCanExecuteChanged(RefreshProcessorConnectionStatusCommand);
-                        processorPingWorkersTasks.Remove(wrkr);
+                        processorPingWorkersTasks?.Remove(wrkr);
                     });
                     processorPingWorkersTasks.Add(wrkr);
                 }
