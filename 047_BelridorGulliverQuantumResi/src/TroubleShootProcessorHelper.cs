@@ -455,10 +455,12 @@ namespace Belridor.Gulliver.QuantumResi
                                 // logged and reported; the wait does not observe the token.
                                 Task.Delay(60000).Wait();
                                 Log.LogInformation("Master device list is updated on the processor with serialnumber : {SerialNumber}", processorModelView.SerialNumber);
-                                // Assigned after the certificate check, so a pushed device list
-                                // replaces an earlier SubsystemCertificateMismatch in this task's
-                                // result.
-                                troubleshootingStatus = TroubleshootingStatus.AnySettingUpdated;
+                                // Assigned after the certificate check; an earlier
+                                // SubsystemCertificateMismatch is kept as this task's result.
+                                if (troubleshootingStatus != TroubleshootingStatus.SubsystemCertificateMismatch)
+                                {
+                                    troubleshootingStatus = TroubleshootingStatus.AnySettingUpdated;
+                                }
                             }
                             else
                             {
