@@ -708,7 +708,14 @@ namespace Belridor.Gulliver.QuantumResi
                 return;
             }
 
-            // Selecting the first editable zone happens before the online and empty checks, so the
+            // OrdinalIgnoreCase, so any casing of the mode name passes.
+            if (!string.Equals(GulliverConfiguration.Instance.CommunicationMode, ONLINE_MODE, StringComparison.OrdinalIgnoreCase))
+            {
+                this.MessageDialogService.ShowError(BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)COMMUNICATION_MODE_OFFLINE_ERROR_MESSAGE));
+                return;
+            }
+
+            // Selecting the first editable zone happens before the empty check, so the
             // selection fields are already settled when the empty check below reads them.
             this.SelectFirstZoneInDatabase();
 
@@ -719,13 +726,6 @@ namespace Belridor.Gulliver.QuantumResi
             if (CanSwitchToLoadLevelTrims)
             {
                 AllowLoadLevelTrims = true;
-            }
-
-            // OrdinalIgnoreCase, so any casing of the mode name passes.
-            if (!string.Equals(GulliverConfiguration.Instance.CommunicationMode, ONLINE_MODE, StringComparison.OrdinalIgnoreCase))
-            {
-                this.MessageDialogService.ShowError(BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)COMMUNICATION_MODE_OFFLINE_ERROR_MESSAGE));
-                return;
             }
 
             // Both null normally means SelectFirstZoneInDatabase found no activated zone with
@@ -935,9 +935,9 @@ namespace Belridor.Gulliver.QuantumResi
                 }
                 else if (parameter is AreaModelView)
                 {                
-                    // Only SelectedZone is cleared on this path; SelectedSwitchLeg keeps whatever
-                    // it held.
+                    // Both selection fields are cleared on this path.
                     this.SelectedZone = null;
+                    this.SelectedSwitchLeg = null;
                     this.SelectedTrimViewMode = TrimViewModes.AreaNodeMode;
                 }
                 else
@@ -1057,9 +1057,9 @@ namespace Belridor.Gulliver.QuantumResi
 
         /// <summary>
         /// Runs as sequencer background work, so the blocking request stays off the UI thread; the
-        /// response is handed to the UI thread because it updates bound properties. Only the
-        /// response path resets SelectedTrimOperation, so after an exception it keeps
-        /// ReadTrimValues. The error dialog is not shown in test mode.
+        /// response is handed to the UI thread because it updates bound properties. After an
+        /// exception SelectedTrimOperation is reset on the UI thread. The error dialog is not
+        /// shown in test mode.
         /// </summary>
         private void ReadTuningSettings(SwitchLegModelView switchLegModelView, ProcessorModelView processorModelView)
         {
@@ -1081,6 +1081,11 @@ namespace Belridor.Gulliver.QuantumResi
             catch (Exception e)
             {
                 Log.LogError(e);
+                this.RunOnUIThreadAsync(
+                    () =>
+                    {
+                        this.SetDefaultSelectedTrimOperation();
+                    });
                 if (!UtilityFunctions.IsInTestMode)
                 {
                     this.MessageDialogService.ShowError(
@@ -1876,9 +1881,9 @@ namespace Belridor.Gulliver.QuantumResi
                     this.SetTrimViewModeToVerifyTrim();
                 }
 
-                // ResettingTrimValues is kept so the result of the resend is handled as a reset;
-                // every other operation returns to None here.
-                if (this.SelectedTrimOperation != TrimOperations.ResettingTrimValues)
+                // ResettingTrimValues is kept only when a timeout has just started the resend, so
+                // its result is handled as a reset; otherwise the operation returns to None here.
+                if (highEndLowEndResponses != HighEndLowEndUpdateRequestResponses.ProcessorNotResponding || this.SelectedTrimOperation != TrimOperations.ResettingTrimValues)
                 {
                     this.SetDefaultSelectedTrimOperation();
                 }
