@@ -95,7 +95,7 @@ namespace Belridor.Gulliver.QuantumResi
                     if (selectedWindowTypeModelView != null)
                         SelectedSceneTemplateModelView = SelectedWindowTypeModelView.SceneController.SceneTemplateModelViewCollection[0];
                     else
-                        selectedWindowTypeModelView = null;
+                        SelectedSceneTemplateModelView = null;
                     RaisePropertyChangedEvent("SelectedWindowTypeModelView");
                     RaisePropertyChangedEvent("EndOfDayBlackoutPresetNumber");
                     RaisePropertyChangedEvent("EndOfDaySheerPresetNumber");
