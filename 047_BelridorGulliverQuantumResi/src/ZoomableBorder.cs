@@ -399,7 +399,12 @@ namespace Belridor.Gulliver.QuantumResi
 
         private void RegisterForEvents()
         {
-            HookInputEvents();
+            UnHookInputEvents();
+            if (IsCanvasBorderEnabled)
+            {
+                HookInputEvents();
+            }
+            this.Loaded -= OnLoaded;
             this.Loaded += OnLoaded;
         }
 
@@ -506,6 +511,7 @@ namespace Belridor.Gulliver.QuantumResi
             this.MouseDown -= OnMouseDown;
             this.MouseMove -= OnMouseMove;
             this.MouseUp -= OnMouseUp;
+            this.MouseEnter -= OnMouseEnter;
             this.KeyDown -= OnKeyDown;
             this.KeyUp -= OnKeyUp;
         }
@@ -593,11 +599,11 @@ namespace Belridor.Gulliver.QuantumResi
             {
                 imageAlign = ContentAlignment;
 
-                if (double.IsNaN(child.ActualWidth) || double.IsInfinity(child.ActualWidth) || child.ActualWidth == 0)
+                if (double.IsNaN(childWidth) || double.IsInfinity(childWidth) || childWidth == 0)
                 {
                     childWidth = child.ActualWidth;
                 }
-                if (double.IsNaN(child.ActualHeight) || double.IsInfinity(child.ActualHeight) || child.ActualHeight == 0)
+                if (double.IsNaN(childHeight) || double.IsInfinity(childHeight) || childHeight == 0)
                 {
                     childHeight = child.ActualHeight;
                 }
