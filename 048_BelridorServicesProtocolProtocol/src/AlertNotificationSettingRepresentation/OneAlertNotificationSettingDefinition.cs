@@ -17,6 +17,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AlertNotificationSetti
         }
 
         public OneAlertNotificationSettingDefinition(PropertyValueDictionary values)
+            : base(values)
         {
         }
 
