@@ -56,6 +56,12 @@ public class ActiveAlertCounts : PropertyValueObjectBase
         get { return TotalAlertCount.HasValue; }
     }
 
+    [XmlIgnore]
+    public bool TotalAlertCountForXmlSerializerSpecified
+    {
+        get { return TotalAlertCount.HasValue; }
+    }
+
     [XmlArray]
     [XmlArrayItem("AlertCountPairs")]
     public List<AlertCountPair> AlertCountPairs
