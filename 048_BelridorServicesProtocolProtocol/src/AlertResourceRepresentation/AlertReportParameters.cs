@@ -229,8 +229,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AlertResourceRepresent
 		{
 			get
 			{
-                // A status list on its own does not make this true.
-                return (base.HasData || AreaSpecified || ReportType.HasValue || DateTimePeriodSpecified || AlertTypesSpecified);
+                // A status list on its own also makes this true.
+                return (base.HasData || AreaSpecified || ReportType.HasValue || DateTimePeriodSpecified || AlertTypesSpecified || AlertStatusesSpecified);
 			}
 		}
 
