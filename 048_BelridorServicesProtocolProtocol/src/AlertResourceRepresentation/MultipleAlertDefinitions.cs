@@ -41,9 +41,9 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AlertResourceRepresent
 		[XmlIgnore]
 		public bool AlertsSpecified
 		{
-			// Reads Count directly, which depends on the constructors having created the list. An
+			// Treats a null list the same as an empty one. An
 			// empty list is omitted from both XML and JSON.
-			get { return Alerts.Count > 0; }
+			get { return Alerts != null && Alerts.Count > 0; }
 		}
 
 		public override bool HasData
