@@ -17,6 +17,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AlertResourceRepresent
 		}
 
 		public OneAlertDefinition(PropertyValueDictionary values)
+			: base(values)
 		{
 		}
 
