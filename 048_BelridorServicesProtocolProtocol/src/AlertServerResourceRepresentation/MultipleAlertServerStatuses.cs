@@ -1,6 +1,6 @@
 /*
  * Carries a list of alert server statuses, implements ICommuniqueBody, and keeps the list under
- * PropertyType.AlertServerStatuses. Both constructors end by assigning a fresh empty list, and the
+ * PropertyType.AlertServerStatuses. Both constructors end by assigning a fresh empty list when none is present, and the
  * Initialize override does the same after base.Initialize, so Count and ForEach can rely on a list
  * being present. XmlSerializer writes each entry as an AlertServerStatus item.
  * DataContractSerializer sees the list through AlertServerStatusesForJsonSerialization, which
@@ -34,7 +34,10 @@ public class MultipleAlertServerStatuses : PropertyValueObjectBase, ICommuniqueB
     {
         // don't inline the call to CreateCollections() into the constructor; to support cloning, don't use the constructor to initialize
         // any data; instead, use the initialization code path exposed via the Initialize() method
-        this.CreateCollections();
+        if (this.AlertServerStatuses == null)
+        {
+            this.CreateCollections();
+        }
     }
 
     #endregion
