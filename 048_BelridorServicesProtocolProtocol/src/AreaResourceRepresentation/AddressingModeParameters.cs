@@ -3,7 +3,7 @@
  * node used for communication. XmlSerializer writes that reference as an element only when
  * CommunicationLinkNodeSpecified is true. The data-contract serializer reads the
  * CommunicationLinkNodeForSerialization wrapper, which returns null otherwise so the member is
- * omitted. HasData and Clone both work from the same reference.
+ * omitted. HasData reads that reference, and Clone gives the copy its own clone of it.
  */
 using System.Collections.Generic;
 using System.Runtime.Serialization;
@@ -70,9 +70,9 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresenta
 
         public override object Clone()
         {
-            // Builds the copy through the single-argument constructor, so the reference passes
-            // through the same setter as in ordinary construction.
-            return new AddressingModeParameters(this.CommunicationLinkNode);
+            // Builds the copy through the single-argument constructor, so a clone of the link node
+            // passes through the same setter as in ordinary construction.
+            return new AddressingModeParameters(this.CommunicationLinkNode == null ? null : (LinkNodeHyperReference)this.CommunicationLinkNode.Clone());
         }
         #endregion Object Overrides
 
