@@ -41,10 +41,12 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresenta
         /// </summary>
         public AreaDaylightingProperties(PropertyValueDictionary values) : base(values)
         {
-            // Runs after the base has taken the supplied values and replaces the three list
-            // properties with new empty lists, so Add and ForEach on them do not meet a null
-            // afterwards.
-            CreateCollections();
+            // Runs after the base has taken the supplied values and gives any of the three list
+            // properties that is still null a new empty list, so Add and ForEach on them do not
+            // meet a null afterwards.
+            if (AffectingSensors == null) AffectingSensors = new List<SensorHyperReference>();
+            if (Regions == null) Regions = new List<DaylightingRegionHyperReference>();
+            if (Sensors == null) Sensors = new List<SensorHyperReference>();
         }
 
         /// <summary>
