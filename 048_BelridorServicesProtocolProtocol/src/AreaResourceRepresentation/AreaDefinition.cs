@@ -51,10 +51,19 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresenta
         public AreaDefinition(PropertyValueDictionary values)
             : base(values)
         {
-            // Runs after base(values) so every list property points at a fresh empty list. Without
-            // this, the Specified checks on lists (which call Any or Count), HasData and Clone
-            // would throw on a null list.
-            CreateCollections();
+            // Runs after base(values) so every list property that the values did not supply points
+            // at a fresh empty list. Without this, the Specified checks on lists (which call Any or
+            // Count), HasData and Clone would throw on a null list.
+            AreaScene = AreaScene ?? new List<AreaSceneHyperReference>();
+            ChildArea = ChildArea ?? new List<AreaHyperReference>();
+            LockableDevices = LockableDevices ?? new List<DeviceHyperReference>();
+            PartitionWall = PartitionWall ?? new List<PartitionWallHyperReference>();
+            ShadeGroup = ShadeGroup ?? new List<ShadeGroupHyperReference>();
+            SpaceTypes = SpaceTypes ?? new List<SpaceTypeHyperReference>();
+            Zone = Zone ?? new List<ZoneHyperReference>();
+            SharedScenes = SharedScenes ?? new List<SharedSceneHyperReference>();
+            AssociatedGateways = AssociatedGateways ?? new List<SystemDefinition>();
+            ZoneTypeGroups = ZoneTypeGroups ?? new List<ZoneTypeGroupHyperReference>();
         }
 
         /// <summary>
@@ -1452,8 +1461,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresenta
         }
 
         /// <summary>
-        /// Gives every list property a new empty list. It is called from the dictionary
-        /// constructor, the full constructor and Initialize. Calling it again discards the existing
+        /// Gives every list property a new empty list. It is called from the full constructor
+        /// and Initialize. Calling it again discards the existing
         /// lists and their items.
         /// </summary>
         private void CreateCollections()
