@@ -23,10 +23,15 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresenta
             : base() { }
         /// <summary>
         /// Runs the base with the given dictionary, then assigns fresh empty Areas and
-        /// DateTimePeriods lists, so both are non-null once this constructor finishes.
+        /// DateTimePeriods lists where the dictionary supplied none, so both are non-null once
+        /// this constructor finishes.
         /// </summary>
         public AreaReportParameters(PropertyValueDictionary values)
-            : base(values) { CreateCollections(); }
+            : base(values)
+        {
+            Areas ??= new List<AreaHyperReference>();
+            DateTimePeriods ??= new List<DateTimePeriodForSerialization>();
+        }
         /// <summary>
         /// The public overloads all lead to the private five-argument constructor, passing null for
         /// whatever they omit; this one, for example, leaves Areas, ReportDuration, DateTimePeriods
