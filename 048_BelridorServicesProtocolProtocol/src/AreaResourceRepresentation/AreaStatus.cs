@@ -811,6 +811,16 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresenta
         }
 
         /// <summary>
+        /// Follows XmlSerializer's MemberSpecified naming convention for ActiveAlertCount, so
+        /// missing or data-less alert counts produce no XML element.
+        /// </summary>
+        [XmlIgnore]
+        public bool ActiveAlertCountSpecified
+        {
+            get { return this.ActiveAlertCountsSpecified; }
+        }
+
+        /// <summary>
         /// Returns null for missing or data-less alert counts so that EmitDefaultValue false omits
         /// them; the setter stores any value it receives.
         /// </summary>
