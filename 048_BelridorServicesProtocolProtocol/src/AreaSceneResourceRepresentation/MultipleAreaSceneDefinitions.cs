@@ -1,8 +1,8 @@
 /*
  * Carries a list of scene definitions as a message body. In XML it is written as a Scenes element
- * of Scene items, and in JSON as a Scenes member. Both constructors and Initialize run
- * CreateCollections, so AreaScenes starts as an empty list that HasData, Clone and the Specified
- * check read without testing for null.
+ * of Scene items, and in JSON as a Scenes member. The constructors run CreateCollections when no
+ * list was supplied and Initialize always runs it, so AreaScenes is never null when HasData, Clone
+ * and the Specified check read it without testing for null.
  */
 using System.Collections.Generic;
 using System.Runtime.Serialization;
@@ -24,7 +24,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AreaSceneResourceRepre
 
         public MultipleAreaSceneDefinitions(PropertyValueDictionary values) : base(values)
         {
-            CreateCollections();
+            if (AreaScenes == null)
+                CreateCollections();
         }
         #endregion
 
