@@ -380,11 +380,14 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AuthenticationInfoReso
                 RefreshToken,
                 IDToken,
                 ExpirationTime.DateTime.Value,
-                ClientID == null ? null : (string)ClientID.Clone());
+                ClientID == null ? null : (string)ClientID.Clone())
+            {
+                AuthenticationTokenType = this.AuthenticationTokenType
+            };
         }
 
         /// <summary>
-        /// Returns its own list of seven types, Href included, without calling the base method.
+        /// Returns its own list of eight types, Href included, without calling the base method.
         /// </summary>
         protected override IEnumerable<PropertyType> GetAllowablePropertyTypes()
         {
@@ -392,6 +395,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AuthenticationInfoReso
                 PropertyType.Href,
                 PropertyType.GatewayID,
                 PropertyType.AuthenticationToken,
+                PropertyType.AuthenticationTokenType,
                 PropertyType.RefreshToken,
                 PropertyType.IDToken,
                 PropertyType.ClientID,
