@@ -27,8 +27,11 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AuthenticationInfoReso
         public MultipleAuthenticationInfoDefinitions(PropertyValueDictionary values)
             : base(values)
         {
-            // Runs after base(values) and assigns a new empty list through the setter.
-            CreateCollections();
+            // Runs after base(values) and assigns a new empty list through the setter when none was supplied.
+            if (AuthenticationInfos == null)
+            {
+                CreateCollections();
+            }
         }
         #endregion
 
