@@ -171,9 +171,9 @@ namespace Belridor.Services.Protocol.ProtocolDataContract
 
         private static void ValidateColor(int? color)
         {
-            // Null counts as out of range too, so a property setter only ever stores a value from
-            // 0 to 255; for example 256 or -1 throws ArgumentOutOfRangeException.
-            if (!color.HasValue || color.Value < MinColorValue || color.Value > MaxColorValue)
+            // Null is accepted and means the channel is not specified; any value a property setter
+            // stores lies from 0 to 255; for example 256 or -1 throws ArgumentOutOfRangeException.
+            if (color.HasValue && (color.Value < MinColorValue || color.Value > MaxColorValue))
             {
                 throw new ArgumentOutOfRangeException("Color value is not within range");
             }
