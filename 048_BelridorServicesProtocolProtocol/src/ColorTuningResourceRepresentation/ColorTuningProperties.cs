@@ -122,11 +122,15 @@ public class WhiteTuning:PropertyValueObjectBase
     #region Public Properties
 
     /// <summary>
-    /// These two ranges are plain auto-properties rather than values kept through GetValue and
-    /// UpdateValue, so HasData tests each one directly.
+    /// These two ranges are kept in the base property store through GetValue and UpdateValue,
+    /// and HasData tests each one directly.
     /// </summary>
     [XmlElement]
-    public RangeForSerialization<double>? HighEndAllowableKelvinRange { get; set; }
+    public RangeForSerialization<double>? HighEndAllowableKelvinRange
+    {
+        get => GetValue<RangeForSerialization<double>>(PropertyType.HighEndAllowableKelvinRange);
+        set => UpdateValue(PropertyType.HighEndAllowableKelvinRange,value);
+    }
 
     [XmlIgnore]
     public bool HighEndAllowableKelvinRangeSpecified => HighEndAllowableKelvinRange!=null && HighEndAllowableKelvinRange.HasData;
@@ -140,7 +144,11 @@ public class WhiteTuning:PropertyValueObjectBase
     }
 
     [XmlElement]
-    public RangeForSerialization<double>? LowEndAllowableKelvinRange { get; set; }
+    public RangeForSerialization<double>? LowEndAllowableKelvinRange
+    {
+        get => GetValue<RangeForSerialization<double>>(PropertyType.LowEndAllowableKelvinRange);
+        set => UpdateValue(PropertyType.LowEndAllowableKelvinRange,value);
+    }
 
     [XmlIgnore]
     public bool LowEndAllowableKelvinRangeSpecified => LowEndAllowableKelvinRange!=null && LowEndAllowableKelvinRange.HasData;
