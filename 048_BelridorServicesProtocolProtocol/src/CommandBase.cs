@@ -38,12 +38,15 @@ namespace Belridor.Services.Protocol.ProtocolDataContract
 
         /// <summary>
         /// base(values) already creates the list in Initialize and then applies values; the list is
-        /// then created again, so Parameter starts empty here whatever values held.
+        /// created again only if values left it unset, so parameters supplied in values are kept.
         /// </summary>
         public CommandBase(PropertyValueDictionary values)
             : base(values)
         {
-            this.CreateCollections();
+            if (this.Parameter == null)
+            {
+                this.CreateCollections();
+            }
         }
 
         public CommandBase(T? commandType)
