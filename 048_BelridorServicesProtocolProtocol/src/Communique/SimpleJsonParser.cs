@@ -30,7 +30,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.Communique
         public static IJsonValue Parse(string json)
         {
             bool success = true;
-            return Parse(json, ref success);
+            IJsonValue value = Parse(json, ref success);
+            return success ? value : null;
         }
 
         /// <summary>
