@@ -162,10 +162,12 @@ public class DaliEmergencyTestCommand : CommandBase<DaliEmergencyTestCommandType
         clonedRequest.DaliEmergencyTestGroupAutoAssignParameters = this.DaliEmergencyTestGroupAutoAssignParameters == null ?
             null : (DaliEmergencyTestGroupAutoAssignParameters)this.DaliEmergencyTestGroupAutoAssignParameters.Clone();
 
-        // Each entry of Parameter is cloned and added to the clone's
-        // DaliEmergencyTestCommandParameters, so the clone shares no parameter object with the
+        // Each entry of Parameter and of DaliEmergencyTestCommandParameters is cloned and added to
+        // the matching list of the clone, so the clone shares no parameter object with the
         // original.
         this.Parameter.ForEach(daliCommandParameter =>
+            clonedRequest.Parameter.Add((DaliEmergencyTestParameters)daliCommandParameter.Clone()));
+        this.DaliEmergencyTestCommandParameters.ForEach(daliCommandParameter =>
             clonedRequest.DaliEmergencyTestCommandParameters.Add((DaliEmergencyTestParameters)daliCommandParameter.Clone()));
         return clonedRequest;
     }
