@@ -42,10 +42,13 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DaliEmergencyResourceR
 		public DaliEmergencyTestGroupDefinition(PropertyValueDictionary values)
 			: base(values)
 		{
-			// Gives SwitchLegs an empty list once the base has taken the supplied values.
+			// Gives SwitchLegs an empty list when the supplied values hold none.
 			// SwitchLegsSpecified, the JSON getter and Clone then read Count and ForEach on a list
 			// rather than on null.
-			this.CreateCollections();
+			if (this.SwitchLegs == null)
+			{
+				this.CreateCollections();
+			}
 		}
 
 		/// <summary>
