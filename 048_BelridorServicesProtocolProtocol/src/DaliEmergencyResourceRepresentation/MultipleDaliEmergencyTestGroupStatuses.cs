@@ -1,8 +1,8 @@
 /*
  * Holds a list of DALI emergency test group statuses as the only allowed property of a
  * property-value object. The list is exposed to XML as a wrapped array and to JSON through a
- * separate member. Both constructors and Initialize put an empty list in place, so code here reads
- * the list without checking it for null. Whether the list has entries decides if it is serialized
+ * separate member. Initialize, and the constructors when no list is supplied, put an empty list in
+ * place, so code here reads the list without checking it for null. Whether the list has entries decides if it is serialized
  * and if the object counts as having data. Clone builds a new instance and fills its fresh list
  * with a clone of each status.
  */
@@ -31,10 +31,16 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DaliEmergencyResourceR
 
         /// <summary>
         /// After the base constructor stores the supplied values, CreateCollections assigns a new
-        /// empty list through the property setter.
+        /// empty list through the property setter when no list was supplied.
         /// </summary>
         public MultipleDaliEmergencyTestGroupStatuses(
-            PropertyValueDictionary values) : base(values) => this.CreateCollections();
+            PropertyValueDictionary values) : base(values)
+        {
+            if (this.DaliEmergencyTestGroupStatuses == null)
+            {
+                this.CreateCollections();
+            }
+        }
 
         #endregion // Constructors
 
