@@ -63,6 +63,7 @@ public class DateTimePeriodForSerialization : ProtocolDataContractBase
             }
             else
             {
+                DateTimePeriodForSerialization.ValidateDateTimes(new DateTimeForSerialization(value), this.EndDateTimeForSerialization);
                 this.StartDateTimeForSerialization.DateTime = value;
             }
         }
@@ -151,6 +152,7 @@ public class DateTimePeriodForSerialization : ProtocolDataContractBase
             }
             else
             {
+                DateTimePeriodForSerialization.ValidateDateTimes(this.StartDateTimeForSerialization, new DateTimeForSerialization(value));
                 this.EndDateTimeForSerialization.DateTime = value;
             }
         }
