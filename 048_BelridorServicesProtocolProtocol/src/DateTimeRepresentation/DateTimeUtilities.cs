@@ -45,9 +45,9 @@ public static class DateTimeUtilities
         if (numberOfComponents >= 1)
         {
             // A negative first part makes the later parts negative too, so "-1:30" gives minutes
-            // -1 and seconds -30, a span of -90 seconds. A first part of "-0" parses as 0 and
-            // leaves the sign positive.
-            if (int.Parse(timeComponents[0]) < 0)
+            // -1 and seconds -30, a span of -90 seconds. A first part of "-0" also makes the
+            // later parts negative.
+            if (timeComponents[0].TrimStart().StartsWith("-", StringComparison.Ordinal))
             {
                 sign = -1;
             }
