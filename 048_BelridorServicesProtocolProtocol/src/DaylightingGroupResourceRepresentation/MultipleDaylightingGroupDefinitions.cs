@@ -2,7 +2,7 @@
  * Wraps a list of daylighting group definitions as one message body under the
  * DaylightingGroupDefinitions key. XML writes the list as DaylightingGroup elements and JSON
  * writes it under DaylightingGroups, in both cases only when the list has entries. Both
- * constructors end with an empty list, and Clone rebuilds the list from a copy of every group.
+ * constructors end with a list, empty unless one was supplied, and Clone rebuilds the list from a copy of every group.
  */
 namespace Belridor.Services.Protocol.ProtocolDataContract.DaylightingGroupResourceRepresentation
 {
@@ -33,8 +33,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DaylightingGroupResour
         public MultipleDaylightingGroupDefinitions(PropertyValueDictionary values)
             : base(values)
         {
-            // The parameterless constructor chains here with a null dictionary, so the empty list
-            // is made for every instance, which DaylightingGroupsSpecified depends on.
+            // The parameterless constructor chains here with a null dictionary, so an empty list
+            // is made whenever none was supplied, which DaylightingGroupsSpecified depends on.
             this.CreateCollections();
         }
 
@@ -131,7 +131,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DaylightingGroupResour
         /// </summary>
         private void CreateCollections()
         {
-            this.DaylightingGroups = new List<DaylightingGroupDefinition>();
+            if (this.DaylightingGroups == null)
+            {
+                this.DaylightingGroups = new List<DaylightingGroupDefinition>();
+            }
         }
     }
 }
