@@ -37,8 +37,11 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DaylightingRegionResou
         public DaylightingRegionDefinition(PropertyValueDictionary values)
             : base(values)
         {
-            // Gives the gain group list an empty list after the base has taken the pairs.
-            this.CreateCollections();
+            // Gives the gain group list an empty list after the base has taken the pairs, if none was supplied.
+            if (this.GainGroups == null)
+            {
+                this.CreateCollections();
+            }
         }
 
         /// <summary>
