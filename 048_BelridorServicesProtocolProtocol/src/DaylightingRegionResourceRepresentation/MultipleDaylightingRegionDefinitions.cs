@@ -2,7 +2,7 @@
  * Wraps a list of daylighting region definitions as one message body, kept under the
  * DaylightingRegionDefinitions key. XML writes the list as DaylightingRegion elements and JSON
  * writes it under DaylightingRegions, each only when the list is neither null nor empty. Both
- * constructors leave the body with an empty list. Clone rebuilds the list from a copy of each
+ * constructors leave the body with an empty list when none is given. Clone rebuilds the list from a copy of each
  * region, gain groups included.
  */
 namespace Belridor.Services.Protocol.ProtocolDataContract.DaylightingRegionResourceRepresentation
@@ -35,8 +35,11 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DaylightingRegionResou
             : base(values)
         {
             // The parameterless constructor chains here with a null dictionary, so the empty list
-            // is made for every instance.
-            this.CreateCollections();
+            // is made for every instance that is given no list.
+            if (this.DaylightingRegions == null)
+            {
+                this.CreateCollections();
+            }
         }
 
         /// <summary>
@@ -106,7 +109,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DaylightingRegionResou
             MultipleDaylightingRegionDefinitions clone = new MultipleDaylightingRegionDefinitions();
             // The new body starts with an empty list. Each region's Clone builds its own list of
             // gain group copies, so the copies hold their own region objects and gain group lists.
-            this.DaylightingRegions.ForEach(mode => clone.DaylightingRegions.Add((DaylightingRegionDefinition)mode.Clone()));
+            if (this.DaylightingRegions != null)
+            {
+                this.DaylightingRegions.ForEach(mode => clone.DaylightingRegions.Add((DaylightingRegionDefinition)mode.Clone()));
+            }
             return clone;
         }
         
