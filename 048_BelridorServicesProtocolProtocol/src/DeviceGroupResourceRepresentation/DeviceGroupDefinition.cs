@@ -37,8 +37,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DeviceGroupResourceRep
         public DeviceGroupDefinition(PropertyValueDictionary values)
             : base(values)
         {
-            // Gives both child lists an empty list once the base has taken the pairs, so the list
-            // getters and Specified flags find a list.
+            // Gives each child list the pairs did not supply an empty list once the base has taken
+            // the pairs, so the list getters and Specified flags find a list.
             this.CreateCollections();
         }
 
@@ -216,8 +216,15 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DeviceGroupResourceRep
         /// </summary>
         private void CreateCollections()
         {
-            this.ChildDeviceGroup = new List<DeviceGroupHyperReference>();
-            this.ChildDevice = new List<DeviceHyperReference>();
+            if (this.ChildDeviceGroup == null)
+            {
+                this.ChildDeviceGroup = new List<DeviceGroupHyperReference>();
+            }
+
+            if (this.ChildDevice == null)
+            {
+                this.ChildDevice = new List<DeviceHyperReference>();
+            }
         }
     }
 }
