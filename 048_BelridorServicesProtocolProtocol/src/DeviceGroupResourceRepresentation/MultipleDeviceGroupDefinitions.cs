@@ -3,7 +3,7 @@
  * store under the DeviceGroupDefinitions key. For XML the list is written as DeviceGroup elements
  * and is left out when empty through DeviceGroupsSpecified. For JSON a helper property returns
  * null for an empty list, so the member is omitted. Both constructors end by giving the body an
- * empty list, and Clone rebuilds that list from a copy of every definition.
+ * empty list when it has none, and Clone rebuilds that list from a copy of every definition.
  */
 namespace Belridor.Services.Protocol.ProtocolDataContract.DeviceGroupResourceRepresentation
 {
@@ -87,7 +87,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DeviceGroupResourceRep
 
             set
             {
-                this.DeviceGroups = value;
+                this.DeviceGroups = value ?? new List<DeviceGroupDefinition>();
             }
         }
         
@@ -136,7 +136,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DeviceGroupResourceRep
         /// </summary>
         private void CreateCollections()
         {
-            this.DeviceGroups = new List<DeviceGroupDefinition>();
+            if (this.DeviceGroups == null)
+            {
+                this.DeviceGroups = new List<DeviceGroupDefinition>();
+            }
         }
     }
 }
