@@ -814,8 +814,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DeviceResourceRepresen
 
 
             // Strings are copied through Clone, nullable values by value, and area references are
-            // cloned. CommunicationLinkNode is passed as the same object, so the copy and the
-            // original share it.
+            // cloned. CommunicationLinkNode is cloned as well, so the copy does not share it with
+            // the original.
             DeviceDefinition cloneDevice = new DeviceDefinition(
                 this.Id,
                 this.Name == null ? null : (string)this.Name.Clone(),
@@ -826,7 +826,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DeviceResourceRepresen
                 this.ControlType,
                 this.DeviceType,
                 this.AddressOnLink,
-                this.CommunicationLinkNode,
+                this.CommunicationLinkNode == null ? null : (LinkNodeHyperReference)this.CommunicationLinkNode.Clone(),
                 zones,
                 gainGroups,
                 fixtureLampTypes,
