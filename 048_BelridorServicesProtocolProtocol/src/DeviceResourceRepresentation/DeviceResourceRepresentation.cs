@@ -651,6 +651,12 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DeviceResourceRepresen
         public bool CountSpecified => this.Count.HasValue;
 
         /// <summary>
+        /// Gets a value indicating whether CountForXmlSerializer is specified.
+        /// </summary>
+        [XmlIgnore]
+        public bool CountForXmlSerializerSpecified => this.CountSpecified;
+
+        /// <summary>
         /// Get Has Data
         /// </summary>
         public override bool HasData => base.HasData || this.CountSpecified;
