@@ -170,7 +170,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.EmailServerSettingReso
                     base.HasData ||
                     SMTPServerSettingSpecified ||
                     RecipientEmailSpecified ||
-                    CultureNameSpecified;
+                    CultureNameSpecified ||
+                    ApplicationType.HasValue;
             }
         }
 
