@@ -121,8 +121,13 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.FixtureResourceReprese
         /// </summary>
         public override object Clone()
         {
-            // Count is a nullable value type, so passing it on copies it.
-            return new Belridor.Services.Protocol.ProtocolDataContract.FixtureResourceRepresentation.FixtureCount((Count));
+            // Every allowable property, the inherited reference fields and Count, is carried over.
+            var clone = new Belridor.Services.Protocol.ProtocolDataContract.FixtureResourceRepresentation.FixtureCount();
+            foreach (PropertyType propertyType in GetAllowablePropertyTypes())
+            {
+                clone.UpdateValue(propertyType, GetValue<object>(propertyType));
+            }
+            return clone;
         }
 
         /// <summary>
