@@ -1,7 +1,7 @@
 /*
  * Carries a payload of fixture and fixture-group definitions as two lists held in the inherited
- * property-value store under the PropertyType.Fixtures and PropertyType.FixtureGroups keys. Both
- * constructors and the Initialize override assign fresh empty lists through the setters. XML
+ * property-value store under the PropertyType.Fixtures and PropertyType.FixtureGroups keys. The
+ * constructors and the Initialize override assign empty lists through the setters where needed. XML
  * output uses the list properties, gated by their Specified flags. JSON output goes through the
  * ForJsonSerialization shadow members, which return null for an empty list so it is left out.
  * HasData and Clone use the same test and treat an empty list like a missing one.
@@ -33,9 +33,17 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.FixtureResourceReprese
         /// </summary>
         public FixtureTemplates(PropertyValueDictionary values) : base(values)
         {
-            // Both constructors finish here, assigning two empty lists through the setters after
-            // the base constructor has run.
-            this.CreateCollections();
+            // Both constructors finish here, assigning an empty list through the setter for each
+            // list the base constructor did not supply.
+            if (this.Fixtures == null)
+            {
+                this.Fixtures = new List<FixtureDefinition>();
+            }
+
+            if (this.FixtureGroups == null)
+            {
+                this.FixtureGroups = new List<FixtureGroupDefinition>();
+            }
         }
 
         /// <summary>
