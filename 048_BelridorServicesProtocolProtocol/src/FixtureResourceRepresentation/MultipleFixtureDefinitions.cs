@@ -1,9 +1,9 @@
 /*
  * Wraps one list of fixture definitions, stored under PropertyType.FixtureDefinitions, as a
- * message body that carries several fixtures at once. The constructors and Initialize assign an
- * empty list. XML writes the list as Fixture elements only when it has entries. JSON reads it
- * through a shadow member that turns an empty list into null so it is omitted. Clone copies each
- * fixture through its own Clone.
+ * message body that carries several fixtures at once. The constructors assign an empty list when
+ * none is given, and Initialize assigns an empty list. XML writes the list as Fixture elements
+ * only when it has entries. JSON reads it through a shadow member that turns an empty list into
+ * null so it is omitted. Clone copies each fixture through its own Clone.
  */
 namespace Belridor.Services.Protocol.ProtocolDataContract.FixtureResourceRepresentation
 {
@@ -35,7 +35,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.FixtureResourceReprese
         public MultipleFixtureDefinitions(PropertyValueDictionary values)
             : base(values)
         {
-            this.CreateCollections();
+            if (this.Fixtures == null)
+            {
+                this.CreateCollections();
+            }
         }
 
         /// <summary>
