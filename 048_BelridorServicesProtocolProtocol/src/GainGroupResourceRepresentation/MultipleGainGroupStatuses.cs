@@ -1,6 +1,6 @@
 /*
  * Carries a list of GainGroupStatus entries as one message body, stored in the inherited property
- * dictionary under the GainGroupStatuses key. Every construction path installs an empty list, so
+ * dictionary under the GainGroupStatuses key. Every construction path ensures a list is present, so
  * callers can add entries without a null check. In XML the list is written as a GainGroupStatuses
  * array of GainGroupStatus items. In JSON it appears as a member only when it has at least one
  * entry. Clone builds a fresh instance and appends a copy of each entry.
@@ -37,9 +37,12 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.GainGroupResourceRepre
         public MultipleGainGroupStatuses(PropertyValueDictionary values)
             : base(values)
         {
-            // Leaves GainGroupStatuses set to a new empty list once construction finishes; the
+            // Leaves GainGroupStatuses set to a new empty list when no list was passed in; the
             // parameterless constructor arrives here with null values.
-            CreateCollections();
+            if (GainGroupStatuses == null)
+            {
+                CreateCollections();
+            }
         }
 
         /// <summary>
