@@ -1,6 +1,6 @@
 /*
  * Holds a list of GatewayDefinition items as a communique body, kept in the property store under
- * the GatewayDefinitions key. Both constructors end in CreateCollections, and Initialize calls it
+ * the GatewayDefinitions key. Constructors given no list call CreateCollections; Initialize calls it
  * again, so a new instance starts with an empty list rather than null. XML writes the list as an
  * array of Gateway elements. JSON reads a companion property that reports null for an empty list,
  * so EmitDefaultValue=false omits it. Clone builds a fresh instance and adds a clone of each
@@ -36,9 +36,10 @@ public class MultipleGatewayDefinitions : PropertyValueObjectBase, ICommuniqueBo
 	public MultipleGatewayDefinitions(PropertyValueDictionary values)
 		: base(values)
 	{
-		// Runs after the base constructor, so the store passed in as values has its gateway list
-		// replaced with a new empty list.
-		CreateCollections();
+		// Runs after the base constructor; a gateway list already held in values is kept, and a
+		// new empty list is created only when none is stored.
+		if (Gateways == null)
+			CreateCollections();
 	}
 
 	#endregion Constructors
