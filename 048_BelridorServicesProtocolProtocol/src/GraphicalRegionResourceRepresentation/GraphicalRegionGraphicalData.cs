@@ -237,10 +237,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.GraphicalRegionResourc
         {
             get
             {
-                // GraphicalShapes is tested against null rather than through
-                // GraphicalShapesSpecified, so even an empty list makes HasData true; the other
+                // GraphicalShapes and PerimeterShapes are tested against null rather than through
+                // their Specified flags, so even an empty list makes HasData true; the other
                 // checks are null tests on the scalar values.
-                return base.HasData || Index != null || AssociatedObjectId != null || ImageHeight != null || ImageWidth != null || GraphicalShapes != null || HasAutoCreatedGraphicalShapes != null || BackgroundType != null;
+                return base.HasData || Index != null || AssociatedObjectId != null || ImageHeight != null || ImageWidth != null || GraphicalShapes != null || PerimeterShapes != null || HasAutoCreatedGraphicalShapes != null || BackgroundType != null;
             }
         }
 
