@@ -32,10 +32,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.GraphicalRegionResourc
         public GraphicalSwitchLegDefinition(PropertyValueDictionary values)
             : base(values)
         {
-            // Runs after base(values) and gives both lists an empty instance, since the two list
-            // Specified checks read Count without a null test.
-            SwitchLegGroups = new List<SwitchLegGroupHyperReference>();
-            GraphicalFixtureAssignments = new List<GraphicalFixtureAssignment>();
+            // Runs after base(values) and gives any list still missing an empty instance, since the
+            // two list Specified checks read Count without a null test.
+            SwitchLegGroups = SwitchLegGroups ?? new List<SwitchLegGroupHyperReference>();
+            GraphicalFixtureAssignments = GraphicalFixtureAssignments ?? new List<GraphicalFixtureAssignment>();
         }
         /// <inheritdoc />
         public GraphicalSwitchLegDefinition(
