@@ -340,11 +340,13 @@ public class GraphicalSwitchLegGroupDefinition : SwitchLegGroupHyperReference, I
 
 	/// <summary>
 	/// Reference parts are cloned only when present and passed through the full constructor, while
-	/// the nullable angle and item type are copied by value.
+	/// the nullable angle and item type are copied by value. Switch legs are cloned afterwards.
 	/// </summary>
 	public override object Clone()
 	{
-		return new GraphicalSwitchLegGroupDefinition(Name == null ? null : (string)Name.Clone(), Href == null ? null : (string)Href.Clone(), CenterPoint == null ? null : (GraphicalPoint)CenterPoint.Clone(), RotationAngle, ItemType, Area == null ? null : (AreaHyperReference)Area.Clone(), SwitchLegGroup == null ? null : (SwitchLegGroupHyperReference)SwitchLegGroup.Clone(), GraphicalRegion == null ? null : (GraphicalRegionHyperReference)GraphicalRegion.Clone());
+		var clone = new GraphicalSwitchLegGroupDefinition(Name == null ? null : (string)Name.Clone(), Href == null ? null : (string)Href.Clone(), CenterPoint == null ? null : (GraphicalPoint)CenterPoint.Clone(), RotationAngle, ItemType, Area == null ? null : (AreaHyperReference)Area.Clone(), SwitchLegGroup == null ? null : (SwitchLegGroupHyperReference)SwitchLegGroup.Clone(), GraphicalRegion == null ? null : (GraphicalRegionHyperReference)GraphicalRegion.Clone());
+		SwitchLegs?.ForEach(switchLeg => clone.SwitchLegs.Add((SwitchLegHyperReference)switchLeg.Clone()));
+		return clone;
 	}
 
 	/// <summary>
