@@ -595,7 +595,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.HvacResourceRepresenta
         /// </summary>
         public override object Clone()
         {
-            return new HvacStatusProperties(this.CurrentTemperature == null ? null : (Belridor.Services.Protocol.ProtocolDataContract.TemperatureResourceRepresentation.Temperature)this.CurrentTemperature.Clone(), this.SetToTemperature == null ? null : (Belridor.Services.Protocol.ProtocolDataContract.TemperatureResourceRepresentation.Temperature)this.SetToTemperature.Clone(), this.OperatingStatus, this.OperatingMode, this.FanMode, this.RelativeHumidity, this.FanStatus, this.PositiveDrift, this.NegativeDrift, this.DehumidificationStatus, this.DehumidificationMode);
+            return new HvacStatusProperties(this.CurrentTemperature == null ? null : (Belridor.Services.Protocol.ProtocolDataContract.TemperatureResourceRepresentation.Temperature)this.CurrentTemperature.Clone(), this.SetToTemperature == null ? null : (Belridor.Services.Protocol.ProtocolDataContract.TemperatureResourceRepresentation.Temperature)this.SetToTemperature.Clone(), this.OperatingStatus, this.OperatingMode, this.FanMode, this.RelativeHumidity, this.FanStatus, this.PositiveDrift == null ? null : (Belridor.Services.Protocol.ProtocolDataContract.TemperatureResourceRepresentation.Temperature)this.PositiveDrift.Clone(), this.NegativeDrift == null ? null : (Belridor.Services.Protocol.ProtocolDataContract.TemperatureResourceRepresentation.Temperature)this.NegativeDrift.Clone(), this.DehumidificationStatus, this.DehumidificationMode);
         }
 
         /// <summary>
