@@ -19,6 +19,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.HyperionSettingsResour
         }
         
         public OneHyperionSettingsDefinition(PropertyValueDictionary values)
+            : base(values)
         {
         }
 
