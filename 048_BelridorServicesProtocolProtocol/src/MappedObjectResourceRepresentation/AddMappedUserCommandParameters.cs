@@ -55,7 +55,6 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.MappedObjectResourceRe
 			#region Public Properties and Methods
 
 			[XmlElement]
-			[DataMember(EmitDefaultValue = false)]
 			public MappedUserHyperReference MappedUser 
 			{ 
 				get { return GetValue<MappedUserHyperReference>(PropertyType.MappedUser); }  
@@ -71,6 +70,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.MappedObjectResourceRe
 			}
 
 			[XmlIgnore]
+			[DataMember(Name = "MappedUser", EmitDefaultValue = false)]
 			public MappedUserHyperReference MappedUserForJsonSerializer { get { return MappedUserSpecified ? MappedUser : null; } set { MappedUser = value; } }
 
 			[XmlElement]
