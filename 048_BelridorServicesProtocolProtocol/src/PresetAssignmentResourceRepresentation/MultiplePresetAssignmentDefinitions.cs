@@ -20,7 +20,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.PresetAssignmentResour
         /// </summary>
         public MultiplePresetAssignmentDefinitions() : this( null ) { }
 
-        public MultiplePresetAssignmentDefinitions( PropertyValueDictionary values ) : base( values ) { CreateCollections(); }
+        public MultiplePresetAssignmentDefinitions( PropertyValueDictionary values ) : base( values ) { if ( PresetAssignments == null ) CreateCollections(); }
                 
         #region PresetAssignments
 
