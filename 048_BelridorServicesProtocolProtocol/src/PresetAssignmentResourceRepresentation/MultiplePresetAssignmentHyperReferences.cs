@@ -21,7 +21,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.PresetAssignmentResour
         /// </summary>
         public MultiplePresetAssignmentHyperReferences() : this( null ) { }
 
-        public MultiplePresetAssignmentHyperReferences( PropertyValueDictionary values ) : base( values ) { CreateCollections(); }
+        public MultiplePresetAssignmentHyperReferences( PropertyValueDictionary values ) : base( values ) { if ( PresetAssignments == null ) CreateCollections(); }
         
         #region PresetAssignments
 
