@@ -1,7 +1,7 @@
 /*
  * Holds a list of ProcessorSystemDefinition entries as one message body, stored under the
  * ProcessorSystemDefinitions key. CreateCollections creates the list empty, both when a
- * constructor runs and when Initialize runs, so the getter has a list after either path. An empty
+ * constructor finds no list and when Initialize runs, so the getter has a list either way. An empty
  * list counts as not specified. In that case XmlSerializer skips the array, the JSON shadow
  * property returns null and is omitted, and HasData rests on the base alone.
  */
@@ -27,9 +27,12 @@ public class MultipleProcessorSystemDefinitions : PropertyValueObjectBase, IComm
    public MultipleProcessorSystemDefinitions(PropertyValueDictionary values)
       : base(values)
    {
-      // This runs after base(values), so ProcessorSystems ends up as a new empty list, whatever
-      // values held under that key.
-      CreateCollections();
+      // This runs after base(values), so a list that values held under that key is kept, and a new
+      // empty list is created only when none was supplied.
+      if (ProcessorSystems == null)
+      {
+         CreateCollections();
+      }
    }
 
    #endregion
