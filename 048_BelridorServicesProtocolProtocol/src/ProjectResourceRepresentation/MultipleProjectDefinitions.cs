@@ -1,6 +1,6 @@
 /*
  * Holds a list of project definitions as a message body, kept under the ProjectDefinitions key of
- * the base property dictionary. The constructors and Initialize always put an empty list in place,
+ * the base property dictionary. The constructors and Initialize make sure a list is in place,
  * so the Specified check can read the list's Count. XML writes the list as repeated Project items
  * and skips it when it is empty. JSON reads and writes it through a second property that returns
  * null for an empty list, which the data contract then drops.
@@ -26,7 +26,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ProjectResourceReprese
         public MultipleProjectDefinitions(PropertyValueDictionary values)
             : base(values)
         {
-            CreateCollections();
+            if (Projects == null)
+            {
+                CreateCollections();
+            }
         }
         
         [XmlArray, XmlArrayItem(ElementName="Project")]
