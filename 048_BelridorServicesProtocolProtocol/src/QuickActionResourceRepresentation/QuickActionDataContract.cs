@@ -220,7 +220,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.QuickActionResourceRep
             
         }
 
-        public OneQuickActionDefinition(PropertyValueDictionary values)
+        public OneQuickActionDefinition(PropertyValueDictionary values) :
+            base(values)
         {
             
         }
