@@ -28,7 +28,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
 			: base(values)
 		{
 			// Initialize collections for deserialization
-			this.CreateCollections();
+			if (this.Areas == null)
+			{
+				this.CreateCollections();
+			}
 		}
 
 		public AreaReportParameters(List<AreaHyperReference> areas, ReportType? reportType)
