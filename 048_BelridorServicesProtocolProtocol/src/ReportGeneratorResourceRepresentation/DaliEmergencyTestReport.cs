@@ -23,9 +23,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
     public class DaliEmergencyTestReport : PropertyValueObjectBase
     {
         /// <summary>
-        /// Creates no lists, unlike the other two constructors. The Specified flags and Clone read
-        /// the lists without a null check, so the lists must be assigned before either of those
-        /// runs.
+        /// Creates no lists, unlike the other two constructors. Clone reads the lists without a
+        /// null check, so the lists must be assigned before it runs.
         /// </summary>
         public DaliEmergencyTestReport()
         {
@@ -62,7 +61,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
         [XmlIgnore]
         public bool AreasSpecified
         {
-            get { return Areas.Count != 0; }
+            get { return Areas != null && Areas.Count != 0; }
         }
 
         [XmlIgnore]
@@ -92,7 +91,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
         [XmlIgnore]
         public bool SwitchLegsSpecified
         {
-            get { return SwitchLegs.Count != 0; }
+            get { return SwitchLegs != null && SwitchLegs.Count != 0; }
         }
 
         /// <summary>
@@ -179,7 +178,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
         [XmlIgnore]
         public bool DaliEmergencyTestReportValuesSpecified
         {
-            get { return DaliEmergencyTestReportValues.Count != 0; }
+            get { return DaliEmergencyTestReportValues != null && DaliEmergencyTestReportValues.Count != 0; }
         }
 
         [XmlIgnore]
