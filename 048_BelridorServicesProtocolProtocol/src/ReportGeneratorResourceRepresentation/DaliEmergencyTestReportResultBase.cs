@@ -34,13 +34,14 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
         }
 
         /// <summary>
-        /// Unlike the constructor above, this one stores its argument only in the private field and
-        /// not through UpdateValue. The value therefore does not appear in
-        /// DaliEmergencyTestReportParameters or HasData, or in either serializer's output.
+        /// Like the constructor above, this one stores the parameters of the given result through
+        /// UpdateValue. The value therefore appears in DaliEmergencyTestReportParameters, HasData
+        /// and either serializer's output.
         /// </summary>
         public DaliEmergencyTestReportResultBase(DaliEmergencyTestReportResultBase daliReportParameters)
         {
             this.daliReportParameters = daliReportParameters;
+            DaliEmergencyTestReportParameters = daliReportParameters != null ? daliReportParameters.DaliEmergencyTestReportParameters : null;
         }
 
         [XmlElement]
