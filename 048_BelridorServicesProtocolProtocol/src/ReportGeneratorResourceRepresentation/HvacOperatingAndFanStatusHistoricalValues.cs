@@ -23,8 +23,11 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
         public HvacOperatingAndFanStatusHistoricalValues(PropertyValueDictionary values)
             : base(values)
         {
-            // Once the base constructor has run, the status list is set to a new empty list.
-            this.CreateCollections();
+            // Once the base constructor has run, a missing status list is set to a new empty list.
+            if (this.OperatingAndFanStatuses == null)
+            {
+                this.CreateCollections();
+            }
         }
 
         public HvacOperatingAndFanStatusHistoricalValues(ZoneHyperReference hvacZone)
