@@ -24,8 +24,11 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
         public HvacRoomOccupiedHistoricalValues(PropertyValueDictionary values)
             : base(values)
         {
-            // Once the base constructor has run, the occupancy list is set to a new empty list.
-            this.CreateCollections();
+            // Once the base constructor has run, a missing occupancy list is set to a new empty list.
+            if (this.RoomOccupiedHistoricalValues == null)
+            {
+                this.CreateCollections();
+            }
         }
 
         public HvacRoomOccupiedHistoricalValues(ZoneHyperReference hvacZone)
