@@ -24,8 +24,11 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
         public HvacTemperatureHistoricalValues(PropertyValueDictionary values)
             : base(values)
         {
-            // After the base constructor, the temperature list is set to a new empty list.
-            this.CreateCollections();
+            // After the base constructor, the temperature list is set to a new empty list when none was supplied.
+            if (this.TemperatureHistoricalValues == null)
+            {
+                this.CreateCollections();
+            }
         }
 
         public HvacTemperatureHistoricalValues(ZoneHyperReference hvacZone)
