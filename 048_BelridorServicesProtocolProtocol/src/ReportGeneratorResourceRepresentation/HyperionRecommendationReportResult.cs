@@ -44,8 +44,11 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
 			base(values)
 		{
 			// This sets HyperionRecommendations to a new empty list after the base constructor has
-			// finished with the given values.
-			CreateCollections();
+			// finished with the given values, when those values did not supply a list.
+			if (HyperionRecommendations == null)
+			{
+				CreateCollections();
+			}
 		}
 
 		/// <summary>
