@@ -20,7 +20,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
         public MultipleAreaSensorsHistoricalValuesResult(PropertyValueDictionary values)
             : base(values)
         {
-            CreateCollections();
+            if (SensorsHistoricalValues == null)
+            {
+                CreateCollections();
+            }
         }
 
         public MultipleAreaSensorsHistoricalValuesResult(AreaReportParameters areaReportParameters) :
