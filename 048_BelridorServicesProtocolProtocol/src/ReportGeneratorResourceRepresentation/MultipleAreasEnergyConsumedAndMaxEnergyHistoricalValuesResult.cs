@@ -42,9 +42,12 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
 		public MultipleAreasEnergyConsumedAndMaxEnergyHistoricalValuesResult(PropertyValueDictionary values)
 			: base(values)
 		{
-			// This sets the list to a new empty one after the base constructor has applied the
-			// values.
-			CreateCollections();
+			// This sets the list to a new empty one only when the values applied by the base
+			// constructor did not supply one.
+			if (AreasEnergyConsumedAndMaxEnergyHistoricalValues == null)
+			{
+				CreateCollections();
+			}
 		}
 
 		/// <summary>
