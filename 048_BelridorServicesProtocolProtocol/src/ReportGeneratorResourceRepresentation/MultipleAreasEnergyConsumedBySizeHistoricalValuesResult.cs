@@ -41,9 +41,12 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
 		public MultipleAreasEnergyConsumedBySizeHistoricalValuesResult(PropertyValueDictionary values)
 			: base(values)
 		{
-			// This replaces the list with a new empty one once the base constructor has applied
-			// the values.
-			CreateCollections();
+			// This creates an empty list only when the values applied by the base constructor
+			// did not supply one.
+			if (AreasEnergyConsumedBySizeHistoricalValues == null)
+			{
+				CreateCollections();
+			}
 		}
 
 		/// <summary>
