@@ -1,10 +1,10 @@
 /*
  * Stores a system-activity report's history as a list of SystemActivityHistoricalValue entries
  * under a single property key. The base type reaches the key through GetValue and UpdateValue.
- * Initialize and the values constructor end by putting a new empty list there. Clone makes a
- * result from copied report parameters and then appends a clone of every activity entry. XML
- * writes the list only when it has entries, and JSON reaches it through a member that turns an
- * empty list into null so it is omitted.
+ * Initialize ends by putting a new empty list there, and the values constructor does so only
+ * when the values hold no list. Clone makes a result from copied report parameters and then
+ * appends a clone of every activity entry. XML writes the list only when it has entries, and JSON
+ * reaches it through a member that turns an empty list into null so it is omitted.
  */
 #region Using Directives
 
@@ -30,9 +30,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
         public MultipleSystemActivityHistoricalValuesResult(PropertyValueDictionary values)
             : base(values)
         {
-            // Runs once the base constructor has taken the values, and leaves the activity list
-            // empty.
-            CreateCollections();
+            // Runs once the base constructor has taken the values, and creates an empty activity
+            // list only when the values hold none.
+            if (SystemActivityHistoricalValues == null)
+                CreateCollections();
         }
 
         // Parameter Echo constructor
