@@ -41,9 +41,19 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
 		public ReportParameters(PropertyValueDictionary values)
 			: base(values)
 		{
-			// Runs after the base constructor has taken the dictionary, so both list properties
-			// end up as new empty lists.
+			// Runs after the base constructor has taken the dictionary; lists it supplied are kept,
+			// and only missing ones end up as new empty lists.
+			List<DateTimePeriodForSerialization> dateTimePeriods = DateTimePeriods;
+			List<EnergyConsumptionSource> energyConsumptionSources = EnergyConsumptionSources;
 			CreateCollections();
+			if (dateTimePeriods != null)
+			{
+				DateTimePeriods = dateTimePeriods;
+			}
+			if (energyConsumptionSources != null)
+			{
+				EnergyConsumptionSources = energyConsumptionSources;
+			}
 		}
 
 		/// <summary>
