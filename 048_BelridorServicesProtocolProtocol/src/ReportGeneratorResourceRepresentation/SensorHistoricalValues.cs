@@ -34,8 +34,9 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
 		public SensorHistoricalValues(PropertyValueDictionary values)
 			: base(values)
 		{
-			// Runs after the base constructor, so SensorValues ends up as a new empty list.
-			CreateCollections();
+			// Runs after the base constructor; an empty list is created only when no readings were supplied.
+			if (SensorValues == null)
+				CreateCollections();
 		}
 
 		/// <summary>
