@@ -34,9 +34,12 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
         public ShadeGroupDarkPositionHistoricalValues(PropertyValueDictionary values)
             : base(values)
         {
-            // Follows base(values), so the new empty list written under ShadeGroupDarkPosition is
-            // the last write to that key during construction.
-            CreateCollections();
+            // Follows base(values); a new empty list is written under ShadeGroupDarkPosition only
+            // when no list was loaded.
+            if (ShadeGroupDarkPositions == null)
+            {
+                CreateCollections();
+            }
         }
 
         /// <summary>
