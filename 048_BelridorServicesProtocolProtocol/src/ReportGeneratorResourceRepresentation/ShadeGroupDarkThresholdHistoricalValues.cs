@@ -34,9 +34,12 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
         public ShadeGroupDarkThresholdHistoricalValues(PropertyValueDictionary values)
             : base(values)
         {
-            // Writes a new empty list under ShadeGroupDarkThreshold once base(values) is done, so
-            // this is the final write to that key in this constructor.
-            CreateCollections();
+            // Writes a new empty list under ShadeGroupDarkThreshold once base(values) is done, but
+            // only when the given values hold no list for that key.
+            if (ShadeGroupDarkThresholds == null)
+            {
+                CreateCollections();
+            }
         }
 
         /// <summary>
