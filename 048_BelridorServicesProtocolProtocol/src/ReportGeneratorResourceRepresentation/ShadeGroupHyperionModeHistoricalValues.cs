@@ -34,9 +34,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
         public ShadeGroupHyperionModeHistoricalValues(PropertyValueDictionary values)
             : base(values)
         {
-            // Comes after base(values), so the empty list written under ShadeGroupHyperionMode is
-            // the last write to that key during construction.
-            CreateCollections();
+            // Comes after base(values); an empty list is written under ShadeGroupHyperionMode only
+            // when the supplied values gave no event list.
+            if (ShadeGroupHyperionModes == null)
+                CreateCollections();
         }
 
         /// <summary>
