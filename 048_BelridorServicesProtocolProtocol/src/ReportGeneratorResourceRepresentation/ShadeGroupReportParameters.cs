@@ -85,8 +85,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
 
         public override bool HasData
         {
-            // Adds the shade group to the base check. StartDateTime is not tested here.
-            get { return base.HasData || this.ShadeGroupSpecified; }
+            // Adds the shade group and the start time to the base check.
+            get { return base.HasData || this.ShadeGroupSpecified || this.StartDateTimeSpecified; }
         }
 
         public override object Clone()
