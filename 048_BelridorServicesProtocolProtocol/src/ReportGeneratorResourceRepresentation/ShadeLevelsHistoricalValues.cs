@@ -22,12 +22,15 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
         }
 
         /// <summary>
-        /// After the base constructor runs, ShadeLevels is set to a fresh empty list, so an object
-        /// built this way always has a list to add to.
+        /// After the base constructor runs, ShadeLevels is set to a fresh empty list when the
+        /// dictionary holds none, so an object built this way always has a list to add to.
         /// </summary>
         public ShadeLevelsHistoricalValues(PropertyValueDictionary values) : base(values)
         {
-            this.CreateCollections();
+            if (this.ShadeLevels == null)
+            {
+                this.CreateCollections();
+            }
         }
 
         /// <summary>
