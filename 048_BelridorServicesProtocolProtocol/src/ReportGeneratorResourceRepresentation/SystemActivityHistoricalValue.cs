@@ -292,12 +292,15 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
 
     /// <summary>
     /// Builds from an existing property dictionary, then sets Areas to a new empty list once the
-    /// base constructor has run.
+    /// base constructor has run, unless the dictionary already supplied one.
     /// </summary>
     public SystemActivityHistoricalValue(PropertyValueDictionary values)
       : base(values)
     {
-      this.CreateCollections();
+      if (this.Areas == null)
+      {
+        this.CreateCollections();
+      }
     }
 
     /// <summary>
