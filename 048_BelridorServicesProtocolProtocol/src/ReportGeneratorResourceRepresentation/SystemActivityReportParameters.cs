@@ -296,13 +296,16 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
     }
 
     /// <summary>
-    /// Builds from an existing property dictionary, then sets Areas to a new empty list once the
-    /// base constructor has run.
+    /// Builds from an existing property dictionary, then sets Areas to a new empty list when the
+    /// dictionary holds no list of areas.
     /// </summary>
     public SystemActivityReportParameters(PropertyValueDictionary values)
       : base(values)
     {
-      this.CreateCollections();
+      if (this.Areas == null)
+      {
+        this.CreateCollections();
+      }
     }
 
     /// <summary>
