@@ -1,9 +1,9 @@
 /*
  * Carries a list of reporting server statuses as one message body, kept in the base property
- * dictionary under PropertyType.ReportingServerStatuses. Both constructors and Initialize put a
- * fresh empty list in place, and the rest of the class reads the list without a null check. XML
- * writes the array, one ReportingServerStatus element per item, only when the list has items. The
- * JSON twin returns null for an empty list, so the member is omitted.
+ * dictionary under PropertyType.ReportingServerStatuses. Initialize puts a fresh empty list in
+ * place, as do the constructors when no list was supplied, and the rest of the class reads the
+ * list without a null check. XML writes the array, one ReportingServerStatus element per item, only
+ * when the list has items. The JSON twin returns null for an empty list, so the member is omitted.
  */
 using System.Collections.Generic;
 using System.Runtime.Serialization;
@@ -25,7 +25,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportingServerResourc
 
         public MultipleReportingServerStatuses(PropertyValueDictionary values) : base(values)
         {
-            CreateCollections();
+            if (ReportingServerStatuses == null)
+                CreateCollections();
         }
 
 
