@@ -232,9 +232,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract
                 {
                     return true;
                 }
-                // IsDimmed is not checked here, so an instance with only IsDimmed set reports data
-                // only if the base does.
-                if (SceneNumber.HasValue || LevelSpecified || DelaySpecified || FadeSpecified)
+                // IsDimmed is checked here too, so an instance with only IsDimmed set reports data
+                // even if the base does not.
+                if (SceneNumber.HasValue || LevelSpecified || DelaySpecified || FadeSpecified
+                    || IsDimmed.HasValue)
                 {
                     return true;
                 }
