@@ -1,6 +1,6 @@
 /*
  * Carries a list of full sensor definitions as a message body under the SensorDefinitions key.
- * Both constructors and Initialize put an empty list in place, which SensorsSpecified relies on
+ * Both constructors (when no list is supplied) and Initialize put an empty list in place, which SensorsSpecified relies on
  * when it reads Count. XML writes the list as Sensor items only when it is non-empty, and JSON
  * reaches it through a property that turns an empty list into null so the member is dropped.
  */
@@ -21,7 +21,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SensorResourceRepresen
       public MultipleSensorDefinitions(PropertyValueDictionary values)
          : base(values)
       {
-         CreateCollections();
+         if (Sensors == null)
+         {
+            CreateCollections();
+         }
       }
 
       [XmlArray]
