@@ -21,7 +21,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SequenceResourceRepres
       public MultipleSequenceDefinitions(PropertyValueDictionary values)
          : base(values)
       {
-         CreateCollections();
+         if (Sequences == null)
+         {
+            CreateCollections();
+         }
       }
 
       [XmlArray]
