@@ -59,11 +59,15 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SequenceStepResourceRe
       public override object Clone()
       {
          // Rebuilds through the four-value constructor, passing Name, Href, a clone of the
-         // programming model and SortOrder.
+         // programming model and SortOrder, then copies Id and StepNumber.
          return new SequenceStepDefinition(Name == null ? null : (string)Name.Clone(),
                                            Href == null ? null : (string)Href.Clone(),
                                            ProgrammingModel == null ? null : (ProgrammingModelHyperReference)ProgrammingModel.Clone(),
-                                           SortOrder);
+                                           SortOrder)
+                {
+                   Id = Id,
+                   StepNumber = StepNumber
+                };
       }
 
       protected override IEnumerable<PropertyType> GetAllowablePropertyTypes()
