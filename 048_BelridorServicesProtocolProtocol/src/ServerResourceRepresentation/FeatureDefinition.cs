@@ -27,13 +27,24 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ServerResourceRepresen
         }
 
         /// <summary>
-        /// Fills the base from the values and then creates the three lists, which the Specified
-        /// checks and Clone need to be non-null.
+        /// Fills the base from the values and then creates any of the three lists that are missing,
+        /// which the Specified checks and Clone need to be non-null.
         /// </summary>
         public FeatureDefinition(PropertyValueDictionary values)
             : base(values)
         {
-            CreateCollections();
+            if (DefinitionProperties == null)
+            {
+                DefinitionProperties = new List<string>();
+            }
+            if (StatusProperties == null)
+            {
+                StatusProperties = new List<string>();
+            }
+            if (Commands == null)
+            {
+                Commands = new List<string>();
+            }
         }
 
         /// <summary>
@@ -471,8 +482,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ServerResourceRepresen
 
         private void CreateCollections()
         {
-            // Replaces whatever lists were stored; called from the constructors and from
-            // Initialize.
+            // Replaces whatever lists were stored; called from the constructor with explicit
+            // values and from Initialize.
             DefinitionProperties = new List<string>();
             StatusProperties = new List<string>();
             Commands = new List<string>();
