@@ -30,7 +30,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupPresetResour
         public MultipleShadeGroupPresetDefinitions(PropertyValueDictionary values) : base(values)
         {
             // Runs after the base constructor, so the object has a list even when values is null.
-            CreateCollections();
+            if (ShadeGroupPresets == null)
+            {
+                CreateCollections();
+            }
         }
 
         [XmlArray(ElementName = "Presets")]
