@@ -33,7 +33,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupPresetResour
         public ShadeGroupPresetDefinition(PropertyValueDictionary values)
             : base(values)
         {
-            CreateCollections();
+            if (ShadeGroupPresetPresetAssignments == null)
+            {
+                CreateCollections();
+            }
         }
 
         public ShadeGroupPresetDefinition(int? number, 
@@ -47,8 +50,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupPresetResour
             Name = name;
             Href = href;
             // The parent is always wrapped, even when parentShadeGroup is null, so
-            // ParentShadeGroup is never null after this constructor; HasData relies on that when
-            // it reads ParentShadeGroup.HasData.
+            // ParentShadeGroup is never null after this constructor.
             ParentShadeGroup = new ParentShadeGroupHyperReference(parentShadeGroup);
             HasWindowType = hasWindowType;
             TemplateShadeGroupPosition = templateShadeGroupPosition;
@@ -200,10 +202,9 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupPresetResour
         {
             get
             {
-                // True if any field holds a value; ParentShadeGroup is read without a null check,
-                // so it must have been set, as the full constructor always does.
+                // True if any field holds a value; a missing ParentShadeGroup counts as no data.
                 return base.HasData ||
-                        ParentShadeGroup.HasData ||
+                        (ParentShadeGroup != null && ParentShadeGroup.HasData) ||
                         ShadeGroupPresetPresetAssignmentsSpecified ||
                         TemplateShadeGroupPositionSpecified ||
                         HasWindowType != null;
