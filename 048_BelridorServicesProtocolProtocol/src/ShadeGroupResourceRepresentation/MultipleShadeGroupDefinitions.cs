@@ -35,7 +35,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupResourceRepr
         {
             // Runs after the base constructor, so the body always starts with a list.
             // ShadeGroupsSpecified and Clone call into that list without checking for null.
-            ShadeGroups = new List<ShadeGroupDefinition>();
+            ShadeGroups = ShadeGroups ?? new List<ShadeGroupDefinition>();
         }
 
         /// <summary>
