@@ -33,7 +33,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupResourceRepr
         {
             // Set after the base constructor runs, so every instance begins with a list that
             // ShadeGroupStatusesSpecified can call Any() on.
-            ShadeGroupStatuses = new List<ShadeGroupStatus>();
+            ShadeGroupStatuses = ShadeGroupStatuses ?? new List<ShadeGroupStatus>();
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupResourceRepr
             {
                 // An empty list is treated as unspecified, so no empty array is written to XML or
                 // JSON.
-                return ShadeGroupStatuses.Any();
+                return ShadeGroupStatuses != null && ShadeGroupStatuses.Any();
             }
         }
 
@@ -104,7 +104,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupResourceRepr
 
             // Statuses are cloned one by one in their original order, so changing an item in the
             // copy leaves the source untouched.
-            this.ShadeGroupStatuses.ForEach(shadeGroupStatus => returnValue.ShadeGroupStatuses.Add((ShadeGroupStatus)shadeGroupStatus.Clone()));
+            if (this.ShadeGroupStatusesSpecified)
+            {
+                this.ShadeGroupStatuses.ForEach(shadeGroupStatus => returnValue.ShadeGroupStatuses.Add((ShadeGroupStatus)shadeGroupStatus.Clone()));
+            }
 
             return returnValue;
         }
