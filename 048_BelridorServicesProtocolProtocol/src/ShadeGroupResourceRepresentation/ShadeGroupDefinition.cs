@@ -4,8 +4,9 @@
  * or three forms so that XmlSerializer and the DataContract JSON serializer can each leave out
  * whatever is unset. Nullable numbers and flags pair a typed property with a plain-typed XML twin
  * and a bool Specified guard. Enum values travel as strings through ToIntegrationString and
- * ParseIntegrationString, and the three lists are emitted only when they are non-empty. Every
- * constructor path and Initialize ends in CreateCollections, so the preset, sensor and
+ * ParseIntegrationString, and the three lists are emitted only when they are non-empty.
+ * Initialize, which every constructor runs, and the full constructor end in CreateCollections,
+ * and the values constructor fills in only a list the values left null, so the preset, sensor and
  * associated-shade lists exist before HasData, the Specified checks or Clone count or walk them.
  */
 using System.Collections.Generic;
@@ -42,10 +43,12 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupResourceRepr
 		public ShadeGroupDefinition(PropertyValueDictionary values)
 			: base(values)
 		{
-			// Runs after the base has taken the values and installs a new empty preset list,
-			// sensor list and associated-shade list. This means the Specified properties, HasData
-			// and Clone find lists to count and walk.
-			this.CreateCollections();
+			// Runs after the base has taken the values and installs an empty preset list, sensor
+			// list or associated-shade list only where the values supplied none. This means the
+			// Specified properties, HasData and Clone find lists to count and walk.
+			this.ShadeGroupPreset = this.ShadeGroupPreset ?? new List<ShadeGroupPresetHyperReference>();
+			this.Sensor = this.Sensor ?? new List<SensorHyperReference>();
+			this.AssociatedShades = this.AssociatedShades ?? new List<ZoneHyperReference>();
 		}
 
 		/// <summary>
@@ -1601,12 +1604,15 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupResourceRepr
 					this.IsHyperionShadowOverrideEnabled != null ||
 					this.HyperionShadowLightLevelThresholdValue != null ||
 					this.HyperionShadowVisorPosition != null ||
+					this.HyperionShadowHysteresis != null ||
 					this.HyperionShadowTimeUntilOverride != null ||
 					this.HyperionBrightTimeUntilOverride != null ||
 					this.IsHyperionBrightnessOverrideEnabled != null ||
 					this.HyperionBrightLightLevelThresholdValue != null ||
 					this.HyperionBrightVisorPosition != null ||
+					this.HyperionBrightHysteresis != null ||
 					this.HasSensorAssigned != null ||
+					this.HasWindowType != null ||
 					this.HyperionNormalVisorPosition != null ||
 					this.SensorSpecified ||
 					this.HyperionIndirectBrightHysteresis != null ||
@@ -1751,9 +1757,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupResourceRepr
 		}
 
 		/// <summary>
-		/// Replaces all three lists with new empty ones, discarding any earlier contents. It is the
-		/// single place the lists are created, shared by the two non-default constructors and
-		/// Initialize.
+		/// Replaces all three lists with new empty ones, discarding any earlier contents. It is
+		/// shared by the full constructor and Initialize.
 		/// </summary>
 		private void CreateCollections()
 		{
