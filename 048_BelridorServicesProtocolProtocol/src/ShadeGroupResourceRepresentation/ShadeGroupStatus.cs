@@ -344,7 +344,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupResourceRepr
             // Rebuilds the group reference from its parts, so the copy gets its own
             // ShadeGroupHyperReference. When ShadeGroup is null, every part is null and the
             // constructor still creates an empty reference. CountDownTimeout and FutureShadeLevel
-            // are handed over as the same object references, without Clone.
+            // are copied through their own Clone when present.
             return new ShadeGroupStatus(
                 ShadeGroup == null ? null : ShadeGroup.Id,
                 ShadeGroup == null ? null : ShadeGroup.Name == null ? null : (string)ShadeGroup.Name.Clone(),
@@ -354,8 +354,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupResourceRepr
                 CurrentPreset,
                 HyperionMode,
                 NextHyperionMode,
-                CountDownTimeout,
-                FutureShadeLevel,
+                CountDownTimeout == null ? null : (DateTimeForSerialization)CountDownTimeout.Clone(),
+                FutureShadeLevel == null ? null : (ShadeLevel)FutureShadeLevel.Clone(),
                 ShadeGroupSensorReading,
                 HyperionEnableState
             );
