@@ -18,7 +18,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SharedSceneResourceRep
 /// </summary>
 public MultipleSharedSceneDefinitions() : this(values:null){}/// <summary>   Initializes a new instance of the multiple shared scene definitions class from its <see cref="T:Belridor.Services.Protocol.ProtocolDataContract.PropertyValueDictionary"/>.</summary>
 /// <param name="values"> Property value object.</param>
-public MultipleSharedSceneDefinitions(PropertyValueDictionary values) : base(values){CreateCollections();}/// <summary>
+public MultipleSharedSceneDefinitions(PropertyValueDictionary values) : base(values){if (SharedScenes == null) CreateCollections();}/// <summary>
 /// Gets the shared scene definitions.
 /// </summary>
 /// <value>
