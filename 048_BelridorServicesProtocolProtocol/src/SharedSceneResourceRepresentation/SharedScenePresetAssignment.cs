@@ -278,6 +278,15 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SharedSceneResourceRep
             set { ShadeGroupPreset = value; }
         }
 
+        [XmlIgnore]
+        public bool ShadeGroupPresetForXmlSerializerSpecified
+        {
+            get
+            {
+                return ShadeGroupPresetSpecified;
+            }
+        }
+
         /// <summary>
         ///     Gets or sets the up/open drift amount for occupancy groups: tells how much above the target temperature the zone will drift when on.
         ///     Not applicable for non-OC areas.
@@ -414,7 +423,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SharedSceneResourceRep
         }
 
         [XmlIgnore]
-        public bool TargetSetPointEndTrimForXmlSerializerSpecified
+        public bool TargetSetPointTrimForXmlSerializerSpecified
         {
             get
             {
