@@ -1,7 +1,8 @@
 /*
  * Holds a list of space-type definitions as one message body, keeping the list in the base
- * property store under the SpaceTypeDefinitions key. Both constructors and Initialize put an empty
- * list in place, so the Specified check and Clone can read Count and iterate without a null test.
+ * property store under the SpaceTypeDefinitions key. Both constructors put an empty list in place
+ * when none was supplied, and Initialize puts an empty list in place, so the Specified check and
+ * Clone can read Count and iterate without a null test.
  * XML output uses the SpaceTypes array, which is skipped when empty. JSON output uses the
  * ForJsonSerialization mirror, which hands back null for an empty list so the member is left out.
  */
@@ -23,7 +24,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SpaceTypeResourceRepre
         public MultipleSpaceTypeDefinitions(PropertyValueDictionary values)
             : base(values)
         {
-            CreateCollections();
+            if (SpaceTypes == null)
+            {
+                CreateCollections();
+            }
         }
 
         [XmlArray]
