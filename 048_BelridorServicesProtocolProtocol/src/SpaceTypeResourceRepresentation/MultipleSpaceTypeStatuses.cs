@@ -1,6 +1,6 @@
 /*
  * Carries a list of space-type statuses as one message body, stored in the base property store
- * under the SpaceTypeStatuses key. Both constructors and Initialize put an empty list in place,
+ * under the SpaceTypeStatuses key. Both constructors and Initialize put an empty list in place when none is present,
  * which lets the Specified check read Count and lets Clone iterate without guarding against null.
  * In XML the list is written as an array of SpaceTypeStatus elements. In JSON it goes through the
  * mirror property, which turns an empty list into null so the data-contract serializer drops it.
@@ -23,7 +23,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SpaceTypeResourceRepre
         public MultipleSpaceTypeStatuses(PropertyValueDictionary values)
             : base(values)
         {
-            CreateCollections();
+            if (SpaceTypeStatuses == null)
+            {
+                CreateCollections();
+            }
         }
 
         [XmlArray]
