@@ -19,6 +19,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SpaceTypeResourceRepre
         }
 
         public OneSpaceTypeDefinition(PropertyValueDictionary values)
+            : base(values)
         {
         }
 
