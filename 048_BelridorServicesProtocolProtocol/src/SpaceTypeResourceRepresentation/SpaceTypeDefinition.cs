@@ -3,8 +3,9 @@
  * high-end and low-end trims, and a colour. Every value sits in the base property store under its
  * own PropertyType key. JSON reads the public nullable trims and Color, while XmlSerializer reads
  * separate mirror properties. Each trim mirror has a Specified companion that XmlSerializer checks
- * before reading it, so a trim without a value never reaches the non-nullable getter. Both the
- * values constructor and the full-argument constructor create the empty Areas list.
+ * before reading it, so a trim without a value never reaches the non-nullable getter. The
+ * full-argument constructor creates the empty Areas list, and the values constructor creates it
+ * only when the values hold no Areas list.
  */
 namespace Belridor.Services.Protocol.ProtocolDataContract.SpaceTypeResourceRepresentation
 {
@@ -25,7 +26,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SpaceTypeResourceRepre
         public SpaceTypeDefinition(PropertyValueDictionary values)
             : base(values)
         {
-            CreateCollections();
+            if (Areas == null)
+            {
+                CreateCollections();
+            }
         }
 
         public SpaceTypeDefinition(string name, string href, int? minAllowableHighEndTrim, int? maxAllowableHighEndTrim, int? minAllowableLowEndTrim, int? maxAllowableLowEndTrim, Color color)
