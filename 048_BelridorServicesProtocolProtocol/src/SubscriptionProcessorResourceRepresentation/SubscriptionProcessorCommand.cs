@@ -172,10 +172,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SubscriptionProcessorR
         {
             // The typed constructor gives the copy an empty hrefs list, which the next line fills.
             var command = new SubscriptionProcessorCommand( CommandType );
-            // Requires this.hrefs to be non-null. Entries are added in order, and string.Clone
+            // Null hrefs leave the copy's list empty. Entries are added in order, and string.Clone
             // returns the same immutable string, so the copy gets a new list holding the same
             // strings; for hrefs ["a", "b"] the copy has its own two-item list ["a", "b"].
-            hrefs.ForEach( href => command.hrefs.Add( (string)href.Clone() ) );
+            hrefs?.ForEach( href => command.hrefs.Add( (string)href.Clone() ) );
             return command;
         }
 
