@@ -24,9 +24,12 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SwitchLegResourceRepre
         public MultipleSwitchLegDefinitions(PropertyValueDictionary values)
             : base(values)
         {
-            // Runs after the base constructor so SwitchLegs is a non-null empty list from the
-            // start.
-            CreateCollections();
+            // Runs after the base constructor so SwitchLegs is non-null from the start, keeping
+            // any list supplied in values.
+            if (SwitchLegs == null)
+            {
+                CreateCollections();
+            }
         }
         #endregion Constructors
 
