@@ -1,6 +1,6 @@
 /*
  * Carries a list of switch leg statuses as a message body under a single dictionary key. The list
- * is created empty by the constructors and again by Initialize, which lets the Specified check and
+ * is created empty by the constructors when none is supplied and again by Initialize, which lets the Specified check and
  * Clone use it directly. An empty list reports no data and is omitted from XML (via
  * SwitchLegStatusesSpecified) and from JSON (via a null JSON member). Cloning copies each status
  * one by one into a new list.
@@ -26,7 +26,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SwitchLegResourceRepre
             : base(values) 
         {
             // Called after base(values) so the status list exists before any accessor touches it.
-            CreateCollections();
+            if (SwitchLegStatuses == null)
+                CreateCollections();
         }
         #endregion Constructors
 
