@@ -238,6 +238,13 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SwitchLegResourceRepre
         }
 
         [XmlIgnore]
+        public bool ColorTuningPropertiesSpecified
+        {
+            // Name the XML serializer matches to ColorTuningProperties; same rule as above.
+            get { return ColorTuningProperitesSpecified; }
+        }
+
+        [XmlIgnore]
         [DataMember(Name = "ColorTuningProperties", EmitDefaultValue = false)]
         public ColorTuningProperties ColorTuningPropertiesForJsonSerialization
         {
