@@ -48,7 +48,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SwitchLegResourceRepre
         public SwitchLegGroupHyperReference( string name, string href, int? sortOrder, ControlType? controlType )
         {
             // There is no Id parameter: the group constructor sets only these four values, and
-            // Clone copies an instance through it.
+            // Clone copies an instance through it and then sets Id.
             Name = name;
             Href = href;
             SortOrder = sortOrder;
@@ -123,7 +123,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SwitchLegResourceRepre
         {
             // Strings are shared rather than duplicated because string.Clone returns the same
             // instance; SortOrder and ControlType are value types and copy directly.
-            return new SwitchLegGroupHyperReference( ( Name == null ) ? null : (string)Name.Clone(), ( Href == null ) ? null : (string)Href.Clone(), SortOrder, ControlType );
+            return new SwitchLegGroupHyperReference( ( Name == null ) ? null : (string)Name.Clone(), ( Href == null ) ? null : (string)Href.Clone(), SortOrder, ControlType ) { Id = Id };
         }
 
 
