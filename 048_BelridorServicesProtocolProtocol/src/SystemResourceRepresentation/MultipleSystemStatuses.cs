@@ -24,9 +24,12 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SystemResourceRepresen
         public MultipleSystemStatuses(PropertyValueDictionary values)
             : base(values)
         {
-            // Runs after the base constructor, so the property holds a fresh empty list once
-            // construction finishes.
-            CreateCollections();
+            // Runs after the base constructor, so the property holds a list once construction
+            // finishes; supplied statuses are kept.
+            if (SystemsStatus == null)
+            {
+                CreateCollections();
+            }
         }
 
         #endregion Constructors
