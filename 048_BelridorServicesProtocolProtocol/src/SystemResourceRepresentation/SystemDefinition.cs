@@ -527,7 +527,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SystemResourceRepresen
         /// </summary>
         /// <value>True if the AssociatedAreas property is set, false otherwise</value>
         [XmlIgnore]
-        public bool AssociatedAreasSpecified => this.AssociatedAreas.Count != 0;
+        public bool AssociatedAreasSpecified => this.AssociatedAreas != null && this.AssociatedAreas.Count != 0;
 
         /// <summary>
         /// Gets or sets the value that will be used by Json Serializer as the value or the AssociatedAreas property
@@ -659,7 +659,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SystemResourceRepresen
 
             // AssociatedAreas is copied into the list the constructor created, because the full
             // constructor has no parameter for areas.
-            this.AssociatedAreas.ForEach(areaHyperReference =>
+            this.AssociatedAreas?.ForEach(areaHyperReference =>
             {
                 system.AssociatedAreas.Add((AreaHyperReference)areaHyperReference.Clone());
             });
