@@ -146,6 +146,16 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SystemResourceRepresen
         }
 
         /// <summary>
+        /// Gets the boolean that XmlSerializer pairs with the ActiveAlertCount property.
+        /// </summary>
+        /// <value>True if the ActiveAlertCount property is set, false otherwise</value>
+        [XmlIgnore]
+        public bool ActiveAlertCountSpecified
+        {
+            get { return this.ActiveAlertCountsSpecified; }
+        }
+
+        /// <summary>
         /// Gets or sets the value that will be used by Json Serializer as the value or the ActiveAlertCount property
         /// </summary>        
         [XmlIgnore]
