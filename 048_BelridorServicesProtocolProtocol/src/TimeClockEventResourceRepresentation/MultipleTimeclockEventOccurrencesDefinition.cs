@@ -1,7 +1,7 @@
 /*
  * Holds a list of timeclock event occurrences as a protocol message body, kept in the base class's
- * property dictionary under the TimeclockEventOccurrences key. Both constructors end in
- * CreateCollections, and Initialize calls it too, so the list property starts as a new empty list
+ * property dictionary under the TimeclockEventOccurrences key. Both constructors call
+ * CreateCollections when no list is supplied, and Initialize calls it too, so the list property starts as a new empty list
  * rather than absent. XML output uses the list property through XmlSerializer attributes. JSON
  * goes through a DataContract proxy that yields null for an empty list, so both formats leave out
  * an empty collection. HasData and Clone use the same emptiness test, and Clone copies each
@@ -40,7 +40,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.TimeClockEventResource
         public MultipleTimeclockEventOccurrencesDefinition( PropertyValueDictionary values )
 			: base( values )
 		{
-			CreateCollections();
+			if ( TimeclockEventOccurrences == null )
+			{
+				CreateCollections();
+			}
 		}
 
 		#endregion
