@@ -34,11 +34,14 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.TimeClockEventResource
 
         /// <summary>
         /// After the base constructor has taken the values, CreateCollections stores a new empty
-        /// list under TimeclockEventStatuses through UpdateValue.
+        /// list under TimeclockEventStatuses through UpdateValue unless the values already hold one.
         /// </summary>
         public MultipleTimeclockEventStatus( PropertyValueDictionary values ) : base( values )
         {
-            CreateCollections();
+            if ( TimeclockEventStatuses == null )
+            {
+                CreateCollections();
+            }
         }
 
         #endregion
