@@ -325,7 +325,23 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.TimeClockEventResource
 
         public override Object Clone()
         {	
-			return new TimeClockEventParameters();
+			return new TimeClockEventParameters
+				{
+					TimeclockEvent = TimeclockEvent == null ? null : (TimeclockEventDefinition)TimeclockEvent.Clone(),
+					DimmedLevelAssignments = CopyList(DimmedLevelAssignments),
+					ShadeLevelAssignments = CopyList(ShadeLevelAssignments),
+					SwitchedLevelAssignments = CopyList(SwitchedLevelAssignments),
+					CCOLevelAssignments = CopyList(CCOLevelAssignments),
+					ReceptacleLevelAssignments = CopyList(ReceptacleLevelAssignments),
+					OccupancySettingsAssignments = CopyList(OccupancySettingsAssignments),
+					OccupancySensorSettingsAssignments = CopyList(OccupancySensorSettingsAssignments),
+				};
+		}
+
+		private static List<T> CopyList<T>(List<T> source) where T : ProtocolDataContractBase
+		{
+			// Each assignment is cloned, so the copy and the original share no item.
+			return source == null ? null : source.ConvertAll(item => (T)item.Clone());
 		}
 
 		/// <summary>
