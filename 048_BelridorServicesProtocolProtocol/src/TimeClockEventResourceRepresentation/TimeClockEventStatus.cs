@@ -160,7 +160,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.TimeClockEventResource
 		/// <summary>
 		/// Breaks the reference into its four fields and lets the constructor build a new
 		/// reference, copying each field as null when the reference is null. TimeOfDay is handed
-		/// over as the same object, so the clone and the original share it.
+		/// over as its own clone, so the clone and the original do not share it.
 		/// </summary>
 		public override object Clone()
 		{
@@ -169,7 +169,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.TimeClockEventResource
 									  TimeclockEvent == null || TimeclockEvent.Href == null ? null : (string)TimeclockEvent.Href.Clone(),
 									  (TimeclockEvent != null  && TimeclockEvent.SortOrder != null) ? TimeclockEvent.SortOrder : null,
 									  EnableState,
-									  TimeOfDay);
+									  TimeOfDay == null ? null : (DateTimeForSerialization)TimeOfDay.Clone());
 		}
 
 		protected override IEnumerable<PropertyType> GetAllowablePropertyTypes()
