@@ -1,6 +1,6 @@
 /*
  * Wraps a list of verification settings as a message body. The list is stored in the property
- * store like any other value. Both the constructors and Initialize create it empty, so callers can
+ * store like any other value. The constructors (when none is supplied) and Initialize create it empty, so callers can
  * add to it without a null check. In XML it is written as a TimeclockVerificationSettings array of
  * TimeclockVerificationSetting elements, and it is left out of JSON when empty.
  */
@@ -27,11 +27,12 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.TimeClockVerificationS
         public MultipleTimeclockVerificationSettingDefinitions() : this(null) { }
 
         /// <summary>
-        /// CreateCollections runs after the base constructor and sets the list to a new, empty one.
+        /// CreateCollections runs after the base constructor and, when no list was supplied, sets the list to a new, empty one.
         /// </summary>
         public MultipleTimeclockVerificationSettingDefinitions(PropertyValueDictionary values) : base(values)
         {
-            this.CreateCollections();
+            if (this.TimeclockVerificationSettings == null)
+                this.CreateCollections();
         }
 
         [XmlArray]
