@@ -357,7 +357,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.UserCredentialsResourc
         {
             // The flag contributes whenever it is non-null, including false. The strings count
             // only when non-empty.
-            get { return base.HasData || UserNameSpecified || PasswordSpecified || VerificationCodeSpecified || IsVerificationRequired != null; }
+            get { return base.HasData || UserNameSpecified || PasswordSpecified || VerificationCodeSpecified || ApplicationType.HasValue || IsVerificationRequired != null; }
         }
         
         /// <summary>
