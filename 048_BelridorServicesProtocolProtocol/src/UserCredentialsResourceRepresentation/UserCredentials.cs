@@ -522,6 +522,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.UserCredentialsResourc
                        ContextType.HasValue ||
                        ApplicationType.HasValue ||
                        ApplicationKeySpecified ||
+                       ApplicationGuidSpecified ||
                        Id.HasValue ||
                        HrefSpecified ||
                        UserRole.HasValue ||
