@@ -63,7 +63,7 @@ public partial class MultipleUserPreferencesDefinition : PropertyValueObjectBase
             }
             return null;
         }
-        set { UserPreferences = value!; }
+        set { UserPreferences = value ?? new List<UserPreferenceDefinition>(); }
     }
 
     #endregion
