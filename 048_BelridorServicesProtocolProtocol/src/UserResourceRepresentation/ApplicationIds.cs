@@ -48,8 +48,12 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.UserResourceRepresenta
         public static AuthorizationSecretTypes GetAuthorizationSecretTypes(this ApplicationIds applicationIds)
         {
             // Looks up the enum field whose name is the value's ToString, then returns the type
-            // from its attribute, or None when the field has no attribute.
+            // from its attribute, or None when no single field matches or the field has no attribute.
             var fi = applicationIds.GetType().GetField(applicationIds.ToString());
+            if (fi == null)
+            {
+                return AuthorizationSecretTypes.None;
+            }
             var attrs = fi.GetCustomAttributes(typeof(AuthorizationSecretTypeAttribute), false);
             if (attrs != null && attrs.Length > 0)
             {
