@@ -33,11 +33,15 @@ public class UserDefinition : UserHyperReference
    /// <summary>
    /// Builds from a value dictionary through the base class, then assigns fresh empty lists to
    /// AssociatedArea, AssociatedSystems, AssociatedGraphicalRegion, AssociatedApplicationGuid and
-   /// Features.
+   /// Features where the dictionary supplied none.
    /// </summary>
    public UserDefinition(PropertyValueDictionary values) : base(values)
    {
-      CreateCollections();
+      AssociatedArea ??= [];
+      AssociatedSystems ??= [];
+      AssociatedGraphicalRegion ??= [];
+      AssociatedApplicationGuid ??= [];
+      Features ??= [];
    }
 
    /// <summary>
@@ -502,8 +506,9 @@ public class UserDefinition : UserHyperReference
    }
 
    /// <summary>
-   /// The property pattern also accepts a null list. The other list flags read Count directly, so
-   /// those lists must be non-null whenever their flags or HasData are evaluated.
+   /// The property pattern also accepts a null list, as does the systems flag. The other list flags
+   /// read Count directly, so those lists must be non-null whenever their flags or HasData are
+   /// evaluated.
    /// </summary>
    [XmlIgnore]
    public bool AssociatedAreaSpecified =>
@@ -535,7 +540,7 @@ public class UserDefinition : UserHyperReference
 
    [XmlIgnore]
    public bool AssociatedSystemsSpecified =>
-      AssociatedSystems.Count > 0;
+      AssociatedSystems is { Count: > 0 };
 
    /// <summary>
    /// JSON serializer does not respect XmlIgnore, so this API gives a way to hide the attribute from JSON serialization.
@@ -696,7 +701,7 @@ public class UserDefinition : UserHyperReference
       }
 
       // Each system and graphical region reference is cloned one by one instead of being shared.
-      AssociatedSystems.ForEach(system =>
+      AssociatedSystems?.ForEach(system =>
          userDefinition.AssociatedSystems.Add((AreaHyperReference)system.Clone()));
 
       AssociatedGraphicalRegion.ForEach(graphicalRegionHyperReference =>
