@@ -92,7 +92,7 @@ public class SubsystemActiveState : IdHyperReferenceBase
         // string.Clone returns the same instance, so the copy shares the immutable name string.
         return new SubsystemActiveState(
             this.SubsystemName == null ? null : (string)this.SubsystemName.Clone(),
-            this.ActiveState);
+            this.ActiveState == null ? null : (VariableStateHyperReference)this.ActiveState.Clone());
     }
 
     protected override IEnumerable<PropertyType> GetAllowablePropertyTypes()
