@@ -3,7 +3,7 @@
  * states while the base reference carries only identity, name, link, sort order and type. Every
  * value lives in the property store through GetValue and UpdateValue under a PropertyType key, and
  * this type adds VariableStates to the keys the base allows. The state list is created empty by
- * each data constructor and by Initialize. It is written to XML and JSON only when it holds at
+ * each data constructor that was given none and by Initialize. It is written to XML and JSON only when it holds at
  * least one item.
  */
 using Belridor.Services.Protocol.ProtocolDataContract.VariableStateResourceRepresentation;
@@ -29,9 +29,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.VariableResourceRepres
             :
             base(values)
         {
-            // This runs after the base has loaded the dictionary, so any VariableStates entry
-            // taken from values is replaced by a new empty list.
-            CreateCollections();
+            // This runs after the base has loaded the dictionary, so a new empty list is created
+            // only when values held no VariableStates entry.
+            if (VariableStates == null)
+                CreateCollections();
         }
 
         public VariableDefinition(int? id, string name, string href, int? sortOrder, VariableType? variableType)
