@@ -1,7 +1,8 @@
 /*
  * Message body carrying a list of variable-state references, kept under
- * PropertyType.VariableStateHrefs in the base property store. Both constructors end with an empty
- * list, and Initialize recreates it after the base initialization, so the list is expected never
+ * PropertyType.VariableStateHrefs in the base property store. Both constructors end with a list,
+ * creating an empty one only when none was supplied, and Initialize recreates it after the base
+ * initialization, so the list is expected never
  * to be null. XML writes the VariableStates array only when VariableStatesSpecified is true, and
  * JSON uses VariableStatesForJsonSerialization, which yields null for an empty list.
  */
@@ -25,7 +26,10 @@ public class MultipleVariableStateHyperReferences : PropertyValueObjectBase, ICo
     public MultipleVariableStateHyperReferences(PropertyValueDictionary values)
         : base(values)
     {
-        this.CreateCollections();
+        if (this.VariableStates == null)
+        {
+            this.CreateCollections();
+        }
     }
 
     [XmlArray]
@@ -39,9 +43,8 @@ public class MultipleVariableStateHyperReferences : PropertyValueObjectBase, ICo
     [XmlIgnore]
     public bool VariableStatesSpecified
     {
-        // Reads Count with no null check, so it throws NullReferenceException if VariableStates
-        // has been assigned null through either setter.
-        get { return this.VariableStates.Count > 0; }
+        // Treats a null VariableStates, assigned through either setter, as not specified.
+        get { return this.VariableStates != null && this.VariableStates.Count > 0; }
     }
 
     [XmlIgnore]
@@ -69,7 +72,7 @@ public class MultipleVariableStateHyperReferences : PropertyValueObjectBase, ICo
         // three new objects.
         MultipleVariableStateHyperReferences multipleVariableStateHyperReferences = new();
 
-        this.VariableStates.ForEach(delegate (VariableStateHyperReference VariableStateHyperReference) { multipleVariableStateHyperReferences.VariableStates.Add((VariableStateHyperReference)VariableStateHyperReference.Clone()); });
+        this.VariableStates?.ForEach(delegate (VariableStateHyperReference VariableStateHyperReference) { multipleVariableStateHyperReferences.VariableStates.Add((VariableStateHyperReference)VariableStateHyperReference.Clone()); });
 
         return multipleVariableStateHyperReferences;
     }
