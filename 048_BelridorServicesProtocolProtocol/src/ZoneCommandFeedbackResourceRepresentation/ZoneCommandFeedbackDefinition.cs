@@ -150,7 +150,13 @@ public class ZoneCommandFeedbackDefinition : IdHyperReferenceBase
         return new ZoneCommandFeedbackDefinition(
             this.ZoneSpecified ? (ZoneHyperReference)this.Zone.Clone() : null,
             this.ZoneCommandFeedbackType,
-            this.ExceptionResponse == null ? null : (ExceptionResponse)this.ExceptionResponse.Clone());
+            this.ExceptionResponse == null ? null : (ExceptionResponse)this.ExceptionResponse.Clone())
+        {
+            Id = this.Id,
+            Name = this.Name,
+            Href = this.Href,
+            SortOrder = this.SortOrder
+        };
     }
 
     protected override IEnumerable<PropertyType> GetAllowablePropertyTypes()
