@@ -171,6 +171,12 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SwitchLegResourceRepre
             ActiveAlertCount != null && ActiveAlertCount.HasData;
 
         /// <summary>
+        ///     Gets the value that XmlSerializer pairs with the ActiveAlertCount property.
+        /// </summary>
+        [XmlIgnore]
+        public bool ActiveAlertCountSpecified => ActiveAlertCountsSpecified;
+
+        /// <summary>
         ///     Gets or sets active alert counts for JSON Serialization.
         /// </summary>
         [XmlIgnore]
