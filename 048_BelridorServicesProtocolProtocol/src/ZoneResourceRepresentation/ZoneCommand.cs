@@ -790,7 +790,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ZoneResourceRepresenta
         public ColorTuningResourceRepresentation.ColorTuningProperties ColorTuningProperties
         {
             // Keyed by PropertyType.ColorTuningProperties. XmlSerializer writes it as an element
-            // whenever it is non-null.
+            // only when ColorTuningPropertiesSpecified is true.
             get { return GetValue<ColorTuningResourceRepresentation.ColorTuningProperties>(PropertyType.ColorTuningProperties); }
             set { UpdateValue(PropertyType.ColorTuningProperties, value); }
         }
@@ -800,6 +800,12 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ZoneResourceRepresenta
         /// </summary>
         [XmlIgnore]
         public bool ColorTuningProperitesSpecified { get { return ColorTuningProperties != null && ColorTuningProperties.HasData; } }
+
+        /// <summary>
+        /// The name XmlSerializer pairs with ColorTuningProperties; same rule as above.
+        /// </summary>
+        [XmlIgnore]
+        public bool ColorTuningPropertiesSpecified { get { return ColorTuningProperitesSpecified; } }
 
         /// <summary>
         /// Complex property representing the ColorTuningProperties property of the Zone
