@@ -506,9 +506,8 @@ public class UserDefinition : UserHyperReference
    }
 
    /// <summary>
-   /// The property pattern also accepts a null list, as does the systems flag. The other list flags
-   /// read Count directly, so those lists must be non-null whenever their flags or HasData are
-   /// evaluated.
+   /// The property pattern also accepts a null list, as do the other list flags, so a list set to
+   /// null reads as empty.
    /// </summary>
    [XmlIgnore]
    public bool AssociatedAreaSpecified =>
@@ -566,7 +565,7 @@ public class UserDefinition : UserHyperReference
 
    [XmlIgnore]
    public bool AssociatedGraphicalRegionSpecified =>
-      AssociatedGraphicalRegion.Count > 0;
+      AssociatedGraphicalRegion is { Count: > 0 };
 
    /// <summary>
    /// JSON serializer does not respect XmlIgnore, so this API gives a way to hide the attribute from JSON serialization.
@@ -593,7 +592,7 @@ public class UserDefinition : UserHyperReference
    }
 
    [XmlIgnore]
-   public bool FeaturesSpecified => Features.Count > 0;
+   public bool FeaturesSpecified => Features is { Count: > 0 };
 
    /// <summary>
    /// JSON serializer does not respect XmlIgnore, so this API gives a way to hide the attribute from JSON serialization.
@@ -621,7 +620,7 @@ public class UserDefinition : UserHyperReference
 
    [XmlIgnore]
    public bool AssociatedApplicationGuidSpecified =>
-      AssociatedApplicationGuid.Count > 0;
+      AssociatedApplicationGuid is { Count: > 0 };
 
    /// <summary>
    /// JSON serializer does not respect XmlIgnore, so this API gives a way to hide the attribute from JSON serialization.
@@ -691,7 +690,7 @@ public class UserDefinition : UserHyperReference
          ContextType);
 
       // Feature entries are enum values, so adding them directly already copies them.
-      Features.ForEach(featureType => userDefinition.Features.Add(featureType));
+      Features?.ForEach(featureType => userDefinition.Features.Add(featureType));
 
       // Skipped when the area list is null or empty.
       if (AssociatedArea is {Count: > 0})
@@ -704,10 +703,10 @@ public class UserDefinition : UserHyperReference
       AssociatedSystems?.ForEach(system =>
          userDefinition.AssociatedSystems.Add((AreaHyperReference)system.Clone()));
 
-      AssociatedGraphicalRegion.ForEach(graphicalRegionHyperReference =>
+      AssociatedGraphicalRegion?.ForEach(graphicalRegionHyperReference =>
          userDefinition.AssociatedGraphicalRegion.Add((GraphicalRegionHyperReference)graphicalRegionHyperReference.Clone()));
 
-      AssociatedApplicationGuid.ForEach(application =>
+      AssociatedApplicationGuid?.ForEach(application =>
          userDefinition.AssociatedApplicationGuid.Add((string)application.Clone()));
 
       return userDefinition;
