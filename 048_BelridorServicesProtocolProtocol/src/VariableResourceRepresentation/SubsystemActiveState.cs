@@ -92,7 +92,13 @@ public class SubsystemActiveState : IdHyperReferenceBase
         // string.Clone returns the same instance, so the copy shares the immutable name string.
         return new SubsystemActiveState(
             this.SubsystemName == null ? null : (string)this.SubsystemName.Clone(),
-            this.ActiveState == null ? null : (VariableStateHyperReference)this.ActiveState.Clone());
+            this.ActiveState == null ? null : (VariableStateHyperReference)this.ActiveState.Clone())
+        {
+            Id = this.Id,
+            Name = this.Name,
+            Href = this.Href,
+            SortOrder = this.SortOrder
+        };
     }
 
     protected override IEnumerable<PropertyType> GetAllowablePropertyTypes()
