@@ -135,7 +135,13 @@ public partial class UserToUserPreferencesMappingDefinition : IdHyperReferenceBa
     /// </summary>
     public override object Clone()
     {
-        UserToUserPreferencesMappingDefinition UserPreferenceDefinition = new UserToUserPreferencesMappingDefinition();
+        UserToUserPreferencesMappingDefinition UserPreferenceDefinition = new UserToUserPreferencesMappingDefinition
+        {
+            Id = Id,
+            Name = Name,
+            Href = Href,
+            SortOrder = SortOrder
+        };
         UserPreferenceDefinition.User = User == null?null:(UserHyperReference)User.Clone();
         if (UserPreferenceSpecified)
         {
