@@ -271,13 +271,9 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
             }
 
             // The handlers on the shared processor-transfer status object are removed so that
-            // later changes no longer reach this view model. The audit-results handler is removed
-            // only for the product types that IsQuantumOrMyRoomProduct accepts.
+            // later changes no longer reach this view model.
             transferStatusObjectForListeningTranferToProc.PropertyChanged -= transferStatusObject_PropertyChanged;
-            if (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct())
-            {
-                transferStatusObjectForListeningTranferToProc.AuditResults -= transferStatusObject_AuditResults;
-            }
+            transferStatusObjectForListeningTranferToProc.AuditResults -= transferStatusObject_AuditResults;
 
             if (IsTransferringToComponents)
             {
