@@ -1312,6 +1312,7 @@ namespace Belridor.Gulliver.QuantumResi
             catch (Exception e)
             {
                 Log.LogError(e);
+                this.RunOnUIThreadAsync(() => this.SetDefaultSelectedTrimOperation());
                 this.MessageDialogService.ShowError(
                     ViewModelBase.languageManager.GetString(I18NStringKey.SayValueUnableToMakeExportRequest));
             }
@@ -1342,6 +1343,7 @@ namespace Belridor.Gulliver.QuantumResi
             catch (Exception e)
             {
                 Log.LogError(e);
+                this.RunOnUIThreadAsync(() => this.SetDefaultSelectedTrimOperation());
                 this.MessageDialogService.ShowError(
                     ViewModelBase.languageManager.GetString(I18NStringKey.SayValueUnableToMakeExportRequest));
             }
@@ -1426,6 +1428,7 @@ namespace Belridor.Gulliver.QuantumResi
             catch (Exception e)
             {
                 Log.LogError(e);
+                this.RunOnUIThreadAsync(() => this.SetDefaultSelectedTrimOperation());
                 this.MessageDialogService.ShowError(
                     ViewModelBase.languageManager.GetString(I18NStringKey.SayValueUnableToMakeExportRequest));
             }
@@ -1455,6 +1458,7 @@ namespace Belridor.Gulliver.QuantumResi
             catch (Exception e)
             {
                 Log.LogError(e);
+                this.RunOnUIThreadAsync(() => this.SetDefaultSelectedTrimOperation());
                 this.MessageDialogService.ShowError(
                     ViewModelBase.languageManager.GetString(I18NStringKey.SayValueUnableToMakeExportRequest));
             }
