@@ -1367,9 +1367,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
 		private void SensorSettingsApplyToArea(object obj)
 		{
 			var sensorDevice = SelectedEnclosureModelView.DeviceModelViewCollection[0].Device as EnclosureDevice;
-			// Pushes the device's settings to its area, or the project's settings when the device
-			// has none.
-			SelectedEnclosureModelView.AreaModelView.Area.ApplySensorSettings(sensorDevice.SensorSettings ?? Project.Fetch().SensorSettings);
+			// Pushes the device's settings to its area, or the area's or project's settings when the
+			// device has none.
+			SelectedEnclosureModelView.AreaModelView.Area.ApplySensorSettings(sensorDevice.SensorSettings ?? SelectedEnclosureModelView.AreaModelView.Area.SensorSettings ?? Project.Fetch().SensorSettings);
 			MessageDialogService.ShowInformation(languageManager.GetString(I18NStringKey.QSFECIRRUSAP_SENSOR_SETTINGS_APPLIED_SUCCESSFULLY));
 		}
 
