@@ -809,12 +809,16 @@ namespace Belridor.Gulliver.QuantumResi
             // Returns true as soon as any listed component can be added. When none can, it also
             // closes the option list as a side effect before returning false, so an open list
             // closes once nothing fits.
-            foreach (PanelPositionTypeCompatibleModelInfo componentModelInfo in this.QSPanelGroupedAvailableComponent)
+            // No panel or no list yet, as while ResetPanel runs, counts as nothing that fits.
+            if (SelectedPanel != null && this.QSPanelGroupedAvailableComponent != null)
             {
-                if (SelectedPanel.CanExecuteAddNewComponent(componentModelInfo.ModelInfo))
+                foreach (PanelPositionTypeCompatibleModelInfo componentModelInfo in this.QSPanelGroupedAvailableComponent)
                 {
-                    return true;
+                    if (SelectedPanel.CanExecuteAddNewComponent(componentModelInfo.ModelInfo))
+                    {
+                        return true;
 
+                    }
                 }
             }
             IsAddComponentOptionOpened = false;
