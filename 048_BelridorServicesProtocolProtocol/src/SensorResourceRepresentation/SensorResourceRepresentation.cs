@@ -31,13 +31,12 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SensorResourceRepresen
         public MultipleSensorStatuses() : this(null) { }
 
         /// <summary>
-        /// Sets the empty list after the base constructor has run, because SensorStatusesSpecified
-        /// reads Count on this list and needs it to be non-null.
+        /// Sets the empty list after the base constructor has run, unless the values supplied one.
         /// </summary>
         public MultipleSensorStatuses(PropertyValueDictionary values) : base(values)
         {
             // Initialize the collections.
-            this.SensorStatuses = new List<SensorStatus>();
+            this.SensorStatuses = this.SensorStatuses ?? new List<SensorStatus>();
         }
 
         /// <summary>
@@ -52,15 +51,14 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SensorResourceRepresen
 
         /// <summary>
         /// XmlSerializer checks a public bool named after the member plus Specified. When the list
-        /// is empty, the ShadeGroupStatus array is left out of the XML. Count is read directly, so
-        /// SensorStatuses must not be null when this runs.
+        /// is empty or null, the ShadeGroupStatus array is left out of the XML.
         /// </summary>
         [XmlIgnore]
         public bool SensorStatusesSpecified
         {
             get
             {
-                return this.SensorStatuses.Count > 0;
+                return this.SensorStatuses != null && this.SensorStatuses.Count > 0;
             }
         }
 
@@ -112,7 +110,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SensorResourceRepresen
             {
             };
 
-            this.SensorStatuses.ForEach(sensorStatus => clone.SensorStatuses.Add((SensorStatus)sensorStatus.Clone()));
+            this.SensorStatuses?.ForEach(sensorStatus => clone.SensorStatuses.Add((SensorStatus)sensorStatus.Clone()));
             return clone;
         }
 
