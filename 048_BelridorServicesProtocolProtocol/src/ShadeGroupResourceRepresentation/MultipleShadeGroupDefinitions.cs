@@ -34,7 +34,6 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupResourceRepr
         public MultipleShadeGroupDefinitions(PropertyValueDictionary values) : base(values)
         {
             // Runs after the base constructor, so the body always starts with a list.
-            // ShadeGroupsSpecified and Clone call into that list without checking for null.
             ShadeGroups = ShadeGroups ?? new List<ShadeGroupDefinition>();
         }
 
@@ -59,7 +58,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupResourceRepr
             {
                 // Any() makes an empty list count as unspecified. That keeps an empty ShadeGroups
                 // array out of XML and, through the JSON wrapper, out of JSON.
-                return this.ShadeGroups.Any();
+                return this.ShadeGroups != null && this.ShadeGroups.Any();
             }
         }
 
@@ -106,7 +105,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupResourceRepr
 
             // Each definition is cloned and added in the original order, so the copy and the
             // source share no items.
-            this.ShadeGroups.ForEach(shadeGroupDefinition => returnValue.ShadeGroups.Add((ShadeGroupDefinition)shadeGroupDefinition.Clone()));
+            this.ShadeGroups?.ForEach(shadeGroupDefinition => returnValue.ShadeGroups.Add((ShadeGroupDefinition)shadeGroupDefinition.Clone()));
 
             return returnValue;
         }
