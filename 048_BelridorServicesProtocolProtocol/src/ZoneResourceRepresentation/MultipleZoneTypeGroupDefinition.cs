@@ -1,7 +1,8 @@
 /*
  * Wraps a list of zone-type group definitions as a message body, stored in the base property store
- * under the ZoneTypeGroupDefinitions key. Each constructor and Initialize ends by putting an empty
- * list in place, so ZoneTypeGroupsSpecified can read Count. XmlSerializer pairs ZoneTypeGroups
+ * under the ZoneTypeGroupDefinitions key. Each constructor ends by putting an empty list in place when
+ * none was passed in, and Initialize ends by putting an empty list in place, so ZoneTypeGroupsSpecified
+ * can read Count. XmlSerializer pairs ZoneTypeGroups
  * with that Specified flag, so an empty list produces no element.
  * ZoneTypeGroupsForJsonSerialization returns null for an empty list so that the JSON member is
  * left out, and its setter writes straight back to the same store entry.
@@ -24,8 +25,11 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ZoneResourceRepresenta
         public MultipleZoneTypeGroupDefinition(PropertyValueDictionary values)
             : base(values)
         {
-            // Leaves the group list empty and non-null after the base constructor.
-            this.CreateCollections();
+            // Leaves the group list non-null after the base constructor, keeping any passed-in groups.
+            if (this.ZoneTypeGroups == null)
+            {
+                this.CreateCollections();
+            }
         }
 
         [XmlArray]
