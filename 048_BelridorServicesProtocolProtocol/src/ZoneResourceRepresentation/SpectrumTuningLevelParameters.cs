@@ -182,7 +182,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ZoneResourceRepresenta
         {
             // The integers are nullable values and are copied, and each time string is cloned only
             // when it is non-null.
-            return new SpectrumTuningLevelParameters(this.Level, this.Vibrancy, this.ColorTuningStatus, this.DelayTime == null ? null : (string)this.DelayTime.Clone(), this.FadeTime == null ? null : (string)this.FadeTime.Clone());
+            return new SpectrumTuningLevelParameters(this.Level, this.Vibrancy, this.ColorTuningStatus == null ? null : (ColorTuningStatus)this.ColorTuningStatus.Clone(), this.DelayTime == null ? null : (string)this.DelayTime.Clone(), this.FadeTime == null ? null : (string)this.FadeTime.Clone());
         }
 
         protected override IEnumerable<PropertyType> GetAllowablePropertyTypes()
