@@ -727,7 +727,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ZoneResourceRepresenta
         [DataMember(EmitDefaultValue = false)]
         public bool? IsZoneAssignedToLinkNode
         {
-            // JSON writes the nullable directly. HasData below does not consider this value.
+            // JSON writes the nullable directly. HasData below counts this value once it is set.
             get { return GetValue<bool?>(PropertyType.IsZoneAssignedToLinkNode); }
             set { UpdateValue(PropertyType.IsZoneAssignedToLinkNode, value); }
         }
@@ -880,9 +880,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ZoneResourceRepresenta
         {
             get
             {
-                // Reports data if the base has any or any listed value is present. TuningAllowed
-                // and IsZoneAssignedToLinkNode are not part of this check, so a zone carrying only
-                // those two reports HasData false.
+                // Reports data if the base has any or any listed value is present.
                 if (!base.HasData &&
                     !ParentAreaSpecified &&
                     !ControlType.HasValue &&
@@ -892,6 +890,8 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ZoneResourceRepresenta
                     !MaxAllowableHighEndTrim.HasValue &&
                     !MinAllowableLowEndTrim.HasValue &&
                     !MaxAllowableLowEndTrim.HasValue &&
+                    !TuningAllowed.HasValue &&
+                    !IsZoneAssignedToLinkNode.HasValue &&
                     !HvacPropertiesSpecified &&
                     !ColorTuningProperitesSpecified)
                 {
