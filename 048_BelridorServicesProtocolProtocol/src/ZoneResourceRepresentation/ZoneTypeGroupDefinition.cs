@@ -42,7 +42,10 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ZoneResourceRepresenta
         public ZoneTypeGroupDefinition(PropertyValueDictionary values)
             : base(values)
         {
-            this.CreateCollections();
+            if (this.Zones == null)
+            {
+                this.CreateCollections();
+            }
         }
 
         /// <summary>
