@@ -33,13 +33,14 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer
         {
             string connectionString = this.ConnectionString;
             string marsString = "MultipleActiveResultSets";
-            // The keyword is matched case-insensitively. Remove(index) cuts the string from the
-            // keyword to its end, so any settings after it are dropped too. A match at position 0,
+            // The keyword is matched case-insensitively. Only the setting from the keyword up to and
+            // including its ';' is removed, so any settings after it are kept. A match at position 0,
             // or no match at all, leaves the string unchanged.
             int index = this.ConnectionString.IndexOf(marsString, StringComparison.InvariantCultureIgnoreCase);
             if (index > 0)
             {
-                connectionString = this.ConnectionString.Remove(index);
+                int end = this.ConnectionString.IndexOf(';', index);
+                connectionString = end < 0 ? this.ConnectionString.Remove(index) : this.ConnectionString.Remove(index, end - index + 1);
             }
             return new SqlConnection(connectionString);
         }
