@@ -8,7 +8,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
 	{
 		internal const string projectResourcePathPrefix_ConvertTo1_44_42 = "Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion.UpgradeTo_1_44_42.ProjectUpdateScripts.";
 
-		internal const int projectStepCount = 1;
+		internal const int projectStepCount = 2;
 
 		internal static void PerformProjectConversion1_44_41To1_44_42(IDBConversionInformation sqlConversionInformation)
 		{
