@@ -34,12 +34,16 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
 
         internal static void PerformProjectConversion1_54_23To1_54_24(IDBConversionInformation sqlConversionInformation)
         {
-            // The returned flag is not inspected, so the step is reported as complete whatever
-            // value the helper gives back.
-            ExecuteResourceAsScriptWithReturn(
+            // A true flag from the helper means the script failed, and the step is then not
+            // reported as complete.
+            bool failed = ExecuteResourceAsScriptWithReturn(
                                         sqlConversionInformation,
                                         $"{projectResourcePathPrefix_ConvertTo1_54_24}Synchronization.sql"
                                    );
+            if (failed)
+            {
+                throw new DatabaseConversionFailedException("Synchronization.sql failed during conversion to version 1.54.24.");
+            }
             DatabaseVersionManager.OnConversionStepCompletedInternal();
         }
 
