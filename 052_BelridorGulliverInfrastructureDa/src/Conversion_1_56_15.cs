@@ -16,7 +16,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
     /// </summary>
     internal static class Conversion_1_56_15
     {
-        internal const int projectStepCount = 2;
+        internal const int projectStepCount = 3;
         /// <summary>
         /// Embedded resource names join folders with dots, so this prefix ends in a dot and a
         /// script file name is appended directly, as in prefix + "PreSync.sql".
