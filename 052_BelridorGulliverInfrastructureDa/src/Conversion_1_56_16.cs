@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
     /// </summary>
     internal static class Conversion_1_56_16
     {
-        internal const int projectStepCount = 2;
+        internal const int projectStepCount = 1;
         /// <summary>
         /// Ends in a dot so that appending "Synchronization.sql" gives the full embedded resource
         /// name.
