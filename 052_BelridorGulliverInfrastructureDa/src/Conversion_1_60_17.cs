@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
     internal static class Conversion_1_60_17
     {
         internal const string projectResourcePathPrefix_ConvertTo1_60_17 = "Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion.UpgradeTo_1_60_17.ProjectUpdateScripts.";
-        internal const int projectStepCount = 1;
+        internal const int projectStepCount = 3;
 
 
 
