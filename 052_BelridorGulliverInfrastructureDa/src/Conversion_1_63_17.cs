@@ -35,6 +35,10 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
                     messageParameterDictionary.Add("0", BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.S_DBU_ADDRESS_NOT_PROVIDED_DIALOG_LOG, null));
                     DatabaseVersionManager.ProjectConversionMessageStore.AddMessages(Belridor.Gulliver.Infrastructure.DatabaseFramework.ConversionMessageType.MessageDialog, messageParameterDictionary);
                 }
+                else
+                {
+                    throw;
+                }
             }
             // Placed outside the try, so the step is counted both on success and after the matched
             // error has been handled.
