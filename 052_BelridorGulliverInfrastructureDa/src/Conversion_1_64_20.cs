@@ -18,8 +18,8 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
     internal static class Conversion_1_64_20
     {
         /// <summary>
-        /// Compared with SqlException.Number to pick out the incompatible-loads failure; a caught
-        /// SqlException with any other number adds no message.
+        /// Compared with SqlException.Number to pick out the incompatible-loads failure; a
+        /// SqlException with any other number is not caught and leaves the method.
         /// </summary>
         private const int IncompatibleLoadsExceptionNumber = 513908;
         internal const string projectResourcePathPrefix_ConvertTo1_64_20 = "Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion.UpgradeTo_1_64_20.ProjectUpdateScripts.";
@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
                 ConversionUtilities.ExecuteResourceAsScript(sqlConversionInformation,
                     Conversion_1_64_20.projectResourcePathPrefix_ConvertTo1_64_20 + "Synchronization.sql");
             }
-            catch (SqlException sqlEx)
+            catch (SqlException sqlEx) when (sqlEx.Number == IncompatibleLoadsExceptionNumber)
             {
                 if (sqlEx.Number == IncompatibleLoadsExceptionNumber)
                 {
@@ -49,8 +49,8 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
                     DatabaseVersionManager.ProjectConversionMessageStore.AddMessages(ConversionMessageType.Error, placeholders);
                 }
             }
-            // Runs after success and after any caught SqlException, so the one counted step always
-            // completes in those cases; exceptions of other types bypass it.
+            // Runs after success and after the caught incompatible-loads error, so the one counted
+            // step completes in those cases; any other exception bypasses it.
             DatabaseVersionManager.OnConversionStepCompletedInternal();
         }
 
