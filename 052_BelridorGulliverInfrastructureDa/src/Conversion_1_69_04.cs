@@ -15,8 +15,8 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
 
         #region Step Count Definitions
 
-        // The value of 1 refers to the end of Project Synchronization step
-        internal const int projectStepCount = 1;
+        // The value of 3 refers to the end of the PreSync, Synchronization and PostSync steps
+        internal const int projectStepCount = 3;
 
         #endregion Step Count Definitions
 
