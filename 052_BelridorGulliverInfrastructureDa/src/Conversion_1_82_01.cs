@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
 
 		// Number of conversion steps required for the Upgrade To 1.82.01
 		// Update this value as conversion steps are being added/removed.
-		internal const int projectStepCount = 1;
+		internal const int projectStepCount = 3;
 
 		#endregion
 
