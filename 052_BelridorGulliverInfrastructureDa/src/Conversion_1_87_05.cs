@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
         /// <summary>
         /// Step count (or) Script file count
         /// </summary>
-        internal const int projectStepCount = 1;
+        internal const int projectStepCount = 3;
 
         /// <summary>
         /// Method to perform project conversion from Version 1.87.04 to 1.87.05
