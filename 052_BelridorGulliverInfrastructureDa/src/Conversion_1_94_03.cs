@@ -52,7 +52,6 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
             DatabaseVersionManager.OnConversionStepCompletedInternal();
             ConversionUtilities.ExecuteResourceAsScript(sqlConversionInformation, projectResourcePathPrefix_ConvertTo1_94_03 + "PostSync.sql");
             DatabaseVersionManager.OnConversionStepCompletedInternal();
-            DatabaseVersionManager.OnConversionStepCompletedInternal();
         }
 
         #endregion
