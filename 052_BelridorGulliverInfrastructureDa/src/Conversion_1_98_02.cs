@@ -13,7 +13,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
     {
         internal const string projectResourcePathPrefix_ConvertTo1_98_02 = "Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion.UpgradeTo_1_98_02.ProjectUpdateScripts.";
 
-        internal const int projectStepCount =  ( 1 );
+        internal const int projectStepCount =  ( 3 );
 
         #region PerformProjectConversion
 
