@@ -1,6 +1,6 @@
 /*
  * Upgrades a project database from 1.104.03 to 1.104.04. The door script always runs and is
- * reported. A synchronization script then runs, and is reported, only when the product type is the
+ * reported. A synchronization script then runs, and is reported, only when the product type is not the
  * RDA manager or the current project database version passes the version check.
  */
 using Belridor.Gulliver.Infrastructure.Configuration;
@@ -26,7 +26,7 @@ internal static class UpgradeTo_1_104_04
 
     // For RDA projects, we need to be on a version greater than 1.106 to include this script, since we cannot go from
     // RDA v.1.104 to a lower version
-    if (GulliverConfiguration.Instance.ProductType == ProductType.RDAManager
+    if (GulliverConfiguration.Instance.ProductType != ProductType.RDAManager
         || DatabaseVersionExtensionMethods.IsDBVersionSupportedForMyRoom(DatabaseVersionManager.CurrentProjectVersion.DBVersion))
     {
       // Either side of the check is enough on its own. Both sides are read when the conversion
