@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
         /// The number of steps in the conversion process from version 1.70.03 to version 1.70.04
         /// triggered on open.
         /// </summary>
-        internal const int projectStepCount = 2;
+        internal const int projectStepCount = 5;
 
         /// <summary>
         /// Perform the slave database conversion from version 1.70.03 to version 1.70.04
