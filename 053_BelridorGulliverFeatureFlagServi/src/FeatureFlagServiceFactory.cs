@@ -8,23 +8,27 @@ namespace Belridor.Gulliver.FeatureFlagServiceProvider
     public static class FeatureFlagServiceFactory
     {
         private static IFeatureFlagService service;
+        private static readonly object serviceLock = new object();
 
         public static IFeatureFlagService GetService()
         {
-            if (service == null)
+            lock (serviceLock)
             {
-                switch (FeatureFlagServiceConfiguration.Instance.CurrentServiceType)
+                if (service == null)
                 {
-                    case FeatureFlagServiceType.CloudBeesService:
-                        service = new CloudBeesFeatureFlagService();
-                        break;
-                    case FeatureFlagServiceType.MockService:
-                        service = new MockFeatureFlagService();
-                        break;
+                    switch (FeatureFlagServiceConfiguration.Instance.CurrentServiceType)
+                    {
+                        case FeatureFlagServiceType.CloudBeesService:
+                            service = new CloudBeesFeatureFlagService();
+                            break;
+                        case FeatureFlagServiceType.MockService:
+                            service = new MockFeatureFlagService();
+                            break;
+                    }
                 }
-            }
 
-            return service;
+                return service;
+            }
         }
 
         public static void DisposeService()
