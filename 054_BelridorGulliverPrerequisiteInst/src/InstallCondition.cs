@@ -45,7 +45,9 @@ namespace Belridor.Gulliver.PrerequisiteInstallation
         {
             var installed = false;
             var registryPathData = GetRegistryData();
-            var subKey = registryPathData.Root.GetRegistryRootKey(TargetRegistry).OpenSubKey(registryPathData.SubKeyPath);
+            var rootKey = registryPathData.Root.GetRegistryRootKey(TargetRegistry);
+            using var ownedBaseKey = TargetRegistry == RegistryView.Default ? null : rootKey;
+            using var subKey = rootKey.OpenSubKey(registryPathData.SubKeyPath);
             if (subKey != null)
             {
                 // LocalDBRegistry, RegistryDataEqual and None all go to the default
