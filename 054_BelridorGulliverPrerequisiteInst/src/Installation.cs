@@ -249,7 +249,7 @@ namespace Belridor.Gulliver.PrerequisiteInstallation
         internal void InstallCertificate()
         {
             var certParameter = new CertificateParameter(Parameter);
-            var cerStore = new X509Store(certParameter.StoreName, certParameter.StoreLocation);
+            using var cerStore = new X509Store(certParameter.StoreName, certParameter.StoreLocation);
             cerStore.Open(OpenFlags.ReadWrite);
             var from = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, RelativePath);
             // Results are concatenated pattern by pattern, so a file matching two patterns appears
@@ -273,7 +273,7 @@ namespace Belridor.Gulliver.PrerequisiteInstallation
         {
             var registryData = InstallConditions.First().GetRegistryData();
             // CreateSubKey opens the key writable and creates any missing path segments.
-            var rootKey = registryData.Root.GetRegistryRootKey(InstallConditions.First().TargetRegistry).CreateSubKey(registryData.SubKeyPath, true);
+            using var rootKey = registryData.Root.GetRegistryRootKey(InstallConditions.First().TargetRegistry).CreateSubKey(registryData.SubKeyPath, true);
             var requiredParams = new RegistrySubKeyParameter(InstallConditions.First().RegistryValue);
             Log.LogInformation("Registry: {RegistryKey}.{ValueName} - updating.", rootKey.Name, requiredParams.ValueName);
             // Kinds other than these four write nothing, though the updating line above has
@@ -340,11 +340,11 @@ namespace Belridor.Gulliver.PrerequisiteInstallation
                 var scope = new ManagementScope("\\\\.\\ROOT\\Microsoft\\Windows\\Storage");
                 // Queries the storage WMI namespace for physical disks.
                 var query = new ObjectQuery("SELECT * FROM MSFT_PhysicalDisk");
-                var searcher = new ManagementObjectSearcher(scope, query);
-                var queryCollection = searcher.Get();
+                using var searcher = new ManagementObjectSearcher(scope, query);
+                using var queryCollection = searcher.Get();
                 // Only the first disk WMI returns is considered. An empty result throws from
                 // First, and that exception is handled below.
-                var item = queryCollection.OfType<ManagementObject>().First();
+                using var item = queryCollection.OfType<ManagementObject>().First();
                 physicalSectorSize = Convert.ToUInt64(item["PhysicalSectorSize"]);
             }
             catch (Exception error)
@@ -381,7 +381,7 @@ namespace Belridor.Gulliver.PrerequisiteInstallation
         private void IsCertificateInstalled()
         {
             var certParameter = new CertificateParameter(Parameter);
-            var cerStore = new X509Store(certParameter.StoreName, certParameter.StoreLocation);
+            using var cerStore = new X509Store(certParameter.StoreName, certParameter.StoreLocation);
             cerStore.Open(OpenFlags.ReadOnly);
             List<string> installedCerts = new();
             var from = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, RelativePath);
