@@ -104,6 +104,10 @@ namespace InterProcessCommunicationServerApp
                         }
                     }
                 }
+                catch (EndOfStreamException)
+                {
+                    break;
+                }
                 catch (Exception ex)
                 {
                     Response<string> response = new Response<string>();
@@ -244,6 +248,7 @@ namespace InterProcessCommunicationServerApp
         protected virtual void Dispose(bool disposing)
         {
             // Dispose managed state (managed objects)
+            EventNotificationSender.RemoteEvent -= RaiseClientSideEvent;
             communicationServerConfiguration?.Dispose();
             foreach (var remoteObject in remoteTypeToRemoteObject.Values)
             {
