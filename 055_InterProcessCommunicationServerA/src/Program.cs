@@ -26,7 +26,7 @@ namespace InterProcessCommunicationServerApp
                 if (args != null && args.Length >= 1)
                 {
                     CoreInfrastructureUtilities.IsRunningAsWindowsPackage = Convert.ToBoolean(args[0]);
-                    if (CoreInfrastructureUtilities.IsRunningAsWindowsPackage)
+                    if (CoreInfrastructureUtilities.IsRunningAsWindowsPackage && args.Length >= 2)
                     {
                         ((MSIXGulliverConfiguration)GulliverCoreConfiguration.Instance).CurrentPackageName = args[1];
                     }
