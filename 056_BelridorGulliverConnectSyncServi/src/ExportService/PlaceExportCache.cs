@@ -27,6 +27,9 @@ public class PlaceExportCache: IPlaceExportCache
     // Key - TemplatedSystemId (Cluster Id)
     private ConcurrentDictionary<Guid, TemplatedSystemDTO> templatedSystemCache = new();
 
+    // True once GetAllTemplatedSystems has filled templatedSystemCache with every system of the place.
+    private volatile bool allTemplatedSystemsLoaded;
+
     /// <summary>
     /// Gets the templated system.
     /// </summary>
@@ -61,8 +64,8 @@ public class PlaceExportCache: IPlaceExportCache
     /// <returns></returns>
     public async Task<TemplateResponseDto> GetTemplate(Guid templateId, Guid placeId)
     {
-        // GetTemplate and GetAllTemplates share templateCache, so a template loaded by either path
-        // is reused by the other.
+        // GetTemplate and GetAllTemplates share templateCache: GetTemplate reuses a template loaded
+        // by either path, while GetAllTemplates reuses the cache only after its own full load.
         if (templateCache.TryGetValue(templateId, out var templateResponseDto))
         {
             return templateResponseDto;
@@ -139,9 +142,12 @@ public class PlaceExportCache: IPlaceExportCache
     /// </summary>
     private ConcurrentDictionary<Guid, TemplateResponseDto> templateCache = new();
 
+    // True once GetAllTemplates has filled templateCache with every template of the place.
+    private volatile bool allTemplatesLoaded;
+
     public async Task<IEnumerable<TemplateResponseDto>> GetAllTemplates(Guid placeId)
     {
-        if (templateCache.IsEmpty is false)
+        if (allTemplatesLoaded && templateCache.IsEmpty is false)
         {
             return templateCache.Values;
         }
@@ -169,6 +175,7 @@ public class PlaceExportCache: IPlaceExportCache
                     template => template
                 )
             );
+            allTemplatesLoaded = true;
             return templates;
         }
         catch (Exception e)
@@ -180,7 +187,7 @@ public class PlaceExportCache: IPlaceExportCache
 
     public async Task<IEnumerable<TemplatedSystemDTO>> GetAllTemplatedSystems(Guid placeId)
     {
-        if (!templatedSystemCache.IsEmpty)
+        if (allTemplatedSystemsLoaded && !templatedSystemCache.IsEmpty)
         {
             return templatedSystemCache.Values;
         }
@@ -215,6 +222,7 @@ public class PlaceExportCache: IPlaceExportCache
                     ts => ts
                 )
             );
+            allTemplatedSystemsLoaded = true;
             return templatedSystems;
         }
         catch (Exception e)
@@ -333,6 +341,8 @@ public class PlaceExportCache: IPlaceExportCache
     {
         // The Get* methods skip the request only while their cache is non-empty, so after this
         // every lookup goes back to the cloud.
+        allTemplatedSystemsLoaded = false;
+        allTemplatesLoaded = false;
         templatedSystemCache.Clear();
         areaCache.Clear();
         templateCache.Clear();
