@@ -20,6 +20,7 @@ namespace Belridor.Gulliver.ConnectSyncService.Infrastructure.CachingFramework
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         private readonly string cachedPackagePath;
         private readonly string cachedUnzippedPackagePath;
+        private bool zipFailed;
         /// <summary>
         /// A single static instance shared by all callers; GetInstance creates it and Reset clears
         /// it.
@@ -61,10 +62,13 @@ namespace Belridor.Gulliver.ConnectSyncService.Infrastructure.CachingFramework
             if (localPackageCachingService != null)
             {
                 // Zipping runs before Clear so that changes in the folder are written back first.
-                // Because zip errors are only logged, the folder is still deleted afterwards.
+                // If zipping fails, the folder and the instance are kept so the changes remain.
                 localPackageCachingService.ZipPackage();
-                localPackageCachingService.Clear();
-                localPackageCachingService = null;
+                if (!localPackageCachingService.zipFailed)
+                {
+                    localPackageCachingService.Clear();
+                    localPackageCachingService = null;
+                }
             }
         }
 
@@ -87,9 +91,11 @@ namespace Belridor.Gulliver.ConnectSyncService.Infrastructure.CachingFramework
                     // cachedPackagePath.
                     Singleton<ZipServiceProvider>.Instance.GetZipProvider().Zip(cachedUnzippedPackagePath, cachedPackagePath, true, $"LocalMode | Zipping the cache back");
                 }
+                zipFailed = false;
             }
             catch (Exception ex)
             {
+                zipFailed = true;
                 Log.LogError(ex, "LocalMode | An error occurred while zipping package {CachedPackagePath} from cache.", cachedPackagePath);
             }
         }
