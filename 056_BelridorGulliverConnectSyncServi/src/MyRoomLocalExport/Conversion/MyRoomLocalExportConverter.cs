@@ -130,9 +130,10 @@ namespace Belridor.Gulliver.ConnectSyncService.MyRoomLocalExport.Conversion
             }
             catch (Exception)
             {
-                // The exception is swallowed and its details are not logged, so the method returns
-                // normally even though no version row was written.
+                // The exception details are not logged here; the exception is rethrown so the
+                // caller sees that no version row was written.
                 Log.LogError("myRoom XC Local Package - Conversion failed, error while inserting latest version information");
+                throw;
             }
         }
 
