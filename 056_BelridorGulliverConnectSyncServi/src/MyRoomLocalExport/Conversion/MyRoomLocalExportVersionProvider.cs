@@ -67,7 +67,7 @@ namespace Belridor.Gulliver.ConnectSyncService.MyRoomLocalExport.Conversion
             // With no row read, the build version stands in as the stored version, so
             // ConvertIfNeeded sees equal versions and converts nothing; the GUI part is always the
             // build version.
-            return new ApplicationVersion(cacheDBDatabaseVersion != null ? new DatabaseVersion((byte)cacheDBDatabaseVersion.MajorVersion, (byte)cacheDBDatabaseVersion.MinorVersion, (ushort)(byte)cacheDBDatabaseVersion.ReleaseVersion) : GetCurrentCacheDBDatabaseVersion(), guiVersion, ProductType.myRoomXCLocalPackage);
+            return new ApplicationVersion(cacheDBDatabaseVersion != null ? new DatabaseVersion((byte)cacheDBDatabaseVersion.MajorVersion, (byte)cacheDBDatabaseVersion.MinorVersion, (ushort)cacheDBDatabaseVersion.ReleaseVersion) : GetCurrentCacheDBDatabaseVersion(), guiVersion, ProductType.myRoomXCLocalPackage);
         }
         #endregion
 
@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.ConnectSyncService.MyRoomLocalExport.Conversion
             var placeCacheDBDatabaseVersion = GetCurrentCacheDbVersion();
             return new DatabaseVersion((byte)placeCacheDBDatabaseVersion.MajorVersion,
                             (byte)placeCacheDBDatabaseVersion.MinorVersion,
-                            (ushort)(byte)placeCacheDBDatabaseVersion.ReleaseVersion);
+                            (ushort)placeCacheDBDatabaseVersion.ReleaseVersion);
         }
     }
 }
