@@ -90,14 +90,17 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
 
             // A second request for a place that is still exporting is refused with
             // RequestInProgress, even if it carries a different message ID.
-            if (ExportingPlaceIds.ContainsKey(exportingPlaceId))
+            lock (ExportingPlaceIds)
             {
-                ((ExportPlaceResponseDto)messageResponse.Payload).ErrorMessage = RequestInProgress;
-                return messageResponse;
+                if (ExportingPlaceIds.ContainsKey(exportingPlaceId))
+                {
+                    ((ExportPlaceResponseDto)messageResponse.Payload).ErrorMessage = RequestInProgress;
+                    return messageResponse;
+                }
+                // Recording the message ID lets the finally block remove the entry only for the
+                // request that added it.
+                ExportingPlaceIds.Add(exportingPlaceId, messageDto.ID);
             }
-            // Recording the message ID lets the finally block remove the entry only for the
-            // request that added it.
-            ExportingPlaceIds.Add(exportingPlaceId, messageDto.ID);
             ((ExportPlaceResponseDto)messageResponse.Payload).RequestStatus = StatusCode.Success;
             // In test mode only the response is built and no export runs, so nothing removes the
             // entry added above.
@@ -234,9 +237,12 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
             finally
             {
                 // The entry is removed only when it still holds this request's message ID.
-                if (ExportingPlaceIds.TryGetValue(exportingPlaceId, out string messageId) && messageId.Equals(messageDto.ID))
+                lock (ExportingPlaceIds)
                 {
-                    ExportingPlaceIds.Remove(exportingPlaceId);
+                    if (ExportingPlaceIds.TryGetValue(exportingPlaceId, out string messageId) && messageId.Equals(messageDto.ID))
+                    {
+                        ExportingPlaceIds.Remove(exportingPlaceId);
+                    }
                 }
 
                 // The working folder is cleaned on success and failure alike. The zip package is
@@ -339,13 +345,14 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
             catch (Exception ex)
             {
                 Log.LogError(ex, "Place Export | An error occurred while writing place data in cache file.");
+                placeLocationDataWriteSuccessful = false;
             }
 
             return placeLocationDataWriteSuccessful;
         }
         /// <summary>
-        /// The result is the outcome of the last insert attempted, not of all of them. For example,
-        /// if the address insert fails but the geometry insert succeeds, the method returns true. A
+        /// A failed address insert returns false at once; otherwise the result is the outcome of
+        /// the last insert attempted. A
         /// null location, or one with neither address nor geometry, returns false and so fails the
         /// export.
         /// </summary>
@@ -358,6 +365,10 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
                 if (addressDetails != null)
                 {
                     placeLocationDataWriteSuccessful = sqliteDbAccessService.InsertAsync(addressDetails).Result;
+                    if (!placeLocationDataWriteSuccessful)
+                    {
+                        return false;
+                    }
                 }
                 var geometryDetails = locationDto.Geometry;
                 if (geometryDetails != null)
