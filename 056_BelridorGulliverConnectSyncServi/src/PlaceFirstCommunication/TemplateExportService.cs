@@ -378,9 +378,20 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
                 querytoExecute.Add((insertTemplatedArtifactVersionQuery, templateArtifactVersionApiResponse));
 
                 var sqliteDbAccessService = ConnectSyncServicesContainer.GetSqliteDbAccessService(dbPath);
-                // Success is set once this call completes without throwing. Its return value is
-                // not checked.
-                await sqliteDbAccessService.ExecuteWithinTransactionAsync(querytoExecute);
+                // Success is set only when this call completes without throwing and reports true.
+                var isInserted = await sqliteDbAccessService.ExecuteWithinTransactionAsync(querytoExecute);
+                if (!isInserted)
+                {
+                    result.ProcessingResultStatus = ProcessingResultStatus.Error;
+                    result.ErrorInformation = new ErrorInformation()
+                    {
+                        Operation = Operation.DatabaseOperation,
+                        Code = "PlaceCacheWriteFailed"
+                    };
+                    Log.LogError("Place Export | Template | Version data for template artifact id: {TemplateArtifactId} could not be written in cache file.",
+                        templateResponseDto.ProjectDatabaseArtifact.Id);
+                    return result;
+                }
 
                 Log.LogInformation
                     ("Place Export | Template | Version data for template artifact id: {TemplateArtifactId} successfully written in cache file:.",
