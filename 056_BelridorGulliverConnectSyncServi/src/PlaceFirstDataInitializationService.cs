@@ -37,8 +37,8 @@ namespace Belridor.Gulliver.ConnectSyncService
         /// </summary>
         public static void InitializeUploadQueueData()
         {
-            // A single try covers the whole scan. If one folder throws, every later folder is
-            // skipped, and requests already handed to AddToQueue stay queued.
+            // A single try covers the whole scan, and each request folder has its own try, so one
+            // that throws is logged and later folders are still read. Queued requests stay queued.
             try
             {
                 // When the root is missing, nothing is queued and only an information log is
@@ -64,6 +64,8 @@ namespace Belridor.Gulliver.ConnectSyncService
                             // ascending name order rather than in file-system enumeration order.
                             foreach (var eachRequestDataDirectory in rootUploadDataDirectory.GetDirectories().OrderBy(x => x.Name))
                             {
+                                try
+                                {
                                 // A folder without Manifest.json is ignored without logging and is
                                 // left on disk.
                                 if (File.Exists(Path.Combine(eachRequestDataDirectory.FullName, "Manifest.json")))
@@ -98,6 +100,11 @@ namespace Belridor.Gulliver.ConnectSyncService
                                     {
                                         Log.LogInformation("PlaceFirstDataInitialization | Upload queue could not be initialized correctly due to corrupted manifest: {ManifestData}", fileContent);
                                     }
+                                }
+                                }
+                                catch (Exception exception)
+                                {
+                                    Log.LogError(exception, "PlaceFirstDataInitialization | Upload request could not be requeued from {TimestampDirectory}", eachRequestDataDirectory.FullName);
                                 }
                             }
                         }
