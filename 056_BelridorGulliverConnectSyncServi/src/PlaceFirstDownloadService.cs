@@ -336,6 +336,11 @@ namespace Belridor.Gulliver.ConnectSyncService
                 Log.LogError(ex, "File download failed");
             }
 
+            if (payload.StatusCode != StatusCode.Success)
+            {
+                payload.ErrorInformation = errorInformation;
+            }
+
             return payload;
         }
 
