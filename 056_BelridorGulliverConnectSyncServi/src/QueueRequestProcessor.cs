@@ -194,6 +194,7 @@ namespace Belridor.Gulliver.ConnectSyncService
                 Log.LogInformation("PlaceFirstQueueProcessing | Semaphore acquired. Thread ID: {ThreadId}", Thread.CurrentThread.ManagedThreadId);
 
                 Log.LogInformation("PlaceFirstQueueProcessing | Queue ID: {QueueId} | Queue Count: {QueueCount} | Initiated Queue Processing.", queueId, PlaceFirstQueue.Count);
+                ResetTryCount();
 
                 // Check whether cancellation was requested
                 while (!cancellationTokenSource.IsCancellationRequested)
@@ -270,12 +271,11 @@ namespace Belridor.Gulliver.ConnectSyncService
         /// <param name="cancellationTokenSource"></param>
         private void ProcessPlaceFirstQueue(CancellationTokenSource cancellationTokenSource)
         {
-            // A try count reset at the start of every run gives each queued request a fresh
-            // attempt. A request left in WaitingToProcess is therefore tried again the next time
-            // processing starts.
+            // StartProcessing resets the try count once before calling this method, which gives
+            // each queued request a fresh attempt. A request left in WaitingToProcess is therefore
+            // tried again the next time processing starts.
             try
             {
-                ResetTryCount();
                 taskStatus = RequestProcessorStatus.Running;
 
                 // Iterate until the queue is empty
@@ -300,9 +300,13 @@ namespace Belridor.Gulliver.ConnectSyncService
                 if (PlaceFirstQueue.IsEmpty)
                 {
                     taskStatus = RequestProcessorStatus.Completed;
-                    Log.LogInformation("PlaceFirstQueueProcessing | Queue ID: {QueueId} | Queue Processing stopped as queue is empty.", queueId);
-                    // Cancel the task when the queue is empty
-                    cancellationTokenSource.Cancel();
+                    // A request added just before Completed was set is picked up by the next loop.
+                    if (PlaceFirstQueue.IsEmpty)
+                    {
+                        Log.LogInformation("PlaceFirstQueueProcessing | Queue ID: {QueueId} | Queue Processing stopped as queue is empty.", queueId);
+                        // Cancel the task when the queue is empty
+                        cancellationTokenSource.Cancel();
+                    }
                 }
             }
             catch (Exception exception)
