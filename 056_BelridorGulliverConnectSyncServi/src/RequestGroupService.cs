@@ -1,8 +1,9 @@
 /*
  * Keeps one shared instance per group key, and each instance maps queue IDs to queue processors
  * obtained from the DI container. Every add to a group runs under that group's mutex, so creating
- * a new processor and registering it cannot interleave with another add. Removal and lookups rely
- * only on the concurrent dictionary. A queue is registered only after its first request is
+ * a new processor and registering it cannot interleave with another add. Removal takes the same
+ * mutex for its empty check and drop, and lookups rely only on the concurrent dictionary. A queue
+ * is registered only after its first request is
  * accepted, and it is dropped once a removal leaves it empty. StartProcessing starts a snapshot of
  * the current processors in parallel, and the read methods return copies of the map or of the
  * members.
@@ -42,7 +43,7 @@ namespace Belridor.Gulliver.ConnectSyncService
         private ConcurrentDictionary<string, IQueueRequestProcessor> GroupQueue = new ConcurrentDictionary<string, IQueueRequestProcessor>() ;
         /// <summary>
         /// Held for the whole of AddToQueue, so two adds for the same new queue ID in this group
-        /// cannot each create a processor; RemoveFromQueue does not take it.
+        /// cannot each create a processor; RemoveFromQueue takes it for its empty check and drop.
         /// </summary>
         Mutex mutexForAddingToQueue = new Mutex();
         #endregion
@@ -76,7 +77,7 @@ namespace Belridor.Gulliver.ConnectSyncService
                 // calls with that key get this same object.
                 requestGroupService = new RequestGroupService();
                 requestGroupService.groupId = key;
-                groupServiceInstanceDictionary.TryAdd(key, requestGroupService);
+                requestGroupService = groupServiceInstanceDictionary.GetOrAdd(key, requestGroupService);
                 Log.LogInformation("New request group has been created with group ID: {GroupId}", key);
             }
             return requestGroupService;
@@ -178,12 +179,20 @@ namespace Belridor.Gulliver.ConnectSyncService
                     }
 
                     //Removing the queue from GroupQueue if empty
-                    if (queueRequestProcessor.Count() == 0)
+                    mutexForAddingToQueue.WaitOne();
+                    try
                     {
-                        GroupQueue.TryRemove(queueId, out IQueueRequestProcessor removedQueue);
-                        Log.LogInformation("PlaceFirstDataQueueing | Group ID: {GroupId} | Queue ID: {QueueId} " +
-                                                         "| Removed Queue successfully from GroupQueue.",
-                                                         groupId, queueId);
+                        if (queueRequestProcessor.Count() == 0)
+                        {
+                            GroupQueue.TryRemove(queueId, out IQueueRequestProcessor removedQueue);
+                            Log.LogInformation("PlaceFirstDataQueueing | Group ID: {GroupId} | Queue ID: {QueueId} " +
+                                                             "| Removed Queue successfully from GroupQueue.",
+                                                             groupId, queueId);
+                        }
+                    }
+                    finally
+                    {
+                        mutexForAddingToQueue.ReleaseMutex();
                     }
                 }
                 else
@@ -242,9 +251,9 @@ namespace Belridor.Gulliver.ConnectSyncService
         public SyncServiceRequest GetLastMemberFromQueue(string queueId)
         {
             SyncServiceRequest syncServiceRequest = null;
-            if (GroupQueue.ContainsKey(queueId))
+            if (GroupQueue.TryGetValue(queueId, out IQueueRequestProcessor queueRequestProcessor))
             {
-                syncServiceRequest = GroupQueue[queueId].GetLastMember();
+                syncServiceRequest = queueRequestProcessor.GetLastMember();
             }
             else
             {
@@ -268,11 +277,13 @@ namespace Belridor.Gulliver.ConnectSyncService
 
             // Up to five lambdas run in parallel, and each one starts its processor with its own
             // new CancellationTokenSource.
-            Parallel.ForEach(queueRequestProcessors, parallelOptions: new ParallelOptions { MaxDegreeOfParallelism = 5 },
-                async (queueRequestProcessorInstance) =>
+            _ = Parallel.ForEachAsync(queueRequestProcessors, new ParallelOptions { MaxDegreeOfParallelism = 5 },
+                async (queueRequestProcessorInstance, cancellationToken) =>
                 {
                     await queueRequestProcessorInstance.StartProcessing(new CancellationTokenSource());
-                });
+                }).ContinueWith(task => Log.LogError(task.Exception, "PlaceFirstQueueProcessing | Group ID: {GroupId} " +
+                                                     "| Processing failed for Request group.", groupId),
+                                TaskContinuationOptions.OnlyOnFaulted);
         }
 
         /// <summary>
