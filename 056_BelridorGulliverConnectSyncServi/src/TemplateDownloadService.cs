@@ -127,7 +127,7 @@ namespace Belridor.Gulliver.ConnectSyncService
                 await semaphore.WaitAsync();
                 // The status lookup happens after the semaphore is acquired, so an entry written
                 // by a finished download of the same template is already visible here.
-                if (templateDownloadStatuses.TryGetValue(templateId, out TemplateDownloadInformation downloadState))
+                if (!requestPayload.IsLocal && templateDownloadStatuses.TryGetValue(templateId, out TemplateDownloadInformation downloadState))
                 {
                     // A cached entry that is not Completed is handled the same way as having no
                     // entry, and the download runs again.
@@ -190,6 +190,10 @@ namespace Belridor.Gulliver.ConnectSyncService
             // Makes the same two remote lookups as a download, the template detail and then its
             // latest artifact version, just to learn the current version id.
             var latestTemplateVersion = await GetLatestTemplateVersion(requestPayload, logPrefix, errorInformation);
+            if (latestTemplateVersion == null)
+            {
+                return await HandleDownloadNewTemplateAsync(syncServiceRequest, logPrefix, errorInformation, responsePayload);
+            }
 
             // Compares the latest Guid with the stored nullable version id. An entry recorded with
             // a null VersionId never matches, so it always leads to a new download.
@@ -338,6 +342,10 @@ namespace Belridor.Gulliver.ConnectSyncService
         private static async Task<TemplateArtifactVersionResponseDto> GetLatestTemplateVersion(OpenTemplateRequestDto requestPayload, string logPrefix, ErrorInformation errorInformation)
         {
             var tmpl = await GetTemplateAsync(requestPayload, CancellationToken.None, logPrefix, errorInformation);
+            if (tmpl == null)
+            {
+                return null;
+            }
             Guid artifactId = tmpl.ProjectDatabaseArtifact.Id;
             TemplateArtifactVersionResponseDto templateArtifactVersionResponseDto = await GetTemplateArtifactAsync(requestPayload, artifactId, logPrefix, errorInformation);
             return templateArtifactVersionResponseDto;
