@@ -148,6 +148,12 @@ public static partial class TemplatedSystemUploadService
         // error. A failed patch therefore leaves the status as UploadFailed.
         if (cloudUploadErrorInformation == null)
           isArtifactUploadSuccess = await UploadTemplatedSystemArtifact(syncServiceMessageData, errorInformation, CancellationToken.None);
+        else
+        {
+          syncServiceMessageData.RequestStatus = RequestStatus.Error;
+          errorInformation.Operation = cloudUploadErrorInformation.Operation;
+          errorInformation.Message = cloudUploadErrorInformation.Message;
+        }
       }
       catch (Exception ex)
       {
