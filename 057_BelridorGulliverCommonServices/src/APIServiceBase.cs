@@ -51,14 +51,14 @@ namespace Belridor.Gulliver.CommonServices
         }
 
         /// <summary>
-        /// The token is inserted as is, after a '?'. For example, "items" with "abc" gives
+        /// The token is URL-encoded and inserted after a '?'. For example, "items" with "abc" gives
         /// "items?continuationToken=abc", and a blank or null token returns the URL unchanged.
         /// </summary>
         protected virtual string FormUrlWithQueryParameters(string url, string continuationToken)
         {
             if (!string.IsNullOrWhiteSpace(continuationToken))
             {
-                url = $"{url}?continuationToken={continuationToken}";
+                url = $"{url}?continuationToken={Uri.EscapeDataString(continuationToken)}";
             }
 
             return url;
