@@ -64,10 +64,10 @@ namespace Belridor.Gulliver.CommonServices
             {
                 try
                 {
-                    await DownloadFileAsync(artifactBlobReference, downloadedFilePath, CancellationToken.None);
+                    await DownloadFileAsync(artifactBlobReference, downloadedFilePath, cancellationToken);
                     break;
                 }
-                catch (Exception)
+                catch (Exception) when (!cancellationToken.IsCancellationRequested)
                 {
                     if (retryCount == 2)
                     {
