@@ -356,7 +356,9 @@ namespace Belridor.Gulliver.CommonServices
                 if (!response.IsSuccessStatusCode)
                 {
                     Log.LogError("Http Request {RequestUri} failed. Status code: {StatusCode}, ReasonPhrase: {ReasonPhrase}", request.RequestUri, response.StatusCode, response.ReasonPhrase);
-                    throw GetServiceRequestFailureException(content, response.StatusCode);
+                    var failedStatusCode = response.StatusCode;
+                    response.Dispose();
+                    throw GetServiceRequestFailureException(content, failedStatusCode);
                 }
 
                 // A success status with an HTML page is still treated as a failure. The status is
@@ -376,6 +378,7 @@ namespace Belridor.Gulliver.CommonServices
                         int.TryParse(statusMatch.Groups[1].Value, out statusCode);
                     }
 
+                    response.Dispose();
                     throw GetServiceRequestFailureException(content, (HttpStatusCode)statusCode);
                 }
 
@@ -537,10 +540,10 @@ namespace Belridor.Gulliver.CommonServices
                 try
                 {
                     // Rounds up, so any progress shows as at least 1. For example, 1 of 1000 bytes
-                    // gives 0.1%, reported as 1. Likewise, 999 of 1000 bytes gives 99.9%, reported
-                    // as 100, which ends the loop and raises completed once the stream has been
-                    // fully read, before the server has replied.
-                    percentage = (int)Math.Ceiling((double)streamToTrack.Position / streamToTrack.Length * 100);
+                    // gives 0.1%, reported as 1. Short of the end it is held at 99, so 999 of 1000
+                    // bytes is reported as 99. Only a fully read stream reports 100, which ends the
+                    // loop and raises completed, before the server has replied.
+                    percentage = Math.Min((int)Math.Ceiling((double)streamToTrack.Position / streamToTrack.Length * 100), streamToTrack.Position < streamToTrack.Length ? hundredPercentage - 1 : hundredPercentage);
                     this.RaiseUploadInProgressEvent(new ProgressChangedEvent { Percentage = percentage, ReceivedBytes = streamToTrack.Position, TotalBytes = streamToTrack.Length });
                     Thread.Sleep(100);
                 }
