@@ -210,7 +210,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
                 // When the row is full, the finished row's height plus a margin is added to the
                 // total. The start point moves down by the same amount to the next row's left
                 // edge, and i-- retries the same device there.
-                if (remainingspace < colToOccupy)
+                if (remainingspace < colToOccupy && remainingspace < PageProperties.NumberOfDevicePerArea)
                 {
                     remainingspace = PageProperties.NumberOfDevicePerArea;
                     bigHiddenEquipmentHeight += height + PageProperties.MarginBetweenColumns;
