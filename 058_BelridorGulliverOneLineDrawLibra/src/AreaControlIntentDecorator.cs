@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
         private const double HiddenEquipmentPlacementTopDeltaMargin = 0.1;
         /// <summary>
         /// Starts true so the first read of DrawingRectangle builds the rectangle; it is set again
-        /// whenever InsertionPoint changes.
+        /// whenever InsertionPoint changes or a split recomputes Bound.
         /// </summary>
         private bool validateRectangle = true;
         /// <summary>
@@ -119,7 +119,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
         /// <summary>
         /// Treats the insertion point as the top-left corner, with Y decreasing downwards:
         /// insertion (10, 100) with a 50 by 30 bound gives a Rect at (10, 70) sized 50 by 30. The
-        /// cache is rebuilt only after InsertionPoint changes.
+        /// cache is rebuilt after InsertionPoint changes or a split recomputes Bound.
         /// </summary>
         public Rect DrawingRectangle
         {
@@ -530,6 +530,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
                 // Both bounds are recomputed because the rows and devices are now divided between
                 // the two decorators.
                 this.Bound = areaRenderer.ArrangeChildAndGetBounds(this);
+                this.validateRectangle = true;
                 newAreaControlIntentDecorator.Bound = areaRenderer.ArrangeChildAndGetBounds(newAreaControlIntentDecorator);
                 return newAreaControlIntentDecorator;
             }
