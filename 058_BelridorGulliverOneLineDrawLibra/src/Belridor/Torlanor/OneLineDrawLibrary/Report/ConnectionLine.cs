@@ -193,7 +193,12 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
             if (!current.Equals(default(OneLineTextReplacementPlaceHolder)))
             {
                 // With overwrite false, an existing key leaves the list unchanged.
-                if (overwrite) current.TextToReplace = value;
+                if (overwrite)
+                {
+                    var position = TextReplacementContext.IndexOf(current);
+                    current.TextToReplace = value;
+                    TextReplacementContext[position] = current;
+                }
             }
             else
             {
