@@ -117,6 +117,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
             int ctr = 0;
 
             bool groupSplitColumnAdded = false;
+            int groupSplitExtraColumns = 0;
             foreach (IOneLinePowerSupplyOutput output in powerSupplyOutputs)
             {
                 var detectedLoadItemsConnected = false; //B3C-3355. Adding this flag to be used to add data column per output in ESN.
@@ -150,11 +151,12 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                             if (ShouldWrapLoadToNextColumn(row, MaxRowsForColumnWrapInESN))
                             {
                                 row = 1;
-                                // A column group spreads across two columns, so wrapping past one
-                                // needs two new columns.
-                                noOfColumnsAdded += groupSplitColumnAdded ? 2 : 1;
+                                // A column group spreads across several columns, so wrapping past one
+                                // needs a new column for each of them.
+                                noOfColumnsAdded += groupSplitColumnAdded ? 1 + groupSplitExtraColumns : 1;
                                 deviceInsertionColumnCopy = tempCol = insertAtColumn + noOfColumnsAdded;
                                 groupSplitColumnAdded = false;
+                                groupSplitExtraColumns = 0;
                             }
                             //Adding one info item to represent subsequent data items to power supply.
                             var infoDeviceCount = PlaceOneLineItemInGrid(
@@ -172,9 +174,10 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                         {
                             ctr = 0;
                             row = 1;
-                            noOfColumnsAdded += groupSplitColumnAdded ? 2 : 1;
+                            noOfColumnsAdded += groupSplitColumnAdded ? 1 + groupSplitExtraColumns : 1;
                             deviceInsertionColumnCopy = tempCol = insertAtColumn + noOfColumnsAdded;
                             groupSplitColumnAdded = false;
+                            groupSplitExtraColumns = 0;
                         }
 
 
@@ -211,7 +214,8 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                         {
                             tempCol++;
                             // The column group is added only once per spread, and the flag later
-                            // makes wraps and the final count reserve the extra column.
+                            // makes wraps and the final count reserve the extra columns.
+                            groupSplitExtraColumns = Math.Max(groupSplitExtraColumns, maxColumnCountScaleByAllLoads - 1);
                             if (!groupSplitColumnAdded && maxColumnCountScaleByAllLoads > 1)
                             {
                                 grid.ColumnGroups.Add(CreateColumnGroup(deviceInsertionColumnCopy,
@@ -230,12 +234,12 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                 }
             }
 
-            // Accounts for the extra column taken by a spread that was still open when the loop
+            // Accounts for the extra columns taken by a spread that was still open when the loop
             // ended.
             if (groupSplitColumnAdded)
                 //Bug-3685 Fix for DGMS drawing for invalid combination of Lifts reports internal error - instansiate clumnGroup if not done
             {
-                noOfColumnsAdded++;
+                noOfColumnsAdded += groupSplitExtraColumns;
             }
 
             return new List<IOneLineItem>(
