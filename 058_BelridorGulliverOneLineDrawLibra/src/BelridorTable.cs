@@ -67,8 +67,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
         {
             if (this.belridorDataRows.Contains(belridorDataRow))
             {
-                // The removed row's ParentTable is left unchanged.
+                // The removed row's ParentTable is cleared.
                 this.belridorDataRows.Remove(belridorDataRow);
+                belridorDataRow.ParentTable = null;
             }
         }
     }
