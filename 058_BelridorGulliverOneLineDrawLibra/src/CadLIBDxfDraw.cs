@@ -571,12 +571,15 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
                block = GetDummyBlockReference(catalogKey, blockName, block, cloneContext);
             }
 
-            if (!string.IsNullOrEmpty(blockNameInReport))
+            if (block is not null && !string.IsNullOrEmpty(blockNameInReport))
             {
                block.Name = blockNameInReport;
             }
 
-            destModel.Blocks.Add(block);
+            if (block is not null)
+            {
+               destModel.Blocks.Add(block);
+            }
 
             // Applies the configured enabled state to each kept layer that now exists in the
             // target model. Layers not in the list keep their current state.
@@ -1260,6 +1263,14 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
          var block = pageComponent.Component as DxfBlock;
          Bounds3D calculatedBound = GetDxfBlockBounds(block, scaleFactor);
 
+         if (calculatedBound is null)
+         {
+            return new Bounds()
+            {
+               BasePoint = new Point(block.BasePoint.X, block.BasePoint.Y)
+            };
+         }
+
          return new Bounds()
          {
             Width = (calculatedBound.Max.X - calculatedBound.Min.X),
@@ -1281,6 +1292,11 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
          {
             var block = (DxfBlock)pageComponent.Component;
             var bounds = GetDxfBlockBounds(block);
+            if (bounds is null)
+            {
+               return;
+            }
+
             var blockbounds = new Bounds()
             {
                Width = (bounds.Max.X - bounds.Min.X),
@@ -1769,8 +1785,10 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
                {
                   DxfBlock clonedBlock = new DxfBlock(insertEntity.Block?.ToString() + "_" + Guid.NewGuid().ToString());
                   CloneContext context = new CloneContext(cloneContext.SourceModel, cloneContext.TargetModel, cloneContext.ReferenceResolutionType);
+                  string clonedBlockName = clonedBlock.Name;
                   clonedBlock = (DxfBlock)insertEntity.Block.Clone(context);
                   context.ResolveReferences();
+                  clonedBlock.Name = clonedBlockName;
 
                   if (!context.TargetModel.Blocks.Keys.Contains(clonedBlock.Name))
                   {
@@ -2292,7 +2310,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
          Bounds textExtedableBounds = GetBoundsOfText(content, font, textHeight, double.NaN);
          if (textExtedableBounds.Width > maxWidth)
          {
-            while (textExtedableBounds.Width > maxWidth)
+            while (textExtedableBounds.Width > maxWidth && subString.Length > 1)
             {
                int index = subString.LastIndexOf(" ");
                if (index == -1)
@@ -2402,7 +2420,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
       {
          Bounds returnBound = new Bounds();
 
-         if (calculatedBound.Initialized)
+         if (calculatedBound is not null && calculatedBound.Initialized)
          {
             returnBound.Height = calculatedBound.Delta.Y;
             returnBound.MaxY = calculatedBound.Max.Y;
