@@ -172,12 +172,12 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Cadlib
             var arcEdge = GetArcEdge(true, startAngle, endAngle, startingPosition.ToPoint2D(), radius);
 
             boundaryPath.Edges.Add(arcEdge);
-            // Each straight edge runs from the centre to the centre minus radius·(cos, sin) of its
-            // angle. Example: centre (0,0), radius 1 and startAngle 0 give an edge to (-1, 0).
+            // Each straight edge runs from the centre to the centre plus radius·(cos, sin) of its
+            // angle. Example: centre (0,0), radius 1 and startAngle 0 give an edge to (1, 0).
             boundaryPath.Edges.Add(new DxfHatch.BoundaryPath.LineEdge(new Point2D(startingPosition.X, startingPosition.Y),
-                                        new Point2D(startingPosition.X - radius * Math.Cos(startAngle), startingPosition.Y - radius * Math.Sin(startAngle))));
+                                        new Point2D(startingPosition.X + radius * Math.Cos(startAngle), startingPosition.Y + radius * Math.Sin(startAngle))));
             boundaryPath.Edges.Add(new DxfHatch.BoundaryPath.LineEdge(new Point2D(startingPosition.X, startingPosition.Y),
-                                        new Point2D(startingPosition.X - radius * Math.Cos(endAngle), startingPosition.Y - radius * Math.Sin(endAngle))));
+                                        new Point2D(startingPosition.X + radius * Math.Cos(endAngle), startingPosition.Y + radius * Math.Sin(endAngle))));
 
             var dxfLayerInfo = new DxfLayerInfo(layerName) { LayerColor = color };
             SetEntityProperties(model.Model as DxfModel, hatchEntity, dxfLayerInfo);
@@ -207,6 +207,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Cadlib
             }
             boundaryPath.Edges.Add(new DxfHatch.BoundaryPath.LineEdge(point2dList.Last(), point2dList.First()));
             var dxfModel = model.Model as DxfModel;
+            dxfLayerInfo = dxfLayerInfo ?? new DxfLayerInfo((string)null);
             SetEntityProperties(dxfModel, polygonHatch, dxfLayerInfo);
             SetEntityProperties(dxfModel, polyline, dxfLayerInfo);
             // An explicit colour is applied after SetEntityProperties, so it overrides any colour
