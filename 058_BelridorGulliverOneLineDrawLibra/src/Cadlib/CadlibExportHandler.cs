@@ -47,9 +47,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Cadlib
         internal static void ExportPDF(IDxfPageModel pageModel, string path)
         {
             var dxfModel = pageModel.Model as DxfModel;
-            // The PDF name is taken from `path` without its directory or extension, and ".pdf" is
-            // appended when the file is created.
-            var pdfFileName = Path.GetFileNameWithoutExtension(Path.GetFullPath(path));
+            // The PDF name is taken from `path` without its extension, keeping its directory, and
+            // ".pdf" is appended when the file is created.
+            var pdfFileName = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(path)), Path.GetFileNameWithoutExtension(path));
             var boundsCalculator = new BoundsCalculator();
             boundsCalculator.GetBounds(dxfModel);
             Stream stream;
@@ -154,10 +154,10 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Cadlib
                         // Pages already merged were disposed by GetBaseModel, so the entries in
                         // `modelList` are not usable after this call.
                         baseModel = new DxfPageModel(new DxfModel(SupportedDxfVersion), pageNumber);
-                        // The next file's name comes from the zero-based index of the page just
-                        // written. Example: with a group of 4, the second file is named from
-                        // callback(3).
-                        fileName = getFileNameForPage.Invoke(index) + dxfFileExtension;
+                        // The next file's name comes from the number of pages written so far.
+                        // Example: with a group of 4, the second file is named from
+                        // callback(4).
+                        fileName = getFileNameForPage.Invoke(index + 1) + dxfFileExtension;
                         fileName = Path.Combine(path, fileName);
                         position = new Point3D();
                         pageNumber = 0;
@@ -239,9 +239,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Cadlib
             // −(8 + 2) = −10. Rows therefore go downward by default.
             point3D.X = (bounds.Delta.X * column) + ((column == 0) ? 0 : exportParameters.HorizontalMargin * column);
             point3D.Y = -1* ((bounds.Delta.Y * row) + ((row == 0) ? 0 : exportParameters.VerticalMargin * row));
-            // TopToBottom flips Y positive so rows stack upward. RightToLeft below flips X so
+            // BottomToTop flips Y positive so rows stack upward. RightToLeft below flips X so
             // columns run leftward.
-            if (exportParameters.ItemsLayoutOrientation == ItemsLayoutOrientation.TopToBottom)
+            if (exportParameters.ItemsLayoutOrientation == ItemsLayoutOrientation.BottomToTop)
             {
                 point3D.Y = -1 * point3D.Y;
             }
