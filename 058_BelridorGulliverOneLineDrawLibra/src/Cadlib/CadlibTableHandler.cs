@@ -134,7 +134,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Cadlib
                 dxfTableTitleCellContent = new DxfTableCellContent(new DxfValueFormat.String(), cellContentTitle);
                 dxfRow.Cells[i].Contents.Add(dxfTableTitleCellContent);
 
-                double rowHeaderHeight = CalculateBoundsOfTableCell(cellContentTitle, belridorTableCellStyle, dxfTable.TableStyle.HeaderCellStyle.TextStyle).Height;
+                double rowHeaderHeight = CalculateBoundsOfTableCell(cellContentTitle, belridorHeader.CellStyle, dxfTable.TableStyle.HeaderCellStyle.TextStyle).Height;
                 // The header row keeps the tallest measured header, because its height only ever
                 // grows.
                 if (dxfRow.Height < rowHeaderHeight)
@@ -280,10 +280,10 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Cadlib
             Bounds cellContentBounds = CalculateBoundsOfTableCell(trimmedContent, cellStyle, textStyle, maxColumnWidth);
             if (cellContentBounds.Width > maxColumnWidth)
             {
-                while (cellContentBounds.Width > maxColumnWidth)
+                while (cellContentBounds.Width > maxColumnWidth && tempContent.Length > 1)
                 {
                     // The text is cut back at the last space; a word with no space loses one
-                    // character at a time until it fits.
+                    // character at a time until it fits or one character remains.
                     int index = tempContent.LastIndexOf(" ");
                     if (index == -1)
                     {
