@@ -197,7 +197,7 @@ internal class ControlStationCompositionLogic : DeviceCompositionLogic
     /// <returns>Block Name.</returns>
     protected override string GetBaseComponentName()
     {
-        // Remains empty when the station has no devices, so the caller receives an empty block
+        // Remains empty when the station has no active devices, so the caller receives an empty block
         // name in that case.
         string blockName = string.Empty;
         // The helpers below register text replacements on this decorator, so the item passed to
@@ -205,7 +205,7 @@ internal class ControlStationCompositionLogic : DeviceCompositionLogic
         var controlStationDecorator = this.oneLineItem as ControlStationDecorator;
         var controlStation = controlStationDecorator.GetObjectOfType<IOneLineControlStation>();
 
-        if (controlStation.ControlStationDevices.Count > 0)
+        if (controlStation.ActiveControlStationDevices.Any())
         {
             // use the first active device to decide the block name
             var firstDevice = controlStation.ActiveControlStationDevices.First();
