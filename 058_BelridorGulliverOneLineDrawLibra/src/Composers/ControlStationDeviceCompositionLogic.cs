@@ -409,6 +409,11 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
         {
             if (IsSeeTouchInsert)
             {
+                // GetSubComponents returns nothing for a cord-mount Pico, so it takes its base block.
+                if (IsCordMountPico)
+                {
+                    return PicoCordMountBase;
+                }
                 var device = oneLineItem.GetObjectOfType<IOneLineControlStationDevice>();
                 // A Euro insert takes the Euro frame, matching the Euro offset GetSubComponents
                 // uses for the inset block.
@@ -634,7 +639,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                     && blockName != Keypad1RLD && blockName != Keypad2BRLD && blockName != Keypad3BRLD && blockName != Keypad4BRLD  && blockName != Keypad3BD
                     && blockName != Keypad6BD && blockName != Keypad3B && blockName != Keypad4B && blockName != Keypad3BRL && blockName!=Keypad5B  && blockName != Keypad5BRL
                     && blockName != Keypad2BRLIR && blockName != Keypad3BRLIR && blockName != Keypad5BRLIR && blockName != Keypad7B
-                    && blockName != Keypad6B
+                    && blockName != Keypad6B && blockName != Keypad1BRL
                     && blockName != Intl2ButtonBlock && blockName != Intl3ButtonBlock && blockName != Intl4ButtonBlock && blockName != Intl5ButtonRLBlock
                     && blockName != Intl5ButtonIRBlock && blockName != Intl6ButtonRLBlock && blockName != Intl7ButtonRLBlock && blockName != Intl8ButtonRLBlock
                     && blockName != Intl8ButtonRLIRBlock && blockName != Intl10ButtonRLBlock
@@ -643,7 +648,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                     && blockName != Keypad6BDGrayed && blockName != Keypad3BGrayed && blockName != Keypad4BGrayed && blockName != Keypad3BRLGrayed && blockName != Keypad5BGrayed
                     && blockName != Keypad5BRLGrayed && blockName != Keypad2BRLIRGrayed
                     && blockName != Keypad3BRLIRGrayed && blockName != Keypad5BRLIRGrayed && blockName != Keypad7BGrayed
-                    && blockName != Keypad6BGrayed)
+                    && blockName != Keypad6BGrayed && blockName != Keypad1BRLGrayed)
                 {
                     if (controlStationDevice.IsActive)
                     {
