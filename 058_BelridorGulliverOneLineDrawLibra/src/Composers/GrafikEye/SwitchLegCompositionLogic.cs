@@ -127,7 +127,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
             else
             {
                 // sets the component name for rendering label based on Load Type
-                switch (oneLineSwitchLeg.LoadType)
+                switch (oneLineSwitchLeg?.LoadType)
                 {
                     case LoadType.Incandescent:
                         componentName = IncHal;
@@ -304,7 +304,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
                 // wins. For example, an Incandescent leg with a BMF interface yields "LoadType_FLD",
                 // and with LMF yields "LoadType_ND". Any other interface type keeps the load-type
                 // name.
-                if (oneLineSwitchLeg.OneLineBallastInterface != null)
+                if (oneLineSwitchLeg?.OneLineBallastInterface != null)
                 {
                     switch (oneLineSwitchLeg.OneLineBallastInterface.Type)
                     {
