@@ -238,7 +238,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                 // A device with no position on the link gets a left tap only when the link's
                 // parent is a SubUnit.
                 case DevicePositionOnLink.None:
-                    if (oneLineDevice.Link.Parent.OneLineItemType == OneLineItemType.SubUnit)
+                    if (oneLineDevice.Link != null && oneLineDevice.Link.Parent.OneLineItemType == OneLineItemType.SubUnit)
                     {
                         qsLinkTapLocation = AddComponent(model, qsLinkLeftComponentName, qsLinkInsertionPoint);
                         list.Add(qsLinkTapLocation);
