@@ -257,7 +257,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
                 // value stays.
                 if (overwrite)
                 {
+                    int position = this.TextReplacementContext.IndexOf(attribute);
                     attribute.TextToReplace = value;
+                    this.TextReplacementContext[position] = attribute;
                 }
             }
             else
