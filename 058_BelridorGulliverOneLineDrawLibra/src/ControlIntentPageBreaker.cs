@@ -253,6 +253,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
                     // The remainder is registered so PopulateAreasToDraw reuses this decorator.
                     // Dictionary.Add throws if its item is already a key.
                     decoratorMaps.Add(splitAreaControIntentDecorator.ObjectToDecorate, splitAreaControIntentDecorator);
+                    this.totalAreas++;
                 }
             }
         }
