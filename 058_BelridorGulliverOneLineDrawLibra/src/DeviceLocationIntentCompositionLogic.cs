@@ -624,7 +624,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
                 {
                     // OrderBy is stable and sorts false before true, so standard blocks come first
                     // in their original order.
-                    var blockInfos = deviceLocations.ChildDevices.Select((item, i) => new { Index = i, BlockInfo = item.BlockInfo }).OrderBy(item => item.BlockInfo.IsCustomBlock);
+                    var blockInfos = deviceLocations.ChildDevices.Select((item, i) => new { Index = i, BlockInfo = item.BlockInfo }).Where(item => item.BlockInfo != null).OrderBy(item => item.BlockInfo.IsCustomBlock);
                     var isVierti2C = IsVierti2CControlStation(deviceLocations);
                     Bounds bound = null;
                     foreach (var blockInfo in blockInfos)
