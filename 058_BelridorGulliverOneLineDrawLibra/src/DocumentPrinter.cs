@@ -69,27 +69,28 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
             {
                 try
                 {
-                    PrintDialog printDialog = new PrintDialog();
-                    PageSetupDialog setupDialog = new PageSetupDialog();
-
-                    DocumentPrinter dxfDocumentPrinter = new DocumentPrinter();
-                    // Stores the models on the printer so the PrintPage handler can index them;
-                    // both dialogs share this one PrintDocument.
-                    PrintDocument document = dxfDocumentPrinter.GetPrintDocument(models);
-                    printDialog.Document = document;
-                    setupDialog.Document = document;
-
-                    if (printDialog.ShowDialog() == DialogResult.OK)
+                    using (PrintDialog printDialog = new PrintDialog())
+                    using (PageSetupDialog setupDialog = new PageSetupDialog())
+                    using (DocumentPrinter dxfDocumentPrinter = new DocumentPrinter())
                     {
-                        setupDialog.PageSettings.Landscape = true;
-                        // Print raises BeginPrint once, then PrintPage once per page until
-                        // HasMorePages is false.
-                        document.Print();
-                    }
+                        // Stores the models on the printer so the PrintPage handler can index them;
+                        // both dialogs share this one PrintDocument.
+                        PrintDocument document = dxfDocumentPrinter.GetPrintDocument(models);
+                        printDialog.Document = document;
+                        setupDialog.Document = document;
 
-                    // Unhooks the handlers and releases the PrintDocument, whether the user
-                    // printed or cancelled the dialog.
-                    dxfDocumentPrinter.Dispose();
+                        if (printDialog.ShowDialog() == DialogResult.OK)
+                        {
+                            setupDialog.PageSettings.Landscape = true;
+                            // Print raises BeginPrint once, then PrintPage once per page until
+                            // HasMorePages is false.
+                            document.Print();
+                        }
+
+                        // Unhooks the handlers and releases the PrintDocument, whether the user
+                        // printed or cancelled the dialog.
+                        dxfDocumentPrinter.Dispose();
+                    }
                 }
                 catch (InvalidPrinterException ex)
                 {
@@ -140,10 +141,13 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
 
             if (!isResoultionFound)
             {
-                // If no listed resolution matches, the current default resolution object is
-                // changed in place to 300 by 300.
-                this.printDocument.DefaultPageSettings.PrinterResolution.X = 300;
-                this.printDocument.DefaultPageSettings.PrinterResolution.Y = 300;
+                // If no listed resolution matches, the current default resolution is changed
+                // to a custom 300 by 300 and set back on the page settings.
+                PrinterResolution resolution = this.printDocument.DefaultPageSettings.PrinterResolution;
+                resolution.Kind = PrinterResolutionKind.Custom;
+                resolution.X = 300;
+                resolution.Y = 300;
+                this.printDocument.DefaultPageSettings.PrinterResolution = resolution;
             }
         }
 
