@@ -58,6 +58,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
                     // characters in total. A 200-character text with a limit of 166 keeps its last
                     // 166 minus marker-length characters, which gives 166 with the marker.
                     textToDraw = TrimmingEllipsis + textToDraw.Substring(textToDraw.Length - maxCharacterWidth + TrimmingEllipsis.Length);
+                    bounds = DxfDrawFactory.GetInstance().GetBoundsOfText(textToDraw, font);
                 }
 
                 while (bounds.Width > availableWidth)
@@ -87,10 +88,10 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
         {
             font = font ?? PageProperties.DefaultFont;
 
-            // The escaped text is the fallback result. The candidate below starts as the raw text,
+            // The escaped text is the fallback result. The candidate below starts as the escaped text,
             // followed by the separator and the marker.
             string textWithoutAdd = EscapeSpecicalChars(text);
-            string textToDraw = text + seperator + TrimmingEllipsis;
+            string textToDraw = textWithoutAdd + seperator + TrimmingEllipsis;
             string newText = string.Empty;
             string addText = string.Empty;
 
@@ -101,9 +102,8 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
             // appended and the escaped text is right-trimmed instead.
             if (textBounds.Width > availableWidth || newBounds.Width > availableWidth)
             {
-                // This call uses the plain overload with its default arguments, so it measures
-                // with the default font.
-                return GetRightTrimmedText(textWithoutAdd, availableWidth);
+                // This call passes the caller's character limit and font on to the plain overload.
+                return GetRightTrimmedText(textWithoutAdd, availableWidth, maxCharacterWidth, font);
             }
             else
             {
@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
                     // ending in a separator and the marker.
                     if (newBounds.Width < availableWidth)
                     {
-                        textToAppend.Remove(addText);
+                        textToAppend.RemoveAt(0);
                         textWithoutAdd = textToDraw;
                     }
                     else
@@ -170,7 +170,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
             {
                 while (bounds.Width > availableWidth)
                 {
-                    textToDraw = textToDraw.Substring(0, textToDraw.Length - TrimmingEllipsis.Length + 1);
+                    textToDraw = textToDraw.Substring(0, textToDraw.Length - 1);
                     bounds = DxfDrawFactory.GetInstance().GetBoundsOfText(textToDraw, font);
                 }
 
