@@ -105,7 +105,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
 
             zoneTableStyle.TitleCellStyle.CellAlignment = CellAlignment.MiddleCenter;
             zoneTableStyle.HeaderCellStyle.CellAlignment = CellAlignment.MiddleCenter;
-            zoneTableStyle.TableCellStyle.CellAlignment = CellAlignment.MiddleCenter;
+            zoneTableStyle.DataCellStyle.CellAlignment = CellAlignment.MiddleCenter;
 
             // Title and header cells share HeaderTextHeight, and only data cells use
             // DataTextHeight.
