@@ -69,9 +69,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
         {
             get
             {
-                // 45 × √12 ≈ 155.88; like the other header width, it ignores the conversion
+                // 30 × √12 ≈ 103.92; like the other header width, it ignores the conversion
                 // factor.
-                return (45 * Math.Sqrt(FeetToInch));
+                return (30 * Math.Sqrt(FeetToInch));
             }
         }
 
