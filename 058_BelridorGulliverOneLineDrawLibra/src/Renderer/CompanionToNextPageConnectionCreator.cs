@@ -2,8 +2,8 @@
  * Builds the drawn form of a connection from a load to a device that continues on a following
  * page. It gets the wire data for the destination, finds the source cell on the page through
  * ConnectionEndPointIndexes, and asks ConnectionPointCalculator for the load's connection point.
- * The returned decorator wraps the original line with that single point, no page reference and the
- * UpRight line type.
+ * The returned decorator wraps the original line with that point and two reference points, no page
+ * reference and the UpRight line type.
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
@@ -43,6 +43,8 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 reference2.X = reference1.X + OneLineDrawingConstants.SpaceBetweenTwoLoads;
             }
             reference2.X += attributeEssentials.connectionLineWireIndex * OneLineDrawingConstants.SpaceBetweenTwoLoads;
+            connectionPoints.Add(reference1);
+            connectionPoints.Add(reference2);
             ReferenceType currentPageReference = ReferenceType.NO_Reference;
             // The point list is wrapped read-only, so the decorator's points cannot be changed
             // after this call.
