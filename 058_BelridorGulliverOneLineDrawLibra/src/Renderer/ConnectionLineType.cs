@@ -45,6 +45,6 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
         [I18NInformation(StringResources.StringResourceIds.IDS_RISER_UPRIGHT)]
         UpRightUpRightDown,
         [I18NInformation(StringResources.StringResourceIds.IDS_RISER_UPRIGHT)]
-        DownRight = 13
+        DownRight = 14
     }
 }
