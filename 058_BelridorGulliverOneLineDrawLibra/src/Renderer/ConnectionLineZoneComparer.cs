@@ -49,8 +49,12 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             }
             else
             {
-                // When x is not a power booster, the destination IDs are compared directly, even
-                // if y is a booster.
+                // When x is not a power booster, its destination ID is compared with y's parent
+                // zone ID if y is a booster, and otherwise with y's destination ID.
+                if (prevSensorPowerBooster != null)
+                {
+                    return x.ToDestination.ID.Equals(prevSensorPowerBooster.ParentZone.ID);
+                }
                 return x.ToDestination.ID.Equals(y.ToDestination.ID);
             }
         }
