@@ -306,6 +306,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                     page.AddConnection(previous);
 
                     sectionDifference = indexes.DestinationCellSectionIndexInPage - indexes.SourceCellSectionIndexInPage;
+                    previousWireIndex = currenType.connectionLineWireIndex;
                 }
 
             }
