@@ -244,6 +244,11 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                             break;
                         }
                     }
+                    else if (loadOutput.OneLinePowerDrawingItems.Contains(itemToAssigned))
+                    {
+                        selectedOutput = loadOutput;
+                        break;
+                    }
                 }
                 List<SystemWindows.Point> physicalPointList = new List<SystemWindows.Point>();
                 // Both names refer to the same list at first. The section walk may hand back a
@@ -471,13 +476,13 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 string leftReferenceValue = string.Empty;
                 int pageId = destinationPage.PageNumber;
                 // The left block names the destination page. When D-size and both ends share a
-                // page, it switches to the section wording and the section number of the target
-                // column.
+                // page, it switches to the section wording and the section number, plus
+                // one, of the target column.
                 leftReferenceValue = VisualIdManager.GetManager().GetString(I18NStringKey.ShadePowerPanelReferenceBlockOnPageText, ReportUtilities.ReportCultureInfo, pageId);
                 if (sourcePage.PageNumber == pageId && PageSizeType == PageSizeType.D)
                 {
                     pageId = GetSectionNumberOfColumn(sourcePage, connectionLine.ToCell.Value);
-                    leftReferenceValue = VisualIdManager.GetManager().GetString(I18NStringKey.ShadePowerPanelReferenceBlockOnSectionText, ReportUtilities.ReportCultureInfo);
+                    leftReferenceValue = VisualIdManager.GetManager().GetString(I18NStringKey.ShadePowerPanelReferenceBlockOnSectionText, ReportUtilities.ReportCultureInfo, pageId + 1);
                 }
                 string rightReferenceValueOnPage = string.Empty;
                 int rightReferencePageId = sourcePage.PageNumber;
@@ -487,7 +492,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 if (destinationPage.PageNumber == rightReferencePageId && PageSizeType == PageSizeType.D)
                 {
                     rightReferencePageId = GetSectionNumberOfColumn(sourcePage, connectionLine.FromCell.Value);
-                    rightReferenceValueOnPage = VisualIdManager.GetManager().GetString(I18NStringKey.ShadePowerPanelReferenceBlockInSectionText, ReportUtilities.ReportCultureInfo);
+                    rightReferenceValueOnPage = VisualIdManager.GetManager().GetString(I18NStringKey.ShadePowerPanelReferenceBlockInSectionText, ReportUtilities.ReportCultureInfo, rightReferencePageId + 1);
                 }
 
                 connectionLine.AddGroupTextReplacement(2, "Text Line 1", leftReferenceValue);
