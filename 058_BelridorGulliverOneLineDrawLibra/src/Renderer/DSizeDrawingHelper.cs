@@ -307,6 +307,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             // tokens are still replaced, so those fields print blank rather than showing the
             // token.
             string docRevText = GulliverConfiguration.Instance.ProductType.IsQuantumOrStandAloneOrMyRoomProduct() ? dxfRender.GenerateWrapText(projectModelView.DocumentRevision.ToUpperInvariant(), OneLineDrawingConstants.AvailableFileNameWidth, currFont, double.NaN) : string.Empty;
+            currFont.Dispose();
             ((ITextReplacementContextAware)reportPage).AddTextReplacement("{docrev}", docRevText, true);
             ((ITextReplacementContextAware)reportPage).AddTextReplacement("{state}", projectModelView.SelectedState.DisplayName.ToUpperInvariant(), true);
 
