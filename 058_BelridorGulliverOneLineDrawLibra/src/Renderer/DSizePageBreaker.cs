@@ -148,7 +148,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 // through AddOneLineItemInColumnAndCalculateHeightWidth, so after that call
                 // gridColumnIndex - numberOfColumnsRequired is the first grid column of the group
                 // just read.
-                for (int gridColumnIndex = 0; gridColumnIndex < grid.IndexOfLastUsedColumn + 1; gridColumnIndex++)
+                for (int gridColumnIndex = 0; gridColumnIndex < grid.IndexOfLastUsedColumn + 1;)
                 {
                     cancellationToken.ThrowIfCancellationRequested();
                     List<Column> columns = new List<Column>();
@@ -257,7 +257,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                     for (int i = numberOfColumnsRequired; i > 0; i--)
                     {
                         cancellationToken.ThrowIfCancellationRequested();
-                        isPageBreak = RequirePageBreak(gridColumnIndex - i);
+                        isPageBreak |= RequirePageBreak(gridColumnIndex - i);
                     }
 
                     // A forced break puts the current section on the page and opens a new page and
