@@ -183,8 +183,8 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                     string newString = string.Empty;
 
                     DrawingGroup drawingGroup = VisualTreeHelper.GetDrawing(drawingVisual);
-                    // The line is replaced by the characters of its glyph runs, concatenated in
-                    // drawing order with nothing inserted between runs.
+                    // The line is replaced by the characters of its glyph runs, joined in
+                    // drawing order with a line break between runs.
                     lines[i] = EnumDrawingGroup(drawingGroup, newString);
                 }
             }
@@ -220,6 +220,10 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                     GlyphRunDrawing gRDrawing = (GlyphRunDrawing)drawing;
                     // Glyph run drawings are the only ones that add text; geometry, image and
                     // video drawings contribute nothing.
+                    if (newString.Length > 0)
+                    {
+                        newString += System.Environment.NewLine;
+                    }
                     newString += new string(gRDrawing.GlyphRun.Characters.ToArray());
                 }
                 else if (drawing.GetType() == typeof(VideoDrawing))
