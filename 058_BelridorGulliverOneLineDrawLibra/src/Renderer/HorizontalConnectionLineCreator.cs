@@ -131,7 +131,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 
         // Every branch of Connect ends here, including the TTap jump.
         EXITOUT:
-            if (returnConnection.ToDestination is IOneLineDevice && (returnConnection.ToDestination as IOneLineDevice).IsSingleTTapDevice && isProcessorLinkPreviousCellHandled)
+            if (returnConnection != null && returnConnection.ToDestination is IOneLineDevice && (returnConnection.ToDestination as IOneLineDevice).IsSingleTTapDevice && isProcessorLinkPreviousCellHandled)
             {
                 page.AddConnection(returnConnection);
                 returnConnection = new ConnectionLinePhysicalPointsDecorator(returnConnection, (returnConnection as ConnectionLinePhysicalPointsDecorator).Points, ReferenceType.Load, ConnectionLineType.Horizontal);
