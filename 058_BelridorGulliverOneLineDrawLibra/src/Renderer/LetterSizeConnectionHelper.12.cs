@@ -542,20 +542,19 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             // section distance gets a single frame.
             if (endPointIndexes.DestinationCellSectionIndexInPage - endPointIndexes.SourceCellSectionIndexInPage == 2)
             {
-                endPoint2 = tempPoints[^1];
+                var lastFramePoint = tempPoints[^1];
                 foreach (Point point in nextSectionPoints)
                 {
                     var offsetPoint = point;
-                    offsetPoint.Offset(0, endPoint2.Y);
+                    offsetPoint.Offset(0, lastFramePoint.Y);
                     tempPoints.Add(offsetPoint);
                 }
             }
 
             //position wired legend
             WireLegend wiredLegend = GetWireLegend(qsLinkConnection);
-            // The legend sits halfway between the start point and endPoint2. In the two-section
-            // case endPoint2 has been reset to the last frame point, so the midpoint uses the
-            // left-margin X.
+            // The legend sits halfway between the start point and endPoint2, the end of the
+            // horizontal run, in every case.
             wiredLegend.Location = new Point(startPoint.X + (endPoint2.X - startPoint.X) / 2, startPoint.Y);
             // The source is cast with "as" and used at once, so it must be a device. If its Link
             // is not an IOneLineLink, the description is empty.
