@@ -132,7 +132,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                         xPowerBooster.ParentZone.ID.Equals(yPowerBooster.ParentZone.ID)
                         : xPowerBooster.ParentZone.ID.Equals(y.ToDestination.ID);
                 }
-                return x.ToDestination.ID.Equals(y.ToDestination.ID);
+                return yPowerBooster != null ?
+                    x.ToDestination.ID.Equals(yPowerBooster.ParentZone.ID)
+                    : x.ToDestination.ID.Equals(y.ToDestination.ID);
             }
 
             /// <summary>
