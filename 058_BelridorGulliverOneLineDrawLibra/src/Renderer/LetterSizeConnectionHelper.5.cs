@@ -392,7 +392,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             else
             {
                 if ((connectionLine.FromSource is IOneLineQSM || connectionLine.FromSource is IOneLineContactClosureInterface)
-                    && (connectionLine.ToDestination as IOneLineSensor).IsWireLess == false)
+                    && sensor.IsWireLess == false)
                 {
                     // For QSM and contact-closure sources the height falls as the load-wire offset
                     // grows, so each sensor gets its own level line.
