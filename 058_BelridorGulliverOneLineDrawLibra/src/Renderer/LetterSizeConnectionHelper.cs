@@ -321,7 +321,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 
             string stationSection = string.Empty;
             int power_sego = toPage.PageNumber;
-            stationSection = VisualIdManager.GetManager().GetString((I18NStringKey)OneLineDrawingConstants.PAGE_FORMAT, power_sego);
+            stationSection = VisualIdManager.GetManager().GetString((I18NStringKey)OneLineDrawingConstants.PAGE_FORMAT, ReportUtilities.ReportCultureInfo, power_sego);
             // On D-size drawings, when both ends share a page, the label names the destination's
             // section (number plus one) instead of the page.
             if (fromPage.PageNumber == power_sego && PageSizeType == PageSizeType.D)
@@ -555,6 +555,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             if (inputString != null && inputString.Length > maximumLimit)
             {
                 inputString = ellipsis + inputString.Substring(inputString.Length - maximumLimit + ellipsis.Length, maximumLimit - ellipsis.Length);
+                splittedString = inputString;
             }
 
 
