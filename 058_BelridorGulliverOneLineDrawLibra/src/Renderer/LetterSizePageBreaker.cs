@@ -151,7 +151,7 @@ public class LetterSizePageBreaker : PageBreaker
                 {
                     // A SpaceHeaderDevice starts a new page unless the current page has no used
                     // columns yet.
-                    forcePageBreak = firstOneLineItemInColumn.OneLineItemType == OneLineItemType.SpaceHeaderDevice && !(currentPage.IndexOfLastUsedColumn < 0);
+                    forcePageBreak = firstOneLineItemInColumn.OneLineItemType == OneLineItemType.SpaceHeaderDevice && currentPage != null && !(currentPage.IndexOfLastUsedColumn < 0);
                 }
             }
             // A page break set on the grid always wins, whatever the checks above decided.
