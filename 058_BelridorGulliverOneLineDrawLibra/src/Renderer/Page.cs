@@ -171,7 +171,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             {
                 if(overwrite)
                 {
+                    var index = TextReplacementContext.IndexOf(keyValue);
                     keyValue.TextToReplace = value;
+                    TextReplacementContext[index] = keyValue;
                 }
                 return;
             }
