@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 
             // Sources found in multiGangIRSensors take their reference from the stored number; all
             // others compute it from the page list.
-            if (multiGangIRSensors.ContainsKey(connectionLine.FromSource as IOneLineSensor))
+            if (connectionLine.FromSource is IOneLineSensor && multiGangIRSensors.ContainsKey(connectionLine.FromSource as IOneLineSensor))
             {
                 DSizeConnectionHelper2.AddFromPageReference(multiGangIRSensors[connectionLine.FromSource as IOneLineSensor], connectionLine);
             }
