@@ -417,6 +417,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             // Pages are joined in the order they were visited. For example, connected devices
             // found on pages 3, 5 and 3 give "3, 5", with no "and".
             AddTextReplacement(PageNumbersText, pageNumberItem, true);
+            ConnectedDeviceCount = connectedDeviceCount;
         }
 
         /// <summary>
