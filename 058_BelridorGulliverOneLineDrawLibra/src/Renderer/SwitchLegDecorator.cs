@@ -267,7 +267,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             }
             else if (FixtureTypeText == MixedFixtureType)
             {
-                LoadText = VisualIdManager.GetManager().GetString(I18NStringKey.IDS_NUMBER_OF_FIXTURES_MIXED, _numFixtures);
+                LoadText = VisualIdManager.GetManager().GetString(I18NStringKey.IDS_NUMBER_OF_FIXTURES_MIXED, Gulliver.DomainObjects.Reports.ReportUtilities.ReportCultureInfo, _numFixtures);
             }
             else
             {
