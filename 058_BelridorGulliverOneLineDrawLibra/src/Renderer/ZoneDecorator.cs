@@ -329,9 +329,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 }
                 else
                 {
-                    // A single distinct name shows that name followed by the count of distinct
-                    // names in parentheses.
-                    tempStr = availableFixtureNames.FirstOrDefault() + " (" + availableFixtureNames.Count() + ")";
+                    // A single distinct name shows that name followed by the fixture count in
+                    // parentheses.
+                    tempStr = availableFixtureNames.FirstOrDefault() + " (" + fixtureQty.ToString() + ")";
 
                     if (!string.IsNullOrWhiteSpace(oneLineZone.AdditionalFixtureMapInfoForWhiteTuning))
                     {
@@ -592,7 +592,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 bottmLeftCornerOfCell.Y += OneLineDrawingConstants.LoadInsertionPointY;
             }
 
-            InsertionPoint = SetInsertionPointWithOffset(bottmLeftCornerOfCell);
+            InsertionPoint = PageSizeType == PageSizeType.D ? bottmLeftCornerOfCell : SetInsertionPointWithOffset(bottmLeftCornerOfCell);
 
             // The page number is stored with the insertion point so the label can be matched to
             // its page later.
