@@ -306,7 +306,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                         // Example with no offset: zones A and B on switch leg L1 and zone C on L2.
                         // A gets 1, B reuses A's 1, and C gets 2 because two distinct legs have
                         // then been placed.
-                        zone.ConnectedToLoadWire = GetConnectionLoadWireOfZone(zonesPlacedTillNow, triacZone) + noOfZonesAlreadyPlaced;
+                        int loadWire = GetConnectionLoadWireOfZone(zonesPlacedTillNow, triacZone);
+                        bool sharesPlacedLeg = zonesPlacedTillNow.Any(placedZone => placedZone is IOneLineTriacZone placedTriacZone && placedTriacZone.AssignedSwitchLeg.Equals(triacZone.AssignedSwitchLeg) && placedZone != zone);
+                        zone.ConnectedToLoadWire = sharesPlacedLeg ? loadWire : loadWire + noOfZonesAlreadyPlaced;
                         // Zones under an RF blind ignore that number and count wires from 5 by
                         // placing order. The third zone placed gets 4 + 3 = 7.
                         if (triacZone.Parent.OneLineItemType == OneLineItemType.RFBlind)
