@@ -373,7 +373,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                     grid.AddItemInCellContent(controlStation, DeviceInsertionRow, currentGridColumn);
                     // Sorts by the count paired with each sensor, lowest first, so the sensor with
                     // the lowest count takes row 0.
-                    item.Value.Sort((x, y) => x.Value >= y.Value ? 1 : -1); //increasing order of total sensors
+                    item.Value.Sort((x, y) => x.Value.CompareTo(y.Value)); //increasing order of total sensors
                     var row = 0;
 
                     foreach (var connectedSensor in item.Value)
