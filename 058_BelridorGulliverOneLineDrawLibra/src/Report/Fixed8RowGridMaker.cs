@@ -1449,15 +1449,16 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                         zoneWidth = triacZone.PowerBoosters.Count;
                     }
 
-                    // The batch stops before a triac zone when three things hold: the zone would
-                    // exactly fill the column, more than two zones remain, and this zone or any
-                    // zone still unplaced is a triac zone with boosters. Example with 6 and five
+                    // The batch stops before a triac zone when four things hold: the batch is not
+                    // empty, the zone would exactly fill the column, more than two zones remain,
+                    // and this zone or any zone still unplaced is a triac zone with boosters.
+                    // Example with 6 and five
                     // zones of widths 1, 1, 1, 3 and 1: the remaining count is down to 2 at the
                     // fourth zone, so that zone is taken and fills the column.
                     if ((zonesADDedInColumnTillNow + zoneWidth) == maxZonesInColumn)
                     {
                         var noneOfTheFollowingDeviceHasSpaceToExtendToAnotherColumn = zonesRemainingToBePlaced.Except(zonesAddedTillNow).Where(oneLineZone => oneLineZone is IOneLineTriacZone).Cast<IOneLineTriacZone>().Any(zoneToCheck => zoneToCheck.PowerBoosters.Count > 0);
-                        if (zonesRemainingToBePlacedCount > 2 && noneOfTheFollowingDeviceHasSpaceToExtendToAnotherColumn)
+                        if (zonesAddedTillNow.Count > 0 && zonesRemainingToBePlacedCount > 2 && noneOfTheFollowingDeviceHasSpaceToExtendToAnotherColumn)
                         {
                             break;
                         }
@@ -1480,8 +1481,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                     continue;
                 }
 
-                // Any other zone that would overflow ends the batch and waits for the next column.
-                if (zonesADDedInColumnTillNow + zoneWidth > maxZonesInColumn)
+                // Any other zone that would overflow a non-empty batch ends it and waits for the
+                // next column.
+                if (zonesAddedTillNow.Count > 0 && zonesADDedInColumnTillNow + zoneWidth > maxZonesInColumn)
                 {
                     break;
                 }
@@ -2070,7 +2072,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
 
                 if (device.Companions.Count > 0)
                 {
-                    if (row < MaxLoadsForColumnWrap)
+                    if (row < MaxLoadsForColumnWrap && noOfColumnsAdded > 0)
                     {
                         noOfColumnsAdded--;
                     }
@@ -2112,8 +2114,8 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
         // Note: Use only for GRAFIK T Control station.
         private static int ArrangeItemsConnectedToGrafikTSlider(IGrid grid, int insertAtColumn, IOneLineControlStation controlStation)
         {
-            // Places each active gang's zones starting from the station column. addedColumnCount
-            // and the zone list are reset after every gang, so the method always returns 1.
+            // Places each active gang's zones starting from the station column. The zone list is
+            // reset after every gang, and each gang continues in the columns after the previous one.
             var addedColumnCount = 0;
             var row = 0;
             var deviceInsertedAtColumn = insertAtColumn;
@@ -2126,11 +2128,10 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                     ArrangeZonesInGrid(grid, insertAtColumn, zones.AsReadOnly(), ref addedColumnCount, ref row, deviceInsertedAtColumn, false, MaxRowsForColumnWrapInESN);
                 }
 
-                addedColumnCount = 0;
                 zones.Clear();
             }
             
-            return addedColumnCount + 1; // Extra column count added to align device reference to department reference.
+            return Math.Max(addedColumnCount, 1); // The columns the gangs' zones took, and at least the station's own.
         }
 
         // Work around code added to support Reference generation (in crease no. of column if we fall with in range) of question with prelaoded dimmer LBag2LG
