@@ -51,6 +51,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
             this.NumberOfRows = numberOfRows;
             this.NumberOfColums = numberOfColumns;
             this.gridData = new ICellContent[numberOfRows, numberOfColumns];
+            this.PageBreaks = new ReadOnlyCollection<PageBreak>(pageBreaks);
         }
 
         #region Properties
