@@ -87,11 +87,17 @@ namespace DatabaseOperationsManager
                 }
             };
             backup.PercentComplete += onPercentComplete;
-            // Blocks until the backup finishes. Progress events are raised on this call path while
-            // it runs.
-            backup.SqlBackup(server);
-            backup.PercentComplete -= onPercentComplete;
-            server.ConnectionContext.Disconnect();
+            try
+            {
+                // Blocks until the backup finishes. Progress events are raised on this call path while
+                // it runs.
+                backup.SqlBackup(server);
+            }
+            finally
+            {
+                backup.PercentComplete -= onPercentComplete;
+                server.ConnectionContext.Disconnect();
+            }
         }
 
         /// <summary>
@@ -114,59 +120,67 @@ namespace DatabaseOperationsManager
             
             BackupDeviceItem backupdevice = new BackupDeviceItem(filePath, DeviceType.File);
             restore.Devices.Add(backupdevice);
-            // Reads the file list stored in the backup. Its rows describe the database files it
-            // contains.
-            DataTable result = restore.ReadFileList(server);
-
-            // The first column holds the logical file name. The first row is relocated to
-            // physicalDataPath and the second to physicalLogPath, so only the first two files in
-            // the backup are moved.
-            string dataName = result.Rows[0][0].ToString();
-            string logName = result.Rows[1][0].ToString();
-
-            restore.RelocateFiles.Add(new RelocateFile(dataName, physicalDataPath));
-            restore.RelocateFiles.Add(new RelocateFile(logName, physicalLogPath));
-            // Allows the restore to overwrite a database that already exists under this name.
-            restore.ReplaceDatabase = true;
-            restore.PercentCompleteNotification = 1;
-            // Verifies that the backup is readable before touching any files. On failure,
-            // SqlVerify's message arrives through errMsg and is wrapped below.
-            if (restore.SqlVerify(server, out errMsg))
+            try
             {
-                Microsoft.SqlServer.Management.Smo.PercentCompleteEventHandler onPercentComplete = (sender, e) =>
+                // Reads the file list stored in the backup. Its rows describe the database files it
+                // contains.
+                DataTable result = restore.ReadFileList(server);
+
+                // The first column holds the logical file name. The first row is relocated to
+                // physicalDataPath and the second to physicalLogPath, so only the first two files in
+                // the backup are moved.
+                string dataName = result.Rows[0][0].ToString();
+                string logName = result.Rows[1][0].ToString();
+
+                restore.RelocateFiles.Add(new RelocateFile(dataName, physicalDataPath));
+                restore.RelocateFiles.Add(new RelocateFile(logName, physicalLogPath));
+                // Allows the restore to overwrite a database that already exists under this name.
+                restore.ReplaceDatabase = true;
+                restore.PercentCompleteNotification = 1;
+                // Verifies that the backup is readable before touching any files. On failure,
+                // SqlVerify's message arrives through errMsg and is wrapped below.
+                if (restore.SqlVerify(server, out errMsg))
                 {
-                    if (raiseProgressEvents)
+                    Microsoft.SqlServer.Management.Smo.PercentCompleteEventHandler onPercentComplete = (sender, e) =>
                     {
-                        this.PercentComplete = e.Percent;
-                    }
-                };
-                restore.PercentComplete += onPercentComplete;
-                // Deletes existing files at the target paths so the restore can create them fresh.
-                // This happens only after verification has succeeded.
-                if (removeOldFiles)
-                {
-                    if (File.Exists(physicalDataPath))
+                        if (raiseProgressEvents)
+                        {
+                            this.PercentComplete = e.Percent;
+                        }
+                    };
+                    restore.PercentComplete += onPercentComplete;
+                    // Deletes existing files at the target paths so the restore can create them fresh.
+                    // This happens only after verification has succeeded.
+                    if (removeOldFiles)
                     {
-                        File.Delete(physicalDataPath);
+                        if (File.Exists(physicalDataPath))
+                        {
+                            File.Delete(physicalDataPath);
+                        }
+                        if (File.Exists(physicalLogPath))
+                        {
+                            File.Delete(physicalLogPath);
+                        }
                     }
-                    if (File.Exists(physicalLogPath))
-                    {
-                        File.Delete(physicalLogPath);
-                    }
+                    restore.SqlRestore(server);
+                    restore.PercentComplete -= onPercentComplete;
+
+                    connection.Disconnect();
+                    return true;
                 }
-                restore.SqlRestore(server);
-                restore.PercentComplete -= onPercentComplete;
-
-                connection.Disconnect();
-                return true;
+                else
+                {
+                    connection.Disconnect();
+                    // Example: filePath "a.bak" and databaseName "Db" give "Error in restoring
+                    // database from a.bak to Db: " followed by the verify message.
+                    errMsg = string.Format("Error in restoring database from {0} to {1}: {2}", filePath, databaseName, errMsg);
+                    return false;
+                }
             }
-            else
+            catch
             {
                 connection.Disconnect();
-                // Example: filePath "a.bak" and databaseName "Db" give "Error in restoring
-                // database from a.bak to Db: " followed by the verify message.
-                errMsg = string.Format("Error in restoring database from {0} to {1}: {2}", filePath, databaseName, errMsg);
-                return false;
+                throw;
             }
         }
 
