@@ -24,8 +24,14 @@ namespace DatabaseOperationsManager
         public void AttachDatabase(string connectionString, string databaseName, StringCollection strcoll)
         {
             Server server = GetServer(connectionString);
-            server.AttachDatabase(databaseName, strcoll);
-            server.ConnectionContext.Disconnect();
+            try
+            {
+                server.AttachDatabase(databaseName, strcoll);
+            }
+            finally
+            {
+                server.ConnectionContext.Disconnect();
+            }
         }
 
         public void AttachDatabaseAndRebuildLogs(string connectionString, string databaseName, StringCollection strcoll)
@@ -33,8 +39,14 @@ namespace DatabaseOperationsManager
             Server server = GetServer(connectionString);
             // Same as AttachDatabase, but passes RebuildLog so that the server creates a new
             // transaction log during the attach.
-            server.AttachDatabase(databaseName, strcoll, AttachOptions.RebuildLog);
-            server.ConnectionContext.Disconnect();
+            try
+            {
+                server.AttachDatabase(databaseName, strcoll, AttachOptions.RebuildLog);
+            }
+            finally
+            {
+                server.ConnectionContext.Disconnect();
+            }
         }
     }
 }
