@@ -59,10 +59,18 @@ namespace DatabaseOperationsManager
             sqlDirectoryServer = new Server(serverConnection);
 
             // A false result from Initialize is reported as an invalid server.
-            if (!sqlDirectoryServer.Initialize())
+            try
+            {
+                if (!sqlDirectoryServer.Initialize())
+                {
+                    serverConnection.Disconnect();
+                    return false;
+                }
+            }
+            catch
             {
                 serverConnection.Disconnect();
-                return false;
+                throw;
             }
 
             if (sqlDirectoryServer == null)
@@ -83,10 +91,10 @@ namespace DatabaseOperationsManager
         public bool IsDBValid(string connectionString, string databaseName)
         {
             if (string.IsNullOrEmpty(connectionString)) return false;
+            ServerConnection serverConnection = new ServerConnection();
             try
             {
                 Server sqlDirectoryServer = null;
-                ServerConnection serverConnection = new ServerConnection();
                 serverConnection.MultipleActiveResultSets = true;
                 serverConnection.ConnectionString = connectionString;
                 serverConnection.Connect();
@@ -111,6 +119,7 @@ namespace DatabaseOperationsManager
             }
             catch (Exception)
             {
+                if (serverConnection.IsOpen) serverConnection.Disconnect();
                 return false;
             }
             return true;
@@ -119,10 +128,16 @@ namespace DatabaseOperationsManager
         public int GetTableCount(string connectionString, string databaseName)
         {
             Server server = GetServer(connectionString);
-            // Counts the tables that SMO lists for the database.
-            var count = server.Databases[databaseName].Tables.Count;
-            server.ConnectionContext.Disconnect();
-            return count;
+            try
+            {
+                // Counts the tables that SMO lists for the database.
+                var count = server.Databases[databaseName].Tables.Count;
+                return count;
+            }
+            finally
+            {
+                server.ConnectionContext.Disconnect();
+            }
         }
 
         public string GetSqlServerBackupDirectory(string connectionString)
@@ -152,18 +167,30 @@ namespace DatabaseOperationsManager
         public string GetPrimaryFilePath(string connectionString, string databaseName)
         {
             Server server = GetServer(connectionString);
-            var primaryFilePath = server.Databases[databaseName].PrimaryFilePath;
-            server.ConnectionContext.Disconnect();
-            return primaryFilePath;
+            try
+            {
+                var primaryFilePath = server.Databases[databaseName].PrimaryFilePath;
+                return primaryFilePath;
+            }
+            finally
+            {
+                server.ConnectionContext.Disconnect();
+            }
         }
 
         public string GetDBStatus(string connectionString, string databaseName)
         {
             Server server = GetServer(connectionString);
-            // Returns the SMO DatabaseStatus value as its enum name in text.
-            var dbStatus = server.Databases[databaseName].Status.ToString();
-            server.ConnectionContext.Disconnect();
-            return dbStatus;
+            try
+            {
+                // Returns the SMO DatabaseStatus value as its enum name in text.
+                var dbStatus = server.Databases[databaseName].Status.ToString();
+                return dbStatus;
+            }
+            finally
+            {
+                server.ConnectionContext.Disconnect();
+            }
         }
 
         /// <summary>
