@@ -24,8 +24,14 @@ namespace DatabaseOperationsManager
         public void ExecuteNonQuery(string connectionString, string databaseName, string script)
         {
             Server server = GetServer(connectionString);
-            server.Databases[databaseName].ExecuteNonQuery(script);
-            server.ConnectionContext.Disconnect();
+            try
+            {
+                server.Databases[databaseName].ExecuteNonQuery(script);
+            }
+            finally
+            {
+                server.ConnectionContext.Disconnect();
+            }
         }
 
         public void ExecuteNonQuery(string connectionString, string databaseName, string script, int timeOut)
@@ -33,9 +39,15 @@ namespace DatabaseOperationsManager
             Server server = GetServer(connectionString);
             // Same as the overload above, but applies timeOut to this connection's statements
             // first.
-            server.ConnectionContext.StatementTimeout = timeOut;
-            server.Databases[databaseName].ExecuteNonQuery(script);
-            server.ConnectionContext.Disconnect();
+            try
+            {
+                server.ConnectionContext.StatementTimeout = timeOut;
+                server.Databases[databaseName].ExecuteNonQuery(script);
+            }
+            finally
+            {
+                server.ConnectionContext.Disconnect();
+            }
         }
 
         /// <summary>
@@ -63,6 +75,7 @@ namespace DatabaseOperationsManager
             try
             {
                 server = new Server(new ServerConnection(sqlConn));
+                server.ConnectionContext.BeginTransaction();
                 server.ConnectionContext.ExecuteNonQuery(script);
                 // The commit is inside the try, so a failing commit also leads to the rollback
                 // path.
