@@ -184,9 +184,8 @@ internal class AthenaLinearMigrationStep : IMigrationStepHandler
 	/// <summary>
 	/// Captures the enclosure's data, area, type and path before deleting it, because the
 	/// replacement is built from that copy afterwards. A PreValidationException is reported only
-	/// when the display-info limit is exceeded, and then as CannotProceedWithMigration; other
-	/// pre-validation errors are skipped. Any other failure goes to ExceptionHandler, or is
-	/// rethrown when there is none.
+	/// as CannotProceedWithMigration when the display-info limit is exceeded and a handler is
+	/// given. Any other failure goes to ExceptionHandler, or is rethrown when there is none.
 	/// </summary>
 	private void ReplaceWithSmartLamp(Project project, ProjectDomainObjectBase device, Dictionary<string, Fixture> newFixtures, List<Tuple<string, Area, Zone, uint>> newZones, Dictionary<SmartLamp, ChangeObjectMigrationLogItem> logs, Action<Exception> ExceptionHandler, CancellationToken cancellationToken)
 	{
@@ -263,6 +262,10 @@ internal class AthenaLinearMigrationStep : IMigrationStepHandler
 				if (pe.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.DisplayInfoNumberExceedsLimit && ExceptionHandler != null)
 				{
 					ExceptionHandler.Invoke(new CannotProceedWithMigration(pe.Message));
+				}
+				else
+				{
+					throw;
 				}
 			}
 		}
