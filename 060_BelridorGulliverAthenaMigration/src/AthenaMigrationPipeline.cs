@@ -78,16 +78,17 @@ namespace Belridor.Gulliver.AthenaMigration
 			{
 				return;
 			}
-			isInExecutionMode = true;
 			if (cancellationTokenSource == null)
 			{
 				throw new CannotProceedWithMigration("Please pass cancellation token.");
 			}
+			isInExecutionMode = true;
 			this.cancellationTokenSource = cancellationTokenSource;
 			// An already cancelled token ends the call before autosave is disabled or any step
 			// runs.
 			if (cancellationTokenSource.Token.IsCancellationRequested)
 			{
+				isInExecutionMode = false;
 				return;
 			}
 			using (AutoSaveManager.Instance.DisableBlock())
@@ -116,10 +117,6 @@ namespace Belridor.Gulliver.AthenaMigration
 								// With no handler the exception is swallowed, and the loop
 								// continues with the next step.
 								ExceptionHandler?.Invoke(obj);
-							}
-							finally
-							{
-								isInExecutionMode = false;
 							}
 						}
 					});
