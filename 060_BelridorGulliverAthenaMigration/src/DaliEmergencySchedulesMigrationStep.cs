@@ -51,6 +51,7 @@ internal class DaliEmergencySchedulesMigrationStep : IMigrationStepHandler
 	/// </summary>
 	public bool IsApplicable(MigrationStepParameter migrationStepParameter)
 	{
-		return migrationStepParameter.Project.GetDomains().First().GetChildDaliEmergencyTestGroups().All(group => group.ObservableTestSchedules.Count == 0);
+		Domain domain = migrationStepParameter.Project.GetDomains().FirstOrDefault();
+		return domain != null && domain.GetChildDaliEmergencyTestGroups().All(group => group.ObservableTestSchedules.Count == 0);
 	}
 }
