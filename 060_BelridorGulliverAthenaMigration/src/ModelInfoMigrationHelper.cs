@@ -147,14 +147,14 @@ namespace Belridor.Gulliver.AthenaMigration
         {
             var oldTemplate = project.ObservableDeviceTemplates.FirstOrDefault((DeviceTemplateReadOnly template) => template.ModelInfo.Id == enclosure.ModelInfo.Id);
             // With no matching template, an enclosure whose devices include a DALI or Eco ballast
-            // type is not redrawn: the switch leg of the first device's first controller has its
+            // type is not redrawn: the switch leg of the first such device's first controller has its
             // interface updated to the new model, and the method returns. Enclosures without such
             // devices fall through to the normal replacement.
             if (oldTemplate == null)
             {
                 if (enclosure.ObservableEnclosureDevices.Any(ed => ed.ModelInfo.EnclosureDeviceInfo.IsDALIOrEcoBallastDeviceType))
                 {
-                    SwitchLeg swl = enclosure.ObservableEnclosureDevices.First().GetSwitchLegControllers().First().AssignedSwitchLeg;
+                    SwitchLeg swl = enclosure.ObservableEnclosureDevices.First(ed => ed.ModelInfo.EnclosureDeviceInfo.IsDALIOrEcoBallastDeviceType).GetSwitchLegControllers().First().AssignedSwitchLeg;
                     DomainObjectUtilities.UpdateInterface(newModelInfo, swl); // Make sure the enclosure device interface matches the new model.
                     return;
                 }
