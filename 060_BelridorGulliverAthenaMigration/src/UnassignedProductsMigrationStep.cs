@@ -209,9 +209,9 @@ namespace Belridor.Gulliver.AthenaMigration
 
         private IEnumerable<FixtureGroup> GetApplicableFixtureGroups(Project project)
         {
-            // The same group is yielded once per member fixture. For example, three members of an
-            // unassigned group yield it three times.
-            return project.GetFixtures().Where(fixture => fixture.AssociatedFixtureGroup != null && !fixture.AssociatedFixtureGroup.GetAssignedSwitchLegGroups().Any()).Select(f => f.AssociatedFixtureGroup);
+            // The same group is found once per member fixture. For example, three members of an
+            // unassigned group find it three times, and Distinct keeps it once.
+            return project.GetFixtures().Where(fixture => fixture.AssociatedFixtureGroup != null && !fixture.AssociatedFixtureGroup.GetAssignedSwitchLegGroups().Any()).Select(f => f.AssociatedFixtureGroup).Distinct();
         }
 
         /// <summary>
