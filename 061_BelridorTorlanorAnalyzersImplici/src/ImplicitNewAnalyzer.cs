@@ -175,8 +175,10 @@ namespace Belridor.Torlanor.Analyzers.ImplicitNew
                 // identifier or the creation expression itself.
                 var node = root.FindNode(diagnostic.Location.SourceSpan, getInnermostNodeForTie: true);
 
-                // Handle property declarations by finding the enclosing PropertyDeclarationSyntax
-                var property = node.AncestorsAndSelf().OfType<PropertyDeclarationSyntax>().FirstOrDefault();
+                // Handle property declarations when the nearest enclosing declaration is a
+                // PropertyDeclarationSyntax rather than a VariableDeclarationSyntax
+                var property = node.AncestorsAndSelf()
+                    .FirstOrDefault(n => n is PropertyDeclarationSyntax or VariableDeclarationSyntax) as PropertyDeclarationSyntax;
                 // A property initializer is handled here and never reaches the variable path
                 // below, because a property has no VariableDeclarationSyntax.
                 if (property?.Initializer?.Value is ExpressionSyntax propInit)
