@@ -116,7 +116,10 @@ namespace Belridor.Gulliver.Engraving
                 // Holders of a reference to the old list then see it empty.
                 if (!this.Cache.TryRemove(id, out _))
                 {
-                    this.Cache[id].Clear();
+                    if (this.Cache.TryGetValue(id, out var list))
+                    {
+                        list.Clear();
+                    }
                     this.Cache.TryRemove(id, out _);
                 }
             }
