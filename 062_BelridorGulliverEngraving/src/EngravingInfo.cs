@@ -4,8 +4,8 @@
  * the buttons in gang order, then button order, and keeps a slot counter that restarts at 0 for
  * every gang. It hands each button to FillDownloadedData, whose return value moves the counter on.
  * A button whose number is listed as raise/lower for the model's appearance is split into two
- * adjacent slots. Every other button takes one slot carrying text, style, font size and
- * alignments.
+ * adjacent slots, and every other button takes one. Each slot carries its gang, text, style, font
+ * size and alignments.
  */
 using System.Diagnostics.CodeAnalysis;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
@@ -161,6 +161,17 @@ public class EngravingInfo
             });
             validIconPositions = 1;
         }
+        else
+        {
+            foreach (EngravingDownloadedData entry in downloadedData.Skip(downloadedData.Count - (int)validIconPositions))
+            {
+                entry.Gang = gangNumber;
+                entry.Style = engravingStyle;
+                entry.FontSize = fontSize;
+                entry.HorizontalAlignment = horizontalAlignment;
+                entry.VerticalAlignment = verticalAlignment;
+            }
+        }
         return validIconPositions;
     }
 
@@ -174,8 +185,8 @@ public class EngravingInfo
             // string.
             var splitAliasText = aliasText.First().Split(raiseLowerAliasSeparator);
 
-            // These two entries carry only slot, image path and text; gang, style, font size and
-            // alignments keep their default values.
+            // These two entries carry only slot, image path and text here; FillDownloadedData
+            // then adds gang, style, font size and alignments.
             downloadedData.Add(new EngravingDownloadedData
             {
                 PostionNumber = buttonPosition,
