@@ -52,6 +52,10 @@ namespace Belridor.Gulliver.Engraving
         /// same id cannot both enqueue it.
         /// </summary>
         private readonly object requestQueueLockObject = new object();
+        /// <summary>
+        /// Makes the check of schedularTask and its creation or clearing one step.
+        /// </summary>
+        private readonly object schedularTaskLockObject = new object();
 
 
         internal EngravingRequestQueueHandler(IEngravingService engravingService, DownloadManager downloadManager)
@@ -122,23 +126,26 @@ namespace Belridor.Gulliver.Engraving
         /// </summary>
         private void StartSchedularTaskIfRequired()
         {
-            if (schedularTask == null)
+            lock (schedularTaskLockObject)
             {
-                // Installs a plain SynchronizationContext on the calling thread so
-                // FromCurrentSynchronizationContext has one to capture; a plain context posts work
-                // to the thread pool, so the continuation below runs there.
-                SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
-                TaskScheduler uiScheduler = TaskScheduler.FromCurrentSynchronizationContext();
-
-                // A token source left over from an earlier start is reused rather than replaced.
-                if (cancellationTokenSource == null)
+                if (schedularTask == null)
                 {
-                    cancellationTokenSource = new CancellationTokenSource();
+                    // Installs a plain SynchronizationContext on the calling thread so
+                    // FromCurrentSynchronizationContext has one to capture; a plain context posts work
+                    // to the thread pool, so the continuation below runs there.
+                    SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+                    TaskScheduler uiScheduler = TaskScheduler.FromCurrentSynchronizationContext();
+
+                    // A token source left over from an earlier start is reused rather than replaced.
+                    if (cancellationTokenSource == null)
+                    {
+                        cancellationTokenSource = new CancellationTokenSource();
+                    }
+
+                    CancellationToken cancellationToken = cancellationTokenSource.Token;
+
+                    DefineSchedularTask(uiScheduler, cancellationToken);
                 }
-
-                CancellationToken cancellationToken = cancellationTokenSource.Token;
-
-                DefineSchedularTask(uiScheduler, cancellationToken);
             }
         }
 
@@ -170,8 +177,14 @@ namespace Belridor.Gulliver.Engraving
             // cancelled, so the done signal and the reset of schedularTask always happen.
             schedularTask.ContinueWith((task) =>
             {
+                bool restartIfPending = !cancellationToken.IsCancellationRequested;
                 taskDoneEvent.Set();
                 CleanSchedularTask();
+                // Ids enqueued after the loop saw an empty queue are picked up by a new task.
+                if (restartIfPending && !requestQueue.IsEmpty)
+                {
+                    StartSchedularTaskIfRequired();
+                }
             }, System.Threading.CancellationToken.None, TaskContinuationOptions.None, taskScheduler);
             //Any exception occurred while processing scheduler task or framework level exception get handled here, do clean-up.
 
@@ -204,7 +217,15 @@ namespace Belridor.Gulliver.Engraving
                 {
                     // Dequeuing in finally removes the head even after a failure, so the loop
                     // moves on instead of retrying the same id forever.
-                    requestQueue.TryDequeue(out _);
+                    lock (requestQueueLockObject)
+                    {
+                        requestQueue.TryDequeue(out _);
+                        // A callback registered after the previous one ran needs the id queued again.
+                        if (EventHandlerList.ContainsKey(personalizationId))
+                        {
+                            requestQueue.Enqueue(personalizationId);
+                        }
+                    }
                 }
             }
         }
@@ -286,18 +307,22 @@ namespace Belridor.Gulliver.Engraving
             {
                 // Runs after success, an invalid response or an exception, so a subscriber is
                 // called whether or not the fetch worked; the call happens on the background
-                // thread, and the entry is removed afterwards so a later Subscribe can register
-                // again.
-                if (EventHandlerList.ContainsKey(personalizationId))
+                // thread, and the entry is removed under the lock before the call so a later
+                // Subscribe can register again.
+                Action<Guid, List<EngravingDownloadedData>> callback = null;
+                lock (requestQueueLockObject)
                 {
-                    if (EventHandlerList[personalizationId] != null)
+                    if (EventHandlerList.TryGetValue(personalizationId, out callback))
                     {
-                        Log.LogInformation("Calling callback of data provider for engraving id {PersonalizationId}", personalizationIdForService);
-                        EventHandlerList[personalizationId].Invoke(personalizationId, engravingDownloadedData);
+                        Log.LogInformation("Removing callback of data provider for engraving id {PersonalizationId}", personalizationIdForService);
+                        EventHandlerList.Remove(personalizationId);
                     }
+                }
 
-                    Log.LogInformation("Removing callback of data provider for engraving id {PersonalizationId}", personalizationIdForService);
-                    EventHandlerList.Remove(personalizationId);
+                if (callback != null)
+                {
+                    Log.LogInformation("Calling callback of data provider for engraving id {PersonalizationId}", personalizationIdForService);
+                    callback.Invoke(personalizationId, engravingDownloadedData);
                 }
             }
         }
@@ -320,9 +345,12 @@ namespace Belridor.Gulliver.Engraving
         {
             // Cancelling stops the loop after its current item; clearing both fields lets the next
             // StartSchedularTaskIfRequired build a fresh task and token source.
-            cancellationTokenSource?.Cancel();
-            cancellationTokenSource = null;
-            schedularTask = null;
+            lock (schedularTaskLockObject)
+            {
+                cancellationTokenSource?.Cancel();
+                cancellationTokenSource = null;
+                schedularTask = null;
+            }
             Log.LogInformation("SchedularTask is cleared.");
         }
 
