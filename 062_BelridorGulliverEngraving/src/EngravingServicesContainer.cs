@@ -30,7 +30,7 @@ namespace Belridor.Gulliver.Engraving
 
         /// <summary>
         /// Set by the OnActivated handlers of the two singletons, so TearDown can tell whether
-        /// either has been created. No code here sets it back to false.
+        /// either has been created. Set back to false whenever the container is replaced.
         /// </summary>
         private static bool areSingletonsActivated = false;
 
@@ -81,6 +81,7 @@ namespace Belridor.Gulliver.Engraving
         /// </summary>
         public static void Init()
         {
+            areSingletonsActivated = false;
             ContainerBuilder builder = new();
 
             // Types registered with FindConstructorsWith have their constructors chosen by
@@ -139,9 +140,10 @@ namespace Belridor.Gulliver.Engraving
         public static void RegisterInstances(Dictionary<Type, object> instanceItems)
         {
             // Building a new container drops every registration made by Init. The OnActivated flag
-            // handlers are not added here, so TearDown disposes these objects only if the flag was
-            // already set.
+            // handlers are not added here and the flag is cleared, so TearDown disposes none of
+            // these objects.
             ArgumentNullException.ThrowIfNull(instanceItems, nameof(instanceItems));
+            areSingletonsActivated = false;
             ContainerBuilder builder = new();
             foreach (KeyValuePair<Type, object> instance in instanceItems)
             {
