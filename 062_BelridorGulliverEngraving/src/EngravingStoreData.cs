@@ -1,8 +1,8 @@
 /*
  * An immutable record that keys one engraving in the store by personalization id, model number and
  * gang number. It also carries flags for whether store images are used and whether the image is
- * corrupted. Equality and the Id value both come from the same hash, so these records work as
- * dictionary keys and cache ids.
+ * corrupted. Equality compares the key fields and the Id value is their hash, so these records
+ * work as dictionary keys and cache ids.
  */
 namespace Belridor.Gulliver.Engraving
 {
@@ -91,11 +91,10 @@ namespace Belridor.Gulliver.Engraving
             bool state = false;
             if (obj is EngravingStoreData data)
             {
-                // Equality rests on the hash value, not on a direct comparison of
-                // PersonalizationId and model number. Gang and IsCorrupted must also match, while
-                // UsesPstoreImages is ignored. Equal records always have equal hashes, as
-                // dictionaries require.
-                state = (this.Id == data.Id) && (this.GangNumber == data.GangNumber) && (data.IsCorrupted == this.IsCorrupted);
+                // Equality compares PersonalizationId and model number directly, not their hash.
+                // Gang and IsCorrupted must also match, while UsesPstoreImages is ignored. Equal
+                // records always have equal hashes, as dictionaries require.
+                state = (this.PersonalizationId == data.PersonalizationId) && string.Equals(this.EngravingModelNumber, data.EngravingModelNumber) && (this.GangNumber == data.GangNumber) && (data.IsCorrupted == this.IsCorrupted);
             }
             return state;
         }
