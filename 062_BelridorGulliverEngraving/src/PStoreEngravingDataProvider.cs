@@ -115,7 +115,8 @@ namespace Belridor.Gulliver.Engraving
         {
             get
             {
-                if (cache == null)
+                var current = cache;
+                if (current == null)
                 {
                     lock (cacheCreationLockObject)
                     {
@@ -123,10 +124,12 @@ namespace Belridor.Gulliver.Engraving
                         {
                             cache = new EngravingImageCache();
                         }
+
+                        current = cache;
                     }
                 }
 
-                return cache;
+                return current;
             }
         }
 
@@ -539,7 +542,8 @@ namespace Belridor.Gulliver.Engraving
 
         /// <summary>
         /// Returns the first clone entry that has status 200, the requested source id and the
-        /// requested target model, or null when none matches or the call fails.
+        /// requested target model, or null when none matches or the server reports not-found;
+        /// any other failure is rethrown.
         /// </summary>
         private CloneEngravingInfoDto GetCloneEngravingResponse(EngravingStoreData engravingStoreData)
         {
@@ -583,6 +587,8 @@ namespace Belridor.Gulliver.Engraving
                     Log.LogInformation("personalization ID not found: {PersonalizationId}, clearing engraving data for this keypad", engravingStoreData.PersonalizationId);
                     return null;
                 }
+
+                throw;
             }
 
             return cloneEngravingResult;
