@@ -713,7 +713,14 @@ namespace NwkComm
             //now that we're set up to receive the expected responses, we can not issue the internal event
             //expected responses ARRIVING during the internal event's execution will be caught!
             eventTask.RunSynchronously();
-            eventTask.Wait();
+            try
+            {
+                eventTask.Wait();
+            }
+            catch (AggregateException)
+            {
+                //a faulted task is handled below
+            }
 
             if (eventTask.IsFaulted)
             {
