@@ -162,7 +162,7 @@ namespace QS_Flash_Tool
             {
                 DisplayError(e.Message);
                 connection_success = false;
-                this.disconnectFromSerialPort();
+                this.Disconnect();
             }
 
             return connection_success;
@@ -214,12 +214,14 @@ namespace QS_Flash_Tool
         }
 
         /// <summary>
-        /// Handlers are added on every call and removed only by stopFirmwareUpgrade; since they
+        /// Handlers are re-attached on every call, replacing any earlier copy, and removed only by stopFirmwareUpgrade; since they
         /// invoke SendToBootStatusChanged and FwUpdateStatusChanged directly, those events must
         /// have subscribers before this is called.
         /// </summary>
         public void StartUpgrade(string s19FilePath, bool multicastUpgrade, string serialOrProductId, ENUM_UPGRADE_MODE upgradeMode, bool upgradeDevicesInBootOnly = false)
         {
+            QsFwUpdate.SendToBootUpdate -= this.QsFwUpdate_SendToBootUpdate;
+            QsFwUpdate.ProgressUpdate -= this.QsFwUpdate_ProgressUpdate;
             QsFwUpdate.SendToBootUpdate += this.QsFwUpdate_SendToBootUpdate;
             QsFwUpdate.ProgressUpdate += this.QsFwUpdate_ProgressUpdate;
             QsFwUpdate.UpgradeDevices(s19FilePath, multicastUpgrade, serialOrProductId, upgradeMode, upgradeDevicesInBootOnly);
