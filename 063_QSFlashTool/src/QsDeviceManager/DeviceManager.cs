@@ -440,10 +440,9 @@ namespace QsDeviceManager
                     deviceDescription = csvInfo[(int)ENUM_CSV_INFO.DEVICE_DESCRIPTION];
                     devName = csvInfo[(int)ENUM_CSV_INFO.MODEL_NUMBERS];
                     stm32ShadeConstantsSupported = csvInfo[(int)ENUM_CSV_INFO.FW_UPGRADE_SPECIAL_FEATURE] == "STM32_SHADE_CONSTANTS_SUPPORTED";
-                    // Unlike the OS path, empty shade address columns are stored here as empty
-                    // strings, not replaced by the defaults.
-                    stm32ShadeConstantsValidAddress = csvInfo[(int)ENUM_CSV_INFO.SHADE_CONSTANTS_VALID_ADDRESS];
-                    stm32ShadeHwByteAddress = csvInfo[(int)ENUM_CSV_INFO.SHADE_HW_BYTE_ADDRESS];
+                    // As in the OS path, empty shade address columns are replaced by the defaults.
+                    stm32ShadeConstantsValidAddress = string.IsNullOrEmpty(csvInfo[(int)ENUM_CSV_INFO.SHADE_CONSTANTS_VALID_ADDRESS]) ? DEFAULT_STM32_SHADE_CONSTANTS_VALID_ADDRESS : csvInfo[(int)ENUM_CSV_INFO.SHADE_CONSTANTS_VALID_ADDRESS];
+                    stm32ShadeHwByteAddress = string.IsNullOrEmpty(csvInfo[(int)ENUM_CSV_INFO.SHADE_HW_BYTE_ADDRESS]) ? DEFAULT_STM32_SHADE_HW_BYTE_ADDRESS : csvInfo[(int)ENUM_CSV_INFO.SHADE_HW_BYTE_ADDRESS];
                     eepromAddressWidth = ValidateAddressWidth(csvInfo[(int)ENUM_CSV_INFO.EEPROM_ADDRESS_WIDTH]);
                     maxMemoryReadLength = string.IsNullOrEmpty(csvInfo[(int)ENUM_CSV_INFO.MAX_MEMORY_READ_LENGTH]) ? 64 : Convert.ToInt32(csvInfo[(int)ENUM_CSV_INFO.MAX_MEMORY_READ_LENGTH]);
 
@@ -933,7 +932,7 @@ namespace QsDeviceManager
             {
                 StringBuilder groupInfo = new StringBuilder();
                 groupInfo.Append("--All ");
-                groupInfo.Append(string.Format("{0}s", GetDeviceDescriptionByProductId(productIdKey)));
+                groupInfo.Append(string.Format("{0}s", productIdKey == UNKNOWN_STRING ? UNKNOWN_DEVICE_STRING : GetDeviceDescriptionByProductId(productIdKey)));
                 groupInfo.Append(" (Product Id: " + productIdKey +  ") ");
                 groupInfo.Append("[" + productIdCountDictionary[productIdKey] + " found]");
                 deviceInfo.Add(groupInfo.ToString());
