@@ -46,7 +46,7 @@ namespace SerialPortExtensions
                 }
             }
 
-            listOfNormalizedComPortNames.Sort();
+            listOfNormalizedComPortNames.Sort((a, b) => a.Length != b.Length ? a.Length.CompareTo(b.Length) : string.Compare(a, b));
 
             // Generate list of original com name with prepending logic and sorting logic (**Assumption: All names have have "COM" prefix and do not have lowercase letters)
             foreach (var comPortNumberString in listOfNormalizedComPortNames)
