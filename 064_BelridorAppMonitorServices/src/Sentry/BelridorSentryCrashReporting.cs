@@ -17,7 +17,7 @@ namespace Belridor.AppMonitorServices.Sentry
         /// <summary>
         /// Every report returns early while this is false; Init does not change it.
         /// </summary>
-        private bool canReportCrash = false;
+        private volatile bool canReportCrash = false;
         private event EventHandler<Exception> ExceptionHandler;
         public event EventHandler<Exception> OnFailedToSendCrashReport;
 
@@ -113,12 +113,12 @@ namespace Belridor.AppMonitorServices.Sentry
         }
 
         /// <summary>
-        /// The flag is assigned on the thread pool, and the method returns before the assignment
-        /// has run.
+        /// The flag is assigned on the calling thread before the method returns.
         /// </summary>
         public async void SetEnableAsync(bool enabled)
         {
-            await Task.Run(() => canReportCrash = enabled);
+            canReportCrash = enabled;
+            await Task.CompletedTask;
         }
 
         /// <summary>
