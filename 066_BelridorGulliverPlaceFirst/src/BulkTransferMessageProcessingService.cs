@@ -76,13 +76,14 @@ namespace Belridor.Gulliver.PlaceFirst
                             return;
                         }
 
-                        var process = new Process
+                        using (var process = new Process
                         {
                             StartInfo = processStartInfo
-                        };
-
-                        process.Start();
-                        process.WaitForExit();
+                        })
+                        {
+                            process.Start();
+                            process.WaitForExit();
+                        }
                     }
                     );
                 }
