@@ -196,9 +196,9 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
 
                 Log.LogDebug("Place-First | Checking whether Connect sync service is running.");
                 // Short-circuit evaluation means LaunchConnectSyncService runs only when
-                // IsInTestMode and startCssIfNotRunning are both false. With the default true, the
+                // IsInTestMode is false and startCssIfNotRunning is true. With false, the
                 // request goes straight to the pipe.
-                if (IsInTestMode || startCssIfNotRunning || ConnectSyncServiceManager.LaunchConnectSyncService())
+                if (IsInTestMode || !startCssIfNotRunning || ConnectSyncServiceManager.LaunchConnectSyncService())
                 {
                     Log.LogInformation("Place-First | Sending request to Connect sync service: {ConnectSyncServiceRequestDto}", connectSyncServiceRequestDto);
 
