@@ -33,8 +33,9 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
         /// </summary>
         private readonly ConcurrentBag<IPCCommunicationService> _instanceRegistry;
         /// <summary>
-        /// Set by StopCommunicationServer and checked in the connection callback, so that a wait
-        /// ended by closing the stream is not completed on a disposed stream.
+        /// Set by StopCommunicationServer, cleared by StartCommunicationServer and checked in the
+        /// connection callback, so that a wait ended by closing the stream is not completed on a
+        /// disposed stream.
         /// </summary>
         private bool _isStopping;
         private readonly object _lockingObject = new object();
@@ -67,6 +68,7 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
             {
                 Log.LogInformation("Pipe Server | Starting on pipe: {PipeName}", pipeName);
                 PipeName = pipeName;
+                _isStopping = false;
                 // The ??= keeps a stream that already exists; after a stop has set it to null, a
                 // fresh stream is created.
                 PipeServer ??= CreateServerStream(pipeName);
@@ -234,15 +236,18 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
             try
             {
                 var bytes = PipeServer.EndRead(result);
-                // Zero bytes means the client closed its end; polling then stops because
-                // StartPolling is not called again.
+                // Zero bytes means the client closed its end; polling then stops and this
+                // instance's stream is closed, while the sibling listener serves the next client.
                 if (bytes > 0)
                 {
                     var opResult = (MessageInfo)result.AsyncState;
                     // Example: a 2500-byte message arrives as reads of 1024, 1024 and 452 bytes,
                     // each appended here, and IsMessageComplete is true only after the last.
-                    opResult.StringBuilder.Append(Encoding.UTF8.GetString(opResult.Buffer, 0, bytes));
-                    if (OperatingSystem.IsWindows() ? !PipeServer.IsMessageComplete : opResult.Buffer[bytes - 1] != 0)
+                    var isMessageComplete = OperatingSystem.IsWindows() ? PipeServer.IsMessageComplete : opResult.Buffer[bytes - 1] == 0;
+                    var chars = new char[Encoding.UTF8.GetMaxCharCount(bytes)];
+                    var charCount = opResult.Decoder.GetChars(opResult.Buffer, 0, bytes, chars, 0, isMessageComplete);
+                    opResult.StringBuilder.Append(chars, 0, charCount);
+                    if (!isMessageComplete)
                     {
                         readInfo = opResult;
                     }
@@ -259,6 +264,10 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
                     }
 
                     StartPolling(readInfo);
+                }
+                else
+                {
+                    StopCommunicationServer(PipeName);
                 }
             }
             catch (Exception ex)
@@ -291,6 +300,7 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
         {
             public readonly byte[] Buffer = new byte[1024];
             public readonly StringBuilder StringBuilder = new StringBuilder();
+            public readonly Decoder Decoder = Encoding.UTF8.GetDecoder();
         }
     }
 }
