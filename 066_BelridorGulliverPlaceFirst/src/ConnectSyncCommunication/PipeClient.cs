@@ -176,7 +176,7 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
             catch (Exception ex)
             {
                 Log.LogError(ex, "An error occurred while reading data from Connect Sync Service. {ExceptionMessage}", ex.Message);
-                return buffer;
+                return Array.Empty<byte>();
             }
         }
     }
