@@ -69,7 +69,17 @@ namespace Belridor.Gulliver.PlaceFirst
 
         public static bool BeginCacheArtifactSequence(OpenArtifactRequestDto mfeToGuiPayload, PlaceFirstMessageDto mfeToGuiMessage)
         {
-            GetArtifactAndPerformAction(mfeToGuiPayload, mfeToGuiMessage, SendCacheProject);
+            GetArtifactAndPerformAction(mfeToGuiPayload, mfeToGuiMessage, (request, response) =>
+            {
+                try
+                {
+                    SendCacheProject(request, response);
+                }
+                finally
+                {
+                    UtilityFunctions.SetDefaultCursor();
+                }
+            });
             return true;
         }
 
@@ -194,7 +204,7 @@ namespace Belridor.Gulliver.PlaceFirst
             if (openArtifactRequestDtoCopy != null && connectSyncToGuiOpenArtifactResponseDtoCopy != null)
             {
                 var project = Project.Fetch();
-                if (project.PlaceIntegrationDetails.PlaceId != null)
+                if (project.PlaceIntegrationDetails?.PlaceId != null)
                 {
                     // Caching happens only when the place ID, compared as a string, equals the
                     // requested PlaceID and the project GUID equals the artifact's GUI GUID. This
