@@ -13,7 +13,7 @@ namespace Belridor.Gulliver.PlaceFirst.MessagePayload
         InProgress,
     }
 
-    [System.Text.Json.Serialization.JsonConverter(typeof(Newtonsoft.Json.Converters.StringEnumConverter))]
+    [System.Text.Json.Serialization.JsonConverter(typeof(System.Text.Json.Serialization.JsonStringEnumConverter))]
     public enum TemplateType
     {
         BelridorDefined,
