@@ -88,6 +88,7 @@ namespace Belridor.Gulliver.PlaceFirst
                         SaveFileService.Filter = ProjectDatabaseFileExtension.GetFilterForSaveDialog(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.PlaceFirstFilterForSaveDialogFiles), PlaceFileExtension);
                         SaveFileService.DefaultExt = PlaceFileExtension;
                         SaveFileService.OverwritePrompt = true;
+                        bool isExportPathConfirmed = false;
                         await Dispatcher.CurrentDispatcher.RunOnUIThreadAsync(new Action(() =>
                         {
                             // The request is sent only when the user confirms the dialog.
@@ -96,20 +97,24 @@ namespace Belridor.Gulliver.PlaceFirst
                             {
                                 exportPlaceRequestDto.ExportPath = SaveFileService.FileName;
                                 Log.LogInformation("Place-first | Export place path has been set to {FileName}", SaveFileService.FileName);
-                                IGuiToConnectSyncServiceCommunicationService guiToConnectSyncCommunicationService = PlaceFirstServicesContainer.GetService<IGuiToConnectSyncServiceCommunicationService>();
-
-                                // Blocks inside the UI-thread action until the sync service
-                                // answers. The reply is parsed as an ExportPlaceResponseDto.
-                                PlaceFirstMessageDto? exportPlaceResponse = Task.Run(() => guiToConnectSyncCommunicationService.SendRequestAndGetResponse(placeFirstMessageDto, typeof(ExportPlaceResponseDto))!).Result;
-                                // Only an ExportPlaceResponse with Error status produces a
-                                // message. A null reply, another message type or a success status
-                                // finishes silently.
-                                if (exportPlaceResponse?.MessageType == PlaceFirstMessageTypeEnum.ExportPlaceResponse.ToString() && exportPlaceResponse.Payload is ExportPlaceResponseDto exportPlaceResponseDto && exportPlaceResponseDto.RequestStatus == StatusCode.Error)
-                                {
-                                    PlaceFirstUtilities.ShowError(GetPlaceExportFailString(exportPlaceResponseDto.ErrorMessage, exportPlaceRequestDto.PlaceName));
-                                }
+                                isExportPathConfirmed = true;
                             }
                         }));
+                        if (isExportPathConfirmed)
+                        {
+                            IGuiToConnectSyncServiceCommunicationService guiToConnectSyncCommunicationService = PlaceFirstServicesContainer.GetService<IGuiToConnectSyncServiceCommunicationService>();
+
+                            // Awaits the sync service's answer without blocking the UI thread.
+                            // The reply is parsed as an ExportPlaceResponseDto.
+                            PlaceFirstMessageDto? exportPlaceResponse = await Task.Run(() => guiToConnectSyncCommunicationService.SendRequestAndGetResponse(placeFirstMessageDto, typeof(ExportPlaceResponseDto))!);
+                            // Only an ExportPlaceResponse with Error status produces a
+                            // message. A null reply, another message type or a success status
+                            // finishes silently.
+                            if (exportPlaceResponse?.MessageType == PlaceFirstMessageTypeEnum.ExportPlaceResponse.ToString() && exportPlaceResponse.Payload is ExportPlaceResponseDto exportPlaceResponseDto && exportPlaceResponseDto.RequestStatus == StatusCode.Error)
+                            {
+                                PlaceFirstUtilities.ShowError(GetPlaceExportFailString(exportPlaceResponseDto.ErrorMessage, exportPlaceRequestDto.PlaceName));
+                            }
+                        }
                     }
                     else
                     {
