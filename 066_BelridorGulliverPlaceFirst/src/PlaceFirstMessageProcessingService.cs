@@ -144,7 +144,7 @@ namespace Belridor.Gulliver.PlaceFirst
         public static string ForwardMessageToCssAndWaitForResponse(PlaceFirstMessageDto outboundMessageDto)
         {
             IGuiToConnectSyncServiceCommunicationService? communicationService = PlaceFirstServicesContainer.GetService<IGuiToConnectSyncServiceCommunicationService>();
-            string messageResponse = Task.Run(() => communicationService?.SendRequestAndGetResponse(outboundMessageDto, FiveSecondsInMilliseconds, LogLevel.Debug)!).Result;
+            string messageResponse = Task.Run(() => communicationService?.SendRequestAndGetResponse(outboundMessageDto, FiveSecondsInMilliseconds, LogLevel.Debug) ?? Task.FromResult(string.Empty)).Result;
             return messageResponse;
         }
 
