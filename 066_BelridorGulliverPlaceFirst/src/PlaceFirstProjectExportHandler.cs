@@ -148,7 +148,7 @@ namespace Belridor.Gulliver.PlaceFirst
             {
                 Log.LogInformation("Place-first | Exporting to file at {ExportFilePath}", ExportFilePath);
                 // An existing source is copied with overwrite. If the copy throws, the project is
-                // exported to the destination instead and the result stays false.
+                // exported to the destination instead.
                 if ((File.Exists(filePath)))
                 {
                     try
@@ -160,6 +160,7 @@ namespace Belridor.Gulliver.PlaceFirst
                     {
                         Log.LogError(ex, "Place-first | An error occurred while copying export file at {ExportFilePath}. {ExceptionMessage}", ExportFilePath, ex.Message);
                         ProjectFileManager.ExportProject(ExportFilePath);
+                        isExportSuccess = true;
                     }
                 }
                 else
