@@ -411,7 +411,10 @@ namespace Belridor.Gulliver.PlaceFirst
             // Set Context message should not be logged fully because CSS Token is part of it
             if (PlaceFirstMessageDto.GetMessageType(message).Equals(PlaceFirstMessageTypeEnum.SetContext))
             {
-                PlaceFirstMessageDto.TryParse(message, out var messageDto, typeof(SetContextDto));
+                if (!PlaceFirstMessageDto.TryParse(message, out var messageDto, typeof(SetContextDto)))
+                {
+                    return $"type: {PlaceFirstMessageTypeEnum.SetContext}";
+                }
                 
                 // The as-cast yields null for another payload class; the null-conditional reads
                 // then leave those fields empty in the rebuilt text.
