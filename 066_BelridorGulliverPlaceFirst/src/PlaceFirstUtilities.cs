@@ -107,9 +107,9 @@ namespace Belridor.Gulliver.PlaceFirst
 
         public static void ShowError(string error)
         {
-            // Dispatcher.CurrentDispatcher is the dispatcher of the calling thread, so the dialog
-            // is queued on whichever thread calls this.
-            UtilityFunctions.RunOnUIThreadAsync(Dispatcher.CurrentDispatcher, (Action)(() =>
+            // The dialog is queued on the application's UI dispatcher, falling back to the calling
+            // thread's dispatcher when no application is running.
+            UtilityFunctions.RunOnUIThreadAsync(System.Windows.Application.Current?.Dispatcher ?? Dispatcher.CurrentDispatcher, (Action)(() =>
             {
                 Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowError(error);
             }), DispatcherPriority.Normal);
