@@ -194,11 +194,10 @@ namespace Belridor.Gulliver.PlaceFirst.Services {
 				// Stored as the enum member's name, "DesignOption", rather than its number.
 				artifact.ArtifactType = Enum.GetName(typeof(ArtifactType), ArtifactType.DesignOption);
 				artifact.ArtifactProjectType = ProductTypeToArtifactProjectTypeConverter.GetCurrentSystemType(GulliverConfiguration.Instance.ProductType, isTemplateProduct);
-				// LocationCityInfo is dereferenced without a null check here. If it is null, the
-				// catch leaves PlaceId and ArtifactTags unset.
+				// The voltages become null when the project has no LocationCityInfo.
 				artifact.AdditionalAttributes = new ArtifactAdditionalAttributes {
-					PrimaryVoltage = project.LocationCityInfo.IntlVoltGuide.ToString(),
-					SecondaryVoltage = project.LocationCityInfo.SecondVoltage.ToString()
+					PrimaryVoltage = project.LocationCityInfo?.IntlVoltGuide.ToString(),
+					SecondaryVoltage = project.LocationCityInfo?.SecondVoltage.ToString()
 				};
 				if (placeIntegrationDetails.PlaceId != null) {
 					artifact.PlaceId = placeIntegrationDetails.PlaceId.Value;
