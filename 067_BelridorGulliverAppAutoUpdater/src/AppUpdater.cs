@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.AppAutoUpdater
         /// <summary>
         /// Keyed by the target package's FullName; the value holds the local download path and the
         /// token source whose token is passed to the download. The entry is added before the
-        /// transfer starts and removed only when the download fails or is canceled. While it is
+        /// transfer starts and removed only when the download or the registration fails or is canceled. While it is
         /// present, PrepareForUpdate and Download skip the package, and Register and
         /// UpdateAndRestart read the path from it.
         /// </summary>
@@ -281,6 +281,7 @@ namespace Belridor.Gulliver.AppAutoUpdater
                             {
                                 Exception = new AppUpdateException($"App package {packageInfo.Name}.{packageInfo.Version} failed to register. AsyncStatus: {registerAsyncStatus}", registerAsyncOPInfo.GetResults()?.ExtendedErrorCode)
                             };
+                            this.packageToRegisterAndDownloadPathMap.Remove(packageInfo.FullName);
                             this.RaiseAppDownloadProgressAndDeletePackageFile(args, packageFileDownloadPath);
                             break;
                     }
