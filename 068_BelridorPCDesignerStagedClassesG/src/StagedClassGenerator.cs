@@ -515,7 +515,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                         bool doesRelatedObjectExist = false;
                         foreach (string allowableTypesTableName in allowableTypesTableNames)
 				        {{
-					        IStagedObjectDataReader relationshipReader = dataSource.GetStagedObjectDataReaderFor(allowableTypesTableName, nonNullPropertyValue, diagnosticCollector);
+					        using IStagedObjectDataReader relationshipReader = dataSource.GetStagedObjectDataReaderFor(allowableTypesTableName, nonNullPropertyValue, diagnosticCollector);
                             if (relationshipReader.Read())
 					        {{
 						        doesRelatedObjectExist = true;
@@ -872,16 +872,14 @@ namespace Belridor.PCDesigner.StagedConstrainedPrimitives
                 readerMethodBody.AppendLine(@$"                // Since this field is not optional and null is retrieved so it should return failure");
                 // The failure passes null as its message, unlike the other failure paths in the
                 // generated code, which carry a text.
-                readerMethodBody.AppendLine(@$"                if ({resultVariable}.Value == null) return DataResult<{structName}?>.Fail(null);");
+                readerMethodBody.AppendLine(@$"                if ((object){resultVariable}.Value == null) return DataResult<{structName}?>.Fail(null);");
             }
                 
             if (formatFields.Length > 0) formatFields.Append(", ");
 
-            // Optional fields come from Read and are unwrapped with .Value.Value to reach the
-            // inner value; required fields use .Value directly.
-            formatFields.Append(isOptional
-                ? $"{resultVariable}.Value.Value"
-                : $"{resultVariable}.Value");
+            // Each field passes .Value on as its constructor argument: an optional field the
+            // nullable value that Read gives, a required field the value that ReadNotNull gives.
+            formatFields.Append($"{resultVariable}.Value");
                 
             // ToString elements
             toStringParams.Add($"{fieldName}: {{{fieldName}}}");
