@@ -57,7 +57,16 @@ internal class TcpCommunicationsProvider : CommunicationsProviderBase, ITcpCommu
         actionToCallOnDisconnect = disconnectNotifyAction;
         tcpClient = CreateTcpClient();
         // Blocks the caller; a connect failure comes out of Wait wrapped in an AggregateException.
-        Task.Run(() => tcpClient.ConnectAsync(HostName, Port)).Wait();
+        try
+        {
+            Task.Run(() => tcpClient.ConnectAsync(HostName, Port)).Wait();
+        }
+        catch
+        {
+            tcpClient.Close();
+            tcpClient = null;
+            throw;
+        }
         UpdateLocalIPEndPoint();
         (IByteReader sessionByteReader, ByteWriter) = CreateByteReaderAndWriter(tcpClient.GetStream());
         ConnectionEstablished?.Invoke(this, new ConnectionEstablishedEventArgs(sessionByteReader, ByteWriter));
