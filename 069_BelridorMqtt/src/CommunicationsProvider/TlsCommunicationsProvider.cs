@@ -60,17 +60,28 @@ internal class TlsCommunicationsProvider : CommunicationsProviderBase, ITlsCommu
     {
         actionToCallOnDisconnect = disconnectNotifyAction;
         tcpClient = CreateTcpClient();
-        Task.Run(() => tcpClient.ConnectAsync(HostName, Port)).Wait();
-        UpdateLocalIPEndPoint();
-        // With leaveInnerStreamOpen false, disposing the SslStream also closes the NetworkStream
-        // beneath it.
-        sslStream = new SslStream(tcpClient.GetStream(), leaveInnerStreamOpen: false);
-        // The handshake uses CancellationToken.None, so it runs until it completes or fails; Wait
-        // rethrows a failure inside an AggregateException.
-        sslStream.AuthenticateAsClientAsync(sslClientAuthenticationOptions, CancellationToken.None).Wait();
-        (IByteReader sessionByteReader, ByteWriter) = CreateByteReaderAndWriter(sslStream);
-        ConnectionEstablished?.Invoke(this, new ConnectionEstablishedEventArgs(sessionByteReader, ByteWriter));
-        Connected = true;
+        try
+        {
+            Task.Run(() => tcpClient.ConnectAsync(HostName, Port)).Wait();
+            UpdateLocalIPEndPoint();
+            // With leaveInnerStreamOpen false, disposing the SslStream also closes the NetworkStream
+            // beneath it.
+            sslStream = new SslStream(tcpClient.GetStream(), leaveInnerStreamOpen: false);
+            // The handshake uses CancellationToken.None, so it runs until it completes or fails; Wait
+            // rethrows a failure inside an AggregateException.
+            sslStream.AuthenticateAsClientAsync(sslClientAuthenticationOptions, CancellationToken.None).Wait();
+            (IByteReader sessionByteReader, ByteWriter) = CreateByteReaderAndWriter(sslStream);
+            ConnectionEstablished?.Invoke(this, new ConnectionEstablishedEventArgs(sessionByteReader, ByteWriter));
+            Connected = true;
+        }
+        catch
+        {
+            sslStream?.Dispose();
+            sslStream = null;
+            tcpClient?.Close();
+            tcpClient = null;
+            throw;
+        }
     }
 
     public async Task ConnectAsync(Action disconnectNotifyAction)
