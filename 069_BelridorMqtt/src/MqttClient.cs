@@ -457,10 +457,13 @@ internal class MqttClient : IMqttClient, IDisposable
             // still null.
             ServerSession.AddInflightPacket(publishControlPacketWithPacketIdentifier, (controlPacketWithPacketIdentifier, succeeded) =>
             {
-                if (!didNotTimeout.HasValue)
+                lock (publishCompleteSemaphore)
                 {
-                    serverSessionSucceeded = succeeded;
-                    publishCompleteSemaphore.Release();
+                    if (!didNotTimeout.HasValue)
+                    {
+                        serverSessionSucceeded = succeeded;
+                        publishCompleteSemaphore.Release();
+                    }
                 }
             });
 
@@ -469,7 +472,11 @@ internal class MqttClient : IMqttClient, IDisposable
             CommunicationsManager.SendControlPacket(publishControlPacketWithPacketIdentifier);
 
             // Returns false if PublishTimeout elapses before Release.
-            didNotTimeout = publishCompleteSemaphore.Wait(ClientBehavior.PublishTimeout);
+            bool waitResult = publishCompleteSemaphore.Wait(ClientBehavior.PublishTimeout);
+            lock (publishCompleteSemaphore)
+            {
+                didNotTimeout = waitResult;
+            }
             // True only when an acknowledgement arrived in time and reported success. A timeout
             // gives false, and so does a failed completion within the timeout.
             return serverSessionSucceeded && didNotTimeout.Value;
