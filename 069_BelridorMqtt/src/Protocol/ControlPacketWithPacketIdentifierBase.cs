@@ -64,9 +64,9 @@ namespace Belridor.Mqtt.Protocol
         /// </param>
         protected void ParsePacketIdentifier(IByteReader byteReader)
         {
-            // A closed stream yields 0 rather than null, so a parsed packet always carries an
-            // identifier value.
-            PacketIdentifier = byteReader.TryReadUShort(out var packetIdentifier) ? packetIdentifier : (ushort?) 0;
+            // A closed stream yields null rather than 0, so a packet without a complete
+            // identifier carries no identifier value.
+            PacketIdentifier = byteReader.TryReadUShort(out var packetIdentifier) ? packetIdentifier : (ushort?) null;
         }
 
         /// <summary>
