@@ -47,7 +47,9 @@ namespace Belridor.Mqtt
                     // Read the next packet identifier
                     if (!byteReader.TryReadUShort(out tempServerSession.nextPacketIdentifier))
                     {
-                        return tempServerSession;
+                        result = tempServerSession;
+                        tempServerSession = null;
+                        return result;
                     }
 
                     // Read the number if inflight messages
@@ -493,7 +495,11 @@ namespace Belridor.Mqtt
             // Process any ControlPacketWrappers in timeout order that have timed out
             foreach (ControlPacketWrapper controlPacketWrapper in clientOriginatedInflightControlPackets.Values.OrderBy(cpw => cpw.TimeoutTime).Where(cpw => cpw.TimeoutTime <= DateTime.Now).ToList())
             {
-                processControlPacketWrapper(controlPacketWrapper);
+                if (controlPacketWrapper.ControlPacketWithPacketIdentifier.PacketIdentifier.HasValue &&
+                    clientOriginatedInflightControlPackets.TryRemove(new KeyValuePair<ushort, ControlPacketWrapper>(controlPacketWrapper.ControlPacketWithPacketIdentifier.PacketIdentifier.Value, controlPacketWrapper)))
+                {
+                    controlPacketWrapper.ExecuteUnsuccessfulNotificationAction();
+                }
             }
         }
 
@@ -630,10 +636,10 @@ namespace Belridor.Mqtt
             if (publishAcknowledgmentControlPacket.PacketIdentifier.HasValue)
             {
                 // Try to get the inflight control packet in order to remove it
-                if (clientOriginatedInflightControlPackets.TryGetValue(publishAcknowledgmentControlPacket.PacketIdentifier.Value, out ControlPacketWrapper publishControlPacketWrapper))
+                if (clientOriginatedInflightControlPackets.TryRemove(publishAcknowledgmentControlPacket.PacketIdentifier.Value, out ControlPacketWrapper publishControlPacketWrapper))
                 {
                     // Clean up
-                    DeleteControlPacketWrapper(publishControlPacketWrapper, true);
+                    UpdateTimeoutTimer();
 
                     // Execute the notification action
                     publishControlPacketWrapper.ExecuteSuccessfulNotificationAction(publishAcknowledgmentControlPacket);
