@@ -92,7 +92,7 @@ namespace Belridor.Mqtt
 
                 return true;
             }
-            catch (ObjectDisposedException)
+            catch (Exception ex) when (ex is ObjectDisposedException || ex is IOException)
             {
                 // fire and forget this task
                 Task.Run(() =>
