@@ -44,7 +44,7 @@ namespace Belridor.DatabaseMerge.MergeStrategy
             catch (Exception e)
             {
                 // Users see only the exception message; the full exception goes to the log.
-                StatusUpdateEvent("Merge error: " + e.Message);
+                StatusUpdateEvent?.Invoke("Merge error: " + e.Message);
                 
                 Log.LogError(e);
                 mergeResult = false;
@@ -63,12 +63,14 @@ namespace Belridor.DatabaseMerge.MergeStrategy
         {
             // StatusUpdateEvent.Invoke is bound to the subscriber list as it stands now, so
             // handlers added to StatusUpdateEvent later are not reached during this call.
-            MergeProjectDatabasesProcessor.StatusUpdateEvent += StatusUpdateEvent.Invoke;
+            if (StatusUpdateEvent != null)
+                MergeProjectDatabasesProcessor.StatusUpdateEvent += StatusUpdateEvent.Invoke;
         }
 
         private void StopListeningToStatusUpdate()
         {
-            MergeProjectDatabasesProcessor.StatusUpdateEvent -= StatusUpdateEvent.Invoke;
+            if (StatusUpdateEvent != null)
+                MergeProjectDatabasesProcessor.StatusUpdateEvent -= StatusUpdateEvent.Invoke;
         }
 
         public event Action<string> StatusUpdateEvent;
