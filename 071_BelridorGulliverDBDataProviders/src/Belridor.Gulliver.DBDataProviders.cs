@@ -119,6 +119,7 @@ namespace Belridor.Gulliver.DBDataProviders {
         protected override void InitializeFromDatabase(Belridor.PCDesigner.DatabaseAccessServices.IBelridorDataReader reader) {
             base.InitializeFromDatabase(reader);
             ExtendedObjectID = reader.GetString("ExtendedObjectID");
+            Name = reader.GetString("Name");
             // BacklightLevel is typed byte, so a stored level always fits 0 to 255 once it has
             // been read here.
             BacklightLevel = reader.GetByte(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ButtonTableColumns.BacklightLevel.ToString());
@@ -206,6 +207,7 @@ namespace Belridor.Gulliver.DBDataProviders {
         protected override void InitializeFromDatabase(Belridor.PCDesigner.DatabaseAccessServices.IBelridorDataReader reader) {
             base.InitializeFromDatabase(reader);
             Name = reader.GetString(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationTableColumns.Name.ToString());
+            Etag = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationTableColumns.e_tag.ToString());
             SortOrder = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationTableColumns.SortOrder.ToString());
             ColorInfoId = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationTableColumns.ColorInfoId.ToString());
             CustomSortOrder = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationTableColumns.CustomSortOrder.ToString());
