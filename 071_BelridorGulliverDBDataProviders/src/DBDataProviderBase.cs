@@ -37,16 +37,16 @@ namespace Belridor.Gulliver.DBDataProviders
 
 		protected List<DBDataBase> GetData()
 		{
-			dbDataObjects = new List<DBDataBase>();
+			List<DBDataBase> result = new List<DBDataBase>();
 			using (IBelridorDataReader dataReader = GetBelridorDataReader())
 			{
 				while (dataReader.Read())
 				{
-					dbDataObjects.Add(GetDBDataObject(dataReader));
+					result.Add(GetDBDataObject(dataReader));
 				}
 			}
 
-			return dbDataObjects;
+			return result;
 		}
 
 		protected abstract IBelridorDataReader GetBelridorDataReader();
