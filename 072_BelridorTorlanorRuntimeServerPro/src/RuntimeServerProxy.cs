@@ -399,9 +399,9 @@ namespace Belridor.Gulliver.RuntimeServerProxy
 		/// <returns>Runtime connected clients info</returns>
 		public System.Collections.ObjectModel.ReadOnlyCollection<RuntimeClientInfo> GetConnectedClientInfos()
 		{
-			// Reads the field directly, so unlike the other getters it neither pings nor creates
-			// the locator.
-			return serviceLocator.GetConnectedClientInfos();
+			// Goes through the pinging property, so the locator is created and connected on
+			// first use.
+			return ServiceLocator.GetConnectedClientInfos();
 		}
 
 		/// <summary>
