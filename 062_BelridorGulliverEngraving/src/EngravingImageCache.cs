@@ -21,11 +21,12 @@ namespace Belridor.Gulliver.Engraving
         { 
             get
             {
-                if (cache == null)
+                var current = cache;
+                if (current == null)
                 {
-                    cache = new ConcurrentDictionary<int, IList<EngravingDownloadedData>>();
+                    cache = current = new ConcurrentDictionary<int, IList<EngravingDownloadedData>>();
                 }
-                return cache;
+                return current;
             }
         }
         /// <summary>
