@@ -252,7 +252,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                     grid.AddItemInCellContent(controlStation, DeviceInsertionRow, currentGridColumn);
                     // Orders the deferred sensors by gang index, so they stack from row 0 in gang
                     // order.
-                    controlStationPair.Value.Sort((x, y) => x.Value >= y.Value ? 1 : -1);
+                    controlStationPair.Value.Sort((x, y) => x.Value.CompareTo(y.Value));
                     // Sensors go one per row from row 0 in the station's column, each with a
                     // vertical line down to the station on row 7; wireless sensors get a dashed
                     // line. No wrap is applied here.
