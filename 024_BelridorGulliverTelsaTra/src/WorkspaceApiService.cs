@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.TelsaTra
         /// joins it with '&amp;'.
         /// </summary>
         protected override string FormUrlWithQueryParameters(string url, string continuationToken) =>
-            url.Contains('?') && !string.IsNullOrWhiteSpace(continuationToken) ? $"{url}&continuationToken={continuationToken}" : base.FormUrlWithQueryParameters(url, continuationToken);
+            url.Contains('?') && !string.IsNullOrWhiteSpace(continuationToken) ? $"{url}&continuationToken={Uri.EscapeDataString(continuationToken)}" : base.FormUrlWithQueryParameters(url, continuationToken);
 
         public async Task<PagedDTO<NdtLogicalDeviceDto>> GetLogicalDevicesFromArea(
             string projectId,
