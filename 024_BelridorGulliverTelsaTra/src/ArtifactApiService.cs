@@ -165,7 +165,7 @@ namespace Belridor.Gulliver.TelsaTra
             if (!string.IsNullOrEmpty(artifactVersionParameters.ContinuationToken))
             {
                 // The trailing & prepares for the page size parameter that follows.
-                queryString += $"continuationToken={artifactVersionParameters.ContinuationToken}&";
+                queryString += $"continuationToken={Uri.EscapeDataString(artifactVersionParameters.ContinuationToken)}&";
             }
 
             // The test checks PageSize's text form, and the else branch runs only when that text
