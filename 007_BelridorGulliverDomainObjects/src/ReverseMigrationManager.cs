@@ -225,14 +225,14 @@ namespace Belridor.Gulliver.DomainObjects
             var oldDeviceTemplate = targetProvider.GetAllDeviceTemplates().FirstOrDefault(template => template.ModelInfo.Id == currentModelInfo.Id);
             // If no template exists and the device is an enclosure with DALI or eco ballast
             // devices, nothing is replaced. Only the interface of the switch leg assigned to its
-            // first device's first switch leg controller is updated to the new model, and the same
+            // first such device's first switch leg controller is updated to the new model, and the same
             // enclosure is returned.
             if (oldDeviceTemplate == null && targetDevice is Enclosure)
             {
                 var enclosure = (Enclosure)targetDevice;
                 if (enclosure.ObservableEnclosureDevices.Any(enclosureDevice => enclosureDevice.ModelInfo.EnclosureDeviceInfo.IsDALIOrEcoBallastDeviceType))
                 {
-                    var switchlegToUpdate = enclosure.ObservableEnclosureDevices.First().ChildSwitchLegControllers.First().AssignedSwitchLeg;
+                    var switchlegToUpdate = enclosure.ObservableEnclosureDevices.First(enclosureDevice => enclosureDevice.ModelInfo.EnclosureDeviceInfo.IsDALIOrEcoBallastDeviceType).ChildSwitchLegControllers.First().AssignedSwitchLeg;
                     DomainObjectUtilities.UpdateInterface(newModelInfo, switchlegToUpdate, null);
                     return targetDevice;
                 }
