@@ -1594,10 +1594,13 @@ internal class MqttClient : IMqttClient, IDisposable
             // Records success only while the wait is still open.
             ServerSession.AddInflightPacket(publishControlPacketWithPacketIdentifier, (controlPacketWithPacketIdentifier, succeeded) =>
             {
-                if (!didNotTimeout.HasValue)
+                lock (publishCompleteSemaphore)
                 {
-                    serverSessionSucceeded = succeeded;
-                    publishCompleteSemaphore.Release();
+                    if (!didNotTimeout.HasValue)
+                    {
+                        serverSessionSucceeded = succeeded;
+                        publishCompleteSemaphore.Release();
+                    }
                 }
             });
 
@@ -1607,7 +1610,10 @@ internal class MqttClient : IMqttClient, IDisposable
             // Completes with false when PublishTimeout elapses.
             bool didNotTimeoutResult = await publishCompleteSemaphore.WaitAsync(ClientBehavior.PublishTimeout).ConfigureAwait(false);
             // Stops late completions from touching the captured state.
-            didNotTimeout = didNotTimeoutResult;
+            lock (publishCompleteSemaphore)
+            {
+                didNotTimeout = didNotTimeoutResult;
+            }
             // True only for a successful acknowledgement received in time.
             return serverSessionSucceeded && didNotTimeout.Value;
         }
