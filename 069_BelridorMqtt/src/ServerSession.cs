@@ -657,10 +657,10 @@ namespace Belridor.Mqtt
             if (publishCompleteControlPacket.PacketIdentifier.HasValue)
             {
                 // Quality of Service 2, Publish Complete received from server, we're done - execute the action
-                if (clientOriginatedInflightControlPackets.TryGetValue(publishCompleteControlPacket.PacketIdentifier.Value, out ControlPacketWrapper publishReleaseControlPacketWrapper))
+                if (clientOriginatedInflightControlPackets.TryRemove(publishCompleteControlPacket.PacketIdentifier.Value, out ControlPacketWrapper publishReleaseControlPacketWrapper))
                 {
                     // Clean up
-                    DeleteControlPacketWrapper(publishReleaseControlPacketWrapper, true);
+                    UpdateTimeoutTimer();
 
                     // Execute the notification action
                     publishReleaseControlPacketWrapper.ExecuteSuccessfulNotificationAction(publishCompleteControlPacket);
@@ -678,11 +678,10 @@ namespace Belridor.Mqtt
             if (publishReceivedControlPacket.PacketIdentifier.HasValue)
             {
                 // Quality of Service 2, Publish Received from server - start publishing release
-                if (clientOriginatedInflightControlPackets.TryGetValue(publishReceivedControlPacket.PacketIdentifier.Value, out ControlPacketWrapper publishControlPacketWrapper))
+                if (clientOriginatedInflightControlPackets.TryRemove(publishReceivedControlPacket.PacketIdentifier.Value, out ControlPacketWrapper publishControlPacketWrapper))
                 {
                     var publishReleaseControlPacket = ProtocolFactory.CreatePublishReleaseControlPacket(publishReceivedControlPacket, clientBehavior);
                     communicationsManager.SendControlPacket(publishReleaseControlPacket);
-                    DeleteControlPacketWrapper(publishControlPacketWrapper, true);
                     AddInflightPacket(publishReleaseControlPacket, publishControlPacketWrapper.NotificationAction);
                 }
             }
@@ -718,10 +717,10 @@ namespace Belridor.Mqtt
             if (subscribeAcknowledgmentControlPacket.PacketIdentifier.HasValue)
             {
                 // Try to get the inflight control packet in order to remove it
-                if (clientOriginatedInflightControlPackets.TryGetValue(subscribeAcknowledgmentControlPacket.PacketIdentifier.Value, out ControlPacketWrapper subscribeControlPacketWrapper))
+                if (clientOriginatedInflightControlPackets.TryRemove(subscribeAcknowledgmentControlPacket.PacketIdentifier.Value, out ControlPacketWrapper subscribeControlPacketWrapper))
                 {
                     // Clean up
-                    DeleteControlPacketWrapper(subscribeControlPacketWrapper, true);
+                    UpdateTimeoutTimer();
 
                     // Execute the notification action
                     subscribeControlPacketWrapper.ExecuteSuccessfulNotificationAction(subscribeAcknowledgmentControlPacket);
@@ -738,10 +737,10 @@ namespace Belridor.Mqtt
             if (unsubscribeAcknowledgmentControlPacket.PacketIdentifier.HasValue)
             {
                 // Try to get the inflight control packet in order to remove it
-                if (clientOriginatedInflightControlPackets.TryGetValue(unsubscribeAcknowledgmentControlPacket.PacketIdentifier.Value, out ControlPacketWrapper unsubscribeControlPacketWrapper))
+                if (clientOriginatedInflightControlPackets.TryRemove(unsubscribeAcknowledgmentControlPacket.PacketIdentifier.Value, out ControlPacketWrapper unsubscribeControlPacketWrapper))
                 {
                     // Clean up
-                    DeleteControlPacketWrapper(unsubscribeControlPacketWrapper, true);
+                    UpdateTimeoutTimer();
 
                     // Execute the notification action
                     unsubscribeControlPacketWrapper.ExecuteSuccessfulNotificationAction(unsubscribeAcknowledgmentControlPacket);
