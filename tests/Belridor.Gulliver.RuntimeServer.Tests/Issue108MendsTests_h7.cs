@@ -1,0 +1,27 @@
+using ClientSideProxy = Belridor.Gulliver.RuntimeServerProxy.RuntimeServerProxy;
+using Xunit;
+
+namespace Belridor.Gulliver.RuntimeServer.Tests;
+
+/// <summary>
+/// Issue 108: 072's proxy lists the connected clients on its first call, connecting its own client first.
+/// </summary>
+public class Issue108MendsTests_h7 : IClassFixture<ConfiguredFolder>
+{
+    public Issue108MendsTests_h7() => Belridor.Gulliver.CoreInfrastructure.CoreInfrastructureUtilities.IsInTestMode = true;
+
+    [Fact]
+    public void AFreshProxyListsTheConnectedClients()
+    {
+        var client = new RecordingClient();
+        ClientSideProxy proxy = ClientSideProxy.GetInstance(client);
+        try
+        {
+            Assert.Contains(proxy.GetConnectedClientInfos(), info => info.Guid == client.Identifier.Id);
+        }
+        finally
+        {
+            ClientSideProxy.Dispose(client);
+        }
+    }
+}
