@@ -173,7 +173,8 @@ public class StagedAdvancedToggleProgrammingModel : IStagedObject
                         {
                             // A reference counts as existing if the first Read on a reader for
                             // that source and id returns true.
-                            if (dataSource.GetStagedObjectDataReaderFor(sqlTable, parentObjectId, diagnosticCollector).Read())
+                            using IStagedObjectDataReader relationshipReader = dataSource.GetStagedObjectDataReaderFor(sqlTable, parentObjectId, diagnosticCollector);
+                            if (relationshipReader.Read())
                             {
                                 isOneFound = true;
                                 break;
@@ -223,7 +224,8 @@ public class StagedAdvancedToggleProgrammingModel : IStagedObject
                         var isOneFound = false;
                         foreach (var sqlTable in parentSqlTableNames)
                         {
-                            if (dataSource.GetStagedObjectDataReaderFor(sqlTable, parentObjectId, diagnosticCollector).Read())
+                            using IStagedObjectDataReader relationshipReader = dataSource.GetStagedObjectDataReaderFor(sqlTable, parentObjectId, diagnosticCollector);
+                            if (relationshipReader.Read())
                             {
                                 isOneFound = true;
                                 break;
@@ -261,7 +263,8 @@ public class StagedAdvancedToggleProgrammingModel : IStagedObject
                         var isOneFound = false;
                         foreach (var sqlTable in parentSqlTableNames)
                         {
-                            if (dataSource.GetStagedObjectDataReaderFor(sqlTable, parentObjectId, diagnosticCollector).Read())
+                            using IStagedObjectDataReader relationshipReader = dataSource.GetStagedObjectDataReaderFor(sqlTable, parentObjectId, diagnosticCollector);
+                            if (relationshipReader.Read())
                             {
                                 isOneFound = true;
                                 break;
@@ -300,7 +303,8 @@ public class StagedAdvancedToggleProgrammingModel : IStagedObject
                         var isOneFound = false;
                         foreach (var sqlTable in parentSqlTableNames)
                         {
-                            if (dataSource.GetStagedObjectDataReaderFor(sqlTable, parentObjectId, diagnosticCollector).Read())
+                            using IStagedObjectDataReader relationshipReader = dataSource.GetStagedObjectDataReaderFor(sqlTable, parentObjectId, diagnosticCollector);
+                            if (relationshipReader.Read())
                             {
                                 isOneFound = true;
                                 break;
@@ -338,7 +342,8 @@ public class StagedAdvancedToggleProgrammingModel : IStagedObject
                         var isOneFound = false;
                         foreach (var sqlTable in parentSqlTableNames)
                         {
-                            if (dataSource.GetStagedObjectDataReaderFor(sqlTable, parentObjectId, diagnosticCollector).Read())
+                            using IStagedObjectDataReader relationshipReader = dataSource.GetStagedObjectDataReaderFor(sqlTable, parentObjectId, diagnosticCollector);
+                            if (relationshipReader.Read())
                             {
                                 isOneFound = true;
                                 break;

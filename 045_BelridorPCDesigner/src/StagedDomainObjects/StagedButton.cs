@@ -187,6 +187,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                     var referenceIdExists = new string[] {"controlstationdevice" }.Any(referenceType =>
                     {
                         var (refreader, refdiagnosticCollector) = (dataSource.GetStagedObjectDataReaderFor(referenceType, parentId, diagnosticCollector), diagnosticCollector);
+                        using var refreaderScope = refreader;
                         var refResult = refreader.Read();
                         return refResult;
                     });
@@ -236,6 +237,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                     var referenceIdExists = new string[] {"controlstationdevice" }.Any(referenceType =>
                     {
                         var (refreader, refdiagnosticCollector) = (dataSource.GetStagedObjectDataReaderFor(referenceType, commMasterDeviceId.Value, diagnosticCollector), diagnosticCollector);
+                        using var refreaderScope = refreader;
                         var refResult = refreader.Read();
                         return refResult;
                     });
@@ -265,6 +267,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                     var referenceIdExists = new string[] {"buttongroup" }.Any(referenceType =>
                     {
                         var (refreader, refdiagnosticCollector) = (dataSource.GetStagedObjectDataReaderFor(referenceType, buttonGroupId.Value, diagnosticCollector), diagnosticCollector);
+                        using var refreaderScope = refreader;
                         var refResult = refreader.Read();
                         return refResult;
                     });
@@ -296,6 +299,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                     var referenceIdExists = new string[] {"advancedconditionalprogrammingmodel","advancedtoggleprogrammingmodel","dualactionprogrammingmodel","masterraiselowerprogrammingmodel","simpleconditionalprogrammingmodel","singleactionprogrammingmodel","singlesceneraiselowerprogrammingmodel" }.Any(referenceType =>
                     {
                         var (refreader, refdiagnosticCollector) = (dataSource.GetStagedObjectDataReaderFor(referenceType, programmingModelId.Value, diagnosticCollector), diagnosticCollector);
+                        using var refreaderScope = refreader;
                         var refResult = refreader.Read();
                         return refResult;
                     });

@@ -123,6 +123,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                     var referenceIdExists = new string[] {"controlstationdevice" }.Any(referenceType =>
                     {
                         var (refreader, refdiagnosticCollector) = (dataSource.GetStagedObjectDataReaderFor(referenceType, parentId, diagnosticCollector), diagnosticCollector);
+                        using var refreaderScope = refreader;
                         var refResult = refreader.Read();
                         return refResult;
                     });
@@ -168,6 +169,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                     var referenceIdExists = new string[] {"controlstationdevice" }.Any(referenceType =>
                     {
                         var (refreader, refdiagnosticCollector) = (dataSource.GetStagedObjectDataReaderFor(referenceType, commMasterDeviceId.Value, diagnosticCollector), diagnosticCollector);
+                        using var refreaderScope = refreader;
                         var refResult = refreader.Read();
                         return refResult;
                     });

@@ -404,7 +404,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                                 // Opens a reader for each allowed type in turn, and the first one
                                 // whose Read returns true ends the search.
                                 foreach(var parentObjectType in parentIdEntries)
-                                {var parentObjectReader = dataSource.GetStagedObjectDataReaderFor(parentObjectType, stagedObject.ParentId, diagnosticCollector);
+                                {using var parentObjectReader = dataSource.GetStagedObjectDataReaderFor(parentObjectType, stagedObject.ParentId, diagnosticCollector);
                                     if (parentObjectReader.Read())
                                     {
                                         parentIdObjectExists = true;
@@ -455,7 +455,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                                 var progIdEntries = new string[3] {"advancedtoggleprogrammingmodel", "masterraiselowerprogrammingmodel", "singleactionprogrammingmodel"};
                                 var progIdObjectExists = false;
                                 foreach(var progObjectType in progIdEntries)
-                                {var progObjectReader = dataSource.GetStagedObjectDataReaderFor(progObjectType, programmingIdValue.Value, diagnosticCollector);
+                                {using var progObjectReader = dataSource.GetStagedObjectDataReaderFor(progObjectType, programmingIdValue.Value, diagnosticCollector);
                                     if (progObjectReader.Read())
                                     {
                                         progIdObjectExists = true;
@@ -489,7 +489,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                                 var commuIdEntries = new string[1] {"controlstationdevice"};
                                 var commuIdObjectExists = false;
                                 foreach(var commuObjectType in commuIdEntries)
-                                {var commuObjectReader = dataSource.GetStagedObjectDataReaderFor(commuObjectType, communicationsMasterDeviceIdValue.Value, diagnosticCollector);
+                                {using var commuObjectReader = dataSource.GetStagedObjectDataReaderFor(commuObjectType, communicationsMasterDeviceIdValue.Value, diagnosticCollector);
                                     if (commuObjectReader.Read())
                                     {
                                         commuIdObjectExists = true;

@@ -195,7 +195,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                                 // Opens a reader per allowed type, and the first Read that returns
                                 // true confirms the parent.
                                 foreach(var parentObjectType in parentIdEntries)
-                                {var parentObjectReader = dataSource.GetStagedObjectDataReaderFor(parentObjectType, stagedObject.ParentId, diagnosticCollector);
+                                {using var parentObjectReader = dataSource.GetStagedObjectDataReaderFor(parentObjectType, stagedObject.ParentId, diagnosticCollector);
                                     if (parentObjectReader.Read())
                                     {
                                         parentIdObjectExists = true;

@@ -356,8 +356,9 @@ public class StagedFixture : IStagedObject
 							{
 								// Only whether a row exists is checked. None of the parent
 								// record's columns are read.
-								if (dataSource.GetStagedObjectDataReaderFor(
-									sourceType, targetParentId, diagnosticCollector).Read())
+								using var relationshipReader = dataSource.GetStagedObjectDataReaderFor(
+									sourceType, targetParentId, diagnosticCollector);
+								if (relationshipReader.Read())
 								{
 									foundRelationship = true;
 									break;

@@ -110,7 +110,8 @@ public class StagedFixtureAssignment : IStagedObject
                     // second succeeds, so parentExists becomes true and nothing is reported.
                     foreach (string typeName in new[] { "emitter", "switchleg" })
                     {
-                        if (dataSource.GetStagedObjectDataReaderFor(typeName, stagedObject.ParentId, diagnosticCollector).Read())
+                        using IStagedObjectDataReader relationshipReader = dataSource.GetStagedObjectDataReaderFor(typeName, stagedObject.ParentId, diagnosticCollector);
+                        if (relationshipReader.Read())
                         {
                             parentExists = true;
                             break;
@@ -157,7 +158,8 @@ public class StagedFixtureAssignment : IStagedObject
                     bool fixtureExists = false;
                     foreach (string typeName in new[] { "fixture" })
                     {
-                        if (dataSource.GetStagedObjectDataReaderFor(typeName, stagedObject.FixtureId, diagnosticCollector).Read())
+                        using IStagedObjectDataReader relationshipReader = dataSource.GetStagedObjectDataReaderFor(typeName, stagedObject.FixtureId, diagnosticCollector);
+                        if (relationshipReader.Read())
                         {
                             fixtureExists = true;
                             break;

@@ -118,7 +118,8 @@ public class StagedLed : IStagedObject
                     // types be tried in order, stopping at the first row found.
                     foreach (string typeName in new[] { "controlstationdevice" })
                     {
-                        if (dataSource.GetStagedObjectDataReaderFor(typeName, stagedObject.ParentId, diagnosticCollector).Read())
+                        using IStagedObjectDataReader relationshipReader = dataSource.GetStagedObjectDataReaderFor(typeName, stagedObject.ParentId, diagnosticCollector);
+                        if (relationshipReader.Read())
                         {
                             parentExists = true;
                             break;
@@ -161,7 +162,8 @@ public class StagedLed : IStagedObject
                     bool commMasterDeviceExists = false;
                     foreach (string typeName in new[] { "controlstationdevice" })
                     {
-                        if (dataSource.GetStagedObjectDataReaderFor(typeName, stagedObject.CommMasterDeviceId.Value, diagnosticCollector).Read())
+                        using IStagedObjectDataReader relationshipReader = dataSource.GetStagedObjectDataReaderFor(typeName, stagedObject.CommMasterDeviceId.Value, diagnosticCollector);
+                        if (relationshipReader.Read())
                         {
                             commMasterDeviceExists = true;
                             break;
@@ -202,7 +204,8 @@ public class StagedLed : IStagedObject
 "singleactionprogrammingmodel",
 "singlesceneraiselowerprogrammingmodel" })
                     {
-                        if (dataSource.GetStagedObjectDataReaderFor(typeName, stagedObject.ProgrammingModelId.Value, diagnosticCollector).Read())
+                        using IStagedObjectDataReader relationshipReader = dataSource.GetStagedObjectDataReaderFor(typeName, stagedObject.ProgrammingModelId.Value, diagnosticCollector);
+                        if (relationshipReader.Read())
                         {
                             programmingModelExists = true;
                             break;

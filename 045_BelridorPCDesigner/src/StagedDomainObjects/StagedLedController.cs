@@ -120,7 +120,8 @@ public class StagedLedController : IStagedObject
                     // otherwise one InvalidRelationshipError with the parent id is added.
                     foreach (string typeName in new[] { "controlstationdevice" })
                     {
-                        if (dataSource.GetStagedObjectDataReaderFor(typeName, stagedObject.ParentId, diagnosticCollector).Read())
+                        using IStagedObjectDataReader relationshipReader = dataSource.GetStagedObjectDataReaderFor(typeName, stagedObject.ParentId, diagnosticCollector);
+                        if (relationshipReader.Read())
                         {
                             parentExists = true;
                             break;
@@ -167,7 +168,8 @@ public class StagedLedController : IStagedObject
                     bool commMasterDeviceExists = false;
                     foreach (string typeName in new[] { "controlstationdevice" })
                     {
-                        if (dataSource.GetStagedObjectDataReaderFor(typeName, stagedObject.CommMasterDeviceId, diagnosticCollector).Read())
+                        using IStagedObjectDataReader relationshipReader = dataSource.GetStagedObjectDataReaderFor(typeName, stagedObject.CommMasterDeviceId, diagnosticCollector);
+                        if (relationshipReader.Read())
                         {
                             commMasterDeviceExists = true;
                             break;

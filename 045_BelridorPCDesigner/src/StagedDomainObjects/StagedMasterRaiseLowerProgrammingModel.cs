@@ -139,7 +139,7 @@ public class StagedMasterRaiseLowerProgrammingModel :
 
                 foreach (var candidate in parentTableCandidates)
                 {
-                    var parentTableReader =
+                    using var parentTableReader =
                         dataSource.GetStagedObjectDataReaderFor(candidate, parentId, diagnosticCollector);
 
                     // The first candidate table with a matching row ends the search.

@@ -117,7 +117,7 @@ public class StagedPegasusLinkNode :
 
                 foreach (var candidate in parentTableCandidates)
                 {
-                    var parentTableReader =
+                    using var parentTableReader =
                         dataSource.GetStagedObjectDataReaderFor(candidate, parentId, diagnosticCollector);
 
                     if (parentTableReader.Read())
@@ -179,7 +179,7 @@ public class StagedPegasusLinkNode :
 
                 foreach (var candidate in parentTableCandidates)
                 {
-                    var parentTableReader =
+                    using var parentTableReader =
                         dataSource.GetStagedObjectDataReaderFor(candidate, pegasusLinkId, diagnosticCollector);
 
                     if (parentTableReader.Read())

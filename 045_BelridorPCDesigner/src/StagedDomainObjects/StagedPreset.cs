@@ -98,7 +98,7 @@ public class StagedPreset :
 
                 foreach (var candidate in parentTableCandidates)
                 {
-                    var parentTableReader =
+                    using var parentTableReader =
                         dataSource.GetStagedObjectDataReaderFor(candidate, parentId, diagnosticCollector);
 
                     if (parentTableReader.Read())

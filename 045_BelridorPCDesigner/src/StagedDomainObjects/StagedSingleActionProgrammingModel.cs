@@ -144,7 +144,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                     {
                     // A second staged lookup, this time in the "button" table. A failed Read means
                     // no such button row, which is reported as a broken link.
-                    var parentObjReader = dataSource.GetStagedObjectDataReaderFor("button", parentId, diagnosticCollector);
+                    using var parentObjReader = dataSource.GetStagedObjectDataReaderFor("button", parentId, diagnosticCollector);
                     if (!parentObjReader.Read())
                     {
                             diagnosticCollector.AddNonRecoverableError((INonRecoverableError)new InvalidRelationshipError(stagedObject.ObjectId, parentId));
@@ -178,7 +178,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                     // check relation is valid
                     if (presetId.HasValue && presetId.Value != 0)
                     {
-                    var presetObjReader = dataSource.GetStagedObjectDataReaderFor("preset", presetId.Value, diagnosticCollector);
+                    using var presetObjReader = dataSource.GetStagedObjectDataReaderFor("preset", presetId.Value, diagnosticCollector);
                     if (!presetObjReader.Read())
                     {
                             // The error carries only this object's id and the preset id, not which
@@ -202,7 +202,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                     // check relation is valid
                     if (doubleTapPresetId.HasValue && doubleTapPresetId.Value != 0)
                     {
-                    var doubleTapPresetObjReader = dataSource.GetStagedObjectDataReaderFor("preset", doubleTapPresetId.Value, diagnosticCollector);
+                    using var doubleTapPresetObjReader = dataSource.GetStagedObjectDataReaderFor("preset", doubleTapPresetId.Value, diagnosticCollector);
                     if (!doubleTapPresetObjReader.Read())
                     {
                             diagnosticCollector.AddNonRecoverableError((INonRecoverableError)new InvalidRelationshipError(stagedObject.ObjectId, doubleTapPresetId.Value));
@@ -225,7 +225,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                     // check relation is valid
                     if (holdPresetId.HasValue && holdPresetId.Value != 0)
                     {
-                    var holdPresetObjReader = dataSource.GetStagedObjectDataReaderFor("preset", holdPresetId.Value, diagnosticCollector);
+                    using var holdPresetObjReader = dataSource.GetStagedObjectDataReaderFor("preset", holdPresetId.Value, diagnosticCollector);
                     if (!holdPresetObjReader.Read())
                     {
                             diagnosticCollector.AddNonRecoverableError((INonRecoverableError)new InvalidRelationshipError(stagedObject.ObjectId, holdPresetId.Value));

@@ -231,7 +231,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                                 // Asks the data source for a reader keyed by the parent id in the
                                 // named table. A successful Read means that a row with that id
                                 // exists.
-                                var dataReader = dataSource.GetStagedObjectDataReaderFor(tableName, parentIdCheck, diagnosticCollector);
+                                using var dataReader = dataSource.GetStagedObjectDataReaderFor(tableName, parentIdCheck, diagnosticCollector);
                                 if (dataReader.Read())
                                 {
                                     tableContainsData = true;
@@ -292,7 +292,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                             // Same existence test as the parent check, keyed by the zone id. A
                             // missing row records InvalidRelationshipError(ObjectId, zoneId) in
                             // the collector.
-                            var dataReader = dataSource.GetStagedObjectDataReaderFor(tableName, zoneIdCheck, diagnosticCollector);
+                            using var dataReader = dataSource.GetStagedObjectDataReaderFor(tableName, zoneIdCheck, diagnosticCollector);
                             if (dataReader.Read())
                             {
                                 tableContainsData = true;
@@ -336,7 +336,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                             // Opens a reader on the "switchlegcontroller" table for the id. A
                             // failed Read leaves tableContainsData false and produces the
                             // relationship error below.
-                            var dataReader = dataSource.GetStagedObjectDataReaderFor(tableName, controllerIdCheck, diagnosticCollector);
+                            using var dataReader = dataSource.GetStagedObjectDataReaderFor(tableName, controllerIdCheck, diagnosticCollector);
                             if (dataReader.Read())
                             {
                                 tableContainsData = true;

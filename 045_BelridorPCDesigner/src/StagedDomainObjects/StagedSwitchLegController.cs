@@ -127,7 +127,8 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                     var recordFound = false;
                     foreach (var relatedObjectName in relatedObjectNames)
                     {
-                        if (dataSource.GetStagedObjectDataReaderFor(relatedObjectName, parentidValue, diagnosticCollector).Read())
+                        using var relationshipReader = dataSource.GetStagedObjectDataReaderFor(relatedObjectName, parentidValue, diagnosticCollector);
+                        if (relationshipReader.Read())
                         {
                             recordFound = true;
                             break;
@@ -170,7 +171,8 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                     {
                         // The null-forgiving access relies on the helper having already rejected
                         // null.
-                        if (dataSource.GetStagedObjectDataReaderFor(relatedObjectName, commmasterdeviceidValue!.Value, diagnosticCollector).Read())
+                        using var relationshipReader = dataSource.GetStagedObjectDataReaderFor(relatedObjectName, commmasterdeviceidValue!.Value, diagnosticCollector);
+                        if (relationshipReader.Read())
                         {
                             recordFound = true;
                             break;

@@ -119,7 +119,8 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                     var recordFound = false;
                     foreach (var relatedObjectName in relatedObjectNames)
                     {
-                        if (dataSource.GetStagedObjectDataReaderFor(relatedObjectName, parentidValue, diagnosticCollector).Read())
+                        using var relationshipReader = dataSource.GetStagedObjectDataReaderFor(relatedObjectName, parentidValue, diagnosticCollector);
+                        if (relationshipReader.Read())
                         {
                             recordFound = true;
                             break;
@@ -162,7 +163,8 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                     foreach (var relatedObjectName in relatedObjectNames)
                     {
                         // The helper has already excluded null, so Value is present here.
-                        if (dataSource.GetStagedObjectDataReaderFor(relatedObjectName, zonemasteridValue!.Value, diagnosticCollector).Read())
+                        using var relationshipReader = dataSource.GetStagedObjectDataReaderFor(relatedObjectName, zonemasteridValue!.Value, diagnosticCollector);
+                        if (relationshipReader.Read())
                         {
                             recordFound = true;
                             break;

@@ -106,7 +106,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
                         {
                             // A staged reader is opened for each candidate tag with the same
                             // collector. Existence means at least one row can be read.
-                            var reader2 = dataSource.GetStagedObjectDataReaderFor(parentTag, rid, diagnosticCollector);
+                            using var reader2 = dataSource.GetStagedObjectDataReaderFor(parentTag, rid, diagnosticCollector);
                             if (reader2.Read())
                             {
                                 found = true;
@@ -158,7 +158,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
 
                         foreach (var parentTag in parentTags)
                         {
-                            var reader2 = dataSource.GetStagedObjectDataReaderFor(parentTag, rid, diagnosticCollector);
+                            using var reader2 = dataSource.GetStagedObjectDataReaderFor(parentTag, rid, diagnosticCollector);
                             if (reader2.Read())
                             {
                                 found = true;
@@ -193,7 +193,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
 
                         foreach (var parentTag in parentTags)
                         {
-                            var reader2 = dataSource.GetStagedObjectDataReaderFor(parentTag, rid, diagnosticCollector);
+                            using var reader2 = dataSource.GetStagedObjectDataReaderFor(parentTag, rid, diagnosticCollector);
                             if (reader2.Read())
                             {
                                 found = true;
@@ -228,7 +228,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
 
                         foreach (var parentTag in parentTags)
                         {
-                            var reader2 = dataSource.GetStagedObjectDataReaderFor(parentTag, rid, diagnosticCollector);
+                            using var reader2 = dataSource.GetStagedObjectDataReaderFor(parentTag, rid, diagnosticCollector);
                             if (reader2.Read())
                             {
                                 found = true;
