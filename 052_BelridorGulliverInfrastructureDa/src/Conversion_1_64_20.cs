@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
     {
         /// <summary>
         /// Compared with SqlException.Number to pick out the incompatible-loads failure; a
-        /// SqlException with any other number is not caught and leaves the method.
+        /// SqlException with any other number is rethrown and leaves the method.
         /// </summary>
         private const int IncompatibleLoadsExceptionNumber = 513908;
         internal const string projectResourcePathPrefix_ConvertTo1_64_20 = "Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion.UpgradeTo_1_64_20.ProjectUpdateScripts.";
@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
                 ConversionUtilities.ExecuteResourceAsScript(sqlConversionInformation,
                     Conversion_1_64_20.projectResourcePathPrefix_ConvertTo1_64_20 + "Synchronization.sql");
             }
-            catch (SqlException sqlEx) when (sqlEx.Number == IncompatibleLoadsExceptionNumber)
+            catch (SqlException sqlEx)
             {
                 if (sqlEx.Number == IncompatibleLoadsExceptionNumber)
                 {
@@ -47,6 +47,10 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
                     // dictionary that AddMessages receives together with the Error message type.
                     placeholders.Add("8", BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.czStr_Project_Conversion_Failure_Incompatible_Loads_Due_To_Multiple_Control_Stations, null));
                     DatabaseVersionManager.ProjectConversionMessageStore.AddMessages(ConversionMessageType.Error, placeholders);
+                }
+                else
+                {
+                    throw;
                 }
             }
             // Runs after success and after the caught incompatible-loads error, so the one counted
