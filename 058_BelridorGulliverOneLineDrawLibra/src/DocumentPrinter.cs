@@ -71,6 +71,8 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
                 {
                     using (PrintDialog printDialog = new PrintDialog())
                     using (PageSetupDialog setupDialog = new PageSetupDialog())
+                    // Disposing the printer unhooks its handlers and releases the PrintDocument,
+                    // whether the user printed or cancelled the dialog.
                     using (DocumentPrinter dxfDocumentPrinter = new DocumentPrinter())
                     {
                         // Stores the models on the printer so the PrintPage handler can index them;
@@ -86,10 +88,6 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
                             // HasMorePages is false.
                             document.Print();
                         }
-
-                        // Unhooks the handlers and releases the PrintDocument, whether the user
-                        // printed or cancelled the dialog.
-                        dxfDocumentPrinter.Dispose();
                     }
                 }
                 catch (InvalidPrinterException ex)
