@@ -161,7 +161,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                         heatValue = PresetAssignment.GetTargetSetPointInTemperatureUnit(heatValue);
                                         newValue = Convert.ToDouble(TemperatureConverter.GetAbsoluteTemperature(Project.Fetch().TemperatureUnits, newPropertyValue));
                                     }
-                                    bool isValidSetPoint = ValidateSetPointValues(newValue, heatValue, coolValue, base.PropertyName);
+                                    bool isValidSetPoint = ValidateSetPointValues(newValue, coolValue, heatValue, base.PropertyName);
                                     if (!isValidSetPoint)
                                     {
                                         // The message depends on whether the failing scene's
