@@ -300,7 +300,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 {
                     if (!ValidateFixture(fixture, whiteTuningFixtureGroupData[fixture.GetWhiteTuneFixtureType()].LoadType))
                     {
-                        break;
+                        return false;
                     }
                 }
             }
