@@ -30,6 +30,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
     /// </summary>
     internal class MultiplierCountNotLessThanNumberOfAssignedTemplates : PreValidationBusinessRuleBase
     {
+        /// <summary>
+        /// Message key supplied when the rule was created.
+        /// </summary>
+        private readonly I18NStringKey defaultErrorMessageStringKey;
 
         #region Constructors
 
@@ -45,6 +49,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             // Every failure from this instance carries the multiplier-update error code, whichever
             // message key ends up shown.
             this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.MULTIPLIER_UPDATE_VALIDATION_FAILED;
+            this.defaultErrorMessageStringKey = errorMessageStringKey;
         }
 
         /// <summary>
@@ -59,6 +64,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             // Same error code as the command constructor, so both factory paths report failures
             // identically.
             this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.MULTIPLIER_UPDATE_VALIDATION_FAILED;
+            this.defaultErrorMessageStringKey = errorMessageStringKey;
         }
 
         /// <summary>
@@ -112,10 +118,11 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 if (newMultiplierCount > 1)
                 {
                     // With 4 assigned instances, a multiplier of 3 fails here, while 4 or 5 moves
-                    // on to the layout checks; this path does not touch errorMessageStringKey.
+                    // on to the layout checks; this path restores the default errorMessageStringKey.
                     if (newMultiplierCount < area.AssignedInstanceCount)
                     {
                         // Cannot set a multiplier less than that of assigned template area count.
+                        errorMessageStringKey = defaultErrorMessageStringKey;
                         return false;
                     }
                     else
