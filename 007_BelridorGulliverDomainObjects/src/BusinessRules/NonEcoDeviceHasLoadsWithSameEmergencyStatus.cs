@@ -592,7 +592,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // switchleg stands for the zone, and a load without emergency support passes.
                     ZoneControlUI zoneControlUI = (ZoneControlUI)assignItemCommand.Child;
                     Zone zone = (Zone)target;
-                    if (zone.GetAssignedSwitchLegs().First().LoadType.SupportsEmergencyMode())
+                    if (zone.GetAssignedSwitchLegs().FirstOrDefault()?.LoadType.SupportsEmergencyMode() == true)
                     {
                         DomainDeviceBase parentDevice = (DomainDeviceBase)zoneControlUI.BelridorParent;
                         // Remote zone control UIs, and UIs without a parent device, are not
