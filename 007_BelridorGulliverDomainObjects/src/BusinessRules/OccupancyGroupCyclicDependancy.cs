@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     if (!cyclicOccupancyGroup.ContainsKey(cyclicOG))
                     {
                         //Add to the list of cyclic OG
-                        cyclicOccupancyGroup.Add(occupancyGroup, cyclicOG);
+                        cyclicOccupancyGroup[occupancyGroup] = cyclicOG;
                         // The localized text gets the full paths with area numbers of both member
                         // areas, and the base errorMessage is passed as the second field.
                         return new ValidationError(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.OccupancyGroup_CyclicDependencyErrorMessage, area.Path.FullPathWithAreaNumber, cyclicArea.Path.FullPathWithAreaNumber),
