@@ -26,7 +26,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// </summary>
         private readonly Int32 maxOffsetForAstronomicTime;
         /// <summary>
-        /// Set only by the two-limit constructor, so it stays 0 otherwise.
+        /// Set by the command-based constructors, so it stays 0 in the property-based rule.
         /// </summary>
         private readonly Int32 maxOffsetForFixedTime;
         /// <summary>
@@ -58,6 +58,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
    : base(commandType, domainObjectType, errorMessageStringKey)
         {
             this.maxOffsetForAstronomicTime = maxOffsetAbsolute;
+            this.maxOffsetForFixedTime = maxOffsetAbsolute;
             // The limit is formatted the same way as in the property-based constructor.
             this.maxOffSetInHours = new DateTime(1, 1, 1, maxOffsetAbsolute / 60,
 maxOffsetAbsolute % 60, 0, DateTimeKind.Unspecified).ToString("hh:mm");
