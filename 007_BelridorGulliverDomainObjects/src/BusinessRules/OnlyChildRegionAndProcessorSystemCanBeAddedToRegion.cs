@@ -27,8 +27,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
     class OnlyChildRegionAndProcessorSystemCanBeAddedToRegion : PreValidationBusinessRuleBase
     {
         /// <summary>
-        /// Set from the command on each call before it is tested. The child field is set only by
-        /// the two move branches, since add commands supply a type but no object.
+        /// Set from the command on each call before it is tested. The child field is cleared on each
+        /// call and set only by the two move branches, since add commands supply a type but no object.
         /// </summary>
         private ObjectType childObjectType;
         //Req BR659546: Narrow: allowing region to be added in place of procesosr system
@@ -54,6 +54,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             if (((Area)target).IsRegion  == true)
             {
                 
+
+                child = null;
 
                 // Each command kind yields the child type differently: an add names it,
                 // AddNewProcessorSystemCommand always means ProcessorSystem, and a move reads it
