@@ -341,6 +341,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         {
             bool passed = true;
 
+            // A leg with no fixture assignments has no wiring-control type to compare against
+            if (targetSwitchLeg.GetFixtureAssignments().Count == 0 || sourceSwitchLeg.GetFixtureAssignments().Count == 0)
+            {
+                return passed;
+            }
+
             // if a switchLeg contains fixtures with differnt wiring control types - these should not be mergeable
             WiringControlType targetWiringControlType = targetSwitchLeg.GetFixtureAssignments().First().AssignedFixture.WiringControlType;
             WiringControlType sourceWiringControlType = sourceSwitchLeg.GetFixtureAssignments().First().AssignedFixture.WiringControlType;
@@ -356,16 +362,17 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         }
 
         /// <summary>
-        /// The switch leg must support mixing, and the fixture must allow multiples and must not be
-        /// a stairwell fixture. Its wiring-control type must also equal that of the leg's first
-        /// assigned fixture.
+        /// An empty switch leg takes any fixture. Otherwise the switch leg must support mixing, and
+        /// the fixture must allow multiples and must not be a stairwell fixture. Its wiring-control
+        /// type must also equal that of the leg's first assigned fixture.
         /// </summary>
         private bool CanAddFixtureAssignmentWithGivenFixture(SwitchLeg switchleg, Fixture fixture)
         {
-            return switchleg.SupportMixingFixturesInLoad &&
+            return switchleg.GetFixtureAssignments().Count == 0 ||
+                (switchleg.SupportMixingFixturesInLoad &&
                 fixture.CanAllowMultipleFixtures &&
                 !fixture.IsStairwellFixture &&
-                switchleg.GetFixtureAssignments().First().AssignedFixture.WiringControlType == fixture.WiringControlType;
+                switchleg.GetFixtureAssignments().First().AssignedFixture.WiringControlType == fixture.WiringControlType);
         }
 
         /// <summary>
@@ -415,7 +422,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         // WiringControlType property.
                         var otherFixtureInSwitchLegWiringControl = LoadTypeReference.Instance.GetWiringControlTypeForGivenLoadType(
                             otherFixtureInSwitchLeg.LoadType);
-                        passed = otherFixtureInSwitchLegWiringControl == newWiringControlType;
+                        passed = passed && otherFixtureInSwitchLegWiringControl == newWiringControlType;
                     }
                 }
             }
