@@ -142,7 +142,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     if (zone != null)
                     {
                         // Only the zone's first assigned switch leg is checked.
-                        var switchLeg = zone.GetAssignedSwitchLegs().First();
+                        var switchLeg = zone.GetAssignedSwitchLegs().FirstOrDefault();
                         isPhaseControlCompatible = IsCompatibleForDevice(fixtureObject.PhaseControl, switchLeg);
                     }
                     else
