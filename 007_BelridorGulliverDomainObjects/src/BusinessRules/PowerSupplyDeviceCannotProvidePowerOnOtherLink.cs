@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 return true;
 
             //get target device parent link, the link about to receive the device
-            var linkAssociated = commandDevice.LinkToCommunicationsMasterDevice;
+            var linkAssociated = commandDevice?.LinkToCommunicationsMasterDevice;
 
 
             //Command is device moving into link, if data object device that links param parent enclosure power list
