@@ -211,11 +211,11 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules {
                         // named. All three use the same error key with the sequence name first.
                         var containerObject = presetAssignment.GetAncestorObject(ObjectType.ContactClosureInputSensorConnection);
                         if (containerObject != null) {                             
-                            return new ValidationError(i18nManager.GetString((I18NStringKey)i18nSequenceErrorMessageStringId, presetAssignment.AssignableObject.Name, ((ContactClosureInputSensorConnection)containerObject).Path.UserUnderstandablePath), i18nManager.GetString((I18NStringKey)i18nSequenceCCIReasonMessageStringId, null), BusinessRuleSeverity.Warning);
+                            return new ValidationError(i18nManager.GetString((I18NStringKey)i18nSequenceErrorMessageStringId, presetAssignment.AssignableObject.Name), i18nManager.GetString((I18NStringKey)i18nSequenceCCIReasonMessageStringId, presetAssignment.AssignableObject.Name, ((ContactClosureInputSensorConnection)containerObject).Path.UserUnderstandablePath), BusinessRuleSeverity.Warning);
                         }
                         containerObject = presetAssignment.GetAncestorObject(ObjectType.Button);
                         if (containerObject != null) {
-                            return new ValidationError(i18nManager.GetString((I18NStringKey)i18nSequenceErrorMessageStringId, presetAssignment.AssignableObject.Name, ((KeypadButton)containerObject).Path.UserUnderstandablePath), i18nManager.GetString((I18NStringKey)i18nSequenceButtonReasonMessageStringId, null), BusinessRuleSeverity.Warning);
+                            return new ValidationError(i18nManager.GetString((I18NStringKey)i18nSequenceErrorMessageStringId, presetAssignment.AssignableObject.Name), i18nManager.GetString((I18NStringKey)i18nSequenceButtonReasonMessageStringId, presetAssignment.AssignableObject.Name, ((KeypadButton)containerObject).Path.UserUnderstandablePath), BusinessRuleSeverity.Warning);
                         }
                         return new ValidationError(i18nManager.GetString((I18NStringKey)i18nSequenceErrorMessageStringId, presetAssignment.AssignableObject.Name, presetAssignment.Path.UserUnderstandablePath), i18nManager.GetString((I18NStringKey)i18nSequencePresentAssignmentReasonMessageStringId, null), BusinessRuleSeverity.Warning);
                     }
