@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     {
                         foreach (Processor pro in (processor.ProcessorSystemAssignedTo).GetAssignedProcessors())
                         {
-                            if (systemNumber == pro.AddressOfProcessorInSystemZeroBased)
+                            if (!ReferenceEquals(pro, processor) && systemNumber == pro.AddressOfProcessorInSystemZeroBased)
                             {
                                 return false;
                             }
