@@ -243,6 +243,14 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// </summary>
         protected override bool ValidateRule(IDomainObject target, object propertyValue)
         {
+            if (validationType == ValidationType.ListValidation)
+            {
+                return ValidateListRule(target, propertyValue);
+            }
+            if (validationType == ValidationType.RangeAndListValidation)
+            {
+                return ValidateRangeAndListRule(target, propertyValue);
+            }
             if (propertyValue == null) 
             {
                 return true;
