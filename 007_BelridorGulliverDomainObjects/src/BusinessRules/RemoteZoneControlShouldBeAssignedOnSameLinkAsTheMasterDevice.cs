@@ -87,6 +87,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                     // The comparison is made with the controller's communications
                                     // master device, not the controller itself.
                                     controllerDevice = (DomainDeviceBase)controllerDevice.CommunicationsMasterDevice;
+                                    if (controllerDevice == null)
+                                    {
+                                        continue;
+                                    }
                                     // Mismatched link nodes are reported by throwing, not by
                                     // returning false: the controller's master has no link node to
                                     // a master while the control station has one.
