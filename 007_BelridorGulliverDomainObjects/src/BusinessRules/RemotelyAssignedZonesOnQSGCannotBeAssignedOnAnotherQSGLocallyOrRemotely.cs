@@ -100,12 +100,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                     ControlStationDevice assignedQSGDevice = zoneControlUIToCheckConflict.BelridorParent as ControlStationDevice;
                                     // A matching UI conflicts only when its own parent is also of
                                     // the checked device type.
-                                    if (assignedQSGDevice.ModelInfo.ControlStationDeviceInfo.DeviceType == DeviceType.QuantumLCPControlStationType)
+                                    if (assignedQSGDevice != null && assignedQSGDevice.ModelInfo.ControlStationDeviceInfo.DeviceType == DeviceType.QuantumLCPControlStationType)
                                     {
-                                        // The label comes from the remote flag of the first UI in
-                                        // the zone's list, with one localized string for each flag
+                                        // The label comes from the remote flag of the conflicting
+                                        // UI, with one localized string for each flag
                                         // value.
-                                        string assignedZoneType = zoneControlUIs[0].IsRemoteZone ? BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)22084) : BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)22085);
+                                        string assignedZoneType = zoneControlUIToCheckConflict.IsRemoteZone ? BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)22084) : BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)22085);
                                         // The rule throws rather than returning false so that the
                                         // message can include the zone name and both device paths.
                                         throw new PreValidationException((I18NStringKey)22083, this.businessRulesErrorCodeEnum,
@@ -129,7 +129,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         foreach (var assignedZoneControlUI in zone.GetRemotelyAssignedZoneControlUIs())
                         {
                             ControlStationDevice assignedZoneQSGDevice = assignedZoneControlUI.BelridorParent as ControlStationDevice;
-                            if (assignedZoneQSGDevice.ModelInfo.ControlStationDeviceInfo.DeviceType == DeviceType.QuantumLCPControlStationType)
+                            if (assignedZoneQSGDevice != null && assignedZoneQSGDevice.ModelInfo.ControlStationDeviceInfo.DeviceType == DeviceType.QuantumLCPControlStationType)
                             {
                                 // In this branch the assignment-kind label is always the remote
                                 // one.
