@@ -258,9 +258,16 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 else if (target is SwitchLeg targetSwitchLeg)
                 {
                     switchLeg = targetSwitchLeg;
-                    // The child is cast to FixtureGroup, so a child of any other type throws
-                    // InvalidCastException here.
-                    unsupportedFixture = ((FixtureGroup)assignFixtureGroupCommand.Child).GetAssignedFixtures().FirstOrDefault(fix => !fix.LoadType.DoesLoadTypeSupportZoning());
+                    // A fixture-group child is scanned for an unsupported fixture; a single
+                    // fixture child is taken as is and tested by the load-type check below.
+                    if (assignFixtureGroupCommand.Child is FixtureGroup targetChildFixtureGroup)
+                    {
+                        unsupportedFixture = targetChildFixtureGroup.GetAssignedFixtures().FirstOrDefault(fix => !fix.LoadType.DoesLoadTypeSupportZoning());
+                    }
+                    else if (assignFixtureGroupCommand.Child is Fixture targetChildFixture)
+                    {
+                        unsupportedFixture = targetChildFixture;
+                    }
                 }
 
                 // Fails only when there is a zoned switch leg and a fixture that cannot be zoned.
