@@ -107,7 +107,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                 // and then the name of the sensor control station's parent.
                                 throw new PreValidationException(I18NStringKey.INVALID_SENSOR_ASSIGNMENT_TO_HVAC_CONTROLLER_WHICH_HAS_ASSIGNED_OAV_SENSOR,
                                 BusinessRulesErrorCodeEnum.HVAC_CONTROLLER_WITH_STANDALONE_OAV_ALREADY_ASSIGNED,
-                                new string[] { thermostatDevice.BelridorParent.Name, assignedCSD.BelridorParent.Name });
+                                new string[] { thermostatDevice.BelridorParent.Name, assignedCSD != null ? assignedCSD.BelridorParent.Name : string.Empty });
                             }
 
                         }
@@ -122,7 +122,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             {
                                 throw new PreValidationException(I18NStringKey.INVALID_SENSOR_ASSIGNMENT_TO_HVAC_CONTROLLER_WHICH_HAS_UNASSIGNED_SENSOR,
                                 BusinessRulesErrorCodeEnum.HVAC_CONTROLLER_WITHOUT_STANDALONE_OAV_HAS_UNASSIGNED_SENSOR,
-                                new string[] { thermostatDevice.BelridorParent.Name, assignedCSD.BelridorParent.Name });
+                                new string[] { thermostatDevice.BelridorParent.Name, assignedCSD != null ? assignedCSD.BelridorParent.Name : string.Empty });
                             }
                         }
                         else if (thermostatDevice.IsResidentialHVAC)
@@ -141,7 +141,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                 {
                                     throw new PreValidationException(I18NStringKey.INVALID_SENSOR_ASSIGNMENT_TO_HVAC_CONTROLLER_WITH_CONNECT_HUB_PALLADIUM_COUNT_EXCEED,
                                     BusinessRulesErrorCodeEnum.HVAC_CONTROLLER_WITH_CONNECT_HUB_PALLADIUM_COUNT_EXCEED,
-                                    new string[] { thermostatDevice.BelridorParent.Name, assignedCSD.BelridorParent.Name });
+                                    new string[] { thermostatDevice.BelridorParent.Name, assignedCSD != null ? assignedCSD.BelridorParent.Name : string.Empty });
                                 }
                             }
                         }
