@@ -114,7 +114,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     {
                         errorList.Add(SensorPropertyValidationName.Range, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.SMOUI_StaticText_Duplicate_Range_Spec));
                     }
-                    else if (sensorModeManager.ObservableSensorModes.Any(mode => lowEndInTempUnits <= mode.LowEndInTemperatureUnits && highEndInTempUnits >= mode.HighEndInTemperatureUnits))
+                    else if (sensorModeManager.ObservableSensorModes.Any(mode => lowEndInTempUnits <= mode.HighEndInTemperatureUnits && highEndInTempUnits >= mode.LowEndInTemperatureUnits))
                     {
                         errorList.Add(SensorPropertyValidationName.Range, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.SMOUI_StaticText_Range_Overlap_Violation));
                     }
