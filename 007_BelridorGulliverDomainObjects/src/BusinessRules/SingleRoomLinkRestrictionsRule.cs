@@ -405,7 +405,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 }
                 // A T-tap that touches a multiplied area passes only when both links resolve to
                 // the same area.
-                if (sourceArea.MultiplierCount > 1 || destinationArea.MultiplierCount > 1)
+                if (sourceArea != null && destinationArea != null && (sourceArea.MultiplierCount > 1 || destinationArea.MultiplierCount > 1))
                 {
                     validCommand = sourceArea == destinationArea;
                 }
