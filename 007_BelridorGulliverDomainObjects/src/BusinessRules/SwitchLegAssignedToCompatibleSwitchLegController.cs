@@ -675,7 +675,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                     usedZones.Add(zone);
                                     foreach (SwitchLeg connectedSwitchLeg in zone.GetAssignedSwitchLegs())
                                     {
-                                        if (!this.CheckSwitchLegController(fixtureAssignment, loadTypeToSet, ballastInfoToSet))
+                                        FixtureAssignment connectedAssignment = connectedSwitchLeg.GetFixtureAssignments().FirstOrDefault();
+                                        if (connectedAssignment != null && !this.CheckSwitchLegController(connectedAssignment, loadTypeToSet, ballastInfoToSet))
                                         {
                                             return false;
                                         }
