@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// ValidateRule(IDomainObject, object) later receives that property's proposed new value.
         /// tokenReplacementValues holds the values put into the error message;
         /// ValidateInterfaceWattageRange writes the interface's minimum and maximum into its first
-        /// two slots whenever the array is not null.
+        /// two slots whenever the array has both.
         /// </summary>
         private SwitchlegTotalWattageLessThanBMJXPJRatingRule(Type domainObjectType,
             string propertyName,
@@ -479,11 +479,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                     totalFixtureQuantity = 0;
                                     foreach (FixtureAssignment item in switchLeg.ChildFixtureAssignments)
                                     {
-                                        totalFixtureQuantity = item.NumberOfFixtures;
+                                        uint itemFixtureQuantity = item.NumberOfFixtures;
                                         if (!Fixture.CanAllowMultipleFixtureQuantity(newLoadType, ballastInterface))
                                         {
-                                            totalFixtureQuantity = 1;
+                                            itemFixtureQuantity = 1;
                                         }
+                                        totalFixtureQuantity = totalFixtureQuantity + itemFixtureQuantity;
                                         
                                         if (item.AssignedFixture.Id == updatedFixture.Id)
                                         {
@@ -491,7 +492,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                             // lamps and a count of 3 at boost 1.0 adds 168 W. When
                                             // multiple fixtures are not allowed, the count becomes
                                             // 1 and it adds 56 W.
-                                            totalWattageOfSwitchLeg = totalWattageOfSwitchLeg + (uint)(totalFixtureWattage * totalFixtureQuantity * loadBoost);
+                                            totalWattageOfSwitchLeg = totalWattageOfSwitchLeg + (uint)(totalFixtureWattage * itemFixtureQuantity * loadBoost);
                                         }
                                         else
                                         {
@@ -720,7 +721,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 /*If the new total wattage exceeds the max rating OR does not meet min threshold requirement 
                  * (except 0 W; rule for min threshold will be invoked during assigning check),
                  * then show an error*/
-                if (tokenReplacementValues != null)
+                if (tokenReplacementValues != null && tokenReplacementValues.Length >= 2)
                 {
                     // These slots feed the rule's message tokens, so a failing total is reported
                     // together with the interface's range.
@@ -900,7 +901,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     foreach (SwitchLegGroup switchLegGroup in updateAssignedFixtureCommand.FixtureAssignmentsToUpdate.SelectMany(fA => fA.AssociatedSwitchLegGroups).Distinct())
                     {
                         FixtureAssignment fixtureAssignment = switchLegGroup.GetAssociatedSwitchLegs().First().GetFixtureAssignments().First();
-                        return CheckCompatibilityOfFixtureWithSwitchLeg(CreateZoneParameters(fixtureAssignment, changedFixture, fixtureAssignment.NumberOfFixtures, changedFixture.FixtureWattage), fixtureAssignment, changedFixture);
+                        if (!CheckCompatibilityOfFixtureWithSwitchLeg(CreateZoneParameters(fixtureAssignment, changedFixture, fixtureAssignment.NumberOfFixtures, changedFixture.FixtureWattage), fixtureAssignment, changedFixture))
+                        {
+                            return false;
+                        }
                     }
                     // Assignments outside any switch leg group are grouped by parent switch leg.
                     // The graphical objects being updated decide how many fixtures of each
@@ -910,7 +914,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
                     foreach (IGrouping<SwitchLeg, FixtureAssignment> group in fixtureAssignmentsToVerify.GroupBy(fa => (SwitchLeg)fa.BelridorParent))
                     {
-                        return CheckCompatibilityOfFixtureWithSwitchLeg(CreateZoneParameters(changedFixture, graphicalFixtureAssignments, group.ToList()), group.First(), changedFixture);
+                        if (!CheckCompatibilityOfFixtureWithSwitchLeg(CreateZoneParameters(changedFixture, graphicalFixtureAssignments, group.ToList()), group.First(), changedFixture))
+                        {
+                            return false;
+                        }
                     }
                 }
             }
@@ -936,7 +943,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         // The switch leg's first assignment takes the new fixture at its current
                         // count.
                         FixtureAssignment fixtureAssignment = switchLeg.GetFixtureAssignments()[0];
-                        return CheckCompatibilityOfFixtureWithSwitchLeg(CreateZoneParameters(fixtureAssignment, newFixture, fixtureAssignment.NumberOfFixtures, newFixture.FixtureWattage), fixtureAssignment, newFixture);
+                        if (!CheckCompatibilityOfFixtureWithSwitchLeg(CreateZoneParameters(fixtureAssignment, newFixture, fixtureAssignment.NumberOfFixtures, newFixture.FixtureWattage), fixtureAssignment, newFixture))
+                        {
+                            return false;
+                        }
                     }
                 }
             }
@@ -1135,7 +1145,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     
                     if(!ValidateMerge(target_swg_sl,source_sl))
                     {
-                        break;/*message is already shown*/
+                        return false;/*message is already shown*/
                     }
                 }
             }
