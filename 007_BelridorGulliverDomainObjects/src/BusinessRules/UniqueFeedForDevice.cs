@@ -141,7 +141,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                          SelectMany(item => item.ObservableSwitchLegControllers).
                                          Where(sc => sc.AssignedSwitchLeg != null).
                                          Select(sc => sc.AssignedSwitchLeg).
-                                         Select(sl => sl.Feed).Distinct().ToList();
+                                         Select(sl => sl.Feed).Distinct(StringComparer.InvariantCultureIgnoreCase).ToList();
 
                     AthenaDinPanelType PanelType = (AthenaDinPanelType)args.NewValueForChangedProperty;
 
