@@ -34,10 +34,13 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// </summary>
         private const int errorMessageStringIdForVariableInDomain = 19388;
 
+        private readonly I18NStringKey configuredErrorMessageStringKey;
+
         private UniqueName(Type domainObjectType, string propertyName, I18NStringKey errorMessageStringKey) 
             : base(domainObjectType, propertyName, errorMessageStringKey)
         {
             businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.DUPL_NAMEERROR;
+            configuredErrorMessageStringKey = errorMessageStringKey;
         }
 
         /// <summary>
@@ -140,6 +143,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 if (((Variable)target).BelridorParent is ProcessorSystem)
                 {
                     objectToLook = ((ProcessorSystem)((Variable)target).BelridorParent).GetChildVariables();
+                    errorMessageStringKey = configuredErrorMessageStringKey;
                 }
                 else
                 {
