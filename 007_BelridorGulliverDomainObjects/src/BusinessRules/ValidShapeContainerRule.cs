@@ -75,9 +75,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         {
                             areaNames += ", " + tempArea.AssociatedArea.Name;
                         }
-                        // Trace: areas A and B build ", A, B"; removing the first character leaves
-                        // " A, B".
-                        areaNames = areaNames.Remove(0, 1);
+                        // Trace: areas A and B build ", A, B"; removing the first two characters leaves
+                        // "A, B".
+                        areaNames = areaNames.Remove(0, 2);
                         return new ValidationError(BelridorI18NReader.GetReader().GetInstance().GetExceptionString(errorMessageStringKey, areaNames), errorMessage, severity);
                     }
                     areasBlockingFloodFill.Clear();
