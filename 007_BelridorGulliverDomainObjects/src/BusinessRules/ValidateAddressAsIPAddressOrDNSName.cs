@@ -63,8 +63,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             // target is cast directly to ProcessorSystem, so the rule only works when registered
             // for that type.
             bool value = false;
-            // When any assigned processor reports true this block is skipped, and even an empty
-            // value goes through the name and address tests below.
+            // When any assigned processor reports true this block is skipped, a null value is
+            // rejected, and even an empty string goes through the name and address tests below.
             if (!((ProcessorSystem)target).ObservableAssignedProcessors.Any(proc => proc.IsIPAddressValidForTCPCommunication))
             {
                 // if none of the Processors uses TCP communication, check the value in the field, just to ensure (*) required
@@ -75,6 +75,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     value = true;
                     return value;
                 }
+            }
+            if (propertyValue == null)
+            {
+                return value;
             }
             // The DNS test runs first and the IP test only when it fails, so a value accepted by
             // either one passes.
