@@ -326,10 +326,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // A zone can hold objects other than switch legs, so only the switch legs are
                     // taken.
                     var switchLegs = zone.GetAssignedZonables().OfType<SwitchLeg>();
-                    // A zone without switch legs passes, and otherwise the zone passes as soon as
-                    // any one of its switch legs passes CanCopyPaste; one failing switch leg alone
-                    // does not block the paste.
-                    ruleEvaluationResult = !switchLegs.Any() || switchLegs.Any(swl =>
+                    // A zone without switch legs passes, and otherwise the zone passes only when
+                    // every one of its switch legs passes CanCopyPaste; one failing switch leg
+                    // blocks the paste.
+                    ruleEvaluationResult = !switchLegs.Any() || switchLegs.All(swl =>
                     {
                         var result = CanCopyPaste(swl.GetAssignedGraphicalObjects().OfType<GraphicalFixtureAssignment>());
                         return result;
@@ -494,10 +494,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     if (swlsGroupedByZone.Key != null
                         && swlsGroupedByZone.Key.ShouldDeleteSwitchLegsIfChangingFromSmartToNonSmart(swlsGroupedByZone, newLoadType))
                     {
-                        // Each switch leg in the group adds the same value, the group's combined
-                        // fixture quantity times the new size; for 2 switch legs with a combined
-                        // quantity of 5 and size 4 the list is {20, 20}.
-                        ruleEvaluationResult = IsFixtureLengthValid(swlsGroupedByZone.Select(swl => GetFixtureQuantity(swlsGroupedByZone) * newSize).ToList());
+                        // The group adds one value, the group's combined fixture quantity times
+                        // the new size; for 2 switch legs with a combined quantity of 5 and size 4
+                        // the list is {20}.
+                        ruleEvaluationResult = IsFixtureLengthValid(new List<uint>() { GetFixtureQuantity(swlsGroupedByZone) * newSize });
                         if (!ruleEvaluationResult)
                         {
                             // Stops at the first failing zone, so the result reflects that
@@ -626,9 +626,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private bool ValidateReplaceFixtureForGraphicalObjects(IEnumerable<GraphicalDomainObjectBase> graphicalObjectsToUpdate, Fixture newFixture)
         {
             var ruleEvaluationResult = true;
-            // Unlike the assignment path, no check against Int32.MaxValue is made on the new size
-            // before it is used.
+            // As in the assignment path, a new size of Int32.MaxValue skips the check and passes.
             var newSize = (UInt32)newFixture.FixtureSize;
+            if (newSize == Int32.MaxValue)
+            {
+                return ruleEvaluationResult;
+            }
             var switchLegsNeedToReplace = new List<SwitchLeg>();
             
             // Add the switch legs from switchlegGroup that need  to be updated.
@@ -669,9 +672,13 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                                                              .Select(gFA => (UInt32)gFA.AssociatedFixture.FixtureSize));
                     }
 
-                    // Each group overwrites the result, so it is the last partial switch leg
-                    // checked that decides whether the full-replacement check below runs.
+                    // Stops at the first partial switch leg that fails, so the full-replacement
+                    // check below does not run.
                     ruleEvaluationResult = IsFixtureLengthValid(fixtureLengths);
+                    if (!ruleEvaluationResult)
+                    {
+                        break;
+                    }
                 }
                 else
                 {
@@ -717,6 +724,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         }
 
                         ruleEvaluationResult = IsFixtureLengthValid(fixtureLengths);
+                        if (!ruleEvaluationResult)
+                        {
+                            break;
+                        }
                     }
                     else
                     {
