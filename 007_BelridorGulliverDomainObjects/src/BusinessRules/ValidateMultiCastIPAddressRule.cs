@@ -142,7 +142,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         {
                             return true;
                         }
-                        else if (!multicastAddress.GetAddressBytes()[0].Equals(239) || multicastAddress.Equals(this.MulticastAddressNotAllowed))
+                        else if (multicastAddress == null || !multicastAddress.GetAddressBytes()[0].Equals(239) || multicastAddress.Equals(this.MulticastAddressNotAllowed))
                         {
                             return false;
                         }
