@@ -309,11 +309,15 @@ internal class VerifyActionWillDisableGPD : PreValidationBusinessRuleBase
         {
             // A control station counts only if one of its devices is a MyRoom Palladiom thermostat
             // or an RF occupancy/vacancy sensor. It is then represented by the first occupancy
-            // sensor of its first station device.
+            // sensor found on such a device, if there is one.
             if (myStation.GetControlStationDevices().Any(csd => csd.IsMyRoomPalladiomThermostat || csd.IsRFOccVacSensor))
             {
-                OccupancySensor associatedOccSensor = myStation.GetControlStationDevices()[0].GetSensors().First(sensor => sensor.ObjectType == ObjectType.OccupancySensor) as OccupancySensor;
-                lowestLevelGPDDevices.Add(associatedOccSensor);
+                OccupancySensor associatedOccSensor = myStation.GetControlStationDevices().Where(csd => csd.IsMyRoomPalladiomThermostat || csd.IsRFOccVacSensor)
+                    .SelectMany(csd => csd.GetSensors()).FirstOrDefault(sensor => sensor.ObjectType == ObjectType.OccupancySensor) as OccupancySensor;
+                if (associatedOccSensor != null)
+                {
+                    lowestLevelGPDDevices.Add(associatedOccSensor);
+                }
             }
         }
         //this section of code is used if an enclosure is supposed to be deleted
