@@ -80,8 +80,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 {
                     // Only the switch leg of the first downstream receptacle device is checked,
                     // and its BelridorParent must equal the command's ParentObject.
-                    ret = cmd.ControlStation.ObservableControlStationDevices.OfType<ReceptacleControlStationDevice>().Where(csd => csd.IsDownstreamReceptacle)
-                        .Select(csd => csd.AssociatedSwitchLeg).First().BelridorParent.Equals(cmd.ParentObject);
+                    var firstSwitchLeg = cmd.ControlStation.ObservableControlStationDevices.OfType<ReceptacleControlStationDevice>().Where(csd => csd.IsDownstreamReceptacle)
+                        .Select(csd => csd.AssociatedSwitchLeg).FirstOrDefault();
+                    ret = firstSwitchLeg == null || firstSwitchLeg.BelridorParent.Equals(cmd.ParentObject);
                 }
             }
 
