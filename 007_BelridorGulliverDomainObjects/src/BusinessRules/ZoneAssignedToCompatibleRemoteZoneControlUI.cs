@@ -147,14 +147,14 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 if (target is FixtureAssignment)
                     fixtureAssignment = (FixtureAssignment)target;
                 else
-                    fixtureAssignment = ((Zone)target).GetAssignedSwitchLegs().First().GetFixtureAssignments()[0];
+                    fixtureAssignment = ((Zone)target).GetAssignedSwitchLegs().Select(sl => sl.GetFixtureAssignments().FirstOrDefault()).FirstOrDefault();
 
                 if (fixtureAssignment != null)
                 {
                     // Here propertyValue is the fixture being assigned. A null fixture, a parent
                     // that is not a switch leg, or a switch leg without a zone all pass.
                     Fixture fixture = (Fixture)propertyValue;
-                    SwitchLeg switchLeg = (SwitchLeg)fixtureAssignment.BelridorParent;
+                    SwitchLeg switchLeg = fixtureAssignment.BelridorParent as SwitchLeg;
                     if (switchLeg != null)
                     {
                         Zone associatedZone = switchLeg.AssociatedZone;
@@ -232,12 +232,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         case DeviceType.TimeClockSLC:
                             // Timeclock and multi-load remote devices accept only load types that
                             // pass IsRemoteAssignableLightingLoadType.
-                            isValid = loadType.IsRemoteAssignableLightingLoadType();
+                            isValid = isValid && loadType.IsRemoteAssignableLightingLoadType();
                             break;
                         case DeviceType.GrafikT:
                             // GrafikT devices have their own list of acceptable loads, given by
                             // IsLoadAssignableOnGrafikTDevice.
-                            isValid = loadType.IsLoadAssignableOnGrafikTDevice();
+                            isValid = isValid && loadType.IsLoadAssignableOnGrafikTDevice();
                             break;
                     }
                 }
