@@ -97,11 +97,11 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 {
                     // For a fixture group, only the first assigned fixture's load type is used to
                     // represent the whole group.
-                    fixture = ((FixtureGroup)updateAssignedFixtureCommand.NewFixtureObject).GetAssignedFixtures().First();
+                    fixture = ((FixtureGroup)updateAssignedFixtureCommand.NewFixtureObject).GetAssignedFixtures().FirstOrDefault();
                 }
 
                 // The target is cast to Zone, so this command must be validated against a zone.
-                validate = ValidateLoadTypeCompatibilityForAssignedZoneControlUI((Zone)target, fixture.LoadType);
+                validate = fixture == null || ValidateLoadTypeCompatibilityForAssignedZoneControlUI((Zone)target, fixture.LoadType);
             }
             else if (command is UpdateMultiZoneFixtureAssignmentCommand)
             {
