@@ -618,8 +618,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             // and 1 such leg give 2.
             var zonesToAdd = switchLegGroup == null ? 
                 Convert.ToUInt32(fixtureCountForEachLoadTypeInGrp) :
-                Convert.ToUInt32(fixtureCountForEachLoadTypeInGrp - switchLegGroup.GetAssociatedSwitchLegs().Count(swl => !swl.CanAllowSingleFixtureOnly));
-            return VerifyZoneNumberForParentArea(parentArea, zonesToAdd);
+                Convert.ToUInt32(Math.Max(0, fixtureCountForEachLoadTypeInGrp - switchLegGroup.GetAssociatedSwitchLegs().Count(swl => !swl.CanAllowSingleFixtureOnly)));
+            return zonesToAdd == 0 || VerifyZoneNumberForParentArea(parentArea, zonesToAdd);
         }
         
         private static bool IsObjectMovementAddZoneInArea(Area parentArea,  ProjectDomainObjectBase objectToMove)
