@@ -415,7 +415,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Each button is matched by its button number. A button with no matching entry
                 // keeps whatever `TemplateButtonInfo` it already had.
-                TemplateButtonInfo template = TemplateButtonGroupInfo.GetTemplateButtonInfoForButtonNumber(button.ButtonNumber);
+                TemplateButtonInfo template = TemplateButtonGroupInfo?.GetTemplateButtonInfoForButtonNumber(button.ButtonNumber);
                 if (template != null)
                 {
                     button.TemplateButtonInfo = template;
@@ -663,7 +663,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (controlStation != null)
             {
                 //the csd connects through the connection its sensor is assigned to
-                deviceWithLinks = (DomainDeviceBase)controlStation.Sensor.SensorConnectionAssignedTo.BelridorParent;
+                deviceWithLinks = (DomainDeviceBase)controlStation.Sensor?.SensorConnectionAssignedTo?.BelridorParent;
             }
             else
             {
@@ -671,7 +671,7 @@ namespace Belridor.Gulliver.DomainObjects
                 Sensor sensor = BelridorParent.BelridorParent as Sensor;
                 if (sensor != null)
                 {
-                    deviceWithLinks = (DomainDeviceBase)sensor.SensorConnectionAssignedTo.BelridorParent;
+                    deviceWithLinks = (DomainDeviceBase)sensor.SensorConnectionAssignedTo?.BelridorParent;
                 }
             }
 
