@@ -319,6 +319,11 @@ namespace Belridor.Gulliver.DomainObjects
                     // which throws OverflowException for values outside 0 to 65535. The 1 to 512
                     // range is left to the registered rules.
                     ushort? aNewValue = (propertyValue != null) ? Convert.ToUInt16(propertyValue) : (ushort?)null;
+                    if (aNewValue != null && this.AssignedSwitchLeg != null && this.AssignedSwitchLeg.LoadType == LoadType.SWITCH_LEG_CONTROLLER_THREE_CHANNEL_RGB_TYPE)
+                    {
+                        BusinessRuleManager.GetInstance().PreValidate(this.GetType(), this, "BChannel", (ushort)(aNewValue + 1));
+                        BusinessRuleManager.GetInstance().PreValidate(this.GetType(), this, "CChannel", (ushort)(aNewValue + 2));
+                    }
                     // When the old value is null, only a non-null new value is stored. Null to
                     // null therefore raises no event, while a non-null old value is replaced by
                     // any different value, including null.
