@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // Max circuit number is totalFixtureAssignments-1.
                     // Number of distinct circuit numbers is equal to totalFixtureAssignments.
                     // Implicitly validates that all numbers are in valid range.
-                    validationSuccessful = assignmentWithNewOrder.Values.Distinct().Count() == totalFixtureAssignments && assignmentWithNewOrder.Values.Max() == (totalFixtureAssignments - 1);
+                    validationSuccessful = assignmentWithNewOrder.Values.Distinct().Count() == totalFixtureAssignments && (totalFixtureAssignments == 0 || assignmentWithNewOrder.Values.Max() == (totalFixtureAssignments - 1));
                 }
             }
 
