@@ -157,7 +157,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal override void WriteProperties(IWriter writer)
         {
             // A deleted bucket writes only its Id, while a live one also writes parent id and
-            // type, sort order, name and both coverage limits.
+            // type, sort order, name, both coverage limits and the programming model id.
             writer.Write(IdDbField, this.Id);
             if (!IsDeleted)
             {
@@ -168,6 +168,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                 writer.Write(MinCloudCoverageDbField, MinCloudCoverage);
                 writer.Write(MaxCloudCoverageDbField, MaxCloudCoverage);
+                writer.Write(ProgrammingModelDbField, this.ProgrammingModel.Id);
             }
         }
 
