@@ -313,8 +313,9 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Returns null for any command other than SetLevel. Missing parameters read as 0, vibrancy
-        /// as 255, and the auto vibrancy flag is on only when its value is exactly 1.
+        /// Returns null for any command other than SetLevel. Missing warm dim, CCT and coordinate
+        /// parameters read as int.MinValue, other missing parameters as 0, vibrancy as 255, and the
+        /// auto vibrancy flag is on only when its value is exactly 1.
         /// </summary>
         public static IColorDisplayValueResult GetColorLevelValueForReport(PresetAssignment pa)
         {
@@ -322,10 +323,10 @@ namespace Belridor.Gulliver.DomainObjects
                 return null;
 
             int intensity = GetParameterValue(AssignmentCommandParameterType.Level, pa);
-            int warmDimCurveID = GetParameterValue(AssignmentCommandParameterType.ColorWarmDimCurveID, pa);
-            int cct = GetParameterValue(AssignmentCommandParameterType.ColorCCT, pa);
-            int cie1931X = GetParameterValue(AssignmentCommandParameterType.ColorXValue, pa);
-            int cie1931Y = GetParameterValue(AssignmentCommandParameterType.ColorYValue, pa);
+            int warmDimCurveID = GetParameterValue(AssignmentCommandParameterType.ColorWarmDimCurveID, pa, int.MinValue);
+            int cct = GetParameterValue(AssignmentCommandParameterType.ColorCCT, pa, int.MinValue);
+            int cie1931X = GetParameterValue(AssignmentCommandParameterType.ColorXValue, pa, int.MinValue);
+            int cie1931Y = GetParameterValue(AssignmentCommandParameterType.ColorYValue, pa, int.MinValue);
             int vibrancy = GetParameterValue(AssignmentCommandParameterType.ColorVibrancy, pa, 255); // 255 means unaffected.
             bool autoVibrancy = GetParameterValue(AssignmentCommandParameterType.ColorAutoVibrancyFlag, pa) == 1;
 
