@@ -491,8 +491,12 @@ namespace Belridor.Gulliver.DomainObjects
         {
             FabricType shadeFabricType = FabricType.Undefined;
             // The TryParse overload used is case-sensitive, so the text must match a FabricType
-            // member name exactly. Numeric text is also accepted by Enum.TryParse.
-            Enum.TryParse(fabricType, out shadeFabricType);
+            // member name exactly. Numeric text is also accepted by Enum.TryParse; a number that
+            // names no member counts as Undefined.
+            if (!Enum.TryParse(fabricType, out shadeFabricType) || !Enum.IsDefined(typeof(FabricType), shadeFabricType))
+            {
+                shadeFabricType = FabricType.Undefined;
+            }
             return shadeFabricType;
         }
 
