@@ -124,7 +124,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         /// </summary>
         internal AddNewAreaChildSensorCommand(ProjectDomainObjectBase parent, int index, ModelInfo modelInfo)
             :
-            this(parent, String.Empty, index, modelInfo)
+            this(parent, ObjectType.Sensor, String.Empty, index, modelInfo)
         {
         }
 
