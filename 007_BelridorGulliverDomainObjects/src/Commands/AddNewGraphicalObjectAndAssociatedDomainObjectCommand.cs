@@ -141,7 +141,16 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             // an argument.
             child = target.AddNewChildInternal(childGraphicalItemType, shapeData);
 
-            ProjectDomainObjectBase associatedDomainObject = CreateAssociatedDomainObject();
+            ProjectDomainObjectBase associatedDomainObject;
+            try
+            {
+                associatedDomainObject = CreateAssociatedDomainObject();
+            }
+            catch
+            {
+                child.Delete();
+                throw;
+            }
                 
             // Only areas need an explicit link, because AddNewArea receives no graphical object,
             // unlike AddNewEnclosure and AddNewSensorBase.
