@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                                 if (other.WindowWidths != null)
                                 {
                                     // SequenceEqual compares the elements, not list identity.
-                                    return System.Linq.Enumerable.SequenceEqual(other.WindowWidths, WindowWidths);
+                                    return WindowWidths != null && System.Linq.Enumerable.SequenceEqual(other.WindowWidths, WindowWidths);
                                 }
                                 else
                                 {
@@ -111,7 +111,8 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         }
 
         /// <summary>
-        /// Combines the fields' hash codes with XOR, using 0 for any null field.
+        /// Combines the fields' hash codes with XOR, using 0 for any null field. The window widths
+        /// are hashed by their values, so bundles that Equals matches hash alike.
         /// </summary>
         public override int GetHashCode()
         {
@@ -120,7 +121,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                 (ParentArea == null?0:ParentArea.GetHashCode()) ^ 
                 (ShadeFixture == null? 0 : ShadeFixture.GetHashCode()) ^ 
                 (ShapeData == null ? 0 : ShapeData.GetHashCode()) ^ 
-                (WindowWidths == null ? 0 : WindowWidths.GetHashCode());
+                (WindowWidths == null ? 0 : System.Linq.Enumerable.Aggregate(WindowWidths, 0, (h, w) => unchecked(h * 31 + w.GetHashCode())));
         }
     }
 }
