@@ -110,7 +110,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 							// GetCompatibleLinkType yields no value when the two types cannot work
 							// together; only a value that is present is stored.
 							var compatibleLinkType = linkConnection.LinkType.GetCompatibleLinkType(link.LinkInfo.LinkType);
-							if(compatibleLinkType.HasValue)
+							if(compatibleLinkType.HasValue && destinationLinkType == null)
 							{
 								destinationLinkType = (LinkType)compatibleLinkType;
 								break;
