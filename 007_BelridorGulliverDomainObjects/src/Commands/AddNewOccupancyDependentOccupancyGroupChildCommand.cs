@@ -39,7 +39,7 @@ internal class AddNewOccupancyDependentOccupancyGroupChildCommand : CommandBase
 
 	protected override void UndoDo()
 	{
-		child.Delete();
+		child?.Delete();
 	}
 
 	protected override string GetName()
