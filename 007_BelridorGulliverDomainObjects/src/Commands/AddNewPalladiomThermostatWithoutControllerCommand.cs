@@ -37,7 +37,7 @@ internal class AddNewPalladiomThermostatWithoutControllerCommand : CommandBase
 
 	protected override void UndoDo()
 	{
-		child.Delete();
+		child?.Delete();
 	}
 
 	protected override string GetName()
