@@ -105,7 +105,7 @@ internal class AddNewPresetChildPresetAssignmentCommand : CommandBase
 
 	protected override string GetName()
 	{
-		return "AddNewSceneControllerChildSceneCommand";
+		return "AddNewPresetChildPresetAssignmentCommand";
 	}
 
 	/// <summary>
