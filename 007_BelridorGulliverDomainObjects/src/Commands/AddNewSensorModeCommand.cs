@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         {
             get
             {
-                return new object[] { this.Target, this.ChildObjectType, this.ChildName, this.lowEnd, this.highEnd };
+                return new object[] { this.Target, this.ChildObjectType, this.ChildName, this.lowEnd, this.highEnd, this.isSystemMode };
             }
         }
 
