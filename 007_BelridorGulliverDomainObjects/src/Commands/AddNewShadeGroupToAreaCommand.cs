@@ -220,7 +220,8 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         }
 
         /// <summary>
-        /// Only the constructor sets this. It also decides how long the CommandParameters array is.
+        /// Only the constructor sets this. It is the last entry of CommandParameters, null when no
+        /// number was given.
         /// </summary>
         internal uint? ShadeGroupNumber { get; private set; }
 
@@ -289,16 +290,16 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         {
             get
             {
-                // With a group number the array has five entries and ends with that number. For
-                // example, number 7 gives { Target, shadeType, name, index, 7 }. Without a number
-                // the array has four entries.
+                // With a group number the array has six entries and ends with that number. For
+                // example, number 7 gives { Target, shadeType, fabric, name, index, 7 }. Without a number
+                // the last entry is null.
                 if (this.ShadeGroupNumber.HasValue)
                 {
-                    return new object[] { Target, shadeType, shadeGroupName, index, this.ShadeGroupNumber };
+                    return new object[] { Target, shadeType, fabric, shadeGroupName, index, this.ShadeGroupNumber };
                 }
                 else
                 {
-                    return new object[] { Target, shadeType, shadeGroupName, index };
+                    return new object[] { Target, shadeType, fabric, shadeGroupName, index, null };
                 }
             }
         }
