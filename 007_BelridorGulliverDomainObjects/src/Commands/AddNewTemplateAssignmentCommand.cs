@@ -134,7 +134,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         /// <returns></returns>
         protected override string GetName()
         {
-            return "AddNewTemplateCommand";
+            return "AddNewTemplateAssignmentCommand";
         }
 
         internal IAssignableObject AssignableObject
