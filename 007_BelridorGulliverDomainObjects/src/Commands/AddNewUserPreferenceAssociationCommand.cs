@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 
         protected override void UndoDo()
         {
-            this.userPreference.Delete();
+            this.userPreferenceAsociation.Delete();
         }
 
         protected override string GetName()
