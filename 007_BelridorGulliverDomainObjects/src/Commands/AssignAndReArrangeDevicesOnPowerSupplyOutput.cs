@@ -250,7 +250,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         {
             get
             {
-                return [Target, PowerSupplyOutput, IndexOnLink];
+                return [Target, DeviceToMove, IndexOnLink];
             }
         }
 
