@@ -97,7 +97,9 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         {
             get
             {
-                return new object[] { Target, child };
+                return sensorSortOrder == null
+                    ? new object[] { Target, child }
+                    : new object[] { Target, child, (int)sensorSortOrder };
             }
         }
     }
