@@ -292,6 +292,10 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         {
             get
             {
+                if (sortOrder != -1)
+                {
+                    return new object[] { Target, link, addressOnLink, sortOrder };
+                }
                 return new object[] { Target, link, addressOnLink };
             }
         }
