@@ -412,9 +412,9 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             if (ballastInterface != null && ballastInterface.EnclosureDeviceInfo.IsFixtureMount)
             {
                 double fixturePower = zoneParameters.FixtureParameters.Max(fp => fp.FixtureBoostedPower);
-                // .Value requires a maximum power for the zone's voltage and power unit; a null
-                // throws InvalidOperationException.
-                double ballastInterfaceMaxPower = ballastInterface.GetMaximumPower(zoneParameters.Voltage, zoneParameters.PowerUnitType).Value;
+                // A null maximum power for the zone's voltage and power unit makes the lifted
+                // comparison below false, so no solution is reported.
+                double? ballastInterfaceMaxPower = ballastInterface.GetMaximumPower(zoneParameters.Voltage, zoneParameters.PowerUnitType);
                 int maxLinkNodes = Convert.ToInt32(ecoLink.GetMaximumNumberOfLinkNodes());
                 // The zone's already-assigned switch legs are subtracted, so they are not counted
                 // twice when its fixtures are added.
@@ -422,7 +422,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                 // Each fixture counts as one link node. Example: link maximum 64 and 60 legs on
                 // the link, 2 of them this zone's, gives 58; a zone with 7 fixtures needs 65 > 64,
                 // so the result is false.
-                if (fixturePower > ballastInterfaceMaxPower || (zoneParameters.TotalFixtureQuantity + assignedLinkNodes) > maxLinkNodes)
+                if (!(fixturePower <= ballastInterfaceMaxPower) || (zoneParameters.TotalFixtureQuantity + assignedLinkNodes) > maxLinkNodes)
                 {
                     isValid = false;
                 }
