@@ -78,11 +78,12 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                 }
 
                 // Walks every switch leg under the root area and checks only the first assigned
-                // fixture of each shade switch leg, so each leg needs at least one assigned
-                // fixture. Legs whose first fixture is user-defined are skipped entirely. If that
+                // fixture of each shade switch leg; legs with no assigned fixture are skipped.
+                // Legs whose first fixture is user-defined are skipped entirely. If that
                 // fixture is not a ShadeFixture, the 'as' cast passes null to CanShadeTypeBeMixed.
                 foreach (ShadeSwitchLeg shadeSwitchLeg in Project.Fetch().GetRootArea().GetAllSwitchLegs().OfType<ShadeSwitchLeg>()
-                    .Where(swl => !swl.AssignedFixture[0].IsUserDefined
+                    .Where(swl => swl.AssignedFixture.Any()
+                                  && !swl.AssignedFixture[0].IsUserDefined
                                   && !DomainObjectUtilities.CanShadeTypeBeMixed(swl.AssignedFixture[0] as ShadeFixture, shadeType)))
                 {
                     // Sets the leg's own ShadeType; the fixtures assigned to it are changed only
