@@ -45,8 +45,8 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 		}
 
         /// <summary>
-        /// Holds the last zone produced by a conversion. The zoneless switch-leg paths do not
-        /// assign it.
+        /// Holds the last zone produced by a conversion. The zoneless switch-leg paths leave
+        /// it null.
         /// </summary>
         private Zone newlyCreatedZone;
 
@@ -159,7 +159,11 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 				{
 					// The whole zone of the assignment's parent zonable is converted, not just
 					// this assignment.
-					this.ConvertLoadToSwitchLegWithNoZone((((IZonable)((FixtureAssignment)this.Target).BelridorParent).AssociatedZone));
+					var parentZone = ((IZonable)((FixtureAssignment)this.Target).BelridorParent).AssociatedZone;
+					if (parentZone != null)
+					{
+						this.ConvertLoadToSwitchLegWithNoZone(parentZone);
+					}
 				}
             }
 			else if (this.Target is SmartLamp)
@@ -204,6 +208,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         /// </summary>
         private Zone ChangeZoneTypeForZone(Zone zone)
         {
+            this.newlyCreatedZone = null;
             if (this.FixtureToSet != null)
             {
 				if (this.FixtureToSet.LoadType.SupportsSmartLamp())
@@ -295,7 +300,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 				}
 				// ToList runs every conversion now, before the fixture's load type is changed
 				// below.
-				changeToZones = oldZones.Select(zone => this.ChangeZoneTypeForZone(zone)).ToList();
+				changeToZones = oldZones.Select(zone => this.ChangeZoneTypeForZone(zone)).Where(z => z != null).ToList();
 			}
 			else
 			{
@@ -609,14 +614,14 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 
         /// <summary>
         /// Always deletes the whole zone and builds a new one holding one switch leg per old
-        /// zonable.
+        /// zonable, up to the number of records.
         /// </summary>
         private Zone ConvertLoadToSwitchLeg(Zone chromaZone, LoadType newLoadType)
 		{
 			var loadsData = this.GetLoadsData(chromaZone);
 			var area = chromaZone.GetAncestorObject(ObjectType.Area) as Area;
-			// The loop count comes from the old zone's zonable count, not from loadsData.
-			// loadsData must therefore hold at least that many entries.
+			// The loop count comes from the old zone's zonable count, capped by the number of
+			// records in loadsData.
 			int zoneSwitchlegCount = chromaZone.GetAssignedZonables().Count;
 
 			int zoneSortOrder = chromaZone.SortOrder;
@@ -651,7 +656,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 				switchLeg.AssignToLink(loadsData[0].AssociatedBallastlink);
 			}
 
-			while (zoneSwitchlegCount > switchlegDataAdded)
+			while (zoneSwitchlegCount > switchlegDataAdded && loadsData.Length > switchlegDataAdded)
 			{
 				switchLeg = area.AddNewSwitchLegAndAssign(newZone, newLoadType, true);
 				switchLeg.Name = loadsData[switchlegDataAdded].Name;
@@ -720,7 +725,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 				swl.EmergencyModeType = emergencyMode;
 			}
 
-			while (zoneSwitchlegCount > switchlegDataAdded)
+			while (zoneSwitchlegCount > switchlegDataAdded && loadsData.Length > switchlegDataAdded)
 			{
 				swl = area.AddNewSwitchLeg(this.LoadTypeToSet, true);
 				swl.Name = loadsData[switchlegDataAdded].Name;
