@@ -203,6 +203,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                             }
                             else
                             {
+                                DestinationTLink = tLink;
                                 MergeSourceLinkOnDestination();
                             }
                         }
@@ -284,6 +285,10 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                 {
                     destinationDefaultSheet.AddNewChildInternal(GraphicalItemType.TLinkNode, parentTLinkNode);
                 }
+            }
+            else
+            {
+                return;
             }
 
             // The new node's first child TLink becomes the merge destination for
