@@ -108,6 +108,13 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         {
             // Puts the child back under the recorded parent at its recorded sort order.
             this.oldParent.MoveChildInternal(child, oldIndex);
+
+            // Moves brokenness back to the old parent when the child had changed parent.
+            if (!this.child.ValidationState.IsValid && this.Target != this.oldParent)
+            {
+                this.Target.ValidationState.NumberOfBrokenDirectDescendants--;
+                this.oldParent.ValidationState.NumberOfBrokenDirectDescendants++;
+            }
         }
 
         protected override string GetName()
