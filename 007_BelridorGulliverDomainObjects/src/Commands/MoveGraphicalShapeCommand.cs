@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 		/// branch.
 		/// </summary>
 		internal MoveGraphicalShapeCommand( DomainObjectBase parent, ProjectDomainObjectBase associatedDomainObject, bool preValidateAllRules = true )
-			: this( parent, associatedDomainObject, null, true )
+			: this( parent, associatedDomainObject, null, preValidateAllRules )
 		{ }
 
 		private bool preValidateAllRules = true;
