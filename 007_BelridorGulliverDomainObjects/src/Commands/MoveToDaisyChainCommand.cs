@@ -242,7 +242,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                         if ((dropIndex - 1) < 0)
                         {
                             //Dropped as First node in TLink, look in previous devices
-                            var parentTLinkNode = tLinkNodetoMove.BelridorParent as TLinkNode;
+                            var parentTLinkNode = parent.BelridorParent as TLinkNode;
                             if (parentTLinkNode != null && parentTLinkNode.TLinkNodeType == TLinkNodeType.Link)
                             {
                                 nearestPowerSupplyOutput = (parentTLinkNode.BelridorParent as TLink).ObservableChildTLinkNodes[parentTLinkNode.SortOrder - 1].GetNearestPowerSupplyOutputFromCurrentNode();
