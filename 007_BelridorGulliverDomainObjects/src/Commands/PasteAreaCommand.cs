@@ -39,7 +39,8 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 
         /// <summary>
         /// Objects moved together with the pasted area. Only the parameter-taking constructor fills
-        /// it, and ExecuteDo reads its Count, so the command must be built with that constructor.
+        /// it, with an empty list when the parameter holds none, and ExecuteDo reads its Count, so the
+        /// command must be built with that constructor.
         /// </summary>
         public IList<GraphicalObjectBase> ObjectsToMoveInArea { get; private set; }
 
@@ -61,7 +62,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             : base(parent)
         {
             this.pasteParameter = pasteParameters;
-            ObjectsToMoveInArea = pasteParameters.ObjectsToMoveInArea;
+            ObjectsToMoveInArea = pasteParameters.ObjectsToMoveInArea ?? new List<GraphicalObjectBase>();
         }
 
 
