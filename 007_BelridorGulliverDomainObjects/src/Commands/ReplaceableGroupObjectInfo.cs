@@ -122,7 +122,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                 else
                 {
                     KeyValuePair<DomainObjectBase, ReplacingObjectInfo> selectedObject = ReplacingObjectInfoMapping.FirstOrDefault(info => info.Key is FixtureAssignment);
-                    canInitWithOneZone = obj.ReplacingObject.BelridorParent.Equals(selectedObject.Key.BelridorParent);
+                    canInitWithOneZone = selectedObject.Key != null && obj.ReplacingObject.BelridorParent.Equals(selectedObject.Key.BelridorParent);
                 }
             }
             else if (obj.ReplacingObject is SwitchLeg)
