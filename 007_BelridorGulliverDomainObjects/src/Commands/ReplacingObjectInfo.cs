@@ -113,9 +113,9 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                                     {
                                         TotalQuantity = switchLeg.TotalFixtureQuantity - (uint)switchLeg.GetAssociatedSwitchLegGroups().Count
                                     };
-            // More than one assigned fixture leaves AssignedObject null; otherwise the first
-            // fixture is used.
-            switchLegInfo.AssignedObject = switchLeg.AssignedFixture.Count > 1 ? null : switchLeg.AssignedFixture[0];
+            // More than one assigned fixture, or none, leaves AssignedObject null; otherwise the
+            // first fixture is used.
+            switchLegInfo.AssignedObject = switchLeg.AssignedFixture.Count > 1 ? null : switchLeg.AssignedFixture.FirstOrDefault();
             switchLegInfo.ZoneList = new Dictionary<int, Zone> { { 0, switchLeg.AssociatedZone } };
 
             switchLegInfo.CreateGraphicalFixtureStampingForSwitchleg(switchLeg);
