@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 
         protected override string GetName()
         {
-            return "UnassignItemCommand";
+            return "UnassignFromLinkCommand";
         }
 
         public override object[] CommandParameters
