@@ -76,7 +76,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 
         protected override string GetName()
         {
-            return nameof(AddNewSwitchLegAndAssignToZoneCommand);
+            return nameof(UpdateButtonForCustomKeypadCommand);
         }
 
         /// <summary>
