@@ -87,13 +87,13 @@ namespace Belridor.Gulliver.DomainObjects.Compiler
 		}
 
 		/// <summary>
-		/// Runs only when the product type is exactly QuantumResi. The list is built before the
+		/// Runs only for product types where IsQuantumResiOrRadioRa3 holds. The list is built before the
 		/// on-level preset is cleared, so the removed assignments can still be marked as not
 		/// needing transfer afterwards, and the off-level entries are marked as well.
 		/// </summary>
 		internal static void DeleteProgrammingForAllResidentialThermostat()
 		{
-			if (GulliverConfiguration.Instance.ProductType == ProductType.QuantumResi)
+			if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
 			{
 				foreach (IDomainObject serialRSDevice in GetAllResidentialThermostats())
 				{
