@@ -811,7 +811,7 @@ namespace Belridor.Gulliver.DomainObjects
             // between the old and new zone needs a different condition object, so the parent
             // replaces this one instead of it being edited in place.
             ConditionObjectWrapper leafConditionObjectWrapper = ConditionType.GetLeafConditionObjectWrapper(conditionObjectWrapper);
-            Zone newselectedZone = conditionObjectWrapper.ConditionObject as Zone;
+            Zone newselectedZone = leafConditionObjectWrapper.ConditionObject as Zone;
 
             if (this.conditionType.Equals(ConditionType.LightingZone) && this.firstOperandObject != null &&
                 ((Zone)this.firstOperandObject).ControlType != newselectedZone.ControlType)
@@ -1527,8 +1527,12 @@ namespace Belridor.Gulliver.DomainObjects
                 else if (secondOperand is Scene)
                 {
                     Scene oldScene = (Scene)secondOperand;
-                    uint newSceneId = ((Area)this.FirstOperandObject).SceneController.ObservableScenes.FirstOrDefault(a => a.Number == oldScene.Number).Id;
-                    this.UpdateSecondOperand(newSceneId);
+                    var newScene = ((Area)this.FirstOperandObject).SceneController.ObservableScenes.FirstOrDefault(a => a.Number == oldScene.Number);
+                    if (newScene != null)
+                    {
+                        uint newSceneId = newScene.Id;
+                        this.UpdateSecondOperand(newSceneId);
+                    }
                 }
             }
         }
