@@ -331,7 +331,12 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>the hash code for this object</returns>
         public override int GetHashCode ()
         {
-            // Combines the object hash and the type hash with XOR.
+            // Time periods hash by runtime property, matching Equals; others combine the object
+            // hash and the type hash with XOR.
+            if (ConditionType == ConditionType.TimePeriod)
+            {
+                return CurrentRuntimeProperty.GetHashCode();
+            }
             return ConditionObject.GetHashCode() ^ ConditionType.GetHashCode();
         }
 
