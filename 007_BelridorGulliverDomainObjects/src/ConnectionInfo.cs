@@ -150,7 +150,7 @@ namespace Belridor.Gulliver.DomainObjects
 				{
 					list.AddRange(enclosure.GetProcessorConnectedObjects());
 				}
-				else if (associatedDomainObject is ControlStation controlStation && controlStation.ObservableControlStationDevices[0].IsHWQSPalladiomThermostat)
+				else if (associatedDomainObject is ControlStation controlStation && controlStation.ObservableControlStationDevices.Any() && controlStation.ObservableControlStationDevices[0].IsHWQSPalladiomThermostat)
 				{
 					// Finds the owning end of an assigned thermostat-from-station link, then adds
 					// that link's non-owner nodes, which are the far ends of the link.
