@@ -145,6 +145,10 @@ namespace Belridor.Gulliver.DomainObjects
             List<ProjectDomainObjectBase> connections = new List<ProjectDomainObjectBase>();
             // A shade switch leg's only possible connection is the power supply output that feeds
             // the device hosting its controller. Without one, the list is empty.
+            if (shadeSwitchLeg.ZonableControllerAssignedTo == null)
+            {
+                return connections.AsReadOnly();
+            }
             DomainDeviceBase parentDevice = (DomainDeviceBase)shadeSwitchLeg.ZonableControllerAssignedTo.BelridorParent;
             if (parentDevice.PowerSupplyOutputAssignedTo != null)
             {
