@@ -737,7 +737,10 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>true if match found</returns>
         protected override bool IsCloneOfInternal(DomainObjectBase cloneDomainObject)
         {
-            base.IsCloneOfInternal(cloneDomainObject);
+            if (!base.IsCloneOfInternal(cloneDomainObject))
+            {
+                return false;
+            }
 
             ContactClosureInputSensorConnection target = (ContactClosureInputSensorConnection)cloneDomainObject;
 
