@@ -995,10 +995,13 @@ namespace Belridor.Gulliver.DomainObjects
 
             writer.Write("SortOrder", this.SortOrder);
 
-            // Runs on every write of a non-deleted contact, whatever IsPrimaryInstaller is. The
-            // installer preference entry is therefore seeded from whichever contact is written
-            // first for the current default installer name.
-            UpdateGlobalPreference();
+            // Runs only on writes of a non-deleted primary installer. The installer preference
+            // entry is therefore seeded from the first primary installer written for the current
+            // default installer name.
+            if (IsPrimaryInstaller)
+            {
+                UpdateGlobalPreference();
+            }
         }
 
 
@@ -1222,6 +1225,7 @@ namespace Belridor.Gulliver.DomainObjects
                 installer.CompanyContactName = CompanyContactName;
                 installer.EmergencyPhoneNumber = EmergencyPhoneNumber;
                 installer.EmergencyEmailAddress = EmergencyEmailAddress;
+                installer.Notes = Notes;
                 contactInformationMetaData.Add(installer);
                 // The preference is saved only when an entry was added, so an unchanged list is
                 // never rewritten.
