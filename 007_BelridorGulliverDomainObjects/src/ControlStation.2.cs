@@ -377,7 +377,7 @@ public partial class ControlStation : ProjectDomainObjectBase, IFinishedGood, IC
         }
         else if (keypadFilterInfo.HasRaiseLower)
         {
-            text2 = text5 + stringManager.GetString(I18NStringKey.Button_TopBottom, culture) + text5 + stringManager.GetString(I18NStringKey.Button_Lower, culture) + text5 + stringManager.GetString(I18NStringKey.Common_Raise, culture);
+            text2 = text5 + stringManager.GetString(I18NStringKey.Button_Raise, culture) + text5 + stringManager.GetString(I18NStringKey.Button_Lower, culture);
         }
 
         // ModelAppearance is read as a seeTouchWallButtonKits value. Any appearance not listed
