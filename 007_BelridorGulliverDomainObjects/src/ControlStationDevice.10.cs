@@ -546,6 +546,18 @@ namespace Belridor.Gulliver.DomainObjects
         {
             ProcessorSystemAssignedTo = newProcessorSystem;
         }
+
+        private void LoadProcessorSystemAssignedTo(ProcessorSystem newProcessorSystem)
+        {
+            if (processorSystemAssignedTo != null)
+            {
+                processorSystemAssignedTo.Value = newProcessorSystem;
+            }
+            else
+            {
+                processorSystemAssignedTo = new ReferenceLazyLoad<UInt32, ObjectType, ProcessorSystem>(newProcessorSystem);
+            }
+        }
         #endregion
 
         #region IAssociationObject<IPoEPortConnectable, PoEPort> Members
@@ -645,11 +657,11 @@ namespace Belridor.Gulliver.DomainObjects
 
         void IAssociationObject<ControlStationDevice, ProcessorSystem>.SetAssociationCallback(AssociationCallbackMethods<ControlStationDevice, ProcessorSystem> callbackMethods)
         {
-            // The load delegate is the same setter used for set, so loading a processor system
-            // also refreshes graphics, notifies and marks dirty.
+            // The load delegate only assigns, so loading a processor system neither refreshes
+            // graphics, notifies nor marks dirty.
             callbackMethods.SetCallbackMethods(GetProcessorSystemAssignedTo, SetProcessorSystemAssignedTo,
                 ProcessorSystemAssignedTo != null ? ProcessorSystemAssignedTo.UnAssignControlStationDevice : callbackMethods.NullUnassignDelegate,
-                SetProcessorSystemAssignedTo);
+                LoadProcessorSystemAssignedTo);
         }
 
         /// <summary>
