@@ -570,7 +570,7 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         returnvalue = this.AutoSetIntensityValues;
                         //When the illumination toggle is switched for a traditional keypad.
-                        if (returnvalue != propertyValue)
+                        if (!Equals(returnvalue, propertyValue))
                         {
                             if (this.ALDSensor != null)
                             {
