@@ -75,7 +75,7 @@ namespace Belridor.Gulliver.DomainObjects
                 LinkNode linkNode = ObservableLinkNodes.FirstOrDefault(node => node.LinkType == LinkType.MODBUS);
                 // Any device on that link that is an EnclosureDevice counts, whatever else shares
                 // the link.
-                ILinkAssignable enclosureDevice = linkNode?.LinkAssignedTo.DevicesOnLink.FirstOrDefault(device => device is EnclosureDevice);
+                ILinkAssignable enclosureDevice = linkNode?.LinkAssignedTo?.DevicesOnLink.FirstOrDefault(device => device is EnclosureDevice);
                 return enclosureDevice is EnclosureDevice;
             }
         }
