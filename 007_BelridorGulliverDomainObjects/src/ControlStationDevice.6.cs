@@ -792,8 +792,11 @@ namespace Belridor.Gulliver.DomainObjects
             if (this.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.kl1WayLED && pasteSpecialOptions.ContainsKey(PasteTypes.Device) && (bool)pasteSpecialOptions[PasteTypes.Device])
             {
                 Zone assignedZone = this.ChildZoneControlUIs.First().AssignedZone;
-                assignedZone.PasteIn(controlStation.GetAncestorObject(ObjectType.Area));
-                assignedZone.GetAssignedSwitchLegs().First().PasteIn(controlStation.GetAncestorObject(ObjectType.Area));
+                if (assignedZone != null)
+                {
+                    assignedZone.PasteIn(controlStation.GetAncestorObject(ObjectType.Area));
+                    assignedZone.GetAssignedSwitchLegs().First().PasteIn(controlStation.GetAncestorObject(ObjectType.Area));
+                }
             }
 
             // Only a master Palladiom thermostat, on a product that supports auto-assigned HVAC
