@@ -344,13 +344,13 @@ namespace Belridor.Gulliver.DomainObjects
             var options = ClipboardContext.Instance.Options;
 
             return (PasteTypes.Device.IsInProgress() || PasteTypes.DeviceLocation.IsInProgress()) &&
-                (!options.ContainsKey(PasteSpecialDeviceOptionType.WiredInputs) ||
+                ((!options.ContainsKey(PasteSpecialDeviceOptionType.WiredInputs) ||
                 (((PasteSpecialOption)options[PasteSpecialDeviceOptionType.WiredInputs]).IsOptionSelected &&
                 sensor.IsWiredSensor()))
                 ||
                 (!options.ContainsKey(PasteSpecialDeviceOptionType.WirelessInputs) ||
                 (((PasteSpecialOption)options[PasteSpecialDeviceOptionType.WirelessInputs]).IsOptionSelected &&
-                sensor.IsWirelessSensor()));
+                sensor.IsWirelessSensor())));
         }
         #endregion
 
