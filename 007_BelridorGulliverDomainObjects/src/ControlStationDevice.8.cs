@@ -109,7 +109,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // its parent is same as curren's device's location
                     // then need to compare the sensor connection content.
                     if (
-                         (targetControlStationDeviceChildSensorConnection.ObjectType != this.ChildSensorConnections[i].ObjectType)
+                         (targetControlStationDeviceChildSensorConnection.ObjectType == this.ChildSensorConnections[i].ObjectType)
                          && ShouldInputsBeClonedAndAssigned()
                          && targetControlStationDeviceChildSensorConnection.ObservableAssignedSensors.Where(sensor => (((this.BelridorParent.BelridorParent) as Area).ObservableSensors).Contains(sensor)).Count() > 0
                          && !targetControlStationDeviceChildSensorConnection.IsCloneOf((SensorConnection)((IDictionary<Object, Object>)ClipboardContext.Instance.Cache)[targetControlStationDeviceChildSensorConnection])
