@@ -471,7 +471,7 @@ namespace Belridor.Gulliver.DomainObjects
                                             I18NStringKey.MaxDaylightSensorsOnLink);
 
             MaxDaylightSensorsOnLink.Create(typeof(AssignWirelessSensorToDeviceCommand),
-                                            typeof(EnclosureDevice),
+                                            typeof(ControlStationDevice),
                                             I18NStringKey.MaxDaylightSensorsOnLink);
             #endregion Business Rule - MaxDaylightSensorsOnLink
 
