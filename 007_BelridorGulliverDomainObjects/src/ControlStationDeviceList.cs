@@ -308,13 +308,13 @@ internal class ControlStationDeviceList : DomainObjectListBase<ControlStationDev
     public bool IsCloneOfBasedOnPreference(ControlStationDeviceList controlStationDeviceList)
     {
         // A null list is never a clone, which protects the index loop below.
-        if(controlStationDeviceList == null)
+        if(controlStationDeviceList == null || controlStationDeviceList.Count != Count)
         {
             return false;
         }
 
-        // Devices are compared pairwise by position up to this list's count. If this list is
-        // empty, the result is true for any non-null argument.
+        // Devices are compared pairwise by position up to this list's count. If both lists are
+        // empty, the result is true.
         for(var i = 0; i < Count; i++)
         {
             if(!this[i].IsCloneOfBasedOnPreference(controlStationDeviceList[i]))
