@@ -307,7 +307,7 @@ internal class ControlStationList : DomainObjectListBase<ControlStation, Area>
         // area's scene controller.
         if (HasQSSliderDevice(item))
         {
-            sliderScene = ((SliderControlStationDevice)item.GetControlStationDevices()[0]).SliderScene;
+            sliderScene = ((SliderControlStationDevice)item.GetControlStationDevices().First(csd => IsQSSliderDevice(csd))).SliderScene;
         }
 
         // if it is a Pull-chain Area, then load control need the emergency mode and nightlight mode 
