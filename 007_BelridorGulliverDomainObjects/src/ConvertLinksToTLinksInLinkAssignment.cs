@@ -97,7 +97,10 @@ public class ConvertLinksToTLinksInLinkAssignment
             // take the next sort orders.
             foreach (DomainDeviceBase powerSupplyOutputDevice in childPowerSupplyOutputs.SelectMany(output => output.ObservableAssignedPowerDrawnDevices))
             {
-                _ = AddTLinkNodeAtNextSortOrder(tLink, powerSupplyOutputDevice, ref sortOrder);
+                if (TLinkNode.GetTLinkNodeOfDevice(powerSupplyOutputDevice, null) == null)
+                {
+                    _ = AddTLinkNodeAtNextSortOrder(tLink, powerSupplyOutputDevice, ref sortOrder);
+                }
             }
         }
         else
