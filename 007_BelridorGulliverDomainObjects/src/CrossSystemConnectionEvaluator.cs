@@ -133,7 +133,7 @@ namespace Belridor.Gulliver.DomainObjects
         private void FinalizeEvaluator()
         {
             Cache.GetCache().Update();
-            Cache.GetCache().ForceStrongReferencesOnAdd = isForceStrongReferencesOnAddFlagSet;
+            Cache.GetCache().ForceStrongReferencesOnAdd = !isForceStrongReferencesOnAddFlagSet;
         }
 
         private static List<ObjectType> GetVisitedObjectTypes()
