@@ -164,7 +164,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (string.IsNullOrWhiteSpace(json))
             {
-                return JsonConvert.DeserializeObject<IControlCustomImageParam>(json);
+                return null;
             }
             // JSON that is not an object, such as the literal null, is converted directly without
             // any type lookup.
