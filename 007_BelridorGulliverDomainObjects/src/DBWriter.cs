@@ -369,13 +369,16 @@ namespace Belridor.Gulliver.DomainObjects
 
                 // New and not deleted selects insert, existing and deleted selects delete, and any
                 // other existing object selects update. A new object that was also deleted gets no
-                // procedure, leaving storedProcName as the last completed write left it, which is
-                // empty.
+                // procedure, so storedProcName is set to empty.
                 if (domainObj.IsNew)
                 {
                     if (!domainObj.IsDeleted)
                     {
                         this.storedProcName = writerInfoItem.InsertStoredProcedure;
+                    }
+                    else
+                    {
+                        storedProcName = string.Empty;
                     }
                 }
                 else if (domainObj.IsDeleted)
@@ -411,8 +414,7 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         domainObj.MarkOld();
                     }
-                    // Reset so the next PerformWrites starts with no procedure, which the
-                    // new-and-deleted case relies on.
+                    // Reset so the next PerformWrites starts with no procedure.
                     storedProcName = string.Empty;
                 }
                 else
