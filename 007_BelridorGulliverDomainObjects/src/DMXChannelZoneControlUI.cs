@@ -46,6 +46,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             set
             {
+                sliderLowEndType = value;
             }
         }
 
@@ -128,6 +129,11 @@ namespace Belridor.Gulliver.DomainObjects
                 case "SliderLowEndType":
                     {
                         previousPropertyValue = this.SliderLowEndType;
+                        if (sliderLowEndType != (LowEndType)propertyValue)
+                        {
+                            sliderLowEndType = (LowEndType)propertyValue;
+                            RaisePropertyChangeAndMarkDirty("SliderLowEndType");
+                        }
                         break;
                     }
 
