@@ -268,7 +268,7 @@ namespace Belridor.Gulliver.DomainObjects
                     break;
 
                 default:
-                    throw new BelridorInvalidArgumentException(I18NStringKey.DomainObject_Error_369, typeof(Domain).ToString());
+                    throw new BelridorInvalidArgumentException(I18NStringKey.DomainObject_Error_369, typeof(DailyRoutine).ToString());
             }
         }
         #endregion
