@@ -71,7 +71,14 @@ public static class DaldeVoUtilities
         // null-conditional call drops the event.
         fullProperties = PopulateStandardEventProperties(fullProperties);
 
-        DaldeVoContainer.GetBelridorAnalytics()?.LogChannelActivityAsync(eventName, GetUserInfo(UserManager.Instance.GetCurrentUser()), fullProperties);
+        try
+        {
+            DaldeVoContainer.GetBelridorAnalytics()?.LogChannelActivityAsync(eventName, GetUserInfo(UserManager.Instance.GetCurrentUser()), fullProperties);
+        }
+        catch (Exception ex)
+        {
+            Log.LogError(ex, "Exception occurred while logging the {EventName} channel activity event", eventName);
+        }
     }
 
     public static UserInfo GetUserInfo(Belridor.Gulliver.Infrastructure.myBelridorService.User user)
