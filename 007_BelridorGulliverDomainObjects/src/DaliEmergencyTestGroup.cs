@@ -1118,7 +1118,12 @@ namespace Belridor.Gulliver.DomainObjects
             }
             else
             {
-                // flow 2: timeclock event is not associated to any routines, skip straight to associating it current routine
+                // flow 2: timeclock event is not associated to any routines, update its time and associate it to current routine
+
+                if (timeclockEventToModify.TimeOfDay != timeOfDay)
+                {
+                    timeclockEventToModify.TimeOfDay = timeOfDay;
+                }
 
                 testGroupRoutine.AddNewRoutineEventAssociation(timeclockEventToModify);
             }
