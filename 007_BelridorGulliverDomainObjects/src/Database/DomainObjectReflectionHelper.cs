@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.DomainObjects.Database
         {
             if (!typeToPropertiesInfoMapping.ContainsKey(domainObjectType))
             {
-                typeToPropertiesInfoMapping.Add(domainObjectType, domainObjectType.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(propertyInfo => (propertyInfo.PropertyType.IsSubclassOf(typeof(DomainObjectBase)) && propertyInfo.Name != "DefaultParentFloor" && propertyInfo.Name != "DefaultAssignedGraphicalObject") || (propertyInfo.PropertyType.GetInterface("INotifyCollectionChanged") == typeof(INotifyCollectionChanged) && propertyInfo.PropertyType.GetGenericTypeDefinition() == typeof(BelridorObservableReadOnlyCollection<>) && propertyInfo.PropertyType.IsGenericType && propertyInfo.PropertyType.GetGenericArguments()[0] != typeof(Domain) && propertyInfo.PropertyType.GetGenericArguments()[0] != typeof(Area))).ToList());
+                typeToPropertiesInfoMapping.Add(domainObjectType, domainObjectType.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(propertyInfo => (propertyInfo.PropertyType.IsSubclassOf(typeof(DomainObjectBase)) && propertyInfo.Name != "DefaultParentFloor" && propertyInfo.Name != "DefaultAssignedGraphicalObject") || (propertyInfo.PropertyType.GetInterface("INotifyCollectionChanged") == typeof(INotifyCollectionChanged) && propertyInfo.PropertyType.IsGenericType && propertyInfo.PropertyType.GetGenericTypeDefinition() == typeof(BelridorObservableReadOnlyCollection<>) && propertyInfo.PropertyType.GetGenericArguments()[0] != typeof(Domain) && propertyInfo.PropertyType.GetGenericArguments()[0] != typeof(Area))).ToList());
             }
 
             return typeToPropertiesInfoMapping[domainObjectType];
