@@ -1393,6 +1393,10 @@ namespace Belridor.Gulliver.DomainObjects.Database
 
                 // Assign an address to processor within its parent system.  Address should be decided at this point (unlike a panel, for all possible types of "templates")
                 // Address (0 - 15, zero-based) is assigned by removing an available address from the available addresses collection and incrementing by 1
+                if (availableProcessorAddressesZeroBased.Count == 0)
+                {
+                    throw new BelridorException("No free processor address is left in the processor system.");
+                }
                 uint availableAddressZeroBased = availableProcessorAddressesZeroBased.Min;
                 // Example: with {2, 3, 5, ...} free, the first processor takes 2 and stores
                 // one-based 3; the next takes 3 and stores 4.
@@ -1561,7 +1565,7 @@ namespace Belridor.Gulliver.DomainObjects.Database
                 SetObjectId(dbObject, IdFetcher.GetFetcher().NextId(), true);
 
                 //we need to this for compatibility with legacy code that refer to the associated template
-                if (((PerimeterAnnotationTemplate)dbObject.AssociatedTemplate).IsDefault)
+                if (defaultPerimeterTemplateDBA != null && ((PerimeterAnnotationTemplate)dbObject.AssociatedTemplate).IsDefault)
                 {
                     defaultPerimeterTemplateDBA.AssignItemInternal(dbObject);
                 }
@@ -2923,6 +2927,8 @@ namespace Belridor.Gulliver.DomainObjects.Database
         /// </summary>
         private void SaveResults(MergeOptions mergeParameter)
         {
+            // B's xids are recorded here, while only B is cached and before A is imported again.
+            PopulateExtendedObjectIDTracker(databaseBExtendedObjectIds);
             switch (SelectedOperation)
             {
                 case ProcessOperation.Merge:
@@ -2958,9 +2964,7 @@ namespace Belridor.Gulliver.DomainObjects.Database
             MergeBACNetIds();
             OnStatusUpdate(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.SAVING_PROJECT, (CultureInfo)null));
 
-            // B's tracker is filled from whatever the cache holds after A's import, and every xid
-            // already in A's tracker gets a new value.
-            PopulateExtendedObjectIDTracker(databaseBExtendedObjectIds);
+            // Every xid of B already in A's tracker gets a new value.
             ResetDuplicateExtendedObjectIDs(databaseAExtendedObjectIds, databaseBExtendedObjectIds);
 
             ObjectToProcessorMap.Clear();
@@ -3301,6 +3305,7 @@ namespace Belridor.Gulliver.DomainObjects.Database
 
             // Uses Project.Fetch rather than the project argument, and collects every non-null
             // image path on floor-plan sheets.
+            FloorPlanImagesInA.Clear();
             foreach (GraphicalSheet floorPlanSheetA in Project.Fetch().GetFloorPlanGraphicalItems().Where(grSheet => grSheet.GraphicalItemType == GraphicalItemType.FloorPlan))
             {
                 foreach (FloorPlanImage floorPlanImageA in floorPlanSheetA.ObservableFloorPlanImages)
