@@ -584,8 +584,7 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
 
         /// <summary>
         /// Deletes an ITLinkNode of device type whose Device is null. The detail is created as
-        /// Fixed before Delete, and a failed Delete is only logged, so the returned status does not
-        /// depend on the outcome of Delete.
+        /// Fixed before Delete, and a failed Delete is logged and turns the status to NotFixed.
         /// </summary>
         private static DatabaseIntegrityIssueDetail CheckAndFixTLinkNodeMissingValidDevice(IDomainObject domainObject)
         {
@@ -606,6 +605,7 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
                 catch (Exception exception)
                 {
                     Log.LogError(exception, "Database Integrity | TLinkNodeMissingDevice | Failed to delete TLinkNode | TLinkNodeId : {TLinkNodeId}", domainObject.Id);
+                    result = new DatabaseIntegrityIssueDetail(DatabaseIntegrityIssueType.TLinkNodeMissingDevice, DatabaseIntegrityIssueFixStatus.NotFixed);
                 }
             }
 
@@ -773,8 +773,8 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
 
         /// <summary>
         /// Gives unique addresses to non-owner link nodes that share one. Nodes without an address
-        /// are grouped under 254, together with any node actually at 254. In a group with a real
-        /// address the first node keeps it and the rest move; every node of the 254 group moves.
+        /// are left without one. In a group with an address other than 254 the first node keeps it
+        /// and the rest move; every node of the 254 group moves.
         /// Each moved node gets the current highest address on the link plus one.
         /// </summary>
         private static DatabaseIntegrityIssueDetail CheckAndFixDuplicateAddressOnLink(Link link)
@@ -789,6 +789,7 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
                 //250A type devices, do not set the address on them
                 //in RA2 the bridges do not have an address on the link
                 var duplicateLinkNodesDictionary = assignedLinkNodes
+                    .Where(n => n.AddressOnLink.HasValue)
                     .GroupBy(n => n.AddressOnLink.HasValue ? n.AddressOnLink : 254)
                     .Where(g => g.Count() > 1).ToDictionary(g => g.Key, g => g.ToList());
                 // Stays 1 throughout; uniqueness comes from Max being recomputed after each
@@ -817,9 +818,9 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
                             foreach (var node in nodes)
                             {
                                 // Example: addresses 3, 3 and 5 and two nodes with none. Group 3:
-                                // the first keeps 3, the second gets 5 + 1 = 6. Group 254: the
-                                // nodes get 7 and then 8, since Max now includes the 6 and then
-                                // the 7. Max over uint? ignores nodes that still have no address.
+                                // the first keeps 3, the second gets 5 + 1 = 6. The two nodes
+                                // with none are not grouped and keep no address. Max over uint?
+                                // ignores nodes that have no address.
                                 node.AddressOnLink = assignedLinkNodes.Max(n => n.AddressOnLink) + validAddress;
                             }
                         }
@@ -1575,10 +1576,13 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
                 }
             }
 
-            if (!presetAssignment.IsDeleted && presetAssignment.AssignableObject == null)
+            if (presetAssignment.AssignableObject == null)
             {
                 // The assignment is deleted and nothing else is checked.
-                result = HandleMissingAssignableObject(presetAssignment);
+                if (!presetAssignment.IsDeleted)
+                {
+                    result = HandleMissingAssignableObject(presetAssignment);
+                }
             }
             else
             {
@@ -1896,8 +1900,8 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
 
         /// <summary>
         /// Deletes the device's button groups selected as extra, with the buttons assigned to them,
-        /// with cascading shadow deletes turned off. A group is selected when some entry of the
-        /// model's ButtonGroupInfoList has an Id different from its ButtonGroupInfoId. A failure
+        /// with cascading shadow deletes turned off. A group is selected when no entry of the
+        /// model's ButtonGroupInfoList has an Id equal to its ButtonGroupInfoId. A failure
         /// gives FixRecommended with a path message, and the deletions made before it remain.
         /// </summary>
         private static DatabaseIntegrityIssueDetail CheckAndFixExtraButtonGroupIntegrityIssue(DomainDeviceBase device)
@@ -1908,7 +1912,7 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
             DatabaseIntegrityIssueDetail fixResult;
             try
             {
-                foreach (var extraButtonGroup in device.ChildButtonGroups.Where(buttonGroup=>device.ModelInfo.ButtonGroupInfoList.Any(info=>!(buttonGroup.ButtonGroupInfoId ==info.Id))))
+                foreach (var extraButtonGroup in device.ChildButtonGroups.Where(buttonGroup=>!device.ModelInfo.ButtonGroupInfoList.Any(info=>buttonGroup.ButtonGroupInfoId ==info.Id)).ToList())
                 //delete the extra button group, that is whose 'ButtonGroupInfoId != ModelInfo.ButtonGroupInfoList.entry.Id '
                 //Also Delete buttongroupdevice button from button table as well
                 {
