@@ -615,7 +615,10 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Copies the references into a new list, so later changes to the caller's list do not
             // affect this one.
+            foreach (CustomDate oldDate in customDates)
+                oldDate.PropertyChanged -= new PropertyChangedEventHandler(Date_PropertyChanged);
             customDates = new List<CustomDate>(dates);
+            SubscribeToDatesPropertyChange();
             RaisePropertyChangeAndMarkDirty("Dates");
         }
 
