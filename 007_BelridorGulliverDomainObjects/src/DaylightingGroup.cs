@@ -614,6 +614,7 @@ namespace Belridor.Gulliver.DomainObjects
                 if (MasterProcessorId != null && communicationsMasterDeviceId != MasterProcessorId)
                 {
                     communicationsMasterDevice = Processor.FetchProcessor(MasterProcessorId.Value);
+                    communicationsMasterDeviceId = MasterProcessorId.Value;
                 }
                 return communicationsMasterDevice;
             }
