@@ -321,7 +321,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>bool</returns>
         protected override bool IsCloneOfInternal(DomainObjectBase cloneDomainObject)
         {
-            base.IsCloneOfInternal(cloneDomainObject);
+            if (!base.IsCloneOfInternal(cloneDomainObject))
+            {
+                return false;
+            }
+
             DaylightingSensorConnection cloneItem = (DaylightingSensorConnection)cloneDomainObject;
             // The clone is judged on the four daylighting settings; if any one of them differs,
             // the result is false.
