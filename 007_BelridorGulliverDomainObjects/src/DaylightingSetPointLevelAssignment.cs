@@ -366,7 +366,7 @@ namespace Belridor.Gulliver.DomainObjects
           // and stored in the field.
           ushort targetLightLevelValue = (ushort)Area.GetValueInLuxForLight(Convert.ToInt32(propertyValue));
           ushort oldTargetLightLevelValue = this.TargetLightLevel;
-          if (oldTargetLightLevelValue != targetLightLevelValue)
+          if (this.targetLightLevel != targetLightLevelValue)
           {
             this.targetLightLevel = targetLightLevelValue;
             this.RaisePropertyChangeAndMarkDirty("TargetLightLevel");
@@ -481,7 +481,7 @@ namespace Belridor.Gulliver.DomainObjects
           // This call is cache-aware: rows for objects already loaded keep the cached instance,
           // and rows for ids queued for deletion give null.
           DaylightingSetPointLevelAssignment daylightingSetPointLevelAssignment = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-          if (Cache.GetCache().LoadRuntimeDomainObjects)
+          if (Cache.GetCache().LoadRuntimeDomainObjects && daylightingSetPointLevelAssignment != null)
           {
             IRuntimeDomainObject rtObj = daylightingSetPointLevelAssignment.RuntimeDomainObject;
           }
