@@ -47,14 +47,20 @@ namespace Belridor.Gulliver.DomainObjects
                     // that already had events suppressed keeps them off.
                     bool oldEventSuppressionValue = this.Owner.SuppressListChangedEvent;
                     this.Owner.SuppressListChangedEvent = true;
-                    while (reader.Read())
+                    try
                     {
-                        DaylightingTemplateSetting daylightingTemplateSetting = DaylightingTemplateSetting.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-                        // Every returned row is passed to Set in turn, so if the query returns
-                        // several rows, the last one is the last to be set.
-                        this.Set(daylightingTemplateSetting);
+                        while (reader.Read())
+                        {
+                            DaylightingTemplateSetting daylightingTemplateSetting = DaylightingTemplateSetting.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
+                            // Every returned row is passed to Set in turn, so if the query returns
+                            // several rows, the last one is the last to be set.
+                            this.Set(daylightingTemplateSetting);
+                        }
                     }
-                    this.Owner.SuppressListChangedEvent = oldEventSuppressionValue;
+                    finally
+                    {
+                        this.Owner.SuppressListChangedEvent = oldEventSuppressionValue;
+                    }
                 }
             }
         }
