@@ -337,7 +337,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // ComponentNumberRange parameter, if the defaults for this control and command type
                     // contain one.
                     LedControllerInfo ledControllerInfo = ((ControlStationDevice)domainObject).LedController.LedControllerInfo;
-                    parameterValueList = GetParameterValueList(controlType, commandType);
+                    parameterValueList = GetParameterValueList(controlType, commandType).Select(item => new ControlCommandParameterValue(item.ControlType, item.CommandType, item.ParameterType, item.ParameterValue)).ToList().AsReadOnly();
 
                     ControlCommandParameterValue comPV = parameterValueList.FirstOrDefault(p => p.ParameterType == AssignmentCommandParameterType.ComponentNumberRange);
                     if (comPV != null)
