@@ -455,6 +455,7 @@ public class DefaultSchedule : ProjectDomainObjectBase, IAssociationObject<Defau
     protected override void CopySingleChildPropertyInternal(DomainObjectBase target)
     {
         (target as DefaultSchedule).DayOfWeek = this.DayOfWeek;
+        (target as DefaultSchedule).Occurrence = this.Occurrence;
     }
 
     /// <summary>
