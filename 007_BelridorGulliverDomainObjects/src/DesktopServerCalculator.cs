@@ -445,7 +445,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (!filteredDesktopServerInfoDataTable.ContainsKey(modelInfoId))
             {
-                var filteredDesktopServer = GetDesktopServerInfo(modelInfoId);
+                var filteredDesktopServer = GetDesktopServerInfo(modelInfoId).Copy();
 
                 if (!shouldIncludeBelridorModels)
                 {
