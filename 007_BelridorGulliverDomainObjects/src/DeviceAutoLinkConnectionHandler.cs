@@ -172,7 +172,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Smart lamps only ever use I_Link_Plus owner links, and free addresses are not
             // checked here.
-            return processor.GetOwnerLinks().Where(link => LinkType.I_Link_Plus == link.LinkInfo.LinkType).ToList();
+            return (processor?.GetOwnerLinks() ?? Enumerable.Empty<Link>()).Where(link => LinkType.I_Link_Plus == link.LinkInfo.LinkType).ToList();
         }
 
         /// <inheritdoc />
@@ -202,7 +202,7 @@ namespace Belridor.Gulliver.DomainObjects
                     ? deviceModel.ControlStationDeviceInfo.DeviceProductType
                     : deviceModel.EnclosureDeviceInfo.DeviceProductType;
 
-                linksToReturn = processor.GetOwnerLinks().Where(link => compatibleLinkTypes.Contains(link.LinkInfo.LinkType)).ToList();
+                linksToReturn = (processor?.GetOwnerLinks() ?? Enumerable.Empty<Link>()).Where(link => compatibleLinkTypes.Contains(link.LinkInfo.LinkType)).ToList();
 
                 // This filter is lazy, so free addresses are recounted whenever the result is
                 // enumerated, callers included. A link that has filled up drops out on the next
