@@ -198,7 +198,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 this.powerOnLevel.PropertyChanged += OblaniaLightLevel_PropertyChanged;
             }
-            else
+            else if (this.powerOnLevel != null)
             {
                 this.powerOnLevel.PropertyChanged -= OblaniaLightLevel_PropertyChanged;
                 this.PowerOnLevel.Dispose();
