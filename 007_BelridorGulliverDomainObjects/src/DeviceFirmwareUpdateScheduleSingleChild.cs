@@ -26,7 +26,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             bool oldSuppress = this.Owner.SuppressListChangedEvent;
             Owner.SuppressListChangedEvent = true;
-
+            try
+            {
             if(!this.Owner.IsNew)
             {
                 using (IDBProvider dataAccess = DataAccessManager.NewProjectProvider("sel_DeviceFirmwareUpdateSchedulesInDomain"))
@@ -43,7 +44,11 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                 }
             }
-            Owner.SuppressListChangedEvent = oldSuppress;
+            }
+            finally
+            {
+                Owner.SuppressListChangedEvent = oldSuppress;
+            }
         }
 
         public DeviceFirmwareUpdateSchedule SetNew()
