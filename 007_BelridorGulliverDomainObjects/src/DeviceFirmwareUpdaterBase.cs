@@ -127,6 +127,8 @@ namespace Belridor.Gulliver.DomainObjects
                 // Denominator for the device count in progress reports.
                 this.devicesToUpdateCount = devices.Count;
                 this.firmwareUpdateInProgress = true;
+                try
+                {
 
                 // Puts the device command server into its start state; this pairs with the
                 // shutdown sent from ResetFirmwareUpdater.
@@ -172,10 +174,14 @@ namespace Belridor.Gulliver.DomainObjects
                     this.RaiseFirmwareUpdateFailedEvent(stringManager.GetString(I18NStringKey.FirmwareUpdateFilesNotReady), UpdateDeviceFirmwareErrorType.FirmwareFileNotReady);
                 }
 
-                // Reset runs on success and failure alike and before the completion event, so
-                // listeners receive completion after the counters and link state have been
-                // cleared.
-                this.ResetFirmwareUpdater();
+                }
+                finally
+                {
+                    // Reset runs on success and failure alike and before the completion event, so
+                    // listeners receive completion after the counters and link state have been
+                    // cleared.
+                    this.ResetFirmwareUpdater();
+                }
                 this.RaiseOverallProgressUpdateEvent(FirmwareUpdateProcessAction.ReadyForNextDeviceType);
                 if (GulliverConfiguration.Instance.LogDeviceFirmwareUpdate &&
                     this is QSFirmwareUpdaterByDeviceClass)
@@ -322,7 +328,10 @@ namespace Belridor.Gulliver.DomainObjects
                                         break;
                                 }
 
-                                // Log the Failure details for all Failure Errors irrespective of the error type
+                                // Log the Failure details for all Failure Errors not already logged by the link-ending cases above
+                                if (errorType != UpdateDeviceFirmwareErrorType.NoDevicesFoundOnLink &&
+                                    errorType != UpdateDeviceFirmwareErrorType.LinkFamilyTimedOut &&
+                                    errorType != UpdateDeviceFirmwareErrorType.LastCommandFailedWithUnknownError)
                                 this.UpdateProgressInfo(linkFirmwareUpdateInfo, failedDevices,
                                     FirmwareOperationStatus.Failed, errorType);
                             }
@@ -849,10 +858,10 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                     // For class-based devices the entry is added to the link's class update info,
                     // and the device's address on its link is stored once per device.
-                    if (device.DeviceClassType != DeviceClass.Unspecified)
+                    if (device.DeviceClassType != DeviceClass.Unspecified && linkFirmwareUpdateInfo != null)
                         linkFirmwareUpdateInfo.AddQSFirmwareUpdateInfo(deviceFirmwareInfo, true);
 
-                    if (device.DeviceClassType != DeviceClass.Unspecified && deviceFirmwareInfoList != null)
+                    if (device.DeviceClassType != DeviceClass.Unspecified && deviceFirmwareInfoList != null && linkFirmwareUpdateInfo != null)
                     {
                         // If this QS device is not already added to this link's device dictionary
                         if (!linkFirmwareUpdateInfo.QSDeviceToLinkAddress.ContainsKey(device))
@@ -1099,7 +1108,9 @@ namespace Belridor.Gulliver.DomainObjects
                     LinkCommandsStatus.IsCancelRequested)
                 {
                     this.UpdateProgressInfo(linkFirmwareUpdateInfo,
-                                       new BitArray(linkFirmwareUpdateInfo.CurrentCommandParameters.DeviceBitMap),
+                                       linkFirmwareUpdateInfo.CurrentCommandParameters != null
+                                           ? new BitArray(linkFirmwareUpdateInfo.CurrentCommandParameters.DeviceBitMap)
+                                           : new BitArray(0, true),
                                        FirmwareOperationStatus.Failed,
                                        UpdateDeviceFirmwareErrorType.UpdateTimedOut);
                     while (linkFirmwareUpdateInfo.CommandCount != 0)
