@@ -657,7 +657,9 @@ namespace Belridor.Gulliver.DomainObjects
             // Two associations count as clones when their sensors, their parent devices and their
             // sensor sort orders all match.
             if (
-                !this.AssociatedSensor.IsCloneOf(targetDeviceSensorAssociation.AssociatedSensor)
+                (this.AssociatedSensor == null || targetDeviceSensorAssociation.AssociatedSensor == null
+                    ? this.AssociatedSensor != targetDeviceSensorAssociation.AssociatedSensor
+                    : !this.AssociatedSensor.IsCloneOf(targetDeviceSensorAssociation.AssociatedSensor))
                 || !this.CommunicationsMasterDevice.IsCloneOf(targetDeviceSensorAssociation.CommunicationsMasterDevice)
                 || this.SensorSortOrder != targetDeviceSensorAssociation.SensorSortOrder
                 )
