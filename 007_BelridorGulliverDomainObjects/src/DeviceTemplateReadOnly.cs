@@ -570,6 +570,7 @@ namespace Belridor.Gulliver.DomainObjects {
                 case Infra.DomainObjectFramework.ObjectType.Sensor:
                 case Infra.DomainObjectFramework.ObjectType.SensorGroup:
                 case Infra.DomainObjectFramework.ObjectType.SubScene:
+                case Infra.DomainObjectFramework.ObjectType.NetworkDevice:
                 case Infra.DomainObjectFramework.ObjectType.LightWizardTemplate:
                 case Infra.DomainObjectFramework.ObjectType.LinkingDevice:
                 case Infra.DomainObjectFramework.ObjectType.CarrierPlate:
@@ -593,6 +594,7 @@ namespace Belridor.Gulliver.DomainObjects {
                 case Infra.DomainObjectFramework.ObjectType.Sensor:
                 case Infra.DomainObjectFramework.ObjectType.SensorGroup:
                 case Infra.DomainObjectFramework.ObjectType.SubScene:
+                case Infra.DomainObjectFramework.ObjectType.NetworkDevice:
                 case Infra.DomainObjectFramework.ObjectType.LightWizardTemplate:
                 case Infra.DomainObjectFramework.ObjectType.LinkingDevice:
                 case Infra.DomainObjectFramework.ObjectType.CarrierPlate:
