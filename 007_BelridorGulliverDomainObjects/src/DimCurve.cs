@@ -212,7 +212,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 return dimCurves.Where(curve => curve.DimCurveInfo.Id != 4u);
             }
-            return Array.Empty<DimCurve>();
+            return dimCurves ?? Array.Empty<DimCurve>();
         }
 
         private static string NameFromCurveId(uint warmDimCurveId)
