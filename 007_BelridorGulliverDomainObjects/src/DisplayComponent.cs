@@ -227,7 +227,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // positioned on the row for this id.
                     using (IDBProvider dataManager = DataAccessManager.NewProjectProvider("sel_DisplayComponent"))
                     {
-                        dataManager.Add("@InpDisplayComponenttId", id);
+                        dataManager.Add("@InpDisplayComponentID", id);
                         reader = dataManager.ExecuteReader();
                         if (reader.Read())
                         {
