@@ -677,7 +677,7 @@ namespace Belridor.Gulliver.DomainObjects
      
         public TimeClock AddNewTimeClock(string name, bool isSystemTimeclock)
         {
-            Domain domain = (Domain)new AddNewTimeclockCommand(this, name, true).Execute();
+            Domain domain = (Domain)new AddNewTimeclockCommand(this, name, isSystemTimeclock).Execute();
             return domain.ChildTimeClocks[domain.ChildTimeClocks.Count - 1];
         }
 
@@ -759,7 +759,7 @@ namespace Belridor.Gulliver.DomainObjects
         public ProgrammingModel AddNewProgrammingModel(string name, ObjectType objectType, int index)
         {
             var x = (Domain)(new AddNewGlobalProgrammingModelCommand(this, objectType, name, index).Execute());
-            return x.GlobalProgrammingModels[x.GlobalProgrammingModels.Count - 1];
+            return x.GlobalProgrammingModels[index];
         }
         #endregion
     }
