@@ -562,6 +562,11 @@ namespace Belridor.Gulliver.DomainObjects
             // command, before any device is assigned.
             Link myRoomPrimeLink = null;
             IEnumerable<DomainDeviceBase> devicesListToAssignOnLink = devicesToAssignOnLink;
+            // A null or empty list assigns every device under the root area.
+            if (devicesToAssignOnLink == null || devicesToAssignOnLink.Count() == 0)
+            {
+                devicesListToAssignOnLink = RootArea.GetAllDevices();
+            }
             // we will have to add myroom prime link here as we want to make sure we have a link already created. 
             myRoomPrimeLink = AddNewLinkInternal(ModelInfoController.GetController().GetLinkInfo(LinkType.MyRoomPrimeLink));
 
