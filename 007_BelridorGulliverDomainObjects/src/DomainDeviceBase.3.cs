@@ -1402,7 +1402,7 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         if (map.ShortFormPropertyAddressMapInfo.ReferenceComponentNumber == this.SceneController.ComponentNumber)
                         {
-                            AssignNextPropertyAddress(assignedLink, assignPropertyAddress, map);
+                            assignPropertyAddress = AssignNextPropertyAddress(assignedLink, assignPropertyAddress, map);
                         }
                     }
                 }
