@@ -286,10 +286,11 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The loop only runs when the list has entries, so the middle clause holds
                 // whenever CCI programming is not retained. The whole condition therefore creates
-                // a new connection if the model did not change, or if the source model does not
-                // retain CCI programming for the new model.
-                if ((isModelInfoChanged && !sensorConnectionDetailInfo.IsContactClosureInputSensorConnection
-                        && !(sourceModelInfo.IsCCIProgrammingRetained(modelInfo))) || (!(sourceModelInfo.IsCCIProgrammingRetained(modelInfo)) && modelInfo.SensorConnectionInfo.SensorConnectionDetailInfoList.Count > 0) ||
+                // a new connection if the model did not change, if the detail is not a contact
+                // closure input, or if the source model does not retain CCI programming for the
+                // new model.
+                if ((isModelInfoChanged && !sensorConnectionDetailInfo.IsContactClosureInputSensorConnection)
+                        || (!(sourceModelInfo.IsCCIProgrammingRetained(modelInfo)) && modelInfo.SensorConnectionInfo.SensorConnectionDetailInfoList.Count > 0) ||
                     !isModelInfoChanged)
 
                 {
