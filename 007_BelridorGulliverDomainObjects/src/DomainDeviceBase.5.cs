@@ -895,7 +895,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         private void ReAssignLoads(Dictionary<Zone, uint> mappingsZoneWithAddressOnLink, Dictionary<SwitchLeg, uint> mappingsSwitchLegWithAddressOnLink, IEnumerable<Emitter> assignedEmitters)
         {
-            if (mappingsZoneWithAddressOnLink.Count > 0 && mappingsSwitchLegWithAddressOnLink.Count > 0)
+            if (mappingsZoneWithAddressOnLink.Count == 0 && mappingsSwitchLegWithAddressOnLink.Count == 0 && !assignedEmitters.Any())
             {
                 return;
             }
