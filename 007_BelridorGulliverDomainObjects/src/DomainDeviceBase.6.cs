@@ -80,6 +80,7 @@ namespace Belridor.Gulliver.DomainObjects
 						var secondarySensorConnection = availableBallastDevice.ChildSensorConnections
 							.Where(s => s.SensorConnectionDetailInfo.SensorTypes == SensorTypes.DayLightingHarvestingBallast).ToList()[0];
 						AssignSensor(secondarySensorConnection, secondarySensor);
+						secondarySensor = null;
 					}
 				}
 				else
@@ -402,6 +403,7 @@ namespace Belridor.Gulliver.DomainObjects
 				for (int loopIndex = 0; loopIndex < countInList; loopIndex++)
 				{
 					if (triacBallastList[loopIndex] != null
+					    && ChildZoneControlUIs[loopIndex].AssignedZone != null
 					    && ChildZoneControlUIs[loopIndex].AssociatedSwitchLegController != null
 					    && ChildZoneControlUIs[loopIndex].AssociatedSwitchLegController.SwitchLegControllerInfo.IsTriacSwitchLegController)
 					{
