@@ -345,7 +345,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Default parameters are looked up only for the contact-closure and binary
             // remote-device control types listed below.
-            List<ParameterValueDisplayObject> parameterDisplayList = null;
+            List<ParameterValueDisplayObject> parameterDisplayList = new List<ParameterValueDisplayObject>();
             if ((ControlType == ControlType.ContactClosureNo) ||
                 (ControlType == ControlType.ContactClosureNc) ||
                 (ControlType == ControlType.ContactClosureNormallyOpen) ||
