@@ -90,9 +90,9 @@ namespace Belridor.Gulliver.DomainObjects
 
             // Keys are the zones reached through this device's own control UIs, and values hold
             // assigned remote Maestro or Darter UIs with this device's own UIs removed by Except.
-            // A zone reached through two child UIs appears twice in the source list, and
-            // Dictionary.Add then throws ArgumentException.
-            foreach (Zone zone in GetZonesCollectionFromChildZoneControlUIs())
+            // A zone reached through two child UIs appears twice in the source list, and is
+            // added only once.
+            foreach (Zone zone in GetZonesCollectionFromChildZoneControlUIs().Distinct())
             {
                 zoneControlUIList.Add(zone, zone.GetAssignedZoneControlUIs().Where(p =>
                 {
@@ -111,7 +111,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             // Same keys as above, but values come from the zone's remotely assigned UIs, and this
             // device's own UIs are not excluded.
-            foreach (Zone zone in GetZonesCollectionFromChildZoneControlUIs())
+            foreach (Zone zone in GetZonesCollectionFromChildZoneControlUIs().Distinct())
             {
                 zoneControlUIList.Add(zone, zone.GetRemotelyAssignedZoneControlUIs().
                     Where(p => { var controlStation = Zone.GetControlStationDeviceType(p); 
@@ -216,11 +216,11 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // With several controllers, a leg whose first fixture is a smart-load fixture
                     // is included only if it is a DALI load and the controller has a compatible
-                    // TVM interface, and is skipped otherwise; that leg needs at least one fixture
-                    // assignment for the lookup. A single controller always contributes its leg.
+                    // TVM interface, and is skipped otherwise; a leg with no fixture assignments
+                    // is treated as not smart. A single controller always contributes its leg.
                     if (totalChildSLCForCurrentDevice != 1)
                     {
-                        if (swLegController.AssignedSwitchLeg.GetFixtureAssignments()[0].AssignedFixture.IsSmartLoadFixture)
+                        if (swLegController.AssignedSwitchLeg.GetFixtureAssignments().Count > 0 && swLegController.AssignedSwitchLeg.GetFixtureAssignments()[0].AssignedFixture.IsSmartLoadFixture)
                         {
                             if (swLegController.AssignedSwitchLeg.LoadType.IsDALI() && swLegController.SwitchLegControllerInfo.GetCompatibleTVMInterface() != null)
                             {
