@@ -61,6 +61,8 @@ namespace Belridor.Gulliver.DomainObjects
 					// List-changed events are held off while the rows are added and are turned
 					// back on after the loop.
 					this.OwnerOfTheList.SuppressListChangedEvent = true;
+					try
+					{
 					while (reader.Read())
 					{
 						// Cached modes are reused, so a mode that is already loaded is added as
@@ -68,7 +70,11 @@ namespace Belridor.Gulliver.DomainObjects
 						DomainMode item = DomainMode.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
 						this.Add(item);
 					}
-					this.OwnerOfTheList.SuppressListChangedEvent = false;
+					}
+					finally
+					{
+						this.OwnerOfTheList.SuppressListChangedEvent = false;
+					}
 				}
 			}
 		}
