@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.DomainObjects
         csvFriendlyValue = value.ToString();
         // For example, He said "hi", ok becomes "He said ""hi"", ok". A value with none of these
         // characters is written unchanged.
-        if (csvFriendlyValue.Contains(",") || csvFriendlyValue.Contains("\"") || csvFriendlyValue.Contains(Environment.NewLine))
+        if (csvFriendlyValue.Contains(",") || csvFriendlyValue.Contains("\"") || csvFriendlyValue.Contains("\n") || csvFriendlyValue.Contains("\r"))
         {
           // double values quotes - as value contains double quote
           csvFriendlyValue = "\"" + csvFriendlyValue.Replace("\"", "\"\"") + "\"";
