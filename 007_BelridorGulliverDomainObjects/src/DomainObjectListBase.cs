@@ -471,10 +471,10 @@ namespace Belridor.Gulliver.DomainObjects
         internal virtual void MoveBackwardChildrenProperties(int startIndex, int groupCount, int totalCount)
         {
             // startIndex counts groups, so the first index is startIndex * groupCount, and
-            // totalCount is the highest index touched, so it must be below Count. Going upward,
-            // each item takes the properties of the item groupCount places before it. Example:
-            // startIndex 1, groupCount 2, totalCount 6: item 4 takes from 2, item 5 from 3, and
-            // item 6 from 4, which by then already holds item 2's values.
+            // totalCount is the highest index touched, so it must be below Count. The copy goes
+            // into its argument, so going upward each item takes the properties of the item
+            // groupCount places after it before that one is overwritten. Example: startIndex 1,
+            // groupCount 2, totalCount 6: item 2 takes from 4, item 3 from 5, and item 4 from 6.
             for (int i = startIndex * groupCount; i <= totalCount - groupCount; i++)
             {
                 this[i + groupCount].CopySingleChildProperty(this[i]);
@@ -490,9 +490,9 @@ namespace Belridor.Gulliver.DomainObjects
         internal virtual void MoveForwardChildrenProperties(int startIndex, int groupCount, int totalCount)
         {
             // Works downward from index totalCount, each item taking the properties of the item
-            // groupCount places after it, down to the start of the given group. Example:
-            // startIndex 1, groupCount 2, totalCount 6: item 4 takes from 6, item 3 from 5, and
-            // item 2 from 4, which by then already holds item 6's values.
+            // groupCount places before it, down to the group after the given one, so each source is
+            // read before it is overwritten. Example: startIndex 1, groupCount 2, totalCount 6:
+            // item 6 takes from 4, item 5 from 3, and item 4 from 2.
             for (int i = totalCount; i >= (startIndex * groupCount) + groupCount; i--)
             {
                 this[i - groupCount].CopySingleChildProperty(this[i]);
@@ -1054,6 +1054,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The base is trimmed, and the separator is appended only if something is left, so an
             // empty or blank base gives plain numbers such as '004' with a length of 3.
+            var requestedBaseName = baseName;
             baseName = baseName.Trim();
 
             if (baseName.Length > 0)
@@ -1143,10 +1144,10 @@ namespace Belridor.Gulliver.DomainObjects
                 baseName += iMaxSuffix.ToString(I18NManager.CurrentCulture);
             }
 
-            // If the finished name fails the Name validation rules and is not the default base
-            // name itself, generation runs again with DefaultItemBaseName as the base. The rerun
-            // uses the same items, suffix floor, ignore handler and separator.
-            if (!this.ValidatedName(baseName) && !baseName.Equals(this.DefaultItemBaseName))
+            // If the finished name fails the Name validation rules and was not built from the
+            // default base name, generation runs again with DefaultItemBaseName as the base. The
+            // rerun uses the same items, suffix floor, ignore handler and separator.
+            if (!this.ValidatedName(baseName) && !requestedBaseName.Equals(this.DefaultItemBaseName))
             {
                 // specified base name is not a valid base name .. so use default
                 baseName = this.DefaultItemBaseName;
