@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         s = lineItem.ModelInfo.GetBelridorModelNumberWithColorGroupAndColor(lineItem.ModelInfo.ControlStationDeviceInfo.FaceplateSystemInfo.GetColorFinish(lineItem.BelridorColorInfo), lineItem.BelridorColorInfo.Abbreviation);
                     }
-                    else if (lineItem.ModelInfo.ControlStationDeviceInfo.FaceplateSystemInfo.FaceplateSystem == FaceplateSystem.CON_PICO_ONLY_2_60)
+                    else if (lineItem.ModelInfo.ControlStationDeviceInfo.FaceplateSystemInfo?.FaceplateSystem == FaceplateSystem.CON_PICO_ONLY_2_60)
                     {
                         s = lineItem.ModelInfo.GetFullBelridorModelNumber(lineItem.BelridorColorInfo);
                     }
@@ -425,6 +425,10 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 return false;
             }
+            catch (UnauthorizedAccessException)
+            {
+                return false;
+            }
             finally
             {
                 fileStream?.Close();
@@ -710,7 +714,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public static int GetInteger(this double value, int decimalDigitsForDoubleValues = DecimalDigitsForDoubleValues)
         {
-            return (int)(value * Math.Pow(10, decimalDigitsForDoubleValues));
+            return (int)Math.Round(value * Math.Pow(10, decimalDigitsForDoubleValues));
         }
 
         public static double GetAngleFrom(this System.Windows.Point value, System.Windows.Point angleCenterPoint, System.Windows.Point basePoint)
