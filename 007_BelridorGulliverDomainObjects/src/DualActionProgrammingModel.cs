@@ -1506,9 +1506,9 @@ namespace Belridor.Gulliver.DomainObjects
 
 						break;
 					case BelridorListChangedType.ItemMoved:
-						if (!ReleasePreset.ContainsAssignableObject(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup))
+						if (ReleasePreset.ContainsAssignableObject(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup))
 						{
-							ReleasePreset.MovePresetAssignment(e.ItemIndex, presetAssignment);
+							ReleasePreset.MovePresetAssignment(e.ItemIndex, ReleasePreset.GetPresetAssignment(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup));
 						}
 
 						if (AllowDoubleTap.Value && !DoubleTapPreset.ContainsAssignableObject(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup))
@@ -1730,9 +1730,9 @@ namespace Belridor.Gulliver.DomainObjects
 
 						break;
 					case BelridorListChangedType.ItemMoved:
-						if (!PressPreset.ContainsAssignableObject(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup))
+						if (PressPreset.ContainsAssignableObject(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup))
 						{
-							PressPreset.MovePresetAssignment(e.ItemIndex, presetAssignment);
+							PressPreset.MovePresetAssignment(e.ItemIndex, PressPreset.GetPresetAssignment(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup));
 						}
 
 						if (AllowDoubleTap.Value && !DoubleTapPreset.ContainsAssignableObject(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup))
