@@ -111,9 +111,9 @@ public class DynamicComponentNumberManager
                                                                                 "sel_DynamicComponentIdAll",
                                                                                 "upd_DynamicComponentId");
         // The keypad id, type and number go only to the insert command, while the object id goes
-        // to both insert and update.
+        // to insert, update and delete.
         dbProvider.AddColumnToDataSetCommands(dynamicComponentDataTable.Columns[dynamicKeypadIdColumnName], "@DynamicKeypadId", DataSetCommandTypes.Insert);
-        dbProvider.AddColumnToDataSetCommands(dynamicComponentDataTable.Columns[dynamicComponentObjectIdColumnName], "@DynamicComponentObjectId", DataSetCommandTypes.Update | DataSetCommandTypes.Insert);
+        dbProvider.AddColumnToDataSetCommands(dynamicComponentDataTable.Columns[dynamicComponentObjectIdColumnName], "@DynamicComponentObjectId", DataSetCommandTypes.Update | DataSetCommandTypes.Insert | DataSetCommandTypes.Delete);
         dbProvider.AddColumnToDataSetCommands(dynamicComponentDataTable.Columns[dynamicComponentObjectTypeColumnName], "@DynamicComponentObjectType", DataSetCommandTypes.Insert);
         dbProvider.AddColumnToDataSetCommands(dynamicComponentDataTable.Columns[dynamicComponentNumberColumnName], "@DynamicComponentNumber", DataSetCommandTypes.Insert);
         return dbProvider;
