@@ -130,7 +130,11 @@ namespace Belridor.Gulliver.DomainObjects.ELCD
             if (zoneParameters.FixtureParameters.Exists(fixtureParameter => fixtureParameter.IsControlledByAWN == true))
             {
                 modelInfo = ModelInfo.Fetch(CCXFixtureShuntModelInfoId);
-                IsELCDAvailableForProject(modelInfo);
+                if (IsELCDAvailableForProject(modelInfo) is false)
+                {
+                    modelInfo = null;
+                }
+
                 return modelInfo;
             }
 
