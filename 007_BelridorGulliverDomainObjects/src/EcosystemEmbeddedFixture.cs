@@ -130,9 +130,9 @@ namespace Belridor.Gulliver.DomainObjects
             MultiSWLZonesCannotBeAssignedtoZCUIWithSWLC.Create(typeof(EcosystemEmbeddedFixture), typeof(AssignItemCommand), I18NStringKey.Error_LoadTypeIsIncompatibleWithControllerAsAtLeastOneMultiSWLZoneAlsoExist);
 
             // Required common with drag and drop or assign functionality
-            MaxNumOfLoadsPerLinkRule.Create(typeof(EcosystemEmbeddedFixture), typeof(BelridorFixture), I18NStringKey.Error_CannotSwitchLoadTypeIfMultipleLoadsPresent);
-            // Keyed on the BelridorFixture type rather than a property or a command, so the
-            // loads-per-link limit is also registered against that fixture type.
+            MaxNumOfLoadsPerLinkRule.Create(typeof(AssignItemCommand), typeof(EcosystemEmbeddedFixture), I18NStringKey.Error_CannotSwitchLoadTypeIfMultipleLoadsPresent);
+            // Keyed on the AssignItemCommand type rather than a property, so the
+            // loads-per-link limit is checked when the fixture is assigned.
             IsSensorCompatibleToNonEcoDevice.Create(typeof(EcosystemEmbeddedFixture), typeof(AssignItemCommand), I18NStringKey.Error_SensorsAssignedToDeviceAreIncompatible);
             LUTELICompatibleDeviceRule.Create(typeof(EcosystemEmbeddedFixture), typeof(AssignItemCommand), I18NStringKey.Error_DeviceSelectedCannotBeAppliedToZone);
             NonEcoDeviceHasLoadsWithSameEmergencyStatus.Create(typeof(EcosystemEmbeddedFixture), typeof(AssignItemCommand), I18NStringKey.Error_LoadTypeChangeNotAllowedAsLoadsHaveDifferentEmergencyStatus);
