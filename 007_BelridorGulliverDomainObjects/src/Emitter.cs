@@ -1883,15 +1883,15 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// After the lamp's fixture is replaced, a zoned emitter hooks the new fixture, resets zone
-        /// programming if the load type changed, and takes the new physical limits.
+        /// After the lamp's fixture is replaced, the emitter hooks the new fixture, resets zone
+        /// programming if it is zoned and the load type changed, and takes the new physical limits.
         /// </summary>
         private void ParentSmartLamp_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == "AssignedFixture" && AssociatedZone != null && ParentSmartLamp.AssignedFixture != null)
+            if (e.PropertyName == "AssignedFixture" && ParentSmartLamp.AssignedFixture != null)
             {
                 ParentSmartLamp.AssignedFixture.PropertyChanged += ParentSmartLampAssignedFixture_PropertyChanged;
-                if (previousAssignedLoadType != ParentSmartLamp.AssignedFixture.LoadType)
+                if (AssociatedZone != null && previousAssignedLoadType != ParentSmartLamp.AssignedFixture.LoadType)
                 {
                     ResetZoneProgrammingAndControlType();
                 }
