@@ -251,7 +251,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 return connectionOwner.GetAllConnections(connectionType);
             }
-            return ParentEmitter.GetConnections(connectionType);
+            return ParentEmitter.GetAllConnections(connectionType);
         }
 
         /// <summary>
