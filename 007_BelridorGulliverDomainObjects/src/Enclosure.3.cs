@@ -290,7 +290,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // The null-conditional read yields null when there are no QuoteProperties, and
                     // that null is what gets compared with the new string and returned.
                     object oldValue = this.QuoteProperties?.GetPropertyValue<string>(QuotePropertyType.PanelId);
-                    if ((string)oldValue != (string)propertyValue)
+                    if (this.QuoteProperties != null && (string)oldValue != (string)propertyValue)
                     {
                         this.QuoteProperties.SetPropertyValue(QuotePropertyType.PanelId, (string)propertyValue);
                         RaisePropertyChangeAndMarkDirty("CommercialQuotePanelId");
