@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // Except removes processors, and FirstOrDefault gives null when no
                         // remaining device has a wired link.
                         var allocatedDeviceUsingPS = ObservableEnclosureDevices.Except(ObservableProcessors).FirstOrDefault(ed => ed.GetLinksAssignedTo().Any(link => link.LinkInfo.LinkType.IsWired()));
-                        if(allocatedDeviceUsingPS != null)
+                        if(allocatedDeviceUsingPS != null && allocatedDeviceUsingPS.GetVisibleTLinkNodeForDevice() != null)
                         {
                             // The T-link is reached through the parent of the anchor device's
                             // visible T-link node; the as cast gives null when that parent is not
