@@ -448,17 +448,28 @@ namespace Belridor.Gulliver.DomainObjects
                 ObservableEnclosureDevices.Where(device => device.LinkToCommunicationsMasterDevice != null).ToList().ForEach(device => device.LinkToCommunicationsMasterDevice.UnassignLinkNode(device.LinkNodeToCommunicationsMasterDevice));
             }
 
-            // Each saved leg goes to the controller whose OutputNumber equals its key and is then
-            // removed, so no leg is assigned twice. Keys with no matching controller are left
-            // unassigned.
+            // Each saved leg goes to the controller whose OutputNumber plus its manager's offset
+            // equals its key and is then removed, so no leg is assigned twice. Keys with no
+            // matching controller are left unassigned.
             if (assignedSwitchLegs.Count > 0)
             {
-                ChildEnclosureDevices.SelectMany(device => device.GetSwitchLegControllers()).ToList().ForEach(controller =>
+                ushort switchLegOffset = 0;
+                ChildEnclosureDevices.ToList().ForEach(device =>
                 {
-                    if (assignedSwitchLegs.ContainsKey(controller.OutputNumber))
+                    ushort deviceOffset = switchLegOffset;
+                    device.GetSwitchLegControllers().ToList().ForEach(controller =>
                     {
-                        controller.AssignSwitchLeg(assignedSwitchLegs[controller.OutputNumber]);
-                        assignedSwitchLegs.Remove(controller.OutputNumber);
+                        ushort switchLegKey = (ushort)(controller.OutputNumber + deviceOffset);
+                        if (assignedSwitchLegs.ContainsKey(switchLegKey))
+                        {
+                            controller.AssignSwitchLeg(assignedSwitchLegs[switchLegKey]);
+                            assignedSwitchLegs.Remove(switchLegKey);
+                        }
+                    });
+
+                    if (device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.SwitchLegManager)
+                    {
+                        switchLegOffset += (ushort)device.childSwitchLegControllers.Count;
                     }
                 });
 
