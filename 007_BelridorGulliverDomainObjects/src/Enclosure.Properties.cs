@@ -380,7 +380,7 @@ namespace Belridor.Gulliver.DomainObjects
             // constant, cast to int; other power panels use the solution's SupportedVoltage.
             if (ModelInfo.EnclosureInfo.EnclosureType.IsAPowerPanel())
             {
-                voltage = IsGenericPowerPanel ? (int)PowerPanelModelSolution.GenericPanelVoltage : PowerPanelModelSolution.SupportedVoltage;
+                voltage = IsGenericPowerPanel ? (int)PowerPanelModelSolution.GenericPanelVoltage : PowerPanelModelSolution?.SupportedVoltage;
             }
             return voltage;
         }
