@@ -216,6 +216,11 @@ namespace Belridor.Gulliver.DomainObjects
                             // Non-DIN rail panel: the panel is created first, and then every
                             // source device is found or created and moved into it.
                             quantumEnclosure = this.CreateEnclosureInTarget(targetArea, ldEnclosureOnPanel);
+                            if (quantumEnclosure == null)
+                            {
+                                continue;
+                            }
+
                             foreach (EnclosureDeviceDTO ledevice in ldEnclosureOnPanel.EnclosureDevices)
                             {
                                 Enclosure matchedEnclosureDevice = this.GetMatchingEnclosureDeviceInTargetArea(ledevice, targetArea);
@@ -747,8 +752,8 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Maps the enclosure itself, then each source device by index. Example: with 3 source
         /// devices and 2 target devices, only indices 0 and 1 are tried. At each index, the first
-        /// target device of the same model is taken, unless the source device already has a
-        /// mapping.
+        /// not yet mapped target device of the same model is taken, unless the source device
+        /// already has a mapping.
         /// </summary>
         private void ResolveEnclosureDevices(EnclosureDTO ldEnclosure, Enclosure quantumEnclosure, bool isNewTargetEnclosure)
         {
@@ -762,7 +767,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // The cache check is on the source device id, so a source device mapped
                     // earlier is not resolved a second time.
-                    EnclosureDevice matchedEnclosure = quantumEnclosure.GetEnclosureDevices().FirstOrDefault(ed => ed.ModelInfo.Id.Equals(ldEnclosureDevice.ModelInfoId) && !this.cache.GetAllSourceIds(ldEnclosureDevice.ObjectType).Contains(ldEnclosureDevice.Id));
+                    EnclosureDevice matchedEnclosure = quantumEnclosure.GetEnclosureDevices().FirstOrDefault(ed => ed.ModelInfo.Id.Equals(ldEnclosureDevice.ModelInfoId) && !this.cache.GetAllSourceIds(ldEnclosureDevice.ObjectType).Contains(ldEnclosureDevice.Id) && !this.cache.GetAllTargetIds(ed.ObjectType).Any(id => id == ed.Id));
                     if (matchedEnclosure != null)
                     {
                         this.ResolvePanelEnclosureDevices(ldEnclosureDevice, matchedEnclosure, isNewTargetEnclosure);
