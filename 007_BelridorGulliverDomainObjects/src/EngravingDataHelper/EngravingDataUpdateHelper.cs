@@ -70,11 +70,15 @@ namespace Belridor.Gulliver.DomainObjects.EngravingDataHelper
             {
                 Log.LogInformation("Loading engraving data for personalization ID {PersonalizationId} for gang: {Gang}, button: {PositionNumber}, supportsEngravingIcons: {SupportsEngravingIcons}", engravingData.PersonalizationId, engravingData.Gang, engravingData.PostionNumber, this.personalizableItem.SupportsEngravingIconsDuringImport);
                 
-                // Items that accept icons take every record as it is; this branch does not advance
-                // currentButtonCount, so the true outcome is never reported from here.
+                // Items that accept icons take every record as it is; each record still advances
+                // currentButtonCount toward the true outcome.
                 if (this.personalizableItem.SupportsEngravingIconsDuringImport)
                 {
                     SaveEngravingTextToEngravingPosition(engravingPosition, engravingData);
+                    if (++this.currentButtonCount == this.totalButtonCount)
+                    {
+                        InvokeAndClearCallback(true);
+                    }
                 }
                 else if (HasEngravingIcon(engravingData))
                 {
