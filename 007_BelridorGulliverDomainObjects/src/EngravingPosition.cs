@@ -1869,25 +1869,30 @@ namespace Belridor.Gulliver.DomainObjects
             // new content.
             this.suppressEngravingUpdation = true;
 
-            if (this.IsButtonEngravingOptionsValid)
+            try
             {
-                this.ButtonEngravingOption = ButtonEngravingOption.Null;
-            }
+                if (this.IsButtonEngravingOptionsValid)
+                {
+                    this.ButtonEngravingOption = ButtonEngravingOption.Null;
+                }
             
-            //// Text should be cleared first to remove any validation
-            this.Text = string.Empty;
-            this.IconCharacter = null;
+                //// Text should be cleared first to remove any validation
+                this.Text = string.Empty;
+                this.IconCharacter = null;
 
-            //// Set the icon and text based on the suggestion.
-            this.Text = buttonEngravingSuggessionInfo.EngravingText;
-            this.IconCharacter = buttonEngravingSuggessionInfo.EngravingIconId;
+                //// Set the icon and text based on the suggestion.
+                this.Text = buttonEngravingSuggessionInfo.EngravingText;
+                this.IconCharacter = buttonEngravingSuggessionInfo.EngravingIconId;
 
-            if (this.IsButtonEngravingOptionsValid)
-            {
-                this.SetButtonEngravingOption();
+                if (this.IsButtonEngravingOptionsValid)
+                {
+                    this.SetButtonEngravingOption();
+                }
             }
-
-            this.suppressEngravingUpdation = false;
+            finally
+            {
+                this.suppressEngravingUpdation = false;
+            }
         }
 
         /// <summary>
@@ -1970,6 +1975,10 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         //// Trim text to fit updates
                         text = text.Substring(0, text.Length - 1);
+                    }
+                    else
+                    {
+                        throw;
                     }
                 }
             } 
