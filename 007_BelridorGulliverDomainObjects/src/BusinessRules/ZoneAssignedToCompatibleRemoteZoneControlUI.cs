@@ -390,13 +390,13 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 else
                 {
                     // When a fixture group is assigned instead of a single fixture, its first
-                    // assigned fixture is the one tested.
-                    fixture = ((FixtureGroup)updateAssignedFixtureCommand.NewFixtureObject).GetAssignedFixtures()[0];
+                    // assigned fixture is the one tested; a group with none passes.
+                    fixture = ((FixtureGroup)updateAssignedFixtureCommand.NewFixtureObject).GetAssignedFixtures().FirstOrDefault();
                 }
 
                 // Goes through IsDeviceComaptibleWithLoad, so a stairwell fixture also needs a
                 // stairwell-capable device on the zone.
-                return IsDeviceComaptibleWithLoad(fixture, associatedZone);
+                return fixture == null || IsDeviceComaptibleWithLoad(fixture, associatedZone);
             }
             else if (command is UpdateMultiZoneFixtureAssignmentCommand)
             {
