@@ -85,6 +85,13 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         {
             // The child goes back to its recorded sort order under the old parent.
             oldParent.MoveChildInternal(child, oldIndex);
+
+            // Moves brokenness back to the old parent when the child had changed parent.
+            if (!child.ValidationState.IsValid && Target != oldParent)
+            {
+                Target.ValidationState.NumberOfBrokenDirectDescendants--;
+                oldParent.ValidationState.NumberOfBrokenDirectDescendants++;
+            }
         }
 
         protected override string GetName()
