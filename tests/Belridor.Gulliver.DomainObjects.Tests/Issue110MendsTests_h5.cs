@@ -1,0 +1,22 @@
+using Xunit;
+
+namespace Belridor.Gulliver.DomainObjects.Tests;
+
+/// <summary>Issue 110: mends of 007, run through SetPropertyInternal as a property set reaches it.</summary>
+[Collection("Configured")]
+public class Issue110MendsTests_h5
+{
+    [Fact]
+    public void APowerOnStateChangeBetweenTwoStatesWithoutAFixedLevelTakesTheNewState()
+    {
+        var emitterProperties = (DeviceEmitterProperties)Activator.CreateInstance(typeof(DeviceEmitterProperties), nonPublic: true)!;
+        // As while a project loads: no transfer flag is raised, so no project database is reached.
+        emitterProperties.SuppressEvent = true;
+
+        emitterProperties.SetPropertyInternal(nameof(DeviceEmitterProperties.PowerOnStateType), PowerOnStateLevel.FixtureDefault);
+
+        Assert.Equal(PowerOnStateLevel.FixtureDefault, emitterProperties.PowerOnStateType);
+        Assert.Null(emitterProperties.PowerOnLevel);
+        Assert.True(emitterProperties.IsDirty);
+    }
+}
