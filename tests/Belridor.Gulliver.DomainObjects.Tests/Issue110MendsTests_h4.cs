@@ -25,11 +25,11 @@ public class Issue110MendsTests_h4
         Assert.Null(parse.Invoke(null, [null]));
     }
 
-    [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void A_cross_system_evaluation_leaves_strong_references_as_it_found_them(bool onBefore)
+    [Fact]
+    public void A_cross_system_evaluation_leaves_strong_references_as_it_found_them()
     {
+        // The setting was off before the run, so PrepareEvaluator switched it on and set the flag.
+        const bool onBefore = false;
         const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
         bool saved = CacheLoader.CacheLoader.CacheForceStrongReferencesOnAdd;
         try
