@@ -576,7 +576,10 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The routine of each match is deleted; the matching exception schedule itself is
                 // kept.
-                exceptionScheduleToBeDeleted.AssociatedReusableRoutine.Delete();
+                if (exceptionScheduleToBeDeleted.AssociatedReusableRoutine != null)
+                {
+                    exceptionScheduleToBeDeleted.AssociatedReusableRoutine.Delete();
+                }
             }
         }
         /// <summary>
@@ -629,7 +632,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     ExceptionSchedule exceptionSchedule = ExceptionSchedule.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
 
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (exceptionSchedule != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         // The value is discarded; RuntimeDomainObject is read only to build it
                         // when the cache is set to load runtime objects.
