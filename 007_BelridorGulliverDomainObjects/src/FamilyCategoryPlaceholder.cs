@@ -29,8 +29,8 @@ namespace Belridor.Gulliver.DomainObjects
 	public class FamilyCategoryPlaceholder : ProjectDomainObjectBase
 	{
 		/// <summary>
-		/// Stays null when the stored row has no SelectedModelInfoId; SelectedModelInfoId and
-		/// WriteProperties read its Id and so need it set.
+		/// Stays null when the stored row has no SelectedModelInfoId; SelectedModelInfoId reads
+		/// its Id and so needs it set.
 		/// </summary>
 		private ModelInfo selectedModelInfo;
 		private FamilyCategoryInfo familyCategoryInfo;
@@ -248,7 +248,7 @@ namespace Belridor.Gulliver.DomainObjects
 					}
 					break;
 				case "IsAuto":
-					retVal = familyCategoryInfo;
+					retVal = IsAuto;
 					bool newIsAuto = (bool)propertyValue;
 					
 					if (isAuto != newIsAuto)
@@ -299,8 +299,9 @@ namespace Belridor.Gulliver.DomainObjects
 
 			writer.Write("SortOrder_Processor", SortOrder);
 			writer.Write("Name", Name);
-			// Both references must be set here, because their Ids are read directly.
-			writer.Write("SelectedModelInfoId", SelectedModelInfo.Id);
+			// The category reference must be set here, because its Id is read directly; a missing
+			// selected model is written as a null id.
+			writer.Write("SelectedModelInfoId", SelectedModelInfo != null ? SelectedModelInfo.Id : default(uint?));
 			writer.Write("FamilyCategoryInfoId", FamilyCategoryInfo.Id);
 			writer.Write("IsAuto", IsAuto);
 
