@@ -134,6 +134,7 @@ namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
             LoggerHelper.Instance.LoggingMode = NetworkWriterLoggingMode.TextFiles;
             //List of all device class that succesfully updated it's device firmware 
             updatedDeviceClass = new List<DeviceClass>();
+            deviceClassesToBeUpdated = new List<DeviceClass>();
             //all links firmware update info, stores all link id as key and firmware update info as value 
             linkFirmwareUpdateInfos = linkFirmwareInfos;
             //If log file Name is provided by config file then only initialize logging
@@ -150,7 +151,7 @@ namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
             {
                 // Reached when the configured value is null or empty: no text writer is opened, no
                 // banner or device list is written and OnProgressChanged is not subscribed,
-                // although the link map and the updated class list have already been reset.
+                // although the link map and both class lists have already been reset.
                 Log.LogInformation("Device firmware update process is not going to be logged as the log file name is not provided in config file. Please provide the value for the key FirmwareUpdateLogFileDirectory in config");
             }
         }
@@ -226,9 +227,8 @@ namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
                     string deviceTypeName = BelridorEnum.GetValueString(deviceInfo.DeviceClassType, TextFlavor.ScreenDisplay, null);
                     string stringToLog = string.Empty;
                     // Only Completed, Failed and Started produce text; any other status passed in
-                    // writes nothing. Failed picks between two texts: a non-empty ErrorMessage
-                    // gives the failure line with the message, an empty one gives the line
-                    // reporting the class as skipped because it is up to date.
+                    // writes nothing. Failed always writes the failure line: a non-empty
+                    // ErrorMessage is given with it, otherwise the item's status name is given.
                     switch (progressStatus)
                     {
                         //write this when device update is completed successfully
@@ -250,8 +250,8 @@ namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
                                 }
                                 else
                                 {
-                                    //@" _Write1_{0}_t _write2_{1}_t _write3_ skipped_t because they are already up to date"
-                                    stringToLog = stringManager.GetString(I18NStringKey.ComponentsDomainObjectsFirmwareUpdateDeviceFirmwareUpdaterWrite8, progressInfo.DateTimeHeader, deviceCount, deviceTypeName);
+                                    //@" _Write1_{0}_t _write2_{1}_t _write3_ failed_t _write4_{3}"
+                                    stringToLog = stringManager.GetString(I18NStringKey.ComponentsDomainObjectsFirmwareUpdateDeviceFirmwareUpdaterWrite2, progressInfo.DateTimeHeader, deviceCount, deviceTypeName, progressInfo.FirmwareOperationStatus.ToString());
                                 }
                                 // write the failure string
                                 WriteDeviceFirmwareUpdaterLog(stringToLog);
