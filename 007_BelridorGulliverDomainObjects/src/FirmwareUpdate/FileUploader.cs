@@ -133,8 +133,12 @@ namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
                 totalNumberOfFilesToBeSent += firmwareFileNames.Count;
             }
             // Recreated before the notifier starts because every tick sums its values; entries are
-            // added in the loop below, each just before its system's work item is queued.
+            // added here, before the notifier starts and before any work item is queued.
             systemIdToNumberOfFilesSent = new Dictionary<uint, int>();
+            foreach (uint systemId in systemIdToFileNames.Keys)
+            {
+                systemIdToNumberOfFilesSent.Add(systemId, 0);
+            }
             
             progressNotifier = new FileUploadProgressNotifier();
             progressNotifier.StartCrawler();
@@ -147,7 +151,6 @@ namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
 
             foreach (uint systemId in systemIdToFileNames.Keys)
             {
-                systemIdToNumberOfFilesSent.Add(systemId, 0);
                 // Each system gets its own command data, carrying the shared lock and message
                 // builder.
                 FirmwareFileUploadCommandData commandData = new FirmwareFileUploadCommandData(systemId, lockObject, messageString);
@@ -205,8 +208,7 @@ namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
                     }
                     else if (ex is BadResponseException)
                     {
-                        // Bad response from processor, so clean up failed
-                        sb.AppendFormat("{0} {1}{1}", ex.Message, Environment.NewLine);
+                        // Bad response from processor, so clean up failed; its message is already in the text
                     }
                     else
                     {
