@@ -451,7 +451,7 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                     break;
                 case "OblaniaLightBarLensStyle":
-                    oldValue = OblaniaLightBarTrim;
+                    oldValue = OblaniaLightBarLensStyle;
                     OblaniaLightingLoadTypeProperties oblaniaLightingLoadTypePropertiesForLens = CurrentLoadTypeProperties as OblaniaLightingLoadTypeProperties;
                     // The lens style is written only when the light-bar fixture properties exist.
                     // Otherwise the value is ignored without error.
