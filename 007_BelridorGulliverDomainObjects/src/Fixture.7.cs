@@ -420,7 +420,11 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			if (this.BelridorParent is FixtureAssignment)
 			{
-				((SwitchLeg)this.BelridorParent.BelridorParent).AssociatedZone.LoadAllConditions();
+				Zone associatedZone = ((SwitchLeg)this.BelridorParent.BelridorParent).AssociatedZone;
+				if (associatedZone != null)
+				{
+					associatedZone.LoadAllConditions();
+				}
 			}
 		}
 		#endregion//Private methods
