@@ -490,11 +490,11 @@ namespace Belridor.Gulliver.DomainObjects
             foreach (FixtureAssignment fa in associatedFAs)
             {
                 // Assignments are matched to this fixture by comparing ids. Any match whose
-                // NumberOfFixtures is not exactly 1, 0 included, makes the result true, and the
+                // NumberOfFixtures is more than 1 makes the result true, and the
                 // loop stops at the first one.
                 if (this.id == fa.AssignedFixture.id)
                 {
-                    if (fa.NumberOfFixtures != 1)
+                    if (fa.NumberOfFixtures > 1)
                     {
                         isMultiple = true;
                         break;
