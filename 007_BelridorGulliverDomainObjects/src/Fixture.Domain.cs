@@ -87,11 +87,15 @@ namespace Belridor.Gulliver.DomainObjects
                     }
 
                     // HVAC loads always fail the gate above, so they reach this branch. An
-                    // assignment with zero fixtures records nothing here.
-                    if (LoadType.IsHvac() && fixtureAssignment.NumberOfFixtures > 0)
+                    // assignment with zero fixtures has its entry cleared and records nothing here.
+                    if (LoadType.IsHvac())
                     {
-                        Project.Fetch().UndefinedHVACFixtureAssignmentsCountOnFloors.UpdateContextualCount(fixtureAssignment.Id,
-                            parentDefaultSheet.Id, fixtureAssignment.NumberOfFixtures);
+                        Project.Fetch().UndefinedHVACFixtureAssignmentsCountOnFloors.ClearContextualCount(fixtureAssignment.Id);
+                        if (fixtureAssignment.NumberOfFixtures > 0)
+                        {
+                            Project.Fetch().UndefinedHVACFixtureAssignmentsCountOnFloors.UpdateContextualCount(fixtureAssignment.Id,
+                                parentDefaultSheet.Id, fixtureAssignment.NumberOfFixtures);
+                        }
                     }
                 }
                 else
