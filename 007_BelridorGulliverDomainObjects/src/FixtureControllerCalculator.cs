@@ -100,7 +100,7 @@ namespace Belridor.Gulliver.DomainObjects
                 using (IDBProvider dbProvider = DataAccessManager.NewModelInfoProvider("SEL_FIXTURECONTROLLERS", true))
                 {
                     IBelridorDataReader loadDataReader = dbProvider.ExecuteReader();
-                    fixtureControllers = new List<FixtureControllerInfo>();
+                    var loadedFixtureControllers = new List<FixtureControllerInfo>();
                     while (loadDataReader.Read())
                     {
                         // Model, controller type and mount type are read for every row, but only
@@ -115,9 +115,10 @@ namespace Belridor.Gulliver.DomainObjects
                             // text, which later serves as the dictionary value in compatibility
                             // results.
                             I18NStringKey descriptionStringKey = loadDataReader.GetNotNullI18NStringKey("DESCRIPTIONSTRINGKEY", "DESCRIPTIONSTRINGID");
-                            fixtureControllers.Add(new FixtureControllerInfo(modelInfo, fixtureControllerType, fixtureControllerMountType, VisualIdManager.GetManager().GetString(descriptionStringKey)));
+                            loadedFixtureControllers.Add(new FixtureControllerInfo(modelInfo, fixtureControllerType, fixtureControllerMountType, VisualIdManager.GetManager().GetString(descriptionStringKey)));
                         }
                     }
+                    fixtureControllers = loadedFixtureControllers;
                 }
             }
         }
