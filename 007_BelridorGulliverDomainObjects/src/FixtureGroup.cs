@@ -308,18 +308,21 @@ namespace Belridor.Gulliver.DomainObjects
         public FixtureGroupType FixtureGroupType
         {
             // The result starts as single and the members are scanned once. A fixture that allows
-            // multiple quantities turns the result to multi; after that, a fixture that does not
-            // turns it to mixed and ends the scan. For example, [multi, single] gives mixed,
+            // multiple quantities turns the result to multi, or to mixed if a single-quantity
+            // fixture was seen before it; after that, a fixture that does not turns it to mixed
+            // and ends the scan. For example, [multi, single] and [single, multi] give mixed,
             // [multi, multi] stays multi, and an empty group stays single.
             get
             {
                 var fgType = FixtureGroupType.IsSingleFixtureQtyFixture;
+                var hasSingle = false;
 
                 foreach (Fixture fixture in GetAssignedFixtures())
                 {
+                    hasSingle |= !fixture.CanAllowMultipleFixtures;
                     if (fixture.CanAllowMultipleFixtures && fgType != FixtureGroupType.IsMultiFixtureQtyFixture)
                     {
-                        fgType = FixtureGroupType.IsMultiFixtureQtyFixture;
+                        fgType = hasSingle ? FixtureGroupType.IsMultiAndSingleFixtureQtyFixture : FixtureGroupType.IsMultiFixtureQtyFixture;
                         // The second test cannot match a fixture that allows multiples, so the
                         // loop moves straight to the next member.
                         continue;
@@ -1164,14 +1167,14 @@ namespace Belridor.Gulliver.DomainObjects
 
         /// <summary>
         /// Compares members pairwise by position: fixture i here against fixture i in the other
-        /// group, stopping at the first mismatch. Another object type, or a group with no members,
-        /// gives false.
+        /// group, stopping at the first mismatch. Another object type, a group with a different
+        /// number of members, or a group with no members, gives false.
         /// </summary>
         protected override bool IsCloneOfInternal(DomainObjectBase cloneDomainObject)
         {
             var fixtureGroup = cloneDomainObject as FixtureGroup;
             var isCloned = false;
-            if (fixtureGroup != null)
+            if (fixtureGroup != null && fixtureGroup.GetAssignedFixtures().Count == GetAssignedFixtures().Count)
             {
                 var i = 0;
 
