@@ -157,7 +157,16 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
         {
             if (oldContextObjectId.HasValue && ContextualCountMap.ContainsKey(oldContextObjectId.Value))
             {
-                ContextualCountMap[oldContextObjectId.Value] -= countToMove;
+                uint oldCount = ContextualCountMap[oldContextObjectId.Value];
+                if (oldCount > countToMove)
+                {
+                    ContextualCountMap[oldContextObjectId.Value] = oldCount - countToMove;
+                }
+                else
+                {
+                    ContextualCountMap.Remove(oldContextObjectId.Value);
+                }
+
                 this.notifiableDependencyObject.RaisePropertyChange(this.propertyName);
             }
 
