@@ -265,7 +265,7 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
 
         private void ownerOfLayerInfo_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == ownerPropertyNameControllingState && e.PropertyName == "DisplayState")
+            if (e.PropertyName == ownerPropertyNameControllingState)
             {
                 SetLayerState((ILayerOwner)sender);
             }
