@@ -216,7 +216,7 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
             switch (layerType)
             {
                 case LayerType.OblaniaNetRangeForHub:
-                case LayerType.LimelightDeviceRange:
+                case LayerType.LimelightGatewayRange:
                 case  LayerType.CCXHubRange:
                     return true;
                 default:
