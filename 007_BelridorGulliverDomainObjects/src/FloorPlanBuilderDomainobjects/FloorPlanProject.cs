@@ -740,7 +740,7 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlanBuilderDomainobjects
             // stored name changes.
             protected set
             {
-                this.RenameProjectDirectory(this.Name, value);
+                this.RenameProjectDirectory(this.Name, value.Trim());
                 this.name = value.Trim();
             }
         }
