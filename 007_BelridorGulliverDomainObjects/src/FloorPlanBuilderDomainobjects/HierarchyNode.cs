@@ -733,8 +733,8 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlanBuilderDomainobjects
             // Events are suppressed before any value is assigned. Backing fields are then written
             // directly rather than through the property setters.
             this.SuppressEvent = true;
-            // The Id is read as a 16-bit value.
-            this.id = reader.ReadUInt16PropertyValue("Id");
+            // The Id is read as a 32-bit value.
+            this.id = reader.ReadUInt32PropertyValue("Id");
 
             uint whereUsedId = reader.ReadUInt32PropertyValue("WhereUsed");
             this.SetWhereUsed(whereUsedId);
