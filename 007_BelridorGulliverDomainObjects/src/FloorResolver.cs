@@ -151,7 +151,7 @@ namespace Belridor.Gulliver.DomainObjects
             insertedFloorplan.SetPropertyInternal("SystemLayoutLegendTop", matchedLDFloor.SystemLayoutLegendTop);
             insertedFloorplan.SetPropertyInternal("SystemLayoutLegendHeight", matchedLDFloor.SystemLayoutLegendHeight);
             insertedFloorplan.SetPropertyInternal("SystemLayoutLegendColumnWidth", matchedLDFloor.SystemLayoutLegendColumnWidth);
-            insertedFloorplan.SetPropertyInternal("SystemLayoutLegendColumnCount", matchedLDFloor.ShadeDriveLayoutLegendColumnCount);
+            insertedFloorplan.SetPropertyInternal("SystemLayoutLegendColumnCount", matchedLDFloor.SystemLayoutLegendColumnCount);
 
             insertedFloorplan.SetPropertyInternal("AreaTemplatesLegendLeft", matchedLDFloor.AreaTemplatesLegendLeft);
             insertedFloorplan.SetPropertyInternal("AreaTemplatesLegendTop", matchedLDFloor.AreaTemplatesLegendTop);
@@ -163,7 +163,7 @@ namespace Belridor.Gulliver.DomainObjects
             insertedFloorplan.SetPropertyInternal("ShadeDriveLayoutLegendTop", matchedLDFloor.ShadeDriveLayoutLegendTop);
             insertedFloorplan.SetPropertyInternal("ShadeDriveLayoutLegendHeight", matchedLDFloor.ShadeDriveLayoutLegendHeight);
             insertedFloorplan.SetPropertyInternal("ShadeDriveLayoutLegendColumnWidth", matchedLDFloor.ShadeDriveLayoutLegendColumnWidth);
-            insertedFloorplan.SetPropertyInternal("ShadeDriveLayoutLegendColumnCount", matchedLDFloor.SystemLayoutLegendColumnCount);
+            insertedFloorplan.SetPropertyInternal("ShadeDriveLayoutLegendColumnCount", matchedLDFloor.ShadeDriveLayoutLegendColumnCount);
 
             // Only a newly created floor takes the source's hidden flag and height.
             if(isNew)
