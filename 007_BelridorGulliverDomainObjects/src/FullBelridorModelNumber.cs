@@ -244,14 +244,14 @@ namespace Belridor.Gulliver.DomainObjects
                     // used when counting placed devices.
                     if (compatibleModelInfo.ModelInfo.IsControlModuleForQSPanel())
                     {
-                        // Int32.Parse reads exactly one character, so each count is a single
-                        // digit. Each description may be added only once, because Dictionary.Add
-                        // throws on a repeated key.
-                        controlComponents.Add(compatibleModelInfo.Description, Int32.Parse(modelNumber.Substring(index, 1)));
+                        // The count is read from all digits ending at that character. Each
+                        // description may be added only once, because Dictionary.Add throws on a
+                        // repeated key.
+                        controlComponents.Add(compatibleModelInfo.Description, ReadModuleCountEndingAt(modelNumber, index));
                     }
                     else if (compatibleModelInfo.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType.IsESNModuleForQSPanel())
                     {
-                        dpmComponents.Add(compatibleModelInfo.Description, Int32.Parse(modelNumber.Substring(index, 1)));
+                        dpmComponents.Add(compatibleModelInfo.Description, ReadModuleCountEndingAt(modelNumber, index));
                     }
                     else
                     {
@@ -266,6 +266,16 @@ namespace Belridor.Gulliver.DomainObjects
             // in the same sentence generator. This keeps the wording identical for templates and
             // placed enclosures.
             return GenerateQSDinRailPanelDescriptionFromCountOfModules(qsPanelSolution, dpmComponents, controlComponents, powerSupplyPresent);
+        }
+
+        private static int ReadModuleCountEndingAt(string modelNumber, int lastDigitIndex)
+        {
+            int start = lastDigitIndex;
+            while (start > 0 && char.IsDigit(modelNumber[start - 1]))
+            {
+                start--;
+            }
+            return Int32.Parse(modelNumber.Substring(start, lastDigitIndex - start + 1));
         }
 
         /// <summary>
@@ -409,7 +419,10 @@ namespace Belridor.Gulliver.DomainObjects
             // Removes the final ", " (two characters, the length of CommaSeparator) that every
             // entry leaves behind. The last comma that remains is then found.
             int lastIndex = qsPanelDescription.ToString().LastIndexOf(CommaSeparator);
-            qsPanelDescription.Remove(lastIndex, 2);
+            if (lastIndex >= 0)
+            {
+                qsPanelDescription.Remove(lastIndex, 2);
+            }
             lastIndex = qsPanelDescription.ToString().LastIndexOf(CommaSeparator);
 
             // The Replace call is limited to the two characters at lastIndex, so only the final
@@ -1413,7 +1426,7 @@ namespace Belridor.Gulliver.DomainObjects
                 qsPanelModelNumber += ModelSeparator;
             }
             // Each DPM entry is written as its count followed by its abbreviation, with no
-            // separator, for example "2D". The reader expects the count as a single digit.
+            // separator, for example "2D". The reader takes all digits before the abbreviation.
             foreach (string key in dpmComponents.Keys)
             {
                 qsPanelModelNumber = qsPanelModelNumber + dpmComponents[key].ToString() + key;
