@@ -590,7 +590,7 @@ namespace Belridor.Gulliver.DomainObjects
             ushort minimumLightLevel = ((Area)ParentDaylightingRegion.BelridorParent).MinimumLightLevelToShow;
             // Takes the minimum level from the owning area and the readings from the region, and
             // returns the two intermediate levels that PonLevel and PoffLevel expose.
-            return CalculateDaylightingParameters(minimumLightLevel, ParentDaylightingRegion.PhotoSensorReadingOff, ParentDaylightingRegion.PhotoSensorReadingOn, this.workPlaneLightLevelOff, this.Hysteresis, out gain, out xpjOff, out xpjOn, out PonLevel, out PoffLevel);
+            return CalculateDaylightingParameters(minimumLightLevel, ParentDaylightingRegion.PhotoSensorReadingOff, ParentDaylightingRegion.PhotoSensorReadingOn, this.WorkPlaneLightLevelOff, this.Hysteresis, out gain, out xpjOff, out xpjOn, out PonLevel, out PoffLevel);
         }
 
         /// <summary>
