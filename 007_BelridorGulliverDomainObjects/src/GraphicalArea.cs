@@ -190,7 +190,8 @@ public class GraphicalArea : GraphicalDomainObject<Area, IShapeData>, IAssociati
 				// setting, FloorHeight's setter throws on any shape that still follows its sheet.
 				UpdateGraphicalDataForCoverageDrawing();
 				SetFloorSettingForOtherAssociatedGraphicalArea();
-				SetAreaHeightForOtherAssociatedGraphicalArea();
+				if (!value)
+					SetAreaHeightForOtherAssociatedGraphicalArea();
 			}
 		}
 	}
