@@ -69,7 +69,10 @@ namespace Belridor.Gulliver.DomainObjects
                     graphicalData = JsonConvert.DeserializeObject<OblaniaLoadGraphicalData>(jsonData);
                     // The association is set after deserialization so the data points at the
                     // object that is loading it.
-                    graphicalData.AssociatedDomainObject = projectDomainObjectBase;
+                    if (graphicalData != null)
+                    {
+                        graphicalData.AssociatedDomainObject = projectDomainObjectBase;
+                    }
                 }
                 catch (JsonException)
                 {
