@@ -748,7 +748,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // other loads are zoned with loads of the same fixture in the area.
                     if (clonedFixtureAssignment.AssignedFixture.LoadType.IsHvac())
                     {
-                        Zone hvacZone = parentArea.AddNewZone(zone.ObjectType, parentArea.GetNextAvailableNameInList(zone.ObjectType, zone.Name));
+                        Zone hvacZone = zone != null ? parentArea.AddNewZone(zone.ObjectType, parentArea.GetNextAvailableNameInList(zone.ObjectType, zone.Name)) : parentArea.AddNewZone();
                         hvacZone.AssignItemInternal((ProjectDomainObjectBase)clonedLoad);
                     }
                     else
