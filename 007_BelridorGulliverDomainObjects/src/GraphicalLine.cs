@@ -263,7 +263,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     GraphicalLine graphicalLine = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
 
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (graphicalLine != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         // Access the property to ensure it is cached.
                         var status = graphicalLine.RuntimeDomainObject;
@@ -403,7 +403,7 @@ namespace Belridor.Gulliver.DomainObjects
             // template count as clones.
             GraphicalLine domainObject = cloneDomainObject as GraphicalLine;
 
-            if (!this.AssociatedTemplate.Equals(domainObject.AssociatedTemplate))
+            if (!object.Equals(this.AssociatedTemplate, domainObject.AssociatedTemplate))
             {
                 return false;
             }
