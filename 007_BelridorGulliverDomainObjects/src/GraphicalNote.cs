@@ -340,7 +340,7 @@ namespace Belridor.Gulliver.DomainObjects
 					GraphicalNote gd = CreateNewIfNotInCacheElseReturnCachedVersion (reader);
                     
 					// Lazy-load the runtime domain object associated with this note.
-					if (Cache.GetCache ().LoadRuntimeDomainObjects)
+					if (gd != null && Cache.GetCache ().LoadRuntimeDomainObjects)
 					{
 						// The property is read only for the side effect of loading it; the value
 						// is discarded.
@@ -497,7 +497,7 @@ namespace Belridor.Gulliver.DomainObjects
 	    protected override bool IsCloneOfInternal (DomainObjectBase cloneDomainObject)
 		{		
 			GraphicalNote graphicalNote = cloneDomainObject as GraphicalNote;
-			if (!this.AssociatedTemplate.Equals(graphicalNote!.AssociatedTemplate) || !this.Text.Equals(graphicalNote.Text))
+			if (!object.Equals(this.AssociatedTemplate, graphicalNote!.AssociatedTemplate) || !this.Text.Equals(graphicalNote.Text))
             {
                 return false;
             }
