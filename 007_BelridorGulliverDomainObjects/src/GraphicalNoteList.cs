@@ -54,20 +54,25 @@ namespace Belridor.Gulliver.DomainObjects
 
 				// Suppress the ListChanged firing.
 				OwnerOfTheList.SuppressListChangedEvent = true;
-				while (reader.Read())
+				try
 				{
-					GraphicalNote graphicalNote = GraphicalNote.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
+					while (reader.Read())
+					{
+						GraphicalNote graphicalNote = GraphicalNote.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
 
-                    // Skips null results, which are ids pending deletion, and cached notes whose
-                    // parent is a different object.
-                    if(graphicalNote != null && graphicalNote.BelridorParent.Id == OwnerOfTheList.Id)
-                    {
-                        Add(graphicalNote);
-                    }
+                        // Skips null results, which are ids pending deletion, and cached notes whose
+                        // parent is a different object.
+                        if(graphicalNote != null && graphicalNote.BelridorParent.Id == OwnerOfTheList.Id)
+                        {
+                            Add(graphicalNote);
+                        }
+					}
 				}
-				
-				// Turned back on only after every row has been added.
-				OwnerOfTheList.SuppressListChangedEvent = false;
+				finally
+				{
+					// Turned back on after every row has been added, or when loading fails.
+					OwnerOfTheList.SuppressListChangedEvent = false;
+				}
 			}
 		}
 
