@@ -28,9 +28,9 @@ namespace Belridor.Gulliver.DomainObjects
             if (shadeSwitchLeg != null)
             {
                 var parentArea = shadeSwitchLeg.GetAncestorObject(ObjectType.Area) as Area;
-                // Only checks that some graphical object is assigned; an object that is not a
+                // Only checks that an area exists and some graphical object is assigned; an object that is not a
                 // GraphicalArea leads to an empty rectangle in GetDefaultBoundingRectangleData.
-                if (parentArea.DefaultAssignedGraphicalObject != null)
+                if (parentArea != null && parentArea.DefaultAssignedGraphicalObject != null)
                 {
                     var desiredSizeForControlCircle = GetDefaultUndefinedShadeSize == null ? default(Size) : GetDefaultUndefinedShadeSize();
                     return GetShapeData(parentArea, desiredSizeForControlCircle.Width, desiredSizeForControlCircle.Height);
