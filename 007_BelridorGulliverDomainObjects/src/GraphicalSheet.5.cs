@@ -85,7 +85,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// </summary>
     internal GraphicalDomainObjectBase AddGraphicalSmartLampInternal(SmartLampBase smartLampBase, IShapeData shapeData = null)
     {
-      return AddNewGraphicalObject(GraphicalItemType.SmartLamp, smartLampBase);
+      return AddNewGraphicalObject(GraphicalItemType.SmartLamp, smartLampBase, shapeData);
     }
 
     /// <summary>
@@ -532,8 +532,9 @@ namespace Belridor.Gulliver.DomainObjects
     {
       SmartLamp smartLamp = graphicalSmartLamp.AssociatedDomainObject;
       Zone zone = smartLamp.Emitter.AssociatedZone;
-      // A lamp without a zone, or whose zone is already in this area, is left where it is.
-      if (zone != null && zone.BelridorParent != parentArea)
+      // A lamp whose zone is already in this area, or an unzoned lamp already in this area, is
+      // left where it is.
+      if ((zone != null) ? zone.BelridorParent != parentArea : smartLamp.BelridorParent != parentArea)
       {
         parentArea.MoveChildInternal(smartLamp, true);
         parentArea.ZoneLoadsWithSameFixtureInternal(smartLamp);
