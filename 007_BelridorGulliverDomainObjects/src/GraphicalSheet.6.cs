@@ -198,7 +198,7 @@ namespace Belridor.Gulliver.DomainObjects
 					break;
 				case "SelectedBackground":
 					oldValue = selectedBackground;
-					if (oldValue != propertyValue)
+					if (!oldValue.ToString().Equals(propertyValue.ToString()))
 					{
 						// The value is converted through its string form and Enum.Parse, so either
 						// a BackgroundType or its name as a string is accepted. An unknown name
