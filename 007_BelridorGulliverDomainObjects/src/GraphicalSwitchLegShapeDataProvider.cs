@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // Needs a load whose ancestor Area has a GraphicalArea as its default graphical
                 // object; otherwise an empty SinglePointData is returned.
                 var parentArea = load.GetAncestorObject(ObjectType.Area) as Area;
-                if (parentArea.DefaultAssignedGraphicalObject is GraphicalArea parentGraphicalArea)
+                if (parentArea?.DefaultAssignedGraphicalObject is GraphicalArea parentGraphicalArea)
                 {
                     return GetDefaultShapeData(parentGraphicalArea);
                 }
