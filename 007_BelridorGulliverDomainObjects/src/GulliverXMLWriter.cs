@@ -97,12 +97,12 @@ namespace Belridor.Gulliver.DomainObjects
 
         public void Write(string propertyName, byte? propertyValue)
         {
-            if (propertyValue == null)
+            if (propertyValue == null && IsForDatabase(propertyName))
             {
 #pragma warning disable CS8629 // Nullable value type may be null.
-                // A null takes the property's NullValue from the metadata. This lookup has no
-                // registration check, so a null byte? needs propertyName in PropertyInfoList, and
-                // when NullValue is null as well nothing is logged.
+                // A null takes the property's NullValue from the metadata. The lookup runs only for
+                // a registered property, so an unregistered null byte? is skipped, and when
+                // NullValue is null as well nothing is logged.
                 propertyValue = (byte?)this.writerInfoItem.PropertyInfoList[propertyName].NullValue;
 #pragma warning restore CS8629 // Nullable value type may be null.
             }
