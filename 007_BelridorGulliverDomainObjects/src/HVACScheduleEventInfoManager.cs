@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (hvacScheduleEventComponentInfoListOfAllZones == null)
                 {
-                    hvacScheduleEventComponentInfoListOfAllZones = new Dictionary<ObjectType, HvacScheduleEventComponentInfo>();
+                    Dictionary<ObjectType, HvacScheduleEventComponentInfo> componentInfoByZone = new Dictionary<ObjectType, HvacScheduleEventComponentInfo>();
                     using (IDBProvider dbProv = DataAccessManager.NewModelInfoProvider("SEL_AllSCHEDULEEVENTCOMPINFO", true))
                     {
                         IBelridorDataReader reader = dbProv.ExecuteReader();
@@ -49,9 +49,10 @@ namespace Belridor.Gulliver.DomainObjects
                             HvacScheduleEventComponentInfo hvacScheduleEventComponentInfo = HvacScheduleEventComponentInfo.CreateNew(reader);
                             // Holds one entry per zone type. Dictionary.Add throws if the query
                             // returns a second row with the same ZoneObjectType.
-                            hvacScheduleEventComponentInfoListOfAllZones.Add(hvacScheduleEventComponentInfo.ZoneObjectType, hvacScheduleEventComponentInfo);
+                            componentInfoByZone.Add(hvacScheduleEventComponentInfo.ZoneObjectType, hvacScheduleEventComponentInfo);
                         }
                     }
+                    hvacScheduleEventComponentInfoListOfAllZones = componentInfoByZone;
                 }
                 return hvacScheduleEventComponentInfoListOfAllZones;
             }
