@@ -26,8 +26,8 @@ namespace Belridor.Gulliver.DomainObjects
         
         public override bool Equals(object obj)
         {
-            HardwareModelSolution desktopModel = (HardwareModelSolution) obj;
-            return DesktopServerInfoId == desktopModel.DesktopServerInfoId;
+            HardwareModelSolution desktopModel = obj as HardwareModelSolution;
+            return desktopModel != null && DesktopServerInfoId == desktopModel.DesktopServerInfoId;
         }
         
         public override int GetHashCode()
