@@ -42,12 +42,18 @@ namespace Belridor.Gulliver.DomainObjects
                     // List-change notifications on the owner are suppressed for the whole bulk
                     // load and restored after the last row.
                     this.OwnerOfTheList.SuppressListChangedEvent = true;
-                    while (reader.Read())
+                    try
                     {
-                        HvacScheduleEvent hvacScheduleEvent = HvacScheduleEvent.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-                        base.Add(hvacScheduleEvent);
+                        while (reader.Read())
+                        {
+                            HvacScheduleEvent hvacScheduleEvent = HvacScheduleEvent.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
+                            base.Add(hvacScheduleEvent);
+                        }
                     }
-                    this.OwnerOfTheList.SuppressListChangedEvent = false;
+                    finally
+                    {
+                        this.OwnerOfTheList.SuppressListChangedEvent = false;
+                    }
                 }
             }
         }
