@@ -233,7 +233,7 @@ namespace Belridor.Gulliver.DomainObjects
             writer.Write("SortOrder", SortOrder);
 
             // 1-1 objects
-            if (associatedZone != null)
+            if (associatedZone != null && associatedZone.Value != null)
             {
                 writer.Write("ZoneId", associatedZone.Value.Id);
             }
@@ -278,7 +278,10 @@ namespace Belridor.Gulliver.DomainObjects
             }
             // The clone is assigned to the original's zone, so copied associations point at the
             // same zone as their source.
-            AssociatedZone.AssignItemInternal(clone);
+            if (clone != null && AssociatedZone != null)
+            {
+                AssociatedZone.AssignItemInternal(clone);
+            }
             return clone;
         }
         #endregion
