@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			get
 			{
-				return assignedShadeGroups.GetObservableContents();
+				return AssignedShadeGroups.GetObservableContents();
 			}
 		}
 
