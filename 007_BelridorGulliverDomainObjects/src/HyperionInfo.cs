@@ -752,15 +752,15 @@ public class HyperionInfo : AssignableObjectBase
 	}
 
 	/// <summary>
-	/// Null whenever the configured product lacks Hyperion support; otherwise the Id of the first
-	/// window type.
+	/// Null whenever the configured product lacks Hyperion support or there is no window type;
+	/// otherwise the Id of the first window type.
 	/// </summary>
 	internal uint? GetDefaultWindowTypeForProcessor()
 	{
 		uint? windowType = null;
 		if (GulliverConfiguration.Instance.ProductType.IsHyperionSupported())
 		{
-			windowType = GetDefaultWindowType().Id;
+			windowType = GetDefaultWindowType()?.Id;
 		}
 		return windowType;
 	}
