@@ -56,7 +56,7 @@ public class HyperionOverrideParameters
             }
             else
             {
-                sunnyThreshold = Convert.ToUInt32(LightLevelThresholdValue - Hysteresis);
+                sunnyThreshold = Convert.ToUInt32(Math.Max(0L, (long)LightLevelThresholdValue - Hysteresis));
             }
             return sunnyThreshold;
         }
