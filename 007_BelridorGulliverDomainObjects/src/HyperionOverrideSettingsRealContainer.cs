@@ -139,10 +139,11 @@ namespace Belridor.Gulliver.DomainObjects
         internal override void SetValue(HyperionOverrideParameters parameters, bool recursiveUpdate)
         {
             bool isValueChanged = false;
-            // Only the four integers are compared. The ramp slope in the parameters is written
-            // along with them whenever any of the four differs.
+            // The four integers and the ramp slope are compared. The whole set is written
+            // whenever any of them differs.
             if (this.LightLevelThresholdValue != parameters.LightLevelThresholdValue || this.TimeUntilOverride != parameters.TimeUntilOverride ||
-                this.Hysteresis != parameters.Hysteresis || this.VisorPosition != parameters.VisorPosition)
+                this.Hysteresis != parameters.Hysteresis || this.VisorPosition != parameters.VisorPosition ||
+                !IsRampSlopeEqual(parameters.RampSlopeParameter))
             {
                 UpdateHyperionParameters(parameters.LightLevelThresholdValue, parameters.TimeUntilOverride, parameters.Hysteresis, parameters.VisorPosition, parameters.RampSlopeParameter);
                 isValueChanged = true;
