@@ -403,7 +403,7 @@ namespace Belridor.Gulliver.DomainObjects
         protected override bool IsCloneOfInternal(DomainObjectBase cloneDomainObject)
         {
             // The cast throws for any other type. The result is true when all seven numeric
-            // settings match.
+            // settings and the override flag match.
             HyperionTemplateSettings cloneDomainObjectCast = (HyperionTemplateSettings)cloneDomainObject;
             if (cloneDomainObjectCast.WorkSurfaceHeight == this.WorkSurfaceHeight &&
                 cloneDomainObjectCast.MaxSunlightPenetration == this.MaxSunlightPenetration &&
@@ -411,7 +411,8 @@ namespace Belridor.Gulliver.DomainObjects
                 cloneDomainObjectCast.MinInterval == this.MinInterval &&
                 cloneDomainObjectCast.OverrideTime == this.OverrideTime &&
                 cloneDomainObjectCast.ShadeOpenHeight == this.ShadeOpenHeight &&
-                cloneDomainObjectCast.ShadeClosedHeight == this.ShadeClosedHeight
+                cloneDomainObjectCast.ShadeClosedHeight == this.ShadeClosedHeight &&
+                cloneDomainObjectCast.HyperionOverride == this.HyperionOverride
                 )
             {
                 return true;
