@@ -90,9 +90,9 @@ public static class IZonableExtensionMethods
 
     public static DomainObjectBase GetAutoAssociatedController(this IZonable zonable)
     {
-        // Returns the first fixture assignment whose AutoAssociatedController is set, typed as
-        // DomainObjectBase, or null when none has one.
-        return zonable.GetFixtureAssignments().FirstOrDefault(fa => fa.AutoAssociatedController != null);
+        // Returns the AutoAssociatedController of the first fixture assignment that has one set,
+        // or null when none has one.
+        return zonable.GetFixtureAssignments().FirstOrDefault(fa => fa.AutoAssociatedController != null)?.AutoAssociatedController;
     }
 
     public static DomainDeviceBase GetAutoAssociatedControllerDevice(this IZonable zonable)
