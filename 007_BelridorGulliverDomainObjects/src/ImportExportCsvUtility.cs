@@ -337,8 +337,8 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// The header comes from the first object's keys, and the footer from the first object's
         /// type. Example for two commands: header line, row 1, break, row 2, break, "---End of
-        /// Integration Command---", break. An empty sequence skips the loop, and ElementAt(0) then
-        /// throws ArgumentOutOfRangeException.
+        /// Integration Command---", break. An empty sequence skips the loop and writes no footer,
+        /// giving only the final line break.
         /// </summary>
         public static String GetDomianObjectDataAsCSVData(IEnumerable<ProjectDomainObjectBase> domainObjects)
         {
@@ -366,7 +366,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
             }
 
-            string footer = GetFooter(domainObjects.ElementAt(0).ObjectType);
+            string footer = domainObjects.Any() ? GetFooter(domainObjects.ElementAt(0).ObjectType) : string.Empty;
             if (!String.IsNullOrEmpty(footer))
             {
                 csvStringBuilder.AppendLine();
@@ -456,8 +456,8 @@ namespace Belridor.Gulliver.DomainObjects
         /// Reads character by character. A backslash or control character sets a pending flag and
         /// is remembered. A second such character right after it is appended by itself and clears
         /// the flag, so a doubled backslash gives one backslash. An ordinary character after a
-        /// pending one appends both, then runs every escapeMapping2 replacement over the whole
-        /// builder. A pending character at the very end of input is never appended.
+        /// pending one appends both, then runs every escapeMapping2 replacement over those two
+        /// characters. A pending character at the very end of input is never appended.
         /// </summary>
         public static String UnEscape(String input)
         {
@@ -489,11 +489,12 @@ namespace Belridor.Gulliver.DomainObjects
                         // return.
                         builder.Append(slashChar);
                         builder.Append(ch.ToString());
-                        // The replacements run over everything built so far, not just the two new
-                        // characters, so any matching pair already in the text is converted too.
+                        // The replacements run over the two new characters only, so text built
+                        // earlier is left as it is.
+                        int pairStart = builder.Length - 2;
                         foreach (var pair in escapeMapping2)
                         {
-                            builder = builder.Replace(pair.Key, pair.Value.ToString());
+                            builder = builder.Replace(pair.Key, pair.Value.ToString(), pairStart, builder.Length - pairStart);
                         }
                     }
                     else
