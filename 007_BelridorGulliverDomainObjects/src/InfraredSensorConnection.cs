@@ -919,9 +919,9 @@ namespace Belridor.Gulliver.DomainObjects
 
                 // The presets are handled after the base. Their cache entries, mapping each to the
                 // clone's preset, were added by AddMappingForClonedChilds.
-                this.LightingPreset.CloneAssociations();
-                this.ShadeGroupOnePreset.CloneAssociations();
-                this.ShadeGroupTwoPreset.CloneAssociations();
+                if (this.LightingPreset != null) this.LightingPreset.CloneAssociations();
+                if (this.ShadeGroupOnePreset != null) this.ShadeGroupOnePreset.CloneAssociations();
+                if (this.ShadeGroupTwoPreset != null) this.ShadeGroupTwoPreset.CloneAssociations();
             }
         }
 
