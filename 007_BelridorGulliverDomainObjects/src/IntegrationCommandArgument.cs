@@ -388,7 +388,7 @@ namespace Belridor.Gulliver.DomainObjects
                     if (this.integrationCommandArgumentType != argType)
                     {
                         this.integrationCommandArgumentType = argType;
-                        RaisePropertyChangeAndMarkDirty("Type");
+                        RaisePropertyChangeAndMarkDirty("IntegrationCommandArgumentType");
                     }
                     break;
                 case "ProgrammingModel":
@@ -533,7 +533,10 @@ namespace Belridor.Gulliver.DomainObjects
             uint? refIdOwner = (uint?)0;
             if (this.integrationCommandArgumentType == IntegrationCommandArgumentType.ProgrammingModel)
             {
-                refIdOwner = this.AssociatedThirdPartyDevice.Id;
+                if (this.AssociatedThirdPartyDevice != null)
+                {
+                    refIdOwner = this.AssociatedThirdPartyDevice.Id;
+                }
             }
             else if (this.RefIntegrationCommandArgument != null)
             {
