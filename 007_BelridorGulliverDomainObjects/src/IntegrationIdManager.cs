@@ -472,7 +472,7 @@ namespace Belridor.Gulliver.DomainObjects
             DataColumn integrationIdEditValueColumn = new(integrationIdEditValueColumnName, typeof(uint));
 
             State.IntegrationIdDataTable.Columns.Add(integrationIdEditValueColumn);
-            State.IntegrationIdDataTable.Columns.Add(integrationIdLastValidValueColumnName);
+            State.IntegrationIdDataTable.Columns.Add(integrationIdLastValidValueColumn);
 
             // Every live row starts with both edit and last-valid equal to its committed id; rows
             // marked Deleted are skipped because their current values cannot be written.
@@ -908,7 +908,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // records only in duplicate-free states.
                     if (doDuplicateIntegrationIDsExist)
                     {
-                        if (dataRow[integrationIdLastValidValueColumnName] != dataRow[integrationIdEditValueColumnName])
+                        if (!object.Equals(dataRow[integrationIdLastValidValueColumnName], dataRow[integrationIdEditValueColumnName]))
                         {
                             // Unlike CancelEdit, this switch also covers EnclosureDevice; types
                             // not listed are left alone.
