@@ -30,11 +30,9 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                // The result is written back to _overrideName, so after the first read the
-                // resolved text acts as the override, and later changes to NameStringKey no longer
-                // change it unless that text was empty.
-                _overrideName = CalculateKaleidoDisplayName(_overrideName, NameStringKey);
-                return _overrideName;
+                // The name is resolved on every read, so changes to NameStringKey or the display
+                // language are reflected unless an override is set.
+                return CalculateKaleidoDisplayName(_overrideName, NameStringKey);
             }
         }
         #endregion
