@@ -709,7 +709,7 @@ namespace Belridor.Gulliver.DomainObjects
                 this.CreateProgrammingModel(pmType);
             }
             
-            ProgrammingCorruptionsHelper.Log.LogDebug("Tracking programming changes \r\nProgramming model Reset for KeypadButton: \r\n Button ID : {ButtonId} \r\n Old Programming model Id : {OldProgrammingModelId}\r\n New ProgrammingModel Id : {NewProgrammingModelId} \r\n", this.Id, oldProgrammingId, this.ProgrammingModel.Id);
+            ProgrammingCorruptionsHelper.Log.LogDebug("Tracking programming changes \r\nProgramming model Reset for KeypadButton: \r\n Button ID : {ButtonId} \r\n Old Programming model Id : {OldProgrammingModelId}\r\n New ProgrammingModel Id : {NewProgrammingModelId} \r\n", this.Id, oldProgrammingId, this.ProgrammingModel?.Id);
 
             // After creation the template's LED logic is copied and, for raise/lower templates,
             // the direction is set, since the mapped model type alone does not carry it.
@@ -1702,12 +1702,15 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Dimmer and slider targets take only advanced toggle programming: an advanced
                 // toggle model, or a simple conditional model whose states are all advanced
-                // toggle, where no states also passes because the count of others is zero. Any
-                // other model type leaves false.
+                // toggle, where no states also passes because the count of others is zero. A
+                // button with no model passes too; any other model type leaves false.
                 if (targetButton.IsDimmerOrGrafikTSliderButton)
                 {
-                    switch (this.ProgrammingModel.ObjectType)
+                    switch (this.ProgrammingModel?.ObjectType)
                     {
+                        case null:
+                            isValidForCopy = true;
+                            break;
                         case ObjectType.AdvancedToggleProgrammingModel:
                             isValidForCopy = true;
                             break;
@@ -2168,7 +2171,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             // Voice command buttons get conditional states built on dual-action models; other
             // buttons use the container's default state model.
-            if (this.IsVoiceCommandKeypadButton)
+            else if (this.IsVoiceCommandKeypadButton)
             {
                 this.ProgrammingModelContainer.CreateNewLocalSimpleConditionalProgrammingModel(variableObject, ObjectType.DualActionProgrammingModel);
             }
