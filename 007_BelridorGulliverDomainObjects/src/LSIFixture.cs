@@ -982,10 +982,10 @@ namespace Belridor.Gulliver.DomainObjects
 					break;
 				default:
 					// Other names are handled by the base class. The returned old value and the
-					// new one are compared as object references, and any difference refreshes
+					// new one are compared with Equals, and any difference refreshes
 					// ManufacturerModel.
 					oldPropValue = base.SetPropertyInternal(propertyName, propertyValue);
-					if (oldPropValue != propertyValue)
+					if (!Equals(oldPropValue, propertyValue))
 						RaisePropertyChangeAndMarkDirty("ManufacturerModel");
 					break;
 			}
