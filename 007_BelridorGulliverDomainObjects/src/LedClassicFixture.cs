@@ -134,7 +134,7 @@ namespace Belridor.Gulliver.DomainObjects
             SwitchLegAssignedToCompatibleSwitchLegController.Create(typeof(LedClassicFixture), typeof(AssignItemCommand), I18NStringKey.SWL_ASSIGNED_WITH_INCOMPATIBLE_SWLDEVICE_RULEMSG);
             MultiSWLZonesCannotBeAssignedtoZCUIWithSWLC.Create(typeof(LedClassicFixture), typeof(AssignItemCommand), I18NStringKey.FIXTURE_ASSIGN_ZONECONTROLLEDMULTISWL_INVALID_ERROR_MSG);
 
-            MaxNumOfLoadsPerLinkRule.Create(typeof(LedClassicFixture), typeof(BelridorFixture), I18NStringKey.ERROR_FIXTURE_MAX_ALLOWED_LOADS_PER_GWLINK_MSG);
+            MaxNumOfLoadsPerLinkRule.Create(typeof(AssignItemCommand), typeof(LedClassicFixture), I18NStringKey.ERROR_FIXTURE_MAX_ALLOWED_LOADS_PER_GWLINK_MSG);
 
             IsSensorCompatibleToNonEcoDevice.Create(typeof(LedClassicFixture), typeof(AssignItemCommand), I18NStringKey.ERROR_SENSOR_COMPATIBLE_TO_DEVICE_MSG);
 
