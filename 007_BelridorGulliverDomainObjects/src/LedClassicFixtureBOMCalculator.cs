@@ -227,9 +227,9 @@ namespace Belridor.Gulliver.DomainObjects
 
         private void LoadOverrideFixtureInfoPriceMapDictionary()
         {
-            // The map is assigned before the query runs, so the property sees a non-null map from
-            // this point on.
-            overrideFixtureInfoPriceMap = new Dictionary<CurrencyType, Dictionary<string, double>>();
+            // The map is built locally and published only once every row has been read, so the
+            // property never sees a partial map.
+            var map = new Dictionary<CurrencyType, Dictionary<string, double>>();
             using (IDBProvider provider = DataAccessManager.NewModelInfoProvider("sel_LedClsFixOvrListPrices", true))
             {
                 IBelridorDataReader reader = provider.ExecuteReader();
@@ -240,19 +240,21 @@ namespace Belridor.Gulliver.DomainObjects
                     // enum.
                     CurrencyType currencyTypeId = (CurrencyType)(int)reader.GetNotNullUInt32("CurrencyTypeID");
                     double listPrice = reader.GetDouble("ListPrice");
-                    if (!overrideFixtureInfoPriceMap.ContainsKey(currencyTypeId))
+                    if (!map.ContainsKey(currencyTypeId))
                     {
-                        overrideFixtureInfoPriceMap.Add(currencyTypeId, new Dictionary<string, double>());
+                        map.Add(currencyTypeId, new Dictionary<string, double>());
                     }
 
                     // When a model number appears twice for one currency, the first row read is
                     // kept and later rows are ignored.
-                    if (!overrideFixtureInfoPriceMap[currencyTypeId].ContainsKey(modelNumber))
+                    if (!map[currencyTypeId].ContainsKey(modelNumber))
                     {
-                        overrideFixtureInfoPriceMap[currencyTypeId].Add(modelNumber, listPrice);
+                        map[currencyTypeId].Add(modelNumber, listPrice);
                     }
                 }
             }
+
+            overrideFixtureInfoPriceMap = map;
         }
 
         #endregion Private APIs
