@@ -1056,7 +1056,7 @@ namespace Belridor.Gulliver.DomainObjects
             // minimum fixture wattage. Example: a calculated 28 with a current 32 sets 28.
             if (!this.OwnerFixture.LoadType.IsColorTempLoad() && (lampWattageSignal < (long)this.LampWattage || (long)this.LampWattage < minFixtureWattage))
               this.LampWattage = (uint)lampWattageSignal;
-            this.ballastFactor = ballastFactorResult;
+            this.BallastFactor = ballastFactorResult;
           }
         }
         else
