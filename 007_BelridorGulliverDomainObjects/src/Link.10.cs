@@ -120,13 +120,13 @@ namespace Belridor.Gulliver.DomainObjects
 
 					if (deviceAtTargetLocation is DomainDeviceBase device)
 					{
-						GetMinMaxOrderNumberInPowerAssignmentGroup(device, ref minOrderNumberInGroupBeingMoved, ref maxOrderNumberInGroupBeingMoved);
+						GetMinMaxOrderNumberInPowerAssignmentGroup(deviceToMove as DomainDeviceBase, ref minOrderNumberInGroupBeingMoved, ref maxOrderNumberInGroupBeingMoved);
 
 						// When the target has power supply outputs on this link or is a keypad
 						// sensor, the block lands after the last member of the target's group.
 						// Otherwise the end comes from the group of the given target output's
 						// device, or from the run of unpowered devices that starts at the target.
-						if ((deviceAtTargetLocation as DomainDeviceBase).GetChildPowerSupplyOutput(this).Count > 0 || ((device.DeviceClassType == DeviceClassTypes.DeviceSpecificPluginUnit) && (device.PowerSupplyOutputAssignedTo != null) && (device.PowerSupplyOutputAssignedTo.IsDeviceSpecificPluginPowerSupplyOutput) && device == null) || (device.DeviceClassType == DeviceClassTypes.KeypadSensor))
+						if ((deviceAtTargetLocation as DomainDeviceBase).GetChildPowerSupplyOutput(this).Count > 0 || ((device.DeviceClassType == DeviceClassTypes.DeviceSpecificPluginUnit) && (device.PowerSupplyOutputAssignedTo != null) && (device.PowerSupplyOutputAssignedTo.IsDeviceSpecificPluginPowerSupplyOutput) && powerSupplyAssignedToTargetDevice == null) || (device.DeviceClassType == DeviceClassTypes.KeypadSensor))
 							GetMinMaxOrderNumberInPowerAssignmentGroup(device, ref minOrderNumberInTargetGroup, ref maxOrderNumberInTargetGroup);
 						else if (deviceAtTargetLocation != null)
 						{
