@@ -283,7 +283,7 @@ namespace Belridor.Gulliver.DomainObjects
             EnclosureDevice device = linkNode.BelridorParent as EnclosureDevice;
             if (device != null && device.DeviceClassType == DeviceClassType.QSIOShade)
             {
-                var processor = GetOwnerLinkNode().BelridorParent as Processor;
+                var processor = GetOwnerLinkNode()?.BelridorParent as Processor;
                 if (processor != null)
                 {
                     return !processor.DeviceClassType.IsJanusProcessorCommercial();
