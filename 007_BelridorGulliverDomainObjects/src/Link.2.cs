@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.DomainObjects
             // remote-zone, NWK, DMX, Pico and IR, and occupancy and vacancy rules. When adding a
             // pair, copy the order the same class already uses.
             MaxAssignedZoneCountOnLink.Create(typeof(Link), typeof(AssignItemCommand), StringResourceKeys.ERRORMSG_MAX_NUMBER_OF_ZONES_EXCEDEED_DURING_DEVICE_ASSIGNMENT);
-            MaxAssignedZoneCountOnLink.Create(typeof(Enclosure), typeof(AssignToLinkCommand), StringResourceKeys.ADDRESS_FREE_ONLINK_ERROR_MESSAGE);
+            MaxAssignedZoneCountOnLink.Create(typeof(Enclosure), typeof(AssignToLinkCommand), StringResourceKeys.ERRORMSG_MAX_NUMBER_OF_ZONES_EXCEDEED_DURING_DEVICE_ASSIGNMENT);
             // Serial-number uniqueness is tied to each command shown that brings a LinkNode onto a
             // link, including the wireless-sensor command, with one shared message key.
             SerialNumberUniqueForDevicesRule.Create(typeof(AssignToLinkCommand), typeof(LinkNode), StringResourceKeys.SERIALNUMBER_UNIQUE_ERRORTEXT);
