@@ -462,7 +462,7 @@ namespace Belridor.Gulliver.DomainObjects
                     ownerLinkNode.LinkNodeInfo.LinkNodeInfoNumber == 1)
                 {
                     Enclosure phoenixEnclosure = ownerLinkNode.BelridorParent.BelridorParent as Enclosure;
-                    if (phoenixEnclosure.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.MyroomPhoenix)
+                    if (phoenixEnclosure != null && phoenixEnclosure.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.MyroomPhoenix)
                     {
                         isShadePowerLink = true;
                     }
