@@ -693,7 +693,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Only a Phoenix wired processor as owner makes this search; any other owner
                 // returns null.
-                var processor = GetOwnerLinkNode().BelridorParent as Processor;
+                var processor = GetOwnerLinkNode()?.BelridorParent as Processor;
 
                 if (processor != null && processor.DeviceClassType.IsPhoenixWiredProcessor())
                 {
