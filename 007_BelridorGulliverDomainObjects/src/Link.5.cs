@@ -684,7 +684,9 @@ namespace Belridor.Gulliver.DomainObjects
                 if (clonedObject.AreaRestrictions > 0)
                 {
                     var device = this.DevicesOnLink.FirstOrDefault();
-                    var area = (ClipboardContext.Instance.Cache[device] as DomainDeviceBase).GetAncestorObject(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.Area) as Area;
+                    var area = device != null && ClipboardContext.Instance.Cache.ContainsKey(device)
+                        ? (ClipboardContext.Instance.Cache[device] as DomainDeviceBase).GetAncestorObject(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.Area) as Area
+                        : null;
                     if (area != null && area != clonedObject.AssociatedArea) //// Restricted area should have self area(or space) only.
                     {
                         area.AssignLink(clonedObject);
