@@ -21,7 +21,7 @@ namespace Belridor.Gulliver.DomainObjects
         ///<summary>
         ///None
         ///</summary>
-        None = 2,
+        None = 4,
         // members named by 007, written here; numbers not in the first commit
         TLinkAssignment = 3,
         // members named by 047, written here; numbers not in the first commit
