@@ -1780,7 +1780,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     if (LinkTypeExtensionMethods.IsLinkTypeBallast(LinkType))
                     {
-                        if (parentDevice.GetSwitchLegControllers().Any())
+                        if (parentDevice.ChildSwitchLegControllers.Any(swlc => swlc.AssignedSwitchLeg != null))
                         {
                             SwitchLeg switchLeg = parentDevice.ChildSwitchLegControllers.First(swlc => swlc.AssignedSwitchLeg != null).AssignedSwitchLeg;
                             colorAssociationObject = switchLeg;
