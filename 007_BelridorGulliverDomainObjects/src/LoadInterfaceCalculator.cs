@@ -596,7 +596,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             //Add Obsolete Devices Calculatons
             orderedSingleSolutionCollection.AddRange(SingleSwitchLegDeviceCalculator(outputNumber, deviceParameters, checkPowerLimits).Where(slicr =>
-            deviceParameters.DeviceModelInfo == slicr.DeviceModelInfo ||
+            deviceParameters.DeviceModelInfo != slicr.DeviceModelInfo &&
             slicr.DeviceModelInfo.IsObsolete && allProductModelInfoIDs.Contains(slicr.DeviceModelInfo.Id)).OrderBy(x => x.DeviceModelInfo.BelridorModelNumberBase
                 , new AlphaNumericStringComparer()).ToList());
 
@@ -852,7 +852,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // for the limit checks with the zone's figures.
                         if (checkPowerLimits)
                         {
-                            outputNumMaxPower.Add(output, new DeviceOutputLimits(totalWattage, zoneParameters.TotalFixtureQuantity, zoneParameters.BallastInfo));
+                            outputNumMaxPower[output] = new DeviceOutputLimits(totalWattage, zoneParameters.TotalFixtureQuantity, zoneParameters.BallastInfo);
                         }
                     }
 
