@@ -27,12 +27,18 @@ namespace Belridor.Gulliver.DomainObjects
                     dataProvider.Add("@InpParentID", Owner.Id);
                     IBelridorDataReader reader = dataProvider.ExecuteReader();
                     Owner.SuppressListChangedEvent = true;
-                    while (reader.Read())
+                    try
                     {
-                        LoadShedding loadShedding = LoadShedding.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-                        Set(loadShedding);
+                        while (reader.Read())
+                        {
+                            LoadShedding loadShedding = LoadShedding.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
+                            Set(loadShedding);
+                        }
                     }
-                    Owner.SuppressListChangedEvent = false;
+                    finally
+                    {
+                        Owner.SuppressListChangedEvent = false;
+                    }
                 }
             }
         }
