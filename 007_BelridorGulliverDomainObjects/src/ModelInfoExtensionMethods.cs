@@ -326,7 +326,7 @@ namespace Belridor.Gulliver.DomainObjects
         public static bool MatchesFamilyTypeInCategoryList(this ModelInfo modelInfo, FamilyType familyType)
         {
             // A null or empty list returns false instead of throwing.
-            if (modelInfo.FamilyCategoryModelInfoList == null || modelInfo.FamilyCategoryModelInfoList.Count == 0)
+            if (modelInfo.FamilyCategoryInfoList == null || modelInfo.FamilyCategoryInfoList.Count == 0)
             {
                 return false;
             }
