@@ -118,14 +118,15 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Returns null when DeleteManager holds this id under the NaturalLightOptimizer object
-        /// type. A cache hit is returned without touching the database. On a miss, a blank object
+        /// Returns null when DeleteManager holds this id under the
+        /// NaturalLightOptimizerFadeFighterProgramming object type. A cache hit is returned
+        /// without touching the database. On a miss, a blank object
         /// is filled either from the given reader row or by DBFetch when the reader is null. Every
         /// non-null path ends in ValidateAndReturn.
         /// </summary>
         private static NaturalLightOptimizerFadeFighterProgramming FetchInternal(uint id, IBelridorDataReader reader)
         {
-            if (DeleteManager.IsContained(ObjectType.NaturalLightOptimizer, id))
+            if (DeleteManager.IsContained(ObjectType.NaturalLightOptimizerFadeFighterProgramming, id))
             {
                 return null;
             }
