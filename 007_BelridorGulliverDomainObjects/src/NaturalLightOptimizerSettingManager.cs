@@ -331,7 +331,7 @@ namespace Belridor.Gulliver.DomainObjects
                         if (StartTimeClockEventTimeType == BelridorTime.FixedTime
                             && Singleton<NaturalLightOptimizerSetting>.Instance.StartTime >= time)
                         {
-                            time = Singleton<NaturalLightOptimizerSetting>.Instance.StartTime + (uint)timeOffset;
+                            time = Singleton<NaturalLightOptimizerSetting>.Instance.StartTime + 60;
                         }
                     }
                     Singleton<NaturalLightOptimizerSetting>.Instance.EndTime = time;
