@@ -173,6 +173,7 @@ public static class NaturalLightOptimizerTemplateProvider
             // Runs on every path, including the early returns; the null check covers a failure
             // while opening the mutex.
             templateMutex?.ReleaseMutex();
+            templateMutex?.Dispose();
         }
     }
         
