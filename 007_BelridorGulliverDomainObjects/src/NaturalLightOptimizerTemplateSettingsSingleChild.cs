@@ -21,7 +21,7 @@ internal class NaturalLightOptimizerTemplateSettingsSingleChild : DomainObjectSi
         {
             using var provider = DataAccessManager.NewProjectProvider("sel_NaturalLightOptimizerTemplateSettingsInParent");
             provider.Add("@InpParentID", Owner.Id);
-            var reader = provider.ExecuteReader();
+            using var reader = provider.ExecuteReader();
             var origSuppress = Owner.SuppressListChangedEvent;
             // List-change events are suppressed while rows are attached, and the owner's previous
             // setting is restored afterwards.
