@@ -67,6 +67,7 @@ public static partial class NaturalShowTemplateProvider
         {
             // If creating the mutex threw, fileMutex is still null and nothing is released.
             fileMutex?.ReleaseMutex();
+            fileMutex?.Dispose();
         }
     }
     static System.Threading.Mutex GetMutexForFile(string filePath)
