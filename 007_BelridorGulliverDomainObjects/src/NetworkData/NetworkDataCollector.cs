@@ -51,6 +51,8 @@ namespace Belridor.Gulliver.DomainObjects.NetworkData
         internal void StartDataCollect(IncomingCommandValue incomingCommand)
         {
             this.expectedDataSize = (uint)incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.AFFECTED_SIZE);
+            byteDataReceivedFromProcessor = new MemoryStream();
+            totalBlockSize = 0;
 
             if (expectedDataSize > 0)
             {
