@@ -61,6 +61,11 @@ public class DomainObjectEvaluator : IDisposable
     private Dictionary<DomainObjectBase, string> domainObjectsWithAuditErrors = new Dictionary<DomainObjectBase, string>();
 
     /// <summary>
+    /// The answer given to the audit results prompt raised by Evaluate, or null when none was given.
+    /// </summary>
+    private bool? auditResultsAnswer = null;
+
+    /// <summary>
     /// The class that holds the progress, status, and log for the transfer operation
     /// </summary>
     private readonly TransferStatusObject transferStatusObject;
@@ -405,7 +410,7 @@ public class DomainObjectEvaluator : IDisposable
         // otherwise the run ends without asking the user anything.
         if (domainObjectsWithAuditErrors.Any())
         {
-            transferStatusObject.RaiseAuditResultsEvent(domainObjectsWithAuditErrors);
+            auditResultsAnswer = transferStatusObject.RaiseAuditResultsEvent(domainObjectsWithAuditErrors);
         }
 
         Log.LogInformation("Evaluate all done.");
@@ -423,9 +428,9 @@ public class DomainObjectEvaluator : IDisposable
 
         if (domainObjectsWithAuditErrors.Any())
         {
-            // Raises the same audit results event a second time whenever errors exist, so calling
-            // this after Evaluate prompts again, and the handler's answer is returned as is.
-            ignoreAuditResults = this.TransferStatusObject.RaiseAuditResultsEvent(domainObjectsWithAuditErrors);
+            // Returns the answer already given to the prompt raised by Evaluate; the audit results
+            // event is raised here only when no answer has been given yet.
+            ignoreAuditResults = auditResultsAnswer ?? this.TransferStatusObject.RaiseAuditResultsEvent(domainObjectsWithAuditErrors);
         }
 
         return ignoreAuditResults;
