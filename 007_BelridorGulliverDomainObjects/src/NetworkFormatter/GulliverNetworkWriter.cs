@@ -159,7 +159,7 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
               // On a little-endian host the array is reversed here and reversed again in
               // WriteByteDataToStream, because it is tagged Byte, so the bytes reach the stream in
               // the caller's order.
-              if (BitConverter.IsLittleEndian)
+              if (BitConverter.IsLittleEndian && IsForProcessor(propertyName))
               {
                   Array.Reverse(propertyValue);
               }
