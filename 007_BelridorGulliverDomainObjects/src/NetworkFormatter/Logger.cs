@@ -187,15 +187,14 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
                     }
                     else
                     {
-                        // An empty array at this position makes the index-zero access after the
-                        // loop throw IndexOutOfRangeException.
+                        // An empty array at this position writes only the separating comma.
                         byte[] tempByte = csvTupleBuffer.Dequeue();
                         int i = 0;
                         for (; i < tempByte.GetLength(0) - 1; i++)
                         {
                             cachedCSVWriter.Write(tempByte[i].ToString("X2", I18NManager.InvariantCulture) + " ");
                         }
-                        cachedCSVWriter.Write(tempByte[i].ToString("X2", I18NManager.InvariantCulture) + ",");
+                        cachedCSVWriter.Write((tempByte.Length > 0 ? tempByte[i].ToString("X2", I18NManager.InvariantCulture) : string.Empty) + ",");
                     }
                 }
             }
@@ -219,7 +218,7 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
         {
             //serialize date time to xml type dateTime format : https://www.w3.org/TR/xmlschema11-2/#dateTime
 
-            dateTimeStampString = DateTime.Now.ToString("yyy-MM-ddThh:mm:ss.ffffff");
+            dateTimeStampString = DateTime.Now.ToString("yyy-MM-ddTHH:mm:ss.ffffff");
             // Overwrites the same shared stamp that SetDateTimeStampString sets. Colons become
             // dots so the value can be used in a folder path.
             dateTimeStampString = dateTimeStampString.Replace("/", "_");
@@ -509,7 +508,7 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
                 }
                 else if (propertyValue != null)
                 {
-                    propertyValue = propertyValue.Replace(Environment.NewLine, "&#D;\n");
+                    propertyValue = propertyValue.Replace(Environment.NewLine, "\n");
                 }
 
                 propertyCount++;
@@ -602,7 +601,8 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
         public void FinalizeLogging(ushort numberOfBytesTransferred, bool logAFailedCondition)
         {
             // Binary output is closed per object, while the text and CSV writers stay open because
-            // the next object of the same type appends to the same file.
+            // the next object of the same type appends to the same file, unless a failed text log
+            // is renamed, which closes the text writer first.
             if ((loggingMode & NetworkWriterLoggingMode.BinaryFiles) == NetworkWriterLoggingMode.BinaryFiles)
             {
                 GulliverNetworkWriter.PopulateTransferSize(binaryWriter, 0L);
@@ -624,7 +624,9 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
 
                 if (logAFailedCondition && new FileInfo(textFileStream.Name).Exists)
                 {
-                    File.Move(textFileStream.Name, textFileStream.Name + ".FAILED");
+                    string textFileName = textFileStream.Name;
+                    CleanUpTextWriterAndStream();
+                    File.Move(textFileName, textFileName + ".FAILED");
                 }
             }
 
@@ -834,7 +836,7 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
                 InitializeDomainObjectToXMLWriter(filePath, objectToLog);
             }
 
-            else
+            if ((loggingMode & NetworkWriterLoggingMode.XMLFiles) == NetworkWriterLoggingMode.XMLFiles && xmlRootElement == null)
             {
                 // The root element is named after the object type and is attached to xmlTextWriter
                 // only at finalize time.
