@@ -75,7 +75,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The lens style is set before the base reads trim; a value that does not parse leaves
             // lensStyle unchanged.
-            if (Enum.TryParse(propertiesMap["OblaniaLightBarTrim"], out OblaniaLightBarLensStyle csvLensStyle))
+            if (propertiesMap.TryGetValue("OblaniaLightBarLensStyle", out var csvLensStyleText) &&
+                Enum.TryParse(csvLensStyleText, out OblaniaLightBarLensStyle csvLensStyle))
             {
                 LensStyle = csvLensStyle;
             }
