@@ -178,7 +178,7 @@ namespace Belridor.Gulliver.DomainObjects
                 isCloneOf = oblaniaLampingLoadTypeProperties.FixtureType == FixtureType && 
                     ((oblaniaLampingLoadTypeProperties.OblaniaFixtureProperties == null && 
                     this.OblaniaFixtureProperties == null) || 
-                    this.OblaniaFixtureProperties.Equals(oblaniaLampingLoadTypeProperties.OblaniaFixtureProperties));
+                    this.OblaniaFixtureProperties?.Equals(oblaniaLampingLoadTypeProperties.OblaniaFixtureProperties) == true);
             }
             return isCloneOf;
         }
@@ -438,7 +438,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void UpdateLampWattage()
         {
-            if (FixtureType == SmartLampFixtureType.LightBarSlim)
+            if (FixtureType == SmartLampFixtureType.LightBarSlim && OblaniaLightBarFixtureProperties != null)
             {
                 LampWattage = (uint)Math.Round(OblaniaLightBarFixtureProperties.GetWattagePerInchForLensStyle() * Size);
             }
