@@ -1549,7 +1549,7 @@ namespace Belridor.Gulliver.DomainObjects {
                 OccupancyGroup.CloneAssociationsInternal(this);
                 while (ClipboardContext.Instance.Cache.ContainsKey(sourceOccGrp)) {
                     sourceOccGrp = (OccupancyGroup)ClipboardContext.Instance.Cache[sourceOccGrp];
-                    sourceOccGrp.ProgrammingModel.RestoreEventHandlersForClonedProgrammingModel();       
+                    sourceOccGrp.ProgrammingModel?.RestoreEventHandlersForClonedProgrammingModel();       
                 }
                 // Removing this group's entry means a second call finds nothing and does nothing.
                 ClipboardContext.Instance.Cache.Remove(this);
@@ -1681,9 +1681,9 @@ namespace Belridor.Gulliver.DomainObjects {
                     }
                     case "SensorManualTimeout": {
                         previousValue = this.SensorManualTimeout;
-                        int num = Convert.ToInt32(propertyValue);
-                        // The nullable field is compared with an int, so a null field always
-                        // counts as changed.
+                        int? num = propertyValue == null ? (int?)null : Convert.ToInt32(propertyValue);
+                        // The nullable field is compared with the nullable value, so null and a
+                        // number count as different.
                         if(this.sensorManualTimeout != num) {
                             this.sensorManualTimeout = num;
                             this.RaisePropertyChangeAndMarkDirty("SensorManualTimeout");
@@ -2959,6 +2959,7 @@ namespace Belridor.Gulliver.DomainObjects {
                 // returned as it is.
                 if (MasterProcessorId != null && communicationsMasterDeviceId != MasterProcessorId.Value) {
                     communicationsMasterDevice = Processor.FetchProcessor(MasterProcessorId.Value);
+                    communicationsMasterDeviceId = MasterProcessorId.Value;
                 }
                 return this.communicationsMasterDevice;
             }
@@ -3116,8 +3117,8 @@ namespace Belridor.Gulliver.DomainObjects {
         /// </summary>
         public bool EnableOccupancyVacancyPresetNotAvailableForOccGroup() {
             // The && short-circuits, so FirstAssociatedArea is read only when the product check
-            // passes. In that case it must be non-null.
-            return (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && this.FirstAssociatedArea.HasOnlyVacanySensor());
+            // passes. A group without member areas gives false.
+            return (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && this.FirstAssociatedArea?.HasOnlyVacanySensor() == true);
         }
 
         /// <summary>
