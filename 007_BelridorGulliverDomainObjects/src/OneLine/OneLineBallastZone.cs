@@ -357,13 +357,14 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
         private static string GetAssignedLoadDetails(EnclosureDevice device)
         {
             // Each assigned leg adds its fixture model, full path and the quantity of its first
-            // assignment, separated by newlines. Consecutive legs are appended with no separator
-            // between them. Returns null when no leg is assigned.
+            // assignment, separated by newlines. Consecutive legs are also separated by a newline.
+            // Returns null when no leg is assigned.
             StringBuilder assignedLoadDetails = new StringBuilder();
             IEnumerable<SwitchLeg> assignedSwitchLegs = device.ChildSwitchLegControllers.Select(x => x.AssignedSwitchLeg)
                                              .Where(swl => swl != null);
             foreach (SwitchLeg swl in assignedSwitchLegs)
             {
+                if (assignedLoadDetails.Length > 0) { assignedLoadDetails.Append(" \n "); }
                 assignedLoadDetails.Append($"{swl.AssignedFixture.First().ManufacturerModel} \n {swl.FullPath} \n Qty {swl.GetFixtureAssignments().First().NumberOfFixtures}");               
             }
             return assignedLoadDetails.Length > 0 ? assignedLoadDetails.ToString() : null;
@@ -371,9 +372,9 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
 
         private static string GetSmartLampModelNumber(SmartLamp smartLamp)
         {
-            // Without model info for the lamp itself, the fixture's manufacturer model is used.
+            // Without model info for the lamp itself, or without a fixture, the fixture's manufacturer model is used.
             var SmartLampModelInfo = ((ModelInfoComponentObjectBase)smartLamp.SmartLampInfo)?.ModelInfo;
-            if (SmartLampModelInfo == null)
+            if (SmartLampModelInfo == null || smartLamp.AssignedFixture == null)
             {
                 return smartLamp.AssignedFixture?.ManufacturerModel;
             }
