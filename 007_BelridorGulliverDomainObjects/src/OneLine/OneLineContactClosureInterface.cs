@@ -51,9 +51,9 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             // If a qpanel, TSI, SCI..I.e any device that has buttons which can have 
             // a function name then this means that it has button groups.
             var buttonGroups = enclosureDevice.GetChildButtonGroups();
-            // Only the first button group is checked; the function stays empty if it has no
-            // standalone template info.
-            if (buttonGroups.Count > 0 && buttonGroups[0].StandAloneQSTemplateButtonGroupInfo != null)
+            // Only a single button group is checked; the function stays empty if there are several
+            // groups or it has no standalone template info.
+            if (buttonGroups.Count == 1 && buttonGroups[0].StandAloneQSTemplateButtonGroupInfo != null)
             {
                 // If there are multiple button groups then it means that there is a user customized 
                 // template in which case for report, users do not want to show the function description
