@@ -182,9 +182,9 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             {
                 if (activeControlStationDevices != null)
                 {
-                    // The previously returned list is the same object being cleared, so a caller
-                    // still holding it from an earlier read finds it emptied.
-                    activeControlStationDevices.Clear();
+                    // The previously returned list is dropped rather than cleared, so a caller
+                    // still holding it from an earlier read keeps its contents.
+                    activeControlStationDevices = null;
                 }
 
                 activeControlStationDevices = ControlStationDevices.Where(dev => dev.IsActive).ToList();
@@ -212,12 +212,12 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
         /// </value>
         public bool CanBePlacedIndirectlyOnLink
         {
-            // Needs at least one active device, since the first active one is indexed directly.
-            // That device alone decides whether the station can be placed over a device.
+            // A station without active devices gives false. Otherwise the first active device
+            // alone decides whether the station can be placed over a device.
             get
             {
                 // For Wired Sensor
-                if (ActiveControlStationDevices[0].CanPlaceOverDevice)
+                if (ActiveControlStationDevices.FirstOrDefault()?.CanPlaceOverDevice == true)
                 {
                     // Every device, including inactive ones, must be indirectly placed for the
                     // station to qualify.
