@@ -599,7 +599,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
                 // Only the zone of the first zone control UI is used; every device controlling
                 // that zone is then checked as a possible companion.
                 Zone zone = device.ObservableZoneControlUIs[0].AssignedZone;
-                if (zone != null)
+                if (zone != null && this.Zones.Count > 0)
                 {
                     IEnumerable<ZoneControlUI> zoneControlUIList = zone.GetAllAssignedZoneControlUIs();
 
