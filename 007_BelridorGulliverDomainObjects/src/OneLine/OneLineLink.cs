@@ -1398,7 +1398,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
 			// Stamps the last created item with its placement flag, parent TLink, device number
 			// and single-TTap flag. Power direction is computed last because it reads
 			// IsSingleTTapDevice.
-			if( filter == false )
+			if( filter == false && oneLineDevice != null )
 			{
 				oneLineDevice.IsIndirectlyPlacedOnLink = placeIndirectlyOnLink;
 				oneLineDevice.ParentTLink = tLinkConnectedTo;
