@@ -195,9 +195,9 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
                     }
                 }
 
-                // Distinct runs on LinkInfo before projecting to LinkType. Two different LinkInfo
-                // entries with the same LinkType therefore both appear in the list.
-                this.LinkTypes = new ReadOnlyCollection<LinkType>(myList.Distinct().Select(info => info.LinkType).ToList());
+                // Distinct runs after projecting to LinkType, so each link type appears once in
+                // the list.
+                this.LinkTypes = new ReadOnlyCollection<LinkType>(myList.Select(info => info.LinkType).Distinct().ToList());
             }
 
             this.IsPowerRequired = enclosure.IsPowerRequired;
@@ -276,8 +276,8 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
                 {
                     // Checks the module's first link node for a link on every iteration. If the
                     // first node has no link, the module gets a loop with no zones. Only nodes
-                    // that own their link contribute.
-                    if (module.ObservableLinkNodes[0].LinkAssignedTo != null && linkNode.LinkNodeInfo.IsLinkOwner)
+                    // that own their link and have one assigned contribute.
+                    if (module.ObservableLinkNodes[0].LinkAssignedTo != null && linkNode.LinkAssignedTo != null && linkNode.LinkNodeInfo.IsLinkOwner)
                     {
                         // Loads with the link cable detached are gathered into one extra zone.
                         // Each assigned zone of the link that still has other loads on that link
