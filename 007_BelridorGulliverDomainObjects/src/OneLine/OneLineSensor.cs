@@ -329,7 +329,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
                 case FamilyCategoryType.DaylightingPhotoSensor:
                     if (sensorFilterInfo?.Family == FamilyType.PowPakSensor)
                     {
-                        Description = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.MicrophoneSensor, Reports.ReportUtilities.ReportCultureInfo);
+                        Description = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.PicoOccupancySensorPowPakIntegrated, Reports.ReportUtilities.ReportCultureInfo);
                     }
                     else if (sensorFilterInfo?.Family == FamilyType.PowPakSensorCeiling)
                     {
@@ -628,8 +628,8 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
                         linkAssigned = oneLineCSD.Parent.Link;
                     }
 
-                    // Dummy links skip the registration, but a null link still enters this block.
-                    if (linkAssigned == null || !linkAssigned.IsDummyLink)
+                    // Dummy links skip the registration; a null link enters this block only for a processor target.
+                    if ((linkAssigned == null && deviceConnectedTo is IOneLineProcessor) || (linkAssigned != null && !linkAssigned.IsDummyLink))
                     {
                         IOneLineControlStation oneLineControlStation;
 
