@@ -40,10 +40,10 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
         {
             Wattage = switchLeg.TotalWattage;
             IsAssignedToLink = switchLeg.IsAssignedToLink;
-            // Assumes the leg has at least one fixture assignment. The ballast interface of the
-            // first assigned fixture is used, and the leg's own ballast interface is the fallback
-            // when the fixture has none.
-            ModelInfo ballastInterface = switchLeg.GetFixtureAssignments()[0].AssignedFixture.BallastInterface;
+            // The ballast interface of the first assigned fixture is used, and the leg's own
+            // ballast interface is the fallback when the fixture has none or the leg has no
+            // fixture assignments.
+            ModelInfo ballastInterface = switchLeg.GetFixtureAssignments().FirstOrDefault()?.AssignedFixture.BallastInterface;
             if (ballastInterface == null)
             {
                 ballastInterface = switchLeg.BallastInterface;
@@ -128,7 +128,9 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
 
             if (switchLeg.ELCDModelInfo != null)
             {
-                string elcdVoltage = OneLineUtils.GetDeviceVoltageString(switchLeg.ZonableControllerAssignedTo.CommunicationsMasterDevice);
+                // Without a controller or its master device there is no voltage to show.
+                DomainDeviceBase elcdMasterDevice = switchLeg.ZonableControllerAssignedTo?.CommunicationsMasterDevice;
+                string elcdVoltage = elcdMasterDevice == null ? null : OneLineUtils.GetDeviceVoltageString(elcdMasterDevice);
                 this.OneLineELCD = new OneLineELCD(switchLeg.ELCDModelInfo, this, elcdVoltage);
 
                 // Emergency fixture counts and wattages are filled in only for legs that have an
