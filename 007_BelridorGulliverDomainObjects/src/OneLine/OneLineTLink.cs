@@ -60,12 +60,12 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
 
                 // if this is a blind tag it should be counted as a shade
                 if (tLinkNode.GetAssociatedDevice() == null && tLinkNode.ObservableChildTLinks.Count == 1
-                    && tLinkNode.ObservableChildTLinks[0].ObservableChildTLinkNodes.Where(node => node.IsTLinkNodeVisible && OneLineLink.IsTTapLink(node) ||
-                            !OneLineLink.ShouldDeviceFilteredOut(node.GetAssociatedDevice()))
+                    && tLinkNode.ObservableChildTLinks[0].ObservableChildTLinkNodes.Where(node => node.IsTLinkNodeVisible && (OneLineLink.IsTTapLink(node) ||
+                            !OneLineLink.ShouldDeviceFilteredOut(node.GetAssociatedDevice())))
                             .Count() == 1)
                 {
-                    device = tLinkNode.ObservableChildTLinks[0].ObservableChildTLinkNodes.Where(node => node.IsTLinkNodeVisible && OneLineLink.IsTTapLink(node) ||
-                            !OneLineLink.ShouldDeviceFilteredOut(node.GetAssociatedDevice())).First().GetAssociatedDevice();
+                    device = tLinkNode.ObservableChildTLinks[0].ObservableChildTLinkNodes.Where(node => node.IsTLinkNodeVisible && (OneLineLink.IsTTapLink(node) ||
+                            !OneLineLink.ShouldDeviceFilteredOut(node.GetAssociatedDevice()))).First().GetAssociatedDevice();
                 }
 
                 if (device != null && device.ModelInfo.EnclosureDeviceInfo != null && device.ModelInfo.EnclosureDeviceInfo.DeviceType == DeviceType.SQShadeAdapter)
