@@ -128,12 +128,12 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             if (LoadType.IsReceptacleLoad())
             {
                 // For receptacle loads, the area name and model number come from the first
-                // receptacle device of the first fixture assignment that has any non-controller
-                // receptacle device. The area is taken from that device's grandparent.
+                // non-controller receptacle device of the first fixture assignment that has any
+                // non-controller receptacle device. The area is taken from that device's grandparent.
                 var fixtureAssignment = AssignedSwitchLeg.GetFixtureAssignments().FirstOrDefault(fa => fa.GetAssociatedReceptacleDevices().Any(rcsd => !rcsd.ModelInfo.ReceptacleInfo.IsReceptacleController));
                 if (fixtureAssignment != null)
                 {
-                    ReceptacleControlStationDevice rcsd = fixtureAssignment.GetAssociatedReceptacleDevices().FirstOrDefault();
+                    ReceptacleControlStationDevice rcsd = fixtureAssignment.GetAssociatedReceptacleDevices().FirstOrDefault(d => !d.ModelInfo.ReceptacleInfo.IsReceptacleController);
                     Area area = rcsd.BelridorParent.BelridorParent as Area;
                     AreaName = area.Name;
                     ModelNumber = rcsd.BelridorModelNumber;
