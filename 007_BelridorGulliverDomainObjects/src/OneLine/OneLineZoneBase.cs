@@ -572,7 +572,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
                                     lightingZone.FixtureType = fixtures[0].Name.ToString();
                                     lightingZone.LoadType = fixtures[0].LoadType;
                                 }
-                                if (fixtures.Select(fix => fix.LoadType).Distinct().Count() > 1)
+                                if (fixtures.Select(fix => fix.LoadType).Distinct().Count() == 1)
                                 {
                                     lightingZone.WiringControlType = LoadTypeReference.Instance.GetWiringControlTypeForGivenLoadType(fixtures[0].LoadType);
                                 }
@@ -717,7 +717,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             if (parent is IOneLineLoop || parent is OneLineStandalonePowerPack)
             {
                 return OneLineUtils.GetSwitchLegsAssignedOnLink(zone, ballastLinkAssignedTo).Any(swl => swl.BallastInterface != null ||
-                        (swl.AssignedFixture != null && swl.AssignedFixture[0].BallastInterface != null));
+                        (swl.AssignedFixture != null && swl.AssignedFixture.Any() && swl.AssignedFixture[0].BallastInterface != null));
             }
             else
             {
