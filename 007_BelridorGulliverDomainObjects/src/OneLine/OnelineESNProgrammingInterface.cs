@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             {
                 if (linkNode.LinkAssignedTo != null)
                 {
-                    var enclosure = linkNode.LinkAssignedTo.GetAssignedLinkNodes().FirstOrDefault(node => node.LinkNodeInfo.IsLinkOwner).BelridorParent as DomainDeviceBase;
+                    var enclosure = linkNode.LinkAssignedTo.GetAssignedLinkNodes().FirstOrDefault(node => node.LinkNodeInfo.IsLinkOwner)?.BelridorParent as DomainDeviceBase;
                     if (enclosure != null)
                     {
                         // No wires are set on this kit, unlike the one OneLineESN builds; without
