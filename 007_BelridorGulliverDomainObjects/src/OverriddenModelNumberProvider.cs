@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.DomainObjects
 
 			if (!string.IsNullOrEmpty(matchingKey))
 			{
-				faceplateModelNumber = faceplateModelNumber.Replace(matchingKey, modelNumberMap[matchingKey]);
+				faceplateModelNumber = modelNumberMap[matchingKey] + faceplateModelNumber.Substring(matchingKey.Length);
 			}
 			return faceplateModelNumber;
 		}
