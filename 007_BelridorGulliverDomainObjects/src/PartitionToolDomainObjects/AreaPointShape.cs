@@ -117,7 +117,10 @@ namespace Belridor.Gulliver.DomainObjects.PartitionToolDomainObjects
             this.SuppressEvent = true;
             this.associatedArea = Area.Fetch(reader.GetNotNullUInt32("AssociatedDomainObjectID"));
             if (this.associatedArea != null && !this.associatedArea.IsDeleted)
+            {
                 this.associatedArea.AssignItemInternal(this);
+                this.associatedArea.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(associatedArea_PropertyChanged);
+            }
             this.SuppressEvent = false;
 
             this.MarkOld();
