@@ -92,7 +92,8 @@ namespace Belridor.Gulliver.DomainObjects.PartitionToolDomainObjects
                 }
                 else if (lengthSquare <= distance1 + distance2)
                 {
-                    return Math.Min(distance1, distance2);
+                    double cross = AreaOfTriangle(p1, p2, p);
+                    return cross * cross / lengthSquare;
                 }
             }
             else if (distance1 < distance2)
