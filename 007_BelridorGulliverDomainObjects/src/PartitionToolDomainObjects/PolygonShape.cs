@@ -65,8 +65,12 @@ namespace Belridor.Gulliver.DomainObjects.PartitionToolDomainObjects
             {
                 pointType[i] = (byte)System.Drawing.Drawing2D.PathPointType.Line;
             }
-            System.Drawing.Drawing2D.GraphicsPath graphicsPath = new System.Drawing.Drawing2D.GraphicsPath(listPoint, pointType);
-            this.region = new Region(graphicsPath);
+            using (System.Drawing.Drawing2D.GraphicsPath graphicsPath = new System.Drawing.Drawing2D.GraphicsPath(listPoint, pointType))
+            {
+                if (this.region != null)
+                    this.region.Dispose();
+                this.region = new Region(graphicsPath);
+            }
         }
         #endregion        
 
