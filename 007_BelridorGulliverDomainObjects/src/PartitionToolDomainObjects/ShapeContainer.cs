@@ -983,7 +983,7 @@ namespace Belridor.Gulliver.DomainObjects.PartitionToolDomainObjects
                 {
                     // The last matching marker in the list wins. A marker is added once for each
                     // matching pixel, so repeated entries do not change the result.
-                    if (apShape.AssociatedArea.Equals(areaToAssociate))
+                    if (areaToAssociate.Equals(apShape.AssociatedArea))
                     {
                         areaPointShapeForAreaToAssosciate = apShape;
                     }
