@@ -1096,7 +1096,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                     // The value is discarded; only the property access matters, because reading
                     // RuntimeDomainObject creates the runtime object on first use.
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (partitionWall != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         // This adds it to the runtime project, if it is not already in there
                         var runtimePartitionWall = partitionWall.RuntimeDomainObject;
