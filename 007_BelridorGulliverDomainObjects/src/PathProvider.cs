@@ -337,7 +337,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // from the parent plus the chosen name.
                 if (displayNamePath == string.Empty)
                 {
-                    displayNamePath = GeneratePathWithoutRootArea((ProjectDomainObjectBase)this.itemWhosPathIsDesired.BelridorParent, false, Separator, false) + Separator + displayName;
+                    displayNamePath = GeneratePathWithoutRootArea((ProjectDomainObjectBase)this.itemWhosPathIsDesired.BelridorParent, true, Separator, false) + Separator + displayName;
                 }
 
                 // Both branches build the parent part with the root area hidden and no area
