@@ -356,7 +356,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>boolean which determines if the componentNumber is valid or not</returns>
         public bool ValidateRangeOfComponentNumber(int componentNumber)
         {
-            return componentNumber >= StartButtonComponentNumber && componentNumber <= (MaxComponentNumber + MaxButtonOrLedComponents - 1);
+            return componentNumber >= StartButtonComponentNumber && componentNumber <= (MaxComponentNumber + StartLEDComponentNumber - 1);
         }
 
         #endregion
