@@ -131,6 +131,13 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public Enclosure GetRemotelyConnectedToBuildingNetworkPanel()
         {
+            return GetRemotelyConnectedToBuildingNetworkPanel(new HashSet<PoESwitch>());
+        }
+
+        private Enclosure GetRemotelyConnectedToBuildingNetworkPanel(HashSet<PoESwitch> visited)
+        {
+            if (!visited.Add(this))
+                return null;
             IEnumerable<PoEPort> ports = GetPoEPorts();
             Enclosure panel = null;
             if (ports.Any( port => port.IsConnectedToBuildingNetwork))
@@ -145,7 +152,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // The owner of the assigned port is cast to PoESwitch, so the cast throws if
                     // that owner is anything else.
                     PoESwitch switchConnectedTo = (PoESwitch)port.PoEPortAssignedTo.BelridorParent;
-                    return switchConnectedTo.GetRemotelyConnectedToBuildingNetworkPanel();
+                    return switchConnectedTo.GetRemotelyConnectedToBuildingNetworkPanel(visited);
                 }
             }
             return panel;
