@@ -186,10 +186,10 @@ namespace Belridor.Gulliver.DomainObjects.PolarisProductTranslator.Adapters
                 if (underlyingType.IsEnum)
                     return Enum.Parse(underlyingType, value, true);
                 // Other types go through Convert.ChangeType. An InvalidCastException from it is
-                // outside the filter below and propagates to the caller.
+                // logged and returns null like the other conversion failures.
                 return Convert.ChangeType(value, underlyingType);
             }
-            catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException || ex is InvalidCastException)
             {
                 Log.LogInformation("Failed to convert value '{Value}' to type {TargetType}: {ErrorMessage}", value, targetType.Name, ex.Message);
                 return null;
