@@ -261,25 +261,28 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 case nameof(this.WarmDimCurveID):
                     {
-                        warmDimCurveID = (int)propertyValue;
+                        warmDimCurveID = (int?)propertyValue;
                         var controlType = this.getControlTypeDelegate.Invoke();
 
-                        // A curve other than int.MinValue clears colour temperature. For
+                        // A curve other than null or int.MinValue clears colour temperature. For
                         // colour-programmable loads it also clears x and y, and where vibrancy is
                         // programmable it turns auto vibrancy on.
-                        if (warmDimCurveID != int.MinValue)
+                        if (warmDimCurveID.HasValue && warmDimCurveID != int.MinValue)
                         {
-                            ColorModel.CCTColor = int.MinValue;
+                            if (ColorModel != null)
+                            {
+                                ColorModel.CCTColor = int.MinValue;
+                            }
                             if (controlType.SupportsColorProgramming())
                             {
-                                ColorModel.CIE1931Color.UpdateCIE1931XY(int.MinValue, int.MinValue);
+                                ColorModel?.CIE1931Color.UpdateCIE1931XY(int.MinValue, int.MinValue);
                                 if (controlType.SupportsVibrancyProgramming())
                                 {
                                     IsAutoVibrancyOn = true;
                                 }
                             }
                         }
-                        else if (!ColorModel.IsValidColor)
+                        else if (ColorModel != null && !ColorModel.IsValidColor)
                         {
                             // With the curve cleared and no valid colour left, colour temperature
                             // falls back to Utilities.DefaultPowerOnLevelCCT.
@@ -538,7 +541,9 @@ namespace Belridor.Gulliver.DomainObjects
         private void SetDefaultVibrancy()
         {
             if (this.isAutoVibrancyOn != null
-                && this.isAutoVibrancyOn.Value)
+                && this.isAutoVibrancyOn.Value
+                && this.warmDimCurveID != null
+                && this.ColorModel != null)
             {
                 Vibrancy = Belridor.Gulliver.Infrastructure.Utilities.ColorConversion.GetOptimalVibrancy(
                 WarmDimCurveID.Value,
