@@ -672,7 +672,7 @@ namespace Belridor.Gulliver.DomainObjects
             switch (eventArgs.PropertyName)
             {
                 case "CIE1931X":
-                case "CEI1931Y":
+                case "CIE1931Y":
                     if (this.ColorModel.CIE1931Color.IsValidColor)
                     {
                         this.WarmDimCurveID = int.MinValue;
