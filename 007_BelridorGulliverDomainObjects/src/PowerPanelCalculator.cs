@@ -776,16 +776,16 @@ namespace Belridor.Gulliver.DomainObjects
         private DataRow[] GetPowerPanelInfo(uint modelInfoId, PanelType panelType, PowerPanelProperty propertyType, object propertyValue)
         {
             DataRow[] results = null;
-            // A cached table is searched with a DataTable filter expression on PANELTYPE. For
-            // PanelType.Unknown every row is taken instead, because no row carries that panel
-            // type. Rows served from the cache are returned without the IsObsolete filter applied
-            // below.
-            if (this.powerPanelInfoDataTable.ContainsKey(modelInfoId))
+            // A query that no property narrows searches a cached table with a DataTable filter
+            // expression on PANELTYPE. For PanelType.Unknown every row is taken instead, because
+            // no row carries that panel type. Rows served from the cache get the same IsObsolete
+            // filter that is applied below.
+            if (propertyType == PowerPanelProperty.Unknown && this.powerPanelInfoDataTable.ContainsKey(modelInfoId))
             {
-                results = this.powerPanelInfoDataTable[modelInfoId].Select(panelTypeColumnName + " =" + ((int)panelType).ToString());
+                results = this.powerPanelInfoDataTable[modelInfoId].Select(panelTypeColumnName + " =" + ((int)panelType).ToString() + " AND IsObsolete < 1");
                 if (panelType == PanelType.Unknown)
                 {
-                    results = this.powerPanelInfoDataTable[modelInfoId].Select();
+                    results = this.powerPanelInfoDataTable[modelInfoId].Select("IsObsolete < 1");
                 }
             }
             // A cache miss, or a cached table with no row for the panel type, falls through to a
@@ -855,10 +855,10 @@ namespace Belridor.Gulliver.DomainObjects
                     provider.LoadDataTable(tempTable, parameterValues);
                 }
 
-                // Only id 3027 and generic panels are cached. Their table is stored whole,
-                // including obsolete rows, and a later query for the same id replaces the stored
-                // table.
-                if (modelInfoId == 3027 || PowerPanelModelSolution.IsGenericPanel(modelInfoId))
+                // Only id 3027 and generic panels are cached, and only when no property narrows
+                // the query. Their table is stored including obsolete rows, and a later such
+                // query for the same id replaces the stored table.
+                if ((modelInfoId == 3027 || PowerPanelModelSolution.IsGenericPanel(modelInfoId)) && propertyType == PowerPanelProperty.Unknown)
                 {
                     this.powerPanelInfoDataTable[modelInfoId] = tempTable;
                 }
@@ -1513,8 +1513,8 @@ namespace Belridor.Gulliver.DomainObjects
         internal PowerPanelModelSolution GetPowerPanelModelSolution(uint modelInfoId, uint powerPanelInfoId)
         {
             DataRow selectedModel = null;
-            // Cached ids are searched in memory by POWERPANELMODELID, including obsolete rows
-            // still held in the cached table. Other ids ask the database for that single id. First
+            // Cached ids are searched in memory by POWERPANELMODELID among the non-obsolete rows.
+            // Other ids ask the database for that single id. First
             // throws if no row has it.
             if (modelInfoId == 3027 || PowerPanelModelSolution.IsGenericPanel(modelInfoId))
             {
