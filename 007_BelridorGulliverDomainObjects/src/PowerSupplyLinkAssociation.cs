@@ -496,7 +496,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // ToList takes a snapshot, because unassigning changes the collection being
                     // filtered.
                     List<DomainDeviceBase> unAssignedNonShadeDevices = powerSupplyOutput.ObservableAssignedPowerDrawnDevices
-                        .Where(d => !d.IsShadeEnclosureDevice() && d.LinkToCommunicationsMasterDevice.Equals(oldLinkAssignedTo))
+                        .Where(d => !d.IsShadeEnclosureDevice() && d.LinkToCommunicationsMasterDevice != null && d.LinkToCommunicationsMasterDevice.Equals(oldLinkAssignedTo))
                         .ToList();
                     foreach (DomainDeviceBase unAssignedDevice in unAssignedNonShadeDevices)
                     {
