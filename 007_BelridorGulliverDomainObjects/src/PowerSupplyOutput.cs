@@ -942,11 +942,12 @@ namespace Belridor.Gulliver.DomainObjects
 
         /// <summary>
         /// Loads sensors by this output's id for an output that is already saved, skipping null ids
-        /// and sensors that no longer fetch. Unlike the device fetch, this method reads IsDirty
-        /// only after loading.
+        /// and sensors that no longer fetch. Like the device fetch, this method reads IsDirty
+        /// before loading.
         /// </summary>
         private void FetchAssignedPowerDrawnSensorsForThisOutput()
         {
+            bool isDirty = this.IsDirty;
             if (!this.IsNew)
             {  // Fetch Sensors assigned to this Output
                 using (IDBProvider provider = DataAccessManager.NewProjectProvider("SEL_ASNDSNSRONPOWERSUPPLYOUTPUT"))
@@ -968,7 +969,7 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                 }
             }
-            if (!this.IsDirty)
+            if (!isDirty)
                 this.MarkClean();
         }
 
