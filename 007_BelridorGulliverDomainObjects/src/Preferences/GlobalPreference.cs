@@ -85,7 +85,10 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
         /// </summary>
         internal static void SavePreferences()
         {
-            new GlobalDataVisitor(new GlobalDBDataManagerProvider().GetGlobalDBDataManager().GetDBWriter()).Visit();
+            using (var globalDataManager = new GlobalDBDataManagerProvider().GetGlobalDBDataManager())
+            {
+                new GlobalDataVisitor(globalDataManager.GetDBWriter()).Visit();
+            }
         }
 
         protected override void InitializeFromDatabase(IBelridorDataReader reader, PreferenceInfo prefInfo)
