@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
             : base(objectType, prefInfo.PreferenceName, null)
         {
             this.group = prefInfo.PreferenceGroup;
-            this.preferenceValue = PreferenceUtilities.ParsePreferenceValue(Convert.ToString(preferenceValue), prefInfo.PreferenceValueType,
+            this.preferenceValue = PreferenceUtilities.ParsePreferenceValue(Convert.ToString(preferenceValue, I18NManager.InvariantCulture), prefInfo.PreferenceValueType,
                 prefInfo.FullEnumerationTypeString, false);
             this.preferenceInfo = prefInfo;
             this.Id = GenerateId();
