@@ -1287,7 +1287,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// All
 			/// </summary>
-			All = Design | SetUpAreas | SetUpScheduleEvents | Integration | ProjectMaintenance | DayLightCommissioning
+			All = Design | SetUpAreas | SetUpScheduleEvents | Integration | ProjectMaintenance | DayLightCommissioning | SetUpGlobals
 		}
 
 		/// <summary>
