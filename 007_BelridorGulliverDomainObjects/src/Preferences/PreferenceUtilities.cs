@@ -72,8 +72,8 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
                     try
                     {
                         // An OverflowException from out-of-range text, such as "-1" for the UInt64
-                        // case, is not one of the caught types, so it reaches the caller whatever
-                        // errOnInvalid says.
+                        // case, is caught into the same error path, so errOnInvalid decides the
+                        // outcome.
                         toReturn = int.Parse(stringValue);
                     }
                     catch (ArgumentException ae)
@@ -83,6 +83,10 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
                     catch (FormatException fe)
                     {
                         error = fe;
+                    }
+                    catch (OverflowException oe)
+                    {
+                        error = oe;
                     }
                     break;
 
@@ -98,6 +102,10 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
                     catch (FormatException fe)
                     {
                         error = fe;
+                    }
+                    catch (OverflowException oe)
+                    {
+                        error = oe;
                     }
                     break;
 
