@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
         {
             if (this.allProjectPrefs == null)
             {
-                this.allProjectPrefs = new List<ProjectPreference>();
+                List<ProjectPreference> loadedPrefs = new List<ProjectPreference>();
                 using (IDBProvider prefDat = DataAccessManager.NewProjectProvider("SEL_PROJPREFERENCEALL"))
                 {
                     IBelridorDataReader dataReader = prefDat.ExecuteReader();
@@ -76,10 +76,12 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
                             // Fetch reads from the reader's current row, so each object is built
                             // without a second query; a preference already in the
                             // PreferenceManager cache is reused instead.
-                            this.allProjectPrefs.Add(ProjectPreference.Fetch(projPrefInfo, dataReader));
+                            loadedPrefs.Add(ProjectPreference.Fetch(projPrefInfo, dataReader));
                         }
                     }
                 }
+
+                this.allProjectPrefs = loadedPrefs;
             }
 
             return this.allProjectPrefs;
