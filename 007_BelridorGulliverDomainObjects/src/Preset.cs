@@ -2079,9 +2079,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>The newly added presetassignment</returns>
         public virtual PresetAssignment AddNewPresetAssignment(int index, IAssignableObject assignableObject)
         {
-            Preset preset = (Preset)new AddNewPresetChildPresetAssignmentCommand(this, assignableObject).Execute();
+            Preset preset = (Preset)new AddNewPresetChildPresetAssignmentCommand(this, assignableObject, index).Execute();
 
-            return preset.ChildPresetAssignments[preset.ChildPresetAssignments.Count - 1];
+            return preset.ChildPresetAssignments[index];
         }
 
         /// <summary>
