@@ -343,6 +343,11 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     firstAssignedFixture.PropertyChanged -= new PropertyChangedEventHandler(AssignablePHVACZoneFixture_PropertyChanged);
                 }
+
+                if( assignedZone != null && assignedZone.ObservableAssignedZoneControlUIs != null )
+                {
+                    assignedZone.ObservableAssignedZoneControlUIs.CollectionChanged -= new NotifyCollectionChangedEventHandler( ObservableAssignedZoneControlUIs_CollectionChanged );
+                }
             }
         }
 
