@@ -124,10 +124,10 @@ namespace Belridor.Gulliver.DomainObjects
                             DefaultAssignableObjectValues.Instance.GetParameterValueList((ProjectDomainObjectBase)AssignableObject,
                             AssignableObject.ControlType,
                             AssignmentCommandType, UsePreferenceValues);
-                        // as yields null when the assignable object is not an OccupancyGroup. The
+                        // as yields null when the parent is not an OccupancyGroup. The
                         // null-conditional call then gives null, which is not equal to true, so
                         // the swap below is skipped.
-                        var occupancyGroup = AssignableObject as OccupancyGroup;
+                        var occupancyGroup = BelridorParent as OccupancyGroup;
                         // When the group enables it, the first default equal to the Off_SceneOff
                         // index is set in place to OccupancyGroup_NotAvailable. The Any check
                         // guarantees that FirstOrDefault finds an element. The change is made on
