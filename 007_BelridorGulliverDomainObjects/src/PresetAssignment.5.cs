@@ -385,9 +385,9 @@ namespace Belridor.Gulliver.DomainObjects
 		/// <returns>Level parameter type matching AssignmentCommandType</returns>
 		public AssignmentCommandParameterType GetLevelParameterType(AssignmentCommandType assignmentCommandType)
 		{
-			// The switch selects on the instance's assignmentCommandType field. Any command not
+			// The switch selects on the assignmentCommandType argument. Any command not
 			// listed falls through to NA.
-			switch (this.assignmentCommandType)
+			switch (assignmentCommandType)
 			{
 				case AssignmentCommandType.LIGHT_TELNERIA_I:
 					return AssignmentCommandParameterType.REALTIMELEVEL_PARAMETER;
