@@ -128,10 +128,10 @@ namespace Belridor.Gulliver.DomainObjects
                         var heatSetPointValue = GetHVACGoToSystemModeHeatCoolSetPoint(AssignmentCommandParameterType.HeatSetPoint);
                         var coolSetPointValue = GetHVACGoToSystemModeHeatCoolSetPoint(AssignmentCommandParameterType.CoolSetPoint);
                         var greenOffsetValue = GetHVACGoToSystemModeGreenOffset();
-                        // The system mode goes in the high byte and the high byte of the heat set
-                        // point in the low byte. For example, mode 2 and heat 0x1234 give 0x0212.
+                        // The system mode goes in the high byte and the low byte of the heat set
+                        // point in the low byte. For example, mode 2 and heat 0x0044 give 0x0244.
                         // When mode is 0, heat is 0xFFFF, so the low byte becomes 0xFF.
-                        var parameter1 = (ushort)((hvacSystemMode.ParameterValue << 8) + (heatSetPointValue>>8));
+                        var parameter1 = (ushort)((hvacSystemMode.ParameterValue << 8) + (heatSetPointValue & 0xFF));
                         // Only the low byte of the cool set point survives the shift and the cast
                         // to ushort. Because the green offset is always 0xFFFF, the low byte is
                         // always 0xFF. For example, cool 0x0048 gives 0x48FF.
