@@ -600,7 +600,8 @@ namespace Belridor.Gulliver.DomainObjects
                                 // survives the reset. For example, if the old last parameter holds
                                 // 2, the new list's last parameter is set to 2.
                                 if (GulliverConfiguration.Instance.ProductType == ProductType.RefinementTool && associatedDevice != null &&
-                                    associatedDevice.GetDevicesAssignedTo().Any() && associatedDevice.GetDevicesAssignedTo()[0].DeviceClassType == DeviceClassType.SwitchedLegProcessor)
+                                    associatedDevice.GetDevicesAssignedTo().Any() && associatedDevice.GetDevicesAssignedTo()[0].DeviceClassType == DeviceClassType.SwitchedLegProcessor &&
+                                    ChildAssignmentCommandParameterList.Count > 0)
                                 {
                                     int stopParameterValue = ChildAssignmentCommandParameterList[ChildAssignmentCommandParameterList.Count - 1].ParameterValue;
 
