@@ -137,6 +137,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             //Presets created by this class are always local hence, SetNew method is called.
             presetSingleChild.SetNew();
+            presetSingleChild.Value.Name = defaultName;
             // The field mirrors the holder value, so the getter and the event wiring work on the
             // new local preset.
             preset = presetSingleChild.Value;
@@ -235,6 +236,7 @@ namespace Belridor.Gulliver.DomainObjects
                             }
                             else
                             {
+                                AddEventHandlers();
                                 throw new BelridorException(I18NStringKey.Preset_Container_Message_Local_Preset_Can_Not_Be_Null);
                             }
                         }
