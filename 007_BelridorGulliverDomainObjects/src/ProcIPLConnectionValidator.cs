@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (compatibilityTestCache == null)
                 {
-                    compatibilityTestCache = new ConcurrentDictionary<uint, IPLCompatibilityTestResult>();
+                    Interlocked.CompareExchange(ref compatibilityTestCache, new ConcurrentDictionary<uint, IPLCompatibilityTestResult>(), null);
                 }
                 return compatibilityTestCache;
             }
