@@ -1822,11 +1822,11 @@ namespace Belridor.Gulliver.DomainObjects
                     if (this.rs232ConnectionType != rs232ConnectionType)
                     {
                         this.rs232ConnectionType = rs232ConnectionType;
-                        // Only OnPropertyChanged is raised for the type itself. BaudRate and the
+                        // The type itself raises its change and marks the object dirty. BaudRate and the
                         // two ECP addresses are assigned through their own properties, each of
                         // which raises its change and marks the object dirty when its value
                         // changes.
-                        OnPropertyChanged("RS232ConnectionType");
+                        RaisePropertyChangeAndMarkDirty("RS232ConnectionType");
                     }
                     KeypadEcpAddress = rs232ParametersRow.KeypadEcpAddress;
                     RisEcpAddress = rs232ParametersRow.RisEcpAddress;
