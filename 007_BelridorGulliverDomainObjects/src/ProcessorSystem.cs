@@ -476,7 +476,7 @@ namespace Belridor.Gulliver.DomainObjects
 
 				if (canAddNewProcessor && enclosureType == EnclosureType.EXHub && eXHubAssignedProcessors.Any())
 				{
-					canAddNewProcessor = eXHubAssignedProcessors.Count() <= Singleton<EnclosureTypeMaxLimitInProject>.Instance.EnclosureMap[enclosureType];
+					canAddNewProcessor = eXHubAssignedProcessors.Count() < Singleton<EnclosureTypeMaxLimitInProject>.Instance.EnclosureMap[enclosureType];
 				}
             }
 
@@ -2076,8 +2076,8 @@ namespace Belridor.Gulliver.DomainObjects
 					break;
 
 				case "Name":
-					oldValue = propertyValue;
-					if ((string)oldValue != Name)
+					oldValue = Name;
+					if ((string)propertyValue != Name)
 					{
 						base.SetPropertyInternal("Name", propertyValue);
 					}
