@@ -1277,7 +1277,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// the shared ProductInfo list. The removal includes QSPowerSupplyAdjustment models whose
         /// first family category type is nonzero. Unless the configured product type passes its
         /// product check, one programmer unit per transformer plug of the location is then appended
-        /// when the user's channel allows it.
+        /// when the user's channel allows it and the list does not hold it yet.
         /// </summary>
         public static ReadOnlyCollection<ModelInfo> GetLineItems(ModelFilterParameters modelFilterParameters)
         {
@@ -1296,7 +1296,7 @@ namespace Belridor.Gulliver.DomainObjects
                     var modelInfo = FetchMyRoomProgrammerUnit(transformerPlug.TransformerType);
                     // Each plug type's programmer unit is added only if the channel check allows
                     // it.
-                    if (IsModelInfoAllowedForUserChannel(modelInfo))
+                    if (modelInfo != null && !ProductInfo.Instance.LineItems.Contains(modelInfo) && IsModelInfoAllowedForUserChannel(modelInfo))
                     {
                         ProductInfo.Instance.LineItems.Add(modelInfo);
                     }
