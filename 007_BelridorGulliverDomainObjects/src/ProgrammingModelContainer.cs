@@ -52,6 +52,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // and Fetch methods, which build them in or place them into the owned slot.
                 if (value != null && !value.IsGlobal)
                 {   
+                    AddEventHandlers();
                     throw new Belridor.Gulliver.Infrastructure.ExceptionFramework.BelridorInvalidArgumentException(Belridor.Gulliver.Infrastructure.I18N.I18NStringKey.ProgrammingModelExceptionReassociation);
                 }
 
@@ -95,6 +96,7 @@ namespace Belridor.Gulliver.DomainObjects
             ProgrammingModel newPM = ProgrammingModel.Fetch(id);
             if (newPM != null)
             {
+                RemoveEventHandlers();
                 if (!newPM.IsGlobal)
                 {
                     programmingModelSingleChild.Replace(newPM);
