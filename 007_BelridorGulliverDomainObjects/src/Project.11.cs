@@ -591,11 +591,11 @@ public partial class Project : ProjectDomainObjectBase, ICustomWordDictionary, I
                 cs = GetColorInfo(faceplateSystemGroupInfo);
                 // A model-specific default for the project's color ID replaces the group color
                 // when the model defines one.
-                if (modelInfo.DefaultColorInfo(cs.Id) != null)
+                if (cs != null && modelInfo.DefaultColorInfo(cs.Id) != null)
                 {
                     cs = modelInfo.DefaultColorInfo(cs.Id);
                 }
-                if (cs.IsObsolete)
+                if (cs != null && cs.IsObsolete)
                 {
                     // An obsolete color is replaced by the available color with the lowest
                     // SortOrder. With no available colors the result is null.
@@ -622,7 +622,7 @@ public partial class Project : ProjectDomainObjectBase, ICustomWordDictionary, I
                     cs = GetColorInfo(modelInfo.ControlStationDeviceInfo.FaceplateSystemInfo);
                 }
             }
-            if (modelInfo.FamilyCategoryInfoList[0].FamilyType == FamilyType.ControlStationDevice)
+            if (cs != null && modelInfo.FamilyCategoryInfoList[0].FamilyType == FamilyType.ControlStationDevice)
             {
                 // Only models whose first family category is ControlStationDevice get this final
                 // adjustment against their available colors.
