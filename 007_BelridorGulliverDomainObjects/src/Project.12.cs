@@ -872,10 +872,10 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>Returns the RFI.</returns>
         public RFI AddNewRFIForArea(int index, Area area, RFICommandParameters rfiCommandParameters)
         {
-            // The index goes to the command; the value returned here is read from the end of
-            // ChildRFIs.
+            // The index goes to the command; the value returned here is read from ChildRFIs at
+            // that index.
             var project = (Project)new AddNewRFIForAreaCommand(this, index, area, rfiCommandParameters).Execute();
-            return project.ChildRFIs[project.ChildRFIs.Count - 1];
+            return project.ChildRFIs[index];
         }
 
         /// <summary>
@@ -902,7 +902,7 @@ namespace Belridor.Gulliver.DomainObjects
         public RFI AddNewRFIForArea(string name, int index, Area area, RFICommandParameters rfiCommandParameters)
         {
             var project = (Project)new AddNewRFIForAreaCommand(this, index, name, area, rfiCommandParameters).Execute();
-            return project.ChildRFIs[project.ChildRFIs.Count - 1];
+            return project.ChildRFIs[index];
         }
 
         /// <summary>
