@@ -471,6 +471,8 @@ namespace Belridor.Gulliver.DomainObjects
             FileStream fs = new FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             StreamReader sr = new StreamReader(fs);
             Microsoft.VisualBasic.FileIO.TextFieldParser txtParse = new Microsoft.VisualBasic.FileIO.TextFieldParser(sr);
+            try
+            {
             txtParse.SetDelimiters(new string[] { ','.ToString() });
             txtParse.HasFieldsEnclosedInQuotes = true;
 
@@ -540,6 +542,11 @@ namespace Belridor.Gulliver.DomainObjects
             // An empty list still passes through ImportFixtures, which then reports a result for
             // zero of zero.
             return ImportFixtures(fixturesToImport, headers);
+            }
+            finally
+            {
+                txtParse.Close();
+            }
         }
 
         private ImportErrorCodeType ImportFixtures(List<string[]> fixturesToImport, List<string> propertiesName)
@@ -616,9 +623,12 @@ namespace Belridor.Gulliver.DomainObjects
                         if (propertiesMap.ContainsKey("AssociatedFixtureGroup") &&
                             !string.IsNullOrEmpty(propertiesMap["AssociatedFixtureGroup"]))
                         {
-                            // Convert.ToUInt32 throws on a group id that is not a valid unsigned
-                            // number.
-                            uint associatedFixtureGroupImportId = Convert.ToUInt32(propertiesMap["AssociatedFixtureGroup"]);
+                            // A row whose group id is not a valid unsigned number is skipped.
+                            uint associatedFixtureGroupImportId;
+                            if (!uint.TryParse(propertiesMap["AssociatedFixtureGroup"], out associatedFixtureGroupImportId))
+                            {
+                                continue;
+                            }
                             FixtureGroup fixtureGroup = null;
                             if (!groupImportIdToFixtureGroupId.ContainsKey(associatedFixtureGroupImportId))
                             {
