@@ -830,7 +830,7 @@ namespace Belridor.Gulliver.DomainObjects
             var widths = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.ShadePanelWidthPreference).PreferenceValue as string;
             if (!String.IsNullOrEmpty(widths))
             {
-                shadePanelPreferedWidthInternal.AddRange(widths.Split(',').Select(double.Parse));
+                shadePanelPreferedWidthInternal.AddRange(widths.Split(',').Select(w => double.Parse(w, System.Globalization.CultureInfo.InvariantCulture)));
             }
             return shadePanelPreferedWidthInternal;
         }
@@ -844,7 +844,7 @@ namespace Belridor.Gulliver.DomainObjects
             var shadePanelWidth = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.ShadePanelWidthPreference);
             if (shadePanelPreferedWidthInternal != null && shadePanelPreferedWidthInternal.Any())
             {
-                shadePanelWidth.PreferenceValue = string.Join(",", shadePanelPreferedWidthInternal);
+                shadePanelWidth.PreferenceValue = string.Join(",", shadePanelPreferedWidthInternal.Select(w => w.ToString(System.Globalization.CultureInfo.InvariantCulture)));
             }
             else
             {
