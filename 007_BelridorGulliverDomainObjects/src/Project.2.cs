@@ -611,7 +611,7 @@ public partial class Project : ProjectDomainObjectBase, ICustomWordDictionary, I
         {
             // The default is 0 when the project has no preference of the requested type.
             int occupancyDisableLevel = 0;
-            PreferenceDomainObjectBase projectPreference = GetProjectPreference(PreferenceInfoType.DefaultIlluminanceDegradation);
+            PreferenceDomainObjectBase projectPreference = GetProjectPreference(PreferenceInfoType.OccupancyDisableLevel);
 
             if (projectPreference != null)
             {
