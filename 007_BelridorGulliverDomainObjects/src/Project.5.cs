@@ -111,7 +111,7 @@ namespace Belridor.Gulliver.DomainObjects {
                     }
                 case "Number": {
                         var oldValue = Number;
-                        if (oldValue == propertyValue) {
+                        if (oldValue == (string)propertyValue) {
                             return oldValue;
                         }
                         // The number lives in ProjectQuotationDetails rather than in a field of
