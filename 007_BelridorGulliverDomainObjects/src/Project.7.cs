@@ -454,7 +454,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The index and name are passed to the command, which handles the insert.
             Project project = (Project)new AddNewChildCommand(this, ObjectType.NaturalShow, name, index).Execute();
-            return project.ChildNaturalShows[project.ChildNaturalShows.Count - 1];
+            return project.ChildNaturalShows[index];
         }
 
         /// <summary>
