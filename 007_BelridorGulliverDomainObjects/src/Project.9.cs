@@ -133,7 +133,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The index is forwarded to the command as the insert position for the new
             // white-tuning group.
             Project? project = (Project?)new AddNewWhiteTuningGroupCommand(this, fixtureObjectType, index, colorLoadType, intensityLoadType).Execute();
-            return project!.ChildFixtureGroups[project.ChildFixtureGroups.Count - 1];
+            return project!.ChildFixtureGroups[index];
         }
 
         /// <summary>
