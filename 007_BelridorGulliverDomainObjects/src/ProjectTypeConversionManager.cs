@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.DomainObjects
         public static readonly Belridor.Gulliver.Infrastructure.DatabaseFramework.DatabaseVersion AthenaDatabaseMinimumVersionForStandalone = new Belridor.Gulliver.Infrastructure.DatabaseFramework.DatabaseVersion(1, 80, 13);
         /// <summary>
         /// Only its major and minor parts are used: the old-but-convertible path refuses a target
-        /// whose GUI major and minor are both at or below these values.
+        /// whose GUI major.minor version is at or below this major.minor version.
         /// </summary>
         public static readonly Belridor.Gulliver.Infrastructure.DatabaseFramework.DatabaseVersion OldMyRoomVersionNotSupportedInMyRoomXC = new Belridor.Gulliver.Infrastructure.DatabaseFramework.DatabaseVersion(3, 3, 0);
         /// <summary>
@@ -379,10 +379,11 @@ namespace Belridor.Gulliver.DomainObjects
                         var targetedDbVersion = softwareVersionForConversionCheck.DBVersion;
                         oldDBVersion = targetedDbVersion.ToString();
                         bool? needToShowPhoenixConversionPopup = null;
-                        // Major and minor are compared separately against 3.3, so GUI 3.2 or 2.1
-                        // is refused, while 2.5 or 4.0 continues.
-                        if (softwareVersionForConversionCheck.GUIVersion.MajorVersion <= OldMyRoomVersionNotSupportedInMyRoomXC.MajorVersion
-                            && softwareVersionForConversionCheck.GUIVersion.MinorVersion <= OldMyRoomVersionNotSupportedInMyRoomXC.MinorVersion)
+                        // Major and minor are compared together as one version against 3.3, so GUI
+                        // 3.3, 3.2 or 2.5 is refused, while 3.4 or 4.0 continues.
+                        if (softwareVersionForConversionCheck.GUIVersion.MajorVersion < OldMyRoomVersionNotSupportedInMyRoomXC.MajorVersion
+                            || (softwareVersionForConversionCheck.GUIVersion.MajorVersion == OldMyRoomVersionNotSupportedInMyRoomXC.MajorVersion
+                                && softwareVersionForConversionCheck.GUIVersion.MinorVersion <= OldMyRoomVersionNotSupportedInMyRoomXC.MinorVersion))
                         {
                             result.errorMessage = languageManager.GetString(I18NStringKey.GulliverMinGUIVersionNotSupported);
                             result.status = ProjectConversionStatus.Failed;
