@@ -186,7 +186,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 // Built on first read as 64 zero bytes. The same array is returned on every later
-                // call, so bits that callers set in it persist.
+                // call, so callers set their bits in a copy of it.
                 if (defaultDeviceBitmap == null)
                 {
                     defaultDeviceBitmap = new byte[MaxNumberOfBytesInBitmap];

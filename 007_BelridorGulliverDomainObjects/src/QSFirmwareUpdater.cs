@@ -110,14 +110,15 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                         else
                         {
+                            byte[] deviceBitmap = (byte[])DefaultDeviceBitmap.Clone();
                             foreach (DomainDeviceBase d in linkFirmwareUpdateInfo.QSDeviceToLinkAddress.Keys)
                             {
                                 // Link addresses start at 1 while bit positions start at 0, so
                                 // address 1 sets bit 0 of byte 0.
-                                SetBitmap(DefaultDeviceBitmap, (int)d.LinkNodeToCommunicationsMasterDevice.AddressOnLink.Value - 1);
+                                SetBitmap(deviceBitmap, (int)d.LinkNodeToCommunicationsMasterDevice.AddressOnLink.Value - 1);
                             }
 
-                            UpdateDeviceCommandParameters updateParams = new UpdateDeviceCommandParameters(qsFirmwareUpdateInfo, DefaultDeviceBitmap);
+                            UpdateDeviceCommandParameters updateParams = new UpdateDeviceCommandParameters(qsFirmwareUpdateInfo, deviceBitmap);
                             linkFirmwareUpdateInfo.AddUpdateFirmwareCommandToQueue(updateParams);
                         }
                     }
