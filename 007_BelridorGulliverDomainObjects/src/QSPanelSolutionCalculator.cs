@@ -112,9 +112,9 @@ namespace Belridor.Gulliver.DomainObjects
             DataRow[] qsPanelInfoRows = null;
             if (this.qsPanelInfoDataTable.ContainsKey(modelInfoId))
             {
-                // A cached table answers without a database call; Select() with no filter
-                // expression returns every row it holds.
-                qsPanelInfoRows = this.qsPanelInfoDataTable[modelInfoId].Select();
+                // A cached table answers without a database call; the same IsObsolete filter
+                // as a fresh query is applied to the rows it holds.
+                qsPanelInfoRows = this.qsPanelInfoDataTable[modelInfoId].Select("IsObsolete < 1");
             }
 
             // A missing entry and an empty cached table both lead to a fresh query, so a model
