@@ -856,7 +856,7 @@ internal class QSShadeLoadTypeProperties : LoadTypePropertiesBase
             || loadType.ShadeSize != ShadeSize || loadType.ShadeType != ShadeType || loadType.TubeRadius != TubeRadius || loadType.WindowHeight != WindowHeight
             || loadType.WindowWidth != WindowWidth || loadType.WindowCount != WindowCount || loadType.DriveType != DriveType || loadType.MountType != MountType
             || loadType.OtherShadeDetails != OtherShadeDetails || loadType.TopTreatment != TopTreatment || loadType.SideChannels != SideChannels
-            || loadType.PowerType != PowerType)
+            || loadType.PowerType != PowerType || loadType.DrawSide != DrawSide || loadType.ClosureType != ClosureType)
         {
             return false;
         }
