@@ -90,6 +90,8 @@ namespace Belridor.Gulliver.DomainObjects
             // single row.
             SqlConnection conn = new SqlConnection(connString);
             conn.Open();
+            try
+            {
 
             SqlCommand command;
 
@@ -101,8 +103,11 @@ namespace Belridor.Gulliver.DomainObjects
             command.Parameters.AddWithValue("@TimeStamp", timeStamp);
             command.Parameters.AddWithValue("@Value", value);
             command.ExecuteNonQuery();
-
-            conn.Close();
+            }
+            finally
+            {
+                conn.Close();
+            }
         }
 
         /// <summary>
@@ -115,6 +120,8 @@ namespace Belridor.Gulliver.DomainObjects
             sqlConn = new SqlConnection(connString);
 
             sqlConn.Open();
+            try
+            {
 
             SqlCommand command;
             string insertQuery = "INSERT INTO tblData VALUES(@ObjectID,@PropertyID,@TimeStamp,@Value)";
@@ -180,8 +187,11 @@ namespace Belridor.Gulliver.DomainObjects
                 command.Parameters.AddWithValue("@Value", valNullLimit3);
                 command.ExecuteNonQuery();
             }
-
-            sqlConn.Close();
+            }
+            finally
+            {
+                sqlConn.Close();
+            }
         }
 
         /// <summary>
@@ -199,6 +209,9 @@ namespace Belridor.Gulliver.DomainObjects
 
             sqlConn = new SqlConnection(connString);
             sqlConn.Open();
+            System.Data.DataTable result = new System.Data.DataTable();
+            try
+            {
 
             // reportCategoryName is run as a stored procedure, not as SQL text; CommandTimeout is
             // in seconds, so 7000 allows close to two hours.
@@ -212,12 +225,14 @@ namespace Belridor.Gulliver.DomainObjects
             myCommand.Parameters.AddWithValue("@WhereClause", this.whereClause);
 
             SqlDataAdapter sqlDA = new SqlDataAdapter(myCommand);
-            System.Data.DataTable result = new System.Data.DataTable();
             // Fill on an already open connection loads the returned rows into result and leaves
             // the connection open, which is why Close follows.
             sqlDA.Fill(result);
-
-            sqlConn.Close();
+            }
+            finally
+            {
+                sqlConn.Close();
+            }
 
             this.endQuery = DateTime.Now;
             // For example, a fill taking 2.5 seconds logs "Query Time : 2.5 seconds".
