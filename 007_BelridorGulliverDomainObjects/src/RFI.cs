@@ -469,7 +469,7 @@ namespace Belridor.Gulliver.DomainObjects
                     break;
                 case "RFIStatus":
                     old = this.RFIStatus;
-                    if (old != propertyValue)
+                    if (!old.Equals(propertyValue))
                     {
                         this.rfiStatus = (RFIStatus)propertyValue;
                         this.RaisePropertyChangeAndMarkDirty("RFIStatus");
