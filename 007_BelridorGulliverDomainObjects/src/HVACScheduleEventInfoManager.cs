@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (hvacScheduleEventInfoListOfAllZones == null)
                 {
-                    hvacScheduleEventInfoListOfAllZones = new Dictionary<ObjectType, List<HvacScheduleEventInfo>>();
+                    Dictionary<ObjectType, List<HvacScheduleEventInfo>> eventInfoByZone = new Dictionary<ObjectType, List<HvacScheduleEventInfo>>();
                     using (IDBProvider dbProv = DataAccessManager.NewModelInfoProvider("SEL_ALLSCHEDULEEVENTINFO", true))
                     {
                         IBelridorDataReader reader = dbProv.ExecuteReader();
@@ -75,13 +75,14 @@ namespace Belridor.Gulliver.DomainObjects
                             // Groups rows by zone type and creates the list on the first row seen
                             // for a type. For example, rows for types A, B, A give A two events
                             // and B one, in reader order.
-                            if(!hvacScheduleEventInfoListOfAllZones.ContainsKey(hvacScheduleEventInfo.ZoneObjectType))
+                            if(!eventInfoByZone.ContainsKey(hvacScheduleEventInfo.ZoneObjectType))
                             {
-                                hvacScheduleEventInfoListOfAllZones.Add(hvacScheduleEventInfo.ZoneObjectType, new List<HvacScheduleEventInfo>());
+                                eventInfoByZone.Add(hvacScheduleEventInfo.ZoneObjectType, new List<HvacScheduleEventInfo>());
                             }
-                            hvacScheduleEventInfoListOfAllZones[hvacScheduleEventInfo.ZoneObjectType].Add(hvacScheduleEventInfo);
+                            eventInfoByZone[hvacScheduleEventInfo.ZoneObjectType].Add(hvacScheduleEventInfo);
                         }
                     }
+                    hvacScheduleEventInfoListOfAllZones = eventInfoByZone;
                 }
                 return hvacScheduleEventInfoListOfAllZones;
             }
