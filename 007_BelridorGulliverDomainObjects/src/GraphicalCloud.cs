@@ -401,7 +401,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             // Clones are compared only by template, so shape and name differences do not matter
             // here.
-            if (!this.AssociatedTemplate.Equals(cloneObject.AssociatedTemplate)) return false;
+            if (!object.Equals(this.AssociatedTemplate, cloneObject.AssociatedTemplate)) return false;
 
             return true;
         }
