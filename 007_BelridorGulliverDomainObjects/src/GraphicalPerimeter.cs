@@ -391,7 +391,7 @@ namespace Belridor.Gulliver.DomainObjects
             // A clone matches when both perimeters have equal templates; the points are not
             // compared. cloneDomainObject must be a GraphicalPerimeter, or actualPerimeter is
             // null.
-            if (!AssociatedTemplate.Equals(actualPerimeter.AssociatedTemplate))
+            if (!object.Equals(AssociatedTemplate, actualPerimeter.AssociatedTemplate))
             {
                 return false;
             }
