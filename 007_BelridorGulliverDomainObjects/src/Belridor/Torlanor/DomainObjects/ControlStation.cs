@@ -355,7 +355,7 @@ namespace Belridor.Gulliver.DomainObjects
                     Singleton<GraphicalDeviceConnectionDataManager>.Instance.Register(controlStation);
 
                     // here  we will get runtime values, this controlstation logic is defferred load inside the databasemanager  completed loadtransaction.
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (controlStation != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
 
                         var rd = controlStation.RuntimeDomainObject;
