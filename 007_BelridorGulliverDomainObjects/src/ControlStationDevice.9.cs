@@ -729,7 +729,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // does not create a second device object.
                     ControlStationDevice controlStationDeviceToLoad = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
 
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (controlStationDeviceToLoad != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         // The value is thrown away; reading RuntimeDomainObject is done only so
                         // that it gets built while the cache asks for runtime objects.
