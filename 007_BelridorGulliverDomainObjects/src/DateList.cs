@@ -202,7 +202,7 @@ namespace Belridor.Gulliver.DomainObjects
                 while (reader.Read())
                 {
                     DateList dateList = DateList.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (dateList != null && Cache.GetCache().LoadRuntimeDomainObjects)
                         //As we want to load the RuntimeDomain object in the cache, retriving just once will do.
                         _ = dateList.RuntimeDomainObject;
                 }
