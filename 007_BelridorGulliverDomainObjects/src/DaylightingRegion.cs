@@ -251,7 +251,7 @@ namespace Belridor.Gulliver.DomainObjects
                 while (reader.Read())
                 {
                     DaylightingRegion region = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (region != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         // Reading the property is enough to build the runtime object, because the
                         // getter creates it on first access; the discard keeps only that side
