@@ -126,7 +126,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // The RuntimeDomainObject getter is invoked for each loaded domain only when
                     // the cache's LoadRuntimeDomainObjects flag is set. The returned value is not
                     // kept here.
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (domain != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         var runtimeDomainObject = domain.RuntimeDomainObject;
                     }
