@@ -329,7 +329,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // A row for an enclosure that is already cached reuses that instance rather
                     // than creating a duplicate.
                     Enclosure obj = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (obj != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         // Reading RuntimeDomainObject and discarding the value only triggers its
                         // getter, so the runtime object is built now when the cache is set to load
