@@ -2702,7 +2702,7 @@ namespace Belridor.Gulliver.DomainObjects
                 while (reader.Read())
                 {
                     EnclosureDevice enclosureDevice = EnclosureDevice.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (enclosureDevice != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         // Reading the property forces the runtime object to be created while the
                         // cache is set to load runtime objects.
