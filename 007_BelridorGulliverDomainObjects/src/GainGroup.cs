@@ -964,7 +964,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                     // When the cache requests runtime objects, reading RuntimeDomainObject creates
                     // and keeps the runtime wrapper immediately.
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (gainGroup != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         _ = gainGroup.RuntimeDomainObject;
                     }
