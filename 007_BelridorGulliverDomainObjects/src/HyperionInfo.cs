@@ -1097,7 +1097,7 @@ public class HyperionInfo : AssignableObjectBase
 			while (reader.Read())
 			{
 				var hyperionInfo = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-				if (Belridor.Gulliver.Infrastructure.CachingFramework.Cache.GetCache().LoadRuntimeDomainObjects)
+				if (hyperionInfo != null && Belridor.Gulliver.Infrastructure.CachingFramework.Cache.GetCache().LoadRuntimeDomainObjects)
 				{
 					_ = hyperionInfo.RuntimeDomainObject;
 				}
