@@ -117,7 +117,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // yields one Link object.
                     Link theLink = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
 
-                    if (Gulliver.Infrastructure.CachingFramework.Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (theLink != null && Gulliver.Infrastructure.CachingFramework.Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         var runtimeObject = theLink.RuntimeDomainObject;
                     }
