@@ -1647,7 +1647,7 @@ namespace Belridor.Gulliver.DomainObjects
                 while (reader.Read())
                 {
                     LinkNode linkNode = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (linkNode != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         _ = linkNode.RuntimeDomainObject;
                     }
