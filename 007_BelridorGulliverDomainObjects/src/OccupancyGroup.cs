@@ -2915,7 +2915,7 @@ namespace Belridor.Gulliver.DomainObjects {
                 while (reader.Read()) {
                     // Each row becomes a cached group, or reuses the cached one.
                     OccupancyGroup occGrp = OccupancyGroup.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-                    if (Cache.GetCache().LoadRuntimeDomainObjects) {
+                    if (occGrp != null && Cache.GetCache().LoadRuntimeDomainObjects) {
                         // Reading the property forces the runtime counterpart to be created when
                         // the cache is set to load runtime objects.
                         var runtimeObj = occGrp.RuntimeDomainObject; //create runtime domain object
