@@ -1695,7 +1695,7 @@ namespace Belridor.Gulliver.DomainObjects
 				while (reader.Read())
 				{
 					var processorSystem = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-					if (Cache.GetCache().LoadRuntimeDomainObjects)
+					if (processorSystem != null && Cache.GetCache().LoadRuntimeDomainObjects)
 					{
 						var rdo = processorSystem.RuntimeDomainObject;
 					}
