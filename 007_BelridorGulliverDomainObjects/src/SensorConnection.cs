@@ -1416,7 +1416,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
           SensorConnection sensorConnection =
             CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-          if (Cache.GetCache().LoadRuntimeDomainObjects)
+          if (sensorConnection != null && Cache.GetCache().LoadRuntimeDomainObjects)
           {
             // The discard only forces the runtime object to be created when the cache is set to
             // load runtime domain objects.
