@@ -459,7 +459,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     SensorGroup sensorGroup = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
 
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (sensorGroup != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         // The property is read only to force the runtime object to be created and
                         // cached.
