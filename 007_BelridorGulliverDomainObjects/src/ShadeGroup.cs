@@ -3687,7 +3687,7 @@ namespace Belridor.Gulliver.DomainObjects
                     ShadeGroup shadeGroupInstance = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
 
                     // Load Runtime objects on off chance that running runtime programming variations.
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (shadeGroupInstance != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         // Reading RuntimeDomainObject forces the runtime object to be created; the
                         // local variable itself is not used.
