@@ -896,7 +896,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                 // Reading the property below only forces the runtime object to be created and
                 // cached; the value is not used.
-                if (Cache.GetCache().LoadRuntimeDomainObjects)
+                if (spaceTypeObject != null && Cache.GetCache().LoadRuntimeDomainObjects)
                 {
                     //Dummy Read
                     IRuntimeDomainObject dummyRead = spaceTypeObject.RuntimeDomainObject;
@@ -911,7 +911,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     SpaceType spaceTypeObject = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
 
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (spaceTypeObject != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         //Dummy Read
                         IRuntimeDomainObject dummyRead = spaceTypeObject.RuntimeDomainObject;
