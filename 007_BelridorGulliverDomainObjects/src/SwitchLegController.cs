@@ -713,7 +713,7 @@ namespace Belridor.Gulliver.DomainObjects
                 while (reader.Read())
                 {
                     SwitchLegController controller = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (controller != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         // The local is never used; reading RuntimeDomainObject is what creates and
                         // keeps the runtime wrapper when the cache asks for runtime objects to be
