@@ -1434,7 +1434,7 @@ namespace Belridor.Gulliver.DomainObjects
                 while (reader.Read())
                 {
                     TimeClock timeClockObject = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (timeClockObject != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         // The value is discarded; reading the property is what builds the runtime
                         // object when the cache asks for runtime objects.
