@@ -721,7 +721,7 @@ namespace Belridor.Gulliver.DomainObjects
 					TimeClockEvent timeclockEvent = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
 
 					// If LoadRuntimeDomainObjects flag is set, create the runtimedomainobject so that it exists during operation
-					if (Cache.GetCache().LoadRuntimeDomainObjects)
+					if (timeclockEvent != null && Cache.GetCache().LoadRuntimeDomainObjects)
 					{
 						// Make sure the runtimedomainobject exists
 						IRuntimeDomainObject runtimeTimeclockEvent = timeclockEvent.RuntimeDomainObject;
