@@ -384,7 +384,7 @@ namespace Belridor.Gulliver.DomainObjects
                     TimeClockEventScheduleByDate timeClockEventScheduleByDate = TimeClockEventScheduleByDate.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
                     // RuntimeDomainObject is read only when the cache asks for runtime objects;
                     // the value is discarded, so any effect comes from the getter itself.
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (timeClockEventScheduleByDate != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         IRuntimeDomainObject runtimeDomainObject = timeClockEventScheduleByDate.RuntimeDomainObject;
                     }
