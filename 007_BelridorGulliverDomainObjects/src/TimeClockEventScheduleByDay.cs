@@ -399,7 +399,7 @@ namespace Belridor.Gulliver.DomainObjects
                     TimeClockEventScheduleByDay timeClockEventScheduleByDay = TimeClockEventScheduleByDay.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
                     // RuntimeDomainObject is read and discarded, and only when the cache asks for
                     // runtime objects.
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (timeClockEventScheduleByDay != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         IRuntimeDomainObject runtimeDomainObject = timeClockEventScheduleByDay.RuntimeDomainObject;
                     }
