@@ -859,7 +859,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     Variable variable = Variable.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
 
-                    if (Cache.GetCache().LoadRuntimeDomainObjects)
+                    if (variable != null && Cache.GetCache().LoadRuntimeDomainObjects)
                     {
                         // The property is read only so that the runtime object gets created during
                         // the load when the cache asks for it. The value itself is discarded.
