@@ -380,7 +380,7 @@ namespace Belridor.Gulliver.DomainObjects
                         oblaniaLightingLoadTypeProperties.SetPropertyInternal("FixtureType", propertyValue);
                     }
 
-                    if (oldValue != propertyValue)
+                    if (!object.Equals(oldValue, propertyValue))
                     {
                         foreach (SmartLampBase smartLampBase in ObservableAssociatedSmartLamps)
                         {
