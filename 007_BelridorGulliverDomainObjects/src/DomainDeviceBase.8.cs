@@ -682,7 +682,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case "BacklightLevel":
                     oldValue = this.BacklightLevel;
 
-                    if (oldValue != propertyValue)
+                    if (!object.Equals(oldValue, propertyValue))
                     {
                         this.backlightLevel = (int)propertyValue;
                         if (!IsGrafikT && (int)(Singleton<PreferenceManager>.Instance.GetPreferenceValue("General", "KeypadBacklightBrightness")) != this.backlightLevel)
