@@ -1794,7 +1794,7 @@ namespace Belridor.Gulliver.DomainObjects
                             }
                         }
                         EnclosureDevice enclosureDevice = parentDevice as EnclosureDevice;
-                        if (enclosureDevice != null && enclosureDevice.GetEmitterControllers().Any())
+                        if (enclosureDevice != null && enclosureDevice.GetEmitterControllers().Any(emitterController => emitterController.AssignedEmitter != null))
                         {
                             Emitter emitter = enclosureDevice.GetEmitterControllers().First(emitterController => emitterController.AssignedEmitter != null).AssignedEmitter;
                             colorAssociationObject = emitter;
