@@ -622,6 +622,7 @@ namespace Belridor.Gulliver.DomainObjects
                     if (communicationsMasterDeviceId != masterId)
                     {
                         communicationsMasterDevice = Processor.FetchProcessor(masterId.Value);
+                        communicationsMasterDeviceId = masterId.Value;
                     }
                 }
 
