@@ -973,6 +973,7 @@ namespace Belridor.Gulliver.DomainObjects
 				if (MasterProcessorId != null && communicationsMasterDeviceId != MasterProcessorId.Value)
 				{
 					communicationsMasterDevice = Processor.FetchProcessor(MasterProcessorId.Value);
+					communicationsMasterDeviceId = MasterProcessorId.Value;
 				}
 
 				return communicationsMasterDevice;
