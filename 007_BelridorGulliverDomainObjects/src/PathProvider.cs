@@ -329,7 +329,7 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         // A temperature sensor skips its direct parent: the path is built from the
                         // grandparent and then the sensor's display name is added.
-                        displayNamePath = GeneratePathWithoutRootArea((ProjectDomainObjectBase)this.itemWhosPathIsDesired.BelridorParent.BelridorParent, false, Separator, false) + Separator + sensor.DisplayName;
+                        displayNamePath = GeneratePathWithoutRootArea((ProjectDomainObjectBase)this.itemWhosPathIsDesired.BelridorParent.BelridorParent, true, Separator, false) + Separator + sensor.DisplayName;
                     }
                 }
 
