@@ -280,6 +280,7 @@ namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
             }
             // Start progress notification task
             systemIdToNumberOfFilesSent = new Dictionary<uint,int>();
+            systemIdToNumberOfFilesSent.Add(systemId, 0);
             FileUploadProgressNotifier progressNotifier = new FileUploadProgressNotifier();
             progressNotifier.StartCrawler();
             // The event is keyed by system id so the worker can find it, and is also held in a
@@ -299,7 +300,6 @@ namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
             ManualResetEvent manualResetEvent = new ManualResetEvent(false);
             manualResetEvents.Add(systemId, manualResetEvent);
             manualResetEventsArray[0] = manualResetEvent;
-            systemIdToNumberOfFilesSent.Add(systemId, 0);
             // On this path the start notice is always sent, whereas the multi-system path sends it
             // only when clearing.
             requester.OnFileUploadStart();
