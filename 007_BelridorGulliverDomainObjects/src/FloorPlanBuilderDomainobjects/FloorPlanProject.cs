@@ -887,14 +887,14 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlanBuilderDomainobjects
         {
             this.SuppressEvent = true;
 
-            this.id = reader.ReadUInt16PropertyValue("Id");
+            this.id = reader.ReadUInt32PropertyValue("Id");
             uint whereUsed = reader.ReadUInt32PropertyValue("WhereUsed");
             this.SetWhereUsed(whereUsed);
             this.name = reader.ReadStringPropertyValue("Name").Trim();
             this.architectName = reader.ReadStringPropertyValue("ProjectArchitect");
             this.associationId = reader.ReadUInt32PropertyValue("AssociationId");
             this.FixtureXML = reader.ReadStringPropertyValue("ProjectFixtures");
-            this.nextId = reader.ReadUInt16PropertyValue("NextId");
+            this.nextId = reader.ReadUInt32PropertyValue("NextId");
             this.isImageAssociated = reader.ReadBoolPropertyValue("IsImageAssociated");
             this.isBackgroundConfiguration = reader.ReadBoolPropertyValue("IsBackgroundConfigurationMode");
             this.shapeId = (int)reader.ReadUInt32PropertyValue("ShapeId");
