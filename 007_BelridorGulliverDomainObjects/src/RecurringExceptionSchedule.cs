@@ -534,9 +534,9 @@ namespace Belridor.Gulliver.DomainObjects
             var shouldEventHappen = true;
             var startDateTime = new DateTime((int)StartYear, (int)StartMonth, (int)StartDate);
             
-            // Only the day of month is compared, so a DayOrDate beyond the month's length (31 in a
-            // 30-day month) never matches in that month.
-            if(DayOrDate != dateTime.Day)
+            // Dates before the start are rejected; otherwise only the day of month is compared, so a
+            // DayOrDate beyond the month's length (31 in a 30-day month) never matches in that month.
+            if(startDateTime > dateTime || DayOrDate != dateTime.Day)
             {
                 shouldEventHappen = false;
             }
@@ -595,8 +595,8 @@ namespace Belridor.Gulliver.DomainObjects
                 // Days from the start to the next DayOrDate weekday: a Wednesday start (DayOfWeek
                 // 3) with DayOrDate 6 (Friday) gives 6 - 3 - 1 = 2. A Friday start with DayOrDate
                 // 2 (Monday) takes the else branch, 7 - (5 + 1 - 2) = 3. A start already on that
-                // weekday gives 0 here and so 7 below.
-                if ( (int)DayOrDate - (int)startDateTime.DayOfWeek - 1 > 0)
+                // weekday gives 0, so the start day itself counts.
+                if ( (int)DayOrDate - (int)startDateTime.DayOfWeek - 1 >= 0)
                 {
                     startDateOffset = (int)DayOrDate - (int)startDateTime.DayOfWeek - 1;
                 }
