@@ -43,24 +43,30 @@ namespace Belridor.Gulliver.DomainObjects
             // List-changed events on the owner stay off for the whole load and are switched back
             // on only after the provider is disposed.
             OwnerOfTheList.SuppressListChangedEvent = true;
-            using (var dbProvider = DataAccessManager.NewProjectProvider("sel_RemoteAreaAssociationInObject"))
+            try
             {
-                dbProvider.Add("@InpParentID", OwnerOfTheList.Id);
-                IBelridorDataReader reader = dbProvider.ExecuteReader();
-                while (reader.Read())
+                using (var dbProvider = DataAccessManager.NewProjectProvider("sel_RemoteAreaAssociationInObject"))
                 {
-                    // Each row yields the cached association when one exists; the check below adds
-                    // only non-null ones whose parent is this owner, so rows that no longer match
-                    // the in-memory parent are left out.
-                    RemoteAreaDomainObjectAssociation newRemoteAreaDONArea =
-                        RemoteAreaDomainObjectAssociation.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
+                    dbProvider.Add("@InpParentID", OwnerOfTheList.Id);
+                    IBelridorDataReader reader = dbProvider.ExecuteReader();
+                    while (reader.Read())
+                    {
+                        // Each row yields the cached association when one exists; the check below adds
+                        // only non-null ones whose parent is this owner, so rows that no longer match
+                        // the in-memory parent are left out.
+                        RemoteAreaDomainObjectAssociation newRemoteAreaDONArea =
+                            RemoteAreaDomainObjectAssociation.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
 
-                    //Modified to support Undo functionality 
-                    if (newRemoteAreaDONArea != null && newRemoteAreaDONArea.BelridorParent == OwnerOfTheList)
-                        Add(newRemoteAreaDONArea);
+                        //Modified to support Undo functionality 
+                        if (newRemoteAreaDONArea != null && newRemoteAreaDONArea.BelridorParent == OwnerOfTheList)
+                            Add(newRemoteAreaDONArea);
+                    }
                 }
             }
-            OwnerOfTheList.SuppressListChangedEvent = false;
+            finally
+            {
+                OwnerOfTheList.SuppressListChangedEvent = false;
+            }
         }
         internal void AddNewRemoteAreaAssociation(Area area)
         {
