@@ -273,7 +273,10 @@ namespace Belridor.Gulliver.DomainObjects
             base.DeleteInternal();
             // Re-validates the area with isAdded false, treating the parent's item types as
             // removed from it.
-            ValidateAreaItem(false, area, existingDevice);
+            if (area != null)
+            {
+                ValidateAreaItem(false, area, existingDevice);
+            }
         }
         /// <exclude />
         protected override void DeleteDescendants()
