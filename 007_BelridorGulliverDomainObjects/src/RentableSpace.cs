@@ -526,15 +526,15 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Attaches an existing group through the backing field, not the lazy property, so it adds
-        /// to whatever list is already loaded.
+        /// Attaches an existing group through the lazy property, so the list is fetched first if it
+        /// has not yet been loaded.
         /// </summary>
         internal override void MoveChildInternal(DomainObjectBase child)
         {
             switch (child.ObjectType)
             {
                 case ObjectType.PresenceDetectionGroup:
-                    this.childPresenceDetectionGroups.Add((PresenceDetectionGroup)child);
+                    ChildPresenceDetectionGroups.Add((PresenceDetectionGroup)child);
                     break;
 
                 default:
@@ -547,7 +547,7 @@ namespace Belridor.Gulliver.DomainObjects
             switch (child.ObjectType)
             {
                 case ObjectType.PresenceDetectionGroup:
-                    this.childPresenceDetectionGroups.Insert(index, (PresenceDetectionGroup)child);
+                    ChildPresenceDetectionGroups.Insert(index, (PresenceDetectionGroup)child);
                     break;
 
                 default:
