@@ -270,6 +270,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // Stores the period code as a single integer string with no comma, which
                 // IsRelativeDate treats as a relative date.
                 Value = ((int)timePeriod).ToString();
+                timePeriodGivenInHours = false;
             }
             else
             {
@@ -452,7 +453,7 @@ namespace Belridor.Gulliver.DomainObjects
             // value is negative would throw OverflowException.
             sb = GetCommaSeparatedValues(alertStatusGroupList);
 
-            this.value = sb.ToString();
+            Value = sb.ToString();
 
 
         }
@@ -471,7 +472,7 @@ namespace Belridor.Gulliver.DomainObjects
             StringBuilder sb;
             sb = GetCommaSeparatedValues(alertTypesGroupList);
 
-            this.value = sb.ToString();
+            Value = sb.ToString();
 
 
         }
@@ -1064,9 +1065,9 @@ namespace Belridor.Gulliver.DomainObjects
             }
             if (value.Length > 0)
             {
-                // Parses as a byte, so the text must be a number from 0 to 255. An empty value
+                // Parses either a member name or its number. An empty value
                 // defaults to ByLightLevel.
-                return (WorkHourReportParameterType)byte.Parse(value);
+                return (WorkHourReportParameterType)Enum.Parse(typeof(WorkHourReportParameterType), value);
             }
             else
             {
