@@ -73,9 +73,9 @@ public class DeviceControlIntentItem : IControlIntentItem
 
     public DeviceControlIntentItem(EnclosureDevice enclosureDevice)
     {
-        SetModelNumberAndDescription(enclosureDevice);
-
         Description = enclosureDevice.ModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo);
+
+        SetModelNumberAndDescription(enclosureDevice);
         IsEmergency = enclosureDevice.CanSetAsEmergency() && enclosureDevice.IsEmergencyController;
 
         PopulateEnclosureDeviceFunction(enclosureDevice);
@@ -239,13 +239,12 @@ public class DeviceControlIntentItem : IControlIntentItem
     }
 
     /// <summary>
-    /// Builds one string from the same fields plus BlockInfo's hash, adding the emergency flag only
+    /// Builds one string from the same fields, adding the emergency flag only
     /// for riser items, then hashes that string. Bool values append as "True" or "False".
     /// </summary>
     public override int GetHashCode()
     {
-        string hashString = ModelNumber + Description + Function +
-            (BlockInfo != null ? BlockInfo.GetHashCode().ToString() : string.Empty) + this.showOblaniaWiring;
+        string hashString = ModelNumber + Description + Function + this.showOblaniaWiring;
 
         if (IsItemForRiser)
         {
