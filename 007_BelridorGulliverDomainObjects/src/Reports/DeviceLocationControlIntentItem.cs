@@ -543,7 +543,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             {
                 // Uses the same fields as Equals, with child hash codes written out as decimal
                 // text, so equal children give equal strings.
-                string stringToHashcode = ModelNumber + Description + HexColorValue + FaceplateModelNumber + FaceplateDescription + string.Concat(childDevices.Select(item => item.GetHashCode()));
+                string stringToHashcode = ModelNumber + Description + HexColorValue + FaceplateModelNumber + FaceplateDescription + (CheckChildDevicesForEquality ? string.Concat(childDevices.Select(item => item.GetHashCode())) : string.Empty);
                 if (this.IsItemForRiser)
                 {
                     // Adds the flags as text ("True" or "False") and the block key, matching the
