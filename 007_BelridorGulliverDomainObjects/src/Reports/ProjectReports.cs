@@ -655,7 +655,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             // the value looked up, and the base number is used only when no explicit number was
             // given.
             double priceFromCatalog = CatalogInfo.GetListPrice(ModelNumber, DomainUtilityFunctions.GetCurrencyType(), ModelInfo);
-            return GetFactoredValue(priceFromCatalog);
+            return priceFromCatalog == -1 ? priceFromCatalog : GetFactoredValue(priceFromCatalog);
         }
 
         /// <summary>
