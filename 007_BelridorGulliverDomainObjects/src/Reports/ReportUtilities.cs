@@ -325,11 +325,12 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         //This Method check whether the given font is installed on the system or not.
         public static bool CheckSpecificFontIfExists(string fontFamilyName)
         {
-            InstalledFontCollection Fonts = new InstalledFontCollection();
-
-            // Family names are compared with ordinal, case-sensitive equality, so the name must
-            // match exactly.
-            return Fonts.Families.Any(fontFamily => fontFamily.Name.Equals(fontFamilyName));
+            using (InstalledFontCollection Fonts = new InstalledFontCollection())
+            {
+                // Family names are compared with ordinal, case-sensitive equality, so the name must
+                // match exactly.
+                return Fonts.Families.Any(fontFamily => fontFamily.Name.Equals(fontFamilyName));
+            }
         }
 
         /// <summary>
