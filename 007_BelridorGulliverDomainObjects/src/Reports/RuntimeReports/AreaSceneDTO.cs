@@ -9,7 +9,6 @@
   using System;
   using System.Collections.Generic;
   using System.Linq;
-  using System.Runtime.CompilerServices;
   using Belridor.Gulliver.CoreInfrastructure;
   using Belridor.Gulliver.Infrastructure;
   using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -95,16 +94,22 @@
                                   }
                           }
 
-                          // Dictionary.Add throws if the zone is already in the map, for example
-                          // when two assignments target the same zone.
-                          zoneValueMap.Add(observableZone, assignedValue);
+                          // An individual assignment replaces any value already mapped for the
+                          // zone, for example one set by an area sync.
+                          zoneValueMap[observableZone] = assignedValue;
                       }
                       else if (presetAssignment.AssignableObjectType == AssignObjectType.Area && presetAssignment.AssignmentCommandType == AssignmentCommandType.LoadControllersSync)
                       {
                           Area observableArea = (Area)presetAssignment.AssignableObject;
-                          // Every zone of the synced area is added with the "On" text, and the
-                          // same Add rule applies to zones that are already mapped.
-                          observableArea.ObservableZones.ForEach(zone => zoneValueMap.Add(zone, CellValueProviderFactory.CreateProvider(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Primitive_StaticText_On, null))));
+                          // Every zone of the synced area is added with the "On" text, unless
+                          // the zone is already mapped.
+                          observableArea.ObservableZones.ForEach(zone =>
+                          {
+                              if (!zoneValueMap.ContainsKey(zone))
+                              {
+                                  zoneValueMap.Add(zone, CellValueProviderFactory.CreateProvider(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Primitive_StaticText_On, null)));
+                              }
+                          });
                       }
                   }
 
@@ -153,8 +158,13 @@
 
           public override int GetHashCode()
           {
-              // Returns the identity hash of the object, not a hash of the map contents.
-              return RuntimeHelpers.GetHashCode(this);
+              // Combines the zone names in an order-independent way, so equal snapshots hash alike.
+              int hash = ZoneValueMap.Count;
+              foreach (var key in ZoneValueMap.Keys)
+              {
+                  hash ^= key.GetHashCode();
+              }
+              return hash;
           }
 
           public string Name { get; private set; }
