@@ -143,8 +143,8 @@ internal class BallastLinkScheduleReport: DomainObjectReportBase
                         // The zonable's parent must be an Area, or the cast throws.
                         zoneData.areaFullPath = ((Area)switchLeg.BelridorParent).ReportName;
                         // Zonables without a zone get the localized not-assigned text, which
-                        // GetExistingZoneDataforZonable then accepts as a match for any zonable in
-                        // the same area.
+                        // GetExistingZoneDataforZonable then accepts as a match for any zonable
+                        // without a zone in the same area.
                         zoneData.zoneName = switchLeg.AssociatedZone != null ? switchLeg.AssociatedZone.Name : stringManager.GetString(I18NStringKey.NOT_ASSIGNED, ReportUtilities.ReportCultureInfo);
                         // Switch legs of multiple load types show their wiring control type text
                         // instead of a load type name.
@@ -459,10 +459,10 @@ internal class BallastLinkScheduleReport: DomainObjectReportBase
         {
             if (zoneData.areaFullPath == ((Area)zonable.BelridorParent).ReportName)
             {
-                // A row whose zone is the not-assigned text matches whatever the zonable's zone
-                // is.
+                // A row whose zone is the not-assigned text matches only a zonable without a
+                // zone.
                 if ((zonable.AssociatedZone != null && zoneData.zoneName == zonable.AssociatedZone.Name) ||
-                    (zoneData.zoneName == stringManager.GetString(I18NStringKey.NOT_ASSIGNED, ReportUtilities.ReportCultureInfo)))
+                    (zonable.AssociatedZone == null && zoneData.zoneName == stringManager.GetString(I18NStringKey.NOT_ASSIGNED, ReportUtilities.ReportCultureInfo)))
                 {
                     if (zoneData.voltage == BelridorEnum.GetValueString(zonable.GetFixtureAssignments()[0].AssignedFixture.Voltage, typeof(I18NInformationAttribute), null))
                     {
