@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 
         public override int GetHashCode()
         {
-            return cellValue.GetHashCode();
+            return cellValue == null ? 0 : cellValue.GetHashCode();
         }
    }
    #endregion
