@@ -174,9 +174,12 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                     {
                         // Takes the first device on the link whose model is a DMX output device.
                         EnclosureDevice dmxDevice = link.DevicesOnLink.FirstOrDefault(d => d.ModelInfo.IsDMXOutputDevice()) as EnclosureDevice;
-                        foreach (ChannelSwitchLegController channelSwitchLeg in dmxDevice.ChildSwitchLegControllers.Where(swlc => swlc.AssignedSwitchLeg != null))
+                        if (dmxDevice != null)
                         {
-                            SetDataForDMXOutputLink(returnDataTable, processor, dmxDevice, channelSwitchLeg);
+                            foreach (ChannelSwitchLegController channelSwitchLeg in dmxDevice.ChildSwitchLegControllers.Where(swlc => swlc.AssignedSwitchLeg != null))
+                            {
+                                SetDataForDMXOutputLink(returnDataTable, processor, dmxDevice, channelSwitchLeg);
+                            }
                         }
                     }
                     #endregion
@@ -211,9 +214,14 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                             returnDataRow[controlTypeColumnName] = BelridorEnum.GetValueString(zoneControlUI.AssignedZone.ControlType, ReportUtilities.ReportCultureInfo);
 
                             // Uses the first link node of the control-station device whose
-                            // assigned link passes IsValidForDMXReport; First throws if there is
-                            // none.
-                            Link link = ((DMXControlStationDevice)zoneControlUI.BelridorParent).GetLinkNodes().First(linkNode => ReportUtilities.IsValidForDMXReport(linkNode.LinkAssignedTo)).LinkAssignedTo;
+                            // assigned link passes IsValidForDMXReport; a zone with none adds no
+                            // row.
+                            LinkNode dmxLinkNode = ((DMXControlStationDevice)zoneControlUI.BelridorParent).GetLinkNodes().FirstOrDefault(linkNode => ReportUtilities.IsValidForDMXReport(linkNode.LinkAssignedTo));
+                            if (dmxLinkNode == null)
+                            {
+                                continue;
+                            }
+                            Link link = dmxLinkNode.LinkAssignedTo;
                             // The label joins the owner device's path without its item name and
                             // the link number with Path.PathSeparator, which is ';' on Windows and
                             // ':' elsewhere, then adds the localized input-link label after a
