@@ -98,8 +98,8 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                                         {
                                             zone = childZoneControlUI.AssignedZone;
                                             // Only the zone's first assigned switch leg is shown;
-                                            // First needs the zone to have at least one.
-                                            associatedSwitchLeg = zone.GetAssignedSwitchLegs().First();
+                                            // a zone with none leaves the leg unset.
+                                            associatedSwitchLeg = zone.GetAssignedSwitchLegs().FirstOrDefault();
                                         }
 
                                         AddRow(deviceInstallationDataTable, controlStation.Id, childControlStationDevice.GangPosition, associatedSwitchLeg, zone, childControlStationDevice.BelridorModelNumber);
