@@ -108,6 +108,11 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
         /// replaces it with a new timer.
         /// </summary>
         private System.Threading.Timer diagnosticsWaitTimer;
+        /// <summary>
+        /// Every link timeout timer created during the run, held so none is collected before it
+        /// fires.
+        /// </summary>
+        private List<System.Threading.Timer> diagnosticsWaitTimers = new List<System.Threading.Timer>();
         #endregion
 
         #region Constructors
@@ -248,6 +253,12 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             while (!this.timerElapsed && this.idsOfObjectsWaitingForGetDeviceComponentStateCommand.Count > 0)
             {
                 Thread.Sleep(100);
+            }
+            timer.Stop();
+            timer.Dispose();
+            foreach (uint id in this.idsOfObjectsForWhichGetDeviceComponentStateCommandIsSent[ObjectType.EnclosureDevice])
+            {
+                EnclosureDevice.Fetch(id).RuntimeDomainObject.PropertyChanged -= this.Diagnostics_PropertyChanged;
             }
             // Not-in-database rows are added only when that status was requested, and only for
             // queries that finished before the wait ended.
@@ -476,7 +487,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
         {
             // Pre-increment means the index reported is the count of completed steps including
             // this one; the template forwards the progress object to its listeners.
-            this.reportProgressObject.CurrentSubItemIndex = ++this.subItemIndex;
+            this.reportProgressObject.CurrentSubItemIndex = Interlocked.Increment(ref this.subItemIndex);
             this.reportTemplate.UpdateProgress(this.reportProgressObject);
         }
 
@@ -607,7 +618,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 // Raised when a component-state answer arrives; this releases a ballast controller
                 // from the final wait in Execute.
                 domainObject.PropertyChanged -= this.Diagnostics_PropertyChanged;
-                this.idsOfObjectsWaitingForGetDeviceComponentStateCommand.Remove(domainObject.ObjectId);
+                lock (this.idsOfObjectsWaitingForGetDeviceComponentStateCommand) { this.idsOfObjectsWaitingForGetDeviceComponentStateCommand.Remove(domainObject.ObjectId); }
                 this.UpdateProgress();
             }
 
@@ -620,7 +631,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                     if (((EnclosureDeviceRuntimeDomainObject)domainObject).ResponseRecieved != DeviceResponseStateEnum.Unknown)
                     {
                         domainObject.PropertyChanged -= this.Diagnostics_PropertyChanged;
-                        this.idsOfDevicesWaitingForResponseReceivedTelemetry.Remove(domainObject.ObjectId);
+                        lock (this.idsOfDevicesWaitingForResponseReceivedTelemetry) { this.idsOfDevicesWaitingForResponseReceivedTelemetry.Remove(domainObject.ObjectId); }
                         this.UpdateProgress();
                     }
                 }
@@ -628,7 +639,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 {
                     // Processors and keypads count any ResponseRecieved change as their answer.
                     domainObject.PropertyChanged -= this.Diagnostics_PropertyChanged;
-                    this.idsOfDevicesWaitingForResponseReceivedTelemetry.Remove(domainObject.ObjectId);
+                    lock (this.idsOfDevicesWaitingForResponseReceivedTelemetry) { this.idsOfDevicesWaitingForResponseReceivedTelemetry.Remove(domainObject.ObjectId); }
                     this.UpdateProgress();
                 }
             }
@@ -640,7 +651,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 if (((EnclosureDeviceRuntimeDomainObject)domainObject).ResponseRecievedForAllConnectedDevices != DeviceResponseStateEnum.Unknown)
                 {
                     domainObject.PropertyChanged -= this.Diagnostics_PropertyChanged;
-                    this.idsOfDevicesWaitingForResponseReceivedTelemetry.Remove(domainObject.ObjectId);
+                    lock (this.idsOfDevicesWaitingForResponseReceivedTelemetry) { this.idsOfDevicesWaitingForResponseReceivedTelemetry.Remove(domainObject.ObjectId); }
                     this.UpdateProgress();
                 }
             }
@@ -669,7 +680,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                         controllingDevice.RuntimeDomainObject.PropertyChanged -= this.Diagnostics_PropertyChanged;
                         controllingDevice.RuntimeDomainObject.PropertyChanged += this.Diagnostics_PropertyChanged;
                         this.idsOfObjectsForWhichGetDeviceComponentStateCommandIsSent[ObjectType.EnclosureDevice].Add(controllingDevice.Id);
-                        this.idsOfObjectsWaitingForGetDeviceComponentStateCommand.Add(controllingDevice.Id);
+                        lock (this.idsOfObjectsWaitingForGetDeviceComponentStateCommand) { this.idsOfObjectsWaitingForGetDeviceComponentStateCommand.Add(controllingDevice.Id); }
                         ((EnclosureDeviceRuntimeDomainObject)controllingDevice.RuntimeDomainObject).GetDeviceComponentState();
                     }
                     break;
@@ -781,6 +792,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             if (processorList.Any(proc => proc.GetLinkNodes().Any(ln => ln.LinkAssignedTo.IsQSLink)))
             {
                 this.diagnosticsWaitTimer = this.CreateTimer(processorList);
+                this.diagnosticsWaitTimers.Add(this.diagnosticsWaitTimer);
                 this.diagnosticsWaitTimer.Change(5000, Timeout.Infinite);
             }
         }
@@ -833,7 +845,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                     this.deviceNotInDatabaseCollection[linkNode.Id] = devicesNotInDb;
                     // Removing an id that was never queued has no effect, but progress is still
                     // advanced for each link node.
-                    this.idsOfObjectsWaitingForGetDeviceComponentStateCommand.Remove(linkNode.Id);
+                    lock (this.idsOfObjectsWaitingForGetDeviceComponentStateCommand) { this.idsOfObjectsWaitingForGetDeviceComponentStateCommand.Remove(linkNode.Id); }
                     this.UpdateProgress();
                 }
             }
@@ -878,7 +890,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             if (!this.idsOfObjectsForWhichGetDeviceComponentStateCommandIsSent[ObjectType.LinkNode].Contains(linkNode.Id))
             {
                 this.idsOfObjectsForWhichGetDeviceComponentStateCommandIsSent[ObjectType.LinkNode].Add(linkNode.Id);
-                this.idsOfObjectsWaitingForGetDeviceComponentStateCommand.Add(linkNode.Id);
+                lock (this.idsOfObjectsWaitingForGetDeviceComponentStateCommand) { this.idsOfObjectsWaitingForGetDeviceComponentStateCommand.Add(linkNode.Id); }
                 Singleton<DeviceNotInDatabaseCommunicator>.Instance.SendDeviceNotInDatabaseCommand(linkNode);
             }
         }
@@ -921,7 +933,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 // Subscribes before refreshing so a fast ResponseRecieved change is not lost.
                 processor.RuntimeDomainObject.PropertyChanged -= this.Diagnostics_PropertyChanged;
                 processor.RuntimeDomainObject.PropertyChanged += this.Diagnostics_PropertyChanged;
-                this.idsOfDevicesWaitingForResponseReceivedTelemetry.Add(processor.RuntimeDomainObject.ObjectId);
+                lock (this.idsOfDevicesWaitingForResponseReceivedTelemetry) { this.idsOfDevicesWaitingForResponseReceivedTelemetry.Add(processor.RuntimeDomainObject.ObjectId); }
                 // A device whose status is already known needs no refresh and is immediately
                 // removed from the waiting list and unsubscribed.
                 if (RuntimeUtilities.RequestHardwareStatus(processor) == DeviceResponseStateEnum.Unknown)
@@ -931,7 +943,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 }
                 else
                 {
-                    this.idsOfDevicesWaitingForResponseReceivedTelemetry.Remove(processor.RuntimeDomainObject.ObjectId);
+                    lock (this.idsOfDevicesWaitingForResponseReceivedTelemetry) { this.idsOfDevicesWaitingForResponseReceivedTelemetry.Remove(processor.RuntimeDomainObject.ObjectId); }
                     processor.RuntimeDomainObject.PropertyChanged -= this.Diagnostics_PropertyChanged;
                 }
             }
@@ -947,8 +959,12 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 
             waitForSeconds.Stop();
             // Ids still listed after the timeout are dropped, so a silent device does not hold
-            // later steps open; its handler remains subscribed.
-            this.idsOfDevicesWaitingForResponseReceivedTelemetry.Clear();
+            // later steps open; its handler is removed as well.
+            foreach (Processor processor in processorsList)
+            {
+                processor.RuntimeDomainObject.PropertyChanged -= this.Diagnostics_PropertyChanged;
+            }
+            lock (this.idsOfDevicesWaitingForResponseReceivedTelemetry) { this.idsOfDevicesWaitingForResponseReceivedTelemetry.Clear(); }
         }
 
         private void PrimeResponseReceivedForLinkNode(List<Processor> processorList)
@@ -978,7 +994,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             {
                 controlStationDevice.RuntimeDomainObject.PropertyChanged -= this.Diagnostics_PropertyChanged;
                 controlStationDevice.RuntimeDomainObject.PropertyChanged += this.Diagnostics_PropertyChanged;
-                this.idsOfDevicesWaitingForResponseReceivedTelemetry.Add(controlStationDevice.RuntimeDomainObject.ObjectId);
+                lock (this.idsOfDevicesWaitingForResponseReceivedTelemetry) { this.idsOfDevicesWaitingForResponseReceivedTelemetry.Add(controlStationDevice.RuntimeDomainObject.ObjectId); }
                 if (RuntimeUtilities.RequestHardwareStatus(controlStationDevice) == DeviceResponseStateEnum.Unknown)
                 {
                     this.RefreshDeviceState(controlStationDevice);
@@ -987,7 +1003,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 else
                 {
                     controlStationDevice.RuntimeDomainObject.PropertyChanged -= this.Diagnostics_PropertyChanged;
-                    this.idsOfDevicesWaitingForResponseReceivedTelemetry.Remove(controlStationDevice.RuntimeDomainObject.ObjectId);
+                    lock (this.idsOfDevicesWaitingForResponseReceivedTelemetry) { this.idsOfDevicesWaitingForResponseReceivedTelemetry.Remove(controlStationDevice.RuntimeDomainObject.ObjectId); }
                 }
             }
 
@@ -1001,7 +1017,11 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             }
 
             waitForSeconds.Stop();
-            this.idsOfDevicesWaitingForResponseReceivedTelemetry.Clear();
+            foreach (ControlStationDevice controlStationDevice in csdCollection)
+            {
+                controlStationDevice.RuntimeDomainObject.PropertyChanged -= this.Diagnostics_PropertyChanged;
+            }
+            lock (this.idsOfDevicesWaitingForResponseReceivedTelemetry) { this.idsOfDevicesWaitingForResponseReceivedTelemetry.Clear(); }
         }
 
         /// <summary>
@@ -1017,7 +1037,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             {
                 enclosureDevice.RuntimeDomainObject.PropertyChanged -= this.Diagnostics_PropertyChanged;
                 enclosureDevice.RuntimeDomainObject.PropertyChanged += this.Diagnostics_PropertyChanged;
-                this.idsOfDevicesWaitingForResponseReceivedTelemetry.Add(enclosureDevice.RuntimeDomainObject.ObjectId);
+                lock (this.idsOfDevicesWaitingForResponseReceivedTelemetry) { this.idsOfDevicesWaitingForResponseReceivedTelemetry.Add(enclosureDevice.RuntimeDomainObject.ObjectId); }
                 if (RuntimeUtilities.RequestHardwareStatus(enclosureDevice) == DeviceResponseStateEnum.Unknown)
                 {
                     this.RefreshDeviceState(enclosureDevice);
@@ -1026,7 +1046,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 else
                 {
                     enclosureDevice.RuntimeDomainObject.PropertyChanged -= this.Diagnostics_PropertyChanged;
-                    this.idsOfDevicesWaitingForResponseReceivedTelemetry.Remove(enclosureDevice.RuntimeDomainObject.ObjectId);
+                    lock (this.idsOfDevicesWaitingForResponseReceivedTelemetry) { this.idsOfDevicesWaitingForResponseReceivedTelemetry.Remove(enclosureDevice.RuntimeDomainObject.ObjectId); }
                 }
             }
 
@@ -1040,7 +1060,11 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             }
 
             waitForSeconds.Stop();
-            this.idsOfDevicesWaitingForResponseReceivedTelemetry.Clear();
+            foreach (EnclosureDevice enclosureDevice in edCollection)
+            {
+                enclosureDevice.RuntimeDomainObject.PropertyChanged -= this.Diagnostics_PropertyChanged;
+            }
+            lock (this.idsOfDevicesWaitingForResponseReceivedTelemetry) { this.idsOfDevicesWaitingForResponseReceivedTelemetry.Clear(); }
         }
 
         /// <summary>
