@@ -356,7 +356,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 
             // For External Hybrid Keypads, the face plate engraving font is based on whether 
             // the engraving is below buttons or not.
-            var firstControlStationDevice = controlStation.ObservableControlStationDevices[0];
+            var firstControlStationDevice = controlStation.ObservableControlStationDevices.FirstOrDefault();
             // Only the first device's first family category is checked; a device with an empty
             // category list goes to the else branch.
             if (firstControlStationDevice != null && firstControlStationDevice.ModelInfo.FamilyCategoryInfoList.Count > 0 &&
