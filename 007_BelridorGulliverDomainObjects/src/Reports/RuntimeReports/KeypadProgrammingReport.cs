@@ -567,7 +567,10 @@ internal class KeypadProgrammingReport : DomainObjectReportBase
             // For a scene recall, the level parameter carries the scene number, and the area's
             // first scene with that Number is the one reported.
             Scene scene = (presetAssignment.AssignableObject as Area).SceneController.ObservableScenes.FirstOrDefault(scene => scene.Number == presetAssignment.LevelParameter.ParameterValue);
-            FillAreaSceneData(scene);
+            if (scene != null)
+            {
+                FillAreaSceneData(scene);
+            }
 
         }
         else if (presetAssignment.AssignmentCommandType == AssignmentCommandType.RecallScene_DEPRECATED &&
@@ -576,7 +579,10 @@ internal class KeypadProgrammingReport : DomainObjectReportBase
             // Shade group scene recalls use the same scene-number lookup, but on the shade group's
             // scene controller, and go to the shade preset addendum.
             Scene scene = (presetAssignment.AssignableObject as ShadeGroup).SceneController.ObservableScenes.FirstOrDefault(scene => scene.Number == presetAssignment.LevelParameter.ParameterValue);
-            FillShadePresetData(scene);
+            if (scene != null)
+            {
+                FillShadePresetData(scene);
+            }
         }
     }
 
