@@ -225,11 +225,11 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 // emitter; for example, a zone with 6 fixtures gives "Name (6)". A user-defined
                 // fixture shows its own name; any other fixture shows the localized generic
                 // fixture label.
-                collectionRow[fixtureNameColumnName] = string.Format("{0} ({1})", fixture.Name, emitter.AssociatedZone.TotalFixtureQuantity);
+                collectionRow[fixtureNameColumnName] = string.Format("{0} ({1})", fixture.Name, emitter.AssociatedZone?.TotalFixtureQuantity);
             }
             else
             {
-                collectionRow[fixtureNameColumnName] = string.Format("{0} ({1})", VisualIdManager.GetManager().GetString(I18NStringKey.S_20046_Fixture, ReportUtilities.ReportCultureInfo), emitter.AssociatedZone.TotalFixtureQuantity.ToString());
+                collectionRow[fixtureNameColumnName] = string.Format("{0} ({1})", VisualIdManager.GetManager().GetString(I18NStringKey.S_20046_Fixture, ReportUtilities.ReportCultureInfo), emitter.AssociatedZone?.TotalFixtureQuantity.ToString());
             }
 
             collectionRow[controllableOutputColumnName] = emitter.ZonableName;
@@ -999,8 +999,11 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                     if (chromaZone != null)
                     {
                         var emitter = chromaZone.GetAssignedZonables().OfType<Emitter>().FirstOrDefault(); // get the first assigned zonable -> whitetune emitter
-                        collectionRow[highEndColumnName] = string.Format("{0}K", emitter.HighEnd);
-                        collectionRow[lowEndColumnName] = string.Format("{0}K", emitter.LowEnd);
+                        if (emitter != null)
+                        {
+                            collectionRow[highEndColumnName] = string.Format("{0}K", emitter.HighEnd);
+                            collectionRow[lowEndColumnName] = string.Format("{0}K", emitter.LowEnd);
+                        }
                     }
                 }
 
@@ -1020,7 +1023,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             if (zone.ObjectType == ObjectType.ChromaZone)
             {
                 var powerOnStates = zone.GetAssignedZonables().OfType<Emitter>().Select(emitter => emitter.EmergencyPowerOnState);
-                if (powerOnStates.All(powerOnState => powerOnState != null))
+                if (powerOnStates.Any() && powerOnStates.All(powerOnState => powerOnState != null))
                 {
                     var powerOnState = powerOnStates.First();
                     // IsCloneOf compares each later state with the first one, so equality is
