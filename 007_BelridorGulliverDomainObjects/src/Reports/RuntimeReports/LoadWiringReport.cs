@@ -109,7 +109,13 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             }
             else
             {
-                deviceSlot = (int)enclosure.GetEnclosureDevices().Where(p => (p.ModelInfo.EnclosureDeviceInfo.DeviceType == DeviceType.EnclosureInterface)).FirstOrDefault()?.Position;
+                var interfaceDevice = enclosure.GetEnclosureDevices().Where(p => (p.ModelInfo.EnclosureDeviceInfo.DeviceType == DeviceType.EnclosureInterface)).FirstOrDefault();
+                if (interfaceDevice == null)
+                {
+                    return;
+                }
+
+                deviceSlot = (int)interfaceDevice.Position;
             }
 
             AddModuleToEnclosureSlotNumberListMap(deviceSlot, enclosure.Id);
