@@ -107,7 +107,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 
             // displayIndex and currentRFIType carry state from one loop pass to the next, so the
             // numbering depends on rows of the same type arriving together.
-            int displayIndex = 1;
+            int displayIndex = 0;
             Gulliver.DomainObjects.RFIType currentRFIType = Gulliver.DomainObjects.RFIType.None;
             // OrderBy groups same-type RFIs together, and because it is a stable sort, RFIs of one
             // type keep the order they have in ObservableRFIs. RFIs with empty Details are dropped
