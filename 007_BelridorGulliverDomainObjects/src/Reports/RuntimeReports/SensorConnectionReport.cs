@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 		/// Set on the timer's thread when one minute has passed, and polled by the wait loop in
 		/// Execute.
 		/// </summary>
-		private bool timerElapsed;
+		private volatile bool timerElapsed;
 		/// <summary>
 		/// These four names are both the localized column headers and the keys used to fill each
 		/// row and to sort.
@@ -159,7 +159,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 									// Registering the id here is what makes the wait loop wait for
 									// this controller; the handler removes it when the reply
 									// arrives.
-									controllerIds.Add(controllerDevice.Id);
+									lock (controllerIds) { controllerIds.Add(controllerDevice.Id); }
 									controllerRTDO.GetDeviceComponentState();                                    
                                 }
 							}
@@ -191,7 +191,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 			t.Start();
 			// Ends as soon as every queried controller has replied or one minute has passed; with
 			// no controllers queried the loop is skipped at once.
-			while (timerElapsed != true && controllerIds.Count > 0)
+			while (timerElapsed != true && PendingControllerCount() > 0)
 			{
 				System.Threading.Thread.Sleep(1);
 			}
@@ -204,6 +204,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 				// Holds the runtime results for this device, including sensors the hardware
 				// reported that are not in the database.
 				EnclosureDeviceRuntimeDomainObject dvcRTDO = dvc.RuntimeDomainObject as EnclosureDeviceRuntimeDomainObject;
+				dvcRTDO.PropertyChanged -= new PropertyChangedEventHandler(controllerRTDO_PropertyChanged);
                 string systemName = string.Empty;
                 // System name stays empty when the device has no controlling processor or that
                 // processor has no system.
@@ -321,6 +322,14 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             timerElapsed = true;
         }
 
+        private int PendingControllerCount()
+        {
+            lock (controllerIds)
+            {
+                return controllerIds.Count;
+            }
+        }
+
         private void controllerRTDO_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             EnclosureDeviceRuntimeDomainObject controller = sender as EnclosureDeviceRuntimeDomainObject;
@@ -331,7 +340,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 // Unsubscribing keeps later property changes on this controller from touching the
                 // report.
                 controller.PropertyChanged -= new PropertyChangedEventHandler(controllerRTDO_PropertyChanged);
-                controllerIds.Remove(controller.ObjectId);
+                lock (controllerIds) { controllerIds.Remove(controller.ObjectId); }
             }
         }
         #region Protected Method
