@@ -93,11 +93,17 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
         private void GetVacationModeTimeClockEventsReport()
         {
             // The steps run in this order so that the events exist before the table is filled from
-            // them, and are destroyed only once the fill has finished.
+            // them, and are destroyed once the fill has finished or failed.
             PopulateDomainObjectsCollection();
-            InitializeDataTable();
-            FillDataTableForVacationModeTimeClockEvents();
-            DestroyDomainObjectsCollection();
+            try
+            {
+                InitializeDataTable();
+                FillDataTableForVacationModeTimeClockEvents();
+            }
+            finally
+            {
+                DestroyDomainObjectsCollection();
+            }
         }
 
         /// <summary>
@@ -131,11 +137,15 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 amPm = VisualIdManager.GetManager().GetI18NManager().GetString((I18NStringKey)PostMeridian);
             }
 
-            // Only hours above 12 are folded back, so 810 renders as 01:30 PM while 720 keeps 12
-            // and renders as 12:00 PM.
+            // Hours above 12 are folded back and hour 0 becomes 12, so 810 renders as 01:30 PM
+            // while 720 keeps 12 and renders as 12:00 PM.
             if (hours > HalfDay)
             {
                 hours %= HalfDay;
+            }
+            else if (hours == Zero)
+            {
+                hours = HalfDay;
             }
 
             // Both parts are zero-padded to two digits, then a space and the AM or PM text follow.
@@ -416,7 +426,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                                 // A value above zero lists the zone as on and also records its
                                 // path and description in the shared lists for later events; zero
                                 // lists it as off.
-                                if (assignmentCommandParameter.ParameterValue > Zero)
+                                if (assignmentCommandParameter != null && assignmentCommandParameter.ParameterValue > Zero)
                                 {
                                     onStatePresetsName.Add(presetAssignmentName);
                                     this.onPresetsInLastEvent.Add(((Zone)presetAssignments[counter].AssignableObject).Path.FullPathWithoutRootArea);
