@@ -104,7 +104,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                 foreach (var failedModelNumber in failedModels.Data)
                 {
                     // Find and set IsSpecSheetUnavailable for all matching models in lstSpecSheetCovers
-                    var matchingModels = lstSpecSheetCovers.Where(x => x.ModelNumber.ToUpper(System.Globalization.CultureInfo.InvariantCulture).Equals(failedModelNumber.ToUpper(System.Globalization.CultureInfo.InvariantCulture)));
+                    var matchingModels = lstSpecSheetCovers.Where(x => GetModelNumber(x.ModelNumber, x.ModelInfo).ToUpper(System.Globalization.CultureInfo.InvariantCulture).Equals(failedModelNumber.ToUpper(System.Globalization.CultureInfo.InvariantCulture)));
                     foreach (var model in matchingModels)
                     {
                         model.IsSpecSheetUnavailable = true;
