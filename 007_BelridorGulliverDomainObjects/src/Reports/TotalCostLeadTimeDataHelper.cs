@@ -90,9 +90,9 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             get
             {
                 I18NStringKey priceMissingString = null;
-                // When lead-time data exists and cost is shown, this branch alone decides: the
-                // combined key is returned only when both sides are partial, and null otherwise.
-                if(this.LeadTimeData != null && this.ShowCost)
+                // When lead-time data exists, cost is shown and both sides are partial, the
+                // combined key is returned; otherwise the single-side checks below decide.
+                if(this.LeadTimeData != null && this.ShowCost && this.TotalCost.IsPartial && this.LeadTimeData.IsPartial)
                 {
                     //If both cost and lead time are partially invalid use the combined string
                     if (this.TotalCost.IsPartial && this.LeadTimeData.IsPartial)
