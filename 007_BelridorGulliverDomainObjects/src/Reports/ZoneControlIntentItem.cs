@@ -119,6 +119,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
       // zone control UI.
       if (zone is ChromaZone)
       {
+        bool hasNonEmergencyEmitter = false;
         foreach (var zonable in zone.GetAssignedZonables())
         {
           // Each zonable is represented by its first associated fixture; First() throws if it has
@@ -163,11 +164,11 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             if (!hasEmergencySwitchLeg && emitter.EmergencyModeType.IsEmergencyModeType())
               hasEmergencySwitchLeg = true;
 
-            // Mixed is set only by a non-emergency emitter seen after an emergency one, so the
-            // order of emitters matters. Emergency then normal gives Mixed, while normal then
-            // emergency leaves Mixed false and Emergency at Y. Only emitters with an assigned
-            // controller take part in either flag.
-            if (!hasMixedEmergencyFixtures && hasEmergencySwitchLeg && !emitter.EmergencyModeType.IsEmergencyModeType())
+            // Mixed is set once both an emergency and a non-emergency emitter have been seen, in
+            // any order. Only emitters with an assigned controller take part in either flag.
+            if (!emitter.EmergencyModeType.IsEmergencyModeType())
+              hasNonEmergencyEmitter = true;
+            if (!hasMixedEmergencyFixtures && hasEmergencySwitchLeg && hasNonEmergencyEmitter)
               hasMixedEmergencyFixtures = true;
           }
         }
