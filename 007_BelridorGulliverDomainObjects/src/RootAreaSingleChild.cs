@@ -54,14 +54,17 @@ namespace Belridor.Gulliver.DomainObjects
                             Area childArea = Area.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
                             Set(childArea);
                         }
-                        // List-changed notifications on the owner are muted from before the area
-                        // is set until after it, so loading the area does not report a user
-                        // change.
-                        Owner.SuppressListChangedEvent = false;
                     }
                     catch (Exception)
                     {
                         // A failed read leaves the root area unset.
+                    }
+                    finally
+                    {
+                        // List-changed notifications on the owner are muted from before the area
+                        // is set until after it, so loading the area does not report a user
+                        // change.
+                        Owner.SuppressListChangedEvent = false;
                     }
                 }
 
