@@ -161,13 +161,13 @@ public class BallastAddressingCommunicator
     }
 
     /// <summary>
-    /// Runs on a thread-pool thread. It sends the refresh request, which also records the refresh
-    /// expectancy, then raises the flag so incoming events get checked for the refresh reply.
+    /// Runs on a thread-pool thread. It raises the flag so incoming events get checked for the
+    /// refresh reply, then sends the refresh request, which also records the refresh expectancy.
     /// </summary>
     private void OnTimerElapsedKeepUpTheActivationConnectionTimer(Object sender, ElapsedEventArgs e)
     {
-        RequestAddressingModeCommand(DeviceLinkAddressingModeCommand.AddressingModeState.BallastCommunicationEnterActivationRefreshMode);
         ballastRefreshCommandSend = true;
+        RequestAddressingModeCommand(DeviceLinkAddressingModeCommand.AddressingModeState.BallastCommunicationEnterActivationRefreshMode);
     }
 
     /// <summary>
@@ -184,8 +184,7 @@ public class BallastAddressingCommunicator
     public int ComponentNumberForFirstSwitchLegControllerOnLink
     {
         // Subtracts one from the link info value, for example 65 becomes 64. It returns 0 when
-        // LinkNode or its info is null. Most command methods add the raw info value instead;
-        // UpdateAddressMap uses this property.
+        // LinkNode or its info is null. The command methods add the raw info value instead.
         get
         {
             var componentNumberForFirstSwitchLegControllerOnLink = 0;
@@ -286,8 +285,8 @@ public class BallastAddressingCommunicator
     }
 
     /// <summary>
-    /// Does not raise ballastRefreshCommandSend. The timer handler sets that flag after the request
-    /// has been sent.
+    /// Does not raise ballastRefreshCommandSend. The timer handler sets that flag before the
+    /// request is sent.
     /// </summary>
     private void SetExpectancyparametersForRefreshCommand(byte linkNumber, uint processorNumber, uint? serialNumber)
     {
@@ -1052,7 +1051,7 @@ public class BallastAddressingCommunicator
                     // and cleared but reach no handler. Passing isReset true keeps
                     // RequestChangeComponentNumberOfDevice from replacing this mode.
                     currentAddressingCommandMode = CurrentAddressingCommandMode.Unknown;
-                    if (RequestChangeComponentNumberOfDevice((ushort) (la + ComponentNumberForFirstSwitchLegControllerOnLink + 1), ComponentNumberToUnAssignBallast, true))
+                    if (RequestChangeComponentNumberOfDevice((ushort) la, ComponentNumberToUnAssignBallast, true))
                     {
                         AddressedBallasts[la] = false;
                     }
