@@ -145,20 +145,22 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects {
          DaliEmergencyTestResult daliEmergencyTestResult = new DaliEmergencyTestResult(null, null, DaliEmergencyTestResultType.Unknown, DaliEmergencyTestResultType.Unknown);
          Parallel.ForEach(((DaliEmergencyTestGroup)DomainObject).GetAssignedDaliEmergencySwitchLegControllers(), (daliEmergencySWLc, state) => {
             DaliEmergencyTestResult switchLegDaliEmergencyTestResult = ((DaliEmergencySwitchLegControllerRuntimeDomainObject)daliEmergencySWLc.RuntimeDomainObject).DaliEmergencyTestResult;
-            if(switchLegDaliEmergencyTestResult != null) {
-               if((daliEmergencyTestResult.FunctionTestTimeStamp == null && switchLegDaliEmergencyTestResult.FunctionTestTimeStamp != null) || (daliEmergencyTestResult.IsLastFunctionTestFailed == false && switchLegDaliEmergencyTestResult.IsLastFunctionTestFailed == true)) {
-                  daliEmergencyTestResult.FunctionTestTimeStamp = switchLegDaliEmergencyTestResult.FunctionTestTimeStamp;
-                  daliEmergencyTestResult.FunctionTestResult = switchLegDaliEmergencyTestResult.FunctionTestResult;
+            lock(daliEmergencyTestResult) {
+               if(switchLegDaliEmergencyTestResult != null) {
+                  if((daliEmergencyTestResult.FunctionTestTimeStamp == null && switchLegDaliEmergencyTestResult.FunctionTestTimeStamp != null) || (daliEmergencyTestResult.IsLastFunctionTestFailed == false && switchLegDaliEmergencyTestResult.IsLastFunctionTestFailed == true)) {
+                     daliEmergencyTestResult.FunctionTestTimeStamp = switchLegDaliEmergencyTestResult.FunctionTestTimeStamp;
+                     daliEmergencyTestResult.FunctionTestResult = switchLegDaliEmergencyTestResult.FunctionTestResult;
+                  }
+                  if((daliEmergencyTestResult.DurationTestTimeStamp == null && switchLegDaliEmergencyTestResult.DurationTestTimeStamp != null) || (daliEmergencyTestResult.IsLastDurationTestFailed == false && switchLegDaliEmergencyTestResult.IsLastDurationTestFailed == true)) {
+                     daliEmergencyTestResult.DurationTestTimeStamp = switchLegDaliEmergencyTestResult.DurationTestTimeStamp;
+                     daliEmergencyTestResult.DurationTestResult = switchLegDaliEmergencyTestResult.DurationTestResult;
+                  }
                }
-               if((daliEmergencyTestResult.DurationTestTimeStamp == null && switchLegDaliEmergencyTestResult.DurationTestTimeStamp != null) || (daliEmergencyTestResult.IsLastDurationTestFailed == false && switchLegDaliEmergencyTestResult.IsLastDurationTestFailed == true)) {
-                  daliEmergencyTestResult.DurationTestTimeStamp = switchLegDaliEmergencyTestResult.DurationTestTimeStamp;
-                  daliEmergencyTestResult.DurationTestResult = switchLegDaliEmergencyTestResult.DurationTestResult;
+               // Once both parts hold a failure, the loop asks Parallel.ForEach to stop starting
+               // further iterations.
+               if(daliEmergencyTestResult.IsLastFunctionTestFailed == true && daliEmergencyTestResult.IsLastDurationTestFailed == true) {
+                  state.Break();
                }
-            }
-            // Once both parts hold a failure, the loop asks Parallel.ForEach to stop starting
-            // further iterations.
-            if(daliEmergencyTestResult.IsLastFunctionTestFailed == true && daliEmergencyTestResult.IsLastDurationTestFailed == true) {
-               state.Break();
             }
          });
          // In C#, a comparison with a null timestamp is false, so a part with no timestamp stays
