@@ -125,11 +125,11 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 					// Validate and add create/add DeviceFirmwareInfo to dictionary
 					ValidateAndAddToDictionary(processorOSInformation, null, deviceInfo);
 				}
-			}
 
-			// By this point every path that did not return has stored a key, so the indexer cannot
-			// miss; the stored value may be null for devices the XML does not list.
-			return deviceFirmwareInfoDictionary[deviceInfo];
+				// By this point every path that did not return has stored a key, so the indexer cannot
+				// miss; the stored value may be null for devices the XML does not list.
+				return deviceFirmwareInfoDictionary[deviceInfo];
+			}
 		}
 
         /// <summary>
@@ -200,7 +200,10 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         protected override void OnCleanUp()
         {
             base.OnCleanUp();
-            deviceFirmwareInfoDictionary.Clear();
+            lock (deviceFirmwareInfoDictionaryLockObject)
+            {
+                deviceFirmwareInfoDictionary.Clear();
+            }
             qsDeviceFirmwareInfoDictionary.Clear();
             xPathDocument = null;
         }
