@@ -1720,6 +1720,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 {
                     ballastThatSeesSensorsNotInDatabase.ClearSensorsNotInDatabase();
                 }
+                ballastsUnderThisDeviceThatHaveSensorsNotInDatabase.Clear();
                 this.ballastsNotInDatabase.Clear();
                 this.sensorsNotInDatabase.Clear();
 
