@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             if (type.IsEnum)
             {
                 string name = Enum.GetName(type, enumMember);
-                FieldInfo field = type.GetField(name);
+                FieldInfo field = name != null ? type.GetField(name) : null;
                 if (field != null)
                 {
                     DescriptionAttribute[] att = (DescriptionAttribute[])field.GetCustomAttributes(typeof(DescriptionAttribute), false);
