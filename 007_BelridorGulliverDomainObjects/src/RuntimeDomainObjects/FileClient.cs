@@ -114,35 +114,40 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 filePath = backUpFilePath;
             }
 
-            using (streamReadFrom = new System.IO.FileStream(filePath, System.IO.FileMode.Open))
+            try
             {
-                try
+                using (streamReadFrom = new System.IO.FileStream(filePath, System.IO.FileMode.Open))
                 {
-                    // If PutFile throws, result stays PublishFailed, the activity is still raised in the
-                    // finally block, and the exception propagates.
-                    result = this.FileServer.PutFile(streamReadFrom, MonitorClient.GetInstance, selectedFilePath);
-                }
-                finally
-                {
-                    //Regardless of the result, the Activity events should be generated - can be used for troubleshooting
-                    this.GenerateFilePublishActivity(streamReadFrom.Name, result == FilePublishResult.PublishSucceded);
+                    try
+                    {
+                        // If PutFile throws, result stays PublishFailed, the activity is still raised in the
+                        // finally block, and the exception propagates.
+                        result = this.FileServer.PutFile(streamReadFrom, MonitorClient.GetInstance, selectedFilePath);
+                    }
+                    finally
+                    {
+                        //Regardless of the result, the Activity events should be generated - can be used for troubleshooting
+                        this.GenerateFilePublishActivity(streamReadFrom.Name, result == FilePublishResult.PublishSucceded);
 
-                    streamReadFrom.Close();
-                    streamReadFrom.Dispose();
-                }
+                        streamReadFrom.Close();
+                        streamReadFrom.Dispose();
+                    }
 
-                // AfterPublish runs only when PutFile returned, whatever result it gave.
-                this.AfterPublish();
+                    // AfterPublish runs only when PutFile returned, whatever result it gave.
+                    this.AfterPublish();
+                }
             }
-
-            // backUpFilePath is non-null only when a temporary copy was made, so the caller's own
-            // file is never deleted here.
-            if (backUpFilePath != null)
+            finally
             {
-                if (System.IO.File.Exists(backUpFilePath))
+                // backUpFilePath is non-null only when a temporary copy was made, so the caller's own
+                // file is never deleted here.
+                if (backUpFilePath != null)
                 {
-                    //After the reading of file is done the Copied file which has read-only attribute should be deleted 
-                    System.IO.File.Delete(backUpFilePath);
+                    if (System.IO.File.Exists(backUpFilePath))
+                    {
+                        //After the reading of file is done the Copied file which has read-only attribute should be deleted 
+                        System.IO.File.Delete(backUpFilePath);
+                    }
                 }
             }
 
