@@ -174,6 +174,8 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         {
             get
             {
+                // With nothing available there is nothing to compare against.
+                if (string.IsNullOrEmpty(this.availableFirmwareRev)) return false;
                 // Equality is by weighted value, so "1.2" and "1.2.00" count as the same revision.
                 return CompareFirmwareRevs(this.availableFirmwareRev, this.processorFirmwareRev) == 0;
             }
