@@ -105,10 +105,9 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 string floorplanImagesPath = System.IO.Path.Combine(tempDirectory.DirectoryName, "FloorplanImages");
                 System.IO.Directory.CreateDirectory(floorplanImagesPath);
                 DirectoryInfo directory = new DirectoryInfo(floorplanImagesPath);
-                // Counts every floor-plan item, including items without an image path or whose
-                // file is missing, while counter only grows for images written. For example, 5
-                // items of which 2 have no image report progress 1/5, 2/5 and 3/5 at most.
-                int totalImages = Project.Fetch().GetFloorPlanGraphicalItems().Count;
+                // Counts only floor-plan items that have an image path and whose file exists,
+                // which are the items the loop below writes and counts in counter.
+                int totalImages = Project.Fetch().GetFloorPlanGraphicalItems().Count(gSheet => gSheet.DrawingData.ImagePath != null && File.Exists(System.IO.Path.Combine(GulliverConfiguration.Instance.ImageDirectory, gSheet.DrawingData.ImagePath)));
 
                 // Items without an image path are skipped here; items whose file does not exist
                 // are skipped just below.
