@@ -189,15 +189,17 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         /// </summary>
         protected override string GetPropertyName(ushort propertyNumber, bool isRuntimeProperty)
         {
-            // Names are resolved only for ResponseRecievedForAllConnectedDevices and
-            // LoadShedEnabled; any other runtime property number, ResponseReceivedFromLCS
-            // included, reaches the throwing default.
+            // Names are resolved only for ResponseRecievedForAllConnectedDevices,
+            // ResponseReceivedFromLCS and LoadShedEnabled; any other runtime property number
+            // reaches the throwing default.
             if (isRuntimeProperty)
             {
                 switch ((RuntimePropertyNumberEnum)propertyNumber)
                 {
                     case RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices:
                         return this.responseRecievedForAllConnectedDevices.PropertyName;
+                    case RuntimePropertyNumberEnum.ResponseReceivedFromLCS:
+                        return this.responseReceivedFromLCS.PropertyName;
                     case RuntimePropertyNumberEnum.LoadShedEnabled:
                         return this.loadShedEnabled.PropertyName;
                     default:
