@@ -205,7 +205,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 // the recalculated map.
                 if (ShouldPingProcessor(processorSystem) && !cancellationToken.IsCancellationRequested)
                 {
-                    ((ProcessorSystemRuntimeDomainObject)processorSystem.RuntimeDomainObject).Ping();
+                    ((ProcessorSystemRuntimeDomainObject)processorSystem.RuntimeDomainObject).Ping(cancellationToken);
                 }
 
                 progressBarValue += progressBarIncrement;
