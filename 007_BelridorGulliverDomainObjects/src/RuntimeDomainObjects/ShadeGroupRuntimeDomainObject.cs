@@ -176,7 +176,7 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
 
     /// <summary>
     /// Configuration-numbered threshold for the indirect bright case. It is written by Update's
-    /// configuration branch, unlike the three Hyperion override thresholds above.
+    /// configuration branch, like the three Hyperion override thresholds above.
     /// </summary>
     private MonitorableRuntimeProperty<Nullable<ushort>> inDirectBrightOverrideThreshold;
 
@@ -1183,18 +1183,34 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
                     this.sunOnFacade.UpdateValueByServer((SunOnFacade)value.ParameterValue);
                     break;
 
-                // Any runtime number not listed above, such as one handled only by
-                // GetPropertyName, throws InvalidOperationException, and nothing is stored.
+                case RuntimePropertyNumberEnum.FutureHyperionInformation:
+                    this.futureHyperionInformation.UpdateValueByServer((HyperionInformationData)value.ParameterValue!);
+                    break;
+
+                // Any runtime number not listed above throws InvalidOperationException, and
+                // nothing is stored.
                 default:
                     throw new InvalidOperationException();
             }
         }
         else
         {
-            // Configuration branch: only the eight override delay, hysteresis and indirect
-            // threshold numbers are handled, each converted with Convert.ToUInt16.
+            // Configuration branch: only the override threshold, delay and hysteresis numbers are
+            // handled, each converted with Convert.ToUInt16.
             switch ((ConfigurationPropertyNumberEnum)((WildcardMonitorIdentifier)value.MonitorIdentifier).PropertyNumber)
             {
+                case ConfigurationPropertyNumberEnum.VisorOverrideThreshold:
+                    this.hyperionVisorOverrideThreshold.UpdateValueByServer(Convert.ToUInt16(value.ParameterValue));
+                    break;
+
+                case ConfigurationPropertyNumberEnum.DarkOverrideThreshold:
+                    this.hyperionDarkOverrideThreshold.UpdateValueByServer(Convert.ToUInt16(value.ParameterValue));
+                    break;
+
+                case ConfigurationPropertyNumberEnum.BrightOverrideThreshold:
+                    this.hyperionBrightOverrideThreshold.UpdateValueByServer(Convert.ToUInt16(value.ParameterValue));
+                    break;
+
                 case ConfigurationPropertyNumberEnum.DarkOverrideDelay:
                     this.darkOverrideDelay.UpdateValueByServer(Convert.ToUInt16(value.ParameterValue));
                     break;
@@ -1315,10 +1331,19 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
         }
         else
         {
-            // Configuration numbers map to the same eight fields the configuration branch of
+            // Configuration numbers map to the same fields the configuration branch of
             // Update writes.
             switch ((ConfigurationPropertyNumberEnum)propertyNumber)
             {
+                case ConfigurationPropertyNumberEnum.VisorOverrideThreshold:
+                    return this.hyperionVisorOverrideThreshold.PropertyName;
+
+                case ConfigurationPropertyNumberEnum.DarkOverrideThreshold:
+                    return this.hyperionDarkOverrideThreshold.PropertyName;
+
+                case ConfigurationPropertyNumberEnum.BrightOverrideThreshold:
+                    return this.hyperionBrightOverrideThreshold.PropertyName;
+
                 case ConfigurationPropertyNumberEnum.DarkOverrideDelay:
                     return this.darkOverrideDelay.PropertyName;
 
