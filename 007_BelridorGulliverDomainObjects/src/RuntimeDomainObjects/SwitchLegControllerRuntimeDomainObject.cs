@@ -619,6 +619,8 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     return this.shadePosSensorEdgesPerRev.PropertyName;
                 case ConfigurationPropertyNumberEnum.DimmingCurveType:
                     return this.dimmingCurveType.PropertyName;
+                case ConfigurationPropertyNumberEnum.WhiteTuningLightLevel:
+                    return this.whiteTuningLightLevel.PropertyName;
                 
                 default:
                     // Unknown configuration numbers throw instead of deferring to the base class.
