@@ -181,11 +181,13 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
         protected override string GetPropertyName(UInt16 propertyNumber, bool isRuntimeProperty)
         {
-            // Only ActiveVariableState resolves to a name; every other number throws.
+            // Only ActiveVariableState and VariableStates resolve to a name; every other number throws.
             switch ((RuntimePropertyNumberEnum)propertyNumber)
             {
                 case RuntimePropertyNumberEnum.ActiveVariableState:
                     return activeStateID.PropertyName;
+                case RuntimePropertyNumberEnum.VariableStates:
+                    return variableStates.PropertyName;
                 default:
                     throw new BelridorException(BelridorI18NStrings.UNSUPPORTED_PROPERTYNUMBER, propertyNumber.ToString());
             }
