@@ -613,10 +613,10 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Reads from a g start element to the end of the input, not only to its closing tag. Start
-        /// elements seen while IsEmpty is false become children. After a non-start node such as the
-        /// g end tag, or when g itself was empty, the next start element becomes the own shape, and
-        /// a later one replaces it. For
+        /// A top-level g is read to the end of the input, not only to its closing tag; a nested g
+        /// stops at its own closing tag. Start elements seen while IsEmpty is false become children.
+        /// After the g end tag, or when a top-level g itself was empty, the next start element
+        /// becomes the own shape, and a later one replaces it. For
         /// &lt;g&gt;&lt;rect/&gt;&lt;line/&gt;&lt;/g&gt;&lt;circle/&gt;, rect and line become
         /// children and circle becomes the own shape.
         /// </summary>
@@ -625,8 +625,9 @@ namespace Belridor.Gulliver.DomainObjects
             // Captures whether the element was written as <g/> before Read moves the reader past
             // it.
             bool IsEmpty = xmlReader.IsEmptyElement;
+            int depth = xmlReader.Depth;
             CompositeShapeData compositeShapeData = new CompositeShapeData();
-            while (xmlReader.Read())
+            while ((!IsEmpty || depth == 0) && xmlReader.Read())
             {
                 if (xmlReader.IsStartElement())
                 {
@@ -640,7 +641,7 @@ namespace Belridor.Gulliver.DomainObjects
                         compositeShapeData.ChildShapeDatas.Add(childShapeData);
                     }
                 }
-                else
+                else if (xmlReader.NodeType == XmlNodeType.EndElement && xmlReader.Depth == depth && xmlReader.Name.Equals(GDataName))
                 {
                     IsEmpty = true;
                 }
