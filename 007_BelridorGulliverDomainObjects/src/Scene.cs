@@ -1133,7 +1133,7 @@ namespace Belridor.Gulliver.DomainObjects
                     iconString = Convert.ToString(propertyValue, I18NManager.InvariantCulture);
                     if (this.icon != iconString)
                     {
-                        if (iconString == Scene.DefaultIconNameForDaylightingScene && !GulliverConfiguration.Instance.ProductType.IsDaylightingSupported())
+                        if (iconString == Scene.DefaultIconNameForDaylightingScene && GulliverConfiguration.Instance.ProductType.IsDaylightingSupported())
                         {
                             this.IsDaylightingScene = true;
                         }
