@@ -156,9 +156,9 @@ namespace Belridor.Gulliver.DomainObjects
             // this is the case with that scene               
             uint sceneNumber = (uint)this.Count(p => p.IsDeviceScene == false);
 
-            // This copy uses the count itself: with two non-device templates it gets number 2 and
-            // passes 1 to GetNextObjectName. Create names the copy after the source template.
-            SceneTemplate newDomainObject = SceneTemplate.Create(GetNextObjectName(3,(uint)(sceneNumber - 1)), OwnerOfTheList, sceneNumber, sceneToCopyFrom);
+            // This copy uses one below the count: with two non-device templates it gets number 1 and
+            // passes 0 to GetNextObjectName. Create names the copy after the source template.
+            SceneTemplate newDomainObject = SceneTemplate.Create(GetNextObjectName(3,(uint)(sceneNumber - 2)), OwnerOfTheList, sceneNumber - 1, sceneToCopyFrom);
             Add(newDomainObject);
             return newDomainObject;
         }
