@@ -380,6 +380,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // type throws InvalidCastException.
                 case "DefaultScheduleType":
                     oldValue = this.DefaultScheduleType;
+                    this.UpdateDefaultSchedules((DefaultScheduleType)propertyValue);
                     this.DefaultScheduleType = (DefaultScheduleType)propertyValue;
                     break;
                 // The exception schedule type cannot be set by property name and always throws
