@@ -36,12 +36,16 @@ namespace Belridor.Gulliver.DomainObjects {
                     // therefore keeps them suppressed.
                     bool existingSuppressListChangedEvent = Owner.SuppressListChangedEvent;
                     Owner.SuppressListChangedEvent = true;
-                    // Every returned row is passed to Set in order.
-                    while(reader.Read()) {
-                        Schedule scheduleObject = Schedule.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-                        this.Set(scheduleObject);
+                    try {
+                        // Every returned row is passed to Set in order.
+                        while(reader.Read()) {
+                            Schedule scheduleObject = Schedule.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
+                            this.Set(scheduleObject);
+                        }
                     }
-                    Owner.SuppressListChangedEvent = existingSuppressListChangedEvent;
+                    finally {
+                        Owner.SuppressListChangedEvent = existingSuppressListChangedEvent;
+                    }
                 }
             }
         }
