@@ -367,7 +367,7 @@ namespace Belridor.Gulliver.DomainObjects
                 string basename = GetBaseName(item.ModelInfo).Trim();
                 // Matches generated names, for example "Occ 12" with base name "Occ", but not "Occ
                 // 12a" or a name typed by the user.
-                string regexString = "^" + basename + " ([0-9]+)$";
+                string regexString = "^" + Regex.Escape(basename) + " ([0-9]+)$";
                 // Moving from an area that has a floor plan to one without renumbers a generated
                 // name within this list.
                 if (oldParent.AssociatedGraphicalFloorPlan != null && OwnerOfTheList.AssociatedGraphicalFloorPlan == null)
