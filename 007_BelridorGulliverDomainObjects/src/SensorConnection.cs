@@ -90,8 +90,8 @@ namespace Belridor.Gulliver.DomainObjects
     private const int standAloneQSTemplateButtonGroupInfoIdForZoneToggle = 2;
 
     /// <summary>
-    /// Written only by the ProcessorSystemID getter. It is overwritten only when a processor system
-    /// is found, so it can hold a value from an earlier call.
+    /// Written only by the ProcessorSystemID getter. It is cleared at the start of each call and set
+    /// when a processor system is found.
     /// </summary>
     private uint? processorSystemID;
     /// <summary>
@@ -364,6 +364,7 @@ namespace Belridor.Gulliver.DomainObjects
         // Walks from the parent to its processor system. Control station and enclosure parents go
         // through ControllingProcessor, and a processor parent is used directly. Every link in a
         // branch must be non-null, and other parent types match no branch.
+        processorSystemID = null;
         if (this.BelridorParent is ControlStationDevice &&
                  (this.BelridorParent as ControlStationDevice).ControllingProcessor != null &&
                  (this.BelridorParent as ControlStationDevice).ControllingProcessor.ProcessorSystemAssignedTo != null)
@@ -380,8 +381,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
           processorSystemID = (this.BelridorParent as Processor).ProcessorSystemAssignedTo.Id;
         }
-        // Because the result lives in processorSystemID, a call that matches no branch returns the
-        // id found by an earlier call, or null if none was ever found.
+        // A call that matches no branch returns null.
         // CalculateComponentNumberInCommunicationsMaster uses this to choose between
         // DeviceLookup.Add overloads.
         return processorSystemID;
