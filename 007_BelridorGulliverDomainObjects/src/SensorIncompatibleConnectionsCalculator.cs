@@ -85,14 +85,25 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Loads on first access; after Reset sets the field back to null, the next access
                 // queries again.
-                if (sensorIncompatibleConnectionTypes == null)
+                lock (syncObject)
                 {
-                    // The empty list is assigned before it is filled, so
-                    // GetSensorIncompatibleConnectionTypes can add to the field directly.
-                    sensorIncompatibleConnectionTypes = new List<SensorIncompatibleConnectionTypes>();
-                    GetSensorIncompatibleConnectionTypes();
+                    if (sensorIncompatibleConnectionTypes == null)
+                    {
+                        // The empty list is assigned before it is filled, so
+                        // GetSensorIncompatibleConnectionTypes can add to the field directly.
+                        sensorIncompatibleConnectionTypes = new List<SensorIncompatibleConnectionTypes>();
+                        try
+                        {
+                            GetSensorIncompatibleConnectionTypes();
+                        }
+                        catch
+                        {
+                            sensorIncompatibleConnectionTypes = null;
+                            throw;
+                        }
+                    }
+                    return sensorIncompatibleConnectionTypes;
                 }
-                return sensorIncompatibleConnectionTypes;
             }
         }
 
