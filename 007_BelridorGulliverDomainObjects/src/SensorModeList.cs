@@ -121,15 +121,20 @@ namespace Belridor.Gulliver.DomainObjects
                     IBelridorDataReader reader = dbProvider.ExecuteReader();
                     // Suppress events during load
                     OwnerOfTheList.SuppressListChangedEvent = true;
-
-                    while (reader.Read())
+                    try
                     {
-                        // Each row goes through the SensorMode cache, so modes loaded elsewhere
-                        // are shared, not duplicated.
-                        base.Add(SensorMode.CreateNewIfNotInCacheElseReturnCachedVersion(reader));
+                        while (reader.Read())
+                        {
+                            // Each row goes through the SensorMode cache, so modes loaded elsewhere
+                            // are shared, not duplicated.
+                            base.Add(SensorMode.CreateNewIfNotInCacheElseReturnCachedVersion(reader));
+                        }
                     }
-                    // Enable event
-                    OwnerOfTheList.SuppressListChangedEvent = false;
+                    finally
+                    {
+                        // Enable event
+                        OwnerOfTheList.SuppressListChangedEvent = false;
+                    }
                 }
             }
         }
