@@ -84,7 +84,7 @@ namespace Belridor.Gulliver.DomainObjects
                             // A cached sheet ID of 0 is treated as no mapped sheet, so
                             // targetGraphicalSheet stays null and the sensor falls back to the
                             // main area.
-                            uint targetGraphicalSheetId = cache.GetTargetID(ObjectType.GraphicalSheet, ldPlusSensor.GraphicalSensor.GraphicalSheet.Id);
+                            uint targetGraphicalSheetId = ldPlusSensor.GraphicalSensor != null ? cache.GetTargetID(ObjectType.GraphicalSheet, ldPlusSensor.GraphicalSensor.GraphicalSheet.Id) : 0;
                             GraphicalSheet targetGraphicalSheet = targetGraphicalSheetId != 0 ? (GraphicalSheet)targetProvider.FetchDomainObject(ObjectType.GraphicalSheet, targetGraphicalSheetId) : null;
 
                             if (targetGraphicalSheet != null && CanAddDeviceInTargetGraphicalArea(targetArea, ldPlusSensor.GraphicalSensor, targetGraphicalSheet))
