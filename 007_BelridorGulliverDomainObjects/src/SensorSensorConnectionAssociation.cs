@@ -291,7 +291,7 @@ namespace Belridor.Gulliver.DomainObjects
                         oldSensorConnection == null,
                         AreaItemType.GuestPresenceDetection);
             }
-            else if (sensorConnection.BelridorParent is ControlStationDevice && (sensorConnection.BelridorParent as ControlStationDevice).ModelInfo.ControlStationDeviceInfo.IsPowerPackWithManualSwitch)
+            else if (sensorConnection != null && sensorConnection.BelridorParent is ControlStationDevice && (sensorConnection.BelridorParent as ControlStationDevice).ModelInfo.ControlStationDeviceInfo.IsPowerPackWithManualSwitch)
             {
                 // in case of Power pack with VMB during assignment of occupancy sensor,
                 // this function will be called which will only validate occupancy area item type
