@@ -40,25 +40,31 @@ namespace Belridor.Gulliver.DomainObjects
                 // to their earlier state afterwards, so loading does not look like an edit.
                 bool saveSuppressEventFlag = Owner.SuppressListChangedEvent;
                 Owner.SuppressListChangedEvent = true;
-                // The query is filtered by the owner's id only; the owner's object type is not
-                // passed.
-                using (IDBProvider db = DataAccessManager.NewProjectProvider("sel_SensorSettingsWithParentID"))
+                try
                 {
-                    db.Add("@ParentID", new uint?(Owner.Id));
-                    IBelridorDataReader reader = db.ExecuteReader();
-
-                    Owner.SuppressListChangedEvent = true;
-                    // Only the first returned row is used; a cached instance for that id is reused
-                    // rather than rebuilt from the row.
-                    if (reader.Read())
+                    // The query is filtered by the owner's id only; the owner's object type is not
+                    // passed.
+                    using (IDBProvider db = DataAccessManager.NewProjectProvider("sel_SensorSettingsWithParentID"))
                     {
-                        SensorSettings objMotionSensSetting = SensorSettings.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-                        // When no row exists, nothing is set and the owner keeps no settings
-                        // child.
-                        Set(objMotionSensSetting);
+                        db.Add("@ParentID", new uint?(Owner.Id));
+                        IBelridorDataReader reader = db.ExecuteReader();
+
+                        Owner.SuppressListChangedEvent = true;
+                        // Only the first returned row is used; a cached instance for that id is reused
+                        // rather than rebuilt from the row.
+                        if (reader.Read())
+                        {
+                            SensorSettings objMotionSensSetting = SensorSettings.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
+                            // When no row exists, nothing is set and the owner keeps no settings
+                            // child.
+                            Set(objMotionSensSetting);
+                        }
                     }
                 }
-                Owner.SuppressListChangedEvent = saveSuppressEventFlag;
+                finally
+                {
+                    Owner.SuppressListChangedEvent = saveSuppressEventFlag;
+                }
             }
         }
 
