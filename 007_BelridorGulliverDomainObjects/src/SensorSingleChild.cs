@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.DomainObjects
             // database is not queried even if that list is empty.
             if (children.ChildrenCacheStatus != ObjectTypeLoadStatus.AllObjectsNotLoaded)
             {
-                if (children.ChildIdCollection != null)
+                if (children.ChildIdCollection != null && children.ChildIdCollection.Count > 0)
                 {
                     // Only the first child id is used, since a device carries a single sensor.
                     IDomainObject objSensor = Cache.GetCache().Get(ObjectType.Sensor, children.ChildIdCollection[0]);
@@ -69,6 +69,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // The query is filtered by both parent id and parent type.
                         db.Add("@InpParentType", new ushort?((ushort)Owner.ObjectType));
                         // fetch from the db...
+                        bool previousSuppress = Owner.SuppressListChangedEvent;
                         try
                         {
                             IBelridorDataReader reader = db.ExecuteReader();
@@ -80,14 +81,17 @@ namespace Belridor.Gulliver.DomainObjects
                                 Sensor objSensor = Sensor.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
                                 this.Set(objSensor);
                             }
-                            // The flag is reset to false rather than to its earlier value.
-                            Owner.SuppressListChangedEvent = false;
                         }
                         catch (Exception ex)
                         {
                             // Any exception from the query is caught here, and Fetch returns
                             // without attaching a sensor.
                             string d = ex.Message;
+                        }
+                        finally
+                        {
+                            // The flag is restored to its earlier value.
+                            Owner.SuppressListChangedEvent = previousSuppress;
                         }
                     }
                 }
