@@ -491,9 +491,9 @@ namespace Belridor.Gulliver.DomainObjects
             // StepPreset.
             writer.Write(DatabaseColumns.StepPresetIDForProcessor, Preset.GetIdForTransfer(StepPreset));
             writer.Write(DatabaseColumns.NextStepTimeForProcessor, GetNextSteptime());
-            // Both time columns store the effective time from GetNextSteptime, not the raw
-            // NextStepTime field.
-            writer.Write(DatabaseColumns.NextStepTime, GetNextSteptime());
+            // The processor column stores the effective time from GetNextSteptime; the stored
+            // wait column keeps the raw NextStepTime field.
+            writer.Write(DatabaseColumns.NextStepTime, (int)this.NextStepTime);
             writer.Write(DatabaseColumns.NextStepActionType, (uint)NextStepActionType);
             writer.Write(DatabaseColumns.LedState, (byte)LedState);
 
