@@ -998,7 +998,7 @@ namespace Belridor.Gulliver.DomainObjects
             writer.Write("OpenLimit_PROCESSOR", CalculateDistanceForProcessor(openLimit));
             writer.WriteDouble("WindowHeight", windowHeight);
             // Joined with commas to match the split in InitializeSpecificProperties.
-            string windowWidthsString = string.Join(",", this.windowWidths);
+            string windowWidthsString = string.Join(",", this.windowWidths.Select(width => width.ToString(CultureInfo.InvariantCulture)));
             writer.Write("WindowWidths", windowWidthsString);
             writer.Write("WindowCount", windowCount);
             writer.Write("MountType", mountType);
