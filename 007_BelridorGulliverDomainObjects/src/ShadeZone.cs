@@ -283,14 +283,14 @@ public class ShadeZone : Zone, IAssociationObject<ShadeZone, ShadeGroup>
                         }
                     }
                 }
-                else
+                else if (GetAssignedShadeSwitchLegs().Any())
                 {
                     // Without user-defined fixtures only the first shade switch leg is updated: it
                     // takes the group's shade type and fabric, and its facade is matched to the
                     // facade of the first zone in the group.
                     AssociatedShadeSwitchLeg.ShadeType = LazyLoadedShadeGroupAssignedTo.ShadeType;
                     var shadeZone = LazyLoadedShadeGroupAssignedTo.GetAssignedZones().FirstOrDefault();
-                    if (shadeZone != null)
+                    if (shadeZone != null && shadeZone.GetAssignedShadeSwitchLegs().Any())
                     {
                         // If the first zone's leg has a facade that lacks this leg, the leg joins
                         // it; if that leg has no facade, this leg leaves its own facade. A facade
