@@ -231,7 +231,7 @@ namespace Belridor.Gulliver.DomainObjects
 			double val = value;
 			if (val < 0)
 			{
-				val = (value % 360) + 360;
+				val = ((value % 360) + 360) % 360;
 			}
 			else if (val >= 360)
 			{
