@@ -468,11 +468,18 @@ namespace Belridor.Gulliver.DomainObjects
 				case ObjectType.ControlStationDevice:
 				case ObjectType.ControlStationDeviceUsedInDesign:
 				case ObjectType.IrPollingDevice:
+				case ObjectType.IrDevice:
 				case ObjectType.IrReceiverDevice:
 					SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, ControlStationDevice.Fetch));
 					break;
 				case ObjectType.EnclosureDevice:
 					SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, EnclosureDevice.Fetch));
+					break;
+				case ObjectType.ThirdPartyDevice:
+					SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, ThirdPartyDevice.FetchThirdPartyDevice));
+					break;
+				case ObjectType.BelridorConnectBridge:
+					SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, BelridorConnectBridge.FetchBelridorConnectBridge));
 					break;
 				case ObjectType.Processor:
 					SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, Processor.FetchProcessor));
