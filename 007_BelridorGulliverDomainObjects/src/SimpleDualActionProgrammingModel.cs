@@ -596,8 +596,8 @@ public class SimpleDualActionProgrammingModel : ProgrammingModel
 
     private void OrphanDoubleTapPreset()
     {
+        DoubleTapPresetContainer.Preset = null;
         AllowDoubleTap = false;
-        DoubleTapPreset = null;
     }
 
     private void OrphanPressPreset()
