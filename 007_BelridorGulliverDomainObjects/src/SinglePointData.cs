@@ -106,7 +106,8 @@ namespace Belridor.Gulliver.DomainObjects
             var result = false;
             var singlePointData = objectToCompare as SinglePointData;
             // Example: X values 1.000004 and 1.000001 both round to 1.00000 and count as equal.
-            if (Math.Round(this.Point.X, 5) == Math.Round(singlePointData.Point.X, 5) &&
+            if (singlePointData != null &&
+                 Math.Round(this.Point.X, 5) == Math.Round(singlePointData.Point.X, 5) &&
                  Math.Round(this.Point.Y, 5) == Math.Round(singlePointData.Point.Y, 5) &&
                  this.PointPosition == singlePointData.PointPosition)
             {
