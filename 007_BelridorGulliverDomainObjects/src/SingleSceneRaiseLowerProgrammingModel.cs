@@ -603,15 +603,18 @@ namespace Belridor.Gulliver.DomainObjects
       // A shared scene preset is not kept; the shade command types are then refreshed and
       // assignments left with an invalid command type are handled.
       RemoveSharedScenePresetIfApplied();
-      AssignCommandToVenetianShades();
+      if (Preset != null)
+      {
+        AssignCommandToVenetianShades();
 
-      Preset!.ObservablePresetAssignments.Where(presetAssignment => presetAssignment.AssignmentCommandType == AssignmentCommandType.InvalidAssignmentCommandType)
-                                                .ForEach(pa => pa.HandleInvalidAssignmentCommandType());
+        Preset.ObservablePresetAssignments.Where(presetAssignment => presetAssignment.AssignmentCommandType == AssignmentCommandType.InvalidAssignmentCommandType)
+                                                  .ForEach(pa => pa.HandleInvalidAssignmentCommandType());
+      }
     }
 
     private void RemoveSharedScenePresetIfApplied()
     {
-      if (Preset!.IsShared)
+      if (Preset != null && Preset.IsShared)
       {
         Preset = null;
       }
