@@ -549,10 +549,13 @@ namespace Belridor.Gulliver.DomainObjects
                             Speaker item = Speaker.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
                             this.Set(item);
                         }
-                        this.Owner.SuppressListChangedEvent = false;
                     }
                     catch (Exception)
                     {
+                    }
+                    finally
+                    {
+                        this.Owner.SuppressListChangedEvent = false;
                     }
                 }
             }
