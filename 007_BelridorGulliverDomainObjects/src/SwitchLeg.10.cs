@@ -429,7 +429,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 return bInterface.LoadInterfaceModelInfo;
             }
-            return bResults[0].LoadInterfaceModelInfo;
+            return bResults.FirstOrDefault()?.LoadInterfaceModelInfo;
         }
 
         /// <summary>
