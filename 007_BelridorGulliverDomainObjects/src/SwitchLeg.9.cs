@@ -773,7 +773,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     ZoneParameters zoneParameters = GetZoneParameters();
                     // FB-92842 - ECO should not be considered as network load for ELCD calculation, hence setting loadtype to zero if the ECO is standalone.
-                    if (LoadType == LoadType.EcoSystem && this.IsAssignedToLink)
+                    if (LoadType == LoadType.EcoSystem && !this.IsAssignedToLink)
                     {
                         zoneParameters.LoadType = LoadType.EcoSystem_Zero_;
                     }
