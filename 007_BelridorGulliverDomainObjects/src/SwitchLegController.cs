@@ -731,7 +731,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             using (IDBProvider dbProvider = DataAccessManager.NewProjectProvider("sel_SwitchLegController"))
             {
-                dbProvider.Add("@InpSwitchLegControllerID ", id);
+                dbProvider.Add("@InpSwitchLegControllerID", id);
                 IBelridorDataReader reader = dbProvider.ExecuteReader();
                 if (reader.Read())
                 {
