@@ -1296,13 +1296,21 @@ namespace Belridor.Gulliver.DomainObjects
                          if (gSwitchLeg != null) // can be null in case of quantum
                         {
                             // When the new load was drawn on a different floor, its item is moved
-                            // onto the original's floor. One count in the fixture's per-floor
-                            // shade table moves from the old floor id to the new one.
+                            // onto the original's floor. One count moves from the old floor id to
+                            // the new one: in a user-defined fixture's per-floor shade table, else in
+                            // the project's undefined shade count.
                             if (defaultShadeSwitchleg.DefaultParentFloor != gSwitchLeg.DefaultParentFloor)
                             {
                                 uint oldFloorId = gSwitchLeg.DefaultParentFloor.Id;
                                 defaultShadeSwitchleg.DefaultParentFloor.MoveGraphicalitem(gSwitchLeg);
-                                ((ShadeFixture)this.AssignedFixture).ShadeSwitchLegCountOnFloors.Move(oldFloorId, gSwitchLeg.DefaultParentFloor.Id,1);
+                                if (this.AssignedFixture.IsUserDefined)
+                                {
+                                    ((ShadeFixture)this.AssignedFixture).ShadeSwitchLegCountOnFloors.Move(oldFloorId, gSwitchLeg.DefaultParentFloor.Id,1);
+                                }
+                                else
+                                {
+                                    Project.Fetch().UndefinedShadeCountOnFloors.Move(oldFloorId, gSwitchLeg.DefaultParentFloor.Id, 1);
+                                }
                             }
 
                             // Panel point i is rotated about the first point to give the new
@@ -2456,14 +2464,13 @@ namespace Belridor.Gulliver.DomainObjects
                     if (modelInfo.ControlStationDeviceInfo != null)
                     {
                         // Reuses a control station in the area that has a device of the same type
-                        // whose first UI has no zone. Otherwise a station is added, and the
-                        // fixture is cast directly to that fixture subtype to get its model.
+                        // whose first UI has no zone. Otherwise a station of that model is added.
                         var existingControlStation = area.GetControlStations().FirstOrDefault(cs => cs.ObservableControlStationDevices.Any(
                             csd => csd.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == modelInfo.ControlStationDeviceInfo.ControlStationDeviceType
                                     && csd.GetZoneControlUIs()[0].AssignedZone == null));
                         if (existingControlStation == null)
                         {
-                            existingControlStation = (ControlStation)area.AddNewChildInternal(ObjectType.ControlStation, area.GetControlStations().Count, ((BelridorFixture)this.AssignedFixture).FixtureInfo.ModelInfo);
+                            existingControlStation = (ControlStation)area.AddNewChildInternal(ObjectType.ControlStation, area.GetControlStations().Count, modelInfo);
                         }
                         // The zone goes to the first UI of the station's first device, and the
                         // load registers the delegate that deletes the auto device with it.
