@@ -992,14 +992,20 @@ namespace Belridor.Gulliver.DomainObjects
                         // The fixture assignment's graphic takes the group's drawing data. The
                         // link colour is restored, and the reference text is refreshed. Linked
                         // legs also get their graphics redrawn.
-                        graphicalFixtureAssignment.DrawingData = gSwitchLegGroup.DrawingData;
+                        if (graphicalFixtureAssignment != null)
+                        {
+                            graphicalFixtureAssignment.DrawingData = gSwitchLegGroup.DrawingData;
+                        }
                         switchLegToUse.RetainLinkColorAssociationOnLinkUpdate(glca);
                         if (gSwitchLegGroup.IsDefaultSWLGForELCD)
                         {
                             switchLegToUse.UpdateDefaultGraphicalObjectELCD();
                         }
-                        graphicalFixtureAssignment.UpdateReferenceTextDrawingData();
-                        if (switchLegToUse.IsAssignedToLink)
+                        if (graphicalFixtureAssignment != null)
+                        {
+                            graphicalFixtureAssignment.UpdateReferenceTextDrawingData();
+                        }
+                        if (graphicalFixtureAssignment != null && switchLegToUse.IsAssignedToLink)
                         {
                             graphicalFixtureAssignment.UpdateGraphicalData(true);
                         }
@@ -1576,9 +1582,9 @@ namespace Belridor.Gulliver.DomainObjects
         {
             foreach (FixtureAssignment fixtureAssignment in GetAssociatedSwitchLegs().SelectMany(swl => swl.GetFixtureAssignments()))
             {
-                // The loop stops at the first assignment whose load type already matches, not just
-                // that one. Example: assignments [T1, T2 matching, T3] change only T1.
-                if (fixtureAssignment.AssignedFixture.LoadType == fixture.LoadType) break;
+                // Assignments whose load type already matches are skipped. Example: assignments
+                // [T1, T2 matching, T3] change T1 and T3.
+                if (fixtureAssignment.AssignedFixture.LoadType == fixture.LoadType) continue;
                 fixtureAssignment.MakeFixtureChangeCompatible(fixture);
             }
         }
@@ -1665,7 +1671,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The first default graphic among groups sharing switch legs with this one.
             return GetAssociatedSwitchLegGroups()
-                .Select(swlg => swlg.GetAssignedGraphicalObject()).FirstOrDefault(gdo => gdo.IsDefaultGraphicalObject);
+                .Select(swlg => swlg.GetAssignedGraphicalObject()).FirstOrDefault(gdo => gdo != null && gdo.IsDefaultGraphicalObject);
         }
         #endregion
 
