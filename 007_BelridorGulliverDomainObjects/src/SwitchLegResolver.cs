@@ -863,7 +863,7 @@ namespace Belridor.Gulliver.DomainObjects
                             {
                                 if (!newlyCreatedGDO.BelridorParent.Equals(correspondingQGraphicalSheet))
                                 {
-                                    correspondingQGraphicalSheet.MoveGraphicalitem(gdo);
+                                    correspondingQGraphicalSheet.MoveGraphicalitem(newlyCreatedGDO);
                                 }
 
                                 newlyCreatedGDO.SetProperty(nameof(GraphicalFixtureAssignment.DrawingData), sourceGDO.DrawingData);
@@ -878,7 +878,8 @@ namespace Belridor.Gulliver.DomainObjects
                             {
                                 if (!newSwitchLegGroup.BelridorParent.Equals(correspondingQGraphicalSheet))
                                 {
-                                    DomainObjectBase oldParent = gdo.BelridorParent;
+                                    DomainObjectBase oldParent = newSwitchLegGroup.BelridorParent;
+                                    correspondingQGraphicalSheet.MoveGraphicalitem(newSwitchLegGroup);
                                     newSwitchLegGroup.AssociatedFixtureGroup.SwitchLegGroupCountOnFloors.Move(oldParent.Id, correspondingTargetId, 1);
                                 }
 
