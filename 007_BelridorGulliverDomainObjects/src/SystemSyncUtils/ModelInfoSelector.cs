@@ -740,8 +740,8 @@ namespace Belridor.Gulliver.DomainObjects.SystemSyncUtils
             new Regex(@"CW-[1,2,3,4,5,6]-[A-Z]{2}$"),         // Ignore copper with color variants mistakenly loaded from P images
             new Regex(@"SC-[1,2,3,4,5,6]-[A-Z]{2}$"),         // Ignore copper with color variants mistakenly loaded from P images
             new Regex(@"TRIMD3"),                             // Ignore TRIMD3 as it is a standard cord only released for in wall devices VIVE-3619
-            new Regex(@"LWT-U-P{1,4}-[A-Z]"),                 // Ignore LWT-U-P1-BL as it is non existing combination reported by TELNERIA-761
-            new Regex(@"LWT-S-P{1,4}-[A-Z]"),                 // Ignore LWT-S-P1-BL as it is non existing combination reported by TELNERIA-761
+            new Regex(@"LWT-U-P[1-4]-[A-Z]"),                 // Ignore LWT-U-P1-BL as it is non existing combination reported by TELNERIA-761
+            new Regex(@"LWT-S-P[1-4]-[A-Z]"),                 // Ignore LWT-S-P1-BL as it is non existing combination reported by TELNERIA-761
         }.AsReadOnly();
 
         /// <summary>
