@@ -609,7 +609,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="index">The index at which to insert the new TLinkNode into the TLink</param>
         internal TLinkNode AddNewTLinkNode(int index, DomainDeviceBase device)
         {
-            return ((TLink)((ICommand)new AddNewTLinkNodeCommand(this, ObjectType.TLinkNode, index, device)).Execute()).ChildTLinkNodes[ChildTLinkNodes.Count - 1];
+            return ((TLink)((ICommand)new AddNewTLinkNodeCommand(this, ObjectType.TLinkNode, index, device)).Execute()).ChildTLinkNodes[index];
         }
 
         /// <summary>
@@ -2077,7 +2077,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     //sorting the tlinkNode's considering the deivce power should be above power drawing device
                     TLinkNode firstDevicesNotConnectedToPowerSupplyingTLinkNode = ObservableChildTLinkNodes.FirstOrDefault(tLinkNode => tLinkNode.Device != null &&
-                        tLinkNode.Device.SortOrder > powerSupplyingTLinkNode.SortOrder && (tLinkNode.Device.PowerSupplyOutputAssignedTo == null || !
+                        tLinkNode.SortOrder > powerSupplyingTLinkNode.SortOrder && (tLinkNode.Device.PowerSupplyOutputAssignedTo == null || !
                         (tLinkNode.Device.PowerSupplyOutputAssignedTo.BelridorParent == powerSupplyingTLinkNode.Device)));
                     // Example: supply node at 3 and the first later device fed by another supply
                     // at 6: the shade moves to 6, just above that device. With no such device it
