@@ -1167,7 +1167,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 this.AddNewTLink(ObjectType.TLink, this.name, null);
             }
-            else if (this.Device != null && this.Device.ModelInfo.EnclosureInfo != null && this.Device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType.IsDeviceSupportTLinkOnPowerSupplyOutputs())
+            else if (this.Device != null && this.Device.ModelInfo.EnclosureDeviceInfo != null && this.Device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType.IsDeviceSupportTLinkOnPowerSupplyOutputs())
             {
                 foreach (PowerSupplyOutput powerSupplyOutput in device.ObservablePowerSupplyOutputs)
                 {
@@ -1862,16 +1862,17 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                     else if (node.TLinkNodeType == TLinkNodeType.Link)
                     {
-                        var powerRequiredForThisTap = node.GetPowerRequiredByTTapAndVerifyIsCompatibleWithPowerSupplyingDevice(powerSupplyingDevice, out powerRequiredByTTapErrorCode);
-                        // The nested call returns a sum of draws, and -1 and -2 are compared here
-                        // as error markers.
-                        if (powerRequiredForThisTap == (-1))
+                        PowerRequiredByTTapErrorCode nestedErrorCode;
+                        var powerRequiredForThisTap = node.GetPowerRequiredByTTapAndVerifyIsCompatibleWithPowerSupplyingDevice(powerSupplyingDevice, out nestedErrorCode);
+                        // The nested call returns a sum of draws and its own error code. The
+                        // error code, or -1 and -2 as error markers, are compared here.
+                        if (powerRequiredForThisTap == (-1) || nestedErrorCode == PowerRequiredByTTapErrorCode.PowerSupplyingDeviceInTTap)
                         {
                             powerRequiredByTTapErrorCode = PowerRequiredByTTapErrorCode.PowerSupplyingDeviceInTTap;
                             break;
                         }
                        
-                        if (powerRequiredForThisTap == (-2))
+                        if (powerRequiredForThisTap == (-2) || nestedErrorCode == PowerRequiredByTTapErrorCode.InCompatibleDeviceInTTap)
                         {
                             powerRequiredByTTapErrorCode = PowerRequiredByTTapErrorCode.InCompatibleDeviceInTTap;
                             break;
