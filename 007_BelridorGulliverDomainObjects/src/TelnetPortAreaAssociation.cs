@@ -217,10 +217,17 @@ namespace Belridor.Gulliver.DomainObjects
 
             /// The object has to be fetched from DB here
             /// Because it will Assign the reference object to property lastly in database (No setter will be called)
-            uint areaAssociatedToId = reader.GetNotNullUInt32("AreaAssociatedToID");
+            uint? areaAssociatedToId = reader.GetUInt32("AreaAssociatedToID");
             // The returned list is discarded, because this method has no assignment to
-            // areaAssociatedTo. AreaAssociatedToID is read with the not-null accessor.
-            Area.Fetch(areaAssociatedToId).GetAssignedTelnetPortAreaAssociations();
+            // areaAssociatedTo. A null AreaAssociatedToID or a missing area loads no area.
+            if (areaAssociatedToId.HasValue)
+            {
+                Area associatedArea = Area.Fetch(areaAssociatedToId.Value);
+                if (associatedArea != null)
+                {
+                    associatedArea.GetAssignedTelnetPortAreaAssociations();
+                }
+            }
             this.MarkOld();
             this.SuppressEvent = false;
         }
