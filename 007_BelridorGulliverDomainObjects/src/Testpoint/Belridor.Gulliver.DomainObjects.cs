@@ -34,6 +34,9 @@ namespace Belridor.Gulliver.DomainObjects.Testpoint
         // Timer used to sample data every minute.
         private System.Timers.Timer timer = new System.Timers.Timer(60 * 1000);
 
+        // Serializes timer ticks with StartLogging and StopLogging.
+        private readonly object syncRoot = new object();
+
         /// <summary>
         /// Created eagerly when the type initializes; the private constructor below leaves Instance
         /// as the only way to reach it.
@@ -55,12 +58,17 @@ namespace Belridor.Gulliver.DomainObjects.Testpoint
             // Both the elapsed handler and StopLogging call the parameterless overload, so this
             // path-taking call has to come before the timer starts.
             CSVWriter.Instance(filePath);
-            // The handler is attached again on every call, so calling StartLogging twice makes
-            // each tick write every row twice.
-            timer.Elapsed += timer_Elapsed;
-            // The first sample is written one full interval after starting, not immediately, and
-            // repeats every 60 seconds until stopped.
-            timer.Start();
+            lock (syncRoot)
+            {
+                timer ??= new System.Timers.Timer(60 * 1000);
+                // The handler is detached before it is attached, so calling StartLogging twice still
+                // writes each row once per tick.
+                timer.Elapsed -= timer_Elapsed;
+                timer.Elapsed += timer_Elapsed;
+                // The first sample is written one full interval after starting, not immediately, and
+                // repeats every 60 seconds until stopped.
+                timer.Start();
+            }
         }
 
         /// <summary>
@@ -68,36 +76,40 @@ namespace Belridor.Gulliver.DomainObjects.Testpoint
         /// </summary>
         private void timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
-            // One timestamp is taken per tick and shared by every row, so all rows from the same
-            // sample carry an identical time.
-            DateTime dateTime = System.DateTime.Now;
-            foreach (var testpoint in monitoredSwitchLegs)
+            lock (syncRoot)
             {
-                foreach (var switchLeg in testpoint.Value)
+                if (!ReferenceEquals(sender, timer)) return;
+                // One timestamp is taken per tick and shared by every row, so all rows from the same
+                // sample carry an identical time.
+                DateTime dateTime = System.DateTime.Now;
+                foreach (var testpoint in monitoredSwitchLegs)
                 {
-                    // A null light level is written as null; any other value is converted to int
-                    // by explicit cast before logging.
-                    CSVWriter.Instance().LogDayLightCommisioning(testpoint.Key.Name, 
-                        switchLeg.Name, 
-                        switchLeg.ObjectType, 
-                        ((SwitchLegControllerRuntimeDomainObject)switchLeg.ZonableControllerAssignedTo.RuntimeDomainObject).LightLevel == null ? (int?)null : (int)((SwitchLegControllerRuntimeDomainObject)switchLeg.ZonableControllerAssignedTo.RuntimeDomainObject).LightLevel,
-                        dateTime);
+                    foreach (var switchLeg in testpoint.Value)
+                    {
+                        // A null light level is written as null; any other value is converted to int
+                        // by explicit cast before logging.
+                        CSVWriter.Instance().LogDayLightCommisioning(testpoint.Key.Name, 
+                            switchLeg.Name, 
+                            switchLeg.ObjectType, 
+                            ((SwitchLegControllerRuntimeDomainObject)switchLeg.ZonableControllerAssignedTo.RuntimeDomainObject).LightLevel == null ? (int?)null : (int)((SwitchLegControllerRuntimeDomainObject)switchLeg.ZonableControllerAssignedTo.RuntimeDomainObject).LightLevel,
+                            dateTime);
+                    }
                 }
-            }
 
-            // Runs after the switch-leg loop, so within one tick all switch-leg rows precede all
-            // photo-sensor rows.
-            foreach (var testpoint in monitoredPhotoSensors)
-            {
-                foreach (var photoSensor in testpoint.Value)
+                // Runs after the switch-leg loop, so within one tick all switch-leg rows precede all
+                // photo-sensor rows.
+                foreach (var testpoint in monitoredPhotoSensors)
                 {
-                    // Reads PhotoValue from the sensor's connection runtime object, with the same
-                    // null-or-cast handling as the light level above.
-                    CSVWriter.Instance().LogDayLightCommisioning(testpoint.Key.Name, 
-                        photoSensor.Name, 
-                        photoSensor.ObjectType,
-                        ((SensorConnectionRuntimeDomainObject)photoSensor.SensorConnectionRuntimeDomainObject).PhotoValue == null ? (int?)null : (int)((SensorConnectionRuntimeDomainObject)photoSensor.SensorConnectionRuntimeDomainObject).PhotoValue,
-                        dateTime);
+                    foreach (var photoSensor in testpoint.Value)
+                    {
+                        // Reads PhotoValue from the sensor's connection runtime object, with the same
+                        // null-or-cast handling as the light level above.
+                        CSVWriter.Instance().LogDayLightCommisioning(testpoint.Key.Name, 
+                            photoSensor.Name, 
+                            photoSensor.ObjectType,
+                            ((SensorConnectionRuntimeDomainObject)photoSensor.SensorConnectionRuntimeDomainObject).PhotoValue == null ? (int?)null : (int)((SensorConnectionRuntimeDomainObject)photoSensor.SensorConnectionRuntimeDomainObject).PhotoValue,
+                            dateTime);
+                    }
                 }
             }
         }
@@ -110,10 +122,13 @@ namespace Belridor.Gulliver.DomainObjects.Testpoint
         {
             // The timer is stopped before the writer is disposed, so no further tick calls into
             // the writer through this timer after disposal.
-            timer.Stop();
-            timer = null;
-            CSVWriter.Instance().Dispose();
-            Unsubscribe();
+            lock (syncRoot)
+            {
+                timer?.Stop();
+                timer = null;
+                CSVWriter.Instance().Dispose();
+                Unsubscribe();
+            }
         }
 
         /// <summary>
