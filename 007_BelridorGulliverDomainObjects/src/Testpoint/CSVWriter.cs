@@ -39,6 +39,7 @@ public class CSVWriter
     /// </summary>
     private StreamWriter swForLogging;
     private FileStream fileForLogging;
+    private bool isClosed;
 
     // declare the timer
     private System.Timers.Timer timer = new System.Timers.Timer();
@@ -155,6 +156,8 @@ public class CSVWriter
         // queue delays them.
         lock (lockObject)
         {
+            if (isClosed)
+                return;
             int currentCount = 0;
             // Loop till we have elements in the Queue
             // or reached till the maximum count of 1000
@@ -164,9 +167,9 @@ public class CSVWriter
                 WriteToFileStream(logData);
             }    
             queueLogData.Clear();
+            //Flush the data to the file
+            swForLogging.Flush();
         }
-        //Flush the data to the file
-        swForLogging.Flush();
     }
 
     /// <summary>
@@ -222,11 +225,22 @@ public class CSVWriter
             Thread.Sleep(100);
         }
 
-        // Closing flushes the writer and closes the underlying file stream.
-        swForLogging.Close();
+        lock (lockObject)
+        {
+            timer.Stop();
+            // Closing flushes the writer and closes the underlying file stream.
+            swForLogging.Close();
+            isClosed = true;
+        }
 
         timer.Elapsed -= Timer_Elapsed;
         timer.Dispose();
+
+        lock (lockThread)
+        {
+            if (instance == this)
+                instance = null;
+        }
     }
 
     #endregion
