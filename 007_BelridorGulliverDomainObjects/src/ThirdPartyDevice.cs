@@ -1327,7 +1327,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (isEqual)
             {
                 if (cloneObject.RefCommandSet != this.RefCommandSet
-                    || cloneObject.IPAddress != this.IPAddress
+                    || !object.Equals(cloneObject.IPAddress, this.IPAddress)
                     || cloneObject.PortNumber != this.PortNumber
                     || cloneObject.ThirdPartyLogin != this.ThirdPartyLogin
                     || cloneObject.ThirdPartyPassword != this.ThirdPartyPassword
