@@ -554,7 +554,7 @@ namespace Belridor.Gulliver.DomainObjects
             isXMLFileValid = true;
 
             int deviceElementCount = rootDevicesElement.Elements("Device").Count();
-            if (deviceElementCount > 0 && deviceElementCount == rootDevicesElement.Elements("Device").Select(device => device.Attribute("Name").Value).Distinct().Count())
+            if (deviceElementCount > 0 && deviceElementCount == rootDevicesElement.Elements("Device").Select(device => device.Attribute("Name")?.Value).Distinct().Count())
             {
                 VerifyXMLForValidDeviceData(rootDevicesElement.Elements("Device"), out isXMLFileValid);
             }
@@ -624,7 +624,11 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (!ValidateXMLFile())
             {
-                ThirdPartyHVACData.GetData().XDoc = new XDocument(System.Xml.Linq.XDocument.Load(XmlReader.Create(Assembly.GetExecutingAssembly().GetManifestResourceStream(IntegratedXMLPath))));
+                using (Stream resourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(IntegratedXMLPath))
+                using (XmlReader xmlReader = XmlReader.Create(resourceStream))
+                {
+                    ThirdPartyHVACData.GetData().XDoc = new XDocument(System.Xml.Linq.XDocument.Load(xmlReader));
+                }
 
                 RestoreOriginalXMLAndCopyUserXML();
             }
@@ -654,9 +658,10 @@ namespace Belridor.Gulliver.DomainObjects
                 FileManager.Copy(windowsAuthenticationBasedXMLFilePath, tempPathInCaseWherePresentUserXMLIsCorruptedWithFileName, true);
             }
 
-            StreamReader streamReader = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream(IntegratedXMLPath));
-
-            File.WriteAllText(windowsAuthenticationBasedXMLFilePath, streamReader.ReadToEnd());
+            using (StreamReader streamReader = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream(IntegratedXMLPath)))
+            {
+                File.WriteAllText(windowsAuthenticationBasedXMLFilePath, streamReader.ReadToEnd());
+            }
 
             Log.LogInformation("Reading ThirdPartyHvacIntegrationCommandDescription file from resource: {IntegratedXmlPath} and saved at {UserFilePath}", IntegratedXMLPath, windowsAuthenticationBasedXMLFilePath);
         }
