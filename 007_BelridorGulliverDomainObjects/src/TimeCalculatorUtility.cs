@@ -171,8 +171,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             uint timeofday = 0;
 
-            // An hour value of 0 maps straight to 0. Hours above 720 have 720 taken off before the
-            // minutes are added: hours 780 with minutes 15 give 75.
+            // An hour value of 0 maps straight to 0. Hours above 720 are already afternoon and have
+            // the minutes added: hours 780 with minutes 15 give 795.
             if (Hoursvalueinminutes == 0)
             {
                 timeofday = 0; ////Midnight
@@ -180,7 +180,7 @@ namespace Belridor.Gulliver.DomainObjects
             else if (Hoursvalueinminutes > 720)
             {
                 // After 12 noon
-                timeofday = (uint)(TimeMinutes + Hoursvalueinminutes - 720);
+                timeofday = (uint)(TimeMinutes + Hoursvalueinminutes);
             }
             else if (Hoursvalueinminutes < 720)
             {
