@@ -135,17 +135,23 @@ namespace Belridor.Gulliver.DomainObjects
                 // List-changed notifications on the owner are switched off while rows are added
                 // one by one, and switched back on once the reader is exhausted.
                 OwnerOfTheList.SuppressListChangedEvent = true;
-				
-                while (reader.Read())
+                try
                 {
-                    // Goes through the cache, so an event already loaded elsewhere is reused as
-                    // the same instance instead of being built again from this row.
-                    TimeClockEvent newTimeClockEvent = TimeClockEvent.CreateNewIfNotInCacheElseReturnCachedVersion (reader);
+				
+                    while (reader.Read())
+                    {
+                        // Goes through the cache, so an event already loaded elsewhere is reused as
+                        // the same instance instead of being built again from this row.
+                        TimeClockEvent newTimeClockEvent = TimeClockEvent.CreateNewIfNotInCacheElseReturnCachedVersion (reader);
 
-                    base.Add (newTimeClockEvent);
+                        base.Add (newTimeClockEvent);
+                    }
+
                 }
-
-                OwnerOfTheList.SuppressListChangedEvent = false;
+                finally
+                {
+                    OwnerOfTheList.SuppressListChangedEvent = false;
+                }
             }
         }
 
