@@ -335,6 +335,8 @@ namespace Belridor.Gulliver.DomainObjects
                 return;
             }
 
+            if (LazyLoadedAssociatedTimeClockMode != null)
+                LazyLoadedAssociatedTimeClockMode.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler (timeClockModeAssociatedTo_PropertyChanged);
             LazyLoadedAssociatedTimeClockMode = timeClockModeAssociatedTo;
             UpdateRandomizedMinutes();
             RaisePropertyChangeAndMarkDirty ("AssociatedTimeClockMode");
@@ -477,7 +479,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Delete schedules the removal; the association is not taken out of the list at this
             // point.
             timeClockEventModeAssociation.Delete(); //schedule for deletion
-            return false;
+            return true;
         }
 
     }
