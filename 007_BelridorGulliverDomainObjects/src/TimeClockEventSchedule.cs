@@ -255,10 +255,10 @@ namespace Belridor.Gulliver.DomainObjects
         private bool IsTimeClockEnabled()
         {
             // The runtime object is read from the schedule's grandparent and cast to
-            // TimeClockRuntimeDomainObject. Any of the three listed states returns false; every
+            // TimeClockRuntimeDomainObject. Either of the two listed states returns false; every
             // other state returns true.
             TimeclockEnableStateEnum timeClockState = ((TimeClockRuntimeDomainObject)this.BelridorParent.BelridorParent.RuntimeDomainObject).TimeclockEnableState;
-            if (timeClockState == TimeclockEnableStateEnum.AlwaysEnabled || timeClockState == TimeclockEnableStateEnum.AlwaysDisabled
+            if (timeClockState == TimeclockEnableStateEnum.AlwaysDisabled
                 || timeClockState == TimeclockEnableStateEnum.DiscreteEnable)
             {
                 return false;
