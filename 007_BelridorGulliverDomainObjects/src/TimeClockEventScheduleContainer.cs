@@ -72,13 +72,13 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal CustomDate StartDate
         {
-            get { return (this.TimeClockEventSchedule as TimeClockEventScheduleByDay).StartDate; }
+            get { return IsScheduledByDay ? (this.TimeClockEventSchedule as TimeClockEventScheduleByDay).StartDate : default(CustomDate); }
             set { if (IsScheduledByDay) { (TimeClockEventSchedule as TimeClockEventScheduleByDay).StartDate = value; } }
         }
 
         internal CustomDate EndDate
         {
-            get { return (this.TimeClockEventSchedule as TimeClockEventScheduleByDay).EndDate; }
+            get { return IsScheduledByDay ? (this.TimeClockEventSchedule as TimeClockEventScheduleByDay).EndDate : default(CustomDate); }
             set { if (IsScheduledByDay) { (TimeClockEventSchedule as TimeClockEventScheduleByDay).EndDate = value; } }
         }
 
