@@ -200,7 +200,7 @@ namespace Belridor.Gulliver.DomainObjects
                             return presetObject.Id;
                         }
                         else
-                            break;
+                            continue;
                     }
                 }
                 // 0 is the value for "no preset calls this mode".
