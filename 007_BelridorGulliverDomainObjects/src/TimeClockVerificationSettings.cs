@@ -387,7 +387,7 @@ namespace Belridor.Gulliver.DomainObjects
 			if (LazyLoadedVerifiedTimeClock != newTimeClock)
 			{
 				LazyLoadedVerifiedTimeClock = newTimeClock;
-				RaisePropertyChangeAndMarkDirty("TimeClockAssignedTo");
+				RaisePropertyChangeAndMarkDirty(TimeClockPropertyName);
 			}
 		}
 
