@@ -43,7 +43,7 @@ namespace Belridor.Gulliver.DomainObjects
                     break;
 
                 default:
-                    summaryText = belridorTime.GetTimeString(hours, minutes, ampm, null);
+                    summaryText = belridorTime.GetTimeString(hours, minutes, ampm, locale);
                     break;
             }
             return summaryText;
