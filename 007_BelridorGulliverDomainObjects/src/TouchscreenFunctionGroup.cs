@@ -434,9 +434,11 @@ namespace Belridor.Gulliver.DomainObjects
                 // keeps its default of false.
                 PreferenceDomainObjectBase areaGroupPreference = GetProjectPreference(PreferenceInfoType.TouchScreenAreaGroupIncludeZonesOrShades);
                 PreferenceDomainObjectBase globalGroupPreference = GetProjectPreference(PreferenceInfoType.TouchScreenGlobalGroupIncludeZonesOrShades);
+                PreferenceDomainObjectBase shadeGroupPreference = BelridorParent is TouchscreenAreaUserInterface ? areaGroupPreference : globalGroupPreference;
 
                 // A LightingZone group follows the area-group preference and a ShadeGroup group
-                // follows the global-group preference; any other type keeps the flag false.
+                // follows the area-group preference under an area interface and the global-group
+                // preference otherwise; any other type keeps the flag false.
                 if (FunctionGroupType == TouchscreenFunctionGroupType.LightingZone
                     && areaGroupPreference != null)
                 {
@@ -445,9 +447,9 @@ namespace Belridor.Gulliver.DomainObjects
                     IncludeZoneOrShades = (bool)areaGroupPreference.PreferenceValue;
                 }
                 else if (FunctionGroupType == TouchscreenFunctionGroupType.ShadeGroup
-                    && globalGroupPreference != null)
+                    && shadeGroupPreference != null)
                 {
-                    IncludeZoneOrShades = (bool)globalGroupPreference.PreferenceValue;
+                    IncludeZoneOrShades = (bool)shadeGroupPreference.PreferenceValue;
                 }
             }
             catch (PreValidationException preValidationException)
