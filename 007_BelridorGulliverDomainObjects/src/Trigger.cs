@@ -283,11 +283,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal override void MoveAfterInternal(DomainObjectBase child, DomainObjectBase refChild)
         {
-            // Only execution and delay actions are repositioned here. Any other child type,
-            // conditional actions included, falls through the switch with no change and no
-            // exception.
+            // Only conditional, execution and delay actions are repositioned here. Any other
+            // child type falls through the switch with no change and no exception.
             switch (child.ObjectType)
             {
+                case ObjectType.ConditionalAction:
                 case ObjectType.ExecutionAction:
                 case ObjectType.DelayAction:
                     {
@@ -304,6 +304,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             switch (child.ObjectType)
             {
+                case ObjectType.ConditionalAction:
                 case ObjectType.ExecutionAction:
                 case ObjectType.DelayAction:
                     {
