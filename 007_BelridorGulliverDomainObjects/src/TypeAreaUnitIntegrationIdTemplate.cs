@@ -188,6 +188,14 @@ namespace Belridor.Gulliver.DomainObjects
                     throw new BelridorException(I18NStringKey.TYPE_AREA_UNIT_UNKNOWN_OBJECT_TYPE); //This case should not occur
             }
 
+            // A child's unit must fit the unit digits, so units above 99 wrap back into 01 to 99.
+            uint maxUnit = (uint)Math.Pow(10, UNITSIZE) - 1;
+            if (unit > maxUnit)
+            {
+                unit = (unit - 1) % maxUnit + 1;
+            }
+            uint unitsTried = 0;
+
             // Combine the subfields to get the Combined Subfield values.
             uint combinedSubFields = Convert.ToUInt32(
                 string.Format("{0:D" + TYPESIZE + "}", type)
@@ -196,7 +204,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             // Retries until IntegrationIdManager reports the id unused, always keeping the type
             // digit. An area draws a fresh area number on each pass while keeping unit 00; any
-            // child keeps its area digits and bumps its unit. Example: a zone with sort order 3 in
+            // child keeps its area digits and bumps its unit, wrapping from 99 back to 01. Example: a zone with sort order 3 in
             // area 15 starts as 2 + 0000015 + 03 = 2000001503, and if that is taken the next try
             // is 2000001504.
             while (IntegrationIdManager.GetManager().IsIntegrationIdInUse(combinedSubFields))
@@ -207,18 +215,23 @@ namespace Belridor.Gulliver.DomainObjects
                         area = IntegrationIdFetcher.NextId();
                         break;
                     case ObjectType.ControlStation:
-                        unit++;
+                        unit = unit % maxUnit + 1;
                         break;
                     case ObjectType.Zone:
-                        unit++;
+                        unit = unit % maxUnit + 1;
                         break;
                     case ObjectType.EnclosureDevice:
-                        unit++;
+                        unit = unit % maxUnit + 1;
                         break;
                     // Not reached for the types above, because the first switch already threw for
                     // any other object type.
                     default:
                         break;
+                }
+                // Every unit of this area is taken once all of them have been tried.
+                if (domainControlBase.ObjectType != ObjectType.Area && ++unitsTried >= maxUnit)
+                {
+                    throw new OverflowException();
                 }
                 //Combine the new area or unit value and check again.
                 //If this id is still used go back to the start of this loop.
