@@ -173,6 +173,10 @@ public class ControlStationDeviceProcessorManager : IDomainObjectProcessorManage
         {
             return false;
         }
+        if (!CanAddDevice(csd, processingContext))
+        {
+            return true;
+        }
         var controlStation = csd.BelridorParent as ControlStation;
         // Pre-engraved is true either when the product type allows only pre-engraved Palladiom
         // models or when the device is ordered with the Engraving style.
@@ -272,7 +276,7 @@ public class ControlStationDeviceProcessorManager : IDomainObjectProcessorManage
         var baseUnitModelInfo = ModelInfoController.GetController().GetModelInfo(2870); // Devices that are use universal bracket hardware
         // Any child option in the Resi_RKService family switches the base unit to the second
         // model. With no such option, the default chosen above is kept.
-        if (csd.ChildAvailableOptions.Any(availableOption => availableOption.AvailableOptionalModelInfo.MatchesFamilyTypeInCategoryList(FamilyType.Resi_RKService)))
+        if (csd.ChildAvailableOptions.Any(availableOption => availableOption.AvailableOptionalModelInfo?.MatchesFamilyTypeInCategoryList(FamilyType.Resi_RKService) == true))
         {
             baseUnitModelInfo = ModelInfoController.GetController().GetModelInfo(2869);  // All other devices
         }
