@@ -3,7 +3,7 @@
  * once the palette is used up. Each registered type owns a dictionary that maps each colour to
  * Available or Used, held in a lazily created static map. The static constructor registers
  * SpaceType, which fills the palette and marks as Used the palette colours already held by space
- * types in the project's first domain. GetUniqueColor returns the first Available colour without
+ * types in any of the project's domains. GetUniqueColor returns the first Available colour without
  * claiming it, so callers report assignments through UpdateDefaultColorAvailability. Registration
  * reads Project.Fetch() inside the static constructor, so the project must be loadable when any
  * member is first used.
@@ -83,7 +83,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                 if (!nextAvailableColor.HasValue)
                 {
-                    // Only reached when every palette entry is Used; unlike the start-up marking,
+                    // Only reached when every palette entry is Used; like the start-up marking,
                     // this list spans all domains of the project.
                     IList<SpaceType> spaceTypesList = GetAllSpaceTypeObjects();
                     bool isContinue;
@@ -259,9 +259,9 @@ namespace Belridor.Gulliver.DomainObjects
             if (domainObject == ObjectType.SpaceType)
             {
                 //// Now set colors for the already present Space plan type in the project.
-                Project.Fetch().GetDomains()[0].GetChildSpaceTypes().ToList().ForEach((st) =>
+                GetAllSpaceTypeObjects().ToList().ForEach((st) =>
                     {
-                        // Only the first domain's space types are consulted; colours outside the
+                        // The space types of every domain are consulted; colours outside the
                         // palette are skipped, and a colour shared by several space types simply
                         // stays Used.
                         if (tmpDefaulColors.Keys.Contains(st.Color))
