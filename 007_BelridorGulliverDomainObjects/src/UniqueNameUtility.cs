@@ -171,7 +171,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // A clashing name without a trailing number gets " 01", so "Lamp" becomes
                     // "Lamp 01" and the recursive call carries on numbering from there.
-                    baseName = startBaseName + " 01";
+                    baseName = baseName + " 01";
                     ////Call the method recursively
                     return GenerateNextObjectNameInList(baseName, items);
                 }
@@ -267,9 +267,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>Truncated name based on the maximum character legth</returns>
         private static string TruncateDomainObjectName(string domainObjectName)
         {
-            // Cuts the excess from the characters just before the last "(" so the count suffix
-            // survives. Example: a 50-character name plus " (1)" is 54 long; "(" sits at index 51,
-            // so the 4 characters at indexes 47 to 50 are removed, leaving 50.
+            // Cuts the excess from the characters just before the space preceding the last "(" so
+            // the count suffix survives. Example: a 50-character name plus " (1)" is 54 long; "("
+            // sits at index 51, so the 4 characters at indexes 46 to 49 are removed, leaving 50.
             if (domainObjectName.Length > NAME_MAX_LENGTH)
             {
                 ////Start of the instance count index
@@ -279,7 +279,7 @@ namespace Belridor.Gulliver.DomainObjects
                 int nameExceedBy = domainObjectName.Length - NAME_MAX_LENGTH;
 
                 //// Remove only actual name to restrict the domain object name char length.
-                domainObjectName = domainObjectName.Remove(instanceCountStartIndex - nameExceedBy, nameExceedBy);
+                domainObjectName = domainObjectName.Remove(instanceCountStartIndex - 1 - nameExceedBy, nameExceedBy);
             }
 
             return domainObjectName;
