@@ -1047,9 +1047,8 @@ namespace Belridor.Gulliver.DomainObjects
                     break;
                 case "Password":
                     retval = password;
-                    string hashPasswordValue = SHA256HashGenerator.GetGenerator().GetHashValue((string)propertyValue);
                     //Set the password only if user changes the password
-                    if (!Argon2HashGenerator.GetGenerator().VerifyHash((string)retval, hashPasswordValue))
+                    if (!Argon2HashGenerator.GetGenerator().VerifyHash((string)retval, (string)propertyValue))
                     {
                         string newSalt;
                         string newPassword = Argon2HashGenerator.GetGenerator().GenerateHashValueWithSalt((string)propertyValue, out newSalt);
@@ -1610,6 +1609,10 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         isActiveButNoRights = true;
                         User userInGroup = Fetch(qControlGroup, contextType, applicationId);
+                        if (userInGroup == null)
+                        {
+                            continue;
+                        }
 
                         //CR # 349231 There is no check for NUll value,when user is not present,added null check for user instance
                         if (currentInstance == null)
@@ -1620,7 +1623,7 @@ namespace Belridor.Gulliver.DomainObjects
                         if (VerifyStatus(userInGroup, applicationId, out loginMessage))
                         {
                             //Only for the first time the currentinstance is not valid and active
-                            if (!currentInstance.isActive)
+                            if (!isValidAndActive)
                             {
                                 currentInstance = userInGroup;
                             }
@@ -1671,6 +1674,7 @@ namespace Belridor.Gulliver.DomainObjects
                     break;
                 case UserRoleEnum.Controller:
                 default:
+                    if (currentInstance.Role == UserRoleEnum.Controller)
                     {
                         currentInstance = user;
                     }
