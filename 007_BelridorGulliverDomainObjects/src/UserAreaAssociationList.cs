@@ -20,8 +20,8 @@ namespace Belridor.Gulliver.DomainObjects
     public class UserAreaAssociationList : DomainObjectListBase<UserAreaAssociation, User>
     {
         /// <summary>
-        /// Assigned only by the property below; once built, the same dictionary is returned on
-        /// every later read.
+        /// Assigned only by the property below; the same dictionary is returned on every later
+        /// read, refilled from the list contents each time.
         /// </summary>
         Dictionary<Area, UserAreaAssociation> userAreaAssociationDictionary;
 
@@ -48,11 +48,12 @@ namespace Belridor.Gulliver.DomainObjects
                 if (userAreaAssociationDictionary == null)
                 {
                     userAreaAssociationDictionary = new Dictionary<Area, UserAreaAssociation>();
+                }
+                userAreaAssociationDictionary.Clear();
 
-                    foreach (UserAreaAssociation userAreaAssociationpair in this)
-                    {
-                        userAreaAssociationDictionary.Add(userAreaAssociationpair.Area, userAreaAssociationpair);
-                    }
+                foreach (UserAreaAssociation userAreaAssociationpair in this)
+                {
+                    userAreaAssociationDictionary.Add(userAreaAssociationpair.Area, userAreaAssociationpair);
                 }
                 return userAreaAssociationDictionary;
             }
