@@ -63,13 +63,19 @@ namespace Belridor.Gulliver.DomainObjects
                     //prevent the parent from going to dirty mode
                     OwnerOfTheList = User.Fetch(parentUserId);
                     OwnerOfTheList.SuppressListChangedEvent = true;
-                    //Iterate through
-                    while (reader.Read())
+                    try
                     {
-                        UserMacroAssociation userMacroAssociation = UserMacroAssociation.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
-                        this.Add(userMacroAssociation);
+                        //Iterate through
+                        while (reader.Read())
+                        {
+                            UserMacroAssociation userMacroAssociation = UserMacroAssociation.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
+                            this.Add(userMacroAssociation);
+                        }
                     }
-                    OwnerOfTheList.SuppressListChangedEvent = false;
+                    finally
+                    {
+                        OwnerOfTheList.SuppressListChangedEvent = false;
+                    }
                 }
             }
         }
