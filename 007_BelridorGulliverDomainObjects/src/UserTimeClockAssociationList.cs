@@ -15,8 +15,8 @@ namespace Belridor.Gulliver.DomainObjects
     public class UserTimeClockAssociationList : DomainObjectListBase<UserTimeClockAssociation, User>
     {
         /// <summary>
-        /// Built once on the first read and kept afterwards; later Add or Insert calls in this
-        /// class do not update it.
+        /// Built on the first read and kept until Fetch, AddNew or InsertNew in this class
+        /// clears it, after which the next read builds it again.
         /// </summary>
         private Dictionary<TimeClock, UserTimeClockAssociation> userTimeClockAssociationDictionary;
         public Dictionary<TimeClock, UserTimeClockAssociation> UserTimeClockAssociationDictionary
@@ -52,6 +52,7 @@ namespace Belridor.Gulliver.DomainObjects
             uint parentUserId = this.OwnerOfTheList.Id;
             User user = User.Fetch(parentUserId);
             this.FetchUserTimeClockAssociationList(parentUserId);
+            this.userTimeClockAssociationDictionary = null;
             OwnerOfTheList = user;
         }
 
@@ -87,6 +88,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The new link has the owner as user and parent but no time clock yet.
             UserTimeClockAssociation newUserTimeClockAssociation = UserTimeClockAssociation.Create(this.OwnerOfTheList);
             this.Add(newUserTimeClockAssociation);
+            this.userTimeClockAssociationDictionary = null;
             return newUserTimeClockAssociation;
         }
 
@@ -95,6 +97,7 @@ namespace Belridor.Gulliver.DomainObjects
             UserTimeClockAssociation newUserTimeClockAssociation = UserTimeClockAssociation.Create(this.OwnerOfTheList);
             // The link is placed at the given index rather than appended.
             this.Insert(index, newUserTimeClockAssociation);
+            this.userTimeClockAssociationDictionary = null;
             return newUserTimeClockAssociation;
 
         }
