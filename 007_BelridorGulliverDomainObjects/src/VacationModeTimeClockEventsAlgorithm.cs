@@ -225,8 +225,8 @@ namespace Belridor.Gulliver.DomainObjects
             }
             else
             {
-                const int successorStartEventIndex = 2;
-                // Skips the first two events. For each later event with a programming model, it
+                const int successorStartEventIndex = 3;
+                // Skips the three base events. For each later event with a programming model, it
                 // reads the preset of the first conditional state's single-action model and
                 // flattens all of their assignments into one list.
                 var vacationModePhysicalPresetAssignmentList = vacationModeTimeClock.GetChildTimeClockEvents().Skip(successorStartEventIndex).Where(p => p.ProgrammingModel != null).Select(p => ((SimpleConditionalProgrammingModel)p.ProgrammingModel).GetChildConditionalStates()[0].ProgrammingModel).Cast<SingleActionProgrammingModel>().Select(p => p.Preset).SelectMany(p => p.GetChildPresetAssignments()).ToList();
@@ -266,7 +266,15 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private static void CreateVacationModeGroups(bool isPropertyChangeSuppressionRequired)
         {
-            vacationModeTimeClock = Project.Fetch().GetDomains()[0].VacationModeTimeClock;
+            if (Project.Fetch().GetDomains()[0].GetChildTimeclocks().Count > 0)
+            {
+                vacationModeTimeClock = Project.Fetch().GetDomains()[0].VacationModeTimeClock;
+            }
+            else if (Project.Fetch().GetDomains()[0].GetChildProcessorSystems()[0].GetChildTimeclocks().Count > 0)
+            {
+                vacationModeTimeClock = Project.Fetch().GetDomains()[0].GetChildProcessorSystems()[0].VacationModeTimeClock;
+            }
+
             var vacationModeTimeClockEvents = vacationModeTimeClock.GetChildTimeClockEvents();
             // If event 0 has no programming model, nothing is generated and the previous template
             // collection is left in place.
@@ -506,14 +514,14 @@ namespace Belridor.Gulliver.DomainObjects
                 }
 
                 // Sun-based starts advance the offset, while clock-time starts add the interval
-                // straight to TimeOfDay.
+                // to TimeOfDay, wrapping past midnight.
                 if (isTransitionOfSun)
                 {
                     vacationStartOffset += (int)VacationModeTImeClockEventsInterval;
                 }
                 else
                 {
-                    vacationStartDay = vacationStartDay + VacationModeTImeClockEventsInterval;
+                    vacationStartDay = (vacationStartDay + VacationModeTImeClockEventsInterval) % 1440;
                 }
             }
         }
