@@ -671,9 +671,12 @@ namespace Belridor.Gulliver.DomainObjects
                 // the current default.
                 case "DefaultVariableState":
                     returnValue = this.DefaultVariableState;
-                    if( !this.LazyLoadedDefaultVariableState.Equals( propertyValue ) )
+                    if( !Object.Equals( this.LazyLoadedDefaultVariableState, propertyValue ) )
                     {
-                        this.RemoveEventHandler();
+                        if (this.LazyLoadedDefaultVariableState != null)
+                        {
+                            this.RemoveEventHandler();
+                        }
                         this.LazyLoadedDefaultVariableState = (VariableState)propertyValue;
                         if (this.LazyLoadedDefaultVariableState != null)
                         {
