@@ -248,9 +248,9 @@ namespace Belridor.Gulliver.DomainObjects
                 switchLeg.AssignToLink(link);
             }
 
-            // The address is written only while the field is still null, so a zone that already
-            // holds an address keeps it.
-            if (this.addressOnLink == null)
+            // The address is written whenever it differs from the one held, so a zone that already
+            // holds an address takes the requested one.
+            if (this.addressOnLink != addressOnLink)
             {
                 SetAddressOnLink(addressOnLink);
             }
