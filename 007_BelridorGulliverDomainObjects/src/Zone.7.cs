@@ -640,6 +640,10 @@ namespace Belridor.Gulliver.DomainObjects
                         i++;
                     }
                 }
+                else
+                {
+                    i++;
+                }
             }
         }
         /// <summary>
