@@ -2333,16 +2333,16 @@ namespace Belridor.Gulliver.DomainObjects
             // The argument must be a ZoneControlUI or the cast throws.
             ZoneControlUI zoneControlUI = (ZoneControlUI)cloneDomainObject;
 
-            if (zoneControlUI.IsSpare == this.IsSpare ||
-                zoneControlUI.LocalButtonDoubleTapPresetLevel == this.LocalButtonDoubleTapPresetLevel ||
-                zoneControlUI.DoubleTapFadeTimeOrRateValue == this.DoubleTapFadeTimeOrRateValue ||
-                zoneControlUI.DoubleTapFadeType == this.DoubleTapFadeType || zoneControlUI.LocalButtonPresetLevel == this.LocalButtonPresetLevel ||
-                zoneControlUI.PressFadeOffTimeOrRateValue == this.PressFadeOffTimeOrRateValue || zoneControlUI.PressFadeOffType == this.PressFadeOffType ||
-                zoneControlUI.PressFadeOnTimeOrRateValue == this.PressFadeOnTimeOrRateValue || zoneControlUI.PressFadeOnType == this.PressFadeOnType ||
-                zoneControlUI.LongFadeToOffPrefadeTime == this.LongFadeToOffPrefadeTime || zoneControlUI.LongFadeToOffTimeOrRateValue == this.LongFadeToOffTimeOrRateValue ||
-                zoneControlUI.LongFadeToOffType == this.LongFadeToOffType || zoneControlUI.RaiseLowerRate == this.RaiseLowerRate ||
-                zoneControlUI.SaveAlways == this.SaveAlways || zoneControlUI.IsRemoteZone == this.IsRemoteZone ||
-                zoneControlUI.ZoneOnIndicatorIntensity == this.ZoneOnIndicatorIntensity || zoneControlUI.ZoneOffIndicatorIntensity == this.ZoneOffIndicatorIntensity)
+            if (zoneControlUI.IsSpare == this.IsSpare &&
+                zoneControlUI.LocalButtonDoubleTapPresetLevel == this.LocalButtonDoubleTapPresetLevel &&
+                zoneControlUI.DoubleTapFadeTimeOrRateValue == this.DoubleTapFadeTimeOrRateValue &&
+                zoneControlUI.DoubleTapFadeType == this.DoubleTapFadeType && zoneControlUI.LocalButtonPresetLevel == this.LocalButtonPresetLevel &&
+                zoneControlUI.PressFadeOffTimeOrRateValue == this.PressFadeOffTimeOrRateValue && zoneControlUI.PressFadeOffType == this.PressFadeOffType &&
+                zoneControlUI.PressFadeOnTimeOrRateValue == this.PressFadeOnTimeOrRateValue && zoneControlUI.PressFadeOnType == this.PressFadeOnType &&
+                zoneControlUI.LongFadeToOffPrefadeTime == this.LongFadeToOffPrefadeTime && zoneControlUI.LongFadeToOffTimeOrRateValue == this.LongFadeToOffTimeOrRateValue &&
+                zoneControlUI.LongFadeToOffType == this.LongFadeToOffType && zoneControlUI.RaiseLowerRate == this.RaiseLowerRate &&
+                zoneControlUI.SaveAlways == this.SaveAlways && zoneControlUI.IsRemoteZone == this.IsRemoteZone &&
+                zoneControlUI.ZoneOnIndicatorIntensity == this.ZoneOnIndicatorIntensity && zoneControlUI.ZoneOffIndicatorIntensity == this.ZoneOffIndicatorIntensity)
             {
                 return true;
             }
