@@ -84,7 +84,7 @@ namespace Belridor.Services.Core.MQTTFramework
                 try
                 {
                     Log.LogDebug("MQTTCommunicationClient | Sending request : ({Payload}) to processor | IP Address : {IPAddress}", payload, IPAddress);
-                    result = MqttClient?.PublishAndWaitForResponse(requestTopicPrefix, QualityOfService, payload);
+                    result = MqttClient != null ? MqttClient.PublishAndWaitForResponse(requestTopicPrefix, QualityOfService, payload) : false;
                     // Any result other than false counts as activity and restarts the idle timer.
                     if (result != false)
                     {
@@ -94,6 +94,7 @@ namespace Belridor.Services.Core.MQTTFramework
                 catch (Exception e)
                 {
                     Log.LogError(e, "MQTTCommunicationClient | Error in sending request : ({Payload}) to processor | IP Address: {IPAddress}", payload, IPAddress);
+                    result = false;
                 }
             }
 
