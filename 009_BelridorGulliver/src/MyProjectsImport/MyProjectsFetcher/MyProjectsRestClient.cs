@@ -87,9 +87,14 @@ namespace Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher
             var restClient = GetRestClient();
             async Task<T> ActionToTryAsync()
             {
+                var currentHeaders = requestHeaders == null ? null : new Dictionary<string, string>(requestHeaders);
+                if (currentHeaders != null && currentHeaders.ContainsKey("Authorization"))
+                {
+                    currentHeaders["Authorization"] = UserManager.Instance.SecurityToken;
+                }
                 return await restClient.GetAsync<T>(
                     ApiConstants.ScopeOfWorkApiBaseUrl + uri,
-                    requestHeaders,
+                    currentHeaders,
                     token
                 );
             }
