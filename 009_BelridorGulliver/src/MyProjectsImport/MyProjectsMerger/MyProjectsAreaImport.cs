@@ -76,7 +76,10 @@ namespace Belridor.Gulliver.MyProjectsImport.MyProjectsMerger
                 if (addedArea != null)
                 {
                     SetItemName(addedArea, myprojectArea.areaDto.Name);
-                    uidToAreaMap.Add(areaUid, addedArea);
+                    if (areaUid != null)
+                    {
+                        uidToAreaMap.Add(areaUid, addedArea);
+                    }
                     eventHandler(ImportMessageType.AreaImportSuccess, MyProjectsImportEventMarshaller.GetAreaImportSuccessMsg(myprojectArea.areaDto));
                 }
                 else
