@@ -7,6 +7,8 @@
  */
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.Shade;
+using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher.DTO;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -118,8 +120,8 @@ internal static class MyProjectsImportEventMarshaller
     }
 
     /// <summary>
-    /// Passes the ShadeType value itself as the second argument, whereas the type-change message
-    /// converts shade types with GetShadeName.
+    /// Passes the shade name from GetShadeName as the second argument, as the type-change message
+    /// does for shade types; a kind with no ShadeName attribute passes the ShadeType name itself.
     /// </summary>
     internal static string GetImportSingleShadeSuccessMsg(
         UnitItemInstanceDto itemDto,
@@ -129,7 +131,7 @@ internal static class MyProjectsImportEventMarshaller
         return VisualIdManager.GetManager().GetString(
             I18NStringKey.ImportSingleShadeSuccess,
             itemDto.Name,
-            shadeSwitchLeg.ShadeType,
+            shadeSwitchLeg.ShadeType.GetAttribute<ShadeNameAttribute>() == null ? shadeSwitchLeg.ShadeType.ToString() : shadeSwitchLeg.ShadeType.GetShadeName(),
             area.GraphicalFullPathWithoutRootAreaAndProcessorSystemNameWithAngleSeparator);
     }
 
