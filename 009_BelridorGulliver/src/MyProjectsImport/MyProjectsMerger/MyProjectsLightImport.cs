@@ -39,6 +39,7 @@ internal class MyProjectsLightImport : MyProjectsBaseImport
         // The search covers every smart lamp under the root area, not just the target area, so an
         // item already imported into another area is found and moved rather than created twice.
         SmartLampBase lamp = project.GetRootArea().GetAllSmartLamps().FirstOrDefault(smartLamp => smartLamp.GetMyProjectItemsToDomainObjectMap().GetMyProjectObjectId() == lampGuid);
+        bool isNewLamp = lamp == null;
 
         try
         {
@@ -80,9 +81,12 @@ internal class MyProjectsLightImport : MyProjectsBaseImport
 
             Log.LogInformation(importSingleLightFailedMsg);
 
-            // Deletes whichever lamp was held when the exception occurred, whether it had just
-            // been created or was found in the project.
-            lamp?.Delete();
+            // Deletes the lamp only if it was created by this import; a lamp found in the
+            // project is kept.
+            if (isNewLamp)
+            {
+                lamp?.Delete();
+            }
             eventHandler(MyProjectsImportManagement.Enum.ImportMessageType.DeviceImportFailure, MyProjectsImportEventMarshaller.GetImportSingleProductFailedDueToErrorMsg(itemDto));
         }
     }
