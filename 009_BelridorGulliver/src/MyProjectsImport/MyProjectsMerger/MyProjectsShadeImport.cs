@@ -61,7 +61,7 @@ internal class MyProjectsShadeImport : MyProjectsBaseImport
             case UnitItemInstanceProductName.WoodBlinds:
                 // Example: a WoodBlinds item with model number WBS-C becomes WoodShadeC, while any
                 // other model number becomes BlackoutB.
-                if (itemDto.ModelNumber.Equals(TiltOnlyWoodBlindShadeModelNumber))
+                if (string.Equals(itemDto.ModelNumber, TiltOnlyWoodBlindShadeModelNumber))
                 {
                     DoShadeImportInternal(project, area, ShadeType.WoodShadeC, itemDto, eventHandler);
                 }
