@@ -124,9 +124,9 @@ namespace Belridor.Gulliver.MyProjectsImportExport
             MyProjectExportLineItemDto lineItem = null;
             Zone zone = controlStationDevice.GetAssignedZones().FirstOrDefault();
             // The voltage comes from the first switch leg of the first assigned zone, or from the
-            // project's most common voltage when no zone is assigned. An assigned zone with no
-            // switch legs makes First() throw.
-            VoltageTypes voltage = zone?.GetAssignedSwitchLegs().First().Voltage ?? Project.Fetch().MostCommonVoltage;
+            // project's most common voltage when no zone is assigned or that zone has no
+            // switch legs.
+            VoltageTypes voltage = zone?.GetAssignedSwitchLegs().FirstOrDefault()?.Voltage ?? Project.Fetch().MostCommonVoltage;
 
             // Picks the first associated item whose voltage flags share any bit with that voltage.
             // For example, flags with bits 1 and 2 set match a voltage with bit 2 set, because the
