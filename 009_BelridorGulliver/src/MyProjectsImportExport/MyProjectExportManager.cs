@@ -78,6 +78,10 @@ namespace Belridor.Gulliver.MyProjectsImportExport
                 // Only task cancellation is caught here, and the method then returns false.
                 Log.LogError(errorMessage, "Exception occurred while exporting GUI project to myProject with Project Number: {ProjectNumber}", existingProjectNumber);
             }
+            catch (System.AggregateException errorMessage) when (errorMessage.Flatten().InnerExceptions.Any(inner => inner is TaskCanceledException))
+            {
+                Log.LogError(errorMessage, "Exception occurred while exporting GUI project to myProject with Project Number: {ProjectNumber}", existingProjectNumber);
+            }
             finally
             {
                 Log.LogInformation("myProject-Export: Export finished with Project Number: {ProjectNumber}", existingProjectNumber);
