@@ -337,9 +337,9 @@ public class MyProjectExportModelFilter : IModelFilter
         }
         else
         {
-            // Reads the first family category entry by index, so it relies on the model having at
-            // least one.
-            familyType = modelInfo.FamilyCategoryInfoList[0].FamilyType.GetValueString(null);
+            // Reads the first family category entry by index, or an empty string when the model
+            // has none.
+            familyType = modelInfo.FamilyCategoryInfoList.Any() ? modelInfo.FamilyCategoryInfoList[0].FamilyType.GetValueString(null) : string.Empty;
         }
         return familyType;
     }
