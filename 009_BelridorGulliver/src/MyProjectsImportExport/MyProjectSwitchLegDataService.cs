@@ -164,14 +164,14 @@ namespace Belridor.Gulliver.MyProjectsImportExport
             return lineItemDtos;
         }
         /// <summary>
-        /// Requires the leg to have at least one fixture assignment, because First throws
-        /// InvalidOperationException on an empty sequence.
+        /// A leg with no fixture assignments consults only the interface set on the leg
+        /// itself.
         /// </summary>
         private List<MyProjectExportLineItemDto> GetBallastInterfaceLineItems(SwitchLeg switchLeg)
         {
             var lineItemDtos = new List<MyProjectExportLineItemDto>();
             Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo ballastInterface = null;
-            var fixtureAssignment = switchLeg.GetFixtureAssignments().First();
+            var fixtureAssignment = switchLeg.GetFixtureAssignments().FirstOrDefault();
 
             // An interface set on the leg itself wins over the one on the first fixture. The other
             // fixtures are never consulted.
@@ -179,7 +179,7 @@ namespace Belridor.Gulliver.MyProjectsImportExport
             {
                 ballastInterface = switchLeg.BallastInterface; 
             }
-            else if (fixtureAssignment.AssignedFixture.CurrentLoadTypePropertiesType.IsLighting() &&
+            else if (fixtureAssignment != null && fixtureAssignment.AssignedFixture.CurrentLoadTypePropertiesType.IsLighting() &&
                 fixtureAssignment.AssignedFixture.BallastInterface != null)
             {
                 ballastInterface = fixtureAssignment.AssignedFixture.BallastInterface; 
