@@ -131,7 +131,7 @@ namespace CloudServices
             {
                 ["Stage"] = "Design",
                 ["Id"] = displayId,
-                ["Link"] = new JsonObject { ["Action"] = "design", ["Method"] = "GET", ["Href"] = $"/{ScopeOfWorks}/{projectUid}/solution-options", ["WebURL"] = $"{BaseUrl}projects/{projectUid}" },
+                ["Link"] = new JsonObject { ["Action"] = "design", ["Method"] = "GET", ["Href"] = $"{ScopeOfWorks}/{projectUid}/solution-options", ["WebURL"] = $"{BaseUrl}projects/{projectUid}" },
             });
             return answer;
         }

@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.MyProjectsImportExport
         public async Task<List<SolutionOptionDto>> GetSolutionOptionDetailsAsync(string solutionOptionHref, CancellationToken cancellationToken)
         {
             var resultList = await tokenRefresher.RefreshTokenHelperAsync(
-                () => restClient.GetAsync<List<SolutionOptionDto>>(ApiConstants.ScopeOfWorkApiBaseUrl + solutionOptionHref, GetRequestHeaders(), cancellationToken));
+                () => restClient.GetAsync<List<SolutionOptionDto>>(ApiConstants.ScopeOfWorkApiBaseUrl + "/" + solutionOptionHref, GetRequestHeaders(), cancellationToken));
             return resultList;
         }
 
