@@ -22,7 +22,7 @@ namespace InterProcessCommunicationUtility
         {
             var typeName = reader.ReadString();
             var type = Type.GetType(typeName);
-            if (type != null && !type.IsSerializable)
+            if (type == null || !type.IsSerializable)
                 throw new ArgumentException($"Unable to deserialize: {typeName}");
             return JsonConvert.DeserializeObject(reader.ReadString(), type, new JsonSerializerSettings
             {
