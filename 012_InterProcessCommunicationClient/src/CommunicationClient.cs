@@ -120,6 +120,7 @@ namespace InterProcessCommunicationClient
         {
             while (!IsDisposed)
             {
+                bool messageRead = false;
                 try
                 {
                     // Event messages use the same 4-byte length framing as replies.
@@ -134,6 +135,7 @@ namespace InterProcessCommunicationClient
 
                     byte[] response = new byte[responseLengthAsInt];
                     communicationClientConfiguration.EventReader.ReadExactly(response, 0, response.Length);
+                    messageRead = true;
                     using (System.IO.MemoryStream memoryStream = new System.IO.MemoryStream(response)) using (System.IO.BinaryReader binaryReader = new(memoryStream))
                     {
                         // Item1: Remote Type
@@ -163,8 +165,17 @@ namespace InterProcessCommunicationClient
                 }
                 catch (Exception ex)
                 {
-                    // Any failure, whether a broken pipe or an exception thrown by the callback,
-                    // is only logged; the loop then continues unless IsDisposed has been set.
+                    // A failure while reading from the event stream ends the loop; any other
+                    // failure, such as an exception thrown by the callback, is only logged and
+                    // the loop then continues unless IsDisposed has been set.
+                    if (!messageRead)
+                    {
+                        if (!IsDisposed)
+                        {
+                            Log.LogError(ex, "Event stream read failed; event listening stopped.");
+                        }
+                        break;
+                    }
                     Log.LogDebug(ex.Message);
                 }
             }
