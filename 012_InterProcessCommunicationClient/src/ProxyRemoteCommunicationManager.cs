@@ -355,6 +355,8 @@ namespace InterProcessCommunicationClient
             // The server process is killed before the pipes are closed, and closing the pipes
             // makes the client stop its event loop.
             serverProcess?.Kill();
+            serverProcess?.Dispose();
+            serverProcess = null;
             pipeClient?.Dispose();
         }
 
