@@ -146,9 +146,12 @@ namespace Belridor.Gulliver.RuntimeServer
 
         public bool IsSubscribed(IMonitorObserver client)
         {
-            if (this.clientIdToClientProxyMapping.ContainsKey(client.Identifier))
-                return true;
-            return false;
+            lock (this.lockHandle)
+            {
+                if (this.clientIdToClientProxyMapping.ContainsKey(client.Identifier))
+                    return true;
+                return false;
+            }
         }
         
         /// <summary>
@@ -286,7 +289,10 @@ namespace Belridor.Gulliver.RuntimeServer
 
                         // The entry is stored before Start, so the Elapsed handler always finds
                         // its timer in the map.
-                        this.lightLevelActivityCache.Add(targetLightLevelActivityTimer, activityValue);
+                        lock (this.lightLevelActivityCache)
+                        {
+                            this.lightLevelActivityCache.Add(targetLightLevelActivityTimer, activityValue);
+                        }
 
                         targetLightLevelActivityTimer.Start();                        
                     }
@@ -311,6 +317,7 @@ namespace Belridor.Gulliver.RuntimeServer
         /// </summary>
         private void targetLightLevelActivityTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
+            lock (this.lockHandle)
             lock (this.lightLevelActivityCache)
             {
                 Thread.CurrentThread.Name = "TargetLightLevelActivityTimer";
