@@ -146,7 +146,12 @@ namespace Belridor.Gulliver.RuntimeServer
                     {
                         if(Singleton<MonitorCache>.Instance.GetLastUpdatedValue(monitorId) != null && Singleton<MonitorCache>.Instance.GetLastUpdatedValue(monitorId).ParameterValue != null )
                         {
-                            return System.Convert.ToUInt32(Singleton<MonitorCache>.Instance.GetLastUpdatedValue(monitorId).ParameterValue);
+                            object tableauValue = Singleton<MonitorCache>.Instance.GetLastUpdatedValue(monitorId).ParameterValue;
+                            if (tableauValue is LightLevelInfo)
+                            {
+                                tableauValue = ((LightLevelInfo)tableauValue).Level;
+                            }
+                            return System.Convert.ToUInt32(tableauValue);
                         }
                     }
                 }
@@ -200,7 +205,7 @@ namespace Belridor.Gulliver.RuntimeServer
             // A new value is recorded only when the sum differs from the cached one. Example:
             // cached 70 with children summing to 65 records 65, tagged AGGREGRATION, in both the
             // result list and MonitorCache; a sum of 70 records nothing.
-            if (currentserverValue != sum)
+            if (sum != null && currentserverValue != sum)
             {
                 //if current node state has changed from the last one.
 
