@@ -162,20 +162,35 @@ namespace Belridor.Gulliver.RuntimeServer
             {
                 try
                 {
-                    // Any exception leaves this loop for good, because the handlers sit outside
-                    // it; nothing here starts the loop again.
+                    // An exception in one pass is reported with Warning severity and the loop
+                    // carries on; only the cancellation at the delay ends it.
                     while (true)
                     {
-                        // Blocks until the buffer has been set at least once; after that each call
-                        // returns at once, maybe with an empty list, and the delay below sets the
-                        // pace.
-                        List<MonitorValue> updatedMonitorValues = changedMonitorValueBuffer.ReadFromBuffer();
-                        // The changed values decide only whether a pass runs; the pass
-                        // recalculates every top-most identifier, whichever values changed.
-                        if (updatedMonitorValues.Count > 0)
+                        try
                         {
-                            List<MonitorValue> calculatedValues = CalculateValues(updatedMonitorValues);
-                            GenerateTelemetries(calculatedValues);
+                            // Blocks until the buffer has been set at least once; after that each call
+                            // returns at once, maybe with an empty list, and the delay below sets the
+                            // pace.
+                            List<MonitorValue> updatedMonitorValues = changedMonitorValueBuffer.ReadFromBuffer();
+                            // The changed values decide only whether a pass runs; the pass
+                            // recalculates every top-most identifier, whichever values changed.
+                            if (updatedMonitorValues.Count > 0)
+                            {
+                                List<MonitorValue> calculatedValues = CalculateValues(updatedMonitorValues);
+                                GenerateTelemetries(calculatedValues);
+                            }
+                        }
+                        catch (OutOfMemoryException)
+                        {
+                            throw;
+                        }
+                        catch (StackOverflowException)
+                        {
+                            throw;
+                        }
+                        catch (Exception passException)
+                        {
+                            ExceptionProcessor.ProcessException(passException, ExceptionSeverity.Warning);
                         }
                         // Waits 500 ms between reads, so updates that arrive in that time are
                         // merged in the buffer; for example, three updates to one identifier
@@ -358,14 +373,13 @@ namespace Belridor.Gulliver.RuntimeServer
             List<MonitorValue> calculatedValues = new List<MonitorValue>();
             lock (locker)
             {
-                // The try wraps the whole loop, so an exception in one calculator stops the pass,
-                // reports a warning and returns only the values gathered before it; later
-                // identifiers wait for the next pass.
-                try
+                // The try wraps each identifier, so an exception in one calculator reports a
+                // warning and skips only that identifier; the others are still calculated.
+                // Enumerates the tree's live collection, not a copy; holding locker is what
+                // keeps Add and Remove from changing it during this loop.
+                foreach (CompositeMonitorIdentifier compositeMonitorId in this.heapTree.TopMostCompositeMonitorIds)
                 {
-                    // Enumerates the tree's live collection, not a copy; holding locker is what
-                    // keeps Add and Remove from changing it during this loop.
-                    foreach (CompositeMonitorIdentifier compositeMonitorId in this.heapTree.TopMostCompositeMonitorIds)
+                    try
                     {
                         // Calls the per-identifier overload, which picks the calculator from the
                         // identifier's calculator type.
@@ -376,10 +390,10 @@ namespace Belridor.Gulliver.RuntimeServer
                             calculatedValues.Add(monitorValue);
                         }
                     }
-                }
-                catch (Exception exception)
-                {
-                    ExceptionProcessor.ProcessException(exception, ExceptionSeverity.Warning);
+                    catch (Exception exception)
+                    {
+                        ExceptionProcessor.ProcessException(exception, ExceptionSeverity.Warning);
+                    }
                 }
                 return calculatedValues;
             }
@@ -421,8 +435,8 @@ namespace Belridor.Gulliver.RuntimeServer
             /// </summary>
             private Dictionary<MonitorIdentifier, Object> updatedMonitorIdToItsValueMap;
             /// <summary>
-            /// Created unset and set by every add; nothing in this class resets it, so it only
-            /// keeps the first read from running on an empty buffer.
+            /// Created unset and set by every add and by Dispose; nothing in this class resets it,
+            /// so it only keeps the first read from running before an add or Dispose.
             /// </summary>
             private ManualResetEvent canRead;
             private readonly object locker;
@@ -476,13 +490,15 @@ namespace Belridor.Gulliver.RuntimeServer
             }
 
             /// <summary>
-            /// Drops any values not yet read; a read that follows returns an empty list.
+            /// Drops any values not yet read and releases a waiting reader; a read that follows
+            /// returns an empty list.
             /// </summary>
             public void Dispose()
             {
                 lock (locker)
                 {
                     this.updatedMonitorIdToItsValueMap.Clear();
+                    canRead.Set();
                 }
             }
 
