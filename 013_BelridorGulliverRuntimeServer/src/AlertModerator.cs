@@ -198,9 +198,12 @@ namespace Belridor.Gulliver.RuntimeServer
             {
                 // Unlike Unsubscribe, an unknown identifier is silently ignored here rather than
                 // raising an exception.
-                if (clientIdToClientsMapping.ContainsKey(monitorObserverId))
+                lock (lockHandle)
                 {
-                    clientIdToClientsMapping.Remove(monitorObserverId);
+                    if (clientIdToClientsMapping.ContainsKey(monitorObserverId))
+                    {
+                        clientIdToClientsMapping.Remove(monitorObserverId);
+                    }
                 }
             }
             catch (SocketException)
@@ -237,11 +240,11 @@ namespace Belridor.Gulliver.RuntimeServer
                 // Reads the list that ProcessAlertsBatchUpdate built for this id. If no batch was
                 // stored, the indexer throws KeyNotFoundException, which is logged, and the empty
                 // list created above is returned.
-                allAlerts = batchRespones[requestId.ToString()];
                 //GUL-10785 [PT] : Alerts displayed are not the complete list after the 'Configure download locale' task has been completed.
                 //GUL-10800 [PT] : Alerts displayed are not the complete list after the 'Configure sync behavior' task has been completed.
                 lock (batchRespones)
                 {
+                    allAlerts = batchRespones[requestId.ToString()];
                     // Removing the entry keeps the response map from growing with every request.
                     batchRespones.Remove(requestId.ToString());
                 }
@@ -268,9 +271,15 @@ namespace Belridor.Gulliver.RuntimeServer
          
             // Each of the three maps must hold an entry for this request id; a missing one makes
             // the indexer throw out of this method before any count is published.
-            Dictionary<uint, AlertCountMap> alertCountMapLeafArea = this.alertCountMapLeafArea[requestId.ToString()];
-            Dictionary<uint, AlertCountMap> alertCountMapForSWLC = this.alertCountMapForSWLC[requestId.ToString()];
-            Dictionary<uint, AlertCountMap> alertCountMapForDaliSWLC = this.alertCountMapForDaliSWLC[requestId.ToString()];
+            Dictionary<uint, AlertCountMap> alertCountMapLeafArea;
+            Dictionary<uint, AlertCountMap> alertCountMapForSWLC;
+            Dictionary<uint, AlertCountMap> alertCountMapForDaliSWLC;
+            lock (alertCountBatchLockHandle)
+            {
+                alertCountMapLeafArea = this.alertCountMapLeafArea[requestId.ToString()];
+                alertCountMapForSWLC = this.alertCountMapForSWLC[requestId.ToString()];
+                alertCountMapForDaliSWLC = this.alertCountMapForDaliSWLC[requestId.ToString()];
+            }
             // Used for any cached object that got no counts in the reply, so its cached value is
             // overwritten with lamp and diagnostic counts of 0.
             AlertCountMap zeroAlertCount = new AlertCountMap();
@@ -476,7 +485,12 @@ namespace Belridor.Gulliver.RuntimeServer
         /// </summary>
         public void NotifyServerStatus(AlertClientConnectionStatus serverStatus)
         {
-            foreach (IMonitorObserver observer in clientIdToClientsMapping.Values)
+            List<IMonitorObserver> observers;
+            lock (lockHandle)
+            {
+                observers = new List<IMonitorObserver>(clientIdToClientsMapping.Values);
+            }
+            foreach (IMonitorObserver observer in observers)
             {
                 try
                 {
