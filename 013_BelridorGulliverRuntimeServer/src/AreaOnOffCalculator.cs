@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.RuntimeServer
          // A value is pushed only when the result differs from the cache, such as cached true and
          // result false; a drop from a known state to null is pushed as a null value.
          if ((currentValue == null || currentValue.ParameterValue == null) && returnValue != null ||
-            currentValue != null && Convert.ToBoolean(currentValue.ParameterValue) != returnValue)
+            currentValue != null && currentValue.ParameterValue != null && Convert.ToBoolean(currentValue.ParameterValue) != returnValue)
          {
             MonitorValue value = new MonitorValue(monitorId, returnValue);
             calculatedValues.Add(value);
