@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.RuntimeServer
                   break;
             }
          }
-         BallastStatusEnum ballastStatus = GetValue(currentLevel, deviceResponseState);
+         BallastStatusEnum ballastStatus = GetValue(deviceResponseState, currentLevel);
 
          MonitorValue currentValue = Singleton<MonitorCache>.Instance.GetLastUpdatedValue(monitorId);
          // Unknown is never pushed, so the cached status stays as it was until both readings give
