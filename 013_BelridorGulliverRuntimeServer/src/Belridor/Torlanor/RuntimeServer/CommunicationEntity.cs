@@ -201,6 +201,7 @@ namespace Belridor.Gulliver.RuntimeServer
                 foreach (ManualResetEvent manualResetEvent in manualResetEvents)
                 {
                     manualResetEvent.WaitOne();
+                    manualResetEvent.Close();
                 }
 
                 // The merge runs only after all events are set, so the list is no longer being
