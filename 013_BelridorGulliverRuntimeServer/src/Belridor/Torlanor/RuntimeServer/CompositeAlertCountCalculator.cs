@@ -110,8 +110,8 @@ namespace Belridor.Gulliver.RuntimeServer
             }
 
             ActiveAlertCounts finalValue = null;
-            // With no counted pairs from any child, finalValue stays null, nothing is written to
-            // the cache, and null is returned to the parent.
+            // With no counted pairs from any child, finalValue stays null and null is returned to
+            // the parent; a previously cached non-zero value is reset to zero below.
             if (filteredCalculatedValues.Keys.Count > 0)
             {
                 int outerTotal = 0;
@@ -136,6 +136,15 @@ namespace Belridor.Gulliver.RuntimeServer
                 (finalValue != null && leftValue != null && !AreEqual((ActiveAlertCounts)leftValue.ParameterValue, finalValue)))
             {
                 MonitorValue value = new MonitorValue(monitorId, finalValue);
+                calculatedValues.Add(value);
+
+                Singleton<MonitorCache>.Instance.UpdateLastUpdatedValue(value);
+            }
+            else if (finalValue == null && leftValue != null && leftValue.ParameterValue != null &&
+                ((ActiveAlertCounts)leftValue.ParameterValue).AlertCountPairs != null &&
+                ((ActiveAlertCounts)leftValue.ParameterValue).AlertCountPairs.Count() > 0)
+            {
+                MonitorValue value = new MonitorValue(monitorId, new ActiveAlertCounts(new List<AlertCountPair>(), 0));
                 calculatedValues.Add(value);
 
                 Singleton<MonitorCache>.Instance.UpdateLastUpdatedValue(value);
