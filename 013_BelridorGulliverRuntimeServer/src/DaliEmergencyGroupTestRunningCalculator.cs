@@ -47,15 +47,12 @@ namespace Belridor.Gulliver.RuntimeServer
                 childIsOn = GetValue(childId);
                 if (childIsOn != null)
                 {
-                    // Non-null children replace null or false, and the first true stops the loop:
+                    // Non-null children replace null or false, and a true is kept once reached:
                     // children null, false, true give null, then false, then true. Children after
-                    // a true are not visited, so their nested composites are not recalculated in
+                    // a true are still visited, so their nested composites are recalculated in
                     // this pass.
                     if (anwer == null || (anwer != null && anwer == false))
                         anwer = childIsOn;
-
-                    if (anwer == true)
-                        break;
                 }
             }
            MonitorValue valueInCache = Singleton<MonitorCache>.Instance.GetLastUpdatedValue(monitorId);
