@@ -190,7 +190,8 @@ namespace Belridor.Gulliver.RuntimeServer
                     // shared lock.
                     lock (fetchingRuntimeDomainObjectLockObject)
                     {
-                        return GetRuntimeDomainObject(objectType, objectId).GetCompositeMonitorIdentifier(propertyInfo.PropertyName);
+                        IHasCompositeMonitorableRuntimeProperty runtimeDomainObject = GetRuntimeDomainObject(objectType, objectId);
+                        return runtimeDomainObject != null ? runtimeDomainObject.GetCompositeMonitorIdentifier(propertyInfo.PropertyName) : null;
                     }
                 }
             }
