@@ -72,9 +72,10 @@ namespace Belridor.Gulliver.RuntimeServer
             {
                 ArchiveFloorPlanFile();
                 File.Delete(filePath);
+                return true;
             }
 
-            // Returns false even when the file existed and was archived and deleted.
+            // Returns false when there was no file to remove.
             return false;
         }
 
