@@ -96,10 +96,13 @@ namespace Belridor.Gulliver.RuntimeServer
 
         public bool IsSubscribed(IMonitorObserver client)
         {
-            if (clientIdToClientProxyMapping.ContainsKey(client.Identifier))
-                return true;
-            else
-                return false;
+            lock (lockHandle)
+            {
+                if (clientIdToClientProxyMapping.ContainsKey(client.Identifier))
+                    return true;
+                else
+                    return false;
+            }
         }
 
         // This method is called when you just set the ShouldPublish property to false
