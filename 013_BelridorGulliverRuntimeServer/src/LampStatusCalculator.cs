@@ -3,8 +3,8 @@
  * MonitorCache. The recursive GetValue maps a leaf value to LampStatusEnum: 0 gives NotApplicable,
  * 65532 gives NotVerifiable, and any other value or a missing value gives Normal. A composite
  * takes the status of its first child only. Its status is written to the cache, and added to the
- * list that CalculateChildCompositeMonitorValues clears and returns, only when it is not Normal
- * and differs from the cached status.
+ * list that CalculateChildCompositeMonitorValues clears and returns, only when it differs from
+ * the cached status and is either not Normal or replaces a cached status.
  */
 using System;
 using System.Collections.Generic;
@@ -95,8 +95,8 @@ namespace Belridor.Gulliver.RuntimeServer
                 }
                 else
                 {
-                    // A leaf with no cached value counts as Normal, so it never causes a write at
-                    // its parent.
+                    // A leaf with no cached value counts as Normal, so it causes a write at its
+                    // parent only when that replaces a cached status.
                     return LampStatusEnum.Normal;
                 }
             }
@@ -107,9 +107,10 @@ namespace Belridor.Gulliver.RuntimeServer
                 LampStatusEnum result = GetValue(((CompositeMonitorIdentifier)monitorId).ChildMonitorIdentifiers[0]);
                 MonitorValue cachevalue = Singleton<MonitorCache>.Instance.GetLastUpdatedValue(monitorId);
 
-                // Normal results are never written, so an existing cached status for this node is
-                // left unchanged when the child reads Normal.
-                if (result != LampStatusEnum.Normal)
+                // Normal results are written only when they replace an existing cached status
+                // for this node.
+                if (result != LampStatusEnum.Normal ||
+                    (cachevalue != null && cachevalue.ParameterValue != null))
                 {                    
                     // The cast unboxes the cached value, so it must be stored as LampStatusEnum or
                     // its underlying integer type, or the cast throws.
