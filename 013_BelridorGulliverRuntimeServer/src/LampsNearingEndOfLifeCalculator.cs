@@ -115,11 +115,11 @@ namespace Belridor.Gulliver.RuntimeServer
                 // already been updated.
                 MonitorValue cachevalue = Singleton<MonitorCache>.Instance.GetLastUpdatedValue(monitorId);
                 // A write happens when nothing was cached and a total now exists, or when a cached
-                // entry differs. With an entry cached, a null total compares unequal
-                // (Convert.ToInt32 of null is 0), so it is written as null and replaces the cached
-                // count.
+                // entry differs. With a count cached, a null total compares unequal, so it is
+                // written as null and replaces the cached count.
                 if (((cachevalue == null || cachevalue.ParameterValue == null) && result.HasValue) ||
-                    (cachevalue != null && Convert.ToInt32(cachevalue.ParameterValue) != result))
+                    (cachevalue != null && cachevalue.ParameterValue != null &&
+                     Convert.ToInt32(cachevalue.ParameterValue) != result))
                 {
                     // The same MonitorValue instance goes both into the returned list and into the
                     // cache.
