@@ -114,11 +114,12 @@ namespace Belridor.Gulliver.RuntimeServer
 
                 MonitorValue cachevalue = Singleton<MonitorCache>.Instance.GetLastUpdatedValue(monitorId);
                 // A write happens when nothing was cached and a value now exists, or when a cached
-                // entry differs. With an entry cached, a null result compares unequal
-                // (Convert.ToByte of null is 0) and is written as null. A cached value above 255
+                // entry differs. With a non-null value cached, a null result compares unequal
+                // and is written as null. A cached value above 255
                 // makes Convert.ToByte throw.
                 if (((cachevalue == null || cachevalue.ParameterValue == null) && result.HasValue) ||
-                    (cachevalue != null && Convert.ToByte(cachevalue.ParameterValue) != result))
+                    (cachevalue != null && cachevalue.ParameterValue != null &&
+                     Convert.ToByte(cachevalue.ParameterValue) != result))
                 {
                     // The same MonitorValue goes both into the returned list and into the cache.
                     MonitorValue mv = new MonitorValue(monitorId, result);
