@@ -280,14 +280,17 @@ namespace Belridor.Gulliver.RuntimeServer
                 {
                     // The map is keyed by system address, so all objects behind the processors of
                     // one system share one queue and one background loop.
-                    if (!systemIdToMonitorCacheItemMap.ContainsKey(monitorCacheItem.SystemAddress.Value))
+                    lock (systemIdToMonitorCacheItemMap)
                     {
-                        SubsystemCommandProcessor subsystemCommandProcessor = new SubsystemCommandProcessor();
-                        systemIdToMonitorCacheItemMap[monitorCacheItem.SystemAddress.Value] = subsystemCommandProcessor;
-                        subsystemCommandProcessor.Start();
-                    }
+                        if (!systemIdToMonitorCacheItemMap.ContainsKey(monitorCacheItem.SystemAddress.Value))
+                        {
+                            SubsystemCommandProcessor subsystemCommandProcessor = new SubsystemCommandProcessor();
+                            systemIdToMonitorCacheItemMap[monitorCacheItem.SystemAddress.Value] = subsystemCommandProcessor;
+                            subsystemCommandProcessor.Start();
+                        }
 
-                    systemIdToMonitorCacheItemMap[monitorCacheItem.SystemAddress.Value].Push(monitorCacheItem);                    
+                        systemIdToMonitorCacheItemMap[monitorCacheItem.SystemAddress.Value].Push(monitorCacheItem);
+                    }
                 }
             }
         }
@@ -863,10 +866,12 @@ namespace Belridor.Gulliver.RuntimeServer
             /// </summary>
             void timer_Elapsed(object source, ElapsedEventArgs e)
             {
+                bool ownsSyncpoint = false;
                 try
                 {
                     if (Interlocked.CompareExchange(ref syncpoint, 1, 0) == 0)
                     {
+                        ownsSyncpoint = true;
                         Thread.CurrentThread.Name = "InsideMonitorCacheProcessCrawler thread";
                         var now = DateTime.Now.Ticks;
 
@@ -960,7 +965,10 @@ namespace Belridor.Gulliver.RuntimeServer
                 }
                 finally
                 {
-                    syncpoint = 0;
+                    if (ownsSyncpoint)
+                    {
+                        Interlocked.CompareExchange(ref syncpoint, 0, 1);
+                    }
                 }
             }
 
@@ -1139,7 +1147,14 @@ namespace Belridor.Gulliver.RuntimeServer
                                     // before trying again.
                                     if (monitorCacheItem != null)
                                     {
-                                        SendCommandToGetValue(monitorCacheItem);
+                                        try
+                                        {
+                                            SendCommandToGetValue(monitorCacheItem);
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                            Log.LogError(ex, "ERROR in ProcessMonitorCacheItems()");
+                                        }
                                     }
                                 }
 
