@@ -79,8 +79,9 @@ namespace Belridor.Gulliver.RuntimeServer
             ConcurrentDictionary<MonitorIdentifier, MonitorCache.MonitorCacheItem> monitorCacheItemMap = null;
             if(wildcarMonitorIdToMonitorIdMap.TryGetValue(wildcardMonitorId,out monitorCacheItemMap))
             {
-                MonitorCache.MonitorCacheItem[] monitorCacheItems = new MonitorCache.MonitorCacheItem[monitorCacheItemMap.Count];
-                monitorCacheItemMap.Values.CopyTo(monitorCacheItems, 0);
+                ICollection<MonitorCache.MonitorCacheItem> values = monitorCacheItemMap.Values;
+                MonitorCache.MonitorCacheItem[] monitorCacheItems = new MonitorCache.MonitorCacheItem[values.Count];
+                values.CopyTo(monitorCacheItems, 0);
                 return monitorCacheItems;
             }
             return null;
