@@ -112,13 +112,19 @@ namespace Belridor.Gulliver.RuntimeServer
             // If SyncPoint is 0, then set SyncPoint to 1. Returns 0 if SyncPoint was 0.            
             if (Interlocked.CompareExchange(ref syncPoint, 1, 0) == 0)
             {
-                Thread.CurrentThread.Name = "insidevalidateclientstimer elapsed thread";
-                lock (locker)
+                try
                 {
-                    ServiceLocator.Instance.ValidateMonitorClients();
+                    Thread.CurrentThread.Name = "insidevalidateclientstimer elapsed thread";
+                    lock (locker)
+                    {
+                        ServiceLocator.Instance.ValidateMonitorClients();
+                    }
                 }
-                // Clearing the flag lets the next tick run validation again.
-                syncPoint = 0; //Reset syncPoint
+                finally
+                {
+                    // Clearing the flag lets the next tick run validation again.
+                    syncPoint = 0; //Reset syncPoint
+                }
             }
         }
 
