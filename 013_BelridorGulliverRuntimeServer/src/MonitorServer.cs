@@ -447,7 +447,7 @@ namespace Belridor.Gulliver.RuntimeServer
                 IMonitorClientProxy proxy;
                 lock (lockHandle)
                 {
-                    proxy = monitorClientIdToMonitorClientProxyMapping[monitorObserverId];
+                    monitorClientIdToMonitorClientProxyMapping.TryGetValue(monitorObserverId, out proxy);
                 }
 
                 if (proxy != null)
@@ -521,12 +521,17 @@ namespace Belridor.Gulliver.RuntimeServer
         /// </summary>
         public void NotifyClientOnRuntimeCommandProgress(Int32 remainingCount, Int32 maxCount)
         {
-            foreach (MonitorObserverId monitorObserverId in monitorClientIdToMonitorClientProxyMapping.Keys)
+            List<KeyValuePair<MonitorObserverId, IMonitorClientProxy>> clients;
+            lock (lockHandle)
             {
-                if (((MonitorClientProxy)monitorClientIdToMonitorClientProxyMapping[monitorObserverId]).SubscriptionPolicy.RequireRuntimeCommandProgress)
+                clients = new List<KeyValuePair<MonitorObserverId, IMonitorClientProxy>>(monitorClientIdToMonitorClientProxyMapping);
+            }
+            foreach (KeyValuePair<MonitorObserverId, IMonitorClientProxy> client in clients)
+            {
+                if (((MonitorClientProxy)client.Value).SubscriptionPolicy.RequireRuntimeCommandProgress)
                 {
-                    NotifyClientOnRuntimeCommandProgressToSingleClientProxy(monitorClientIdToMonitorClientProxyMapping[monitorObserverId],
-                        monitorObserverId, remainingCount, maxCount);
+                    NotifyClientOnRuntimeCommandProgressToSingleClientProxy(client.Value,
+                        client.Key, remainingCount, maxCount);
                 }
             }
         }
@@ -543,7 +548,7 @@ namespace Belridor.Gulliver.RuntimeServer
 
         private void NotifySubscriptionCompletedToSingleObserver(ISubscriptionProgressObserver observer, string subscriptionExpression)
         {
-            observer.NotifySubscriptionCompleted(String.Empty);
+            observer.NotifySubscriptionCompleted(subscriptionExpression);
         }
 
         private void NotifySubscriptionProgressToSingleObserver(ISubscriptionProgressObserver observer, Int32 totalObjectsToSubscribeCount,
