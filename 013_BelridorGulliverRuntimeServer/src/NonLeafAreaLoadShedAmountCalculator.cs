@@ -95,7 +95,7 @@ namespace Belridor.Gulliver.RuntimeServer
             // when the cached value converted to sbyte differs from the computed one. A value
             // equal to the cache adds nothing to the list.
             if ((((lastUpdatedValue == null) || (lastUpdatedValue.ParameterValue == null)) &&
-              parentValue.HasValue) || ((lastUpdatedValue != null) &&
+              parentValue.HasValue) || ((lastUpdatedValue != null) && (lastUpdatedValue.ParameterValue != null) &&
                   Convert.ToSByte(lastUpdatedValue.ParameterValue) != parentValue))
             {
                 MonitorValue parentMonitorValue = new MonitorValue(monitorId, parentValue);
