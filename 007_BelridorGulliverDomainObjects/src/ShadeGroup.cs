@@ -4398,7 +4398,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (((IHyperionOverrideSettingsRealOwner<HyperionHoldVisorOverrideSettings>)this).Settings != newHyperionHoldVisorOverrideSettings)
             {
                 hyperionHoldVisorSettingsAssignedTo = newHyperionHoldVisorOverrideSettings;
-                RaisePropertyChangeAndMarkDirty("HyperionBrightnessSettingsAssignedTo");
+                RaisePropertyChangeAndMarkDirty("HyperionHoldVisorOverrideSettingsAssignedTo");
             }
         }
 
