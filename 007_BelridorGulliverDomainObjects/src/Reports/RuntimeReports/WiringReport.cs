@@ -176,12 +176,11 @@ internal class WiringReport : DomainObjectReportBase
                 // row 2 is an empty placeholder.
                 foreach (ZoneControlUI zoneControlUI in stationDevice.GetZoneControlUIs())
                 {
-                    if (zoneControlUI.AssignedZone != null)
+                    // Only the first assigned switch leg of the zone is reported and summed; a
+                    // zone with none gets the empty placeholder row, like an unassigned UI.
+                    SwitchLeg switchLeg = zoneControlUI.AssignedZone?.GetAssignedSwitchLegs().FirstOrDefault();
+                    if (switchLeg != null)
                     {
-                        // Only the first assigned switch leg of the zone is reported and summed;
-                        // First() throws when the zone has none, so an assigned zone must have at
-                        // least one switch leg.
-                        SwitchLeg switchLeg = zoneControlUI.AssignedZone.GetAssignedSwitchLegs().First();
                         zonableDataRow = AddZonableDataRow(switchLeg, switchLeg.IsAssignedToLink);
 
                         // Smart loads still get a row, but they add nothing to the station total,
