@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.DomainObjects
         private bool isSpare;
         private ushort outputNumber;
         /// <summary>
-        /// Written only by the ProcessorSystemID getter and kept between reads.
+        /// Written only by the ProcessorSystemID getter, which clears it at the start of each read.
         /// </summary>
         private uint? processorSystemID;
         /// <summary>
@@ -390,11 +390,11 @@ namespace Belridor.Gulliver.DomainObjects
         private uint? ProcessorSystemID
         {
             // Walks the parent type: a control station or enclosure device uses its controlling
-            // processor's system, a processor uses its own. When no branch matches, the field is
-            // left as it was, so the last value found, or null if none was ever found, is
+            // processor's system, a processor uses its own. When no branch matches, null is
             // returned.
             get
             {
+                processorSystemID = null;
                 if ((this.BelridorParent is ControlStationDevice) && ((ControlStationDevice)this.BelridorParent).ControllingProcessor != null && ((ControlStationDevice)this.BelridorParent).ControllingProcessor.ProcessorSystemAssignedTo != null)
                     processorSystemID = ((ControlStationDevice)this.BelridorParent).ControllingProcessor.ProcessorSystemAssignedTo.Id;
                 else if ((this.BelridorParent is EnclosureDevice) && ((EnclosureDevice)this.BelridorParent).ControllingProcessor != null && ((EnclosureDevice)this.BelridorParent).ControllingProcessor.ProcessorSystemAssignedTo != null)
