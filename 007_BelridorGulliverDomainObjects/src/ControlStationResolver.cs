@@ -473,7 +473,7 @@ internal class ControlStationResolver : IResolver
         ControlStation targetControlStation = null;
         if (targetArea.DefaultAssignedGraphicalObject != null)
         {
-            uint targetSheetId = cache.GetTargetID(ObjectType.GraphicalSheet, sourceControlStation.GraphicalControlStation.GraphicalSheet.Id);
+            uint targetSheetId = sourceControlStation.GraphicalControlStation != null ? cache.GetTargetID(ObjectType.GraphicalSheet, sourceControlStation.GraphicalControlStation.GraphicalSheet.Id) : 0;
             GraphicalSheet? correspondingQGraphicalSheet = targetSheetId != 0 ? (GraphicalSheet)targetProvider.FetchDomainObject(ObjectType.GraphicalSheet, targetSheetId) : null;
             if (correspondingQGraphicalSheet != null && CanAddDeviceInTargetGraphicalArea(targetArea, sourceControlStation.GraphicalControlStation, correspondingQGraphicalSheet))
             {
