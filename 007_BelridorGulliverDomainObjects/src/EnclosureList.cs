@@ -376,7 +376,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // The pattern matches the trimmed base name, one space, then digits only. For base
                 // "EQUIPMENT_ENCLOSURE", "EQUIPMENT_ENCLOSURE 1" matches but "EQUIPMENT_ENCLOSURE
                 // 1a" does not.
-                string baseNamePattern = @"^" + this.GetBaseName(item.ModelInfo).Trim() + @" ([0-9]+)$";
+                string baseNamePattern = @"^" + Regex.Escape(this.GetBaseName(item.ModelInfo).Trim()) + @" ([0-9]+)$";
 
                 // When the enclosure moves from an area with a floor plan to one without, and it
                 // still carries a generated-style name, a fresh default name is generated with the
