@@ -436,7 +436,7 @@ internal class ControlStationList : DomainObjectListBase<ControlStation, Area>
             string DefaultItemName = (item.ObservableControlStationDevices.Count > 0) ? (GetDefaultNameBasedOnModelInfo(item.ObservableControlStationDevices[0].ModelInfo)) : DefaultItemBaseName;
             // Matches the default name, one space, then digits only; for a default name "Station",
             // "Station 012" matches, while "Station 012a" or a hand-chosen name does not.
-            string pattern = "^" + DefaultItemName.Trim() + " ([0-9]+)$";
+            string pattern = "^" + Regex.Escape(DefaultItemName.Trim()) + " ([0-9]+)$";
 
             // A default-named station moving from a floor-plan area to an area without one gets a
             // fresh default number here, ignoring itself so its current name does not count as
