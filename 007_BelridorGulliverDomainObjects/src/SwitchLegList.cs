@@ -397,7 +397,7 @@ namespace Belridor.Gulliver.DomainObjects
                 Area oldParentArea = OwnerOfTheList as Area;
 
                 string defaultNameRegexPattern = ((item.ObjectType == ObjectType.ShadeSwitchLeg) ? 
-                                                  "^" + ShadeName.Trim() + " ([0-9]+)$" : 
+                                                  "^" + Regex.Escape(ShadeName.Trim()) + " ([0-9]+)$" : 
                                                   "^[0-9]+$");
                 if ((oldParent is Area) && 
                     oldParentArea != null &&
