@@ -789,7 +789,7 @@ namespace Belridor.Gulliver.DomainObjects
                 string aliasString = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ShadeZone_Default_InformalName);
                 // Shade names match the localized shade alias followed by a space and digits.
                 // Other zones match zero to two lowercase letters, which includes the empty name.
-                string nameRegEx = item.ObjectType.IsShade() ? "^" + aliasString.Trim() + " ([0-9]+)$" : "^[a-z]{0,2}$";
+                string nameRegEx = item.ObjectType.IsShade() ? "^" + Regex.Escape(aliasString.Trim()) + " ([0-9]+)$" : "^[a-z]{0,2}$";
                 IgnoreItemDelegate ignoreItemDelegate;
                 // Names that match the default pattern are regenerated when a zone leaves an area
                 // with a graphical floor plan for an area without one.
