@@ -558,7 +558,7 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
             if (tlinkNode == null) return result;
             var device = tlinkNode.Device;
             if (device != null
-                && device.ModelInfo.EnclosureInfo != null
+                && device.ModelInfo.EnclosureDeviceInfo != null
                 && device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType.IsDeviceSupportTLinkOnPowerSupplyOutputs()
                 && (tlinkNode.ObservableChildTLinks.Any() == false))
             {
