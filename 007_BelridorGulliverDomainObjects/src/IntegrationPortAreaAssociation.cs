@@ -181,8 +181,9 @@ namespace Belridor.Gulliver.DomainObjects
             // associations makes the area load its side of the link, and any lookup of this id
             // during that load returns this instance from the cache. This method never assigns
             // AreaAssociatedTo directly.
-            var areaAssociatedTo = Area.Fetch(reader.GetNotNullUInt32("AreaAssociatedToID"));
-            areaAssociatedTo.GetAssignedIntegrationPortAreaAssociations();
+            uint? areaAssociatedToId = reader.GetUInt32("AreaAssociatedToID");
+            var areaAssociatedTo = areaAssociatedToId.HasValue ? Area.Fetch(areaAssociatedToId.Value) : null;
+            areaAssociatedTo?.GetAssignedIntegrationPortAreaAssociations();
 
             // MarkOld runs a second time so the object finishes loading in the unchanged state,
             // even though the area load ran after the first call.
