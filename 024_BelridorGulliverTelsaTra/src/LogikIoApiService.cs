@@ -4,14 +4,15 @@
  * ApiConstants.LogikIoBaseUrl + "/" + configurationId through BuildPath, with update and save
  * differing only in the save query flag. Every request sets Origin to "localhost", and all except
  * the read ask for the v2 response format. Headers are built before the delegate passed to
- * tokenRefresher.RefreshTokenHelperAsync, so every run of that delegate reuses the same
- * dictionary.
+ * tokenRefresher.RefreshTokenHelperAsync; each run of that delegate sets the current token in
+ * the same dictionary, so a run after a token refresh sends the new token.
  */
 using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Belridor.Gulliver.CommonServices;
+using Belridor.Gulliver.CommonServices.Helpers;
 using Belridor.Gulliver.CommonServices.TokenRefresher;
 using Microsoft.AspNetCore.WebUtilities;
 
@@ -37,7 +38,7 @@ namespace Belridor.Gulliver.TelsaTra
             requestHeaders["Origin"] = "localhost";
 
             return await tokenRefresher.RefreshTokenHelperAsync(() =>
-                restClient.GetAsync<LogikIoConfigResponseV2Dto>(requestUrl, requestHeaders, cancellationToken)
+                restClient.GetAsync<LogikIoConfigResponseV2Dto>(requestUrl, WithCurrentToken(requestHeaders), cancellationToken)
             );
         }
 
@@ -49,7 +50,7 @@ namespace Belridor.Gulliver.TelsaTra
             requestHeaders["Accept"] = "application/vnd.logik.cfg-v2+json"; //if not provided, Accept header defaults to application/vnd.logik.cfg-v1+json
 
             return await tokenRefresher.RefreshTokenHelperAsync(() =>
-                restClient.PostAsync<LogikIoStartConfigV2RequestDto, LogikIoConfigResponseV2Dto>(ApiConstants.LogikIoBaseUrl, requestContent, "application/vnd.logik.cfg-v2+json", requestHeaders, cancellationToken)
+                restClient.PostAsync<LogikIoStartConfigV2RequestDto, LogikIoConfigResponseV2Dto>(ApiConstants.LogikIoBaseUrl, requestContent, "application/vnd.logik.cfg-v2+json", WithCurrentToken(requestHeaders), cancellationToken)
             );
         }
 
@@ -68,7 +69,7 @@ namespace Belridor.Gulliver.TelsaTra
             requestHeaders["Accept"] = "application/vnd.logik.cfg-v2+json"; //if not provided, Accept header defaults to application/vnd.logik.cfg-v1+json
 
             return await tokenRefresher.RefreshTokenHelperAsync(() =>
-                restClient.PatchAsync<LogikIoUpdateOrSaveConfigRequestDto, LogikIoConfigResponseV2Dto>(requestUrl, requestContent, requestHeaders, cancellationToken)
+                restClient.PatchAsync<LogikIoUpdateOrSaveConfigRequestDto, LogikIoConfigResponseV2Dto>(requestUrl, requestContent, WithCurrentToken(requestHeaders), cancellationToken)
             );
         }
 
@@ -88,8 +89,14 @@ namespace Belridor.Gulliver.TelsaTra
             requestHeaders["Accept"] = "application/vnd.logik.cfg-v2+json"; //if not provided, Accept header defaults to application/vnd.logik.cfg-v1+json
 
             return await tokenRefresher.RefreshTokenHelperAsync(() =>
-                restClient.PatchAsync<LogikIoUpdateOrSaveConfigRequestDto, LogikIoConfigResponseV2Dto>(requestUrl, requestContent, requestHeaders, cancellationToken)
+                restClient.PatchAsync<LogikIoUpdateOrSaveConfigRequestDto, LogikIoConfigResponseV2Dto>(requestUrl, requestContent, WithCurrentToken(requestHeaders), cancellationToken)
             );
+        }
+
+        private IDictionary<string, string> WithCurrentToken(IDictionary<string, string> requestHeaders)
+        {
+            requestHeaders["Authorization"] = AuthorizationTokenHelper.FormatBearerToken(tokenRefresher.GetUserToken());
+            return requestHeaders;
         }
 
         /// <summary>
