@@ -1,0 +1,19 @@
+using System.Net;
+using Belridor.Services.Core.LeapClientFramework.Tests;
+using Xunit;
+
+namespace Belridor.Services.Core.MQTTFramework.Tests;
+
+/// <summary>
+/// Issue 114: a publish that reaches no client is reported as not sent.
+/// </summary>
+public class Issue114MendsTests_h5
+{
+    [Fact]
+    public void APublishWithNoClientToSendItIsReportedAsNotSent()
+    {
+        var strategy = new MqttCommunicationClientStrategy(IPAddress.Loopback, new TaskWorkSequencer()) { IsConnected = true };
+
+        Assert.False(strategy.Publish("{\"CommuniqueType\":\"ReadRequest\"}"));
+    }
+}
