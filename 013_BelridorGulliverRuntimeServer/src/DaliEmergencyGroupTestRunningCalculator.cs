@@ -56,11 +56,11 @@ namespace Belridor.Gulliver.RuntimeServer
                 }
             }
            MonitorValue valueInCache = Singleton<MonitorCache>.Instance.GetLastUpdatedValue(monitorId);
-            // && binds tighter than ||. With a cache entry, Convert.ToBoolean of the cached value
-            // is compared with the nullable answer, so a null answer against a cached entry also
-            // counts as a change and null is reported.
+            // && binds tighter than ||. With a cached value, Convert.ToBoolean of it is compared
+            // with the nullable answer, so a null answer against a cached value also counts as a
+            // change and null is reported.
             if ((valueInCache == null || valueInCache.ParameterValue == null) && anwer != null ||
-                (valueInCache != null && Convert.ToBoolean(valueInCache.ParameterValue) != anwer))
+                (valueInCache != null && valueInCache.ParameterValue != null && Convert.ToBoolean(valueInCache.ParameterValue) != anwer))
             {
                MonitorValue mv = new MonitorValue(monitorId, anwer);
                 calculatedValues.Add(mv);
