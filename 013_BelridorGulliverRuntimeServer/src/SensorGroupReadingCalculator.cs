@@ -82,11 +82,10 @@ namespace Belridor.Gulliver.RuntimeServer
             }
 
             MonitorValue lastMonitorValue = MonitorCache.Instance.GetLastUpdatedValue(monitorId);
-            // Reads as (no cached value and a non-null sum) or (a cached entry whose value
-            // differs); Convert.ToUInt16 turns a null ParameterValue into 0. E.g. cached 15 and
-            // new 15 records nothing, cached 15 and new null records null.
+            // Reads as (no cached value and a non-null sum) or (a cached value that differs).
+            // E.g. cached 15 and new 15 records nothing, cached 15 and new null records null.
             if ((lastMonitorValue == null || lastMonitorValue.ParameterValue == null)
-                && groupValue.HasValue || (lastMonitorValue != null
+                && groupValue.HasValue || (lastMonitorValue != null && lastMonitorValue.ParameterValue != null
                 && Convert.ToUInt16(lastMonitorValue.ParameterValue) != groupValue))
             {
                 MonitorValue currentMonitorValue = new MonitorValue(monitorId, groupValue);
