@@ -201,8 +201,8 @@ namespace Belridor.Gulliver.RuntimeServer
             // differs from the total. A total that became null while a value was cached also
             // differs, so null is published then. Writing to the cache makes the next calculation
             // report only further changes.
-            if ((upValue == null && totalArea != null)
-                || (upValue != null && Convert.ToInt32(upValue.ParameterValue) != totalArea))
+            if (((upValue == null || upValue.ParameterValue == null) && totalArea != null)
+                || (upValue != null && upValue.ParameterValue != null && Convert.ToInt32(upValue.ParameterValue) != totalArea))
             {
                 MonitorValue monitorValue = new MonitorValue(monitorId, totalArea);
                 this.calculatedValues.Add(monitorValue);
