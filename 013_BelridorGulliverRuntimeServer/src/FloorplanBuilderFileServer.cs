@@ -97,9 +97,10 @@ namespace Belridor.Gulliver.RuntimeServer
             {
                 ArchiveFloorPlanBuilderFile();
                 File.Delete(filePath);
+                return true;
             }
 
-            // Returns false whether or not a file was archived and deleted.
+            // Returns false when there was no file to remove.
             return false;
         }
 
