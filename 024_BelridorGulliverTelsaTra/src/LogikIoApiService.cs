@@ -95,7 +95,7 @@ namespace Belridor.Gulliver.TelsaTra
 
         private IDictionary<string, string> WithCurrentToken(IDictionary<string, string> requestHeaders)
         {
-            requestHeaders["Authorization"] = AuthorizationTokenHelper.FormatBearerToken(tokenRefresher.GetUserToken());
+            requestHeaders["Authorization"] = AuthorizationTokenHelper.FormatBearerToken(SecurityToken);
             return requestHeaders;
         }
 

@@ -95,10 +95,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                 if(this.LeadTimeData != null && this.ShowCost && this.TotalCost.IsPartial && this.LeadTimeData.IsPartial)
                 {
                     //If both cost and lead time are partially invalid use the combined string
-                    if (this.TotalCost.IsPartial && this.LeadTimeData.IsPartial)
-                    {
-                        priceMissingString = (I18NStringKey)PriceAndLeadTimeMissingStringId;
-                    }
+                    priceMissingString = (I18NStringKey)PriceAndLeadTimeMissingStringId;
                 }
                 //These check for nulls so the prices may be missing from the bom item.
                 else if (this.LeadTimeData != null && this.LeadTimeData.IsPartial)

@@ -140,7 +140,7 @@ namespace Belridor.Gulliver.RuntimeServer
 
                 Singleton<MonitorCache>.Instance.UpdateLastUpdatedValue(value);
             }
-            else if (finalValue == null && leftValue != null && leftValue.ParameterValue != null &&
+            else if (leftValue != null && leftValue.ParameterValue != null &&
                 ((ActiveAlertCounts)leftValue.ParameterValue).AlertCountPairs != null &&
                 ((ActiveAlertCounts)leftValue.ParameterValue).AlertCountPairs.Count() > 0)
             {
