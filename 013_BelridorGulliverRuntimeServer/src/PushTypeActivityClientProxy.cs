@@ -26,10 +26,10 @@ namespace Belridor.Gulliver.RuntimeServer
     {
         private System.Timers.Timer timer;
         /// <summary>
-        /// 0 when no tick is running and 1 while one is. It is static, so the guard and numSkipped
-        /// are shared by all instances of this class.
+        /// 0 when no tick is running and 1 while one is. The guard belongs to each instance, while
+        /// numSkipped is static and shared by all instances of this class.
         /// </summary>
-        private static int syncPoint;
+        private int syncPoint;
         private static int numSkipped = 0;
         /// <summary>
         /// Kept so MarkAsValid can restore the interval after MarkAsInvalid changed it.
@@ -67,6 +67,7 @@ namespace Belridor.Gulliver.RuntimeServer
             {
                 base.Dispose();
                 this.StopTimer();
+                timer?.Dispose();
             }
         }
 
@@ -81,10 +82,16 @@ namespace Belridor.Gulliver.RuntimeServer
                 // callback routine or the previous callback routine is taking a long time
                 if (Interlocked.CompareExchange(ref syncPoint, 1, 0) == 0)
                 {
-                    System.Threading.Thread.CurrentThread.Name = "insidepushtypeactivityclientproxy thread";
-                    UpdateRealClient();
-                    // Releases the guard so a later tick can send.
-                    syncPoint = 0;
+                    try
+                    {
+                        System.Threading.Thread.CurrentThread.Name = "insidepushtypeactivityclientproxy thread";
+                        UpdateRealClient();
+                    }
+                    finally
+                    {
+                        // Releases the guard so a later tick can send.
+                        syncPoint = 0;
+                    }
                 }
                 else
                 {
