@@ -75,9 +75,14 @@ namespace Belridor.Gulliver.RuntimeServer
                 {
                     Thread.CurrentThread.Name = "inside PushTypeIncomingCLient proxy thread";
 
-                    UpdateRealClient();
-
-                    syncPoint = 0;
+                    try
+                    {
+                        UpdateRealClient();
+                    }
+                    finally
+                    {
+                        syncPoint = 0;
+                    }
                 }
                 else
                 {
@@ -102,7 +107,7 @@ namespace Belridor.Gulliver.RuntimeServer
         {
             // Validity is checked before it is changed, so the period drops to 5000 ms only on a
             // valid-to-invalid transition; an already invalid client keeps its current period.
-            if (MonitorClientLifeManager.Instance.IsClientValid(monitorObserverId))
+            if (timer != null && MonitorClientLifeManager.Instance.IsClientValid(monitorObserverId))
             {
                 timer.Interval = 5000;
             }
