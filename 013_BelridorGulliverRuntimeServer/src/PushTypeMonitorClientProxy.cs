@@ -73,6 +73,7 @@ namespace Belridor.Gulliver.RuntimeServer
         /// </summary>
         private ManualResetEvent canAbort = new ManualResetEvent(true);
         private CancellationTokenSource tokenSource;
+        private bool stopRequested;
         private int timeIntervalForValidClients;
 
         #endregion "Instance Variables"
@@ -111,6 +112,10 @@ namespace Belridor.Gulliver.RuntimeServer
                 // Wakes the loop if it is waiting, then blocks until the current pass has finished
                 // sending.
                 canContinue.Set();
+                lock (canAbort)
+                {
+                    stopRequested = true;
+                }
                 canAbort.WaitOne();
                 base.Dispose();
                 StopTimer();
@@ -166,14 +171,22 @@ namespace Belridor.Gulliver.RuntimeServer
                     // while this pass is sending leaves it set, so the next wait returns at once
                     // instead of losing that tick.
                     canContinue.Reset();
+                    // A requested stop ends the loop; otherwise Dispose waits from here until the
+                    // Set after this pass.
+                    lock (canAbort)
+                    {
+                        if (stopRequested)
+                        {
+                            break;
+                        }
+                        canAbort.Reset();
+                    }
                     // Pending identifiers stay queued while the client is invalid. They are all
                     // sent together on the first pass after a ping has marked it valid again.
                     if (pendingDataSet.Count > 0 && MonitorClientLifeManager.Instance.IsClientValid(monitorObserverId))
                     {
                         var monitorIdentifiers = pendingDataSet.DequeueAll();
                         var texts = new List<MonitorValue>();
-                        // From here until the Set after the send, Dispose will wait.
-                        canAbort.Reset();
 
                         foreach (MonitorIdentifier monitorId in monitorIdentifiers)
                         {
@@ -222,9 +235,9 @@ namespace Belridor.Gulliver.RuntimeServer
                     }
                     canAbort.Set();
                     // Waits until a tick or Dispose sets canContinue, or at most the timer's
-                    // current interval in ms. Example: with a 1000 ms policy, once MarkAsInvalid
-                    // raises the interval an invalid client is polled every 5000 ms.
-                    canContinue.WaitOne((int)timer.Interval, false);
+                    // current interval in ms when there is a timer. Example: with a 1000 ms policy,
+                    // once MarkAsInvalid raises the interval an invalid client is polled every 5000 ms.
+                    canContinue.WaitOne(timer != null ? (int)timer.Interval : Timeout.Infinite, false);
                 }
             }
             catch (ObjectDisposedException ef)
@@ -249,6 +262,10 @@ namespace Belridor.Gulliver.RuntimeServer
             catch (Exception ex)
             {
                 ExceptionProcessor.ProcessException(ex, ExceptionSeverity.Medium);
+            }
+            finally
+            {
+                canAbort.Set();
             }
         }
 
