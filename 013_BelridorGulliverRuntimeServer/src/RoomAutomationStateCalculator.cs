@@ -66,16 +66,16 @@ namespace Belridor.Gulliver.RuntimeServer
             // LeafMonitorIdentifierWithSubsystemData; anything else throws InvalidCastException.
             foreach (LeafMonitorIdentifierWithSubsystemData refDGPId in ((CompositeMonitorIdentifier)monitorId).ChildMonitorIdentifiers)
             {
-                // The child's cached value holds the object id of the selected area. It is read
-                // for every child visited, not only for the matching one.
-                UInt32 DGPIndex = Convert.ToUInt32(Singleton<MonitorCache>.Instance.GetLastUpdatedValue(refDGPId).ParameterValue);
                 if (objectIds.ContainsKey(refDGPId.ObjectId))
                 {
                     string dGPName = objectIds[refDGPId.ObjectId].ToLower();
                     if (dGPName == roomAutomationStateReference || IsValidVariable(dGPName, roomAutomationStateReference))
                     {
+                        // The child's cached value holds the object id of the selected area. It is read
+                        // only for the matching child.
+                        UInt32 DGPIndex = Convert.ToUInt32(Singleton<MonitorCache>.Instance.GetLastUpdatedValue(refDGPId).ParameterValue);
                         // The first matching child wins and later children are not examined.
-                        gpdAreaName = objectIds[DGPIndex];
+                        objectIds.TryGetValue(DGPIndex, out gpdAreaName);
                         break;
                     }
                 }
