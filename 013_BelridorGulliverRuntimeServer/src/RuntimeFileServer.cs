@@ -125,12 +125,18 @@ namespace Belridor.Gulliver.RuntimeServer
                 ((ServiceLocator)ServiceLocator.Instance).ServerStatus = ServerStatus.Running;
                 // This runs whether the copy succeeded, was vetoed or failed. The semaphore is
                 // released last, so the logging still happens inside the exclusive section.
-                if(!String.IsNullOrEmpty(selectedFilePath))
+                try
                 {
-                    UpdateLastPublishedFile(selectedFilePath, filePublishResult);
-                    GenerateFilePublishActivity(selectedFilePath, filePublishResult);
+                    if(!String.IsNullOrEmpty(selectedFilePath))
+                    {
+                        UpdateLastPublishedFile(selectedFilePath, filePublishResult);
+                        GenerateFilePublishActivity(selectedFilePath, filePublishResult);
+                    }
                 }
-                semaphore.Release();
+                finally
+                {
+                    semaphore.Release();
+                }
             }
            }
            else
