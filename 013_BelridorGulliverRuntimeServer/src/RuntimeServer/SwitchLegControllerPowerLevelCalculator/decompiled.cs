@@ -54,11 +54,11 @@ namespace RuntimeServer.SwitchLegControllerPowerLevelCalculator
                 // so the table is never rebuilt or replaced.
                 if (instance == null)
                 {
-                    instance = new DeviceKey0xF1BallastPowerCalculator();
+                    DeviceKey0xF1BallastPowerCalculator created = new DeviceKey0xF1BallastPowerCalculator();
                     // The 128 values are set in code rather than loaded from anywhere. Index
                     // positions matter: inserting or removing an entry shifts the value every
                     // later light level gets.
-                    instance.arcLevelData = new float[]
+                    created.arcLevelData = new float[]
                     {
                         0.14f,
                         0.0724f,
@@ -191,7 +191,8 @@ namespace RuntimeServer.SwitchLegControllerPowerLevelCalculator
                     };
                     // Must run after the array is assigned, because GetValue compares against this
                     // length. If it were left at 0, every lookup would return 0.
-                    instance.arcLevelDataLength = instance.arcLevelData.Length;
+                    created.arcLevelDataLength = created.arcLevelData.Length;
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
