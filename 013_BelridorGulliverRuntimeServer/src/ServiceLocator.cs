@@ -426,29 +426,34 @@ namespace Belridor.Gulliver.RuntimeServer
             }
             internal set
             {
-                // A thread that already holds the reader lock must upgrade it, because asking for
-                // the writer lock while holding a reader lock would block on itself.
-                if (readerWriterLock.IsReaderLockHeld)
+                // locker is taken before the writer lock, in the same order as Connect and
+                // Disconnect.
+                lock (locker)
                 {
-                    readerWriterLock.UpgradeToWriterLock(Timeout.Infinite);
-                }
-                else
-                {
-                    readerWriterLock.AcquireWriterLock(Timeout.Infinite);
-                }
-                try
-                {
-                    // Clients are notified only on a real change, and while the writer lock is
-                    // held, so readers of ServerStatus wait until every client has been told.
-                    if (this.serverStatus != value)
+                    // A thread that already holds the reader lock must upgrade it, because asking for
+                    // the writer lock while holding a reader lock would block on itself.
+                    if (readerWriterLock.IsReaderLockHeld)
                     {
-                        this.serverStatus = value;
-                        NotifyAllClients(ServerInfo.ServerStatus, value);
+                        readerWriterLock.UpgradeToWriterLock(Timeout.Infinite);
                     }
-                }
-                finally
-                {
-                    readerWriterLock.ReleaseWriterLock();
+                    else
+                    {
+                        readerWriterLock.AcquireWriterLock(Timeout.Infinite);
+                    }
+                    try
+                    {
+                        // Clients are notified only on a real change, and while the writer lock is
+                        // held, so readers of ServerStatus wait until every client has been told.
+                        if (this.serverStatus != value)
+                        {
+                            this.serverStatus = value;
+                            NotifyAllClients(ServerInfo.ServerStatus, value);
+                        }
+                    }
+                    finally
+                    {
+                        readerWriterLock.ReleaseWriterLock();
+                    }
                 }
             }
         }
@@ -787,7 +792,11 @@ namespace Belridor.Gulliver.RuntimeServer
             {
                 foreach (MonitorObserverId monitorClientId in currentClients)
                 {
-                    IMonitorObserver monitorClient = monitorClients[monitorClientId];
+                    IMonitorObserver monitorClient;
+                    if (!monitorClients.TryGetValue(monitorClientId, out monitorClient))
+                    {
+                        continue;
+                    }
                     try
                     {
                         // A SocketException from one client is ignored, so the remaining clients
