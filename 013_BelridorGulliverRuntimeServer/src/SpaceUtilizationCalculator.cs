@@ -4,9 +4,9 @@
  * Leaf children give their last cached value, and composite children are computed in turn.
  * SpaceUtilizationCalculator derives a child's utilization from occupancy status and occupancy
  * processing state and handles a disabled state (-1) apart. Its Vive root area subclass ignores
- * processing state, and the building calculator averages every value it gets and publishes under
- * an identifier built from the first child. Each calculator gathers published values in a list it
- * clears before every calculation and returns.
+ * processing state, and the building calculator averages every non-negative value it gets and
+ * publishes under an identifier built from the first child. Each calculator gathers published
+ * values in a list it clears before every calculation and returns.
  */
 using System;
 using System.Collections.Generic;
@@ -76,7 +76,8 @@ namespace Belridor.Gulliver.RuntimeServer
             ushort statisticalWeight = 0;
 
             // occupancyStatus and occupancyProcessingState are declared outside the loop, so a
-            // value read from one child stays in effect for the children after it.
+            // value read from one child stays in effect for the children after it until it is
+            // mapped to a utilization.
             byte? occupancyProcessingState = null;
 
             foreach (MonitorIdentifier childMonitorId in ((CompositeMonitorIdentifier)monitorId).ChildMonitorIdentifiers)
@@ -86,8 +87,8 @@ namespace Belridor.Gulliver.RuntimeServer
                 #region childvalue is Occupancy monitor. Just get the value, can't calculate here
                 // Every child must be a WildcardMonitorIdentifier or this cast throws
                 // InvalidCastException. Utilization children supply childValue from their
-                // SpaceUtilizaionData, which for a composite child is the summed total returned at
-                // the end of this method, not its average.
+                // SpaceUtilizaionData, which for a composite child is the average returned at the
+                // end of this method.
                 switch ((RuntimePropertyNumberEnum)((WildcardMonitorIdentifier)childMonitorId).PropertyNumber)
                 {
                     case RuntimePropertyNumberEnum.OccupancyStatus:
@@ -120,9 +121,17 @@ namespace Belridor.Gulliver.RuntimeServer
 
                 // Any child that gave no utilization, status and processing-state children
                 // included, takes the value mapped from the status and processing state collected
-                // so far, which may be null.
+                // so far, which may be null. Once they map to a value, both are cleared so later
+                // children do not reuse them.
                 if(!childValue.HasValue)
+                {
                     childValue = GetValue(occupancyStatus, occupancyProcessingState);
+                    if (childValue.HasValue)
+                    {
+                        occupancyStatus = null;
+                        occupancyProcessingState = null;
+                    }
+                }
                 // Real percentages are summed and counted in statisticalWeight, and the first real
                 // value replaces a -1 total. A -1 child is kept only while the total is still null
                 // and never adds weight. Example: children yielding -1, 100, 0 give totals -1,
@@ -180,9 +189,8 @@ namespace Belridor.Gulliver.RuntimeServer
                 MonitorCache.Instance.UpdateLastUpdatedValue(monitorValue);
             }
 
-            // The returned data carries the summed total and the weight, not the average written
-            // to spdvNew.
-            return new SpaceUtilizaionData(totalUtilizedValue, statisticalWeight);
+            // The returned data carries the average written to spdvNew and the weight.
+            return new SpaceUtilizaionData(spdvNew.UtilizedSpace, statisticalWeight);
         }
 
         /// <summary>
@@ -280,8 +288,8 @@ namespace Belridor.Gulliver.RuntimeServer
                 return monitorValue.ParameterValue;
             }
 
-            // There is no disabled sentinel here: any non-null child value, negative or not, is
-            // added to the total and counts toward the weight.
+            // Only non-negative child values are added to the total and count toward the
+            // weight; the disabled marker -1 is skipped.
             float? totalUtilizedValue = null;
             byte? occupancyStatus = null;
 
@@ -316,7 +324,7 @@ namespace Belridor.Gulliver.RuntimeServer
                 // takes the value mapped from the status seen so far.
                 if (childValue == null)
                     childValue = GetValue(occupancyStatus);
-                if (childValue != null)
+                if (childValue != null && childValue > -1)
                 {
                     if (totalUtilizedValue != null)
                     {
@@ -360,7 +368,7 @@ namespace Belridor.Gulliver.RuntimeServer
                 MonitorCache.Instance.UpdateLastUpdatedValue(monitorValue);
             }
 
-            // Returns the summed total and weight, like the area calculator.
+            // Returns the summed total and weight.
             return new SpaceUtilizaionData(totalUtilizedValue, statisticalWeight);
         }
 
