@@ -28,8 +28,8 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
         /// </summary>
         public static float CalculatePowerForSwitchLegController(uint switchLegControllerId, uint lightLevel)
         {
-            // power is the running total returned at the end. constantValue starts at zero, and
-            // only the 0x10F1, 0x10F2, 0x10F3 and 0x10F4 cases below ever assign it.
+            // power is the running total returned at the end. constantValue is zeroed for each
+            // load, and only the 0x10F1, 0x10F2, 0x10F3 and 0x10F4 cases below ever set it otherwise.
             float power = 0.0f, constantValue = 0.0f;
             // Each element describes one load on the leg. The code reads three members from it:
             // PowerLookupFunction picks the curve, ModelId refines the choice for some keys, and
@@ -39,6 +39,7 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
                 // Reset for every load. A load whose key, or key and model, matches no case below
                 // then contributes no curve term, rather than repeating the previous load's value.
                 var value = 0.0f;
+                constantValue = 0.0f;
                 // The cases are constant labels, so the order they are written in has no effect on
                 // which one runs. A repeated label would fail to compile, so each key can map to
                 // only one branch. Keys with no case leave value at 0.0f. Keys written in decimal
