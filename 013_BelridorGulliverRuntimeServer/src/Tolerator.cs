@@ -140,7 +140,8 @@ namespace Belridor.Gulliver.RuntimeServer
 
             /// <summary>
             /// A new proxy is inserted and may lower Lowest. For a known proxy, only a changed
-            /// tolerance is stored, and it is folded into Lowest with GetLower.
+            /// tolerance is stored; Lowest is rescanned when the old tolerance was the lowest, and
+            /// the new one is folded in with GetLower.
             /// </summary>
             public void Add(IMonitorClientProxy monitorClientProxy, int? tolerance)
             {
@@ -151,7 +152,9 @@ namespace Belridor.Gulliver.RuntimeServer
                 }
                 else if (monitorClientProxyToToleranceMap[monitorClientProxy] != tolerance)
                 {
+                    int? oldTolerance = monitorClientProxyToToleranceMap[monitorClientProxy];
                     monitorClientProxyToToleranceMap[monitorClientProxy] = tolerance;
+                    RecalculateLowest(oldTolerance);
                     Lowest = GetLower(Lowest, tolerance);
                 }
             }
@@ -437,9 +440,9 @@ namespace Belridor.Gulliver.RuntimeServer
         /// <summary>
         /// Starts the background loop for monitorIdentifierStackForExpandingWildCard with a new
         /// token source; AddToNonWildCard calls it only when queuedExpanderTask was false. The
-        /// catch covers only the start of Task.Run, not the work inside the loop. Each pass handles
-        /// at most one request, waits 10 ms, then exits under expanderTaskLock if disposing or the
-        /// stack is empty.
+        /// outer catch covers only the start of Task.Run; a failure while handling one request is
+        /// logged and the loop goes on. Each pass handles at most one request, waits 10 ms, then
+        /// exits under expanderTaskLock if disposing or the stack is empty.
         /// </summary>
         public void ExpandAndAddtoNonWildCardMap(object state)
         {
@@ -465,59 +468,66 @@ namespace Belridor.Gulliver.RuntimeServer
                                 continue;
                             }
 
-                            // SubType must be the name of an ObjectType member, or Enum.Parse
-                            // throws.
-                            ObjectType subType = (ObjectType)(Enum.Parse(typeof(ObjectType), thresoldMoniterIdentifier.SubType));
-
-                            List<MonitorIdentifier> expandedMonitorList = ServiceLocator.Instance.RuntimeObjectManager.ExpandWildcardMonitorIdentifier(thresoldMoniterIdentifier.WildcardMonitorIdentifier);
-
-                            // For a leaf wildcard, expanding the same property number for the
-                            // subtype gives the object ids that belong to the subtype. Matching
-                            // concrete identifiers take SubTypeTolerance, overwriting any earlier
-                            // tolerance of this proxy. Others take Tolarance only when the proxy
-                            // is not already subscribed, so an existing subscription keeps its
-                            // tolerance.
-                            if (ServiceLocator.Instance.RuntimeObjectManager.IsLeafWildcardMonitorIdentifier(thresoldMoniterIdentifier.WildcardMonitorIdentifier))
+                            try
                             {
-                                List<uint> idList = ServiceLocator.Instance.RuntimeObjectManager.ExpandWildcardMonitorIdentifier(new WildcardMonitorIdentifier(subType, thresoldMoniterIdentifier.WildcardMonitorIdentifier.PropertyNumber)).Select(ele => ele.ObjectId).ToList();
+                                // SubType must be the name of an ObjectType member, or Enum.Parse
+                                // throws.
+                                ObjectType subType = (ObjectType)(Enum.Parse(typeof(ObjectType), thresoldMoniterIdentifier.SubType));
 
-                                foreach (MonitorIdentifier expandMonitorIdentifier in expandedMonitorList)
+                                List<MonitorIdentifier> expandedMonitorList = ServiceLocator.Instance.RuntimeObjectManager.ExpandWildcardMonitorIdentifier(thresoldMoniterIdentifier.WildcardMonitorIdentifier);
+
+                                // For a leaf wildcard, expanding the same property number for the
+                                // subtype gives the object ids that belong to the subtype. Matching
+                                // concrete identifiers take SubTypeTolerance, overwriting any earlier
+                                // tolerance of this proxy. Others take Tolarance only when the proxy
+                                // is not already subscribed, so an existing subscription keeps its
+                                // tolerance.
+                                if (ServiceLocator.Instance.RuntimeObjectManager.IsLeafWildcardMonitorIdentifier(thresoldMoniterIdentifier.WildcardMonitorIdentifier))
                                 {
-                                    if (idList.Contains(expandMonitorIdentifier.ObjectId))
+                                    List<uint> idList = ServiceLocator.Instance.RuntimeObjectManager.ExpandWildcardMonitorIdentifier(new WildcardMonitorIdentifier(subType, thresoldMoniterIdentifier.WildcardMonitorIdentifier.PropertyNumber)).Select(ele => ele.ObjectId).ToList();
+
+                                    foreach (MonitorIdentifier expandMonitorIdentifier in expandedMonitorList)
                                     {
-                                        this.Add(expandMonitorIdentifier, thresoldMoniterIdentifier.SubTypeTolerance, thresoldMoniterIdentifier.MonitorClientProxy);
-                                    }
-                                    else
-                                    {
-                                        if (!ContainsMonitorID(expandMonitorIdentifier, thresoldMoniterIdentifier.MonitorClientProxy))
+                                        if (idList.Contains(expandMonitorIdentifier.ObjectId))
                                         {
-                                            this.Add(expandMonitorIdentifier, thresoldMoniterIdentifier.Tolarance, thresoldMoniterIdentifier.MonitorClientProxy);
+                                            this.Add(expandMonitorIdentifier, thresoldMoniterIdentifier.SubTypeTolerance, thresoldMoniterIdentifier.MonitorClientProxy);
+                                        }
+                                        else
+                                        {
+                                            if (!ContainsMonitorID(expandMonitorIdentifier, thresoldMoniterIdentifier.MonitorClientProxy))
+                                            {
+                                                this.Add(expandMonitorIdentifier, thresoldMoniterIdentifier.Tolarance, thresoldMoniterIdentifier.MonitorClientProxy);
+                                            }
+                                        }
+                                    }
+                                }
+                                else
+                                {
+                                    // For a non-leaf wildcard, each expanded identifier is resolved to
+                                    // its composite form. The subtype tolerance applies when any
+                                    // descendant has the subtype, and the same keep-existing rule
+                                    // holds for the rest.
+                                    foreach (MonitorIdentifier wildcardToMonitorIdentifier in expandedMonitorList)
+                                    {
+                                        CompositeMonitorIdentifier compositMonitorIdentifier = (CompositeMonitorIdentifier)ServiceLocator.Instance.RuntimeObjectManager.GetMonitorIdentifier(((WildcardMonitorIdentifier)wildcardToMonitorIdentifier).ObjectType, wildcardToMonitorIdentifier.ObjectId, ((WildcardMonitorIdentifier)wildcardToMonitorIdentifier).PropertyNumber);
+
+                                        if (DoesChildOfSubtypeExists(compositMonitorIdentifier, subType))
+                                        {
+                                            this.Add(wildcardToMonitorIdentifier, thresoldMoniterIdentifier.SubTypeTolerance, thresoldMoniterIdentifier.MonitorClientProxy);
+                                        }
+                                        else
+                                        {
+                                            if (!ContainsMonitorID(wildcardToMonitorIdentifier, thresoldMoniterIdentifier.MonitorClientProxy))
+                                            {
+                                                this.Add(wildcardToMonitorIdentifier, thresoldMoniterIdentifier.Tolarance, thresoldMoniterIdentifier.MonitorClientProxy);
+                                            }
                                         }
                                     }
                                 }
                             }
-                            else
+                            catch (Exception ex)
                             {
-                                // For a non-leaf wildcard, each expanded identifier is resolved to
-                                // its composite form. The subtype tolerance applies when any
-                                // descendant has the subtype, and the same keep-existing rule
-                                // holds for the rest.
-                                foreach (MonitorIdentifier wildcardToMonitorIdentifier in expandedMonitorList)
-                                {
-                                    CompositeMonitorIdentifier compositMonitorIdentifier = (CompositeMonitorIdentifier)ServiceLocator.Instance.RuntimeObjectManager.GetMonitorIdentifier(((WildcardMonitorIdentifier)wildcardToMonitorIdentifier).ObjectType, wildcardToMonitorIdentifier.ObjectId, ((WildcardMonitorIdentifier)wildcardToMonitorIdentifier).PropertyNumber);
-
-                                    if (DoesChildOfSubtypeExists(compositMonitorIdentifier, subType))
-                                    {
-                                        this.Add(wildcardToMonitorIdentifier, thresoldMoniterIdentifier.SubTypeTolerance, thresoldMoniterIdentifier.MonitorClientProxy);
-                                    }
-                                    else
-                                    {
-                                        if (!ContainsMonitorID(wildcardToMonitorIdentifier, thresoldMoniterIdentifier.MonitorClientProxy))
-                                        {
-                                            this.Add(wildcardToMonitorIdentifier, thresoldMoniterIdentifier.Tolarance, thresoldMoniterIdentifier.MonitorClientProxy);
-                                        }
-                                    }
-                                }
+                                Log.LogError(ex, "Expanding a subscription by subtype failed");
                             }
                         }
 
@@ -867,35 +877,38 @@ namespace Belridor.Gulliver.RuntimeServer
         /// </summary>
         private void Add(MonitorIdentifier nonWildcardMonitorIdentifier, int? tolerance, IMonitorClientProxy monitorClientProxy)
         {
-            if (!nonWildcardMonitorIdToToleranceListMap.ContainsKey(nonWildcardMonitorIdentifier))
+            lock (lockObject)
             {
-                if (!isRegisteredToReceiveTelemetry)
+                if (!nonWildcardMonitorIdToToleranceListMap.ContainsKey(nonWildcardMonitorIdentifier))
                 {
-                    StartReceivingTelemetry();
-                }
-
-                ToleranceList toleranceList = new ToleranceList();
-                toleranceList.Add(monitorClientProxy, tolerance);
-
-                lock (lockObject)
-                {
-                    nonWildcardMonitorIdToToleranceListMap.Add(nonWildcardMonitorIdentifier, toleranceList);
-                }
-
-                monitorIdentifierStack.Push(nonWildcardMonitorIdentifier);
-
-                lock (queuedTaskLock)
-                {
-                    if (!queuedtask)
+                    if (!isRegisteredToReceiveTelemetry)
                     {
-                        queuedtask = true;
-                        AddMonitorIdentifierUsingThread(null);
+                        StartReceivingTelemetry();
+                    }
+
+                    ToleranceList toleranceList = new ToleranceList();
+                    toleranceList.Add(monitorClientProxy, tolerance);
+
+                    lock (lockObject)
+                    {
+                        nonWildcardMonitorIdToToleranceListMap.Add(nonWildcardMonitorIdentifier, toleranceList);
+                    }
+
+                    monitorIdentifierStack.Push(nonWildcardMonitorIdentifier);
+
+                    lock (queuedTaskLock)
+                    {
+                        if (!queuedtask)
+                        {
+                            queuedtask = true;
+                            AddMonitorIdentifierUsingThread(null);
+                        }
                     }
                 }
-            }
-            else
-            {
-                nonWildcardMonitorIdToToleranceListMap[nonWildcardMonitorIdentifier].Add(monitorClientProxy, tolerance);
+                else
+                {
+                    nonWildcardMonitorIdToToleranceListMap[nonWildcardMonitorIdentifier].Add(monitorClientProxy, tolerance);
+                }
             }
         }
 
@@ -1039,9 +1052,9 @@ namespace Belridor.Gulliver.RuntimeServer
                     return true;
                 }
 
-                if (newValue is IConvertible)
+                if (newValue is IConvertible && !(newValue is string))
                 {
-                    return Math.Abs(Convert.ToInt64(newValue) - Convert.ToInt64(oldValue)) / Math.Abs(Convert.ToDouble(oldValue)) * 100 > lowestTolerance;
+                    return Math.Abs(Convert.ToDouble(newValue) - Convert.ToDouble(oldValue)) / Math.Abs(Convert.ToDouble(oldValue)) * 100 > lowestTolerance;
                 }
 
                 return !oldValue.Equals(newValue);
