@@ -36,10 +36,10 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// </summary>
         public long FirstOperandDatabaseObject => GetDefaultID(condition.FirstOperandObject as ProjectDomainObjectBase);
         /// <summary>
-        /// This uses a direct cast, so a non-null operand of another type throws
-        /// InvalidCastException instead of giving 0; a null operand still gives type 0.
+        /// A first operand that is null or not a ProjectDomainObjectBase gives type 0 through the
+        /// `as` cast.
         /// </summary>
-        public long FirstOperandDatabaseObjectType => GetDefaultObjectType((ProjectDomainObjectBase)condition.FirstOperandObject);
+        public long FirstOperandDatabaseObjectType => GetDefaultObjectType(condition.FirstOperandObject as ProjectDomainObjectBase);
         public long FirstOperandProperty => (long)condition.FirstOperandProperty;
         public long SecondOperand => condition.CalculateProcessorValueForSecondOperand();
         public long ConditionType => condition.ConditionType.EnumValue;
