@@ -75,8 +75,8 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// </value>
         public long Vibrancy
         {
-            // This property reads the TemperatureValue parameter type.
-            get { return GetDefaultValue((long?)presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.TemperatureValue)); }
+            // This property reads the Vibrancy parameter type.
+            get { return GetDefaultValue((long?)presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.Vibrancy)); }
         }
 
         /// <summary>
