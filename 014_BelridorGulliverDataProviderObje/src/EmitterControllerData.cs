@@ -3,8 +3,8 @@
  * composite-controller link, and the daylighting, emergency and dimming settings of what it
  * controls, as numbers for export. Most values are read through the controller's assigned zonable
  * or assigned emitter. The null-conditional chains let a missing emitter, or a zonable that is not
- * IDaylightable, become null before defaulting. EmergencyModeTypeID is the exception: it
- * dereferences AssignedZonable directly. InFixtureDaylightingGain is computed here rather than
+ * IDaylightable, become null before defaulting. EmergencyModeTypeID likewise defaults when no
+ * zonable is assigned. InFixtureDaylightingGain is computed here rather than
  * read: it is the fixed gain constant for in-fixture daylighting designs and null otherwise.
  */
 using System;
@@ -101,9 +101,8 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                // There is no null check here, so this throws if the controller has no assigned
-                // zonable.
-                return (int)this.emitterController.AssignedZonable.GetEmergencyModeType();
+                // A missing zonable gives null here, which is then handed to GetDefaultValue.
+                return GetDefaultValue((Int32?)this.emitterController.AssignedZonable?.GetEmergencyModeType());
             }
         }
 
