@@ -24,9 +24,9 @@ public class GoToFlashParameterData : AssignmentCommandParameterDataBase
 
     public long FlashRate => this.GetDefaultValue(this.presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.FlashRate));
 
-    public long UpperFlashLevel => Utilities.GetLowerByte(this.FlashLevel);
+    public long UpperFlashLevel => Utilities.GetUpperByte(this.FlashLevel);
 
-    public long LowerFlashLevel => Utilities.GetUpperByte(this.FlashLevel);
+    public long LowerFlashLevel => Utilities.GetLowerByte(this.FlashLevel);
 
     public long Delay => this.GetDefaultValue(this.presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.Delay));
 
