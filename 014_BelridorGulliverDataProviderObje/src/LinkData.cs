@@ -102,7 +102,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // Without an owner node the ID is null and sent as null, so the receiver can tell
                 // there is no owner.
-                uint? id = ownerLinkNode?.BelridorParent.Id;
+                uint? id = ownerLinkNode?.BelridorParent?.Id;
                 return id.HasValue ? id.GetValueOrDefault() : (long?)null;
             }
         }
