@@ -115,8 +115,13 @@ namespace Belridor.Gulliver.DataProviderObjects
                 var doorIntegrationCommand = ThirdPartyDoorLockIntegrationConfigurationParser.Instance.GetDoorEventIntegrationCommand(asciiCommandStr);
 
                 // Picks the event whose name equals the EventName of the door command's first
-                // ASCIIString field; if there is no such field, the name compared is null.
+                // ASCIIString field; if there is no such field, the name compared is null. A command
+                // with no matching event produces no field associations.
                 var integrationCommandEventData = integrationCommandEventDataList.FirstOrDefault(data => data.EventName == doorIntegrationCommand.FieldAssociationList.FirstOrDefault(field => field.Type == IntegrationCommandArgumentType.ASCIIString)?.EventName);
+                if (integrationCommandEventData == null)
+                {
+                    continue;
+                }
                 dataObjects.AddRange(AddFieldAssociation(doorIntegrationCommand.FieldAssociationList, integrationCommand, integrationCommandEventData.ObjectID));
             }
             return dataObjects;
