@@ -84,13 +84,10 @@ namespace Belridor.Gulliver.Notifications
 
         private void AddToTrigger(string key, string id)
         {
-            if (actionTriggers.TryGetValue(key, out var triggersForKey))
+            var triggersForKey = actionTriggers.GetOrAdd(key, _ => new HashSet<string>());
+            lock (triggersForKey)
             {
                 triggersForKey.Add(id);
-            }
-            else
-            {
-                actionTriggers.TryAdd(key, new HashSet<string> { id });
             }
         }
 
