@@ -273,8 +273,8 @@ internal sealed class ModifiedHalogenDimCurveFirmwareUpdateNotificationDetector 
                 {
                     var assignableObject = presetAssignment.AssignableObject;
 
-                    anyMatch = DoesAssignableObjectUseModifiedHalogenCurveAnywhere(assignableObject) &&
-                        AddToMapIfRequired(assignableObject) && !anyMatch;
+                    anyMatch = (DoesAssignableObjectUseModifiedHalogenCurveAnywhere(assignableObject) &&
+                        AddToMapIfRequired(assignableObject)) || anyMatch;
 
                     HookDomainObjectChanged(presetAssignment);
                 }
@@ -285,8 +285,8 @@ internal sealed class ModifiedHalogenDimCurveFirmwareUpdateNotificationDetector 
                 {
                     var assignableObject = presetAssignment.AssignableObject;
 
-                    anyMatch = !DoesAssignableObjectUseModifiedHalogenCurveAnywhere(assignableObject) &&
-                        RemoveFromMapIfRequired(assignableObject) && !anyMatch;
+                    anyMatch = (!DoesAssignableObjectUseModifiedHalogenCurveAnywhere(assignableObject) &&
+                        RemoveFromMapIfRequired(assignableObject)) || anyMatch;
 
                     UnHookDomainObjectChanged(presetAssignment);
                 }
@@ -312,9 +312,9 @@ internal sealed class ModifiedHalogenDimCurveFirmwareUpdateNotificationDetector 
         switch (e.Action)
         {
             case NotifyCollectionChangedAction.Remove when e.OldItems is not null:
-                // Removed lamps are run through RemoveFromMapIfRequired lazily inside Any, and the
-                // event fires when it reports a change to the map.
-                if (e.OldItems.OfType<SmartLamp>().Where(RemoveFromMapIfRequired).Any())
+                // Every removed lamp is run through RemoveFromMapIfRequired by Count, and the
+                // event fires when any call reports a change to the map.
+                if (e.OldItems.OfType<SmartLamp>().Count(RemoveFromMapIfRequired) > 0)
                 {
                     OnProjectNotificationDetected?.Invoke(
                         this,
@@ -428,6 +428,7 @@ internal sealed class ModifiedHalogenDimCurveFirmwareUpdateNotificationDetector 
                 else
                 {
                     if (deviceEmitterProperties.BelridorParent is SmartLamp smartLamp2 &&
+                        !DoesSmartLampHaveAssociatedModifiedHalogenDimCurveProgramming(smartLamp2) &&
                         RemoveFromMapIfRequired(smartLamp2))
                     {
                         OnProjectNotificationDetected?.Invoke(
@@ -478,6 +479,7 @@ internal sealed class ModifiedHalogenDimCurveFirmwareUpdateNotificationDetector 
                         .OfType<Emitter>()
                         .FirstOrDefault(emitter => emitter.EmergencyPowerOnState == powerOnState)?
                         .BelridorParent is SmartLamp emitterSmartLamp2 &&
+                        !DoesSmartLampHaveAssociatedModifiedHalogenDimCurveProgramming(emitterSmartLamp2) &&
                         RemoveFromMapIfRequired(emitterSmartLamp2))
                     {
                         OnProjectNotificationDetected?.Invoke(
@@ -600,9 +602,8 @@ internal sealed class ModifiedHalogenDimCurveFirmwareUpdateNotificationDetector 
     }
 
     /// <summary>
-    /// Mirrors the add overload without the per-lamp filter: every parent lamp of the emitters is
-    /// offered for removal, relying on the caller having found that the object no longer uses the
-    /// curve. Returns true when any lamp was removed.
+    /// Mirrors the add overload: every parent lamp of the emitters that no longer passes the
+    /// per-lamp check is offered for removal. Returns true when any lamp was removed.
     /// </summary>
     private bool RemoveFromMapIfRequired(IAssignableObject assignableObject)
     {
@@ -621,7 +622,8 @@ internal sealed class ModifiedHalogenDimCurveFirmwareUpdateNotificationDetector 
         {
             IEnumerable<SmartLamp?> smartLamps = assignedZonables
                 .OfType<Emitter>()
-                .Select(emitter => emitter.ParentSmartLamp);
+                .Select(emitter => emitter.ParentSmartLamp)
+                .Where(smartLamp => smartLamp is null || !DoesSmartLampHaveAssociatedModifiedHalogenDimCurveProgramming(smartLamp));
 
             foreach (var smartLamp in smartLamps)
             {
