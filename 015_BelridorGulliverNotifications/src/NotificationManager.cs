@@ -296,7 +296,14 @@ namespace Belridor.Gulliver.Notifications
             // One fetch runs before polling starts, so the centre can be opened at once when
             // PlaceFirst items exist. Its results are discarded here; the poller's own fetches add
             // them.
-            await OpenNotificationCenterIfPlaceFirstNotificationsExist(placeFirstCancelTokenSource);
+            try
+            {
+                await OpenNotificationCenterIfPlaceFirstNotificationsExist(placeFirstCancelTokenSource);
+            }
+            catch (Exception e)
+            {
+                OnBackgroundFetchError(e);
+            }
 
             placeFirstNotificationFetch.RepeatedBackgroundRequest(
                 NotificationServicesContainer.GetPlaceFirstNotificationService().GetNotificationsAsync,
