@@ -234,7 +234,8 @@ public class PlaceFirstNotificationService : IFetchNotificationService
             // Uses CancellationToken.None, so the fetch's token cannot cancel this lookup. With
             // place "Main Hall" and template "Office", the title becomes "Main Hall - Office".
             var place = await PlaceApiHelper.GetPlaceDetailsFromCloud(placeId, CancellationToken.None);
-            title = place?.Dto?.Name + " - " + artifactName;
+            var placeName = place?.Dto?.Name;
+            title = string.IsNullOrEmpty(placeName) ? artifactName : placeName + " - " + artifactName;
         }
         catch (Exception ex)
         {
