@@ -111,9 +111,9 @@ namespace Belridor.Gulliver.ProjectSyncManager
         /// </summary>
         private void PopulatePrintableObjectsCollection()
         {
-            // Keys compare ignoring case under the current culture. If two areas, or two scenes in
-            // one area, format to texts that differ only by case, the later Add throws
-            // ArgumentException.
+            // Keys compare ignoring case under the current culture. If two areas format to texts
+            // that differ only by case, the later Add throws ArgumentException. Scenes in one area
+            // whose texts match that way share one entry list.
             AreaSceneDisplayStringCollection = new SortedDictionary<string, IDictionary<string, IList<object>>>(StringComparer.CurrentCultureIgnoreCase);
 
             foreach (var area in AreaSceneTweakedCollection.Keys)
@@ -125,7 +125,10 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 {
                     IList<object> assignments = new List<object>();
                     var presetDisplayText = GetPresetDisplayText(preset);
-                    sceneAssignments.Add(presetDisplayText, assignments);
+                    if (sceneAssignments.ContainsKey(presetDisplayText))
+                        assignments = sceneAssignments[presetDisplayText];
+                    else
+                        sceneAssignments.Add(presetDisplayText, assignments);
                     foreach (var presetAssignment in AreaSceneTweakedCollection[area][preset].Keys)
                     {
                         // Gathers this assignment's colour properties so they can be formatted
