@@ -46,9 +46,9 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
         internal override void ValidateState()
         {
-            // The model is valid for any child preset count other than exactly two. For example,
-            // counts of 0, 1 or 3 are valid and a count of 2 is not.
-            IsValid = ChildPresets.Count != MAXPRESETCOUNT;
+            // The model is valid while the child preset count does not exceed the maximum. For
+            // example, counts of 0, 1 or 2 are valid and a count of 3 is not.
+            IsValid = ChildPresets.Count <= MAXPRESETCOUNT;
         }
 
         internal override void ValidateChildObjects()
