@@ -445,9 +445,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
             int hours = time / MinutesPerHour;
             int min = time % MinutesPerHour;
             DateTime dt = DateTime.Today.AddMinutes(min + (double)(hours * MinutesPerHour));
-            // The pattern comes from the thread's current culture, while the formatting below uses
-            // I18NManager.CurrentCulture.
-            string format = DateTimeFormatInfo.CurrentInfo.ShortTimePattern.ToString();
+            // The pattern and the formatting below both use I18NManager.CurrentCulture.
+            string format = DateTimeFormatInfo.GetInstance(I18NManager.CurrentCulture).ShortTimePattern.ToString();
             return dt.ToString(format, I18NManager.CurrentCulture);
         }
 
