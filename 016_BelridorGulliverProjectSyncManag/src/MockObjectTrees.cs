@@ -284,12 +284,12 @@ namespace Belridor.Gulliver.ProjectSyncManager
         }
 
         /// <summary>
-        /// Looks up the assignment's assignable object in the Area tree kind. The assignment counts
+        /// Looks up the assignment's assignable object in the ActivatableObject tree kind. The assignment counts
         /// as valid when no object is found, or when the found object is not itself Deleted.
         /// </summary>
         private bool CheckifPresetAssignmentIsValid(TweakedProperty presetAssignment)
         {
-            var mockObject = FindMockObjectInCurrentHeirarchy(MockObjectTreeType.Area, ((PresetAssignmentMockObject)presetAssignment.NewValue).AssignableObjectId);
+            var mockObject = FindMockObjectInCurrentHeirarchy(MockObjectTreeType.ActivatableObject, ((PresetAssignmentMockObject)presetAssignment.NewValue).AssignableObjectId);
             return mockObject == null || !(mockObject.TweakType == TweakType.Deleted);
         }
 
