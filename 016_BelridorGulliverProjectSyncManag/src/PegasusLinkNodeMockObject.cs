@@ -108,13 +108,13 @@ namespace Belridor.Gulliver.ProjectSyncManager
             try
             {
                 // If the bytes are rejected, the exception is logged and ipV6Address stays null,
-                // so the new value is cleared. The log shows the value held before this merge.
+                // so the new value is cleared. The log shows the received value.
                 if(syncObject.UpdatedValue != null) ipV6Address = new IPAddress((byte[])syncObject.UpdatedValue).ToString();
             }
             catch (Exception exception)
             {
                 Log.LogError(exception, "Invalid IP address : {IPv6Address} received for link node with Id : {DomainObjectId}",
-                    IPv6Address.NewValue, DomainObjectId);
+                    syncObject.UpdatedValue is byte[] receivedBytes ? (object)BitConverter.ToString(receivedBytes) : syncObject.UpdatedValue, DomainObjectId);
             }
             IPv6Address.NewValue = ipV6Address;
             if(IPv6Address.IsUpdated) IPv6Address.TweakType = TweakType.Updated;
