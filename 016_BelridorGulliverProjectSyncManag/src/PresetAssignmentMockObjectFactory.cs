@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                             // reverse of the area case above.
                             PresetAssignment paToDelete = parentPreset.GetPresetAssignment(zone.BelridorParent as Area);
                             if (paToDelete is not null && !availableMockObjects.Any(mo => mo.ObjectType == ObjectType.PresetAssignment &&
-                                    mo.DomainObjectId == paToDelete.Id))
+                                    mo.DomainObjectId == paToDelete.Id) && !depMockObjects.Any(mo => mo.DomainObjectId == paToDelete.Id))
                             {
                                 depMockObjects.Add(MockObjectFactory.CreateMockObject(paToDelete.Id, ObjectType.PresetAssignment, paToDelete.Id, paToDelete.ObjectType));
                             }
