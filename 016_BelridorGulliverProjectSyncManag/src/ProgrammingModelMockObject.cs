@@ -331,7 +331,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     var programmingModel = UnderlyingDomainObject as ProgrammingModel;
                     if ( programmingModel.AllowDoubleTap.HasValue )
                     {
-                        presetName = BelridorI18NReader.GetReader().GetInstance().GetString( I18NStringKey.ButtonBoardSchedule_Column_DelayColumn_Header );
+                        presetName = BelridorI18NReader.GetReader().GetInstance().GetString( I18NStringKey.DoubleTapPreset );
                     }
                     break;
             }
