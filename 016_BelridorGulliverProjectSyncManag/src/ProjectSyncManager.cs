@@ -399,6 +399,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // Replaced on every populate, so values from an earlier presync are dropped before the
             // new rows are read.
             SyncDataForTweakableObjects = new Collection<SyncedObject>();
+            ProjectMockObjectsCollection = new List<MockObject>();
+            ActivatableMockObjectsCollection = new List<ActivatableMockObject>();
             for (int i = 0; i < databaseModificationsDBDatas.Count; i++)
             {
                 var currentCommand = databaseModificationsDBDatas[i];
@@ -977,7 +979,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                 {
                                     var dimLevel = Infrastructure.DomainObjectFramework.Compiler.Utilities.GetProcessorLevelAsDouble(presyncObjUpdatedValueInInt);
 
-                                    presyncObject.UpdatedValue = ((int)dimLevel.Value) > 0 ? 100 : (int)dimLevel.Value;
+                                    presyncObject.UpdatedValue = ((int)dimLevel.Value) > 100 ? 100 : (int)dimLevel.Value;
                                 }
 
                                 // Validation gets the converted value, while OriginalValue stays
@@ -1001,7 +1003,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                 if (!ReferenceInfoHelpers.UNAFFECTED_LEVEL.Equals(presyncObjUpdatedValueInInt))
                                 {
                                     var dimLevel = Infrastructure.DomainObjectFramework.Compiler.Utilities.GetProcessorLevelAsDouble(presyncObjUpdatedValueInInt);
-                                    presyncObject.UpdatedValue = ((int)dimLevel.Value) > 0 ? 100 : (int)dimLevel.Value;
+                                    presyncObject.UpdatedValue = ((int)dimLevel.Value) > 100 ? 100 : (int)dimLevel.Value;
                                 }
 
                                 presyncObject.IsValid = this.IsSyncedAssignmentCommandParameterValid(presyncObject, presetAssignmentObject, assignmentCommandParameterObject.ParameterType, Convert.ToInt32(presyncObject.UpdatedValue));
