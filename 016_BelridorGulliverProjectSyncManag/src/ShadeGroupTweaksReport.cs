@@ -282,7 +282,14 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
                     string presetNameText = this.GetPresetDisplayText(preset);
 
-                    presetCollection.Add(presetNameText, presetAssignmentDisplayText);
+                    if (presetCollection.ContainsKey(presetNameText))
+                    {
+                        presetAssignmentDisplayText = presetCollection[presetNameText];
+                    }
+                    else
+                    {
+                        presetCollection.Add(presetNameText, presetAssignmentDisplayText);
+                    }
 
                     foreach (PresetAssignment presetAssignment in this.ShadeGroupTweaksCollection[shadeGroup][preset].Keys)
                     {
