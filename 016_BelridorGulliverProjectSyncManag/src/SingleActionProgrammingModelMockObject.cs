@@ -419,7 +419,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                     // With no existing preset in that role, a new local preset is
                                     // added directly, given the mock's id and extended id, and
                                     // announced under the "OnLevelPreset" property name.
-                                    var presetForOnLevel = this.UnderlyingDomainObject.AddNewLocalPresetForPresetType(PresetMockObjectType.DoubleTap);
+                                    var presetForOnLevel = this.UnderlyingDomainObject.AddNewLocalPresetForPresetType(presetTypeMock);
                                     presetForOnLevel.UpdateDomainObjectId(presetMock.Id);
                                     presetForOnLevel.UpdateXid(presetMock.ExtendedObjectId.NewValue.ToString());
 
