@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 {
                     // Created on first read from the stored model's preset id, with no tweak
                     // recorded; MergeValueTweak later sets NewValue and may mark it updated.
-                    onPresetID = new TweakedProperty(TweakType.None, UnderlyingDomainObject.Preset.Id);
+                    onPresetID = new TweakedProperty(TweakType.None, UnderlyingDomainObject.Preset?.Id);
                 }
                 return onPresetID;
             }
