@@ -481,7 +481,14 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
         private void ValidateAddTimeclockEvent(MockObject timeclockEventMockObject)
         {
+            if (totalTimeclockEvents >= MaxNumberOfTimeclockEvents)
+            {
+                timeclockEventMockObject.IsValid = false;
+                return;
+            }
             timeclockEventMockObject.ValidateState();   //Validates the updates
+            if (timeclockEventMockObject.IsValid)
+                totalTimeclockEvents++;
         }
         #endregion
     }
