@@ -46,9 +46,12 @@ namespace Belridor.Gulliver.ProjectSyncManager
             {
                 if (onPresetID == null)
                 {
-                    // Reads the current press preset id, so the model must already exist when this
-                    // is first read.
-                    onPresetID = new TweakedProperty(TweakType.None, UnderlyingDomainObject.Preset.Id, null);
+                    // Reads the current press preset id; a model not yet created leaves both
+                    // values null.
+                    if (UnderlyingDomainObject != null)
+                        onPresetID = new TweakedProperty(TweakType.None, UnderlyingDomainObject.Preset.Id, null);
+                    else
+                        onPresetID = new TweakedProperty(TweakType.None, null, null);
                 }
                 return onPresetID;
             }
