@@ -98,6 +98,9 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
         public override int GetHashCode()
         {
+            MockObject tweakedEntityProperty = NewValue as MockObject;
+            if (tweakedEntityProperty != null)
+                return tweakedEntityProperty.DomainObjectId.GetHashCode();
             return base.GetHashCode();
         }
         #endregion
