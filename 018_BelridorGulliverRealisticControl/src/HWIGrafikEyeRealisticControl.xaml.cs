@@ -114,7 +114,7 @@ public partial class HWIGrafikEyeRealisticControl : RealisticControlBase
             return;
         }
 
-        csd.OpenTopLidCover.Visibility = Visibility.Visible;
+        csd.OpenTopLidCover.Visibility = csd.isLidClosed ? Visibility.Collapsed : Visibility.Visible;
         csd.FaceplateColor.Visibility = Visibility.Visible;
         csd.LowerPart.Visibility = Visibility.Visible;
 
