@@ -74,6 +74,9 @@ public partial class InteractiveRealisticGrafikEyeQS : RealisticProgrammableDevi
             case ColorFinish.Matte:
                 realistic.GoToState("StripeMatte");
                 break;
+            case ColorFinish.Gloss:
+                realistic.GoToState("StripeGloss");
+                break;
             case ColorFinish.Stone:
                 realistic.GoToState("StripeStone");
                 break;
