@@ -216,9 +216,10 @@ namespace Belridor.Gulliver.RealisticControls
             control.CollapseStripeFinishVisibility();
             switch ((ColorFinish)e.NewValue)
             {
-                // Gloss makes no state call, so the StripeFinishes group keeps whatever state it
-                // last entered. Finishes not listed, such as NA, are treated the same way.
+                // Finishes not listed, such as NA, make no state call, so the StripeFinishes group
+                // keeps whatever state it last entered.
                 case ColorFinish.Gloss:
+                    control.GoToState("StripeGloss");
                     break;
                 case ColorFinish.Matte:
                     control.GoToState("StripeMatte");
