@@ -288,7 +288,7 @@ namespace Belridor.Gulliver.RealisticControls
                             // column-prefixed key, while one column uses the unprefixed
                             // 'QSSliderFaceplate'.
                             if (deviceModelView != null &&
-                                    deviceModelView.ModelInfo.FamilyCategoryInfoList[0].FamilyType == FamilyType.QSSlider)
+                                    deviceModelView.ModelInfo.FamilyCategoryInfoList.Any() && deviceModelView.ModelInfo.FamilyCategoryInfoList[0].FamilyType == FamilyType.QSSlider)
                             {
                                 if (totalDeviceColumns > 1)
                                 {
@@ -303,7 +303,7 @@ namespace Belridor.Gulliver.RealisticControls
                             else if (deviceModelView != null &&
                                      deviceModelView.ModelInfo.ControlStationDeviceInfo != null &&
                                      deviceModelView.ModelInfo.ControlStationDeviceInfo.DeviceProductType == DeviceProduct.STAC &&
-                                     deviceModelView.ModelInfo.FamilyCategoryInfoList[0].FamilyType == FamilyType.SeeTouch)
+                                     deviceModelView.ModelInfo.FamilyCategoryInfoList.Any() && deviceModelView.ModelInfo.FamilyCategoryInfoList[0].FamilyType == FamilyType.SeeTouch)
                             {
                                 // STAC SeeTouch devices always get the one-gang Euro template,
                                 // whatever the column count.
