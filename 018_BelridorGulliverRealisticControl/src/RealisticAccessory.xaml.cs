@@ -27,6 +27,11 @@ public partial class RealisticAccessory : RealisticControlBase
     private const string ResourceDictionaryName = "Accessories/AccessoriesResources.xaml";
 
     /// <summary>
+    /// Margin AccessoryImage has from the markup, restored before each insert picture is applied.
+    /// </summary>
+    private Thickness defaultImageMargin;
+
+    /// <summary>
     /// The current insert of this control will need.
     /// </summary>
     public AccessoryKits Insert
@@ -56,6 +61,7 @@ public partial class RealisticAccessory : RealisticControlBase
         // The property is registered on RealisticAccessory only, so d is always that type and this
         // cast cannot fail.
         var casted = (RealisticAccessory)d;
+        casted.AccessoryImage.Margin = casted.defaultImageMargin;
 
         // Only the new value decides the picture; the old value in e is never read, so the result
         // does not depend on which kit was shown before.
@@ -247,8 +253,8 @@ public partial class RealisticAccessory : RealisticControlBase
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("SCR-20-DDTR-DrawingBrush");
                 break;
 
-            // This is the only case that changes AccessoryImage's margin; every other case leaves
-            // the margin the rectangle already has.
+            // This is the only case that insets AccessoryImage; every other case keeps the margin
+            // the rectangle has from the markup.
             case AccessoryKits.MS1PS:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("MaestroOneLEDDrawingBrush");
                 // The Thickness order is left, top, right, bottom. If the rectangle stretches in a
@@ -304,5 +310,6 @@ public partial class RealisticAccessory : RealisticControlBase
         // This builds the markup and assigns the AccessoryImage field. Until it returns, the field
         // is null, and InsertChanged would fail if it ran.
         InitializeComponent();
+        defaultImageMargin = AccessoryImage.Margin;
     }
 }
