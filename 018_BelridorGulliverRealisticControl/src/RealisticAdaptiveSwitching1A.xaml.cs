@@ -22,7 +22,7 @@ namespace Belridor.Gulliver.RealisticControls
         private const string ResourceDictionaryName = "LoadWiringConfiguration/AdaptiveSwitching1AModule/RealisticAdaptiveSwitching1AResources.xaml";
 
         /// <summary>
-        /// This is a hard cast with no null check. Every DataContext the control receives must be a
+        /// This is a hard cast with no null check. Every non-null DataContext the control receives must be a
         /// LoadWiringReportConfiguration, or the handlers below fail.
         /// </summary>
         private LoadWiringReportConfiguration ReportData => (LoadWiringReportConfiguration)DataContext;
@@ -43,6 +43,10 @@ namespace Belridor.Gulliver.RealisticControls
         /// </summary>
         private void RealisticControlAdaptiveSwitchingModule_DataContextChanged(object sender, System.Windows.DependencyPropertyChangedEventArgs e)
         {
+            if (DataContext == null)
+            {
+                return;
+            }
             FillDrawingBrushes();
             SetDimensions();
         }
