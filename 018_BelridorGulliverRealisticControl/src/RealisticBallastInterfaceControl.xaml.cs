@@ -29,10 +29,13 @@ namespace Belridor.Gulliver.RealisticControls
         /// </summary>
         private const string ResourceDictionaryName = "BallastInterface/BallastInterfaceResources.xaml";
 
+        private Brush declaredFill;
+
         public RealisticBallastInterfaceControl()
             : base(ResourceDictionaryName)
         {
             InitializeComponent();
+            declaredFill = Device.Fill;
         }
 
         public Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType.BallastInterface BallastInterfaceType
@@ -58,11 +61,12 @@ namespace Belridor.Gulliver.RealisticControls
 
             switch (ballastInterfaceType)
             {
-                // Unknown, Custom and any unlisted value leave Fill as it was, so a drawing set
-                // for an earlier model stays visible.
+                // Unknown, Custom and any unlisted value restore the Fill declared in XAML.
                 case Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType.BallastInterface.Unknown:
+                    ballastInterface.Device.Fill = ballastInterface.declaredFill;
                     break;
                 case Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType.BallastInterface.Custom:
+                    ballastInterface.Device.Fill = ballastInterface.declaredFill;
                     break;
                 case Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType.BallastInterface.Fluorescent:
                     // FindResource throws if the key cannot be found in the control's resource
@@ -96,6 +100,7 @@ namespace Belridor.Gulliver.RealisticControls
                     ballastInterface.Device.Fill = ballastInterface.FindResource("BMJ_TVI-DrawingBrush") as DrawingBrush;
                     break;
                 default:
+                    ballastInterface.Device.Fill = ballastInterface.declaredFill;
                     break;
             }
         }
