@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.RealisticControls
 
         public static TextBox GetAdvancedEngravingNavigation(TextBox txt)
         {
-            return (TextBox)txt.GetValue(AdvancedEngravingNavigationProperty);
+            return txt.GetValue(AdvancedEngravingNavigationProperty) as TextBox;
         }
 
         public static void SetAdvancedEngravingNavigation(TextBox txt, object radioButton)
