@@ -37,6 +37,10 @@ namespace Belridor.Gulliver.RealisticControls
 
         private void RealisticControlEcoDaliModule_DataContextChanged(object sender, System.Windows.DependencyPropertyChangedEventArgs e)
         {
+            if (ReportData == null)
+            {
+                return;
+            }
             FillDrawingBrushes();
             ReArrangeDrawingBrushes();
             ReArrangeBlocksAndTextBlocks();
