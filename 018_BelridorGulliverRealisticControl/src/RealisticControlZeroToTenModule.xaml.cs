@@ -62,8 +62,10 @@ namespace Belridor.Gulliver.RealisticControls
 
         private void RealisticControlZeroToTenModule_DataContextChanged(object sender, System.Windows.DependencyPropertyChangedEventArgs e)
         {
-            // Both steps read the same ReportData and are redone in full on every DataContext
-            // change.
+            // Both steps read the same ReportData and are redone in full on every change to a
+            // non-null DataContext.
+            if (ReportData == null)
+                return;
             FillDrawingBrush();
             ReArrangeBlocksAndTextBlocks();
         }
