@@ -407,13 +407,12 @@ namespace Belridor.Gulliver.RealisticControls
                     case EnclosureType.QSDinRailRefresh:
                     {
                         // Only report items carry panel size and the control-panel flag. A
-                        // non-report item never gets past this test and always shows the small
-                        // satellite picture.
-                        if(item is ProjectReportItem projectReportItem)
+                        // non-report item, or a report item without a QSPanelSolution, never gets
+                        // past this test and always shows the small satellite picture.
+                        if(item is ProjectReportItem projectReportItem && projectReportItem.QSPanelSolution != null)
                         {
-                            // Report items reaching this case need a QSPanelSolution, since it is
-                            // read without a check. Standard size picks the small pair, every
-                            // other size the big pair; for example a Large non-control panel gives
+                            // Standard size picks the small pair, every other size the big pair;
+                            // for example a Large non-control panel gives
                             // RealisticQSDinRailBigSatelliteTemplate.
                             if(projectReportItem.QSPanelSolution.PanelSize == PowerPanelSize.Standard)
                             {
