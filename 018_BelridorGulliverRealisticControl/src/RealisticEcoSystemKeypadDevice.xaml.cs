@@ -59,14 +59,14 @@ public partial class RealisticEcoSystemKeypadDevice : RealisticControlBase
                 // resource is not a DrawingBrush.
                 c.Device.Fill = c.FindResource("CC-4BRLIR-DrawingBrush") as DrawingBrush;
                 c.path.Margin = new Thickness(9.348, 39.257, 12.884, 0);
-                // Only this layout sets the path height, so switching to BRLIR1 afterwards keeps
-                // the 25.887 height.
+                // Only this layout sets the path height; BRLIR1 clears it again.
                 c.path.Height = 25.887;
                 c.Hand.Margin = new Thickness(0, 49.185, 0, 0);
                 break;
             case EcoSystemButtonKits.BRLIR1:
                 c.Device.Fill = c.FindResource("CC-1BRLIR-DrawingBrush") as DrawingBrush;
                 c.path.Margin = new Thickness(9.348, 4.147, 12.884, 7.262);
+                c.path.ClearValue(FrameworkElement.HeightProperty);
                 // Negative right and bottom margins let Hand extend past the device's edge.
                 c.Hand.Margin = new Thickness(0, 0, -6.733, -15.285);
                 break;
