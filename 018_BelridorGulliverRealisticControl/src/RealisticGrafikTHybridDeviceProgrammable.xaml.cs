@@ -102,12 +102,21 @@ namespace Belridor.Gulliver.RealisticControls
             ctl.ChangeButtonKit(deviceChanged);
         }
 
+        private void ShowRuleLines(int count)
+        {
+            UIElement[] lines = { RuleLine1, RuleLine2, RuleLine3, RuleLine4, RuleLine5, RuleLine6, RuleLine7 };
+            for (int i = 0; i < lines.Length; i++)
+            {
+                lines[i].Visibility = i < count ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
+
         private void ChangeButtonKit(seeTouchWallButtonKits newButtonKit)
         {
             // Hiding all six first means each case only reveals what its kit needs. Without it,
             // moving from the 6-button kit to the 2-button kit would leave Button3 to Button6
-            // showing. The RuleLine rectangles are never hidden here; the cases below only move
-            // them.
+            // showing. The cases below move the RuleLine rectangles and hide those the kit does
+            // not use.
             Button1.Visibility = Visibility.Collapsed;
             Button2.Visibility = Visibility.Collapsed;
             Button3.Visibility = Visibility.Collapsed;
@@ -119,6 +128,7 @@ namespace Belridor.Gulliver.RealisticControls
                 case seeTouchWallButtonKits.NoButtonIconRules:
 
                     Device.Fill = null;
+                    ShowRuleLines(0);
                     break;
                 case seeTouchWallButtonKits._2Button:
 
@@ -144,6 +154,7 @@ namespace Belridor.Gulliver.RealisticControls
                     RuleLine1.Margin = new Thickness(45, 3, 0, 0);
                     RuleLine2.Margin = new Thickness(45, 129, 0, 0);
                     RuleLine3.Margin = new Thickness(45, 257, 0, 0);
+                    ShowRuleLines(3);
 
                     break;
                 case seeTouchWallButtonKits._4Button:
@@ -172,6 +183,7 @@ namespace Belridor.Gulliver.RealisticControls
                     RuleLine3.Margin = new Thickness(45, 129, 0, 0);
                     RuleLine4.Margin = new Thickness(45, 193, 0, 0);
                     RuleLine5.Margin = new Thickness(45, 257, 0, 0);
+                    ShowRuleLines(5);
 
                     break;
 
@@ -206,6 +218,7 @@ namespace Belridor.Gulliver.RealisticControls
                     RuleLine4.Margin = new Thickness(45, 155, 0, 0);
                     RuleLine5.Margin = new Thickness(45, 207, 0, 0);
                     RuleLine6.Margin = new Thickness(45, 258, 0, 0);
+                    ShowRuleLines(6);
                     break;
 
                 case seeTouchWallButtonKits._6Button:
@@ -244,6 +257,7 @@ namespace Belridor.Gulliver.RealisticControls
                     RuleLine5.Margin = new Thickness(45, 173, 0, 0);
                     RuleLine6.Margin = new Thickness(45, 216, 0, 0);
                     RuleLine7.Margin = new Thickness(45, 258, 0, 0);
+                    ShowRuleLines(7);
 
                     break;
 
