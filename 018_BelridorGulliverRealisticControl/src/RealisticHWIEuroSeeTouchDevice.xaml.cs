@@ -223,6 +223,7 @@ namespace Belridor.Gulliver.RealisticControls
                     device.Button8ColorRectangle.Visibility = Visibility.Visible;
                     device.Button9ColorRectangle.Visibility = Visibility.Visible;
                     device.Button10ColorRectangle.Visibility = Visibility.Visible;
+                    device.RaiseLowerColorRectangle.Visibility = Visibility.Visible;
                     device.IRWindow.Visibility = Visibility.Visible;
                     break;
                 // 10B artwork, the only kit that shows all ten button areas along with
