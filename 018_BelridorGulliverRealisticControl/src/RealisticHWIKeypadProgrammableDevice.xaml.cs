@@ -30,6 +30,8 @@ namespace Belridor.Gulliver.RealisticControls
         /// </summary>
         private const string ResourceDictionaryName = @"HWISeeTouchKeypads/HWISeeTouchKeypadResources.xaml";
 
+        private readonly double button7DefaultTop;
+
         #endregion
 
         #region Constructor
@@ -42,6 +44,7 @@ namespace Belridor.Gulliver.RealisticControls
         public RealisticHWIKeypadProgrammableDevice() : base(ResourceDictionaryName)
         {
             this.InitializeComponent();
+            button7DefaultTop = (double)Button7.GetValue(Canvas.TopProperty);
         }
 
         #endregion
@@ -336,11 +339,14 @@ namespace Belridor.Gulliver.RealisticControls
             Button4.Height = 23;
             Button3.SetValue(Canvas.TopProperty, 46.0);
             Button4.SetValue(Canvas.TopProperty, 69.0);
-            // Only Button3 and Button4 get their style, margin and height restored here. Tops,
-            // sizes and styles that the cases below set on other buttons carry over into later kit
-            // changes.
+            // Button3 and Button4 get their style, margin and height restored here, Button6 and
+            // Button7 their style, and Button7 its top. Other tops, sizes and styles that the cases
+            // below set carry over into later kit changes.
             Button3.Style = FindResource("ProgrammableHWIKeypadButtonStyle") as Style;
             Button4.Style = FindResource("ProgrammableHWIKeypadButtonStyle") as Style;
+            Button6.Style = FindResource("ProgrammableHWIKeypadButtonStyle") as Style;
+            Button7.Style = FindResource("ProgrammableHWIKeypadButtonStyle") as Style;
+            Button7.SetValue(Canvas.TopProperty, button7DefaultTop);
             Button3.Margin = new Thickness(0);
             Button4.Margin = new Thickness(0);
             Button5.SetValue(Canvas.TopProperty, 92.0);
@@ -485,9 +491,8 @@ namespace Belridor.Gulliver.RealisticControls
                     SelectedComponent = Button1;
                     break;
 
-                // Button6 and Button7 switch to the style without an LED. That style is not
-                // restored at the top of this method, so both buttons keep it after a later kit
-                // change.
+                // Button6 and Button7 switch to the style without an LED. The top of this method
+                // restores their usual style on a later kit change.
                 case ModelAppearanceType.seeTouchWallButtonKits._4c2rl:
                     Button1.Visibility = Visibility.Visible;
                     Button2.Visibility = Visibility.Visible;
@@ -528,7 +533,7 @@ namespace Belridor.Gulliver.RealisticControls
                     SelectedComponent = Button2;
                     break;
 
-                // Button7 moves to Canvas.Top 136; the reset block does not restore this position.
+                // Button7 moves to Canvas.Top 136; the reset block restores its original position.
                 case ModelAppearanceType.seeTouchWallButtonKits._3b3b:
                 case ModelAppearanceType.seeTouchWallButtonKits._2brl2brl:
                     Button1.Visibility = Visibility.Visible;
