@@ -118,7 +118,7 @@ namespace Belridor.Gulliver.RealisticControls
                 // Only the device in gang position 0 resets the list box, so on a multi-gang
                 // station the first device's first engraving slot becomes current. Indexing [0]
                 // needs FaceplateEngravingsData to hold at least one entry.
-                if (controlStationDeviceModelView.GangPosition == 0 && realisticControlStationListBox != null)
+                if (controlStationDeviceModelView != null && controlStationDeviceModelView.GangPosition == 0 && realisticControlStationListBox != null)
                 {
                     // Initially set the current item to be the first textbox on the faceplate.
                     realisticControlStationListBox.IndexOfDeviceSelectedForFaceplateEngraving = 0;
@@ -178,7 +178,7 @@ namespace Belridor.Gulliver.RealisticControls
 
                 // Same slot reset as in the six-button branch, run once the nine-button layout is
                 // in place.
-                if (controlStationDeviceModelView.GangPosition == 0 && realisticControlStationListBox != null)
+                if (controlStationDeviceModelView != null && controlStationDeviceModelView.GangPosition == 0 && realisticControlStationListBox != null)
                 {
                     // Initially set the current item to be the first textbox on the faceplate.
                     realisticControlStationListBox.IndexOfDeviceSelectedForFaceplateEngraving = 0;
