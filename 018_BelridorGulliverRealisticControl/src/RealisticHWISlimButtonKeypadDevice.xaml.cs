@@ -2,11 +2,11 @@
  * Draws a slim wall keypad in WPF and rearranges it whenever the ButtonKit dependency property
  * changes. The change callback resizes the Device rectangle and picks its drawing brush. It also
  * shows or hides the named button colour rectangles and engraving text boxes declared in the
- * companion XAML and moves them by margin. All layout state lives in those named elements, and
- * each run of the callback overwrites only the properties its branch touches, so anything a branch
- * leaves alone keeps the value from the previous variant. Device is declared after the colour
- * rectangles in the XAML, so its brush paints on top of them. ButtonKitColor is a separate brush
- * property with a white default.
+ * companion XAML and moves them by margin. All layout state lives in those named elements. Each
+ * run of the callback first resets the height and the canvases, then overwrites only the properties
+ * its branch touches, so anything else a branch leaves alone keeps the value from the previous
+ * variant. Device is declared after the colour rectangles in the XAML, so its brush paints on top
+ * of them. ButtonKitColor is a separate brush property with a white default.
  */
 #region Using Directives
 
@@ -65,6 +65,19 @@ namespace Belridor.Gulliver.RealisticControls
             // Starts from a width of 150. The FiveButton and TenButton branches keep it, while the
             // Slim5BNoIR branch (97) and the default branch (200) replace it.
             thisObj.Device.Width = 150;
+
+            // Height goes back to the XAML value, recorded on the first kit change, and the
+            // canvases to the layout every kit but Slim5BNoIR uses; only that branch replaces them.
+            if (thisObj._xamlDeviceHeight == null)
+            {
+                thisObj._xamlDeviceHeight = thisObj.Device.Height;
+            }
+            thisObj.Device.Height = thisObj._xamlDeviceHeight.Value;
+            thisObj.InsertCanvas.Visibility = Visibility.Hidden;
+            thisObj.FaceplateColorRectangle.Visibility = Visibility.Visible;
+            thisObj.ButtonColorRectangle.Visibility = Visibility.Visible;
+            thisObj.FaceplateEngravingControls.Visibility = Visibility.Visible;
+            thisObj.Slim5IREditableFaceplateEngravingControls.Visibility = Visibility.Hidden;
 
             // The switch reads the new value from the event arguments rather than from ButtonKit,
             // though both hold the same value inside the callback.
@@ -328,6 +341,11 @@ namespace Belridor.Gulliver.RealisticControls
         /// Relative path of the keypad's resource dictionary, handed to the base constructor.
         /// </summary>
         private const string ResourceDictionaryName = "HWISlimButtonKeypad/HWISlimButtonKeypadResources.xaml";
+
+        /// <summary>
+        /// Device height from the XAML, recorded on the first kit change.
+        /// </summary>
+        private double? _xamlDeviceHeight;
 
         /// <summary>
         /// Brush for the button kit colour, white by default. The default brush is created once at
