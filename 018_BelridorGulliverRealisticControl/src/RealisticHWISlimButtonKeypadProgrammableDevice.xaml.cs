@@ -79,6 +79,16 @@ namespace Belridor.Gulliver.RealisticControls
             // this reset they would keep 97 or 200 from an earlier IR or 15B kit.
             rhslimbkp.Device.Width = 150;
 
+            // Baseline canvas visibility for the regular kits. The IR case below overrides it, so
+            // the regular kits do not keep the canvases an earlier IR kit showed or hid.
+            rhslimbkp.InsertCanvas.Visibility = Visibility.Hidden;
+            rhslimbkp.FaceplateColorRectangle.Visibility = Visibility.Visible;
+            rhslimbkp.Slim5IRButtonDetails.Visibility = Visibility.Hidden;
+            rhslimbkp.Slim5IREditableFaceplateEngravingControls.Visibility = Visibility.Hidden;
+            rhslimbkp.SlimButtons.Visibility = Visibility.Visible;
+            rhslimbkp.ButtonColorCanvas.Visibility = Visibility.Visible;
+            rhslimbkp.EditableFaceplateEngravingControls.Visibility = Visibility.Visible;
+
             // Every button case sets the face brush first, then the colour rectangles, then the
             // engraving box positions, and finally does the gang preselection. The IR case
             // replaces the regular canvases instead.
