@@ -18,6 +18,8 @@ namespace Belridor.Gulliver.RealisticControls
     {
         private const string ResourceDictionaryName = "LoadBox/LoadBoxResources.xaml";
 
+        private double genericDeviceWidth;
+
         public ModelAppearanceType.LoadBox LoadBoxType
         {
             get { return (ModelAppearanceType.LoadBox)this.GetValue(LoadBoxTypeProperty); }
@@ -44,8 +46,8 @@ namespace Belridor.Gulliver.RealisticControls
             {
                 case ModelAppearanceType.LoadBox.Generic:
                     {
-                        // Generic sets only the brush, so Device keeps whatever width it already
-                        // has, including 1050 if another variant set that width earlier.
+                        // Generic restores the width Device had after initialisation, then sets the brush.
+                        control.Device.Width = control.genericDeviceWidth;
                         control.Device.Fill = control.FindResource("LBX-DrawingBrush") as DrawingBrush;
                     }
                     break;
@@ -69,6 +71,7 @@ namespace Belridor.Gulliver.RealisticControls
         public RealisticLoadBox() : base(ResourceDictionaryName)
         {
             this.InitializeComponent();
+            this.genericDeviceWidth = this.Device.Width;
         }
     }
 }
