@@ -56,15 +56,17 @@ namespace Belridor.Gulliver.RealisticControls
         }
 
         /// <summary>
-        /// Each case sets only the parts that matter to its kit, and any part it leaves out keeps
-        /// its previous visibility. An enum value with no case changes nothing. The state name
-        /// passed to GoToState must match a VisualState in the Kits group of the XAML.
+        /// The Maestro_Dimmer canvas is shown first, so only Empty hides it. Each case sets only
+        /// the parts that matter to its kit, and any part it leaves out keeps its previous
+        /// visibility. The state name passed to GoToState must match a VisualState in the Kits
+        /// group of the XAML.
         /// </summary>
         private static void InsertChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             // The cast holds because the property is registered with RealisticMaestro as owner, so
             // d is always this control or a subclass.
             RealisticMaestro ctrl = (RealisticMaestro)d;
+            ctrl.Maestro_Dimmer.Visibility = Visibility.Visible;
             switch ((ModelAppearanceType.MaestroColorChangeKits)(e.NewValue))
             {
                 case ModelAppearanceType.MaestroColorChangeKits.Empty:
