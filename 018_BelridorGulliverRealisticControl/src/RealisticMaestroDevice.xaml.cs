@@ -31,6 +31,11 @@ namespace Belridor.Gulliver.RealisticControls
         /// </summary>
         private const string ResourceDictionaryName = "Maestro/MaestroResources.xaml";
 
+        /// <summary>
+        /// Margin of the Device rectangle as set by the XAML, restored before each kit is applied.
+        /// </summary>
+        private Thickness deviceDefaultMargin;
+
         #endregion
 
         #region public static read-only dependency properties
@@ -105,8 +110,9 @@ DependencyProperty.Register("Insert",
             var device = (RealisticMaestroDevice)d;
 
             // WPF calls this only when the value actually changes, so the default None never
-            // reaches this switch on a fresh control. Kits not listed below leave Fill and Margin
-            // as they were.
+            // reaches this switch on a fresh control. Margin is first restored to its XAML value;
+            // kits not listed below leave Fill as it was.
+            device.Device.Margin = device.deviceDefaultMargin;
             switch ((ModelAppearanceType.MaestroColorChangeKits)e.NewValue)
             {
                 case ModelAppearanceType.MaestroColorChangeKits.None:
@@ -256,6 +262,7 @@ DependencyProperty.Register("Insert",
             // Builds the XAML tree and assigns named fields such as Device. Until this runs Device
             // is null, and both property handlers write to it.
             InitializeComponent();
+            deviceDefaultMargin = Device.Margin;
         }
         #endregion
     }
