@@ -263,11 +263,10 @@ namespace Belridor.Gulliver.RealisticControls
         }
 
         /// <summary>
-        /// Sets the control and the Device rectangle to the same width. The four plain one-column
-        /// kits get 86 and the nine two-column kits get 209.625. Any other kit, including the
-        /// International and Standard one-column variants and NotSelected, matches no case and
-        /// keeps the width the control already had: 86 from the XAML, or 209.625 if an earlier
-        /// two-column kit widened it.
+        /// Sets the control and the Device rectangle to the same width. All one-column kits,
+        /// including the International and Standard variants, get 86 and the nine two-column kits
+        /// get 209.625. NotSelected matches no case and keeps the width the control already had:
+        /// 86 from the XAML, or 209.625 if an earlier two-column kit widened it.
         /// </summary>
         private static void SetWidth(RealisticPalladiomIntlProgrammableDevice csd, ModelAppearanceType.PalladiomInternationalKits buttonKit)
         {
@@ -277,6 +276,36 @@ namespace Belridor.Gulliver.RealisticControls
                 case ModelAppearanceType.PalladiomInternationalKits.ThreeB:
                 case ModelAppearanceType.PalladiomInternationalKits.FourB:
                 case ModelAppearanceType.PalladiomInternationalKits.ThreeBRL:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalTwoButtonCCO:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalTwoButtonCCF:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalTwoButtonCCI:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalTwoButtonCE:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalTwoButtonCCOT:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalTwoButtonCCFT:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalTwoButtonCCIT:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalTwoButtonCET:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalThreeButtonC:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalThreeButtonCT:
+                case ModelAppearanceType.PalladiomInternationalKits.StandardThreeButtonCER:
+                case ModelAppearanceType.PalladiomInternationalKits.StandardThreeButtonCET:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalStandardThreeButtonCER:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalStandardThreeButtonCET:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonC:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonScene:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonSceneOn:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonRaiseLower:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonShade:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonSheer:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonBlackout:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonHospitality:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonCT:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonSceneT:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonSceneOnT:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonRaiseLowerT:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonShadeT:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonSheerT:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonBlackoutT:
+                case ModelAppearanceType.PalladiomInternationalKits.InternationalFourButtonHospitalityT:
                     // Device and the control are kept equal, so the faceplate brush on the
                     // rectangle spans exactly the control's width.
                     csd.Device.Width = 86;
