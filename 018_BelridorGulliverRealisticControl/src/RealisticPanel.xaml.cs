@@ -41,6 +41,7 @@ namespace Belridor.Gulliver.RealisticControls
             // PNLTypeChanged are resolved with FindResource on this control, so they must be
             // reachable from its resources.
             this.InitializeComponent();
+            PNLTypeChanged(this, new DependencyPropertyChangedEventArgs(PNLTypeProperty, null, this.PNLType));
         }
         #endregion Constructors
 
@@ -63,8 +64,8 @@ namespace Belridor.Gulliver.RealisticControls
         public ModelAppearanceType.PNLKits PNLType
         {
             // The callback runs only when the value actually changes, so the default HWI_PNL_8D
-            // never triggers it. A new panel therefore keeps the XAML's unfilled Device until
-            // PNLType is set to a different kit.
+            // never triggers it. The constructor therefore draws the current kit once, so a new
+            // panel shows the default kit.
             get { return (ModelAppearanceType.PNLKits)GetValue(PNLTypeProperty); }
             set { SetValue(PNLTypeProperty, value); }
         }
