@@ -23,7 +23,12 @@ namespace Belridor.Gulliver.RealisticControls
             :base(ResourceDictionaryName)                              
         {
             InitializeComponent();            
+            defaultFrameWidth = frame.Width;
+            defaultFrameHeight = frame.Height;
         }
+
+        private readonly double defaultFrameWidth;
+        private readonly double defaultFrameHeight;
 
         #endregion
 
@@ -64,19 +69,22 @@ namespace Belridor.Gulliver.RealisticControls
             {
                 case LEDLM1L:
                     rpm.hub.Fill = rpm.FindResource("RealisticQP5_1LDrawingBrush") as DrawingBrush;
+                    rpm.RestoreFrameSize();
                     break;
                 case LEDLM2L:
                     rpm.hub.Fill = rpm.FindResource("RealisticQP5_2LDrawingBrush") as DrawingBrush;
+                    rpm.RestoreFrameSize();
                     break;
                 case Phonenix1L2ELinear:
                     rpm.hub.Fill = rpm.FindResource("RealisticQP5_2L_EMDrawingBrush") as DrawingBrush;
+                    rpm.RestoreFrameSize();
                     break;
                 case LEDLM4L:
                     rpm.hub.Fill = rpm.FindResource("RealisticQP5_4LDrawingBrush") as DrawingBrush;
+                    rpm.RestoreFrameSize();
                     break;
-                // All three recessed variants set the frame to 290 by 255. The other cases never
-                // reset the frame size, so after a recessed variant the frame stays 290 by 255
-                // when a non-recessed variant is chosen.
+                // All three recessed variants set the frame to 290 by 255. The other listed cases
+                // restore the frame size it had when the control was created.
                 case Recessed1L2E:
                     rpm.hub.Fill = rpm.FindResource("RealisticPhoenix1L2EDrawingBrush") as DrawingBrush;
                     rpm.frame.Width = 290;
@@ -94,8 +102,15 @@ namespace Belridor.Gulliver.RealisticControls
                     break;
                 case FeatureHub2E1L:
                     rpm.hub.Fill = rpm.FindResource("RealisticQP8DrawingBrush") as DrawingBrush;
+                    rpm.RestoreFrameSize();
                     break;
             }
+        }
+
+        private void RestoreFrameSize()
+        {
+            frame.Width = defaultFrameWidth;
+            frame.Height = defaultFrameHeight;
         }
 
         #endregion
