@@ -14,11 +14,12 @@ namespace Belridor.Gulliver.RealisticControls
 
         protected override Rect[] CalculateRects(Size panelSize)
         {
-            // The zero is written to the field itself, and nothing in this class sets it back to
-            // 12. Without a list box parent, the offset stays unchanged.
+            // The zero applies to this layout pass only; the field keeps its value of 12.
+            // Without a list box parent, the offset stays unchanged.
+            var borderOffset = this.PICO_BORDER_OFFSET;
             if (UIHelper.FindVisualParent<RealisticControlStationListBox>(this) is { DisplayPicoPedestal: false })
             {
-                this.PICO_BORDER_OFFSET = 0;
+                borderOffset = 0;
             }
 
             var rect = new Rect[this.InternalChildren.Count];
@@ -29,7 +30,7 @@ namespace Belridor.Gulliver.RealisticControls
                 rect[i] = new Rect(xPos, 0, this.ItemWidth, this.ItemHeight);
 
                 // With ItemWidth 86 and the 12 offset, children start at x = 0, 74 and 148.
-                xPos += this.ItemWidth - this.PICO_BORDER_OFFSET;
+                xPos += this.ItemWidth - borderOffset;
             }
 
             return rect;
