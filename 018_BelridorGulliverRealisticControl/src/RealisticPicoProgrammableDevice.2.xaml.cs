@@ -102,16 +102,19 @@ namespace Belridor.Gulliver.RealisticControls
         }
 
         /// <summary>
-        /// The grid ends visible only when PicoType is not BLANK and IsShowProgrammingTarget is
-        /// true; otherwise it stays collapsed and no slot or label is touched.
+        /// Slots 2 to 4 are collapsed on every call. The grid ends visible only when PicoType is
+        /// not BLANK and IsShowProgrammingTarget is true; otherwise it stays collapsed and no
+        /// label is touched.
         /// </summary>
         private static void SetupProgrammingTargetAnnotation(RealisticPicoProgrammableDevice csd)
         {
             // Collapsing first means clearing IsShowProgrammingTarget or switching to BLANK hides
-            // the whole annotation. Only the grid is reset here; the TargetLocation slots are
-            // never collapsed by this method, so a slot an earlier call made visible stays visible
-            // even when the new layout does not use it.
+            // the whole annotation. The grid and slots 2 to 4 are reset here, so a slot an earlier
+            // call made visible is hidden when the new layout does not use it.
             csd.ProgrammingTargetGrid.Visibility = Visibility.Collapsed;
+            csd.TargetLocation2.Visibility = Visibility.Collapsed;
+            csd.TargetLocation3.Visibility = Visibility.Collapsed;
+            csd.TargetLocation4.Visibility = Visibility.Collapsed;
             if (csd.PicoType != PicoKits.BLANK && csd.IsShowProgrammingTarget)
             {
                 // A separate TextBlock per slot is needed because a WPF element can have only one
