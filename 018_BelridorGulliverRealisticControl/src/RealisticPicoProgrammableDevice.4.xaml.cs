@@ -178,7 +178,7 @@ namespace Belridor.Gulliver.RealisticControls
                 // The vertical master-bedroom and white quiz four-button layouts show two left
                 // spots on the top button, one centred spot each on the raise and lower buttons,
                 // and two left spots on the bottom button. The NoBottomLeftEngrave variants are
-                // grouped here, so this method still turns on BottomButtonBottomLeft for them.
+                // grouped here, but this method does not turn on BottomButtonBottomLeft for them.
                 case ModelAppearanceType.PicoKits.PicoKits4ButtonMasterBedroomStyle:
                 case ModelAppearanceType.PicoKits.PicoKits4ButtonMasterBedroomStyle90Degrees:
                 case ModelAppearanceType.PicoKits.PicoKits4ButtonMasterBedroomStyle180Degrees:
@@ -194,15 +194,20 @@ namespace Belridor.Gulliver.RealisticControls
                     (csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL).Visibility = Visibility.Visible;
                     (csd.LowerButtonCenterEngravingLocation_VA2BRL3BRL).Visibility = Visibility.Visible;
                     (csd.BottomButtonTopLeftEngravingLocation_VA2BRL3B3BRL).Visibility = Visibility.Visible;
-                    (csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL).Visibility = Visibility.Visible;
-                    // Six spots are now visible for this block; every one of them is the
+                    if (csd.PicoType != ModelAppearanceType.PicoKits.PicoKits4ButtonMasterBedroomStyleNoBottomLeftEngrave
+                        && csd.PicoType != ModelAppearanceType.PicoKits.PicoKits4ButtonMasterBedroomStyleNoBottomLeftEngrave90Degrees
+                        && csd.PicoType != ModelAppearanceType.PicoKits.PicoKits4ButtonMasterBedroomStyleNoBottomLeftEngrave180Degrees)
+                    {
+                        (csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL).Visibility = Visibility.Visible;
+                    }
+                    // Up to six spots are now visible for this block; every one of them is the
                     // _VA2B-style element, not the _4B set used just below.
                     break;
                 // The horizontal four-button layouts, in every rotation, use the separate
                 // _4B/_4Button element set. That is one top-left spot on the top button, centred
                 // raise and lower spots, and two left spots on the bottom button, five in all. The
-                // NoBottomLeftEngrave horizontal variants sit in this block and receive the same
-                // five spots.
+                // NoBottomLeftEngrave horizontal variants sit in this block and receive all of
+                // these spots except the bottom-left one.
                 case ModelAppearanceType.PicoKits.PicoKits4ButtonBelridorHorizontal:
                 case ModelAppearanceType.PicoKits.PicoKits4ButtonBelridorHorizontalNoBottomLeftEngrave:
                 case ModelAppearanceType.PicoKits.PicoKits4ButtonBelridorHorizontal180Degrees:
@@ -222,7 +227,12 @@ namespace Belridor.Gulliver.RealisticControls
                     (csd.RaiseButtonCenterEngravingLocation_4B).Visibility = Visibility.Visible;
                     (csd.LowerButtonCenterEngravingLocation_4B).Visibility = Visibility.Visible;
                     (csd.BottomButtonTopLeftEngravingLocation_4B).Visibility = Visibility.Visible;
-                    (csd.BottomButtonBottomLeftEngravingLocation_4Button).Visibility = Visibility.Visible;
+                    if (csd.PicoType != ModelAppearanceType.PicoKits.PicoKits4ButtonBelridorHorizontalNoBottomLeftEngrave
+                        && csd.PicoType != ModelAppearanceType.PicoKits.PicoKits4ButtonBelridorHorizontalNoBottomLeftEngrave180Degrees
+                        && csd.PicoType != ModelAppearanceType.PicoKits.PicoKits4ButtonBelridorHorizontalNoBottomLeftEngrave90Degrees)
+                    {
+                        (csd.BottomButtonBottomLeftEngravingLocation_4Button).Visibility = Visibility.Visible;
+                    }
                     break;
                 // The vertical quiz and master-bedroom four-button layouts use the centred _4BH
                 // elements, one per button. The bottom button also gets the _4BL element as a
