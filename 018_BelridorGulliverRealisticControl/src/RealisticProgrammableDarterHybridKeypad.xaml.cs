@@ -103,9 +103,9 @@ namespace Belridor.Gulliver.RealisticControls
         }
 
         /// <summary>
-        /// Collapses the six numbered buttons and their engraving-image buttons, then shows and
-        /// sizes the ones for the model. For a model not listed, all six stay collapsed and
-        /// SelectedComponent keeps its old value.
+        /// Collapses the six numbered buttons, the raise and lower buttons and their
+        /// engraving-image buttons, then shows and sizes the ones for the model. For a model not
+        /// listed, all stay collapsed and SelectedComponent keeps its old value.
         /// </summary>
         private void ChangeButtonKit(ModelAppearanceType.DarterDevices newModel)
         {
@@ -116,6 +116,8 @@ namespace Belridor.Gulliver.RealisticControls
             Button4.Visibility = Visibility.Collapsed;
             Button5.Visibility = Visibility.Collapsed;
             Button6.Visibility = Visibility.Collapsed;
+            ButtonRaise.Visibility = Visibility.Collapsed;
+            ButtonLower.Visibility = Visibility.Collapsed;
 
             // Image buttons follow the same visibility as their device buttons so a hidden button
             // leaves no clickable engraving behind.
@@ -125,6 +127,8 @@ namespace Belridor.Gulliver.RealisticControls
             Button4_EngravingImage.Visibility = Visibility.Collapsed;
             Button5_EngravingImage.Visibility = Visibility.Collapsed;
             Button6_EngravingImage.Visibility = Visibility.Collapsed;
+            ButtonRaise_EngravingImage.Visibility = Visibility.Collapsed;
+            ButtonLower_EngravingImage.Visibility = Visibility.Collapsed;
 
             // Engraving areas are collapsed here only so none stay visible from the previous
             // model; the areas for the new model are shown later by SetupEngravingLocations.
@@ -146,7 +150,7 @@ namespace Belridor.Gulliver.RealisticControls
                     this.Button5_EngravingImage.Height = 110;
 
                     this.Button2Engraving.Height = 110;
-                    this.Button6Engraving.Height = 110;
+                    this.Button5Engraving.Height = 110;
 
                     this.Button1_2bEngravingImage.Height = 110;
                     this.Button2_2bEngravingImage.Height = 110;
