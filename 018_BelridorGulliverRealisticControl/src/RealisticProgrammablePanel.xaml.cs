@@ -343,12 +343,14 @@ namespace Belridor.Gulliver.RealisticControls
                 {
                     // For HQDR_9path_240, slot 12 stays at top 640 and 13 moves from 680 to 667,
                     // with both shrinking from 37 to 25 high. Slot 14 appears at 695, so the bands
-                    // are 640–665, 667–692 and 695–720. Slot 14's left and width are not written
-                    // here, so it uses whatever values it already has.
+                    // are 640–665, 667–692 and 695–720. Slot 14 takes left 50 and the standard
+                    // width of 54, like slots 12 and 13.
                     panel.PlaceHolder12.Height = 25;
                     panel.PlaceHolder13.Height = 25;
                     panel.PlaceHolder13.SetValue(Canvas.TopProperty, 667d);
                     panel.PlaceHolder14.Height = 25;
+                    panel.PlaceHolder14.Width = 54;
+                    panel.PlaceHolder14.SetValue(Canvas.LeftProperty, 50d);
                     panel.PlaceHolder14.SetValue(Canvas.TopProperty, 695d);
                     panel.PlaceHolder14.Visibility = Visibility.Visible;
                 }
@@ -824,8 +826,8 @@ namespace Belridor.Gulliver.RealisticControls
                         panel.PlaceHolder7.Width = slotWidth;
                         // Slot 7 covers 380–410, slot 8 covers 415–445, and slot 9 covers 435–450.
                         // Slot 9 overlaps slot 8 by 10 units, and its ZIndex of 6 beats slot 8's
-                        // 5, so a click between 435 and 445 goes to slot 9. Slot 9 stays hidden
-                        // from the XAML until the wire landing board shows it.
+                        // 5, so a click between 435 and 445 goes to slot 9. Slot 9 is hidden
+                        // here until the wire landing board shows it.
                         panel.PlaceHolder7.Height = 30;
                         panel.PlaceHolder8.SetValue(Canvas.LeftProperty, 10d);
                         panel.PlaceHolder8.SetValue(Canvas.TopProperty, 415d);
@@ -837,6 +839,7 @@ namespace Belridor.Gulliver.RealisticControls
                         panel.PlaceHolder9.Width = slotWidth;
                         panel.PlaceHolder9.Height = 15;
                         panel.PlaceHolder9.SetValue(Canvas.ZIndexProperty, 6);
+                        panel.PlaceHolder9.Visibility = Visibility.Hidden;
                         panel.Device.Fill = panel.FindResource("DR4-Panel-Brush") as DrawingBrush;
                         panel.MICSPlaceHolder.Visibility = Visibility.Hidden;
                     }break;                
@@ -1388,8 +1391,9 @@ namespace Belridor.Gulliver.RealisticControls
                         panel.PlaceHolder12.SetValue(Canvas.LeftProperty, 50d);
                         panel.PlaceHolder12.SetValue(Canvas.TopProperty, 680d);
                         // Slot 13 is given a 15-high place at 710, under slot 12's band of
-                        // 680–717. Its visibility is not set here, so it stays hidden from the
-                        // XAML until the wire landing board callback shows it.
+                        // 680–717. It is hidden here until the wire landing board callback shows
+                        // it.
+                        panel.PlaceHolder13.Visibility = Visibility.Hidden;
                         panel.PlaceHolder13.Height = 15;
                         panel.PlaceHolder13.Width = slotWidth;
                         panel.PlaceHolder13.SetValue(Canvas.LeftProperty, 50d);
