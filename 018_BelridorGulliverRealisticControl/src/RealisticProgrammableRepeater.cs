@@ -217,14 +217,16 @@ namespace Belridor.Gulliver.RealisticControls
             SizeF proposedSize;
 
             // The 1×1 bitmap only supplies a Graphics object to measure with; nothing is drawn.
-            using (Graphics graphic = Graphics.FromImage(new Bitmap(1, 1)))
+            using (Bitmap bitmap = new Bitmap(1, 1))
+            using (Graphics graphic = Graphics.FromImage(bitmap))
+            using (Font font = new Font(this.FontFamily.Source, 10.0f, System.Drawing.FontStyle.Regular))
             {
                 // Measuring in inches makes the returned width an inch value rather than pixels.
                 graphic.PageUnit = GraphicsUnit.Inch;
                 // The space sits between two bars so MeasureString does not drop it as trailing
                 // whitespace. Any fixed padding also cancels out in the subtraction below.
-                totalSize = graphic.MeasureString("||", new Font(this.FontFamily.FamilyNames.ToString(), 10.0f, System.Drawing.FontStyle.Regular));
-                proposedSize = graphic.MeasureString("| |", new Font(this.FontFamily.FamilyNames.ToString(), 10.0f, System.Drawing.FontStyle.Regular));
+                totalSize = graphic.MeasureString("||", font);
+                proposedSize = graphic.MeasureString("| |", font);
             }
             // For example, if "||" measures 0.10 in and "| |" measures 0.14 in, the result is 0.04
             // in.
