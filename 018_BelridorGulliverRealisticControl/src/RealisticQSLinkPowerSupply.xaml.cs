@@ -52,6 +52,8 @@ namespace Belridor.Gulliver.RealisticControls
             // The default value QSPS_24V_DIN does not run this callback, so nothing here assigns a
             // fill until PowerSupplyType is set to a different value. Setting the same value again
             // does not rerun it either.
+            if ((ModelAppearanceType.PowerSupplyType)e.OldValue == ModelAppearanceType.PowerSupplyType.QSPS_24V_JBox)
+                powerSupply.ModelNumberTextBlock.Visibility = Visibility.Visible;
             switch ((ModelAppearanceType.PowerSupplyType)e.NewValue)
             {
                 case ModelAppearanceType.PowerSupplyType.SPD_24V_DIN:                    
@@ -82,8 +84,8 @@ namespace Belridor.Gulliver.RealisticControls
                     powerSupply.PowerSupplyControl.SetResourceReference(Shape.FillProperty, "QSPS-35V-JBox-PowerSupply-DrawingBrush");
                     break;
                 case ModelAppearanceType.PowerSupplyType.QSPS_24V_JBox:
-                    // Only this case touches the text block, and no case here sets its Visibility
-                    // back, so the model number stays hidden after a later change of type.
+                    // Only this case hides the text block; changing away from this type makes the
+                    // model number visible again.
                     powerSupply.ModelNumberTextBlock.Visibility = Visibility.Hidden;
                     powerSupply.PowerSupplyControl.SetResourceReference(Shape.FillProperty, "QSPS-JBox-PowerSupply-DrawingBrush");
                     break;
