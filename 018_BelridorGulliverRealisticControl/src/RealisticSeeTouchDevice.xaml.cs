@@ -77,6 +77,8 @@ namespace Belridor.Gulliver.RealisticControls
             // that set them Visible again.
             _updatedRealDevice.ButtonKitColorUpperMiddleRectangle.Visibility = Visibility.Collapsed;
             _updatedRealDevice.ButtonKitColorLowerMiddleRectangle.Visibility = Visibility.Collapsed;
+            // The air-gap switch canvas is collapsed too, and only the cases that need it show it.
+            _updatedRealDevice.AirGapSwitchCanvas.Visibility = Visibility.Collapsed;
 
             // A kit with no case here keeps the defaults above, and Device.Fill keeps the brush it
             // already had. Across the cases the top height steps by about 25.1 per stacked area:
