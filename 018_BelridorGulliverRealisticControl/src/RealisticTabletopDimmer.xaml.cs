@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.RealisticControls
             device.CollapseVisibility();
             // Color.ToString gives #AARRGGBB text, so Colors.Black reads as #FF000000; a colour
             // that differs in any channel, alpha included, reaches the default branch.
-            switch( ((SolidColorBrush)e.NewValue).Color.ToString() )
+            switch( e.NewValue is SolidColorBrush ? ((SolidColorBrush)e.NewValue).Color.ToString() : string.Empty )
             {
                 case "#FF000000":
                     device.Chord___Black.Visibility = Visibility.Visible;
