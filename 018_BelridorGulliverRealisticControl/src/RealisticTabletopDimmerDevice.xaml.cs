@@ -53,7 +53,7 @@ namespace Belridor.Gulliver.RealisticControls
             device.CollapseVisibility();
             // The colour's #AARRGGBB text is compared exactly, so a brush with the same colour but
             // a different alpha does not count as a match.
-            switch( ((SolidColorBrush)e.NewValue).Color.ToString() )
+            switch( e.NewValue is SolidColorBrush ? ((SolidColorBrush)e.NewValue).Color.ToString() : string.Empty )
             {
                 case "#FF000000":
                     device.BlackCord.Visibility = Visibility.Visible;
