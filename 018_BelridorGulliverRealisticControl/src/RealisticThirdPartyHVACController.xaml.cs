@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.RealisticControls
             // Compares the upper-cased name against exact literals, so case does not matter but
             // spacing and punctuation do. For example "touch-n" becomes TOUCH-N and matches, while
             // a name with one extra space falls to the default.
-            switch (((string)e.NewValue).ToUpper())
+            switch (((string)e.NewValue).ToUpperInvariant())
             {
                 case "COOLMASTERNET (0.5°C/1°F PRECISION)":
                 case "COOLMASTERNET (1°C/1°F  PRECISION)":
@@ -178,9 +178,10 @@ namespace Belridor.Gulliver.RealisticControls
         }
 
         /// <summary>
-        /// Sets width 45 for the kit pictures but never touches the height. The height therefore
-        /// stays at whatever the model callback last left, for example 50 after its reset, or unset
-        /// if that callback never ran.
+        /// Sets width 45 for the kit pictures but, except for GulliverTools_CoastalNode, which gets
+        /// 377.086 by 365.983, never touches the height. The height therefore stays at whatever
+        /// the model callback last left, for example 50 after its reset, or unset if that callback
+        /// never ran.
         /// </summary>
         private static void ModelAppearanceChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
@@ -198,6 +199,8 @@ namespace Belridor.Gulliver.RealisticControls
                     realisticThirdPartyHVACController.ThirdPartyHVACRectangle.Fill = realisticThirdPartyHVACController.FindResource("BacNetDrawingBrush") as DrawingBrush;
                     break;
                 case HVACControllerKits.GulliverTools_CoastalNode:
+                    realisticThirdPartyHVACController.ThirdPartyHVACGrid.Width = 377.086;
+                    realisticThirdPartyHVACController.ThirdPartyHVACGrid.Height = 365.983;
                     realisticThirdPartyHVACController.ThirdPartyHVACRectangle.Fill = realisticThirdPartyHVACController.FindResource("AirzoneHVACBrush") as DrawingBrush;
                     break;
                 // None and any other kit get the generic picture at width 90, twice the kit width.
