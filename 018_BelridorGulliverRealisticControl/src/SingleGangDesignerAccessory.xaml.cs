@@ -26,6 +26,8 @@ public partial class SingleGangDesignerAccessory : RealisticControlBase
     /// </summary>
     private const string ResourceDictionaryName = "SingleGangDesigner/SingleGangDesignerResources.xaml";
 
+    private Thickness _deviceMargin;
+
     /// <summary>
     /// Called with the new faceplate system as e.NewValue, which is cast to FaceplateSystem, so any
     /// other value type throws InvalidCastException. Architectural systems get square corners and
@@ -86,6 +88,7 @@ public partial class SingleGangDesignerAccessory : RealisticControlBase
 
         ShowInsert(template);
         ToggleVisiblity(template, false);
+        template.Device.Margin = template._deviceMargin;
 
         // Kits with no case, including Unknown, still get the reset layout, but Device keeps
         // whatever Fill it last had.
@@ -158,8 +161,8 @@ public partial class SingleGangDesignerAccessory : RealisticControlBase
             case AccessoryKits._5BTRBS: // Five-Gang Band Stop
                 template.Device.Fill = (DrawingBrush)template.FindResource("SCRS-20-TR-DrawingBrush");
                 break;
-            // This is the only case that sets Device.Margin; the other cases leave the margin as
-            // it is.
+            // This is the only case that changes Device.Margin; the other cases keep the margin
+            // built by the XAML.
             case AccessoryKits._1BML: // Maestro One
                 template.Device.Fill = (DrawingBrush)template.FindResource("MaestroOneLEDDrawingBrush");
                 template.Device.Margin = new Thickness(9, 5, 7, 5);
@@ -259,6 +262,7 @@ public partial class SingleGangDesignerAccessory : RealisticControlBase
     public SingleGangDesignerAccessory() : base(ResourceDictionaryName)
     {
         InitializeComponent();
+        _deviceMargin = Device.Margin;
 
         PropertyChanged += SingleGangDesignerAccessory_PropertyChanged;
     }
