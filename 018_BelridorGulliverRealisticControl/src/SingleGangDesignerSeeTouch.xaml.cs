@@ -182,7 +182,7 @@ namespace Belridor.Gulliver.RealisticControls
                 case ModelAppearanceType.seeTouchWallButtonKits.Palm5BRLIR:
                     typedDependancyObj.Device.Fill = typedDependancyObj.FindResource("SeeTouch5BRLIRDrawingBrush") as DrawingBrush;
                     typedDependancyObj.ButtonKitColorTopRectangle.Height = 125.5;
-                    typedDependancyObj.ButtonKitColorBottomRectangle.Height = 25.2;
+                    typedDependancyObj.ButtonKitColorBottomRectangle.Height = 50.2;
                     break;
                 // Only the brush changes here. Both colour rectangles keep the baseline 151 and 26
                 // heights.
