@@ -147,11 +147,16 @@ namespace Belridor.Gulliver.RealisticControls
                 case ModelAppearanceType.EcoSystemButtonKits.One:
                     view.TextWrapping = TextWrapping.Wrap;
                     // One kit gets a single wrapped label at TargetLocation1, while locations 2 to
-                    // 6 keep any content and visibility left by a Four kit.
+                    // 6 are collapsed.
                     view.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PressImproGetIdleStateLabel);
                     csd.TargetLocation1.Content = view;
                     csd.TargetLocation1.Visibility = Visibility.Visible;
                     csd.TargetLocation1.Margin = new Thickness(20, 70, 0, 0);
+                    csd.TargetLocation2.Visibility = Visibility.Collapsed;
+                    csd.TargetLocation3.Visibility = Visibility.Collapsed;
+                    csd.TargetLocation4.Visibility = Visibility.Collapsed;
+                    csd.TargetLocation5.Visibility = Visibility.Collapsed;
+                    csd.TargetLocation6.Visibility = Visibility.Collapsed;
                     break;
 
                 case ModelAppearanceType.EcoSystemButtonKits.Four:
