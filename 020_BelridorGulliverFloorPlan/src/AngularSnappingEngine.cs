@@ -91,7 +91,7 @@ namespace Belridor.Gulliver.FloorPlan
             // the stepped angle; GetSnappingPoint then accepts a guide crossing only if its angle
             // is still a multiple of the step.
             Point refPoint = ShowSnappingLines(currentMousePoint, ghostImage, canvas, angularSnappingData);
-            GetSnappingPoint(ref refPoint, mainshapeData, origin, initialPoint, ghostImage.ParentGraphicalItem.GetRotationStep());
+            GetSnappingPoint(ref refPoint, mainshapeData, origin, initialPoint, mainshapeData.Points.Count < 3 ? ghostImage.ParentGraphicalItem.GetRotationStep() : rotationStep);
             return refPoint;
 
         }
