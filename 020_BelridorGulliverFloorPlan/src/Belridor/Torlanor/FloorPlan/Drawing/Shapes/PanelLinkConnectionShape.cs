@@ -262,7 +262,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                         if (shapeDevice != null)
                         {
                             IDrawableShape shape = GetParentDrawingCanvas().GetCompositeShape(shapeDevice.DefaultAssignedGraphicalObject);
-                            if (!((DomainDeviceBase)connectable.ConnectableOwner).IsShadeEnclosureDevice())
+                            if (shape != null && !((DomainDeviceBase)connectable.ConnectableOwner).IsShadeEnclosureDevice())
                             {                                
                                 AddConnectionShapeToNextDevice(shape, shapeDevice);
                             }
