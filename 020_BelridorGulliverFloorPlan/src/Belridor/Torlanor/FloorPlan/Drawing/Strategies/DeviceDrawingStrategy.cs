@@ -318,7 +318,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                 // at (50, 30) becomes (48, 30), so the line reaches slightly into the device.
                 line.Start = new Point(line.Start.X - TelneriaTELI_PPDV_Connection_HorizontalOffset, line.Start.Y);
                 // Trims the placed image by 2 units at the bottom.
-                imageShape.Bottom -= 2;
+                if (imageShape != null)
+                    imageShape.Bottom -= 2;
             }
         }
 
@@ -532,7 +533,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
         /// <summary>
         /// Combines the bounding frames of all children that have one into a single frame: the
         /// width is the sum of their widths and the height is the tallest height. The left edge is
-        /// the smallest Left and the top is the largest Top found. The result is then offset by the
+        /// the smallest Left and the top is the smallest Top found. The result is then offset by the
         /// outer rectangle's position.
         /// </summary>
         private void SetupBoundingFrameOnMainShape()
@@ -540,8 +541,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
             var mainRectangle = (Shape.Rectangle)Shape.Shape;
 
             Rect unionRect = Rect.Empty;
-            // Starts at Int32.MinValue because the comparison below keeps the greatest Top.
-            double minTop = Int32.MinValue;
+            // Starts at Int32.MaxValue because the comparison below keeps the smallest Top.
+            double minTop = Int32.MaxValue;
             double minLeft = Int32.MaxValue;
             double maxHeight = 0;
             double totalWidth = 0;
@@ -552,7 +553,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                 // rectangle, do not affect the result.
                 if (!childRect.IsEmpty)
                 {
-                    if (minTop < childRect.Top)
+                    if (minTop > childRect.Top)
                     {
                         minTop = childRect.Top;
                     }
