@@ -648,9 +648,9 @@ namespace Belridor.Gulliver.FloorPlan
                     {
                         // check if there are any connections which requires to be created.
                         graphicalItem.RecreateConnections();
-                        // Items that are not GraphicalDomainObjectBase give null from the cast
-                        // here.
-                        linksToProcess.AddRange((graphicalItem as GraphicalDomainObjectBase).GetAssignedLinksThatSupportCanvasConnections());
+                        // Items that are not GraphicalDomainObjectBase add no links here.
+                        if (graphicalItem is GraphicalDomainObjectBase graphicalDomainObject)
+                            linksToProcess.AddRange(graphicalDomainObject.GetAssignedLinksThatSupportCanvasConnections());
                     });
                 }
 
