@@ -112,9 +112,12 @@ namespace Belridor.Gulliver.FloorPlan
                     currentShape = shapeMap[afp.Id] as IDrawableShape;
                 }
 
-                // The helper skips null shapes and shapes that share a group, so no check is
-                // needed here.
-                CreateConnectionBetweenShape(canvas, previousShape, currentShape);
+                // The helper skips null shapes and shapes that share a group; a shape repeated
+                // from an object with no entry is not linked to itself.
+                if (previousShape != currentShape)
+                {
+                    CreateConnectionBetweenShape(canvas, previousShape, currentShape);
+                }
 
                 previousShape = currentShape;
             }
