@@ -128,8 +128,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             // is cancelled instead.
             if (polygonData.Points.Count > 2)
             {
-                Point oldPoint = polygonData.Points[polygonData.Points.Count - 2];
-                polygonData.Points.Remove(oldPoint);
+                polygonData.Points.RemoveAt(polygonData.Points.Count - 2);
 
                 // Redrawn after the removal so neither the outline nor the intersection highlights
                 // still show the removed vertex.
@@ -193,9 +192,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         protected override void RenderGhostImage(DrawingCanvas canvas, Point destinationPoint)
         {
             base.RenderGhostImage(canvas, destinationPoint);
-            // The pointer position from the mouse service, not destinationPoint, is recorded, so
-            // the next ghost move starts from where the mouse actually is.
-            lastGhostImagePosition = ServiceLocator.Instance.GetMouseOperationService().GetPosition(canvas);
+            // The destination point the ghost was rendered at is recorded, so the next ghost move
+            // starts from where the ghost actually is.
+            lastGhostImagePosition = destinationPoint;
         }
 
         /// <summary>
@@ -299,12 +298,14 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 // When a shape transform is set, its transformed bounding box is used rather than
                 // the untransformed bounds.
                 Rect rect = areaShape.ShapeTransform != null ? areaShape.ShapeTransform.TransformBounds(areaShape.GetBounds().ToRect()) : areaShape.GetBounds().ToRect();
-                // The new polygon starts with only the top-left and top-right corners of those
-                // bounds. It carries over fill, border, dash and line width.
+                // The new polygon is built from the four corners of those bounds. It carries over
+                // fill, border, dash and line width.
                 Polygon polygon = new Polygon(new[]
                 {
                     new Point(rect.Left, rect.Top),
-                    new Point(rect.Right, rect.Top)
+                    new Point(rect.Right, rect.Top),
+                    new Point(rect.Right, rect.Bottom),
+                    new Point(rect.Left, rect.Bottom)
                 })
                 { FillColor = areaShape.ShapeData.FillColor,
                     BorderColor = areaShape.ShapeData.BorderColor,
