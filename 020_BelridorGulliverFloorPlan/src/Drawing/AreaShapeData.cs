@@ -378,7 +378,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                         // Takes the first unclaimed shape drawn for that object, so a controller
                         // already used by an earlier group is not reused, and the entry may then
                         // carry a null controller.
-                        controllerShape = childShapes.FirstOrDefault(s => !alreadyProcessedShapes.Contains(s) && s.ParentGraphicalItem == controllerGDO);
+                        controllerShape = controllerGDO is null ? null : childShapes.FirstOrDefault(s => !alreadyProcessedShapes.Contains(s) && s.ParentGraphicalItem == controllerGDO);
 
                         controllerFixtureMaps.Add(new Tuple<IDrawableShape, IList<IDrawableShape>>(controllerShape!, fixtureShapes));
                         // Marks the fixtures and the controller so later iterations skip them as
