@@ -284,7 +284,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             if (this.currentWorkingCanvas != null)
             {
                 var listOfAreaShape = currentWorkingCanvas.DrawingLayerController.GetVisualCollection(LayerType.Area)
-                                    .OfType<AreaShape>().GroupBy(areaShape => ((GraphicalArea)areaShape.ParentGraphicalItem).AssociatedDomainObject);
+                                    .OfType<AreaShape>().GroupBy(areaShape => areaShape.ParentGraphicalItem == null ? null : ((GraphicalArea)areaShape.ParentGraphicalItem).AssociatedDomainObject);
 
                 foreach (var areaGroup in listOfAreaShape)
                 {
