@@ -336,7 +336,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             {
                 
                 case ContentAlignment.TopCenter:
-                    position = new Point((bounds.Right)/2,(bounds.Top));
+                    position = new Point((bounds.Left + bounds.Right)/2,(bounds.Top));
                     break;
                 case ContentAlignment.TopRight:
                     position = new Point((bounds.Right),(bounds.Top));
@@ -453,7 +453,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             {
                 // When the image is taller, the box height takes the image height so that the
                 // image fits.
-                textShapeOldTop = imageShape.Top + (imageShapeHeightWithMargin - textShapeHeightWithMargin) / 2.0;
+                textShapeOldTop = imageShapeOldTop + (imageShapeHeightWithMargin - textShapeHeightWithMargin) / 2.0;
 
                 textShapeHeightWithMargin = imageShapeHeightWithMargin;
             }
@@ -526,8 +526,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
             shapes.Add(imageShape);
 
-            // The cast truncates toward zero: 12.4 gives "12" as the integer label.
-            var integerPart = (int)powerInfo.Power;
+            // The power is rounded to one decimal first, so 12.96 is drawn as 13; the cast then
+            // truncates toward zero: 12.4 gives "12" as the integer label.
+            var roundedPower = Math.Round(powerInfo.Power, 1, MidpointRounding.AwayFromZero);
+            var integerPart = (int)roundedPower;
 
             var textShapeWithInteger = new TextShape(integerPart.ToString(),
                                           0,
@@ -542,7 +544,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
             // A whole number such as 12.0 is drawn as one centered text shape. Its bottom is
             // aligned to the triangle's base and then nudged down 1.25.
-            if (powerInfo.Power % 1 == 0.0)
+            if (roundedPower % 1 == 0.0)
             {
                 textShapeWithInteger.Move(centerXOfDrawnShape - textShapeWithInteger.Right / 2.0, powerDrawnBounds.Bottom - textShapeWithInteger.Bottom, false);
                 textShapeWithInteger.Move(0, PowerDrawnArbitraryYAdjustmentForNumericsOnlyTextShape, false);
@@ -551,7 +553,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             {
                 // For 12.4 this is about 0.4, and the ".#" format writes ".4" with no leading
                 // zero, so the two parts read "12" and ".4" side by side.
-                var decimalPart = (powerInfo.Power % 1);
+                var decimalPart = (roundedPower % 1);
 
                 var textShapeWithDecimal = new TextShape(decimalPart.ToString(".#"),
                                                          0,
