@@ -290,6 +290,13 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                         // fixture shapes.
                         ownerHandler.IsAcrossFloor = connectionOrderShapes.Any();
                     }
+                    else
+                    {
+                        connectionOrderShapes.ForEach(shape =>
+                        {
+                            activeDrawingOrderShapes.Add(shape);
+                        });
+                    }
 
                     return;
                 }
