@@ -177,8 +177,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             PointData compositePointData = (PointData)((CompositeShape)this.activeDrawingShape).Shape.GetShapeData();
             if (compositePointData.Points.Count > 2)
             {
-                Point lastPoint = compositePointData.Points[compositePointData.Points.Count - 2];
-                compositePointData.Points.Remove(lastPoint);
+                compositePointData.Points.RemoveAt(compositePointData.Points.Count - 2);
                 activeDrawingShape.RefreshDrawing();
             }
             else
@@ -201,6 +200,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 // point.
                 HandlerCommonFuncitons.MoveSelectedShapes(new CompositeShape[] { ghostImage }, destinationPoint, ghostImage.TrackerRectangles[0].GetTrackerPoint());
                 lastKnownPositionOfStamp = destinationPoint;
+                lastGhostImagePosition = destinationPoint;
                 cursor = Cursors.None;
                 canvas.SetCursor(Cursor);
                 isGhostImageRenederedOnCanvas = true;
@@ -249,7 +249,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             // The ghost is removed from the canvas before being disposed and dropped; the next
             // HandleMouseEnter creates a new one.
             DeleteGhostImage(canvas);
-            this.ghostImage.Dispose();
+            this.ghostImage?.Dispose();
             this.ghostImage = null;
             canvas.ClearSnapping();
             base.HandleMouseLeave(canvas, e);
@@ -572,6 +572,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                         // grabbed earlier.
                         HandlerCommonFuncitons.ResizeSelectedShapes(canvas,destinationPoint, lastTrackerIndex);
                     }
+                    destinationPoint = CalculateAngularSnappedPoint(canvas, e, destinationPoint, referencePoint, ghostImage, lastKnownPositionOfStamp);
                     lastKnownPositionOfStamp = destinationPoint;
                     lastReferencePoint = referencePoint;
 
