@@ -269,7 +269,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 if (ConnectionOptionsOverlayData.Any(connData => 
                     connData.Connections != null && connData.Connections.Any(conn => conn is LinkConnectionPlaceHolder)))
                 {
-                    foreach(ConnectionOptionsOverlayData connData in ConnectionOptionsOverlayData)
+                    foreach(ConnectionOptionsOverlayData connData in ConnectionOptionsOverlayData.Where(cd => cd.Connections != null))
                     {
                         var linkConnectionsPlaceHolder = connData.Connections.Where(conn => conn is LinkConnectionPlaceHolder).ToList();
                         foreach (IConnection linkOption in linkConnectionsPlaceHolder)
