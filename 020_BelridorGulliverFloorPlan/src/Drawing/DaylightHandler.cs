@@ -405,7 +405,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             // Undoes the press shrink when the button was released outside the canvas.
             if (e.LeftButton == MouseButtonState.Released)
             {
-                RestShapeToOriginalSize(lastClickedShape);
+                RestShapeToOriginalSize(lastAnimatedShape);
+                lastAnimatedShape = null;
             }
         }
         /// <summary>
