@@ -3,7 +3,7 @@
  * to lists of shapes for a batch delete. Each constructor fills only its own set of properties and
  * leaves the other set null. ToString turns the map into a text trace with one line per live
  * shape, showing its domain object and that object's parent ids and types. ToString enumerates
- * only ChildParentMap, which the single-shape constructor leaves null.
+ * only ChildParentMap, so a parameter from the single-shape constructor gives an empty trace.
  */
 namespace Belridor.Gulliver.FloorPlan.Drawing
 {
@@ -80,7 +80,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             string stackTraceString = "";
 
             // Only the keys are read. The shape lists stored as values never appear in the trace.
-            foreach (IDrawableShape shape in this.ChildParentMap.Keys)
+            foreach (IDrawableShape shape in this.ChildParentMap?.Keys ?? Enumerable.Empty<IDrawableShape>())
             {
                 // Disposed shapes are skipped entirely, so they leave no line in the trace.
                 if(!shape.IsDisposed) //Checking if the shape is Disposed or not.
