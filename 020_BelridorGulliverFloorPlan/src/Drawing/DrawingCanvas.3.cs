@@ -144,7 +144,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                     }
                     // Power direction arrows are refreshed only on the path where no existing line
                     // was found.
-                    connectionShape.UpdatePowerDirectionArrows();
+                    connectionShape?.UpdatePowerDirectionArrows();
                 }
 
                 // For a TTap item the shape is cast to TTapShape and given the note's connector
@@ -555,7 +555,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         /// <param name="referencePoint"></param>
         internal void RaiseAreaShapeAddedCommand(IDrawableShape? addedShape, IHandler? handler, ref bool renameRequired, Point? referencePoint = null)
         {
-            if (NewShapeAddedCommand != null && addedShape != null)
+            if (AreaShapeAddedCommand != null && addedShape != null)
             {
                 var commandParam = GetNewShapeCommandParameters(addedShape, handler, referencePoint);
                 AreaShapeAddedCommand.Execute(commandParam);
