@@ -1016,7 +1016,7 @@ public static class DrawingShapeCreator
         // Same size as the area template list label, but with white normal-weight text and no
         // grayscale option.
         var height = (!string.IsNullOrEmpty(label) && label.Length > 1) ? 16.5 : 12;
-        var shape = CreateShapeForRoundLabelInternal(label, backgroundColor, 11.5, height, 6.6, 6, Colors.White, scale);
+        var shape = CreateShapeForRoundLabelInternal(label, backgroundColor, 11.5, height, 6.6, 6, Colors.White, scale, applyEmtpyStyle: applyEmtpyStyle);
         shape.SupportedFeatureType = SupportedFeatureType.None;
         return shape;
     }
