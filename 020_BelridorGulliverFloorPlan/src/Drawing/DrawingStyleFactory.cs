@@ -265,13 +265,13 @@ public static class DrawingStyleFactory
                 ScaleTransform scaleTransform = new ScaleTransform(previousScaleTransform.Value.M11, previousScaleTransform.Value.M22);
 
                 DoubleAnimation scaleAnimationObj = new DoubleAnimation(originalScaleValue, animationDuration, FillBehavior.HoldEnd);
-                // The callback is hooked only to the scale animation, so it is never called when
-                // the group has no ScaleTransform. The same animation object drives both axes.
+                // The callback is hooked only to the X scale animation, so it is never called when
+                // the group has no ScaleTransform. The Y axis uses its own animation object.
                 scaleAnimationObj.Completed += (sender, e) => tranformCompletionCallback();
 
                 // Apply the scale animation.
                 scaleTransform.BeginAnimation(ScaleTransform.ScaleXProperty, scaleAnimationObj);
-                scaleTransform.BeginAnimation(ScaleTransform.ScaleYProperty, scaleAnimationObj);
+                scaleTransform.BeginAnimation(ScaleTransform.ScaleYProperty, new DoubleAnimation(originalScaleValue, animationDuration, FillBehavior.HoldEnd));
 
                 // Add the scale animation on transform group.
                 transforms.Children.Add(scaleTransform);
@@ -375,7 +375,7 @@ public static class DrawingStyleFactory
 
         // When there is no destination this is null, so the non-Oblania branch below cannot be
         // taken.
-        var outputDeviceOblaniaCableInfo = connectionDestination?.ParentGraphicalItem.GetOblaniaCableData();
+        var outputDeviceOblaniaCableInfo = connectionDestination?.ParentGraphicalItem?.GetOblaniaCableData();
 
         // Precedence is fixed. The selection colour and width win; then comes the non-Oblania cable
         // colour, when the destination has cable data but no OblaniaCableInfo; otherwise the
