@@ -312,9 +312,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
          var floorPlanImageResult = FloorPlanRenderer.Instance.TryToGetFloorPlanImage(graphicalFloorPlan);
          if (floorPlanImageResult.ImageSource != null)
          {
+            System.Drawing.Image imageFromStream = null;
             try
             {
-               System.Drawing.Image imageFromStream = null;
                // The WPF bitmap is encoded to JPEG in memory and read back as a System.Drawing
                // bitmap, whose pixel size becomes the reported image size.
                JpegBitmapEncoder encoder = new JpegBitmapEncoder();
@@ -323,7 +323,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                using (var outStream = new MemoryStream())
                {
                   encoder.Save(outStream);
-                  imageFromStream = new System.Drawing.Bitmap(outStream);
+                  using (var streamBitmap = new System.Drawing.Bitmap(outStream))
+                  {
+                     imageFromStream = new System.Drawing.Bitmap(streamBitmap);
+                  }
                }
                if (imageFromStream != null)
                {
@@ -338,12 +341,15 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                      }
                   }
                   imageSize = new System.Windows.Size(imageFromStream.Size.Width, imageFromStream.Size.Height);
-                  imageFromStream.Dispose();
                }
             }
             catch
             {
                Log.LogInformation("Failed to save Dxf canvas floor plan image.");
+            }
+            finally
+            {
+               imageFromStream?.Dispose();
             }
          }
       }
