@@ -459,25 +459,25 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
             Rectangle parentBound = parentShape.GetBounds();
             // For Top and Bottom, the vertical reference is that edge and the horizontal one is
-            // half the parent's width. For Left and Right, the horizontal reference is that edge
-            // and the vertical one is half the parent's height. Other Dock values match no case
+            // the parent's horizontal centre. For Left and Right, the horizontal reference is that edge
+            // and the vertical one is the parent's vertical centre. Other Dock values match no case
             // and leave both at zero.
             switch (dock)
             {
                 case Dock.Bottom:
                     startingTop = parentBound.Bottom;
-                    startingRight = (parentBound.Right - parentBound.Left) / 2;
+                    startingRight = (parentBound.Right + parentBound.Left) / 2;
                     break;
                 case Dock.Right:
-                    startingTop = (parentBound.Bottom - parentBound.Top) / 2;
+                    startingTop = (parentBound.Bottom + parentBound.Top) / 2;
                     startingRight = parentBound.Right;
                     break;
                 case Dock.Top:
                     startingTop = parentBound.Top;
-                    startingRight = (parentBound.Right - parentBound.Left) / 2;
+                    startingRight = (parentBound.Right + parentBound.Left) / 2;
                     break;
                 case Dock.Left:
-                    startingTop = (parentBound.Bottom - parentBound.Top) / 2;
+                    startingTop = (parentBound.Bottom + parentBound.Top) / 2;
                     startingRight = parentBound.Left;
                     break;
             }
@@ -637,7 +637,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                         childShape.Left = startingRight + configuration.Alignment.OffsetX + marginLeftFactor;
                         break;
                     case Dock.Top:
-                        childShape.Bottom = startingTop - configuration.Alignment.OffsetX - marginTopFactor;
+                        childShape.Bottom = startingTop - configuration.Alignment.OffsetY - marginTopFactor;
                         childShape.Left = startingRight - marginLeftFactor;
                         break;
                     case Dock.Left:
