@@ -626,8 +626,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             Domain.Fixture fixture = fixtureParameters.SelectedFixture as Domain.Fixture;
             Domain.FixtureGroup fixtureGroup = fixtureParameters.SelectedFixture as Domain.FixtureGroup;
 
-            // A single lighting fixture gets its ballast interface image marked Default and its
-            // system-type icon marked SystemType.
+            // A single lighting fixture gets its ballast interface image marked Default, or, when
+            // it has none, its system-type icon marked SystemType.
             if (fixture != null && fixture.CurrentLoadTypePropertiesType.IsLighting())
             {
                if (fixture.BallastInterface != null)
@@ -637,7 +637,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                   this.InterfaceImages.Add(fixture, lightingSwitchlegImage);
                }
                CanvasImage lightingSwitchlegSystemTypeImage = SwitchlegDrawingTypeHelper.GetSystemTypeIconImage(fixture);
-               if (lightingSwitchlegSystemTypeImage != null)
+               if (lightingSwitchlegSystemTypeImage != null && !this.InterfaceImages.ContainsKey(fixture))
                {
                   lightingSwitchlegSystemTypeImage.ImageType = CanvasImageType.SystemType;
                   this.InterfaceImages.Add(fixture, lightingSwitchlegSystemTypeImage);
