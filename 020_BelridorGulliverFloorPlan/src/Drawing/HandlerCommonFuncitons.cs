@@ -279,7 +279,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 {
                     // All the rotatable shapes should have same rotation angle
                     short firstShapeRotationStep = firstShape.ParentGraphicalItem.GetRotationStep();
-                    shouldSupportStepRotationToRotatableShapes = selectedRotatableShapes.All(s => s.ParentGraphicalItem.GetRotationStep() == firstShapeRotationStep);
+                    shouldSupportStepRotationToRotatableShapes = selectedRotatableShapes.All(s => s.ParentGraphicalItem is null || s.ParentGraphicalItem.GetRotationStep() == firstShapeRotationStep);
                 }
             }
 
