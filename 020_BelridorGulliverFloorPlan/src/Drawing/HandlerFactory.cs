@@ -69,9 +69,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         /// <returns></returns>
         public static IHandler GenerateHandler(HandlerType type)
         {
-            // Configures with no template or annotation, a scale level of 1.0 and full opacity,
+            // Configures with no template or annotation, a scale level of 100 and full opacity,
             // and passes no canvas.
-            return HandlerFactory.GenerateHandlerInternal(type, null, string.Empty, null, 1.0, null, 1.0);
+            return HandlerFactory.GenerateHandlerInternal(type, null, string.Empty, null, 100.0, null, 1.0);
         }
 
         /// <summary>
