@@ -201,6 +201,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
             this.layers.Clear();
             ClearLayerOrderCache();
             graphicsList.Clear();
+            foreach (UIElement uiElement in uiElementsList)
+            {
+                parentCanvas.Children.Remove(uiElement);
+            }
             uiElementsList.Clear();
             drawableShapeAndIndexMap.Clear();
         }
