@@ -330,7 +330,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
                 // A copy is taken so items can be removed from the visible list inside the loop.
                 // For a non-Normal layer nothing happens, since Add and Reset already keep its
                 // shapes hidden.
-                var visibleItems = this.orderedVisibleVisualList.Cast<IDrawableShape>().ToList();
+                var visibleItems = this.orderedVisibleVisualList.OfType<IDrawableShape>().ToList();
                 foreach (IDrawableShape item in visibleItems)
                 {
                     // Uses Enumerable.Contains, which enumerates the given shapes again for every
@@ -340,6 +340,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
                         item.IsVisible = false;
                         this.orderedHiddenVisualList.Add(item as Visual);
                         this.orderedVisibleVisualList.Remove(item as Visual);
+                        foreach (UIElement child in item.GetAssociatedUIChildren())
+                        {
+                            this.orderedVisibleVisualList.Remove(child);
+                            this.orderedHiddenVisualList.Add(child);
+                        }
                     }
                 }
             }
@@ -352,6 +357,16 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
             if (e.PropertyName == nameof(IDrawableShape.IsDisposed))
             {
                 var childVisual = (Visual)sender;
+                var disposedShape = sender as IDrawableShape;
+                if (disposedShape != null)
+                {
+                    foreach (UIElement item in disposedShape.GetAssociatedUIChildren())
+                    {
+                        this.orderedVisibleVisualList.Remove(item);
+                        this.orderedHiddenVisualList.Remove(item);
+                    }
+                }
+
                 if (this.orderedVisibleVisualList.Contains(childVisual))
                 {
                     this.orderedVisibleVisualList.Remove(childVisual);
