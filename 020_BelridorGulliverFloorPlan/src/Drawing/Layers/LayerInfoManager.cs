@@ -245,15 +245,14 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
         public IEnumerable<LayerInfo> GetFixedLayerInfosForUI(LayerControlerType controllerType)
         {
             // Grouped entries are built alongside the flat list, so whichever of GetLayerInfos or
-            // GetFixedLayerInfosForUI is called first for a controller decides how its layers are
-            // built.
+            // GetFixedLayerInfosForUI is called first for a controller builds both.
             if (layerGroupInfoMap.ContainsKey(controllerType))
             {
                 return layerGroupInfoMap[controllerType];
             }
             //There are layerinfos created only for Plan, created and store them
             //means if we didnt create layerinfo objects to PlanCanvas, dont create them for others
-            CreateFixedLayerInfos(controllerType, false);
+            CreateFixedLayerInfos(controllerType, controllerType != LayerControlerType.Plan);
             return layerGroupInfoMap[controllerType];
         }
 
