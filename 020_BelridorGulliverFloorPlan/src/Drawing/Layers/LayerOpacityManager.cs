@@ -711,6 +711,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
             circuitReOrderModeOpacityValues.Add(LayerType.Corridor, 0.05);
             circuitReOrderModeOpacityValues.Add(LayerType.powerDistribution, 0.05);
             circuitReOrderModeOpacityValues.Add(LayerType.GreenScreenPowerDistFigure, 0.05);
+            circuitReOrderModeOpacityValues.Add(LayerType.ShadeGroupFigure, 0.05);
+            circuitReOrderModeOpacityValues.Add(LayerType.cloudLabel, 0.05);
             circuitReOrderModeOpacityValues.Add(LayerType.ShadeFigure, 0.05);
             circuitReOrderModeOpacityValues.Add(LayerType.DaylightZonePattern2, 0.05);
             circuitReOrderModeOpacityValues.Add(LayerType.cloudText, 0.05);
