@@ -266,35 +266,29 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
                 }
 
             }
-            // The checks are ordered, and the first match returns. For example, a batch that holds
-            // both a Oblania node and a Oblania hub raises only IsOblaniaNodeExistInProject.
+            // Every check runs. For example, a batch that holds both a Oblania node and a Oblania
+            // hub raises both IsOblaniaNodeExistInProject and IsOblaniaLinkExistInProject.
             if (devices.Exists(dt => dt.ModelInfo.IsOblaniaNode()))
             {
                 OnPropertyChanged(nameof(IsOblaniaNodeExistInProject));
-                return;
             }
             if (devices.Exists(dt => dt.ModelInfo.IsOblaniaHub()))
             {
                 OnPropertyChanged(nameof(IsOblaniaLinkExistInProject));
-                return;
             }
             if (devices.Exists(dt => dt.ModelInfo.IsLimelightGateway()))
             {
                 OnPropertyChanged(nameof(IsLimelightLinkExistInProject));
-                return;
             }
             if(devices.Exists(dt => dt.ModelInfo.IsClearConnectTypeXHub()))
             {
                 OnPropertyChanged(nameof(IsClearConnectTypeXLinkExistInProject));
-                return;
             }
             if (devices.Exists(dt => dt.ModelInfo.IsPowerOverEthernetSupported()))
             {
                 OnPropertyChanged(nameof(IsPoEConnectionExistInProject));
-                return;
             }
 
-            // This is the last check, so it needs no return.
             if (devices.Exists(dt => dt.ModelInfo.IsClearConnectTypeXDevice()))
             {
                 OnPropertyChanged(nameof(DoesCCXDeviceExistInProject));
