@@ -78,22 +78,23 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 var parentShapeLeft = rectangle.Left;
 
                 // The cast below throws unless the parent item is a GraphicalControlStation;
-                // indexOfLoopShape counts the labels placed so far.
-                int indexOfLoopShape = 0;
+                // unplacedLoopShapes holds the labels not placed so far.
+                List<LoopNameShape> unplacedLoopShapes = loopShapes.ToList();
                 ((GraphicalControlStation) parentGraphicalItem).AssociatedDomainObject.ObservableControlStationDevices.ForEach(device =>
                 {
                     // Each device's image width is added before it is tested, so the running x is
                     // that device's right edge; for example, a parent left of 100 and widths of 20
                     // and 30 give 120, then 150.
                     parentShapeLeft += device.GetCanvasImage().Width;
-                    if (loopShapes.Any(shape => shape.Link == device.GetLinksAssignedTo().FirstOrDefault()))
+                    LoopNameShape loopShape = unplacedLoopShapes.FirstOrDefault(shape => shape.Link == device.GetLinksAssignedTo().FirstOrDefault());
+                    if (loopShape != null)
                     {
                         UpdatePointDataForContainerShape(parentShapeLeft, rectangle.Bottom, loopNameConfiguration,
-                                                         loopShapes[indexOfLoopShape],
+                                                         loopShape,
                                                          OblaniaNetNameShapeGenerator.TopMarginForDevice);
-                        // Labels are taken from loopShapes in list order, one for each device
-                        // whose first assigned link has a label.
-                        ++indexOfLoopShape;
+                        // Each device takes the first label not yet placed whose link is its first
+                        // assigned link, so two devices on one link get one label each.
+                        unplacedLoopShapes.Remove(loopShape);
                     }
                 });
                 // Returns so the single-anchor layout below is not applied on top.
