@@ -248,6 +248,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 HandlerCommonFuncitons.MoveSelectedShapes(new[] { ghostImage }, destinationPoint, ghostImage.TrackerRectangles[0].GetTrackerPoint());
 
                 this.lastKnownPositionOfStamp = destinationPoint;
+                lastGhostImagePosition = destinationPoint;
                 cursor = Cursors.None;
                 canvas.SetCursor(Cursor);
                 isGhostImageRenederedOnCanvas = true;
@@ -321,7 +322,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         public override void HandleMouseLeave(DrawingCanvas canvas, MouseEventArgs e)
         {
             DeleteGhostImage(canvas);
-            ghostImage.Dispose();
+            if (ghostImage != null)
+            {
+                ghostImage.Dispose();
+            }
+
             this.ghostImage = null;
             canvas.ClearSnapping();
             base.HandleMouseLeave(canvas, e);
