@@ -589,7 +589,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 {
                     // Stored so the cursor can be refreshed at this point when capture loss ends
                     // the rotation.
-                    mouseClickPoint = e.GetPosition(canvas);
+                    mouseClickPoint = referencePoint;
                 }
 
                 canvas.ReleaseMouseCapture();
@@ -828,7 +828,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             // committed move.
             if (canvas.SelectedShapes.Any())
             {
-                mouseClickPoint = DrawingUtilityFactory.GetDrawingUtility.MoveShapeOnKeyPress(canvas, xOffset, yOffset, mouseClickPoint.Value);
+                mouseClickPoint = DrawingUtilityFactory.GetDrawingUtility.MoveShapeOnKeyPress(canvas, xOffset, yOffset, mouseClickPoint ?? pointWithoutOverlapping);
             }
         }
 
