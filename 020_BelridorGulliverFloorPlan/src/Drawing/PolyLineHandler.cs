@@ -81,9 +81,8 @@ internal class PolyLineHandler : ShapeHandlerBase
     public override void HandleMouseClick(DrawingCanvas canvas, MouseButtonEventArgs e)
     {
         if (e.MiddleButton == MouseButtonState.Pressed) return;
-        // Because && binds tighter than ||, the in-progress check guards only the ClickCount test,
-        // not the test-mode check.
-        if (e.ClickCount == 2 && isPolyLineDrawingInProgress || UtilityFunctions.IsMouseDoubleClickedInTestMode(e))
+        // The in-progress check guards both the ClickCount test and the test-mode check.
+        if (isPolyLineDrawingInProgress && (e.ClickCount == 2 || UtilityFunctions.IsMouseDoubleClickedInTestMode(e)))
         {
             ReleaseDrawing(canvas);
         }
