@@ -151,7 +151,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 // GetOpacity returns for true, and the rest get the value for false. For example,
                 // choosing riser A treats riser-A and unspecified areas alike, while a riser-B
                 // area gets the other value.
-                bool shouldIncreaseOpacity = riser == riserToBeAssigned || riser.IsUnspecifiedRiser;
+                bool shouldIncreaseOpacity = riser == riserToBeAssigned || (riser != null && riser.IsUnspecifiedRiser);
                 areaShape.UpdateOpactity(OpacityOptions.Background, AreaShapeOpacityAndColorHandler.GetOpacity(shouldIncreaseOpacity));
                 areaShape.RefreshDrawing();
             }
@@ -752,7 +752,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             // Without a riser to assign, the area is left as it is.
             if (this.riserToBeAssigned != null)
             {
-                Riser associatedRiser = ((GraphicalArea)areaShape.ParentGraphicalItem).AssociatedRiser;
+                Riser associatedRiser = areaShape.ParentGraphicalItem != null ? ((GraphicalArea)areaShape.ParentGraphicalItem).AssociatedRiser : null;
                 // A null associated riser counts as not matching, so such an area gets the opacity
                 // for false.
                 bool increaseOpacity = associatedRiser == riserToBeAssigned || (associatedRiser != null && associatedRiser.IsUnspecifiedRiser);
