@@ -199,7 +199,13 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             // A shade that is still being drawn or edited is dropped from the old floor, either
             // discarded or restored, so it is never carried onto the new floor.
             if (this.IsDrawingMode(this.drawingMode))
+            {
+                foreach (double key in this.newSnappingLengthsWhileDrawingShades.Keys)
+                {
+                    this.DeleteSnappingLength(key);
+                }
                 this.ReleaseShadeDrawing(oldCanvas);
+            }
             if (this.ghostImage == null)
                 return;
             // The icon is removed from the old canvas and disposed. Setting the field to null
@@ -391,9 +397,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             switch (e.Key)
             {
                 case Key.Escape:
-                    // Escape first removes the width recorded for the panel being undone, before
-                    // any popup or panel is touched.
-                    this.RemoveNewAddedSnappingLengths();
+                    // Outside commit mode, Escape first removes the width recorded for the panel
+                    // being undone, before any popup or panel is touched.
+                    if (!this.IsInCommitMode())
+                        this.RemoveNewAddedSnappingLengths();
                     if (this.shadePopupParameters.IsPopupOpen)
                     {
                         // The flag makes the popup callback triggered by this close skip every
@@ -782,6 +789,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             DrawingCanvas parentDrawingCanvas = this.activeDrawingShape.GetParentDrawingCanvas();
             if (parentDrawingCanvas == null)
                 return;
+            foreach (double key in this.newSnappingLengthsWhileDrawingShades.Keys)
+            {
+                this.DeleteSnappingLength(key);
+            }
             this.ReleaseShadeDrawing(parentDrawingCanvas);
         }
 
