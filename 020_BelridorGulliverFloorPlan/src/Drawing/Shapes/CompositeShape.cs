@@ -625,7 +625,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
             }
             if (drawingStrategy != null)
             {
-                result = result && ((DrawingStrategyBase)drawingStrategy).NormalizeShape(revertLastPoint, normalizeShapeOnly);
+                result = (normalizeShapeOnly || result) && ((DrawingStrategyBase)drawingStrategy).NormalizeShape(revertLastPoint, normalizeShapeOnly);
             }
             return result;
         }
