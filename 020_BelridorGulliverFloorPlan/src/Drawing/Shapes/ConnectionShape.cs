@@ -202,6 +202,19 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                     // The steps run in a fixed order. The old item shape is unhooked before the
                     // field changes, the connector then recomputes the source end, and only after
                     // that is the new item shape looked up and hooked.
+                    if (highLightRectangle != null && connectionSource != null && connectionSource.ParentGraphicalItem != null)
+                    {
+                        DrawingCanvas previousCanvas = connectionSource.GetParentDrawingCanvas();
+                        CompositeShape previousShape = previousCanvas != null ? previousCanvas.GetShape<IDrawableShape>(connectionSource.ParentGraphicalItem) as CompositeShape : null;
+                        if (previousShape != null)
+                        {
+                            previousShape.RemoveShape(highLightRectangle);
+                            previousShape.Children.Remove(highLightRectangle);
+                            highLightRectangle.Dispose();
+                            highLightRectangle = null;
+                            previousShape.RefreshDrawing();
+                        }
+                    }
                     connectionSource = value;
                     // Redraws the link, moves hover markers and arrows, raises Position and
                     // refreshes the strategy. The destination setter has no matching step, so the
@@ -910,11 +923,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                         // endpoint to its parent item's shape.
                         if (destinationGraphicalItemShape != ConnectionDestination && destinationGraphicalItemShape.ParentGraphicalItem != null)
                         {
-                            ConnectionDestination = GetNewShapeOnRecreate(destinationGraphicalItemShape, ConnectionDestination);
+                            ConnectionDestination = GetNewShapeOnRecreate(destinationGraphicalItemShape, ConnectionDestination) ?? ConnectionDestination;
                         }
                         if (sourceGraphicalItemShape != ConnectionSource && sourceGraphicalItemShape.ParentGraphicalItem != null)
                         {
-                            ConnectionSource = GetNewShapeOnRecreate(sourceGraphicalItemShape, ConnectionSource);
+                            ConnectionSource = GetNewShapeOnRecreate(sourceGraphicalItemShape, ConnectionSource) ?? ConnectionSource;
                         }
                     }
                     break;
