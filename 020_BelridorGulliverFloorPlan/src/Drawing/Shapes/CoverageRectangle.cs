@@ -172,19 +172,19 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                 // Width 10 at 45 degrees, tan(45°) * 5 gives 5.
                 double correction = Math.Tan((this.ClippingAngle * Math.PI / 180)) * (Width / 2);
 
-                // From StartPoint (0, 0), with Width 10 and correction 5, the vertices are (5,
-                // -5), (10, -5), (10, 5) and (5, 5). The pointed left end is StartPoint, and the
-                // horizontal extent equals Width.
+                // From StartPoint (0, 0), with Width 10, Length 10 and correction 5, the vertices
+                // are (5, -5), (10, -5), (10, 5) and (5, 5). The pointed left end is StartPoint,
+                // and the horizontal extent equals Length.
                 Point vertex = new Point(this.StartPoint.X + correction, this.StartPoint.Y - Width / 2);
                 pathFigure.Segments.Add(new System.Windows.Media.LineSegment(vertex, true));
 
-                vertex = new Point(vertex.X - correction + this.Width, vertex.Y);
+                vertex = new Point(vertex.X - correction + this.Length, vertex.Y);
                 pathFigure.Segments.Add(new System.Windows.Media.LineSegment(vertex, true));
 
                 vertex = new Point(vertex.X, vertex.Y + this.Width);
                 pathFigure.Segments.Add(new System.Windows.Media.LineSegment(vertex, true));
 
-                vertex = new Point(vertex.X - this.Width + correction, vertex.Y);
+                vertex = new Point(vertex.X - this.Length + correction, vertex.Y);
                 pathFigure.Segments.Add(new System.Windows.Media.LineSegment(vertex, true));
 
                 rectPathGeometry = new PathGeometry();
