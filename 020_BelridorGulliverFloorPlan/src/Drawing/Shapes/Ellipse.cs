@@ -458,14 +458,14 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
             // An index outside the four enum values leaves the point at (0, 0).
             switch ((TrackerIndex)trackerIndex)
             {
-                // In this mapping Top is Center.Y + YRadius, the point the grip list names Bottom.
+                // In this mapping Top is Center.Y - YRadius, the point the grip list names Top.
                 case TrackerIndex.Top:
                     x = Center.X;
-                    y = Center.Y + YRadius;
+                    y = Center.Y - YRadius;
                     break;
                 case TrackerIndex.Bottom:
                     x = Center.X;
-                    y = Center.Y - YRadius; ;
+                    y = Center.Y + YRadius; ;
                     break;
                 case TrackerIndex.Left:
                     x = Center.X - XRadius;
