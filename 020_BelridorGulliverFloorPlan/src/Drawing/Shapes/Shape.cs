@@ -2128,10 +2128,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
         /// <param name="e">The <see cref="System.ComponentModel.PropertyChangedEventArgs" /> instance containing the event data.</param>
         protected virtual void ShapeData_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // LineWidth, BorderColor and DashWidth make the next BorderPen read rebuild the pen,
-            // and FillColor does the same for the brush. Any other property name leaves both
-            // caches as they are.
-            if (e.PropertyName == "LineWidth" || e.PropertyName == "BorderColor" || e.PropertyName == "DashWidth")
+            // LineWidth, BorderColor, DashWidth and DashOffset make the next BorderPen read rebuild
+            // the pen, and FillColor does the same for the brush. Any other property name leaves
+            // both caches as they are.
+            if (e.PropertyName == "LineWidth" || e.PropertyName == "BorderColor" || e.PropertyName == "DashWidth" || e.PropertyName == "DashOffset")
             {
                 // Reset border pen so that it will recreate with new properties lazily
                 this.borderPen = null;
