@@ -293,7 +293,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                                                             // next one; the new T-tap is inserted on that line.
                                                             ConnectionShape connectionShapeFromPrevDeviceToNextDeviceInProject = ChildShapes.OfType<ConnectionShape>().FirstOrDefault(shape => shape.ConnectionSource == previousDeviceShape && shape.ConnectionDestination == nextDeviceShape);
 
-                                                            if (parentTlinkNode.DefaultAssignedGraphicalObject != null)
+                                                            if (parentTlinkNode.DefaultAssignedGraphicalObject != null && connectionShapeFromPrevDeviceToNextDeviceInProject != null)
                                                             {
                                                                 // A T-tap already on the canvas is left as it is;
                                                                 // only a missing T-tap shape is created and wired.
@@ -332,7 +332,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                                                         ConnectionShape connectionShape = GetCrossFloorConnections().FirstOrDefault(shape => shape.ConnectionSource == previousDeviceShape);
                                                         TTapShape ttapShape = drawingCanvas.GetTTapShape(parentTlinkNode.DefaultAssignedGraphicalObject);
 
-                                                        if (ttapShape == null)
+                                                        if (ttapShape == null && connectionShape != null)
                                                         {
                                                             ttapShape = (TTapShape)CreateShapeForGraphicalTTap(((IGraphicalObject)parentTlinkNode.DefaultAssignedGraphicalObject).GetDrawingData());
                                                             ttapShape.ParentGraphicalItem = parentTlinkNode.DefaultAssignedGraphicalObject;
@@ -1153,7 +1153,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                 List<TTapShape> connectionToBeRemovedChildTTapShape = connectionToBeRemoved.ChildTTapShapes.ToList();
 
                 //shift the ttaps which were previously between the two connected shapes to the new device connection
-                if (connectionToBeRemovedChildTTapShape.Any())
+                if (newConnection != null && connectionToBeRemovedChildTTapShape.Any())
                 {
 
                     newConnection.AddChildTTapShapesInGivenOrder(connectionToBeRemovedChildTTapShape);
