@@ -57,6 +57,10 @@ public class TextShape : RectangleBase
     /// </summary>
     private bool isNameUpdateInProgress;
     /// <summary>
+    /// True while OnTextChanged restores the old text after the parent item rejected a value.
+    /// </summary>
+    private bool isTextRevertInProgress;
+    /// <summary>
     /// Opacity the shape had when editing began, restored by EndEditing when the shape sits inside
     /// a CompositeShape.
     /// </summary>
@@ -171,11 +175,11 @@ public class TextShape : RectangleBase
                 // lifted comparison with null is false.
                 if (currentWidth < value)
                 {
-                    double prevWidth = this.FormattedText.Width;
                     this.minWidth = value;
 
                     if (this.FormattedText != null)
                     {
+                        double prevWidth = this.FormattedText.Width;
                         // Half the shortfall goes to each side. With text width 30, padding 2 and
                         // 2 and MinWidth 50, the padding becomes 12 and 12, and RefreshLayout then
                         // makes the box 30 + 24 = 54 wide.
@@ -185,9 +189,9 @@ public class TextShape : RectangleBase
                             this.TextPadding = new Thickness(padding.Left + (this.minWidth.Value - prevWidth) / 2
                                 , padding.Top, padding.Right + (this.minWidth.Value - prevWidth) / 2, padding.Bottom);
                         }
-                    }
 
-                    this.RefreshLayout();
+                        this.RefreshLayout();
+                    }
                 }
             }
         }
@@ -425,7 +429,18 @@ public class TextShape : RectangleBase
                 // Restoring the old text runs this method again and writes the old value back to
                 // the parent. The exception is rethrown so that the caller, such as the edit box
                 // binding, sees the failure.
-                this.Text = oldText;
+                if (!this.isTextRevertInProgress)
+                {
+                    this.isTextRevertInProgress = true;
+                    try
+                    {
+                        this.Text = oldText;
+                    }
+                    finally
+                    {
+                        this.isTextRevertInProgress = false;
+                    }
+                }
                 throw;
             }
         }
@@ -683,7 +698,7 @@ public class TextShape : RectangleBase
         // double.MaxValue marks that no canvas or composite shape was found, and
         // UpdateTextPosition then leaves the position alone.
         double centroidX = double.MaxValue;
-        if (drawingCanvas != null)
+        if (drawingCanvas != null && this.ParentGraphicalItem != null)
         {
             // The centre comes from the composite shape of the domain object above the parent
             // item, so ParentGraphicalItem must be set.
