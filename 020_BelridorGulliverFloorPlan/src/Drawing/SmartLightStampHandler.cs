@@ -302,8 +302,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             {
                 HandleMouseDoubleClick();
             }
-            ghostImage.IsChildShapeRecreationRequired = true;
-            ghostImage.RefreshDrawing();
+            if (ghostImage != null)
+            {
+                ghostImage.IsChildShapeRecreationRequired = true;
+                ghostImage.RefreshDrawing();
+            }
         }
 
         /// <summary>
@@ -410,7 +413,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         {
             // The cursor is cleared to null and the flag set false, so the next move inside the
             // canvas renders the ghost again.
-            ghostImage.RemoveFromCanvas();
+            if (ghostImage != null)
+            {
+                ghostImage.RemoveFromCanvas();
+            }
             if (canvas != null)
             {
                 canvas.SetCursor(null);
