@@ -371,8 +371,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         public override void Exit(DrawingCanvas canvas)
         {
             // Clearing the snapping source lets the next stamp session pick its source afresh.
-            this.ghostImage.Dispose();
             DeleteGhostImage(canvas);
+            if (this.ghostImage != null)
+            {
+                this.ghostImage.Dispose();
+            }
             this.ghostImage = null;
             Singleton<SnappingUtility>.Instance.SnappingSource = null;
         }
@@ -566,7 +569,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                                         ConnectionShape tapConnShape = (ConnectionShape)connTtap.ConnectedShape;
                                         if (graphicalObjectToGhostShapeMapping.ContainsKey(tapConnShape.ConnectionDestination.ParentGraphicalItem))
                                         {
-                                            var tapShapeConnectionLine = DrawingShapeCreator.GetConnectionShape(connShape.GetOwnerConnection());
+                                            var tapShapeConnectionLine = DrawingShapeCreator.GetConnectionShape(tapConnShape.GetOwnerConnection());
+                                            if (tapShapeConnectionLine == null)
+                                            {
+                                                continue;
+                                            }
                                             TTapShape ghostTTap = (TTapShape) DrawingShapeCreator.CreateShapeForGraphicalTTap(new SinglePointData());
                                             ghostTTap.ConnectedShape = tapShapeConnectionLine;
                                             // dont generate terminations for tap shapes
@@ -632,7 +639,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         /// </summary>
         private void DeleteGhostImage(DrawingCanvas canvas)
         {
-            this.ghostImage.RemoveFromCanvas();
+            if (this.ghostImage != null)
+            {
+                this.ghostImage.RemoveFromCanvas();
+            }
             canvas.SetCursor(null);
             this.isGhostImageRenederedOnCanvas = false;
             canvas.ClearSnapping();
