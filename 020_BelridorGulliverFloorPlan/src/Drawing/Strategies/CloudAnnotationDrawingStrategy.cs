@@ -166,13 +166,14 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
 			if (Shape.IsSelected)
 			{
 				tempShapeRef.BorderColor = new SolidColorBrush(FloorPlanShapeConfigurationManager.Instance.CloudPolygonConfiguration.CloudSelection.Border.SelectionBorderColor).Color;
-				// Only the selected branch assigns a dash style; the unselected branch changes
-				// only the colour.
+				// The selected branch assigns the configured dash style; the unselected branch
+				// resets it to solid.
 				tempShapeRef.BorderPen.DashStyle = GetDashStyle();
 			}
 			else
 			{
 				tempShapeRef.BorderColor = new SolidColorBrush(FloorPlanShapeConfigurationManager.Instance.CloudPolygonConfiguration.CloudDrawing.Border.SelectionBorderColor).Color;
+				tempShapeRef.BorderPen.DashStyle = DashStyles.Solid;
 			}
 		}
 
