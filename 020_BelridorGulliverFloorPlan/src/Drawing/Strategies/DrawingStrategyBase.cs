@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
         {
             if (drawingStrategyData != null)
             {
-                drawingStrategyData.SetParentGraphicalItem(this.shape.ParentGraphicalItem);
+                drawingStrategyData.SetParentGraphicalItem(this.shape?.ParentGraphicalItem);
             }
 
             if (childShapeComponents != null)
