@@ -48,8 +48,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
             get
             {
                 // Empty unless the stored fixture exists and is user-defined.
-                return (this.shadeParameter.ShadeFixture != null && this.shadeParameter.ShadeFixture.IsUserDefined) ? 
-                            this.ShadeFixture.Name : string.Empty;
+                var shadeFixture = this.ShadeFixture;
+                return (shadeFixture != null && shadeFixture.IsUserDefined) ? 
+                            shadeFixture.Name : string.Empty;
             }
         }
 
