@@ -101,6 +101,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
         /// another panel may be started.
         /// </summary>
         private int maximumAllowedPanels;
+
+        /// <summary>
+        /// Floor plan image whose scale changes are currently watched; null while none is.
+        /// </summary>
+        private FloorPlanImage hookedFloorPlanImage;
         #endregion
 
         #region Constructors
@@ -256,8 +261,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
             if (e.PropertyName == "ParentGraphicalItem")
             {
                 // True when the shape has just been detached. The hook call below then
-                // unsubscribes instead of subscribing, and it does nothing when there is no
-                // parent.
+                // unsubscribes instead of subscribing, releasing the image watched before the
+                // detach.
                 bool notifyCameFromNullParentGraphicalItem = this.Shape.ParentGraphicalItem == null;
                 // A new parent brings its own stored panel points, so this flag makes the next
                 // AddChildShapes rebuild every child instead of only moving the labels.
@@ -704,12 +709,18 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                 }
 
                 this.Shape.AddShape(this.motorShape);
+                GraphicalShadeSwitchLeg parentLeg = this.Shape.ParentGraphicalItem as GraphicalShadeSwitchLeg;
+                if (parentLeg != null && parentLeg.ShadeValidationState == ShadeValidationState.NearSwitchLegCapacity)
+                {
+                    this.CreateValidationIndicator();
+                    this.Shape.AddShape(this.validationIndicator);
+                }
                 CreateAssignmentOrPowerInformationForDevice();
                 CreateCrossSystemAssignmentForDevice();
                 // Clearing the flag keeps later refreshes on the cheaper repositioning path.
                 this.Shape.IsChildShapeRecreationRequired = false;
             }
-            else
+            else if (this.fabricPanels != null)
             {
                 // Update measurement positions in case if the fabric panel is flipped or rotated
                 Point previousPoint = fabricPanelsPoints.Points.First();
@@ -1218,8 +1229,15 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
         /// <param name="unHookPropertyChange">if set to <c>true</c> then UnHook change.</param>
         private void HookPropertyChange(bool unHookPropertyChange = false)
         {
-            // Works only with a parent, which is treated as a shade leg; only the first floor plan
-            // image of its default floor is watched.
+            // The image watched so far is always released first, even without a parent.
+            if (this.hookedFloorPlanImage != null)
+            {
+                this.hookedFloorPlanImage.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(this.FloorPlanImage_PropertyChanged);
+                this.hookedFloorPlanImage = null;
+            }
+
+            // Subscribing works only with a parent, which is treated as a shade leg; only the first
+            // floor plan image of its default floor is watched.
             if (this.Shape.ParentGraphicalItem != null)
             {
                 FloorPlanImage selectedFloorPlanImage = ((GraphicalShadeSwitchLeg)this.Shape.ParentGraphicalItem).DefaultParentFloor.ObservableFloorPlanImages.FirstOrDefault();
@@ -1232,6 +1250,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                     if (!unHookPropertyChange)
                     {
                         selectedFloorPlanImage.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(this.FloorPlanImage_PropertyChanged);
+                        this.hookedFloorPlanImage = selectedFloorPlanImage;
                     }
                 }
             }
@@ -1295,9 +1314,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
             {
                 this.Shape.RemoveShape(this.validationIndicator);
                 this.Shape.RefreshDrawing();
-                // Disposed after removal. The field keeps the reference, and the next entry into
-                // the warning state creates a fresh indicator.
+                // Disposed after removal and the field cleared, and the next entry into the
+                // warning state creates a fresh indicator.
                 this.validationIndicator.Dispose();
+                this.validationIndicator = null;
             }
         }
         
