@@ -341,7 +341,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                     // tag give a top of 53.
                     zoneShape.Top = referenceRectangle.Top +
                                     (referenceRectangle.Height - zoneShapeHeight) / 2;
-                    zoneShape.Bottom = referenceRectangle.Bottom + (referenceRectangle.Height - zoneShapeHeight) / 2;
+                    zoneShape.Bottom = zoneShape.Top + zoneShapeHeight;
                 }
                 zoneShape.Right = prevShapeLeft + ZoneNameAndFixtureNameOverlapValue;
                 zoneShape.Left = zoneShape.Right - zoneshapeWidth;
@@ -1143,10 +1143,12 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                 floorTextShape.LayerType = LayerType.FloorPlanInformation;
                 // Centres the caption horizontally on the given x and moves it down by half its
                 // height from the given top.
-                floorTextShape.Left = left - floorTextShape.DrawingRectangle.Width / 2;
-                floorTextShape.Top = top + floorTextShape.DrawingRectangle.Height / 2;
-                floorTextShape.Right = floorTextShape.Left;
-                floorTextShape.Bottom = floorTextShape.Top;
+                var shapeWidth = floorTextShape.DrawingRectangle.Width;
+                var shapeHeight = floorTextShape.DrawingRectangle.Height;
+                floorTextShape.Left = left - shapeWidth / 2;
+                floorTextShape.Top = top + shapeHeight / 2;
+                floorTextShape.Right = floorTextShape.Left + shapeWidth;
+                floorTextShape.Bottom = floorTextShape.Top + shapeHeight;
                 this.Shape.AddShape(floorTextShape, addBehaviorType);
             }
             
