@@ -101,8 +101,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
 
         /// <summary>
         /// Uses the parent fixture assignment's load number when one is live. Otherwise, during a
-        /// same-circuit stamp, it borrows the number of the shape being appended, which is assumed
-        /// to be a fixture assignment. With neither, the result is empty.
+        /// same-circuit stamp, it borrows the number of the shape being appended, when that shape
+        /// belongs to a fixture assignment. With neither, the result is empty.
         /// </summary>
         public string LoadNumber
         {
@@ -113,9 +113,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                 {
                     loadNumber = ((GraphicalFixtureAssignment)ParentGraphicalItem).LoadNumber;
                 }
-                else if (Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeToAppend != null)
+                else if (Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeToAppend?.ParentGraphicalItem is GraphicalFixtureAssignment appendFixtureAssignment)
                 {
-                    loadNumber = ((GraphicalFixtureAssignment)Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeToAppend.ParentGraphicalItem).LoadNumber;
+                    loadNumber = appendFixtureAssignment.LoadNumber;
                 }
                 return loadNumber;
             }
@@ -482,15 +482,15 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
         }
 
         /// <summary>
-        /// Reads the emergency setting of the shape being appended. The parent is cast straight to
-        /// a fixture assignment.
+        /// Reads the emergency setting of the shape being appended. The parent may be a fixture
+        /// assignment or a switch-leg group; any other type gives false.
         /// </summary>
         public bool IsAppendFixtureEmergencyType
         {
             get
             {
                 return ((Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeToAppend != null) && (Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeToAppend.ParentGraphicalItem != null) &&
-                                (((GraphicalFixtureAssignment)Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeToAppend.ParentGraphicalItem).IsSetAsEmergency));
+                                ((Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeToAppend.ParentGraphicalItem as GraphicalFixtureAssignment)?.IsSetAsEmergency ?? (Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeToAppend.ParentGraphicalItem as GraphicalSwitchLegGroup)?.IsSetAsEmergency ?? false));
             }
         }
 
@@ -597,7 +597,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                 // with assigned links.
                 if (connectedWithFixture.Any(fa => fa.AutoAssociatedControllerDevice != null))
                 {
-                    return connectedWithFixture.First().AutoAssociatedControllerDevice.GetLinksAssignedTo().Any();
+                    return connectedWithFixture.First().AutoAssociatedControllerDevice?.GetLinksAssignedTo().Any() ?? false;
                 }
                 else if (!connectedwith.Any(cnn => cnn.ConnectedTo().Count() == 0 || cnn.ConnectedTo().All(con => con.ConnectionTypes.All(conType => conType.IsUnassignIconRequired()))))
                 {
@@ -906,8 +906,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
         /// True when no stamp is in progress or the parent is missing or deleted. A fixture
         /// assignment stays a source only if it shares the same parent object (compared by
         /// reference through the object cast) with the shape being appended. A group stays a source
-        /// only if it shares at least one switch leg with the appended group, which is assumed to
-        /// be a group too. Other types stay true.
+        /// only if it shares at least one switch leg with the shape being appended.
+        /// Other types stay true.
         /// </summary>
         public bool IsSourceFixture
         {
@@ -926,7 +926,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                     else if (ParentGraphicalItem.GraphicalItemType == GraphicalItemType.SwitchLegGroup)
                     {
                         if (!((ParentGraphicalItem as GraphicalSwitchLegGroup)).AssociatedDomainObject.GetAssociatedSwitchLegs().
-                            Any(swl => ((Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeToAppend.ParentGraphicalItem) as GraphicalSwitchLegGroup).AssociatedDomainObject.GetAssociatedSwitchLegs().Contains(swl)))
+                            Any(swl => SourceFixtures.Contains(swl)))
                         {
                             return false;
                         }
@@ -964,15 +964,15 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
 
         /// <summary>
         /// Lists the switch legs of the shape being appended, in the same way as TargetFixtures
-        /// does for the target. The guard tests the target shape while the switch reads the
-        /// appended shape.
+        /// does for the target. The guard tests the appended shape and its parent, which the
+        /// switch reads.
         /// </summary>
         public List<SwitchLeg> SourceFixtures
         {
             get
             {
                 List<SwitchLeg> sourceFixtures = new List<SwitchLeg>();
-                if (Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeOnWhichToAppend != null)
+                if (Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeToAppend != null && Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeToAppend.ParentGraphicalItem != null)
                 {
                     switch (Singleton<SameCircuitLoadsStampingHandler>.Instance.FixtureShapeToAppend.ParentGraphicalItem.GraphicalItemType)
                     {
