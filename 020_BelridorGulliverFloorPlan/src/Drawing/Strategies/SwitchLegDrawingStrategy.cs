@@ -309,7 +309,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                 // not repositioned here, and only the system type icon step below runs.
                 if (this.fixtureInterfaceAndELCDLines.Any())
                 {
-                    count = this.childShapeInfos.Count;
+                    var imageRows = this.childShapeInfos.Where(info => info.InterfaceShape != null || info.ELCDShape != null).ToList();
+                    count = imageRows.Count;
                     fixtureNameShapeBounds = GetFixtureNameShapeBounds();
 
                     // With one row the connector starts at the plate edge. With two or more it
@@ -335,8 +336,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                         systemTypeIconShape = null;
                         
                         var interfaceAndELCDLine = this.fixtureInterfaceAndELCDLines[child - 1];
-                        var interfaceShape = this.childShapeInfos[child - 1].InterfaceShape;
-                        var elcdShape = this.childShapeInfos[child - 1].ELCDShape;
+                        var interfaceShape = imageRows[child - 1].InterfaceShape;
+                        var elcdShape = imageRows[child - 1].ELCDShape;
                         if (elcdShape != null)
                         {
                             elcdWidth = elcdShape.Right - elcdShape.Left;
@@ -391,10 +392,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                             Line newLine = null;
                             // Lines are reused by row index across refreshes. A row without an
                             // existing entry gets a new line, which is also added to the shape.
-                            if (this.eLCDInterfaceLines.Count >= child)
+                            while (this.eLCDInterfaceLines.Count < child)
                             {
-                                newLine = this.eLCDInterfaceLines[child - 1];
+                                this.eLCDInterfaceLines.Add(null);
                             }
+                            newLine = this.eLCDInterfaceLines[child - 1];
 
                             if (newLine == null)
                             {
@@ -404,7 +406,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                                     newLine.LayerType = this.Shape.LayerType;
                                     newLine.SupportedFeatureType = SupportedFeatureTypeExtensions.GetAllShapeTransfroms();
                                 }
-                                this.eLCDInterfaceLines.Add(newLine);
+                                this.eLCDInterfaceLines[child - 1] = newLine;
                                 this.Shape.AddShape(newLine,ChildRelationType.DirectChild);
                             }
 
@@ -1016,7 +1018,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
 
         /// <summary>
         /// Gives null when no row has an icon. Otherwise it gives a rectangle 2 units wider and
-        /// taller than the first icon, centered on the plate's horizontal center and on its bottom
+        /// taller than the last icon, centered on the plate's horizontal center and on its bottom
         /// edge, which matches where RefreshDrawing puts the icon.
         /// </summary>
         private RectangleGeometry GetGeometryToExcludeForSystemIcon()
@@ -1024,7 +1026,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
             if(this.childShapeInfos.Any(info => info.SystemTypeIconShape != null))
             {
                 var bounds = GetFixtureNameShapeBounds();
-                Rectangle systemTypeIconShape = this.childShapeInfos.First(info => info.SystemTypeIconShape != null).SystemTypeIconShape;
+                Rectangle systemTypeIconShape = this.childShapeInfos.Last(info => info.SystemTypeIconShape != null).SystemTypeIconShape;
 
                 double width = systemTypeIconShape.Right - systemTypeIconShape.Left+ 2;
                 double height = systemTypeIconShape.Bottom - systemTypeIconShape.Top + 2;
@@ -1750,8 +1752,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                 this.borderPolygon.AddPoint(new Point(this.fixtureNameText.Right + offset + FloorPlanShapeConfigurationManager.Instance.FixtureHexagonDisplacement, (this.fixtureNameText.Top + this.fixtureNameText.Bottom) / 2));
                 this.borderPolygon.AddPoint(new Point(this.fixtureNameText.ShapeData.Right + offset, this.fixtureNameText.ShapeData.Bottom + offset));
                 this.borderPolygon.AddPoint(new Point(this.fixtureNameText.ShapeData.Left - offset, this.fixtureNameText.ShapeData.Bottom + offset));
-                this.borderPolygon.AddPoint(new Point(this.fixtureNameText.Left + offset - FloorPlanShapeConfigurationManager.Instance.FixtureHexagonDisplacement, (this.fixtureNameText.Top + this.fixtureNameText.Bottom) / 2));
-                this.borderPolygon.AddPoint(new Point(this.fixtureNameText.Left + offset, this.fixtureNameText.Top));
+                this.borderPolygon.AddPoint(new Point(this.fixtureNameText.Left - offset - FloorPlanShapeConfigurationManager.Instance.FixtureHexagonDisplacement, (this.fixtureNameText.Top + this.fixtureNameText.Bottom) / 2));
+                this.borderPolygon.AddPoint(new Point(this.fixtureNameText.Left - offset, this.fixtureNameText.Top));
             }
             else if(this.SwitchLegDrawingDataStrategy.SwitchlegDrawingType.IsNonSmartOrHVAC())
             {
