@@ -17,6 +17,11 @@ public class TTapMouseHoverGeometryProvider : TTapShapeGeometryProvider
         var verticalLineMultiple = 1;
         var sourse = tTapShape.ParentConnectionShape.ConnectionSource.GetCentroid();
         var destination = tTapShape.ParentConnectionShape.ConnectionDestination.GetCentroid();
+        if (tTapShape.ConnectedShape is null)
+        {
+            return base.GetVerticalLineGeometry(tTapShape);
+        }
+
         var device = tTapShape.ConnectedShape.GetCentroid();
         if (sourse.X < destination.X
                 ? IsPointAboveLine(sourse, destination, device) is false
@@ -44,6 +49,13 @@ public class TTapMouseHoverGeometryProvider : TTapShapeGeometryProvider
     {
         // Compares the point's Y with the line's Y at the same X. In WPF, Y grows downward, so a
         // smaller Y means the point is higher on screen.
+        if (startPoint.X == endPoint.X)
+        {
+            // A vertical line has no slope; the side is taken relative to the direction from
+            // the start point to the end point.
+            return (endPoint.Y - startPoint.Y) * (pointToCheck.X - startPoint.X) > 0;
+        }
+
         var slope = (startPoint.Y - endPoint.Y) / (startPoint.X - endPoint.X);
         return pointToCheck.Y < (slope * pointToCheck.X) + ((startPoint.Y) - (slope * startPoint.X));
     }
