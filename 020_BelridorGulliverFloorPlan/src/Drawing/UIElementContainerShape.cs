@@ -86,24 +86,24 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             DrawingCanvas drawingCanvas = GetParentDrawingCanvas();
             if (drawingCanvas != null)
             {
-                // Each edge outside the canvas triggers Move with the overshoot as the offset. The
+                // Each edge outside the canvas triggers a Move back inside by the overshoot. The
                 // right and bottom checks are skipped while the canvas width or height is still 0,
                 // that is, before it has been measured.
                 if (this.Left < 0)
                 {
-                    this.Move(this.Left, 0, false);
+                    this.Move(-this.Left, 0, false);
                 }
                 if (this.Top < 0)
                 {
-                    this.Move(0, this.Top, false);
+                    this.Move(0, -this.Top, false);
                 }
                 if (drawingCanvas.ActualWidth > 0 && this.Right > drawingCanvas.ActualWidth)
                 {
-                    this.Move(this.Right - drawingCanvas.ActualWidth, 0, false);
+                    this.Move(drawingCanvas.ActualWidth - this.Right, 0, false);
                 }
                 if (drawingCanvas.ActualHeight > 0 && this.Bottom > drawingCanvas.ActualHeight)
                 {
-                    this.Move(0, this.Bottom - drawingCanvas.ActualHeight, false);
+                    this.Move(0, drawingCanvas.ActualHeight - this.Bottom, false);
                 }
             }
             RefreshDrawing();
