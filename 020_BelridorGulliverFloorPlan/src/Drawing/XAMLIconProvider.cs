@@ -377,7 +377,7 @@ public class XAMLIconProvider : IControlImageProvider
     public DrawingBrush? GetResource(string brushKey)
     {
         DrawingBrush? canvasImage = null;
-        if (XAMLIconResources.Instance.ResourceDictionary.Contains(brushKey))
+        if (XAMLIconResources.Instance.ResourceDictionary?.Contains(brushKey) == true)
         {
             canvasImage = XAMLIconResources.Instance.ResourceDictionary[brushKey] as DrawingBrush;
         }
