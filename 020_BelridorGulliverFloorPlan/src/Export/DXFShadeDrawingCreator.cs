@@ -215,14 +215,17 @@ namespace Belridor.Gulliver.FloorPlan.Export
 
             // The callout is inserted at angle 0, so it stays upright whatever the shade's
             // rotation. Its attribute values fill the block's EDU, NAME and TYPE tags.
-            dxfDrawUtility.InsertComponentInPageModel(calloutShape.PageComponent, pageModel, calloutShape.Location,
-                                            BelridorEnum.GetValueString(calloutShape.DxfCanvasLayerType),
-                                            0,
-                                            new ScaleFactor(dxfCanvasFloorPlanScaleFactor),
-                                            calloutBlockAttributes);
+            if (calloutShape != null)
+            {
+                dxfDrawUtility.InsertComponentInPageModel(calloutShape.PageComponent, pageModel, calloutShape.Location,
+                                                BelridorEnum.GetValueString(calloutShape.DxfCanvasLayerType),
+                                                0,
+                                                new ScaleFactor(dxfCanvasFloorPlanScaleFactor),
+                                                calloutBlockAttributes);
+            }
 
             // Only the drive tube shape is returned, and it may be null. The panel, drape,
-            // couplers, leader and callout have already been written to the page model.
+            // couplers, leader and any callout have already been written to the page model.
             return driveTubeShape;
         }
 
