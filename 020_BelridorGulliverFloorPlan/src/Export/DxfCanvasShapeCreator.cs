@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
 
 			// Coverage is only drawn for sub-components that are not references, and this check
 			// skips the loop when none qualify.
-			if (blockComponent.SubPageComponents != null && blockComponent.SubPageComponents.Any(pageComponent => !pageComponent.IsReference))
+			if (blockComponent != null && blockComponent.SubPageComponents != null && blockComponent.SubPageComponents.Any(pageComponent => !pageComponent.IsReference))
             {
                 // The same index i selects both the sub-component and deviceImageInfos[i], so the
                 // composer must keep sub-components in image-info order with at least as many
