@@ -23,18 +23,18 @@ namespace Belridor.Gulliver.FloorPlan.Export
     public class FloorPlanDXFExportProvider : LD.FloorPlanExportProviderBase
     {
         /// <summary>
-        /// The temporary path is passed to SaveDXFFile as the output location and then returned to
-        /// the caller.
+        /// The temporary path is made a folder and passed to SaveDXFFile as the output location, and
+        /// the path of the file written there is returned to the caller.
         /// </summary>
         public override string Export()
         {
             // create temp file name       
             string tempFilePath = TempFile.GetTempFileName(LD.FloorPlanExportType.DXF.GetFileExtension());
-            SaveDXFFile(tempFilePath);
-            return tempFilePath;
+            Directory.CreateDirectory(tempFilePath);
+            return SaveDXFFile(tempFilePath);
         }
 
-        private void SaveDXFFile(string outputPath)
+        private string SaveDXFFile(string outputPath)
         {
             // set canvas to be used for drawing
             DxfCanvas canvas = new DxfCanvas((MeasurementUnit)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.PRFT_DXF_DRAW_UNIT, PreferenceTypes.Administrator));
@@ -55,7 +55,9 @@ namespace Belridor.Gulliver.FloorPlan.Export
             string dxfFileName = FloorPlanUtilities.GetValidDxfFileName($"{this.graphicalSheet.AssociatedDomainObject.GetParentFloor().Name}-{this.graphicalSheet.Name}");
             // The file is placed under outputPath with the DXF extension. The combined size is
             // passed to the export.
-            DxfDrawFactory.GetInstance().ExportDxf(canvas.DxfPageModel, Path.ChangeExtension(Path.Combine(outputPath, dxfFileName), LD.FloorPlanExportType.DXF.GetFileExtension()),canvasSize);
+            string dxfFilePath = Path.ChangeExtension(Path.Combine(outputPath, dxfFileName), LD.FloorPlanExportType.DXF.GetFileExtension());
+            DxfDrawFactory.GetInstance().ExportDxf(canvas.DxfPageModel, dxfFilePath,canvasSize);
+            return dxfFilePath;
         }
 
         private Size GetCanvasSize(Size sizeOfCanvas, Size sizeOfLegend)
