@@ -29,6 +29,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
                 FloorPlanExportProviderFactory.GetProvider(graphicalSheet, new FloorPlanExportPrintParameters((List<LayerInfo>)null, 1.0), exportType).Export(targetFolderPath);
             }
 
+            isSuccess = true;
             return isSuccess;
         }
     }
