@@ -58,10 +58,16 @@ namespace Belridor.Gulliver.FloorPlan
             // Null means the source page failed to load; nothing is written then.
             if (pdfDocument != null)
             {
-                CopyOverlays(pdfDocument);
+                try
+                {
+                    CopyOverlays(pdfDocument);
 
-                pdfDocument.Save(outputPath);
-                pdfDocument.Dispose();
+                    pdfDocument.Save(outputPath);
+                }
+                finally
+                {
+                    pdfDocument.Dispose();
+                }
             }
         }
 
