@@ -246,7 +246,7 @@ namespace Belridor.Gulliver.FloorPlan.Import
 
                     // In ImageDisplay mode the file name is cut to 45 characters and then made
                     // unique. In the other mode the name is built as file, localized page word and
-                    // counter, then cut to 45 characters but not checked against taken names.
+                    // counter, then cut to 45 characters and made unique.
                     if (viewMode == ImportFloorPlanWizardViewMode.ImageDisplay)
                     {
                         tempFloorName = fileSource.FileName.Length < Max_FloorNameLength ? fileSource.FileName : fileSource.FileName.Substring(0, Max_FloorNameLength);
@@ -261,7 +261,7 @@ namespace Belridor.Gulliver.FloorPlan.Import
                             fileSource.FileName,
                             VisualIdManager.GetManager().GetString(I18NStringKey.Page),
                             floorCount);
-                        floorName = tempFloorName.Length < Max_FloorNameLength ? tempFloorName : tempFloorName.Substring(0, Max_FloorNameLength);
+                        floorName = this.GetNextAvailableNameInList(tempFloorName.Length < Max_FloorNameLength ? tempFloorName : tempFloorName.Substring(0, Max_FloorNameLength));
                     }
 
                     // The page key becomes the preview's page number.
@@ -297,10 +297,10 @@ namespace Belridor.Gulliver.FloorPlan.Import
             var extention = Path.GetExtension(filePath);
             var targetPath = Path.Combine(GulliverConfiguration.Instance.ImageDirectory, fileName);
 
-            // Paths of 250 characters or more have the name stem cut to 250 minus the directory
-            // length minus 2, trimmed, with the extension added back. For example, with a
+            // Paths of 250 characters or more have the name stem cut to at most 250 minus the
+            // directory length minus 2, trimmed, with the extension added back. For example, with a
             // 100-character directory the stem keeps 148 characters.
-            targetPath = targetPath.Length < Max_PathLength ? targetPath : Path.Combine(GulliverConfiguration.Instance.ImageDirectory, existingFileFileNameWithoutExtention.Substring(0, Max_PathLength - GulliverConfiguration.Instance.ImageDirectory.Length - 2).TrimEnd() + extention);
+            targetPath = targetPath.Length < Max_PathLength ? targetPath : Path.Combine(GulliverConfiguration.Instance.ImageDirectory, existingFileFileNameWithoutExtention.Substring(0, Math.Min(existingFileFileNameWithoutExtention.Length, Max_PathLength - GulliverConfiguration.Instance.ImageDirectory.Length - 2)).TrimEnd() + extention);
 
             // The stem is read again from the possibly shortened path, so collision suffixes go
             // onto the shortened name.
