@@ -152,16 +152,20 @@ namespace Belridor.Gulliver.FloorPlan.Import
                    // Runs on a thread-pool thread; GetImageSource freezes the bitmap it creates,
                    // which lets the UI thread use an image made on this worker.
                    GetImageSource(cancellationToken);
+                }, cancellationToken).ContinueWith(task =>
+                {
                     // Clearing the flag, the ImageSource notification and the optional callBack
                     // are queued to the application dispatcher, so they run on the UI thread after
-                    // the image has been set.
+                    // the load task has ended; the flag is cleared even if it failed or was cancelled.
                     Application.Current.Dispatcher.BeginInvoke(new Action(()=> { 
                     IsTransformInProgress = false;
+                    if (task.Status != TaskStatus.RanToCompletion)
+                        return;
                     OnPropertyChanged("ImageSource");
                     if (callBack != null)
                             callBack();
                 }));
-                }, cancellationToken);
+                });
             }
             catch (TaskCanceledException)
             {
@@ -507,11 +511,17 @@ namespace Belridor.Gulliver.FloorPlan.Import
                 IsTransformInProgress = true;
                 await Task.Run(() =>
                 {
-                    UpdateImageSource();
-                    // The flag is cleared through the dispatcher, so its change notification is
-                    // raised on the UI thread and not on the worker.
-                    System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() => {
-                        IsTransformInProgress = false; }));
+                    try
+                    {
+                        UpdateImageSource();
+                    }
+                    finally
+                    {
+                        // The flag is cleared through the dispatcher, so its change notification is
+                        // raised on the UI thread and not on the worker.
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() => {
+                            IsTransformInProgress = false; }));
+                    }
                 }, cancellationToken);
             }
             catch (TaskCanceledException)
@@ -693,6 +703,10 @@ namespace Belridor.Gulliver.FloorPlan.Import
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                image.Dispose();
             }
             // Errors while encoding or decoding are caught above, and the notification is raised
             // either way. Because this method runs inside Task.Run, the notification is raised on
