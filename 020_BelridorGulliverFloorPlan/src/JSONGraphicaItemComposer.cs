@@ -139,6 +139,7 @@ namespace Belridor.Gulliver.FloorPlan
 
         private void LoadProjectHierarchyXml(string directoryPath)
         {
+            projectHierarchyXml = null;
             var projectHierarchyPath = GetProjectHierarchyXmlPath(directoryPath);
             if (File.Exists(projectHierarchyPath))
             {
