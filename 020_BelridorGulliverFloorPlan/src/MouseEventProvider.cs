@@ -8,6 +8,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Input;
@@ -59,7 +60,7 @@ namespace Belridor.Gulliver.FloorPlan
 
             var singleClick = Observable.FromEventPattern<MouseButtonEventArgs>(element, "MouseLeftButtonDown");
 
-            singleClick.Subscribe((x) =>
+            IDisposable positionSubscription = singleClick.Subscribe((x) =>
             {
                 locationList.Add(x.EventArgs.GetPosition(element));
             });
@@ -71,7 +72,7 @@ namespace Belridor.Gulliver.FloorPlan
                             return interval.Interval <= TimeSpan.FromMilliseconds(MouseDoubleClickInterval);
                         }), 1));
 
-            doubleClick.Subscribe((x) =>
+            IDisposable doubleClickSubscription = doubleClick.Subscribe((x) =>
             {
                 if (locationList.Count >= 2)
                 {
@@ -89,7 +90,7 @@ namespace Belridor.Gulliver.FloorPlan
             // the inner sequence first and discards it; Repeat then resubscribes. Example: presses
             // at 0 and 180 ms give a double click at 180 and no single click, while a lone press
             // at 0 arrives at 251.
-            return Observable.Repeat(Observable.TakeUntil(Observable.Delay(singleClick, TimeSpan.FromMilliseconds(MouseDoubleClickInterval + 1)), doubleClick))
+            IDisposable delayedSubscription = Observable.Repeat(Observable.TakeUntil(Observable.Delay(singleClick, TimeSpan.FromMilliseconds(MouseDoubleClickInterval + 1)), doubleClick))
                 .Subscribe((x) =>
                 {
                     dispatcher.BeginInvoke(new Action(() =>
@@ -110,6 +111,8 @@ namespace Belridor.Gulliver.FloorPlan
                         action.Invoke(x.Sender, new DerivedMouseButtonEventArgs(x.EventArgs.MouseDevice, x.EventArgs.Timestamp, MouseButton.Left, position));
                     }), System.Windows.Threading.DispatcherPriority.Render);
                 });
+
+            return new CompositeDisposable(positionSubscription, doubleClickSubscription, delayedSubscription);
         }
     }
 
