@@ -153,10 +153,11 @@ namespace Belridor.Gulliver.FloorPlan
                 if (canvas.IsPointWithinCanvas(lastTooltipPosition))
                 {
 
-                    // Made at (0, 0) and not positioned here. It moves under the mouse only when
-                    // UpdateTooltip or a position update calls SetPositionForTextShape.
+                    // Made at (0, 0) and then placed under the stored mouse point once its text
+                    // and style are set.
                     Tooltip = new TextShape(referenceText, 0, 0, Colors.White, new Thickness(0), ScaledFontSize);
                     SetTooltipProperties(Tooltip);
+                    SetPositionForTextShape(Tooltip, lastTooltipPosition);
                     canvas.AddShape(Tooltip);
                     // Empty text leaves the shape on the canvas but invisible, so it can be filled
                     // in later without being created again.
