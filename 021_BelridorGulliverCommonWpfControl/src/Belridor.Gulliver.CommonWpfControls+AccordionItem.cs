@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.CommonWpfControls
         /// Inherits lets one setting on a container apply to all of its descendants. Descendants
         /// without any setting get Content, so they toggle on double-click.
         /// </summary>
-        public static readonly DependencyProperty AccordionContentTypeProperty = DependencyProperty.RegisterAttached("AccordionContentTypeProperty", typeof(AccordionContentType), typeof(AccordionItem),
+        public static readonly DependencyProperty AccordionContentTypeProperty = DependencyProperty.RegisterAttached("AccordionContentType", typeof(AccordionContentType), typeof(AccordionItem),
             new FrameworkPropertyMetadata(AccordionContentType.Content, FrameworkPropertyMetadataOptions.Inherits));
 
         public static void SetAccordionContentType(UIElement element, AccordionContentType value)
