@@ -74,12 +74,24 @@ namespace Belridor.Gulliver.CommonWpfControls
         protected override void OnItemsChanged(global::System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             base.OnItemsChanged(e);
-            // Only Add is acted on here. Other collection actions leave the grid rows as they are.
+            // An Add at the end appends rows. Any other change rebuilds every row from Items.
             switch (e.Action)
             {
-                case global::System.Collections.Specialized.NotifyCollectionChangedAction.Add:
+                case global::System.Collections.Specialized.NotifyCollectionChangedAction.Add when e.NewStartingIndex < 0 || e.NewStartingIndex + e.NewItems.Count >= base.Items.Count:
                     foreach (var item in e.NewItems)
                         AddItemsToGrid(item);
+                    break;
+                default:
+                    if (grid != null)
+                    {
+                        grid.Children.Clear();
+                        grid.RowDefinitions.Clear();
+
+                        foreach (var item in base.Items)
+                        {
+                            AddItemsToGrid(item);
+                        }
+                    }
                     break;
             }
         }
@@ -293,14 +305,15 @@ namespace Belridor.Gulliver.CommonWpfControls
             }
 
             // now distribute the available height among the accordionitem
+            availableHeight = Math.Max(0, availableHeight);
             double contentHeight = 0;
             foreach (var child in grid.Children.OfType<AccordionItem>())
             {
                 var rowDefinition = GetRowDefinition(child);
 
-                // If minimums exceed the parent height, availableHeight goes negative. The Height
-                // setter can then reject the value with ArgumentException, which is logged, and
-                // the item's previous Height is used below.
+                // If minimums exceed the parent height, availableHeight is held at 0, so expanded
+                // items get their minimums. Should the Height setter still reject a value with
+                // ArgumentException, it is logged, and the item's previous Height is used below.
                 try
                 {
                     if (child.IsExpanded)
