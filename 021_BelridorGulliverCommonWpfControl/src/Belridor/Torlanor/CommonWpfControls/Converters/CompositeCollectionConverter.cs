@@ -55,12 +55,12 @@ namespace Belridor.Gulliver.CommonWpfControls.Converters
                         for (int i = 0; i < col.Count; i++)
                         {
 
-                            // Each entry of a nested composite is wrapped in its own container
-                            // rather than added directly.
-                            AddItemToCompositeCollection(composite, col[i]);
+                            // Each entry of a nested composite, container or plain item, is added
+                            // directly.
+                            composite.Add(col[i]);
                         }
                     }
-                    else if (value is IEnumerable)
+                    else if (value is IEnumerable && !(value is string))
                     {
                         // A collection value is added as one container entry, so its items appear
                         // in place in the combined list.
