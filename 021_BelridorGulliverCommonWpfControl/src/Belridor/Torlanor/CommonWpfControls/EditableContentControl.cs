@@ -138,13 +138,16 @@ namespace Belridor.Gulliver.CommonWpfControls
             }
         }
 
+        private bool editInProgress;
+
         private void GotoEditableMode()
         {
-            // Reading IsEditing before clearing it makes the command run only when an edit is
-            // really ending. Setting IsEditing to false re-enters this method through
-            // IsEditingChanged, but that nested call sees false and skips the command, so
-            // ContentModified executes once per commit.
-            bool preValue = IsEditing;
+            // Reading and clearing the edit flag before clearing IsEditing makes the command run
+            // only when an edit is really ending. Setting IsEditing to false re-enters this method
+            // through IsEditingChanged, but that nested call sees the cleared flag and skips the
+            // command, so ContentModified executes once per commit.
+            bool preValue = editInProgress;
+            editInProgress = false;
             this.IsEditing = false;
             this.Template = EditableContentTemplate;
 
@@ -167,9 +170,7 @@ namespace Belridor.Gulliver.CommonWpfControls
         {
             if (CanEdit)
             {
-                // ClearValue removes any locally set Content value before the edit template is
-                // applied.
-                this.ClearValue(ContentControl.ContentProperty);
+                editInProgress = true;
                 IsEditing = true;
                 this.Template = EditingTemplate;
                 // The new template's visual tree is built during layout, so forcing layout here
