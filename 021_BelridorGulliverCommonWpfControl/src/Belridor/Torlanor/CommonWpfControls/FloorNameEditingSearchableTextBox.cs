@@ -11,6 +11,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 
@@ -25,7 +26,7 @@ namespace Belridor.Gulliver.CommonWpfControls
 
         /// <summary>
         /// No metadata is given at registration, so the value starts as false and has no change
-        /// callback. The checkbox copies it only once, when it is built in the constructor.
+        /// callback. The checkbox follows it through a one-way binding made in the constructor.
         /// </summary>
         public bool ApplyToAll
         {
@@ -110,9 +111,8 @@ namespace Belridor.Gulliver.CommonWpfControls
 
         private void SearchResultListBox_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            // A click commits only when an item is selected and keyboard focus is not inside this
-            // control. Clicks made while the search box still holds focus are ignored here.
-            if (null != SelectedItem && !(IsKeyboardFocusWithin))
+            // A click commits only when an item is selected.
+            if (null != SelectedItem)
             {
                 SetTextAndHide();
                 CloseSearchResultPopup();
@@ -246,8 +246,8 @@ namespace Belridor.Gulliver.CommonWpfControls
                 MaxWidth = 140,
             };
             // Clicking toggles the checkbox's own IsChecked and also runs the command that flips
-            // ApplyToAll. The two stay in step only while ApplyToAll is not changed from
-            // elsewhere.
+            // ApplyToAll. A one-way binding keeps the checkbox in step with ApplyToAll when it
+            // is changed from elsewhere.
             var checkBox = new CheckBox()
             {
                 MinHeight = 20,
@@ -256,6 +256,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                 Command = new DelegateCommand<object>(ToogleCommitForSiblingItems),
                 IsChecked = ApplyToAll
             };
+            checkBox.SetBinding(CheckBox.IsCheckedProperty, new Binding(nameof(ApplyToAll)) { Source = this, Mode = BindingMode.OneWay });
             checkBox.PreviewKeyUp += new KeyEventHandler(this.ClosePopupIfNeeded);
             applyToAllBorder.Child = checkBox;
             AddElementInGrid(applyToAllBorder);
