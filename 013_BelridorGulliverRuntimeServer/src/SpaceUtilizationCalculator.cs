@@ -368,8 +368,8 @@ namespace Belridor.Gulliver.RuntimeServer
                 MonitorCache.Instance.UpdateLastUpdatedValue(monitorValue);
             }
 
-            // Returns the summed total and weight.
-            return new SpaceUtilizaionData(totalUtilizedValue, statisticalWeight);
+            // Returns the average written to spdvNew and the weight, like the area calculator.
+            return new SpaceUtilizaionData(spdvNew.UtilizedSpace, statisticalWeight);
         }
 
 
