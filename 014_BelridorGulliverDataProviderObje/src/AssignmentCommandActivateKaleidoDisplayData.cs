@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             // The selected display is stored as a parameter value and returned as that number. It
             // is not looked up as an object.
-            get { return GetDefaultValue((long?)presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.SelectedKaleidoDisplay)); }
+            get { return GetDefaultValue((long?)presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.KaleidoDisplayID)); }
         }
         #endregion
     }
