@@ -1,8 +1,8 @@
 /*
  * Pushes updates to one subscribed client on a timer whose period comes from the client's
  * subscription policy. With a zero interval no timer is created and nothing is pushed. Each tick
- * calls UpdateRealClient, but a static flag shared by every instance lets only one tick run it at
- * a time across all proxies of this type. Ticks that find the flag taken are counted and dropped.
+ * calls UpdateRealClient, but a flag of each proxy lets only one of its ticks run it at a time.
+ * Ticks that find the flag taken are counted, across all proxies of this type, and dropped.
  * MarkAsValid and MarkAsInvalid switch the tick period between the policy interval and 5000 ms as
  * the client's validity changes.
  */
@@ -25,10 +25,11 @@ namespace Belridor.Gulliver.RuntimeServer
         private Timer timer;
         private int timeIntervalForValidClients;
         /// <summary>
-        /// Static, so the guard flag and the skip count are shared by every proxy of this type, not
-        /// kept per client.
+        /// The guard flag is kept per client; the skip count is static and shared by every proxy
+        /// of this type.
         /// </summary>
-        private static int syncPoint, numSkipped = 0;
+        private int syncPoint;
+        private static int numSkipped = 0;
         #endregion
 
         #region "Public Functions"
