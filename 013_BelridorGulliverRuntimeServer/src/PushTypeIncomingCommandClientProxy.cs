@@ -60,6 +60,7 @@ namespace Belridor.Gulliver.RuntimeServer
                 // so no later tick reaches timer_Elapsed.
                 base.Dispose();
                 StopTimer();
+                timer?.Dispose();
             }
         }
 
