@@ -119,6 +119,7 @@ namespace Belridor.Gulliver.RuntimeServer
                 canAbort.WaitOne();
                 base.Dispose();
                 StopTimer();
+                timer?.Dispose();
                 try
                 {
                     if (tokenSource != null)
