@@ -274,7 +274,7 @@ namespace Belridor.Gulliver.RuntimeServer
         {
             // Set to 5000 ms only on a valid-to-invalid transition. This lengthens both the tick
             // period and the loop's wait timeout.
-            if (MonitorClientLifeManager.Instance.IsClientValid(monitorObserverId))
+            if (timer != null && MonitorClientLifeManager.Instance.IsClientValid(monitorObserverId))
             {
                 timer.Interval = 5000;
             }
