@@ -256,8 +256,8 @@ namespace RuntimeServer.SwitchLegControllerPowerLevelCalculator
             {
                 if (instance == null)
                 {
-                    instance = new DeviceKey0xF2BallastPowerCalculator();
-                    instance.arcLevelData = new float[]
+                    DeviceKey0xF2BallastPowerCalculator created = new DeviceKey0xF2BallastPowerCalculator();
+                    created.arcLevelData = new float[]
                     {
                         0.14f,
                         0.0724f,
@@ -390,7 +390,8 @@ namespace RuntimeServer.SwitchLegControllerPowerLevelCalculator
                     };
                     // Sets the bound GetValue checks against; without it every lookup would fall
                     // through to 0.
-                    instance.arcLevelDataLength = instance.arcLevelData.Length;
+                    created.arcLevelDataLength = created.arcLevelData.Length;
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
@@ -450,8 +451,8 @@ namespace RuntimeServer.SwitchLegControllerPowerLevelCalculator
             {
                 if (instance == null)
                 {
-                    instance = new DeviceKey0xF4BallastPowerCalculator();
-                    instance.arcLevelData = new float[]
+                    DeviceKey0xF4BallastPowerCalculator created = new DeviceKey0xF4BallastPowerCalculator();
+                    created.arcLevelData = new float[]
                     {
                         0.55343f,
                         0.080511265f,
@@ -584,7 +585,8 @@ namespace RuntimeServer.SwitchLegControllerPowerLevelCalculator
                     };
                     // Caches the length, 128, for the bound check. It is set after the array, so
                     // the check always sees the real size.
-                    instance.arcLevelDataLength = instance.arcLevelData.Length;
+                    created.arcLevelDataLength = created.arcLevelData.Length;
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
@@ -643,8 +645,8 @@ namespace RuntimeServer.SwitchLegControllerPowerLevelCalculator
             {
                 if (instance == null)
                 {
-                    instance = new DeviceKey0xF6BallastPowerCalculator();
-                    instance.powerData = new float[]
+                    DeviceKey0xF6BallastPowerCalculator created = new DeviceKey0xF6BallastPowerCalculator();
+                    created.powerData = new float[]
                     {
                         0.21812f,
                         6.1777f,
@@ -776,7 +778,8 @@ namespace RuntimeServer.SwitchLegControllerPowerLevelCalculator
                         15.883f
                     };
                     // Stores the table size, 128, that GetValue bounds against.
-                    instance.powerDataLength = instance.powerData.Length;
+                    created.powerDataLength = created.powerData.Length;
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
@@ -827,8 +830,8 @@ namespace RuntimeServer.SwitchLegControllerPowerLevelCalculator
             {
                 if (instance == null)
                 {
-                    instance = new DeviceKey0xFDBallastPowerCalculator();
-                    instance.powerData = new float[]
+                    DeviceKey0xFDBallastPowerCalculator created = new DeviceKey0xFDBallastPowerCalculator();
+                    created.powerData = new float[]
                     {
                         0.41099f,
                         6.1935f,
@@ -960,7 +963,8 @@ namespace RuntimeServer.SwitchLegControllerPowerLevelCalculator
                         15.259f
                     };
                     // Keeps the bound check in GetValue in step with the 128-entry array.
-                    instance.powerDataLength = instance.powerData.Length;
+                    created.powerDataLength = created.powerData.Length;
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
