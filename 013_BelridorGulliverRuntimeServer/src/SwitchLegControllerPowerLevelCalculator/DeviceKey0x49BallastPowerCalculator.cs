@@ -31,9 +31,9 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
             get {
 
                 if (instance == null) {
-                    instance = new DeviceKey0x49BallastPowerCalculator();
+                    DeviceKey0x49BallastPowerCalculator created = new DeviceKey0x49BallastPowerCalculator();
 
-                    instance.powerData = new float[] {
+                    created.powerData = new float[] {
                         1.46F, 15.66F, 15.77F, 15.89F, 16.01F, 16.13F, 16.25F, 16.36F, 16.48F, 16.6F, 16.72F, 16.84F,
                         16.95F, 17.07F, 17.19F,
                         17.31F, 17.42F, 17.54F, 17.66F, 17.78F, 17.9F, 18.01F, 18.13F, 18.25F, 18.37F, 18.49F, 18.66F,
@@ -50,8 +50,9 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
                     };
                     // The length is cached once so GetValue can bounds-check against a field. This
                     // table has 128 entries, so levels 0 to 127 give a table value.
-                    instance.powerDataLength = instance.powerData.Length;
+                    created.powerDataLength = created.powerData.Length;
 
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
