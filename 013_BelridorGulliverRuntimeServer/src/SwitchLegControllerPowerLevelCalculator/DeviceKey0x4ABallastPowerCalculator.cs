@@ -30,11 +30,11 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
         private static DeviceKey0x4ABallastPowerCalculator Instance {
             get {
                 if (instance == null) {
-                    instance = new DeviceKey0x4ABallastPowerCalculator();
+                    DeviceKey0x4ABallastPowerCalculator created = new DeviceKey0x4ABallastPowerCalculator();
 
                     // The table has 128 entries and the index is the light level: level 0 gives
                     // 1.46, level 1 gives 16.28 and level 127 gives 63.32.
-                    instance.powerData = new float[] {
+                    created.powerData = new float[] {
                         1.46F, 16.28F, 16.44F, 16.61F, 16.77F, 16.93F, 17.1F, 17.26F, 17.43F, 17.59F, 17.75F, 17.92F,
                         18.08F, 18.24F, 18.41F,
                         18.57F, 18.74F, 18.9F, 19.06F, 19.23F, 19.39F, 19.55F, 19.72F, 19.88F, 20.05F, 20.21F, 20.5F,
@@ -51,8 +51,9 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
                     };
                     // GetValue compares against this cached count rather than reading the array's
                     // length on each call.
-                    instance.powerDataLength = instance.powerData.Length;
+                    created.powerDataLength = created.powerData.Length;
 
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
