@@ -30,11 +30,11 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
         private static DeviceKey0x4BBallastPowerCalculator Instance {
             get {
                 if (instance == null) {
-                    instance = new DeviceKey0x4BBallastPowerCalculator();
+                    DeviceKey0x4BBallastPowerCalculator created = new DeviceKey0x4BBallastPowerCalculator();
                     // This ballast has the lowest draw per step of these tables at the low end:
                     // level 1 maps to 9.58 and level 2 to 9.66, about 0.08 W per level, while
                     // level 0 maps to 1.46.
-                    instance.powerData = new float[] {
+                    created.powerData = new float[] {
                         1.46f, 9.58f, 9.66f, 9.74f, 9.82f, 9.9f, 9.98f, 10.06f, 10.14f, 10.22f, 10.3f, 10.38f, 10.46f,
                         10.54f, 10.62f, 10.7f, 10.78f,
                         10.86f, 10.93f, 11.01f, 11.09f, 11.17f, 11.25f, 11.33f, 11.41f, 11.49f, 11.61f, 11.73f, 11.85f,
@@ -53,7 +53,8 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
                     };
                     // Set right after the array, so the bound that GetValue checks always matches
                     // the table that was built.
-                    instance.powerDataLength = instance.powerData.Length;
+                    created.powerDataLength = created.powerData.Length;
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
