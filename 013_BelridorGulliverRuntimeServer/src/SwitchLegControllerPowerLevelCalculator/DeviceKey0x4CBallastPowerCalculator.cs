@@ -29,10 +29,10 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
         private static DeviceKey0x4CBallastPowerCalculator Instance {
             get {
                 if (instance == null) {
-                    instance = new DeviceKey0x4CBallastPowerCalculator();
+                    DeviceKey0x4CBallastPowerCalculator created = new DeviceKey0x4CBallastPowerCalculator();
                     // Index equals light level: 0 gives 1.46, 1 gives 14.47, 2 gives 14.64, and
                     // the values keep rising up to 60.01 at the last index.
-                    instance.powerData = new float[] {
+                    created.powerData = new float[] {
                         1.46F, 14.47F, 14.64F, 14.81F, 14.99F, 15.16F, 15.33F, 15.5F, 15.68F, 15.85F, 16.02F, 16.2F,
                         16.37F, 16.54F, 16.72F, 16.89F, 17.06F,
                         17.23F, 17.41F, 17.58F, 17.75F, 17.93F, 18.1F, 18.27F, 18.45F, 18.62F, 18.9F, 19.18F, 19.46F,
@@ -50,7 +50,8 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
                         57.96F, 58.64F, 59.33F, 60.01F
                     };
                     // Caching the length lets the range check in GetValue use a plain field.
-                    instance.powerDataLength = instance.powerData.Length;
+                    created.powerDataLength = created.powerData.Length;
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
