@@ -28,10 +28,10 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
         private static DeviceKey0x4DBallastPowerCalculator Instance {
             get {
                 if (instance == null) {
-                    instance = new DeviceKey0x4DBallastPowerCalculator();
+                    DeviceKey0x4DBallastPowerCalculator created = new DeviceKey0x4DBallastPowerCalculator();
                     // The values here carry one decimal place: level 1 gives 14.5 and level 2
                     // gives 14.6, while level 0 gives 1.46.
-                    instance.powerData = new float[] {
+                    created.powerData = new float[] {
                        1.46f, 14.5f, 14.6f, 14.8f, 15f, 15.2f, 15.3f, 15.5f, 15.7f, 15.9f, 16f, 16.2f, 16.4f, 16.5f, 16.7f, 16.9f,
                             17.1f, 17.2f, 17.4f, 17.6f, 17.8f, 17.9f, 18.1f, 18.3f, 18.4f, 18.6f, 18.9f, 19.2f, 19.5f, 19.7f, 20f, 20.3f,
                             20.6f, 20.9f, 21.2f, 21.4f, 21.7f, 22f, 22.3f, 22.6f, 22.8f, 23.1f, 23.4f, 23.8f, 24.1f, 24.4f, 24.7f, 25f, 25.4f,
@@ -42,7 +42,8 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
 
                     };
                     // This cached count is the exclusive upper bound for valid levels in GetValue.
-                    instance.powerDataLength = instance.powerData.Length;
+                    created.powerDataLength = created.powerData.Length;
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
