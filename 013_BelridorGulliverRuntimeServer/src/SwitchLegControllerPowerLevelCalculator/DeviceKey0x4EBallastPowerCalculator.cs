@@ -29,10 +29,10 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
         private static DeviceKey0x4EBallastPowerCalculator Instance {
             get {
                 if (instance == null) {
-                    instance = new DeviceKey0x4EBallastPowerCalculator();
+                    DeviceKey0x4EBallastPowerCalculator created = new DeviceKey0x4EBallastPowerCalculator();
                     // Entry n is the wattage at level n: 0 gives 1.46, 1 gives 12.1, 2 gives
                     // 12.34, rising about 0.24 W per level at the low end.
-                    instance.powerData = new float[] {
+                    created.powerData = new float[] {
                        1.46f, 12.1f, 12.34f, 12.58f, 12.83f, 13.07f, 13.32f, 13.56f, 13.8f, 14.05f, 14.29f, 14.54f, 14.78f, 15.02f,
                         15.27f, 15.51f, 15.76f, 16f, 16.24f, 16.49f, 16.73f, 16.98f, 17.22f, 17.46f, 17.71f, 17.95f, 18.25f, 18.54f, 18.84f,
                         19.14f, 19.43f, 19.73f, 20.02f, 20.32f, 20.62f, 20.91f, 21.21f, 21.51f, 21.8f, 22.1f, 22.39f, 22.69f, 23.03f, 23.38f,
@@ -45,7 +45,8 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
 
                     };
                     // GetValue relies on this count to decide which levels have a table entry.
-                    instance.powerDataLength = instance.powerData.Length;
+                    created.powerDataLength = created.powerData.Length;
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
