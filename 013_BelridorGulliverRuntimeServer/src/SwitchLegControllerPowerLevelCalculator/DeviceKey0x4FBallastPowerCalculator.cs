@@ -29,10 +29,10 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
         private static DeviceKey0x4FBallastPowerCalculator Instance {
             get {
                 if (instance == null) {
-                    instance = new DeviceKey0x4FBallastPowerCalculator();
+                    DeviceKey0x4FBallastPowerCalculator created = new DeviceKey0x4FBallastPowerCalculator();
                     // This table climbs steeply at the start, 20.4, 22.1 and 23.9 for levels 1 to
                     // 3, and reaches 112.1 at the last index; level 0 is 1.46.
-                    instance.powerData = new float[] {
+                    created.powerData = new float[] {
                       1.46f, 20.4f, 22.1f, 23.9f, 25.6f, 27.3f, 29f, 30.8f, 32.5f, 34.1f, 35.6f, 37.2f, 38.7f, 40.3f, 41.8f, 43.4f,
                             44.4f, 45.4f, 46.4f, 47.4f, 48.4f, 49.4f, 50.2f, 51f, 51.8f, 52.6f, 53.4f, 54.2f, 55f, 55.8f, 56.4f, 56.9f, 57.5f, 58f,
                             58.6f, 59.1f, 59.7f, 60.4f, 61.1f, 61.8f, 62.4f, 63.1f, 63.8f, 64.5f, 65.1f, 65.6f, 66.2f, 66.8f, 67.4f, 67.9f, 68.5f, 69.1f,
@@ -45,7 +45,8 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
                     };
                     // The stored count sets the exclusive upper limit for levels that GetValue
                     // maps to a table value.
-                    instance.powerDataLength = instance.powerData.Length;
+                    created.powerDataLength = created.powerData.Length;
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
