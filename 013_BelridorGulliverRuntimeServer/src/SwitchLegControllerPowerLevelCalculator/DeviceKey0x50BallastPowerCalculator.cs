@@ -29,10 +29,10 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
         private static DeviceKey0x50BallastPowerCalculator Instance {
             get {
                 if (instance == null) {
-                    instance = new DeviceKey0x50BallastPowerCalculator();
+                    DeviceKey0x50BallastPowerCalculator created = new DeviceKey0x50BallastPowerCalculator();
                     // The index is the light level: level 0 gives 1.46, level 1 gives 18.1 and
                     // level 2 gives 18.34, and the values rise to 88.1 at the last index.
-                    instance.powerData = new float[] {
+                    created.powerData = new float[] {
                      1.46f, 18.1f, 18.34f, 18.58f, 19.79f, 20.03f, 20.28f, 20.52f, 20.76f, 21f, 21.24f, 21.48f,
                             21.73f, 21.97f, 22.21f, 22.45f, 22.69f, 22.93f, 23.18f, 23.42f, 23.66f, 23.9f, 24.28f, 24.65f,
                             25.03f, 25.4f, 25.78f,
@@ -51,7 +51,8 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
                             77.1f, 78.15f, 79.2f, 80.25f, 81.3f, 82.43f, 83.57f, 84.7f, 85.83f, 86.97f, 88.1f
                     };
                     // Caching the length gives GetValue a fixed bound to test levels against.
-                    instance.powerDataLength = instance.powerData.Length;
+                    created.powerDataLength = created.powerData.Length;
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
