@@ -28,10 +28,10 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
         private static DeviceKey0x51BallastPowerCalculator Instance {
             get {
                 if (instance == null) {
-                    instance = new DeviceKey0x51BallastPowerCalculator();
+                    DeviceKey0x51BallastPowerCalculator created = new DeviceKey0x51BallastPowerCalculator();
                     // Entry n is the wattage at level n: 0 gives 1.46, 1 gives 16.5 and 2 gives
                     // 16.76, ending at 86.1 at the highest index.
-                    instance.powerData = new float[] {
+                    created.powerData = new float[] {
                       1.46f, 16.5f, 16.76f, 17.03f, 17.29f, 17.55f, 17.81f, 18.08f, 18.34f, 18.6f, 18.86f,
                             19.13f, 19.39f, 19.65f, 19.91f, 20.18f, 20.44f, 20.7f, 20.96f, 21.23f, 21.49f, 21.75f,
                             22.01f, 22.28f, 22.54f, 22.8f, 23.21f, 23.63f, 24.04f, 24.45f, 24.86f, 25.28f, 25.69f,
@@ -47,7 +47,8 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
                     };
                     // The length is stored once so that GetValue can bound levels without
                     // inspecting the array.
-                    instance.powerDataLength = instance.powerData.Length;
+                    created.powerDataLength = created.powerData.Length;
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
