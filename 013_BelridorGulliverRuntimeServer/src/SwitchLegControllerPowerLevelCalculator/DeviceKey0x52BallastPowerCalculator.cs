@@ -28,10 +28,10 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
         private static DeviceKey0x52BallastPowerCalculator Instance {
             get {
                 if (instance == null) {
-                    instance = new DeviceKey0x52BallastPowerCalculator();
+                    DeviceKey0x52BallastPowerCalculator created = new DeviceKey0x52BallastPowerCalculator();
                     // Level 0 gives 1.46, level 1 gives 14.5 and level 2 gives 14.61, about 0.11 W
                     // per step at the low end, and the last entry is 45.4.
-                    instance.powerData = new float[] {
+                    created.powerData = new float[] {
                      1.46f, 14.5f, 14.61f, 14.73f, 14.84f, 14.95f, 15.06f, 15.18f, 15.29f, 15.4f, 15.51f,
                             15.63f, 15.74f, 15.85f, 15.96f, 16.08f, 16.19f, 16.3f, 16.41f, 16.53f, 16.64f, 16.75f,
                             16.86f, 16.98f, 17.09f, 17.2f, 17.36f, 17.53f, 17.69f, 17.85f, 18.01f, 18.18f, 18.34f,
@@ -47,7 +47,8 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
                     };
                     // The cached count is the exclusive upper bound that GetValue uses for valid
                     // levels.
-                    instance.powerDataLength = instance.powerData.Length;
+                    created.powerDataLength = created.powerData.Length;
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
