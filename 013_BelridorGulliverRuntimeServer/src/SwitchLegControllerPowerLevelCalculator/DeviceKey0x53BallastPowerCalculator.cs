@@ -30,10 +30,10 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
         private static DeviceKey0x53BallastPowerCalculator Instance {
             get {
                 if (instance == null) {
-                    instance = new DeviceKey0x53BallastPowerCalculator();
+                    DeviceKey0x53BallastPowerCalculator created = new DeviceKey0x53BallastPowerCalculator();
                     // This is the lowest-power table here: level 1 gives 8.4, level 2 gives 8.46
                     // and the last entry is 25.3, while level 0 gives 1.46.
-                    instance.powerData = new float[] {
+                    created.powerData = new float[] {
                         1.46f, 8.4f, 8.46f, 8.52f, 8.58f, 8.63f, 8.69f, 8.75f, 8.81f, 8.87f, 8.93f, 8.98f, 9.04f, 9.1f, 9.16f, 9.22f,
                             9.28f, 9.33f, 9.39f, 9.45f, 9.51f, 9.57f, 9.63f, 9.68f, 9.74f, 9.8f, 9.89f, 9.98f, 10.06f, 10.15f, 10.24f, 10.33f,
                             10.41f, 10.5f, 10.59f, 10.68f, 10.76f, 10.85f, 10.94f, 11.03f, 11.11f, 11.2f, 11.3f, 11.4f, 11.5f, 11.6f, 11.7f, 11.8f,
@@ -45,7 +45,8 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
                     };
                     // Stored so that GetValue checks levels against a field rather than the
                     // array's length property.
-                    instance.powerDataLength = instance.powerData.Length;
+                    created.powerDataLength = created.powerData.Length;
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
