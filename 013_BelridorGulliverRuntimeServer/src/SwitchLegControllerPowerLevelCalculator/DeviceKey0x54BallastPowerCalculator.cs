@@ -29,10 +29,10 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
         private static DeviceKey0x54BallastPowerCalculator Instance {
             get {
                 if (instance == null) {
-                    instance = new DeviceKey0x54BallastPowerCalculator();
+                    DeviceKey0x54BallastPowerCalculator created = new DeviceKey0x54BallastPowerCalculator();
                     // The index equals the light level: 0 gives 1.46, 1 gives 12.3 and 2 gives
                     // 12.38, and the values rise to 35.5 at the last index.
-                    instance.powerData = new float[] {
+                    created.powerData = new float[] {
                       1.46f, 12.3f, 12.38f, 12.46f, 12.54f, 12.62f, 12.7f, 12.78f, 12.85f, 12.93f, 13.01f, 13.09f, 13.17f, 13.25f, 13.33f, 13.41f,
                             13.49f, 13.57f, 13.65f, 13.73f, 13.8f, 13.88f, 13.96f, 14.04f, 14.12f, 14.2f, 14.33f, 14.46f, 14.59f, 14.73f, 14.86f, 14.99f,
                             15.12f, 15.25f, 15.38f, 15.51f, 15.64f, 15.78f, 15.91f, 16.04f, 16.17f, 16.3f, 16.45f, 16.6f, 16.75f, 16.9f, 17.05f, 17.2f, 17.35f,
@@ -44,7 +44,8 @@ namespace Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculato
                     };
                     // This count is the bound GetValue uses to separate levels that have a table
                     // entry from those that return 0.
-                    instance.powerDataLength = instance.powerData.Length;
+                    created.powerDataLength = created.powerData.Length;
+                    System.Threading.Interlocked.CompareExchange(ref instance, created, null);
                 }
                 return instance;
             }
