@@ -114,7 +114,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 // in MergeValueTweak.
                 if (this.onPresetID == null)
                 {
-                    this.onPresetID = new TweakedProperty(TweakType.None, this.UnderlyingDomainObject.Preset.Id, null);
+                    this.onPresetID = new TweakedProperty(TweakType.None, this.UnderlyingDomainObject?.Preset.Id, null);
                 }
 
                 return this.onPresetID;
