@@ -28,6 +28,10 @@ namespace Belridor.Gulliver.RealisticControls
 
         private void RealisticControlAdaptiveModule_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            if (ReportData == null)
+            {
+                return;
+            }
             ReArrangeUIControl();
         }
 
