@@ -19,8 +19,8 @@ namespace Belridor.Gulliver.RealisticControls
     private const string ResourceDictionaryName = "LoadWiringConfiguration/MotorModule/MotorModuleResourceDictionary.xaml";
 
     /// <summary>
-    /// Assumes DataContext holds a LoadWiringReportConfiguration. If the context is null or of
-    /// another type, every caller throws on the cast or on the property read.
+    /// Assumes DataContext holds a LoadWiringReportConfiguration. The handler skips a null
+    /// context; one of another type makes every caller throw on the cast.
     /// </summary>
     private LoadWiringReportConfiguration ReportData
     {
@@ -35,6 +35,8 @@ namespace Belridor.Gulliver.RealisticControls
 
     private void RealisticControlMotorModule_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
     {
+      if (ReportData == null)
+        return;
       FillDrawingBrush();
       ReArrangeBlocksAndTextBlocks();
       ReArrangeLoadsAndInterfaces();
