@@ -37,6 +37,12 @@ namespace Belridor.Gulliver.RealisticControls
         private const string ResourceDictionaryName = "HWISlimButtonKeypad/HWISlimButtonKeypadResources.xaml";
 
         /// <summary>
+        /// Height of the Device rectangle from the XAML, restored for every kit before the IR kit
+        /// sets its own.
+        /// </summary>
+        private double deviceDefaultHeight;
+
+        /// <summary>
         /// Selects the keypad kit. WPF runs the change callback only when the effective value
         /// actually changes, so assigning the current kit again does no layout work. The default is
         /// the enum value 0, and because no callback fires for a default, the XAML layout stays in
@@ -75,9 +81,11 @@ namespace Belridor.Gulliver.RealisticControls
             // skips the preselection.
             ControlStationDeviceModelView context = rhslimbkp.DataContext as ControlStationDeviceModelView;
 
-            // Baseline width for the 5B and 10B kits, which set no width of their own. Without
-            // this reset they would keep 97 or 200 from an earlier IR or 15B kit.
+            // Baseline size for the 5B and 10B kits, which set no width of their own. Without
+            // this reset they would keep 97 or 200 from an earlier IR or 15B kit, and every
+            // regular kit would keep the IR kit's height of 210.
             rhslimbkp.Device.Width = 150;
+            rhslimbkp.Device.Height = rhslimbkp.deviceDefaultHeight;
 
             // Baseline canvas visibility for the regular kits. The IR case below overrides it, so
             // the regular kits do not keep the canvases an earlier IR kit showed or hid.
@@ -594,6 +602,7 @@ namespace Belridor.Gulliver.RealisticControls
             : base(ResourceDictionaryName)
         {
             this.InitializeComponent();
+            this.deviceDefaultHeight = this.Device.Height;
         }
 
         /// <summary>
