@@ -971,6 +971,8 @@ namespace Belridor.Gulliver.RealisticControls
                         panel.PlaceHolder13.Width = slotWidth;
                         panel.PlaceHolder13.SetValue(Canvas.LeftProperty, 50d);
                         panel.PlaceHolder13.SetValue(Canvas.TopProperty, 680d);
+                        // Slot 14 is hidden until the wire landing board shows it.
+                        panel.PlaceHolder14.Visibility = Visibility.Hidden;
                         // MICSPlaceHolder is hidden for this kit, as in most cases. Only
                         // Trasformer_P1_A and the HWBP_2S kits reposition it instead.
                         panel.Device.Fill = panel.FindResource("DRP-9") as DrawingBrush;
@@ -1734,7 +1736,7 @@ namespace Belridor.Gulliver.RealisticControls
                         // Slots 9 to 12 form a 2x2 block. Slots 9 and 10 are full 60-high slots at
                         // top 580, at left 20 and 88. Slots 11 and 12 are 35-high strips above
                         // them at 530, covering 530–565. Slots 1 to 8 are not written by this
-                        // case.
+                        // case. Slot 13 is hidden until the wire landing board shows it.
                         panel.PlaceHolder9.Visibility= Visibility.Visible;
                         panel.PlaceHolder9.SetValue(Canvas.LeftProperty, 20d);
                         panel.PlaceHolder9.SetValue(Canvas.TopProperty, 580d);
@@ -1753,6 +1755,7 @@ namespace Belridor.Gulliver.RealisticControls
                         panel.PlaceHolder12.SetValue(Canvas.TopProperty, 530d);
                         panel.PlaceHolder12.Width = slotWidth;
                         panel.PlaceHolder12.Height = 35;
+                        panel.PlaceHolder13.Visibility = Visibility.Hidden;
                         panel.Device.Fill = panel.FindResource("HWI-PNL-8-DrawingBrush") as DrawingBrush;
                     }break;
                 case PNLKits.HWAP_8D_120_NFR_5_120_NF_X14:
