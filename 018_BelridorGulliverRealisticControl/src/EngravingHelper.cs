@@ -560,7 +560,7 @@ namespace Belridor.Gulliver.RealisticControls
                 using (var graphics = Graphics.FromImage(drawingBitmap))
                 {
                     graphics.PageUnit = GraphicsUnit.Inch;
-                    var stringMeasurements = graphics.MeasureString(pasteData, new Font(engravingTextBox.FontFamily.FamilyNames.ToString(), (float)engravingData.FontSize, System.Drawing.FontStyle.Regular));
+                    var stringMeasurements = graphics.MeasureString(pasteData, new Font(engravingTextBox.FontFamily.Source, (float)engravingData.FontSize, System.Drawing.FontStyle.Regular));
                     e.CanExecute = stringMeasurements.Width < engravingData.WidthLeftRightJustified;
                 }
                 e.Handled = true;
