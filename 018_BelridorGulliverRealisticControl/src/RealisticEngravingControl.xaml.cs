@@ -345,7 +345,7 @@ namespace Belridor.Gulliver.RealisticControls
                         // The Font size argument is in points, taken from the engraving data's
                         // FontSize.
                         SizeF textSize = G.MeasureString(
-                            str, new Font(((TextBox)sender).FontFamily.FamilyNames.ToString(),
+                            str, new Font(((TextBox)sender).FontFamily.Source,
                             (float)engravingData.FontSize));
                         // The paste is allowed only when the measured width is strictly less than
                         // WidthLeftRightJustified. Equal width is refused.
