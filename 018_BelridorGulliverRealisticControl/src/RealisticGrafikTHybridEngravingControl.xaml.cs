@@ -388,7 +388,7 @@ namespace Belridor.Gulliver.RealisticControls
                     {
                         objGraphics.PageUnit = System.Drawing.GraphicsUnit.Pixel;
                         EngravingData engravingData = (EngravingData)DataContext;
-                        System.Drawing.SizeF textSize = objGraphics.MeasureString(textToBeShown, new System.Drawing.Font(((TextBox)sender).FontFamily.FamilyNames.ToString(), (float)engravingData.FontSize, System.Drawing.FontStyle.Regular));
+                        System.Drawing.SizeF textSize = objGraphics.MeasureString(textToBeShown, new System.Drawing.Font(((TextBox)sender).FontFamily.Source, (float)engravingData.FontSize, System.Drawing.FontStyle.Regular));
                         // Uses the model's FontSize. Example: a measured width of 118 against a
                         // WidthLeftRightJustified of 120 allows the paste; 120 or more blocks it.
                         e.CanExecute = textSize.Width < (double)engravingData.WidthLeftRightJustified;
