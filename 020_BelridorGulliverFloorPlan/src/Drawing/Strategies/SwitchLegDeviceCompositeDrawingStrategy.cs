@@ -293,10 +293,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                     Point shapeLocation;
                     if (shapeComponent.GetContentAlignment() == ContentAlignment.TopCenter)
                     {
-                        // The X target is half of the frame's Right, and the move below lines up
-                        // the component's centroid X and top edge with this point. For example,
-                        // Right 40 and Top 10 give a target of (20, 3).
-                        shapeLocation = new Point(rect.Right / 2, rect.Top - offsetY);
+                        // The X target is the frame's horizontal centre, and the move below lines
+                        // up the component's centroid X and top edge with this point. For example,
+                        // Left 0, Right 40 and Top 10 give a target of (20, 3).
+                        shapeLocation = new Point((rect.Left + rect.Right) / 2, rect.Top - offsetY);
                         Point componentShapeCenterLocation = new Point(c.GetCentroid().X, c.GetShapeData().GetLeftTopPoint().Value.Y);
                         SwitchLegDrawingDataStrategy switchlegDrawingDataStrategy = switchLegShape.DrawingStrategy.DrawingStrategyData as SwitchLegDrawingDataStrategy;
                         if (switchlegDrawingDataStrategy != null && switchlegDrawingDataStrategy.IsDrawingSystemTypeIcon())
