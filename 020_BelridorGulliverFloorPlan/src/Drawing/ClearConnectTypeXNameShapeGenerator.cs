@@ -98,23 +98,23 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 //start with the left extreme of the parent
                 double parentShapeLeft = rectangle.Left;
                 //if we have a gap between the loop names, we need to identify which loop name
-                //corresponds to which parent. This counter serves that purpose
-                int indexOfLoopShape = 0;
+                //corresponds to which parent. This list of labels not placed yet serves that purpose
+                List<LoopNameShape> unplacedLoopShapes = loopShapes.ToList();
                 ((GraphicalControlStation)parentGraphicalItem).AssociatedDomainObject.ObservableControlStationDevices.ForEach(device=>
                 {
                     // parentShapeLeft adds up device image widths, so after each step it is the
                     // right edge of that device within the parent. For example, a parent left of
                     // 10 with widths 30 and 40 gives 40 and then 80.
                     parentShapeLeft += device.GetCanvasImage().Width;
-                    // Only devices whose first assigned link has a label get one placed. The
-                    // counter relies on the labels having been created in the same order as these
-                    // devices.
-                    if (loopShapes.Any(shape => shape.Link == device.GetLinksAssignedTo().FirstOrDefault()))
+                    // Only devices whose first assigned link has a label get one placed: the first
+                    // label not placed yet whose link is that link.
+                    LoopNameShape loopShape = unplacedLoopShapes.FirstOrDefault(shape => shape.Link == device.GetLinksAssignedTo().FirstOrDefault());
+                    if (loopShape != null)
                     {
                         //update point data for this container shape
                         UpdatePointDataForContainerShape(parentShapeLeft, rectangle.Bottom,
-                        loopNameConfiguration, loopShapes[indexOfLoopShape], TopMarginForDevice);
-                        ++indexOfLoopShape;
+                        loopNameConfiguration, loopShape, TopMarginForDevice);
+                        unplacedLoopShapes.Remove(loopShape);
                     }
                 });
             }
