@@ -889,10 +889,7 @@ namespace Belridor.Gulliver.RuntimeServer
                     ToleranceList toleranceList = new ToleranceList();
                     toleranceList.Add(monitorClientProxy, tolerance);
 
-                    lock (lockObject)
-                    {
-                        nonWildcardMonitorIdToToleranceListMap.Add(nonWildcardMonitorIdentifier, toleranceList);
-                    }
+                    nonWildcardMonitorIdToToleranceListMap.Add(nonWildcardMonitorIdentifier, toleranceList);
 
                     monitorIdentifierStack.Push(nonWildcardMonitorIdentifier);
 

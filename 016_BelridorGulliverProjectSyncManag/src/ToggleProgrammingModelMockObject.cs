@@ -48,10 +48,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 {
                     // Reads the current press preset id; a model not yet created leaves both
                     // values null.
-                    if (UnderlyingDomainObject != null)
-                        onPresetID = new TweakedProperty(TweakType.None, UnderlyingDomainObject.Preset.Id, null);
-                    else
-                        onPresetID = new TweakedProperty(TweakType.None, null, null);
+                    onPresetID = new TweakedProperty(TweakType.None, UnderlyingDomainObject?.Preset.Id, null);
                 }
                 return onPresetID;
             }

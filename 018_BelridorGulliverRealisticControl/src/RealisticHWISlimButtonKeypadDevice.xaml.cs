@@ -66,13 +66,9 @@ namespace Belridor.Gulliver.RealisticControls
             // Slim5BNoIR branch (97) and the default branch (200) replace it.
             thisObj.Device.Width = 150;
 
-            // Height goes back to the XAML value, recorded on the first kit change, and the
-            // canvases to the layout every kit but Slim5BNoIR uses; only that branch replaces them.
-            if (thisObj._xamlDeviceHeight == null)
-            {
-                thisObj._xamlDeviceHeight = thisObj.Device.Height;
-            }
-            thisObj.Device.Height = thisObj._xamlDeviceHeight.Value;
+            // Height goes back to the XAML value, and the canvases to the layout every kit but
+            // Slim5BNoIR uses; only that branch replaces them.
+            thisObj.Device.Height = thisObj.deviceDefaultHeight;
             thisObj.InsertCanvas.Visibility = Visibility.Hidden;
             thisObj.FaceplateColorRectangle.Visibility = Visibility.Visible;
             thisObj.ButtonColorRectangle.Visibility = Visibility.Visible;
@@ -343,9 +339,9 @@ namespace Belridor.Gulliver.RealisticControls
         private const string ResourceDictionaryName = "HWISlimButtonKeypad/HWISlimButtonKeypadResources.xaml";
 
         /// <summary>
-        /// Device height from the XAML, recorded on the first kit change.
+        /// Device height from the XAML, recorded by the constructor.
         /// </summary>
-        private double? _xamlDeviceHeight;
+        private double deviceDefaultHeight;
 
         /// <summary>
         /// Brush for the button kit colour, white by default. The default brush is created once at
@@ -373,6 +369,7 @@ namespace Belridor.Gulliver.RealisticControls
             // Creates the named elements from the XAML. ButtonKitChanged dereferences them
             // directly, so it can only work after this call has completed.
             InitializeComponent();
+            deviceDefaultHeight = Device.Height;
         }
     }
 }

@@ -322,11 +322,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         public override void HandleMouseLeave(DrawingCanvas canvas, MouseEventArgs e)
         {
             DeleteGhostImage(canvas);
-            if (ghostImage != null)
-            {
-                ghostImage.Dispose();
-            }
-
+            ghostImage?.Dispose();
             this.ghostImage = null;
             canvas.ClearSnapping();
             base.HandleMouseLeave(canvas, e);

@@ -182,6 +182,13 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         /// </summary>
         public override void Exit(DrawingCanvas canvas)
         {
+            this.DeleteSessionSnappingLengths();
+            this.ReleaseShadeDrawing(canvas);
+            base.Exit(canvas);
+        }
+
+        private void DeleteSessionSnappingLengths()
+        {
             // The session's added widths are removed from the project preferences before
             // ReleaseShadeDrawing, because its ResetInternal call clears the dictionary these keys
             // come from. Keys are deleted whatever their counts.
@@ -189,8 +196,6 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             {
                 this.DeleteSnappingLength(key);
             }
-            this.ReleaseShadeDrawing(canvas);
-            base.Exit(canvas);
         }
 
         // [Associated with IHandler]
@@ -200,10 +205,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             // discarded or restored, so it is never carried onto the new floor.
             if (this.IsDrawingMode(this.drawingMode))
             {
-                foreach (double key in this.newSnappingLengthsWhileDrawingShades.Keys)
-                {
-                    this.DeleteSnappingLength(key);
-                }
+                this.DeleteSessionSnappingLengths();
                 this.ReleaseShadeDrawing(oldCanvas);
             }
             if (this.ghostImage == null)
@@ -789,10 +791,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             DrawingCanvas parentDrawingCanvas = this.activeDrawingShape.GetParentDrawingCanvas();
             if (parentDrawingCanvas == null)
                 return;
-            foreach (double key in this.newSnappingLengthsWhileDrawingShades.Keys)
-            {
-                this.DeleteSnappingLength(key);
-            }
+            this.DeleteSessionSnappingLengths();
             this.ReleaseShadeDrawing(parentDrawingCanvas);
         }
 

@@ -372,10 +372,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         {
             // Clearing the snapping source lets the next stamp session pick its source afresh.
             DeleteGhostImage(canvas);
-            if (this.ghostImage != null)
-            {
-                this.ghostImage.Dispose();
-            }
+            this.ghostImage?.Dispose();
             this.ghostImage = null;
             Singleton<SnappingUtility>.Instance.SnappingSource = null;
         }
