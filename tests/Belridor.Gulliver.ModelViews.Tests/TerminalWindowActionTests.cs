@@ -5,6 +5,10 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Xunit;
 
+// GulliverCoreConfiguration's folder getters point the process's current directory elsewhere for a moment, and the
+// settings file is looked up through it, so the tests of this assembly run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Belridor.Gulliver.ModelViews.Tests
 {
     /// <summary>The settings file the configuration reads at the program's start, in a folder of the test's own.</summary>
