@@ -172,6 +172,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             // The canvas is cleared only after the total is known, so a table whose values are all
             // zero still empties it.
             canvas.Children.Clear();
+            legendPanel.Children.Clear();
             
             // If the items provided to us all have zero value, return
             if (total == 0)
@@ -328,8 +329,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                         {
                             Canvas.SetLeft(pieDescTextBlock, arrowEndPoint.X +2);
                             // leftPosition leaves out the 2-pixel gap, and the overlap check uses
-                            // the vertically centred top rather than the quadrant-shifted one set
-                            // above.
+                            // the quadrant-shifted top set above.
                             leftPosition = arrowEndPoint.X;
                         }
                         else     // for the angle towards third and fourth quadrant.
@@ -358,20 +358,20 @@ namespace Belridor.Gulliver.CommonWpfControls
                         start += angle;
 
                         // to avoid overlapping of arrows
-                        var isOverlapped = IsPiePieceDataDescOverlapping(canvas, new Point(leftPosition, arrowEndPoint.Y - pieDescTextBlock.ActualHeight / 2), pieDescTextBlock);
+                        var isOverlapped = IsPiePieceDataDescOverlapping(canvas, new Point(leftPosition, Canvas.GetTop(pieDescTextBlock)), pieDescTextBlock);
 
                         // At the first clash the chart is redrawn in legend mode and this loop
                         // stops; that redraw clears the canvas, so what was added here is dropped.
                         if (isOverlapped)
                         {
                             AddDescriptionForPiePieces(canvas);
-                            break;
+                            return;
                         }
                 }
             }
 
-            // piece is the last slice this method created. After a fallback this fires a second
-            // time, with this method's radius, which can differ from the legend layout's.
+            // piece is the last slice this method created. After a fallback only the legend
+            // layout reports its scale.
             FontChangedEvent(piece.Radius / NORMAL_RADIUS);
            
         }
@@ -400,9 +400,9 @@ namespace Belridor.Gulliver.CommonWpfControls
             double cy = this.ActualHeight / 2;
 
             // If the view has not been drawn yet, return
-            if (cx == 0 || cy == 0)
+            if (cx <= 0 || cy == 0)
             {
-                // A width of exactly 100 also lands here, because cx becomes 0.
+                // A width of 100 or less also lands here, because cx is then 0 or below.
                 FontChangedEvent(0);
                 return;
             }
