@@ -85,9 +85,12 @@ internal class RowMergeDataGridCellGroups : Dictionary<int, List<MergeCellInfo>>
             if (mergeInfo is not null)
             {
                 RemoveCellInfo(parameterOldHashCode, mergeInfo);
+                MoveCellInfo(mergeInfo, parameterNewHashCode, previousObjectHashCode);
             }
-
-            MoveCellInfo(mergeInfo, parameterNewHashCode, previousObjectHashCode);
+            else
+            {
+                InsertItemAfter(parameterNewHashCode, dataItemHashCode, previousObjectHashCode);
+            }
         }
         else
         {
@@ -145,7 +148,7 @@ internal class RowMergeDataGridCellGroups : Dictionary<int, List<MergeCellInfo>>
         }
         else
         {
-            mergeInfo.Index = 0;
+            mergeInfo.Index = parameterNewHashCode == 0 ? -1 : 0;
             this.Add(parameterNewHashCode, new() { mergeInfo });
         }
 
