@@ -163,13 +163,16 @@ namespace Belridor.Gulliver.CommonWpfControls
                 return;
             }
 
-            // The new value is not read. Removing each handler before adding it keeps exactly one
-            // copy attached, however many times the property changes.
+            // Removing each handler first and adding it back only when the new value is true keeps
+            // at most one copy attached, however many times the property changes.
             textBox.PreviewKeyDown -= new KeyEventHandler(textBoxItem_PreviewKeyDown);
-            textBox.PreviewKeyDown += new KeyEventHandler(textBoxItem_PreviewKeyDown);
-
             textBox.PreviewKeyUp -= new KeyEventHandler(textBoxItem_PreviewKeyUp);
-            textBox.PreviewKeyUp += new KeyEventHandler(textBoxItem_PreviewKeyUp);
+
+            if (e.NewValue is bool && (bool)e.NewValue)
+            {
+                textBox.PreviewKeyDown += new KeyEventHandler(textBoxItem_PreviewKeyDown);
+                textBox.PreviewKeyUp += new KeyEventHandler(textBoxItem_PreviewKeyUp);
+            }
         }
 
         /// <summary>
