@@ -114,7 +114,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             // The IsVisible check is what lets hiding work: IsVisible is already false when its
             // callback sets Width to 0, so the clamp is skipped and the column can collapse below
             // MinWidth.
-            if (e.Property == GridViewColumn.WidthProperty && this.IsVisible && this.ActualWidth < this.MinWidth)
+            if (e.Property == GridViewColumn.WidthProperty && this.IsVisible && (double)e.NewValue < this.MinWidth)
             {
                 this.Width = this.MinWidth;
             }
