@@ -89,6 +89,12 @@ namespace Belridor.Gulliver.CommonWpfControls
                 // matches a node named "Network".
                 if ((((ITreeViewItemWrapper)item.Header).DisplayName.ToUpper()).Contains(this.searchString.ToUpper()))
                 {
+                    TreeViewItem ancestor = Utilities.GetParentDependencyObject<TreeViewItem>(item);
+                    while (ancestor != null)
+                    {
+                        ancestor.IsExpanded = true;
+                        ancestor = Utilities.GetParentDependencyObject<TreeViewItem>(ancestor);
+                    }
                     item.IsSelected = true;
                     item.BringIntoView();
                     item.Focus();
@@ -171,7 +177,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                                     {
                                         this.currentSearchItem = this.GetNextItem(this.currentSearchItem, null);
                                     }
-                                    else
+                                    else if (this.currentSearchItem != null)
                                     {
                                         ((TreeViewItem)currentItem).IsExpanded = false;
                                     }
@@ -279,6 +285,8 @@ namespace Belridor.Gulliver.CommonWpfControls
             {
                 this.treeItems.Add(rootObject);
             }
+
+            this.treeView.Items.Refresh();
         }
 
         public void SetCaption(string leftColumnCaption, string rightColumnCaption)
