@@ -85,6 +85,9 @@ namespace Belridor.Gulliver.CommonWpfControls
                 recentColors.Add(new ExtendedColor(0, 0, 0));
             }
 
+            // Each palette gets its own black color, so in-place edits stay within this control.
+            SetCurrentValue(SelectedColorProperty, new ExtendedColor(0, 0, 0));
+
             InitializeComponent();
         }
 
