@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                 {
                     if (item is CollectionContainer)
                     {
-                        var collectionView = ((CollectionContainer)item).Collection as CollectionView;
+                        var collectionView = ((CollectionContainer)item).Collection;
                         AddItemsFromCollection(collectionView);
                     }
                     else
@@ -161,9 +161,9 @@ namespace Belridor.Gulliver.CommonWpfControls
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    // NewStartingIndex is the position in the source, so the new items land at
-                    // that index in the merged list.
-                    AddItem(e.NewItems, e.NewStartingIndex);
+                    // NewStartingIndex is the position in the source, so it is shifted by the
+                    // number of merged entries that come before that source.
+                    AddItem(e.NewItems, GetSourceOffset(sender) + e.NewStartingIndex);
                     break;
 
                 case NotifyCollectionChangedAction.Remove:
@@ -171,18 +171,53 @@ namespace Belridor.Gulliver.CommonWpfControls
                     break;
 
                 case NotifyCollectionChangedAction.Reset:
-                    // A reset empties the whole merged list and refills it from the sender's
-                    // current items.
+                    // A reset rebuilds the whole merged list from all sources' current items.
+                    SuspendCollectionChangeNotification();
                     Clear();
-                    AddItem(sender as IEnumerable, 0);
+                    LoadCollection(this.source);
+                    OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
                     break;
                 case NotifyCollectionChangedAction.Move:
-                    MoveItem(e.OldStartingIndex, e.NewStartingIndex);
+                    int offset = GetSourceOffset(sender);
+                    MoveItem(offset + e.OldStartingIndex, offset + e.NewStartingIndex);
                     break;
                 case NotifyCollectionChangedAction.Replace:
 
                     break;
             }
+        }
+
+        /// <summary>
+        /// Number of merged entries that come before the given source.
+        /// </summary>
+        private int GetSourceOffset(object sender)
+        {
+            int offset = 0;
+            if (this.source is CompositeCollection)
+            {
+                foreach (var item in (CompositeCollection)this.source)
+                {
+                    if (item is CollectionContainer)
+                    {
+                        var collection = ((CollectionContainer)item).Collection;
+                        if (ReferenceEquals(collection, sender))
+                        {
+                            break;
+                        }
+
+                        foreach (var entry in collection)
+                        {
+                            offset++;
+                        }
+                    }
+                    else
+                    {
+                        offset++;
+                    }
+                }
+            }
+
+            return offset;
         }
 
         /// <summary>
