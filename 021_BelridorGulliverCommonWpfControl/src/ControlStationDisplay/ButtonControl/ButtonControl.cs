@@ -148,8 +148,8 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ButtonContro
                 this.ledControl = Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.LedControl.LedControl.Create(buttonInfo, buttonPositionInfo);
                 // The +2 cancels the canvas's -2 margin. For a Maestro button, the LED lands at
                 // the scaled -0.28125 plus 2 across and the scaled 0.005 plus 2 down.
-                var ledMarginX = this.buttonDrawingInfo.LedPositionX + 2;
-                var ledMarginY = this.buttonDrawingInfo.LedPositionY + 2;
+                var ledMarginX = (this.buttonDrawingInfo != null ? this.buttonDrawingInfo.LedPositionX : 0) + 2;
+                var ledMarginY = (this.buttonDrawingInfo != null ? this.buttonDrawingInfo.LedPositionY : 0) + 2;
                 // The LED always starts in the off drawing; later changes go through DrawLedOn and
                 // DrawLedOff.
                 this.ledControl.DrawLedOff();
@@ -161,7 +161,10 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ButtonContro
             // Draw runs last, so the name, style, size and any replacement Content come from the
             // drawing info. Setting Width and Height here also resizes the canvas through the
             // bindings made above.
-            this.buttonDrawingInfo.Draw(this);            
+            if (this.buttonDrawingInfo != null)
+            {
+                this.buttonDrawingInfo.Draw(this);
+            }
         }
 
         /// <summary>
