@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
                     {
 
                         deviceDisplay.Height = ScreenDpiInfo.CalculateDpiY(2.4375);
-                        deviceDisplay.Width = ScreenDpiInfo.CalculateDpiX(0.0625 - gangableWidth);
+                        deviceDisplay.Width = ScreenDpiInfo.CalculateDpiX(0.0625);
                         deviceDisplay.Stretch = Stretch.Fill;
                         // BrushConverter parses the hex ARGB string into an opaque light-grey
                         // brush.
@@ -89,6 +89,10 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
                 }
                 else
                 {
+                    // The strip or slider was the first child added; the focus outline, also a
+                    // Rectangle, comes later.
+                    deviceDisplay = Children.OfType<Rectangle>().FirstOrDefault() ?? deviceDisplay;
+                    stanzaSlider = Children.OfType<Slider>().FirstOrDefault() ?? stanzaSlider;
                     if (DeviceInfo.ModelInfo.ButtonInfoList[0].ButtonPositionInfoList[0].PhysicalButtonType == PhysicalButtonType.Stanza1InternalSlider)
                     {
                         Canvas.SetLeft(deviceDisplay, ScreenDpiInfo.CalculateDpiX(2.14 - gangableWidth));
