@@ -330,6 +330,8 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
                         controlStationDeviceControl = new RegularRemoteDevice();
                         controlStationDeviceControl.Name = localization.GetString(I18NStringKey.IR_SENSOR_REMOTE_TYPE_CSNRPTIT_REMOTE);
                         break;
+                    default:
+                        continue;
                 }
 
                 // The control is added to the list before its fields are set; since the list holds
