@@ -205,7 +205,7 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
             Canvas.SetLeft(pxBottomButton, ScreenDpiInfo.CalculateDpiX(0.8670 - gangableWidth));
             Canvas.SetTop(pxBottomButton, ScreenDpiInfo.CalculateDpiY(top));
             SquareButtonEffect(pxBottomButton);
-            pxtopButton.Height = ScreenDpiInfo.CalculateDpiY(0.5200);
+            pxBottomButton.Height = ScreenDpiInfo.CalculateDpiY(0.5200);
         }
 
         /// <summary>
@@ -240,7 +240,7 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
             Canvas.SetLeft(pxBottomButton, ScreenDpiInfo.CalculateDpiX(0.8670 - gangableWidth));
             Canvas.SetTop(pxBottomButton, ScreenDpiInfo.CalculateDpiY(top));
             SquareButtonEffect(pxBottomButton);
-            pxtopButton.Height = ScreenDpiInfo.CalculateDpiY(0.5200);
+            pxBottomButton.Height = ScreenDpiInfo.CalculateDpiY(0.5200);
         }
 
         /// <summary>
@@ -303,7 +303,7 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
             Canvas.SetLeft(pxBottomButton, ScreenDpiInfo.CalculateDpiX(0.8670 - gangableWidth));
             Canvas.SetTop(pxBottomButton, ScreenDpiInfo.CalculateDpiY(top));
             SquareButtonEffect(pxBottomButton);
-            pxtopButton.Height = ScreenDpiInfo.CalculateDpiY(0.5200);
+            pxBottomButton.Height = ScreenDpiInfo.CalculateDpiY(0.5200);
         }
 
         /// <summary>
