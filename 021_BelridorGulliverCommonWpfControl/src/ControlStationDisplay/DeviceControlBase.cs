@@ -500,9 +500,9 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay
 			base.RaiseEvent(routedEventArgs);
 
 			// Unclick any buttons that are currently clicked.
-			this.DrawAsUnclicked();
+			this.DrawAllButtonsAsUnclicked();
 			// Click all buttons that match the same Id.
-			this.DrawAsClicked();
+			this.DrawAllMatchingButtonsAsClicked(((ButtonControl.ButtonControl)sender).ButtonInfo);
 
 			// Source is the clicked button control taken from sender, so ButtonClick listeners can
 			// reach its ButtonInfo; right presses run this same path, so the button is selected
