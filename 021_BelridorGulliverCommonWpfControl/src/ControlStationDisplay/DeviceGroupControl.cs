@@ -477,7 +477,7 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay
             }
             if (drawPhantomButtonControl)
             {
-                this.PhantomButtonSelectionChanged += new RoutedEventHandler(this.PhantomButtonSelectionChangedHandler);
+                this.deviceControl.PhantomButtonSelectionChanged += new RoutedEventHandler(this.PhantomButtonSelectionChangedHandler);
 
                 DrawPhantomButton(tagDevice);
             }
