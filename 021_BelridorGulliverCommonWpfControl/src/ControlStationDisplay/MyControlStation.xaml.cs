@@ -425,10 +425,10 @@ public partial class MyControlStation : UserControl
                 }
                 else
                 {
-                    // The offset is measured back from the right end of the extent: with extent
-                    // 1000, devicePosition 300, width 200 and scalePercent 0.5, it is 1000 - (300
-                    // + 50) = 650.
-                    var scrollOffset = Scroller.ExtentWidth - (devicePosition + (control.Width * scalePercent / 2));
+                    // The offset places the centre of the device in the middle of the viewport:
+                    // with viewport 400, devicePosition 300, width 200 and scalePercent 0.5, it is
+                    // (300 + 50) - 200 = 150.
+                    var scrollOffset = devicePosition + (control.Width * scalePercent / 2) - (Scroller.ViewportWidth / 2);
                     Scroller.ScrollToHorizontalOffset(scrollOffset);
                 }
             }
@@ -456,8 +456,17 @@ public partial class MyControlStation : UserControl
             // Set the first button of the device to clicked and LED turned on
             foreach (ButtonControl.ButtonControl buttonControl in control.ButtonControlList)
             {
-                // Every button in the list is drawn clicked here, and no LED call is made.
-                buttonControl.DrawAsClicked();
+                // Only the first button in the list is drawn clicked with its LED on.
+                if (buttonControl == control.ButtonControlList[0])
+                {
+                    buttonControl.DrawAsClicked();
+                    buttonControl.DrawLedOn();
+                }
+                else
+                {
+                    buttonControl.DrawAsUnclicked();
+                    buttonControl.DrawLedOff();
+                }
             }
 
             // The first device's sensor inputs are drawn clicked as well.
