@@ -76,6 +76,7 @@ public abstract class SensorConnectionControl : ToggleButton
             {
                 foreach (SensorConnectionPositionInfo positionInfo in detailInfo.SensorConnectionPositionInfoList)
                 {
+                    sensorConnectionControl = null;
                     switch (positionInfo.PhysicalSensorConnectionType)
                     {
                         case PhysicalSensorConnectionType.vcrxScrewTerminal:
