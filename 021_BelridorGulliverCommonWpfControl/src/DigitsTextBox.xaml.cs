@@ -33,8 +33,8 @@ namespace Belridor.Gulliver.CommonWpfControls
         private static Dictionary<int, SolidColorBrush> indexToColorBrushMap = new Dictionary<int, SolidColorBrush>();
 
         /// <summary>
-        /// Two-way by default, with source updates on LostFocus; every change appends boxes through
-        /// NumberOfDigitsChanged.
+        /// Two-way by default, with source updates on LostFocus; every change rebuilds the boxes
+        /// through NumberOfDigitsChanged.
         /// </summary>
         public static readonly DependencyProperty NumberOfDigitsProperty =
            DependencyProperty.Register("NumberOfDigits", typeof(int), typeof(DigitsTextBox),
@@ -508,7 +508,7 @@ namespace Belridor.Gulliver.CommonWpfControls
         {
             // The old string must reach the changed position. Example: "0420" with position 1
             // holding "7" gives "0720".
-            char[] stringDigits = Convert.ToString(valueBeforeChange).ToArray();
+            char[] stringDigits = Convert.ToString(valueBeforeChange).PadRight(Digits.Count, '0').ToArray();
             var changedDigit = Convert.ToChar(Digits.ElementAt(indexOfChangesDigit).DigitValue);
             stringDigits[indexOfChangesDigit] = changedDigit;
             
@@ -572,6 +572,12 @@ namespace Belridor.Gulliver.CommonWpfControls
 
         private void AddControl()
         {
+            foreach (Digit oldDigit in Digits)
+            {
+                oldDigit.PropertyChanged -= digit_PropertyChanged;
+            }
+            Digits.Clear();
+            DigitsTextBoxContainer.Children.Clear();
             for (int i = 1; i <= NumberOfDigits; i++)
             {
                 TextBox digits = AddTextBox();
