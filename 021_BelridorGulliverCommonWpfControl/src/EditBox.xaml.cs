@@ -184,7 +184,8 @@ namespace Belridor.Gulliver.CommonWpfControls
             base.OnGotFocus(e);
             // Gaining focus selects the control and losing it deselects it, so the highlight
             // follows focus.
-            this.Selected = true;
+            if (!this.IsEditing)
+                this.Selected = true;
         }
 
         protected override void OnMouseDown(MouseButtonEventArgs e)
