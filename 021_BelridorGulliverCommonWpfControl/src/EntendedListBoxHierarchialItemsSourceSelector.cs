@@ -82,7 +82,8 @@ namespace Belridor.Gulliver.CommonWpfControls
                 if(propertyInfo != null)
                 {
                     // Compared as text, so an int property holding 5 matches a Value of "5".
-                    if(propertyInfo.GetValue(targetObject, null).ToString().Equals(Value.ToString()))
+                    var propertyValue = propertyInfo.GetValue(targetObject, null);
+                    if(propertyValue != null && Value != null && propertyValue.ToString().Equals(Value.ToString()))
                     {
                         result = true;
                     }
