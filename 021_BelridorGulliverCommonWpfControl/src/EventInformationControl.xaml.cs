@@ -191,6 +191,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             // Clears the flag set by the selection changes made during construction, so a freshly
             // shown control reports no unsaved edits.
             isDirty = false;
+            this.Loaded -= EventInformationControl_Loaded;
         }
         #endregion Event Handlers
         #region Private Methods
