@@ -75,7 +75,15 @@ namespace Belridor.Gulliver.CommonWpfControls
         /// </summary>
         private static void CommitDataGridOnLostFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
-            CommitDataGridCollectionView(sender as DataGrid);
+            DataGrid senderDatagrid = sender as DataGrid;
+            UIElement focusedElement = e.NewFocus as UIElement;
+
+            if (focusedElement != null && GetParentDatagrid(focusedElement) == senderDatagrid)
+            {
+                return;
+            }
+
+            CommitDataGridCollectionView(senderDatagrid);
         }
 
         private static void CommitDataGridOnDataContextChanged(object sender,
