@@ -129,6 +129,10 @@ namespace Belridor.Gulliver.CommonWpfControls
 		{
 			this.RemoveBinding(item);
 			this.explorerBarItemList.Items.Remove(item);
+			item.ItemSelected -= item_ItemSelected;
+			item.ItemDoubleClicked -= item_DoubleClicked;
+			item.ItemKeyUp -= item_ItemKeyUp;
+			item.ItemDeselected -= item_ItemDeselected;
 		}
 
 		private void item_ItemSelected(object sender, ItemSelectedEventArgs e)
