@@ -383,14 +383,18 @@ namespace Belridor.Gulliver.CommonWpfControls
 
         public void UpdateRGBOnCMYKChange()
         {
-            // Recomputes all three RGB channels from the current CMYK bytes and raises the RGB and
-            // `CalculatedColor` notifications.
+            // Recomputes all three RGB channels from the current CMYK bytes, then HSL, and raises
+            // the RGB, HSL and `CalculatedColor` notifications.
             rgb.Red = ColorConversionUtilityFuntions.GetRedFromCK(c, k);
             rgb.Green = ColorConversionUtilityFuntions.GetGreenFromMK(m, k);
             rgb.Blue = ColorConversionUtilityFuntions.GetBlueFromYK(y, k);
+            hsl = ColorConversionUtilityFuntions.RGBtoHSL(rgb);
             OnPropertyChanged(nameof(Red));
             OnPropertyChanged(nameof(Green));
             OnPropertyChanged(nameof(Blue));
+            OnPropertyChanged(nameof(Hue));
+            OnPropertyChanged(nameof(Sat));
+            OnPropertyChanged(nameof(Lum));
             OnPropertyChanged(nameof(CalculatedColor));
         }
 
