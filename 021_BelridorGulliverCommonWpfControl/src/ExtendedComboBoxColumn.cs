@@ -6,7 +6,7 @@
  * Both elements receive bindings copied from the column by CopyBindings, where IsReadOnly becomes
  * an inverted IsEnabled. The click handler and the editor's Loaded handler communicate through a
  * single per-column flag, so the order is: click sets it, the editor loads and reads it, and the
- * next display element clears it.
+ * editor clears it once read.
  */
 using System.Collections.ObjectModel;
 using System.Windows;
@@ -64,9 +64,6 @@ namespace Belridor.Gulliver.CommonWpfControls
             CellMergeBehaviour.SetMergeCellInfoBinding(this, cell, dataItem);
 
             FrameworkElement element = base.GenerateElement(cell, dataItem);
-            // Cleared whenever a display element is built, so a cell leaving edit mode does not
-            // make the next editor open its drop-down.
-            cellModeSetToEditOnMouseClick = false;
             // Mouse hooks are attached only when the column asks for click editing or is a
             // hovering combo column. Other columns keep the standard DataGrid behaviour.
             if ((bool)GetValue(ExtendedDataGridColumnBehaviour.EnableEditModeOnMouseClickRequiredProperty) ||
@@ -74,6 +71,8 @@ namespace Belridor.Gulliver.CommonWpfControls
             {
                 // The editing element removes these handlers again, and the next display element
                 // adds them back.
+                cell.PreviewMouseLeftButtonDown -= Cell_PreviewMouseLeftButtonDown;
+                cell.PreviewMouseWheel -= Cell_PreviewMouseWheel;
                 cell.PreviewMouseLeftButtonDown += Cell_PreviewMouseLeftButtonDown;
                 cell.PreviewMouseWheel += Cell_PreviewMouseWheel;
             }
@@ -200,11 +199,16 @@ namespace Belridor.Gulliver.CommonWpfControls
             // replayed into it.
             comboBox.Focus();
 
+            // Cleared once read, so a later edit that does not start with a click does not open
+            // the drop-down.
+            bool openedByMouseClick = cellModeSetToEditOnMouseClick;
+            cellModeSetToEditOnMouseClick = false;
+
             // Since && binds tighter than ||, this reads as flag || (hovering column && CanEdit),
             // the same test the click handler uses.
             if ((bool)GetValue(ExtendedDataGridColumnBehaviour.EnableEditModeOnMouseClickRequiredProperty) || (this is ExtendedHoveringComboBoxColumn) && (this as ExtendedHoveringComboBoxColumn).CanEdit)
             {
-                if (cellModeSetToEditOnMouseClick)
+                if (openedByMouseClick)
                 {
                     // The drop-down opens only when a mouse click started the edit. Editing that
                     // began another way leaves it closed.
