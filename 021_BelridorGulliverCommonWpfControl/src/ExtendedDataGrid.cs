@@ -1098,6 +1098,10 @@ namespace Belridor.Gulliver.CommonWpfControls
         {
             // Creates the routed command and binds it at class level, so raising it inside any
             // grid of this type runs OnCustomizeColumn with that grid as the sender.
+            if (customizeColumnCommand != null)
+            {
+                return;
+            }
             customizeColumnCommand = new RoutedCommand("CustomizeColumnCommand", typeof(ExtendedDataGrid));
             CommandManager.RegisterClassCommandBinding(typeof(ExtendedDataGrid), new CommandBinding(customizeColumnCommand, OnCustomizeColumn));
         }
@@ -1293,7 +1297,10 @@ namespace Belridor.Gulliver.CommonWpfControls
                     }
                     // Has the side effect of making the found row's item the CurrentItem, which
                     // moves the current item when the fallback search ran.
-                    this.CurrentItem = dataGridRow.Item;
+                    if (dataGridRow != null)
+                    {
+                        this.CurrentItem = dataGridRow.Item;
+                    }
                         // The cell is taken at the current column's position in Columns; with no
                         // current column the result is null.
                         var column = this.CurrentCell.Column;
@@ -1547,11 +1554,13 @@ namespace Belridor.Gulliver.CommonWpfControls
                     return;
                 }
             }
-            else
+            else if (frameworkElement != null)
             {
                 // On any other element, mouse-down and Enter open the column menu of the matching
                 // grid.
+                frameworkElement.PreviewMouseDown -= new MouseButtonEventHandler(frameworkElement_PreviewMouseDown);
                 frameworkElement.PreviewMouseDown += new MouseButtonEventHandler(frameworkElement_PreviewMouseDown);
+                frameworkElement.PreviewKeyDown -= new KeyEventHandler(frameworkElement_PreviewKeyDown);
                 frameworkElement.PreviewKeyDown += new KeyEventHandler(frameworkElement_PreviewKeyDown);
             }
         }
@@ -2046,6 +2055,10 @@ namespace Belridor.Gulliver.CommonWpfControls
             else
             {
                 sortedColumnAndSortDirection = (column, column.SortDirection ?? default);
+                foreach (DataGridColumn otherColumn in Columns.Where(p => p != column))
+                {
+                    otherColumn.SortDirection = null;
+                }
             }
             column.SortDirection = sortedColumnAndSortDirection.Item2;
             // With no ItemsSource nothing is sorted, but the column's arrow is still set and the
@@ -2081,7 +2094,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                     // Without a command, the sort is done by a CustomSort comparer on a
                     // ListCollectionView. If the ItemsSource's default view is not a
                     // ListCollectionView, the items are first copied into a List and wrapped in an
-                    // ObservableListCollectionView named after the DataContext type, and that list
+                    // ObservableListCollectionView named after the DataContext type, and that view
                     // becomes the new ItemsSource.
                     var view = CollectionViewSource.GetDefaultView(this.ItemsSource) as ListCollectionView;
                     if (view == null)
@@ -2096,7 +2109,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                         view = new ObservableListCollectionView(newItemsSource, "ExtendedDataGrid_" + this.DataContext?.GetType().Name);
 
                         //newItemsSource will be used by the ObservableListcolocitionView
-                        ItemsSource = newItemsSource;
+                        ItemsSource = view;
                     }
 
                     CustomSort customSort = new CustomSort(args);
@@ -2648,9 +2661,8 @@ namespace Belridor.Gulliver.CommonWpfControls
             {
                 if (e.Key == Key.OemPeriod || e.Key == Key.OemComma)
                 {
-                    // GetCurrentSelectedCell must find a cell here, because its IsEditing is read
-                    // directly.
-                    if (!GetCurrentSelectedCell().IsEditing)
+                    // Without a current cell the key is left to the normal handling.
+                    if (GetCurrentSelectedCell()?.IsEditing == false)
                     {
                         List<object> parameters = new List<object>();
                         if (KeyPressCommandParameters != null)
@@ -2792,7 +2804,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                     // Example: with row 2 selected, rows 3 and 4 collapsed and row 5 visible,
                     // index reaches 6, so row 5 is selected and its cell in the same column is
                     // focused.
-                    while (row.Visibility == Visibility.Collapsed && index <= Items.Count - 1)
+                    while (row != null && row.Visibility == Visibility.Collapsed && index <= Items.Count - 1)
                     {
                         row = ItemContainerGenerator.ContainerFromIndex(index) as DataGridRow;
                         index++;
@@ -2800,7 +2812,7 @@ namespace Belridor.Gulliver.CommonWpfControls
 
                     // If every row to the end is collapsed, the selection stays where it is and
                     // the key is not handled.
-                    if (index - 1 <= Items.Count - 1 && row.Visibility != Visibility.Collapsed)
+                    if (index - 1 <= Items.Count - 1 && row != null && row.Visibility != Visibility.Collapsed)
                     {
                         SelectedIndex = index - 1;
                         currentCell = GetCell(SelectedIndex, Columns.IndexOf(currentCell.Column), true);
@@ -3253,9 +3265,10 @@ namespace Belridor.Gulliver.CommonWpfControls
             if (onSortingMethod != null)
             {
                 // Clears other sort arrows, then gives this column a direction: its own, or
-                // Ascending. On the first sort no column has been sorted yet, so OnSorting keeps
-                // the direction set here.
+                // Ascending. The last sorted column is forgotten first, so OnSorting keeps the
+                // direction set here.
                 ForgetSortDirection();
+                sortedColumnAndSortDirection = default;
                 Columns[columnIndexOneBased - 1].SortDirection = sortDirection;
                 DataGridSortingEventArgs sortingEventArgs = new DataGridSortingEventArgs(Columns[columnIndexOneBased - 1]);
                 onSortingMethod.Invoke(this, new object[] { sortingEventArgs });
