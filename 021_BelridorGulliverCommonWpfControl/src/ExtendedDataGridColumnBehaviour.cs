@@ -331,7 +331,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                 {
                     dataGridColumn.Visibility = Visibility.Collapsed;
                 }
-                else
+                else if (dataGridColumn != null)
                 {
                     dataGridColumn.Visibility = Visibility.Visible;
                 }
@@ -340,7 +340,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                 // coercion gives the column AlwaysHide true. The flag is cleared right away so
                 // that other coercions pass their base value through.
                 shouldCoerceAlwaysHide = true;
-                dataGridColumn.CoerceValue(AlwaysHideProperty);
+                dataGridColumn?.CoerceValue(AlwaysHideProperty);
                 shouldCoerceAlwaysHide = false;
             }
 
@@ -457,7 +457,7 @@ namespace Belridor.Gulliver.CommonWpfControls
 
         public static bool GetVisibilityPreference(DependencyObject dependencyObject)
         {
-            return (bool)dependencyObject.GetValue(VisibilityPreferenceProperty);
+            return (bool?)dependencyObject.GetValue(VisibilityPreferenceProperty) == true;
         }
 
         public static void SetVisibilityPreference(DependencyObject dependencyObject, bool value)
@@ -478,7 +478,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             // Nothing is forwarded while the grid's VisibleColumns is 0 or when the preference is
             // cleared to null; the VisibilityEx handler still applies a non-null preference
             // whenever the bound visibility changes.
-            if(extendedDataGrid.VisibleColumns != 0 &&  args.NewValue!= null)
+            if(extendedDataGrid != null && extendedDataGrid.VisibleColumns != 0 &&  args.NewValue!= null)
             {
                 extendedDataGrid.UpdateVisibleColumns(dataGridColumn, (bool)args.NewValue ? Visibility.Visible : Visibility.Collapsed);
             }
