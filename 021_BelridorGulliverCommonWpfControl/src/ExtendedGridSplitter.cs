@@ -404,7 +404,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             Grid parent = this.Parent as Grid;
             int column = (int)(this.GetValue(Grid.ColumnProperty));
 
-            if (parent.ColumnDefinitions.Count > column + 1 && parent.ColumnDefinitions[column + 1].ActualWidth.Equals(0.0) || parent.ColumnDefinitions[column + 1].ActualWidth.Equals(parent.ColumnDefinitions[column + 1].MinWidth) || parent.ColumnDefinitions[column - 1].ActualWidth.Equals(parent.ColumnDefinitions[column - 1].MaxWidth))
+            if (parent.ColumnDefinitions.Count > column + 1 && (parent.ColumnDefinitions[column + 1].ActualWidth.Equals(0.0) || parent.ColumnDefinitions[column + 1].ActualWidth.Equals(parent.ColumnDefinitions[column + 1].MinWidth) || (column > 0 && parent.ColumnDefinitions[column - 1].ActualWidth.Equals(parent.ColumnDefinitions[column - 1].MaxWidth))))
             {
                 returnVisibilityOfRight = Visibility.Collapsed;
             }
@@ -445,7 +445,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             Grid parent = this.Parent as Grid;
             int row = (int)(this.GetValue(Grid.RowProperty));
 
-            if (parent.RowDefinitions.Count > row + 1 && parent.RowDefinitions[row + 1].ActualHeight.Equals(0.0) || parent.RowDefinitions[row + 1].ActualHeight.Equals(parent.RowDefinitions[row + 1].MinHeight) || parent.RowDefinitions[row - 1].ActualHeight.Equals(parent.RowDefinitions[row - 1].MaxHeight))
+            if (parent.RowDefinitions.Count > row + 1 && (parent.RowDefinitions[row + 1].ActualHeight.Equals(0.0) || parent.RowDefinitions[row + 1].ActualHeight.Equals(parent.RowDefinitions[row + 1].MinHeight) || (row > 0 && parent.RowDefinitions[row - 1].ActualHeight.Equals(parent.RowDefinitions[row - 1].MaxHeight))))
             {
                 returnVisibilityOfBottom = Visibility.Collapsed;
             }
@@ -764,7 +764,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                     double totalWidth = parent.ActualWidth;
 
                     // Decreasing the minwidth of columns other than the left and right columns that would be effected by this usage.
-                    for (int counter = 0; counter < column - 2; counter++)
+                    for (int counter = 0; counter <= column - 2; counter++)
                     {
                         totalWidth = totalWidth - parent.ColumnDefinitions[counter].MinWidth;
                     }
@@ -796,7 +796,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                     {
                         double totalHeight = parent.ActualHeight;
 
-                        for (int counter = 0; counter < row - 2; counter++)
+                        for (int counter = 0; counter <= row - 2; counter++)
                         {
                             totalHeight = totalHeight - parent.RowDefinitions[counter].MinHeight;
                         }
