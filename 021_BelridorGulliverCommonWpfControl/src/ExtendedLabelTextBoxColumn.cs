@@ -35,7 +35,11 @@ namespace Belridor.Gulliver.CommonWpfControls
         [Localizability(LocalizationCategory.NeverLocalize)]
         [Category("Action")]
         [Bindable(true)]
-        public ICommand CustomCommand { get; set; }
+        public ICommand CustomCommand
+        {
+            get { return (ICommand)GetValue(CustomCommandProperty); }
+            set { SetValue(CustomCommandProperty, value); }
+        }
 
         /// <summary>
         /// Gets or sets the parameter to pass to the 
@@ -56,7 +60,11 @@ namespace Belridor.Gulliver.CommonWpfControls
         [Bindable(true)]
         [Category("Action")]
         [Localizability(LocalizationCategory.NeverLocalize)]
-        public object CustomCommandParameter { get; set; }
+        public object CustomCommandParameter
+        {
+            get { return GetValue(CustomCommandParameterProperty); }
+            set { SetValue(CustomCommandParameterProperty, value); }
+        }
 
         /// <summary>
         /// Gets or sets the element on which the command 
@@ -66,7 +74,11 @@ namespace Belridor.Gulliver.CommonWpfControls
         /// </summary>
         [Bindable(true)]
         [Category("Action")]
-        public IInputElement CustomCommandTarget { get; set; }
+        public IInputElement CustomCommandTarget
+        {
+            get { return (IInputElement)GetValue(CustomCommandTargetProperty); }
+            set { SetValue(CustomCommandTargetProperty, value); }
+        }
 
         #region Style helper
 
