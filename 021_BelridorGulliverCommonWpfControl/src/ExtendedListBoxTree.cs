@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.CommonWpfControls
         }
 
         public static readonly DependencyProperty HierarchialItemSourceSelectorProperty = DependencyProperty.Register(
-            "HierarchialItemSourceSelectorProperty",
+            "HierarchialItemSourceSelector",
             typeof(EntendedListBoxHierarchialItemsSourceSelector),
             typeof(ExtendedListBoxTree),
             new PropertyMetadata(null, new PropertyChangedCallback(ItemSourceSelectorChange)));
@@ -238,7 +238,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                 // ToList snapshots Children before the scan. Equality uses the added element's
                 // DataContext.Equals, so value-equal data objects count as duplicates, while
                 // children whose DataContext is null are ignored.
-                var hasDuplicateItemsGenerated = Children.OfType<FrameworkElement>().ToList().Any(child => child != itemAdded && child.DataContext != null && itemAdded.DataContext.Equals(child.DataContext));
+                var hasDuplicateItemsGenerated = Children.OfType<FrameworkElement>().ToList().Any(child => child != itemAdded && child.DataContext != null && itemAdded.DataContext != null && itemAdded.DataContext.Equals(child.DataContext));
                 if (hasDuplicateItemsGenerated)
                 {
                     var index = Children.IndexOf(itemAdded);
