@@ -177,7 +177,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             // A no-op when the item's children are not currently shown.
             if (expandedSourceCollections.ContainsKey(itemToRemove.Data))
             {
-                UnregisterCollectionChangedEventHandler(itemToRemove.itemSource);
+                UnregisterCollectionChangedEventHandler(expandedSourceCollections[itemToRemove.Data]);
                 expandedSourceCollections.Remove(itemToRemove.Data);
             }
         }
