@@ -260,12 +260,12 @@ namespace Belridor.Gulliver.CommonWpfControls
 
         private void ResetFocusOnRow( int currentRowIndex)
         {
-            // The current column's display position is kept and defaults to 0 when there is no
+            // The current column's collection index is kept and defaults to 0 when there is no
             // current column.
             int columnIndex = 0;
             if (CurrentColumn != null)
             {
-                columnIndex = CurrentColumn.DisplayIndex;
+                columnIndex = Columns.IndexOf(CurrentColumn);
             }
             SelectVisibleRowAndCell( currentRowIndex, columnIndex );
         }
