@@ -29,14 +29,18 @@ namespace Belridor.Gulliver.CommonWpfControls
                     container = (System.Windows.Controls.ItemsControl)itemsControl.ItemContainerGenerator.ContainerFromIndex(index);
                 }
                 itemsControl = container;
+                if (container != null)
+                {
+                    container.BringIntoView();
+                }
             }
         }
 
         private Object BringIntoView(Object index)
         {
-            // The deferred call scrolls only when the index is within the panel's current
-            // children.
-            if ((Children.Count > 0) && ((int)index < Children.Count))
+            // The deferred call scrolls only when the index is within the owner's items.
+            ItemsControl owner = ItemsControl.GetItemsOwner(this);
+            if ((Children.Count > 0) && (owner != null) && ((int)index < owner.Items.Count))
             {
                 BringIndexIntoView((int)index);
             }
