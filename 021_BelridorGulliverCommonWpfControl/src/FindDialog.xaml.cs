@@ -155,22 +155,22 @@ namespace Belridor.Gulliver.CommonWpfControls
         }
 
         /// <summary>
-        /// Swaps the background to light blue and back twice, with 100 ms sleeps on the calling
-        /// thread, ends on the original brush and returns focus to the text box.
+        /// Swaps the background to light blue and back twice, with 100 ms non-blocking delays on the
+        /// calling thread, ends on the original brush and returns focus to the text box.
         /// </summary>
-        public void FlashForm()
+        public async void FlashForm()
         {
             System.Windows.Media.Brush currentBackgroundColor = Background;
 
             Background = System.Windows.Media.Brushes.LightBlue;
             InvalidateVisual();
-            System.Threading.Thread.Sleep(100);
+            await System.Threading.Tasks.Task.Delay(100);
             Background = currentBackgroundColor;
             InvalidateVisual();
-            System.Threading.Thread.Sleep(100);
+            await System.Threading.Tasks.Task.Delay(100);
             Background = System.Windows.Media.Brushes.LightBlue;
             InvalidateVisual();
-            System.Threading.Thread.Sleep(100);
+            await System.Threading.Tasks.Task.Delay(100);
             Background = currentBackgroundColor;
             InvalidateVisual();
 
