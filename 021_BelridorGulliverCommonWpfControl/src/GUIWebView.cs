@@ -145,6 +145,7 @@ public class GUIWebView : IWebView, IDisposable
         }
 
         SourceUrl = url.Trim();
+        webView2.DataContext = dataContext;
         // Not awaited: control returns here at the method's first await, and failures are logged
         // inside the method instead of reaching the caller.
         InitializeWebViewAsync();
@@ -338,9 +339,8 @@ public class GUIWebView : IWebView, IDisposable
         {
             try
             {
-                // Unhooking and removal run only while the core is alive, so an instance whose
-                // browser already crashed is flagged disposed but keeps its dictionary entry until
-                // GetInstance replaces it.
+                // Control event unhooking runs only while the core is alive; unsubscription, removal
+                // and disposal of the control always run.
                 if (!CheckIfWebViewDisposed() && (webView2 != null))
                 {
                     webView2.NavigationCompleted -= OnNavigationCompleted;
@@ -352,12 +352,12 @@ public class GUIWebView : IWebView, IDisposable
                         ((IWebViewRequestService)webView2.DataContext).ResponseCreated -= OnResponseCreated;
                         ((IWebViewRequestService)webView2.DataContext).SourceUrlSet -= OnSourceUrlSet;
                     }
-
-                    EventMessenger.UnsubscribeAll(this);
-                    // Removing the key here lets the next GetInstance for it build a new instance.
-                    RemoveInstance(key);
-                    webView2.Dispose();
                 }
+
+                EventMessenger.UnsubscribeAll(this);
+                // Removing the key here lets the next GetInstance for it build a new instance.
+                RemoveInstance(key);
+                webView2?.Dispose();
             }
             catch (Exception ex)
             {
@@ -453,10 +453,10 @@ public class GUIWebView : IWebView, IDisposable
     /// Every registered instance receives this event and each runs the static clear-all and
     /// dispose-all; instances already disposed return early from Dispose.
     /// </summary>
-    private void OnUserLogout(UICommunicationEventArgs obj)
+    private async void OnUserLogout(UICommunicationEventArgs obj)
     {
-        // Cache clearing is started without being awaited, and disposal runs straight after it.
-        _ = ClearAllWebViewCachesAsync();
+        // Disposal runs once cache clearing has finished.
+        await ClearAllWebViewCachesAsync();
         DisposeAllWebViewInstances();
     }
 
