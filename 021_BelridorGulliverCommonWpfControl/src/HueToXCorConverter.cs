@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             hue = (hue * 175) / 240;
             if (hue - 6.5 < 0)
             {
-                return 0;
+                return 0.0;
             }
             return hue - 6.5;
         }
