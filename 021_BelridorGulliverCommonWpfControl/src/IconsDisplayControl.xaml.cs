@@ -106,7 +106,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             set
             {
                 // An equal name keeps the cached dictionary and the current ItemsSource.
-                if (!value.Equals(ignoredIconName))
+                if (!string.Equals(value, ignoredIconName))
                 {
                     ignoredIconName = value;
                     listOfIcons = null;
