@@ -74,7 +74,10 @@ namespace Belridor.Gulliver.CommonWpfControls
             {
                 // Tenths of a degree: 45.5 with the south text selected gives 455, negated to
                 // -455. The cast truncates, so 12.34 gives 123.
-                float result = float.Parse(this.txtValue.Text) * 10;
+                float result;
+                if (!float.TryParse(this.txtValue.Text, out result))
+                    result = 0;
+                result *= 10;
                 if ((string)this.cboDirection.SelectedItem == southDirection ||
                     (string)this.cboDirection.SelectedItem == westDirection)
                 {
