@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             {
                 // Deferred to ApplicationIdle so the close finishes before the items are swapped
                 // back; the next opening then fetches a fresh list.
-                Dispatcher.BeginInvoke((System.Action) (() => { this.ItemsSource = PreLoadItems; }),System.Windows.Threading.DispatcherPriority.ApplicationIdle);
+                Dispatcher.BeginInvoke((System.Action) (() => { if (!this.IsSubmenuOpen) this.ItemsSource = PreLoadItems; }),System.Windows.Threading.DispatcherPriority.ApplicationIdle);
             }
             base.OnSubmenuClosed(e);
         }
