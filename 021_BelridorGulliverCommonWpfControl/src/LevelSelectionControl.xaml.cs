@@ -195,6 +195,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                 {
                     this.sliderVisibility = value;
                     this.RaisePropertyChangedEvent("SliderVisibility");
+                    this.RaisePropertyChangedEvent("ComboBoxVisibility");
                 }
             }
         }
