@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.CommonWpfControls
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             string returnString = string.Empty;
-            int levelValue = System.Convert.ToInt32(values[0]);
+            int levelValue = values[0] == DependencyProperty.UnsetValue ? -1 : System.Convert.ToInt32(values[0]);
             controlType = (ControlType)values[1];
             // If UNAFFECED label
             if ((values[0] == DependencyProperty.UnsetValue) || (levelValue == -1))
