@@ -385,13 +385,13 @@ namespace Belridor.Gulliver.CommonWpfControls
                     foreach (DataRow row in viewData.Rows)
                     {
                         // DBNull cells are skipped, so a series line joins straight across gaps.
-                        if (row[i] != null && row[i] != DBNull.Value && !Double.IsNaN(value))
+                        if (row[i] != null && row[i] != DBNull.Value)
                         {
                             value = Convert.ToDouble(row[i]);
                             // Out-of-range values are left out of both lists together, keeping
                             // them index-aligned; with the defaults a value of 250 is not plotted
                             // and the line joins its neighbours.
-                            if (value <= YMax && value >= YMin)
+                            if (!Double.IsNaN(value) && value <= YMax && value >= YMin)
                             {
                                 totalPoints++;
                                 dataPointList.Add(new PointData((DateTime)row[0], value));
@@ -417,7 +417,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             DataTable dataView = this.DataContext as DataTable;
             foreach (object item in dataView.Rows)
             {
-                if (((DataRow)item)[0] == null)
+                if (((DataRow)item)[0] == null || ((DataRow)item)[0] == DBNull.Value)
                 {
                     throw new BelridorException(I18NStringKey.LineChartBindingException);
                 }
@@ -430,10 +430,6 @@ namespace Belridor.Gulliver.CommonWpfControls
             // = 1.5 px per unit; the top margin is taken twice, so YMax sits one more top margin
             // below the top of the y axis.
             this.scaleFactorY = (this.chartCanvas.Height - yAxisBottomMargin - yAxisTopMargin - yAxisTopMargin) / (this.YMax - this.YMin);
-            // Example: width 600, left margin 80 and right margin 10 over a 300-minute span give
-            // 510 / 300 = 1.7 px per minute, so timeEnd lands at the right end of the x axis.
-            this.scaleFactorX = (this.chartCanvas.Width - this.xAxisLeftMargin - xAxisRightMargin) / GetTimeAtXAxis(timeEnd);
-
             // With a zero or negative marker count yStep keeps its earlier value, 0 before the
             // first draw, and no horizontal gridlines are drawn.
             if (YAxisMarkerCount > 0)
@@ -443,6 +439,11 @@ namespace Belridor.Gulliver.CommonWpfControls
             // The format is set before the margin because the margin measures YMax in that format.
             SetYAxisFormatString();
             CalculateXAxisLeftMargin();
+
+            // Example: width 600, left margin 80 and right margin 10 over a 300-minute span give
+            // 510 / 300 = 1.7 px per minute, so timeEnd lands at the right end of the x axis.
+            double timeSpan = GetTimeAtXAxis(timeEnd);
+            this.scaleFactorX = timeSpan != 0 ? (this.chartCanvas.Width - this.xAxisLeftMargin - xAxisRightMargin) / timeSpan : 0;
         }
         /// <summary>
         /// Shows the chart message.
@@ -757,9 +758,9 @@ namespace Belridor.Gulliver.CommonWpfControls
 
             if (IsEnoughSpaceAvailable())
             {
-                // A DataContext that is not a DataTable, or that has no series column, shows
-                // ChartMessage instead.
-                if (viewData != null && viewData.Columns.Count >= 2)
+                // A DataContext that is not a DataTable, or that has no series column or no rows,
+                // shows ChartMessage instead.
+                if (viewData != null && viewData.Columns.Count >= 2 && viewData.Rows.Count > 0)
                 {
                     // Order matters: the factors set the margins and scales that the inner canvas
                     // and axes use, points must be scaled before polylines copy them, and the
