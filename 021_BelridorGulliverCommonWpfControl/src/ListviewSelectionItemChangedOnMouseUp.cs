@@ -17,7 +17,7 @@ namespace Belridor.Gulliver.CommonWpfControls
         {
             if (e.ChangedButton == MouseButton.Left)
             {
-                DependencyObject dep = ContainerFromElement((DependencyObject)(Visual)e.OriginalSource);
+                DependencyObject dep = ContainerFromElement((DependencyObject)e.OriginalSource);
                 if (dep != null)
                 {
                     FrameworkElement depFramework = dep as FrameworkElement;
