@@ -167,9 +167,10 @@ namespace Belridor.Gulliver.CommonWpfControls
         public NumericUpDownControl()
         {
             InitializeAcceptableKeys();
-            // Runs on every construction, so each new control replaces the commands held by the
-            // static fields and registers class bindings for them.
-            InitializeCommands();
+            // Runs on the first construction only, so the commands held by the static fields and
+            // their class bindings are created once.
+            if (increaseCommand == null)
+                InitializeCommands();
         }
         #endregion
 
@@ -214,7 +215,7 @@ namespace Belridor.Gulliver.CommonWpfControls
 
             NumericUpDownControl.MinimumProperty =
                DependencyProperty.Register("Minimum", typeof(decimal), typeof(NumericUpDownControl),
-               new FrameworkPropertyMetadata(decimal.Zero));
+               new FrameworkPropertyMetadata(decimal.Zero, new PropertyChangedCallback(MaximumPropertyChangedCallback)));
 
             NumericUpDownControl.MaxLengthProperty =
               DependencyProperty.Register("MaxLength", typeof(int), typeof(NumericUpDownControl),
@@ -397,7 +398,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                     // until focus loss or Enter.
                     if (UpdateSourceTrigger == ValueUpdatedOn.TextChanged)
                     {
-                        HandleLostFocus();
+                        Value = TextToValue(textBox.Text, Value);
                     }
                 }
             }
