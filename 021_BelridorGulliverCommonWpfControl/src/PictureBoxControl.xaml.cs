@@ -41,9 +41,9 @@ namespace Belridor.Gulliver.CommonWpfControls
                                                       typeof(RoutedPropertyChangedEventHandler<Image>),
                                                       typeof(PictureBoxControl));
             PropertyChangedCallback imageChangedCallback = new PropertyChangedCallback(ImageChanged);
-            // Registered under the name ImageProperty with a null default, so the change callback
+            // Registered under the name Image with a null default, so the change callback
             // does not run until a non-null image is first set.
-            ImageProperty = DependencyProperty.Register("ImageProperty", typeof(Image), typeof(PictureBoxControl), new FrameworkPropertyMetadata((Image)null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, imageChangedCallback));         
+            ImageProperty = DependencyProperty.Register("Image", typeof(Image), typeof(PictureBoxControl), new FrameworkPropertyMetadata((Image)null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, imageChangedCallback));         
         }
         public Image Image
         {
