@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                 typeof(SearchableTextBox),
                 new FrameworkPropertyMetadata(null,
                     FrameworkPropertyMetadataOptions.AffectsMeasure | FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
-                        SelectedItemProperty_PropertyChanged, null, true, UpdateSourceTrigger.PropertyChanged));
+                        null, null, true, UpdateSourceTrigger.PropertyChanged));
 
         public ICommand SearchTextLostFocusCommand
         {
@@ -488,6 +488,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             // outside-click handler run even after another handler marked the event handled.
             this.ReleaseMouseCapture();
             Mouse.Capture(this, CaptureMode.SubTree);
+            RemoveHandler(Mouse.PreviewMouseDownOutsideCapturedElementEvent, new MouseButtonEventHandler(HandleClickOutsideOfControl));
             AddHandler(Mouse.PreviewMouseDownOutsideCapturedElementEvent, new MouseButtonEventHandler(HandleClickOutsideOfControl), true);
         }
 
@@ -518,6 +519,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             if (clearTextBox)
             {
                 SearchTextBox_ClearText();
+                this.ReleaseMouseCapture();
             }
             SearchResultPopup.IsOpen = false;
             IsSearchPopupOpen = false;
