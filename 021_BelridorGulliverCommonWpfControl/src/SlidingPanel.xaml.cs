@@ -96,7 +96,10 @@ namespace Belridor.Gulliver.CommonWpfControls
                 // grid. The getter reports whether it is currently visible.
                 if (value == true)
                 {
-                    splitterBarLayout.Children.Add(resize);
+                    if (!splitterBarLayout.Children.Contains(resize))
+                    {
+                        splitterBarLayout.Children.Add(resize);
+                    }
                 }
                 else
                 {
@@ -221,20 +224,9 @@ namespace Belridor.Gulliver.CommonWpfControls
 
         private bool IsMouseOnResizeImage(Point point)
         {
-            // Hit-tests the whole control at the point. The result is true only when the topmost
-            // visual hit is an Image with the resize image's name; a miss yields null and false.
-            HitTestResult rs = VisualTreeHelper.HitTest(this, point);
-
-            if (rs is null) return false;
-            if (rs.VisualHit is Image element)
-            {
-                if (element.Name == resize.Name)
-                {
-                    return true;
-                }
-            }
-
-            return false;
+            // The resize image is not hit-test visible, so that presses on it reach the bar's
+            // handlers; the point is therefore checked against the image's own bounds.
+            return resize.IsVisible && new Rect(resize.RenderSize).Contains(this.TranslatePoint(point, resize));
         }
 
         private void SetSlidingDirection(SlidingDirection direction)
