@@ -71,10 +71,10 @@ namespace Belridor.Gulliver.CommonWpfControls
         {
             base.OnItemsChanged(e);
 
-            // Runs only for removals at index 2 or higher. Example: removing the item at index 4
+            // Runs only for removals at index 1 or higher. Example: removing the item at index 4
             // looks at the container at index 3, which after the removal still holds the item that
             // came before it.
-            if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Remove && e.OldStartingIndex - 1 > 0)
+            if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Remove && e.OldStartingIndex - 1 >= 0)
             {
                 // The preceding item is chosen only if it has a generated container, is visible,
                 // and no item is selected.
