@@ -126,6 +126,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             if (this.IsValidTimeValue(this.Text, out validatedTimeValue))
             {
                 timeValue = validatedTimeValue;
+                this.SetCurrentValue(ValueProperty, (uint)timeValue);
             }
 
             this.RefreshTimeText(timeValue);
