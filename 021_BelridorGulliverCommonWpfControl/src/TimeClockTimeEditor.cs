@@ -402,6 +402,10 @@ namespace Belridor.Gulliver.CommonWpfControls
             // Empty text and a lone 0 are left alone so the user can type 05 one digit at a time.
             if (this.txtMinutes.Text.Trim() == "0" || this.txtMinutes.Text.Trim() == "")
             {
+                if (this.txtMinutes.Text.Trim() == "0")
+                {
+                    this.minutes = 0;
+                }
                 return ;
             }
             this.txtMinutes.TextChanged -= txtMinutes_TextChanged;
