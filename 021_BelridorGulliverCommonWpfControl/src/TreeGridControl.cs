@@ -251,6 +251,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             // Gives each instance its own empty map list, so GetChildren and HasChildren always
             // have a list to filter until a caller supplies one.
             this.SetValue(ItemTypeChildrenMapCollectionProperty, new List<ItemTypeChildrenMap>());
+            this.SetValue(ColumnsProperty, new ObservableCollection<GridViewColumn>());
 
         }
 
@@ -394,23 +395,25 @@ namespace Belridor.Gulliver.CommonWpfControls
         internal bool HasChildren(TreeGridControlNode parent)
         {
             bool HasChildren = false;
-            // Same type match as GetChildren, but the property values are cast to ICollection so
-            // their counts can be summed.
+            if (this.ItemTypeChildrenMapCollection == null)
+                return HasChildren;
+            // Same type match as GetChildren; the property values are read as IEnumerable so any
+            // item in them counts.
             var modelsWithChildren = (from item in this.ItemTypeChildrenMapCollection.OfType<ItemTypeChildrenMap>()
                                       where item.Type == parent.BindingObject.GetType()
                                       select item);
 
             if (modelsWithChildren != null)
             {
-                List<ICollection> childrens = new List<ICollection>();
+                List<IEnumerable> childrens = new List<IEnumerable>();
                 foreach (var model in modelsWithChildren)
                 {
-                    childrens.Add(parent.BindingObject.GetType().GetProperty(model.ChildrenProperty).GetValue(parent.BindingObject, null) as ICollection);
+                    childrens.Add(parent.BindingObject.GetType().GetProperty(model.ChildrenProperty).GetValue(parent.BindingObject, null) as IEnumerable);
                 }
 
                 // True when the matched child collections together hold at least one item.
-                // Example: two mapped properties holding 0 and 3 items give a sum of 3, so true.
-                HasChildren = childrens.Sum(items => items.Count) > 0;
+                // Example: two mapped properties holding 0 and 3 items give true.
+                HasChildren = childrens.Any(items => items != null && items.Cast<object>().Any());
 
             }
             return HasChildren;
@@ -652,10 +655,14 @@ namespace Belridor.Gulliver.CommonWpfControls
         private void ChildrenChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             // Source indexes from the top-level collection are translated into row positions by
-            // RemoveItems and AddItems. Replace is not among the handled actions, so a replaced
-            // item keeps its old node.
+            // RemoveItems and AddItems. A replaced item is handled as removal followed by
+            // insertion of a fresh node.
             switch (e.Action)
             {
+                case NotifyCollectionChangedAction.Replace:
+                    this.RemoveItems(e.OldStartingIndex, e.OldItems.Count);
+                    this.AddItems(e.NewItems, e.NewStartingIndex);
+                    break;
                 case NotifyCollectionChangedAction.Add:
                     this.AddItems(e.NewItems, e.NewStartingIndex);
                     break;
@@ -701,6 +708,7 @@ namespace Belridor.Gulliver.CommonWpfControls
 
                 // get node for delete to remove all items corresponding to children
                 TreeGridControlNode node = this.Rows[nodeIndex + rootIndex];
+                node.RemoveChildSourceChangeHandler();
                 // The root row goes first; then each of its expanded descendants is removed by
                 // reference. ExpandedChildren is read from the node, whose state is unchanged by
                 // the removal.
@@ -745,9 +753,10 @@ namespace Belridor.Gulliver.CommonWpfControls
                 {
                     TreeGridControlNode node = new TreeGridControlNode(this, item);
                     this.Nodes.Insert(nodeIndex, node);
-                    // rowIndex is not advanced, so each new root is inserted at the same row
-                    // position, ahead of the root inserted before it.
+                    // rowIndex is advanced, so each new root is inserted after the root
+                    // inserted before it.
                     this.Rows.Insert(rowIndex, node);
+                    ++rowIndex;
                     ++nodeIndex;
                 }
             }
@@ -842,7 +851,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                     {
                         item.Header = treeGridColumn.Header;
                     }
-                    else
+                    else if (treeGridColumn.HeaderContainerStyle != null)
                     {
                         // When Header is null, the menu text comes from the Content setter of the
                         // column's HeaderContainerStyle; a binding is applied to the menu item,
