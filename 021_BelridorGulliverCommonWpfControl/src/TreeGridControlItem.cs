@@ -113,15 +113,17 @@ namespace Belridor.Gulliver.CommonWpfControls
                         }
 
                         break;
-                    // The numeric keypad minus and plus set the node directly instead of the item
-                    // property, so the item's IsExpanded can differ from the node afterwards.
+                    // The numeric keypad minus and plus set both the item property and the node,
+                    // so the item's IsExpanded matches the node afterwards.
                     case Key.Subtract:
                         e.Handled = true;
+                        this.IsExpanded = false;
                         this.Node.IsExpanded = false;
                         this.ChangeFocus(this.Node);
                         break;
                     case Key.Add:
                         e.Handled = true;
+                        this.IsExpanded = true;
                         this.Node.IsExpanded = true;
                         this.ChangeFocus(this.Node);
                         break;
