@@ -37,6 +37,11 @@ namespace Belridor.Gulliver.CommonWpfControls
         private INotifyCollectionChanged childrenSource;
 
         /// <summary>
+        /// holds every observable children's source the node is subscribed to
+        /// </summary>
+        private List<INotifyCollectionChanged> childrenSources = new List<INotifyCollectionChanged>();
+
+        /// <summary>
         /// BindingObject property for node
         /// </summary>
         private object bindingObject;
@@ -327,6 +332,7 @@ namespace Belridor.Gulliver.CommonWpfControls
         private void AddChildSourceChangeHandler()
         {
             this.childrenSource.CollectionChanged += this.ChildrenChanged;
+            this.childrenSources.Add(this.childrenSource);
         }
 
         /// <summary>
@@ -336,9 +342,9 @@ namespace Belridor.Gulliver.CommonWpfControls
         {
             // Unsubscribes this node and then recurses, so calling it on a root releases the
             // handlers of the whole subtree.
-            if (this.childrenSource != null)
+            foreach (INotifyCollectionChanged source in this.childrenSources)
             {
-                this.childrenSource.CollectionChanged -= this.ChildrenChanged;
+                source.CollectionChanged -= this.ChildrenChanged;
             }
 
             foreach (TreeGridControlNode treeNode in this.Children)
@@ -388,6 +394,11 @@ namespace Belridor.Gulliver.CommonWpfControls
         private void ClearChildrenSource(TreeGridControlNode node)
         {
             // Clears the stored child source on the node and all its descendants.
+            foreach (INotifyCollectionChanged source in node.childrenSources)
+            {
+                source.CollectionChanged -= node.ChildrenChanged;
+            }
+
             node.childrenSource = null;
             foreach (TreeGridControlNode child in node.Children)
             {
@@ -419,27 +430,28 @@ namespace Belridor.Gulliver.CommonWpfControls
         /// <param name="e">NotifyCollectionChangedEventArgs</param>
         private void ChildrenChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // Source indexes of the child collection map one to one onto Children, so they are
-            // used directly. Replace is not handled, so a replaced item keeps its old node.
+            // Source indexes of the child collection are shifted by the children of the mapped
+            // collections before it. Replace is not handled, so a replaced item keeps its old node.
+            int offset = this.CountOtherChildren(sender, true);
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    this.AddItems(e.NewItems, e.NewStartingIndex);
+                    this.AddItems(e.NewItems, offset + e.NewStartingIndex);
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    this.RemoveItems(e.OldStartingIndex, e.OldItems.Count);
+                    this.RemoveItems(offset + e.OldStartingIndex, e.OldItems.Count);
                     break;
                 case NotifyCollectionChangedAction.Move:
                     // A move becomes removal plus insertion of new nodes, so the moved subtree
                     // comes back collapsed.
-                    this.RemoveItems(e.OldStartingIndex, e.OldItems.Count);
-                    this.AddItems(e.NewItems, e.NewStartingIndex);
+                    this.RemoveItems(offset + e.OldStartingIndex, e.OldItems.Count);
+                    this.AddItems(e.NewItems, offset + e.NewStartingIndex);
                     break;
                 case NotifyCollectionChangedAction.Reset:
-                    // A reset removes every current child and re-adds from the sender read as an
-                    // IList; a non-list sender leaves the node without children.
-                    this.RemoveItems(0, this.Children.Count);
-                    this.AddItems(sender as IList, 0);
+                    // A reset removes every current child of the sender and re-adds from the sender
+                    // read as an IList; a non-list sender leaves it without children.
+                    this.RemoveItems(offset, this.Children.Count - this.CountOtherChildren(sender, false));
+                    this.AddItems(sender as IList, offset);
                     break;
 
             }
@@ -448,6 +460,34 @@ namespace Belridor.Gulliver.CommonWpfControls
             // IsExpandable is announced so bound expander visuals update.
             this.HasChildren = (this.Children.Count > 0);
             this.OnPropertyChanged("IsExpandable");
+        }
+
+        /// <summary>
+        /// Counts the items of the mapped child collections other than the sender.
+        /// </summary>
+        /// <param name="sender">the changed child collection</param>
+        /// <param name="beforeOnly">counts only the collections before the sender</param>
+        private int CountOtherChildren(object sender, bool beforeOnly)
+        {
+            int count = 0;
+            bool found = false;
+            foreach (IEnumerable childs in this.Tree.GetChildren(this))
+            {
+                if (ReferenceEquals(childs, sender))
+                {
+                    found = true;
+                    if (beforeOnly)
+                    {
+                        break;
+                    }
+
+                    continue;
+                }
+
+                count += childs == null ? 0 : childs.Cast<object>().Count();
+            }
+
+            return found ? count : 0;
         }
 
         /// <summary>
