@@ -29,7 +29,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                 width = width - treeItem.HierarchyLevel * 19;
             }
 
-            return width;
+            return (double)width;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
