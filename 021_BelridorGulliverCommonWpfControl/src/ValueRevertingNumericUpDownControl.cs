@@ -65,17 +65,21 @@ namespace Belridor.Gulliver.CommonWpfControls
             this.textBox = Template.FindName("PART_ValueTextBox", this) as TextBox;
             if(textBox != null)
             {
+                textBox.PreviewKeyDown -= textBox_PreviewKeyDown;
+                textBox.LostFocus -= visualChild_LostFocus;
                 textBox.PreviewKeyDown += textBox_PreviewKeyDown;
                 textBox.LostFocus +=visualChild_LostFocus;
             }
             this.increaseRepeatButton = Template.FindName("IncreaseCommandRepeatButton", this) as RepeatButton;
             if (increaseRepeatButton != null)
             {
+                increaseRepeatButton.LostFocus -= visualChild_LostFocus;
                 increaseRepeatButton.LostFocus += visualChild_LostFocus;
             }
             this.decreaseRepeatButton = Template.FindName("DecreaseCommandRepeatButton", this) as RepeatButton;
             if (decreaseRepeatButton != null)
             {
+                decreaseRepeatButton.LostFocus -= visualChild_LostFocus;
                 decreaseRepeatButton.LostFocus += visualChild_LostFocus;
             }
         }
