@@ -101,12 +101,13 @@ namespace Belridor.Gulliver.CommonWpfControls
         }
 
         /// <summary>
-        /// Only the PresentationSource registration is undone here. The VisualTarget is not
-        /// released, and IsDisposed reports true from this call on.
+        /// The PresentationSource registration is undone and the VisualTarget is released
+        /// here, and IsDisposed reports true from this call on.
         /// </summary>
         internal void Dispose()
         {
             this.RemoveSource();
+            this.visualTarget.Dispose();
             this.isDisposed = true;
         }
     }
