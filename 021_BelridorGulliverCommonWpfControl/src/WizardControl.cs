@@ -208,16 +208,15 @@ namespace Belridor.Gulliver.CommonWpfControls
 
         private void OnAfterPageChange()
         {
-            // With no handler attached the method ends here, so the next and back commands are
-            // only told to recheck whether they can run while someone listens.
+            // The next and back commands are told to recheck whether they can run; with no
+            // handler attached the method then ends here.
+            ((DelegateCommand<object>)this.btnNext.Command).RaiseCanExecuteChanged();
+            ((DelegateCommand<object>)this.btnBack.Command).RaiseCanExecuteChanged();
+
             if (AfterPageChangeEvent == null)
             {
                 return;
             }
-
-
-            ((DelegateCommand<object>)this.btnNext.Command).RaiseCanExecuteChanged();
-            ((DelegateCommand<object>)this.btnBack.Command).RaiseCanExecuteChanged();
 
 
             AfterPageChangeEventArgs e = new AfterPageChangeEventArgs(this.pagelist.IndexOf(this.currentPage));
@@ -241,7 +240,8 @@ namespace Belridor.Gulliver.CommonWpfControls
 
             if (!e.Cancel)
             {
-                this.SelectPageLabel(this.currentPage, false);
+                if (this.currentPage != null)
+                    this.SelectPageLabel(this.currentPage, false);
                 this.currentPage = null;
             }
             this.Cursor = currentCursor;
@@ -413,6 +413,9 @@ namespace Belridor.Gulliver.CommonWpfControls
         public void RemovePage(IWizardPageControl page)
         {
             this.pageGrid.Children.Remove((UIElement)page);
+            FrameworkElement label;
+            if (this.pageToLabelmap.TryGetValue(page, out label))
+                this.pageLabelListStack.Children.Remove(label);
             this.pageToLabelmap.Remove(page);
             this.pagelist.Remove(page);
             page.ParentWizard = null;
