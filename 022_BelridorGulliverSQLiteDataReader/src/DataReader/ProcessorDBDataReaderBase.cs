@@ -117,7 +117,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
             // Matches rows whose IsMapped column is 0 and that pass the non-hidden condition; only
             // the first match is returned.
             string where = String.Format("{0} {1}={2} {3}", WhereClauseFormat, (uint)ObjectSQLiteColumns.IsMapped, 0, NonHiddenRowCondition);
-            var reader = GetDataReader(this.SQLiteTable + " " + where);
+            var reader = GetDataReader("Select * from " + DatabaseName + " " + where);
             while (reader.Read())
             {
                 return GetProcessorDBData(reader);
