@@ -129,17 +129,17 @@ namespace Belridor.Gulliver.SQLiteDataReaders
                         case DatabaseUpdateActions.Update:
                             FillPropertyData(databaseModificationsDBData);
                             break;
-                        // The Delete entry itself is kept unless a later update exists.
+                        // The Delete entry itself is kept unless an insert after the sync exists.
                         case DatabaseUpdateActions.Delete:
-                            using (IBelridorDataReader dataReader = GetDataReader(GetSelectQueryForObjectModifications(databaseModificationsDBData, DatabaseUpdateActions.Update)))
+                            using (IBelridorDataReader dataReader = GetDataReader(GetSelectQueryForObjectModifications(databaseModificationsDBData, DatabaseUpdateActions.Insert)))
                             {
                                 if (dataReader.Read())
                                 {
-                                    // A delete that has an update after the sync drops every entry
+                                    // A delete that has an insert after the sync drops every entry
                                     // with this ObjectID, itself included. Entries are matched by
-                                    // id only, not by type, and the Contains check lists each one
+                                    // id and type, and the Contains check lists each one
                                     // once.
-                                    invalidModifications.AddRange(ProcessorDBDataCollection.Where(data => data.ObjectID == databaseModificationsDBData.ObjectID && invalidModifications.Contains(data) == false));
+                                    invalidModifications.AddRange(ProcessorDBDataCollection.Where(data => data.ObjectID == databaseModificationsDBData.ObjectID && ((DatabaseModificationsDBData)data).ObjectType == databaseModificationsDBData.ObjectType && invalidModifications.Contains(data) == false));
                                     break;
                                 }
                             }
@@ -192,7 +192,13 @@ namespace Belridor.Gulliver.SQLiteDataReaders
                 propertyDataBuilder.PopulatePropertyData(databaseModificationsDBData);
             }
         }
-        private bool IsObjectTypeSupportedForSync(ObjectType objectType) => TweakedPropertyDataReaderFactory.GetPropertyDataBuilder(SystemId, objectType) != null;
+        private bool IsObjectTypeSupportedForSync(ObjectType objectType)
+        {
+            using (ITweakedPropertyDataBuilder propertyDataBuilder = TweakedPropertyDataReaderFactory.GetPropertyDataBuilder(SystemId, objectType))
+            {
+                return propertyDataBuilder != null;
+            }
+        }
         #endregion
     }
 }
