@@ -24,7 +24,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders
         /// <value>
         /// The latest schema version.
         /// </value>
-        public uint LatestSchemaVersion => Convert.ToUInt32(VersionInfoDBData.Version);
+        public uint LatestSchemaVersion => Convert.ToUInt32(VersionInfoDBData?.Version);
 
         private VersionInfoDBData VersionInfoDBData
         {
