@@ -19,17 +19,24 @@ namespace Belridor.Core.DataAccess {
         }
 
         /// <summary>
-        /// The finalizer calls Dispose, so the command and connection are released even when a
-        /// caller never disposes.
+        /// The finalizer releases no managed objects; the command and connection are released
+        /// through Dispose.
         /// </summary>
         ~SqlServerDriver() {
-            Dispose();
+            Dispose(false);
         }
 
         /// <summary>
         /// Each member is set to null after it is disposed, so a second Dispose call skips it.
         /// </summary>
         public void Dispose() {
+            Dispose(true);
+        }
+
+        private void Dispose(bool disposing) {
+            if (!disposing) {
+                return;
+            }
             if (Command != null) {
                 Command.Dispose();
                 Command = null;
@@ -42,14 +49,18 @@ namespace Belridor.Core.DataAccess {
         }
 
         public void ExecuteNonQuery() {
+            OpenConnection();
             Command.ExecuteNonQuery();
         }
 
         public object ExecuteScalar() {
+            OpenConnection();
             return Command.ExecuteScalar();
         }
 
         public SqlDataReader ExecuteReader(int timeOut) {
+            OpenConnection();
+            Command.CommandTimeout = timeOut;
             SqlDataReader returnValue = Command.ExecuteReader();
             return returnValue;
         }
@@ -73,6 +84,16 @@ namespace Belridor.Core.DataAccess {
             Command = Connection.CreateCommand();
             Command.CommandType = CommandType.StoredProcedure;
             Command.CommandText = commandText;
+        }
+
+        /// <summary>
+        /// The execute calls open the connection themselves when it is closed, as the adapter in
+        /// LoadDataTable does.
+        /// </summary>
+        private void OpenConnection() {
+            if (Connection.State == ConnectionState.Closed) {
+                Connection.Open();
+            }
         }
     }
 }
