@@ -43,7 +43,7 @@ namespace Belridor.Core.Utils {
         }
 
         private void Ping() {
-            var pingSender = new Ping();
+            using var pingSender = new Ping();
             var options = new PingOptions { DontFragment = true };
             // This is a 32-character ASCII payload, so 32 bytes are sent.
             string data = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
