@@ -5,6 +5,7 @@
  */
 namespace Belridor.Core.Utils {
     using System.IO;
+    using System.Runtime.CompilerServices;
     using System.Text;
     using System.Threading.Tasks;
 
@@ -13,11 +14,14 @@ namespace Belridor.Core.Utils {
     public class NetworkHelper : Singleton<NetworkHelper> {
         private const short BUFFER_SIZE = 2048;
         private const string DEFAULT_DELIMITER = "\r\n";
+        private static readonly ConditionalWeakTable<StringBuilder, Decoder> decoders = new ConditionalWeakTable<StringBuilder, Decoder>();
 
         private NetworkHelper() { }
 
         public async Task<string> ReadAsync(Stream stream, StringBuilder receivedData, string delimiter = DEFAULT_DELIMITER) {
             byte[] receiveBuffer = new byte[BUFFER_SIZE];
+            char[] charBuffer = new char[Encoding.UTF8.GetMaxCharCount(BUFFER_SIZE)];
+            Decoder decoder = decoders.GetValue(receivedData, _ => Encoding.UTF8.GetDecoder());
 
             // Buffered data is checked first, so a message left over from an earlier read returns
             // without touching the stream.
@@ -32,7 +36,8 @@ namespace Belridor.Core.Utils {
                     throw new EndOfStreamException();
                 } else {
                     //Connection still alive, but there is no delimiter yet. get more data from the wire.
-                    receivedData.Append(Encoding.UTF8.GetString(receiveBuffer, 0, bytesReceived));
+                    int charCount = decoder.GetChars(receiveBuffer, 0, bytesReceived, charBuffer, 0);
+                    receivedData.Append(charBuffer, 0, charCount);
 
                     indexOf = receivedData.ToString().IndexOf(delimiter);
                 }
