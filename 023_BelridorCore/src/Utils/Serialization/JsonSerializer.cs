@@ -93,8 +93,12 @@ namespace Belridor.Core.Utils.Serialization {
         }
 
         public DataContractJsonSerializer GetSerializer(Type typeToDeserializeTo, Type[] knownTypes) {
-            if (jsonSerializeMap.ContainsKey(typeToDeserializeTo)) {
-                return jsonSerializeMap[typeToDeserializeTo];
+            DataContractJsonSerializer cached;
+            lock (syncLock) {
+                jsonSerializeMap.TryGetValue(typeToDeserializeTo, out cached);
+            }
+            if (cached != null) {
+                return cached;
             } else {
                 lock (syncLock) {
                     // This second check under the lock means two threads that both miss the cache
