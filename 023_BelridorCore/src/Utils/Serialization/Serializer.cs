@@ -65,6 +65,9 @@ namespace Belridor.Core.Utils.Serialization
 
         private System.Xml.XmlWriterSettings xmlWriterSettings;
 
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, System.Xml.Serialization.XmlSerializer> serializerCache =
+            new System.Collections.Concurrent.ConcurrentDictionary<string, System.Xml.Serialization.XmlSerializer>();
+
         // hide ctor
         private XmlSerializer()
         {
@@ -118,7 +121,7 @@ namespace Belridor.Core.Utils.Serialization
             System.Reflection.PropertyInfo bodyProperty =
                 (objectToSerialize?.GetType() ?? objectType).GetProperty("Body");
 
-            if (bodyProperty != null)
+            if (bodyProperty != null && objectToSerialize != null)
             {
                 if (bodyProperty.GetValue(objectToSerialize, null) is ISerializableTypeContainer knownTypeContainer)
                 {
@@ -132,7 +135,7 @@ namespace Belridor.Core.Utils.Serialization
                             memoryStream, this.XmlWriterSettings))
                 {
                     System.Xml.Serialization.XmlSerializer serializer =
-                        new System.Xml.Serialization.XmlSerializer(objectType, knownTypes);
+                        GetXmlSerializer(objectType, knownTypes);
                     serializer.Serialize(writer, objectToSerialize, this.XmlSerializerNamespaces);
 
                     // Rewound so the reader starts at the first byte; StreamReader reads UTF-8 by
@@ -168,10 +171,24 @@ namespace Belridor.Core.Utils.Serialization
 
         private object Deserialize(System.IO.Stream stream, System.Type typeToDeserializeTo, System.Type[] knownTypes)
         {
-            // A new XmlSerializer is built on each call from the target type and the extra types.
+            // An XmlSerializer is taken from a shared cache keyed by the target type and the extra types.
             System.Xml.Serialization.XmlSerializer deserializer =
-                new System.Xml.Serialization.XmlSerializer(typeToDeserializeTo, knownTypes);
+                GetXmlSerializer(typeToDeserializeTo, knownTypes);
             return deserializer.Deserialize(stream);
+        }
+
+        private static System.Xml.Serialization.XmlSerializer GetXmlSerializer(System.Type type, System.Type[] extraTypes)
+        {
+            string key = type.AssemblyQualifiedName;
+            if (extraTypes != null)
+            {
+                foreach (System.Type extraType in extraTypes)
+                {
+                    key += "|" + extraType?.AssemblyQualifiedName;
+                }
+            }
+
+            return serializerCache.GetOrAdd(key, _ => new System.Xml.Serialization.XmlSerializer(type, extraTypes));
         }
     }
 }
