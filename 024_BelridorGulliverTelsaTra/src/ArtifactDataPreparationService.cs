@@ -8,6 +8,7 @@
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
+using System;
 using System.Collections.Generic;
 using System.Text;
 
@@ -86,7 +87,7 @@ namespace Belridor.Gulliver.TelsaTra
                 {
                     // Each tag appends key=value&, so tags A=1 and B=2 give A=1&B=2& before the
                     // trailing ampersand is trimmed.
-                    headerBuilder = headerBuilder.Append($"{tag.Key}={tag.Value}&");
+                    headerBuilder = headerBuilder.Append($"{tag.Key}={Uri.EscapeDataString(tag.Value ?? string.Empty)}&");
                 }
             }
             // this will remove the last "&"
