@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.TelsaTra
                     placeFirstIntegrationDetails.Place?.Id,
                     placeFirstIntegrationDetails.Artifact?.Id,
                     placeFirstIntegrationDetails.DesignOption?.Id,
-                    placeFirstIntegrationDetails.SystemCluster.Id
+                    placeFirstIntegrationDetails.SystemCluster?.Id
                 ]);
 
             return await tokenRefresher.RefreshTokenHelperAsync(() =>
