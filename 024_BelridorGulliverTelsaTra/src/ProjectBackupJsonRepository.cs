@@ -3,8 +3,9 @@
  * file whole on every operation. The constructor makes sure the directory and file exist and, for
  * a file that already exists, repairs it by dropping unreadable or incomplete entries after saving
  * a copy. Reads go through GetAllAsync, which returns only the given user's records; add, update
- * and delete take that list, change it in memory and hand it to WriteProjectDetails. One static
- * semaphore guards each individual file read or write, across all instances.
+ * and delete change the given user's records in memory and write them back together with all
+ * other users' records, holding the lock from read to write. One static semaphore guards the
+ * file across all instances.
  */
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
@@ -26,7 +27,7 @@ namespace Belridor.Gulliver.TelsaTra
         private class LogT { }
         /// <summary>
         /// Static, so every repository in the process shares one lock whatever its file path; it is
-        /// taken separately for each read and each write.
+        /// taken for each read and held across the whole read and write of each change.
         /// </summary>
         private static readonly SemaphoreSlim semaphoreSlimLock = new SemaphoreSlim(1, 1);
 
@@ -79,17 +80,26 @@ namespace Belridor.Gulliver.TelsaTra
         /// </summary>
         public async Task UpdateAsync(BackupProjectDetails projectDetails, CancellationToken cancellationToken)
         {
-            IEnumerable<BackupProjectDetails> backupProjectsDetails = await this.GetAllAsync(projectDetails.UserId, cancellationToken);
-            List<BackupProjectDetails> updatedBackupProjectsDetails = backupProjectsDetails.ToList();
-            if (updatedBackupProjectsDetails.Remove(projectDetails))
+            IsUserIdValid(projectDetails.UserId);
+            await semaphoreSlimLock.WaitAsync();
+            try
             {
-                updatedBackupProjectsDetails.Add(projectDetails);
-                await this.WriteProjectDetails(updatedBackupProjectsDetails, cancellationToken);
+                List<BackupProjectDetails> allProjectsDetails = await this.ReadAllProjectDetails(cancellationToken);
+                List<BackupProjectDetails> updatedBackupProjectsDetails = FilterByUser(allProjectsDetails, projectDetails.UserId, true).ToList();
+                if (updatedBackupProjectsDetails.Remove(projectDetails))
+                {
+                    updatedBackupProjectsDetails.Add(projectDetails);
+                    await this.WriteProjectDetails(FilterByUser(allProjectsDetails, projectDetails.UserId, false).Concat(updatedBackupProjectsDetails).ToList(), cancellationToken);
+                }
+                else
+                {
+                    // Nothing is written when no stored record equals projectDetails.
+                    throw new Exception("The project details does not exists");
+                }
             }
-            else
+            finally
             {
-                // Nothing is written when no stored record equals projectDetails.
-                throw new Exception("The project details does not exists");
+                semaphoreSlimLock.Release();
             }
         }
 
@@ -106,16 +116,37 @@ namespace Belridor.Gulliver.TelsaTra
         /// </summary>
         public async Task DeleteAsync(BackupProjectDetails projectDetails, CancellationToken cancellationToken)
         {
-            IEnumerable<BackupProjectDetails> backupProjectsDetails = await this.GetAllAsync(projectDetails.UserId, cancellationToken);
-            List<BackupProjectDetails> updatedBackupProjectsDetails = backupProjectsDetails.ToList();
-            if (updatedBackupProjectsDetails.Remove(projectDetails))
+            IsUserIdValid(projectDetails.UserId);
+            await semaphoreSlimLock.WaitAsync();
+            try
             {
-                await this.WriteProjectDetails(updatedBackupProjectsDetails, cancellationToken);
+                List<BackupProjectDetails> allProjectsDetails = await this.ReadAllProjectDetails(cancellationToken);
+                List<BackupProjectDetails> updatedBackupProjectsDetails = FilterByUser(allProjectsDetails, projectDetails.UserId, true).ToList();
+                if (updatedBackupProjectsDetails.Remove(projectDetails))
+                {
+                    await this.WriteProjectDetails(FilterByUser(allProjectsDetails, projectDetails.UserId, false).Concat(updatedBackupProjectsDetails).ToList(), cancellationToken);
+                }
+                else
+                {
+                    throw new Exception("The project doesn't exist");
+                }
             }
-            else
+            finally
             {
-                throw new Exception("The project doesn't exist");
+                semaphoreSlimLock.Release();
             }
+        }
+
+        private async Task<List<BackupProjectDetails>> ReadAllProjectDetails(CancellationToken cancellationToken)
+        {
+            List<BackupProjectDetails> projectsDetailsList = await Task.Run(() =>
+                JsonConvert.DeserializeObject<List<BackupProjectDetails>>(File.ReadAllText(this.filePath)), cancellationToken);
+            return projectsDetailsList ?? new List<BackupProjectDetails>();
+        }
+
+        private static IEnumerable<BackupProjectDetails> FilterByUser(IEnumerable<BackupProjectDetails> projects, string userId, bool matching)
+        {
+            return projects.Where(projectData => userId.Equals(projectData.UserId, StringComparison.OrdinalIgnoreCase) == matching);
         }
 
         /// <summary>
@@ -162,15 +193,7 @@ namespace Belridor.Gulliver.TelsaTra
         /// </summary>
         private async Task WriteProjectDetails(IEnumerable<BackupProjectDetails> projects, CancellationToken cancellationToken)
         {
-            try
-            {
-                await semaphoreSlimLock.WaitAsync();
-                await Task.Run(() => File.WriteAllText(this.filePath, JsonConvert.SerializeObject(projects, Formatting.Indented)), cancellationToken);
-            }
-            finally
-            {
-                semaphoreSlimLock.Release();
-            }
+            await Task.Run(() => File.WriteAllText(this.filePath, JsonConvert.SerializeObject(projects, Formatting.Indented)), cancellationToken);
         }
 
         public async Task AddAsync(List<BackupProjectDetails> projectsDetail, CancellationToken cancellationToken)
@@ -187,14 +210,23 @@ namespace Belridor.Gulliver.TelsaTra
         /// </summary>
         public async Task AddAsync(BackupProjectDetails projectDetails, CancellationToken cancellationToken)
         {
-            IEnumerable<BackupProjectDetails> backupProjectDetails = await this.GetAllAsync(projectDetails.UserId, cancellationToken);
-            List<BackupProjectDetails> updatedBackupProjectsDetails = backupProjectDetails.ToList();
-            if (updatedBackupProjectsDetails.Contains(projectDetails))
+            IsUserIdValid(projectDetails.UserId);
+            await semaphoreSlimLock.WaitAsync();
+            try
             {
-                throw new Exception("The project details already exists");
+                List<BackupProjectDetails> allProjectsDetails = await this.ReadAllProjectDetails(cancellationToken);
+                List<BackupProjectDetails> updatedBackupProjectsDetails = FilterByUser(allProjectsDetails, projectDetails.UserId, true).ToList();
+                if (updatedBackupProjectsDetails.Contains(projectDetails))
+                {
+                    throw new Exception("The project details already exists");
+                }
+                updatedBackupProjectsDetails.Add(projectDetails);
+                await this.WriteProjectDetails(FilterByUser(allProjectsDetails, projectDetails.UserId, false).Concat(updatedBackupProjectsDetails).ToList(), cancellationToken);
             }
-            updatedBackupProjectsDetails.Add(projectDetails);
-            await this.WriteProjectDetails(updatedBackupProjectsDetails, cancellationToken);
+            finally
+            {
+                semaphoreSlimLock.Release();
+            }
         }
 
         /// <summary>
