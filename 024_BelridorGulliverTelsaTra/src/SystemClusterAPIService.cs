@@ -92,7 +92,7 @@ public class SystemClusterAPIService(IRestClientProvider restClient, ITokenRefre
 
         return await tokenRefresher.RefreshTokenHelperAsync(
             () => restClient.GetAsync<PagedDTO<SystemClusterDTO>>(
-                ApiConstants.PlaceApiBaseUrl + RelativePathForFetchingSystemClusterForPlace.Format(placeId, continuationToken),
+                ApiConstants.PlaceApiBaseUrl + RelativePathForFetchingSystemClusterForPlace.Format(placeId, WebUtility.UrlEncode(continuationToken)),
                 GetRequestHeaders(), cancellationToken));
     }
 
