@@ -64,8 +64,8 @@ namespace Belridor.Gulliver.TelsaTra
 
         /// <summary>
         /// Recurses once per retry instead of looping, and each level fetches the version before
-        /// deciding. When maxTryCount is zero or below, the result is false whatever status was
-        /// fetched, so a count of 0 means one request and false.
+        /// deciding. When maxTryCount is zero or below, no retry is made, so a count of 0 means
+        /// one request whose fetched status decides the result.
         /// </summary>
         private async Task<bool> IsVersionUploadedWithRetryCount(string versionHref, int maxTryCount)
         {
@@ -98,7 +98,7 @@ namespace Belridor.Gulliver.TelsaTra
                 isArtifactVersionFetched = true;
             }
 
-            return isArtifactVersionFetched;
+            return isArtifactVersionFetched || (artifactVersionStatus != null && artifactVersionStatus.FileUploadStatus != FileUploadStatus.NoFile);
         }
 
         public async Task<TemplateArtifactVersionResponseDto> GetTemplatedArtifactVersionAsync(string artifactHref, System.Threading.CancellationToken cancellationToken)
