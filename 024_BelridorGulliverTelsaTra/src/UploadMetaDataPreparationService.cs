@@ -137,7 +137,7 @@ namespace Belridor.Gulliver.TelsaTra
                 // Descriptions accumulate as a colon-separated list: an existing "A" becomes "A:B"
                 // when a milestone described as B is added.
                 UploadMetaData.MilestoneDescription += ":" + versionOperationType.GetDescription();
-                UploadMetaData.Comments += notes ?? string.Empty;
+                UploadMetaData.Comments += string.IsNullOrEmpty(UploadMetaData.Comments) || string.IsNullOrEmpty(notes) ? notes ?? string.Empty : ": " + notes;
 
             }
             // Unix epoch milliseconds in UTC, renewed on every merge call even when the milestone
