@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.TelsaTra
             {
                 if (!string.IsNullOrEmpty(path) && File.Exists(path))
                 {
-                    using var stream = new FileStream(path, FileMode.Open);
+                    using var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
                     using var md5 = MD5.Create();
                     md5Hash = BitConverter.ToString(md5.ComputeHash(stream));
                 }
