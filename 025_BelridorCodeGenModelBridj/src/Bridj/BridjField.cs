@@ -7,6 +7,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Text;
 using System.Text.Json;
 
 namespace Belridor.CodeGen.ModelBridj.Bridj
@@ -54,6 +55,20 @@ namespace Belridor.CodeGen.ModelBridj.Bridj
                         singular ??= new(SingularName, this);
                     return singular;
                 }
+            }
+
+            // The cached alias points back at this field, so it is left out of equality, hashing and printing.
+            public virtual bool Equals(ListField<TEntry>? other)
+                => base.Equals(other) && EqualityComparer<BridjObjectType<TEntry>>.Default.Equals(EntryType, other!.EntryType) && SingularName == other.SingularName;
+
+            public override int GetHashCode() => HashCode.Combine(base.GetHashCode(), EntryType, SingularName);
+
+            protected override bool PrintMembers(StringBuilder builder)
+            {
+                if (base.PrintMembers(builder))
+                    builder.Append(", ");
+                builder.Append("EntryType = ").Append(EntryType).Append(", SingularName = ").Append(SingularName);
+                return true;
             }
 
             public override ListField<TEntry> CloneField() => new(this);
