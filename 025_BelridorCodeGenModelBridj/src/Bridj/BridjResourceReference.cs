@@ -95,9 +95,9 @@ public abstract record BridjResourceReference {
     internal record MacroInstanceReference(BridjResourceReference Parent, BridjMacro Macro, BridjExpression InstanceExpression) : BridjResourceReference {
         /// <summary>
         /// For a macro whose plural name is "items" and an instance value of "x" under the root,
-        /// this yields "/items.x".
+        /// this yields "/items.x.".
         /// </summary>
-        public override string ResolvePath(BridjEvaluationContext context) => $"{Parent.ResolvePath(context)}{Macro.NamePlural}.{InstanceExpression.ResolveAsString(context)}";
+        public override string ResolvePath(BridjEvaluationContext context) => $"{Parent.ResolvePath(context)}{Macro.NamePlural}.{InstanceExpression.ResolveAsString(context)}.";
 
         /// <summary>
         /// The instance value is only known when the expression is evaluated, so static resolution
