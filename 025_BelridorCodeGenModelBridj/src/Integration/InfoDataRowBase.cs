@@ -75,7 +75,7 @@ public abstract class InfoDataRowBase(InfoDataTableBase table) : IComparable<Inf
     /// <returns></returns>
     public int CompareTo(InfoDataRowBase? other)
     {
-        if (other is null) return -1; // This is greater than null.
+        if (other is null) return 1; // This is greater than null.
 
         // The column lists come from this row's table only. Example: keys (1, b) and (1, c) tie on
         // the first key column and are ordered by the second.
