@@ -71,7 +71,7 @@ public partial class DataScriptProcessor : SqlProcessorBase
                             // synthetic key per file and line such as `Line12`, so it cannot be
                             // handed out again.
                             Context.SetRecordId(
-                                $"/#datascripts.{Path.GetFileName(fileName)}",
+                                $"/#datascripts.{Path.GetFileName(fileName)}.",
                                 lineInfo.RecordType,
                                 $"Line{lineInfo.LineNumber}",
                                 lineInfo.IdValue.Value,
