@@ -50,9 +50,9 @@ public readonly record struct SqlValue(
     public static implicit operator SqlValue(uint num) => new($"{num}", num);
     public static implicit operator SqlValue(long num) => new($"{num}", num);
     public static implicit operator SqlValue(ulong num) => new($"{num}", num);
-    public static implicit operator SqlValue(float num) => new($"{num}", num);
-    public static implicit operator SqlValue(double num) => new($"{num}", num);
-    public static implicit operator SqlValue(decimal num) => new($"{num}", num);
+    public static implicit operator SqlValue(float num) => new(FormattableString.Invariant($"{num}"), num);
+    public static implicit operator SqlValue(double num) => new(FormattableString.Invariant($"{num}"), num);
+    public static implicit operator SqlValue(decimal num) => new(FormattableString.Invariant($"{num}"), num);
     /// <summary>
     /// Bools are written as 1 and 0, with the bool itself kept as RawValue.
     /// </summary>
