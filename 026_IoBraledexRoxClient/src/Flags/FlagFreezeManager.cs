@@ -26,7 +26,11 @@ namespace Io.Braledex.Rox.Client.Flags
             // TryAdd creates a namespace's list only for its first flag; later flags are appended
             // to that same list.
             _flags.TryAdd(@namespace, new List<IFreezable>());
-            _flags[@namespace].Add(flag);
+            var list = _flags[@namespace];
+            lock (list)
+            {
+                list.Add(flag);
+            }
 
             if (_freeze.HasValue)
             {
@@ -63,7 +67,7 @@ namespace Io.Braledex.Rox.Client.Flags
         {
             if (@namespace == null)
             {
-                foreach (var freezable in _flags.Values.SelectMany(list => list))
+                foreach (var freezable in _flags.Values.SelectMany(list => Snapshot(list)))
                     func(freezable);
             }
             else
@@ -71,9 +75,17 @@ namespace Io.Braledex.Rox.Client.Flags
                 // An unknown namespace is skipped without raising an error.
                 if (_flags.TryGetValue(@namespace, out var flags))
                 {
-                    foreach (var freezable in flags)
+                    foreach (var freezable in Snapshot(flags))
                         func(freezable);
                 }
+            }
+        }
+
+        private static IFreezable[] Snapshot(ICollection<IFreezable> list)
+        {
+            lock (list)
+            {
+                return list.ToArray();
             }
         }
     }
