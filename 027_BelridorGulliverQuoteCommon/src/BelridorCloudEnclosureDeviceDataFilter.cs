@@ -49,7 +49,8 @@ namespace Belridor.Gulliver.Quote.Common
 
         protected static bool IsEnclosureDeviceShadeEnclosureDevice(EnclosureDevice enclosureDevice)
         {
-            return enclosureDevice.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType.IsShadeEnclosureDevice();
+            return enclosureDevice.ModelInfo.EnclosureDeviceInfo != null &&
+                enclosureDevice.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType.IsShadeEnclosureDevice();
         }
 
         private static bool CanAddDeviceToPackage(EnclosureDevice enclosureDevice)
