@@ -17,7 +17,7 @@ namespace EncryptionLibrary
             {
                 Int32 seed = Convert.ToInt32(candidate);
                 seed = seed % 36;
-                Int32 first_value = Convert.ToInt32(key[start_value]);
+                Int32 first_value = Convert.ToInt32(key[start_value % 36]);
                 Int32 second_value = Convert.ToInt32(key[seed]);
                 Int32 third_value = Convert.ToInt32(key[(seed + second_value) % 36]);
                 Int32 int_val = 0;
