@@ -54,8 +54,11 @@ namespace Belridor.Gulliver.Infrastructure.ActiveDirectoryFramework
             // True exactly when SetContext returns a context: the context type is one of the three
             // known values and the PrincipalContext constructor threw neither
             // PrincipalServerDownException nor COMException. The context is built only for this
-            // test and then dropped.
-            return (SetContext(activeDirectoryContextType, activeDirectoryContextName) != null);
+            // test and then disposed.
+            using (PrincipalContext principalContext = SetContext(activeDirectoryContextType, activeDirectoryContextName))
+            {
+                return (principalContext != null);
+            }
         }
 
         /// <summary>
@@ -68,11 +71,13 @@ namespace Belridor.Gulliver.Infrastructure.ActiveDirectoryFramework
         /// <returns>Indicates whether authentication is success or failure</returns>
         public static bool ValidateLogin(string userName, string password, ContextTypeEnum activeDirectoryContextType, string activeDirectoryContextName)
         {
-            PrincipalContext principalContext = SetContext(activeDirectoryContextType, activeDirectoryContextName);
-            // The && short-circuits, so ValidateCredentials never runs without a context.
-            // Negotiate lets Windows choose Kerberos or NTLM. Exceptions thrown by
-            // ValidateCredentials itself are not caught here and reach the caller.
-            return (principalContext != null) && principalContext.ValidateCredentials(userName, password, ContextOptions.Negotiate);
+            using (PrincipalContext principalContext = SetContext(activeDirectoryContextType, activeDirectoryContextName))
+            {
+                // The && short-circuits, so ValidateCredentials never runs without a context.
+                // Negotiate lets Windows choose Kerberos or NTLM. Exceptions thrown by
+                // ValidateCredentials itself are not caught here and reach the caller.
+                return (principalContext != null) && principalContext.ValidateCredentials(userName, password, ContextOptions.Negotiate);
+            }
         }
 
         /// <summary>
@@ -88,8 +93,10 @@ namespace Belridor.Gulliver.Infrastructure.ActiveDirectoryFramework
         {
             UserPrincipal userPrincipal = null;
             // Only the Boolean is used; the principal returned through the out argument is
-            // discarded.
-            return CheckUserIsValid(userName, activeDirectoryContextType, activeDirectoryContextName, out userPrincipal);
+            // disposed.
+            bool isValid = CheckUserIsValid(userName, activeDirectoryContextType, activeDirectoryContextName, out userPrincipal);
+            DisposePrincipal(userPrincipal);
+            return isValid;
         }
 
         /// <summary>
@@ -102,7 +109,9 @@ namespace Belridor.Gulliver.Infrastructure.ActiveDirectoryFramework
         public static bool ValidateGroup(string groupName, ContextTypeEnum activeDirectoryContextType, string activeDirectoryContextName)
         {
             GroupPrincipal groupPrincipal = null;
-            return CheckGroupIsValid(groupName, activeDirectoryContextType, activeDirectoryContextName, out groupPrincipal);
+            bool isValid = CheckGroupIsValid(groupName, activeDirectoryContextType, activeDirectoryContextName, out groupPrincipal);
+            DisposePrincipal(groupPrincipal);
+            return isValid;
         }
 
         /// <summary>
@@ -120,20 +129,28 @@ namespace Belridor.Gulliver.Infrastructure.ActiveDirectoryFramework
             // own PrincipalContext, so one call contacts the store at least twice.
             if (CheckGroupIsValid(groupName, activeDirectoryContextType, activeDirectoryContextName, out groupPrincipal))
             {
+                DisposePrincipal(groupPrincipal);
                 UserPrincipal userPrincipal = null;
                 if (CheckUserIsValid(userName, activeDirectoryContextType, activeDirectoryContextName, out userPrincipal))
                 {
-                    // GetAuthorizationGroups returns the security groups the user belongs to,
-                    // nested ones included, so membership through an intermediate group counts.
-                    // Names are compared with ==, which is ordinal and case-sensitive, so a group
-                    // named "Admins" does not match a groupName of "admins" in this comparison.
-                    foreach (Principal result in userPrincipal.GetAuthorizationGroups())
+                    try
                     {
-                        if (result.Name == groupName)
-                            return true;
+                        // GetAuthorizationGroups returns the security groups the user belongs to,
+                        // nested ones included, so membership through an intermediate group counts.
+                        // Names are compared ignoring case, so a group named "Admins" matches a
+                        // groupName of "admins" in this comparison.
+                        foreach (Principal result in userPrincipal.GetAuthorizationGroups())
+                        {
+                            if (string.Equals(result.Name, groupName, StringComparison.OrdinalIgnoreCase))
+                                return true;
+                        }
+                        // The user exists, but no authorization group carries that name.
+                        return false;
                     }
-                    // The user exists, but no authorization group carries that name.
-                    return false;
+                    finally
+                    {
+                        DisposePrincipal(userPrincipal);
+                    }
                 }
             }
             // A missing group, a missing user and an unavailable context all end here with the
@@ -155,7 +172,14 @@ namespace Belridor.Gulliver.Infrastructure.ActiveDirectoryFramework
             {
                 // Passing true makes GetMembers recurse into nested groups, so members of member
                 // groups are listed too. Only each principal's Name is kept by the conversion.
-                return ConvertSearchResultsToReadOnlyCollection(groupPrincipal.GetMembers(true));
+                try
+                {
+                    return ConvertSearchResultsToReadOnlyCollection(groupPrincipal.GetMembers(true));
+                }
+                finally
+                {
+                    DisposePrincipal(groupPrincipal);
+                }
             }
             // Null, not an empty collection, means the group was not found or no context could be
             // built. An existing group without members yields an empty collection.
@@ -177,7 +201,14 @@ namespace Belridor.Gulliver.Infrastructure.ActiveDirectoryFramework
                 // GetAuthorizationGroups includes nested security groups, unlike GetGroups in
                 // GetBaseUserGroups. For a user in group A where A is in group B, this returns A
                 // and B if both are security groups, while GetBaseUserGroups returns only A.
-                return ConvertSearchResultsToReadOnlyCollection(userPrincipal.GetAuthorizationGroups());
+                try
+                {
+                    return ConvertSearchResultsToReadOnlyCollection(userPrincipal.GetAuthorizationGroups());
+                }
+                finally
+                {
+                    DisposePrincipal(userPrincipal);
+                }
             }
             return null;
         }
@@ -194,7 +225,14 @@ namespace Belridor.Gulliver.Infrastructure.ActiveDirectoryFramework
             UserPrincipal userPrincipal = null;
             if (CheckUserIsValid(userName, activeDirectoryContextType, activeDirectoryContextName, out userPrincipal))
             {
-                return ConvertSearchResultsToReadOnlyCollection(userPrincipal.GetGroups());
+                try
+                {
+                    return ConvertSearchResultsToReadOnlyCollection(userPrincipal.GetGroups());
+                }
+                finally
+                {
+                    DisposePrincipal(userPrincipal);
+                }
             }
             // Null for an unknown user or an unavailable context, as in the other getters.
             return null;
@@ -210,15 +248,16 @@ namespace Belridor.Gulliver.Infrastructure.ActiveDirectoryFramework
         /// <param name="activeDirectoryContextName">The name of the context for ex: if machine is the type then the machine name would be put here</param>
         public static void GetFirstAndLastName(string objectName, out string firstName, out string lastName, ContextTypeEnum activeDirectoryContextType, string activeDirectoryContextName)
         {
-            // This first context only checks reachability; CheckUserIsValid then builds its own
-            // context for the lookup.
-            if (SetContext(activeDirectoryContextType, activeDirectoryContextName) != null)
+            // This first context only checks reachability and is disposed by ValidateContext;
+            // CheckUserIsValid then builds its own context for the lookup.
+            if (ValidateContext(activeDirectoryContextType, activeDirectoryContextName))
             {
                 UserPrincipal userPrincipal = null;
                 if (CheckUserIsValid(objectName, activeDirectoryContextType, activeDirectoryContextName, out userPrincipal))
                 {
                     firstName = userPrincipal.GivenName;
                     lastName = userPrincipal.Surname;
+                    DisposePrincipal(userPrincipal);
                     return;
                 }
             }
@@ -306,6 +345,8 @@ namespace Belridor.Gulliver.Infrastructure.ActiveDirectoryFramework
                 // matches and throws MultipleMatchesException, which is not caught here, if
                 // several principals match.
                 userPrincipal = UserPrincipal.FindByIdentity(principalContext, IdentityType.SamAccountName, userName);
+                if (userPrincipal == null)
+                    principalContext.Dispose();
 
                 return userPrincipal != null;
             }
@@ -331,6 +372,8 @@ namespace Belridor.Gulliver.Infrastructure.ActiveDirectoryFramework
                 // Groups are looked up by name, while users are looked up by SAM account name, so
                 // the two kinds of identifier are not interchangeable between these helpers.
                 groupPrincipal = GroupPrincipal.FindByIdentity(principalContext, IdentityType.Name, groupName);
+                if (groupPrincipal == null)
+                    principalContext.Dispose();
 
                 return groupPrincipal != null;
             }
@@ -348,11 +391,28 @@ namespace Belridor.Gulliver.Infrastructure.ActiveDirectoryFramework
             // Names are collected in the order the results are enumerated. AsReadOnly wraps the
             // list, so callers cannot add or remove entries.
             var convertedResult = new List<string>();
-            foreach (Principal result in results)
+            using (results)
             {
-                convertedResult.Add(result.Name);
+                foreach (Principal result in results)
+                {
+                    convertedResult.Add(result.Name);
+                }
             }
             return convertedResult.AsReadOnly();
+        }
+
+        /// <summary>
+        /// Disposes a principal found by the helpers above together with its context.
+        /// </summary>
+        /// <param name="principal">The principal to dispose, or null</param>
+        private static void DisposePrincipal(Principal principal)
+        {
+            if (principal == null)
+                return;
+            PrincipalContext principalContext = principal.Context;
+            principal.Dispose();
+            if (principalContext != null)
+                principalContext.Dispose();
         }
         #endregion
     }
