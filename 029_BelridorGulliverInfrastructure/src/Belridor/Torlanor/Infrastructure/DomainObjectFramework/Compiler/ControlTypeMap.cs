@@ -3,8 +3,9 @@
  * tables, each keyed by object id and filled from the project database by a stored procedure. The
  * Instance getter creates the single map under a plain lock and fills both tables on first use.
  * GetControlType and GetLoadType look up under a shared reader lock, while Load and Reset refill
- * the tables under the writer lock. When a lookup triggers the first load, Load upgrades the
- * caller's reader lock and afterwards hands it back.
+ * the tables under the writer lock. A lookup obtains the instance, and so any first load, before
+ * it takes its reader lock; Load upgrades a reader lock its caller already holds and afterwards
+ * hands it back.
  */
 using System;
 using System.Data;
@@ -88,7 +89,15 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
                         // The instance is assigned before Load because Load's helpers read
                         // Instance; if Load ran first, Instance would still be null and would call
                         // Load again without end.
-                        Load();
+                        try
+                        {
+                            Load();
+                        }
+                        catch
+                        {
+                            instance = null;
+                            throw;
+                        }
                     }
 
                     return instance;
@@ -205,13 +214,13 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
         {
             // A timeout of -1 waits without limit; lookups run side by side but block while Load
             // or Reset holds the writer lock.
+            ControlTypeMap map = Instance;
             readerWriterLock.AcquireReaderLock(-1);
             try
             {
-                // For objectId 42 the filter is "ObjectId=42 ". If this is the first use, Instance
-                // runs Load while this thread holds the reader lock, which Load handles by
-                // upgrading.
-                DataRow[] dataRows = Instance.ControlTypeMapDataTable.Select(string.Format(CultureInfo.InvariantCulture, "ObjectId={0:G} ", objectId));
+                // For objectId 42 the filter is "ObjectId=42 ". The instance, and with it any
+                // first Load, is obtained before this thread takes the reader lock.
+                DataRow[] dataRows = map.ControlTypeMapDataTable.Select(string.Format(CultureInfo.InvariantCulture, "ObjectId={0:G} ", objectId));
                 if (dataRows.Length != 0)
                 {
                     // The primary key allows at most one match; the stored number is cast straight
@@ -236,12 +245,13 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
         ///</param>
         public static LoadType GetLoadType(UInt32 objectId)
         {
+            ControlTypeMap map = Instance;
             readerWriterLock.AcquireReaderLock(-1);
             try
             {
                 // Same filter form as GetControlType, for example "ObjectId=42 ", against the load
                 // type table.
-                DataRow[] dataRows = Instance.LoadTypeMapDataTable.Select(string.Format(CultureInfo.InvariantCulture, "ObjectId={0:G} ", objectId));
+                DataRow[] dataRows = map.LoadTypeMapDataTable.Select(string.Format(CultureInfo.InvariantCulture, "ObjectId={0:G} ", objectId));
                 if (dataRows.Length != 0)
                 {
                     return (LoadType)GetLoadTypeValue(dataRows[0]);
@@ -351,7 +361,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
         private static UInt16 GetControlTypeValue(DataRow dataRow)
         {
             // Gives 0 when the row's value comes back as null.
-            if(dataRow[controlTypeColumnName] == null)
+            if(dataRow.IsNull(controlTypeColumnName))
             {
                 return 0;
             }
@@ -363,7 +373,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
 
         private static UInt16 GetLoadTypeValue(DataRow dataRow)
         {
-            if (dataRow[loadTypeColumnName] == null)
+            if (dataRow.IsNull(loadTypeColumnName))
             {
                 return 0;
             }
