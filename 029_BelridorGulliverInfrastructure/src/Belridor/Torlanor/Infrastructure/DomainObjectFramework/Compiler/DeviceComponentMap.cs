@@ -1009,7 +1009,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
                 {
                     // The top-up goes only to the progress total; the link's own sent count is
                     // left as it was.
-                    uint remainingFilterTableChunks = linkInfo.maxFilterTableChunks - linkInfo.numberOfFilterTableChunksSent;
+                    uint remainingFilterTableChunks = linkInfo.maxFilterTableChunks > linkInfo.numberOfFilterTableChunksSent ? linkInfo.maxFilterTableChunks - linkInfo.numberOfFilterTableChunksSent : 0;
                     if (remainingFilterTableChunks > 0)
                     {
                         TransferProgressParameters.NumberOfFilterTableChunksSent += remainingFilterTableChunks;
