@@ -408,7 +408,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 
 
             objectTypesToVisit.Add(ObjectType.EngravingStyle);
-            objectTypesToVisit.Add(ObjectType.DeviceSensorAssociation);
             objectTypesToVisit.Add(ObjectType.SensorLinkAssociation);
 
             // HvacDailySchedule comes before HvacScheduleEvent. Both come after HVACZone, and
