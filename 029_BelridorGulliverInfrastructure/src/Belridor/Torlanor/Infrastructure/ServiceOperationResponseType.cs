@@ -8,26 +8,26 @@ namespace Belridor.Gulliver.Infrastructure
     [DataContract]
     public enum ServiceOperationResponseType
     {
-        Success,
-        Error,
-        Warning,
-        InvalidProduct,
-        ZeroQuantity,
-        OperationTimeout,
-        InternalServerError,
-        InvalidUser,
-        InvalidProjectId,
-        InvalidQuoteId,
-        UnAuthorized,
+        [EnumMember] Success,
+        [EnumMember] Error,
+        [EnumMember] Warning,
+        [EnumMember] InvalidProduct,
+        [EnumMember] ZeroQuantity,
+        [EnumMember] OperationTimeout,
+        [EnumMember] InternalServerError,
+        [EnumMember] InvalidUser,
+        [EnumMember] InvalidProjectId,
+        [EnumMember] InvalidQuoteId,
+        [EnumMember] UnAuthorized,
         // named by 047 (the quotes and the cloud quote data), written here; numbers not in the first commit
-        EndPointNotFound = 11,
-        ExceptionOccurred = 12,
-        GPCNFailure = 13,
-        NoQuoteFoundOrItDoesNotBelongToYou = 14,
-        NoRevisionsFound = 15,
-        ProductNotFound = 16,
-        WebsiteAccessFailure = 17,
+        [EnumMember] EndPointNotFound = 11,
+        [EnumMember] ExceptionOccurred = 12,
+        [EnumMember] GPCNFailure = 13,
+        [EnumMember] NoQuoteFoundOrItDoesNotBelongToYou = 14,
+        [EnumMember] NoRevisionsFound = 15,
+        [EnumMember] ProductNotFound = 16,
+        [EnumMember] WebsiteAccessFailure = 17,
         // members named by 047, written here; numbers not in the first commit
-        ClientError = 18
+        [EnumMember] ClientError = 18
     }
 }
