@@ -277,9 +277,14 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                 if (!IPAddress.Parse(firstSubnetMask).Equals(IPAddress.Any))
                 {
                     byte[] firstSubnetBytes = StringIPToByteArray(firstSubnetMask);
-                    byte[] firstAddressBytes = GetNetworkPrefix(StringIPToByteArray(firstIPAddress), firstSubnetBytes);
-                    byte[] secondAddressBytes = GetNetworkPrefix(StringIPToByteArray(secondIPAddress), firstSubnetBytes);
-                    success = CheckOctet(firstAddressBytes, secondAddressBytes, IPADDRESS_OCTET_LENGTH);
+                    byte[] firstIPBytes = StringIPToByteArray(firstIPAddress);
+                    byte[] secondIPBytes = StringIPToByteArray(secondIPAddress);
+                    if (firstIPBytes != null && secondIPBytes != null)
+                    {
+                        byte[] firstAddressBytes = GetNetworkPrefix(firstIPBytes, firstSubnetBytes);
+                        byte[] secondAddressBytes = GetNetworkPrefix(secondIPBytes, firstSubnetBytes);
+                        success = CheckOctet(firstAddressBytes, secondAddressBytes, IPADDRESS_OCTET_LENGTH);
+                    }
                 }
             }
             return success;
