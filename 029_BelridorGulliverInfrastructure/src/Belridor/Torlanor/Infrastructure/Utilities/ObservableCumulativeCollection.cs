@@ -63,9 +63,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
             {
                 //A child has been added to any parents
                 case NotifyCollectionChangedAction.Add:
-                    // Only the first item of an event is read, and Replace, Move and Reset actions
-                    // are ignored, so child changes raised in those forms are not mirrored in the
-                    // merged list.
+                    // Only the first item of an event is read, and Move actions are ignored, so
+                    // child changes raised in that form are not mirrored in the merged list.
                     T1 addedItem = (T1)e.NewItems[0];
                     Add(addedItem);
                     break;
@@ -76,6 +75,24 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                     // Remove takes out the first equal item in the merged list, so a child shared
                     // by two parents leaves one copy behind when it leaves one of them.
                     Remove(removedItem);
+                    break;
+
+                //A child has been replaced in any parents
+                case NotifyCollectionChangedAction.Replace:
+                    Remove((T1)e.OldItems[0]);
+                    Add((T1)e.NewItems[0]);
+                    break;
+
+                //A child collection has been cleared, so merge all current children again
+                case NotifyCollectionChangedAction.Reset:
+                    Clear();
+                    foreach (var pair in parentToCollectionMapping)
+                    {
+                        foreach (T1 child in pair.Value)
+                        {
+                            Add(child);
+                        }
+                    }
                     break;
             }
         }
@@ -92,6 +109,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
 
                 //A parent has been removed
                 case NotifyCollectionChangedAction.Remove:
+                case NotifyCollectionChangedAction.Replace:
                     T2 removedParent = (T2)e.OldItems[0];
                     ObservableCollection<T1> collectionToBeRemoved;
                     // Falls back to calling the selector again when the parent has no entry. Each
@@ -107,6 +125,27 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                     }
                     collectionToBeRemoved.CollectionChanged -= ChildCollection_CollectionChanged;
                     parentToCollectionMapping.Remove(removedParent);
+                    if (e.Action == NotifyCollectionChangedAction.Replace)
+                    {
+                        AddChildCollectionAndSubscribe(getChildCollection, (T2)e.NewItems[0]);
+                    }
+                    break;
+
+                //The parent collection has been reset
+                case NotifyCollectionChangedAction.Reset:
+                    foreach (var pair in parentToCollectionMapping)
+                    {
+                        if (pair.Value != null)
+                        {
+                            pair.Value.CollectionChanged -= ChildCollection_CollectionChanged;
+                        }
+                    }
+                    parentToCollectionMapping.Clear();
+                    Clear();
+                    foreach (T2 parent in parentCollection)
+                    {
+                        AddChildCollectionAndSubscribe(getChildCollection, parent);
+                    }
                     break;
             }
         }
