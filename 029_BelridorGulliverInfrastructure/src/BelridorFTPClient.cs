@@ -12,7 +12,7 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 
 namespace Belridor.Gulliver.Infrastructure
 {
-    public class BelridorFTPClient
+    public class BelridorFTPClient : IDisposable
     {
         private AsyncFtpClient client;
         public event Action<double> UploadPercentage;
@@ -27,7 +27,15 @@ namespace Belridor.Gulliver.Infrastructure
 
             // Because of the blocking Wait, a failed connection surfaces from the constructor
             // wrapped in an AggregateException.
-            client.Connect(token).Wait();
+            try
+            {
+                client.Connect(token).Wait();
+            }
+            catch
+            {
+                client.Dispose();
+                throw;
+            }
         }
 
         public async Task<FtpStatus> UploadFileAsync(string localPath, string remotePath)
@@ -44,8 +52,17 @@ namespace Belridor.Gulliver.Infrastructure
 
         public void Dispose()
         {
-            client?.Disconnect();
-            client?.Dispose();
+            if (client != null)
+            {
+                try
+                {
+                    client.Disconnect().GetAwaiter().GetResult();
+                }
+                finally
+                {
+                    client.Dispose();
+                }
+            }
         }
     }
 }
