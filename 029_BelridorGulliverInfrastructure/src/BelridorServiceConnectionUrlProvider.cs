@@ -59,6 +59,11 @@ namespace Belridor.Gulliver.Infrastructure
         static Dictionary<string, object> serviceKeyUrlMap;
 
         /// <summary>
+        /// True when the last attempt to read the settings file failed.
+        /// </summary>
+        static bool serviceKeyUrlMapLoadFailed;
+
+        /// <summary>
         /// Fills the <see cref="serviceKeyUrlMap"/> when it is null before returning.
         /// </summary>
         static Dictionary<string, object> ServiceKeyUrlMap
@@ -83,10 +88,9 @@ namespace Belridor.Gulliver.Infrastructure
         /// </summary>        
         public static bool IsInProductionEnvironment()
         {
-            // The dictionary is indexed directly. A missing key, which is also the case after a
-            // failed load, throws KeyNotFoundException, and a value that is not a string fails the
-            // cast.
-            return (string)ServiceKeyUrlMap[environmentKey] == productionEnvironmentKey;
+            // A missing key, which is also the case after a failed load, gives false, and a value
+            // that is not a string fails the cast.
+            return (string)ServiceKeyUrlMap.GetValueOrDefault(environmentKey) == productionEnvironmentKey;
         }
 
         /// <summary>
@@ -148,6 +152,14 @@ namespace Belridor.Gulliver.Infrastructure
             {
                 // Same app-data path the map was loaded from.
                 string configFilePath = Path.Combine(GulliverCoreConfiguration.Instance.AppDataDirectory, servicesConfigFileName);
+
+                // A failed load leaves an empty map; try reading again, and do not write over the
+                // file while it still cannot be read.
+                _ = ServiceKeyUrlMap;
+                if (serviceKeyUrlMapLoadFailed)
+                    FillServiceKeyUrlMap();
+                if (serviceKeyUrlMapLoadFailed)
+                    throw new InvalidOperationException("Service configuration could not be loaded.");
 
                 // Update the values in the dictionary
                 foreach (var update in configUpdates)
@@ -242,6 +254,7 @@ namespace Belridor.Gulliver.Infrastructure
             }
             catch (Exception ex)
             {
+                serviceKeyUrlMapLoadFailed = true;
                 Log.LogError(ex, "BelridorServiceConnectionUrlProvider - Exception filling map");
             }
         }
@@ -262,6 +275,7 @@ namespace Belridor.Gulliver.Infrastructure
             // values. A file containing JSON null leaves the field null, so the next access to
             // ServiceKeyUrlMap loads again.
             serviceKeyUrlMap = JsonConvert.DeserializeObject<Dictionary<string, object>>(jsonContent);
+            serviceKeyUrlMapLoadFailed = false;
         }
 
         /// <summary>
