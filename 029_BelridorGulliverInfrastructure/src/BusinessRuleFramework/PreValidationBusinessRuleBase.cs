@@ -125,7 +125,7 @@ namespace Belridor.Gulliver.Infrastructure.BusinessRuleFramework
         }
         protected void LogValidationError(ICommand command, IDomainObject target)
         {
-            Log.LogInformation("Command Failed for BussinessRule: {BusinessRule} Command: {Command} Objecttype:{ObjectType} ID: {ObjectId}", this.GetType().Name, command, target.ObjectType, target.Id);
+            Log.LogInformation("Command Failed for BussinessRule: {BusinessRule} Command: {Command} Objecttype:{ObjectType} ID: {ObjectId}", this.GetType().Name, command, target?.ObjectType, target?.Id);
         }
         /// <summary>
         /// Sealed so that no pre-validation rule can offer the single-argument form; every call to
