@@ -136,9 +136,8 @@ internal abstract class ReferenceDictionary<T>
 			foreach (uint key in this.dictionary.Keys)
 			{
 				// Merges the per-context branches into one map keyed by object id. If two contexts
-				// hold the same id with different values, both pairs survive Union and
-				// ToDictionary throws on the repeated key.
-				dictionary = dictionary.Union(GetAll(t, key)).ToDictionary((KeyValuePair<uint, T> k) => k.Key, (KeyValuePair<uint, T> v) => v.Value);
+				// hold the same id with different values, the value met first is kept.
+				dictionary = dictionary.Union(GetAll(t, key)).GroupBy((KeyValuePair<uint, T> k) => k.Key).ToDictionary((IGrouping<uint, KeyValuePair<uint, T>> g) => g.Key, (IGrouping<uint, KeyValuePair<uint, T>> g) => g.First().Value);
 			}
 			return dictionary;
 		}
@@ -210,19 +209,22 @@ internal abstract class ReferenceDictionary<T>
 	public virtual bool Contains(ObjectType t, uint id, uint whereUsedId)
 	{
 		bool result = false;
-		// A null context branch or a null type branch is logged and reported as absent. Otherwise
-		// the && chain stops at the first missing level and yields false.
-		if (dictionary.ContainsKey(whereUsedId) && dictionary[whereUsedId] == null)
+		lock (readWritelock)
 		{
-			ReferenceDictionary<T>.Log.LogInformation("Reference dictionary contains() called and object type is  {ObjectType}", t);
-		}
-		else if (dictionary.ContainsKey(whereUsedId) && dictionary[whereUsedId].ContainsKey(t) && dictionary[whereUsedId][t] == null)
-		{
-			ReferenceDictionary<T>.Log.LogInformation("Reference dictionary contains() called and id is : {Id} and ObjectType is : {ObjectType}", id, t);
-		}
-		else
-		{
-			result = dictionary.ContainsKey(whereUsedId) && dictionary[whereUsedId].ContainsKey(t) && dictionary[whereUsedId][t].ContainsKey(id);
+			// A null context branch or a null type branch is logged and reported as absent. Otherwise
+			// the && chain stops at the first missing level and yields false.
+			if (dictionary.ContainsKey(whereUsedId) && dictionary[whereUsedId] == null)
+			{
+				ReferenceDictionary<T>.Log.LogInformation("Reference dictionary contains() called and object type is  {ObjectType}", t);
+			}
+			else if (dictionary.ContainsKey(whereUsedId) && dictionary[whereUsedId].ContainsKey(t) && dictionary[whereUsedId][t] == null)
+			{
+				ReferenceDictionary<T>.Log.LogInformation("Reference dictionary contains() called and id is : {Id} and ObjectType is : {ObjectType}", id, t);
+			}
+			else
+			{
+				result = dictionary.ContainsKey(whereUsedId) && dictionary[whereUsedId].ContainsKey(t) && dictionary[whereUsedId][t].ContainsKey(id);
+			}
 		}
 		return result;
 	}
