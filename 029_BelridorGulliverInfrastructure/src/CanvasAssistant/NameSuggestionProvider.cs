@@ -80,7 +80,12 @@ namespace Belridor.Gulliver.Infrastructure.CanvasAssistant
         public void AddNameSuggestions(INameDataProvider dataProvider, object obj = null)
         {
             //Add names from the given provider to the exisiting name dictionary
-            foreach (var suggestion in dataProvider.GetNames(obj))
+            var names = dataProvider.GetNames(obj);
+            if (names == null)
+            {
+                return;
+            }
+            foreach (var suggestion in names)
             {
                 if (!nameDictionary.TryAdd(suggestion.Key, suggestion.Value))
                 {
@@ -105,8 +110,8 @@ namespace Belridor.Gulliver.Infrastructure.CanvasAssistant
         public List<string> FilterAreaNameSuggestions(string userInput, List<string> existingNames = null)
         {
             List<string> filteredSuggestions = new List<string>();
-            // Null or empty input yields no suggestions rather than the whole list.
-            if (string.IsNullOrEmpty(userInput))
+            // Null, empty or blank input yields no suggestions rather than the whole list.
+            if (string.IsNullOrWhiteSpace(userInput))
             {
                 return new List<string>();
             }
