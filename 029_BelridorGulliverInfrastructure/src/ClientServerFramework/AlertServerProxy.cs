@@ -178,8 +178,12 @@ namespace Belridor.Gulliver.Infrastructure.ClientServerFramework
                 {
                     if(null != AlertServerConnectionStatusChangedEvent)
                     { 
-                        AlertServerConnectionStatusChangedEvent.BeginInvoke(
-                        AlertClientConnectionStatus.Connected, null, null);
+                        foreach (AlertServerConnectionStatusChangedEventHandler handler in
+                            AlertServerConnectionStatusChangedEvent.GetInvocationList())
+                        {
+                            ThreadPool.QueueUserWorkItem(_ => handler(
+                            AlertClientConnectionStatus.Connected));
+                        }
                     }
                     
                     gotConnectionToServer = true;
@@ -359,6 +363,11 @@ namespace Belridor.Gulliver.Infrastructure.ClientServerFramework
         /// </summary>
         private void ResetProxy()
         {
+            ICommunicationObject oldChannel = proxy as ICommunicationObject;
+            if (oldChannel != null)
+            {
+                oldChannel.Abort();
+            }
             proxy = channelFactory.CreateChannel();
         }
 
