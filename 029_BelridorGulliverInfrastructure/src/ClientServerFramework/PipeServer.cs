@@ -35,7 +35,9 @@ namespace Belridor.Gulliver.Infrastructure.ClientServerFramework
         {
             backgroundWorker.WorkerSupportsCancellation = true;
             backgroundWorker.WorkerReportsProgress = false;
+            backgroundWorker.DoWork -= backgroundWorker_DoWork;
             backgroundWorker.DoWork += backgroundWorker_DoWork;
+            backgroundWorker.RunWorkerCompleted -= backgroundWorker_RunWorkerCompleted;
             backgroundWorker.RunWorkerCompleted += backgroundWorker_RunWorkerCompleted;
             // The IsBusy check keeps RunWorkerAsync from throwing InvalidOperationException when
             // the loop is already running.
@@ -95,19 +97,30 @@ namespace Belridor.Gulliver.Infrastructure.ClientServerFramework
                                 namedPipeServer.WaitForPipeDrain();
 
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
-                            throw;
+                            Log.LogError(ex);
                         }
                         finally
                         {
                             // Disconnecting after each client lets WaitForConnection be called
                             // again on the same stream in the next loop pass.
                             if (OperatingSystem.IsWindows())
-                                namedPipeServer.WaitForPipeDrain();
-                            if (namedPipeServer.IsConnected)
+                            {
+                                try
+                                {
+                                    namedPipeServer.WaitForPipeDrain();
+                                }
+                                catch (Exception)
+                                {
+                                }
+                            }
+                            try
                             {
                                 namedPipeServer.Disconnect();
+                            }
+                            catch (InvalidOperationException)
+                            {
                             }
                         }
                     }
