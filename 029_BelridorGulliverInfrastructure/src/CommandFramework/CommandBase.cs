@@ -108,9 +108,10 @@ public abstract class CommandBase : ICommand
             }
             catch (Exception e)
             {
-                // Any other exception clears the manager's in-transaction flag and is rethrown, so
-                // AfterExecute and post-validation do not run for it.
+                // Any other exception clears the manager's in-transaction flag, AfterExecute closes
+                // the transaction, and the exception is rethrown, so post-validation does not run for it.
                 Singleton<CommandManager>.Instance.HandleException(this, e);
+                Singleton<CommandManager>.Instance.AfterExecute(this);
                 throw;
             }
             // The transaction ends only if this command opened it; a command executed while
