@@ -103,9 +103,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             value.AddParameters(ParameterTypeInIncomingCommandParametersDictionary.ComponentNumber, componentNumber);
             UInt16 bitmapsize = reader.ReadUInt16();
             value.AddParameters(ParameterTypeInIncomingCommandParametersDictionary.BitmapSize, bitmapsize);
-            // Integer division: 64 bits gives 8 bytes per bitmap, while 20 bits gives 2 bytes and
-            // leaves the last 4 bits unread.
-            Int32 bytesToRead = bitmapsize/bitsPerByte;
+            // Rounded up to whole bytes: 64 bits gives 8 bytes per bitmap, while 20 bits gives 3
+            // bytes.
+            Int32 bytesToRead = (bitmapsize + bitsPerByte - 1)/bitsPerByte;
             value.AddParameters(ParameterTypeInIncomingCommandParametersDictionary.ComponentsPresent, reader.ReadBytes(bytesToRead));
             // Both bitmaps use the same byte count and are read back to back, the present bitmap
             // first.
