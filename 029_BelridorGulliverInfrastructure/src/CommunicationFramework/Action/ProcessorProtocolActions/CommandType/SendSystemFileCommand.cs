@@ -67,9 +67,13 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             // Encoding.ASCII replaces characters outside 7-bit ASCII with '?', so such names are
             // sent altered.
             byte[] bytearr=Encoding.ASCII.GetBytes(this.fileName);
+            if (bytearr.Length > 24)
+            {
+                Array.Resize(ref bytearr, 24);
+            }
             writer.Write(bytearr);
             // Pads the name field to 24 bytes; for example, "a.bin" is 5 bytes, so 19 zero bytes
-            // follow. A name of 24 bytes or more gets no padding and is written in full.
+            // follow. A name longer than 24 bytes is cut to its first 24 bytes and gets no padding.
             for (int i = bytearr.Length; i < 24; i++)
             {
                 writer.Write((byte)0);
