@@ -44,7 +44,8 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Retrofi
 			// BitConverter.GetBytes follows the machine's byte order. On a little-endian machine a
 			// year value of 0x0102 gives 0x02 and then 0x01, and bytes 5 and 6 below become 0x01
 			// and then 0x02, so the high byte goes first.
-			byte[] pDataTransferCommandByte = BitConverter.GetBytes((ushort)DateTime.Now.Year);
+			DateTime now = DateTime.Now;
+			byte[] pDataTransferCommandByte = BitConverter.GetBytes((ushort)now.Year);
 
 			// The first three bytes are always 0xFF.
 			dateTimeBytes[0] = 0xFF;
@@ -52,13 +53,13 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Retrofi
 			dateTimeBytes[2] = 0xFF;
 			// DateTime.Now is local time. Day, month, hour, minute and second are each small
 			// enough to fit in one byte without loss.
-			dateTimeBytes[3] = (byte)DateTime.Now.Day;
-			dateTimeBytes[4] = (byte)DateTime.Now.Month;
+			dateTimeBytes[3] = (byte)now.Day;
+			dateTimeBytes[4] = (byte)now.Month;
 			dateTimeBytes[5] = pDataTransferCommandByte[1];
 			dateTimeBytes[6] = pDataTransferCommandByte[0];
-			dateTimeBytes[7] = (byte)DateTime.Now.Hour;
-			dateTimeBytes[8] = (byte)DateTime.Now.Minute;
-			dateTimeBytes[9] = (byte)DateTime.Now.Second;
+			dateTimeBytes[7] = (byte)now.Hour;
+			dateTimeBytes[8] = (byte)now.Minute;
+			dateTimeBytes[9] = (byte)now.Second;
 			writer.Write(dateTimeBytes);
 		}
 
