@@ -92,7 +92,13 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Built from the same bytes that Equals compares, so equal wrappers share a hash.
+            int hash = this.Length();
+            for (int Counter = 0; Counter < this.Length(); Counter++)
+            {
+                hash = unchecked(hash * 31 + this.Buffer[Counter + this.First]);
+            }
+            return hash;
         }
     }
 }
