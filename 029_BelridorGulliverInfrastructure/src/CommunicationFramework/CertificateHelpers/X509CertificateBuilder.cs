@@ -155,7 +155,7 @@ public static partial class X509CertificateBuilder
         try
         {
             // The Subsystem private key in bouncycastle formatted and reading the private key as RSAParameters not supporting in Refrence DLL, it is throwing exception, so using AsymmetricKeyParameter.
-            AsymmetricCipherKeyPair rsaKeyPair = DotNetUtilities.GetRsaKeyPair(privateKeyAlgorithm as RSACryptoServiceProvider);
+            AsymmetricCipherKeyPair rsaKeyPair = DotNetUtilities.GetRsaKeyPair(privateKeyAlgorithm as RSA);
 
             // PemWriter writes the key as text into this in-memory writer, and closing it flushes
             // the PEM block before the text is read.
