@@ -52,6 +52,10 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
         public static void DeInitialize()
         {
            
+            if (instance == null)
+            {
+                return;
+            }
             instance.topology = null;
             instance.policy = null;
             instance.reactor = null;
