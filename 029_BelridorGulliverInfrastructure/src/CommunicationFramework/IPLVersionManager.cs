@@ -78,6 +78,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
         {
             // Only processors already in the map are changed; an unknown system or processor is
             // ignored, and the system version is not recomputed here.
+            lock (processorVersionMapLockObject)
             if (processorVersionMap.Keys.Contains(subAddress) && processorVersionMap[subAddress].Keys.Contains(procAddress))
             {
                 processorVersionMap[subAddress][procAddress] = newVersion;
@@ -148,9 +149,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
         /// <param name="systemAddress"> system of the processor </param>
         public void UpdateNewProcessorAddress(uint oldprocessorAddress, uint newprocessorAddress, UInt16 systemAddress)
         {
-            if (processorVersionMap.Keys.Contains(systemAddress))
+            lock (processorVersionMapLockObject)
             {
-                lock (processorVersionMapLockObject)
+                if (processorVersionMap.Keys.Contains(systemAddress))
                 {
                     // Adding new processor after PA-ing for the in the system.
                     if (!processorVersionMap[systemAddress].Keys.Contains(newprocessorAddress))
@@ -260,6 +261,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
                 // falls back to Version1 in GetVersionForSystem.
                 processorSystemVersionMap.Clear();
                 CommunicationManager.VersionNumber lowestVersion;
+                lock (processorVersionMapLockObject)
                 foreach (UInt16 systemID in processorVersionMap.Keys)
                 {
                     // Starting with the Max version, find the min in this system
