@@ -119,7 +119,10 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Message
         /// </summary>
         private void AddWorker()
         {
-            workerCount++;
+            lock (counterLock)
+            {
+                workerCount++;
+            }
             Task.Run(() => WaitForMessage());
         }
 
@@ -303,10 +306,18 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Message
                 //This exception indicates we must run validation cycle to update status,
                 //rewind the exception because we need this done central to communication manager
                 ExceptionProcessor.ProcessException(e, ExceptionSeverity.Error);
+                if (!cancelTokenSource.IsCancellationRequested)
+                {
+                    AddWorker();
+                }
             }
             catch (Exception e)
             {
                 ExceptionProcessor.ProcessException(e, ExceptionSeverity.Debug);
+                if (!cancelTokenSource.IsCancellationRequested)
+                {
+                    AddWorker();
+                }
             }
             finally
             {
@@ -386,6 +397,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Message
 
                     //We're done here
                     handlers.Clear();
+
+                    this.canAbort.Dispose();
+                    cancelTokenSource.Dispose();
                 }
             }
             disposed = true;
