@@ -507,8 +507,15 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Message
             //Check the version...
             if (version > CommunicationManager.VersionNumber.Version2)
             {
-                Belridor.Gulliver.Infrastructure.ExceptionFramework.ExceptionProcessor.ProcessException(new Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol.ProtocolException(BelridorI18NReader.GetReader().GetInstance().GetString(MessageKey.NetworkProtocolVersionInvalid)),
+                Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol.ProtocolException versionException = new Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol.ProtocolException(BelridorI18NReader.GetReader().GetInstance().GetString(MessageKey.NetworkProtocolVersionInvalid));
+                Belridor.Gulliver.Infrastructure.ExceptionFramework.ExceptionProcessor.ProcessException(versionException,
                     Belridor.Gulliver.Infrastructure.ExceptionFramework.ExceptionSeverity.Error);
+                // Version3 headers are still read (the receivers and NetworkMessage handle them);
+                // a version above the highest supported one stops the parse.
+                if (version > IPLVersionManager.MAX_VERSION_SUPPORTED)
+                {
+                    throw versionException;
+                }
             }
 
             //Check the receiver processing bit...
