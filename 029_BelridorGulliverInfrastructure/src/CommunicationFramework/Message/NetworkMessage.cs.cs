@@ -159,9 +159,13 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Message
                 // GetBuffer call and the next.
                 this.payloadBuffer = new CLBuffer(arrWithPayloadSpace, payloadLenStart, (int)outStream.Position);
             }
+            else if (this.header.MessageType != CommunicationManager.MessageType.Acknowledgement)
+            {
+                writer.Write((ushort)0);
+            }
 
-            // Spans header, length field and payload from position 0. Without a payload no length
-            // field is written at all.
+            // Spans header, length field and payload from position 0. Without a payload a zero
+            // length field is written, except for acknowledgements.
             this.fullBuffer = new CLBuffer(outStream.GetBuffer(), 0, (int)outStream.Position);
         }
 
