@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
                     if (sftpClient.IsConnected)
                     {
                         ulong bytesTransferred = 0;
-                        using (Stream writeStream = File.OpenWrite(sftpConnectionInfo.TargetFilePath))
+                        using (Stream writeStream = File.Create(sftpConnectionInfo.TargetFilePath))
                         {
 
                             sftpClient.DownloadFile(sftpConnectionInfo.SourceFilePath, writeStream, delegate (ulong param) { bytesTransferred = param; });
@@ -128,7 +128,15 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
                      new PrivateKeyAuthenticationMethod(sftpConnectionInfo.UserName, privateKeyFile))
                     { LoggerFactory = BelridorLogging.Factory });
                     client.HostKeyReceived += SftpClient_HostKeyReceived;
-                    client.Connect();
+                    try
+                    {
+                        client.Connect();
+                    }
+                    catch
+                    {
+                        client.Dispose();
+                        throw;
+                    }
                     return client;
                 }
 
