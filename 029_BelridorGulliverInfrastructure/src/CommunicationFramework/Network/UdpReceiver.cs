@@ -195,7 +195,6 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
                                 catch (ObjectDisposedException)
                                 {
                                     canAbort.Set();
-                                    messageReceivedFromOurselvesCounter++;
                                     continue;
                                 }
                                 catch (NullReferenceException nullRef)
@@ -277,8 +276,14 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
                         {
                             ExceptionProcessor.ProcessException(e, ExceptionSeverity.NonCritical);
                         }
+                        finally
+                        {
+                            canAbort.Set();
+                        }
                     }
-                }, cancelReceive.Token);
+                }, cancelReceive.Token).ContinueWith(
+                    t => ExceptionProcessor.ProcessException(t.Exception, ExceptionSeverity.NonCritical),
+                    TaskContinuationOptions.OnlyOnFaulted);
             }
             catch (TaskCanceledException taskEx)
             {
@@ -431,7 +436,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
                         if (tokens.Length == 5 && tokens[1].Equals("UDP"))
                         {
                             string localAddress = Convert.ToString(tokens[2]);
-                            int _port = Convert.ToInt32(localAddress.Split(':')[1]);
+                            int _port = Convert.ToInt32(localAddress.Substring(localAddress.LastIndexOf(':') + 1));
                             if (port == _port)
                             {
                                 result = Convert.ToInt32(tokens[4]);
