@@ -21,11 +21,19 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
         {
             endPoint = new IPEndPoint(destinationIp, port);
             udpClient = new UdpClient();
-            udpClient.ExclusiveAddressUse = false;
-            udpClient.Client.Bind(new IPEndPoint(GulliverConfiguration.Instance.LocalIPAddressForProcessorCommunications, 0));
-            if (GulliverConfiguration.Instance.UseMulticast)
+            try
             {
-                udpClient.JoinMulticastGroup(destinationIp, 32);
+                udpClient.ExclusiveAddressUse = false;
+                udpClient.Client.Bind(new IPEndPoint(GulliverConfiguration.Instance.LocalIPAddressForProcessorCommunications, 0));
+                if (GulliverConfiguration.Instance.UseMulticast)
+                {
+                    udpClient.JoinMulticastGroup(destinationIp, 32);
+                }
+            }
+            catch
+            {
+                udpClient.Close();
+                throw;
             }
         }
 
@@ -90,7 +98,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
                     "buffer");
             }
 
-            SendToEndPoint(buffer.Buffer, buffer.LastPlusOne, endPointToSendTo);
+            udpClient.Client.SendTo(buffer.Buffer, buffer.First, buffer.LastPlusOne - buffer.First, SocketFlags.None, endPointToSendTo);
         }
 
         private void Send(byte[] buf, int length)
