@@ -12,6 +12,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Utilities;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
@@ -90,15 +91,15 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
         /// <param name="port"></param>
         public NetworkTopology(ushort localSystemId, ushort domainId, int port)
         {
-            // This cloning is causing all IPv6 links to break.  Also, grabbing the last byte makes no sense since it is getting wiped
+            // Only the host's first IPv4 address is used, since the prefix and processor id are IPv4 bytes.  Also, grabbing the last byte makes no sense since it is getting wiped
             // out a second later.
-            var bytes = (byte[])Dns.GetHostEntry(Dns.GetHostName()).AddressList[0].GetAddressBytes().Clone();
+            var bytes = (byte[])Dns.GetHostEntry(Dns.GetHostName()).AddressList.First(a => a.AddressFamily == AddressFamily.InterNetwork).GetAddressBytes().Clone();
             var value = bytes[3];
             bytes[3] = 0;
 
             IPAddress localAddressPrefix = new IPAddress(bytes);
 
-            // End code causing IPv6 links to break
+            // End of IPv4 prefix code
 
             Log.LogDebug($"Topology {localAddressPrefix} {value} {port}");
 
