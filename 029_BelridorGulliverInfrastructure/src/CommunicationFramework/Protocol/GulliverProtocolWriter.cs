@@ -294,7 +294,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol
         {
             if (writeSize)
             {
-                Write((byte)INT_SIZE);
+                Write((byte)sizeof(ulong));
             }
             Write(value);
         }
