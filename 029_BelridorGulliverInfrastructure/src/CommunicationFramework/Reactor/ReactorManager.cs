@@ -155,7 +155,10 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor
         {
             get
             {
-                return receivers.ToArray();
+                lock (locker)
+                {
+                    return receivers.ToArray();
+                }
             }
         }
 
@@ -284,12 +287,16 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor
         }
 
         /// <summary>
-        /// Fetches the TCP receiver for the system's TCP address and port from the client manager
-        /// and starts it before a resend goes out.
+        /// For a TCP system, fetches the TCP receiver for the system's TCP address and port from
+        /// the client manager and starts it before a resend goes out.
         /// </summary>
         private static void RestartReceiver(ushort systemId)
         {
             NetworkTopology topology = CommunicationManager.Instance.Topology;
+            if (topology.GetCommunicationProtocolType(systemId) != CommunicationProtocolType.Tcp)
+            {
+                return;
+            }
             ISystemMessageReceiver receiver = TCPClientManager.Instance.GetTCPReceiver(new IPEndPoint(topology.GetTcpAddress(systemId), topology.GetTcpPort(systemId)), systemId);
             receiver.Start();
         }
@@ -568,15 +575,19 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor
         /// </summary>
         private void ConnectionTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            Log.LogInformation("Connection timer elapsed");
-            foreach (ushort failedSystemId in tcpConnectionFailures.Keys.ToList())
+            lock (locker)
             {
-                TryToSetupReceiverForTcpSystem(failedSystemId);
-            }
-            if (tcpConnectionFailures.Count == 0)
-            {
-                connectionTimer.Stop();
-                Log.LogInformation("Stopped connection timer since all tcp systems are now connected.");
+                if (this.disposed) { return; }
+                Log.LogInformation("Connection timer elapsed");
+                foreach (ushort failedSystemId in tcpConnectionFailures.Keys.ToList())
+                {
+                    TryToSetupReceiverForTcpSystem(failedSystemId);
+                }
+                if (tcpConnectionFailures.Count == 0)
+                {
+                    connectionTimer.Stop();
+                    Log.LogInformation("Stopped connection timer since all tcp systems are now connected.");
+                }
             }
         }
 
@@ -676,6 +687,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor
         private void SetupReceiverForTcpSystem(ushort systemId)
         {
             TCPClientManager.Instance.TcpReceiverDisposeHandler -= OnTcpReceiverDisposed;
+            TCPClientManager.Instance.TcpReceiverDisposeHandler += OnTcpReceiverDisposed;
             ISystemMessageReceiver receiver;
 
             NetworkTopology topology = CommunicationManager.Instance.Topology;
@@ -683,7 +695,6 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor
             //Calling wait handle to hold any new connections until reconnection happens on other opened sockets
             TCPClientManager.Instance.ReconnectionEvent.WaitOne();
             receiver = TCPClientManager.Instance.GetTCPReceiver(new IPEndPoint(tcpAddress, topology.GetTcpPort(systemId)), systemId);
-            TCPClientManager.Instance.TcpReceiverDisposeHandler += OnTcpReceiverDisposed;
             receiver.AddHandler(BelridorProtocol.IPL, this.byteArraySystemMessageBlockingCollection);
             receiver.Start();
 
@@ -740,13 +751,16 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor
         /// </summary>
         public void Dispose()
         {
-            if (this.disposed) { return; }
-            NotifyObservers();
-            CleanUp();
-            testReactor = null;
-            reactor = null;
-            GC.SuppressFinalize(this);
-            this.disposed = true;
+            lock (locker)
+            {
+                if (this.disposed) { return; }
+                NotifyObservers();
+                CleanUp();
+                testReactor = null;
+                reactor = null;
+                GC.SuppressFinalize(this);
+                this.disposed = true;
+            }
         }
         private void NotifyObservers()
         {
@@ -840,7 +854,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor
         }
 
         /// <summary>
-        /// Detaches the static reactor as consumer before disposing the queue.
+        /// Detaches this reactor as consumer before disposing the queue.
         /// </summary>
         private void DisposeByteArrayQueues()
         {
@@ -849,7 +863,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor
                 return;
             }
 
-            this.byteArraySystemMessageBlockingCollection.RemoveHandler(reactor);
+            this.byteArraySystemMessageBlockingCollection.RemoveHandler(this);
             this.byteArraySystemMessageBlockingCollection.Dispose();
         }
 
