@@ -82,10 +82,10 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Utilities
                     return queues[startingPriority].Dequeue();
                 }
             }
-            // Reached only when every queue from startingPriority onward is empty; queue 0 is then
-            // dequeued, which throws InvalidOperationException if it is empty, and totalCount is
-            // not reduced on this path.
-            return queues[0].Dequeue();
+            // Reached only when every queue from startingPriority onward is empty; nothing is
+            // taken and InvalidOperationException is thrown, as an empty Queue would, and
+            // totalCount is not reduced on this path.
+            throw new InvalidOperationException("Queue empty.");
         }
 
         /// <summary>
