@@ -26,6 +26,11 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Utilities
         private ManualResetEvent canRead = null;
 
         /// <summary>
+        /// Set once the instance has been disposed.
+        /// </summary>
+        private bool disposed = false;
+
+        /// <summary>
         /// The internal stack to store T items.
         /// </summary>
         private Stack<T> stack = null;
@@ -99,10 +104,17 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Utilities
             canRead.WaitOne();
 
             // This first count check runs without the lock. A reader woken after another has taken
-            // the last item resets the event here and returns default(T).
+            // the last item resets the event here, under the lock if the stack is still empty, and
+            // returns default(T).
             if (stack.Count == 0)
             {
-                canRead.Reset();
+                lock (stacklock)
+                {
+                    if (stack.Count == 0)
+                    {
+                        canRead.Reset();
+                    }
+                }
             }
             else
             {
@@ -149,7 +161,13 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Utilities
             {
                 if (stack.Count == 0)
                 {
-                    canRead.Reset();
+                    lock (stacklock)
+                    {
+                        if (stack.Count == 0)
+                        {
+                            canRead.Reset();
+                        }
+                    }
                 }
                 else
                 {
@@ -252,8 +270,10 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Utilities
 
         protected virtual void Dispose(bool disposing)
         {
-            if (disposing)
+            if (disposing && !disposed)
             {
+                disposed = true;
+
                 // Empties the stack before closing the event. Afterwards, any call that waits on
                 // or sets the closed event throws ObjectDisposedException.
                 Reset();
