@@ -784,6 +784,7 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
                     else
                     {
                         bool allowDevProcCertificate = false;
+                        this.allowDevelopmentProcessorCertificate = false;
                         if (bool.TryParse(key, out allowDevProcCertificate))
                         {
                             this.allowDevelopmentProcessorCertificate = allowDevProcCertificate;
@@ -2073,6 +2074,7 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
             set
             {
                 this.isSingleMRUFile = value.ToString();
+                this.boolIsSingleMRUFile = value;
             }
         }
 
@@ -3547,7 +3549,7 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
             this.firmwareUpgradeCloudServerUrl = null;
             this.leapCommunicationResponseWaitTimeout = null;
             this.maxAreaMergeAllowedInCIR = null;
-            this.firmwareUpgradeCloudServerUrl = null;
+            this.firmwareUpdateServerUrl = null;
         }
 
         /// <summary>
