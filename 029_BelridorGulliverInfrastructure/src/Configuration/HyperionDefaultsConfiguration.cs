@@ -4,7 +4,7 @@
  * Every getter takes the same path: if its nullable cache field is empty, it stores the built-in
  * default, looks up the add element whose key attribute matches the property's key constant, and
  * keeps the configured value only when the value attribute parses. When no such element exists, it
- * asks the base class to append one that carries the default. Reset empties many of the caches and
+ * asks the base class to append one that carries the default. Reset empties every cache and
  * resets ConfigAgent, so later reads go back to the configuration. Illuminance thresholds and
  * hysteresis values are cached exactly as read and multiplied by ten on return.
  */
@@ -490,8 +490,7 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
 
         /// <summary>
         /// Sets the cache fields listed below back to null, so the next read of each one consults
-        /// the configuration again, and then resets ConfigAgent. Cache fields that are not assigned
-        /// here keep returning whatever they first loaded.
+        /// the configuration again, and then resets ConfigAgent.
         /// </summary>
         public void Reset()
         {
@@ -531,6 +530,43 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
             // time cache holds the forced 65535, and only clearing both lets a switch now set to 0
             // bring back the configured time.
             manualOverrideDisablesHyperion = null;
+            civilTwilight = null;
+            indirectBrightOverrideForCommonArea = null;
+            indirectBrightOverrideForOfficeWalkway = null;
+            indirectBrightOverrideForOfficeAreaNearWindow = null;
+            indirectBrightOverrideDefaultThreshold = null;
+            indirectBrightOverrideHysteresis = null;
+            holdVisorOverrideEnabled = null;
+            holdVisorOverrideForCommonArea = null;
+            holdVisorOverrideForOfficeWalkway = null;
+            holdVisorOverrideForOfficeAreaNearWindow = null;
+            holdVisorOverrideDefaultThreshold = null;
+            holdVisorOverrideDelay = null;
+            holdVisorOverrideHysteresis = null;
+            holdVisorOverrideSunriseRampStart = null;
+            holdVisorOverrideSunriseLowAngleCutOff = null;
+            holdVisorOverrideSunriseRampEnd = null;
+            holdVisorOverrideSunsetRampStart = null;
+            holdVisorOverrideSunsetLowAngleCutOff = null;
+            holdVisorOverrideSunsetRampEnd = null;
+            holdVisorConservativeOverrideSunriseRampStart = null;
+            holdVisorConservativeOverrideSunriseLowAngleCutOff = null;
+            holdVisorConservativeOverrideSunriseRampEnd = null;
+            holdVisorConservativeOverrideSunsetRampStart = null;
+            holdVisorConservativeOverrideSunsetLowAngleCutOff = null;
+            holdVisorConservativeOverrideSunsetRampEnd = null;
+            darkOverrideSunriseRampStart = null;
+            darkOverrideSunriseLowAngleCutOff = null;
+            darkOverrideSunriseRampEnd = null;
+            darkOverrideSunsetRampStart = null;
+            darkOverrideSunsetLowAngleCutOff = null;
+            darkOverrideSunsetRampEnd = null;
+            darkConservativeOverrideSunriseRampStart = null;
+            darkConservativeOverrideSunriseLowAngleCutOff = null;
+            darkConservativeOverrideSunriseRampEnd = null;
+            darkConservativeOverrideSunsetRampStart = null;
+            darkConservativeOverrideSunsetLowAngleCutOff = null;
+            darkConservativeOverrideSunsetRampEnd = null;
 
             ConfigAgent.Reset();
         }
@@ -2304,8 +2340,7 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
                 if (!darkConservativeOverrideSunsetRampEnd.HasValue)
                 {
                     // Conservative dark sunset ramp end, default 21. Like every ramp getter, it
-                    // caches the first result until the object is discarded, because Reset does
-                    // not clear this field.
+                    // caches the first result until Reset clears this field.
                     darkConservativeOverrideSunsetRampEnd = darkOverrideConservativeSunsetRampEnd;
                     var node = GetHyperionDefaults(DarkOverrideConservativeSunsetRampEndKey);
                     if (node != null)
