@@ -104,22 +104,25 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         {
             get
             {
-                if (!this.maxFixtureAssignment.HasValue)
+                lock (instanceLocker)
                 {
-                    // The default is cached first, so a failed parse still leaves 5000.
-                    this.maxFixtureAssignment = DefaultMaxFixtureAssignment;
-                    UInt16 FixtureAssignmentValue = 0;
-                    string FixtureAssignment = this.GetAppSettingKeyValue(MaxFixtureAssignmentKey);
-                    // The value must fit UInt16. For example, "4000" gives 4000, while "70000",
-                    // "-1", empty or missing text all fail and keep 5000.
-                    if (UInt16.TryParse(FixtureAssignment, out FixtureAssignmentValue))
-                        this.maxFixtureAssignment = FixtureAssignmentValue;
-                    else
-                        this.AddMissingScaleEntriesKeyValuePair(ScaleEntriesConfiguration.MaxFixtureAssignmentKey, ScaleEntriesConfiguration.DefaultMaxFixtureAssignment.ToString());
+                    if (!this.maxFixtureAssignment.HasValue)
+                    {
+                        // The default is cached first, so a failed parse still leaves 5000.
+                        this.maxFixtureAssignment = DefaultMaxFixtureAssignment;
+                        UInt16 FixtureAssignmentValue = 0;
+                        string FixtureAssignment = this.GetAppSettingKeyValue(MaxFixtureAssignmentKey);
+                        // The value must fit UInt16. For example, "4000" gives 4000, while "70000",
+                        // "-1", empty or missing text all fail and keep 5000.
+                        if (UInt16.TryParse(FixtureAssignment, out FixtureAssignmentValue))
+                            this.maxFixtureAssignment = FixtureAssignmentValue;
+                        else
+                            this.AddMissingScaleEntriesKeyValuePair(ScaleEntriesConfiguration.MaxFixtureAssignmentKey, ScaleEntriesConfiguration.DefaultMaxFixtureAssignment.ToString());
 
+                    }
+
+                    return this.maxFixtureAssignment.Value;
                 }
-
-                return this.maxFixtureAssignment.Value;
             }
             set
             {
