@@ -177,12 +177,12 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
         }
 
         /// <summary>
-        /// Generates a integer hashcode using the string concatenation of the gui version integer hash codes and the dbversion integer hashcodes
+        /// Generates a integer hashcode by combining the gui version integer hash codes and the dbversion integer hashcodes
         /// </summary>
         /// <returns></returns>
         public override int GetHashCode()
         {
-            return Convert.ToInt32(this.DBVersion.GetHashCode() + this.GUIVersion.GetHashCode().ToString());
+            return HashCode.Combine(this.DBVersion, this.GUIVersion);
         }
 
         /// <summary>
@@ -245,9 +245,9 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
             //null is equal to null
             if (applicationVersion1 is null && applicationVersion2 is null) return false;
             //placing a null here first, but if we are checking if its less, then its true meaning the left should be less than the right (we use the term left/right not first/second - we shouldn't care about order)
-            if (applicationVersion1 is null && applicationVersion2 is not null) return true;
-            //placing a null here after the previous check so we know applicationVersion1 won't be null here, but applicationVersion2 will be, return false otherwise we could throw an exception
-            if (applicationVersion1 is not null && applicationVersion2 is null) return false;
+            if (applicationVersion1 is null && applicationVersion2 is not null) return false;
+            //placing a null here after the previous check so we know applicationVersion1 won't be null here, but applicationVersion2 will be, return true otherwise we could throw an exception
+            if (applicationVersion1 is not null && applicationVersion2 is null) return true;
             //Now we know both are valid
             //Technically we shouldn't fall back to sorting by GUIVersion if the database version doesn't match, but we don't have anything better right now, also we didn't originally
             //Do it this way. Rework this updated all the boolean operators
