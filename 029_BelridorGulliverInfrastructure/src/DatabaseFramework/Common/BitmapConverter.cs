@@ -93,9 +93,9 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.Common
                 for (int j = 0; j < bitmap.Height; j++)
                 {
                     Color currentColor = bitmap.GetPixel(i, j);
-                    // The test reads the alpha, green and blue channels. An opaque pixel whose
-                    // green and blue are both 255, such as white, becomes fully transparent.
-                    if (currentColor.A == 255 && currentColor.G == 255 &&
+                    // The test reads the alpha, red, green and blue channels. An opaque pixel whose
+                    // red, green and blue are all 255, that is white, becomes fully transparent.
+                    if (currentColor.A == 255 && currentColor.R == 255 && currentColor.G == 255 &&
                         currentColor.B == 255)
                     {
                         bitmap.SetPixel(i, j, Color.Transparent);
