@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
         /// <returns></returns>
         public bool IsEmpty()
         {
-            return this.conversionMessages.Count > 0;
+            return this.conversionMessages.Count == 0;
         }
 
         /// <summary>
