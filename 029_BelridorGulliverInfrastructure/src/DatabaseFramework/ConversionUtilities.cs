@@ -160,7 +160,8 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
             Assembly conversionInfoObjectAssembly = null;
             Assembly conversionGulliverCoreInfrastructureAssembly = null;
             // If the conversion assembly is the infrastructure assembly itself, it is used
-            // directly and its references are not scanned; names are compared case-insensitively.
+            // directly, and the core assembly is found among its references further down; names
+            // are compared case-insensitively.
             if (conversionAssembly.GetName().Name.Equals(Path.GetFileNameWithoutExtension(InfrastructureAssemblyName), StringComparison.OrdinalIgnoreCase))
             {
                 conversionInfrastructureAssembly = conversionAssembly;
@@ -192,13 +193,25 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
                 }
             }
 
+            if (conversionInfrastructureAssembly != null && conversionGulliverCoreInfrastructureAssembly == null)
+            {
+                foreach (var reference in conversionInfrastructureAssembly.GetReferencedAssemblies())
+                {
+                    if (reference.Name.Equals(Path.GetFileNameWithoutExtension(CoreInfrastructureAssemblyName), StringComparison.OrdinalIgnoreCase))
+                    {
+                        conversionGulliverCoreInfrastructureAssembly = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(conversionInfrastructureAssembly.Location), CoreInfrastructureAssemblyName));
+                        break;
+                    }
+                }
+            }
+
             if (conversionInfrastructureAssembly != null)
             {
                 var conversionGulliverConfigurationType = conversionInfrastructureAssembly.GetType(GulliverConfigurationClassFullName);
-                Type configurationBaseType = conversionGulliverCoreInfrastructureAssembly.GetType(ConfigurationBaseClassFullName);
+                Type configurationBaseType = conversionGulliverCoreInfrastructureAssembly != null ? conversionGulliverCoreInfrastructureAssembly.GetType(ConfigurationBaseClassFullName) : null;
                 // Without the configuration class, the configuration steps are skipped, but I18N
                 // product info below is still set.
-                if (conversionGulliverConfigurationType != null)
+                if (conversionGulliverConfigurationType != null && conversionGulliverCoreInfrastructureAssembly != null)
                 {
                     // Initialize ConfigAgent instance for the conversion assembly
                     var conversionConfigAgent = conversionGulliverCoreInfrastructureAssembly
