@@ -51,7 +51,10 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
             // The map comes from this assembly's embedded resources, so changing it means
             // rebuilding the assembly.
             this.xDoc = new XmlDocument();
-            this.xDoc.Load(Assembly.GetExecutingAssembly().GetManifestResourceStream("Belridor.Gulliver.Infrastructure.DatabaseFramework.DBVersionToGUIVersionMap.xml"));
+            using (var resourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Belridor.Gulliver.Infrastructure.DatabaseFramework.DBVersionToGUIVersionMap.xml"))
+            {
+                this.xDoc.Load(resourceStream);
+            }
         }
 
 
