@@ -170,7 +170,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
             DatabaseVersion otherVersion = obj as DatabaseVersion;
             if (otherVersion != null)
             {
-                isCurrentVersionLessThanProcessorVersion = VersionAsUInt32 > otherVersion.VersionAsUInt32;
+                isCurrentVersionLessThanProcessorVersion = VersionAsUInt32 < otherVersion.VersionAsUInt32;
             }
             return isCurrentVersionLessThanProcessorVersion;
         }
