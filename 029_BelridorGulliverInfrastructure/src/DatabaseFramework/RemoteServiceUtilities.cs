@@ -37,6 +37,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
         private const int RefreshInternetConnectivityInterval = 15000;
         private const int INTERNET_CHECK_TIMEOUT_SECONDS = 5;
         static Func<bool> GetInternetStatusFunc = GetInternetStatusInternal;
+        private static readonly object internetStatusLock = new object();
 
         public static event EventHandler<bool>? OnInternetStatusChanged;
 
@@ -85,9 +86,17 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
 
             // IsconnectedToInternet starts as false, so a first successful check raises the event
             // with true, while a first failing check raises nothing.
-            if (IsconnectedToInternet != isInternetAvailable)
+            bool statusChanged = false;
+            lock (internetStatusLock)
             {
-                IsconnectedToInternet = isInternetAvailable;
+                if (IsconnectedToInternet != isInternetAvailable)
+                {
+                    IsconnectedToInternet = isInternetAvailable;
+                    statusChanged = true;
+                }
+            }
+            if (statusChanged)
+            {
                 NotifyClient(isInternetAvailable);
             }
 
