@@ -252,7 +252,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer
                     }
                     else
                     {
-                        dotNotationReleaseVersion = reader.GetUInt16(dbVersionPrefix + "ReleaseVersion").ToString();
+                        dotNotationReleaseVersion = reader.GetUInt16(dbVersionPrefix + "ReleaseVersion")?.ToString();
                     }
 
                     if (dotNotationReleaseVersion is null)
