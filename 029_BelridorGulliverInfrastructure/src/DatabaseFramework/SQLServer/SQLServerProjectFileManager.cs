@@ -758,7 +758,7 @@ internal class SQLServerProjectFileManager : ProjectFileManagerBase, IProjectFil
     {
         using (TempDirectory tempDirectory = new TempDirectory())
         {
-            XmlTextReader xmlReader = new XmlTextReader(path);
+            using XmlTextReader xmlReader = new XmlTextReader(path);
             // With no resolver, external entities and DTDs referenced by the package are not
             // fetched.
             xmlReader.XmlResolver = null;
