@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
                         {
                             byte major = 0;
                             byte minor = 0;
-                            byte build = 0;
+                            ushort build = 0;
                             byte.TryParse(productVersion[0], out major);
                             if (productVersion.Length > 1)
                             {
@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
 
                             if (productVersion.Length > 2)
                             {
-                                byte.TryParse(productVersion[2], out build);
+                                ushort.TryParse(productVersion[2], out build);
                             }
 
                             softwareVersion = new DatabaseVersion(major, minor, build);
