@@ -20,6 +20,7 @@ namespace Belridor.Gulliver.Infrastructure.Debouncer
         /// timer completes.
         /// </summary>
         private readonly ConcurrentDictionary<DebouncerKey, IItemDebouncer> activeDebouncers;
+        private readonly object syncRoot = new object();
         private IRequestProcessingQueue<TRequest> requestQueue;
         private IDebouncerRequestProcessor<TRequest, TResponse> requestProcessor;
 
@@ -43,31 +44,42 @@ namespace Belridor.Gulliver.Infrastructure.Debouncer
             requestQueue.TryRemove(key);
 
             // Restart the debounce timer if it exists, else start a new timer
-            activeDebouncers.AddOrUpdate(key,
-                _ => // value factory delegate - return new IItemDebouncer instance
-                {
-                    // The callback captures the priority of the call that created the debouncer;
-                    // later calls for the same key only restart the timer and keep that first
-                    // priority.
-                    var itemDebouncer = itemDebouncerFactory.Create(() => OnDebounceCompleted(key, debouncePriority));
-                    itemDebouncer.StartDebounce();
-                    return itemDebouncer;
-                },
-                (k, existingItemDebouncer) => // add or update delegate
-                {
-                    existingItemDebouncer.StartDebounce(); // If it exists, start debouncing again
-                    return existingItemDebouncer; // return the existing instance
-                });
+            lock (syncRoot)
+            {
+                activeDebouncers.AddOrUpdate(key,
+                    _ => // value factory delegate - return new IItemDebouncer instance
+                    {
+                        // The callback captures the priority of the call that created the debouncer;
+                        // later calls for the same key only restart the timer and keep that first
+                        // priority.
+                        IItemDebouncer itemDebouncer = null;
+                        itemDebouncer = itemDebouncerFactory.Create(() => OnDebounceCompleted(key, itemDebouncer, debouncePriority));
+                        itemDebouncer.StartDebounce();
+                        return itemDebouncer;
+                    },
+                    (k, existingItemDebouncer) => // add or update delegate
+                    {
+                        existingItemDebouncer.StartDebounce(); // If it exists, start debouncing again
+                        return existingItemDebouncer; // return the existing instance
+                    });
+            }
         }
 
         /// <summary>
         /// The key is removed before it is enqueued, so a Debounce that arrives afterwards creates
-        /// a fresh debouncer instead of restarting the finished one.
+        /// a fresh debouncer instead of restarting the finished one. Only the debouncer that is
+        /// still registered for the key completes it; any other is ignored.
         /// </summary>
-        private void OnDebounceCompleted(DebouncerKey objectInfo, DebouncePriority debouncePriority)
+        private void OnDebounceCompleted(DebouncerKey objectInfo, IItemDebouncer itemDebouncer, DebouncePriority debouncePriority)
         {
             // Debounce is completed. Now remove the debouncing element from the active debouncers
-            activeDebouncers.TryRemove(objectInfo, out _);
+            lock (syncRoot)
+            {
+                if (!activeDebouncers.TryRemove(new KeyValuePair<DebouncerKey, IItemDebouncer>(objectInfo, itemDebouncer)))
+                {
+                    return;
+                }
+            }
 
             EnqueueForProcessing(objectInfo, debouncePriority);
         }
