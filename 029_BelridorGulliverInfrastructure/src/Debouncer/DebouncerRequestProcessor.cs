@@ -152,9 +152,16 @@ public class DebouncerRequestProcessor<TRequest, TResponse> : IDebouncerRequestP
 
             // The slot is released before ProcessNextRequest runs, so that call can take it for
             // the next key.
-            semaphore.Release();
-            // The returned task is not awaited; ProcessNextRequest logs its own errors.
-            _ = ProcessNextRequest(); // Ensure processing continues
+            try
+            {
+                semaphore.Release();
+                // The returned task is not awaited; ProcessNextRequest logs its own errors.
+                _ = ProcessNextRequest(); // Ensure processing continues
+            }
+            catch (ObjectDisposedException) when (Volatile.Read(ref disposed) == 1)
+            {
+                // The processor has been disposed; there is nothing left to release or drain.
+            }
         }
     }
 
@@ -298,6 +305,10 @@ public class DebouncerRequestProcessor<TRequest, TResponse> : IDebouncerRequestP
                 _ = ProcessRequestAsync(key.Value, cancellationTokenSource.Token);
             }
         }
+        catch (Exception) when (Volatile.Read(ref disposed) == 1)
+        {
+            // Shutdown in progress; cancellation or disposal ends the loop.
+        }
         catch (Exception ex)
         {
             Log.LogError(ex, "Unexpected error in ProcessNextRequest");
@@ -315,6 +326,7 @@ public class DebouncerRequestProcessor<TRequest, TResponse> : IDebouncerRequestP
         // Only the caller that switches the flag from 0 to 1 runs the cleanup.
         if (Interlocked.CompareExchange(ref disposed, 1, 0) == 0)
         {
+            cancellationTokenSource.Cancel();
             cancellationTokenSource.Dispose();
             semaphore.Dispose();
         }
