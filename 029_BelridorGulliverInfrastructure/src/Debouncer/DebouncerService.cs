@@ -202,6 +202,8 @@ public class DebouncerService : IDebouncerService, IDisposable
         lock (syncLock)
         {
             offlinePurgeTimer?.Stop();
+            if (isInternetAvailable)
+                return;
             // With auto-save disabled, the purge is only marked as pending and is carried out from
             // AutoSaveManager_OnEnabledStatusChanged.
             if (!autoSaveManager.IsEnabled)
