@@ -1,7 +1,7 @@
 /*
  * Adds a stopwatch to a diagnostic datum, measuring contiguous runs between StartTimer and
  * StopTimer with DateTime.Now. It keeps the longest finished run, the sum of finished runs, and
- * the start of the current run, which is null when stopped. The public getters add the elapsed
+ * the start of the current run, which is null when stopped. The public getters count the elapsed
  * time of a run in progress. Changes are made under a per-instance lock, and ClearTimer zeroes
  * everything, so subclasses call it when the value being timed changes.
  */
@@ -37,10 +37,16 @@ namespace Belridor.Gulliver.Infrastructure.Diagnostics
         {
             get
             {
-                if (TimerStarted)
-                    return this.maxTime + ( DateTime.Now - this.startTime.Value );
-                else
-                    return this.maxTime;
+                lock (lockObj)
+                {
+                    if (TimerStarted)
+                    {
+                        TimeSpan current = DateTime.Now - this.startTime.Value;
+                        return current > this.maxTime ? current : this.maxTime;
+                    }
+                    else
+                        return this.maxTime;
+                }
             }
         }
 
@@ -66,10 +72,13 @@ namespace Belridor.Gulliver.Infrastructure.Diagnostics
             {
                 // Example: finished runs totalling 5 s, plus a current run that has lasted 1 s so
                 // far, make TotalTime read 6 s.
-                if (TimerStarted)
-                    return this.totalTime + (DateTime.Now - this.startTime.Value);
-                else
-                    return this.totalTime;
+                lock (lockObj)
+                {
+                    if (TimerStarted)
+                        return this.totalTime + (DateTime.Now - this.startTime.Value);
+                    else
+                        return this.totalTime;
+                }
             }
         }
 
