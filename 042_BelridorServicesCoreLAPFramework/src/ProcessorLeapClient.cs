@@ -14,6 +14,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
@@ -60,6 +61,7 @@ namespace Belridor.Services.Core.LAPFramework
         /// longer than this simply takes several iterations; it is not a message size limit.
         /// </summary>
         private const int BufferSize = 2048;
+        private static readonly ConditionalWeakTable<StringBuilder, Decoder> decoders = new ConditionalWeakTable<StringBuilder, Decoder>();
         /// <summary>
         /// Logging level placed in every SetLoggingLevel command. Callers only choose the
         /// automatic-reset duration, never the level itself.
@@ -1312,6 +1314,8 @@ namespace Belridor.Services.Core.LAPFramework
             if (IsConnected)
             {
                 var receiveBuffer = new byte[BufferSize];
+                var charBuffer = new char[Encoding.UTF8.GetMaxCharCount(BufferSize)];
+                var decoder = decoders.GetValue(receivedData, _ => Encoding.UTF8.GetDecoder());
                 // Checking before reading lets an already buffered message return immediately.
                 var indexOfDelimiter = receivedData.ToString().IndexOf(Delimiter);
                
@@ -1332,9 +1336,10 @@ namespace Belridor.Services.Core.LAPFramework
                         {
                             break;
                         }
-                        // Each chunk is decoded separately and appended, and the buffer is
-                        // searched again from the start.
-                        receivedData.Append(Encoding.UTF8.GetString(receiveBuffer, 0, numberOfBytesRead));
+                        // Each chunk goes through the decoder kept for receivedData, so a character
+                        // split between two reads is joined, and the buffer is searched again
+                        // from the start.
+                        receivedData.Append(charBuffer, 0, decoder.GetChars(receiveBuffer, 0, numberOfBytesRead, charBuffer, 0));
                         indexOfDelimiter = receivedData.ToString().IndexOf(Delimiter);
                     }
                 }
