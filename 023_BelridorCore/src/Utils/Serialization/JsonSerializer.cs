@@ -29,7 +29,7 @@ namespace Belridor.Core.Utils.Serialization {
             // The runtime type is preferred, so a Body declared only on a subclass is still found.
             // The declared type is used only when the object is null.
             var bodyProperty = (objectToSerialize?.GetType() ?? objectType).GetProperty("Body");
-            if (bodyProperty != null) {
+            if (bodyProperty != null && objectToSerialize != null) {
                 // Only a Body value implementing ISerializableTypeContainer adds known types, so
                 // polymorphic body contents can be written. Otherwise no known types are passed.
                 var container = bodyProperty.GetValue(objectToSerialize, null) as ISerializableTypeContainer;
