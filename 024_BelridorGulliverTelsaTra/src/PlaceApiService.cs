@@ -34,8 +34,7 @@ namespace Belridor.Gulliver.TelsaTra
         internal const string RelativePathForFetchingAllPlaces = "/place";
 
         /// <summary>
-        /// Paged listing. The caller's continuation token goes into the query string unencoded by
-        /// this class.
+        /// Paged listing. The caller's continuation token goes into the query string URL-encoded.
         /// </summary>
         internal const string RelativePathForFetchingPlacesWithPagination = "/place/filter?continuation_token={0}";
 
@@ -135,7 +134,7 @@ namespace Belridor.Gulliver.TelsaTra
 
             return await tokenRefresher.RefreshTokenHelperAsync(() =>
             {
-                return restClient.GetAsync<PagedDTO<PlaceDto>>(ApiConstants.PlaceApiBaseUrl + RelativePathForFetchingPlacesWithPagination.Format(continuationToken), GetRequestHeaders(), cancellationToken);
+                return restClient.GetAsync<PagedDTO<PlaceDto>>(ApiConstants.PlaceApiBaseUrl + RelativePathForFetchingPlacesWithPagination.Format(System.Net.WebUtility.UrlEncode(continuationToken)), GetRequestHeaders(), cancellationToken);
             });
         }
 
