@@ -121,7 +121,7 @@ namespace Belridor.Gulliver.TelsaTra
         {
             return await this.tokenRefresher.RefreshTokenHelperAsync(()=>
             {
-                return this.restClient.GetAsync<PagedPlanViewArea>(ApiConstants.BackendCloudBaseUrl + UtilityFuntions.Format(RelativePathForGetAllPlanViewAreas, placeId, planViewId, continuationToken), this.GetRequestHeaders(), cancellationToken);
+                return this.restClient.GetAsync<PagedPlanViewArea>(ApiConstants.BackendCloudBaseUrl + UtilityFuntions.Format(RelativePathForGetAllPlanViewAreas, placeId, planViewId, System.Net.WebUtility.UrlEncode(continuationToken)), this.GetRequestHeaders(), cancellationToken);
             });
         }
 
