@@ -37,7 +37,7 @@ namespace Belridor.PCDesigner.OnPremSupport
 
             if (!string.IsNullOrWhiteSpace(continuationToken))
             {
-                queryParams += "continuation_token=" + continuationToken + "&";
+                queryParams += "continuation_token=" + System.Uri.EscapeDataString(continuationToken) + "&";
             }
 
             if (!string.IsNullOrWhiteSpace(pageSize))
