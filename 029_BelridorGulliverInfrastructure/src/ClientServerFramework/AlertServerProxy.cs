@@ -25,8 +25,8 @@ namespace Belridor.Gulliver.Infrastructure.ClientServerFramework
     public class AlertServerProxy : IAlertServer
     {
         /// <summary>
-        /// Handler signature for connection-status changes. The event is raised with BeginInvoke,
-        /// so handlers run asynchronously to the proxy code that detected the change.
+        /// Handler signature for connection-status changes. Each handler is queued on the thread
+        /// pool, so handlers run asynchronously to the proxy code that detected the change.
         /// </summary>
         public delegate void AlertServerConnectionStatusChangedEventHandler(
             AlertClientConnectionStatus connectionStatus);
@@ -157,8 +157,12 @@ namespace Belridor.Gulliver.Infrastructure.ClientServerFramework
                 {
                     if (null != AlertServerConnectionStatusChangedEvent)
                     {
-                        AlertServerConnectionStatusChangedEvent.BeginInvoke(
-                            AlertClientConnectionStatus.Disconnected, null, null);
+                        foreach (AlertServerConnectionStatusChangedEventHandler handler in
+                            AlertServerConnectionStatusChangedEvent.GetInvocationList())
+                        {
+                            ThreadPool.QueueUserWorkItem(_ => handler(
+                            AlertClientConnectionStatus.Disconnected));
+                        }
                     }
 
                     gotConnectionToServer = false;
@@ -255,8 +259,12 @@ namespace Belridor.Gulliver.Infrastructure.ClientServerFramework
                 {
                     if (null != AlertServerConnectionStatusChangedEvent)
                     {
-                        AlertServerConnectionStatusChangedEvent.BeginInvoke(
-                            AlertClientConnectionStatus.Disconnected, null, null);
+                        foreach (AlertServerConnectionStatusChangedEventHandler handler in
+                            AlertServerConnectionStatusChangedEvent.GetInvocationList())
+                        {
+                            ThreadPool.QueueUserWorkItem(_ => handler(
+                            AlertClientConnectionStatus.Disconnected));
+                        }
                     }
 
                     gotConnectionToServer = false;
