@@ -171,8 +171,13 @@ namespace Belridor.Gulliver.NetworkFramework
         /// <returns>The hash code.</returns>
         public override int GetHashCode()
         {
-            // Delegates to the base object hash rather than hashing the bytes in the range.
-            return base.GetHashCode();
+            // Built from the same bytes that Equals compares, so equal buffers share a hash.
+            int hash = Length();
+            for (int i = 0; i < Length(); i++)
+            {
+                hash = unchecked(hash * 31 + (Buffer?[i + First] ?? 0));
+            }
+            return hash;
         }
     }
 }
