@@ -556,7 +556,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                         piece.MouseLeave += new MouseEventHandler(piece_MouseLeave);
 
                         // to avoid overlapping of arrows
-                        bool isOverlapped = IsPiePieceDataDescOverlapping(canvas, new Point(leftPosition, arrowEndPoint.Y - pieDescTextBlock.ActualHeight / 2), pieDescTextBlock);
+                        bool isOverlapped = IsPiePieceDataDescOverlapping(canvas, new Point(leftPosition, Canvas.GetTop(pieDescTextBlock)), pieDescTextBlock);
 
                         // The slice is always added. Its number, arrow and line are added only
                         // when the number does not clash with an earlier one, so crowded slices
