@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.CommonWpfControls
 
 		public static readonly DependencyProperty ShowProjectNameOnlyProperty =
 			DependencyProperty.Register("ShowProjectNameOnly", typeof(bool),
-			typeof(BreadCrumbBarControl), new UIPropertyMetadata(false));
+			typeof(BreadCrumbBarControl), new UIPropertyMetadata(false, new PropertyChangedCallback(OnShowProjectNameOnlyPropertyChanged)));
 
 		public static readonly DependencyProperty ShowDefaultFontColorProperty =
 			DependencyProperty.Register("ShowDefaultFontColor", typeof(bool), typeof(BreadCrumbBarControl));
@@ -235,12 +235,24 @@ namespace Belridor.Gulliver.CommonWpfControls
 		private static void OnFullPathPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			BreadCrumbBarControl crumbBarControl = d as BreadCrumbBarControl;
-			if (crumbBarControl != null)
+			if (crumbBarControl != null && crumbBarControl.ModelViewCollection.Count == 0)
 			{
 				// Writes the field directly, so ModelViewBaseFullPath does not raise
 				// PropertyChanged here, and then measures the new text.
-				crumbBarControl.modelViewBaseFullPath = e.NewValue.ToString();
+				crumbBarControl.modelViewBaseFullPath = (string)e.NewValue;
 				crumbBarControl.GenerateStringArrayOnSizeChanged();
+			}
+		}
+
+		/// <summary>
+		/// Called when the ShowProjectNameOnly property value changes. It decides whether the
+		/// project model view stands in for a root area, so the chain is rebuilt.
+		/// </summary>
+		private static void OnShowProjectNameOnlyPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			if (d is BreadCrumbBarControl)
+			{
+				(d as BreadCrumbBarControl).UpdateModelViewCollection();
 			}
 		}
 
