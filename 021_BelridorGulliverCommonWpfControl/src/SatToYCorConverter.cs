@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             sat = (sat * 138) / 239;
             if (sat - 6.5 < 0)
             {
-                return 0;
+                return 0.0;
             }
             return sat - 6.5;
         }
