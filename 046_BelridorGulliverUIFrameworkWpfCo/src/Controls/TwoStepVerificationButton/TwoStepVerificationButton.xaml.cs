@@ -224,6 +224,9 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Controls.TwoStepVerificationButt
         /// </summary>
         private void SubscribeToUIEvents()
         {
+            RemoveHandler(Mouse.PreviewMouseDownOutsideCapturedElementEvent, new MouseButtonEventHandler(HandleClickOutsideOfControl));
+            RemoveHandler(Mouse.LostMouseCaptureEvent, new MouseEventHandler(HandleLostMouseCaptured));
+            RemoveHandler(Keyboard.PreviewKeyDownEvent, new KeyEventHandler(HandleKeyboardKeyDown));
             AddHandler(Mouse.PreviewMouseDownOutsideCapturedElementEvent, new MouseButtonEventHandler(HandleClickOutsideOfControl), true);
             AddHandler(Mouse.LostMouseCaptureEvent, new MouseEventHandler(HandleLostMouseCaptured), false);
             AddHandler(Keyboard.PreviewKeyDownEvent, new KeyEventHandler(HandleKeyboardKeyDown), true);
