@@ -2310,12 +2310,12 @@ namespace Belridor.Gulliver.CommonWpfControls
                         if (SetFocusOnAddRow || isEnterPressed || isTabPressed)
                         {
                             int columnIndex = 0;
-                            // Enter keeps the current column's DisplayIndex and Tab moves to the
-                            // next one; other adds use the first column. The result goes to
-                            // GetCell, which counts positions in Columns.
+                            // Enter keeps the current column's position in Columns and Tab moves
+                            // to the next one, as the edit-ending handler does; other adds use the
+                            // first column. The result goes to GetCell, which counts positions in Columns.
                             if (CurrentColumn != null && (isEnterPressed || isTabPressed))
                             {
-                                columnIndex = isEnterPressed ? CurrentColumn.DisplayIndex : CurrentColumn.DisplayIndex + 1;
+                                columnIndex = isEnterPressed ? Columns.IndexOf(CurrentColumn) : Columns.IndexOf(CurrentColumn) + 1;
                             }
 
                             DataGridCell addedCell = GetCell(selectedRowIndex, columnIndex, true);
