@@ -137,6 +137,10 @@ namespace Belridor.Gulliver.TelsaTra
             }
         }
 
+        /// <summary>
+        /// The token passed to Task.Run only stops the read from starting if it is already
+        /// cancelled; once started, the read and parse run to the end.
+        /// </summary>
         private async Task<List<BackupProjectDetails>> ReadAllProjectDetails(CancellationToken cancellationToken)
         {
             List<BackupProjectDetails> projectsDetailsList = await Task.Run(() =>
@@ -161,17 +165,10 @@ namespace Belridor.Gulliver.TelsaTra
                 // The wait is given no cancellation token, so cancellation cannot interrupt
                 // waiting for the lock.
                 await semaphoreSlimLock.WaitAsync();
-                // The token passed to Task.Run only stops the read from starting if it is already
-                // cancelled; once started, the read and parse run to the end.
-                IEnumerable<BackupProjectDetails> projectsDetailsList = await Task.Run(() =>
-                    JsonConvert.DeserializeObject<List<BackupProjectDetails>>(File.ReadAllText(this.filePath)), cancellationToken);
-                // A null parse result yields an empty list; otherwise matching ignores case, so
-                // "Ab" and "aB" name the same user. The Where is evaluated lazily after the lock
-                // is released, over a list already in memory.
-                return projectsDetailsList != null
-                    ? projectsDetailsList.Where(projectData =>
-                    userId.Equals(projectData.UserId, StringComparison.OrdinalIgnoreCase))
-                    : new List<BackupProjectDetails>();
+                // A null parse result yields an empty list; matching ignores case, so "Ab" and "aB"
+                // name the same user. The Where is evaluated lazily after the lock is released, over
+                // a list already in memory.
+                return FilterByUser(await this.ReadAllProjectDetails(cancellationToken), userId, true);
             }
             finally
             {

@@ -1,5 +1,4 @@
 using System.Globalization;
-using Belridor.CodeGen.ModelBridj;
 using Xunit;
 
 namespace Belridor.CodeGen.ModelBridj.Tests;
@@ -12,22 +11,15 @@ public class Issue118MendsTests_h4
     [Fact]
     public void AFractionalValueIsWrittenWithAPointUnderACommaCulture()
     {
-        string root = Path.Combine(Path.GetTempPath(), "modelbridj-" + Guid.NewGuid().ToString("N"));
-        string source = Path.Combine(AppContext.BaseDirectory, "example");
-        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-        {
-            string target = Path.Combine(root, Path.GetRelativePath(source, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target)!);
-            File.Copy(file, target);
-        }
-        string fixtures = Path.Combine(root, "InfoObjectsData", "Data", "fixtures.jsonc");
+        string root = ModelBridjTests.CopyExample();
+        string fixtures = Path.Combine(ModelBridjTests.DataPath(root), "fixtures.jsonc");
         File.WriteAllText(fixtures, File.ReadAllText(fixtures).Replace("\"watts\": 40", "\"watts\": 7.5"));
 
         CultureInfo before = CultureInfo.CurrentCulture;
         try
         {
             CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-            Program.Main([Path.Combine(root, "InfoObjectsData", "Data"), root]);
+            ModelBridjTests.Run(root);
         }
         finally
         {

@@ -8,7 +8,7 @@ namespace Belridor.CodeGen.ModelBridj.Tests;
 public class ModelBridjTests
 {
     /// <summary>A fresh copy of the README's example tree, since every run rewrites it.</summary>
-    private static string CopyExample()
+    internal static string CopyExample()
     {
         string source = Path.Combine(AppContext.BaseDirectory, "example");
         string root = Path.Combine(Path.GetTempPath(), "modelbridj-" + Guid.NewGuid().ToString("N"));
@@ -21,9 +21,9 @@ public class ModelBridjTests
         return root;
     }
 
-    private static string DataPath(string root) => Path.Combine(root, "InfoObjectsData", "Data");
+    internal static string DataPath(string root) => Path.Combine(root, "InfoObjectsData", "Data");
 
-    private static void Run(string root) => Program.Main([DataPath(root), root]);
+    internal static void Run(string root) => Program.Main([DataPath(root), root]);
 
     private static void Edit(string root, string relativePath, string oldText, string newText)
     {

@@ -1,28 +1,15 @@
 using Belridor.Gulliver.CommonServices;
-using Belridor.Gulliver.Infrastructure.myBelridorService;
-using Belridor.Gulliver.Infrastructure.myBelridorService.AuthenticationService;
 using Belridor.Gulliver.TelsaTra.Dto;
 using Xunit;
 
 namespace Belridor.Gulliver.TelsaTra.Tests;
 
 /// <summary>
-/// Issue 118: the last poll of an artifact version decides whether it is uploaded.
+/// Issue 118: the last poll of an artifact version decides whether it is uploaded. Part of TelsaTraTests, whose
+/// constructor signs a user in and builds the containers.
 /// </summary>
-public class Issue118MendsTests_h4 : IClassFixture<ServiceFolder>, IDisposable
+public partial class TelsaTraTests
 {
-    private readonly ServiceFolder folder;
-
-    public Issue118MendsTests_h4(ServiceFolder folder)
-    {
-        this.folder = folder;
-        CommonServicesContainer.Init();
-        Assert.Equal(AuthenticationResult.AuthenticationSuccess, UserManager.Instance.AuthenticateNewUser());
-        TelsaTraContainer.Init();
-    }
-
-    public void Dispose() => UserManager.Instance.RemoveUserDetail();
-
     [Fact]
     public async Task AVersionUploadedByTheLastPollCountsAsUploaded()
     {

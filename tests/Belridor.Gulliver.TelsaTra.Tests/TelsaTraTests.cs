@@ -79,7 +79,7 @@ public sealed class ServiceFolder : IDisposable
 /// Each cloud API family of 024 as the program joins it: the clients from TelsaTraContainer, the
 /// addresses from ApiConstants, the signed-in user's token, against the stand-ins on loopback.
 /// </summary>
-public class TelsaTraTests : IClassFixture<ServiceFolder>, IDisposable
+public partial class TelsaTraTests : IClassFixture<ServiceFolder>, IDisposable
 {
     private readonly ServiceFolder folder;
 

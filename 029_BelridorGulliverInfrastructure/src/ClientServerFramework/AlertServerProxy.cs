@@ -155,15 +155,7 @@ namespace Belridor.Gulliver.Infrastructure.ClientServerFramework
                 // failures while already disconnected stay silent.
                 if (gotConnectionToServer)
                 {
-                    if (null != AlertServerConnectionStatusChangedEvent)
-                    {
-                        foreach (AlertServerConnectionStatusChangedEventHandler handler in
-                            AlertServerConnectionStatusChangedEvent.GetInvocationList())
-                        {
-                            ThreadPool.QueueUserWorkItem(_ => handler(
-                            AlertClientConnectionStatus.Disconnected));
-                        }
-                    }
+                    RaiseConnectionStatusChanged(AlertClientConnectionStatus.Disconnected);
 
                     gotConnectionToServer = false;
                 } 
@@ -180,15 +172,7 @@ namespace Belridor.Gulliver.Infrastructure.ClientServerFramework
             {
                 if (!gotConnectionToServer)
                 {
-                    if(null != AlertServerConnectionStatusChangedEvent)
-                    { 
-                        foreach (AlertServerConnectionStatusChangedEventHandler handler in
-                            AlertServerConnectionStatusChangedEvent.GetInvocationList())
-                        {
-                            ThreadPool.QueueUserWorkItem(_ => handler(
-                            AlertClientConnectionStatus.Connected));
-                        }
-                    }
+                    RaiseConnectionStatusChanged(AlertClientConnectionStatus.Connected);
                     
                     gotConnectionToServer = true;
                 } 
@@ -257,15 +241,7 @@ namespace Belridor.Gulliver.Infrastructure.ClientServerFramework
 
                 if (gotConnectionToServer)
                 {
-                    if (null != AlertServerConnectionStatusChangedEvent)
-                    {
-                        foreach (AlertServerConnectionStatusChangedEventHandler handler in
-                            AlertServerConnectionStatusChangedEvent.GetInvocationList())
-                        {
-                            ThreadPool.QueueUserWorkItem(_ => handler(
-                            AlertClientConnectionStatus.Disconnected));
-                        }
-                    }
+                    RaiseConnectionStatusChanged(AlertClientConnectionStatus.Disconnected);
 
                     gotConnectionToServer = false;
                 }
@@ -362,6 +338,22 @@ namespace Belridor.Gulliver.Infrastructure.ClientServerFramework
                 if (dataContractBehavior != null)
                 {
                     dataContractBehavior.MaxItemsInObjectGraph = int.MaxValue;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Queues each handler of AlertServerConnectionStatusChangedEvent on the thread pool, so
+        /// handlers run asynchronously to the proxy code that detected the change.
+        /// </summary>
+        private void RaiseConnectionStatusChanged(AlertClientConnectionStatus connectionStatus)
+        {
+            if (null != AlertServerConnectionStatusChangedEvent)
+            {
+                foreach (AlertServerConnectionStatusChangedEventHandler handler in
+                    AlertServerConnectionStatusChangedEvent.GetInvocationList())
+                {
+                    ThreadPool.QueueUserWorkItem(_ => handler(connectionStatus));
                 }
             }
         }
