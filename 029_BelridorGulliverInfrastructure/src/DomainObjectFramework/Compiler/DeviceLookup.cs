@@ -2,7 +2,8 @@
  * Keeps two in-memory tables: one maps each domain object on a device to its object type, device,
  * component number and optional system ID, and the other holds the last component number issued
  * per processor. The first use of Instance creates the single instance and loads both tables from
- * the project database. During a compile, OnBeforeCompile empties both tables, and callers record
+ * the project database. During a compile, OnBeforeCompile empties the device lookup table and
+ * reloads the processor counters, and callers record
  * rows with Add, query them, and draw new numbers with GetNextComponentNumber. OnAfterCompile
  * calls Save, which deletes the stored rows for the systems in TransferToSystemsList, inserts the
  * in-memory rows, removes duplicates in the database and writes the processor counters back.
@@ -245,7 +246,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
             DataRow[] dataRows;
             // The filter reads, for example, "ObjectID=42 AND DeviceObjectID=7". The G format and
             // invariant culture keep the numbers as plain digits with no group separators.
-            dataRows = instance.DeviceLookupDataTable.Select(String.Format(CultureInfo.InvariantCulture, "{0}={1:G} AND {2}={3:G}", domainObjectIdColumnName, domainObjectId, deviceIdColumnName, deviceId));
+            dataRows = Instance.DeviceLookupDataTable.Select(String.Format(CultureInfo.InvariantCulture, "{0}={1:G} AND {2}={3:G}", domainObjectIdColumnName, domainObjectId, deviceIdColumnName, deviceId));
 
             if (dataRows.Length > 0)
             {
@@ -456,9 +457,11 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
         public static void Reset()
         {
             // Clear removes the rows outright rather than marking them deleted. Until rows are
-            // added or loaded again, lookups find nothing and GetNextComponentNumber throws.
+            // added or loaded again, lookups find nothing. The processor counter rows are reloaded
+            // from the database, so GetNextComponentNumber continues from the stored numbers.
             Instance.DeviceLookupDataTable.Clear();
             Instance.ProcessorLastComponentNumberDataTable.Clear();
+            LoadProcessorLastComponentNumberTable();
         }
 
         #region private methods
@@ -618,7 +621,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
         
         public override void OnBeforeCompile()
         {
-            // Empties both tables at the start of a compile.
+            // Empties the device lookup table and reloads the processor counters at the start of
+            // a compile.
             Reset();
         }
 
