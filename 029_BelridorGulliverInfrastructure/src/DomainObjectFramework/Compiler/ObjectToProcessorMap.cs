@@ -81,7 +81,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
         #region Singleton
         /// <summary>
         /// First access constructs the instance and calls Load, so callers get a map already read
-        /// from the database. The null check and construction run before any lock is taken.
+        /// from the database. Construction and Load run under the writer lock, after a second null
+        /// check, so threads that find no instance at once create and load it only once.
         /// </summary>
         public static ObjectToProcessorMap Instance
         {
@@ -89,8 +90,35 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
             {
                 if (instance == null)
                 {
-                    instance = new ObjectToProcessorMap();
-                    Load();
+                    LockCookie lockCookie = new LockCookie();
+                    bool lockWasHeld = readerWriterLock.IsReaderLockHeld;
+                    if (lockWasHeld)
+                    {
+                        lockCookie = readerWriterLock.UpgradeToWriterLock(Timeout.Infinite);
+                    }
+                    else
+                    {
+                        readerWriterLock.AcquireWriterLock(Timeout.Infinite);
+                    }
+                    try
+                    {
+                        if (instance == null)
+                        {
+                            instance = new ObjectToProcessorMap();
+                            Load();
+                        }
+                    }
+                    finally
+                    {
+                        if (lockWasHeld)
+                        {
+                            readerWriterLock.DowngradeFromWriterLock(ref lockCookie);
+                        }
+                        else
+                        {
+                            readerWriterLock.ReleaseWriterLock();
+                        }
+                    }
                 }
                 return instance;
             }
