@@ -619,7 +619,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
                     {
                         foreach (var processorId in processorIds)
                         {
-                            if (systemInfo.Value.Processors.ContainsKey((byte)processorId))
+                            if (systemInfo.Value.Processors.ContainsKey((byte)processorId) &&
+                                !uniqueSystemAddresses.Contains((ushort)systemInfo.Key))
                             {
                                 uniqueSystemAddresses.Add((ushort)systemInfo.Key);
                             }
@@ -1547,9 +1548,9 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
                     SystemsInfoDictionary.Clear();
                 }
                 // Reset takes the write lock again, which the recursive lock policy allows. It
-                // runs while IsNonDatabaseMode is still true.
-                Reset();
+                // runs after IsNonDatabaseMode is cleared, so the database rows are reloaded.
                 IsNonDatabaseMode = false;
+                Reset();
             }
             finally
             {
