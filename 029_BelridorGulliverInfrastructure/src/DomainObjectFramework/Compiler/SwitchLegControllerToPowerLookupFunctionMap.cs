@@ -55,9 +55,28 @@ public class SwitchLegControllerToPowerLookupFunctionMap
             // if it were still null, the getter would call Load again without end.
             if (instance == null)
             {
-                instance = new SwitchLegControllerToPowerLookupFunctionMap();
-                // Have to call Load AFTER instance
-                SwitchLegControllerToPowerLookupFunctionMap.Load();
+                LockCookie lockCookie = new LockCookie();
+                bool lockWasHeld = readerWriterLock.IsReaderLockHeld;
+                if (lockWasHeld)
+                    lockCookie = readerWriterLock.UpgradeToWriterLock(Timeout.Infinite);
+                else
+                    readerWriterLock.AcquireWriterLock(Timeout.Infinite);
+                try
+                {
+                    if (instance == null)
+                    {
+                        instance = new SwitchLegControllerToPowerLookupFunctionMap();
+                        // Have to call Load AFTER instance
+                        SwitchLegControllerToPowerLookupFunctionMap.Load();
+                    }
+                }
+                finally
+                {
+                    if (lockWasHeld)
+                        readerWriterLock.DowngradeFromWriterLock(ref lockCookie);
+                    else
+                        readerWriterLock.ReleaseWriterLock();
+                }
             }
             return instance;
         }
@@ -154,8 +173,8 @@ public class SwitchLegControllerToPowerLookupFunctionMap
     public static ReadOnlyCollection<MultiplierAndPowerLookupFunctionPair> GetMultiplierAndPowerLookupFunctionsForSwitchLeg(uint switchLegControllerId)
     {
         // On the very first use of the map, DataTable below calls Instance, which calls Load while
-        // this reader lock is held; Load then upgrades to a writer lock and downgrades back before
-        // returning here.
+        // this reader lock is held; Instance then upgrades to a writer lock around Load and
+        // downgrades back before returning here.
         readerWriterLock.AcquireReaderLock(Timeout.Infinite);
         try
         {
