@@ -63,7 +63,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
             {
                 this.availableIds.Clear();
             }
-            this.idQueueLock = new object();
         }
 
         public void Save()
