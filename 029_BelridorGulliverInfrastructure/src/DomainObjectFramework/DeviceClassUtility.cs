@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
             if (uint.TryParse(deviceClassInHexFormat, System.Globalization.NumberStyles.HexNumber, null, out deviceClassInt))
             {
                 var maskedDeviceClass = MaskDeviceClass(deviceClassInt);
-                if (Enum.IsDefined(typeof(DeviceClass), Convert.ToInt32(maskedDeviceClass)))
+                if (Enum.IsDefined(typeof(DeviceClass), unchecked((int)maskedDeviceClass)))
                 {
                     deviceClass = (DeviceClass)maskedDeviceClass;
                 }
