@@ -299,7 +299,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
                 // when obj carries them; hardware and OS info are always compared.
                 if (firmwareInfo.DeviceBridgeOSInformation != null)
                 {
-                    return firmwareInfo.DeviceBootInformation.Equals(this.DeviceBootInformation) &&
+                    return object.Equals(firmwareInfo.DeviceBootInformation, this.DeviceBootInformation) &&
                         firmwareInfo.DeviceHardwareInformation.Equals(this.DeviceHardwareInformation) &&
                         firmwareInfo.DeviceOSInformation.Equals(this.DeviceOSInformation) &&
                         firmwareInfo.DeviceBridgeOSInformation.Equals(this.DeviceBridgeOSInformation);
