@@ -1626,12 +1626,14 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         /// </summary>
         public static DimmingCurveType GetDimmingCurve(this LoadType loadType)
         {
-            // Starts as Invalid and keeps that value for any type no branch claims, such as
-            // Incandescent or LEDZeroToTenVolt. The branches are tried in order and the first
-            // match wins.
-            DimmingCurveType dimmingCurveType = DimmingCurveType.Invalid;
+            // Starts as intensity linear power and keeps that value for any type no branch claims,
+            // such as Incandescent or LEDZeroToTenVolt. The branches are tried in order and the
+            // first match wins.
+            DimmingCurveType dimmingCurveType = DimmingCurveType.DIMMING_CURVE__INTENSITY_LINEAR_POWER;
             if ((loadType.IsDaliOrTSeries()) ||
-                (loadType.IsLEDCV()))
+                (loadType.IsLEDCV()) ||
+                (loadType == LoadType.LEDLinearPerceived) ||
+                (loadType == LoadType.LEDLinearPerceivedWhiteTune))
             {
                 // In the DALI, T-Series and LED constant-voltage branch, DALICCTOnly and
                 // LEDDALILinear get intensity linear perceived and LEDDALILinearWhiteTune gets
