@@ -486,15 +486,15 @@ public static class SmartLampFixtureTypeExtenstionMethods
             }
         }
 
-        // Invalid entries are only logged; they do not cause a false result.
+        // Invalid entries are only logged; they cause a false result only when no entry is valid.
         if (invalidVoltageTypeStrings.Any())
         {
             Log.LogWarning("Feature flag {FeatureFlagType} has some invalid voltage strings: {InvalidVoltageList}", featureFlagType, string.Join(',', invalidVoltageTypeStrings));
         }
 
-        // Returns true even when every entry was invalid. In that case the caller receives an
-        // empty list together with true.
+        // Returns false when every entry was invalid. In that case the caller receives an
+        // empty list together with false.
         enabledVoltageTypes = enabledVoltageTypesList;
-        return true;
+        return enabledVoltageTypesList.Count > 0;
     }
 }
