@@ -2,8 +2,9 @@
  * Repairs the firmware-update log folder setting at startup, but only when the
  * LogDeviceFirmwareUpdate app setting parses as true. It never reports vital errors, so all the
  * work is in Fix. Fix keeps a configured folder that already exists. In every other case it tries
- * to create the configured folder if one was named, then creates the default folder under the
- * application data directory if needed and writes the default path into the setting. Directory
+ * to create the configured folder if one was named and keeps it when that succeeds; otherwise it
+ * creates the default folder under the application data directory if needed and writes the
+ * default path into the setting. Directory
  * failures go to ExceptionProcessor at medium severity instead of being thrown.
  */
 using System;
@@ -30,10 +31,10 @@ namespace Belridor.Gulliver.Infrastructure.EnvironmentChecker
 
         public override void Fix(string key, string firmwareUpdateLogDirectoryPath)
         {
-            // bool.Parse accepts only true or false, case-insensitively, and throws otherwise. The
-            // call is outside any try block, so a malformed or missing switch setting makes the
-            // exception leave Fix.
-            bool isFirmwareUpdateLoggingEnabled = bool.Parse(GulliverConfiguration.Instance.GetAppSettingKeyValue(logDeviceFirmwareUpdateKey));
+            // bool.TryParse accepts only true or false, case-insensitively, and yields false
+            // otherwise, so a malformed or missing switch setting leaves logging disabled.
+            bool isFirmwareUpdateLoggingEnabled;
+            bool.TryParse(GulliverConfiguration.Instance.GetAppSettingKeyValue(logDeviceFirmwareUpdateKey), out isFirmwareUpdateLoggingEnabled);
 
             if (isFirmwareUpdateLoggingEnabled)
             {
@@ -55,6 +56,7 @@ namespace Belridor.Gulliver.Infrastructure.EnvironmentChecker
                         // A creation failure is reported and swallowed, so the steps below still
                         // run.
                         Directory.CreateDirectory(firmwareUpdateLogDirectoryPath);
+                        return;
                     }
                     catch (Exception exception)
                     {
