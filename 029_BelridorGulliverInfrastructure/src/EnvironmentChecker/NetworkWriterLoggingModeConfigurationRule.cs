@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.Infrastructure.EnvironmentChecker
                 return;
             }
 
-            actualValue = actualValue.ToUpper();
+            actualValue = actualValue.ToUpperInvariant();
             string[] setOfValuesSeperatedBycomma = actualValue.Split(',');
 
             for (int index = 0; index < setOfValuesSeperatedBycomma.Length; index++)
