@@ -77,6 +77,11 @@ namespace Belridor.Gulliver.Infrastructure.EnvironmentChecker
                     result = defaultValue;
                     GulliverConfiguration.Instance.UpdateAppSettingKeyValuePair(configKey, defaultValue.ToString());
                 }
+                catch (OverflowException)
+                {
+                    result = defaultValue;
+                    GulliverConfiguration.Instance.UpdateAppSettingKeyValuePair(configKey, defaultValue.ToString());
+                }
             }
             return result;
         }
