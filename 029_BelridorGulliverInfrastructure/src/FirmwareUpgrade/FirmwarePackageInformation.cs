@@ -37,6 +37,7 @@ namespace Belridor.Gulliver.Infrastructure.FirmwareUpgrade
                 if (firmwareFilePath != value)
                 {
                     firmwareFilePath = value;
+                    NotifyPropertyChanged(nameof(FirmwareFilePath));
                 }
             }
         }
