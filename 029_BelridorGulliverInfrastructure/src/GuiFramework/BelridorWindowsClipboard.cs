@@ -55,7 +55,22 @@ namespace Belridor.Gulliver.Infrastructure.GuiFramework
         {
             int hwnd = 0;
             GetWindowThreadProcessId(GetOpenClipboardWindow(), out hwnd);
-            return System.Diagnostics.Process.GetProcessById(hwnd).ProcessName;
+            if (hwnd == 0)
+            {
+                return string.Empty;
+            }
+            try
+            {
+                return System.Diagnostics.Process.GetProcessById(hwnd).ProcessName;
+            }
+            catch (ArgumentException)
+            {
+                return string.Empty;
+            }
+            catch (InvalidOperationException)
+            {
+                return string.Empty;
+            }
         }
 
         /// <summary>
