@@ -9,7 +9,7 @@ using System.Windows.Markup;
 
 namespace Belridor.Gulliver.Infrastructure.GuiFramework
 {
-    [ContentProperty("BindingSource")]
+    [ContentProperty("BindingTarget")]
     public class CLRPropertyBindingSource : Freezable
     {
         //CLRPropertyBindingExtension is going to bind to this DependencyProperty
