@@ -113,6 +113,8 @@ namespace Belridor.Gulliver.Infrastructure.GuiFramework
             }
             // Convert.ToInt32 rounds to the nearest integer with halves to even, so 12.5 becomes
             // 12 and 13.5 becomes 14. Unlisted control types return the initial -1.
+            if (double.IsNaN(levelValue) || levelValue > int.MaxValue || levelValue < int.MinValue)
+                return -1;
             return System.Convert.ToInt32(levelValue);
         }
 
