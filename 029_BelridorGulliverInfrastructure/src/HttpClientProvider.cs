@@ -241,6 +241,7 @@ namespace Belridor.Gulliver.Infrastructure
             // is never turned into a cancelled event.
             if (!response.IsSuccessStatusCode)
             {
+                response.Dispose();
                 throw new DownloadFileException($"Downloading failed. The request to read {uri} returned with HTTP status code {response.StatusCode}");
             }
 
@@ -257,6 +258,7 @@ namespace Belridor.Gulliver.Infrastructure
             if (this.DownloadProgressEventHandler != null && !total.HasValue)
             {
                 Log.LogInformation("ContentLength for {Uri} is null", uri);
+                response.Dispose();
                 return;
             }
 
@@ -297,10 +299,10 @@ namespace Belridor.Gulliver.Infrastructure
                             }
 
                             // The read has usually finished by now. If the delay won and the
-                            // connectivity check passed, Result waits here for the read. A failed
-                            // read is rethrown as an AggregateException, which the general catch
-                            // logs and rethrows.
-                            result = task.Result;
+                            // connectivity check passed, the await waits here for the read. A
+                            // cancelled read surfaces as OperationCanceledException, and any other
+                            // failed read is logged and rethrown by the general catch.
+                            result = await task;
                             // A zero-byte read marks the end of the stream and ends the loop.
                             if (result > 0)
                             {
@@ -323,11 +325,10 @@ namespace Belridor.Gulliver.Infrastructure
                     }
                 }
 
-                // Completion is raised only when the last computed percentage is exactly 100. That
-                // needs a progress handler and every announced byte received. Without a progress
-                // handler the percentage stays 0, so no completion event is raised even for a full
-                // download.
-                if (percentage ==  maxPercentage)
+                // Completion is raised when the last computed percentage is exactly 100, or when
+                // every announced byte was received. Without a progress handler the percentage
+                // stays 0, so the byte count decides.
+                if (percentage ==  maxPercentage || (total.HasValue && totalRead == total.Value))
                 {
                     this.RaiseDownLoadCompleted(new ProgressChangedEvent { Status = DownloadingStatus.Downloaded });
                 }
@@ -359,6 +360,10 @@ namespace Belridor.Gulliver.Infrastructure
                 // try, is logged and rethrown unchanged.
                 Log.LogError(ex);
                 throw;
+            }
+            finally
+            {
+                response.Dispose();
             }
         }
 
