@@ -28,6 +28,7 @@ namespace Belridor.Gulliver.Infrastructure.Installer
             //Opening specific Registry Path
             RegistryKey uninstallregkey = Registry.LocalMachine.OpenSubKey(regPath, false);
             String[] displaynames = uninstallregkey.GetSubKeyNames();
+            uninstallregkey.Close();
 
             List<InstallerVersion> ListOfVersions = new List<InstallerVersion>();
             foreach (String name in displaynames)
@@ -48,6 +49,7 @@ namespace Belridor.Gulliver.Infrastructure.Installer
                         ListOfVersions.Add(installerVersion);
                     }
                 }
+                uninstallSubRegkey.Close();
             }
 
             // Comparing v2 to v1 reverses the natural order, so 2.1 sorts before 1.9.
