@@ -132,20 +132,36 @@ internal class ProcessorCommunicator
         Socket socket = BindToLocalPort(localIPAddress, new List<int> { multicastPort });
         IPAddress multicastIPAddress = IPAddress.Parse(multicastIPAddressText);
 
-        // Must come after the bind, because JoinMulticastGroup reads the socket's LocalEndPoint,
-        // which is set by Bind.
-        JoinMulticastGroup(socket, multicastIPAddress);
+        DiscoveryReceiveThreadData data = null;
+        Thread t = null;
+        try
+        {
+            // Must come after the bind, because JoinMulticastGroup reads the socket's LocalEndPoint,
+            // which is set by Bind.
+            JoinMulticastGroup(socket, multicastIPAddress);
 
-        DiscoveryReceiveThreadData data = new(socket, timeout);
-        // A background thread does not keep the process alive if the app exits during the receive
-        // window.
-        Thread t = new (DiscoveryReceiveThreadRoutine) { IsBackground = true };
+            data = new(socket, timeout);
+            // A background thread does not keep the process alive if the app exits during the receive
+            // window.
+            t = new (DiscoveryReceiveThreadRoutine) { IsBackground = true };
 
-        // The thread starts before the request is sent, so the receive window already covers the
-        // time replies arrive.
-        t.Start(data);
+            // The thread starts before the request is sent, so the receive window already covers the
+            // time replies arrive.
+            t.Start(data);
 
-        Send(socket, multicastIPAddress, discoveryCommand);
+            Send(socket, multicastIPAddress, discoveryCommand);
+        }
+        catch
+        {
+            if (t != null && t.IsAlive)
+            {
+                t.Join();
+            }
+
+            data?.Dispose();
+            socket.Close();
+            throw;
+        }
 
         // Join blocks until the receive thread ends. The thread always sets ReceiveCompleteEvent
         // in its finally block, so this returns after about the timeout window.
@@ -178,6 +194,9 @@ internal class ProcessorCommunicator
 
         // Make sure any previous processor discoverer is stopped.
         this.StopProcessorDiscovery();
+
+        // Getting ready for this round, so WaitOne blocks until a device is accepted.
+        this.discoveryWaitHandle.Reset();
 
         // A new discoverer is created for every search, after any previous one has been
         // unsubscribed and disposed.
@@ -220,12 +239,9 @@ internal class ProcessorCommunicator
                 // Discovery is stopped before signaling, so no later device can overwrite the
                 // record the waiter is about to read.
                 this.StopProcessorDiscovery();
-                // Set releases the thread blocked in WaitOne. The Reset that follows makes the
-                // next search's WaitOne block again.
+                // Set releases the thread blocked in WaitOne. The handle stays signaled until the
+                // next search resets it.
                 this.discoveryWaitHandle.Set();
-
-                // Getting ready for the next round.
-                this.discoveryWaitHandle.Reset();
             }
         }
     }
@@ -476,7 +492,8 @@ internal class ProcessorCommunicator
             }
             catch (SocketException ex)
             {
-                if (attemptNumber < maxAttempts)
+                socket?.Close();
+                if (attemptNumber < maxAttempts - 1)
                 {
                     Log.LogInformation(
                         "BindToLocalPort. Socket creation attempt number= {AttemptNumber} and port number = {LocalPort}",
