@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.Infrastructure
                     Log.Log( logLevel, "Corruption Type : Preset Absent" );
                     foreach( DataRow row in corruptionObjects.Tables[4].Rows )
                     {
-                        Log.Log( logLevel, $"Preset ID : {row[ObjectTypeColumnName]}{Environment.NewLine}" +
+                        Log.Log( logLevel, $"Preset ID : {row[PresetIDColumnName]}{Environment.NewLine}" +
                         $" Parent ProgrammingModel ID : {row[ProgrammingModelIDColumnName]}, Parent Type : {row[ObjectTypeColumnName]}" );
                     }
                 }
