@@ -23,11 +23,11 @@ namespace Belridor.Gulliver.Infrastructure.ProgressNotifier
         private System.Timers.Timer timer;
         private const long DefaultTimeInterval = 1000;
         /// <summary>
-        /// Static, so every ProgressNotifier instance shares it. A tick running on one notifier
-        /// makes the others skip their ticks. Stopping one notifier leaves syncpoint at -1, which
-        /// blocks ticks for all of them until a StartCrawler call resets it.
+        /// Per instance, so a tick running on one notifier does not make others skip their ticks.
+        /// Stopping one notifier leaves its own syncpoint at -1, which blocks only its ticks
+        /// until a StartCrawler call resets it.
         /// </summary>
-        private static int syncpoint = 0; // Prevents from reentry if FSM work is long running
+        private int syncpoint = 0; // Prevents from reentry if FSM work is long running
 
         /// <summary>
         /// Timer event handler method for inherating class.
