@@ -56,15 +56,18 @@ namespace Belridor.Gulliver.Infrastructure
 
             // Also catches holders whose window title does not show the path: if any process holds
             // this path's mutex, the 1 ms wait fails.
+            Mutex heldMutex = mutex;
             bool isLockFileAcquired = GetLock(filePath);
             if (!isLockFileAcquired)
             {
+                mutex = heldMutex;
                 return false;
             }
 
             // The probe only tests availability and drops the mutex it just took, so the caller
             // still has to call OnProjectOpen to hold it.
             ReleaseLock();
+            mutex = heldMutex;
 
             return true;
         }
@@ -138,6 +141,7 @@ namespace Belridor.Gulliver.Infrastructure
             {
                 // Clearing the field on failure stops ReleaseLock from calling ReleaseMutex on a
                 // mutex this thread does not own, which throws.
+                mutex.Close();
                 mutex = null;
             }
 
