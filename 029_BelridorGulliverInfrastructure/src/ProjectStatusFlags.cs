@@ -292,6 +292,7 @@ namespace Belridor.Gulliver.Infrastructure
             if( DatabaseConnection == DatabaseConnection.RuntimeProject )
             {
                 //No recovery possible on Runtime project.  Reset the flags (and bits) to disable any recovery prompt.
+                UpdateNeedsSaveDB();
                 SetRecoveryNotNeeded();
             }
             else
