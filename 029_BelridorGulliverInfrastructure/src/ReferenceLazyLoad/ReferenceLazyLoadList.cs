@@ -187,7 +187,8 @@ namespace Belridor.Gulliver.Infrastructure.ReferenceLazyLoad
         /// </summary>
         public T Find(Predicate<ReferenceLazyLoad<I, E, T>> match)
         {
-            return list.Find(match).Value;
+            ReferenceLazyLoad<I, E, T> found = list.Find(match);
+            return ReferenceEquals(found, null) ? default(T) : found.Value;
         }
 
         /// <summary>
@@ -216,7 +217,8 @@ namespace Belridor.Gulliver.Infrastructure.ReferenceLazyLoad
 
         public T FindLast(Predicate<ReferenceLazyLoad<I, E, T>> match)
         {
-            return list.FindLast(match).Value;
+            ReferenceLazyLoad<I, E, T> found = list.FindLast(match);
+            return ReferenceEquals(found, null) ? default(T) : found.Value;
         }
 
         public int FindLastIndex(Predicate<ReferenceLazyLoad<I, E, T>> match)
@@ -499,7 +501,7 @@ namespace Belridor.Gulliver.Infrastructure.ReferenceLazyLoad
         int IList.Add(object value)
         {
             list.Add((ReferenceLazyLoad<I, E, T>)value);
-            return list.Count;
+            return list.Count - 1;
         }
 
         void IList.Clear()
