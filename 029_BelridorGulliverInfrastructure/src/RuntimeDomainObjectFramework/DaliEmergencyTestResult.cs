@@ -181,7 +181,15 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + FunctionTestTimeStamp.GetHashCode();
+                hash = hash * 31 + DurationTestTimeStamp.GetHashCode();
+                hash = hash * 31 + FunctionTestResult.GetHashCode();
+                hash = hash * 31 + DurationTestResult.GetHashCode();
+                return hash;
+            }
         }
 
         /// <summary>
