@@ -101,7 +101,14 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = (hash * 31) + this.processorUpTime.GetHashCode();
+                hash = (hash * 31) + this.errorCount.GetHashCode();
+                hash = (hash * 31) + this.causeOfLastProcessorReset.GetHashCode();
+                return hash;
+            }
         }
 
         #endregion
