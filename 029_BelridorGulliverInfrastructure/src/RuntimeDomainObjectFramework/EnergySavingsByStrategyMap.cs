@@ -80,7 +80,14 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            int hash = 17;
+            SavingsByStrategyExtensions.AsList(SavingsByStrategyTypes.All).ForEach(sT =>
+            {
+                uint value;
+                TryGetValue(sT, out value);
+                hash = unchecked(hash * 31 + value.GetHashCode());
+            });
+            return hash;
         }
     }
 }
