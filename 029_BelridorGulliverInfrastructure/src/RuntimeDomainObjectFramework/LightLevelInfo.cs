@@ -51,8 +51,11 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 
         public override int GetHashCode()
         {
-            // Returns the hash from object, not one built from Level and OriginatorFeature.
-            return base.GetHashCode();
+            // Built from Level and OriginatorFeature so that equal instances share a hash.
+            unchecked
+            {
+                return (level.GetHashCode() * 397) ^ originatorFeature.GetHashCode();
+            }
         }
     }
 }
