@@ -50,8 +50,11 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 
         public override int GetHashCode()
         {
-            // Returns the hash from object, not one built from Level and MinLightLevelType.
-            return base.GetHashCode();
+            // Builds the hash from Level and MinLightLevelType, the same fields that Equals compares.
+            unchecked
+            {
+                return (this.Level.GetHashCode() * 397) ^ this.MinLightLevelType.GetHashCode();
+            }
         }
     }
 }
