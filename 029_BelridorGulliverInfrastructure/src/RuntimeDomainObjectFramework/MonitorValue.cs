@@ -9,6 +9,7 @@
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.HVAC;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System;
 using System.IO;
@@ -105,11 +106,16 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
             //Subsystem level check
             ushort runtimePropertyNumber = propNumber;
             Nullable<ushort> subsystemId = null;
+            Nullable<HVACFaultTypeEnum> faultType = null;
             // The stream holds a subsystem id only for property numbers that support subsystem
             // level telemetry, matching the conditional write.
             if(((RuntimePropertyNumberEnum) runtimePropertyNumber).SupportsSubsystemLevelTelemetry())
             {
                 subsystemId = reader.ReadUInt16();
+            }
+            else if ((RuntimePropertyNumberEnum)runtimePropertyNumber == RuntimePropertyNumberEnum.HVAC_FAULT_STATUS)
+            {
+                faultType = (HVACFaultTypeEnum)reader.ReadByte();
             }
            
             // The calculator type byte is read and discarded to keep the stream aligned. The
@@ -118,11 +124,15 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
             PropertyValueProviderType valueProviderType = (PropertyValueProviderType)reader.ReadEnum();
         
             // Subsystem-capable properties come back as subsystem leaves, so their equality
-            // includes the subsystem id. Everything else becomes a plain leaf with the runtime
-            // flag set.
+            // includes the subsystem id, and HVAC fault status as fault type leaves. Everything
+            // else becomes a plain leaf with the runtime flag set.
             if (((RuntimePropertyNumberEnum)runtimePropertyNumber).SupportsSubsystemLevelTelemetry())
             {
                 this.monitorIdentifier = new LeafMonitorIdentifierWithSubsystemData(subsystemId.Value, objectId, objectType, propNumber, true, valueProviderType);
+            }
+            else if (faultType.HasValue)
+            {
+                this.monitorIdentifier = new LeafMonitorIdentifierWithHVACFaultTypeData(faultType.Value, objectId, objectType, propNumber, true, valueProviderType);
             }
             else
             {
@@ -139,6 +149,10 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
             uint objectId = reader.ReadUInt32();
             ObjectType objectType = (ObjectType)reader.ReadUInt16();
             ushort propertyNumber = reader.ReadUInt16();
+            if ((RuntimePropertyNumberEnum)propertyNumber == RuntimePropertyNumberEnum.HVAC_FAULT_STATUS)
+            {
+                reader.ReadByte(); // fault type
+            }
             reader.ReadByte(); // committing calulator type
             PropertyValueProviderType valueProviderType = (PropertyValueProviderType)reader.ReadEnum();
 
@@ -193,12 +207,16 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
                 writer.Write(Convert.ToByte((this.monitorIdentifier as LeafMonitorIdentifierWithHVACFaultTypeData).FaultType));
             }
             writer.Write((byte)this.monitorIdentifier.MonitorValueCalculatorType);
-            // The provider type is written as a ushort only for leaves; a gateway composite kept
-            // by the constructor skips this field.
+            // The provider type is written as a ushort; a gateway composite kept by the
+            // constructor writes the server type of its property number.
             LeafMonitorIdentifier leafMonitorIdentifier = this.monitorIdentifier as LeafMonitorIdentifier;
             if (null != leafMonitorIdentifier)
             {
                 writer.Write((ushort)leafMonitorIdentifier.ValueProviderType);
+            }
+            else
+            {
+                writer.Write((ushort)runtimePropertyNumber.ServerType());
             }
 
             // The runtime flag picks the value encoding, with the property number cast to the
