@@ -447,8 +447,8 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
                     // 10000 to restore 0.4512, so four decimal places are the finest resolution
                     // kept. The value must be a System.Windows.Point, or the direct cast throws.
                     Point currentCIE1931Point = (Point)value;
-                    writer.Write(Math.Round(currentCIE1931Point.X * 10000));
-                    writer.Write(Math.Round(currentCIE1931Point.Y * 10000));
+                    writer.Write(Convert.ToUInt16(Math.Round(currentCIE1931Point.X * 10000)));
+                    writer.Write(Convert.ToUInt16(Math.Round(currentCIE1931Point.Y * 10000)));
                     break;
                 case RuntimePropertyNumberEnum.TargetWarmDimCurveId:
                 case RuntimePropertyNumberEnum.CurrentWarmDimCurveId:
