@@ -86,7 +86,7 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         /// <returns>Hash code</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.sceneNumber.GetHashCode() ^ this.originatorFeature.GetHashCode();
         }
         #endregion
     }
