@@ -91,7 +91,7 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (Level << 1) | (ShowShadeLevel ? 1 : 0);
         }
 
         public void WriteTo(GulliverProtocolWriter writer)
