@@ -109,6 +109,7 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
             IDeviceCommand command = null;
             try
             {
+                command = (IDeviceCommand)asynchResult.AsyncState;
                 // Order matters inside the lock. AfterExecute runs first, then isCompleted,
                 // propertyName and objectType are set before the event fires, so a handler that
                 // reads the waiter's properties sees the new values. The lock only serializes
