@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         {
             // We can't use this.GetType() == other.GetType() because then the Wildcard version of the MonitorIdentifier 
             // will never compare equal to a Wildcard monitor
-            if(other is MonitorIdentifier) return false;
+            if(other == null || other is MonitorIdentifier) return false;
 
             // Reached only when other is not a MonitorIdentifier, so a MonitorIdentifier argument
             // never equals a wildcard here, whatever its type and property. Otherwise both fields
