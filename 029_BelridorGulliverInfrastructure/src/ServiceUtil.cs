@@ -66,10 +66,9 @@ namespace Belridor.Gulliver.Infrastructure
 			{
                 if (ex is System.ServiceModel.EndpointNotFoundException)
                 {
-                    // The inner exception is cast directly. An inner exception of another type
-                    // makes the cast throw, and the outer catch then leaves the status Unknown. A
-                    // null inner exception passes through as null.
-                    System.Net.WebException webException = (System.Net.WebException)((System.ServiceModel.EndpointNotFoundException)ex).InnerException;
+                    // The inner exception is read as a web exception. An inner exception of another
+                    // type, or a null one, gives null.
+                    System.Net.WebException webException = ((System.ServiceModel.EndpointNotFoundException)ex).InnerException as System.Net.WebException;
                     SocketException socketException = webException?.InnerException as SocketException;
                     // Only an AccessDenied socket error counts as a firewall block. Every other
                     // endpoint-not-found case, including one with no socket exception, is treated
@@ -95,9 +94,9 @@ namespace Belridor.Gulliver.Infrastructure
                     content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                     content.Headers.ContentLength = postData.Length;
                     var response = httpClient.PostAsync<ByteArrayContent, HttpResponseMessage>(serviceURL + "Ping", content, CancellationToken.None).GetAwaiter().GetResult();
-                    var test = response.Content.Headers.ContentType.ToString();
-                    // The header is compared as a whole string, so only an exact match leaves the
-                    // status Unknown. Any other content type is reported as a network block.
+                    var test = response.Content.Headers.ContentType.MediaType;
+                    // Only the media type is compared, so only a JSON reply leaves the status
+                    // Unknown. Any other content type is reported as a network block.
                     if (test != "application/json")
                     {
                         serviceStatus = Services.BelridorServiceConnectionStatus.NetworkBlockingBelridorService;
