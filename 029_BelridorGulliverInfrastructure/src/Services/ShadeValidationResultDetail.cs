@@ -191,6 +191,7 @@ namespace Belridor.Gulliver.Infrastructure.Services
             foreach (var keyValue in filteredFeatures)
             {
                 var featureBase = keyValue.Value;
+                notice = null;
 
                 if (featureBase is ListNumberRangeFeature)
                 {
