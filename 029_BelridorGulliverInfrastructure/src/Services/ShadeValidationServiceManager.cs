@@ -736,7 +736,10 @@ namespace Belridor.Gulliver.Infrastructure.Services
                 }
 
                 TaskInfo taskInfoTemp;
-                this.runningValidations.TryRemove(shadeId, out taskInfoTemp);
+                if (this.runningValidations.TryGetValue(shadeId, out taskInfoTemp) && taskInfoTemp.Task == task)
+                {
+                    this.runningValidations.TryRemove(shadeId, out taskInfoTemp);
+                }
                 this.StartQueuedValidations();
 
                 if (!this.queuedValidations.Any() && !this.runningValidations.Any())
