@@ -86,9 +86,9 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         public Aggregator(string propertyName, params IEnumerable<T>[] collections)
         {
             PropertyName = propertyName;
-            // The params array is stored directly, so collections passed later through
+            // The params array is copied into a resizable list, so collections passed later through
             // UpdateCollections go into this same object.
-            this.collections = collections;
+            this.collections = new List<IEnumerable<T>>(collections);
         }
 
         /// <summary>
