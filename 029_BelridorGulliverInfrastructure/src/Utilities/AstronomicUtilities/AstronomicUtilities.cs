@@ -201,10 +201,10 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
                     break;
 
                 default:
-                    // DateTime.Now keeps the current time of day. Only its DayOfYear feeds the
-                    // calculation, while AdjustForDaylight adds the event minutes to this full
+                    // DateTime.Today is the current date at midnight. Only its DayOfYear feeds the
+                    // calculation, while AdjustForDaylight adds the event minutes to this
                     // value.
-                    dateOfEvent = DateTime.Now;
+                    dateOfEvent = DateTime.Today;
                     break;
             }
             UInt32 astronomicTime = CalculateAstronomicTimeOfDay(latitude, longitude,
@@ -653,7 +653,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
                 }
             }
             // Every month has at least four of each weekday, so the first four positions and the
-            // last three always exist. FifthWeek and FourthToLastWeek return 0 unless there are
+            // last four always exist. FifthWeek returns 0 unless there are
             // five matches, and unrecognized values also return 0, which is never a real day.
             switch (weekOfMonth)
             {
@@ -687,7 +687,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
                     return daysList[daysList.Count - 3];
 
                 case WeekOfMonth.FourthToLastWeek:
-                    if (daysList.Count > 4)
+                    if (daysList.Count >= 4)
                     {
                         return daysList[daysList.Count - 4];
                     }
