@@ -39,6 +39,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                 if (tempLen > MaxLength)
                     MaxLength = tempLen + 5;
             }
+            ss.Dispose();
             comboBox.DropDownWidth = MaxLength;
         }
     }
