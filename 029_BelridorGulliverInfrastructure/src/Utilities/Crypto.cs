@@ -168,11 +168,12 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
 
         public static byte[] Decrypt(byte[] cipherData, byte[] Key, byte[] IV)
         {
-            MemoryStream ms = new MemoryStream();
-            Aes aes = Aes.Create();
+            using MemoryStream ms = new MemoryStream();
+            using Aes aes = Aes.Create();
             aes.Key = Key;
             aes.IV = IV;
-            CryptoStream cs = new CryptoStream(ms, aes.CreateDecryptor(), CryptoStreamMode.Write);
+            using ICryptoTransform decryptor = aes.CreateDecryptor();
+            using CryptoStream cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Write);
             cs.Write(cipherData, 0, cipherData.Length);
             cs.Close();
             return ms.ToArray();
