@@ -98,7 +98,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
             return type.Name;
 
             static string removeGenericSuffix(string str) =>
-                str.Substring(0, str.IndexOf('`'));
+                str.IndexOf('`') is var i && i >= 0 ? str.Substring(0, i) : str;
         }
 
         /// <summary>
