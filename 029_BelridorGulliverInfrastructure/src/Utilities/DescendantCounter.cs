@@ -36,6 +36,9 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         // Maps root objects to their descendant counts.
         private IDictionary<T, int> descendantCounts = new Dictionary<T, int>();
 
+        // Maps root objects to the descendant objects whose Count changes are followed.
+        private IDictionary<T, ICountable> descendants = new Dictionary<T, ICountable>();
+
         // Standard INotifyPropertyChanged event.
         private event PropertyChangedEventHandler Propertychanged;
 
@@ -72,9 +75,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         private void OnItemsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             // Add and Remove update only the affected roots and then raise Count. Replace, Move,
-            // Reset and any other action empty the cache without raising anything, so Count reads
-            // 0 afterwards, and later changes from those roots are ignored because they are no
-            // longer keys.
+            // Reset and any other action detach every cached root, register the current roots
+            // again and then raise Count.
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
@@ -98,7 +100,11 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                 case NotifyCollectionChangedAction.Reset:
                 case NotifyCollectionChangedAction.Move:
                 default:
-                    descendantCounts.Clear();
+                    while (descendantCounts.Count > 0)
+                        RemoveItem(descendantCounts.Keys.First());
+                    foreach (T item in items)
+                        AddItem(item);
+                    OnPropertyChanged("Count");
                     break;
             }
         }
@@ -121,13 +127,14 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         {
             // The evaluator is called twice: once for the starting count in the cache and once for
             // the object whose Count changes are followed. It must return the same descendant each
-            // time for RemoveItem and GetOwner to find it again.
+            // time for GetOwner to find it again.
             ICountable descendant = descendantEvaluator(item);
             descendantCounts.Add(item, descendant.Count);
             item.PropertyChanged += OnItemPropertyChanged;
             var notifyDescendant = descendantEvaluator(item);
             if (notifyDescendant != null)
                 notifyDescendant.PropertyChanged += OnDescendantPropertyChanged;
+            descendants[item] = notifyDescendant;
         }
 
         /// <summary>
@@ -139,11 +146,13 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
             // Mirrors AddItem by detaching both handlers and dropping the cache entry; removing a
             // root that is not in the map is harmless because Dictionary.Remove just returns
             // false.
-            var descendant = descendantEvaluator(item);
+            ICountable descendant;
+            descendants.TryGetValue(item, out descendant);
             if (descendant != null)
                 descendant.PropertyChanged -= OnDescendantPropertyChanged;
             item.PropertyChanged -= OnItemPropertyChanged;
             descendantCounts.Remove(item);
+            descendants.Remove(item);
         }
 
         /// <summary>
@@ -162,6 +171,11 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                 if (descendantCounts.ContainsKey(item))
                 {
                     ICountable evaluator = descendantEvaluator(item);
+                    ICountable previous;
+                    if (descendants.TryGetValue(item, out previous) && previous != null)
+                        previous.PropertyChanged -= OnDescendantPropertyChanged;
+                    evaluator.PropertyChanged += OnDescendantPropertyChanged;
+                    descendants[item] = evaluator;
                     descendantCounts[item] = evaluator.Count;
                     OnPropertyChanged("Count");
                 }
@@ -267,32 +281,46 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         }
 
         /// <summary>
-        /// Walks only the descendant of the first root item; while the current element is itself an
+        /// Walks the descendants of every root item in turn; when the current element is itself an
         /// ICountable it switches to that element's enumerator, so nested countables are entered
-        /// rather than yielded, and MoveNext then advances the innermost enumerator.
+        /// rather than yielded, and resumes the outer enumerator once the nested one is exhausted.
         /// </summary>
         private class DescendantEnumerator : IEnumerator
         {
             private readonly DescendantCounter<T> descendantCounter;
             private IEnumerator enumerator;
+            private readonly Stack<IEnumerator> outer = new Stack<IEnumerator>();
+            private int rootIndex;
             public DescendantEnumerator(DescendantCounter<T> descendantCounter) => this.descendantCounter = descendantCounter;
 
             public object Current => enumerator?.Current;
 
             public bool MoveNext()
             {
-                if (enumerator == null)
+                while (true)
                 {
-                    // With no root items the walk is empty and the inner enumerator stays null, so
-                    // Current returns null.
-                    if (descendantCounter.items.Count == 0 )
-                        return false;
-                    else
-                        enumerator = descendantCounter.descendantEvaluator( descendantCounter.items.First() ).GetEnumerator();
+                    if (enumerator == null)
+                    {
+                        // With no root items left the walk ends and the inner enumerator stays null, so
+                        // Current returns null.
+                        if (rootIndex >= descendantCounter.items.Count)
+                            return false;
+                        else
+                            enumerator = descendantCounter.descendantEvaluator( descendantCounter.items[rootIndex++] ).GetEnumerator();
+                    }
+                    if (!enumerator.MoveNext())
+                    {
+                        enumerator = outer.Count > 0 ? outer.Pop() : null;
+                        continue;
+                    }
+                    if (enumerator.Current is ICountable)
+                    {
+                        outer.Push(enumerator);
+                        enumerator = ((ICountable)enumerator.Current).GetEnumerator();
+                        continue;
+                    }
+                    return true;
                 }
-                while (enumerator.Current is ICountable)
-                    enumerator = ((ICountable)enumerator.Current).GetEnumerator();
-                return enumerator.MoveNext();
             }
 
             /// <summary>
