@@ -78,6 +78,10 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         /// </summary>
         protected IDictionary<T, A> descendentAggregates = new Dictionary<T, A>();
         /// <summary>
+        /// The inner aggregator each item is currently subscribed to.
+        /// </summary>
+        private IDictionary<T, IAggregator<A>> descendentAggregators = new Dictionary<T, IAggregator<A>>();
+        /// <summary>
         /// When null, items' own PropertyChanged events are not watched at all.
         /// </summary>
         private string observedPropertyName;
@@ -101,8 +105,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
 
         private void OnItemsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // Only Add and Remove update the cache and raise the event; Replace, Move and Reset
-            // pass through without either.
+            // Add, Remove, Replace and Reset update the cache and raise the event; Move passes
+            // through without either.
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
@@ -116,6 +120,31 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                     foreach (T item in e.OldItems)
                     {
                         RemoveItem(item);
+                    }
+                    OnPropertyChanged(PropertyName);
+                    break;
+                case NotifyCollectionChangedAction.Replace:
+                    foreach (T item in e.OldItems)
+                    {
+                        RemoveItem(item);
+                    }
+                    foreach (T item in e.NewItems)
+                    {
+                        AddItem(item);
+                    }
+                    OnPropertyChanged(PropertyName);
+                    break;
+                case NotifyCollectionChangedAction.Reset:
+                    while (descendentAggregates.Count > 0)
+                    {
+                        RemoveItem(descendentAggregates.Keys.First());
+                    }
+                    foreach (var enumerable in collections)
+                    {
+                        foreach (T item in enumerable)
+                        {
+                            AddItem(item);
+                        }
                     }
                     OnPropertyChanged(PropertyName);
                     break;
@@ -133,6 +162,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                 // Takes a snapshot of the inner value; later changes arrive through
                 // OndescendentPropertyChanged.
                 descendentAggregates.Add(item, descendentAggregator.AggregatedValue);
+                descendentAggregators.Add(item, descendentAggregator);
                 if (observedPropertyName != null)
                 {
                     item.PropertyChanged += OnItemPropertyChanged;
@@ -144,9 +174,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
 
         private void RemoveItem(T item)
         {
-            // Calls the evaluator again to find the aggregator to unsubscribe from, relying on it
-            // returning the same instance as in AddItem.
-            INotifyPropertyChanged descendentAggregator = descendentEvaluator(item) as INotifyPropertyChanged;
+            // Uses the aggregator the item is currently subscribed to.
+            INotifyPropertyChanged descendentAggregator = descendentAggregators.TryGetValue(item, out var stored) ? stored : null;
             if (descendentAggregator != null)
             {
                 descendentAggregator.PropertyChanged -= OndescendentPropertyChanged;
@@ -155,6 +184,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
             // observedPropertyName was null.
             item.PropertyChanged -= OnItemPropertyChanged;
             descendentAggregates.Remove(item);
+            descendentAggregators.Remove(item);
         }
 
         private void OnItemPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -168,10 +198,11 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                 {
                     var descendentAggregator = descendentEvaluator(item) as IAggregator<A>;
                     descendentAggregates[item] = descendentAggregator.AggregatedValue;
-                    // Removing before adding keeps exactly one subscription when the evaluator
-                    // returns the same aggregator as before.
-                    descendentAggregator.PropertyChanged -= OndescendentPropertyChanged;
+                    // Removing the previous aggregator's handler before adding keeps exactly one
+                    // subscription, whether or not the evaluator returns the same aggregator.
+                    descendentAggregators[item].PropertyChanged -= OndescendentPropertyChanged;
                     descendentAggregator.PropertyChanged += OndescendentPropertyChanged;
+                    descendentAggregators[item] = descendentAggregator;
                     OnPropertyChanged(PropertyName);
                 }
             }
