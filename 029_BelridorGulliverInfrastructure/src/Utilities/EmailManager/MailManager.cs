@@ -124,13 +124,18 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.EmailManager
 
                     // Zero session and window handles are passed along with MAPI_DIALOG. The
                     // integer result is cast to MapiErrorType and is also kept in errorCode.
-                    errorCode = (MapiErrorType)MAPIMailHelper.MAPISendMail(new IntPtr(0), new IntPtr(0), mailMessage, (MAPI_DIALOG), 0);
-
-                    if (hasAttachments)
+                    try
                     {
-                        // The descriptor block is released only after MAPISendMail has returned,
-                        // because the client reads it during the call.
-                        DeallocFiles(mailMessage);
+                        errorCode = (MapiErrorType)MAPIMailHelper.MAPISendMail(new IntPtr(0), new IntPtr(0), mailMessage, (MAPI_DIALOG), 0);
+                    }
+                    finally
+                    {
+                        if (hasAttachments)
+                        {
+                            // The descriptor block is released only after MAPISendMail has returned or thrown,
+                            // because the client reads it during the call.
+                            DeallocFiles(mailMessage);
+                        }
                     }
                 }
                 finally
@@ -243,6 +248,16 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.EmailManager
         private class MapiFileDescriptor
         {
             /// <summary>
+            /// Defines the reserved
+            /// </summary>
+            public int reserved;
+
+            /// <summary>
+            /// Defines the flags
+            /// </summary>
+            public int flags;
+
+            /// <summary>
             /// Defines the position
             /// </summary>
             public int position;
@@ -256,6 +271,11 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.EmailManager
             /// Defines the name
             /// </summary>
             public string name;
+
+            /// <summary>
+            /// Defines the type
+            /// </summary>
+            public IntPtr type;
 
             /// <summary>
             /// Initializes a new instance of the <see cref="MapiFileDescriptor"/> class.
