@@ -10,6 +10,7 @@ using System.Xml;
 namespace Belridor.Gulliver.Infrastructure.Utilities.EngravingManager
 {
     /// <summary>Class containing area information</summary>
+    [System.Serializable]
     public class AreaNode : BaseObjectNode
     {
         //Constructor
