@@ -5,6 +5,7 @@
  * written by EngravingPosingNode after that position's text elements.
  */
 using System.Drawing;
+using System.Globalization;
 using System.Windows;
 using System.Xml;
 using FontStyle = System.Drawing.FontStyle;
@@ -118,9 +119,9 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.EngravingManager
             parentNode.AppendChild(node);
 
             node = mdoc.CreateElement(EngravingManagerLibraryFunctions.GetStringFromInformationType(InformationType.FontSize));
-            // float.ToString uses the current culture, so 10.5 is written as "10,5" under a
-            // culture whose decimal separator is a comma.
-            node.InnerText = this.FontSize.ToString();
+            // float.ToString uses the invariant culture here, so 10.5 is written as "10.5" on
+            // every machine.
+            node.InnerText = this.FontSize.ToString(CultureInfo.InvariantCulture);
             parentNode.AppendChild(node);
 
             node = mdoc.CreateElement(EngravingManagerLibraryFunctions.GetStringFromInformationType(InformationType.HorizontalAlignment));
