@@ -108,9 +108,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.EngravingManager
             parentNode.AppendChild(node);
             
             node = mdoc.CreateElement(EngravingManagerLibraryFunctions.GetStringFromInformationType(InformationType.FontSize));
-            // float.ToString follows the current culture, so 12.5 becomes "12,5" where the decimal
-            // separator is a comma.
-            node.InnerText = this.FontSize.ToString();
+            // Formatted with the invariant culture, so 12.5 is always written as "12.5".
+            node.InnerText = this.FontSize.ToString(System.Globalization.CultureInfo.InvariantCulture);
             parentNode.AppendChild(node);
 
             node = mdoc.CreateElement(EngravingManagerLibraryFunctions.GetStringFromInformationType(InformationType.HorizontalAlignment));
