@@ -1,6 +1,6 @@
 /*
- * A BindingList that also keeps two hash maps from each item's Id and Key to the list index it had
- * when added. This makes Get(long) and Get(string) direct lookups, while the PropertyInfo
+ * A BindingList that also keeps two hash maps from each item's Id and Key to its list index, kept
+ * in step as items are inserted and removed. This makes Get(long) and Get(string) direct lookups, while the PropertyInfo
  * overloads scan the list in order. GetPrevious and GetNext find an item by Id and return its
  * neighbour in list order. WriteToExport wraps area and room collections in Areas and Rooms
  * elements and lets each item write itself.
@@ -18,7 +18,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.EngravingManager
     public class NodeObjectCollection<T> : BindingList<T> where T : INodeObject
     {
         /// <summary>
-        /// Hold the list index recorded for each Id and Key at the moment the item was added.
+        /// Hold the list index of each Id and Key, shifted as items are inserted and removed.
         /// </summary>
         private Hashtable htIdList;
         private Hashtable htKeyList;
@@ -39,17 +39,25 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.EngravingManager
                 {
                     switch (e.ListChangedType)
                     {
-                        // Only additions update the maps. Removal and change events leave them as
+                        // Additions and removals update the maps. Change events leave them as
                         // they are.
                         case ListChangedType.ItemAdded:
                             {
                                 T obj = this[e.NewIndex];
+                                ShiftIndices(this.htIdList, e.NewIndex, 1);
+                                ShiftIndices(this.htKeyList, e.NewIndex, 1);
                                 // Hashtable.Add throws ArgumentException for a duplicate Id or
                                 // Key. The catch below shows the message in a MessageBox. The item
                                 // stays in the list, and the map keeps the index of the earlier
                                 // item.
                                 this.htIdList.Add(obj.Id, e.NewIndex);
                                 this.htKeyList.Add(obj.Key, e.NewIndex);
+                                break;
+                            }
+                        case ListChangedType.ItemDeleted:
+                            {
+                                ShiftIndices(this.htIdList, e.NewIndex, -1);
+                                ShiftIndices(this.htKeyList, e.NewIndex, -1);
                                 break;
                             }
                         default:
@@ -74,6 +82,22 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.EngravingManager
         /// WinForms is not there (Linux) and only a failing add reaches WinForms.
         /// </summary>
         private static void ShowMessage(string message) => MessageBox.Show(message);
+
+        private static void ShiftIndices(Hashtable table, int index, int delta)
+        {
+            foreach (object key in new ArrayList(table.Keys))
+            {
+                int stored = (int)table[key];
+                if (delta < 0 && stored == index)
+                {
+                    table.Remove(key);
+                }
+                else if (stored >= index)
+                {
+                    table[key] = stored + delta;
+                }
+            }
+        }
 
         protected override void ClearItems()
         {
@@ -125,7 +149,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.EngravingManager
 
             foreach (T tempObj in this)
             {
-                if (property.GetValue(tempObj, null).Equals(value))
+                object propertyValue = property.GetValue(tempObj, null);
+                if (propertyValue != null && propertyValue.Equals(value))
                 {
                     obj = tempObj;
                     break;
