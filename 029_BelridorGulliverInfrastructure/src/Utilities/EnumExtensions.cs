@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace Belridor.Gulliver.Infrastructure.Utilities
@@ -17,8 +18,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         /// <returns>Attribute or null if not found.</returns>
         public static TAttribute GetAttribute<TAttribute>(this Enum enumValue) where TAttribute : Attribute =>
             enumValue.GetType()
-                .GetMember(enumValue.ToString())[0]
-                .GetCustomAttribute<TAttribute>();
+                .GetMember(enumValue.ToString()).FirstOrDefault()
+                ?.GetCustomAttribute<TAttribute>();
 
         /// <summary>
         /// Method to get an attribute defined for an enum value.
