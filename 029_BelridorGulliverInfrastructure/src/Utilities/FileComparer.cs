@@ -16,7 +16,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         public int Compare(FileInfo sourceFile, FileInfo targetFile)
         {
             // Calculate hash for each file
-            var hashCalculator = MD5.Create();
+            using (var hashCalculator = MD5.Create())
             // Returns 0 for identical content and 1 otherwise, never a negative value; the using
             // blocks close both streams even if hashing throws.
             using (var sourceFileStream = sourceFile.OpenRead())
@@ -34,23 +34,24 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         public bool Equals(FileInfo sourceFile, FileInfo targetFile)
         {
             // Calculate hash for each file
-            var sourceFileStream = sourceFile.OpenRead();
-            var targetFileStream = targetFile.OpenRead();
+            using (var sourceFileStream = sourceFile.OpenRead())
+            using (var targetFileStream = targetFile.OpenRead())
             // Each call creates its own MD5 instance, so calls on different threads share no
             // hashing state.
-            var hashCalculator = MD5.Create();
+            using (var hashCalculator = MD5.Create())
+            {
+                byte[] sourceHash = hashCalculator.ComputeHash(sourceFileStream);
+                byte[] targetHash = hashCalculator.ComputeHash(targetFileStream);
 
-            byte[] sourceHash = hashCalculator.ComputeHash(sourceFileStream);
-            byte[] targetHash = hashCalculator.ComputeHash(targetFileStream);
+                // Compare hashes from resulting hash codes
+                bool samecontent = sourceHash.SequenceEqual(targetHash);
 
-            // Compare hashes from resulting hash codes
-            bool samecontent = sourceHash.SequenceEqual(targetHash);
+                // Close filestreams to release file locks.
+                sourceFileStream.Close();
+                targetFileStream.Close();
 
-            // Close filestreams to release file locks.
-            sourceFileStream.Close();
-            targetFileStream.Close();
-
-            return samecontent;
+                return samecontent;
+            }
         }
 
         /// <summary>
