@@ -53,7 +53,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
             /// to its first await, reads Task to hand to the caller, uses the Await methods to
             /// schedule resumption, and ends with SetResult or SetException.
             /// </summary>
-            private AsyncTaskMethodBuilder TaskBuilder { get; } = AsyncTaskMethodBuilder.Create();
+            private AsyncTaskMethodBuilder TaskBuilder = AsyncTaskMethodBuilder.Create();
             public static FreeTaskMethodBuilder Create() => new FreeTaskMethodBuilder();
             public void Start<TStateMachine>( ref TStateMachine stateMachine )
                 where TStateMachine : IAsyncStateMachine => TaskBuilder.Start( ref stateMachine );
@@ -80,7 +80,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         /// </summary>
         public sealed class FreeTaskMethodBuilder<TResult>
         {
-            private AsyncTaskMethodBuilder<TResult> TaskBuilder { get; } = AsyncTaskMethodBuilder<TResult>.Create();
+            private AsyncTaskMethodBuilder<TResult> TaskBuilder = AsyncTaskMethodBuilder<TResult>.Create();
             public static FreeTaskMethodBuilder<TResult> Create() => new FreeTaskMethodBuilder<TResult>();
             public void Start<TStateMachine>( ref TStateMachine stateMachine )
                 where TStateMachine : IAsyncStateMachine => TaskBuilder.Start( ref stateMachine );
