@@ -106,12 +106,14 @@ public static class I18NUtilities
     private static int CalculateNoOfDecimalDigits(double value)
     {
         var longValue = 0L;
-        // Counts decimal places by multiplying by ten until the current-culture ToString parses as
-        // a long. For 12.5, the parse fails, then 125 parses, so the result is 1; a whole number
-        // gives 0.
+        // Counts decimal places from the shortest round-trip text of the value read as a decimal.
+        // For 12.5 the result is 1; a whole number, or a value with no decimal form, gives 0.
         if (long.TryParse(value.ToString(), out longValue))
             return 0;
-        return CalculateNoOfDecimalDigits(value * 10) + 1;
+        decimal decimalValue;
+        if (!decimal.TryParse(value.ToString("R", CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out decimalValue))
+            return 0;
+        return (decimal.GetBits(decimalValue)[3] >> 16) & 0xFF;
     }
 
     /// <summary>
