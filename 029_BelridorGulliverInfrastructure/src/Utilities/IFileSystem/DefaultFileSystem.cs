@@ -49,13 +49,22 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.IFileSystem
         {
             try
             {
+                // An existing file is opened for writing without truncation, and it is kept.
+                if (File.Exists(path))
+                {
+                    using (var existing = new FileStream(path, FileMode.Open, FileAccess.Write, FileShare.None))
+                    {
+                        return true;
+                    }
+                }
+
                 // The probe stream is opened exclusively with DeleteOnClose, so the test file is
                 // removed when the using block ends. Any exception, including access or path
                 // errors, yields false.
                 using (
                         var fs = new FileStream(
                             path,
-                            FileMode.Create,
+                            FileMode.CreateNew,
                             FileAccess.Write,
                             FileShare.None,
                             4096,
