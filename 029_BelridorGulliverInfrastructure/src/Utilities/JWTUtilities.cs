@@ -38,7 +38,7 @@ public static partial class JWTUtilities
             var jsonPayload = JsonConvert.SerializeObject(payload, Newtonsoft.Json.Formatting.None);
             // The key bytes must be a PKCS#8 private key blob; any other format makes Import
             // throw, which is logged below.
-            CngKey privateCNGKey = CngKey.Import(privateKey, CngKeyBlobFormat.Pkcs8PrivateBlob);
+            using CngKey privateCNGKey = CngKey.Import(privateKey, CngKeyBlobFormat.Pkcs8PrivateBlob);
             string signedJwt;
             using (ECDsaCng signingAlgo = new ECDsaCng(privateCNGKey))
             {
