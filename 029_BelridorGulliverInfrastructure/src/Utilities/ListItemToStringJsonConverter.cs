@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
             }
             catch
             {
-                Log.LogInformation("Unable to Deserialize the object {Value}", reader.Value.ToString());
+                Log.LogInformation("Unable to Deserialize the object {Value}", reader.Value?.ToString());
             }
 
             return listOfItems;
