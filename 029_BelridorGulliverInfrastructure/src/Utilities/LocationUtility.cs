@@ -37,8 +37,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         {
             if (sanctionCountries == null)
             {
-                // Assigned before the query runs, so if the flag is off or the load throws, an
-                // empty or partly filled map is cached and later calls do not retry until a reset.
+                // Assigned before the query runs, so if the flag is off an empty map is cached and
+                // later calls do not retry until a reset; a load that throws is not kept.
                 sanctionCountries = new Dictionary<uint, List<uint>>();
                 try
                 {
@@ -77,6 +77,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                 catch (Exception ex)
                 {
                     Log.LogError(ex, "Exception occurred while reading the sanctioned countries");
+                    sanctionCountries = null;
+                    return new Dictionary<uint, List<uint>>();
                 }
             }
             return sanctionCountries;
