@@ -3,6 +3,7 @@
  * Wait must be matched by a Release for the same key.
  */
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Threading;
 
 namespace Belridor.Gulliver.Infrastructure.Utilities
@@ -22,7 +23,17 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         /// </summary>
         public void Wait(T lockId)
         {
-            lockDictionary.GetOrAdd(lockId, new SemaphoreSlim(1, 1)).Wait();
+            while (true)
+            {
+                SemaphoreSlim semaphoreSlim = lockDictionary.GetOrAdd(lockId, new SemaphoreSlim(1, 1));
+                semaphoreSlim.Wait();
+                if (lockDictionary.TryGetValue(lockId, out SemaphoreSlim current) && current == semaphoreSlim)
+                {
+                    return;
+                }
+
+                semaphoreSlim.Release();
+            }
         }
 
         /// <summary>
@@ -39,16 +50,18 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         }
 
         /// <summary>
-        /// Releases all.
+        /// Releases all semaphores that are not currently held.
         /// </summary>
         public void Reset()
         {
-            foreach (SemaphoreSlim semaphoreSlim in lockDictionary.Values)
+            foreach (KeyValuePair<T, SemaphoreSlim> entry in lockDictionary)
             {
-                semaphoreSlim.Dispose();
+                if (entry.Value.Wait(0))
+                {
+                    ((ICollection<KeyValuePair<T, SemaphoreSlim>>)lockDictionary).Remove(entry);
+                    entry.Value.Release();
+                }
             }
-
-            lockDictionary.Clear();
         }
     }
 }
