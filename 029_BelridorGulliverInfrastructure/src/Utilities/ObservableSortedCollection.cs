@@ -59,6 +59,28 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                     removeItem.PropertyChanged -= Item_PropertyChanged;
                     Remove(removeItem);
                     break;
+
+                case NotifyCollectionChangedAction.Replace:
+                    T oldItem = (T)e.OldItems[0];
+                    oldItem.PropertyChanged -= Item_PropertyChanged;
+                    Remove(oldItem);
+                    T replacementItem = (T)e.NewItems[0];
+                    replacementItem.PropertyChanged += Item_PropertyChanged;
+                    Add(replacementItem);
+                    sortCriteria(this);
+                    break;
+
+                case NotifyCollectionChangedAction.Reset:
+                    foreach (T item in this)
+                        item.PropertyChanged -= Item_PropertyChanged;
+                    Clear();
+                    foreach (T item in sourceCollection)
+                    {
+                        item.PropertyChanged += Item_PropertyChanged;
+                        Add(item);
+                    }
+                    sortCriteria(this);
+                    break;
             }
         }
 
