@@ -69,8 +69,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
             mainPanel.RowStyles.Add(new RowStyle(SizeType.Percent, 10F));
             mainPanel.RowStyles.Add(new RowStyle(SizeType.Percent, 90F));
             mainPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 20F));
-            mainPanel.Controls.Add(labelText, 1, 1);
-            mainPanel.Controls.Add(progressBar, 1, 2);
+            mainPanel.Controls.Add(labelText, 0, 1);
+            mainPanel.Controls.Add(progressBar, 0, 2);
             mainPanel.Dock = DockStyle.Fill;
 
             //
@@ -78,8 +78,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
             //
             ClientSize = new System.Drawing.Size(329, 116);
             ControlBox = false;
-            Controls.Add(labelText);
-            Controls.Add(progressBar);
+            Controls.Add(mainPanel);
             FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             Name = "ProgressForm";
             ShowInTaskbar = false;
