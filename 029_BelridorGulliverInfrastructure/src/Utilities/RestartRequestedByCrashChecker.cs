@@ -116,7 +116,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                 string[] queries =
                 [
                     // Query for system boot events
-                    $"*[System[((Provider[@Name='Microsoft-Windows-Kernel-Power'] and EventID=1074) or (Provider[@Name='User32'] and EventID=41) or (Provider[@Name='EventLog'] and (EventID=6005 or EventID=6008))) and TimeCreated[{timeQuery}]]]",
+                    $"*[System[((Provider[@Name='Microsoft-Windows-Kernel-Power'] and EventID=41) or (Provider[@Name='User32'] and EventID=1074) or (Provider[@Name='EventLog'] and (EventID=6005 or EventID=6008))) and TimeCreated[{timeQuery}]]]",
                     $"*[System[Provider[@Name='Microsoft-Windows-Winlogon'] and (EventID=7001 or EventID=7002) and TimeCreated[{timeQuery}]]]",
                     // Query for Power-Troubleshooter event
                     $"*[System[Provider[@Name='Microsoft-Windows-Power-Troubleshooter'] and EventID=1 and TimeCreated[{timeQuery}]]]"
