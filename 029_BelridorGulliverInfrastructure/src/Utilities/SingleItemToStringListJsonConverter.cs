@@ -27,7 +27,9 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
             {
                 try
                 {
-                    obj = JsonConvert.DeserializeObject<T>(token.FirstOrDefault().ToString());
+                    obj = typeof(T) == typeof(string)
+                        ? (T?)(object?)token.FirstOrDefault()?.ToString()
+                        : JsonConvert.DeserializeObject<T>(token.FirstOrDefault().ToString());
                 }
                 catch (Exception)
                 {
