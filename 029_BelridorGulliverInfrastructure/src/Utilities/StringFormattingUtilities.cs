@@ -207,7 +207,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                     processedSeconds = new double[3];
                     processedSeconds[1] = GetMinutesOutOfSeconds(ConvertToNonEmptyDoubleValue(tempStringArray[2]));
                     processedSeconds[2] = ConvertToNonEmptyDoubleValue(tempStringArray[2]) - processedSeconds[1] * SecondsInMinutes;
-                    processedSeconds[0] = GetHoursOutOfMinutes(ConvertToNonEmptyIntValue(tempStringArray[1]));
+                    processedSeconds[0] = GetHoursOutOfMinutes(ConvertToNonEmptyIntValue(tempStringArray[1]) + (int)processedSeconds[1]);
                     processedSeconds[1] = processedSeconds[1] + ConvertToNonEmptyIntValue(tempStringArray[1]) - processedSeconds[0] * MinutesInHours;
                     processedSeconds[0] = processedSeconds[0] + ConvertToNonEmptyIntValue(tempStringArray[0]);
                     if (processedSeconds[0].ToString().Length > 2)
@@ -552,7 +552,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                 case ControlType.ContactClosurePulsed:
                     // Pulsed values are divided by 4 and must land between 0.25 and 20 seconds; 6
                     // becomes "1.50", inside that range.
-                    temp = (Convert.ToDouble(newValue) / 4.0).ToString("#0.00");
+                    temp = newValue == null || double.TryParse(newValue, out val) ? (Convert.ToDouble(newValue) / 4.0).ToString("#0.00") : newValue;
                     max = 20;
                     min = 0.25;
                     symbol = stringManager.GetString(I18NStringKey.SecondsAbbreviation);
@@ -574,7 +574,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                 case ControlType.VenetianBlind:
                     // Shade values are divided by 100, so 5025 becomes "50.25", which is checked
                     // against 0 to 100 and later shown as a percentage with two decimals.
-                    temp = (Convert.ToDouble(newValue) / 100.0).ToString("#0.00");
+                    temp = newValue == null || double.TryParse(newValue, out val) ? (Convert.ToDouble(newValue) / 100.0).ToString("#0.00") : newValue;
                     max = 100;
                     min = 0;
                     symbol = I18NUtilities.PercentSymbol;
@@ -662,18 +662,20 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         {
             string tempString = originalText.Trim();
             // The 1×1 bitmap only supplies a Graphics to measure with; inch page units make
-            // MeasureString widths directly comparable with maxSizeInInches. The first measurement
-            // uses the untrimmed originalText, and later ones use the trimmed working copy.
-            using (Graphics graphic = Graphics.FromImage(new Bitmap(1, 1)))
+            // MeasureString widths directly comparable with maxSizeInInches. Every measurement
+            // uses the trimmed working copy.
+            using (Bitmap bitmap = new Bitmap(1, 1))
+            using (Graphics graphic = Graphics.FromImage(bitmap))
+            using (System.Drawing.Font font = new System.Drawing.Font(fontFamily.Source, fontSize, System.Drawing.FontStyle.Regular))
             {
                 graphic.PageUnit = GraphicsUnit.Inch;
 
-                var widthByInches = graphic.MeasureString(originalText, new System.Drawing.Font(fontFamily.FamilyNames.ToString(), fontSize, System.Drawing.FontStyle.Regular));
+                var widthByInches = graphic.MeasureString(tempString, font);
 
                 while (widthByInches.Width > maxSizeInInches)
                 {
                     tempString = tempString.Remove(tempString.Length - 1).Trim();
-                    widthByInches = graphic.MeasureString(tempString, new System.Drawing.Font(fontFamily.FamilyNames.ToString(), fontSize, System.Drawing.FontStyle.Regular));
+                    widthByInches = graphic.MeasureString(tempString, font);
                 }
             }
 
