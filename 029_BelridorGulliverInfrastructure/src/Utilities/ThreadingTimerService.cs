@@ -52,16 +52,29 @@ public class ThreadingTimerService : ITimerService, IDisposable
             this.callback = callback;
             // The callback field is set before the timer exists, so even a zero delay, which fires
             // at once, finds it in place. The infinite period keeps the timer from repeating.
-            timer = new System.Threading.Timer(
+            System.Threading.Timer? created = null;
+            created = new System.Threading.Timer(
                 _ =>
                 {
                     // Reads the field rather than the captured parameter, so once Stop has set it
                     // to null, a tick already queued does nothing.
-                    this.callback?.Invoke();
+                    Action? current;
+                    lock (timerLock)
+                    {
+                        if (!ReferenceEquals(timer, created))
+                        {
+                            return;
+                        }
+
+                        current = this.callback;
+                    }
+
+                    current?.Invoke();
                 },
                 null,
                 delay,
                 System.Threading.Timeout.InfiniteTimeSpan);
+            timer = created;
         }
     }
 
