@@ -55,7 +55,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
             // use TotalHours while minutes and seconds are components.
             if (diff.TotalSeconds > 60)
             {
-                string currentTimeInLocal = TimeZoneInfo.ConvertTimeFromUtc(currentUTCTime, TimeZoneInfo.Local).ToString("MMMM dd, yyyy hh:mm:ss tt ") + TimeZoneInfo.Local.StandardName;
+                DateTime localNow = TimeZoneInfo.ConvertTimeFromUtc(currentUTCTime, TimeZoneInfo.Local);
+                string currentTimeInLocal = localNow.ToString("MMMM dd, yyyy hh:mm:ss tt ") + (TimeZoneInfo.Local.IsDaylightSavingTime(localNow) ? TimeZoneInfo.Local.DaylightName : TimeZoneInfo.Local.StandardName);
                 var i18N = languageManager.GetString(I18NStringKey.TimeDifferenceMessage);
 
                 // get the value formatted in hours minute seconds
