@@ -21,13 +21,23 @@ namespace Belridor.Gulliver.Infrastructure
             // The caller owns the returned file; nothing here deletes it.
             string filePath = TempFile.GetTempFileName(".xps");
             var fileXps = System.IO.Packaging.Package.Open(filePath, System.IO.FileMode.Create);
-            var xpsCacheDoc = new XpsDocument(fileXps);
-            var xpsWriter = XpsDocument.CreateXpsDocumentWriter(xpsCacheDoc);
-            xpsWriter.Write(content);
-            // The XPS document is closed before its package so all written parts are flushed
-            // before the path is returned.
-            xpsCacheDoc.Close();
-            fileXps.Close();
+            XpsDocument xpsCacheDoc = null;
+            try
+            {
+                xpsCacheDoc = new XpsDocument(fileXps);
+                var xpsWriter = XpsDocument.CreateXpsDocumentWriter(xpsCacheDoc);
+                xpsWriter.Write(content);
+            }
+            finally
+            {
+                // The XPS document is closed before its package so all written parts are flushed
+                // before the path is returned.
+                if (xpsCacheDoc != null)
+                {
+                    xpsCacheDoc.Close();
+                }
+                fileXps.Close();
+            }
             return filePath;
         }
     }
