@@ -68,9 +68,9 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService.AuthenticationServi
         // Null while no listener exists; StartHttpListener creates it, StopHttpListener closes it
         // and sets it back to null, and SetUserTokens reads it under httpListenerReaderLockObject.
         private HttpListener httpListener;
-        // Guards listener creation, teardown and the blocking GetContext read; because
-        // SetUserTokens holds it while waiting for the browser, StopHttpListener called from
-        // another thread waits until that wait ends.
+        // Guards listener creation, teardown and the read of the listener field; SetUserTokens
+        // releases it before waiting for the browser, so StopHttpListener called from another
+        // thread can close the listener and end that wait.
         private readonly object httpListenerReaderLockObject = new object();
         // Seconds after which the survey access request is cancelled through its own
         // CancellationTokenSource.
@@ -804,6 +804,7 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService.AuthenticationServi
 
         private void SetUserTokens(User user)
         {
+            HttpListener listener;
             lock (httpListenerReaderLockObject)
             {
                 // Reached when the listener was never created or has already been stopped.
@@ -812,9 +813,13 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService.AuthenticationServi
                     throw new HttpListenerDisposedException();
                 }
 
+                listener = httpListener;
+            }
+
+            {
                 // Handles only the first request to reach the listener and blocks until it
                 // arrives.
-                var context = httpListener.GetContext();
+                var context = listener.GetContext();
                 var generateCodeSucceeded = true;
 
                 // An error parameter and a missing code or state are checked separately, and
@@ -859,7 +864,7 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService.AuthenticationServi
                     response.ContentLength64 = buffer.Length;
                     var responseOutput = response.OutputStream;
                     // The write runs asynchronously, the continuation closes the stream, and Wait
-                    // blocks until the stream is closed, all while the lock is still held.
+                    // blocks until the stream is closed.
                     responseOutput.WriteAsync(buffer, 0, buffer.Length)
                         .ContinueWith(
                             task =>
