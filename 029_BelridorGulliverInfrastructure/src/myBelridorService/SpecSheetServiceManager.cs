@@ -93,9 +93,12 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
          // with the same property values hits the cache; a stored null response counts as not
          // cached.
          response = null;
-         if (lastRequestsRollingList.Contains(specSheetRequest))
+         lock (syncObject)
          {
-            response = (SpecSheetServiceResponseDto)lastRequestsRollingList[specSheetRequest];
+            if (lastRequestsRollingList.Contains(specSheetRequest))
+            {
+               response = (SpecSheetServiceResponseDto)lastRequestsRollingList[specSheetRequest];
+            }
          }
 
          return response != null;
@@ -108,24 +111,27 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
       /// <param name="specSheetresponse">Response given for the specified request</param>
       private void CacheRequest(SpecSheetServiceRequestDto specSheetRequest, SpecSheetServiceResponseDto specSheetresponse)
       {
-         // if the rolling queue reaches the maximum, remove the firt entry
-         if (lastRequestsRollingList.Count == requestToKeepInHistoryBeforeRolling)
+         lock (syncObject)
          {
-            // OrderedDictionary keeps insertion order, so index 0 is the oldest entry, and
-            // removing it keeps the cache at no more than ten entries.
-            lastRequestsRollingList.RemoveAt(0);
-         }
+            // if the rolling queue reaches the maximum, remove the firt entry
+            if (lastRequestsRollingList.Count == requestToKeepInHistoryBeforeRolling)
+            {
+               // OrderedDictionary keeps insertion order, so index 0 is the oldest entry, and
+               // removing it keeps the cache at no more than ten entries.
+               lastRequestsRollingList.RemoveAt(0);
+            }
 
-         // if the entry is modified, just modify the value accordingly instead of adding an extra entry
-         if (lastRequestsRollingList.Contains(specSheetRequest))
-         {
-            // Updating an existing key keeps its position, so a refreshed response is not moved to
-            // the newest end.
-            lastRequestsRollingList[specSheetRequest] = specSheetresponse;
-            return;
-         }
+            // if the entry is modified, just modify the value accordingly instead of adding an extra entry
+            if (lastRequestsRollingList.Contains(specSheetRequest))
+            {
+               // Updating an existing key keeps its position, so a refreshed response is not moved to
+               // the newest end.
+               lastRequestsRollingList[specSheetRequest] = specSheetresponse;
+               return;
+            }
 
-         lastRequestsRollingList.Add(specSheetRequest, specSheetresponse);
+            lastRequestsRollingList.Add(specSheetRequest, specSheetresponse);
+         }
       }
 
       /// <summary>
