@@ -77,8 +77,7 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
 		/// <returns>The hash.</returns>
 		public override int GetHashCode()
 		{
-			// All six properties must be non-null here, since their GetHashCode is called directly
-			// and string.Join throws on a null ModelNumbers array.
+			// A null string property or a null ModelNumbers array contributes zero to the hash.
 			if (this.hashCode == 0)
 			{
 				unchecked
@@ -86,15 +85,15 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
 					// Starts at 13, then for each property multiplies by 7 and adds its hash;
 					// unchecked lets overflow wrap instead of throwing.
 					this.hashCode = 13;
-					this.hashCode = (this.hashCode * 7) + this.JobName.GetHashCode();
-					this.hashCode = (this.hashCode * 7) + this.JobNumber.GetHashCode();
+					this.hashCode = (this.hashCode * 7) + (this.JobName == null ? 0 : this.JobName.GetHashCode());
+					this.hashCode = (this.hashCode * 7) + (this.JobNumber == null ? 0 : this.JobNumber.GetHashCode());
 					this.hashCode = (this.hashCode * 7) + this.StartingPageNumber.GetHashCode();
-					this.hashCode = (this.hashCode * 7) + this.CultureName.GetHashCode();
-					this.hashCode = (this.hashCode * 7) + this.ApplicationIdentifier.GetHashCode();
+					this.hashCode = (this.hashCode * 7) + (this.CultureName == null ? 0 : this.CultureName.GetHashCode());
+					this.hashCode = (this.hashCode * 7) + (this.ApplicationIdentifier == null ? 0 : this.ApplicationIdentifier.GetHashCode());
 					// The model numbers are joined in order, so the same numbers in a different
 					// order hash differently, in line with the position-by-position comparison in
 					// AreObjectsEqual.
-					this.hashCode = (this.hashCode * 7) + string.Join(",", this.ModelNumbers).GetHashCode();
+					this.hashCode = (this.hashCode * 7) + (this.ModelNumbers == null ? 0 : string.Join(",", this.ModelNumbers).GetHashCode());
 				}
 			}
 
