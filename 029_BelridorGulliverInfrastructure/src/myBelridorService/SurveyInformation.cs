@@ -70,7 +70,7 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
                 // The check comes before the assignment, so a rejected answer leaves the previous
                 // value and raises no notification; serialized input longer than the limit throws
                 // the same way.
-                if (value.Length > MaxLimitForSurveyAnswers)
+                if (value != null && value.Length > MaxLimitForSurveyAnswers)
                 {
                     throw new BelridorException(I18NStringKey.SurveySaveOrSubmitFailed, ExceptionSeverity.Error);
                 }
@@ -100,7 +100,7 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
             set
             {
                 // Same limit and exception as the other answers.
-                if (value.Length > MaxLimitForSurveyAnswers)
+                if (value != null && value.Length > MaxLimitForSurveyAnswers)
                 {
                     throw new BelridorException(I18NStringKey.SurveySaveOrSubmitFailed, ExceptionSeverity.Error);
                 }
@@ -129,7 +129,7 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
             set
             {
                 // Same limit and exception as the other answers.
-                if (value.Length > MaxLimitForSurveyAnswers)
+                if (value != null && value.Length > MaxLimitForSurveyAnswers)
                 {
                     throw new BelridorException(I18NStringKey.SurveySaveOrSubmitFailed, ExceptionSeverity.Error);
                 }
