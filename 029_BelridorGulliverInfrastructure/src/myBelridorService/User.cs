@@ -7,6 +7,7 @@
  * the new value to the feature-flag service and logs it. ResetProperties clears the login state of
  * an existing instance so it can be reused.
  */
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Net.Mail;
@@ -287,9 +288,9 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
         {
             get
             {
-                // Case-sensitive substring match anywhere in the address; a null Email
-                // short-circuits to null and ?? turns that into false.
-                return this.Email?.Contains("@vendor.example") ?? false;
+                // Case-insensitive match of the whole address host; a null or invalid Email
+                // gives an empty host and so false.
+                return string.Equals(this.EmailHost, "vendor.example", StringComparison.OrdinalIgnoreCase);
             }
         }
 
@@ -449,9 +450,11 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
         {
             // Username and channels are written to their fields directly and raise no
             // notification, while IsAuthenticated goes through its setter and raises the event
-            // only if it was true. Names, email, tokens, roles, permissions and guid keep their
+            // only if it was true. Names, email, roles, permissions and guid keep their
             // values.
             userInformation.username = string.Empty;
+            userInformation.SecurityToken = string.Empty;
+            userInformation.RefreshToken = string.Empty;
             userInformation.Code = string.Empty;
             userInformation.CodeVerifier = string.Empty;
             userInformation.IsAuthenticated = false;
