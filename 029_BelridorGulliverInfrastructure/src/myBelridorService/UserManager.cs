@@ -605,7 +605,17 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
         {
             if (!machineIdLazy.IsValueCreated)
             {
-                new Thread(() => GetMachineId()).Start();
+                new Thread(() =>
+                {
+                    try
+                    {
+                        GetMachineId();
+                    }
+                    catch (Exception)
+                    {
+                        // Already logged by ComputeMachineId; later GetMachineId callers see it again.
+                    }
+                }).Start();
             }
         }
 
