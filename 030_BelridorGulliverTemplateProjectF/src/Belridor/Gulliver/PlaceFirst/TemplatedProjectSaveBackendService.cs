@@ -168,7 +168,7 @@ namespace Belridor.Gulliver.PlaceFirst
                     // Reached for a NotFound whose message parses to the cluster-not-found code,
                     // or for TooManyRequests; any other NotFound falls through to the generic
                     // status mapping.
-                    syncStatusObserver.CloudSyncStatus = CloudSyncStatusEnum.ActivationFailed;
+                    if (syncStatusObserver != null) { syncStatusObserver.CloudSyncStatus = CloudSyncStatusEnum.ActivationFailed; }
                     return VisualIdManager.GetManager().GetString(I18NStringKey.TemplateSystemMissingInClusterUiTitle);
                 }
                 else
