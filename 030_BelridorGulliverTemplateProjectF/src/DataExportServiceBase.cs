@@ -173,10 +173,11 @@ namespace Belridor.Gulliver.TemplateProjectFramework
                 catch (Exception e)
                 {
                     Log.LogError(e, "myRoomXC | Failed to save exported data of project into Json file");
+                    logFilePath = string.Empty;
                 }
             }
-            // This is empty when nothing was to be written. Otherwise it is the built path, which
-            // is returned even if the write afterwards threw.
+            // This is empty when nothing was to be written or the write threw. Otherwise it is the
+            // path of the written file.
             return logFilePath;
         }
     }
