@@ -80,7 +80,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
          
             // Both conditions must hold; a successful download whose request payload is not an
             // OpenTemplateRequestDto still takes the error branch.
-            if (openTemplateRequestDto.Payload is OpenTemplateRequestDto payload && connectSyncToGuiOpenTemplateResponse.StatusCode is StatusCode.Success)
+            if (openTemplateRequestDto.Payload is OpenTemplateRequestDto payload && connectSyncToGuiOpenTemplateResponse != null && connectSyncToGuiOpenTemplateResponse.StatusCode is StatusCode.Success)
             {
                 Log.LogInformation("myRoomXC | File path has been retrieved from Connect Sync Service: {TemplatePath}", connectSyncToGuiOpenTemplateResponse.TemplatePath);
                 TemplatedProjectServicesContainer.GetProjectTemplateUIService().OpenTemplateProject(connectSyncToGuiOpenTemplateResponse.TemplatePath, payload.IsLocal);
