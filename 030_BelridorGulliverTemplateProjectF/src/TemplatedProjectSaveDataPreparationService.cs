@@ -121,6 +121,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
             catch (Exception ex)
             {
                 Log.LogError(ex, "myRoomXC | An error occurred while constructing SaveTemplatedSystemRequestDto");
+                throw;
             }
 
             return saveTemplatedProjectRequestDto;
