@@ -303,7 +303,7 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
         {
             Log.LogInformation("myRoomXC | Sending request to download templated system's artifact for systemId:{SystemId}", templateSystemDto.Id);
             var templatedSystemDownloadResponse = DownloadTemplatedSystem(openTemplatedSystemRequestDto);
-            if (templatedSystemDownloadResponse.StatusCode == StatusCode.Success)
+            if (templatedSystemDownloadResponse is { StatusCode: StatusCode.Success })
             {
                 var templatedSystemUpdateRecord = new TemplatedSystemUpdateRecord(
                     templateSystemDto,
@@ -347,8 +347,8 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
             }
             else
             {
-                result.ServiceRequestFailureType = templatedSystemDownloadResponse.ErrorType;
-                result.ErrorDetails = PlaceFirstUtilities.GetServiceErrorMessage(templatedSystemDownloadResponse.ErrorType);
+                result.ServiceRequestFailureType = templatedSystemDownloadResponse?.ErrorType;
+                result.ErrorDetails = PlaceFirstUtilities.GetServiceErrorMessage(templatedSystemDownloadResponse?.ErrorType ?? ServiceRequestFailureType.Unknown);
                 Log.LogWarning("myRoomXC | Templated system file path could not been retrieved from Connect Sync Service. PlaceId : {PlaceId}, SystemId: {SystemId}", templateSystemDto.PlaceId, templateSystemDto.Id);
                 this.ShowErrorAndRefreshScreen(result.ErrorDetails);
             }
