@@ -101,7 +101,7 @@ public class AdvancedConditionalProgrammingModelView : ProgrammingModelView, IPa
     public override void SetPresetContainersAfterOccupancyProgrammingTypeChanged()
     {
         // Only occupancy group parents are handled. Vacancy removes the Evaluation trigger, and
-        // any other type inserts it at the front. First throws if the full list has no Evaluation
+        // any other type inserts it at the front when absent. First throws if the full list has no Evaluation
         // trigger.
         if (ParentModelView.ObjectType == ObjectType.OccupancyGroup)
         {
@@ -110,7 +110,11 @@ public class AdvancedConditionalProgrammingModelView : ProgrammingModelView, IPa
                 VisibleTriggerModelViewCollection.Remove(TriggerModelViewCollection.First(trigger => trigger.TriggerType == TriggerType.Evaluation));
             } else
             {
-                VisibleTriggerModelViewCollection.Insert(0, TriggerModelViewCollection.First(trigger => trigger.TriggerType == TriggerType.Evaluation));
+                TriggerModelView evaluationTrigger = TriggerModelViewCollection.First(trigger => trigger.TriggerType == TriggerType.Evaluation);
+                if (!VisibleTriggerModelViewCollection.Contains(evaluationTrigger))
+                {
+                    VisibleTriggerModelViewCollection.Insert(0, evaluationTrigger);
+                }
             }
         }
     }
