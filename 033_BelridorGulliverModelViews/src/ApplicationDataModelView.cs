@@ -155,6 +155,7 @@ namespace Belridor.Gulliver.ModelViews
                 applicationDataModelView = null;
                 locationCountryModelViewCollection = null;
                 locationTimeZoneModelViewCollection = null;
+                locationTimeZoneModelViewList = null;
                 SubnetAndRFChannelCalculator.Instance.CleanUp();
             }
         }
