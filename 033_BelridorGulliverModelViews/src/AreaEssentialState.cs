@@ -1157,6 +1157,26 @@ namespace Belridor.Gulliver.ModelViews
                         areaModelViewCollection.ClearCollection();
                         areaModelViewCollection = null;
                     }
+                    if (smartLampModelViewCollection != null)
+                    {
+                        smartLampModelViewCollection.ClearCollection();
+                    }
+                    if (emitterModelViewCollection != null)
+                    {
+                        emitterModelViewCollection.ClearCollection();
+                    }
+                    if (sceneModelViewCollection != null)
+                    {
+                        sceneModelViewCollection.ClearCollection();
+                    }
+                    if (sequenceModelViewCollection != null)
+                    {
+                        sequenceModelViewCollection.ClearCollection();
+                    }
+                    if (presetModelViewCollection != null)
+                    {
+                        presetModelViewCollection.ClearCollection();
+                    }
                     controlStationModelViewCollection = null;
                     controlStationSensorModelViewCollection = null;
                     daylightingRegionModelViewCollection = null;
@@ -1176,6 +1196,18 @@ namespace Belridor.Gulliver.ModelViews
                     spectrumZoneCollection = null;
                     templatedAndNonTemplatedAreaCollection = null;
                     instanceAndNonTemplatedAreaCollection = null;
+                    normalAreaCollection = null;
+                    smartLampModelViewCollection = null;
+                    emitterModelViewCollection = null;
+                    sceneModelViewCollection = null;
+                    sequenceModelViewCollection = null;
+                    presetModelViewCollection = null;
+                    zoneLayerModelViewCollection = null;
+                    oblaniaZoneModelViewCollection = null;
+                    enclosureMVCollectionFilteredOnLinkType = null;
+                    areaMVCollectionFilteredOnEnclosures = null;
+                    deviceModelViewCollection = null;
+                    nonBallastDeviceModelViewColleciton = null;
                 }                
                 isDisposed = true;
             }
