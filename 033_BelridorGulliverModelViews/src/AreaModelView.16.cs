@@ -433,7 +433,7 @@ namespace Belridor.Gulliver.ModelViews
                 bool any = list.Any(child => child.HasWeatherAwareNLO.GetValueOrDefault());
                 bool any2 = list.Any(child => child.HasWeatherAwareNLO == false);
 
-                if (any != !any2)
+                if (any != !any2 && (any || any2))
                     return null; // mixed -> let UI show indeterminate state
 
                 return any;
