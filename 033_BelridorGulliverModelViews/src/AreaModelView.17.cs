@@ -526,7 +526,7 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
       var controlStationDevices = SwitchLegDeviceModelViewCollection;
       // This source goes through each switch leg's processor model view and takes that processor's
       // switch leg groups.
-      var switchLegDevice = controlStationDevices.SelectMany(s => s.ProcessorModelView.SwitchLegGroupModelViewCollection.SelectMany(sw => sw.CommandableControlStationDeviceModelViewCollection));
+      var switchLegDevice = controlStationDevices.Where(s => s != null).SelectMany(s => s.ProcessorModelView.SwitchLegGroupModelViewCollection.SelectMany(sw => sw.CommandableControlStationDeviceModelViewCollection));
       var zoneViewsControlStation = switchLegDevice.Where(cs => cs.ProcessorModelView.IsSimulationModeEnabled);
       // Each device is mapped to its DeviceSwitchLegModelView; devices whose switch leg view is
       // not a ZoneModelView drop out.
