@@ -212,9 +212,10 @@ namespace Belridor.Gulliver.ModelViews
                     }
                     else
                     {
-                        // With no occupancy group left, the area's property subscription is
-                        // dropped instead of raising the name and view notifications.
-                        UnSubscribeAreaPropertyChange();
+                        // With no occupancy group left, the name and view notifications are
+                        // still raised so bindings show the removal.
+                        AreaOccupancySettings.OnPropertyChanged("OccupancyGroupName");
+                        OnPropertyChanged("OccupancyGroupModelView");
                     }
                     break;
 
@@ -606,10 +607,10 @@ namespace Belridor.Gulliver.ModelViews
         {
             DeviceModelViewBase deviceModelviewBase = deviceModelView as DeviceModelViewBase;
             // Excluded for PICO with sensor module (PJ2-4) and package devices (Task #63418)
-            if (deviceModelviewBase != null && deviceModelviewBase.ControlStationDeviceInfo != null && !deviceModelviewBase.IsPICO
+            if (deviceModelviewBase != null && deviceModelviewBase.ControlStationDeviceInfo != null && deviceModelviewBase.IsPICO
                     && deviceModelviewBase.ControlStationDeviceInfo.ModelInfo.SensorInfoList.Count > 0)
             {
-                // Devices that have control-station info, are not flagged IsPICO and whose model
+                // Devices that have control-station info, are flagged IsPICO and whose model
                 // lists at least one sensor are rejected before the programmable check.
                 return false;
             }
