@@ -406,6 +406,7 @@ namespace Belridor.Gulliver.ModelViews
                     this.isAutoVibrancyOn = null;
                     this.isVaryingCIE1931XValues = true;
                     this.isVaryingCIE1931YValues = true;
+                    this.isVaryingCCTValues = true;
                     this.isVaryingVibrancyValues = true;
                     this.isVaryingAutoVibrancyValues = true;
                     this.isVaryingColorSwatchTemplateIDValues = true;
@@ -535,6 +536,7 @@ namespace Belridor.Gulliver.ModelViews
         protected override void OnDispose()
         {
             this.PropertyChanged -= new PropertyChangedEventHandler(AreaModelView_PropertyChanged);
+            UnhookColorSwatchTemplatePropertyChangedEvents();
             programmableDeviceGroupsCollection = null;
 
             // DaylightingRegionsNotCalibrated attaches DaylightingRegion_PropertyChanged to every
@@ -2057,7 +2059,7 @@ namespace Belridor.Gulliver.ModelViews
 
         /// <summary>
         /// True when any chroma varying flag is set. The individual setters raise this combined
-        /// name rather than their own, except IsVaryingCCTValues, which raises its own name.
+        /// name rather than their own; IsVaryingCCTValues raises its own name as well.
         /// </summary>
         public override bool IsVaryingChromaProperties
         {
@@ -2108,6 +2110,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     isVaryingCCTValues = value;
                     OnPropertyChanged("IsVaryingCCTValues");
+                    OnPropertyChanged("IsVaryingChromaProperties");
                 }
             }
         }
@@ -4780,6 +4783,7 @@ namespace Belridor.Gulliver.ModelViews
                 PresetAssignmentModelView pam = device.AssociatedPresetAssignmentModelView;
                 if (pam != null)
                 {
+                    lockedLevelValue = null;
                     foreach (ParameterValueDisplayObject parameterValueDisplayObject in pam.LockedLevelParameterValueCollection)
                     {
                         if (pam.LockedLevel == parameterValueDisplayObject.DisplayValue)
@@ -5082,8 +5086,8 @@ namespace Belridor.Gulliver.ModelViews
 
         /// <summary>
         /// Marks this area and its subtree as deleted before the base deletion. One extra step
-        /// applies when a region is deleted under certain conditions: the domain does not have
-        /// exactly one processor system, the parent has none, and this region is the parent's only
+        /// applies when a region is deleted under certain conditions: the domain has more than
+        /// one processor system, the parent has none, and this region is the parent's only
         /// child. After deletion, an ancestor's child order is adjusted in that case.
         /// </summary>
         public override void Delete()
@@ -5093,7 +5097,7 @@ namespace Belridor.Gulliver.ModelViews
             bool needUpdateProcessor = false;
             this.IsMarkedForDeleted = true;
 
-            if (this.IsRegion && this.DomainModelView.AllProcessorSystemModelViewCollection.Count != 1 && parentArea.ProcessorSystemModelViewCollection.Count == 0
+            if (this.IsRegion && this.DomainModelView.AllProcessorSystemModelViewCollection.Count > 1 && parentArea.ProcessorSystemModelViewCollection.Count == 0
                 && parentArea.AreaModelViewCollection.Count == 1)
             {
                 needUpdateProcessor = true;
