@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // Keeps every zone except those whose load type is CcoLighting. The result is a
                 // new list on each read, so changing it does not affect the area.
-                return DescendantDimmedAndSwitchedZones
+                return DescendantDimmedAndSwitchedZones.Values
                     .Where(zone => zone.LoadType != LoadType.CcoLighting)
                     .ToList();
             }
@@ -645,11 +645,11 @@ namespace Belridor.Gulliver.ModelViews
                 
                 // Creating a CompositeCollection for display in system components datagrid. Both types of collections
                 // because types of both collections are different but common properties are linked in datagid UI
-                collectionToShow.Add(ActivatedZones);
+                collectionToShow.Add(collection1);
 
                 var shadeGroupCollectionView = new CollectionView(ActivatedShadeGroups);
                 var collection2 = new CollectionContainer { Collection = shadeGroupCollectionView };
-                collectionToShow.Add(ActivatedShadeGroups);
+                collectionToShow.Add(collection2);
 
                 return collectionToShow;
             }
