@@ -22,7 +22,18 @@ namespace Belridor.Gulliver.ModelViews
             if (linkModelView.LinkType == LinkType.H48Q96)
                 linkModelView.AssignedDeviceNodesOnH48Q96Link.CollectionChanged += ModelViewCollection_CollectionChanged;
             else
-                linkModelView.AssignedDeviceNodes.CollectionChanged += ModelViewCollection_CollectionChanged;
+                linkModelView.AssignedDeviceNodes.CollectionChanged += (sender, e) =>
+                {
+                    if (e.Action != NotifyCollectionChangedAction.Add)
+                    {
+                        ModelViewCollection_CollectionChanged(sender, e);
+                        return;
+                    }
+                    foreach (ModelViewBase item in e.NewItems)
+                        if (linkModelView.AssignedDeviceNodes.Any(linkNode => ReferenceEquals(linkNode, item) &&
+                            linkNode.ActivatableParentModelView.IsActivationSupported))
+                            Add(item);
+                };
             linkModelView.NotInDatabaseDevices.CollectionChanged += ModelViewCollection_CollectionChanged;
         }
 
