@@ -183,11 +183,11 @@ namespace Belridor.Gulliver.ModelViews
             var emptyRow = loadLinkAssignments.FirstOrDefault(la => la.LoadModelView == null);
             ballastDevice.SwitchLegControllerModelViewCollection.ToList().ForEach(swlc =>
             {
-                loadLinkAssignments.Insert(loadLinkAssignments.IndexOf(emptyRow), new SwitchLegLinkAssignment(swlc.AssignedSwitchLeg, ballastLinkModelView));
+                loadLinkAssignments.Insert(emptyRow == null ? loadLinkAssignments.Count : loadLinkAssignments.IndexOf(emptyRow), new SwitchLegLinkAssignment(swlc.AssignedSwitchLeg, ballastLinkModelView));
             });
             ballastDevice.EmitterControllerModelViews.ToList().ForEach(ec =>
             {
-                loadLinkAssignments.Insert(loadLinkAssignments.IndexOf(emptyRow), new EmitterLinkAssignment(ec.AssignedEmitterModelView, ballastLinkModelView));
+                loadLinkAssignments.Insert(emptyRow == null ? loadLinkAssignments.Count : loadLinkAssignments.IndexOf(emptyRow), new EmitterLinkAssignment(ec.AssignedEmitterModelView, ballastLinkModelView));
             });
             // With a limit of 4, rows A and blank plus new loads B and C give A, B, C, blank,
             // which is 4 rows, so the blank stays. Adding D next gives 5 rows, so the blank is
