@@ -1087,7 +1087,7 @@ namespace Belridor.Gulliver.ModelViews
                                                                     TCEtemplateModelView.CommandType ==
                                                                     TimeClockEventCommandType.FixedColorTemperatureLevel);
 
-            if (cool != null || warm != null)
+            if (cool != null && warm != null)
             {
                 // Days from both events are combined with OR, so a day set on either event is
                 // listed once: day A on warm and day B on cool list both A and B.
@@ -1254,6 +1254,14 @@ namespace Belridor.Gulliver.ModelViews
                 foreach (var occupancyTimeOutValues in this.TimeoutValues.Where(timeoutValue => timeoutValue.Key != this.OccupancyTemplateSetting.TimeOut / 60 && !this.defaultTimeoutValues.Contains(timeoutValue)).ToList())
                 {
                     this.TimeoutValues.Remove(occupancyTimeOutValues);
+                }
+
+                // The current timeout goes in sorted position when it is not already listed.
+                int currentTimeout = this.OccupancyTemplateSetting.TimeOut / 60;
+                if (!this.TimeoutValues.Any(timeoutValue => timeoutValue.Key == currentTimeout))
+                {
+                    int index = this.TimeoutValues.Count(timeoutValue => timeoutValue.Key < currentTimeout);
+                    this.TimeoutValues.Insert(index, new KeyValuePair<int, string>(currentTimeout, currentTimeout.ToString()));
                 }
             }
 
