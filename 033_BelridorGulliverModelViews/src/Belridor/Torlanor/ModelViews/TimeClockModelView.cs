@@ -29,7 +29,7 @@ namespace Belridor.Gulliver.ModelViews
         /// AddTimeClockEventModelView.
         /// </summary>
         private const UInt32 NoonInMinutesAfterMidnight = 720;
-        private const UInt32 LastMinuteOfDay = 1339;
+        private const UInt32 LastMinuteOfDay = 1439;
         /// <summary>
         /// Value of the Year field used for all nonspecific year exception schedules 
         /// </summary>
@@ -441,14 +441,14 @@ namespace Belridor.Gulliver.ModelViews
         {
             // The schedule is created on the time clock's schedule, assigned to the routine, and
             // then given the day and month of the date. Year gets date.Year only when the product
-            // type test passes and the routine's exception type is AnnuallyRepeated; in every
+            // type test passes and the routine's exception type is not RepeatAnnually; in every
             // other case it gets ALL_YEARS.
             var exceptionSchedule = TimeClock.Schedule.AddNewExceptionSchedule();
             reusableRoutine.ReusableRoutine.AssignExceptionSchedule(exceptionSchedule);
 
             exceptionSchedule.SetProperty("DayOfMonth", date.Day);
             exceptionSchedule.SetProperty("Month", date.Month);
-            if (TorlanorConfiguration.Instance.ProductType.IsQuantumOrMyRoomOrHWQSOrRadioRa3() && reusableRoutine.ExceptionScheduleType == DomainObjects.ExceptionScheduleType.AnnuallyRepeated)
+            if (TorlanorConfiguration.Instance.ProductType.IsQuantumOrMyRoomOrHWQSOrRadioRa3() && reusableRoutine.ExceptionScheduleType != DomainObjects.ExceptionScheduleType.RepeatAnnually)
             {
                 exceptionSchedule.SetProperty("Year", date.Year);
             }
