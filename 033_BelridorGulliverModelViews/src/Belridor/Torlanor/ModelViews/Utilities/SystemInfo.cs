@@ -305,9 +305,9 @@ namespace Belridor.Gulliver.ModelViews.Utilities
             ComputerSystemManufacturer = Convert.ToString(ComputerSystemInfoProvider.Manufacturer);
             ComputerSystemModel = Convert.ToString(ComputerSystemInfoProvider.Model);
             ComputerSystemType = Convert.ToString(ComputerSystemInfoProvider.SystemType);
-            // The provider's total goes through the kilobyte conversion, so it is treated as a
-            // kilobyte count.
-            TotalPhysicalMemoryInMegaBytes = ConvertKiloBytesToMegaBytes(Convert.ToUInt64(ComputerSystemInfoProvider.TotalPhysicalMemory));
+            // The provider's total is a byte count, so it is turned into kilobytes before the
+            // kilobyte conversion.
+            TotalPhysicalMemoryInMegaBytes = ConvertKiloBytesToMegaBytes(Convert.ToUInt64(ComputerSystemInfoProvider.TotalPhysicalMemory) / 1024);
         }
 
         private void GetOSInformation()
