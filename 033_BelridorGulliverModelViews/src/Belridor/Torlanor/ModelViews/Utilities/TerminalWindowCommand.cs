@@ -63,8 +63,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// </summary>
         private static XDocument xdoc = null;
         /// <summary>
-        /// Caches the filtered root for each requested link connection type; nothing here clears
-        /// it.
+        /// Caches the filtered root for each requested link connection type; ClearCommandsDictionary
+        /// clears it.
         /// </summary>
         private static Dictionary<LinkConnectionType, List<TerminalWindowCommand>> LinkConnectionToTerminalCommands = new Dictionary<LinkConnectionType, List<TerminalWindowCommand>>();
         
@@ -147,6 +147,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                     xdoc = XDocument.Load(Path.Combine(TorlanorCoreConfiguration.Instance.ApplicationFolderPathForReadOnlyFiles, "CommandHierarchy.xml"));
                 }
 
+                SensorDataCommandGroup = null;
                 // The maps must be filled before the Commands section is read, because
                 // AddCommandinCommandGroup looks every command and action up in them.
                 PopulateCommandTypesMap();
@@ -343,15 +344,16 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         }
 
         /// <summary>
-        /// Empties the root list and both type maps, so the next read of
-        /// AvailableTerminalWindowCommands rebuilds the tree. xdoc, the per-link cache and
-        /// SensorDataCommandGroup keep their old values.
+        /// Empties the root list, both type maps and the per-link cache, so the next read of
+        /// AvailableTerminalWindowCommands rebuilds the tree. xdoc keeps its old value, and
+        /// SensorDataCommandGroup keeps its old value until the rebuild.
         /// </summary>
         public static void ClearCommandsDictionary()
         {
             commandList.Clear();
             actionTypeMap.Clear();
             commandTypeMap.Clear();
+            LinkConnectionToTerminalCommands.Clear();
         }
         #endregion Private Methods
     }
