@@ -103,6 +103,8 @@ namespace Belridor.Gulliver.ModelViews {
     /// Deletes all the template assignments associated with this template.
     /// </summary>
     public void DeleteAllTemplateAssignments() {
+      ReadOnlyCollection<AssignableObjectModelViewBase> assignedObjects = this.AssignableObjectModelViewCollection;
+
       // Counts down from Count to 1 and deletes index i-1. If a deletion removes its entry from
       // the collection, the lower indices still to be visited don't shift.
       for (int i = this.TemplateAssignmentModelViewCollection.Count; i > 0; i--) {
@@ -110,8 +112,8 @@ namespace Belridor.Gulliver.ModelViews {
       }
 
       // Decrements the active count once per assigned object, using this template's
-      // AssignableObjectType, while the assignable-object cache has not yet been cleared.
-      foreach (AssignableObjectModelViewBase assignableObject in this.AssignableObjectModelViewCollection) {
+      // AssignableObjectType and the list read before the assignments were deleted.
+      foreach (AssignableObjectModelViewBase assignableObject in assignedObjects) {
         assignableObject.AreaModelView.UpdateTemplateActiveAssignableObjectCount(-1, this.AssignableObjectType);
       }
 
