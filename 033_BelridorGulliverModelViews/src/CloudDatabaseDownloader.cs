@@ -36,6 +36,7 @@ internal class CloudDatabaseDownloader : SyncDatabaseDownloaderBase
     protected bool BackupDatabase()
     {
         this.IsBackupComplete = false;
+        this.responseWaitHandle.Reset();
         using var communicationManager = new LAPFramework.LeapCommunicationManager(Processor, this.CommunicationClientType);
         communicationManager.ResponseReceived += this.CommunicationManager_ResponseReceived;
         // IsBackupComplete was cleared above and is set only by
