@@ -68,9 +68,10 @@ namespace Belridor.Gulliver.ModelViews
 				string artifactOrVersionHref;
 				if (templatedSystemId != Guid.Empty)
 				{
-					// Blocks on the templated upload and takes only its href; a templated system
-					// that cannot be fetched yields a null href and so no deployment preparation.
-					artifactOrVersionHref = GetTransferArtifactHrefForTemplatedSystemAndUpload(templatedSystemId, path).Result.Item1;
+					// Awaits the templated upload and takes its href only when the upload is confirmed;
+					// a templated system that cannot be fetched yields a null href and so no deployment preparation.
+					var templatedResult = await GetTransferArtifactHrefForTemplatedSystemAndUpload(templatedSystemId, path);
+					artifactOrVersionHref = templatedResult.Item2 ? templatedResult.Item1 : null;
 				}
 				else
 				{
