@@ -40,10 +40,12 @@ namespace Belridor.Gulliver.ModelViews.Collections
 		private IDictionary<uint, IDeviceModel> familyCategoryInfoModelMap;
 
 		/// <summary>
-		/// Replaced each time GetDeviceModel adds a new entry; OnCleanUp cancels whichever source
-		/// is held here at that moment.
+		/// Shared by the preloads that GetDeviceModel queues, and replaced only once it has been
+		/// cancelled; OnCleanUp cancels the source held here at that moment.
 		/// </summary>
 		private CancellationTokenSource cancellationTokenSource;
+
+		private readonly object countLock = new();
 
 		/// <summary>
 		/// Number of preloads started but not finished: raised before each is queued and lowered in
@@ -264,10 +266,14 @@ namespace Belridor.Gulliver.ModelViews.Collections
 					GetColorForModelInfo(familyCategoryInfo.ModelInfos[0]));
 
 				familyCategoryInfoModelMap.Add(familyCategoryInfo.Id, familyCategoryInfoModel);
-				LoadDeviceThreadCount++;
-				// Each new entry gets a fresh source, which becomes the one OnCleanUp cancels.
-				cancellationTokenSource = new CancellationTokenSource();
-				UtilityFunctions.RunOnBackgroundThread(() => LoadDeviceModelView(familyCategoryInfoModel, cancellationTokenSource));
+				lock (countLock) { LoadDeviceThreadCount++; }
+				// New entries share one source, which is the one OnCleanUp cancels.
+				if (cancellationTokenSource == null || cancellationTokenSource.IsCancellationRequested)
+				{
+					cancellationTokenSource = new CancellationTokenSource();
+				}
+				CancellationTokenSource source = cancellationTokenSource;
+				UtilityFunctions.RunOnBackgroundThread(() => LoadDeviceModelView(familyCategoryInfoModel, source));
 			}
 
 			return familyCategoryInfoModel;
@@ -453,7 +459,7 @@ namespace Belridor.Gulliver.ModelViews.Collections
 			}
 			finally
 			{
-				LoadDeviceThreadCount--;
+				lock (countLock) { LoadDeviceThreadCount--; }
 			}
 		}
 
