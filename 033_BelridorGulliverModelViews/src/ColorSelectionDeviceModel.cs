@@ -36,6 +36,7 @@ namespace Belridor.Gulliver.ModelViews
                         this.OnPropertyChanged(nameof(this.ColorInfo));
                         this.OnPropertyChanged(nameof(this.ButtonColor));
                         this.OnPropertyChanged(nameof(this.StripeColor));
+                        this.OnPropertyChanged(nameof(this.ThermostatSensorColor));
                         this.OnPropertyChanged(nameof(this.ButtonEngravingTextColor));
                         this.OnPropertyChanged(nameof(this.DeviceColor));
                         this.OnPropertyChanged(nameof(this.ColorFinish));
