@@ -318,10 +318,10 @@ namespace Belridor.Gulliver.ModelViews
                 Log.LogInformation("GetConnectedClient | No communication client could be created for processor : {IPAddress}", processor.IPAddress);
             }
 
-            // Runs on background work so the caller is not held up. Each task that ran to
-            // completion with a connection other than the chosen one has that connection disposed,
-            // and then the task itself is disposed.
-            WorkSequencer.ScheduleBackgroundWork(() =>
+            // Runs on background work once every attempt has finished, so the caller is not held up.
+            // Each task that ran to completion with a connection other than the chosen one has that
+            // connection disposed, and then the task itself is disposed.
+            Task.WhenAll(tasks).ContinueWith(_ => WorkSequencer.ScheduleBackgroundWork(() =>
             {
                 tasks.ForEach(task =>
                 {
@@ -335,7 +335,7 @@ namespace Belridor.Gulliver.ModelViews
                     task.Dispose();
                 });
 
-            });
+            }));
             return prioritizedCommunicationClient;
 
         }
