@@ -37,7 +37,7 @@ public class ConditionalActionModelView : ActionBaseModelView, IParentModelViewT
             {
                 nextConditionOperator = value;
                 AddNewDummyCondition();
-                RaisePropertyChangedEvent("ConditionOperator");
+                RaisePropertyChangedEvent("NextConditionOperator");
             }
         }
     }
@@ -168,6 +168,7 @@ public class ConditionalActionModelView : ActionBaseModelView, IParentModelViewT
         else
         {
             nextConditionOperator = EvaluationOperator.NoOperator;
+            RaisePropertyChangedEvent("NextConditionOperator");
             PrepareConditionCollection();
         }
     }
@@ -228,10 +229,9 @@ public class ConditionalActionModelView : ActionBaseModelView, IParentModelViewT
 
         // When a tree exists, the flattened list is refilled and its last item becomes
         // LastConditionModelView.
+        conditionsCollection.Clear();
         if (Condition != null)
         {
-            conditionsCollection.Clear();
-
             Condition.GetInOrderConditionList(conditionsCollection);
 
             LastConditionModelView = conditionsCollection.LastOrDefault();
