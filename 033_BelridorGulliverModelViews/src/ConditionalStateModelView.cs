@@ -43,9 +43,8 @@ namespace Belridor.Gulliver.ModelViews
 
         public override string WhereProgrammedDisplayString()
         {
-            // Unlike VariableState, this reads the name directly and so requires
-            // ConditionalState.VariableState to be non-null.
-            return ConditionalState.VariableState.Name;
+            // Returns an empty string when ConditionalState.VariableState is null.
+            return ConditionalState.VariableState != null ? ConditionalState.VariableState.Name : string.Empty;
         }
     }
 }
