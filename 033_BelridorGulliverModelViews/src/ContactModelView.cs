@@ -604,12 +604,12 @@ public class ContactModelView : ModelViewBase
         {
             // The project name is trimmed before it is stored, for client and installer contacts
             // only.
-            WritePreferenceValue("ProjectName", ProjectName.Trim(), preferenceType);
+            WritePreferenceValue("ProjectName", ProjectName?.Trim(), preferenceType);
             if (preferenceType == PreferenceTypes.Project)
             {
                 // Runs only when a project is open; the open project's name is compared with the
                 // untrimmed value and then set to the trimmed one.
-                if (!ProjectModelView.IsProjectNull && ProjectModelView.GetInstance.Name != ProjectName)
+                if (!ProjectModelView.IsProjectNull && ProjectName != null && ProjectModelView.GetInstance.Name != ProjectName)
                 {
                     ProjectModelView.GetInstance.Name = ProjectName.Trim();
                 }
