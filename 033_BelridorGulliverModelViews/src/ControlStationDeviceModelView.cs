@@ -1173,8 +1173,8 @@ namespace Belridor.Gulliver.ModelViews
         /// <summary>
         /// When a dictionary is passed, as ChangeModelInfo does, each group's IsOrderedForEngraving
         /// is first restored from the value captured before the model swap, keyed by the group's
-        /// Index. A group whose Index is missing from the dictionary makes the indexer throw
-        /// KeyNotFoundException. Without a dictionary, helpers take their state from the group.
+        /// Index. A group whose Index is missing from the dictionary, or any group when no
+        /// dictionary is passed, takes its state from the group itself.
         /// </summary>
         private void RefreshEngravableButtonKitCollectionForMultipleButtonKitSupportedDevice(Dictionary<int, bool> buttonGroupOrderedForEngravingDic = null)
         {
@@ -1185,7 +1185,7 @@ namespace Belridor.Gulliver.ModelViews
                 if (buttonGroup.LogicalButtonTypes == LogicalButtonTypes.ButtonKit)
                 {
                     EngravingButtonKitHelper helper;
-                    if (buttonGroupOrderedForEngravingDic != null)
+                    if (buttonGroupOrderedForEngravingDic != null && buttonGroupOrderedForEngravingDic.ContainsKey(buttonGroup.Index))
                     {
                         buttonGroup.IsOrderedForEngraving = buttonGroupOrderedForEngravingDic[buttonGroup.Index];
                         helper = new EngravingButtonKitHelper(buttonGroup, buttonGroup.IsOrderedForEngraving);
@@ -3249,8 +3249,8 @@ namespace Belridor.Gulliver.ModelViews
             csmv.UpdateAllDevicesSensorConnectionModelViewCollection();
 
             // Multi-kit devices get a fresh helper collection, rebuilt with the captured order;
-            // the station then reloads from it. The dictionary must hold every button group Index
-            // of the new model.
+            // the station then reloads from it. Button groups new to this model keep their own
+            // order state.
             if (this.ControlStationDeviceInfo.ControlStationDeviceType.IsMultipleButtonKitSupported())
             {
                 this.allEngravableButtonKitCollection = new ObservableCollection<EngravingButtonKitHelper>();
