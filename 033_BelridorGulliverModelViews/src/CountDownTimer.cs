@@ -55,12 +55,12 @@ namespace Belridor.Gulliver.ModelViews
         }
         /// <summary>
         /// Restarting while already running only resets Time; the running timer keeps its schedule.
-        /// IsCompleted is reset through the field, so no change notification is raised for it here.
+        /// IsCompleted is reset through its property, so a change notification is raised for it here.
         /// </summary>
         public void Start(uint startTime)
         {
             Time = startTime;
-            this.isCompleted = false;
+            IsCompleted = false;
             if (!dispatcherTimer.IsEnabled)
             {
                 dispatcherTimer.Start();
