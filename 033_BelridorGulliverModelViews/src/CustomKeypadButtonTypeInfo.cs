@@ -411,13 +411,13 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         /// <summary>
-        /// Returns a new list on each call: 16 and 17 for components 3 and 17, and 18 and 19 for
+        /// Returns a new list on each call: 16 and 17 for components 3, 16 and 17, and 18 and 19 for
         /// every other number, so components 7 and 19 both give [18, 19].
         /// </summary>
         private List<int> GetCounterpartComponentNumbersForRaiseLower()
         {
             List<int> counterpartComponentNumbersForRaiseLower = new List<int>();
-            if (this.currentComponentNumber == 3 || this.currentComponentNumber == 17)
+            if (this.currentComponentNumber == 3 || this.currentComponentNumber == 16 || this.currentComponentNumber == 17)
             {
                 counterpartComponentNumbersForRaiseLower.Add(16);
                 counterpartComponentNumbersForRaiseLower.Add(17);
