@@ -517,7 +517,7 @@ namespace Belridor.Gulliver.ModelViews
             //Read over empty space.
             if (csvRow.Length - 1 == index)
             {
-                return true;
+                return false;
             }
             // Leading spaces are skipped, which lets a field follow a comma plus a space, as in
             // the exported header.
