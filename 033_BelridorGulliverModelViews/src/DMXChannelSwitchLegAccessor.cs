@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.ModelViews
             if (deviceModelView.ModelInfo != null && deviceModelView.ModelInfo.EnclosureDeviceInfo != null && deviceModelView.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceSecondaryType == EnclosureDeviceSecondaryType.ModularEnclosureV3Padded)
             {
                 // First throws if the info list is empty. A later change of the project's
-                // 512-loads setting replaces this value with the configured maximum.
+                // 512-loads setting keeps this value.
                 MaximumChannels = deviceModelView.ModelInfo.SwitchLegControllerInfoList.First().NumberOfSwitchLegControllers;
             }
             else
@@ -74,6 +74,7 @@ namespace Belridor.Gulliver.ModelViews
 
             //populate ChannelSwitchLegController based on the assigned switch legs
             CreateOutputSwitchlegConnections();
+            ProjectModelView.GetInstance.PropertyChanged -= Project_PropertyChanged;
             ProjectModelView.GetInstance.PropertyChanged += Project_PropertyChanged;
         }
 
@@ -97,7 +98,8 @@ namespace Belridor.Gulliver.ModelViews
         {
             if (e.PropertyName == "Is512LoadsOnDMXFeatureEnabled")
             {
-                SetMaximumNumberOfChannelsSupportedByDMX();
+                if (!(DeviceModelView.ModelInfo != null && DeviceModelView.ModelInfo.EnclosureDeviceInfo != null && DeviceModelView.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceSecondaryType == EnclosureDeviceSecondaryType.ModularEnclosureV3Padded))
+                    SetMaximumNumberOfChannelsSupportedByDMX();
 
                 // A new maximum can add or remove the blank row.
                 ReevaluateVisibilityOfBlankRowInChannelSwitchLegControllerCollection();
@@ -194,6 +196,10 @@ namespace Belridor.Gulliver.ModelViews
                         // sort position. Example: with rows [A, C] and B newly assigned between
                         // them, B is inserted at 1, giving [A, B, C].
                         channelSwitchLegControllerConnections.Insert(connectionIndex, swlc);
+                    }
+                    else if (channelSwitchLegControllerConnections.IndexOf(swlc) != connectionIndex)
+                    {
+                        channelSwitchLegControllerConnections.Move(channelSwitchLegControllerConnections.IndexOf(swlc), connectionIndex);
                     }
                     // Numbering skips unassigned controllers: A assigned, B unassigned, C assigned
                     // gives display numbers 1 and 2.
