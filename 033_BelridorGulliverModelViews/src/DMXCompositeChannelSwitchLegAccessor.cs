@@ -72,6 +72,10 @@ namespace Belridor.Gulliver.ModelViews
                     if (dmxChannelSwitchLegAccessor != null)
                     {
                         dmxChannelSwitchLegAccessor.PropertyChanged -= dmxChannelSwitchLegAccessor_PropertyChanged;
+                        foreach (SwitchLegControllerModelView model in dmxChannelSwitchLegAccessor.ChannelSwitchLegController.ToList())
+                        {
+                            channelSwitchLegControllerConnections.Remove(model);
+                        }
                         DMXChannelSwitchLegAccessors.Remove(dmxChannelSwitchLegAccessor);
                         PopulateChannelSwitchLegControllers();
                     }
