@@ -100,10 +100,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             DatabaseDefinition databaseDefinition = null;
             // Returns null when the processor has no entry.
-            if (databaseDefinitionCache.ContainsKey(processor.Id))
-            {
-                databaseDefinition = databaseDefinitionCache[processor.Id];
-            }
+            databaseDefinitionCache.TryGetValue(processor.Id, out databaseDefinition);
             return databaseDefinition;
         }
 
@@ -212,7 +209,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     // Stores a new definition built from the href alone and overwrites any
                     // existing entry. LoadDatabaseDefinition fills in the rest later.
-                    this.AddDatabaseDefinitionToCache(processor, new DatabaseDefinition(deviceDefinition.Databases.First(database => database.Type == "Project").href));
+                    this.AddDatabaseDefinitionToCache(processor, new DatabaseDefinition(deviceDefinition.Databases.First(database => database.Type == "Project" && !string.IsNullOrEmpty(database.href)).href));
                 }
             }
         }
