@@ -364,6 +364,7 @@ namespace Belridor.Gulliver.ModelViews
                     // A maximum of zero would throw on the division.
                     gainGroup.GainGroup.NormalizedValue = (uint)(gainGroup.WorkPlaneLightLevelOff * 100) / (uint)maxLightLevelOffValue;
                     //Setting GainGroupModelView.Gain value 
+                    gainGroup.Gain = MasterGain * gainGroup.GainGroup.NormalizedValue / 100;
                     ((GainGroupRuntimeDomainObject)gainGroup.GainGroup.RuntimeDomainObject).Gain = (MasterGain * gainGroup.GainGroup.NormalizedValue / 100).Value;
                 }
             }
