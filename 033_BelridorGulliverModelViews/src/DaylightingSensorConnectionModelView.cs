@@ -64,9 +64,9 @@ namespace Belridor.Gulliver.ModelViews
             }
             set
             {
-                // The new reading is compared with the stored scaling factor; when the two are
+                // The new reading is compared with the current sensor reading; when the two are
                 // equal, nothing is recalculated or sent.
-                if (DaylightingSensorConnection.ScalingFactorValue != value)
+                if (GetCurrentSensorReading() != value)
                 {
                     uint calculatedScalingFactor = SetSensorRuntimeScalingFactor(value);
                     DaylightingSensorConnection.SetProperty("ScalingFactorValue", calculatedScalingFactor);
@@ -103,11 +103,10 @@ namespace Belridor.Gulliver.ModelViews
                     // the multiply in GetCurrentSensorReading, so 500 becomes 50.
                     scalingValue = scalingValue / FCToLUXUnitMultiplier;
                 }
-                // The arithmetic is integer, so the quotient truncates before the multiply. An
-                // entry of 50 gives 200; against a photo value of 100 that is 2, and a current
-                // factor of 30 becomes 60. Against a photo value of 150 it would be 1, leaving 30
-                // as it was.
-                uint? tempUint = (scalingValue * Ratio) / SensorConnectionRuntimeDomainObject.PhotoValue;
+                // The quotient is computed in floating point before the multiply. An entry of 50
+                // gives 200; against a photo value of 100 that is 2, and a current factor of 30
+                // becomes 60. Against a photo value of 150 it would be 4/3, so 30 becomes 40.
+                double? tempUint = (double)(scalingValue * Ratio) / SensorConnectionRuntimeDomainObject.PhotoValue;
                 tempScalingFactorValue = (uint)Math.Round((double)((tempUint * SensorConnectionRuntimeDomainObject.ScalingFactor)));
             }
             // The runtime object takes the result cast to byte, while the uint returned here is
