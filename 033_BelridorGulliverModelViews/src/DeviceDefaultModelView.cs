@@ -239,7 +239,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // Branch choice when a colour is set: a table-top shade with a resolved device
                 // colour gets that colour's abbreviation appended. Types accepted by
-                // IsStandardPico get the colour group plus the abbreviation. Architectural
+                // IsStandardPico with a resolved device colour get the colour group plus the abbreviation. Architectural
                 // receptacles use the selected ColorInfo as given. All other models use the
                 // resolved device colour. With no colour, the full model number is built from a
                 // null ColorInfo.
@@ -251,7 +251,7 @@ namespace Belridor.Gulliver.ModelViews
                     ColorInfo color = modelInfo.ControlStationDeviceInfo.FaceplateSystemInfo.GetDeviceColor(ColorInfo, true);
                     if (ModelInfo.IsShadeTableTop && color != null)
                         return ModelInfo.GetBelridorModelNumberWithColor(color.Abbreviation);
-                    else if (ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsStandardPico())
+                    else if (ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsStandardPico() && color != null)
                     {
                         // The colour group comes from the selected colour, while the abbreviation
                         // comes from the resolved device colour.
