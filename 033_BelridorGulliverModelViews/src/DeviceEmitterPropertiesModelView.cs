@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.ModelViews
 			{
 				// The boxed value is compared with the current level, and the unboxing cast
 				// requires the incoming object to be a UInt32.
-				if (!value.Equals(PowerOnLevel.IntensityLevel))
+				if (value != null && PowerOnLevel != null && !value.Equals(PowerOnLevel.IntensityLevel))
 				{
 					PowerOnLevel.IntensityLevel = (UInt32)value;
 					RaisePropertyChangedEvent("IntensityLevelValue");
