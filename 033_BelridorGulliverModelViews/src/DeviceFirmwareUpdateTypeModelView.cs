@@ -220,8 +220,8 @@ namespace Belridor.Gulliver.ModelViews
         {
             LinkModelView linkModelView = deviceModelView.LinkToCommunicationsMasterDevice;
 
-            // A device whose link is not in the map is ignored. The estimate is recalculated only
-            // when a link's list becomes empty and the link is dropped.
+            // A device whose link is not in the map is ignored. The estimate is recalculated after
+            // each removal, and a link is dropped once its list becomes empty.
             if (DevicesToUpdateMap.ContainsKey(linkModelView))
             {
                 List<DeviceModelViewBase> deviceModelViewList = DevicesToUpdateMap[linkModelView];
@@ -230,8 +230,8 @@ namespace Belridor.Gulliver.ModelViews
                 if (deviceModelViewList.Count == 0)
                 {
                     DevicesToUpdateMap.Remove(linkModelView);
-                    CalculateApproximateTimeToUpdateDeviceType();
                 }
+                CalculateApproximateTimeToUpdateDeviceType();
             }
         }
 
@@ -240,6 +240,8 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         private void CalculateApproximateTimeToUpdateDeviceType()
         {
+            ApproximateTimeToUpdateDeviceTypeInSec = 0;
+            ApproximateTimeToUpdateDeviceType = 0;
             foreach (List<DeviceModelViewBase> deviceModelViews in DevicesToUpdateMap.Values)
             {
                 // The first device on each link stands for all of them; its link type and firmware
