@@ -523,9 +523,8 @@ namespace Belridor.Gulliver.ModelViews
 
         /// <summary>
         /// The getter returns the model of the enclosure device powering the first qualifying
-        /// sensor, searching devices in order, or null when none qualifies. This check requires
-        /// SensorTypes to equal Occupancy exactly, whereas the other properties test only that the
-        /// flag is set.
+        /// sensor, searching devices in order, or null when none qualifies. Like the other
+        /// properties, this check tests only that the Occupancy flag is set.
         /// </summary>
         public ModelInfo SelectedPowerPackModelForOccupancySensors
         {
@@ -536,7 +535,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     var connection = deviceModelView.SensorConnectionModelViewCollection.FirstOrDefault(sensorConnection => sensorConnection.SensorModelViewCollection.Count > 0 &&
                                                                                        sensorConnection.SensorModelViewCollection[0].PowerSupplyOutputAssignedTo != null &&
-                                                                                       sensorConnection.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.Occupancy);
+                                                                                       ((sensorConnection.SensorModelViewCollection[0].SensorInfo.SensorTypes & SensorTypes.Occupancy) == SensorTypes.Occupancy));
                     if (connection != null)
                     {
                         selectedModelInfo = ((EnclosureDeviceModelView)connection.SensorModelViewCollection[0].PowerSupplyOutputAssignedTo.ParentModelView).ModelInfo;
