@@ -122,8 +122,9 @@ public class DeviceIPModelView : ModelViewBase
                 {
                     if (instance == null)
                     {
-                        instance = new DeviceIPModelView();
-                        instance.ClientLock = new object();
+                        DeviceIPModelView newInstance = new DeviceIPModelView();
+                        newInstance.ClientLock = new object();
+                        instance = newInstance;
                     }
                 }
             }
@@ -570,8 +571,9 @@ public class DeviceIPModelView : ModelViewBase
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Log.LogError(e, "Local device discovery failed.");
             }
 
             return discoveredProcessors;
@@ -622,7 +624,18 @@ public class DeviceIPModelView : ModelViewBase
                     foreach (DiscoveredDevice discoveredDevice in discoveredDevices)
                     {
 
-                        if (string.IsNullOrEmpty(DevTypesToInclude) || DevTypesToInclude.Contains(discoveredDevice.DiscoveredDeviceTags["DEVTYPE"].Value))
+                        bool includeDevice;
+                        try
+                        {
+                            includeDevice = string.IsNullOrEmpty(DevTypesToInclude) || DevTypesToInclude.Contains(discoveredDevice.DiscoveredDeviceTags["DEVTYPE"].Value);
+                        }
+                        catch (Exception e)
+                        {
+                            Log.LogError(e, "Remote device has no usable DEVTYPE tag.");
+                            continue;
+                        }
+
+                        if (includeDevice)
                         {
                             DiscoveredDeviceModelView discoveredDeviceModleView = new DiscoveredDeviceModelView(discoveredDevice);
                             discoveredProcessors.Add(discoveredDeviceModleView);
@@ -659,8 +672,9 @@ public class DeviceIPModelView : ModelViewBase
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Log.LogError(e, "Remote device discovery failed.");
             }
 
             return discoveredProcessors;
