@@ -1271,9 +1271,11 @@ namespace Belridor.Gulliver.ModelViews
 
             set
             {
-                // Unlike the attempt counters, this setter neither compares values nor raises
-                // PropertyChanged. It only stores the reading.
+                // Unlike the attempt counters, this setter does not compare values. It stores the
+                // reading and notifies both dependent properties.
                 this.signalStrength = value;
+                this.OnPropertyChanged("SignalStrength");
+                this.OnPropertyChanged("IsSignalStrengthLow");
             }
         }
 
