@@ -223,7 +223,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 bool isQP2 = false;
                 if (this.ModelInfo != null &&
-                    this.ModelInfo.EnclosureDeviceInfo != null &&
+                    this.ModelInfo.EnclosureInfo != null &&
                     this.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.QUANTUM_PANEL_LIGHTING_ONLY_V2)
                 {
                     isQP2 = true;
