@@ -549,9 +549,8 @@ namespace Belridor.Gulliver.ModelViews
                 if (kbmv.ProgrammingModelView != null)
                     kbmv.ProgrammingModelView.Reset();
             }
-            // The foreach casts each entry to ContactClosureInputSensorConnectionModelView, so
-            // this loop assumes every sensor connection is a contact-closure input.
-            foreach (ContactClosureInputSensorConnectionModelView ccismv in this.SensorConnectionModelViewCollection)
+            // Only sensor connections that are contact-closure inputs are visited by this loop.
+            foreach (ContactClosureInputSensorConnectionModelView ccismv in this.SensorConnectionModelViewCollection.OfType<ContactClosureInputSensorConnectionModelView>())
             {
                 if (ccismv.ProgrammingModelView != null)
                     ccismv.ProgrammingModelView.Reset();
@@ -577,7 +576,7 @@ namespace Belridor.Gulliver.ModelViews
             }
             // Sensor connections are reset whatever the button group, using the same engraving
             // choice.
-            foreach (ContactClosureInputSensorConnectionModelView ccismv in this.SensorConnectionModelViewCollection)
+            foreach (ContactClosureInputSensorConnectionModelView ccismv in this.SensorConnectionModelViewCollection.OfType<ContactClosureInputSensorConnectionModelView>())
             {
                 if (ccismv.ProgrammingModelView != null)
                     ccismv.ProgrammingModelView.Reset(isResetEngraving);
@@ -1198,6 +1197,8 @@ namespace Belridor.Gulliver.ModelViews
                         sensorConnectionCollection.Clear();
                         if (isIRConnectionAvailable)
                         {
+                            if (currentIndex < 1)
+                                return null;
                             sensorConnectionCollection.Add(occupancySensor, SensorConnectionModelViewCollection[currentIndex - 1]);
                             sensorConnectionCollection.Add(ambientLightSensor, SensorConnectionModelViewCollection[currentIndex]);
                         }
