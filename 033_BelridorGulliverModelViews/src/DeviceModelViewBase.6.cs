@@ -661,8 +661,8 @@ namespace Belridor.Gulliver.ModelViews
             if (AssociatedStatusIntensityPresetAssignment != null)
             {
                 // The status value is derived from the backlight level through
-                // GetCorrespondingStatusIntensity and written as the ParameterType_Fade parameter.
-                AssociatedStatusIntensityPresetAssignment.UpdateParameter(AssignmentCommandParameterType.ParameterType_Fade, IntensityHelperMethods.GetCorrespondingStatusIntensity(AssociatedBacklightIntensityPresetAssignment.Level));
+                // GetCorrespondingStatusIntensity and written as the IntensityValue parameter.
+                AssociatedStatusIntensityPresetAssignment.UpdateParameter(AssignmentCommandParameterType.IntensityValue, IntensityHelperMethods.GetCorrespondingStatusIntensity(AssociatedBacklightIntensityPresetAssignment.Level));
             }
         }
 
