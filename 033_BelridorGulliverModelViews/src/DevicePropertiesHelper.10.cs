@@ -191,7 +191,7 @@ namespace Belridor.Gulliver.ModelViews
                 // decimal point and at most two decimals. Then comes at most one space and the
                 // seconds unit. For example, "12.5 " followed by the unit matches the second
                 // branch as 1, 2, ".5" and the space. The unit text goes into the pattern as is.
-                return "^(([0]*[0-9]{0,5})|(([0-1]?[0-9]{0,5})?\\.\\d{0,2})?)[ ]{0,1}?" + SecondsUnit + "?$";
+                return "^(([0]*[0-9]{0,5})|(([0-1]?[0-9]{0,5})?\\.\\d{0,2})?)[ ]{0,1}?(?:" + SecondsUnit + ")?$";
             }
         }
 
