@@ -127,7 +127,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     // A missing sensor property or a missing maximum coverage range is reported
                     // through the event when a handler is attached, and otherwise through an error
-                    // dialog; any other rule code is caught here and not rethrown.
+                    // dialog; any other rule code is rethrown.
                     if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.SensorPropertiesRequired ||
                         ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.OccupancySensorMaxCoverageRangeMissing)
                     {
@@ -145,6 +145,10 @@ namespace Belridor.Gulliver.ModelViews
                         // The backing field is reset to the previous model, so the selection no
                         // longer points at the rejected one.
                         selectedModel = oldSelectedModel;
+                    }
+                    else
+                    {
+                        throw;
                     }
                 }
             }
@@ -211,10 +215,10 @@ namespace Belridor.Gulliver.ModelViews
                 }
                 else
                 {
-                    // The previous index is kept when it does not exceed the new slider count and
+                    // The previous index is kept when it is below the new slider count and
                     // is reset to 0 otherwise; with 3 sliders, index 2 stays and index 5 becomes
                     // 0.
-                    this.SliderControlStationDeviceModelView.MasterSliderSelectedIndex = masterSliderIndex <= this.NumberOfSliders ? masterSliderIndex : 0;
+                    this.SliderControlStationDeviceModelView.MasterSliderSelectedIndex = masterSliderIndex < this.NumberOfSliders ? masterSliderIndex : 0;
                 }
                 // Restores low-end types by position, up to the shorter of the two lists; going
                 // from four sliders to two restores the first two values and drops the rest.
@@ -433,7 +437,7 @@ namespace Belridor.Gulliver.ModelViews
             if (selectedPreference != null)
             {
                 //adding the check for protecte preset level (ligth/fan) for demaing the projectUI changes
-                if (field.Equals("ProtectedPresetLevel") || field.Equals("ProtectedPresetLevelForDartDimmer") || field.Equals("ProtectedPresetLevelForFanDimmer"))
+                if (field.Equals("ProtectedPresetLevel") || field.Equals("ProtectedPresetLevelForDartDimmer") || field.Equals("ProtectedPresetLevelForFanDimmer") || field.Equals("ProtectedPresetLevelForSunnataFanControl"))
                 {
                     // Protected-preset fields start from the general enabled flag; the dart-dimmer
                     // field replaces it with the flag from its own preference group.
