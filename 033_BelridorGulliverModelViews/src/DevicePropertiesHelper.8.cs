@@ -885,8 +885,9 @@ namespace Belridor.Gulliver.ModelViews
                     {
                         esnLinks.Add(modelInfo.LinkNodeInfoList.Where(linkNode => linkNode.IsLinkOwner).Count());
                     }
-                    // Duplicates are kept. Example: models with 2, 1 and 2 owner links give 1, 2,
+                    // Each count appears once. Example: models with 2, 1 and 2 owner links give 1,
                     // 2.
+                    esnLinks = esnLinks.Distinct().ToList();
                     esnLinks.Sort();
                 }
                 return esnLinks;
