@@ -224,17 +224,17 @@ namespace Belridor.Gulliver.ModelViews
 
                         double doubleOffValue = Math.Round(Convert.ToDouble(trimmedString.Trim()) * 4);
                         // The accepted range is 0 to 65535 quarter seconds. The limits passed to
-                        // the message are "0" and short.MaxValue / 4.
+                        // the message are "0" and ushort.MaxValue / 4.
                         if ((doubleOffValue < 0) || (doubleOffValue > ushort.MaxValue))
                         {
-                            throw new PreValidationException(I18NStringKey.ControlStationDeviceProperties_FadeOffAcceptRangeValidationError, "0", (short.MaxValue / 4));
+                            throw new PreValidationException(I18NStringKey.ControlStationDeviceProperties_FadeOffAcceptRangeValidationError, "0", (ushort.MaxValue / 4));
                         }
 
                         this.FadeOffRate = Convert.ToUInt16(doubleOffValue);
                     }
                     else
                     {
-                        throw new PreValidationException(I18NStringKey.ControlStationDeviceProperties_FadeOffAcceptRangeValidationError, "0", (short.MaxValue / 4));
+                        throw new PreValidationException(I18NStringKey.ControlStationDeviceProperties_FadeOffAcceptRangeValidationError, "0", (ushort.MaxValue / 4));
                     }
                 }
                 catch (PreValidationException ex)
