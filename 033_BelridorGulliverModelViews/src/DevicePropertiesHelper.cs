@@ -305,10 +305,10 @@ namespace Belridor.Gulliver.ModelViews
                 // by any other kind of device view leaves the selection untouched.
                 if (sender is ControlStationDeviceModelView)
                 {
-                    // Unlike the constructor, this branch tests only DeviceFamilyType. A station
-                    // recognised as hybrid only by its station type is not re-hooked when its
-                    // model changes.
-                    if (ControlStationDevice.DeviceFamilyType == Infrastructure.DomainObjectFramework.DeviceFamily.Hybrid)
+                    // Unlike the constructor, this branch tests only DeviceFamilyType to detect a
+                    // hybrid. A station recognised as hybrid only by its station type is not
+                    // re-hooked when its model changes. With no zone controls there is nothing to watch.
+                    if (ControlStationDevice.DeviceFamilyType == Infrastructure.DomainObjectFramework.DeviceFamily.Hybrid && ControlStationDevice.ZoneControlUIModelViewCollection.Count > 0)
                     {
                         // Removing before adding means the handler ends up attached exactly once.
                         // In C#, removing a handler that was never attached does nothing, so the
