@@ -112,7 +112,10 @@ namespace Belridor.Gulliver.ModelViews
                                 });
                                 // Something is now awaited, so the timeout drops from 130 s to 120
                                 // s.
-                                operationStatusWaitTimer.Interval = OperationStatusWaitTimeout;
+                                if (operationStatusWaitTimer != null)
+                                {
+                                    operationStatusWaitTimer.Interval = OperationStatusWaitTimeout;
+                                }
                             }
                         }
                         if (transferType.IsDeviceTransferRequired())
@@ -124,14 +127,20 @@ namespace Belridor.Gulliver.ModelViews
                             var deviceTransferExpectedOperations = processorTransferManager.BeginDeviceTransfer(false);
                             if (deviceTransferExpectedOperations.Any())
                             {
-                                operationStatusWaitTimer.Interval = OperationStatusWaitTimeout;
+                                if (operationStatusWaitTimer != null)
+                                {
+                                    operationStatusWaitTimer.Interval = OperationStatusWaitTimeout;
+                                }
                                 expectedOperationHrefs.AddRange(deviceTransferExpectedOperations.Select(operationHref => string.Format(operationStatusHrefString, operationHref)));
                             }
                         }
                     }
                     // Started after the lock is released; an event handled in the meantime may
-                    // already have started it.
-                    operationStatusWaitTimer.Start();
+                    // already have started it, or completed and released it.
+                    lock (responseReceivedLocker)
+                    {
+                        operationStatusWaitTimer?.Start();
+                    }
                     // Blocks until OnOperationStatusComplete sets the handle, either from the
                     // event handler when nothing is left to await or from the timer.
                     operationStatusWaitHandle.WaitOne();
@@ -176,7 +185,7 @@ namespace Belridor.Gulliver.ModelViews
                         var deviceTransferStatus = response.Where(status => status != null && status.DeviceTransfers != null);
                         // A response counts only if it has device transfers or mentions an awaited
                         // href; otherwise it is logged and the timer keeps running unchanged.
-                        if (deviceTransferStatus.Any() || response.Any(status => expectedOperationHrefs.Contains(status.href)))
+                        if (deviceTransferStatus.Any() || response.Any(status => status != null && expectedOperationHrefs.Contains(status.href)))
                         {
                             if (operationStatusWaitTimer != null)
                             {
@@ -217,7 +226,7 @@ namespace Belridor.Gulliver.ModelViews
                             // Example: while awaiting A and B, a response with A finished leaves
                             // B, so completed stays false; a later response with B finished
                             // empties the list.
-                            expectedOperationHrefs.RemoveAll(href => response.Where(operationStatus => OperationStatusResult.IsOperationFinished(operationStatus.Status)).Select(operationStatus => operationStatus.href).Contains(href));
+                            expectedOperationHrefs.RemoveAll(href => response.Where(operationStatus => operationStatus != null && OperationStatusResult.IsOperationFinished(operationStatus.Status)).Select(operationStatus => operationStatus.href).Contains(href));
                             completed = !expectedOperationHrefs.Any();
                         }
                         else
@@ -239,19 +248,22 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // This runs even after an exception, so a failed update does not leave the timer
                 // stopped.
-                if (completed)
+                lock (responseReceivedLocker)
                 {
-                    OnOperationStatusComplete();
-                }
-                else if (operationStatusWaitTimer != null && !operationStatusWaitTimer.Enabled)
-                {
-                    // The first relevant event switches an interval still at its initial 130 s to
-                    // 120 s.
-                    if (operationStatusWaitTimer.Interval.Equals(NoOperationStatusExpectedTimeout))
+                    if (completed)
                     {
-                        operationStatusWaitTimer.Interval = OperationStatusWaitTimeout;
+                        OnOperationStatusComplete();
                     }
-                    operationStatusWaitTimer.Start();
+                    else if (operationStatusWaitTimer != null && !operationStatusWaitTimer.Enabled)
+                    {
+                        // The first relevant event switches an interval still at its initial 130 s to
+                        // 120 s.
+                        if (operationStatusWaitTimer.Interval.Equals(NoOperationStatusExpectedTimeout))
+                        {
+                            operationStatusWaitTimer.Interval = OperationStatusWaitTimeout;
+                        }
+                        operationStatusWaitTimer.Start();
+                    }
                 }
             }
         }
@@ -260,12 +272,15 @@ namespace Belridor.Gulliver.ModelViews
         {
             // The handle is set before disposal so the waiting caller is freed; the timer is then
             // dropped, and later events see null and leave it alone.
-            operationStatusWaitHandle.Set();
-            if (operationStatusWaitTimer != null)
+            lock (responseReceivedLocker)
             {
-                operationStatusWaitTimer.Stop();
-                operationStatusWaitTimer.Dispose();
-                operationStatusWaitTimer = null;
+                operationStatusWaitHandle.Set();
+                if (operationStatusWaitTimer != null)
+                {
+                    operationStatusWaitTimer.Stop();
+                    operationStatusWaitTimer.Dispose();
+                    operationStatusWaitTimer = null;
+                }
             }
         }
         #endregion Methods
