@@ -300,10 +300,10 @@ namespace Belridor.Gulliver.ModelViews
 			{
 				string nameWithIp;
 
-				// An activated device shows the project processor's display name followed by the
-				// localized IP text; any other device shows the localized discovered-devices label
-				// followed by the raw IP.
-				if (this.IsActivated)
+				// An activated device linked to a project processor shows that processor's display
+				// name followed by the localized IP text; any other device shows the localized
+				// discovered-devices label followed by the raw IP.
+				if (this.IsActivated && this.ActivatedDevice != null)
 				{
 					nameWithIp = this.ActivatedDevice.DisplayName + VisualIdManager.GetManager().GetString(I18NStringKey.INET_ROOM_COLUMN_IP, this.IPAddress);
 				}
