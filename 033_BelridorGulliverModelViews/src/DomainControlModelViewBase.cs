@@ -117,9 +117,15 @@ namespace Belridor.Gulliver.ModelViews
                     }
                     else
                     {
-                        IntegrationIdManager.GetManager().BeginEdit();
-                        DomainControl.HasIntegrationId = value;
-                        IntegrationIdManager.GetManager().EndEdit();
+                        try
+                        {
+                            IntegrationIdManager.GetManager().BeginEdit();
+                            DomainControl.HasIntegrationId = value;
+                        }
+                        finally
+                        {
+                            IntegrationIdManager.GetManager().EndEdit();
+                        }
                     }
                 }
             }
