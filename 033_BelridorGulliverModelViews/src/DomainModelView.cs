@@ -1998,7 +1998,7 @@ namespace Belridor.Gulliver.ModelViews
                     if (touchscreenFunctionGroupModelView != null && touchscreenFunctionGroupModelView.TouchScreenZoneUserInterfaceModelViewCollection.Count == 0)
                     {
                         TouchScreenFeatureGroupModelView touchScreenFeatureGroupModelView = dynamicKeypadModelView.TouchscreenDeviceUserInterfaceModelView.TouchScreenFeatureGroupList.Find(p => p.FeatureType == TouchscreenFunctionGroupType.HVACDisplay);
-                        if (touchScreenFeatureGroupModelView.IsFeatureIncluded)
+                        if (touchScreenFeatureGroupModelView != null && touchScreenFeatureGroupModelView.IsFeatureIncluded)
                         {
                             touchScreenFeatureGroupModelView.IsFeatureIncluded = false;
                         }
