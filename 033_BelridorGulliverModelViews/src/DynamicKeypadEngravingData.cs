@@ -70,7 +70,7 @@ namespace Belridor.Gulliver.ModelViews
 		{
 			get
 			{
-				return keypadButtonModelView.ButtonIconIndex;
+				return keypadButtonModelView?.ButtonIconIndex;
 			}
 		}
 
