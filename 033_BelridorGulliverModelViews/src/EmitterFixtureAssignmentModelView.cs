@@ -41,7 +41,7 @@ public class EmitterFixtureAssignmentModelView : FixtureAssignmentModelView
         {
             this.FixtureAssignment.SetProperty(nameof(FixtureAssignment.AssignedFixture), fixtureModelView.Fixture);
         }
-        else if (fixtureModelView == null && AssignedFixtureModelView.IsUserDefined)
+        else if (fixtureModelView == null && AssignedFixtureModelView != null && AssignedFixtureModelView.IsUserDefined)
         {
             // A null request clears the assignment only when the current fixture is user-defined;
             // otherwise it leaves the assignment unchanged.
