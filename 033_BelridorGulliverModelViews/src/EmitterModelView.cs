@@ -94,6 +94,7 @@ IParentModelViewType<AreaModelView, Area>
         set
         {
             if (this.EmergencyPowerOnState is not null &&
+                value.HasValue &&
                 this.EmergencyPowerOnState.Intensity != value)
             {
                 this.EmergencyPowerOnState.Intensity = value.Value;
@@ -301,7 +302,7 @@ IParentModelViewType<AreaModelView, Area>
     public override string FullPathWithoutAreaWithAngleSeparator => string.Format(
         CultureInfo.CurrentCulture,
         "{0} ({1})",
-        this.AssociatedZone.FullPathWithoutAreaWithAngleSeparator,
+        this.AssociatedZone?.FullPathWithoutAreaWithAngleSeparator,
         this.Name);
 
     /// <summary>
