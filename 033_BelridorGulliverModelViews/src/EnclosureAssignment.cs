@@ -129,6 +129,8 @@ namespace Belridor.Gulliver.ModelViews
             {
                 if (assignment != value)
                 {
+                    if (assignment != null)
+                        UnsubscribeAssignmentPropertyChange();
                     assignment = value;
                     // A new controller is subscribed to so that its deletion can clear this row;
                     // assigning null clears the row without subscribing.
@@ -276,7 +278,7 @@ namespace Belridor.Gulliver.ModelViews
                 // The checks run in order, so an XP panel is never treated as GP, LP or generic
                 // even if those flags are also set. The result is empty when the parent is not an
                 // EnclosureDeviceModelView or no panel kind matches.
-                EnclosureDeviceModelView enclosureDeviceModelView = Assignment.ParentModelView as EnclosureDeviceModelView;
+                EnclosureDeviceModelView enclosureDeviceModelView = Assignment?.ParentModelView as EnclosureDeviceModelView;
                 if (enclosureDeviceModelView != null)
                 {
                     if (enclosureDeviceModelView.EnclosureModelView.IsXPPanel)
