@@ -582,6 +582,7 @@ namespace Belridor.Gulliver.ModelViews
 
                             // Shade power supply must show sensor name, if any, in assigned to.
                             if (this.EnclosureDeviceType == EnclosureDeviceType.Pwx80V8Shade_PlugIn
+                                && this.SensorModelView != null
                                 && !String.IsNullOrEmpty(this.SensorModelView.AssignedTo))
                             {
                                 // For a Pwx80V8Shade_PlugIn with a non-empty sensor assignment,
