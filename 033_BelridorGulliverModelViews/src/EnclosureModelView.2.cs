@@ -203,9 +203,8 @@ namespace Belridor.Gulliver.ModelViews
                     }
                     catch(PreValidationException ex)
                     {
-                        // Only this error code shows a dialog and restores the old port. Any other
-                        // PreValidationException is caught without further action, and the finally
-                        // block still runs.
+                        // Only this error code shows a dialog. Any other PreValidationException
+                        // restores the old port and is rethrown, and the finally block still runs.
                         if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCode.CanOnlyHaveOnePortConnectedToBuildingNetworkPerDeviceGroup)
                         {
                             Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowError(ex.Message);
@@ -213,6 +212,12 @@ namespace Belridor.Gulliver.ModelViews
                             // change would leave the group with no port connected at all.
                             if (connectedBldgNetPort != null)
                                 connectedBldgNetPort.IsConnectedToBuildingNetwork = true;
+                        }
+                        else
+                        {
+                            if (connectedBldgNetPort != null)
+                                connectedBldgNetPort.IsConnectedToBuildingNetwork = true;
+                            throw;
                         }
                     }
                     finally
