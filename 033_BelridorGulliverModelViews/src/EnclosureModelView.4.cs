@@ -206,8 +206,8 @@ namespace Belridor.Gulliver.ModelViews
                 }
 
                 LinkNodeModelView linkNodeForPower =
-                    enclosureDeviceModelView.LinkNodeModelViewCollection.Where(p => p.LinkType.IsQSOrMyRoomPlusQSLink()).ToList()[0];
-                if (linkNodeForPower.LinkAssignedTo != null)
+                    enclosureDeviceModelView.LinkNodeModelViewCollection.Where(p => p.LinkType.IsQSOrMyRoomPlusQSLink()).FirstOrDefault();
+                if (linkNodeForPower != null && linkNodeForPower.LinkAssignedTo != null)
                 {
                     linkNodeForPower.LinkAssignedTo.UpdateActivatedBallastsCount(count);
                 }
