@@ -100,10 +100,11 @@ public partial class EnclosureModelView : DeviceGroupModelViewBase, IFirmwareUpg
 
 
 		// Drops the entries keyed by this slot's DisplayName string, which are the keys the I/O
-		// builder makes. The "as string" test never matches integer keys. ToList takes a snapshot
+		// builder makes, and those keyed by the slot object itself, which are added below. The
+		// "as string" test never matches integer keys. ToList takes a snapshot
 		// first, because removing items while enumerating the live collection would throw.
 		foreach (KeyValuePair<object, WiredDevicePlaceholder> item in
-			inputSensorConnections.Where(e => enclosureAssignment.DisplayName == e.Key as string).ToList())
+			inputSensorConnections.Where(e => enclosureAssignment.DisplayName == e.Key as string || ReferenceEquals(e.Key, enclosureAssignment)).ToList())
 		{
 			inputSensorConnections.Remove(item);
 		}
@@ -787,15 +788,15 @@ public partial class EnclosureModelView : DeviceGroupModelViewBase, IFirmwareUpg
         // _enclosureAssignmentCollection is for contiguous assignments only in the drop down.
         for (uint linkAssignmentCount = 1; linkAssignmentCount <= maxEnclosureAssignmentCount; linkAssignmentCount++)
         {
-            // Names are "loop-slot": with loopCount 2 and a maximum of 3 they are "2-1", "2-2" and
-            // "2-3".
-            string displayName = loopCount.ToString() + ('-' + linkAssignmentCount.ToString());
             if (EnclosureType.IsDinRailPanel() && linkModelView.LinkNodeModelViewCollection.Count > 0)
             {
                 // On DIN rail panels with nodes, loopCount becomes the first node's device
-                // Position, and that value is used as the slots' DevicePosition.
+                // Position, and that value is used in the slots' names and as their DevicePosition.
                 loopCount = (int)((EnclosureDeviceModelView)linkModelView.LinkNodeModelViewCollection[0].DeviceModelView).Position;
             }
+            // Names are "loop-slot": with loopCount 2 and a maximum of 3 they are "2-1", "2-2" and
+            // "2-3".
+            string displayName = loopCount.ToString() + ('-' + linkAssignmentCount.ToString());
             // Each placeholder carries the link and its one-based index in the group. Its null
             // Assignment is filled later by the link node handlers.
             EnclosureAssignment enclosureAssignment = new EnclosureAssignment(displayName, linkModelView, EnclosureAssignmentGroupType.Device, linkAssignmentCount, null, loopCount);
