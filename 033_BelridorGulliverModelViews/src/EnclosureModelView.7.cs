@@ -458,7 +458,7 @@ namespace Belridor.Gulliver.ModelViews
                     catch (PreValidationException preValidationException)
                     {
                         // Only ProcessorUsedOnOtherDevice leads to a prompt. Other
-                        // PreValidationException codes are caught here with no action, and other
+                        // PreValidationException codes show their message, and other
                         // exception types propagate. Cancel is the prominent button, and only
                         // Continue unassigns the device and applies newModelInfo.
                         if (preValidationException.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ProcessorUsedOnOtherDevice)
@@ -468,6 +468,10 @@ namespace Belridor.Gulliver.ModelViews
                             {
                                 this.UnAssignDeviceFromProcessorAndChangeModelInfo(newModelInfo);
                             }
+                        }
+                        else
+                        {
+                            ServiceLocator.Instance.GetMessageDialogService().ShowError(preValidationException.Message);
                         }
                     }
                     // Both properties are raised whatever the outcome, including a cancelled
