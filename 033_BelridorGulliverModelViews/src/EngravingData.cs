@@ -282,11 +282,12 @@ namespace Belridor.Gulliver.ModelViews
             get
             {
                 SizeF charactersize;
-                using (Graphics gfx = Graphics.FromImage(new Bitmap(1, 1)))
+                using (Bitmap bitmap = new Bitmap(1, 1))
+                using (Graphics gfx = Graphics.FromImage(bitmap))
                 {
                     gfx.PageUnit = GraphicsUnit.Pixel;
 
-                    Font comparisonFont = new Font(DefaultFont, DefaultFontSize);
+                    using (Font comparisonFont = new Font(DefaultFont, DefaultFontSize))
                     charactersize = gfx.MeasureString("iiiiiiiiiiiiiiiiiiiiiiii", comparisonFont);
                 }
 
@@ -305,12 +306,12 @@ namespace Belridor.Gulliver.ModelViews
             get
             {
                 SizeF charactersize;
-                using (Graphics gfx = Graphics.FromImage(new Bitmap(1, 1)))
+                using (Bitmap bitmap = new Bitmap(1, 1))
+                using (Graphics gfx = Graphics.FromImage(bitmap))
                 {
                     gfx.PageUnit = GraphicsUnit.Pixel;
 
-                    Font comparisonFont = new Font(DefaultFont, DefaultFontSize);
-
+                    using (Font comparisonFont = new Font(DefaultFont, DefaultFontSize))
                     charactersize = gfx.MeasureString("iiiiiiiiiiiiiiiiiiii", comparisonFont);
                 }
 
@@ -352,18 +353,20 @@ namespace Belridor.Gulliver.ModelViews
 
                 if ((!string.IsNullOrEmpty(Text) || !string.IsNullOrEmpty(Text2) || IconCharacter != null))
                 {
-                    using (Graphics gfx = Graphics.FromImage(new Bitmap(1, 1)))
+                    using (Bitmap bitmap = new Bitmap(1, 1))
+                    using (Graphics gfx = Graphics.FromImage(bitmap))
+                    using (Font measureFont = new Font(DefaultFont, 10))
                     {
                         gfx.PageUnit = GraphicsUnit.Point;
-                        topLineCharLength = gfx.MeasureString(Text, new Font(DefaultFont, 10));
-                        bottomLineCharLength = gfx.MeasureString(Text2, new Font(DefaultFont, 10));
+                        topLineCharLength = gfx.MeasureString(Text, measureFont);
+                        bottomLineCharLength = gfx.MeasureString(Text2, measureFont);
 
                         maxLength = topLineCharLength.Width > bottomLineCharLength.Width ?
                             topLineCharLength.Width : bottomLineCharLength.Width;
 
                         if (IconCharacter != null)
                         {
-                            SizeF IconCharacterLength = gfx.MeasureString(IconCharacter.ToString(), new Font(DefaultFont, 10));
+                            SizeF IconCharacterLength = gfx.MeasureString(IconCharacter.ToString(), measureFont);
                             // Added as a part of fix for issue where unit width was getting computed incorrectly with engraving positions that have icon characters
                             if(IconCharacterLength.Width > maxLength)
                             {
@@ -401,13 +404,13 @@ namespace Belridor.Gulliver.ModelViews
 
         /// <summary>
         /// Maps justification to a dock side: Left becomes Dock.Right, while Right and every other
-        /// value become Dock.Left; no position also gives Dock.Left.
+        /// value become Dock.Left; no position or style also gives Dock.Left.
         /// </summary>
         public Dock FontAlignment
         {
             get
             {
-                if (this.EngravingPosition != null)
+                if (this.EngravingPosition?.EngravingStyleModelView != null)
                 {
                     switch (EngravingPosition.EngravingStyleModelView.FontAlignment)
                     {
