@@ -596,9 +596,8 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
-                // Passes the colour as stored, not the substitute the ColorInfo getter may return,
-                // unlike DeviceColor.
-                return this.modelInfo.ControlStationDeviceInfo.FaceplateSystemInfo.GetColorFinish(colorInfo);
+                // Passes the possibly substituted ColorInfo, like DeviceColor.
+                return this.modelInfo.ControlStationDeviceInfo.FaceplateSystemInfo.GetColorFinish(this.ColorInfo);
             }
         }
 
