@@ -97,7 +97,7 @@ public class FamilyCategoryPlaceholderModelView : DomainObjectModelViewBase, IDe
     /// </summary>
     public ImageSource Image => ConversionUtilities.ConvertDrawingImageToMediaImage(SelectedModelInfo.GetImage(ImageType.ThumbnailMedium));
 
-    public Enum ModelAppearance => DeviceModel.ModelAppearance;
+    public Enum ModelAppearance => DeviceModel?.ModelAppearance;
 
     public ColorInfo ColorInfo
     {
@@ -127,7 +127,10 @@ public class FamilyCategoryPlaceholderModelView : DomainObjectModelViewBase, IDe
             // Stores the colour on the cached device model rather than on the placeholder. The
             // notices let the faceplate colours, which are all derived from ColorInfo, be read
             // again.
-            DeviceModel.ColorInfo = value;
+            if (DeviceModel != null)
+            {
+                DeviceModel.ColorInfo = value;
+            }
             OnPropertyChanged("ColorInfo");
             OnPropertyChanged("ButtonColor");
             OnPropertyChanged("StripeColor");
