@@ -169,6 +169,10 @@ public class FixtureAssignmentModelView : DomainObjectModelViewBase, IParentMode
             // Key for grouping rows by fixture type and quantity. Fixtures in a fixture group
             // share the group's key, and other fixtures that are not user-defined share their load
             // type. Each user-defined fixture is keyed by its own view, so it groups alone.
+            if (AssignedFixtureModelView == null)
+            {
+                return null;
+            }
             if (AssignedFixtureModelView.AssociatedFixtureGroup != null)
             {
                 return AssignedFixtureModelView.AssociatedFixtureGroup;
@@ -228,7 +232,7 @@ public class FixtureAssignmentModelView : DomainObjectModelViewBase, IParentMode
         // group, and an ungrouped fixture is passed to AssignFixtureGroup as a bare fixture.
         // Otherwise a grouped new fixture is assigned through the parent switch leg, and anything
         // else, including null, is set straight on the domain object.
-        if (AssignedFixtureModelView.AssociatedFixtureGroup != null)
+        if (AssignedFixtureModelView?.AssociatedFixtureGroup != null)
         {
             if (fixtureModelView == null)
             {
@@ -306,7 +310,7 @@ public class FixtureAssignmentModelView : DomainObjectModelViewBase, IParentMode
         {
             // Captures the newly assigned fixture's voltage once, for the remote control check
             // further down.
-            VoltageTypes voltage = AssignedFixtureModelView.Voltage;
+            VoltageTypes voltage = AssignedFixtureModelView?.Voltage ?? default;
             OnPropertyChanged("AssignedFixtureModelView");
             OnPropertyChanged("FixtureTypeAndQtyGroupingProperty");
             OnPropertyChanged("IsMixingFixturesInLoadSupported");
@@ -329,7 +333,7 @@ public class FixtureAssignmentModelView : DomainObjectModelViewBase, IParentMode
             SwitchLegModelView.RefreshInterfacesAndCollections();
             SwitchLegModelView.UpdateProductOptionsVisibility();
             SwitchLegModelView.OnPropertyChanged("IsSmartLoad");
-            if (SwitchLegModelView.AssociatedZone != null)
+            if (AssignedFixtureModelView != null && SwitchLegModelView.AssociatedZone != null)
             {
                 // Every remote control of the zone whose model lists no voltage equal to the new
                 // fixture's is moved to a compatible model. For example, a new fixture whose
