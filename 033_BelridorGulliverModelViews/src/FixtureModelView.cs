@@ -1027,7 +1027,7 @@ namespace Belridor.Gulliver.ModelViews
         // BallastInterface also triggered the pair reload above. Here each switch leg holding one
         // of this fixture's assignments refreshes its interfaces, collections and smart-load flag.
         case "BallastInterface":
-          foreach (SwitchLeg belridorParent in this.Fixture.GetAllFixtureAssignments().Select<FixtureAssignment, SwitchLeg>((Func<FixtureAssignment, SwitchLeg>) (fa => (SwitchLeg) fa.BelridorParent)))
+          foreach (SwitchLeg belridorParent in this.Fixture.GetAllFixtureAssignments().OfType<SwitchLegFixtureAssignment>().Select<SwitchLegFixtureAssignment, SwitchLeg>((Func<SwitchLegFixtureAssignment, SwitchLeg>) (fa => (SwitchLeg) fa.BelridorParent)))
           {
             SwitchLegModelView modelView = ModelViewCache.GetModelView<SwitchLegModelView>((IDomainObject) belridorParent);
             modelView.RefreshInterfacesAndCollections();
