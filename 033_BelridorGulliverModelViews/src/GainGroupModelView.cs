@@ -200,7 +200,7 @@ namespace Belridor.Gulliver.ModelViews
         /// the upper limit and the group after it gives the lower limit, with 255 and 1 at the
         /// ends. A neighbour without a gain sets that limit to the new value itself, so that side
         /// always passes. Example: neighbours 200 and 80 allow 80 through 200, and 210 throws with
-        /// limits 80 and 200. A null value passes, because lifted comparisons with null are false.
+        /// limits 80 and 200. A null value throws as out of range.
         /// </summary>
         private bool IsValidGrainGroupValue(uint? gainValue)
         {
@@ -219,7 +219,7 @@ namespace Belridor.Gulliver.ModelViews
                 uint? adjacentGainGroupValue = regionModelView.GainGroupModelViewCollection[currentGainGroupIndex + 1].Gain;
                 previousGainGroupValue = adjacentGainGroupValue ?? gainValue;
             }
-            if (gainValue > nextGainGroupValue || gainValue < previousGainGroupValue)
+            if (!gainValue.HasValue || gainValue > nextGainGroupValue || gainValue < previousGainGroupValue)
             {
                 throw new BelridorException(I18NStringKey.GainValueOutOfRange, previousGainGroupValue, nextGainGroupValue);
             }
