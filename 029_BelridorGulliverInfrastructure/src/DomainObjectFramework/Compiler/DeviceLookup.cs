@@ -295,7 +295,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
             DataRow[] dataRows;
             // Reverse lookup that finds the object from device and component number, with a filter
             // such as "DeviceObjectID=7 AND ComponentNumber=3".
-            dataRows = instance.DeviceLookupDataTable.Select(String.Format(CultureInfo.InvariantCulture, "{0}={1:G} AND {2}={3:G}", deviceIdColumnName, deviceId, componentNumberColumnName, componentNumber));
+            dataRows = Instance.DeviceLookupDataTable.Select(String.Format(CultureInfo.InvariantCulture, "{0}={1:G} AND {2}={3:G}", deviceIdColumnName, deviceId, componentNumberColumnName, componentNumber));
 
             if (dataRows.Length > 0)
             {
@@ -318,7 +318,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
         public static void GetDomainObjectIdAndObjectType(UInt32 deviceId, UInt16 componentNumber, out UInt32?objectId, out ObjectType objectType)
         {
             DataRow[] dataRows;
-            dataRows = instance.DeviceLookupDataTable.Select(String.Format(CultureInfo.InvariantCulture, "{0}={1:G} AND {2}={3:G}", deviceIdColumnName, deviceId, componentNumberColumnName, componentNumber));
+            dataRows = Instance.DeviceLookupDataTable.Select(String.Format(CultureInfo.InvariantCulture, "{0}={1:G} AND {2}={3:G}", deviceIdColumnName, deviceId, componentNumberColumnName, componentNumber));
 
             // Both out values come from the same row. With no match, objectId is null and
             // objectType is ObjectType.Unknown.
@@ -385,7 +385,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
         public static ObjectType GetObjectType(UInt32 deviceId, UInt16 componentNumber)
         {
             DataRow[] dataRows;
-            dataRows = instance.DeviceLookupDataTable.Select(String.Format(CultureInfo.InvariantCulture, "{0}={1:G} AND {2}={3:G}", deviceIdColumnName, deviceId, componentNumberColumnName, componentNumber));
+            dataRows = Instance.DeviceLookupDataTable.Select(String.Format(CultureInfo.InvariantCulture, "{0}={1:G} AND {2}={3:G}", deviceIdColumnName, deviceId, componentNumberColumnName, componentNumber));
 
             if (dataRows.Length > 0)
             {
