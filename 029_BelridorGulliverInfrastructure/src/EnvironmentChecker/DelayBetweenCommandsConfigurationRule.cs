@@ -29,7 +29,7 @@ namespace Belridor.Gulliver.Infrastructure.EnvironmentChecker
 			}
 			// Compared in upper case, so any casing of Offline matches; this runs even right after
 			// the default was written.
-			if (GulliverConfiguration.Instance.CommunicationMode.ToUpper() == "OFFLINE")
+			if (GulliverConfiguration.Instance.CommunicationMode.ToUpperInvariant() == "OFFLINE")
 			{
 				GulliverConfiguration.Instance.DelayBetweenCommands = 0;
 			}
