@@ -67,4 +67,45 @@ public class Issue120MendsTests_h1
         var diagnostics = new HashSet<DeviceDiagInfo> { new(ProcessorResetCause.LossOfClockReset, 3, 600) };
         Assert.Contains(new DeviceDiagInfo(ProcessorResetCause.LossOfClockReset, 3, 600), diagnostics);
     }
+
+    [Fact]
+    public void ProbingAnotherProjectKeepsTheOpenProjectsLockUntilItCloses()
+    {
+        string openProject = $"issue120-open-{Guid.NewGuid():N}.xyz";
+        string otherProject = $"issue120-other-{Guid.NewGuid():N}.xyz";
+        ProjectFileAccessProvider provider = ProjectFileAccessProvider.Instance;
+        provider.RunOnUIThread = action => action();
+        try
+        {
+            provider.OnProjectOpen(openProject);
+            Assert.True(provider.CanAccessFile(otherProject));
+            Assert.False(TakenOnAnotherThread(openProject));
+
+            provider.OnProjectClose();
+            Assert.True(TakenOnAnotherThread(openProject));
+        }
+        finally
+        {
+            provider.OnProjectClose();
+            provider.RunOnUIThread = null;
+        }
+    }
+
+    private static bool TakenOnAnotherThread(string mutexName)
+    {
+        var thread = new Thread(state =>
+        {
+            using var mutex = new Mutex(false, mutexName);
+            bool taken = mutex.WaitOne(1);
+            if (taken)
+            {
+                mutex.ReleaseMutex();
+            }
+            ((bool[])state)[0] = taken;
+        });
+        var result = new bool[1];
+        thread.Start(result);
+        thread.Join();
+        return result[0];
+    }
 }
