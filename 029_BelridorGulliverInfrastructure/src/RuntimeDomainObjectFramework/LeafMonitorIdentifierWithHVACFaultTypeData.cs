@@ -104,7 +104,7 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
             // Example: fault type, object 7, object type and property 5 all matching gives true,
             // while the same point with another fault type gives false. The runtime flag, provider
             // type and strategy are not compared.
-            return FaultType == other.FaultType
+            return other != null && FaultType == other.FaultType
                     && ObjectId == other.ObjectId
                     && ObjectType == other.ObjectType
                     && PropertyNumber == other.PropertyNumber;

@@ -91,7 +91,7 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
             // Example: subsystem 2, object 40, property 9 against subsystem 3 with the same
             // object, type and property gives false, since each subsystem counts as its own point.
             // Runtime flag, provider type and strategy are not compared.
-            return SubSystemID == other.SubSystemID
+            return other != null && SubSystemID == other.SubSystemID
                     && ObjectId == other.ObjectId
                     && ObjectType == other.ObjectType
                     && PropertyNumber == other.PropertyNumber;
