@@ -241,13 +241,13 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
 
         if (openTemplatedSystemRequestPayload.IsLiveEdit) {
             var templateDownloadRes = DownloadTemplate(templatedSystemWorkflowResponse.TemplatedSystemDTO, openTemplatedSystemRequestPayload);
-            if (templateDownloadRes.StatusCode == StatusCode.Success) {
+            if (templateDownloadRes is { StatusCode: StatusCode.Success }) {
                 templateFilePath = templateDownloadRes.TemplatePath;
             } else {
-                openTemplatedSystemResult.ServiceRequestFailureType = templateDownloadRes.ErrorType;
+                openTemplatedSystemResult.ServiceRequestFailureType = templateDownloadRes?.ErrorType;
                 Log.LogWarning("myRoomXC | Edit Live | Template File path could not been retrieved from Connect Sync Service. PlaceId : {PlaceId}, templateId: {TemplateId}",
                 templatedSystemWorkflowResponse.TemplatedSystemDTO.PlaceId, templatedSystemWorkflowResponse.TemplatedSystemDTO.TemplateId);
-                this.ShowErrorAndRefreshScreen(PlaceFirstUtilities.GetServiceErrorMessage(templateDownloadRes.ErrorType));
+                this.ShowErrorAndRefreshScreen(PlaceFirstUtilities.GetServiceErrorMessage(templateDownloadRes?.ErrorType ?? ServiceRequestFailureType.Unknown));
                 return openTemplatedSystemResult;
             }
         }
@@ -299,7 +299,7 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
         var result = new OpenTemplatedSystemResult();
         var openTemplatedSystemRequestPayload = openTemplatedSystemRequestDto.Payload as OpenTemplatedSystemRequestDto;
         var templateFilePathResult = DownloadTemplate(templateSystemDto, openTemplatedSystemRequestPayload);
-        if (templateFilePathResult.StatusCode == StatusCode.Success)
+        if (templateFilePathResult is { StatusCode: StatusCode.Success })
         {
             Log.LogInformation("myRoomXC | Sending request to download templated system's artifact for systemId:{SystemId}", templateSystemDto.Id);
             var templatedSystemDownloadResponse = DownloadTemplatedSystem(openTemplatedSystemRequestDto);
@@ -355,8 +355,8 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
         }
         else
         {
-            result.ServiceRequestFailureType = templateFilePathResult.ErrorType;
-            result.ErrorDetails = PlaceFirstUtilities.GetServiceErrorMessage(templateFilePathResult.ErrorType);
+            result.ServiceRequestFailureType = templateFilePathResult?.ErrorType;
+            result.ErrorDetails = PlaceFirstUtilities.GetServiceErrorMessage(templateFilePathResult?.ErrorType ?? ServiceRequestFailureType.Unknown);
             Log.LogWarning("myRoomXC | Template File path could not been retrieved from Connect Sync Service. PlaceId : {PlaceId}, templateId: {TemplateId}",
                 templateSystemDto.PlaceId, templateSystemDto.TemplateId);
             this.ShowErrorAndRefreshScreen(result.ErrorDetails);
