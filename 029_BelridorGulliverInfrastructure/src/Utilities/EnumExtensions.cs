@@ -29,7 +29,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         /// <returns>Attribute or null if not found.</returns>
         public static IEnumerable<TAttribute> GetCustomAttributes<TAttribute>(this Enum enumValue) where TAttribute : Attribute =>
             enumValue.GetType()
-                .GetMember(enumValue.ToString())[0]
-                .GetCustomAttributes<TAttribute>(false);
+                .GetMember(enumValue.ToString()).FirstOrDefault()
+                ?.GetCustomAttributes<TAttribute>(false) ?? Enumerable.Empty<TAttribute>();
     }
 }
