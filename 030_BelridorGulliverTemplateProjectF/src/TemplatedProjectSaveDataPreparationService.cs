@@ -87,9 +87,10 @@ namespace Belridor.Gulliver.TemplateProjectFramework
             }
             catch (Exception ex)
             {
-                // If any step above throws, the error is logged and the envelope is still returned
-                // with its ID, timestamp and only those fields that were set before the failure.
+                // If any step above throws, the error is logged and passed on, so no half-filled
+                // envelope is sent.
                 Log.LogError(ex, "myRoomXC | An error occurred while constructing SaveTemplateRequestDto");
+                throw;
             }
 
             return saveTemplatedProjectRequestDto;
