@@ -548,7 +548,7 @@ IParentModelViewType<AreaModelView, Area>
         return string.Format(
             CultureInfo.CurrentCulture,
             "{0} ({1})",
-            this.AssociatedZone.GetFullPath(),
+            this.AssociatedZone?.GetFullPath(),
             this.Name);
     }
 }
