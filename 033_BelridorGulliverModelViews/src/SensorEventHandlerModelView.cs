@@ -416,9 +416,15 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // Integration ID writes are bracketed by the integration ID manager's edit calls;
                 // keep the Begin/End pair around any new write.
-                IntegrationIdManager.GetManager().BeginEdit();
-                SensorEventHandler.HasIntegrationId = value;
-                IntegrationIdManager.GetManager().EndEdit();
+                try
+                {
+                    IntegrationIdManager.GetManager().BeginEdit();
+                    SensorEventHandler.HasIntegrationId = value;
+                }
+                finally
+                {
+                    IntegrationIdManager.GetManager().EndEdit();
+                }
             }
         }
 
