@@ -532,6 +532,10 @@ namespace Belridor.Gulliver.ModelViews
                                 this.UnAssignDeviceFromProcessorAndChangeModelInfo(newModelInfo);
                             }
                         }
+                        else
+                        {
+                            ServiceLocator.Instance.GetMessageDialogService().ShowError(preValidationException.Message);
+                        }
                     }
                     this.RaisePropertyChangedEventAsync("MountType", System.Windows.Threading.DispatcherPriority.Render);
                     this.RaisePropertyChangedEventAsync("ProcessorType", System.Windows.Threading.DispatcherPriority.Render);
