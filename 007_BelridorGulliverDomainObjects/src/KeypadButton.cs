@@ -647,11 +647,13 @@ namespace Belridor.Gulliver.DomainObjects
             // PageUnit is set before measuring, on a 1 by 1 bitmap used only as a drawing surface.
             SizeF sizeOfBarString;
             SizeF sizeOfSpacePlusBarString;
-            using (Graphics objGraphics = Graphics.FromImage(new Bitmap(1, 1)))
+            using (Bitmap bitmap = new Bitmap(1, 1))
+            using (Graphics objGraphics = Graphics.FromImage(bitmap))
+            using (Font font = new Font(fontFamily.FamilyNames.ToString(), engravingFontSize, FontStyle.Regular))
             {
                 objGraphics.PageUnit = GraphicsUnit.Inch;
-                sizeOfBarString = objGraphics.MeasureString("||", new Font(fontFamily.FamilyNames.ToString(), engravingFontSize, FontStyle.Regular), engravingFontSize);
-                sizeOfSpacePlusBarString = objGraphics.MeasureString("| |", new Font(fontFamily.FamilyNames.ToString(), engravingFontSize, FontStyle.Regular), engravingFontSize);
+                sizeOfBarString = objGraphics.MeasureString("||", font, engravingFontSize);
+                sizeOfSpacePlusBarString = objGraphics.MeasureString("| |", font, engravingFontSize);
             }
 
             return sizeOfSpacePlusBarString.Width - sizeOfBarString.Width;

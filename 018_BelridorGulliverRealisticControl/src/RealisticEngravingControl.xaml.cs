@@ -332,7 +332,8 @@ namespace Belridor.Gulliver.RealisticControls
                         str = str.Remove(((TextBox)sender).SelectionStart, ((TextBox)sender).SelectionLength);
                     }
 
-                    using (Graphics G = Graphics.FromImage(new Bitmap(1, 1)))
+                    using (Bitmap bitmap = new Bitmap(1, 1))
+                    using (Graphics G = Graphics.FromImage(bitmap))
                     {
                         // With the page unit set to inches, the measured width comes back in
                         // inches.
@@ -344,9 +345,11 @@ namespace Belridor.Gulliver.RealisticControls
                         EngravingData engravingData = (EngravingData)this.DataContext;
                         // The Font size argument is in points, taken from the engraving data's
                         // FontSize.
-                        SizeF textSize = G.MeasureString(
-                            str, new Font(((TextBox)sender).FontFamily.Source,
-                            (float)engravingData.FontSize));
+                        SizeF textSize;
+                        using (Font font = new Font(((TextBox)sender).FontFamily.Source, (float)engravingData.FontSize))
+                        {
+                            textSize = G.MeasureString(str, font);
+                        }
                         // The paste is allowed only when the measured width is strictly less than
                         // WidthLeftRightJustified. Equal width is refused.
                         e.CanExecute = textSize.Width < engravingData.WidthLeftRightJustified;
