@@ -384,11 +384,13 @@ namespace Belridor.Gulliver.RealisticControls
 
                     // A 1×1 bitmap only supplies a Graphics object for measuring; MeasureString
                     // returns the size in pixels because of PageUnit.
-                    using (System.Drawing.Graphics objGraphics = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1)))
+                    EngravingData engravingData = (EngravingData)DataContext;
+                    using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(1, 1))
+                    using (System.Drawing.Graphics objGraphics = System.Drawing.Graphics.FromImage(bitmap))
+                    using (System.Drawing.Font font = new System.Drawing.Font(((TextBox)sender).FontFamily.Source, (float)engravingData.FontSize, System.Drawing.FontStyle.Regular))
                     {
                         objGraphics.PageUnit = System.Drawing.GraphicsUnit.Pixel;
-                        EngravingData engravingData = (EngravingData)DataContext;
-                        System.Drawing.SizeF textSize = objGraphics.MeasureString(textToBeShown, new System.Drawing.Font(((TextBox)sender).FontFamily.Source, (float)engravingData.FontSize, System.Drawing.FontStyle.Regular));
+                        System.Drawing.SizeF textSize = objGraphics.MeasureString(textToBeShown, font);
                         // Uses the model's FontSize. Example: a measured width of 118 against a
                         // WidthLeftRightJustified of 120 allows the paste; 120 or more blocks it.
                         e.CanExecute = textSize.Width < (double)engravingData.WidthLeftRightJustified;

@@ -300,12 +300,14 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     if ( engravingPosition.PositionInfo != null )
                     {
                         // component engravings i.e. keypad button text ,  Use GraphicsMeasure value
-                        using ( Graphics g = global::System.Drawing.Graphics.FromImage( new Bitmap( 1, 1 ) ) )
+                        using ( Bitmap bitmap = new Bitmap( 1, 1 ) )
+                        using ( Graphics g = global::System.Drawing.Graphics.FromImage( bitmap ) )
+                        using ( Font font = new Font( fontFamily, fontSize, FontStyle.Regular ) )
                         {
                             // Sets the page unit to points, so MeasureString reports width in
                             // points.
                             g.PageUnit = GraphicsUnit.Point;
-                            SizeF stringSize = g.MeasureString( engravingText, new Font( fontFamily, fontSize, FontStyle.Regular ) );
+                            SizeF stringSize = g.MeasureString( engravingText, font );
 
                             // Add width of spaces at the end
                             int index = 1;
@@ -398,13 +400,15 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// <returns></returns>
         private float GetWidthOfSpace( global::System.Drawing.FontFamily fontFamily, int fontSize )
         {
-            using Graphics g = global::System.Drawing.Graphics.FromImage( new Bitmap( 1, 1 ) );
+            using Bitmap bitmap = new Bitmap( 1, 1 );
+            using Graphics g = global::System.Drawing.Graphics.FromImage( bitmap );
+            using Font font = new Font( fontFamily, fontSize, FontStyle.Regular );
             g.PageUnit = GraphicsUnit.Point;
 
             // A space is measured between two bars because MeasureString drops trailing spaces;
             // the third argument is the maximum layout width.
-            SizeF twoConsecutiveCharcaterSize = g.MeasureString( "||", new Font( fontFamily, fontSize, FontStyle.Regular ), fontSize);
-            SizeF twoConsecutiveCharcaterSizeWithSpace = g.MeasureString( "| |", new Font( fontFamily, fontSize, FontStyle.Regular ),
+            SizeF twoConsecutiveCharcaterSize = g.MeasureString( "||", font, fontSize);
+            SizeF twoConsecutiveCharcaterSizeWithSpace = g.MeasureString( "| |", font,
                                                         fontSize);
 
             // Example: if "||" measures 6.0 points and "| |" 8.5 points, a space is 2.5 points
