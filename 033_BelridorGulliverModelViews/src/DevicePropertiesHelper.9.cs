@@ -347,14 +347,14 @@ namespace Belridor.Gulliver.ModelViews
                         double doubleOnValue = Math.Round(Convert.ToDouble(trimmedString.Trim()) * 4);
                         if ((doubleOnValue < 0) || (doubleOnValue > ushort.MaxValue))
                         {
-                            throw new PreValidationException(I18NStringKey.ControlStationDeviceProperties_FadeOffAcceptRangeValidationError,  "0", (short.MaxValue / 4) );
+                            throw new PreValidationException(I18NStringKey.ControlStationDeviceProperties_FadeOffAcceptRangeValidationError,  "0", (ushort.MaxValue / 4) );
                         }
 
                         this.FadeOnRate = (Convert.ToUInt16(doubleOnValue));
                     }
                     else
                     {
-                        throw new PreValidationException(I18NStringKey.ControlStationDeviceProperties_FadeOffAcceptRangeValidationError, "0", (short.MaxValue / 4));
+                        throw new PreValidationException(I18NStringKey.ControlStationDeviceProperties_FadeOffAcceptRangeValidationError, "0", (ushort.MaxValue / 4));
                     }
                 }
                 catch (PreValidationException ex)
