@@ -40,8 +40,9 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     {
                         if (instance == null)
                         {
-                            instance = new MockObjectTrees();
-                            instance.InitializeMyself();
+                            MockObjectTrees newInstance = new MockObjectTrees();
+                            newInstance.InitializeMyself();
+                            instance = newInstance;
                         }
                     }
                 }
