@@ -137,10 +137,13 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     if (!channelSwitchLegControllerConnections.Contains(model))
                     {
-                        // GeneralInsertIndex advances even when the model is already present, so a
-                        // row already in the list is taken to sit where it would have been
-                        // inserted.
+                        // GeneralInsertIndex advances even when the model is already present; a
+                        // row already in the list is moved to where it would have been inserted.
                         channelSwitchLegControllerConnections.Insert(GeneralInsertIndex, model);
+                    }
+                    else if (channelSwitchLegControllerConnections.IndexOf(model) != GeneralInsertIndex)
+                    {
+                        channelSwitchLegControllerConnections.Move(channelSwitchLegControllerConnections.IndexOf(model), GeneralInsertIndex);
                     }
                     GeneralInsertIndex++;
                 }
@@ -161,6 +164,10 @@ namespace Belridor.Gulliver.ModelViews
                     if (!channelSwitchLegControllerConnections.Contains(model))
                     {
                         channelSwitchLegControllerConnections.Insert(GeneralInsertIndex, model);
+                    }
+                    else if (channelSwitchLegControllerConnections.IndexOf(model) != GeneralInsertIndex)
+                    {
+                        channelSwitchLegControllerConnections.Move(channelSwitchLegControllerConnections.IndexOf(model), GeneralInsertIndex);
                     }
                     GeneralInsertIndex++;
                 }
