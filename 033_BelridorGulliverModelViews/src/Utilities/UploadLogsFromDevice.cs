@@ -150,12 +150,12 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         }
 
         /// <summary>
-        /// Updates whose href does not contain any registered progress resource are logged and
-        /// ignored.
+        /// Empty entries are skipped. Updates whose href does not contain any registered progress
+        /// resource are logged and ignored.
         /// </summary>
         private void OperationStatusRequestHandler_OperationStatusReceived(object? sender, List<OperationStatus> operationStatusUpdates)
         {
-            foreach (OperationStatus operationStatus in operationStatusUpdates)
+            foreach (OperationStatus operationStatus in operationStatusUpdates.Where(status => status != null))
             {
                 string referenceHref = string.Join('/', operationStatus.href.TrimEnd().Split('/').SkipLast(1));
                 if (this.opStatusSummaryMapping!.Keys.Any(operationStatus.href.Contains))
