@@ -131,13 +131,13 @@ public class SwitchLegControllerRequestHandler
                 status != null && expectedOperationHref.Equals(status.href)))
             {
                 bSignal = response
-                    .Where(operationStatusHrefString => operationStatusHrefString.href.Equals(expectedOperationHref))
+                    .Where(operationStatusHrefString => operationStatusHrefString != null && operationStatusHrefString.href.Equals(expectedOperationHref))
                     .Any(status => OperationStatusResult.IsOperationFinished(status.Status));
 
                 // A Failed status records DeviceNotResponding. Whether the wait is released still
                 // depends on the finished check above.
                 if (response
-                    .Where(operationStatusHrefString => operationStatusHrefString.href.Equals(expectedOperationHref))
+                    .Where(operationStatusHrefString => operationStatusHrefString != null && operationStatusHrefString.href.Equals(expectedOperationHref))
                     .Any(status => status.Status == "Failed"))
                 {
                     // Device not communicating
