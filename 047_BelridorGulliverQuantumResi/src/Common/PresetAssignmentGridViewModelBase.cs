@@ -870,7 +870,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         private void UpdateStatusIntensityAsAuto()
         {
             PresetAssignmentModelView statusIntensityPresetAssignment = GetStatusIntensityOfSelectedPresetAssignment();
-            statusIntensityPresetAssignment.UpdateParameter(AssignmentCommandParameterType.StatusIntensity, GetCorrespondingStatusIntensity(SelectedPresetAssignmentModelView.Level));
+            statusIntensityPresetAssignment.UpdateParameter(AssignmentCommandParameterType.IntensityValue, GetCorrespondingStatusIntensity(SelectedPresetAssignmentModelView.Level));
         }
 
         /// <summary>
