@@ -19,8 +19,6 @@ namespace Belridor.Gulliver.DomainObjects
 
         [I18NInformation(22153)]
         DifferentForEachYear,
-        // named by 033 (ModelViews), written here; numbers not in the first commit
-        AnnuallyRepeated = 4,
         // members named by 047, written here; numbers not in the first commit
         Holiday = 6,
         Weekend = 7
