@@ -35,15 +35,15 @@ namespace Belridor.Gulliver.ModelViews
             {
                 return GuestPresenceDetectionTemplate.TimeoutPeriod;
             }
-            // Relies on TimeoutPeriodList having been read first, because that is where the list
-            // field is created. Setting a default value keeps any earlier custom entry, while a
+            // Reads TimeoutPeriodList, which creates the list field when it does not exist yet.
+            // Setting a default value keeps any earlier custom entry, while a
             // new custom value replaces it.
             set
             {
                 if (GuestPresenceDetectionTemplate.TimeoutPeriod != value)
                 {
                     GuestPresenceDetectionTemplate.TimeoutPeriod = value;
-                    if (!(timeOutPeriodList.Contains(value)))
+                    if (!(TimeoutPeriodList.Contains(value)))
                     {
                         AddTimeOutPeriodCustomValue(GuestPresenceDetectionTemplate.TimeoutPeriod);
                     }
