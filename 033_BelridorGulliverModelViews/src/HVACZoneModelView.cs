@@ -831,7 +831,7 @@ namespace Belridor.Gulliver.ModelViews
 
                     var tmp = device.DeviceSensorAssociationModelViewCollection
                         .Any(ds => ds.AssociatedPresetAssignmentModelView != null &&
-                                   ds.AssociatedPresetAssignmentModelView.Level != this.LevelValue.DisplayValue);
+                                   (this.LevelValue == null || ds.AssociatedPresetAssignmentModelView.Level != this.LevelValue.DisplayValue));
 
                     if (tmp)
                     {
