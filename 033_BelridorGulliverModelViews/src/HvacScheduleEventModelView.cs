@@ -193,7 +193,7 @@ namespace Belridor.Gulliver.ModelViews
                 HVACZoneModelView hvacZoneModelView = (this.ParentModelView as HvacDailyScheduleModelView).ParentModelView as HVACZoneModelView;
                 if (hvacZoneModelView.AssociatedZonableModelViewCollection.Any())
                 {
-                    return hvacZoneModelView.AssociatedZonableModelViewCollection[0].GetAssociatedFixtures().First();
+                    return hvacZoneModelView.AssociatedZonableModelViewCollection[0].GetAssociatedFixtures().FirstOrDefault();
                 }
                 return null;
             }
