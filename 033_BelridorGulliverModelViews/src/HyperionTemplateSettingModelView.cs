@@ -51,19 +51,19 @@ public class HyperionTemplateSettingModelView : DomainObjectModelViewBase, IPare
         AreaTemplateModelView? areaTemplateModelView = ParentModelView as AreaTemplateModelView;
 
 
-        // The parent must be an AreaTemplateModelView, and both events must exist in its
-        // collection, or the null-forgiving reads below throw NullReferenceException. Only the
+        // The parent must be an AreaTemplateModelView, or the null-forgiving read below throws
+        // NullReferenceException. A missing event adds no days and no summary text. Only the
         // first match of each command type is used.
         TimeClockEventTemplateModelView? morningEvent = areaTemplateModelView!.TimeClockEventTemplateCollection.FirstOrDefault(TCEtemplateModelView => TCEtemplateModelView.CommandType == TimeClockEventCommandType.ShadeEventMorning);
         TimeClockEventTemplateModelView ? eveningEvent = areaTemplateModelView.TimeClockEventTemplateCollection.FirstOrDefault(TCEtemplateModelView => TCEtemplateModelView.CommandType == TimeClockEventCommandType.ShadeEventEvening);
 
         DayOfWeekTypes weekDays = 0;
 
-        if (morningEvent!.DaysOfWeek != 0 || eveningEvent!.DaysOfWeek != 0)
+        if ((morningEvent?.DaysOfWeek ?? DayOfWeekTypes.None) != 0 || (eveningEvent?.DaysOfWeek ?? DayOfWeekTypes.None) != 0)
         {
             // Takes the union of both events' day flags, so a day set on either event is listed
             // once. For example, morning days {A, B} and evening {B, C} give A, B, C.
-            weekDays = morningEvent.DaysOfWeek | eveningEvent!.DaysOfWeek;
+            weekDays = (morningEvent?.DaysOfWeek ?? DayOfWeekTypes.None) | (eveningEvent?.DaysOfWeek ?? DayOfWeekTypes.None);
 
             summaryText.Append(" ");
             Array allDayOfWeekEnums = Enum.GetValues(typeof(DayOfWeekTypes));
@@ -86,12 +86,12 @@ public class HyperionTemplateSettingModelView : DomainObjectModelViewBase, IPare
         if (summaryText.Length > 0)
         {
             tempText.Append(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UIStrings_HyperionShortSummaryTextMorningEveningWithDays,
-                morningEvent.TimeClockEventSummaryText, eveningEvent!.TimeClockEventSummaryText, summaryText.ToString()));
+                morningEvent?.TimeClockEventSummaryText, eveningEvent?.TimeClockEventSummaryText, summaryText.ToString()));
         }
         else
         {
             tempText.Append(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UIStrings_HyperionShortSummaryTextMorningEvening,
-                morningEvent.TimeClockEventSummaryText, eveningEvent!.TimeClockEventSummaryText));
+                morningEvent?.TimeClockEventSummaryText, eveningEvent?.TimeClockEventSummaryText));
         }
         if (this.HyperionOverride)
         {
