@@ -128,6 +128,7 @@ public class IdentifyRequestHandler
                     // request is in flight reach Response_Recieved.
                     communicationManager.ResponseReceived += Response_Recieved;
                     clientTag = request.Header.ClientTag;
+                    responseWaitHandle.Reset();
                     response = communicationManager.SendRequestAndGetBackResponse<T>(request);
                     // The direct reply counts as acceptance only with 202 Accepted and the
                     // matching tag, the same test Response_Recieved applies.
