@@ -36,8 +36,7 @@ namespace Belridor.Gulliver.ModelViews
         /// <returns>List of LoadTypes for an Auto Dimmer sensor.</returns>
         static List<LoadType> GetAllCompatibleLoadTypeForAutoDimmer(ControlStationDeviceModelView csd)
         {
-            // Starts empty and is returned empty when no compatible model infos are found or when
-            // only one is found, because the loop below runs only for a count above one.
+            // Starts empty and is returned empty when no compatible model infos are found.
             var lst = new List<LoadType>();
             // Stays null when both the compatible list and the family category list are empty,
             // which skips the loop.
@@ -57,9 +56,8 @@ namespace Belridor.Gulliver.ModelViews
                 commonCompatiblemodelInfos = ProjectModelView.GetInstance.GetCompatibleModelInfosBasedOnLocationAndProduct(csd.ModelInfo);
             }
 
-            // Requires more than one entry, so a device with exactly one compatible model info
-            // yields an empty list.
-            if (commonCompatiblemodelInfos != null && commonCompatiblemodelInfos.Count > 1)
+            // Requires at least one entry; a null or empty list yields an empty list.
+            if (commonCompatiblemodelInfos != null && commonCompatiblemodelInfos.Count > 0)
             {
                 LocationCountryInfo.Fetch(Project.Fetch().SelectedState.LocationCountry.Id);
                 foreach (var currentCompatibleModelInfo in commonCompatiblemodelInfos)
