@@ -188,12 +188,11 @@ namespace Belridor.Gulliver.ModelViews
                     }
                     else
                     {
-                        // This query differs from the Assign one: only SystemTypes.Homeworks
-                        // counts here, CanAssignWirelessSensor is left out, and the PhantomButtons
-                        // route does not require the sensor to be unassociated. It has no ToList,
-                        // so it is re-evaluated on each enumeration.
+                        // This query differs from the Assign one: CanAssignWirelessSensor is left
+                        // out, and the PhantomButtons route does not require the sensor to be
+                        // unassociated. It has no ToList, so it is re-evaluated on each enumeration.
                         collection = areaModelView.SensorsAndCSDSensorsModelViewCollection.Where(sensorModelView =>
-                        (sensorModelView.ModelInfo.SystemTypes == SystemTypes.Homeworks
+                        ((sensorModelView.ModelInfo.SystemTypes == SystemTypes.Homeworks || sensorModelView.ModelInfo.SystemTypes == SystemTypes.PhantomHybrid)
                                                         && !IsStichbirdPico(sensorModelView)
                                                         && IsSensorTypeCompatibleWithDeviceSensorAssociation(deviceSensorAssociation, sensorModelView.SensorTypes)
                                                         && IsAssignedOnLink(sensorModelView))
