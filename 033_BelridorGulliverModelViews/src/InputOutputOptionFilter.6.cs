@@ -31,7 +31,7 @@ namespace Belridor.Gulliver.ModelViews
         private static void UpdateSwitchlegsForZone(FilterArgs args)
         {
             IEnumerable? assignableObjects = null;
-            List<SwitchLegModelView>? switchlegs = null;
+            List<SwitchLegModelView>? switchlegs = new List<SwitchLegModelView>();
             IList<SwitchLegModelView>? switchlegsAssignedInZone = null;
             var link = args.SelectedObject as LinkModelView;
             var switchLegController = args.SelectedObject as SwitchLegControllerModelView;
