@@ -231,6 +231,7 @@ namespace Belridor.Gulliver.ModelViews
             // notified and has its CELS door state updated afterwards.
             var parentModelView = (IntegrationCommandSetModelView)ParentModelView;
             base.Delete();
+            parentModelView.PropertyChanged -= ParentModelView_PropertyChanged;
             parentModelView.OnPropertyChanged(nameof(IntegrationCommandSetModelView.ProgrammableIntegrationCommands));
             parentModelView.IntegrationCommandSet.UpdateDoorForCelsCommands();
         }
