@@ -2289,6 +2289,7 @@ namespace Belridor.Gulliver.ModelViews
                 // UpdateLevelValue.
                 if (device.AssociatedPresetAssignmentModelView != null)
                 {
+                    paramValueDisplayObject = null;
                     foreach (ParameterValueDisplayObject param in device.AssociatedPresetAssignmentModelView.LevelParameterCollection)
                     {
                         if (device.AssociatedPresetAssignmentModelView.Level == param.DisplayValue &&
@@ -2924,7 +2925,7 @@ namespace Belridor.Gulliver.ModelViews
                     {
                         this.UpdateThirdPartyDeviceTotalAndActiveCountProperties(oldDevice, false);
                     }
-                    else if (oldDevice.ControlType.IsControlTypeCanBeAssignable())
+                    else if (oldDevice.ControlType.IsControlTypeCanBeAssignable() && oldDevice.IsDeviceLockable)
                     {
                         this.UpdateDeviceTotalAndActiveCountProperties(oldDevice, false);
                     }
