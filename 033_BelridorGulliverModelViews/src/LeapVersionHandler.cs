@@ -56,7 +56,7 @@ public class LeapVersionHandler
                 leapVersionResult.IsVersionValid = false;
                 leapVersionResult.ProcLeapVersion = null;
                 Log.LogError("Error in updating Leap Version to {LeapVersion} | Processor: {IPAddress} | StatusCode: {StatusCode}",
-                    response.Body.ClientSetting.ClientMajorVersion, processor.IPAddress, response.Header.StatusCode);
+                    response.Body?.ClientSetting?.ClientMajorVersion, processor.IPAddress, response.Header?.StatusCode);
             }
         }
         catch (Exception ex)
