@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.ModelViews
 		/// <returns>The hash code for this instance.</returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return System.HashCode.Combine(LedClassicFixtureInfo, ColorCombination, VoltageType);
 		}
 	}
 }
