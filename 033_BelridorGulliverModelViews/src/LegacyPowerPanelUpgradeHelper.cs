@@ -205,12 +205,12 @@ namespace Belridor.Gulliver.ModelViews
         {
             // The query is copied to a list, so deleting interfaces does not change the sequence
             // being iterated.
-            Parallel.ForEach(panel.DeviceModelViewCollection.Where(d => d.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.DgpInterface).ToList(), qsInterface =>
+            foreach (var qsInterface in panel.DeviceModelViewCollection.Where(d => d.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.DgpInterface).ToList())
             {
                 //Delete the dynamic QS Interface if there are no switchlegs assigned to it
                 if (qsInterface.SwitchLegControllerModelViewCollection.All(s => s.AssignedSwitchLeg == null))
                     qsInterface.Delete();
-            });
+            }
         }
 
         private static LinkModelView GetFirstMIOrQSLinkOfQSInterface(EnclosureModelView panel)
