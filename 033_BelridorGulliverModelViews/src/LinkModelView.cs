@@ -3156,7 +3156,7 @@ namespace Belridor.Gulliver.ModelViews
                 case "IsDeleted":
                     // When the processor still exists and counts this link type, its assigned
                     // count drops by this link's devices. Example: 6 assigned nodes give −6; a
-                    // QuantumHighBayLink uses its H48/Q96 count instead.
+                    // QuantumHighBayLink passes 0 here, since its own branch below removes its devices.
                     if (this.ProcessorModelView != null && !this.ProcessorModelView.IsDeleted && !ProcessorModelView.IgnoreLinkType(this.LinkType))
                     {
                         // On assigning new link, Assigned Device count doesnt get properly updated for Quantum as on deletion link gets unassigned first and hence there is no need to update the count of Assigned Device.
@@ -3164,7 +3164,7 @@ namespace Belridor.Gulliver.ModelViews
                         int count = NumberOfAssignedDevices;
                         if (this.LinkType == LinkType.QuantumHighBayLink)
                         {
-                            count = AssignedDeviceNodesOnH48Q96Link.Count;
+                            count = 0;
                         }
 
                         this.ProcessorModelView.UpdateAssignedDevicesCount(-count);
@@ -3474,8 +3474,8 @@ namespace Belridor.Gulliver.ModelViews
         #region Comparers
 
         /// <summary>
-        /// Returns −1 when x has the lower CalculatedSortOrder and 1 in every other case, including
-        /// equal orders.
+        /// Returns −1 when x has the lower CalculatedSortOrder, 1 when it has the higher one, and 0
+        /// for equal orders.
         /// </summary>
         private class SortAssignedLinkNodesByCalculatedSortOrder : System.Collections.Generic.IComparer<LinkNodeModelView>
         {
@@ -3488,7 +3488,12 @@ namespace Belridor.Gulliver.ModelViews
                     return -1;
                 }
 
-                return 1;
+                if (x.CalculatedSortOrder > y.CalculatedSortOrder)
+                {
+                    return 1;
+                }
+
+                return 0;
             }
 
             #endregion
