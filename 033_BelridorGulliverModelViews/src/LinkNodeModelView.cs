@@ -451,7 +451,7 @@ namespace Belridor.Gulliver.ModelViews
                 // The processor's siblings that count are its other link nodes whose link has an
                 // ESN DALI device assigned. Any mismatch among them sends null up to the
                 // processor.
-                if (processor.LinkNodeModelViewCollection.Any(linkNode => linkNode != this && linkNode.LinkAssignedTo.IsAnyESNDALIAssignedOnLink && linkNode.IsSelectedForExtractingDaliParameter != value))
+                if (processor.LinkNodeModelViewCollection.Any(linkNode => linkNode != this && linkNode.LinkAssignedTo != null && linkNode.LinkAssignedTo.IsAnyESNDALIAssignedOnLink && linkNode.IsSelectedForExtractingDaliParameter != value))
                 {
                     processor.SetIsSelectedForExtractingDaliParameterForParent(null);
                 }
@@ -539,7 +539,7 @@ namespace Belridor.Gulliver.ModelViews
                 // or no link, counts the device nodes.
                 if (LinkAssignedTo == null || LinkAssignedTo.LinkType != LinkType.Vive)
                 {
-                    return DeviceNodesOnAssignedLink.Count;
+                    return DeviceNodesOnAssignedLink?.Count ?? 0;
                 }
 
                 return LinkAssignedTo.NumberOfDevicesOnViveLink;
@@ -607,7 +607,7 @@ namespace Belridor.Gulliver.ModelViews
                 // Bindings see changes only through the explicit change events raised for this
                 // name.
                 ObservableCollection<LinkNodeModelView> result = new ObservableCollection<LinkNodeModelView>();
-                foreach (LinkNodeModelView item in DeviceNodesOnAssignedLink)
+                foreach (LinkNodeModelView item in DeviceNodesOnAssignedLink ?? Enumerable.Empty<LinkNodeModelView>())
                 {
                     // Keeps only nodes whose parent model view supports activation.
                     if (item.ActivatableParentModelView.IsActivationSupported)
