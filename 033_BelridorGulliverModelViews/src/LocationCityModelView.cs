@@ -44,7 +44,7 @@ public class LocationCityModelView : DomainObjectModelViewBase, IParentModelView
             if (this.rfChannels == null)
             {
                 // The override mask, when set, wins over the city's own RFFrequency; the result is
-                // cached until the RFFrequency setter clears it.
+                // cached until the RFFrequency or OverrideRFFrequency setter clears it.
                 if (OverrideRFFrequency != null)
                 {
                     this.rfChannels = new ReadOnlyCollection<ChannelInfo>(RFChannelInfoDataProvider.GetProvider().GetRFChannelsForFrequencyMask(OverrideRFFrequency.Value).ToList());
@@ -77,7 +77,7 @@ public class LocationCityModelView : DomainObjectModelViewBase, IParentModelView
                 {
                     this.defaultRfChannel1 = GulliverConfiguration.Instance.DefaultMainRepeaterFrequency;
                 }
-                else if (this.RfChannels.Count > 1)
+                else if (this.RfChannels.Count > 0)
                 {
                     this.defaultRfChannel1 = this.RfChannels[0].Channel;
                 }
@@ -171,6 +171,9 @@ public class LocationCityModelView : DomainObjectModelViewBase, IParentModelView
         set
         {
             this.overrideRFFrequency = value;
+            this.rfChannels = null;
+            this.defaultRfChannel1 = null;
+            this.defaultRfChannel2 = null;
             this.OnPropertyChanged("OverrideRFFrequency");
         }
     }
