@@ -130,6 +130,7 @@ public class ManualControlTemplateSettingModelView : DomainObjectModelViewBase, 
                 this.RaisePropertyChangedEvent("NumberOfButtons");
                 this.RaisePropertyChangedEvent("HasRaiseLower");
                 this.RaisePropertyChangedEvent("AllowableTemplateButtonGroupInfos");
+                this.RaisePropertyChangedEvent("CanChangeRaiseLower");
                 this.RaisePropertyChangedEvent("StandAloneQSTemplateButtonGroupInfo");
                 break;
             // A new control type changes which button counts and groups are allowed and whether
