@@ -184,8 +184,8 @@ namespace Belridor.Gulliver.ModelViews
         {
 
             // Checks the application tier first, the reverse of GetAllModelViewsByType. When the
-            // application tier has a bucket for the type but not the id, null is returned without
-            // looking in the project tier.
+            // application tier has a bucket for the type but not the id, the project tier is
+            // checked next.
             typeOfModelView = GetTypeToLookup(typeOfModelView);
             DomainObjectModelViewBase modelViewObject;
             if (dictionaryContainingModelViewDictionaries.ContainsKey(typeof(ApplicationDomainObjectBase)) && dictionaryContainingModelViewDictionaries[typeof(ApplicationDomainObjectBase)].ContainsKey(typeOfModelView))
@@ -196,7 +196,7 @@ namespace Belridor.Gulliver.ModelViews
                     return modelViewObject;
                 }
             }
-            else if (dictionaryContainingModelViewDictionaries.ContainsKey(typeof(ProjectDomainObjectBase)) && dictionaryContainingModelViewDictionaries[typeof(ProjectDomainObjectBase)].ContainsKey(typeOfModelView) && dictionaryContainingModelViewDictionaries[typeof(ProjectDomainObjectBase)][typeOfModelView].ContainsKey(id))
+            if (dictionaryContainingModelViewDictionaries.ContainsKey(typeof(ProjectDomainObjectBase)) && dictionaryContainingModelViewDictionaries[typeof(ProjectDomainObjectBase)].ContainsKey(typeOfModelView) && dictionaryContainingModelViewDictionaries[typeof(ProjectDomainObjectBase)][typeOfModelView].ContainsKey(id))
             {
                 modelViewObject = dictionaryContainingModelViewDictionaries[typeof(ProjectDomainObjectBase)][typeOfModelView][id];
                 return modelViewObject;
