@@ -697,6 +697,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                 .ObservableAssignmentCommandParameters
                 .FirstOrDefault(p => p.ParameterType == chromaZoneModelView.LevelCommandParameterType).ParameterValue);
 
+            tuningLevelArgs.ZoneId = chromaZoneModelView.Id;
             tuningLevelArgs.Level = levelparameter;
 
             tuningLevelArgs.FadeTime = DomainObjectUtilities.ConvertFadeOrDelayValue(presetAssignmentModelView.PresetAssignment
@@ -836,7 +837,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
             ProcessorModelView processor = null;
             // Only the first associated zonable is examined. If it is not an EmitterModelView, the
             // cast gives null and the method returns null.
-            EmitterModelView emitterModelView = chromaZoneModelView.AssociatedZonableModelViewCollection[0] as EmitterModelView;
+            EmitterModelView emitterModelView = chromaZoneModelView.AssociatedZonableModelViewCollection.FirstOrDefault() as EmitterModelView;
             // The null-conditional chain gives null when the emitter has no controller. The
             // as-cast gives null when the communications master device does not implement
             // IControllable.
