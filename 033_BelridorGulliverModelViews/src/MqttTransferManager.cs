@@ -81,6 +81,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // Cleared so that a href from an earlier call is never returned.
             transferHref = string.Empty;
+            responseWaitHandle.Reset();
             // The last argument is true only when the configured timeout is at least 120000 ms.
             using (LeapCommunicationManager processorCommunicationManager = new LeapCommunicationManager(Processor, CommunicationClientType, BeginTransferCommandWaitTimeout >= 120000))
             {
