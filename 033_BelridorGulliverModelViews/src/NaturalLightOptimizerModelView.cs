@@ -473,7 +473,10 @@ public class NaturalLightOptimizerModelView : AssignableObjectModelViewBase, IPr
 
         // Records the requested type on the view, which is what the LightingControlType getter and
         // the guard in its setter read back.
-        this.ProgrammingModelView.LightingControlType = type;
+        if (this.ProgrammingModelView != null)
+        {
+            this.ProgrammingModelView.LightingControlType = type;
+        }
     }
 
     private void ProgrammingModelView_PropertyChanged(object sender, PropertyChangedEventArgs e)
