@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.ModelViews
       if (preset != null)
         {
         var child = treeNode.AddChildNode();
-        child.DisplayText = string.Format(GetNaturalLightOptimizerStageName() + " (" + preset.Preset.WhereProgrammedDisplayString() + ")");          
+        child.DisplayText = string.Format("{0} ({1})", GetNaturalLightOptimizerStageName(), preset.Preset.WhereProgrammedDisplayString());          
         }
       }   
     
