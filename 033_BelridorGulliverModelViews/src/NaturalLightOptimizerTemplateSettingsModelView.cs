@@ -106,7 +106,7 @@ namespace Belridor.Gulliver.ModelViews
             set
             {
                 // Like the other level setters, this one accepts any value and stores it times
-                // 100, truncated.
+                // 100, rounded.
                 if (PrivacyLiftLevel != value)
                 {
                     NaturalLightOptimizerTemplateSettings.PrivacyLiftLevel = ConvertPresetLevelToNLOShowLevel(value);
@@ -182,8 +182,8 @@ namespace Belridor.Gulliver.ModelViews
 
         private static int ConvertPresetLevelToNLOShowLevel(double value)
             {
-            // The cast truncates, so 12.345 is stored as 1234.
-            return (int)(value == 65280d ? value : value * NaturalLightOptimizerShowModelView.MaxLevelValue);
+            // The product is rounded to the nearest integer, so 12.34 is stored as 1234.
+            return (int)(value == 65280d ? value : Math.Round(value * NaturalLightOptimizerShowModelView.MaxLevelValue));
         }
     }
 }
