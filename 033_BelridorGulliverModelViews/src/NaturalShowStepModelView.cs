@@ -143,10 +143,11 @@ namespace Belridor.Gulliver.ModelViews
         {
             switch (e.PropertyName)
             {
-                // A TimeSettings change refreshes TimeType only, while an offset change refreshes
-                // both the offset and the computed TimeInMinutes.
+                // A TimeSettings change refreshes TimeType and the computed TimeInMinutes, while an
+                // offset change refreshes both the offset and the computed TimeInMinutes.
                 case nameof(NaturalShowStep.TimeSettings):
                     base.RaisePropertyChangedEvent(nameof(TimeType));
+                    base.RaisePropertyChangedEvent(nameof(TimeInMinutes));
                     break;
                 case nameof(NaturalShowStep.TimeOffset):
                     base.RaisePropertyChangedEvent(nameof(TimeOffset));
