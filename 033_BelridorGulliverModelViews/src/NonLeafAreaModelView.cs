@@ -1193,9 +1193,9 @@ namespace Belridor.Gulliver.ModelViews
 
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    // Decrements run only while children remain. When the removal empties the
-                    // collection, the loop is skipped and only the refresh at the end runs.
-                    if (AreaModelViewCollection.Count > 0)
+                    // Decrements run for every removed child, including the last one. The
+                    // occupancy refresh below runs only while children remain.
+                    if (e.OldItems != null)
                     {
                         foreach (AreaModelView childarea in e.OldItems)
                         {
@@ -1249,7 +1249,7 @@ namespace Belridor.Gulliver.ModelViews
                             }
                         }
 
-                        if (!IsLeaf)
+                        if (!IsLeaf && AreaModelViewCollection.Count > 0)
                         {
                             // After removals, this area's occupancy settings are recomputed first,
                             // then the parent programming types.
@@ -1705,10 +1705,10 @@ namespace Belridor.Gulliver.ModelViews
 
         public override void ResetIntegrationId(ObjectType objectType)
         {
-            // This area's own flag decides the value copied to every child. IsIntegrationIdExists
-            // must hold a value, since .Value is read directly.
+            // This area's own flag decides the value copied to every child. A null (mixed)
+            // IsIntegrationIdExists is treated as false.
             bool value = false;
-            if (IsIntegrationIdExists.Value)
+            if (IsIntegrationIdExists.HasValue && IsIntegrationIdExists.Value)
             {
                 value = true;
             }
