@@ -117,7 +117,7 @@ namespace Belridor.Gulliver.ModelViews
                     OnPropertyChanged("ProgrammingModelView");
                     break;
                 }
-                case "WarningLevelProgrammingModelView":
+                case "WarningLevelProgrammingModel":
                 {
                     OnPropertyChanged("WarningLevelProgrammingModelView");
                     break;
@@ -1244,11 +1244,11 @@ namespace Belridor.Gulliver.ModelViews
             // are ignored.
             if (e.PropertyName == "IsDeleted")
             {
-                // Senders that are SingleActionProgrammingModel are treated as the warning-level
+                // A sender that is the current warning-level view is treated as the warning-level
                 // model: its view is dropped and WarningLevel goes back to 100. Any other sender
                 // is the main model, whose deletion restores OccupiedLevel 100 and UnoccupiedLevel
                 // 0.
-                if (sender is SingleActionProgrammingModel)
+                if (ReferenceEquals(sender, warningLevelProgrammingModelView))
                 {
                     WarningLevelProgrammingModelView = null;
                     WarningLevel = 100;
