@@ -89,10 +89,10 @@ namespace Belridor.Gulliver.ModelViews
             {
                 case NotifyCollectionChangedAction.Add:
                     // The new node's parent view is added only if it is an
-                    // AssignableObjectModelViewBase and the list is already built. The
-                    // AssignedSmartLamps change is raised in either case.
+                    // AssignableObjectModelViewBase, the node is not the link owner and the list
+                    // is already built. The AssignedSmartLamps change is raised in either case.
                     AssignableObjectModelViewBase pegasusDeviceToAdd = (e.NewItems[0] as LinkNodeModelView).ParentModelView as AssignableObjectModelViewBase;
-                    if (pegasusDeviceToAdd != null && assignedPegasusDevices != null)
+                    if (pegasusDeviceToAdd != null && assignedPegasusDevices != null && !(e.NewItems[0] as LinkNodeModelView).IsLinkOwner)
                     {
                         assignedPegasusDevices.Add(pegasusDeviceToAdd);
                     }
