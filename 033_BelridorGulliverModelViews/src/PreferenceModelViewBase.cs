@@ -221,7 +221,7 @@ namespace Belridor.Gulliver.ModelViews
                              Id == (uint)PreferenceInfoType.PreferenceInfo_Threshold)  // Delay time                           
                     {
                         // Only allows a maximum of 5 digits for the integer part, and 2 digits for the decimal part, and an optional space
-                        const string timeValueRegexPattern = @"^(([0]*[0-9]{0,5})|(([0-1]?[0-9]{0,5})?\.\d{0,2})?)[ ]{0,1}";
+                        const string timeValueRegexPattern = @"^(([0]*[0-9]{0,5})|(([0-1]?[0-9]{0,5})?\.\d{0,2})?)[ ]{0,1}$";
                         Regex regex = new Regex(timeValueRegexPattern);
                         var input = value.ToString();
                         // Remove the unit if mistakenly pasted/input
@@ -457,6 +457,11 @@ namespace Belridor.Gulliver.ModelViews
                         double presetPreference = Convert.ToDouble(this.PreferenceValue) / FADE_MULTIPLY_FACTOR;
                         return presetPreference.ToString();
                     }
+                case PreferenceInfoType.PreferenceInfo_DimmingFadeTime: // Fade time
+                case PreferenceInfoType.PreferenceInfo_RRFDimmingFadetTime:
+                    {
+                        return Convert.ToDouble(this.PreferenceValue) / FADE_MULTIPLY_FACTOR;
+                    }
                 case PreferenceInfoType.PreferenceInfo_DelayTime:  // Delay time                
                 case PreferenceInfoType.PreferenceInfo_Threshold:
                     {
@@ -620,6 +625,7 @@ namespace Belridor.Gulliver.ModelViews
                     this.Id == (uint)PreferenceInfoType.GrafikTHybridKeypadProtectedPresetLevel || this.Id == (uint)PreferenceInfoType.PreferenceInfo_DelayTime ||
                     this.Id == (uint)PreferenceInfoType.PreferenceInfo_QMinDuration || this.Id == (uint)PreferenceInfoType.PreferenceInfo_FanSpeedOption ||
                     this.Id == (uint)PreferenceInfoType.PreferenceInfo_PRD_FanSpeedOption ||
+                    this.Id == (uint)PreferenceInfoType.PreferenceInfo_DimmingFadeTime || this.Id == (uint)PreferenceInfoType.PreferenceInfo_RRFDimmingFadetTime ||
                     this.Id == (uint)PreferenceInfoType.PreferenceInfo_QThresholdForDelayFeature || this.Id == (uint)PreferenceInfoType.PreferenceInfo_Threshold)
                 {
                     // The listed ids are the converted ones. Assigning the field directly avoids
