@@ -304,7 +304,7 @@ namespace Belridor.Gulliver.ModelViews
                                 else if (this.AssignmentCommandType == AssignmentCommandType.Occupy)
                                 {
                                     this.IsUnoccupyWithEvaluate = null;
-                                    occupancyGroup.AssociatedArea[0].AreaOccupancySettings.IsOccupyWithEvaluate = null;
+                                    occupancyGroup.AssociatedArea[0].AreaOccupancySettings.IsUnoccupyWithEvaluate = null;
                                 }
 
                                 break;
