@@ -5,7 +5,7 @@
  * is filled based on the command type. Later parameter changes arrive through the assignment's
  * events and go back through SetParameterValue, while a cleared parameter list resets each
  * recorded parameter type. The option-list properties build their lists from the assignable object
- * on every read, except the soft sheer lists, which are shared and built once, and the view
+ * on every read, except the soft sheer lists other than tilt, which are shared and built once, and the view
  * privacy list, which is built once per instance.
  */
 using System;
@@ -42,9 +42,9 @@ namespace Belridor.Gulliver.ModelViews
 				AddTiltLevelInTiltCollection();
 				if (AssignableObjectModelView.ShadeType.IsSoftSheerShade())
                 {
-					// After the first soft sheer call for Tilt, the cached list is returned and
-					// the list passed in here is ignored, so tilt levels added on later reads do
-					// not reach the soft sheer result.
+					// The shared Tilt entry is dropped first, so the soft sheer result is built
+					// from this read's list, including the tilt level added above.
+					PresetAssignmentModelView.softSheerParameters.Remove(AssignmentCommandParameterType.Tilt);
 					tiltLevelParameterCollection = GetParametersForSoftSheer(tiltLevelParameterCollection, AssignmentCommandParameterType.Tilt);
 				}
 				return tiltLevelParameterCollection;
