@@ -590,7 +590,7 @@ public partial class PresetAssignmentModelView : DomainObjectModelViewBase, IPar
             {
                 // When both toggle flags are set, the text of the combined flags is used in place
                 // of any level lookup.
-                whereProgrammedDisplayString = (GoToLevelOption.ActivatingToggleOccupied | GoToLevelOption.ActivatingToggleUnoccupied).ToString();
+                whereProgrammedDisplayString = GoToLevelOption.ActivatingToggleOccupied.GetValueString() + ", " + GoToLevelOption.ActivatingToggleUnoccupied.GetValueString();
             }
             else
             {
