@@ -14,6 +14,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using System;
+using System.Globalization;
 using System.Linq;
 
 namespace Belridor.Gulliver.ModelViews
@@ -304,7 +305,7 @@ namespace Belridor.Gulliver.ModelViews
                     // The digits after the period are read as a fraction and truncated to whole
                     // quarters: ".75" gives 3, ".8" gives 3 (3.2), ".2" gives 0; text that fails
                     // to parse leaves 0.
-                    if (double.TryParse("0." + withQuarterSeconds[1], out parsedFraction))
+                    if (double.TryParse("0." + withQuarterSeconds[1], NumberStyles.Float, CultureInfo.InvariantCulture, out parsedFraction))
                         quarterSeconds = (int)(parsedFraction * 4);
                     if (quarterSeconds < 0)
                         throw new FormatException();
