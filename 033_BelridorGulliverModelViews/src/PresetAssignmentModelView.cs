@@ -266,7 +266,7 @@ namespace Belridor.Gulliver.ModelViews
                 // Accepts up to two digits with an optional one-character fraction. So '21',
                 // '21.5' and '7.' match, while '100' and '21.25' do not; an empty string also
                 // matches.
-                return @"^\d{0,2}(\.[0,5]{0,1})?$";
+                return @"^\d{0,2}(\.[05]{0,1})?$";
             }
         }
 
@@ -279,7 +279,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // Same as TargetSetPointMask with an optional leading minus, so '-5.5' and a lone
                 // '-' also match.
-                return @"^-?\d{0,2}(\.[0,5]{0,1})?$";
+                return @"^-?\d{0,2}(\.[05]{0,1})?$";
             }
         }
 
