@@ -500,8 +500,8 @@ namespace Belridor.Gulliver.ModelViews
                         // Both a level change and a command type change run the same branch, which
                         // reacts to the assignment's current command type.
                         Belridor.Gulliver.DomainObjects.PresetAssignment domainObject = sender as Belridor.Gulliver.DomainObjects.PresetAssignment;
-                        // Runs on every level or command change, appending the current parameter
-                        // types to AssignmentCommandParameterTypesList.
+                        // Runs on every level or command change, refilling
+                        // AssignmentCommandParameterTypesList with the current parameter types.
                         InitializeACPTypeListOnAssignmentCommandTypeChanged();
                         switch (domainObject.AssignmentCommandType)
                         {
@@ -647,11 +647,12 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         /// <summary>
-        /// Appends the type of every current command parameter to
-        /// AssignmentCommandParameterTypesList without clearing the list first.
+        /// Clears AssignmentCommandParameterTypesList and then adds the type of every current
+        /// command parameter to it.
         /// </summary>
         private void InitializeACPTypeListOnAssignmentCommandTypeChanged()
         {
+            AssignmentCommandParameterTypesList.Clear();
             foreach (AssignmentCommandParameter assignmentCommandParameter in PresetAssignment.ObservableAssignmentCommandParameters)
             {
                 AssignmentCommandParameterTypesList.Add(assignmentCommandParameter.ParameterType);
