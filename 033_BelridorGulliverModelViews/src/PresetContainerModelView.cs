@@ -275,7 +275,7 @@ namespace Belridor.Gulliver.ModelViews
                     if (parentAreaModelView.IsRoot) break;
                 }
 
-                if(!parentAreaModelView.IsRoot)
+                if(parentAreaModelView != null && !parentAreaModelView.IsRoot)
                 {
                     isHierarchyRelationExist = true;
                 }
