@@ -543,11 +543,11 @@ namespace Belridor.Gulliver.ModelViews
                 // source is ActivatedUnaffected and unaffected types are excluded. For example, a
                 // source ActivatedUnaffected assignment with the flag true fails this test even if
                 // a match exists. It then reaches the unaffected branch below and is skipped. A
-                // reused assignment is fetched by assignable object alone.
+                // reused assignment is fetched by assignable object and command group.
                 if (ContainsAssignableObject(presetAssignmentModelView.AssignableObjectModelView, presetAssignmentModelView.AssignmentCommandGroup) && 
                    !(presetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.ActivatedUnaffected && excludeUnaffectedCommandTypes))
                 {
-                    newPresetAssignmentModelView = GetPresetAssignment(presetAssignmentModelView.AssignableObjectModelView);
+                    newPresetAssignmentModelView = GetPresetAssignment(presetAssignmentModelView.AssignableObjectModelView, presetAssignmentModelView.AssignmentCommandGroup);
                 }
                 else if (presetAssignmentModelView.AssignmentCommandGroup == AssignmentCommandGroup.HVACData)
                 {
@@ -1239,8 +1239,8 @@ namespace Belridor.Gulliver.ModelViews
                 foreach (var presetAssignment in presetAssignmentCollection)
                 {
                     // For the dimmed and occupancy groups a later assignment overwrites an earlier
-                    // one. The HVAC groups go through Dictionary.Add, which throws
-                    // ArgumentException for a second assignment in the same group.
+                    // one. For the HVAC groups, assignments in the same group are concatenated
+                    // in collection order with no separator.
                     switch (presetAssignment.AssignmentCommandGroup)
                     {
                         case AssignmentCommandGroup.DimmedZone:
@@ -1262,7 +1262,9 @@ namespace Belridor.Gulliver.ModelViews
                         case AssignmentCommandGroup.OccupiedScheduleState:
                         case AssignmentCommandGroup.UnoccupiedScheduleState:
                             {
-                                displayStringDictionary.Add(presetAssignment.AssignmentCommandGroup, presetAssignment.WhereProgrammedDisplayString());
+                                string existingDisplayString;
+                                displayStringDictionary.TryGetValue(presetAssignment.AssignmentCommandGroup, out existingDisplayString);
+                                displayStringDictionary[presetAssignment.AssignmentCommandGroup] = existingDisplayString + presetAssignment.WhereProgrammedDisplayString();
                                 break;
                             }
 
