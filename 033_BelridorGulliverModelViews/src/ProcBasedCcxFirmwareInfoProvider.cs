@@ -71,8 +71,8 @@ public class ProcBasedCcxFirmwareInfoProvider : ICcxFirmwareInfoProvider
         var upgradeRequiredLocationList = new List<string>();
         // The device's own boot and OS entries are added before any module's, which fixes where
         // they appear in the summary.
-        device.FirmwareContent.Boot.Firmware.DisplayName.AddBootFirmwareUpdateInfo(device.FirmwareContent.Boot.AvailableForUpload.DisplayName, ref upToDateLocationsList, ref upgradeRequiredLocationList);
-        device.FirmwareContent.OS.Firmware.DisplayName.AddAppFirmwareUpdateInfo(device.FirmwareContent.OS.AvailableForUpload.DisplayName, ref upToDateLocationsList, ref upgradeRequiredLocationList);
+        device.FirmwareContent.Boot.Firmware.DisplayName.AddBootFirmwareUpdateInfo(device.FirmwareContent.Boot.AvailableForUpload?.DisplayName, ref upToDateLocationsList, ref upgradeRequiredLocationList);
+        device.FirmwareContent.OS.Firmware.DisplayName.AddAppFirmwareUpdateInfo(device.FirmwareContent.OS.AvailableForUpload?.DisplayName, ref upToDateLocationsList, ref upgradeRequiredLocationList);
 
         if(device.ExternalFirmwareContent != null)
         {
@@ -96,7 +96,7 @@ public class ProcBasedCcxFirmwareInfoProvider : ICcxFirmwareInfoProvider
     {
         // A missing image adds no entry, while a missing AvailableForUpload is passed on as a null
         // display name.
-        if(firmware == null)
+        if(firmware?.Firmware == null)
             return;
 
         CcxDeviceFirmwareInfoHelper.AddExternalFirmwareUpdateInfo(locationName, imageType, firmware.Firmware.DisplayName, firmware.AvailableForUpload?.DisplayName, ref upToDate, ref updateList);
