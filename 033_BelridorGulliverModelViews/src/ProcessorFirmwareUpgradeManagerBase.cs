@@ -147,8 +147,7 @@ namespace Belridor.Gulliver.ModelViews
         /// <param name="firmwareUpdateSessionHref">The session href to install firmware.</param>
         internal void InstallFirmware(string firmwareUpdateSessionHref)
         {
-            // Any exception is logged and swallowed, so the last reported progress status stays in
-            // place.
+            // Any exception is logged and swallowed, and the upgrade is reported as failed.
             try
             {
                 Log.LogInformation("Processor {ProcessorIPAddress} starting install firmware upgrade command : {FirmwareUpdateSessionHref}", Processor.IPAddress, firmwareUpdateSessionHref);
@@ -213,6 +212,9 @@ namespace Belridor.Gulliver.ModelViews
             {
                 Log.LogError("Processor {ProcessorIPAddress} installation firmware upgrade failed", Processor.IPAddress);
                 Log.LogWarning(ex);
+                this.UpdateFirmwareUpgradeProgressStatus(
+                    ProcessorFirmwareStatus.UpgradeFailed,
+                    BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.FirmwareUpgradeMessage_FailedToUpdateFirmware, (CultureInfo)null));
             }
         }
 
@@ -235,6 +237,7 @@ namespace Belridor.Gulliver.ModelViews
             // Reset before every install, because the callbacks only ever set it during the send
             // and the wait that follows.
             isInstallationSuccessful = false;
+            responseWaitHandle.Reset();
             // Handlers are detached before the manager is disposed at the end of this block.
             using (LeapCommunicationManager leapCommunication = new LeapCommunicationManager(Processor, CommunicationClientType))
             {
