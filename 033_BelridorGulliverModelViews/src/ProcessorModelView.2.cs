@@ -792,9 +792,8 @@ namespace Belridor.Gulliver.ModelViews
                 (status) =>
                 {
                     Log.LogError(status.Exception);
-                    // Marks this processor Failed using the overload that takes no discovered
-                    // processor.
-                    UpdateProcessorStatus(ProcessorStatus.Failed);
+                    // Marks this processor Failed, and the discovered processor as well.
+                    UpdateProcessorStatus(ProcessorStatus.Failed, discoveredProcessor);
                 },
                 UtilityFunctions.GetCancellationToken(cancellationTokenSource),
                 TaskContinuationOptions.OnlyOnFaulted,
