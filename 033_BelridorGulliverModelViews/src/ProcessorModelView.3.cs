@@ -159,7 +159,10 @@ namespace Belridor.Gulliver.ModelViews
                 // Ping.Send is synchronous, so the caller waits until a reply arrives or the ping
                 // times out. Any status other than IPStatus.Success, such as TimedOut, yields
                 // false. The ternary returns the same bool as the condition.
-                return ((IPAddress != null) && !(IPAddress.ToString().Contains("0.0.0.0")) && (new Ping().Send(IPAddress).Status == IPStatus.Success)) ? true : false;
+                using (Ping ping = new Ping())
+                {
+                    return ((IPAddress != null) && !(IPAddress.ToString().Contains("0.0.0.0")) && (ping.Send(IPAddress).Status == IPStatus.Success)) ? true : false;
+                }
             }
             catch (Exception ex)
             {
