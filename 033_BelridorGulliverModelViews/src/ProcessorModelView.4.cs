@@ -55,9 +55,9 @@ namespace Belridor.Gulliver.ModelViews
 
             foreach (var linkNodeModelView in LinkNodeModelViewCollection)
             {
-                // Link types accepted by IgnoreLinkType are skipped. LinkAssignedTo is read here
-                // without a null check, so every non-ignored link node is expected to have one.
-                if (!IgnoreLinkType(linkNodeModelView.LinkNode.LinkType))
+                // Link types accepted by IgnoreLinkType are skipped, as are link nodes not yet
+                // assigned to a link.
+                if (!IgnoreLinkType(linkNodeModelView.LinkNode.LinkType) && (linkNodeModelView.LinkAssignedTo != null))
                 {                    
                     foreach (var connectedNode in linkNodeModelView.LinkAssignedTo.LinkNodeModelViewCollection)
                     {
@@ -75,10 +75,10 @@ namespace Belridor.Gulliver.ModelViews
                             {                               
                                 // Only owned links with more than one node reach another device.
                                 // Example: an owned link with nodes A (owner), B and C, where A
-                                // and C sit on activated devices, gives a count of 2, because the
-                                // next filter keeps owner nodes as long as they are activated.
+                                // and C sit on activated devices, gives a count of 1, because the
+                                // next filter drops owner nodes and keeps activated ones.
                                 List<LinkNodeModelView> offlineLinkOwners = enclosureDevice.LinkNodeModelViewCollection.Where(p => p.IsLinkOwner && (p.LinkAssignedTo.LinkNodeModelViewCollection.Count > 1)).ToList();
-                                var linkedProcessors = offlineLinkOwners.SelectMany(p => p.LinkAssignedTo.LinkNodeModelViewCollection).Where(p => p.DeviceModelView.IsActivated).ToList();
+                                var linkedProcessors = offlineLinkOwners.SelectMany(p => p.LinkAssignedTo.LinkNodeModelViewCollection).Where(p => !p.IsLinkOwner && p.DeviceModelView.IsActivated).ToList();
                                 var processorCount = linkedProcessors.Count();
                                 activatedDevicesCount += processorCount;
                                 
@@ -193,10 +193,10 @@ namespace Belridor.Gulliver.ModelViews
 
                             devicesCount++;
 
-                            // ActivatableParentModelView is dereferenced without a null check, so
-                            // every counted non-owner node must have one. Only activation-capable
+                            // A node without an activatable parent is counted but does not raise
+                            // the needs-activation total. Only activation-capable
                             // devices raise the needs-activation total.
-                            if (connectedNode.ActivatableParentModelView.IsActivationSupported)
+                            if ((connectedNode.ActivatableParentModelView != null) && connectedNode.ActivatableParentModelView.IsActivationSupported)
                             {
                                 needsActivationDevicesCount++;
                             }
@@ -385,7 +385,8 @@ namespace Belridor.Gulliver.ModelViews
             // True only while a claim task is running for that MAC, because the field is set
             // inside the task and cleared in its finally block. The comparison is ordinal and
             // case-sensitive.
-            return discoveredProcessorForClaiming != null && discoveredProcessorForClaiming.MacAddress.Equals(macAddress);
+            var processorForClaiming = discoveredProcessorForClaiming;
+            return processorForClaiming != null && processorForClaiming.MacAddress.Equals(macAddress);
         }       
 
         /// <summary>
@@ -767,15 +768,20 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         public void UpdateNetworkSettingsMatchStatus()
         {
+            ProcessorLeapClient leapClient = null;
             try
             {
-                var leapClient = CreateLeapConnection();
+                leapClient = CreateLeapConnection();
                 UpdateNetworkSettingsMatchStatus(ref leapClient);
             }
             catch(Exception ex)
             {
                 Log.LogError(ex);
                 NetworkSettingsStatus = NetworkSettingsStatus.Unknown;
+            }
+            finally
+            {
+                leapClient?.Dispose();
             }
         }
 
