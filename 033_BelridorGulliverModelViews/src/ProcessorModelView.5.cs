@@ -235,8 +235,8 @@ namespace Belridor.Gulliver.ModelViews {
                     {
                         break;
                     }
-                    // A client that was made but is not connected is dropped here and not
-                    // disposed.
+                    // A client that was made but is not connected is disposed and dropped here.
+                    leapClient?.Dispose();
                     leapClient = null;
                 }
                 catch (OperationCanceledException)
