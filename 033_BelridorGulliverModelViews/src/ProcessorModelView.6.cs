@@ -386,6 +386,15 @@ namespace Belridor.Gulliver.ModelViews
                     Log.LogError(exception, "An Exception occurred while UnClaiming processor ({ProcessorId})",
                         Processor.Id);
                     status = ProcessorStatus.Failed;
+                    // A cancelled unclaim leaves the view to the cancel's own status reset.
+                    if (!cancellationTokenSource.IsCancellationRequested)
+                    {
+                        Dispatcher.Invoke(() =>
+                        {
+                            CanUpdateBeCancelled = true;
+                            UpdateProcessorStatus(ProcessorStatus.Failed);
+                        });
+                    }
                 }
 
                 return status;
@@ -576,7 +585,8 @@ namespace Belridor.Gulliver.ModelViews
             var registryKeyMissing = false;
             try
             {
-                var certificateKeys = (string[])Registry.LocalMachine.OpenSubKey(registryPath).GetValue(keyName);
+                using var registryKey = Registry.LocalMachine.OpenSubKey(registryPath);
+                var certificateKeys = (string[])registryKey.GetValue(keyName);
 
                 if (!certificateKeys.Any(value => value != null && keyValue.Equals(value.ToLower())))
                 {
