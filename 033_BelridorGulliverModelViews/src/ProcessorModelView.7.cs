@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.ModelViews
                 // not by copying the processor's value onto it.
                 foreach (LinkNodeModelView ln in linkNodes)
                 {
-                    ((LinkModelView)ln.LinkAssignedTo).UpdateDeviceResponseState();
+                    ((LinkModelView)ln.LinkAssignedTo)?.UpdateDeviceResponseState();
                 }
             }
             else if (ProcessorRuntimeDomainObject.ResponseRecieved == DeviceResponseStateEnum.BadRocError)
@@ -120,7 +120,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     // Unlike the other two passes there is no cast to LinkModelView; the call goes
                     // through the type of LinkAssignedTo directly.
-                    linkNodeModelView.LinkAssignedTo.UpdateDeviceResponseStateForBallasts();
+                    linkNodeModelView.LinkAssignedTo?.UpdateDeviceResponseStateForBallasts();
                 }
 
                 // Loop links are updated after the processor's own links; each loop belongs to a
@@ -483,8 +483,9 @@ namespace Belridor.Gulliver.ModelViews
             // Both versions are logged before deciding. Upgrade is allowed only when the processor
             // reports a firmware image and CompareFirmwareVersions(uploaded, processor) is
             // positive; an equal or older upload returns false.
-            Log.LogInformation("Processor {IPAddress} upgrade firmware: ProcessorVersion- {ProcessorVersion} UploadedVersion - {UploadedVersion}", this.IPAddress, this.ProcessorFirmwareImage?.Firmware?.DisplayName, FirmwareFileProvider.Instance.FirmwarePackageInformation.Version);
-            return this.ProcessorFirmwareImage is not null &&
+            Log.LogInformation("Processor {IPAddress} upgrade firmware: ProcessorVersion- {ProcessorVersion} UploadedVersion - {UploadedVersion}", this.IPAddress, this.ProcessorFirmwareImage?.Firmware?.DisplayName, FirmwareFileProvider.Instance.FirmwarePackageInformation?.Version);
+            return FirmwareFileProvider.Instance.FirmwarePackageInformation is not null &&
+                   this.ProcessorFirmwareImage is not null &&
                    this.ProcessorFirmwareImage.Firmware is not null &&
                    FirmwareFileProvider.Instance.CompareFirmwareVersions(FirmwareFileProvider.Instance.FirmwarePackageInformation.Version, this.ProcessorFirmwareImage.Firmware.DisplayName) > 0;
         }
