@@ -366,7 +366,7 @@ namespace Belridor.Gulliver.ModelViews
                     leapClient?.Dispose();
                 }
                 return deviceInstance;
-            }, cancellationTokenSource.GetCancellationToken());
+            }, CancellationToken.None);
         }
 
         /// <summary>
@@ -403,7 +403,7 @@ namespace Belridor.Gulliver.ModelViews
                         Log.LogError(ex);
                     }
                     return processorStatus;
-                }, cancellationTokenSource.GetCancellationToken());
+                }, CancellationToken.None);
 
             // Runs whenever the task completes normally, including when the result is
             // ValidationFailure or Failed. It sets that status and copies the project-wide BACnet
@@ -413,14 +413,14 @@ namespace Belridor.Gulliver.ModelViews
                 this.UpdateProcessorStatus(status.Result);
                 this.BACNetPropertiesModelView.ProcessorBacNetStatus = ProjectModelView.GetInstance.DomainModelView.BACnetSettingStatus;
 
-            }, cancellationTokenSource.GetCancellationToken(), TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
+            }, CancellationToken.None, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
 
             // Runs only for a faulted task: it logs the aggregate exception and sets Failed.
             task.ContinueWith(status =>
             {
                 Log.LogError(status.Exception);
                 this.UpdateProcessorStatus(ProcessorStatus.Failed);
-            }, cancellationTokenSource.GetCancellationToken(), TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.Default);
+            }, CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.Default);
 
             // The original task is returned, not the continuations, so a caller awaiting it can
             // resume before the status updates above have run.
