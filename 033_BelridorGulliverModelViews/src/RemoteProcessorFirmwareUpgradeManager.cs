@@ -82,6 +82,7 @@ namespace Belridor.Gulliver.ModelViews
                 // Cleared before each request so that a status left over from an earlier session
                 // cannot be taken as this one's.
                 responseStatus = string.Empty;
+                responseWaitHandle.Reset();
                 var commandResponseBody = BeginFirmwareUpdateSessionInternal(deviceDefinitionHref);
                 // The decision uses the status captured by the callback, not the Accepted status
                 // on the delayed response; NoContent together with a session yields the href.
