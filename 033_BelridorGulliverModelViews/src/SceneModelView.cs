@@ -147,9 +147,9 @@ namespace Belridor.Gulliver.ModelViews
                 }
                 else
                 {
-                    // The stored key is compared with the raw scene number, and the entry is
-                    // replaced only when they differ.
-                    if (areaModelView.OccupancyScenesDictionary.Keys.ToList()[index] != Number)
+                    // The stored key is compared with the occupancy scene mapped from this scene's
+                    // number, and the entry is replaced only when they differ.
+                    if (areaModelView.OccupancyScenesDictionary.Keys.ToList()[index] != (int)InfoObjects.ReferenceInfo.OccupancyScenesExtended.GetOccupancySceneForAreaScene((int)Number))
                     {
                         // The old entry is removed before the new key is added, so this scene
                         // never appears under two keys.
