@@ -34,10 +34,9 @@ namespace Belridor.Gulliver.ModelViews
 
             this.ChildItemsForWhereProgrammed.OfType<PresetModelView>().OrderBy(i => i.Index).ToList().ForEach(preset =>
             {
-                // The treeNode variable is reassigned here, so each later preset's node is created
-                // under the node made for the one before it.
-                treeNode = treeNode.AddChildNode();
-                treeNode.DisplayText = string.Format("{0} ({1})", VisualIdManager.GetManager().GetString(I18NStringKey.SequenceStepProgrammedTo), preset.WhereProgrammedDisplayString());
+                // Each preset's node is created directly under the sequence's tree node.
+                var presetNode = treeNode.AddChildNode();
+                presetNode.DisplayText = string.Format("{0} ({1})", VisualIdManager.GetManager().GetString(I18NStringKey.SequenceStepProgrammedTo), preset.WhereProgrammedDisplayString());
             });
         }
 
