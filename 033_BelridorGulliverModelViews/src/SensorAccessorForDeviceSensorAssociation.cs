@@ -259,6 +259,13 @@ namespace Belridor.Gulliver.ModelViews
                 if (deviceSensorAssociation.AssociatedSensor != null)
                 {
                     wirelessSensorAssignment = new WirelessSensorAssignment(parentDevice, deviceSensorAssociation.AssociatedSensor, deviceSensorAssociation);
+                    // A row of this association that shows another sensor is replaced in place.
+                    var replacedAssignment = WirelessSensorAssignmentCollection.FirstOrDefault(pair => pair.Value == deviceSensorAssociation);
+                    if (replacedAssignment != null && replacedAssignment.Key != wirelessSensorAssignment.Key)
+                    {
+                        wirelessSensorAssignment.Index = replacedAssignment.Index;
+                        WirelessSensorAssignmentCollection[WirelessSensorAssignmentCollection.IndexOf(replacedAssignment)] = wirelessSensorAssignment;
+                    }
                     // Skips insertion if a row with the same sensor and association is already
                     // listed.
                     if (WirelessSensorAssignmentCollection.FirstOrDefault(pair => pair.Key == wirelessSensorAssignment.Key && pair.Value == wirelessSensorAssignment.Value) == null)
@@ -281,7 +288,8 @@ namespace Belridor.Gulliver.ModelViews
                         wirelessSensorAssignment.Index = index + 1;
                     }
                     // If this was the last sensor to be assigned, then remove the 'empty sensor slot info' row from the collection.
-                    if (parentDevice.DeviceSensorAssociationModelViewCollection.Where(association => association.DeviceSensorAssociationInfo.SensorTypes.IsWireless()).All(association => association.AssociatedSensor != null))
+                    if (parentDevice.DeviceSensorAssociationModelViewCollection.Where(association => association.DeviceSensorAssociationInfo.SensorTypes.IsWireless()).All(association => association.AssociatedSensor != null)
+                        && WirelessSensorAssignmentCollection.Any(assignment => assignment.Device == parentDevice && assignment.Value.DomainModelView == null))
                     {
                         var wirelessSensorAssignmentWithEmptyRow = WirelessSensorAssignmentCollection.First(assignment => assignment.Device == parentDevice &&
                             assignment.Value.DomainModelView == null);
@@ -300,6 +308,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     wirelessSensorAssignment = WirelessSensorAssignmentCollection.First(assignment => assignment.Value == deviceSensorAssociation);
                     var assignmentIndexRemoved = wirelessSensorAssignment.Index;
+                    int positionRemoved = WirelessSensorAssignmentCollection.IndexOf(wirelessSensorAssignment);
                     // Renumbering happens before removal; it only touches rows numbered above the
                     // removed one, so the order of these two steps does not change the numbers.
                     WirelessSensorAssignmentCollection.Where(p => p.Index > assignmentIndexRemoved).Select(p => p.Index = assignmentIndexRemoved++).ToList();
@@ -309,13 +318,13 @@ namespace Belridor.Gulliver.ModelViews
                     {
                         wirelessSensorAssignment = new WirelessSensorAssignment(parentDevice, null, new DeviceSensorAssociationModelView());
                         // The new placeholder goes right after the device's row with the highest
-                        // sort order.
+                        // sort order, or where the removed row was if the device has no row left.
                         var indexPair = WirelessSensorAssignmentCollection.Where(assignment => assignment.Device == parentDevice).OrderBy(assignment => assignment.Value.SensorSortOrder).LastOrDefault();
-                        int indexOfLastSensorAssignment = WirelessSensorAssignmentCollection.IndexOf(indexPair);
+                        int indexOfLastSensorAssignment = indexPair != null ? WirelessSensorAssignmentCollection.IndexOf(indexPair) : positionRemoved - 1;
 
-                        WirelessSensorAssignmentCollection.Where(p => p.Index > indexPair.Index).Select(p => p.Index = p.Index + 1).ToList();
+                        WirelessSensorAssignmentCollection.Where(p => p.Index > indexOfLastSensorAssignment + 1).Select(p => p.Index = p.Index + 1).ToList();
                         WirelessSensorAssignmentCollection.Insert(indexOfLastSensorAssignment + 1, wirelessSensorAssignment);
-                        int index = 1;
+                        int index = indexOfLastSensorAssignment + 2;
                         if (indexPair != null)
                         {
                             index = indexPair.Index + 1;
