@@ -39,7 +39,8 @@ namespace Belridor.Gulliver.ModelViews
     /// missing key counts as zero in every count property.
     /// </summary>
     private Dictionary<string, ObservableCollection<KeyValuePair<SensorModelView, SensorConnectionModelViewBase>>>
-      allSensorConnections;
+      allSensorConnections =
+        new Dictionary<string, ObservableCollection<KeyValuePair<SensorModelView, SensorConnectionModelViewBase>>>();
 
     /// <summary>
     /// Key strings for allSensorConnections; GetAssignedSensorsCountOfType takes one of them
