@@ -290,8 +290,8 @@ namespace Belridor.Gulliver.ModelViews
 
             if (hours == 0)
             {
-                // Hour 0 stores midnight with AM and does not add the minute argument.
-                timeOfDay = 0;
+                // Hour 0 stores the midnight hour with AM, keeping the minute argument.
+                timeOfDay = (ushort)minute;
                 amPM = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.AMDesignator;
             }
             else if (hours > 720)
