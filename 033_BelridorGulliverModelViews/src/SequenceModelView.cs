@@ -386,12 +386,13 @@ namespace Belridor.Gulliver.ModelViews
                 });
 
             // Traverse the Presets 
+            var sequenceNode = treeNode;
             ChildItemsForWhereProgrammed.OfType<PresetModelView>().OrderBy(i => (i.Index)).ToList().ForEach(
                 preset =>
                 {
-                    // treeNode is the captured outer variable, so each preset's node becomes the
-                    // parent of the next one, and the presets nest one below another.
-                    treeNode = treeNode.AddChildNode();
+                    // Each preset's node is added directly under the sequence node, so the presets
+                    // sit side by side.
+                    treeNode = sequenceNode.AddChildNode();
                     // Only the first preset assignment is checked for chroma color programming.
                     var presetAssignmentChromaProgramming = preset.ChildItemsForWhereProgrammed.OfType<PresetAssignmentModelView>().FirstOrDefault();
                     bool isChromaProgrammed = presetAssignmentChromaProgramming != null && presetAssignmentChromaProgramming.IsChromaZoneProgrammedForColor;
