@@ -415,7 +415,9 @@ namespace Belridor.Gulliver.ModelViews
             if (e.PropertyName == "ShadeType")
             {
                 //Updates the ShadeCommunicationTypes, ShadeGroupType and if needed the PowerType
+                RaisePropertyChangedEventAsync("ShadeCommunicationTypes");
                 RaisePropertyChangedEventAsync("ShadeCommunicationType");
+                RaisePropertyChangedEventAsync("ShadeGroupTypes");
                 RaisePropertyChangedEventAsync("PowerType");
                 
                 RaisePropertyChangedEvent("IsRollerShadeSelected");
