@@ -104,8 +104,8 @@ public class ShadeGroupModelView : AssignableObjectModelViewBase, IParentModelVi
         {
             foreach (ShadeZone zone in ShadeGroup.ObservableAssignedZones)
             {
-                var shadeSwitchLegControlledZoneAssignedTo = (ZonableControllerBase)zone.GetAssignedShadeSwitchLegs().First().SwitchLegControllerAssignedTo;
-                if (shadeSwitchLegControlledZoneAssignedTo.CommunicationsMasterDevice.PowerSupplyOutputAssignedTo == null)
+                var shadeSwitchLegControlledZoneAssignedTo = (ZonableControllerBase)zone.GetAssignedShadeSwitchLegs().FirstOrDefault()?.SwitchLegControllerAssignedTo;
+                if (shadeSwitchLegControlledZoneAssignedTo?.CommunicationsMasterDevice.PowerSupplyOutputAssignedTo == null)
                 {
                     return false;
                 }
@@ -259,7 +259,7 @@ public class ShadeGroupModelView : AssignableObjectModelViewBase, IParentModelVi
         {
             // Only the first zone's first switch leg is read. The setter writes the same facade to
             // the first leg of every zone, so after a set this value matches all zones.
-            var facadeAssignedTo = ShadeGroup.ObservableAssignedZones[0].GetAssignedShadeSwitchLegs().FirstOrDefault().FacadeAssignedTo;
+            var facadeAssignedTo = ShadeGroup.ObservableAssignedZones[0].GetAssignedShadeSwitchLegs().FirstOrDefault()?.FacadeAssignedTo;
             FacadeModelView facadeModelView = null;
             if (facadeAssignedTo is not null)
             {
@@ -989,9 +989,9 @@ public class ShadeGroupModelView : AssignableObjectModelViewBase, IParentModelVi
                 RefreshShadeGroupOnFixtureChange();
                 break;
 
-            case nameof(IsShadeGroupAffectedByHyperion):
-                // Notifies under the domain member's spelling as well.
-                OnPropertyChanged(nameof(ShadeGroup.IsAffectedbyHyperion));
+            case nameof(ShadeGroup.IsAffectedbyHyperion):
+                // Notifies under the view member's spelling as well.
+                OnPropertyChanged(nameof(IsShadeGroupAffectedByHyperion));
                 break;
         }
     }
