@@ -328,7 +328,7 @@ public class ShadeRequestHandler
         {
             // The exception is logged with the processor's path and not rethrown, so the caller
             // sees only a null result.
-            Log.LogError(ex, "class: ShadeRequestHandler | Error while sending {RequestName} command for processor : {ProcessorFullPath}", request.GetName(), processor.FullPathWithoutRootArea);
+            Log.LogError(ex, "class: ShadeRequestHandler | Error while sending {RequestName} command for processor : {ProcessorFullPath}", request.GetName(), processor?.FullPathWithoutRootArea);
         }
 
         return leapCommandResponse;
