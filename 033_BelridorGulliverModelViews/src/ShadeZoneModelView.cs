@@ -160,7 +160,8 @@ namespace Belridor.Gulliver.ModelViews
                     // The group becomes PartiallyResponding if any of its shade-control zones is
                     // still NotResponding, and Responding otherwise. For example, with three shade
                     // zones of which one is NotResponding, the group is PartiallyResponding.
-                    ShadeGroupAssignedTo.CurrentRealTimeStatus = ShadeGroupAssignedTo.AssociatedZoneModelViewCollection.Where(p => p.ControlType.IsShadeControlType() && p.CurrentRealTimeStatus == RealTimeStatus.NotResponding).Count() > 0 ? RealTimeStatus.PartiallyResponding : RealTimeStatus.Responding;
+                    if (ShadeGroupAssignedTo != null)
+                        ShadeGroupAssignedTo.CurrentRealTimeStatus = ShadeGroupAssignedTo.AssociatedZoneModelViewCollection.Where(p => p.ControlType.IsShadeControlType() && p.CurrentRealTimeStatus == RealTimeStatus.NotResponding).Count() > 0 ? RealTimeStatus.PartiallyResponding : RealTimeStatus.Responding;
                     break;
             }
             // The status is updated before the base handler runs.
