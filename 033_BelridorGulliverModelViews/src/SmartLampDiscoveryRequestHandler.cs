@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.ModelViews
 
         /// <summary>
         /// A session that reports Complete returns null. Any other status is mapped from its first
-        /// error code, or becomes Success when no error code is present. An exception during the
+        /// error code, or becomes UnknownError when no error code is present. An exception during the
         /// request gives UnknownError.
         /// </summary>
         internal X96DiagnosticError? SubscribeToX96DiscoveryStatus(ProcessorModelView processor, string discoveryHref)
@@ -130,7 +130,7 @@ namespace Belridor.Gulliver.ModelViews
 
                     discoveryStatus = (X96DiagnosticError?)(errorCode.HasValue
                         ? X96DiagnosticErrorExtension.FromSubScriptionErrorCode(errorCode.Value)
-                        : X96DiagnosticError.Success);
+                        : X96DiagnosticError.UnknownError);
                 }
             }
             catch (Exception ex)
