@@ -40,6 +40,7 @@ namespace Belridor.Gulliver.ModelViews
         private Dictionary<string, DeviceFirmwareUpgradeType> deviceExternalFirmwareUpgradeType;
         private DeviceDiagnosticsStatusEnum deviceDiagnosticsStatus;
         private CcxLinkStatus ccxLinkStatus;
+        private bool wasActivated;
 
 
         /// <summary>
@@ -403,6 +404,7 @@ namespace Belridor.Gulliver.ModelViews
                 this.EmitterModelView = ModelViewCache.GetModelView<EmitterModelView>(this.SmartLamp.Emitter);
                 this.DeviceEmitterPropertiesModelView = ModelViewCache.GetModelView<DeviceEmitterPropertiesModelView>(this.SmartLamp.DeviceEmitterProperties);
                 this.LinkNodeModelView = ModelViewCache.GetModelView<PegasusLinkNodeModelView>(this.SmartLamp.LinkNode);
+                this.wasActivated = IsActivated;
 
                 // Only the activated case is set here; otherwise DeviceStatus keeps its default
                 // until a serial-number change recomputes it.
@@ -442,7 +444,9 @@ namespace Belridor.Gulliver.ModelViews
                     // serial-number state, so a change to that state also refreshes activation.
                     this.OnPropertyChanged(nameof(IsActivated));
                     this.DeviceStatus = IsActivated ? DeviceActivationStates.Good : DeviceActivationStates.None;
-                    if (this.LinkNodeModelView.LinkAssignedTo != null)
+                    bool activationChanged = this.wasActivated != IsActivated;
+                    this.wasActivated = IsActivated;
+                    if (activationChanged && this.LinkNodeModelView != null && this.LinkNodeModelView.LinkAssignedTo != null)
                     {
                         // Adds 1 to the link's activated-device count when the recomputed status
                         // is Good and subtracts 1 when it is None. Example: deactivating a lamp on
