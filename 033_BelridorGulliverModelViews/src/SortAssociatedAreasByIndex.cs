@@ -1,6 +1,6 @@
 /*
- * Non-generic comparer that orders AreaModelView objects by ascending Index. It never returns 0,
- * so areas with equal indices are not treated as equal.
+ * Non-generic comparer that orders AreaModelView objects by ascending Index. It returns 0
+ * for areas with equal indices.
  */
 using System;
 using System.Collections.Generic;
@@ -18,10 +18,11 @@ namespace Belridor.Gulliver.ModelViews
             {
                 return -1;
             }
-            else
+            else if (areaX.Index > areaY.Index)
             {
                 return 1;
             }
+            return 0;
             
         }
     }
