@@ -1150,11 +1150,11 @@ namespace Belridor.Gulliver.ModelViews
             Directory.CreateDirectory(destFile.DirectoryName);
 
           FileManager.Copy(file, destFile.FullName, true);
-          copiedOrZippedSupportFileCount++;
+          Interlocked.Increment(ref copiedOrZippedSupportFileCount);
         }
         else
         {
-          copiedOrZippedSupportFileCount += 2;
+          Interlocked.Add(ref copiedOrZippedSupportFileCount, 2);
         }
         UpdateConsumer(copiedOrZippedSupportFileCount * 100 / totalSupportFileCount);
       });
@@ -1514,7 +1514,7 @@ namespace Belridor.Gulliver.ModelViews
       .AsParallel()
       .ForAll(logFileDirectory => {
         var files = GenerateFileList(logFileDirectory);
-        totalSupportFileCount += files.Count;
+        Interlocked.Add(ref totalSupportFileCount, files.Count);
         var relativePath = GetRelativePath(logFileDirectory, basePath);
         Log.LogInformation("Relative path of old version logs added to dictionary: {RelativePath}", relativePath);
         logFilesByVersion.TryAdd(relativePath, files);
@@ -1530,7 +1530,7 @@ namespace Belridor.Gulliver.ModelViews
       .ForAll(transferLogFileDirectory =>
       {
         var files = GenerateFileList(transferLogFileDirectory);
-        totalSupportFileCount += files.Count;
+        Interlocked.Add(ref totalSupportFileCount, files.Count);
         var relativePath = GetRelativePath(transferLogFileDirectory, basePath);
         transferLogFilesByVersion.TryAdd(relativePath, files);
       });
@@ -1640,7 +1640,10 @@ namespace Belridor.Gulliver.ModelViews
     {
       totalSupportFileCount = defaultSupportFileCount;
       //Processor Logs
-      totalSupportFileCount += GetTotalNumberOfProcessor();
+      if (includeProcessorLogs)
+      {
+        totalSupportFileCount += GetTotalNumberOfProcessor();
+      }
       // Encrypted copy + orginal copy
       totalSupportFileCount *= 2;
     }
