@@ -569,7 +569,7 @@ namespace Belridor.Gulliver.ModelViews
                 
                 if (enclosureAssignment.DaylightSensorConnection != null)
                 {
-                    if (this.ObservableEnclosureAssignment.Where(enclosureAssignmentToCheck => enclosureAssignmentToCheck.DaylightSensorConnection != null).Count() < maxAvailableDaylightSensorCount)
+                    if (this.ObservableEnclosureAssignment.Where(enclosureAssignmentToCheck => enclosureAssignmentToCheck.DaylightSensorConnection != null).Count() < maxAllowedDayLightSensorCountPerLoop)
                     {
                         MaxAvailableDaylightSensorCount = MaxAvailableDaylightSensorCount > 0 ? MaxAvailableDaylightSensorCount - 1 : 0;
                     }
