@@ -363,7 +363,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // The update runs before the field is written because UpdateLoadTypeForSwitchLeg
                 // needs the old value. When a new leg is created, AssignSwitchLeg re-enters this
-                // setter while the field is still Undefined; the leg is assigned by then, so the
+                // setter while the field still holds the old value; the leg is assigned by then, so the
                 // inner call only rewrites the fixture's type, stores the value and raises
                 // LoadType, after which the outer call stores the same value and raises LoadType
                 // again.
@@ -829,14 +829,14 @@ namespace Belridor.Gulliver.ModelViews
 
         /// <summary>
         /// Chooses one of three outcomes from the old cached loadType, so it must run before the
-        /// field changes. With Undefined and no leg, a zone is added to the device's area, a switch
+        /// field changes. With no leg and a defined new type, a zone is added to the device's area, a switch
         /// leg is created and assigned there, and its first fixture takes the new type. If the new
         /// type is Undefined, the leg is unassigned and its zone and zonables deleted. Otherwise,
         /// the assigned leg's first fixture takes the new type.
         /// </summary>
         private void UpdateLoadTypeForSwitchLeg(LoadType newLoadType)
         {
-            if (this.loadType == LoadType.Undefined && this.AssignedSwitchLeg == null)
+            if ((this.loadType == LoadType.Undefined || newLoadType != LoadType.Undefined) && this.AssignedSwitchLeg == null)
             {
                 var newSwitchLegMV = this.DeviceModelView.AreaModelView.AddNewZoneModelView().AddNewSwitchLegAndAssign();
                 // The fixture type is set before assigning so that AssignSwitchLeg reads the new
