@@ -37,6 +37,11 @@ public class SwitchLegControllerRequestHandler
     /// </summary>
     private readonly AutoResetEvent operationStatusWaitHandle = new(false);
     /// <summary>
+    /// Latest status per href seen during the current run, so a status pushed before
+    /// expectedOperationHref is set is still taken into account.
+    /// </summary>
+    private readonly ConcurrentDictionary<string, string?> receivedOperationStatuses = new();
+    /// <summary>
     /// The status callback and the background worker both write this. A DeviceNotResponding set by
     /// the callback is kept rather than overwritten with Ok.
     /// </summary>
@@ -127,6 +132,14 @@ public class SwitchLegControllerRequestHandler
 
         try
         {
+            if (response != null)
+            {
+                foreach (var received in response.Where(s => s != null && s.href != null))
+                {
+                    receivedOperationStatuses[received.href] = received.Status;
+                }
+            }
+
             if (response != null && response.Any(status =>
                 status != null && expectedOperationHref.Equals(status.href)))
             {
@@ -190,6 +203,8 @@ public class SwitchLegControllerRequestHandler
                         // Reset happens before subscribing, so a stale signal cannot end this
                         // run's wait early.
                         operationStatusWaitHandle.Reset();
+                        receivedOperationStatuses.Clear();
+                        HighEndLowEndResponse = HighEndLowEndUpdateRequestResponses.Ok;
                         var operationStatusResponse = SubscribeForOperationStatus(operationStatusHandler);
 
                         // The subscription counts as accepted on 200 OK or 204 NoContent.
@@ -213,11 +228,23 @@ public class SwitchLegControllerRequestHandler
                                 bool isCompleted = !progressResourceHrefs.Any();
                                 if (!isCompleted)
                                 {
-                                    expectedOperationHref = string.Format(operationStatusHrefString, progressResourceHrefs.FirstOrDefault());
+                                    Interlocked.Exchange(ref expectedOperationHref, string.Format(operationStatusHrefString, progressResourceHrefs.FirstOrDefault()));
 
-                                    // WaitOne returns false after 120,000 ms without a signal,
-                                    // which becomes ProcessorNotResponding.
-                                    isCompleted = operationStatusWaitHandle.WaitOne(OperationStatusWaitTimeout);
+                                    if (receivedOperationStatuses.TryGetValue(expectedOperationHref, out var earlyStatus) &&
+                                        OperationStatusResult.IsOperationFinished(earlyStatus))
+                                    {
+                                        if (earlyStatus == "Failed")
+                                        {
+                                            HighEndLowEndResponse = HighEndLowEndUpdateRequestResponses.DeviceNotResponding;
+                                        }
+                                        isCompleted = true;
+                                    }
+                                    else
+                                    {
+                                        // WaitOne returns false after 120,000 ms without a signal,
+                                        // which becomes ProcessorNotResponding.
+                                        isCompleted = operationStatusWaitHandle.WaitOne(OperationStatusWaitTimeout);
+                                    }
                                 }
 
                                 if (isCompleted)
@@ -245,8 +272,9 @@ public class SwitchLegControllerRequestHandler
                     }
                     catch (Exception ex)
                     {
-                        // After an exception the shared result keeps whatever value it last had,
-                        // yet the callback below still runs.
+                        // After an exception the result is SomeInternalError, and the callback
+                        // below still runs.
+                        HighEndLowEndResponse = HighEndLowEndUpdateRequestResponses.SomeInternalError;
                         Log.LogError(ex, "class: SwitchLegControllerRequestHandler | Error while sending UpdateTrimValues command for processor : {ProcessorFullPath}", processor.FullPathWithoutRootArea);
                     }
                     finally
