@@ -52,8 +52,8 @@ namespace Belridor.Gulliver.ModelViews
             {
                 var counter = 0U;
 
-                // First throws when the group has no switch legs, so at least one is required.
-                var area = this.AssociatedSwitchLegModelViews.First().AssociatedZone;
+                // A group with no switch legs has no zone, so the count stays zero.
+                var area = this.AssociatedSwitchLegModelViews.Select(swl => swl.AssociatedZone).FirstOrDefault();
                 if (area != null)
                     counter += Convert.ToUInt32(area.AssociatedSwitchLegGroupModelViews.Count(swlg => swlg.AssociatedFixtureGroup == this.AssociatedFixtureGroup));
 
