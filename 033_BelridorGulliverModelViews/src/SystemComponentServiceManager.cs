@@ -167,8 +167,8 @@ internal class SystemComponentServiceManager : Singleton<SystemComponentServiceM
     }
     /// <summary>
     /// Uses the same paging pattern as the deployed-cluster lookup, applied to the systems of one
-    /// deployed cluster. An empty result here makes the caller leave this deployed cluster out of
-    /// its count.
+    /// deployed cluster, except that an exception drops the pages already gathered. An empty
+    /// result here makes the caller leave this deployed cluster out of its count.
     /// </summary>
     private async Task<List<SystemComponentDto>> GetSystemsFromDeployedClusterAsync(string deployedClusterId, CancellationToken cancellationToken)
     {
@@ -198,6 +198,7 @@ internal class SystemComponentServiceManager : Singleton<SystemComponentServiceM
                 Log.LogError(ex, "Exception while fetching systems for deployed cluster. Deployed cluster id: {DeployedClusterId} | continuation token: {ContinuationToken}",
                        deployedClusterId, continuationToken);
 
+                systemComponents.Clear();
                 continuationToken = string.Empty;
             }
         }
