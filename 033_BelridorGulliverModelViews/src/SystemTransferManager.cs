@@ -45,8 +45,8 @@ public class SystemTransferManager : TransferFlowManagerBase
     // TELNERIA-124611 - Add ForceFullTransfer option
     private readonly bool forceFullTransfer;
     /// <summary>
-    /// Keyed by processor id and read by ApplyDatabase and CancelTransferForProcessor. TryAdd keeps
-    /// the first href stored for an id and ignores later ones for the same id. The map is emptied
+    /// Keyed by processor id and read by ApplyDatabase and CancelTransferForProcessor. A later href
+    /// stored for an id replaces the earlier one for the same id. The map is emptied
     /// only in Dispose.
     /// </summary>
     private readonly ConcurrentDictionary<uint, string> processorTransferHrefs = new();
@@ -369,7 +369,7 @@ public class SystemTransferManager : TransferFlowManagerBase
       {
         // An empty or null href is not stored, so ApplyDatabase and CancelTransferForProcessor
         // later find no entry for that processor.
-        this.processorTransferHrefs.TryAdd(processorTransferManager.Processor.Id, href);
+        this.processorTransferHrefs[processorTransferManager.Processor.Id] = href;
       }
     }
     
