@@ -327,11 +327,12 @@ namespace Belridor.Gulliver.ModelViews
 
             if (e.PropertyName == "IsAssignedToLink")
             {
-                if (!DeviceModelView.IsAssignedToLink)
+                DeviceModelViewBase senderDeviceModelView = (DeviceModelViewBase)sender;
+                if (!senderDeviceModelView.IsAssignedToLink)
                 {
                     // When TLinkNodeModelView is disposed, TLinkNode (DomainObject) property returns null. Because of that, PropertyChanged event handler is not removed.
                     // Therefore using DeviceModelView.IsAssignedToLink property to find out that we are no longer observing DeviceModelView.
-                    this.DeviceModelView.PropertyChanged -= DeviceModelView_PropertyChanged;
+                    senderDeviceModelView.PropertyChanged -= DeviceModelView_PropertyChanged;
                 }
             }
         }
@@ -670,7 +671,7 @@ namespace Belridor.Gulliver.ModelViews
                         item.DeviceModelView.PowerSupplyOutputModelViewCollection.ToList().ForEach(p => count += p.AssignedPowerDrawnDevices.Count);
                     }
                 }
-                else if (item.TLinkNodeType == TLinkNodeType.TTap)
+                else if (item.TLinkNodeType == TLinkNodeType.TTap && item.TLinkModelViewCollection.Count > 0)
                 {
                     count += CalculateNumberOfDevices(item.TLinkModelViewCollection[0].TLinkNodeModelViewCollection);
                 }
