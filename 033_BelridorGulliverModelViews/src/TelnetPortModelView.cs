@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
-                TelnetPortPermissionType portPermission = GetTimeclockPermissions();
+                TelnetPortPermissionType portPermission = this.CurrentTelnetPortPermission & ~TelnetPortPermissionType.HvacResetter;
                 return portPermission;
             }
 
