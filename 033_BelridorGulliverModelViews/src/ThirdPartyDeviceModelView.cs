@@ -559,6 +559,8 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
+                if (this.ThirdPartyDevice.IPAddress == null)
+                    return string.Empty;
                 if (this.ThirdPartyDevice.PortNumber != 0)
                     return this.ThirdPartyDevice.IPAddress.ToString() + ":" + this.ThirdPartyDevice.PortNumber;
                 else
