@@ -237,7 +237,7 @@ namespace Belridor.Gulliver.ModelViews
                 // Removes the device from the area's link-assignable count under its old model.
                 // OnNameChanged adds it back if the new model is still assignable. For example,
                 // assignable before and after gives -1 then +1, a net change of 0.
-                if (this.ThirdPartyDeviceModelView.CanBeAssignedToProcessorLink)
+                if (oldDeviceModelName != value && this.ThirdPartyDeviceModelView.CanBeAssignedToProcessorLink)
                 {
                     this.ThirdPartyDeviceModelView.AreaModelView.UpdateLinkAssignableObjectCount(this.ThirdPartyDeviceModelView, -1);
                 }
