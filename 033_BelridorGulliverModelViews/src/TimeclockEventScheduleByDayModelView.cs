@@ -194,14 +194,16 @@ namespace Belridor.Gulliver.ModelViews
 
         /// <summary>
         /// Adds exception dates missing from the list and removes those not in dates. Example:
-        /// stored {A, B} and dates {B, C} adds C and removes A. addDates stays a lazy Except query
-        /// until ToList, while the removal set is copied before the domain list changes.
+        /// stored {A, B} and dates {B, C} adds C and removes A. dates and addDates are copied before
+        /// the added dates are made recurring, and the removal set is copied before the domain list
+        /// changes.
         /// </summary>
         public void UpdateExceptionDates(IEnumerable<CustomDate> dates)
         {
             try
             {
-                var addDates = dates.Except(ExceptionDateList);
+                dates = dates.ToList();
+                var addDates = dates.Except(ExceptionDateList).ToList();
 
                 if (IsExceptionRecurring == null || IsExceptionRecurring.Value)
                 {
