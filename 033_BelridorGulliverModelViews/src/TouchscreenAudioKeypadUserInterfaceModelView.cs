@@ -350,10 +350,11 @@ namespace Belridor.Gulliver.ModelViews
                             this.AudioRowLEDCollection.Add(rowLED);
                             break;
                         case TouchscreenAudioKeypadRowConfigurationType.TwoButton:
-                            // Only two slots are added for this type, and both are null because no
+                            // Three slots are added for this type, and all are null because no
                             // button is passed.
                             rowLED.AddLEDData(null);            // first
                             rowLED.AddLEDData(null);            // second
+                            rowLED.AddLEDData(null);            // third
                             this.AudioRowLEDCollection.Add(rowLED);
                             break;
                     }
