@@ -51,20 +51,27 @@ namespace Belridor.Gulliver.ModelViews
 
 		public void Remove(uint processorId, string deviceHref)
 		{
-			if (processorToFailedDeviceHrefsMap.ContainsKey(processorId))
+			IEnumerable<string> currentFailedHrefs;
+			while (processorToFailedDeviceHrefsMap.TryGetValue(processorId, out currentFailedHrefs))
 			{
 				Log.LogInformation("{ClassName}: Removing data {ProcessorId}, {DeviceHref}", nameof(TransferFailedDevicesManager), processorId, deviceHref);
 				// Example: with hrefs ["A", "b"], removing "B" leaves ["A"]; removing "a" next
 				// gives an empty sequence, and the key is dropped.
 				IEnumerable<string> updatedFailedHrefs =
-					processorToFailedDeviceHrefsMap[processorId].Where(href => !string.Equals(href, deviceHref, System.StringComparison.InvariantCultureIgnoreCase));
+					currentFailedHrefs.Where(href => !string.Equals(href, deviceHref, System.StringComparison.InvariantCultureIgnoreCase));
 				if (updatedFailedHrefs.Any())
 				{
-					processorToFailedDeviceHrefsMap[processorId] = updatedFailedHrefs;
+					if (processorToFailedDeviceHrefsMap.TryUpdate(processorId, updatedFailedHrefs, currentFailedHrefs))
+					{
+						return;
+					}
 				}
 				else
 				{
-					processorToFailedDeviceHrefsMap.TryRemove(processorId, out _);
+					if (((ICollection<KeyValuePair<uint, IEnumerable<string>>>)processorToFailedDeviceHrefsMap).Remove(new KeyValuePair<uint, IEnumerable<string>>(processorId, currentFailedHrefs)))
+					{
+						return;
+					}
 				}
 			}
 		}
