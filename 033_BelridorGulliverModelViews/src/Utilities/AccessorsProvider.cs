@@ -127,11 +127,11 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                         // at panel level, and a non-modular enclosure is handled per device.
                         if (enclosureModelView.IsModularPanel) //From panel level only 1st CMOD LED module accessor was getting from device model view due to model appearance
                         {
-                            // In a modular panel only the first device whose type is exactly
-                            // CMODControllerLEDModule receives the composite DMX accessor. For
+                            // In a modular panel only the first device whose type is either
+                            // CMOD LED module type receives the composite DMX accessor. For
                             // example, with three such modules, the first yields one composite
                             // accessor and the other two add nothing here.
-                            if (enclosureModelView.DeviceModelViewCollection.Where(device => device.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.CMODControllerLEDModule).First() == deviceModelView)
+                            if (enclosureModelView.DeviceModelViewCollection.Where(device => device.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.CMODControllerLEDModule || device.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.CMODControllerLEDModuleDD).First() == deviceModelView)
                                 accessors.Add(new DMXCompositeChannelSwitchLegAccessor(enclosureModelView, InputOutputOptionType.CompositeDMXSwitchLegOutput));
                         }
                         else
@@ -704,10 +704,11 @@ namespace Belridor.Gulliver.ModelViews.Utilities
             }
             else
             {
-                // The single-loop path uses loop number 1 with { 1 }, bound to links[0]. It is
+                // The single-loop path uses loop number 1 with { 1 }, bound to links[0] when a link exists. It is
                 // always followed by Input, with no DIN-rail check. For example, one ballast link
                 // yields Loop1 and then Input.
-                accessors.Add(new SwitchLegAccessor(enclosureModelView, InputOutputOptionType.Loop1, links[0], 1, new int[] { 1 }));
+                if (links.Count > 0)
+                    accessors.Add(new SwitchLegAccessor(enclosureModelView, InputOutputOptionType.Loop1, links[0], 1, new int[] { 1 }));
                 accessors.Add(new WiredInputSensorAccessor(enclosureModelView, InputOutputOptionType.Input));
             }
         }
