@@ -193,7 +193,9 @@ namespace Belridor.Gulliver.ModelViews.Utilities {
                     UpdateOccupancyCollection(AssignmentCommandType.AccuVacEvaluateOccResult, AssignmentCommandType.AccuVacJoinWithOccResult);
                 }
 
-                AssociatedAreaModelView.OccupancyGroupModelView.IsOccupyWithEvaluate = value;
+                if (AssociatedAreaModelView.OccupancyGroupModelView != null) {
+                    AssociatedAreaModelView.OccupancyGroupModelView.IsOccupyWithEvaluate = value;
+                }
             }
         }
 
@@ -252,7 +254,9 @@ namespace Belridor.Gulliver.ModelViews.Utilities {
                     UpdateVacancyCollection(AssignmentCommandType.AccuVacEvaluateUnOccResult, AssignmentCommandType.AccuVacJoinWithUnOccResult);
                 }
 
-                AssociatedAreaModelView.OccupancyGroupModelView.IsUnoccupyWithEvaluate = value;
+                if (AssociatedAreaModelView.OccupancyGroupModelView != null) {
+                    AssociatedAreaModelView.OccupancyGroupModelView.IsUnoccupyWithEvaluate = value;
+                }
             }
         }
 
@@ -457,7 +461,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities {
                 // The backing field is reset on every read. A name is returned only for a leaf in
                 // a non-default group, and every other case yields an empty string.
                 occupancyGroupName = string.Empty;
-                if (!AssociatedAreaModelView.OccupancyGroupModelView.IsDefaultGroup && AssociatedAreaModelView.IsLeaf) {
+                if (AssociatedAreaModelView.OccupancyGroupModelView != null && !AssociatedAreaModelView.OccupancyGroupModelView.IsDefaultGroup && AssociatedAreaModelView.IsLeaf) {
                     occupancyGroupName = AssociatedAreaModelView.OccupancyGroupModelView.Name;
                 }
                 return occupancyGroupName;
