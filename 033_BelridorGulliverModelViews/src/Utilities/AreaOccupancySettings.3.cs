@@ -255,11 +255,11 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                         {
                             if (this.AreaOccupancyControlType == Area.OccupancyControlType.Sensor)
                             {
-                                this.SetInternalTotalTimeout(value, this.SensorManualTimeout.Value);
+                                this.SetInternalTotalTimeout(value, this.SensorManualTimeout.GetValueOrDefault());
                             }
                             else
                             {
-                                this.SetInternalTotalTimeout(value, this.WarningLevelTimeout.Value);
+                                this.SetInternalTotalTimeout(value, this.WarningLevelTimeout.GetValueOrDefault());
                             }
                         }
                         else
@@ -355,11 +355,17 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 // warning timeout for the rest, matching the helper chosen here.
                 if (this.AreaOccupancyControlType == Area.OccupancyControlType.Sensor)
                 {
-                    CalculateSensorTimeOut(value.Value, sensorManualTimeOutOrWarningLevelTimeOut);
+                    if (this.SensorManualTimeout != null)
+                    {
+                        CalculateSensorTimeOut(value.Value, sensorManualTimeOutOrWarningLevelTimeOut);
+                    }
                 }
                 else
                 {
-                    CalculateAfterHourTimeOut(value.Value, sensorManualTimeOutOrWarningLevelTimeOut);
+                    if (this.WarningLevelTimeout != null)
+                    {
+                        CalculateAfterHourTimeOut(value.Value, sensorManualTimeOutOrWarningLevelTimeOut);
+                    }
                 }
 
                 // Notify to parent till root
