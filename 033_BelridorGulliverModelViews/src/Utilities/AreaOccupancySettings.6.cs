@@ -647,6 +647,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                             {
                                 // The first partial area that passes ends the loop and accepts the
                                 // value.
+                                validationResult.IsError = false;
                                 validation = true;
                                 break;
                             }
