@@ -853,8 +853,9 @@ namespace Belridor.Gulliver.ModelViews.Utilities
     /// </summary>
     public void UnsubscribeFromOccupancyGroupPropertyChanged()
     {
-      // Unlike the subscribe method, this checks only IsLeaf before detaching the handler.
-      if (this.AssociatedAreaModelView.IsLeaf)
+      // Like the subscribe method, this checks IsLeaf and the group before detaching the handler.
+      if (this.AssociatedAreaModelView.IsLeaf &&
+          this.AssociatedAreaModelView.OccupancyGroupModelView != null)
       {
         this.AssociatedAreaModelView.OccupancyGroupModelView.PropertyChanged -= OccupancyGroupModelView_PropertyChanged;
       }
