@@ -92,10 +92,10 @@ namespace Belridor.Gulliver.ModelViews.Utilities
 
         public bool HasQSGAndAfterHours()
         {
-            // Returns true only when the area's control type is Incorrect and at least one of its
+            // Returns true only when the area's control type is AfterHours and at least one of its
             // device model views has control station info whose type satisfies IsQsg. In every
             // other case it returns false.
-            if (AssociatedAreaModelView.Area.AreaOccupancyControlType == Area.OccupancyControlType.Incorrect)
+            if (AssociatedAreaModelView.Area.AreaOccupancyControlType == Area.OccupancyControlType.AfterHours)
             {
                 DeviceModelViewBase controlStationDeviceModelView = AssociatedAreaModelView.DeviceModelViewCollection.FirstOrDefault(controlStationDeviceModelView =>
                                                                                                                                       controlStationDeviceModelView.ControlStationDeviceInfo != null
