@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.BACnetNetwork
                 // Settings are built inside the task, so an exception while mapping them, such as
                 // from BACNetId.Value, faults the task instead of throwing to the caller.
                 return UpdateBACnetNetworkSettingsOnLeap(processor, GetBACnetNetworkSettings(processor), cancellationTokenSource);
-            }, UtilityFunctions.GetCancellationToken(cancellationTokenSource));
+            }, CancellationToken.None);
 
             updateBACnetNetworkSettingsTask.ContinueWith(status =>
             {
@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.BACnetNetwork
                 // completed attempt, whatever status was returned.
                 processor.BACNetPropertiesModelView.ProcessorBacNetStatus = ProjectModelView.GetInstance.DomainModelView.BACnetSettingStatus;
                 Log.LogInformation("class: BACnetNetworkSettingsManager | Processor bacNet status : {BacNetStatus}", processor.BACNetPropertiesModelView.ProcessorBacNetStatus);
-            }, UtilityFunctions.GetCancellationToken(cancellationTokenSource), TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
+            }, CancellationToken.None, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
 
             // Handle the Faulted status of Task
             updateBACnetNetworkSettingsTask.ContinueWith(status =>
@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.BACnetNetwork
                 // Any exception from building or pushing the settings ends here, and the processor
                 // is marked Failed.
                 processor.UpdateProcessorStatus(ProcessorStatus.Failed);
-            }, UtilityFunctions.GetCancellationToken(cancellationTokenSource), TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.Default);
+            }, CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.Default);
 
             return updateBACnetNetworkSettingsTask;
         }
