@@ -101,10 +101,17 @@ namespace Belridor.Gulliver.ModelViews.Utilities
 
             if (device?.FirmwareContent != null)
             {
-                allFirmwareVersions.Add(languageManager.GetString(I18NStringKey.TECHNICAL_DETAILS_STATUS_UP_TO_DATE_BOOT_VERSION_ALERT,
-                    device.FirmwareContent.Boot.Firmware.DisplayName));
-                allFirmwareVersions.Add(languageManager.GetString(I18NStringKey.TECHNICAL_DETAILS_STATUS_UP_TO_DATE_VERSION_ALERT,
-                    device.FirmwareContent.OS.Firmware.DisplayName));
+                if (device.FirmwareContent.Boot?.Firmware != null)
+                {
+                    allFirmwareVersions.Add(languageManager.GetString(I18NStringKey.TECHNICAL_DETAILS_STATUS_UP_TO_DATE_BOOT_VERSION_ALERT,
+                        device.FirmwareContent.Boot.Firmware.DisplayName));
+                }
+
+                if (device.FirmwareContent.OS?.Firmware != null)
+                {
+                    allFirmwareVersions.Add(languageManager.GetString(I18NStringKey.TECHNICAL_DETAILS_STATUS_UP_TO_DATE_VERSION_ALERT,
+                        device.FirmwareContent.OS.Firmware.DisplayName));
+                }
             }
 
             if (device?.ExternalFirmwareContent != null)
