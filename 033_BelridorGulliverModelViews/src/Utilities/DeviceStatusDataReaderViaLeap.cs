@@ -357,6 +357,11 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 // request. Wait() blocks the calling thread for its length.
                 workSequencer.Delay(FetchDeviceStatusRequestResendTimeout).Wait();
 
+                if (cancellationToken.IsCancellationRequested)
+                {
+                    break;
+                }
+
                 // Each round replaces the list, so the final pass works from the most recent
                 // fetch.
                 deviceExpandedStatuses = GetDevicesExpandedStatus(linkNodeModelView.ControllingProcessor!, linkNodeHref);
