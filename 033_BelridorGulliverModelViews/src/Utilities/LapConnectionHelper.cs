@@ -122,7 +122,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 // Searches the local machine's trusted root store by exact subject distinguished
                 // name. With validOnly set to false, expired certificates or ones with a broken
                 // chain still count as installed.
-                X509Store store = new X509Store(StoreName.Root, StoreLocation.LocalMachine);
+                using X509Store store = new X509Store(StoreName.Root, StoreLocation.LocalMachine);
                 store.Open(OpenFlags.ReadOnly);
                 X509Certificate2Collection collection = store.Certificates.Find(X509FindType.FindBySubjectDistinguishedName, certificateName, false);
                 isRootCertificateInstalled = collection != null && collection.Count > 0;
