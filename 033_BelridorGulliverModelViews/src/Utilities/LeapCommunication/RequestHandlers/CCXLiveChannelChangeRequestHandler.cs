@@ -32,6 +32,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.LeapCommunication.RequestHandle
         {
             // Cleared so that a failed exchange returns null rather than a previous call's result.
             linkStatus = null;
+            responseWaitHandle.Reset();
             LeapCommandRequest request = new LinkUpdateRequest(linkID, channel);
 
             try
