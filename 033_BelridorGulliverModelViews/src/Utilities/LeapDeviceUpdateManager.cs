@@ -251,13 +251,13 @@ public class LeapDeviceUpdateManager : Singleton<LeapDeviceUpdateManager>, INoti
 
         foreach (var deviceGroup in devicesByProcessor)
         {
-            // One updater per processor group; these updaters are not subscribed to
-            // PropertyChanged here, so during this run the manager's remaining time is refreshed
-            // only by the initial recalculation and the upload timer.
+            // One updater per processor group; each is subscribed to PropertyChanged so that
+            // category and remaining-time changes during this run update the manager's figures.
             var deviceUpdater = new LeapDeviceUpdater(deviceGroup.Key, deviceGroup);
             // Marked Normal so RecalculateEstimatedTimeRemaining counts it in the non-background
             // maximum.
             deviceUpdater.PegasusDeviceUpgradeCategory = DeviceUpgradeCategory.Normal;
+            deviceUpdater.PropertyChanged += this.PegasusDeviceUpdater_PropertyChanged;
             this.pegasusDeviceUpdaters.Add(deviceUpdater);
         }
 
@@ -446,7 +446,7 @@ public class LeapDeviceUpdateManager : Singleton<LeapDeviceUpdateManager>, INoti
                     // Waits 5 seconds after a failure and then recurses with one fewer attempt;
                     // the recursion is synchronous, so the outer call returns only after the last
                     // attempt.
-                    Task.Delay(TimeToWaitBeforeReconnectionInMilliseconds, cancellationTokenSource.Token).Wait();
+                    cancellationTokenSource.Token.WaitHandle.WaitOne(TimeToWaitBeforeReconnectionInMilliseconds);
                     this.RefreshDeviceFirmwarePackageAndFirmwareVersion(processorModelView, devicesNeedToBeRefreshed, --retryAttemptsRemaining, cancellationTokenSource);
                 }
             }
@@ -968,11 +968,11 @@ public class LeapDeviceUpdateManager : Singleton<LeapDeviceUpdateManager>, INoti
         // Background one at 300 s give 90 when the priority is not Background.
         if (this.UpgradePriority.Equals(DeviceUpgradeCategory.Background))
         {
-            this.EstimatedTimeRemainingInSeconds = this.pegasusDeviceUpdaters.Where(pegasusDeviceUpdater => pegasusDeviceUpdater.PegasusDeviceUpgradeCategory.Equals(DeviceUpgradeCategory.Background)).Max(deviceUpdater => deviceUpdater.EstimatedTimeRemainingInSeconds);
+            this.EstimatedTimeRemainingInSeconds = this.pegasusDeviceUpdaters.Where(pegasusDeviceUpdater => pegasusDeviceUpdater.PegasusDeviceUpgradeCategory.Equals(DeviceUpgradeCategory.Background)).Select(deviceUpdater => deviceUpdater.EstimatedTimeRemainingInSeconds).DefaultIfEmpty().Max();
         }
         else
         {
-            this.EstimatedTimeRemainingInSeconds = this.pegasusDeviceUpdaters.Where(pegasusDeviceUpdater => !pegasusDeviceUpdater.PegasusDeviceUpgradeCategory.Equals(DeviceUpgradeCategory.Background)).Max(deviceUpdater => deviceUpdater.EstimatedTimeRemainingInSeconds);
+            this.EstimatedTimeRemainingInSeconds = this.pegasusDeviceUpdaters.Where(pegasusDeviceUpdater => !pegasusDeviceUpdater.PegasusDeviceUpgradeCategory.Equals(DeviceUpgradeCategory.Background)).Select(deviceUpdater => deviceUpdater.EstimatedTimeRemainingInSeconds).DefaultIfEmpty().Max();
         }
     }
 
