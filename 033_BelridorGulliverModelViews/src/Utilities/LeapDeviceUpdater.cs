@@ -649,9 +649,16 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                         operationStatusWaitHandle.Wait(cancellationTokenSourceCombined.Token);
                         // Takes at most one entry per pass. If more remain, the event stays set
                         // and the next Wait returns at once.
-                        if (responseHandlerQueue.Any())
+                        Tuple<Action<string>, string> tuple = null;
+                        lock (syncObject)
                         {
-                            var tuple = responseHandlerQueue.Dequeue();
+                            if (responseHandlerQueue.Any())
+                            {
+                                tuple = responseHandlerQueue.Dequeue();
+                            }
+                        }
+                        if (tuple != null)
+                        {
                             Action<string> responseHandler = tuple.Item1;
                             responseHandler.Invoke(tuple.Item2);
                         }
@@ -1242,7 +1249,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                             // Requires Total >= Completed, so the remaining step count is never
                             // negative.
                             if (multipleDeviceTransferDetails.Status == "InProgress" 
-                                && multipleDeviceTransferDetails.Steps != null && multipleDeviceTransferDetails.Steps.Total >= multipleDeviceTransferDetails.Steps.Completed && multipleDeviceTransferDetails.Devices != null)
+                                && multipleDeviceTransferDetails.Steps != null && multipleDeviceTransferDetails.Steps.Total > 0 && multipleDeviceTransferDetails.Steps.Total >= multipleDeviceTransferDetails.Steps.Completed && multipleDeviceTransferDetails.Devices != null)
                             {
                                 foreach (IPegasusFirmwareUpgradableObject matchedDevice in multipleDeviceTransferDetails.Devices.Select(deviceHref => GetMatchedDevice(deviceHref)).Where(device => device!= null))
                                 {
@@ -1352,6 +1359,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 // Waits for all started tasks, so none still touches the map, the queue or the
                 // events when the entry's finally resets them.
                 Task.WaitAll(operationsOnProcessor.ToArray());
+                cancellationTokenSourceCombined.Dispose();
             }
         }
 
@@ -1383,6 +1391,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 CancelRunningOperations(cancellationTokenSourceLocal);
                 Log.LogInformation("Pegasus Firmware Upgrade | InstallFirmwareInDevices | waiting for all tasks to be completed");
                 Task.WaitAll(operationsOnProcessor.ToArray());
+                cancellationTokenSourceCombined.Dispose();
             }
         }
 
@@ -1429,6 +1438,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 CancelRunningOperations(cancellationTokenSourceLocal);
                 Log.LogInformation("Pegasus Firmware Upgrade | ReSyncDeviceUpgrade | waiting for all tasks to be completed.");
                 Task.WaitAll(operationsOnProcessor.ToArray());
+                cancellationTokenSourceCombined.Dispose();
             }
         }
         /// <summary>
