@@ -31,7 +31,7 @@ public class LegacyPanelInterfaceProvider
     public static void AddInterfaceForLegacyPanel(EnclosureModelView panel)
     {
         if (panel != null) {
-            LegacyPanelInterfaceStrategy.ReplacePowerPanelInterfaceWithQSInterface(panel);            
+            LegacyPanelInterfaceStrategy?.ReplacePowerPanelInterfaceWithQSInterface(panel);            
         }
     }
 
