@@ -141,7 +141,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload
         {
             // Keyed by system id followed by processor id. Adding the entry before the attempt
             // means every failure path leaves the processor recorded.
-            processorCollection.GetOrAdd(processor.SystemId.ToString() + processor.Id.ToString(), processor);
+            processorCollection.GetOrAdd(processor.SystemId.ToString() + "_" + processor.Id.ToString(), processor);
             // Must run before the path is built so the file name uses the discovered IP.
             UpdateProcessorIPAddress(processor);
             string supportFilePath = string.Format(SupportFilePathFormat, tempLogFolder, processor.IPAddress.ToString());
@@ -150,7 +150,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload
             // false result keeps the entry.
             if (processorLogsDownloader != null && processorLogsDownloader.DownloadProcessorLogs(supportFileType, supportFilePath))
             {
-                processorCollection.TryRemove(processor.SystemId.ToString() + processor.Id.ToString(), out _);
+                processorCollection.TryRemove(processor.SystemId.ToString() + "_" + processor.Id.ToString(), out _);
                 ProcessorLogsDownloadSuccess?.Invoke(supportFilePath);
             }
             else
@@ -176,6 +176,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload
                 processorDiscoverer.DeviceFound += ProcessorDiscoverer_DeviceFound;
 
                 Log.LogInformation("Discovery started to update DHCP enabled processor's IP address");
+                discoveryWaitHandle.Reset();
                 processorDiscoverer.StartDiscovery();
                 // Blocks the calling thread until the handler sets the event or 6000 ms pass. Any
                 // MAC still unresolved keeps a null value, and its processor keeps its stored IP.
