@@ -249,7 +249,7 @@ public class SensorOccupancySettings : NotifiableDependencyObjectBase
         var validationResult = new OccupancySettingsValidationResult();
         try
         {
-            if (int.TryParse(sensorManualTimeout, out var sensorManualTimeOutNumber))
+            if (int.TryParse(sensorManualTimeout, out var sensorManualTimeOutNumber) && sensorManualTimeOutNumber >= 0)
             {
                 if (sensorManualTimeOutNumber > TotalTimeout)
                 {
@@ -265,6 +265,11 @@ public class SensorOccupancySettings : NotifiableDependencyObjectBase
                         validationResult.ErrorString = GetRangeValidationMessage();
                     }
                 }
+            }
+            else
+            {
+                validationResult.IsError = true;
+                validationResult.ErrorString = TimerModuleString.TimeoutTextBoxEmptyValidationMessage;
             }
         }
         catch (PreValidationException exception)
