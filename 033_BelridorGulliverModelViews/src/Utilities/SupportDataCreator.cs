@@ -17,9 +17,9 @@ public class SupportDataCreator : ISupportDataCreator
     {
         SupportFileParameter supportFileParameter = new SupportFileParameter
         {
-            IncludeProcessorLogs = true, 
+            IncludeProcessorLogs = isincludeProcessorLog,
             IncludeProjectLogs = true,
-            IncludeSystemLogs = isincludeProcessorLog, 
+            IncludeSystemLogs = true,
             FileFullName = Path.Combine(supportFileFolderPath, "Crash Support File.hwsf"),
             SupportFileType = SupportFileTypes.BelridorSupportFile,
             IsInPlaceFirstMode = isInPlaceFirstMode
