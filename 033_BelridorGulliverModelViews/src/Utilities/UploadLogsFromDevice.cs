@@ -51,6 +51,16 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         private System.Timers.Timer? opStatusResponseWaitTimer;
 
         /// <summary>
+        /// Guards creating the wait timer and raising the total.
+        /// </summary>
+        private readonly object syncRoot = new();
+
+        /// <summary>
+        /// Number of processor requests in the current run that have not yet returned.
+        /// </summary>
+        private int pendingCreateRequestCount;
+
+        /// <summary>
         /// Raised from whichever thread delivers a status update or the timer, with the total minus
         /// the remaining count across valid summaries.
         /// </summary>
@@ -91,6 +101,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities
             ConcurrentDictionary<ProcessorModelView, Task<bool>> tasks = [];
             this.opStatusSummaryMapping = new ConcurrentDictionary<string, Summary>();
             this.failedDeviceList = new List<DomainObjectModelViewBase>();
+            this.isTotalLogFileCountInvoked = false;
+            this.pendingCreateRequestCount = processorList.Count;
             Parallel.ForEach(processorList, processor =>
             {
                 _ = tasks.TryAdd(processor, Task.Run(() => this.SubscribeToOpStatusAndSendLogExtractionRequest(processor)));
@@ -116,6 +128,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 processorMV.ProcessorResponseState is DeviceResponseStateEnum.NotResponding)
             {
                 Log.LogError("Device Log Extraction | {reference} | Unable to communicate with the processor", GetReferenceLogText(processorMV));
+                _ = Interlocked.Decrement(ref this.pendingCreateRequestCount);
                 return result;
             }
 
@@ -139,6 +152,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 // count from that point for all processors.
                 this.StartOpStatusResponseWaitTimer();
             }
+
+            _ = Interlocked.Decrement(ref this.pendingCreateRequestCount);
 
             // The wait comes before unsubscribing, so status updates keep arriving while the
             // package is built. The using declarations then dispose both helpers when the method
@@ -191,9 +206,9 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                         return;
                     }
 
-                    // While any processor still has a null placeholder, the total is held back, so
-                    // a partial sum is never reported as the total.
-                    if (this.opStatusSummaryMapping!.Values.Any(summary => summary is null))
+                    // While any processor still has a null placeholder or an unreturned request, the
+                    // total is held back, so a partial sum is never reported as the total.
+                    if (Volatile.Read(ref this.pendingCreateRequestCount) > 0 || this.opStatusSummaryMapping!.Values.Any(summary => summary is null))
                     {
                         int procWaitCount = this.opStatusSummaryMapping!.Values.Count(summary => summary is null);
                         Log.LogError("Device Log Extraction | {reference} | Waiting for all procs to send op status. Remaining procs: {procWaitCount}", GetReferenceLogText(opStatusHref), procWaitCount);
@@ -240,17 +255,20 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 }
 
                 // The slice drops the trailing comma added after the last device.
-                Log.LogInformation("Device Log Extraction | {reference} | log extraction failed for: {devices}", opStatusHref, failedDeviceNames[..^1]);
+                Log.LogInformation("Device Log Extraction | {reference} | log extraction failed for: {devices}", opStatusHref, failedDeviceNames.Length > 0 ? failedDeviceNames[..^1] : failedDeviceNames);
             }
         }
 
         private void StartOpStatusResponseWaitTimer()
         {
-            if (this.opStatusResponseWaitTimer is null)
+            lock (this.syncRoot)
             {
-                this.opStatusResponseWaitTimer = new(TimeSpan.FromSeconds(ExtractDeviceLogManager.processorOpStatusWaitTimeOutInSeconds));
-                this.opStatusResponseWaitTimer.Elapsed += this.OpStatusResponseWaitTimer_Elapsed;
-                this.opStatusResponseWaitTimer.Start();
+                if (this.opStatusResponseWaitTimer is null)
+                {
+                    this.opStatusResponseWaitTimer = new(TimeSpan.FromSeconds(ExtractDeviceLogManager.processorOpStatusWaitTimeOutInSeconds));
+                    this.opStatusResponseWaitTimer.Elapsed += this.OpStatusResponseWaitTimer_Elapsed;
+                    this.opStatusResponseWaitTimer.Start();
+                }
             }
         }
 
@@ -279,20 +297,29 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// </summary>
         private void InvokeOnTotalLogFileCountReceivedAndDisposeTimer()
         {
-            if (this.opStatusResponseWaitTimer is not null)
+            lock (this.syncRoot)
             {
-                this.opStatusResponseWaitTimer.Stop();
-                this.opStatusResponseWaitTimer.Elapsed -= this.OpStatusResponseWaitTimer_Elapsed;
-                this.opStatusResponseWaitTimer.Dispose();
-                this.opStatusResponseWaitTimer = null;
-            }
+                if (this.opStatusResponseWaitTimer is not null)
+                {
+                    this.opStatusResponseWaitTimer.Stop();
+                    this.opStatusResponseWaitTimer.Elapsed -= this.OpStatusResponseWaitTimer_Elapsed;
+                    this.opStatusResponseWaitTimer.Dispose();
+                    this.opStatusResponseWaitTimer = null;
+                }
 
-            // Example: two summaries with totals 4 and 6 give a total of 10.
-            int totalLogFileCount = (int)this.GetAllValidSummaries().Sum(summary => summary!.Total);
-            Log.LogDebug("Total CCX log file count: {totalCount}", totalLogFileCount);
-            this.OnTotalLogFileCountReceived?.Invoke(totalLogFileCount);
-            this.isTotalLogFileCountInvoked = true;
-            this.InvokeOnCompletedLogFileCountUpdated();
+                if (this.isTotalLogFileCountInvoked)
+                {
+                    this.InvokeOnCompletedLogFileCountUpdated();
+                    return;
+                }
+
+                // Example: two summaries with totals 4 and 6 give a total of 10.
+                int totalLogFileCount = (int)this.GetAllValidSummaries().Sum(summary => summary!.Total);
+                Log.LogDebug("Total CCX log file count: {totalCount}", totalLogFileCount);
+                this.OnTotalLogFileCountReceived?.Invoke(totalLogFileCount);
+                this.isTotalLogFileCountInvoked = true;
+                this.InvokeOnCompletedLogFileCountUpdated();
+            }
         }
 
         private void InvokeOnCompletedLogFileCountUpdated()
@@ -318,7 +345,10 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 return;
             }
 
-            this.failedDeviceList.Add(deviceModelView);
+            lock (this.failedDeviceList)
+            {
+                this.failedDeviceList.Add(deviceModelView);
+            }
         }
 
         /// <summary>
