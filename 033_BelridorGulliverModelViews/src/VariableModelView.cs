@@ -2,7 +2,7 @@
  * Wraps a project Variable under a processor system or the domain, exposing its type, scope,
  * states and default state. The state collection is built on first use, and new states are added
  * through the domain object and then looked up in that collection. Domain change notices are
- * translated for the interface. A new default state makes that state's view raise IsDefault. A
+ * translated for the interface. A new default state makes each state's view raise IsDefault. A
  * sensor handler change refreshes the root area's variable list that excludes vacation mode.
  */
 using System;
@@ -174,9 +174,12 @@ namespace Belridor.Gulliver.ModelViews
             base.DomainObject_PropertyChanged(sender, e);
             if (e.PropertyName == "DefaultVariableState")
             {
-                // Raised on the newly default state's view, whose IsDefault compares its Id with
-                // this default.
-                DefaultVariableState.OnPropertyChanged("IsDefault");
+                // Raised on every state's view, whose IsDefault compares its Id with this default,
+                // so the previous default's view updates as well.
+                foreach (var variableState in Variable.ObservableVariableStates)
+                {
+                    this.VariableStateModelViewCollection.GetModelView(variableState).OnPropertyChanged("IsDefault");
+                }
             }
             else if (e.PropertyName == "AssignedSensorEventHandler" || e.PropertyName == "HasSensorEventHandler")
             {
