@@ -301,9 +301,9 @@ namespace Belridor.Gulliver.ModelViews
         {
             EnclosureModelView enclosure = (EnclosureModelView)Data;
 
-            // Indexing the first device requires the group to have at least one device; the check
-            // only skips the copy when that first slot holds null.
-            if (((DeviceGroupModelViewBase)Data).DeviceModelViewCollection[0] != null)
+            // The copy is skipped when the group has no devices or when its first slot holds
+            // null.
+            if (((DeviceGroupModelViewBase)Data).DeviceModelViewCollection.Count > 0 && ((DeviceGroupModelViewBase)Data).DeviceModelViewCollection[0] != null)
             {
                 //For the device, need to create the sequence along GroupNumber, 
                 foreach (KeyValuePair<object, WiredDevicePlaceholder> sensorConn in enclosure.InputSensorConnections)
@@ -631,22 +631,22 @@ namespace Belridor.Gulliver.ModelViews
                         {
                             // Otherwise, rows are removed per connection. Reading
                             // WiredInputSensorConnectionCollection here rebuilds the list if it is
-                            // null. The match is remembered and removed only after the scan,
+                            // null. The matches are remembered and removed only after the scan,
                             // because changing an ObservableCollection while enumerating it
                             // throws.
                             foreach (SensorConnectionModelViewBase sensorConnectionModelView in deviceModelView.SensorConnectionModelViewCollection)
                             {
-                                BelridorKeyValuePair<object, WiredDevicePlaceholder> keyValuePairToRemove = null;
+                                List<BelridorKeyValuePair<object, WiredDevicePlaceholder>> keyValuePairsToRemove = new List<BelridorKeyValuePair<object, WiredDevicePlaceholder>>();
 
                                 foreach (BelridorKeyValuePair<object, WiredDevicePlaceholder> sensorConnection in WiredInputSensorConnectionCollection)
                                 {
                                     if (sensorConnectionModelView.Equals(sensorConnection.Value.SensorConnectionModelViewBase))
                                     {
-                                        keyValuePairToRemove = sensorConnection;
+                                        keyValuePairsToRemove.Add(sensorConnection);
                                     }
                                 }
 
-                                if (keyValuePairToRemove != null)
+                                foreach (BelridorKeyValuePair<object, WiredDevicePlaceholder> keyValuePairToRemove in keyValuePairsToRemove)
                                 {
                                     wiredInputSensorConnectionCollection.Remove(keyValuePairToRemove);
                                 }
@@ -803,13 +803,13 @@ namespace Belridor.Gulliver.ModelViews
         /// Follows an emergency interface association subscribed in
         /// AddWiredDevicePlaceHolderForEmergencyLightingInterface. When its AssociatedSensor
         /// changes, the new sensor, which may be null, becomes the key of the last row, the
-        /// position that placeholder takes when the list is built. The list must not be null or
-        /// empty when this fires, or Last throws.
+        /// position that placeholder takes when the list is built. Nothing happens while the list
+        /// is null; otherwise it must not be empty when this fires, or Last throws.
         /// </summary>
         private void deviceSensorAssociation_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             DeviceSensorAssociationModelView boundObject = sender as DeviceSensorAssociationModelView;
-            if (e.PropertyName.Equals("AssociatedSensor") && boundObject != null)
+            if (e.PropertyName.Equals("AssociatedSensor") && boundObject != null && wiredInputSensorConnectionCollection != null)
             {
                 wiredInputSensorConnectionCollection.Last().Key = ((DeviceSensorAssociationModelView)sender).AssociatedSensor;
             }
@@ -845,11 +845,23 @@ namespace Belridor.Gulliver.ModelViews
 
         /// <summary>
         /// Unsubscribes SensorConnectionModelViewCollection_CollectionChanged from the first device
-        /// only, and only when the group has a device, before the base disposal runs.
+        /// only, and only when the group has a device, before the base disposal runs. The device
+        /// and emergency interface association handlers are removed from every device of the group.
         /// </summary>
         protected override void OnDispose()
         {
             DeviceGroupModelViewBase deviceGroupModelView = Data as DeviceGroupModelViewBase;
+            if (deviceGroupModelView != null)
+            {
+                foreach (DeviceModelViewBase deviceModelView in deviceGroupModelView.DeviceModelViewCollection)
+                {
+                    deviceModelView.PropertyChanged -= device_PropertyChanged;
+                    if (deviceModelView.DeviceSensorAssociationForEmergencyLightingInterface != null)
+                    {
+                        deviceModelView.DeviceSensorAssociationForEmergencyLightingInterface.PropertyChanged -= deviceSensorAssociation_PropertyChanged;
+                    }
+                }
+            }
             if (deviceGroupModelView != null && deviceGroupModelView.DeviceModelViewCollection.Any())
             {
                 deviceGroupModelView.DeviceModelViewCollection[0].UnsubscribeForSensorConnectionCollectionChangeEvent(SensorConnectionModelViewCollection_CollectionChanged);
