@@ -130,12 +130,12 @@ namespace Belridor.Gulliver.ModelViews
                     {
                         if (((long?)assignedZone.AddressOnLink) == Index)
                         {
-                            // A zone that leaves the link while still alive has the assigned
-                            // zone's address cleared before the slot is emptied; a deleted zone
+                            // A zone that leaves the link while still alive has its own
+                            // address cleared before the slot is emptied; a deleted zone
                             // only loses its handler.
                             if (!assignedZone.IsDeleted)
                             {
-                                this.AssignZoneModelView.AddressOnLink = null;
+                                assignedZone.AddressOnLink = null;
                                 this.AssignZoneModelView = null;
                             }
                             assignedZone.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(AssignedZoneOnLink_PropertyChanged);
