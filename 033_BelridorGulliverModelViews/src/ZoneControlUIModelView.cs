@@ -288,7 +288,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             get 
             {
-                return this.ParentControlStationDevice.IsDimmerOrSwitch;
+                return this.ParentControlStationDevice != null && this.ParentControlStationDevice.IsDimmerOrSwitch;
             }
         }
 
