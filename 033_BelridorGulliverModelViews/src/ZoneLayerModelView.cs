@@ -97,7 +97,7 @@ public class ZoneLayerModelView : AssignableObjectModelViewBase
         => ZoneCollection.Select(zoneModelView => zoneModelView.AssociatedPresetAssignmentModelView).ToList();
 
     public override bool IsProgrammed
-        => AssociatedPresetAssignments.Any(presetAssignmentModelView => presetAssignmentModelView.PresetAssignment.IsValidProgrammed);
+        => AssociatedPresetAssignments.Any(presetAssignmentModelView => presetAssignmentModelView?.PresetAssignment.IsValidProgrammed == true);
 
     public ZoneLayerType ZoneLayerType => layerType;
 
@@ -349,7 +349,7 @@ public class ZoneLayerModelView : AssignableObjectModelViewBase
     {
         // Restore values for dimmed and switched loads are filled only through
         // UpdateRestoreLevelValue and UpdateRestoreSwitchedLevelValue, and cleared (dimmed only)
-        // by ResetLevelValue.
+        // by ResetLevelValue and (both kinds) by ResetAllDescendantValues.
         get => restoreLevelValue;
         set
         {
@@ -698,8 +698,9 @@ public class ZoneLayerModelView : AssignableObjectModelViewBase
             if (isVaryingCCTValues != value)
             {
                 isVaryingCCTValues = value;
-                // Raises only its own name, not IsVaryingChromaProperties.
+                // Raises its own name and IsVaryingChromaProperties.
                 OnPropertyChanged(nameof(IsVaryingCCTValues));
+                OnPropertyChanged(nameof(IsVaryingChromaProperties));
             }
         }
     }
@@ -1172,9 +1173,9 @@ public class ZoneLayerModelView : AssignableObjectModelViewBase
         {
             if (newAutoVibrancy != IsAutoVibrancyOn)
             {
-                // Writes the backing field directly, so IsVaryingChromaProperties is not raised
-                // here; only the notification at the end of the method is.
-                isVaryingAutoVibrancyValues = true;
+                // Writes through the property, so IsVaryingChromaProperties is raised as well as
+                // the notification at the end of the method.
+                IsVaryingAutoVibrancyValues = true;
             }
         }
 
@@ -1236,9 +1237,11 @@ public class ZoneLayerModelView : AssignableObjectModelViewBase
     public void ResetAllDescendantValues()
     {
         // Setting the count to zero notifies as usual. The locked level and the restore value for
-        // switched loads are not cleared here.
+        // switched loads are cleared here too, so the next pass refills them.
         DescendantActiveZoneObjectCount = 0;
         ResetLevelValue();
+        RestoreLevelValueForSwitchedLoads = null;
+        LockedLevelValue = null;
         ResetFadeValue();
         ResetDelayValue();
         ResetChromaProperties();
