@@ -786,7 +786,7 @@ namespace Belridor.Gulliver.ModelViews
         var switchLegsModelView = new List<SwitchLegModelView>();
         switchLegsModelView.AddRange(this.GetAssignedSwitchLegModelViews());
 
-        AddMovingSwitchLegGroupsAndSwitchLegs(switchLegsModelView, switchLegGroupList, this.FirstSwitchLegModelView.AssociatedSwitchLegGroupModelViews.FirstOrDefault());
+        AddMovingSwitchLegGroupsAndSwitchLegs(switchLegsModelView, switchLegGroupList, this.FirstSwitchLegModelView?.AssociatedSwitchLegGroupModelViews.FirstOrDefault());
 
 
         // The area updates every fixture assignment of the collected legs in one call, then its
@@ -1081,6 +1081,7 @@ namespace Belridor.Gulliver.ModelViews
       {
         // Folds the jog time of the fixture behind each leg's FixtureAssignmentModelView, one
         // fixture per leg, rather than every assignment of the leg.
+        this.jogTime = null;
         foreach (SwitchLegModelView switchLeg in this.GetAssignedSwitchLegModelViews())
         {
           if (this.jogTime == null)
@@ -1663,8 +1664,8 @@ namespace Belridor.Gulliver.ModelViews
                  zoneDomainObj, AssignmentCommandType.GotoLevel);
               break;
             default:
-              var look = this.LevelParameterValueCollection.Where(parameterValues => parameterValues.DisplayValue == (int)zoneDomainObj.LightLevel);
-              if (look.Count() > 0)
+              var look = this.LevelParameterValueCollection?.Where(parameterValues => parameterValues.DisplayValue == (int)zoneDomainObj.LightLevel);
+              if (look != null && look.Count() > 0)
               {
                 parameterValueDisplayObject = look.ElementAt(0);
               }
@@ -1687,7 +1688,10 @@ namespace Belridor.Gulliver.ModelViews
       {
         // Setting sends the chosen object's command and value through SetAssignableObjectLevel;
         // the runtime level changes only when a new report arrives.
-        this.SetAssignableObjectLevel(value.DisplayObjectCommand, value.DisplayValue);
+        if (value != null)
+        {
+          this.SetAssignableObjectLevel(value.DisplayObjectCommand, value.DisplayValue);
+        }
       }
     }
     public DeviceComponentIdentifyEnum Identify
@@ -2205,7 +2209,7 @@ namespace Belridor.Gulliver.ModelViews
         if (switchLeg != null)
         {
           IZonableControllerModelView zonableController = switchLeg.ZonableControllerModelView;
-          if (zonableController != null)
+          if (zonableController != null && zonableController.DeviceModelView.ControllingProcessor != null)
           {
             processors = new List<ProcessorModelView> {zonableController.DeviceModelView.ControllingProcessor};
           }
