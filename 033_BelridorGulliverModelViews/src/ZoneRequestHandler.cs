@@ -197,6 +197,7 @@ namespace Belridor.Gulliver.ModelViews
                             // The handler is attached before sending, so a completion response
                             // that arrives while the send is still running reaches
                             // Response_Recieved.
+                            responseWaitHandle.Reset();
                             communicationManager.ResponseReceived += Response_Recieved;
                             response = communicationManager.SendRequestAndGetBackResponse<T>(request);
 
