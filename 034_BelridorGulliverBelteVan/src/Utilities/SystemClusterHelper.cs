@@ -226,16 +226,16 @@ namespace Belridor.Gulliver.BelteVan.Utilities
             {
                 if (project.PlaceIntegrationDetails.PlaceId.HasValue)
                 {
-                    // Skips clusters whose name is blank or exactly equals the base
-                    // (case-sensitive). Each remaining name is split on '_' and its last part
-                    // parsed as an integer. If it parses and the text before that final part
-                    // matches the base ignoring case, the number is kept; otherwise the entry is
-                    // 0. Example: base 'Hall' with clusters 'Hall_2' and 'hall_5' yields 2 and 5.
+                    // Skips clusters whose name is blank. Each remaining name is split on '_' and
+                    // its last part parsed as an integer. If it parses, the name holds a '_' and
+                    // the text before that final part matches the base ignoring case, the number
+                    // is kept; otherwise the entry is 0. Example: base 'Hall' with clusters
+                    // 'Hall_2' and 'hall_5' yields 2 and 5.
                     var clusterNames = GetSystemClustersForAPlace(project.PlaceIntegrationDetails.PlaceId.Value, CancellationToken.None).Result?
-                        .Where(systemCluster => !string.IsNullOrWhiteSpace(systemCluster.Name) && !systemCluster.Name.Equals(systemClusterName, StringComparison.Ordinal))
+                        .Where(systemCluster => !string.IsNullOrWhiteSpace(systemCluster.Name))
                         .Select(systemClusterDTO =>
                     {
-                        return int.TryParse(systemClusterDTO.Name?.Split('_')[^1], out int n) && !string.IsNullOrWhiteSpace(systemClusterDTO.Name) && systemClusterDTO.Name[..(systemClusterDTO.Name.LastIndexOf(systemClusterDTO.Name.Split('_')[^1]) - 1)]
+                        return int.TryParse(systemClusterDTO.Name?.Split('_')[^1], out int n) && !string.IsNullOrWhiteSpace(systemClusterDTO.Name) && systemClusterDTO.Name.Contains('_') && systemClusterDTO.Name[..(systemClusterDTO.Name.LastIndexOf(systemClusterDTO.Name.Split('_')[^1]) - 1)]
                       .Equals(systemClusterName, StringComparison.InvariantCultureIgnoreCase) ? n : 0;
 
                     }).ToList();
