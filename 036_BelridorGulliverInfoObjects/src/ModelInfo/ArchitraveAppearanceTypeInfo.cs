@@ -76,11 +76,13 @@ public class ArchitraveAppearanceTypeInfo : AppearanceTypeInfo
 
             var dataReader = cmd.ExecuteReader();
 
-            // Unlike the button targets, these rows are not deduplicated, so a repeated target
-            // value adds a second entry under the same key.
+            // Unlike the button targets, these rows are not deduplicated when read, so a repeated
+            // target value is skipped here to keep one entry per key.
             while (dataReader.Read())
             {
                 var targetFPEngrAppearanceType = dataReader.GetString("TARGETMODELAPPEARANCEVALUE");
+                if (FaceplateEngravingMappingInfoList.Any(pair => pair.Key == targetFPEngrAppearanceType.Trim()))
+                    continue;
                 var faceplateEngravingMappingInfo = new FaceplateEngravingMappingInfo();
 
                 faceplateEngravingMappingInfo =
