@@ -117,13 +117,15 @@ public class BomControlCategoryFamilyTypesMapInfo
             if (availableControlCategories == null)
             {
                 // Filled once, from the categories present in the family map at that time.
-                availableControlCategories = new ObservableCollection<ReportControlCategoryTypeOptions>();
+                var tmpAvailableControlCategories = new ObservableCollection<ReportControlCategoryTypeOptions>();
                 foreach (var controlcategory in ControlCategoryToFamilyTypesMap.Keys
                              .OrderBy(x => x.SortOrder())
                         )
                 {
-                    availableControlCategories.Add(controlcategory);
+                    tmpAvailableControlCategories.Add(controlcategory);
                 }
+
+                availableControlCategories = tmpAvailableControlCategories;
             }
 
             return availableControlCategories;
