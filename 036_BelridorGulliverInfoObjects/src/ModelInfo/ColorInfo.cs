@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         {
             if (colorlInfoIdFeatureFlagTypeMap == null)
             {
-                this.colorlInfoIdFeatureFlagTypeMap = new Dictionary<uint, FeatureFlagType>();
+                var loadedMap = new Dictionary<uint, FeatureFlagType>();
 
                 using (IDBProvider provider = DataAccessManager.NewModelInfoProvider("SEL_ALLCOLORINFOFEATUREFLAGTYPEMAP", true))
                 {
@@ -117,9 +117,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                     {
                         // Enum.Parse throws for a name that is not a FeatureFlagType, and Add
                         // throws for a repeated colour id, so either stops the load.
-                        colorlInfoIdFeatureFlagTypeMap.Add(reader.GetNotNullUInt32("COLORINFOID"), (FeatureFlagType)Enum.Parse(typeof(FeatureFlagType), reader.GetString("FEATUREFLAGTYPENAME")));
+                        loadedMap.Add(reader.GetNotNullUInt32("COLORINFOID"), (FeatureFlagType)Enum.Parse(typeof(FeatureFlagType), reader.GetString("FEATUREFLAGTYPENAME")));
                     }
                 }
+                this.colorlInfoIdFeatureFlagTypeMap = loadedMap;
             }
             if (!colorlInfoIdFeatureFlagTypeMap.ContainsKey(colorInfoId))
             {
