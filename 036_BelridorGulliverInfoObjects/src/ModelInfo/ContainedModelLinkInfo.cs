@@ -106,7 +106,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                             {
                                 // GetValueOrDefault is reached only after both HasValue checks
                                 // have passed, so it returns the stored values.
-                                if (assignmentInfo.Position == linkOwnerPosition.GetValueOrDefault() && assignmentInfo.HeldModelLinkNodeInfo.LinkNodeInfoNumber == linkOwnerLinkNodeInfoNumber.GetValueOrDefault())
+                                if (assignmentInfo.Position == linkOwnerPosition.GetValueOrDefault() && assignmentInfo.HeldModelLinkNodeInfo != null && assignmentInfo.HeldModelLinkNodeInfo.LinkNodeInfoNumber == linkOwnerLinkNodeInfoNumber.GetValueOrDefault())
                                 {
                                     ownerLinkNodeInfo = assignmentInfo.HeldModelLinkNodeInfo;
                                     break;
