@@ -178,7 +178,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 		/// <summary>
 		/// For a control method or voltage, when the size has rows, the result is true if any row
 		/// at that size uses that value, or if the fixture's family is outside the list for its
-		/// current control method. Otherwise the value is read as a family: the result is true if
+		/// current control method. For a family value, the result is true if
 		/// the family is outside the current control method's list, or if a row at the fixture's
 		/// size matches its current control method and voltage.
 		/// </summary>
@@ -202,7 +202,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 					containsKey = containsKey || ControlMethodFamilyTypeListMap[ledFixture.ControlMethod].FirstOrDefault(family => family == ledFixture.Family) == null;
 				}
 			}
-			else if(ControlMethodFamilyTypeListMap.ContainsKey(ledFixture.ControlMethod))
+			else if(dimValue is LedFixtureFamilyType && ControlMethodFamilyTypeListMap.ContainsKey(ledFixture.ControlMethod))
 			{
 				containsKey =  ControlMethodFamilyTypeListMap[ledFixture.ControlMethod].FirstOrDefault(family => family == (LedFixtureFamilyType)dimValue) == null;
 				if (ControlMethodInfoListMap.ContainsKey(ledFixture.Size))
@@ -242,7 +242,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 				}
 
 			}
-			else if(ControlMethodFamilyTypeListMap.ContainsKey(ledFixture.ControlMethod))
+			else if(dimValue is LedFixtureFamilyType && ControlMethodFamilyTypeListMap.ContainsKey(ledFixture.ControlMethod))
 			{
 				containsKey =  ControlMethodFamilyTypeListMap[ledFixture.ControlMethod].FirstOrDefault(family => family == (LedFixtureFamilyType)dimValue) != null;
 
