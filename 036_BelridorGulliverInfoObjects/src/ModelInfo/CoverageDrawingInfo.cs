@@ -121,6 +121,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             // CoverageStyleConfiguration by property name.
             this.coverageStyleData = JsonConvert.DeserializeObject<CoverageStyleConfiguration>(reader.GetString("CoverageStyle"));
             this.coverageType = (CoverageType)reader.GetNotNullInt32("CoverageType");
+            this.sortOrder = reader.GetNotNullInt32("SortOrder");
             this.drawingData = ParseJsonToDrawingData(reader.GetString("DrawingData"));
         }
 
