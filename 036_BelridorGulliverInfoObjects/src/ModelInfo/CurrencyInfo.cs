@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
         /// <summary>
         /// The first read runs SEL_CURRENCYTYPECULTUREINFOMAPALL and keeps the result for later
-        /// reads. Each row adds one entry, so a currency mapped to two cultures appears twice. Each
+        /// reads. Each row with a known culture adds one entry, so a currency mapped to two cultures appears twice. Each
         /// read returns a new read-only wrapper over the same list.
         /// </summary>
         public static ReadOnlyCollection<CurrencyInfo> CurrencyInfoList
@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             {
                 if (currencyInfoList == null)
                 {
-                    currencyInfoList = new List<CurrencyInfo>();
+                    var list = new List<CurrencyInfo>();
                     var cultureNames = CultureInfo.GetCultures(CultureTypes.AllCultures)
                         .Select(culture => culture.Name)
                         .ToList();
@@ -62,11 +62,17 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                             CurrencyType currencyType = (CurrencyType)reader.GetNotNullUInt32("CurrencyTypeId");
                             // The CultureInfo constructor throws CultureNotFoundException for a
                             // culture name the system does not know.
-                            CultureInfo cultureInfo = new CultureInfo(reader.GetNotNullString("CultureInfo"));
-                            currencyInfoList.Add(new CurrencyInfo(currencyType, cultureInfo));
+                            string cultureName = reader.GetNotNullString("CultureInfo");
+                            if (!cultureNames.Contains(cultureName, System.StringComparer.OrdinalIgnoreCase))
+                            {
+                                continue;
+                            }
+                            CultureInfo cultureInfo = new CultureInfo(cultureName);
+                            list.Add(new CurrencyInfo(currencyType, cultureInfo));
 
                         }
                     }
+                    currencyInfoList = list;
                 }
 
                 return currencyInfoList.AsReadOnly();
