@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             {
                 if (dualCCTConfigInfoList == null)
                 {
-                    dualCCTConfigInfoList = new List<DualCCTConfigInfo>();
+                    List<DualCCTConfigInfo> loadedList = new List<DualCCTConfigInfo>();
                     // SEL_DualCCTConfigInfoAll takes no parameters; every returned row becomes one
                     // entry, in the order the query returns them.
                     using (IDBProvider provider = DataAccessManager.NewModelInfoProvider("SEL_DualCCTConfigInfoAll", true))
@@ -48,9 +48,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
                         while (reader.Read())
                         {
-                            dualCCTConfigInfoList.Add(DualCCTConfigInfo.CreateNew(reader));
+                            loadedList.Add(DualCCTConfigInfo.CreateNew(reader));
                         }
                     }
+                    dualCCTConfigInfoList = loadedList;
                 }
 
                 // Returned as a read-only view so callers cannot add or remove entries, though the
