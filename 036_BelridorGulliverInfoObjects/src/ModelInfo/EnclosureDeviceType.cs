@@ -297,7 +297,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         EsnMotorNonUS,
 
         [I18NInformation((int) IDS.ESN_ADAPTIVE_MOTOR_NON_US)]
-        [EnclosureDeviceTypeAbbreviation(EsnSwitchNonUS, 1329)]
+        [EnclosureDeviceTypeAbbreviation(EsnAdaptiveNonUS, 1329)]
         EsnAdaptiveNonUS,
 
         [I18NInformation((int) IDS.ESN_ECOSYSTEM_MOTOR_NON_US)]
