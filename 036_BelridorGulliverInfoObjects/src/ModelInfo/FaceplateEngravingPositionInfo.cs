@@ -53,7 +53,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// </summary>
         internal static FaceplateEngravingPositionInfo CreateNew(IBelridorDataReader reader)
         {
-            FaceplateEngravingPositionInfo faceplateEngravingPositionInfo = (FaceplateEngravingPositionInfo)ModelInfoController.GetController().ModelInfoObjectCache.Get(ModelInfoObjectType.FaceplateEngravingPositionInfo, reader.GetNotNullUInt32("FaceplateEngravingPositionInfoID"));
+            FaceplateEngravingPositionInfo faceplateEngravingPositionInfo = (FaceplateEngravingPositionInfo)ModelInfoController.GetController().ModelInfoObjectCache.Get(ModelInfoObjectType.FaceplateEngravingPositionInfo, reader.GetNotNullUInt32("FaceplateEngravingPstInfoId"));
             if (faceplateEngravingPositionInfo == null)
             {
                 faceplateEngravingPositionInfo = new FaceplateEngravingPositionInfo();
