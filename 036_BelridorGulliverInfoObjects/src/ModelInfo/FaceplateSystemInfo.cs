@@ -65,14 +65,15 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 				// query.
 				if (availableColors == null)
 				{
-					availableColors = new List<ColorInfo>();
+					var colors = new List<ColorInfo>();
 					foreach (ColorGroupInfo colorGroupInfo in AvailableColorGroups)
 					{
 						foreach (ColorInfo colorInfo in colorGroupInfo.Colors)
 						{
-							availableColors.Add(colorInfo);
+							colors.Add(colorInfo);
 						}
 					}
+					availableColors = colors;
 				}
 				return availableColors.AsReadOnly();
 			}
