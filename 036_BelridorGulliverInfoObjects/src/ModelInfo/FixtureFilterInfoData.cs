@@ -356,7 +356,12 @@ public class FixtureFilterInfoData
                 }
             });
         
-        // With no candidates, selectedInfo stays null and is passed on as it is.
+        // With no candidates, selectedInfo stays null and an empty solution is returned, as the
+        // callers read the result as a list.
+        if (selectedInfo == null)
+        {
+            return new List<FixtureDimension>().AsReadOnly();
+        }
         return CreateFixtureFilterInfoSolution(selectedInfo);
     }
 
