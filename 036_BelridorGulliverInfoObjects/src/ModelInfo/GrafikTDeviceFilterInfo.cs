@@ -1,8 +1,8 @@
 /*
  * Maps touch-panel device types to models for the current product mode. Rows come from the listing
  * or single-device procedures, and a row counts only if its model id is among ProductInfo's
- * filtered models. Instances are cached by device type id through Fetch, which on a miss runs
- * DBFetch to pick the first row whose model is valid for the product.
+ * filtered models. Instances are cached by model id; Fetch finds one by its device type among those
+ * models and on a miss runs DBFetch to pick the first row whose model is valid for the product.
  * GetGrafikTDeviceFilterInfoForModelInfoId looks up by model id instead: it checks the same cache
  * under that id but builds its result without adding it.
  */
@@ -95,8 +95,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
 		public static GrafikTDeviceFilterInfo Fetch(uint id)
 		{
-			var filter =
-				 (GrafikTDeviceFilterInfo)ModelInfoController.GetController().ModelInfoObjectCache.Get(ModelInfoObjectType.GrafikTDevice, id);
+			var filter = ProductInfo.Instance.GetFilteredModelsForCurrentProductMode()
+				.Select(modelInfo => (GrafikTDeviceFilterInfo)ModelInfoController.GetController().ModelInfoObjectCache.Get(ModelInfoObjectType.GrafikTDevice, modelInfo.Id))
+				.FirstOrDefault(cached => cached != null && cached.GrafikTFilterInfoDeviceType == (GrafikTDeviceType)id);
 
 			if (filter == null)
 			{
