@@ -642,7 +642,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                     fgeom.Children.Add(mp_GPoint(5, 4));
                     fgeom.Children.Add(mp_GPoint(7, 4));
                     fgeom.Children.Add(mp_GLine(0, 6, 1, 6));
-                    fgeom.Children.Add(mp_GLine(3, 8, 4, 8));
+                    fgeom.Children.Add(mp_GLine(3, 0, 4, 0));
 
                     bgeom.Children.Add(mp_GPoint(0, 0));
                     bgeom.Children.Add(mp_GPoint(7, 7));
@@ -915,14 +915,14 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                     break;
             }
 
-            // A white rectangle filled to exactly the tile bounds, with no pen.
-            GeometryDrawing bgd = new GeometryDrawing(new SolidColorBrush(System.Windows.Media.Color.FromRgb((Byte)255, (Byte)255, (Byte)255)),
+            // A rectangle in the background color, filled to exactly the tile bounds, with no pen.
+            GeometryDrawing bgd = new GeometryDrawing(new SolidColorBrush(WHITE),
                                                            null,
                                                            new RectangleGeometry(new System.Windows.Rect(0, 0, ntileX, ntileY)));
 
-            // A black brush and a 1-unit pen for the foreground shapes. Both are frozen before the
-            // drawing takes them.
-            SolidColorBrush blackBrush = new SolidColorBrush(System.Windows.Media.Color.FromRgb((Byte)0, (Byte)0, (Byte)0));
+            // A brush in the foreground color and a 1-unit pen for the foreground shapes. Both are
+            // frozen before the drawing takes them.
+            SolidColorBrush blackBrush = new SolidColorBrush(BLACK);
             Pen blackPen = new Pen(blackBrush, 1);
             blackBrush.Freeze();
             blackPen.Freeze();
