@@ -34,12 +34,20 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
             get
             {
-                // The field is assigned before filling. If the query fails part way, later
-                // accesses return the partly filled dictionary instead of reloading.
+                // The field is assigned before filling. If the query fails part way, the field
+                // is cleared again so a later access reloads.
                 if (intensityContrastMap == null)
                 {
                     intensityContrastMap = new Dictionary<byte, IntensityParameters>();
-                    PopulateIntensityContrastMap();
+                    try
+                    {
+                        PopulateIntensityContrastMap();
+                    }
+                    catch
+                    {
+                        intensityContrastMap = null;
+                        throw;
+                    }
                 }
 
                 return intensityContrastMap;
