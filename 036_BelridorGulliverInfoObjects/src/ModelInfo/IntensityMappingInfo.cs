@@ -43,7 +43,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                 // non-null.
                 if (backlightStatusAndTextIntensitiesMapping == null)
                 {
-                    backlightStatusAndTextIntensitiesMapping = new List<IntensityMapping>();
+                    List<IntensityMapping> mapping = new List<IntensityMapping>();
                     using (IDBProvider m_DBProvider = DataAccessManager.NewModelInfoProvider("Sel_BacklightStatusAndTextIntensitiesMapping", true))
                     {
                         IBelridorDataReader reader = m_DBProvider.ExecuteReader();
@@ -53,9 +53,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                             byte backlightIntensity = reader.GetByte("BacklightIntensity");
                             byte statusIntensity = reader.GetByte("StatusIntensity");
                             byte textIntensity = reader.GetByte("TextIntensity");
-                            backlightStatusAndTextIntensitiesMapping.Add(new IntensityMapping(backlightIntensity, statusIntensity, textIntensity));
+                            mapping.Add(new IntensityMapping(backlightIntensity, statusIntensity, textIntensity));
                         }
                     }
+                    backlightStatusAndTextIntensitiesMapping = mapping;
                 }
 
                 return backlightStatusAndTextIntensitiesMapping;
