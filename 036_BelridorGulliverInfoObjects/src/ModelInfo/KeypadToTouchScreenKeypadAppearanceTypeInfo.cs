@@ -26,7 +26,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// Construct a TouchScreen Keypad Appearance Type object
         /// </summary>
         private KeypadToTouchScreenKeypadAppearanceTypeInfo()
-            : base(ModelInfoObjectType.TouchScreenKeypadAppearanceTypeInfo)
+            : base(ModelInfoObjectType.KeypadToTouchScreenKeypadAppearanceTypeInfo)
         {
 
         }
