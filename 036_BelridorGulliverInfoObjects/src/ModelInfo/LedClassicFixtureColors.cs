@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             // once per process.
             if (listPrices == null)
             {
-                listPrices = new Dictionary<CurrencyType, double>();
+                Dictionary<CurrencyType, double> loadedPrices = new Dictionary<CurrencyType, double>();
 
                 using (IDBProvider dbProvider = DataAccessManager.NewModelInfoProvider("sel_LedClsFixColorListPrices", true))
                 {
@@ -45,9 +45,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
                         // Dictionary.Add throws if the query returns two rows with the same
                         // currency id for this colour.
-                        listPrices.Add(currencyTypeOfList, reader.GetDouble("ListPrice"));
+                        loadedPrices.Add(currencyTypeOfList, reader.GetDouble("ListPrice"));
                     }
                 }
+
+                listPrices = loadedPrices;
             }
 
             // -1 means this colour has no price row for the requested currency.
