@@ -257,7 +257,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
         public static LedClassicFixtureVoltages FromCode(string code)
         {
-            return AllValues.SingleOrDefault(p => p.Code.Equals(code));
+            return AllValues.FirstOrDefault(p => p.Code.Equals(code));
         }
 
         public static LedClassicFixtureVoltages FromID(int id)
