@@ -110,7 +110,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         {
             // Builds a two-level map, currency first and then dimension value, so that
             // GetDimensionOffestPrice can look up a price in two steps.
-            ledFixtureDimensionPriceMap = new Dictionary<CurrencyType, Dictionary<LedFixtureDimension, double>>();
+            Dictionary<CurrencyType, Dictionary<LedFixtureDimension, double>> priceMap = new Dictionary<CurrencyType, Dictionary<LedFixtureDimension, double>>();
             using (IDBProvider provider = DataAccessManager.NewModelInfoProvider("SEL_LedFixDimensionPrices", true))
             {
                 IBelridorDataReader reader = provider.ExecuteReader();
@@ -126,19 +126,20 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                     CurrencyType currencyType = (CurrencyType)reader.GetNotNullUInt32("CurrencyTypeID");
                     double listPrice = reader.GetDouble("ListPrice");
 
-                    if (!ledFixtureDimensionPriceMap.ContainsKey(currencyType))
+                    if (!priceMap.ContainsKey(currencyType))
                     {
-                        ledFixtureDimensionPriceMap.Add(currencyType, new Dictionary<LedFixtureDimension, double>());
+                        priceMap.Add(currencyType, new Dictionary<LedFixtureDimension, double>());
                     }
 
                     // When the same currency and dimension appear more than once, only the first
                     // price read is kept and later rows are ignored.
-                    if (!ledFixtureDimensionPriceMap[currencyType].ContainsKey(value))
+                    if (!priceMap[currencyType].ContainsKey(value))
                     {
-                        ledFixtureDimensionPriceMap[currencyType].Add(value, listPrice);
+                        priceMap[currencyType].Add(value, listPrice);
                     }
                 }
             }
+            ledFixtureDimensionPriceMap = priceMap;
         }
 
         /// <summary>
