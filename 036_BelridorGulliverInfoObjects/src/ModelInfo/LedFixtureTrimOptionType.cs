@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(17957)]
         public static LedFixtureTrimOptionType TrimmedRoundWallWash = new LedFixtureTrimOptionType(9, "R4966");
 
-        [I18NInformation(17950)]
+        [I18NInformation(17958)]
         public static LedFixtureTrimOptionType TrimlessSquareWallWash = new LedFixtureTrimOptionType(10, "Z0104");
 
         [I18NInformation(17959)]
