@@ -83,7 +83,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         public static LedFixtureVoltageType FromCode( string code )
         {
             // Returns null when no instance has the given code.
-            return AllValues.SingleOrDefault( p => p.Code.Equals( code ) );
+            return AllValues.FirstOrDefault( p => p.Code.Equals( code ) );
         }
 
         public static LedFixtureVoltageType FromID( int id )
