@@ -408,7 +408,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                         if (ProductInfo.Instance.GetFilteredModelsForCurrentProductMode().Select(modelInfo => modelInfo.Id).Contains(tempValue))
                         {
                             List<VoltageTypes> tempVoltageTypes = (List<VoltageTypes>)ModelInfoController.GetController().VoltageInfos[reader.GetNotNullUInt32("VoltageTypeListId")];
-                            this.modelInfoVoltageTypeListMap.Add(tempValue, tempVoltageTypes);
+                            this.modelInfoVoltageTypeListMap[tempValue] = tempVoltageTypes;
                             // Each accepted row overwrites the load type, neutral flag and
                             // category, so the values kept are those from the last accepted row.
                             this.loadType = (LoadType)reader.GetInt32("LOADTYPEID").Value;
