@@ -160,7 +160,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                                 foramtStrings.Add(toolboxName);
                                 foramtStrings.Add(powerSupplyNumber);
                             }
-                            else if (this.FamilyCategoryInfoList[0].FamilyCategoryType == FamilyCategoryType.PanelOneProc)
+                            else if (this.FamilyCategoryInfoList.Any() && this.FamilyCategoryInfoList[0].FamilyCategoryType == FamilyCategoryType.PanelOneProc)
                             {
                                 // toolboxNameWithModelNumber still holds the base model number set
                                 // at the top of the getter, so the panel patterns receive that
@@ -168,7 +168,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                                 foramtStrings.Add(toolboxName);
                                 foramtStrings.Add(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.PanelOneProcToolboxName, toolboxNameWithModelNumber));
                             }
-                            else if (this.FamilyCategoryInfoList[0].FamilyCategoryType == FamilyCategoryType.PanelTwoProc)
+                            else if (this.FamilyCategoryInfoList.Any() && this.FamilyCategoryInfoList[0].FamilyCategoryType == FamilyCategoryType.PanelTwoProc)
                             {
                                 foramtStrings.Add(toolboxName);
                                 foramtStrings.Add(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.PanelTwoProcToolboxName, toolboxNameWithModelNumber));
