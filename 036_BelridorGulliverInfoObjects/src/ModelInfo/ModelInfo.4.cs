@@ -603,7 +603,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             // Devices with switch legs that are not accessories with zones count their legs. All
             // other devices count link nodes.
             if (SwitchLegControllerInfoList != null && SwitchLegControllerInfoList.Count > 0 &&
-                !ControlStationDeviceInfo.ControlStationDeviceType.IsAccessoryWithZone())
+                (ControlStationDeviceInfo == null || !ControlStationDeviceInfo.ControlStationDeviceType.IsAccessoryWithZone()))
             {
                 if (ControlStationDeviceInfo != null && ControlStationDeviceInfo.DeviceClassType == DeviceClassTypes.StandardDeviceClasses.GrafikT_ZGT)
                 {
