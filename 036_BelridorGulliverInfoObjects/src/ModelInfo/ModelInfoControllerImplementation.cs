@@ -55,8 +55,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             = new Dictionary<ProductType, ModelInfoControllerInstanceImplementation>();
 
         /// <summary>
-        /// Guards only the add in InternalInstance; the reads of the map before and after it take
-        /// place outside the lock.
+        /// Guards every read of and add to the map in InternalInstance.
         /// </summary>
         private readonly object productTypeToModelInfoControllerInstanceLock = new object();
 
@@ -298,20 +297,22 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         {
             get
             {
-                // The list is created before the query runs, so an empty result still counts as
-                // loaded and the table is not read again; each row becomes one map through
-                // SingleToDualColumnKeypadMap.Create, in query order.
+                // The list is assigned once the query has been read in full, so an empty result
+                // still counts as loaded and the table is not read again; each row becomes one map
+                // through SingleToDualColumnKeypadMap.Create, in query order.
                 if(this.singleToDualColumnKeypadMaps == null)
                 {
-                    this.singleToDualColumnKeypadMaps = new List<SingleToDualColumnKeypadMap>();
+                    List<SingleToDualColumnKeypadMap> maps = new List<SingleToDualColumnKeypadMap>();
                     using(IDBProvider dbProvider = DataAccessManager.NewModelInfoProvider("SEL_SINGLETODUALCOLUMNKEYPADMAPPINGS", true))
                     {
                         IBelridorDataReader reader = dbProvider.ExecuteReader();
                         while(reader.Read())
                         {
-                            this.singleToDualColumnKeypadMaps.Add(SingleToDualColumnKeypadMap.Create(reader));
+                            maps.Add(SingleToDualColumnKeypadMap.Create(reader));
                         }
                     }
+
+                    this.singleToDualColumnKeypadMaps = maps;
                 }
 
                 return this.singleToDualColumnKeypadMaps;
@@ -347,28 +348,26 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
         /// <summary>
         /// Reads the product type from the current configuration on every access, so which cache
-        /// each forwarding member uses follows that setting. A missing entry is added with a check,
-        /// lock, check-again sequence, so two threads never both add the same product type, which
-        /// would make Dictionary.Add throw.
+        /// each forwarding member uses follows that setting. The lookup and any add of a missing
+        /// entry take place under the lock, so two threads never both add the same product type,
+        /// which would make Dictionary.Add throw.
         /// </summary>
         private ModelInfoControllerInstanceImplementation InternalInstance
         {
             get
             {
-                if(!this.productTypeToModelInfoControllerInstance.ContainsKey(GulliverConfiguration.GetConfiguration().ProductType))
+                ProductType productType = GulliverConfiguration.GetConfiguration().ProductType;
+                lock(this.productTypeToModelInfoControllerInstanceLock)
                 {
-                    lock(this.productTypeToModelInfoControllerInstanceLock)
+                    ModelInfoControllerInstanceImplementation instance;
+                    if(!this.productTypeToModelInfoControllerInstance.TryGetValue(productType, out instance))
                     {
-                        if(!this.productTypeToModelInfoControllerInstance.ContainsKey(GulliverConfiguration.GetConfiguration().ProductType))
-                        {
-                            this.productTypeToModelInfoControllerInstance.Add(GulliverConfiguration.GetConfiguration().ProductType, new ModelInfoControllerInstanceImplementation(this));
-                        }
+                        instance = new ModelInfoControllerInstanceImplementation(this);
+                        this.productTypeToModelInfoControllerInstance.Add(productType, instance);
                     }
-                }
 
-                // By this point the entry exists, because the block above added it if it was
-                // absent; the configuration is read once more for the key.
-                return this.productTypeToModelInfoControllerInstance[GulliverConfiguration.GetConfiguration().ProductType];
+                    return instance;
+                }
             }
         }
 
@@ -1272,8 +1271,14 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                     if(this.buttonInfos == null && !this.modelInfoControllerImplementation.IsButtonInfoLoading)
                     {
                         this.modelInfoControllerImplementation.IsButtonInfoLoading = true;
-                        this.buttonInfos = FetchAll<ButtonInfo>("SEL_ALLBUTTONINFOIDS", "MODELINFOID", (reader) => ButtonInfo.CreateNew(reader));
-                        this.modelInfoControllerImplementation.IsButtonInfoLoading = false;
+                        try
+                        {
+                            this.buttonInfos = FetchAll<ButtonInfo>("SEL_ALLBUTTONINFOIDS", "MODELINFOID", (reader) => ButtonInfo.CreateNew(reader));
+                        }
+                        finally
+                        {
+                            this.modelInfoControllerImplementation.IsButtonInfoLoading = false;
+                        }
                     }
 
                     return this.buttonInfos;
@@ -1291,9 +1296,15 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                     if(this.buttonPositionInfos == null && !this.modelInfoControllerImplementation.IsButtonPositionInfoLoading)
                     {
                         this.modelInfoControllerImplementation.IsButtonPositionInfoLoading = true;
-                        this.buttonPositionInfos = FetchAll<ButtonPositionInfo>(
-                            "SEL_ALLBUTTONINPOSITIONIFOIDS", "BUTTONINFOID", (reader) => ButtonPositionInfo.Fetch(reader.GetNotNullUInt32("BUTTONPOSITIONINFOID")));
-                        this.modelInfoControllerImplementation.IsButtonPositionInfoLoading = false;
+                        try
+                        {
+                            this.buttonPositionInfos = FetchAll<ButtonPositionInfo>(
+                                "SEL_ALLBUTTONINPOSITIONIFOIDS", "BUTTONINFOID", (reader) => ButtonPositionInfo.Fetch(reader.GetNotNullUInt32("BUTTONPOSITIONINFOID")));
+                        }
+                        finally
+                        {
+                            this.modelInfoControllerImplementation.IsButtonPositionInfoLoading = false;
+                        }
                     }
 
                     return this.buttonPositionInfos;
@@ -1585,8 +1596,14 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                     if(this.linkNodeInfos == null && !this.modelInfoControllerImplementation.IsLinkNodeInfoLoading)
                     {
                         this.modelInfoControllerImplementation.IsLinkNodeInfoLoading = true;
-                        this.linkNodeInfos = FetchAll<LinkNodeInfo>("SEL_ALLLINKNODEINFOIDS", "MODELINFOID", (reader) => LinkNodeInfo.CreateNew(reader));
-                        this.modelInfoControllerImplementation.IsLinkNodeInfoLoading = false;
+                        try
+                        {
+                            this.linkNodeInfos = FetchAll<LinkNodeInfo>("SEL_ALLLINKNODEINFOIDS", "MODELINFOID", (reader) => LinkNodeInfo.CreateNew(reader));
+                        }
+                        finally
+                        {
+                            this.modelInfoControllerImplementation.IsLinkNodeInfoLoading = false;
+                        }
                     }
 
                     return this.linkNodeInfos;
@@ -1602,9 +1619,15 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                     if(this.linkNodeInfoToLinkTypeIDs == null && !this.modelInfoControllerImplementation.IsLinkNodeInfoToLinkTypeIDsLoading)
                     {
                         this.modelInfoControllerImplementation.IsLinkNodeInfoToLinkTypeIDsLoading = true;
-                        this.linkNodeInfoToLinkTypeIDs = FetchAll<uint>(
-                            "sel_AllLinkNodeInfoLinkInfo", "LINKNODEINFOID", (reader) => reader.GetNotNullUInt32("LINKTYPEID"));
-                        this.modelInfoControllerImplementation.IsLinkNodeInfoToLinkTypeIDsLoading = false;
+                        try
+                        {
+                            this.linkNodeInfoToLinkTypeIDs = FetchAll<uint>(
+                                "sel_AllLinkNodeInfoLinkInfo", "LINKNODEINFOID", (reader) => reader.GetNotNullUInt32("LINKTYPEID"));
+                        }
+                        finally
+                        {
+                            this.modelInfoControllerImplementation.IsLinkNodeInfoToLinkTypeIDsLoading = false;
+                        }
                     }
 
                     return this.linkNodeInfoToLinkTypeIDs;
