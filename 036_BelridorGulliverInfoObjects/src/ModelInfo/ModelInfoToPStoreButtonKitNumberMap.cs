@@ -107,11 +107,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 		{
 			ModelInfo info = null;
 
-			// Contains is a substring test on each stored model number, so a longer kit number
-			// that includes the given text also matches. The first tuple in row order wins.
+			// Each stored model number must equal the given text exactly. The first tuple in row
+			// order wins.
 			var qId = ListOfModelInfoToPStoreEngravingIdMap
 				.FirstOrDefault(item => item.Item2
-					.Values.Any(map => map.Contains(pstoreModelNumber)))?.Item1;
+					.Values.Any(map => string.Equals(map, pstoreModelNumber, StringComparison.Ordinal)))?.Item1;
 
 			if (qId != null)
 			{
