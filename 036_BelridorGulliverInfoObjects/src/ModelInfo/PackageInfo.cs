@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             {
                 if (packageMembersList == null)
                 {
-                    packageMembersList = new List<PackageMember>();
+                    var loadedMembers = new List<PackageMember>();
                     using (IDBProvider dbProvider = DataAccessManager.NewModelInfoProvider("sel_PkgInfoPkgMembersMap"))
                     {
                         // Uses the Id set by InitializeFromDatabase, so the members query only
@@ -96,9 +96,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
 
                             // Members are appended in the order the query returns them.
-                            packageMembersList.Add(new PackageMember(new ModelColorPair(packageMemberModelInfo, deviceColorInfo), quantity, paddableQuantity));
+                            loadedMembers.Add(new PackageMember(new ModelColorPair(packageMemberModelInfo, deviceColorInfo), quantity, paddableQuantity));
                         }
                     }
+
+                    packageMembersList = loadedMembers;
                 }
 
                 return packageMembersList.AsReadOnly();
