@@ -112,7 +112,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         
         #region Initialization
         /// <summary>
-        /// Consumes every row, not just the first. Distinct removes exact duplicate names, and zero
+        /// Consumes every row, not just the first. Distinct removes duplicate trimmed names, and zero
         /// rows leave an empty list, which gives no mappings.
         /// </summary>
         protected override void InitializeFromDatabase(PCDesignerDataAccessServices.IBelridorDataReader reader)
@@ -124,7 +124,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
                 targetAppearanceTypes.Add(reader.GetString("TARGETMODELAPPEARANCEVALUE"));
             }
-            targetAppearanceTypes = targetAppearanceTypes.Distinct().ToList();
+            targetAppearanceTypes = targetAppearanceTypes.Select(t => t.Trim()).Distinct().ToList();
         }
         #endregion
     }
