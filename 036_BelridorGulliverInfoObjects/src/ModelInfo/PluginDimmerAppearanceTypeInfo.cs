@@ -18,7 +18,7 @@ public class PluginDimmerAppearanceTypeInfo : AppearanceTypeInfo
     List<string> targetAppearanceTypes;
     string modelAppearanceTypeInfoId;
 
-    PluginDimmerAppearanceTypeInfo() : base(ModelInfoObjectType.MaestroAppearanceInfo)
+    PluginDimmerAppearanceTypeInfo() : base(ModelInfoObjectType.PluginDimmerAppearanceInfo)
     {
     }
 
