@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             if (rs232ConnectionInfo == null)
             {
                 rs232ConnectionInfo = new RS232ConnectionInfo();
-                rs232ConnectionInfo.rs232ConnectionType = (RS232ConnectionType)(Enum.GetValues(typeof(RS232ConnectionType)).GetValue(id) ?? RS232ConnectionType.None); //for backward compatibility also since id done by enum
+                rs232ConnectionInfo.rs232ConnectionType = (RS232ConnectionType)(id < Enum.GetValues(typeof(RS232ConnectionType)).Length ? Enum.GetValues(typeof(RS232ConnectionType)).GetValue(id) : RS232ConnectionType.None); //for backward compatibility also since id done by enum
                 // Id must be set here because InitializeFromDatabase never assigns it.
                 rs232ConnectionInfo.Id = (byte)rs232ConnectionInfo.rs232ConnectionType;
                 rs232ConnectionInfo.DBFetch(id);
