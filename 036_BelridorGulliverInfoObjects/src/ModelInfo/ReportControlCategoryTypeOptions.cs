@@ -52,7 +52,7 @@ public enum ReportControlCategoryTypeOptions : ulong
     [I18NInformation(35567)] AthenaDashboardLicense = 2147483648,
     [I18NInformation(37565)] BelridorLightControls = 4294967296,
     [I18NInformation(37566)] BelridorLightAccessories = 8589934592,
-    [I18NInformation(377)] All = 0xFFFFFFFF,
+    [I18NInformation(377)] All = 0xFFFFFFFF | BelridorLightControls | BelridorLightAccessories,
     // Members appended after the first commit. The first commit's categories hold bits 0-33, so none of these may
     // carry one of them: a selection is tested with a bitwise AND. Those numbered from bit 63 take their index in
     // bits 34-39 (more of them than free bits, so they share those bits with each other and with the single-bit
