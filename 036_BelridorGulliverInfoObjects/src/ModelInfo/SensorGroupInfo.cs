@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             {
                 if (sensorGroupMemberInfos == null)
                 {
-                    sensorGroupMemberInfos = new List<SensorGroupMemberInfo>();
+                    IList<SensorGroupMemberInfo> loadedMemberInfos = new List<SensorGroupMemberInfo>();
                     // Each row of sel_SnsrGrpMemberInfos for this group's Id becomes one member,
                     // in reader order; an empty result leaves an empty list that is still kept, so
                     // the query is not repeated.
@@ -64,9 +64,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                         IBelridorDataReader reader = selSensorGroupMemberInfos.ExecuteReader();
                         while (reader.Read())
                         {
-                            sensorGroupMemberInfos.Add(SensorGroupMemberInfo.CreateNew(this, reader));
+                            loadedMemberInfos.Add(SensorGroupMemberInfo.CreateNew(this, reader));
                         }
                     }
+                    sensorGroupMemberInfos = loadedMemberInfos;
                 }
                 
                 return sensorGroupMemberInfos;
