@@ -251,7 +251,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         {
             bool isSupportedForLocation = true;
             // The lookup key is the shade type's value cast to byte.
-            if(ShadeTypeInfo.Fetch((byte)shadeType).ShadeGroupType == ShadeGroupType.ContractRoller)
+            if(shadeType.GetShadeGroupTypeForShadeType() == ShadeGroupType.ContractRoller)
             {
                 if (!IsContractSeriesShadesSupportedForGivenLocation(locationId))
                 {
