@@ -138,9 +138,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                 // Filled on first read only; later reads skip the query.
                 if (smartLampInfoList == null)
                 {
-                    // A new list is assigned before reading, and rows are appended in result
+                    // A new list is filled before it is assigned, and rows are appended in result
                     // order.
-                    smartLampInfoList = new ();
+                    List<SmartLampInfo> list = new ();
 
                     // One query returns all smart lamp rows, instead of one Fetch per id.
                     using (IDBProvider dBProvider = DataAccessManager.NewModelInfoProvider("SEL_SMARTLAMPINFOALL", true))
@@ -150,9 +150,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                         {
                             // CreateNew initializes each object from the current row; none is
                             // added to the model info object cache.
-                            smartLampInfoList.Add(CreateNew(reader));
+                            list.Add(CreateNew(reader));
                         }
                     }
+
+                    smartLampInfoList = list;
                 }
 
                 // Each call returns a new read-only wrapper over the same list, so callers cannot
