@@ -144,7 +144,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
                 // Loaded on first read and kept until Reset.
                 if (thirdPartyHvacDeviceInfos == null)
                 {
-                    thirdPartyHvacDeviceInfos = new ThirdPartyHvacDeviceInfoCollection();
+                    ThirdPartyHvacDeviceInfoCollection loadedDeviceInfos = new ThirdPartyHvacDeviceInfoCollection();
                     using (IDBProvider provider = DataAccessManager.NewModelInfoProvider("SEL_THIRDPARTYHVACMODELIDS", true))
                     {
                         // Only devices for the configured product type are requested.
@@ -176,8 +176,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
                             if (((ThirdPartyHVACControllerManufacturerType)manufacturerTypeId).IsFeatureFlagEnabled())
                             {
                                 // Two kept rows with the same ModelId would make this Add throw
-                                // and leave the collection partly filled.
-                                thirdPartyHvacDeviceInfos.Add(new ThirdPartyHvacDeviceInfo(
+                                // and nothing is cached, so the next read loads again.
+                                loadedDeviceInfos.Add(new ThirdPartyHvacDeviceInfo(
                                     modelId,
                                     voltageTypeListId,
                                     supportsHalfDegreeCelsius,
@@ -194,6 +194,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
                             }
                         }
                     }
+                    thirdPartyHvacDeviceInfos = loadedDeviceInfos;
                 }
                 return thirdPartyHvacDeviceInfos;
             }
@@ -210,7 +211,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
                 // Loaded once and kept. Reset does not clear it.
                 if (deviceToCompatibleHVACControllerModelIds == null)
                 {
-                    deviceToCompatibleHVACControllerModelIds = new Dictionary<uint, List<uint>>();
+                    Dictionary<uint, List<uint>> loadedModelIds = new Dictionary<uint, List<uint>>();
                     using (IDBProvider provider = DataAccessManager.NewModelInfoProvider("Sel_DeviceAndHVACModelMapping", true))
                     {
                         IBelridorDataReader reader = provider.ExecuteReader();
@@ -222,16 +223,17 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
 
                             // Rows for one device are grouped under a single key. For example,
                             // rows (5, 10) and (5, 12) give 5 → [10, 12].
-                            if (!deviceToCompatibleHVACControllerModelIds.ContainsKey(deviceModelId))
+                            if (!loadedModelIds.ContainsKey(deviceModelId))
                             {
-                                deviceToCompatibleHVACControllerModelIds.Add(deviceModelId, new List<uint>());
+                                loadedModelIds.Add(deviceModelId, new List<uint>());
                             }
 
                             // Repeated rows for the same pair would add the same controller id
                             // twice.
-                            deviceToCompatibleHVACControllerModelIds[deviceModelId].Add(hvacControllerModelId);
+                            loadedModelIds[deviceModelId].Add(hvacControllerModelId);
                         }
                     }
+                    deviceToCompatibleHVACControllerModelIds = loadedModelIds;
                 }
 
                 return deviceToCompatibleHVACControllerModelIds;
