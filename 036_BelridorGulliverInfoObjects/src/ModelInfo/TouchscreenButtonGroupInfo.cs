@@ -179,6 +179,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             }
             // Only the first listed entry is returned; the list exists just to hold the ids read
             // above.
+            if (touchscreenButtonGroupInfolisting.Count == 0)
+                return null;
             return touchscreenButtonGroupInfolisting[0];
         }
 
