@@ -164,8 +164,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         public ProgrammingLostType IsProgrammingLost(TouchscreenKeypadInfo touchscreenKeypadInfo)
         {
             // Looks up how this keypad's appearance maps onto the other keypad's buttons; this
-            // keypad needs a resolved appearance, because the property returns null otherwise.
-            var appearanceMappingInfo = TouchScreenKeypadAppearanceTypeInfo.GetButtonMappingInfo(touchscreenKeypadInfo);
+            // keypad has no mapping when no appearance was resolved, because the property returns null then.
+            var appearanceMappingInfo = TouchScreenKeypadAppearanceTypeInfo == null ? null : TouchScreenKeypadAppearanceTypeInfo.GetButtonMappingInfo(touchscreenKeypadInfo);
             if (appearanceMappingInfo == null)
             {
                 // Having no mapping at all is treated as losing the programming of every button.
