@@ -73,7 +73,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                 // Once assigned, the list is reused even when the query returned no rows.
                 if (universalChannelConfigInfoList == null)
                 {
-                    universalChannelConfigInfoList = new List<UniversalChannelConfigInfo>();
+                    List<UniversalChannelConfigInfo> loadedList = new List<UniversalChannelConfigInfo>();
                     using (IDBProvider provider = DataAccessManager.NewModelInfoProvider("SEL_UniversalChannelConfigInfoAll"))
                     {
 
@@ -84,9 +84,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                         {
                             // Rows are kept in the order the reader returns them; SortOrder is
                             // read but not used to reorder the list here.
-                            universalChannelConfigInfoList.Add(CreateNew(reader));
+                            loadedList.Add(CreateNew(reader));
                         }
                     }
+                    universalChannelConfigInfoList = loadedList;
                 }
                 return universalChannelConfigInfoList.AsReadOnly();
             }
