@@ -19,6 +19,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// Defines a mapping beetween a Preference info type and a list of ModelInfoIds
         /// </summary>
         Dictionary<PreferenceInfoType, List<uint>> preferenceInfoModelInfoMap;
+        private readonly object preferenceInfoModelInfoMapLock = new object();
         #region Ctor
         private UnlockDeviceData()
         {
@@ -33,15 +34,26 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             get
             {
                 // The dictionary must exist before DBFetch, because InitializeFromDatabase adds
-                // into it; after this first load the map is never reloaded.
-                if (this.preferenceInfoModelInfoMap is null)
+                // into it; after a successful first load the map is never reloaded.
+                lock (this.preferenceInfoModelInfoMapLock)
                 {
-                    this.preferenceInfoModelInfoMap = new Dictionary<PreferenceInfoType, List<uint>>();
-                    DBFetch();
+                    if (this.preferenceInfoModelInfoMap is null)
+                    {
+                        this.preferenceInfoModelInfoMap = new Dictionary<PreferenceInfoType, List<uint>>();
+                        try
+                        {
+                            DBFetch();
+                        }
+                        catch
+                        {
+                            this.preferenceInfoModelInfoMap = null;
+                            throw;
+                        }
+                    }
+                    // The dictionary and its lists are returned as they are, so a caller's edits
+                    // change the shared data.
+                    return this.preferenceInfoModelInfoMap;
                 }
-                // The dictionary and its lists are returned as they are, so a caller's edits
-                // change the shared data.
-                return this.preferenceInfoModelInfoMap;
             }
         }
 
