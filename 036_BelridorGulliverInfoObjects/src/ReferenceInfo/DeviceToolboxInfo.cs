@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                 // once for each toolbox object.
                 if (childDeviceBuckets == null)
                 {
-                    childDeviceBuckets = new List<IDeviceBucket>();
+                    List<IDeviceBucket> buckets = new List<IDeviceBucket>();
 
                     using (IDBProvider dbProvider = DataAccessManager.NewReferenceInfoProvider("SEL_DEVICEBUCKETSINFOS", true))
                     {
@@ -60,9 +60,11 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                         {
                             // Each row is passed to DeviceBucketInfo, which builds or returns the
                             // bucket object for that row.
-                            childDeviceBuckets.Add(DeviceBucketInfo.CreateNewIfNotInCacheElseReturnCachedVersion(reader));
+                            buckets.Add(DeviceBucketInfo.CreateNewIfNotInCacheElseReturnCachedVersion(reader));
                         }
                     }
+
+                    childDeviceBuckets = buckets;
                 }
 
                 return childDeviceBuckets;
