@@ -150,8 +150,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 		}
 
 		/// <summary>
-		/// Filled once by the first FetchAll call and never reloaded, even if that call found no
-		/// rows.
+		/// Filled once by the first FetchAll call that completes and never reloaded, even if that
+		/// call found no rows.
 		/// </summary>
 		private static List<FloorPlanReportPageInfo> floorPlanReportPageInfoList;
 		/// <summary>
@@ -162,7 +162,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 		{
 			if (floorPlanReportPageInfoList == null)
 			{
-				floorPlanReportPageInfoList = new List<FloorPlanReportPageInfo>();
+				List<FloorPlanReportPageInfo> pages = new List<FloorPlanReportPageInfo>();
 
 				using (IDBProvider provider = DataAccessManager.NewReferenceInfoProvider("sel_FloorPlanReportPageInfoAll", true))
 				{
@@ -172,10 +172,11 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 						FloorPlanReportPageInfo page = Fetch(reader.GetNotNullUInt32("FloorPlanReportPageInfoID"), reader);
 						if (page != null)
 						{
-							floorPlanReportPageInfoList.Add(page);
+							pages.Add(page);
 						}
 					}
 				}
+				floorPlanReportPageInfoList = pages;
 			}
 			return floorPlanReportPageInfoList.AsReadOnly();
 		}
