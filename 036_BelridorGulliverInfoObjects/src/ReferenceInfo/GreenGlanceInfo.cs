@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                 // database afterwards are not picked up by this instance.
                 if (this.currencyInfos == null)
                 {
-                    this.currencyInfos = new List<ReferenceLazyLoad<uint, ReferenceInfoObjectType, CurrencyInfo>>();
+                    List<ReferenceLazyLoad<uint, ReferenceInfoObjectType, CurrencyInfo>> list = new List<ReferenceLazyLoad<uint, ReferenceInfoObjectType, CurrencyInfo>>();
 
                     using (IDBProvider db = DataAccessManager.NewReferenceInfoProvider("sel_CurrencyInfoIDs", true))
                     {
@@ -61,12 +61,14 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                         {
                             uint id = reader.GetNotNullUInt32("CurrencyInfoID");
 
-                            this.currencyInfos.Add(
+                            list.Add(
                             new ReferenceLazyLoad<uint, ReferenceInfoObjectType, CurrencyInfo>(
                                 id,
                                 CurrencyInfo.Fetch));
                         }
                     }
+
+                    this.currencyInfos = list;
                 }
 
                 return this.currencyInfos;
