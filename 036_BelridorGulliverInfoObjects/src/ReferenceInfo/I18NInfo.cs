@@ -31,6 +31,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// never resets it.
         /// </summary>
         private static List<ReferenceLazyLoad<uint, ReferenceInfoObjectType, SupportedCultureInfo>> supportedCultureInfos = null;
+        private static readonly object supportedCultureInfosLock = new object();
         private static List<SupportedCultureInfo> allCultureInfos = null;
         private static string currentCultureLangaugeName = null;
 
@@ -43,9 +44,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         {
             get
             {
+                lock (supportedCultureInfosLock)
                 if (supportedCultureInfos == null)
                 {
-                    supportedCultureInfos = new List<ReferenceLazyLoad<uint, ReferenceInfoObjectType, SupportedCultureInfo>>();
+                    List<ReferenceLazyLoad<uint, ReferenceInfoObjectType, SupportedCultureInfo>> loaded = new List<ReferenceLazyLoad<uint, ReferenceInfoObjectType, SupportedCultureInfo>>();
 
                     using (IDBProvider db = DataAccessManager.NewReferenceInfoProvider("sel_SupportedCultureInfoIDs", true))
                     {
@@ -64,7 +66,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                             // culture is logged and skipped.
                             if ((applicationId & GulliverConfiguration.Instance.CurrentApplicationId) == GulliverConfiguration.Instance.CurrentApplicationId)
                             {
-                                supportedCultureInfos.Add(new ReferenceLazyLoad<uint, ReferenceInfoObjectType, SupportedCultureInfo>(id, SupportedCultureInfo.Fetch));
+                                loaded.Add(new ReferenceLazyLoad<uint, ReferenceInfoObjectType, SupportedCultureInfo>(id, SupportedCultureInfo.Fetch));
                             }
                             else
                             {
@@ -72,6 +74,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                             }
                         }
                     }
+                    supportedCultureInfos = loaded;
                 }
 
                 return supportedCultureInfos;
