@@ -5,8 +5,8 @@
  * row per assigned sensor, ordered by SensorSortOrder, plus a single empty-slot row when any slot
  * is unassigned, and it fills the category dictionary that the count properties read. Afterwards,
  * association PropertyChanged events edit the list in place, insert or remove rows and renumber
- * Index. A device ModelInfo change discards everything and rebuilds it. The count properties need
- * the dictionary that a build creates, so the collection must be built before they are read.
+ * Index. A device ModelInfo change discards everything and rebuilds it. The count properties read
+ * the dictionary, which stays empty until a build fills it.
  */
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -351,7 +351,8 @@ namespace Belridor.Gulliver.ModelViews
         /// Maps each sensor category key to every wireless slot in that category, as
         /// sensor/association pairs. The sensor in a pair is null for an empty slot.
         /// </summary>
-        private Dictionary<string, ObservableCollection<KeyValuePair<SensorModelView, DeviceSensorAssociationModelView>>> allDeviceSensorAssociations;
+        private Dictionary<string, ObservableCollection<KeyValuePair<SensorModelView, DeviceSensorAssociationModelView>>> allDeviceSensorAssociations =
+            new Dictionary<string, ObservableCollection<KeyValuePair<SensorModelView, DeviceSensorAssociationModelView>>>();
 
         private const string PicoKey = "Pico";
         private const string RFdaylightKey = "Daylight/Shadow";
