@@ -735,7 +735,7 @@ namespace Belridor.Gulliver.ModelViews
               FileManager.TryDelete(destinationFile);
             }
             FileManager.Copy(filePath, destinationFile);
-            copiedOrZippedSupportFileCount++;
+            Interlocked.Increment(ref copiedOrZippedSupportFileCount);
           });
     }
 
@@ -780,7 +780,7 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         FileManager.Copy(file, destinationInfo.FullName, true);
-        copiedOrZippedSupportFileCount++;
+        Interlocked.Increment(ref copiedOrZippedSupportFileCount);
       }
       // Progress is sent even when the file was missing and nothing was counted.
       var statusPercent = copiedOrZippedSupportFileCount * 100 / totalSupportFileCount;
