@@ -1,7 +1,6 @@
 using System.Collections.Concurrent;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Services.Core.LAPFramework;
 using Xunit;
@@ -41,7 +40,7 @@ namespace Belridor.Gulliver.ModelViews.Tests
         [Fact]
         public void AnUpgradeWithoutUpdatersEstimatesNoTime()
         {
-            var manager = Singleton<LeapDeviceUpdateManager>.Instance;
+            var manager = LeapDeviceUpdateManager.Instance;
             manager.EstimatedTimeRemainingInSeconds = 90;
 
             typeof(LeapDeviceUpdateManager).GetMethod("RecalculateEstimatedTimeRemaining", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(manager, null);
