@@ -306,7 +306,6 @@ namespace Belridor.Gulliver.DomainObjects
             AfterHoursEnabled = 3,
             AfterHoursOnly = 4,
             Auto = 5,
-            Incorrect = 6,
             Manual = 7,
             OCCUPANCYSENSOR = 8,
             OccupancyEnabled = 9,
