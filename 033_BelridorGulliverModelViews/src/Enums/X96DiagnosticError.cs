@@ -14,8 +14,6 @@ namespace Belridor.Gulliver.ModelViews.Enums
 		[I18NInformation(37305)]
 		DeviceNotReachable,
 		[I18NInformation(37307)]
-		UnknownError,
-		// named by 033 (ModelViews), written here; numbers not in the first commit
-		Success = 4
+		UnknownError
 	}
 }
