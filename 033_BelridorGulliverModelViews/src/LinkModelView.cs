@@ -3514,7 +3514,12 @@ namespace Belridor.Gulliver.ModelViews
                     return -1;
                 }
 
-                return 1;
+                if (x.CalculatedSortOrder > y.CalculatedSortOrder)
+                {
+                    return 1;
+                }
+
+                return 0;
             }
 
             #endregion
