@@ -350,12 +350,12 @@ namespace Belridor.Gulliver.ModelViews
       }
 
     /// <summary>
-    /// Reverses the conversion above. It multiplies by 100 and truncates toward zero, so 12.345
-    /// becomes 1234, while 65280 is kept as is.
+    /// Reverses the conversion above. It multiplies by 100 and rounds to the nearest integer, so
+    /// 12.34 becomes 1234, while 65280 is kept as is.
     /// </summary>
     private int ConvertPresetLevelToNLOShowLevel(double value)
       {
-      return (int)(value == 65280d ? value : value * MaxLevelValue);
+      return (int)(value == 65280d ? value : Math.Round(value * MaxLevelValue));
       }
 
     private bool IsLevelValid(double value)
