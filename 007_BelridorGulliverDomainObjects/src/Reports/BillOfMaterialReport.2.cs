@@ -198,9 +198,9 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             }
             else
             {
-                // uint.MaxValue sets every flag bit, so every category key passes the overlap
-                // test.
-                selectedReportControlCategoryTypeOption = (ReportControlCategoryTypeOptions)uint.MaxValue;
+                // All sets the bit of every category up to BelridorLightAccessories, so each of
+                // those keys passes the overlap test.
+                selectedReportControlCategoryTypeOption = ReportControlCategoryTypeOptions.All;
             }
         }
 

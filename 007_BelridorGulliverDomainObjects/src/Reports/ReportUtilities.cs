@@ -915,7 +915,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         }
 
         /// <summary>
-        /// Uses every flag bit as the selection, so any device with a mapped category passes. It
+        /// Uses All as the selection, so any device with a mapped category passes. It
         /// builds a fresh dictionary copy of the shared category map on each call.
         /// </summary>
         public static bool CanAddDevice(DomainDeviceBase device)
@@ -923,7 +923,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             var controlCategoryToFamilyType = BomControlCategoryFamilyTypesMapInfo.ControlCategoryToFamilyTypesMap
                     .ToDictionary(x => x.Key, x => x.Value);
 
-            return CanAddDevice(device, (ReportControlCategoryTypeOptions)uint.MaxValue, controlCategoryToFamilyType);
+            return CanAddDevice(device, ReportControlCategoryTypeOptions.All, controlCategoryToFamilyType);
         }
 
         /// <summary>
