@@ -8,9 +8,10 @@ using CatalogueModel = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo;
 namespace Belridor.Gulliver.InfoObjects.Tests;
 
 /// <summary>
-/// Issue 122: catalogue objects that lack an optional part, and the report filter that selects every category.
-/// The parts come from SQL Server, so they are handed over as the loaders leave them.
+/// Issue 122: catalogue objects that lack an optional part, the appearance cache, and the report filter that selects
+/// every category. The parts come from SQL Server, so they are handed over as the loaders leave them.
 /// </summary>
+[Collection("Configured")]
 public class Issue122MendsTests_h6
 {
     private static readonly BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
@@ -35,6 +36,16 @@ public class Issue122MendsTests_h6
         // a touchscreen keypad whose appearance is not resolved maps no button, so all programming is lost
         var keypad = (TouchscreenKeypadInfo)RuntimeHelpers.GetUninitializedObject(typeof(TouchscreenKeypadInfo));
         Assert.Equal(ProgrammingLostType.All, keypad.IsProgrammingLost(keypad));
+    }
+
+    [Fact]
+    public void AFetchedPlugInDimmerAppearanceIsFoundInTheCacheUnderItsOwnType()
+    {
+        // the loader caches the appearance it built; a later fetch of that id takes it without a query
+        var dimmer = (PluginDimmerAppearanceTypeInfo)Activator.CreateInstance(typeof(PluginDimmerAppearanceTypeInfo), nonPublic: true)!;
+        typeof(ModelInfoObjectBase).GetProperty(nameof(ModelInfoObjectBase.Id))!.SetValue(dimmer, 1u);
+        ModelInfoController.GetController().ModelInfoObjectCache.Add(dimmer);
+        Assert.Same(dimmer, PluginDimmerAppearanceTypeInfo.Fetch(1));
     }
 
     [Fact]
