@@ -8,8 +8,9 @@ using CatalogueModel = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo;
 namespace Belridor.Gulliver.InfoObjects.Tests;
 
 /// <summary>
-/// Issue 122: catalogue objects that lack an optional part, the appearance cache, and the report filter that selects
-/// every category. The parts come from SQL Server, so they are handed over as the loaders leave them.
+/// Issue 122: catalogue objects that lack an optional part, the appearance cache, the store's kit lookup, and the
+/// report filter that selects every category. The parts come from SQL Server, so they are handed over as the loaders
+/// leave them.
 /// </summary>
 [Collection("Configured")]
 public class Issue122MendsTests_h6
@@ -38,14 +39,31 @@ public class Issue122MendsTests_h6
         Assert.Equal(ProgrammingLostType.All, keypad.IsProgrammingLost(keypad));
     }
 
+    /// <summary>A catalogue object as its loader leaves it in the cache: built by its own constructor, with its id.</summary>
+    private static T Cached<T>(uint id) where T : ModelInfoObjectBase
+    {
+        var info = (T)Activator.CreateInstance(typeof(T), nonPublic: true)!;
+        typeof(ModelInfoObjectBase).GetProperty(nameof(ModelInfoObjectBase.Id))!.SetValue(info, id);
+        ModelInfoController.GetController().ModelInfoObjectCache.Add(info);
+        return info;
+    }
+
     [Fact]
     public void AFetchedPlugInDimmerAppearanceIsFoundInTheCacheUnderItsOwnType()
     {
-        // the loader caches the appearance it built; a later fetch of that id takes it without a query
-        var dimmer = (PluginDimmerAppearanceTypeInfo)Activator.CreateInstance(typeof(PluginDimmerAppearanceTypeInfo), nonPublic: true)!;
-        typeof(ModelInfoObjectBase).GetProperty(nameof(ModelInfoObjectBase.Id))!.SetValue(dimmer, 1u);
-        ModelInfoController.GetController().ModelInfoObjectCache.Add(dimmer);
+        // a later fetch of the id takes the cached appearance without a query
+        var dimmer = Cached<PluginDimmerAppearanceTypeInfo>(1);
         Assert.Same(dimmer, PluginDimmerAppearanceTypeInfo.Fetch(1));
+    }
+
+    [Fact]
+    public void AStoreKitNumberFindsTheModelOfThatKitNotOfALongerOne()
+    {
+        // the button kit map as its query leaves it: a longer kit number comes first in row order
+        CatalogueModel longer = Cached<CatalogueModel>(12201), kit = Cached<CatalogueModel>(12202);
+        typeof(ModelInfoToPStoreButtonKitNumberMap).GetField("listOfModelInfoToPStoreEngravingIdMap", BindingFlags.NonPublic | BindingFlags.Static)!
+            .SetValue(null, new List<Tuple<uint, Dictionary<uint, string>>> { new(longer.Id, new() { [1] = "PJ2-3BRL-GWH-L01" }), new(kit.Id, new() { [1] = "PJ2-3BRL-GWH" }) });
+        Assert.Same(kit, ModelInfoToPStoreButtonKitNumberMap.GetGuiModelInfo("PJ2-3BRL-GWH"));
     }
 
     [Fact]
