@@ -404,6 +404,7 @@ namespace Belridor.Gulliver.ModelViews
                 // level.
                 if (this.AssignableObjectModelView.ShadeType.IsSoftSheerShade())
                 {
+                    PresetAssignmentModelView.softSheerParameters.Remove(AssignmentCommandParameterType.OtherLockLevelOptions);
                     this.levelParameterCollection = GetParametersForSoftSheer(this.levelParameterCollection, AssignmentCommandParameterType.OtherLockLevelOptions);
                 }
 

@@ -5,8 +5,7 @@
  * is filled based on the command type. Later parameter changes arrive through the assignment's
  * events and go back through SetParameterValue, while a cleared parameter list resets each
  * recorded parameter type. The option-list properties build their lists from the assignable object
- * on every read, except the soft sheer lists other than tilt, which are shared and built once, and the view
- * privacy list, which is built once per instance.
+ * on every read, except the view privacy list, which is built once per instance.
  */
 using System;
 using System.Collections.Generic;
