@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.ModelViews
                 var childDevices = this.LinkNodeModelViewCollection;
                 foreach (LinkNodeModelView ld in childDevices)
                 {
-                    ((LinkModelView)ld.LinkAssignedTo).DeviceResponseState = DeviceResponseStateEnum.NotResponding;
+                    ((LinkModelView)ld.LinkAssignedTo)?.DeviceResponseState = DeviceResponseStateEnum.NotResponding;
                 }
             }
         }
@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.ModelViews
                 var linkNodes = this.LinkNodeModelViewCollection;
                 foreach (LinkNodeModelView ln in linkNodes)
                 {
-                    ((LinkModelView)ln.LinkAssignedTo).UpdateDeviceResponseStateWithoutBallasts();
+                    ((LinkModelView)ln.LinkAssignedTo)?.UpdateDeviceResponseStateWithoutBallasts();
                 }
             }
             else if (ProcessorRuntimeDomainObject.ResponseRecieved == DeviceResponseStateEnum.BadRocError)
@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.ModelViews
                 var childDevices = this.LinkNodeModelViewCollection;
                 foreach (LinkNodeModelView ld in childDevices)
                 {
-                    ((LinkModelView)ld.LinkAssignedTo).DeviceResponseStateWithoutBallasts = DeviceResponseStateEnum.NotResponding;
+                    ((LinkModelView)ld.LinkAssignedTo)?.DeviceResponseStateWithoutBallasts = DeviceResponseStateEnum.NotResponding;
                 }
             }
         }
@@ -145,7 +145,7 @@ namespace Belridor.Gulliver.ModelViews
 
                 foreach (LinkNodeModelView linkNodeModelView in linkNodeModelViews)
                 {
-                    linkNodeModelView.LinkAssignedTo.DeviceResponseStateForBallasts = DeviceResponseStateEnum.NotResponding;
+                    linkNodeModelView.LinkAssignedTo?.DeviceResponseStateForBallasts = DeviceResponseStateEnum.NotResponding;
                 }
 
                 foreach (LinkNodeModelView linkNodeModelView in GetLoopNodes(linkNodeModelViews))
