@@ -62,8 +62,8 @@ public class Issue122MendsTests_h6
         // the button kit map as its query leaves it: a longer kit number comes first in row order
         CatalogueModel longer = Cached<CatalogueModel>(12201), kit = Cached<CatalogueModel>(12202);
         typeof(ModelInfoToPStoreButtonKitNumberMap).GetField("listOfModelInfoToPStoreEngravingIdMap", BindingFlags.NonPublic | BindingFlags.Static)!
-            .SetValue(null, new List<Tuple<uint, Dictionary<uint, string>>> { new(longer.Id, new() { [1] = "PJ2-3BRL-GWH-L01" }), new(kit.Id, new() { [1] = "PJ2-3BRL-GWH" }) });
-        Assert.Same(kit, ModelInfoToPStoreButtonKitNumberMap.GetGuiModelInfo("PJ2-3BRL-GWH"));
+            .SetValue(null, new List<Tuple<uint, Dictionary<uint, string>>> { new(longer.Id, new() { [1] = "KIT-3B-WH-L01" }), new(kit.Id, new() { [1] = "KIT-3B-WH" }) });
+        Assert.Same(kit, ModelInfoToPStoreButtonKitNumberMap.GetGuiModelInfo("KIT-3B-WH"));
     }
 
     [Fact]
