@@ -57,8 +57,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 			}
 		}
 		/// <summary>
-		/// Builds and fills the dictionary on the first read only; later reads return the same
-		/// dictionary without querying again.
+		/// Builds and fills the dictionary on the first read that completes; later reads return the
+		/// same dictionary without querying again.
 		/// </summary>
 		private Dictionary<LoadType, LoadTypeReferenceData> LoadTypeReferenceDataDictionary
 		{
@@ -66,8 +66,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 			{
 				if (loadTypeReferenceDataDictionary == null)
 				{
-					loadTypeReferenceDataDictionary = new Dictionary<LoadType, LoadTypeReferenceData>();
-					PopulateLoadTypeReferenceDataDictionary(loadTypeReferenceDataDictionary);
+					var populatedDictionary = new Dictionary<LoadType, LoadTypeReferenceData>();
+					PopulateLoadTypeReferenceDataDictionary(populatedDictionary);
+					loadTypeReferenceDataDictionary = populatedDictionary;
 				}
 				return loadTypeReferenceDataDictionary;
 			}
