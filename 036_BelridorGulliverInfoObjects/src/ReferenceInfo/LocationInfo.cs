@@ -33,9 +33,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             {
                 if (locationCountryInfos is null)
                 {
-                    // The dictionary is assigned before the query runs. If the query fails
-                    // partway, later calls see this partial dictionary and do not reload it.
-                    locationCountryInfos = [];
+                    // The dictionary is filled in a local and stored only once the query
+                    // completes. If the query fails, the field stays null and a later call reloads.
+                    Dictionary<uint, ReferenceLazyLoad<uint, ReferenceInfoObjectType, LocationCountryInfo>> loaded = [];
                     using (IDBProvider dataAccess = DataAccessManager.NewReferenceInfoProvider("sel_LocationCountryInfoIDs"))
                     {
                         IBelridorDataReader belridorDataReader = dataAccess.ExecuteReader();
@@ -44,10 +44,11 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                             uint locCountryInfoID = belridorDataReader.GetNotNullUInt32("LocationCountryInfoID");
 
                             // Dictionary.Add throws if the id query returns a duplicate id.
-                            locationCountryInfos.Add(locCountryInfoID, new ReferenceLazyLoad<uint, ReferenceInfoObjectType, LocationCountryInfo>(locCountryInfoID,
+                            loaded.Add(locCountryInfoID, new ReferenceLazyLoad<uint, ReferenceInfoObjectType, LocationCountryInfo>(locCountryInfoID,
                                 new ReferenceLazyLoad<uint, ReferenceInfoObjectType, LocationCountryInfo>.TypeFetchMethod(LocationCountryInfo.Fetch)));
                         }
                     }
+                    locationCountryInfos = loaded;
                 }
                 return locationCountryInfos;
             }
@@ -61,7 +62,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                 {
                     // Follows the same lazy, load-once rule as the country list, using
                     // sel_LocationTimeZoneInfoIDs.
-                    locationTimeZoneInfos = [];
+                    Dictionary<uint, ReferenceLazyLoad<uint, ReferenceInfoObjectType, LocationTimeZoneInfo>> loaded = [];
                     using (IDBProvider dataAccess = DataAccessManager.NewReferenceInfoProvider("sel_LocationTimeZoneInfoIDs"))
                     {
                         IBelridorDataReader belridorDataReader = dataAccess.ExecuteReader();
@@ -69,10 +70,11 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                         {
                             uint locTimeZoneInfoID = belridorDataReader.GetNotNullUInt32("LocationTimeZoneInfoID");
 
-                            locationTimeZoneInfos.Add(locTimeZoneInfoID, new ReferenceLazyLoad<uint, ReferenceInfoObjectType, LocationTimeZoneInfo>(locTimeZoneInfoID,
+                            loaded.Add(locTimeZoneInfoID, new ReferenceLazyLoad<uint, ReferenceInfoObjectType, LocationTimeZoneInfo>(locTimeZoneInfoID,
                                 new ReferenceLazyLoad<uint, ReferenceInfoObjectType, LocationTimeZoneInfo>.TypeFetchMethod(LocationTimeZoneInfo.Fetch)));
                         }
                     }
+                    locationTimeZoneInfos = loaded;
                 }
                 return locationTimeZoneInfos;
             }
