@@ -44,12 +44,12 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         {
             get
             {
-                // The dictionary is assigned before the query runs, so later calls reuse it and do
+                // The dictionary is assigned only after the query completes, so later calls reuse it and do
                 // not query again. A city id that the query returns twice makes Dictionary.Add
                 // throw.
                 if( locationCityInfos == null )
                 {
-					locationCityInfos = new Dictionary<uint, ReferenceLazyLoad<uint,ReferenceInfoObjectType, LocationCityInfo>>();
+					var cityInfos = new Dictionary<uint, ReferenceLazyLoad<uint,ReferenceInfoObjectType, LocationCityInfo>>();
 					using( IDBProvider dataProvider = DataAccessManager.NewReferenceInfoProvider( "sel_LocCityInfoIDsByLocState" ) )
 					{
 						dataProvider.Add( "@LocationStateInfoID", Id );
@@ -59,8 +59,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                             var cityInfoId = reader.GetNotNullUInt32( "LocationCityInfoID" );
                             // Only the id and the fetch delegate are stored here; loading the city
                             // itself is left to the lazy wrapper and LocationCityInfo.Fetch.
-                            locationCityInfos.Add( cityInfoId, new ReferenceLazyLoad<uint, ReferenceInfoObjectType, LocationCityInfo>( cityInfoId, LocationCityInfo.Fetch ) );
+                            cityInfos.Add( cityInfoId, new ReferenceLazyLoad<uint, ReferenceInfoObjectType, LocationCityInfo>( cityInfoId, LocationCityInfo.Fetch ) );
                         }
+                        locationCityInfos = cityInfos;
                     }
                 }
                 return locationCityInfos;
