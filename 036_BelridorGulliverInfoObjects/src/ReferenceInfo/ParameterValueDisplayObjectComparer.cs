@@ -21,8 +21,14 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         public int Compare(ParameterValueDisplayObject parameterValueDisplayObject1,
             ParameterValueDisplayObject parameterValueDisplayObject2)
         {
-            if ((parameterValueDisplayObject1.DisplayObjectCommand == parameterValueDisplayObject2.DisplayObjectCommand)
+            if (parameterValueDisplayObject1 != null && parameterValueDisplayObject2 != null
+                && (parameterValueDisplayObject1.DisplayObjectCommand == parameterValueDisplayObject2.DisplayObjectCommand)
                 && (parameterValueDisplayObject1.DisplayString.Equals(parameterValueDisplayObject2.DisplayString)))
+            {
+                return 0;
+            }
+            else if (this.IsNonIntegralValue(parameterValueDisplayObject1)
+                && this.IsNonIntegralValue(parameterValueDisplayObject2))
             {
                 return 0;
             }
