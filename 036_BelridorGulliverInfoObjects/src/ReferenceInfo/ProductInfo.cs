@@ -473,18 +473,18 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
         /// <summary>
         /// Gives the toolbox platforms left for a model in a country after removing those marked
-        /// AlwaysHide for that country. On the first call it walks every list type, category and
-        /// model with an override filter, and stores one record per model whose AlwaysHide entry
-        /// for the given country names some platforms. That pass uses the first caller's country;
-        /// later calls reuse the stored records for any country and return None when no record
-        /// matches.
+        /// AlwaysHide for that country. On the first call for a country with no stored records it
+        /// walks every list type, category and model with an override filter, and stores one record
+        /// per model whose AlwaysHide entry for the given country names some platforms. Later calls
+        /// reuse the stored records and return None when no record matches.
         /// </summary>
         public ToolboxPlatformTypes GetLocationBasedToolboxPlatformTypesForModel(
           uint locationCountryInfoID, uint modelInfoID)
         {
-            if (this.State.LocationBasedModelToolboxPlatformTypes == null)
+            if (this.State.LocationBasedModelToolboxPlatformTypes == null || !this.State.LocationBasedModelToolboxPlatformTypes.Exists(stored => stored.LocationCountryInfoId == locationCountryInfoID))
             {
-                this.State.LocationBasedModelToolboxPlatformTypes = new List<ProductInfo.ModelInfoCountryOverrideData>();
+                if (this.State.LocationBasedModelToolboxPlatformTypes == null)
+                    this.State.LocationBasedModelToolboxPlatformTypes = new List<ProductInfo.ModelInfoCountryOverrideData>();
                 // Enum.GetValues visits every declared list type; types with no list for this
                 // product are skipped by the null check before the categories are read.
                 foreach (ProductInfoModelInfoListType modelInfoListType in Enum.GetValues(typeof(ProductInfoModelInfoListType)))
@@ -552,9 +552,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                             {
                                 filterInfo.Value.CountryOverrideFlagMap.ForEach((Action<CountryOverrideInfo>)(info =>
                                 {
-                                    if (info.OverrideFlagType != OverrideFlagType.AlwaysHide)
+                                    if (info.OverrideFlagType != OverrideFlagType.AlwaysHide || (int)info.LocationCountryInfoId != (int)locationCountryInfoID)
                                         return;
-                                    this.State.LocationBasedRestrictedToolboxPlatformTypes.Add(locationCountryInfoID, info.ToolboxPlatformTypes);
+                                    this.State.LocationBasedRestrictedToolboxPlatformTypes.TryGetValue(locationCountryInfoID, out ToolboxPlatformTypes hidden);
+                                    this.State.LocationBasedRestrictedToolboxPlatformTypes[locationCountryInfoID] = hidden | info.ToolboxPlatformTypes;
                                 }));
                             }
                         }
