@@ -10,6 +10,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
     public class ReferenceInfoObjectCache : IReferenceInfoObjectCache
     {
         private ThreadSafeInfoObjectCache<uint, ReferenceInfoObjectType, ReferenceInfoObjectBase> cache;
+        private readonly object cacheLock = new object();
 
         /// <summary>
         /// Replacing this resolver changes which cache every reference-object Fetch method reads
@@ -28,11 +29,14 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         {
             get
             {
-                if (cache == null)
+                lock (cacheLock)
                 {
-                    cache = new ThreadSafeInfoObjectCache<uint, ReferenceInfoObjectType, ReferenceInfoObjectBase>();
+                    if (cache == null)
+                    {
+                        cache = new ThreadSafeInfoObjectCache<uint, ReferenceInfoObjectType, ReferenceInfoObjectBase>();
+                    }
+                    return cache;
                 }
-                return cache;
             }
         }
     }
