@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
                 if (reportFunctionParameters == null)
                 {
-                    reportFunctionParameters = new List<ReportFunctionParameterInfo>();
+                    List<ReportFunctionParameterInfo> loadedParameters = new List<ReportFunctionParameterInfo>();
                     // Rows come back for this object's Id, so Id must already be set by
                     // InitializeFromDatabase.
                     using (IDBProvider provider = DataAccessManager.NewReferenceInfoProvider("sel_RptFuncParamsByRptFuncInfo", true))
@@ -46,9 +46,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
                         while (reader.Read())
                         {
-                            reportFunctionParameters.Add(ReportFunctionParameterInfo.CreateNew(reader));
+                            loadedParameters.Add(ReportFunctionParameterInfo.CreateNew(reader));
                         }
                     }
+                    reportFunctionParameters = loadedParameters;
 
                 }
 
