@@ -31,16 +31,17 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             {
                 if (reportFunctionInfos == null)
                 {
-                    reportFunctionInfos = new List<ReportFunctionInfo>();
+                    List<ReportFunctionInfo> loadedInfos = new List<ReportFunctionInfo>();
                     using (IDBProvider provider = DataAccessManager.NewReferenceInfoProvider("sel_ReportFunctionInfoIds", true))
                     {
                         IBelridorDataReader reader = provider.ExecuteReader();
                         while (reader.Read())
                         {
                             uint id = reader.GetNotNullUInt32("ReportFunctionInfoId");
-                            reportFunctionInfos.Add(ReportFunctionInfo.Fetch(id));
+                            loadedInfos.Add(ReportFunctionInfo.Fetch(id));
                         }
                     }
+                    reportFunctionInfos = loadedInfos;
 
                     // For stand-alone products the first function whose type is
                     // RptFunctnWorkTmePeriod is taken out of the list after loading.
