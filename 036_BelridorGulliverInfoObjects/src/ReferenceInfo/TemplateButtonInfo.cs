@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         // queried again.
         if (templateEngravingPositionInfos == null)
         {
-          templateEngravingPositionInfos = new ReferenceLazyLoadList<uint, ReferenceInfoObjectType, TemplateEngravingPositionInfo>();
+          ReferenceLazyLoadList<uint, ReferenceInfoObjectType, TemplateEngravingPositionInfo> loadedPositionInfos = new ReferenceLazyLoadList<uint, ReferenceInfoObjectType, TemplateEngravingPositionInfo>();
 
           using (IDBProvider provider = DataAccessManager.NewReferenceInfoProvider("sel_TmplEngrPosIDsByTmplBtnInfo", true))
           {
@@ -44,9 +44,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             IBelridorDataReader reader = provider.ExecuteReader();
             while (reader.Read())
             {
-              templateEngravingPositionInfos.Add(reader.GetNotNullUInt32("TemplateEngravingPositioninfoID"), TemplateEngravingPositionInfo.Fetch);
+              loadedPositionInfos.Add(reader.GetNotNullUInt32("TemplateEngravingPositioninfoID"), TemplateEngravingPositionInfo.Fetch);
             }
           }
+          templateEngravingPositionInfos = loadedPositionInfos;
         }
         return templateEngravingPositionInfos.AsReadOnly();
       }
