@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                 // returned no rows.
                 if (seasonInfos == null)
                 {
-                    seasonInfos = new List<ReferenceLazyLoad<uint, ReferenceInfoObjectType, SeasonInfo>>();
+                    List<ReferenceLazyLoad<uint, ReferenceInfoObjectType, SeasonInfo>> list = new List<ReferenceLazyLoad<uint, ReferenceInfoObjectType, SeasonInfo>>();
                     using (IDBProvider provider = DataAccessManager.NewReferenceInfoProvider("sel_SeasonInfoIDs", true))
                     {
                         IBelridorDataReader reader = provider.ExecuteReader();
@@ -48,11 +48,12 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                         {
                             // Only the ID column is read here.
                             uint seasonInfoId = reader.GetNotNullUInt32("SeasonInfoID");
-                            seasonInfos.Add(new ReferenceLazyLoad<uint, ReferenceInfoObjectType, SeasonInfo>(
+                            list.Add(new ReferenceLazyLoad<uint, ReferenceInfoObjectType, SeasonInfo>(
                                 seasonInfoId,
                                 new ReferenceLazyLoad<uint, ReferenceInfoObjectType, SeasonInfo>.TypeFetchMethod(SeasonInfo.Fetch)));
                         }
                     }
+                    seasonInfos = list;
                 }
                 return seasonInfos;
             }
