@@ -60,7 +60,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             // queried again.
             if (timeClockModeInfoList == null)
             {
-                timeClockModeInfoList = new List<TimeClockModeInfo>();
+                List<TimeClockModeInfo> modeInfoList = new List<TimeClockModeInfo>();
                 using (IDBProvider provider = DataAccessManager.NewReferenceInfoProvider("sel_TimeClockModeInfoAll", true))
                 {
                     IBelridorDataReader reader = provider.ExecuteReader();
@@ -74,10 +74,11 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                         // rows are skipped.
                         if (modeInfo != null)
                         {
-                            timeClockModeInfoList.Add(modeInfo);
+                            modeInfoList.Add(modeInfo);
                         }
                     }
                 }
+                timeClockModeInfoList = modeInfoList;
             }
             // Returns a new read-only wrapper over the same cached list.
             return timeClockModeInfoList.AsReadOnly();
