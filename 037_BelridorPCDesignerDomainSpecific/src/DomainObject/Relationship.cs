@@ -57,7 +57,8 @@ namespace Belridor.PCDesigner.DomainSpecificationParser.Spec.DomainObject
 
         public override int GetHashCode()
         {
-            return (Docs, AllowableTypes, Optional).GetHashCode();
+            int typesHash = unchecked(AllowableTypes?.Aggregate(17, (h, t) => h * 31 + (t?.GetHashCode() ?? 0)) ?? 0);
+            return (Docs, typesHash, Optional).GetHashCode();
         }
     }
 }
