@@ -1,7 +1,7 @@
 /*
  * Struct settings for the PCDesigner side. It holds renames keyed by lower-cased name, plus
  * NoPrefix and IsOptional name lists that are lower-cased and sorted on assignment. Equals
- * compares the rename map and NoPrefix.
+ * compares the rename map, NoPrefix and IsOptional.
  */
 using System;
 using System.Collections.Generic;
@@ -54,7 +54,8 @@ namespace Belridor.PCDesigner.DomainSpecificationParser.Spec.Struct
 
             return
                 Equal(renames, other.renames) &&
-                Equal(NoPrefix, other.NoPrefix);
+                Equal(NoPrefix, other.NoPrefix) &&
+                Equal(IsOptional, other.IsOptional);
         }
 
         public override bool Equals(object obj)
@@ -64,7 +65,7 @@ namespace Belridor.PCDesigner.DomainSpecificationParser.Spec.Struct
 
         public override int GetHashCode()
         {
-            return NoPrefix.GetHashCode();
+            return NoPrefix?.Aggregate(17, (h, s) => unchecked(h * 31 + (s?.GetHashCode() ?? 0))) ?? 0;
         }
     }
 }
