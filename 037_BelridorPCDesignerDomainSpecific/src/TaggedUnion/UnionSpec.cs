@@ -55,7 +55,7 @@ namespace Belridor.PCDesigner.DomainSpecificationParser.Spec.TaggedUnion
 
         public override int GetHashCode()
         {
-            return (Docs, OneOf).GetHashCode();
+            return Docs?.GetHashCode() ?? 0;
         }
     }
 }
