@@ -472,12 +472,12 @@ namespace Belridor.DeviceIP
 							if ( discoveredDeviceTag.DeviceTagInfo != null )
 							{
 								// A known tag that this device type may not use is also marked
-								// unrecognized, but it is still counted below if it is required.
+								// unrecognized, and it is not counted as a required tag.
 								if ( !discoveredDeviceTag.DeviceTagInfo.DevicesThatCanUseThisTag.Contains( discoveredDevice.DeviceTypeInfo ))
 								{
 									discoveredDevice.UnrecognizedDeviceTags.Add( discoveredDeviceTag );
 								}
-								if ( ( ( discoveredDeviceTag.DeviceTagInfo.MessagesThatRequireThisTag ) & ( MessageTypes.DiscoveryResponse ) ) > 0 )
+								else if ( ( ( discoveredDeviceTag.DeviceTagInfo.MessagesThatRequireThisTag ) & ( MessageTypes.DiscoveryResponse ) ) > 0 )
 								{
 									num3++;
 								}
