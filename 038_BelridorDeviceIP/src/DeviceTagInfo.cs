@@ -223,7 +223,7 @@ namespace Belridor.DeviceIP
 			{
 				if ( tempValue < this.NetworkMinValue || this.NetworkMaxValue < tempValue )
 				{
-					return string.Format( CultureInfo.InvariantCulture, Resources.ValueIsNotInRange, tempValue, this.MinValue, this.MaxValue );
+					return string.Format( CultureInfo.InvariantCulture, Resources.ValueIsNotInRange, tempValue, this.NetworkMinValue, this.NetworkMaxValue );
 				}
 			}
 			if ( validationType == ValidationType.UI )
