@@ -252,7 +252,7 @@ namespace Belridor.DeviceIP
         /// </summary>
         public bool HasUnrecognizedDeviceTags
         {
-            get { return unrecognizedDeviceTags != null; }
+            get { return unrecognizedDeviceTags != null && unrecognizedDeviceTags.Count > 0; }
         }
 
         /// <summary>
@@ -308,7 +308,7 @@ namespace Belridor.DeviceIP
             {
                 foreach (DiscoveredDeviceTag tag in this.discoveredDeviceTags.Values)
                 {
-                    if (tag.Name == GATE_ADDR_KEY)
+                    if (tag.Name == GATE_ADDR_KEY && !string.IsNullOrEmpty(tag.DisplayValue))
                     {
                         localNicDefaultGateway = IPAddress.Parse(tag.DisplayValue);
                     }
@@ -622,7 +622,7 @@ namespace Belridor.DeviceIP
             {
                 DiscoveredDevice other = obj as DiscoveredDevice;
 
-                if (other.DiscoveredDeviceTags["MACADDR"] != null && this.DiscoveredDeviceTags["MACADDR"] != null && other.DiscoveredDeviceTags["MACADDR"].Value != null && object.Equals(other.localNicIPAddress, this.localNicIPAddress) && other.DiscoveredDeviceTags["MACADDR"].Value.Equals(this.DiscoveredDeviceTags["MACADDR"].Value))
+                if (other.DiscoveredDeviceTags.ContainsKey("MACADDR") && this.DiscoveredDeviceTags.ContainsKey("MACADDR") && other.DiscoveredDeviceTags["MACADDR"] != null && this.DiscoveredDeviceTags["MACADDR"] != null && other.DiscoveredDeviceTags["MACADDR"].Value != null && object.Equals(other.localNicIPAddress, this.localNicIPAddress) && other.DiscoveredDeviceTags["MACADDR"].Value.Equals(this.DiscoveredDeviceTags["MACADDR"].Value))
                 {
                     isEqual = true;
                 }
@@ -639,7 +639,7 @@ namespace Belridor.DeviceIP
         {
             int hash = 13;
 
-            if (this.DiscoveredDeviceTags["MACADDR"] != null)
+            if (this.DiscoveredDeviceTags.ContainsKey("MACADDR") && this.DiscoveredDeviceTags["MACADDR"] != null)
             {
                 hash = (hash * 7) + this.DiscoveredDeviceTags["MACADDR"].Value.GetHashCode();
             }
@@ -702,6 +702,7 @@ namespace Belridor.DeviceIP
                     uint revision = 0U;
                     if (!uint.TryParse(splittedRevison[i], out revision))
                     {
+                        bool hasDigit = false;
                         foreach (char ch in splittedRevison[i].ToCharArray())
                         {
                             if (!char.IsNumber(ch))
@@ -710,6 +711,12 @@ namespace Belridor.DeviceIP
                             }
 
                             versionBuilder.Append(ch);
+                            hasDigit = true;
+                        }
+
+                        if (!hasDigit)
+                        {
+                            versionBuilder.Append('0');
                         }
                     }
                     else
