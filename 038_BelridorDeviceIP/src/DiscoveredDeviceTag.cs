@@ -301,7 +301,7 @@ namespace Belridor.DeviceIP
                 endIndex--;
             }
 
-            receivedTagData = tagString.Substring(startIndex, endIndex);
+            receivedTagData = tagString.Substring(startIndex, endIndex - startIndex + 1);
 
             int tagNameEndIndex = keyValueSeparator - 1;
 
@@ -312,7 +312,7 @@ namespace Belridor.DeviceIP
             }
 
             // Parse out the tagname.  Make sure it's trimmed of any whitespace.
-            this.name = tagString.Substring(startIndex, tagNameEndIndex).Trim();
+            this.name = tagString.Substring(startIndex, tagNameEndIndex - startIndex + 1).Trim();
 
             // If there was an '=' in the tag, strip out the tag value.  It shouldn't have any trailing whitespace.
             if (keyValueSeparator >= 0)
