@@ -301,10 +301,9 @@ namespace Belridor.DeviceIP
         {
             lock (this.refreshLockObject)
             {
-                // The list is rebuilt only while the device refresh button is enabled, that is,
-                // while an adapter with a usable address is selected and no discovery is in
-                // progress.
-                if (this.refreshDeviceListViewButton.Enabled)
+                // The list is rebuilt whenever the adapter refresh button is enabled, whether or
+                // not an adapter with a usable address is currently selected.
+                if (this.refreshNicListViewButton.Enabled)
                 {
                     this.RefreshNicListView();
                 }
@@ -329,6 +328,8 @@ namespace Belridor.DeviceIP
             {
                 this.deviceListView.Items.Clear();
                 this.refreshDeviceListViewButton.Enabled = false;
+                this.propertiesDataGridView.Visible = false;
+                this.updateDeviceButton.Visible = false;
             }                 
         }
 
@@ -537,7 +538,15 @@ namespace Belridor.DeviceIP
                     return x == null ? 0 : -1;
                 }
 
-                return string.Compare(((ListViewItem)x).SubItems[this.column].Text, ((ListViewItem)y).SubItems[this.column].Text, StringComparison.Ordinal);
+                var result = string.Compare(GetSubItemText(x, this.column), GetSubItemText(y, this.column), StringComparison.Ordinal);
+
+                return ((ListViewItem)x).ListView.Sorting == SortOrder.Descending ? -result : result;
+            }
+
+            private static string GetSubItemText(object item, int column)
+            {
+                var subItems = ((ListViewItem)item).SubItems;
+                return column < subItems.Count ? subItems[column].Text : string.Empty;
             }
         }
 
