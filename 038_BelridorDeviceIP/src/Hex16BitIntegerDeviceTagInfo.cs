@@ -115,7 +115,7 @@ namespace Belridor.DeviceIP
                 // The range check uses the network limits held by IntegerDeviceTagInfo.
                 if ((value < NetworkMinValue) || (NetworkMaxValue < value))
                 {
-                    return string.Format(CultureInfo.InvariantCulture, Resources.ValueIsNotInRange, value, MinValue, MaxValue);
+                    return string.Format(CultureInfo.InvariantCulture, Resources.ValueIsNotInRange, value, NetworkMinValue, NetworkMaxValue);
                 }
 
                 return string.Empty;
