@@ -115,7 +115,7 @@ namespace Belridor.DeviceIP
                 // display limits.
                 if ((value < NetworkMinValue) || (NetworkMaxValue < value))
                 {
-                    return string.Format(CultureInfo.InvariantCulture, Resources.ValueIsNotInRange, value, MinValue, MaxValue);
+                    return string.Format(CultureInfo.InvariantCulture, Resources.ValueIsNotInRange, value, NetworkMinValue, NetworkMaxValue);
                 }
 
                 return string.Empty;
