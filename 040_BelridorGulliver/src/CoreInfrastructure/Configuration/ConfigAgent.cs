@@ -221,7 +221,7 @@ namespace Belridor.Gulliver.CoreInfrastructure.Configuration
             {
                 path = configFilePathLocation;
             }
-            else if (!string.IsNullOrWhiteSpace(defaultConfigPath))
+            else if (!string.IsNullOrWhiteSpace(defaultConfigPath) && File.Exists(defaultConfigPath))
             {
                 path = defaultConfigPath;
                 configFileStatus = ConfigFileStatus.fileOK;
@@ -328,10 +328,12 @@ namespace Belridor.Gulliver.CoreInfrastructure.Configuration
                     // Encoding.Unicode writes UTF-16 little-endian with a byte order mark,
                     // whatever encoding the file had before.
                     settings.Encoding = System.Text.Encoding.Unicode;
-                    XmlWriter writer = XmlWriter.Create(configurationFilePath, settings);
-                    newDoc.WriteTo(writer);
-                    writer.Flush();
-                    writer.Close();
+                    using (XmlWriter writer = XmlWriter.Create(configurationFilePath, settings))
+                    {
+                        newDoc.WriteTo(writer);
+                        writer.Flush();
+                        writer.Close();
+                    }
                 }
                 catch (XmlException xmlException)
                 {
