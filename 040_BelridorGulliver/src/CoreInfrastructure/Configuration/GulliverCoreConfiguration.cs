@@ -614,8 +614,8 @@ namespace Belridor.Gulliver.CoreInfrastructure.Configuration
             {
                 // Reset sets the field back to null, so the next read loads and uniquifies the
                 // connection string again. A missing or empty key makes
-                // LoadProjectConnectionString throw, and the field is left holding that missing or
-                // empty value.
+                // LoadProjectConnectionString throw, and the field is left null so the next read
+                // tries again.
                 if (commonProjectConnectionString == null)
                 {
                     LoadProjectConnectionString();
@@ -1001,6 +1001,7 @@ namespace Belridor.Gulliver.CoreInfrastructure.Configuration
                     exceptionMessage = "The Project Connection String is missing from the configuration file.";
                 }
 
+                commonProjectConnectionString = null;
                 // The message comes from the localized strings, with an English fallback when the
                 // resource lookup fails. The exception propagates to whoever read
                 // ActualProjectConnectionString.
