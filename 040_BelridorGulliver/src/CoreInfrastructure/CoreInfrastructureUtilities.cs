@@ -187,9 +187,18 @@ namespace Belridor.Gulliver.CoreInfrastructure
             string oldDatabaseName = GetDatabaseFromConnectionString(oldConnectionString);
 
             string newDatabaseName = GetUniqueNameAppendedWithProcessIdAndTimeStamp(oldDatabaseName);
-            // Replace swaps every occurrence of the old name in the whole string, not only the
-            // Database value, so a server or user name containing the same text changes too.
-            return oldConnectionString.Replace(oldDatabaseName, newDatabaseName);
+            // Only the Database entry is changed; the other parts of the string keep their text.
+            string[] entries = oldConnectionString.Split(';');
+            for (int i = 0; i < entries.Length; i++)
+            {
+                string key = entries[i].Split('=')[0];
+                if (key.Equals("Database", System.StringComparison.CurrentCultureIgnoreCase))
+                {
+                    entries[i] = key + "=" + newDatabaseName;
+                }
+            }
+
+            return string.Join(";", entries);
         }
 
         /// <summary>
