@@ -48,7 +48,10 @@ namespace Belridor.Gulliver.CoreInfrastructure
 
             try
             {
-                currentUser = WindowsIdentity.GetCurrent().Name;
+                using (WindowsIdentity currentIdentity = WindowsIdentity.GetCurrent())
+                {
+                    currentUser = currentIdentity.Name;
+                }
                 bool hasFullControlPermission = false;
 
                 FileInfo fileInfo = new FileInfo(fileName);
@@ -60,7 +63,7 @@ namespace Belridor.Gulliver.CoreInfrastructure
                 {
                     // If current user is present and Permission is Full Control,
                     // no need to set Full control permission
-                    if (fileAccess.IdentityReference.Value.Equals(WindowsIdentity.GetCurrent().Name) 
+                    if (fileAccess.IdentityReference.Value.Equals(currentUser) 
                         && fileAccess.FileSystemRights == FileSystemRights.FullControl)
                     {
                         hasFullControlPermission = true;
