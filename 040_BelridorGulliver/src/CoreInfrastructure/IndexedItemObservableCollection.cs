@@ -1,8 +1,8 @@
 /*
  * Keeps a SortOrder on every item that follows its place in the collection. Added items are
- * numbered from the count, and removing an item moves every later item down by one before the
- * change event is raised, so listeners see the renumbered values. Replace, Move and Reset pass
- * through without renumbering.
+ * numbered by their place and move later items up, and removing an item moves every later item
+ * down by one before the change event is raised, so listeners see the renumbered values. Replace,
+ * Move and Reset pass through without renumbering.
  */
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -26,13 +26,19 @@ namespace Belridor.Gulliver.CoreInfrastructure
             {
                 if (e.NewItems != null && e.NewItems.Count > 0)
                 {
+                    int index = e.NewStartingIndex;
                     foreach (T item in e.NewItems)
                     {
-                        // Count already includes the new item when this runs, so the first item
-                        // added gets 1 and the third gets 3; an insert in the middle also takes
-                        // the count, not its index.
-                        item.SortOrder = Count;
+                        // The order is the item's position counted from 1, so the first item
+                        // added gets 1 and an insert in the middle takes its index plus one.
+                        item.SortOrder = index + 1;
                         itemsList.Add(item);
+                        index++;
+                    }
+                    // Items after the inserted ones move up by the number inserted.
+                    foreach (var later in this.Skip(index))
+                    {
+                        later.SortOrder += e.NewItems.Count;
                     }
                 }
             }
