@@ -28,6 +28,8 @@ namespace Belridor.Gulliver.CoreInfrastructure
         private readonly Action<T> processHandler;
         private readonly ThreadPriority threadPriority;
         private readonly CancellationTokenSource cancelTokenSource = new CancellationTokenSource();
+        private readonly object scaleLock = new object();
+        private bool workersStarted;
 
 
         public QueueProcessor(Action<T> processHandler,
@@ -53,7 +55,13 @@ namespace Belridor.Gulliver.CoreInfrastructure
         protected override void Run(params object[] args)
         {
             // Add workers to pop items off the queue and process
-            if (NumWorkers == 1)
+            int count;
+            lock (scaleLock)
+            {
+                workersStarted = true;
+                count = NumWorkers;
+            }
+            if (count == 1)
             {
                 var thread = new Thread(Process) { Priority = threadPriority };
                 thread.Start();
@@ -62,7 +70,7 @@ namespace Belridor.Gulliver.CoreInfrastructure
             {
                 // Tasks run on the thread pool, so threadPriority applies only to the
                 // single-worker thread.
-                for (int i = 0; i < NumWorkers; ++i)
+                for (int i = 0; i < count; ++i)
                     AddWorker();
             }
         }
@@ -155,13 +163,15 @@ namespace Belridor.Gulliver.CoreInfrastructure
                 if (AutoScaleUp)
                 {
                     // One worker is added per Enqueue: with two workers and three queued items a
-                    // third starts, and it starts at once, even before Start.
+                    // third is counted; it starts at once if Run has begun, otherwise Run starts it.
+                    lock (scaleLock)
                     if (port.Count > NumWorkers)
                     {
                         if (NumWorkers < MaxWorkers)
                         {
                             Log.LogInformation("Count: {Count} Workers: {Workers}; Scaling up.", port.Count, NumWorkers);
-                            AddWorker();
+                            if (workersStarted)
+                                AddWorker();
                             ++NumWorkers;
                         }
                         else
