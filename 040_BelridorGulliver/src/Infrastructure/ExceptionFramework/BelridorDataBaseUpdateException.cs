@@ -50,6 +50,18 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
             databaseUpdateErrorType = errorType;
         }
         /// <summary>
+        /// Constructor to restore the belridor database update exception from serialized data.
+        /// </summary>
+        /// <param name="info"></param>
+        /// <param name="context"></param>
+        protected BelridorDataBaseUpdateException(SerializationInfo info, StreamingContext context) : base(info, context)
+        {
+            if (info != null)
+            {
+                databaseUpdateErrorType = (DatabaseUpdateErrorType)info.GetValue(errorDescription, typeof(DatabaseUpdateErrorType));
+            }
+        }
+        /// <summary>
         /// Get error details which occurs while database update time.
         /// </summary>
         /// <param name="info"></param>
