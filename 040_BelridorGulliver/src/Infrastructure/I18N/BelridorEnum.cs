@@ -10,6 +10,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Globalization;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
@@ -42,11 +43,23 @@ namespace Belridor.Gulliver.Infrastructure.I18N
                 return false;
             }
 
-            long value = Convert.ToInt64(enumValue);
+            ulong value = GetUnsignedBits(enumValue);
             // Subtracting one clears the lowest set bit, so the AND is nonzero exactly when a
             // second bit remains. For 6 (110), 6 & 5 = 4 gives true; for 4 (100), 4 & 3 = 0 gives
             // false. Zero is excluded first and gives false.
             return value != 0 && (value & (value - 1)) != 0;
+        }
+
+        private static ulong GetUnsignedBits(Enum enumValue)
+        {
+            Type underlyingType = Enum.GetUnderlyingType(enumValue.GetType());
+            if (underlyingType == typeof(ulong))
+            {
+                return Convert.ToUInt64(enumValue, CultureInfo.InvariantCulture);
+            }
+            // Sign-extended to 64 bits, then cut back to the width of the underlying type.
+            ulong bits = unchecked((ulong)Convert.ToInt64(enumValue, CultureInfo.InvariantCulture));
+            return bits & (ulong.MaxValue >> (64 - 8 * Marshal.SizeOf(underlyingType)));
         }
 
 
@@ -279,7 +292,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
             else
             {
                 // this enum value is a bitwise combination value
-                ulong enumValueLong = Convert.ToUInt64(enumValue, CultureInfo.InvariantCulture);
+                ulong enumValueLong = GetUnsignedBits(enumValue);
                 // For example, 5 has bits 1 and 4 set, so the result is the text for 1, the
                 // separator, then the text for 4, such as 'A/C'. Bits are visited from lowest to
                 // highest, which fixes the order of the parts. A combination that has its own
@@ -303,10 +316,9 @@ namespace Belridor.Gulliver.Infrastructure.I18N
                         {
                             enumValueStringBuilder.Append(enumValueDescriptionSeperator);
                         }
-                        // Enum.Parse accepts the numeric text and returns that single bit as a
-                        // value of the same enum type. The recursion then looks it up as an
-                        // ordinary single value.
-                        enumValueStringBuilder.Append(GetValueStringInternal((Enum)Enum.Parse(enumType, currentPowerOfTwo.ToString(CultureInfo.InvariantCulture)), textFlavor, i18nInformationAttributeType, enumValueDescriptionSeperator, locale));
+                        // Enum.ToObject returns that single bit as a value of the same enum
+                        // type. The recursion then looks it up as an ordinary single value.
+                        enumValueStringBuilder.Append(GetValueStringInternal((Enum)Enum.ToObject(enumType, currentPowerOfTwo), textFlavor, i18nInformationAttributeType, enumValueDescriptionSeperator, locale));
                     }
                 }  // end for
 
@@ -339,7 +351,12 @@ namespace Belridor.Gulliver.Infrastructure.I18N
 
                     // Takes the first member named by the value's ToString() text, which for a
                     // defined single value is its field name.
-                    MemberInfo member = enumValue.GetType().GetMember(enumValue.ToString())[0];
+                    MemberInfo[] members = enumValue.GetType().GetMember(enumValue.ToString());
+                    if (members.Length == 0)
+                    {
+                        return null;
+                    }
+                    MemberInfo member = members[0];
 
                     // The standard attribute type, or any type derived from it, is served by the
                     // flavor-aware lookup on the standard attribute; the derived type itself is
