@@ -32,7 +32,8 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         {
             // The unlocked check keeps the common path free of the lock. The second check inside
             // the lock stops two racing threads from each building an instance.
-            if (cachedInstance == null)
+            IBelridorI18NReaderInstance instance = cachedInstance;
+            if (instance == null)
             {
                 lock (cacheLock)
                 {
@@ -41,10 +42,11 @@ namespace Belridor.Gulliver.Infrastructure.I18N
                         // The instance receives this reader so it can call ReplaceTokens.
                         cachedInstance = new BelridorI18NReaderInstanceImplementation(this);
                     }
+                    instance = cachedInstance;
                 }
             }
 
-            return cachedInstance;
+            return instance;
         }
         
         public string ReplaceTokens(string stringWithTokens, params object[] tokenReplacementValues)
@@ -71,7 +73,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
                 }
 
                 // get the end index of the token (tokens END in the traditional sense: end).  look for the ending bracket from just after the starting bracket forward
-                int tokenEndIndex = stringWithTokens.IndexOf("@$", tokenStartIndex);
+                int tokenEndIndex = stringWithTokens.IndexOf("@$", tokenStartIndex + 2);
                 if (tokenEndIndex < 0)
                 {
                     // Messages are formatted in en-US, LCID 1033, whatever the user's culture.
@@ -114,7 +116,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
 
                 // now we know that we have a valid token.  Search through the existing tokens.  If we have 1 other of the same description, make sure the indexes are the same
                 // if we have an equal numerical index to a different token, make sure it has the same description
-                for (int idx = 0; idx < tokenReplacementKVPs.Count; idx++)
+                foreach (int idx in tokenReplacementKVPs.Keys)
                 {
                     if (idx != index)
                     {
@@ -170,8 +172,9 @@ namespace Belridor.Gulliver.Infrastructure.I18N
             foreach (KeyValuePair<int, string> kvp in tokenReplacementKVPs)
             {
                 // For example, 'Moved $@00|QTY@$ to $@01|BIN@$' with values 3 and 'B7' becomes
-                // 'Moved 3 to B7'. Each value is turned into text by its own ToString.
-                string value = tokenReplacementValues[kvp.Key].ToString();
+                // 'Moved 3 to B7'. Each value is turned into text by its own ToString; a null
+                // value gives empty text.
+                string value = (tokenReplacementValues[kvp.Key] ?? string.Empty).ToString();
                 // because we are executing a regular expression, we must put double $ to reference a single dollar along side $1 references
                 value = value.Replace("$", "$$");
                 // The token text is escaped so it matches literally, and every occurrence is
