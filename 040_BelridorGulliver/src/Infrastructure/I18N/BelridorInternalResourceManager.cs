@@ -64,9 +64,12 @@ namespace Belridor.Gulliver.Infrastructure.I18N
                     
             // Keyed by LCID. createIfNotExists and tryParents are ignored because the walk through
             // parent cultures happens in the file search.
-            if (_resourceSets.ContainsKey(culture.LCID))
+            lock (_resourceLock)
             {
-                return _resourceSets[culture.LCID];
+                if (_resourceSets.ContainsKey(culture.LCID))
+                {
+                    return _resourceSets[culture.LCID];
+                }
             }
 
             lock (_resourceLock)
