@@ -97,11 +97,13 @@ namespace Dialogs.MaskValueDialog
 
         /// <summary>
         /// Runs the NO handler so the form is in edit mode, with focus on the value box, when it
-        /// comes to the front.
+        /// comes to the front. Coming to the front is no answer, so the status is kept.
         /// </summary>
         private void MaskValueDialog_Activated(object sender, EventArgs e)
         {
+            STATUS keptStatus = status;
             NoButton.PerformClick();
+            status = keptStatus;
         }
 
         private void OkButton_Click(object sender, EventArgs e)
