@@ -16,12 +16,12 @@ namespace Belridor.Services.Core.LAPFramework
         public override string ToString()
         {
             string temp = string.Empty;
-            // Any exception, such as a null NetworkInterfaces list hit in the loop, is swallowed
+            // A null NetworkInterfaces list is treated as empty; any other exception is swallowed
             // and an empty string is returned.
             try
             {
                  StringBuilder sb = new StringBuilder();
-                foreach (NetworkInterface item in NetworkInterfaces)
+                foreach (NetworkInterface item in NetworkInterfaces ?? new List<NetworkInterface>())
                 {
                     sb.AppendLine(item.ToString());
                 }
