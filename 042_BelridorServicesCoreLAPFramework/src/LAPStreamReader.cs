@@ -84,7 +84,7 @@ namespace Belridor.Services.Core.LAPFramework
                 remoteServerIPAddress, requestInJSON);
 
             // Write the Json line we send out.
-            byte[] requestInByteArray = Encoding.ASCII.GetBytes(string.Format("{0}{1}", requestInJSON,
+            byte[] requestInByteArray = Encoding.UTF8.GetBytes(string.Format("{0}{1}", requestInJSON,
                 "\r\n"));
             // Writes straight to BaseStream rather than through a writer, so nothing else buffers
             // the line.
@@ -135,7 +135,7 @@ namespace Belridor.Services.Core.LAPFramework
                 requestInJSON);
 
             // Write the Json line we send out.
-            byte[] requestInByteArray = Encoding.ASCII.GetBytes(string.Format("{0}{1}", requestInJSON,
+            byte[] requestInByteArray = Encoding.UTF8.GetBytes(string.Format("{0}{1}", requestInJSON,
                 "\r\n"));
             // Only writes; the reply must still be read with GetResponse.
             return this.BaseStream.WriteAsync(requestInByteArray, 0, requestInByteArray.Length);
@@ -151,7 +151,7 @@ namespace Belridor.Services.Core.LAPFramework
             System.Threading.CancellationToken cancellationToken)
         {
             Log.LogInformation("Sending request to server {IpAddress} : {Request}", remoteServerIPAddress, requestInJSON);
-            byte[] requestInByteArray = Encoding.ASCII.GetBytes(string.Format("{0}{1}", requestInJSON,
+            byte[] requestInByteArray = Encoding.UTF8.GetBytes(string.Format("{0}{1}", requestInJSON,
                 "\r\n"));
             // Same as the overload above, except that the token can cancel the pending write.
             return this.BaseStream.WriteAsync(requestInByteArray, 0, requestInByteArray.Length, cancellationToken);
