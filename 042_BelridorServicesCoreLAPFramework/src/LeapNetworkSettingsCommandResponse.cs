@@ -69,7 +69,8 @@ namespace Belridor.Services.Core.LAPFramework
 		 (SubnetMask is null || networkSettingCommandResponse?.Body?.NetworkInterface?.IPv4Properties?.SubnetMask == SubnetMask) &&
 		 (Gateway is null || networkSettingCommandResponse?.Body?.NetworkInterface?.IPv4Properties?.Gateway == Gateway) &&
 		 (DNS1 is null || networkSettingCommandResponse?.Body?.NetworkInterface?.IPv4Properties?.DNS1 == DNS1) &&
-		 (DNS2 is null || networkSettingCommandResponse?.Body?.NetworkInterface?.IPv4Properties?.DNS2 == DNS2);
+		 (DNS2 is null || networkSettingCommandResponse?.Body?.NetworkInterface?.IPv4Properties?.DNS2 == DNS2) &&
+		 (DNS3 is null || networkSettingCommandResponse?.Body?.NetworkInterface?.IPv4Properties?.DNS3 == DNS3);
 
 		public override string ToString() => $"Type: {Type} IP: {IP}";
 	}
