@@ -133,7 +133,7 @@ namespace Belridor.Services.Core.LAPFramework
         {
             var header = new Header(HttpStatusCode.OK.ToString());
             var body = new Body(
-                CommandType.Authenticate,
+                CommandType.FetchCertificate,
                 new FetchVueCertificateResponseParameters(vueCertificateData, trustCertificateData));
 
             return new LapRequestOrResponse(header, body);
@@ -146,7 +146,7 @@ namespace Belridor.Services.Core.LAPFramework
         {
             var header = new Header(HttpStatusCode.OK.ToString());
             var body = new Body(
-                CommandType.Authenticate,
+                CommandType.FetchCertificate,
                 new FetchVueCertificateResponseParameters(vueCertificateData));
 
             return new LapRequestOrResponse(header, body);
