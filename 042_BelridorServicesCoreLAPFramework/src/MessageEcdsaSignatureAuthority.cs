@@ -102,9 +102,8 @@ namespace Belridor.Services.Core.LAPFramework
                 Log.LogDebug("Creating signature of the message: {Message}", message);
                 // The import yields a CNG key handle, which is disposed when the block ends.
                 using (var privateKeyParameters = CngKey.Import(privateKey, CngKeyBlobFormat.Pkcs8PrivateBlob))
+                using (var securityAlgorithm = new ECDsaCng(privateKeyParameters))
                 {
-                    var securityAlgorithm = new ECDsaCng(privateKeyParameters);
-
                     byte[] hash;
                     using (var generator = GetHashGenerator())
                     {
