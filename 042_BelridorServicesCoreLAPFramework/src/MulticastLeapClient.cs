@@ -173,15 +173,22 @@ namespace Belridor.Services.Core.LAPFramework
                             cancellationToken.ThrowIfCancellationRequested();
                         }
 
-                        cancellationToken.ThrowIfCancellationRequested();
-                        // Leaves the multicast group joined in CreateSocketOnLocalPort, naming the
-                        // same bound local address.
-                        socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.DropMembership, new MulticastOption(MulticastEndPoint.Address, ((IPEndPoint)socket.LocalEndPoint).Address));
+                        try
+                        {
+                            cancellationToken.ThrowIfCancellationRequested();
+                            // Leaves the multicast group joined in CreateSocketOnLocalPort, naming the
+                            // same bound local address.
+                            socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.DropMembership, new MulticastOption(MulticastEndPoint.Address, ((IPEndPoint)socket.LocalEndPoint).Address));
 
-                        cancellationToken.ThrowIfCancellationRequested();
-                        // Reads whatever Response the receive callback wrote last; the thread has
-                        // finished by the time control reaches here.
-                        responseReceived = ValidateResponse(receivedData);
+                            cancellationToken.ThrowIfCancellationRequested();
+                            // Reads whatever Response the receive callback wrote last; the thread has
+                            // finished by the time control reaches here.
+                            responseReceived = ValidateResponse(receivedData);
+                        }
+                        finally
+                        {
+                            receivedData.Dispose();
+                        }
                     }
                 }
             }
@@ -250,6 +257,7 @@ namespace Belridor.Services.Core.LAPFramework
         {
             var receiveCompleteEventObject = (ReceiveThreadData)data;
             var asyncResultWaitHandles = new List<WaitHandle>();
+            IAsyncResult pendingReceive = null;
             // The deadline is wall-clock time: 3000 ms after the thread starts.
             var retryEndTime = DateTime.Now.AddMilliseconds(receiveCompleteEventObject.Timeout);
 
@@ -257,17 +265,26 @@ namespace Belridor.Services.Core.LAPFramework
             // is set.
             while ((DateTime.Compare(DateTime.Now, retryEndTime) <= 0) && !receiveCompleteEventObject.ResponseReceivedEvent.WaitOne(0, false))
             {
-                // Each pass that finds bytes waiting starts a new asynchronous receive and records
-                // its wait handle for the final wait.
-                if (receiveCompleteEventObject.Socket.Available > 0) // Is there data to read?
+                try
                 {
-                    // Async receive
-                    var responseThreadBuffer = new ResponseThreadBuffer(ResponseBufferSize, receiveCompleteEventObject);
-                    // The buffer object carries both the byte array and the shared
-                    // ReceiveThreadData, so the static callback can find the socket and store the
-                    // reply.
-                    var asyncResult = receiveCompleteEventObject.Socket.BeginReceive(responseThreadBuffer.Buffer, 0, responseThreadBuffer.BufferSize, SocketFlags.None, ProcessReceivedMcleapData, responseThreadBuffer);
-                    asyncResultWaitHandles.Add(asyncResult.AsyncWaitHandle);
+                    // Each pass that finds bytes waiting, with no earlier receive still pending,
+                    // starts a new asynchronous receive and records its wait handle for the final wait.
+                    if ((pendingReceive == null || pendingReceive.IsCompleted) && receiveCompleteEventObject.Socket.Available > 0) // Is there data to read?
+                    {
+                        // Async receive
+                        var responseThreadBuffer = new ResponseThreadBuffer(ResponseBufferSize, receiveCompleteEventObject);
+                        // The buffer object carries both the byte array and the shared
+                        // ReceiveThreadData, so the static callback can find the socket and store the
+                        // reply.
+                        var asyncResult = receiveCompleteEventObject.Socket.BeginReceive(responseThreadBuffer.Buffer, 0, responseThreadBuffer.BufferSize, SocketFlags.None, ProcessReceivedMcleapData, responseThreadBuffer);
+                        pendingReceive = asyncResult;
+                        asyncResultWaitHandles.Add(asyncResult.AsyncWaitHandle);
+                    }
+                }
+                catch (ObjectDisposedException)
+                {
+                    // The socket was closed when the push ended; stop polling.
+                    break;
                 }
                 Thread.Sleep(ResponseThreadSleepTime); // Some delay to prevent thread hog
             }
@@ -310,6 +327,10 @@ namespace Belridor.Services.Core.LAPFramework
             {
                 // If the _socket is no longer available for reading due to some reason we just to not read new data.
                 Log.LogError(ex, "Error while receiving multi-cast response.");
+            }
+            catch (ObjectDisposedException)
+            {
+                // The socket was closed when the push ended; nothing more to read.
             }
         }
 
