@@ -34,7 +34,7 @@ namespace Belridor.PCDesigner.SystemSync.ButtonGroupSync
         internal static void Create(StagedButtonGroup stagedButtonGroup, IDomainObjectLoader domainObjectLoader, IDiagnosticCollector diagnosticCollector)
         {
             ButtonGroup buttonGroup = CreateDomainObject(stagedButtonGroup, domainObjectLoader, diagnosticCollector);
-            // A null result means the lookup failed and an error is already recorded, so no
+            // A null result means the lookup or id update failed and an error is already recorded, so no
             // properties are applied.
             if (buttonGroup != null)
             {
@@ -73,9 +73,10 @@ namespace Belridor.PCDesigner.SystemSync.ButtonGroupSync
             {
                 diagnosticCollector.AddNonRecoverableError(
                     new DomainObjectCreationError(stagedButtonGroup, ObjectType.ButtonGroup, ex.Message));
+                domainObject = null;
             }
-            // If UpdateDomainObject threw, the group found earlier is still returned, so Create
-            // goes on to set its properties after the creation error is recorded.
+            // If any step threw, null is returned, so Create sets no properties after the
+            // creation error is recorded.
             return domainObject;
         }
 
