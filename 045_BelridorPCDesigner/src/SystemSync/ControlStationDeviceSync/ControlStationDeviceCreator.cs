@@ -74,8 +74,9 @@ internal static class ControlStationDeviceCreator
         }
         catch (Exception ex)
         {
-            // csd keeps any value set before the throw, so if the stamping step fails, the new
-            // device is still returned and its properties are still applied.
+            // csd is cleared on any failure, so if the stamping step fails, the new device is
+            // not returned and its properties are not applied.
+            csd = null;
             diagnosticCollector.AddNonRecoverableError(
                     new DomainObjectCreationError(stagedControlStationDevice, ObjectType.ControlStationDevice, ex.Message)
                 );
