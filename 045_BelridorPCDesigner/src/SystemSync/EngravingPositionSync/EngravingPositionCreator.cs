@@ -62,10 +62,11 @@ namespace Belridor.PCDesigner.SystemSync.EngravingPositionSync
             catch (System.Exception ex)
             {
                 diagnosticCollector.AddNonRecoverableError(new DomainObjectCreationError(stagedEngravingPosition, ObjectType.EngravingPosition, ex.Message));
+                engravingPosition = null;
             }
 
-            // A non-null return does not prove success: if UpdateDomainObject threw, the position
-            // is still returned and Create goes on to set its properties.
+            // Any failure above, including in UpdateDomainObject, returns null, so Create does not
+            // go on to set properties.
             return engravingPosition;
         }
         private static void UpdateProperties(StagedEngravingPosition stagedEngravingPosition, IDiagnosticCollector diagnosticCollector, EngravingPosition engravingPosition)
