@@ -53,6 +53,9 @@ internal sealed class EngravingPositionPropertySetter
 
     private void SetName()
     {
+        if (string.IsNullOrEmpty(stagedEngravingPosition.Name))
+            return;
+
         try
         {
             engravingPosition.Name = stagedEngravingPosition.Name;
