@@ -150,7 +150,7 @@ internal class MaxDevicesOnLinkAutoFix : Remedy
                         {
                             // Every sibling is added to UnassignedLinkNodes, so the success
                             // message names the whole group.
-                            devicesManaged = UnassignLinkNode(station.LinkNodeToCommunicationsMasterDevice);
+                            devicesManaged |= UnassignLinkNode(station.LinkNodeToCommunicationsMasterDevice);
                         }
 
                         break;
