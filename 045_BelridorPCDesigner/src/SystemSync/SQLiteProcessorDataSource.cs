@@ -80,7 +80,7 @@ public class SQLiteProcessorDataSource(SQLiteConnection sqliteConnection) : IPro
     {
         try
         {
-            var command = _connection.CreateCommand();
+            using var command = _connection.CreateCommand();
             command.CommandText = query;
 
             return command.ExecuteReader();
