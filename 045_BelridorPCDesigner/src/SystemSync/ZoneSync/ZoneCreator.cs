@@ -50,6 +50,7 @@ static class ZoneCreator
         // Looked up before the try, so an exception while finding the parent area is not turned
         // into a diagnostic here.
         var zoneParent = ObjectSyncHelper.GetParentArea(stagedZone.ParentId, domainObjectLoader, diagnosticCollector);
+        var creationErrorHandled = false;
         try
         {
             // An existing object with this id is reused; if the fetch yields nothing or something
@@ -66,12 +67,13 @@ static class ZoneCreator
                 {
                     // A rule failure from AddNewZone is handled inside the dispatcher callback, so
                     // it never reaches the outer catch and zone stays null.
+                    creationErrorHandled = true;
                     HandleZoneCreationException(zoneParent, stagedZone, ex, diagnosticCollector, domainObjectLoader,
                         stagedObjectsRepository);
                 }
             });
 
-            if (zone == null)
+            if (zone == null && !creationErrorHandled)
             {
                 throw new BelridorException("Failed to create new " + ObjectType.Zone + " DO");
             }
