@@ -26,7 +26,8 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Behaviours
                 TraversalRequest request = new TraversalRequest(FocusNavigationDirection.Next);
                 request.Wrapped = true;
                 // If focus cannot move, Enter is left unhandled and keeps its normal effect.
-                if (AssociatedObject.MoveFocus(request))
+                UIElement focused = e.OriginalSource as UIElement ?? AssociatedObject;
+                if (focused.MoveFocus(request))
                 {
                     //Disables the enter key(default behviour) and triggers the 
                     //focus to the next focusable element in the visual tree.
