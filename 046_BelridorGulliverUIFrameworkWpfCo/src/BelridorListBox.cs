@@ -109,7 +109,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
         /// </summary>
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            // Moves are one item at a time, and base.OnKeyDown is not called for any key.
+            // Moves are one item at a time, and keys other than Left and Right go to base.OnKeyDown.
             const int itemIndexRange = 1;
             if (e.Key == Key.Right && SelectedIndex > -1)    // to go right in a list
             {
@@ -130,7 +130,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
                     for (int itemIndexToCheck = SelectedIndex + itemIndex; itemIndexToCheck < Items.Count; itemIndexToCheck++)
                     {
                         itemToNavigateTo = ItemContainerGenerator.ContainerFromIndex(itemIndexToCheck) as ListBoxItem;
-                        if (IsValidListBoxItem(itemToNavigateTo, itemIndexToCheck))
+                        if (itemToNavigateTo != null && IsValidListBoxItem(itemToNavigateTo, itemIndexToCheck))
                         {
                             break;
                         }
@@ -166,14 +166,16 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
                     for (int itemIndexToCheck = SelectedIndex - 1; itemIndexToCheck >= 0; itemIndexToCheck--)
                     {
                         itemToNavigateTo = ItemContainerGenerator.ContainerFromIndex(itemIndexToCheck) as ListBoxItem;
-                        if (IsValidListBoxItem(itemToNavigateTo, itemIndexToCheck))
+                        if (itemToNavigateTo != null && IsValidListBoxItem(itemToNavigateTo, itemIndexToCheck))
                         {
                             break;
                         }
                     }
                 }
                 e.Handled = true;
+                return;
             }
+            base.OnKeyDown(e);
         }
 
         /// <summary>
@@ -196,9 +198,8 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             {
                 foreach (CollectionViewGroup collectionViewGroupName in ((CollectionView)Items).Groups)
                 {
-                    // Finds the group by SelectedValue, which is the selected item itself unless
-                    // SelectedValuePath is set.
-                    if (collectionViewGroupName.Items.Contains(SelectedValue))
+                    // Finds the group that holds the selected item.
+                    if (collectionViewGroupName.Items.Contains(SelectedItem))
                     {
                         switch (keyPressed)
                         {
