@@ -37,14 +37,14 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
 		/// Radius of every corner arc; each straight edge is shortened by twice this value.
 		/// </summary>
 		public static readonly DependencyProperty CornerRadiusProperty =
-			DependencyProperty.Register("CornerRadius", typeof(int), typeof(BubbleContentControl), new PropertyMetadata(null));
+			DependencyProperty.Register("CornerRadius", typeof(int), typeof(BubbleContentControl), new PropertyMetadata(0));
 
 		/// <summary>
 		/// Depth of the pointer out from the body edge; its base spans twice this depth plus twice
 		/// the shadow width of the path being drawn.
 		/// </summary>
 		public static readonly DependencyProperty LeaderSizeProperty =
-			DependencyProperty.Register("LeaderSize", typeof(int), typeof(BubbleContentControl), new PropertyMetadata(null));
+			DependencyProperty.Register("LeaderSize", typeof(int), typeof(BubbleContentControl), new PropertyMetadata(0));
 
 		/// <summary>
 		/// Offset of the pointer base along its edge. On top and bottom edges it counts from the
@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
 		/// with no corner radius added.
 		/// </summary>
 		public static readonly DependencyProperty LeaderTopProperty =
-			DependencyProperty.Register("LeaderTop", typeof(int), typeof(BubbleContentControl), new PropertyMetadata(null));
+			DependencyProperty.Register("LeaderTop", typeof(int), typeof(BubbleContentControl), new PropertyMetadata(0));
 
 		/// <summary>
 		/// Only this property has a change callback, so setting it redraws at once; the other
