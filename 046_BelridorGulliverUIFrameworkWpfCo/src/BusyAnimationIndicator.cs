@@ -124,6 +124,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
 				if (instance.callCount == 0)
 				{
 					instance.CloseBusyAnimationWindow();
+					instance.syncState.Dispose();
 					instance = null;
 				}
 				else
@@ -189,6 +190,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
 			catch (Exception e)
 			{
 				Log.LogError(e);
+				syncState.Set();
 			}
 		}
 		/// <summary>
@@ -200,7 +202,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
 			setShowForPopup = false;
 			// Close is run on the overlay's own thread through its dispatcher, since a WPF window
 			// can only be used from the thread that created it.
-			busyAnimationWindow.Dispatcher.Invoke(new Action(() => busyAnimationWindow.Close()));
+			busyAnimationWindow?.Dispatcher.Invoke(new Action(() => busyAnimationWindow.Close()));
 		}
 		/// <summary>
 		/// Logger Name.
