@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             TextBox PART_EditableTextBox = (TextBox)cbo.Template.FindName("PART_EditableTextBox", cbo);
             // If the combobox is open and its PART_EditableTextBox raised focus ,
             // we need to close its drop down to better show editing.
-            if (cbo.IsDropDownOpen && PART_EditableTextBox.IsFocused)
+            if (cbo.IsDropDownOpen && PART_EditableTextBox != null && PART_EditableTextBox.IsFocused)
             {
                 // GotFocus bubbles up from descendants, so this handler also runs when another
                 // child of the combo takes focus. The IsFocused test limits closing to the case
