@@ -82,6 +82,13 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
 
 
 
+            var existing = GetPropertyChangeNotifier(depObj);
+            if (existing != null)
+            {
+                existing.ValueChanged -= OnCommandParameterChanged;
+                depObj.ClearValue(PropertyChangeNotifierProperty);
+            }
+
             // Only a change to true creates a notifier; each such change creates a new one and
             // replaces the one stored on the element.
             if ((bool)e.NewValue == true)
