@@ -620,7 +620,10 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
                 // region holds.
                 foreach (var viewComposer in viewComposersAndLoadInBackground.Keys.OfType<ViewComposer>())
                 {
-                    regionManager.Regions[regionName].Deactivate(viewComposer.View);
+                    if (viewComposer.View != null && regionManager.Regions[regionName].Views.Contains(viewComposer.View))
+                    {
+                        regionManager.Regions[regionName].Deactivate(viewComposer.View);
+                    }
                 }
             }
         }
