@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Converters
 
             }
 
-            return false;
+            return value[0] as string ?? string.Empty;
 
         }
 
