@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Converters
                 double ratio = values[4].ExtractDouble();
                 if (!double.IsNaN(ratio) && ratio > 0)
                 {
-                    percentage = (maxVal - minVal) * ratio;
+                    percentage = minVal + (maxVal - minVal) * ratio;
                 }
             }
             // An empty or inverted range counts as a full turn. The fraction is not clamped, so
