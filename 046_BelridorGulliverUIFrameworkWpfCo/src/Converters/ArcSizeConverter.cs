@@ -22,7 +22,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Converters
             if (value is double && (double)value > 0)
                 return new Size((double)value / 2, (double)value / 2);
 
-            return new Point(); //Default value
+            return new Size(); //Default value
         }
 
         /// <summary>
