@@ -31,7 +31,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Converters
                 double ratio = values[3].ExtractDouble();
                 if (!double.IsNaN(ratio) && ratio > 0)
                 {
-                    percentage = (maxVal - minVal) * ratio;
+                    percentage = minVal + (maxVal - minVal) * ratio;
                 }
             }
             double runningPercentage =  maxVal <= minVal ? 1 : (percentage - minVal) / (maxVal - minVal);
