@@ -22,11 +22,10 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Converters
         {
             DateTime currentTime = new DateTime();
 
-            object output = new object();
+            object output = null;
 
             // The value is parsed from its current-culture text, so a DateTime input keeps only
-            // what its ToString shows; null or unparsable input returns the bare object created
-            // above.
+            // what its ToString shows; null or unparsable input returns null.
             if (value != null && DateTime.TryParse(value.ToString(), out currentTime))
             {
                     output = DateTime.SpecifyKind(currentTime,DateTimeKind.Utc).ToLocalTime();
