@@ -383,7 +383,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             // default input.
             if (parameter == null || parameter is T)
             {
-                this.Execute((T) parameter);
+                this.Execute(parameter == null ? default(T) : (T) parameter);
             }
         }
 
