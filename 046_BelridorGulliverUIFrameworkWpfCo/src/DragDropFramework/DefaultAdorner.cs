@@ -52,6 +52,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework
                 Width = adornerElement.RenderSize.Width,
                 Height = adornerElement.RenderSize.Height,
                 Fill = brush,
+                Opacity = opacity,
             };
         }
 
