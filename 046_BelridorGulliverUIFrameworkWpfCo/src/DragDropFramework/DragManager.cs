@@ -135,11 +135,18 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework
                 {
                     // The handlers belong to the shared Instance, so every source control feeds
                     // the same drag state.
+                    dropTarget.PreviewMouseLeftButtonDown -= Instance.DragSource_PreviewMouseLeftButtonDown;
+                    dropTarget.PreviewMouseLeftButtonUp -= Instance.DragSource_PreviewMouseLeftButtonUp;
+                    dropTarget.PreviewMouseMove -= Instance.DragSource_PreviewMouseMove;
                     dropTarget.PreviewMouseLeftButtonDown += Instance.DragSource_PreviewMouseLeftButtonDown;
                     dropTarget.PreviewMouseLeftButtonUp += Instance.DragSource_PreviewMouseLeftButtonUp;
                     dropTarget.PreviewMouseMove += Instance.DragSource_PreviewMouseMove;
                     return;
                 }
+
+                dropTarget.PreviewMouseLeftButtonDown -= Instance.DragSource_PreviewMouseLeftButtonDown;
+                dropTarget.PreviewMouseLeftButtonUp -= Instance.DragSource_PreviewMouseLeftButtonUp;
+                dropTarget.PreviewMouseMove -= Instance.DragSource_PreviewMouseMove;
 
                 #region Remove Adorner
                 // Clearing the value removes any adorner still shown for the current source from
@@ -242,11 +249,12 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework
                         }
                     }
                 } 
+                UnloadedFrameworkElementCollection.Remove(hashCode);
             }
         }
 
         /// <summary>
-        /// Keyed by GetHashCode of the unloaded container; entries stay here after the element is
+        /// Keyed by GetHashCode of the unloaded container; entries are removed when the element is
         /// loaded again.
         /// </summary>
         private static Dictionary<int, DragDropItemContainer<IDragSource>> unloadedFrameworkElementCollection;
