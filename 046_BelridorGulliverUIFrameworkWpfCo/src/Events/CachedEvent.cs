@@ -48,12 +48,12 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Events
         {
             if (!HasSubscribers) return;
 
-            foreach (var item in cache)
+            while (cache.Count > 0)
             {
+                var item = cache[0];
+                cache.RemoveAt(0);
                 base.Publish(item);
             }
-
-            cache.Clear();
         }
     }
 }
