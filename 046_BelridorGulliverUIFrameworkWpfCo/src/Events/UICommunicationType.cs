@@ -66,11 +66,14 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Events
         {
             // GetField searches only public static fields declared on UICommunicationType itself.
             // A name with no such field, including the three members declared as auto-properties,
-            // gives a null FieldInfo, and the chained GetValue call then throws
+            // gives a null FieldInfo, and the lookup then falls back to the public static
+            // properties; a name matching neither makes the chained GetValue call throw
             // NullReferenceException; a null value makes GetField throw ArgumentNullException.
             // GetValue receives null because the fields are static, and the cast succeeds because
             // every public static field here holds a UICommunicationType.
-            return (UICommunicationType)typeof(UICommunicationType).GetField(value, BindingFlags.Public | BindingFlags.Static).GetValue(null);
+            FieldInfo field = typeof(UICommunicationType).GetField(value, BindingFlags.Public | BindingFlags.Static);
+            if (field != null) return (UICommunicationType)field.GetValue(null);
+            return (UICommunicationType)typeof(UICommunicationType).GetProperty(value, BindingFlags.Public | BindingFlags.Static).GetValue(null);
         }
 
         /// <summary>
@@ -153,7 +156,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Events
             // An auto-property with an initializer, which runs once during type initialization, so
             // every read returns the same instance. The compiler captures the property name
             // "SaveAsNewDesignOption" as the instance's name. Because this member is a property
-            // and not a field, Parse does not reach it.
+            // and not a field, Parse reaches it through its property fallback.
             get; 
         } = new UICommunicationType();
 
@@ -550,8 +553,8 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Events
         public static UICommunicationType NotificationBannerHideShow
         {
             // Like SaveAsNewDesignOption, this get-only property returns one instance created at
-            // type initialization and named "NotificationBannerHideShow", and Parse cannot find it
-            // by that name because GetField does not look at properties.
+            // type initialization and named "NotificationBannerHideShow", and Parse finds it
+            // by that name through its property fallback after GetField finds no field.
             get; 
         } = new UICommunicationType();
 
@@ -561,7 +564,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Events
         public static UICommunicationType NotificationCenterHideShow
         {
             // Same pattern: one instance named "NotificationCenterHideShow", readable through the
-            // property but outside Parse's reach.
+            // property and found by Parse's property fallback.
             get; 
         } = new UICommunicationType();
 
