@@ -304,25 +304,28 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Events
             // A recipient with no tracker has no change handlers, so nothing is done.
             if (this.trackers.TryGetValue(subscriber, out var entry))
             {
-                // Unsubscribe all property changed events. We clear after enumerating
-                // because we can't modify the dictionary during enumeration.
-                foreach (var subscription in entry.PropertyHandlers)
+                lock (entry.SyncRoot)
                 {
-                    // Each stored wrapper is detached from the source held in its key, releasing
-                    // the source's reference to the wrapper and, through its closure, to action.
-                    subscription.Key.Source.PropertyChanged -= subscription.Value;
-                }
-                entry.PropertyHandlers.Clear();
+                    // Unsubscribe all property changed events. We clear after enumerating
+                    // because we can't modify the dictionary during enumeration.
+                    foreach (var subscription in entry.PropertyHandlers)
+                    {
+                        // Each stored wrapper is detached from the source held in its key, releasing
+                        // the source's reference to the wrapper and, through its closure, to action.
+                        subscription.Key.Source.PropertyChanged -= subscription.Value;
+                    }
+                    entry.PropertyHandlers.Clear();
 
-                // Unsubscribe all collection changed events
-                foreach (var subscription in entry.CollectionHandlers)
-                {
-                    subscription.Key.Source.CollectionChanged -= subscription.Value;
+                    // Unsubscribe all collection changed events
+                    foreach (var subscription in entry.CollectionHandlers)
+                    {
+                        subscription.Key.Source.CollectionChanged -= subscription.Value;
+                    }
+                    entry.CollectionHandlers.Clear();
+                    // Removing the entry lets a later subscribe for the same recipient start with a
+                    // fresh tracker.
+                    trackers.Remove(subscriber);
                 }
-                entry.CollectionHandlers.Clear();
-                // Removing the entry lets a later subscribe for the same recipient start with a
-                // fresh tracker.
-                trackers.Remove(subscriber);
             }
         }
 
