@@ -25,6 +25,8 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
         /// </summary>
         private string oldFilter = string.Empty;
         private string currentFilter = string.Empty;
+        private Predicate<object> baseFilter;
+        private Predicate<object> combinedFilter;
 
         /// <summary>
         /// Null until the template is applied, or if the template has no part named
@@ -41,6 +43,8 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             oldFilter = string.Empty;
             currentFilter = string.Empty;
             Text = string.Empty;
+            var oldBaseFilter = baseFilter;
+            var oldCombinedFilter = combinedFilter;
 
             // When the data source is set, create a filter on the underlying collection
             if (newValue != null)
@@ -49,7 +53,10 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
                 // Combines FilterItem with any filter delegate the view already has; the default
                 // view is shared, so other controls bound to the same source see the same
                 // filtering.
-                view.Filter = view.Filter + this.FilterItem;
+                baseFilter = view.Filter;
+                var existing = baseFilter;
+                combinedFilter = existing == null ? new Predicate<object>(this.FilterItem) : item => existing(item) && this.FilterItem(item);
+                view.Filter = combinedFilter;
             }
 
             // If the data source is removed, remove the filter
@@ -57,7 +64,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             {
                 var view = CollectionViewSource.GetDefaultView(oldValue);
                 if (view != null)
-                    view.Filter = view.Filter - this.FilterItem;
+                    view.Filter = view.Filter == oldCombinedFilter ? oldBaseFilter : view.Filter - this.FilterItem;
             }
 
             base.OnItemsSourceChanged(oldValue, newValue);
