@@ -7,6 +7,7 @@
  * PropertyChangedDescriptions, the whole view is refreshed so the item moves to its correct
  * position or group.
  */
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -23,6 +24,11 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
         /// Created on the first read of PropertyChangedDescriptions, so callers never see null.
         /// </summary>
         private Collection<string> propertyChangedDescriptions;
+
+        /// <summary>
+        /// Items that currently carry the item handler, so they can be unhooked after a Reset.
+        /// </summary>
+        private readonly List<INotifyPropertyChanged> subscribedItems = new List<INotifyPropertyChanged>();
 
         /// <summary>
         ///     Gets the collection that contains information about changed property.
@@ -116,8 +122,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
         }
 
         /// <summary>
-        /// Only Add and Remove change item subscriptions; other actions, such as Replace, Move or
-        /// Reset, leave them as they are.
+        /// Add, Remove, Replace and Reset change item subscriptions; Move leaves them as they are.
         /// </summary>
         private void Source_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -130,6 +135,24 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
                 case NotifyCollectionChangedAction.Remove:
                     this.SubscribeItemsEvents(e.OldItems, true);
                     break;
+
+                case NotifyCollectionChangedAction.Replace:
+                    this.SubscribeItemsEvents(e.OldItems, true);
+                    this.SubscribeItemsEvents(e.NewItems, false);
+                    break;
+
+                case NotifyCollectionChangedAction.Reset:
+                    foreach (var item in this.subscribedItems.ToArray())
+                    {
+                        this.SubscribeItemEvents(item, true);
+                    }
+
+                    if (this.Source is System.Collections.IEnumerable currentItems)
+                    {
+                        this.SubscribeItemsEvents(currentItems, false);
+                    }
+
+                    break;
             }
         }
 
@@ -140,10 +163,12 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
                 if (remove)
                 {
                     notifyPropertyChanged.PropertyChanged -= this.Item_PropertyChanged;
+                    this.subscribedItems.Remove(notifyPropertyChanged);
                 }
                 else
                 {
                     notifyPropertyChanged.PropertyChanged += this.Item_PropertyChanged;
+                    this.subscribedItems.Add(notifyPropertyChanged);
                 }
             }
         }
