@@ -70,7 +70,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             }
 
             // Fall back to the system DPI when the physical size is not available
-            if (double.IsNaN(currentDpiX) || double.IsNaN(currentDpiY) || currentDpiX == 0.0 || currentDpiY == 0.0)
+            if (double.IsNaN(currentDpiX) || double.IsNaN(currentDpiY) || double.IsInfinity(currentDpiX) || double.IsInfinity(currentDpiY) || currentDpiX == 0.0 || currentDpiY == 0.0)
             {
                 // A Graphics created from a null handle reports the screen's logical DPI rather
                 // than a physically measured one.
