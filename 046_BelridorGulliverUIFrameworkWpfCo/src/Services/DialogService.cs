@@ -627,11 +627,12 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
             // A null handle, a tracked blocking window or an already open key all leave win null.
             if (this.CanShowDialog() && !this.IsDialogOpen(handle.Key))
             {
-                win = this.CreateWindow(handle, true, title, true, blockOtherWindows);
+                var created = this.CreateWindow(handle, true, title, true, blockOtherWindows);
                 var dialogView = this.GetView(handle);
 
                 if (dialogView != null)
                 {
+                    win = created;
                     win.ViewToDisplay = dialogView;
                     win.Closing += this.win_ClosingForModalDialog;
                     this.openedWindow.Add(handle.Key, win);
