@@ -207,9 +207,12 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
                 // wrapped rows it takes, and a line narrower than that counts as one row. Example:
                 // a 1000-pixel line in the 450-wide window gives 1000 / 430 = 2 after truncation,
                 // plus 1, so 3 rows.
-                System.Drawing.Size s = System.Windows.Forms.TextRenderer.MeasureText(line,
-                        new System.Drawing.Font(this.FontFamily.ToString(),
-                        (float)this.FontSize));
+                System.Drawing.Size s;
+                using (System.Drawing.Font font = new System.Drawing.Font(this.FontFamily.ToString(),
+                        (float)this.FontSize))
+                {
+                    s = System.Windows.Forms.TextRenderer.MeasureText(line, font);
+                }
                 // Subtracting 20 used to avoid 'border' coverage
                 lineSum += (int)(s.Width / (float)(this.Width - 20)) + 1;
             }
