@@ -1155,7 +1155,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
             // Three texts are passed, so the third lands on MoreInfo or OK depending on
             // infoDelegate.
             this.ShowRelevantButtonsAndSetMessage(message, title, image, false, button1, button2, button3);
-            this.CloseButton.IsEnabled = false;
+            this.CloseButton.IsEnabled = enableCancelButton ?? false;
             this.OkButton.Focus();
 
             this.ShowDialog();
