@@ -553,9 +553,10 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
             foreach (var behavior in GenerateBehaviours((PopupOpenBehaviorType)(int)intresult))
             {
                 // AllowsTransparency is set only when at least one behavior is added. WPF allows
-                // it to change only before the window is shown, so if a flagged behavior is still
-                // missing at activation time, this line runs after Show.
-                AllowsTransparency = true;
+                // it to change only before the window is shown, so once the window has a
+                // presentation source it is left as it is and the behavior is still attached.
+                if (PresentationSource.FromVisual(this) == null)
+                    AllowsTransparency = true;
                 attachedBehaviors.Add(behavior);
             }
         }
