@@ -64,9 +64,9 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
                 double screenLeft = SystemParameters.VirtualScreenLeft;
                 double screenTop = SystemParameters.VirtualScreenTop;
 
-                // Math.Abs keeps the offset non-negative: a 500-wide dialog over a 300-wide main
-                // window is offset by 100, not -100.
-                windowToReArrangeAtCenter.Left = mainWindowDevicePixels.X + Math.Abs((Application.Current.MainWindow.ActualWidth - windowToReArrangeAtCenter.ActualWidth) / 2);
+                // The offset is negative when the dialog is larger: a 500-wide dialog over a
+                // 300-wide main window is offset by -100.
+                windowToReArrangeAtCenter.Left = mainWindowDevicePixels.X + ((Application.Current.MainWindow.ActualWidth - windowToReArrangeAtCenter.ActualWidth) / 2);
 
                 // Overflow past the right edge is checked first, and the left edge is raised to
                 // the screen's left only when there is none, so a dialog wider than the virtual
@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 
                 // Vertical placement follows the same steps as horizontal placement, with the
                 // bottom edge checked before the top.
-                windowToReArrangeAtCenter.Top = mainWindowDevicePixels.Y + Math.Abs((Application.Current.MainWindow.ActualHeight - windowToReArrangeAtCenter.ActualHeight) / 2);
+                windowToReArrangeAtCenter.Top = mainWindowDevicePixels.Y + ((Application.Current.MainWindow.ActualHeight - windowToReArrangeAtCenter.ActualHeight) / 2);
 
                 if (windowToReArrangeAtCenter.Top + windowToReArrangeAtCenter.ActualHeight > screenHeight + screenTop)
                 {
