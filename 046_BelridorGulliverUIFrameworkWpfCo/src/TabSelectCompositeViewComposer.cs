@@ -308,7 +308,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             {
                 // For example, with tabs A and B mapped and default D, GetContent(C) returns D; it
                 // returns null if no default was registered.
-                return this.Contents.TryGetValue(tab, out var content) ? content : this.DefaultContent;
+                return tab != null && this.Contents.TryGetValue(tab, out var content) ? content : this.DefaultContent;
             }
 
             public TabbedContent<ViewComposer<TTabViewModel, TTabView>> GetOrCreateContent<TTabViewModel, TTabView>(string viewName = null)
