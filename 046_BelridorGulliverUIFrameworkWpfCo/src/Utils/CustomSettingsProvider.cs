@@ -171,11 +171,12 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
 
                 foreach (SettingsPropertyValue settings in collection)
                 {
-                    // Each value is stored as its ToString text, with null stored as an empty
-                    // string, and GetObjectFromString turns it back into an object on load.
+                    // Each value is stored as its serialized text (its ToString text where that is
+                    // not a string), with null stored as an empty string, and GetObjectFromString
+                    // turns it back into an object on load.
                     SettingStruct entry = new SettingStruct()
                     {
-                        value = settings.PropertyValue is null ? string.Empty : settings.PropertyValue.ToString(),
+                        value = settings.PropertyValue is null ? string.Empty : (settings.SerializedValue as string ?? settings.PropertyValue.ToString()),
                         name = settings.Name,
                         serializeAs = settings.Property.SerializeAs.ToString()
                     };
@@ -227,8 +228,9 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         /// <summary>
         /// Strings come back unchanged when they are null, empty or stored in String mode. Other
         /// types in String mode with non-empty text go through their TypeConverter with the
-        /// invariant culture, so "42" for Int32 yields 42. Any other combination, such as empty
-        /// text for a non-string type or a mode other than String, yields null.
+        /// invariant culture, so "42" for Int32 yields 42. Non-empty text in Xml mode goes through
+        /// XmlSerializer. Any other combination, such as empty text for a non-string type or Binary
+        /// mode, yields null.
         /// </summary>
         private object GetObjectFromString(Type type, SettingsSerializeAs serializeAs, string attValue)
         {
@@ -251,6 +253,10 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
                 {
                     return converter.ConvertFromInvariantString((string)attValue);
                 }
+            }
+            if (attValue != null && attValue.Length >= 1 && serializeAs == SettingsSerializeAs.Xml)
+            {
+                return new System.Xml.Serialization.XmlSerializer(type).Deserialize(new StringReader(attValue));
             }
 
             return null;
