@@ -33,6 +33,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
             {
                 this.RemoveLogicalChild(adornerElement);
                 this.RemoveVisualChild(adornerElement);
+                this.adornerElement = null;
             }
         }
 
@@ -45,7 +46,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         }
         protected override Size ArrangeOverride(Size finalSize)
         {
-            this.adornerElement.Arrange(new Rect(finalSize));
+            this.adornerElement?.Arrange(new Rect(finalSize));
             return finalSize;
         }
 
