@@ -549,8 +549,8 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         public static void Pause(int totalPause, int tickUnits)
         {
             // Raising values below 1 to 1 also keeps a zero or negative tick from looping forever
-            // without waitTime ever advancing. Both events are invoked directly, so each needs at
-            // least one handler attached before Pause runs.
+            // without waitTime ever advancing. Each event is raised only when it has a handler
+            // attached.
             if (tickUnits < 1)
             {
                 tickUnits = 1; // default tick units
@@ -565,10 +565,10 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
                 // thread. Called on the UI thread, the window stays frozen for the whole pause.
                 System.Threading.Thread.Sleep(tickUnits);
                 // Notifies of ReportPauseTick event so that progress bar can be updated
-                ReportPauseTick();
+                ReportPauseTick?.Invoke();
             }
             // Notifies of pause completed
-            ReportPauseComplete();
+            ReportPauseComplete?.Invoke();
         }
 
         /// <summary>
@@ -1119,8 +1119,8 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
                     int iTemp2 = Int32.Parse(sTemp2);
                     result = iTemp1.CompareTo(iTemp2);
                     // Equal numbers settle the result at once by the total lengths of the whole
-                    // strings, and the rest is not compared. The longer string sorts first: 01
-                    // against 1 returns -1.
+                    // strings when those differ. The longer string sorts first: 01 against 1
+                    // returns -1. With equal lengths the next runs are compared.
                     if (result == 0)
                     {
                         if (y - x > 0)
@@ -1131,7 +1131,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
                         {
                             return -1;
                         }
-                        return 0;
+                        continue;
                     }
                 }
                 else
@@ -2325,6 +2325,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
                 {
                     return new ActionResult<bool>(false, errorMessage);
                 }
+                return new ActionResult<bool>(false, exc.Message);
             }
             catch (UnauthorizedAccessException)
             {
@@ -2462,9 +2463,9 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
 
             if (menuItem.Items != null && menuItem.Items.Count > 0)
             {
-                // Every entry in Items must be a MenuItem. A Separator or a data item makes this
-                // cast throw InvalidCastException.
-                foreach (MenuItem subMenuItem in menuItem.Items)
+                // Only entries that are MenuItem are visited. Separators and data items are
+                // skipped.
+                foreach (MenuItem subMenuItem in menuItem.Items.OfType<MenuItem>())
                 {
                     ClearMenuItemBinding(subMenuItem);
                 }
@@ -2571,7 +2572,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
             {
                 // RestoreBounds is the window's normal-state rectangle, even while it is maximized
                 // or minimized. With no current application, the default empty Rect is returned.
-                value = System.Windows.Application.Current?.MainWindow.RestoreBounds ?? default;
+                value = System.Windows.Application.Current?.MainWindow?.RestoreBounds ?? default;
             }
             catch (ArgumentException)
             {
