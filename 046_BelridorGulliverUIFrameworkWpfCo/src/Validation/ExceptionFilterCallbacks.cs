@@ -124,7 +124,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Validation
             var binding = ((BindingExpression)bindingExpression).ParentBinding as ValidatableBinding;
             if (binding != null)
             {
-                var exceptionToFilter = exception as BusinessRuleException;
+                var exceptionToFilter = UnwrapException(exception) as BusinessRuleException;
                 if (exceptionToFilter != null && binding.BusinessRulesErrorCodesToIgnore.Contains(exceptionToFilter.BusinessRulesErrorCodeEnum))
                 {
                     return false;
