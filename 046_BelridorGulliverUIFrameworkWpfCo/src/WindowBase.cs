@@ -89,9 +89,9 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
                     handled = false;
                     break;
                 case WM_MOVE:
-                    // WM_MOVE is marked handled, so later hooks and WPF's own handling of it are
-                    // skipped. Zero is returned for every message.
-                    handled = true;
+                    // WM_MOVE is left unhandled, so later hooks and WPF's own handling of it still
+                    // run. Zero is returned for every message.
+                    handled = false;
                     break;
                 default:
                     break;
