@@ -1575,6 +1575,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // mismatch check.
             CurrentActivationSection = ActivationSection.ExitActivationSection;
             IsWaitIconShown = false;
+            RecalculateCommandsExecutionState();
         }
 
         /// <summary>
