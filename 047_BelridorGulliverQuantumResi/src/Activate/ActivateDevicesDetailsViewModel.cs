@@ -351,12 +351,12 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             set
             {
                 // Returns early on an equal value, so rebinding the same subnet does not open the
-                // confirmation dialog. The change is announced only when TryUpdatingSubnetMask
-                // reports that the user confirmed and validation passed.
+                // confirmation dialog. The change is announced after TryUpdatingSubnetMask in
+                // every case, so a declined or rejected value is re-read from the link.
                 if (Nullable.Equals(SubnetAddress, value) == false)
                 {
-                    if (TryUpdatingSubnetMask(value))
-                        RaisePropertyChangedEventAsync(nameof(SubnetAddress));
+                    TryUpdatingSubnetMask(value);
+                    RaisePropertyChangedEventAsync(nameof(SubnetAddress));
                 }
             }
         }
