@@ -146,7 +146,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate {
             if (string.Equals(lastUserRef, currentUserRef)) {
                 // For an unchanged user the cached dictionary is copied into a new instance, which
                 // becomes the field and is returned to the caller.
-                installerInfo = new Dictionary<string, string>(installerInfo);
+                installerInfo = installerInfo != null ? new Dictionary<string, string>(installerInfo) : null;
             }
             else {
                 // A different user drops the cache and records the new key, so the fields are
