@@ -2682,8 +2682,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             if (linkNodeModelView != null && linkNodeModelView.LinkAssignedTo != null)
                             {
                                 // After a link type change the assigned link's listener is added
-                                // again. Unlike in SelectedItemChanged, no remove step runs first
+                                // again. As in SelectedItemChanged, a remove step runs first
                                 // here.
+                                RemovePropertyChangeListener(linkNodeModelView.LinkAssignedTo, LinkAssignedTo_PropertyChanged);
                                 AddPropertyChangeListener(linkNodeModelView.LinkAssignedTo, LinkAssignedTo_PropertyChanged);
                             }
                         }
@@ -3297,7 +3298,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // filtered assigned devices.
             bool isValid = linkNodeModelView.LinkAssignedTo != null && linkNodeModelView.LinkAssignedTo.LinkType.IsPegasus() == false && linkNodeModelView.LinkAssignedTo.NumberOfAssignedDevicesFiltered > 0;
             // Do not select the node if we are on new CCACCX screen and the node belongs to Pegasus or CCA
-            if (IsNewCcaCcxDeviceActivationScreenEnabled && linkNodeModelView.LinkAssignedTo.LinkType.IsCcaLinkConnection())
+            if (IsNewCcaCcxDeviceActivationScreenEnabled && linkNodeModelView.LinkAssignedTo != null && linkNodeModelView.LinkAssignedTo.LinkType.IsCcaLinkConnection())
             {
                 // On the new CCA/CCX screen, CCA connection links are never auto-selected here,
                 // whatever their device counts.
