@@ -361,9 +361,9 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
                 ExitActivation();
 
                 // The all-activated message wins over the timeout message. For example, 4
-                // activated devices on the processor against 4 counted devices shows it even when
+                // activated devices on the link against 4 counted devices shows it even when
                 // isTimedOut is true.
-                if (((LinkNodeModelView)SelectedProcPegasusLinkNodeModelView).ControllingProcessor!.NumberOfActivatedDevices == devices.Count())
+                if (((LinkNodeModelView)SelectedProcPegasusLinkNodeModelView).LinkAssignedTo.NumberOfActivatedDevices == devices.Count())
                 {
                     MessageDialogService.ShowInformation(languageManager.GetString(I18NStringKey.LblAllDevicesActivatedMessage));
                 }
