@@ -108,6 +108,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         if (!this.CcaDeviceActivationManagerInstance.EnterAddressingModeOnLink(this.SelectedProcLinkNodeModelView, this, OnEnterAddressingModeOnLink))
                         {
                             this.ShowCommErrorMessageBox(this.processorModelView.Name, null);
+                            this.DisposeTimerAndStopWaitingForResponse();
                             this.UpdateOnAddressingModeError();
                         }
                     }
@@ -692,8 +693,6 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     // used again by this view model.
                     this.ccaDeviceActivationManager = null;
                 }
-
-                base.OnDispose();
 
                 // The countdown timer is stopped last, after the handlers that could react to it
                 // are gone.
