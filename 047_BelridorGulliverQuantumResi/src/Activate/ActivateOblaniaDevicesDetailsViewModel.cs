@@ -201,7 +201,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // Preselects a link node: first the first link node of the first non-processor device,
             // otherwise the first smart lamp's link node. If the area has neither, SelectedDevice
             // keeps its previous value.
-            if (selectedArea.AllDevices.Count > 0)
+            if (selectedArea.AllDevices.Any(device => !device.IsProcessor))
             {
                 DeviceModelViewBase device = selectedArea.AllDevices.FirstOrDefault(device => !device.IsProcessor);
                 SelectedDevice = device?.LinkNodeModelViewCollection?.FirstOrDefault();
@@ -226,6 +226,8 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // their null checks.
             SelectedArea = null;
             SelectedDevice = null;
+            RaisePropertyChangedEvent(nameof(ShowUnassignedDevicesMessage));
+            RaisePropertyChangedEvent(nameof(UnassignedDevicesMessage));
         }
 
         public bool IsNewCcaCcxDeviceActivationScreenEnabled
