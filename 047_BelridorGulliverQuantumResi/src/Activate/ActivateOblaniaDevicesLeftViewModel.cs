@@ -248,7 +248,7 @@ public class ActivateOblaniaDevicesLeftViewModel : ViewModelBase
     #region constructor, cmd and event subscriptions
 
     /// <summary>
-    /// Subscribes to activation action changes filtered to the Oblania action, all selections
+    /// Subscribes to activation action changes filtered to the Oblania and CCA/CCX actions, all selections
     /// (filtered inside OnObjectSelected), Oblania deselections of a Pegasus node, every
     /// ActivationEvents message (sorted in OnActivationEvents) and tab-change requests from the
     /// application context.
@@ -257,7 +257,7 @@ public class ActivateOblaniaDevicesLeftViewModel : ViewModelBase
     {
         base.ConfigureEventSubscriptions();
         SubscribeToEvent<ActionSelectorChangedEvent<ActivateAction>, UIEventArgs<ActivateAction>>(OnActivateActionChanged,
-            args => args.Data.Equals(ActivateAction.ActivateOblaniaDevices));
+            args => args.Data.Equals(ActivateAction.ActivateOblaniaDevices) || args.Data.Equals(ActivateAction.ActivateCcaAndCcxDevices));
         SubscribeToEvent<ObjectSelectedEvent, UIEventArgs>(OnObjectSelected);
         SubscribeToEvent<ObjectDeSelectedEvent, UIEventArgs>(OnObjectDeSelected, args=>ReferenceEquals(args.UIContext, QuantumResiUIContext.ActivateOblaniaDevices) && args.Data is PegasusLinkNodeModelView);
 
