@@ -95,16 +95,40 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     if ((SelectedNode as PegasusLinkNodeModelView)?.LinkAssignedTo is PegasusLinkModelView link)
                     {
-                        // The returned task is not awaited, so the change notification below is
-                        // raised before the channel change completes.
-                        SetCCXChannelForSelectedLink(link, value);
-                        RaisePropertyChangedEvent("SelectedCcxChannel");
+                        // A cleared value sends no change, and the notification lets the view
+                        // read the channel back. Otherwise the notification follows the change.
+                        if (value.HasValue)
+                        {
+                            ApplyCcxChannel(link, value);
+                        }
+                        else
+                        {
+                            RaisePropertyChangedEvent("SelectedCcxChannel");
+                        }
                     }
                 }
             }
         }
 
         #endregion Constructor
+
+        /// <summary>
+        /// Waits for the channel change, then raises SelectedCcxChannel so the view reads the
+        /// stored channel. A failure is reported as a channel-change exception, and the
+        /// notification is still raised.
+        /// </summary>
+        private async void ApplyCcxChannel(PegasusLinkModelView link, byte? value)
+        {
+            try
+            {
+                await SetCCXChannelForSelectedLink(link, value);
+            }
+            catch (Exception ex)
+            {
+                CcxChannelChangeInteractionHandler.OnChannelChangeException($"CCX channel change FAILED for LinkId:{link.Id} Channel:{value} Error:{ex.Message}", ex, new AppMonitorAdapter());
+            }
+            RaisePropertyChangedEvent("SelectedCcxChannel");
+        }
 
         /// <summary>
         /// Builds a new CcxChannelChangeManager on each call, sharing this view model's sequencer.
