@@ -315,8 +315,8 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             get
             {
                 // Offline when the configured mode string equals the name of TransferMode.Offline,
-                // ignoring case under the current culture, so "offline" and "OFFLINE" both match.
-                var offlineMode = string.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Offline.ToString(), StringComparison.CurrentCultureIgnoreCase) == 0;
+                // ignoring case ordinally, so "offline" and "OFFLINE" both match.
+                var offlineMode = string.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Offline.ToString(), StringComparison.OrdinalIgnoreCase) == 0;
                 return offlineMode;
             }
         }
