@@ -460,9 +460,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     RaisePropertyChangedEvent("ActivatedProcessorCount");
                     RaisePropertyChangedEvent("ActivatedDiscoveredProcessorCount");
 
-                    // IsAllActivate is re-announced only when every processor of the selected
-                    // system is activated.
-                    if (ActivatedProcessorCount == SelectedProcessorSystem.ProcessorModelViewCollection.Count)
+                    // IsAllActivate is re-announced when every processor of the selected system is
+                    // activated or when none is.
+                    if (ActivatedProcessorCount == SelectedProcessorSystem.ProcessorModelViewCollection.Count || ActivatedProcessorCount == 0)
                     {
                         RaisePropertyChangedEvent("IsAllActivate");
                     }
@@ -966,13 +966,16 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         /// </summary>
         void DiscoveryRefreshTimmer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            if (processorDiscoverer != null)
+            Dispatcher.BeginInvoke(new Action(() =>
             {
-                // Restarts the existing discoverer without clearing the list, unlike
-                // StartDiscoveryAsynchronously, which clears it and creates a new discoverer.
-                processorDiscoverer.StartDiscoveryAsync();
+                if (sender == discoveryRefreshTimer && processorDiscoverer != null)
+                {
+                    // Restarts the existing discoverer without clearing the list, unlike
+                    // StartDiscoveryAsynchronously, which clears it and creates a new discoverer.
+                    processorDiscoverer.StartDiscoveryAsync();
 
-            }
+                }
+            }), DispatcherPriority.Normal);
         }
 
         /// <summary>
@@ -998,10 +1001,17 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         {
             // Ends the searching phase and hands over to the refresh timer. The collection is then
             // re-announced so bindings re-read it.
-            StopDiscoveryTimer();
-            IsSearching = false;
-            StartDiscoveryRefreshTimer();
-            RaisePropertyChangedEvent("DiscoveredProcessorModelViewCollection");
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (sender != discoveryTimer)
+                {
+                    return;
+                }
+                StopDiscoveryTimer();
+                IsSearching = false;
+                StartDiscoveryRefreshTimer();
+                RaisePropertyChangedEvent("DiscoveredProcessorModelViewCollection");
+            }), DispatcherPriority.Normal);
         }
 
 
