@@ -248,6 +248,10 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             }
 
             var task = SelectedProcessorSystem?.UpdateProcessorsStatus(CancellationTokenSource);
+            if (task == null)
+            {
+                return;
+            }
             // Runs on the UI synchronization context, and only if the status update finished
             // normally and `CancellationTokenSource` is not cancelled, because it may show a
             // dialog and sets bound properties.
