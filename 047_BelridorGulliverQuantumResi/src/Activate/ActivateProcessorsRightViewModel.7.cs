@@ -246,7 +246,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     // The new mask is recorded only when both the current and the recalculated
                     // masks exist and differ. It goes into EditedProcessorData as a pending edit
                     // with old and new values, instead of being assigned to the processor here.
-                    if (processor.SubnetMask != recalculatedSubnetMask
+                    if (!object.Equals(processor.SubnetMask, recalculatedSubnetMask)
                         && recalculatedSubnetMask != null
                         && processor.SubnetMask != null)
                     {
@@ -503,7 +503,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     if (SelectedProcessorSystem != null)
                     {
                         //Publish an event that the selected processor System is going to de-select.
-                        UIEventArgs eventArgs = new UIEventArgs(UIContext.Activate, value);
+                        UIEventArgs eventArgs = new UIEventArgs(UIContext.Activate, SelectedProcessorSystem);
                         // The deselect event is published and the old system's listeners are
                         // removed before the field is reassigned, because SelectedProcessorSystem
                         // still returns the old system at this point.
