@@ -111,24 +111,28 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         /// </summary>
         private Task ApplySecuritySettings(CancellationTokenSource cancellationTokenSource)
         {
-            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            if (SynchronizationContext.Current == null)
+            {
+                SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            }
             TaskScheduler.FromCurrentSynchronizationContext();
             return Task.Run(() =>
             {
                 try
                 {
-                    // The continuation runs only when the pipeline task completes without fault or
-                    // cancellation. Wait keeps the Task.Run body from returning before the retry
-                    // flag and the log event are written.
+                    // The continuation rethrows a fault or cancellation of the pipeline task so the
+                    // handlers below see it. GetResult keeps the Task.Run body from returning before
+                    // the retry flag and the log event are written.
                     new ApplySecuitySettingsPipeline()
                         .ApplySecuritySettings(SelectedProcessorSystem, CancellationTokenSource).ContinueWith(
                             (status) =>
                             {
-                                // An unsuccessful result sets the flag to true, which offers the
-                                // retry option; a successful one clears it.
-                                CanShowRetryOptionToApplySecuritySettingsOnProcessor = !status.Result.IsSuccessful;
-                                LogEventForAppCenter($"{status.Result}");
-                            }, TaskContinuationOptions.OnlyOnRanToCompletion).Wait();
+                                // An unsuccessful or failed run sets the flag to true, which offers
+                                // the retry option; a successful one clears it.
+                                CanShowRetryOptionToApplySecuritySettingsOnProcessor = status.Status != TaskStatus.RanToCompletion || !status.Result.IsSuccessful;
+                                var result = status.GetAwaiter().GetResult();
+                                LogEventForAppCenter($"{result}");
+                            }).GetAwaiter().GetResult();
                 }
                 catch (SocketException)
                 {
