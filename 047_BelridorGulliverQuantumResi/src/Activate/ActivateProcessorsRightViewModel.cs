@@ -753,7 +753,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 if (value != HttpsProxyHostname)
                 {
                     string protocolStripped = StripHttpProtocol(value);
-                    if (protocolStripped == HttpsProxyHostname)
+                    if (protocolStripped == value)
                     {
                         //http/https not present in url
                         protocolStripped = value;
