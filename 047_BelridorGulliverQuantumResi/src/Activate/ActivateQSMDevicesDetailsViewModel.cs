@@ -341,6 +341,10 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             }
             else
             {
+                if (this.DeviceHeardInfo == null)
+                {
+                    return;
+                }
                 try
                 {
                     // Activating consumes the pending unmatched press: the flag is cleared and a
@@ -685,7 +689,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
                         // QSE-242: We need to exit addressing on the processor level to correctly bring the processor
                         //          back to "normal" state
-                        UpdateDisplayOnAddressingModeError();
+                        ExitActivation();
                         break;
                 }
             }
@@ -926,11 +930,14 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         /// <param name="stateObject">The state object.</param>
         protected override void AddressingModeTimeOutHandler(object stateObject)
         {
-            // A timeout resets the display only during the enter or exit step; in any other mode
-            // it does nothing.
+            // A timeout resets the display only during the enter, RF-channel or exit step; in any
+            // other mode it does nothing.
             switch (currentAddressingCommandMode)
             {
                 case CurrentAddressingCommandMode.ActivateSensors:
+                    UpdateDisplayOnAddressingModeError();
+                    break;
+                case CurrentAddressingCommandMode.SetRFChannel:
                     UpdateDisplayOnAddressingModeError();
                     break;
                 case CurrentAddressingCommandMode.ExitingAddressingMode:
