@@ -128,7 +128,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     if (this.SelectedNode.ParentModelView is ProcessorModelView)
                     {
-                        return this.SelectedNode.ParentModelView;
+                        return this.SelectedNode.ParentModelView.ParentModelView;
                     }
                     else
                     {
@@ -502,7 +502,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 this.RFChannelInstructions = sensorType.GetSensorChannelInstruction(deviceHeardSensorMounting);
                 this.InstructionsPopUpHeader = sensorType.GetSensorChannelInstructionHeader(deviceHeardSensorMounting);
                 if (SelectedEnclosureDeviceModelView.GetAssignedSensorCount(sensorType, deviceHeardSensorMounting) > 1)
-                    this.InstructionsToBeRepeatedForAllDevicesOnQSM = sensorType.GetSensorChannelRepeatedInstruction(SelectedDevice.SensorInfo.SensorMountingType);
+                    this.InstructionsToBeRepeatedForAllDevicesOnQSM = sensorType.GetSensorChannelRepeatedInstruction(deviceHeardSensorMounting);
             }
         }
 
