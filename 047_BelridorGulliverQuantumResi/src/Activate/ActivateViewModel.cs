@@ -29,12 +29,12 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         }
 
         /// <summary>
-        /// The value is recomputed on every read, with a case-insensitive current-culture
+        /// The value is recomputed on every read, with a case-insensitive ordinal
         /// comparison against the enum name. For example, "OFFLINE" matches "Offline" and gives
         /// true.
         /// </summary>
         public static bool IsCommunicationModeOffline => string.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Offline.ToString(),
-                                                                 StringComparison.CurrentCultureIgnoreCase) == 0;
+                                                                 StringComparison.OrdinalIgnoreCase) == 0;
 
         public void OnCommunicationModeChange(UIEventArgs args)
         {
