@@ -44,10 +44,10 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             var status = ProcessorSecurityStatus.Ignore;
 
             // As Beta module does not support synchronous call from a second background thread, perform the resource intensive operation in a task while setting up the LOOBKey and updating MDL
-            var currentSyncContext = new SynchronizationContext();
-            // A new plain SynchronizationContext is installed on the calling thread, and the
-            // scheduler built from it is used for the completion continuation and for
-            // CheckProcessorStatus.
+            var currentSyncContext = SynchronizationContext.Current ?? new SynchronizationContext();
+            // The calling thread's SynchronizationContext is kept, or a plain one is installed when
+            // it has none, and the scheduler built from it is used for the completion continuation
+            // and for CheckProcessorStatus.
             SynchronizationContext.SetSynchronizationContext(currentSyncContext);
             var currentTaskScheduler = TaskScheduler.FromCurrentSynchronizationContext();
 
