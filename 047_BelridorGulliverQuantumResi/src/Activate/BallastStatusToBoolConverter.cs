@@ -23,9 +23,12 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 values.Any(x => x != DependencyProperty.UnsetValue))
             {
                 var unidentifiedAreas = values[0] as IEnumerable<DaliBallastStatus>;
-                var currentStatus = (DaliBallastStatus)values[1];
+                if (unidentifiedAreas != null && values[1] is DaliBallastStatus)
+                {
+                    var currentStatus = (DaliBallastStatus)values[1];
 
-                isEqual = unidentifiedAreas.Contains(currentStatus);
+                    isEqual = unidentifiedAreas.Contains(currentStatus);
+                }
             }
             return isEqual;
         }
