@@ -41,10 +41,10 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 		/// </summary>
 		private readonly ConcurrentDictionary<Task, CancellationTokenSource> runningTasks = new ConcurrentDictionary<Task, CancellationTokenSource>();
 		/// <summary>
-		/// One source is shared by every version-update task, so a single cancel on project close
-		/// stops them all; OnDispose disposes it.
+		/// One source is shared by the version-update tasks started since the last cancel, so a
+		/// single cancel on project close stops them all; OnDispose disposes it.
 		/// </summary>
-		private readonly CancellationTokenSource cancellationToken = new CancellationTokenSource();
+		private CancellationTokenSource cancellationToken = new CancellationTokenSource();
 		private AreaModelView selectedArea;
 		private bool isCalibrationInProgress = false;
 		/// <summary>
@@ -127,6 +127,10 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 					{			
 						SelectedProcessorSystem = processorSystem;
 						processorSystems.Add(SelectedProcessorSystem);
+						if (cancellationToken.IsCancellationRequested)
+						{
+							cancellationToken = new CancellationTokenSource();
+						}
 						// StartTask invokes the lambda at once and records the returned task under
 						// the shared cancellation source.
 						StartTask(() => RuntimeDomainObjects.ProcessorVersionManager.UpdateIPLVersionForProcessorSystemsAsync(
