@@ -131,8 +131,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 // that area onward, that has daylighting and is not deleted.
                 if(!SelectedArea.IsLeaf)
                 {
-                    SelectedNode = GetFirstDaylightingLeafNode(SelectedArea);
-                    SelectedNode.IsSelected[UIContext] = true;
+                    SelectNode(GetFirstDaylightingLeafNode(SelectedArea));
                 }
                 else
                 {
@@ -189,6 +188,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             if (args != null)
             {
                 RaisePropertyChangedEvent(nameof(IsOfflineMode));
+                ((DelegateCommand<object>)StartCalibrationCommand).RaiseCanExecuteChanged();
             }
         }
 
