@@ -64,12 +64,12 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             get
             {
                 // True when at least one daylightable descendant load of the selected region
-                // reports IsAssignedOnController. It is false when none does, or when no region is
+                // is not assigned on a controller. It is false when all are, or when no region is
                 // selected, because the null-conditional then yields null.
                 var foundDimmer = SelectedDaylightingRegion?
                     .DescendantDimmedAndSwitchedLoads
                     .OfType<IDaylightableModelView>()
-                    .FirstOrDefault(x => x.IsAssignedOnController());
+                    .FirstOrDefault(x => !x.IsAssignedOnController());
 
                 if (foundDimmer != null)
                 {
@@ -166,9 +166,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
         /// <summary>
         /// This is the last gain group that has at least one assigned daylightable. It is null with
-        /// no region, and LINQ's Last throws when no group has any assigned load.
+        /// no region, and also null when no group has any assigned load.
         /// </summary>
-        public GainGroupModelView LastGainGroup => SelectedDaylightingRegion?.GainGroupModelViewCollection.Last(gainGroup => gainGroup.AssignedDaylightableModelViewCollection.Count > 0);
+        public GainGroupModelView LastGainGroup => SelectedDaylightingRegion?.GainGroupModelViewCollection.LastOrDefault(gainGroup => gainGroup.AssignedDaylightableModelViewCollection.Count > 0);
 
         /// <summary>
         /// Falls back to 0 when no region is selected.
@@ -351,7 +351,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             OnPropertyChanged(nameof(LastGainGroup));
             OnPropertyChanged(nameof(MaxHighEnd));
             OnPropertyChanged(nameof(MinLowEnd));
-            OnPropertyChanged("IsAnySwitchLegUnAssigned");
+            OnPropertyChanged(nameof(IsAnyDaylightableUnAssigned));
             UpdateGainGroupCollection();
         }
 
