@@ -47,6 +47,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     isActivationStarted = value;
                     this.RaisePropertyChangedEvent("IsActivationStarted");
+                    ((DelegateCommand<object>)this.ProceedToNextStepCommand).RaiseCanExecuteChanged();
                 }
             }
         }
