@@ -191,6 +191,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     LastGainGroup.WorkPlaneLightLevelOff = 0;
                 }
+                gatheringMeasurementsAutoResetEvent.Reset();
                 gatheringMeasurementsWorker.RunWorkerAsync();
             }
         }
@@ -249,7 +250,11 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         private void gatheringMeasurementsWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             FixtureFeedbackCalculationInProgress = false;
-            if (!e.Cancelled)
+            if (e.Error != null)
+            {
+                Log.LogError(e.Error, "Gathering measurements failed");
+            }
+            else if (!e.Cancelled)
             {
                 ValidateSensorReadingTooLowLightIntensity();
                 ValidateSensorReadingVeryHighLightIntensity();
