@@ -53,7 +53,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             {
                 // Expresses the target as a whole-number percentage of LFull, truncated by integer
                 // division; for example target 300 and LFull 350 give 30000 / 350 = 85.
-                uint setPoint = (uint)(this.SelectedArea.TargetLightLevel * 100) / this.LFull;
+                // A zero LFull is treated as the smallest possible contribution, so the clamp below
+                // sets the set point to MaxHighEnd.
+                uint setPoint = this.LFull == 0 ? uint.MaxValue : (uint)(this.SelectedArea.TargetLightLevel * 100) / this.LFull;
 
                 // Clamps the percentage into the base class's MinLowEnd..MaxHighEnd range, so a
                 // very small LFull cannot push the set point above MaxHighEnd, and a very large
@@ -171,7 +173,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 int lightsOnReadingSensor1 = this.POnForPrimarySensor.Value;
                 int lightsOnReadingSensor2 = 0;
                 // The secondary baseline is used only when the region has a second sensor.
-                if (this.SelectedDaylightingRegion.Sensor2 != null)
+                if (this.SelectedDaylightingRegion.Sensor2 != null && this.POnForSecondarySensor.HasValue)
                 {
                     lightsOnReadingSensor2 = this.POnForSecondarySensor.Value;
                 }
