@@ -31,7 +31,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             {
               // Uses the first HW48Settings node, so an enclosure with several such nodes shows
               // only the first one's address.
-              interfaceNumber = enclosureModelView.LinkNodeModelViewCollection.Where(p => p.LinkType == LinkType.HW48Settings).FirstOrDefault().AddressOnLink;
+              var hw48SettingsNode = enclosureModelView.LinkNodeModelViewCollection.Where(p => p.LinkType == LinkType.HW48Settings).FirstOrDefault();
+              if (hw48SettingsNode != null)
+                interfaceNumber = hw48SettingsNode.AddressOnLink;
             }
           }
         }
