@@ -292,6 +292,11 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         ResetDeviceStatusForLamps();
                         this.MessageDialogService.ShowError(bleapException.Message);
                     }
+                    catch (Exception exception)
+                    {
+                        ResetDeviceStatusForLamps();
+                        this.MessageDialogService.ShowError(exception.Message);
+                    }
                     Utils.UtilityFunctions.SetDefaultCursor();
                 }
             }
