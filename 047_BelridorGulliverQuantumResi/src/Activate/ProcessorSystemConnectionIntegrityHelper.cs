@@ -44,7 +44,7 @@ public static partial class ProcessorSystemConnectionIntegrityHelper
     {
         // Blocks the calling thread until every processor's query has finished, whether it
         // succeeded or failed.
-        var deviceExpandedStatusResponses = GetDeviceExpandedStatusResponse(processorSystemModelView.ProcessorModelViewCollection);
+        var deviceExpandedStatusResponses = GetDeviceExpandedStatusResponse(processorSystemModelView.ProcessorModelViewCollection, token);
         // Parsing relies on the responses being in the same order as ProcessorModelViewCollection,
         // which GetDeviceExpandedStatusResponse keeps.
         var processorSystemConnectionStatus = ParseConnectionStatusResponse(deviceExpandedStatusResponses, processorSystemModelView);
@@ -58,11 +58,11 @@ public static partial class ProcessorSystemConnectionIntegrityHelper
     /// and waiting for all of them to complete.
     /// </summary>
     /// <param name="processorModelViewCollection">The collection of processor model views for which to retrieve device status information. Cannot be null.</param>
+    /// <param name="cancellationTokenSource">The caller's cancellation token source, handed to the wait.</param>
     /// <returns>A list of device expanded status responses, in the order of the processors in the collection.</returns>
-    private static List<DeviceExpandedStatusResult> GetDeviceExpandedStatusResponse(ProcessorModelViewCollection processorModelViewCollection)
+    private static List<DeviceExpandedStatusResult> GetDeviceExpandedStatusResponse(ProcessorModelViewCollection processorModelViewCollection, CancellationTokenSource cancellationTokenSource)
     {
         var deviceExpandedStatusResponses = new List<DeviceExpandedStatusResult>();
-        var cancellationTokenSource = new CancellationTokenSource();
         var taskList = new List<Task<DeviceExpandedStatusResult>>();
         
         // A task is started for each processor as the loop goes, so all processors are queried at
@@ -74,8 +74,8 @@ public static partial class ProcessorSystemConnectionIntegrityHelper
             taskList.Add(deviceExpandedStatusTask);
         }
 
-        // The task returned by WaitAll is waited on synchronously, so this method does not return
-        // until every query task has finished.
+        // The task returned by WaitAll is waited on synchronously. A cancelled token ends that
+        // wait early, but reading Result below still waits for every query task.
         var tasks = taskList.ToArray();
         UtilityFunctions.WaitAll(tasks, cancellationTokenSource).Wait();
         // Results are read in the order the tasks were added, which is the collection's order.
