@@ -137,6 +137,7 @@ public class Q96IdentifyDevicesViewModel : TreeViewModel
     private uint selectedInterfaceNumber;
     private bool isInAddressingMode;
     private bool isWaitIconShown;
+    private int identifyNextRequestCount;
     private RepeatersStatus activatedRepeatersStatus;
 
     public uint SelectedInterfaceNumber
@@ -513,8 +514,12 @@ public class Q96IdentifyDevicesViewModel : TreeViewModel
                 // rereads the list, the lowest address is reselected, and with the mode already
                 // set, that setter can publish a next request too.
                 DisposeTimerAndStopWaitingForResponse();                
+                int requestsBeforeRefresh = identifyNextRequestCount;
                 this.RaisePropertyChangedEvent("AvailableInterfaceNumbers");                
-                IdentifyNextDevice(null);
+                if (identifyNextRequestCount == requestsBeforeRefresh)
+                {
+                    IdentifyNextDevice(null);
+                }
             }
         }
     }
@@ -532,6 +537,11 @@ public class Q96IdentifyDevicesViewModel : TreeViewModel
     {
         // Pairs the request with a zero-based interface index, so SelectedInterfaceNumber 1 is
         // sent as 0 and 4 as 3.
+        if (!CanIdentifyNextDevice(parameter))
+        {
+            return;
+        }
+        identifyNextRequestCount++;
         UICommunicationEventArgs eventArgs = new UICommunicationEventArgs(currentContext, QuantumResiUICommunicationType.ActivationEvents, new object[] { ActivationState.WiggleNextQEDShade, SelectedInterfaceNumber - 1});
         EventMessenger.PublishUICommunicationEvent(eventArgs);
 
