@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             {
                 int lightsOnReadingSensor1 = this.POnForPrimarySensor.Value;
                 int lightsOnReadingSensor2 = 0;
-                if (this.SelectedDaylightingRegion.Sensor2 != null)
+                if (this.SelectedDaylightingRegion.Sensor2 != null && this.POnForSecondarySensor.HasValue)
                 {
                     lightsOnReadingSensor2 = this.POnForSecondarySensor.Value;
                 }
