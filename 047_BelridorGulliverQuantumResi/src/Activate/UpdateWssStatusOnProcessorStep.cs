@@ -149,7 +149,7 @@ public class UpdateWssStatusOnProcessorStep : IUpdateWssStatusProcessorStep
 
         _ = task.ContinueWith(t =>
         {
-            processorModelView.UpdateProcessorSecurityStatus(t.Result);
+            processorModelView.UpdateProcessorSecurityStatus(status);
             Log.LogError(t.Exception);
         }, TaskContinuationOptions.OnlyOnFaulted);
 
