@@ -63,9 +63,9 @@ public class UpdateWssStatusOnProcessorSystemStep : IUpdateWssStatusProcessorSys
                     // task returns the status it has so far.
                     cancellationTokenSource.Token.ThrowIfCancellationRequested();
 
-                    // An exception from one processor's step is dropped so the remaining
-                    // processors are still handled; that processor then has no task to wait on or
-                    // count.
+                    // An exception from one processor's step is logged and makes the step
+                    // Failed, so the remaining processors are still handled; that processor then
+                    // has no task to wait on.
                     try {
                         var wssUpdateStepForProc = ActivationStepContainer.GetProcessorWSSStep();
 
@@ -75,7 +75,10 @@ public class UpdateWssStatusOnProcessorSystemStep : IUpdateWssStatusProcessorSys
                         } else {
                             Log.LogInformation("Post Activation Steps: Did not enable WSS on processor.");
                         }
-                    } catch {
+                    } catch (OperationCanceledException) {
+                    } catch (Exception ex) {
+                        Log.LogError(ex, "Post Activation Steps: An exception occured while enabling WSS on processor {ProcessorId}", activatedProc.Id);
+                        status = ProcessorSecurityStatus.Failed;
                     }
                 }
 
@@ -85,10 +88,10 @@ public class UpdateWssStatusOnProcessorSystemStep : IUpdateWssStatusProcessorSys
                 UtilityFunctions.WaitAll(taskToWait, cancellationTokenSource).Wait();
 
                 // Example: three processors returning Ignore, Ignore and Failed make the step
-                // Failed, and an empty task list leaves it Ignore. Reading Result on a faulted
-                // task throws, which the general catch below logs.
+                // Failed, and an empty task list leaves it Ignore. A faulted task also makes
+                // the step Failed.
                 if (wssStatusTasks.Select(result => result.Item2)
-                                  .Any(t => t.Result != ProcessorSecurityStatus.Ignore)) {
+                                  .Any(t => t.IsFaulted || t.Result != ProcessorSecurityStatus.Ignore)) {
                     status = ProcessorSecurityStatus.Failed;
                     Log.LogInformation("Post Activation Steps: Updating WSS failed on processors.");
                 }
