@@ -473,7 +473,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             // moves on to the next device, while a lost connection or missing data
                             // ends the loop with no valid device. If every device denies,
                             // syncStatus stays None, and the finally block adds NoDeviceFound.
-                            foreach ( var device in this.connectedDevices)
+                            foreach ( var device in this.connectedDevices.ToList())
                             {
                                 try
                                 {
@@ -548,10 +548,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 }
                 catch (Exception ex)
                 {
-                    // A general failure clears validDevice. The device is therefore not
-                    // disconnected, and the finally block reports NoDeviceFound.
+                    // A general failure keeps validDevice, so a device that was used is still
+                    // disconnected in the finally block.
                     Log.LogError(ex);
-                    validDevice = null;
                 }
 
                 // The overwrite export runs under its own busy indicator and uses whatever device
