@@ -283,6 +283,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
         public void HandleEnterAddressingModeResponse(Dictionary<LinkNode, IncomingCommandValue> commandStatus)
         {
             string errorMessage = string.Empty;
+            bool initializeRequested = false;
             if (commandStatus[daliLoopBeingQueried.LinkNode] == null)
             {
                 errorMessage = Environment.NewLine + languageManager.GetString(I18NStringKey.EnterActivationModeFailed, processorBeingQueried.DeviceName);
@@ -291,11 +292,12 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
             {
                 // Marks the mode as entered and arms a 300 s timer for the initialize reply before
                 // sending the request.
+                initializeRequested = true;
+                IsCommandInProgress = true;
+                isInActivationMode = true;
+                StartTimer(300000);//Start Timmer
                 Task.Factory.StartNew(() =>
                 {
-                    IsCommandInProgress = true;
-                    isInActivationMode = true;
-                    StartTimer(300000);//Start Timmer
                     BallastAddressingCommunicationsManager.Instance.GetBallastAddressingCommunicator(daliLoopBeingQueried.LinkNode).RequestInitializeAddressingModeCommand(InitializeState.COM_ADDR_CLASS_1);
                 });
             }
@@ -320,7 +322,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
                 IsCommandInProgress = false;
                 DisposeTimerAndUpdateDisplayOnAddressingModeError();
             }
-            else
+            else if (!initializeRequested)
             {
                 DisposeTimer();
             }
