@@ -173,7 +173,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
                 if (value != ballastInformationFetchStatus)
                 {
                     ballastInformationFetchStatus = value;
-                    RaisePropertyChangedEvent("ballastInformationFetchStatus");
+                    RaisePropertyChangedEvent("BallastInformationFetchStatus");
                 }
             }
         }
