@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Dialogs.MaskValueDialog;
 using Xunit;
@@ -89,6 +91,21 @@ namespace NWKTESTER.Tests
             Click(dialog, "KancelButton");
             Assert.Equal(MaskValueDialog.STATUS.CANCEL, dialog.Status);
             Assert.True(dialog.IsDisposed);
+        }
+
+        // Issue 124 (h1): coming to the front is no answer, so a dialog closed without a button answers cancel.
+        [Fact]
+        public void MaskValueDialog_closed_without_a_button_answers_cancel()
+        {
+            var dialog = new MaskValueDialog { Mask = "FF", Hint = "replace bytes", Title = "REPLACE 2" };
+            dialog.Show();
+            Application.DoEvents();
+            // The virtual display has no window manager, so the form is brought to the front by hand.
+            typeof(Form).GetMethod("OnActivated", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { EventArgs.Empty });
+
+            dialog.Close();
+            Application.DoEvents();
+            Assert.Equal(MaskValueDialog.STATUS.CANCEL, dialog.Status);
         }
 
         [Fact]
