@@ -346,8 +346,8 @@ namespace Belridor.PCDesigner.StagedDomainObjects
             // Collects every read failure instead of stopping at the first, so a single call
             // reports all bad columns at once.
             var errors = new StringBuilder();
-            // Only this primary reader is scoped by using and released when the method returns.
-            // The readers opened for link lookups below are not inside this block.
+            // This primary reader is scoped by using and released when the method returns.
+            // The readers opened for link lookups below are released by their own using declarations.
             using (var reader = dataSource.GetStagedObjectDataReaderFor("controlstationdevice", objectId, diagnosticCollector))
                     {
                         // A missing row adds a message but does not return early. The column reads
