@@ -65,6 +65,7 @@ internal static class ControlStationCreator
         {
             // Only the exception's message is kept in the creation error.
             diagnosticCollector.AddNonRecoverableError(new DomainObjectCreationError(stagedControlStation, ObjectType.ControlStation, e.Message));
+            controlStation = null;
         }
 
         return controlStation;

@@ -58,10 +58,11 @@ namespace Belridor.PCDesigner.SystemSync.FixtureAssignmentSync
             catch (System.Exception ex)
             {
                 diagnosticCollector.AddNonRecoverableError(new DomainObjectCreationError(stagedFixtureAssignment, ObjectType.FixtureAssignment, ex.Message));
+                fixtureAssignment = null;
             }
 
-            // If UpdateDomainObject threw, the assignment is still returned non-null, so
-            // properties are set on it even though a creation error was recorded.
+            // If any step threw, including UpdateDomainObject, null is returned, so no properties
+            // are set after the creation error is recorded.
             return fixtureAssignment;
         }
 

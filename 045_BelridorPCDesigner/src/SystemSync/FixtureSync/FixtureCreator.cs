@@ -63,6 +63,7 @@ internal static class FixtureCreator
             // Any failure here, including a fetch result of the wrong type, becomes a
             // DomainObjectCreationError that carries only the exception message.
             diagnosticCollector.AddNonRecoverableError(new DomainObjectCreationError(stagedFixture, ObjectType.Fixture, ex.Message));
+            fixture = null;
         }
         return fixture;
     }

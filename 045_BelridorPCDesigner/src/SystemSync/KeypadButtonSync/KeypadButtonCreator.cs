@@ -58,9 +58,10 @@ namespace Belridor.PCDesigner.SystemSync.KeypadButtonSync
             catch (Exception exception)
             {
                 diagnosticCollector.AddNonRecoverableError(new DomainObjectCreationError(stagedButton, ObjectType.Button, exception.Message));
+                keypadButton = null;
             }
-            // If UpdateDomainObject throws, keypadButton is already set. The error is recorded,
-            // but Create still copies properties onto the returned button.
+            // If UpdateDomainObject throws, null is returned as for any other failure, so Create
+            // copies no properties after the error is recorded.
             return keypadButton;
         }
 

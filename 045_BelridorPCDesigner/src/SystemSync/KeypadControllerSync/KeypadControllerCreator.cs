@@ -54,9 +54,10 @@ namespace Belridor.PCDesigner.SystemSync.KeypadControllerSync
             catch (Exception exception)
             {
                 diagnosticCollector.AddNonRecoverableError(new DomainObjectCreationError(stagedKeypadController, ObjectType.KeypadController, exception.Message));
+                keypadController = null;
             }
-            // If UpdateDomainObject throws, keypadController is already set. The error is
-            // recorded, yet the reference is returned, so Create still copies properties.
+            // If UpdateDomainObject throws, null is returned as for any other failure, so Create
+            // copies no properties after the error is recorded.
             return keypadController;
         }
 

@@ -57,10 +57,10 @@ namespace Belridor.PCDesigner.SystemSync.LedControllerSync
             catch (Exception exception)
             {
                 diagnosticCollector.AddNonRecoverableError(new DomainObjectCreationError(stagedLedController, ObjectType.LedController, exception.Message));
+                ledController = null;
             }
-            // If UpdateDomainObject throws, ledController is already assigned. The error is
-            // recorded, but a non-null reference is still returned, so Create goes on to apply
-            // properties.
+            // If UpdateDomainObject throws, null is returned as for any other failure, so Create
+            // applies no properties after the error is recorded.
             return ledController;
         }
 

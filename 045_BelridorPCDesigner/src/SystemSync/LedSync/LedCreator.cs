@@ -50,13 +50,14 @@ namespace Belridor.PCDesigner.SystemSync.LedSync
                 {
                     throw new BelridorException($"Led is missing with LedNumber {stagedLed.LedNumber} and ComponentNumber {stagedLed.DeviceComponentNumber}");
                 }
-                // If this call throws, led is already assigned, so it is still returned and Create
-                // goes on to set its properties after the creation error is recorded.
+                // If this call throws, the catch clears led, so Create sets no properties after the
+                // creation error is recorded.
                 led.UpdateDomainObject(stagedLed.ObjectId, stagedLed.ExtendedObjectId);
             }
             catch (Exception ex)
             {
                 diagnosticCollector.AddNonRecoverableError(new DomainObjectCreationError(stagedLed, ObjectType.Led, ex.Message));
+                led = null;
             }
             return led;
         }

@@ -78,9 +78,10 @@ namespace Belridor.PCDesigner.SystemSync.PegasusLinkNodeSync
             }
             catch (Exception exception)
             {
-                // If the failure came from UpdateDomainObject, newChildLinkNode is already set, so
-                // the node is still returned and association still runs.
+                // Even when the failure came from UpdateDomainObject, null is returned, so no
+                // association runs.
                 diagnosticCollector.AddNonRecoverableError(new DomainObjectCreationError(stagedPegasusLinkNode, Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.PegasusLinkNode, exception.Message));
+                newChildLinkNode = null;
             }
 
             return newChildLinkNode;

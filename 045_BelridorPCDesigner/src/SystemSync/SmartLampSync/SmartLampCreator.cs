@@ -65,9 +65,8 @@ static class SmartLampCreator
                 {
                     throw new BelridorException($"Failed to create new {ObjectType.SmartLamp} DO");
                 }
-                // Only a newly created lamp gets the cloud object ids. If this call throws,
-                // smartLamp is already set, so the lamp is still returned and its properties are
-                // still applied.
+                // Only a newly created lamp gets the cloud object ids. If this call throws, the
+                // catch clears smartLamp, so its properties are not applied.
                 smartLamp.UpdateDomainObject(matchedDeviceData.ObjectId, matchedDeviceData.ExtendedObjectId);
             }
         }
@@ -75,6 +74,7 @@ static class SmartLampCreator
         {
             diagnosticCollector.AddNonRecoverableError(
                  new SyncingErrors.DomainObjectCreationError(matchedDeviceData, ObjectType.SmartLamp, ex.Message));
+            smartLamp = null;
         }
         return smartLamp;
     }

@@ -71,13 +71,14 @@ internal static class SwitchLegControllerCreator
         catch (Exception ex)
         {
             // Only the exception's message is kept in the creation error, and switchLegController
-            // is still null when the parent or child is missing.
+            // is returned as null, also when UpdateDomainObject threw.
             diagnosticCollector.AddNonRecoverableError(
                 new SyncingErrors.DomainObjectCreationError(
                     stagedSwitchLegController,
                     ObjectType.SwitchLegController,
                     ex.Message)
             );
+            switchLegController = null;
         }
 
         return switchLegController;

@@ -43,9 +43,8 @@ static class ZoneControlUICreator
 
     private static ZoneControlUI CreateDomainObject(StagedZoneControllerUserInterface stagedZoneControlUI, IDomainObjectLoader domainObjectLoader, IDiagnosticCollector diagnosticCollector)
     {
-        // Declared outside the try so that the matched object is still returned if
-        // UpdateDomainObject throws after the match. Its properties are then still set, alongside
-        // the recorded creation error.
+        // Declared outside the try so that the matched object can be returned; the catch clears
+        // it, so no properties are set after a recorded creation error.
         ZoneControlUI zoneControlUI = null;
         try
         {
@@ -68,6 +67,7 @@ static class ZoneControlUICreator
         catch (Exception e)
         {
             diagnosticCollector.AddNonRecoverableError(new DomainObjectCreationError(stagedZoneControlUI, ObjectType.ZoneControlUI, e.Message));
+            zoneControlUI = null;
         }
 
         return zoneControlUI;
