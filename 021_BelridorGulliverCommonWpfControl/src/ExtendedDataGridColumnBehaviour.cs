@@ -398,7 +398,7 @@ namespace Belridor.Gulliver.CommonWpfControls
         /// </summary>
         public static readonly DependencyProperty FocusableProperty =
             DependencyProperty.RegisterAttached("Focusable", typeof(bool), typeof(ExtendedDataGridColumnBehaviour),
-            new PropertyMetadata(null));
+            new PropertyMetadata(false));
         /// <summary>
         /// Coerce callback for AlwaysHide. Outside the flag window, or on a non-column, it returns
         /// the base value.
