@@ -1740,7 +1740,8 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         RemovePropertyChangeListener(SelectedNode as System.ComponentModel.INotifyPropertyChanged, SelectedNode_PropertyChanged);
                         AddPropertyChangeListener(SelectedNode as System.ComponentModel.INotifyPropertyChanged, SelectedNode_PropertyChanged);
                         RemovePropertyChangeListener(linkNodeModelView.LinkAssignedTo, LinkAssignedTo_PropertyChanged);
-                        AddPropertyChangeListener(linkNodeModelView.LinkAssignedTo, LinkAssignedTo_PropertyChanged);
+                        if (linkNodeModelView.LinkAssignedTo != null)
+                            AddPropertyChangeListener(linkNodeModelView.LinkAssignedTo, LinkAssignedTo_PropertyChanged);
                         var oldSelectedLink = oldSelectedNode as LinkNodeModelView;
                         // The mode goes back to PressingDeviceButtons unless options are shown and
                         // the old selection was a link of the same type. Example: moving between
