@@ -3276,6 +3276,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     if (!this.CcaDeviceActivationManagerInstance.EnterAddressingModeOnLink(this.selectedLinkNodeModelView, this, this.OnEnterAddressingModeOnLink))
                     {
                         this.ShowCommErrorMessageBox(processorModelView.Name);
+                        this.DisposeTimerAndStopWaitingForResponse();
                         this.UpdateOnAddressingModeError();
                     }
                 }
