@@ -95,7 +95,7 @@ namespace Belridor.Gulliver.RuntimeServer
         {
             // The mode is trimmed and compared case-insensitively, so " Online " also matches; the
             // check runs on the thread pool, so the constructor does not wait for it.
-            if (String.Compare(GulliverConfiguration.Instance.CommunicationMode.Trim(), "online", true) == 0 && !localIPAddressVerified)
+            if (String.Compare(GulliverConfiguration.Instance.CommunicationMode.Trim(), "online", StringComparison.OrdinalIgnoreCase) == 0 && !localIPAddressVerified)
             {
                 localIPAddressVerified = true;
                 //As per RLI 165 trying to verify local NIC IP at background if it is needed. It is not needed if user has manually selected NIC. 
@@ -314,7 +314,7 @@ namespace Belridor.Gulliver.RuntimeServer
                     // Unlike the constructor's check, the mode is not trimmed here; a
                     // case-insensitive "Offline" selects the offline server and any other value
                     // selects DeviceCommandServer.Instance.
-                    if (string.Compare(GulliverConfiguration.Instance.CommunicationMode, "Offline", true) == 0)
+                    if (string.Compare(GulliverConfiguration.Instance.CommunicationMode, "Offline", StringComparison.OrdinalIgnoreCase) == 0)
                     {
                         deviceCommandServer = new OfflineDeviceCommandServer();
                     }

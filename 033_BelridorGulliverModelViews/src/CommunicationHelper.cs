@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.ModelViews
         public static void ResetCommunication()
         {
             // Case-insensitive match on the mode; in any other mode this method does nothing.
-            if (string.Compare(GulliverConfiguration.Instance.CommunicationMode, "Online", true) == 0)
+            if (string.Compare(GulliverConfiguration.Instance.CommunicationMode, "Online", StringComparison.OrdinalIgnoreCase) == 0)
             {
                 // The map reload, and any save it needs, happens before the validator is cleared
                 // and the server is reset.

@@ -765,7 +765,7 @@ namespace Belridor.Gulliver.ModelViews
 				// NotApplicable.
 				DeviceResponseStateEnum responseTime = DeviceResponseStateEnum.NotApplicable;
 
-				if (string.Compare(GulliverConfiguration.Instance.CommunicationMode, "Online", true) == 0)
+				if (string.Compare(GulliverConfiguration.Instance.CommunicationMode, "Online", StringComparison.OrdinalIgnoreCase) == 0)
 				{
 					responseTime = ProcessorRuntimeDomainObject.ResponseRecieved;
 				}

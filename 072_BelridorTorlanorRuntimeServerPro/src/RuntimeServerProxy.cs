@@ -514,7 +514,7 @@ namespace Belridor.Gulliver.RuntimeServerProxy
 		{
 			// Reacts only to a change of CommunicationMode to "Offline", compared without regard
 			// to case.
-			if (e.PropertyName.Equals("CommunicationMode") && string.Compare(TorlanorConfiguration.Instance.CommunicationMode, "Offline", true) == 0)
+			if (e.PropertyName.Equals("CommunicationMode") && string.Compare(TorlanorConfiguration.Instance.CommunicationMode, "Offline", StringComparison.OrdinalIgnoreCase) == 0)
 			{
 				this.DisposeRuntimeServer();
 			}

@@ -133,7 +133,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                             // The mode comparison ignores case, so ONLINE and online both select
                             // the ping. Any other value skips it, and the object counts as ready
                             // straight away.
-                            if (String.Compare(GulliverConfiguration.Instance.CommunicationMode, "ONLINE", true) == 0)
+                            if (String.Compare(GulliverConfiguration.Instance.CommunicationMode, "ONLINE", StringComparison.OrdinalIgnoreCase) == 0)
                             {
                                 // The new object is handed to the proxy before the flag is set. If
                                 // the ping throws one of the three caught exceptions, the flag

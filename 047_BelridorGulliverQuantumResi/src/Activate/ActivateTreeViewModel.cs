@@ -129,7 +129,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             {
                 // Case-insensitive comparison with the enum name, so a configured value such as
                 // "offline" or "OFFLINE" counts as offline.
-                return (string.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Offline.ToString(), true) == 0);
+                return (string.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Offline.ToString(), StringComparison.OrdinalIgnoreCase) == 0);
             }
         }
         public ListCollectionView FilteredAreasCollectionView

@@ -258,7 +258,7 @@ public abstract class ActivationViewModelBase : ProcessorCommunicationBase, ICom
         get
         {
             return string.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Offline.ToString(),
-                StringComparison.CurrentCultureIgnoreCase) == 0;
+                StringComparison.OrdinalIgnoreCase) == 0;
         }
     }
 

@@ -169,9 +169,9 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             get
             {
                 // The configured mode string is compared with the name of TransferMode.Offline,
-                // ignoring case under the current culture; "offline" and "OFFLINE" both give true.
+                // ignoring case ordinally; "offline" and "OFFLINE" both give true.
                 // Nothing is cached, so every read reflects the current configuration.
-                return String.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Offline.ToString(), StringComparison.CurrentCultureIgnoreCase) == 0;
+                return String.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Offline.ToString(), StringComparison.OrdinalIgnoreCase) == 0;
             }
         }
 

@@ -21,7 +21,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 // Case-insensitive comparison, so a configured "offline" or "OFFLINE" both match
                 // the Offline name.
                 return string.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Offline.ToString(),
-                    StringComparison.CurrentCultureIgnoreCase) == 0;
+                    StringComparison.OrdinalIgnoreCase) == 0;
             }
         }
 

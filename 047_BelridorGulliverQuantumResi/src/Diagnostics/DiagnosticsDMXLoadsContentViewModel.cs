@@ -24,9 +24,9 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             get
             {
                 // Matches the configured mode against the TransferMode.Offline name, ignoring case
-                // under the current culture; any other string, including one naming a different
+                // ordinally; any other string, including one naming a different
                 // mode, gives false.
-                return String.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Offline.ToString(), StringComparison.CurrentCultureIgnoreCase) == 0;
+                return String.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Offline.ToString(), StringComparison.OrdinalIgnoreCase) == 0;
             }
         }
          #endregion

@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         /// <summary>
         /// Gets a value indicating whether IsCommunicationModeOffline is true or false.
         /// </summary>
-        public bool IsCommunicationModeOffline => string.Compare(TransferMode.Offline.ToString(), GulliverConfiguration.Instance.CommunicationMode, StringComparison.CurrentCultureIgnoreCase) == 0;
+        public bool IsCommunicationModeOffline => string.Compare(TransferMode.Offline.ToString(), GulliverConfiguration.Instance.CommunicationMode, StringComparison.OrdinalIgnoreCase) == 0;
 
         /// <inheritdoc/>
         protected override void ConfigureEventSubscriptions()

@@ -16,7 +16,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         /// <summary>
         /// The comparison ignores case, so "offline" and "OFFLINE" both give true.
         /// </summary>
-        public bool IsCommunicationModeOffline => string.Compare(GulliverConfiguration.Instance.CommunicationMode, Transfer.TransferMode.Offline.ToString(), true) == 0;
+        public bool IsCommunicationModeOffline => string.Compare(GulliverConfiguration.Instance.CommunicationMode, Transfer.TransferMode.Offline.ToString(), StringComparison.OrdinalIgnoreCase) == 0;
 
         public bool IsLinkNodeSelectedOnLeftView
         {

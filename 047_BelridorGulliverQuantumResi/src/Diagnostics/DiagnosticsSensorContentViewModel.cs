@@ -19,12 +19,12 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         {
             get
             {
-                // Ignores case under the current culture, so "offline" and "OFFLINE" both give
+                // Ignores case ordinally, so "offline" and "OFFLINE" both give
                 // true; a null mode sorts before the text and gives false.
                 return string.Compare(
                     GulliverConfiguration.Instance.CommunicationMode,
                     TransferMode.Offline.ToString(),
-                    StringComparison.CurrentCultureIgnoreCase) == 0;
+                    StringComparison.OrdinalIgnoreCase) == 0;
             }
         }
 

@@ -262,7 +262,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 return string.Compare(
                     GulliverConfiguration.Instance.CommunicationMode,
                     TransferMode.Offline.ToString(),
-                    StringComparison.CurrentCultureIgnoreCase) == 0;
+                    StringComparison.OrdinalIgnoreCase) == 0;
             }
         }
 

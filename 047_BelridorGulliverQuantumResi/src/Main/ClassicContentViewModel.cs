@@ -161,10 +161,10 @@ public class ClassicContentViewModel : ViewModelBase
         get
         {
             I18NStringKey communicationModeKey = I18NStringKey.CommunicationMode;
-            // Case-insensitive, culture-aware match of the configured mode string against the name
+            // Case-insensitive, ordinal match of the configured mode string against the name
             // of TransferMode.Offline. On a match the label switches to the TransferMode text key;
             // otherwise the CommunicationMode key is kept.
-            if (string.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Offline.ToString(), StringComparison.CurrentCultureIgnoreCase) == 0)
+            if (string.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Offline.ToString(), StringComparison.OrdinalIgnoreCase) == 0)
             {
                 communicationModeKey = I18NStringKey.TransferMode;
             }

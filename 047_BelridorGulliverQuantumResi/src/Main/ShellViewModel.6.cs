@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         {
             get
             {
-                isCommunicationModeOffline = string.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Offline.ToString(), StringComparison.CurrentCultureIgnoreCase) == 0;
+                isCommunicationModeOffline = string.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Offline.ToString(), StringComparison.OrdinalIgnoreCase) == 0;
                 return isCommunicationModeOffline;
             }
             set
@@ -67,7 +67,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         {
             get
             {
-                isCommunicationModeOnline = string.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Online.ToString(), StringComparison.CurrentCultureIgnoreCase) == 0;
+                isCommunicationModeOnline = string.Compare(GulliverConfiguration.Instance.CommunicationMode, TransferMode.Online.ToString(), StringComparison.OrdinalIgnoreCase) == 0;
                 return isCommunicationModeOnline;
             }
             set

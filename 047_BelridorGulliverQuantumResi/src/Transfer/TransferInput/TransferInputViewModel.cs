@@ -2728,7 +2728,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferInput
             // notifications, re-queries the refresh command and drops the task from the list; the
             // finally block re-queries the command so it disables while the task runs.
             if (string.Compare(GulliverConfiguration.Instance.CommunicationMode,
-                    "Online", true) == 0)
+                    "Online", StringComparison.OrdinalIgnoreCase) == 0)
             {
                 try
                 {
@@ -2773,7 +2773,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferInput
             // Checks the mode again on the worker thread, since the mode may change between
             // scheduling and running.
             if (string.Compare(GulliverConfiguration.Instance.CommunicationMode,
-                    "Online", true) == 0)
+                    "Online", StringComparison.OrdinalIgnoreCase) == 0)
             {
                 PingProcessorsInProcessorSystem(processorSystem);
             }
