@@ -111,6 +111,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         /// attached to this particular instance.
         /// </summary>
         private IdentifyRequestHandler identifyRequestHandler;
+        private readonly object identifyRequestLock = new object();
         private EventHandler<IdentifyResponseRecievedEventArgs> unaddressedDeviceStartIdentifyResponseHandler;
         // 25 seconds is the QS Timeout + Xerxes Query Time + 1 Seconds.
         private const int StartIdentifyShadeRequestTimeOutInMilliSeconds = 25000;
@@ -395,11 +396,12 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             }
             private set
             {
-                // The setter raises no change notification, so observers see a replaced collection
-                // only through later count notifications.
+                // The setter raises a change notification, so bound views follow a replaced
+                // collection.
                 if (value != devicesOnLink)
                 {
                     devicesOnLink = value;
+                    RaisePropertyChangedEvent(nameof(DevicesOnLink));
                 }
             }
         }
@@ -512,7 +514,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                                 }
                                 break;
                             case ActivationDeviceListFilterOptions.DimmersSwitches:
-                                if (!CurrentDeviceHeardInfo.IsInlineDimmerOrSwitch)
+                                if (!CurrentDeviceHeardInfo.IsInlineDimmerOrSwitch && !CurrentDeviceHeardInfo.DeviceClass.IsEuropeanPID())
                                 {
                                     StopIdentifyDevice(CurrentDeviceHeardInfo);
                                 }
@@ -1366,41 +1368,44 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // marshalled back through UIThreadDispatcher.
             await Task.Run(() =>
             {
-                identifyRequestHandler = new IdentifyRequestHandler();
-                bool isSuccess = true;
-                // The response subscription is made before the request is sent, so an early reply
-                // still reaches the handler created just above.
-                SubscribeForUnaddressedDeviceStartIdentifyResponse(selectedDeviceHeardInfo);
-                isSuccess = identifyCommandStrategy.StartUnaddressedDeviceIdentify(identifyRequestHandler, selectedLinkModelView,
-                    selectedDeviceHeardInfo.SerialNumber, this);
-
-                // On the LEAP path the response event sets the current device and clears the
-                // timer. Only the legacy path arms a timeout and marks the device current here.
-                if (!IdentifyUnaddressedDeviceOnLeap)
+                lock (identifyRequestLock)
                 {
-                    if (isSuccess)
+                    identifyRequestHandler = new IdentifyRequestHandler();
+                    bool isSuccess = true;
+                    // The response subscription is made before the request is sent, so an early reply
+                    // still reaches the handler created just above.
+                    SubscribeForUnaddressedDeviceStartIdentifyResponse(selectedDeviceHeardInfo);
+                    isSuccess = identifyCommandStrategy.StartUnaddressedDeviceIdentify(identifyRequestHandler, selectedLinkModelView,
+                        selectedDeviceHeardInfo.SerialNumber, this);
+
+                    // On the LEAP path the response event sets the current device and clears the
+                    // timer. Only the legacy path arms a timeout and marks the device current here.
+                    if (!IdentifyUnaddressedDeviceOnLeap)
                     {
-                        DisposeTimerAndStopWaitingForResponse();
-                        // RF starts get 25 seconds and non-RF starts get 2 seconds before
-                        // HandleCommandSentToProcTimeout runs.
-                        if (selectedLinkModelView.IsRFLink)
+                        if (isSuccess)
                         {
-                            TimerForCommandTimeout = new Timer(HandleCommandSentToProcTimeout, null,
-                                StartIdentifyShadeRequestTimeOutInMilliSeconds, Timeout.Infinite);
+                            DisposeTimerAndStopWaitingForResponse();
+                            // RF starts get 25 seconds and non-RF starts get 2 seconds before
+                            // HandleCommandSentToProcTimeout runs.
+                            if (selectedLinkModelView.IsRFLink)
+                            {
+                                TimerForCommandTimeout = new Timer(HandleCommandSentToProcTimeout, null,
+                                    StartIdentifyShadeRequestTimeOutInMilliSeconds, Timeout.Infinite);
+                            }
+                            else
+                            {
+                                TimerForCommandTimeout = new Timer(HandleCommandSentToProcTimeout, null,
+                                    StartIdentifyForQSShadeRequestTimeOutInMilliSeconds, Timeout.Infinite);
+                            }
+                            CurrentDeviceHeardInfo = selectedDeviceHeardInfo;
                         }
                         else
                         {
-                            TimerForCommandTimeout = new Timer(HandleCommandSentToProcTimeout, null,
-                                StartIdentifyForQSShadeRequestTimeOutInMilliSeconds, Timeout.Infinite);
+                            UIThreadDispatcher.BeginInvoke(() =>
+                            {
+                                MessageDialogService.ShowInformation(languageManager.GetString((I18NStringKey)SystemNotCommunicatingError));
+                            });
                         }
-                        CurrentDeviceHeardInfo = selectedDeviceHeardInfo;
-                    }
-                    else
-                    {
-                        UIThreadDispatcher.BeginInvoke(() =>
-                        {
-                            MessageDialogService.ShowInformation(languageManager.GetString((I18NStringKey)SystemNotCommunicatingError));
-                        });
                     }
                 }
             });
