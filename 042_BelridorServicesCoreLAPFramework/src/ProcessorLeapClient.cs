@@ -1242,26 +1242,31 @@ namespace Belridor.Services.Core.LAPFramework
         /// Reads one delimited message with an overall time limit in milliseconds. The source
         /// cancels itself once that time elapses.
         /// </summary>
-        public Task<string> ReadResponseAsync(StringBuilder receivedData, int readTimeoutInMilliseconds)
+        public async Task<string> ReadResponseAsync(StringBuilder receivedData, int readTimeoutInMilliseconds)
         {
-            // Created per call; when it fires it cancels the pending read and closes the socket
-            // stream.
-            var cancellationToken = new CancellationTokenSource(readTimeoutInMilliseconds);
-            return ReadResponseAsync(receivedData, cancellationToken);
+            // Created per call and disposed when the read ends; when it fires it cancels the
+            // pending read and closes the socket stream.
+            using (var cancellationToken = new CancellationTokenSource(readTimeoutInMilliseconds))
+            {
+                return await ReadResponseAsync(receivedData, cancellationToken);
+            }
         }
         /// <summary>
         /// Same as the timeout-only overload, but the caller's source can also stop the read.
         /// Whichever fires first wins.
         /// </summary>
-        public Task<string> ReadResponseAsync(StringBuilder receivedData, int readTimeoutInMilliseconds, CancellationTokenSource cancellationTokenSource)
+        public async Task<string> ReadResponseAsync(StringBuilder receivedData, int readTimeoutInMilliseconds, CancellationTokenSource cancellationTokenSource)
         {
             // Timer-driven source; for example, a value of 5000 cancels after five seconds if the
             // caller has not cancelled already.
-            var cancelReadTimer = new CancellationTokenSource(readTimeoutInMilliseconds);
+            using (var cancelReadTimer = new CancellationTokenSource(readTimeoutInMilliseconds))
             // A linked source is cancelled when either parent is, so one token covers both the
-            // timeout and the caller's request.
-            var cancellationToken = CancellationTokenSource.CreateLinkedTokenSource(cancelReadTimer.Token, cancellationTokenSource.Token);
-            return ReadResponseAsync(receivedData, cancellationToken);
+            // timeout and the caller's request. Disposing it when the read ends drops its
+            // registration on the caller's token.
+            using (var cancellationToken = CancellationTokenSource.CreateLinkedTokenSource(cancelReadTimer.Token, cancellationTokenSource.Token))
+            {
+                return await ReadResponseAsync(receivedData, cancellationToken);
+            }
         }
 
         /// <summary>
