@@ -207,7 +207,8 @@ namespace Belridor.DeviceIP
 				xmlDocument.LoadXml( Resources.DeviceInfo );
 			}
 
-			deviceTypeInfos = new Dictionary<string, DeviceTypeInfo>();
+			// Both dictionaries are filled before they are stored, so a reader never sees one half loaded.
+			Dictionary<string, DeviceTypeInfo> typeInfos = new Dictionary<string, DeviceTypeInfo>();
 			foreach ( XmlNode node in xmlDocument.SelectNodes( "//DeviceIP/DeviceTypes/DeviceType" ) )
 			{
 				// ProductFamily, ProductType and Description are required, and a missing one makes
@@ -218,10 +219,11 @@ namespace Belridor.DeviceIP
 				{
 					currentDeviceTypeInfo.AddTypeTranslationEntry( node2.Attributes["Value"].InnerText, node2.Attributes["Description"].InnerText );
 				}
-				deviceTypeInfos.Add( currentDeviceTypeInfo.TypeName, currentDeviceTypeInfo );
+				typeInfos.Add( currentDeviceTypeInfo.TypeName, currentDeviceTypeInfo );
 			}
+			deviceTypeInfos = typeInfos;
 
-			deviceTagInfos = new Dictionary<string, DeviceTagInfo>();
+			Dictionary<string, DeviceTagInfo> tagInfos = new Dictionary<string, DeviceTagInfo>();
 			foreach ( XmlNode node in xmlDocument.SelectNodes( "//DeviceIP/DeviceTagInfo/DeviceTag" ) )
 			{
 				// Enum.Parse throws ArgumentException for a DataType text that is neither a member
@@ -424,9 +426,10 @@ namespace Belridor.DeviceIP
 				if ( info != null )
 				{
 					// Keyed by Name, so a repeated tag name makes Add throw and stops the load.
-					deviceTagInfos.Add( info.Name, info );
+					tagInfos.Add( info.Name, info );
 				}
 			}
+			deviceTagInfos = tagInfos;
 		}
 		private void PrivateValidate( ValidationType validationType, DiscoveredDevice discoveredDevice )
 		{
