@@ -65,8 +65,7 @@ namespace Belridor.PCDesigner.DomainSpecificationParser.Spec.DomainObject
         public override int GetHashCode()
         {
             // Equals compares by value, so the hash uses the rename count and the listed names.
-            int NamesHash(string[] names) => names?.Aggregate(17, (h, s) => unchecked(h * 31 + (s?.GetHashCode() ?? 0))) ?? 0;
-            return (Renames?.Count ?? 0, NamesHash(MissingRelationshipType), NamesHash(NoPrefix)).GetHashCode();
+            return (Renames?.Count ?? 0, Hash(MissingRelationshipType), Hash(NoPrefix)).GetHashCode();
         }
     }
 }

@@ -57,8 +57,7 @@ namespace Belridor.PCDesigner.DomainSpecificationParser.Spec.DomainObject
 
         public override int GetHashCode()
         {
-            int typesHash = unchecked(AllowableTypes?.Aggregate(17, (h, t) => h * 31 + (t?.GetHashCode() ?? 0)) ?? 0);
-            return (Docs, typesHash, Optional).GetHashCode();
+            return (Docs, Hash(AllowableTypes), Optional).GetHashCode();
         }
     }
 }

@@ -55,7 +55,7 @@ namespace Belridor.PCDesigner.DomainSpecificationParser.Spec.Struct
 
         public override int GetHashCode()
         {
-            return NoPrefix == null ? 0 : unchecked(NoPrefix.Aggregate(17, (h, s) => h * 31 + (s?.GetHashCode() ?? 0)));
+            return Hash(NoPrefix);
         }
     }
 }

@@ -65,7 +65,7 @@ namespace Belridor.PCDesigner.DomainSpecificationParser.Spec.Struct
 
         public override int GetHashCode()
         {
-            return NoPrefix?.Aggregate(17, (h, s) => unchecked(h * 31 + (s?.GetHashCode() ?? 0))) ?? 0;
+            return Hash(NoPrefix);
         }
     }
 }

@@ -49,6 +49,15 @@ namespace Belridor.PCDesigner.DomainSpecificationParser
             return left.SequenceEqual(right);
         }
 
+        /// <summary>
+        /// Hashes an array by its elements in order, so arrays that the array Equal matches share a
+        /// hash. A null array, like a null element, counts as zero.
+        /// </summary>
+        public static int Hash<V>(V[] values)
+        {
+            return values == null ? 0 : unchecked(values.Aggregate(17, (h, v) => h * 31 + EqualityComparer<V>.Default.GetHashCode(v)));
+        }
+
         public static bool Equal<K, V>(Dictionary<K, V> left, Dictionary<K, V> right)
         {
             if (ReferenceEquals(left, right))
