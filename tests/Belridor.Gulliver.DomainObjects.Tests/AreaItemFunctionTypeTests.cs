@@ -4,10 +4,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72: the function flags the catalogue gives a template button group (036 reads a lights group as
+/// The function flags the catalogue gives a template button group (036 reads a lights group as
 /// ManualLightFunction) reach the area template's light and shade branches.
 /// </summary>
-public class EnumHandOffTests72_c72j
+public class AreaItemFunctionTypeTests
 {
     [Fact]
     public void CatalogueFunctionFlagsReachTheAreaItemBranches()

@@ -4,10 +4,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 80, item 1: the licence manager's walk over the licences (UpdateAreaItemsOnLicensesChange, Link's walk) revalidates
+/// The licence manager's walk over the licences (UpdateAreaItemsOnLicensesChange, Link's walk) revalidates
 /// the area items whose licence bits changed, found through AreaItemTypeHelperMethods.
 /// </summary>
-public class Issue80LicenceTests_h80a
+public class AreaItemLicenceTests
 {
     private static AreaItemType[] ItemsRevalidated(RentaTiawareLicenseType oldValue, RentaTiawareLicenseType newValue) =>
         Enum.GetValues<RentaTiawareLicenseType>()

@@ -3,11 +3,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 98: the BACnet base address a user enters in the conversion popup (047's UpdateBaseAddressForBacnet) or on the
+/// The BACnet base address a user enters in the conversion popup (047's UpdateBaseAddressForBacnet) or on the
 /// transfer tool's command line goes through BacnetUtility.IsBaseAddressValidForBacnet, which widens it by reference.
 /// </summary>
 [Collection("Configured")]
-public class Issue98MendsTests_h3
+public class BacnetBaseAddressTests
 {
     [Fact]
     public void A_base_address_longer_than_seven_digits_is_refused_and_kept_as_entered()

@@ -4,11 +4,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 88: the ballast screens' DALI queries and sets find their codes in Ballast/BallastCommands.xml, which
+/// The ballast screens' DALI queries and sets find their codes in Ballast/BallastCommands.xml, which
 /// 007's BallastCommandManager reads beside the program (here the test's output, where the build copies it).
 /// </summary>
 [Collection("Configured")]
-public class Issue88BallastCommandsTests_b88
+public class BallastCommandTests
 {
     private const ushort ShortAddress = 5;   // zero-based, as the screens pass a ballast's address
 

@@ -5,11 +5,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 95: the ballast send-to-level command's repeat count (a relationship's child evaluations:
-/// Issue95LoadStatusTests_h007b).
+/// The ballast send-to-level command's repeat count.
 /// </summary>
 [Collection("Configured")]
-public class Issue95MendsTests_h007
+public class BallastSendToLevelTests
 {
     [Fact]
     public void TheSendToLevelCommandGoesOutOnce()

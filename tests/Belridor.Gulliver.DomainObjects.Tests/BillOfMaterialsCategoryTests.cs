@@ -9,11 +9,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72: values 007 sets under a name of 036's enums and the bill of materials reads, now under the same
+/// Values 007 sets under a name of 036's enums and the bill of materials reads, now under the same
 /// first-commit member.
 /// </summary>
 [Collection("Configured")]
-public class EnumHandOffTests72e
+public class BillOfMaterialsCategoryTests
 {
     private static ModelInfo ControlStationModel(ControlStationDeviceType deviceType)
     {

@@ -7,12 +7,12 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 95 item 2: a relationship's child evaluations. Once the open has loaded the evaluation types (the cache loader
+/// A relationship's child evaluations. Once the open has loaded the evaluation types (the cache loader
 /// marks each loaded), the list is built from memory; a child list whose types the cache has not loaded in full
 /// (Cache.GetAllChildren answers AllObjectsNotLoaded) reads its rows from the project database.
 /// </summary>
 [Collection("Configured")]
-public class Issue95LoadStatusTests_h007b
+public class ChildEvaluationLoadTests
 {
     [Fact]
     public void ARelationshipsChildEvaluationsAreReadWithoutAThrow()

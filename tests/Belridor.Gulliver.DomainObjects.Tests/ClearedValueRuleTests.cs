@@ -10,11 +10,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 98: 007's rules, each run as its owner registers it, on values the program leaves empty: a load whose fixture
+/// 007's rules, each run as its owner registers it, on values the program leaves empty: a load whose fixture
 /// was cleared (Zone.UpdateFixtureForGivenLoads sets AssignedFixture to null) and a cleared project number.
 /// </summary>
 [Collection("Configured")]
-public class Issue98MendsTests_h7
+public class ClearedValueRuleTests
 {
     [Fact]
     public void A_fixture_is_checked_when_it_is_put_on_a_cleared_load()

@@ -6,13 +6,13 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 89: a preset assignment and a scene template save their command, a sequence step its LED state, as a byte
+/// A preset assignment and a scene template save their command, a sequence step its LED state, as a byte
 /// (each WriteProperties casts it); the loader hands each row to the class's CreateNew...IfNotInCache..., whose
 /// InitializeFromDatabase reads it back with GetByte. The preset assignment's own load reaches WindowsBase, which
 /// does not run here, so its command goes through the scene template's column, read the same way.
 /// </summary>
 [Collection("Configured")]
-public class Issue89ByteColumnTests_c89a
+public class CommandByteColumnTests
 {
     // Set by jobs: 007 Zone.8 (security mode), PresetAssignment (security level, shade toggle), InfraredSensorConnection,
     // TimeClock, Preset, the shade toggle sequence, Sequence's step list, 016 ProjectSyncManager, 033 PresetModelView,

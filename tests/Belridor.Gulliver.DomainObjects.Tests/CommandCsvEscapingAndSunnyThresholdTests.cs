@@ -3,11 +3,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 112: the command CSV's escaping and its export with nothing to export, and a Hyperion sunny threshold whose
+/// The command CSV's escaping and its export with nothing to export, and a Hyperion sunny threshold whose
 /// hysteresis is larger than its light level, each run through 007's own code.
 /// </summary>
 [Collection("Configured")]
-public class Issue112MendsTests_h2
+public class CommandCsvEscapingAndSunnyThresholdTests
 {
     [Fact]
     public void Escaped_text_with_a_literal_backslash_before_a_letter_reads_back_unchanged()

@@ -5,11 +5,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72: the types control-station devices are created with, read by the station's device gate and the database
+/// The types control-station devices are created with, read by the station's device gate and the database
 /// comparison under the first commit's members.
 /// </summary>
 [Collection("Configured")]
-public class EnumHandOffTests72_c72a
+public class ControlStationDeviceTypeTests
 {
     private static ObjectType CreatedType<TDomainObject>() where TDomainObject : DomainObjectBase =>
         ((TDomainObject)Activator.CreateInstance(typeof(TDomainObject), nonPublic: true)!).ObjectType;

@@ -6,11 +6,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 95, item 6: GetCurrencyType prices in no currency unless the user holds a pricing channel
+/// GetCurrencyType prices in no currency unless the user holds a pricing channel
 /// (DomainUtilityFunctions.DoesUserHasCurrencyChannels). The user comes back from the stored user file, whose channel
 /// flags are read as saved when the file names no channel.
 /// </summary>
-public class Issue95ChannelTests_h029
+public class CurrencyChannelTests
 {
     private static bool StoredUserHasCurrencyChannels(ChannelTypes channels)
     {

@@ -8,13 +8,13 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 110: a custom control template row with no control data (CustomControlDeviceTemplate), the
+/// A custom control template row with no control data (CustomControlDeviceTemplate), the
 /// cache's strong-reference setting after a cross-system evaluation (CrossSystemConnectionEvaluator), and
 /// the integrity check of an already deleted preset assignment that has lost its assigned object
 /// (DomainObjectAssociationIntegrityIssueResolver).
 /// </summary>
 [Collection("Configured")]
-public class Issue110MendsTests_h4
+public class CustomTemplateCrossSystemAndIntegrityTests
 {
     [Fact]
     public void A_custom_control_template_row_with_no_control_data_loads_with_no_image()

@@ -5,9 +5,9 @@ using Xunit;
 
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
-/// <summary>Issue 81: the domain objects' own tests of the product in use take their branch for the design-tool product 029's labels pin.</summary>
+/// <summary>The domain objects' own tests of the product in use take their branch for the design-tool product 029's labels pin.</summary>
 [Collection("Configured")]
-public class Issue81ProductTests_w81b
+public class DesignToolProductBranchTests
 {
     [Fact]
     public void AthenaMigrationMinimumIsTheOneOfEachDesignToolProduct()

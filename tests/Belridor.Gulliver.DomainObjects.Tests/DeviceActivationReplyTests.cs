@@ -11,11 +11,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 82, device activation: a reply as 029's parser reads it off the wire reaches the wait that
+/// Device activation: a reply as 029's parser reads it off the wire reaches the wait that
 /// 007's QS addressing manager opens for it, and a reply for another link does not.
 /// </summary>
 [Collection("Configured")]
-public class Issue82DeviceActivationTests_h82b
+public class DeviceActivationReplyTests
 {
     /// <summary>The activation screen's side: the manager posts each matching reply to it.</summary>
     private sealed class Screen : ICommandReceiver

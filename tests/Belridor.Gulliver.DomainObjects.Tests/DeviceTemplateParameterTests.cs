@@ -4,10 +4,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72: a device template's parameters are built for the template type the catalogue gives its model.
+/// A device template's parameters are built for the template type the catalogue gives its model.
 /// </summary>
 [Collection("Configured")]
-public class EnumHandOffTests72_c72q
+public class DeviceTemplateParameterTests
 {
     /// <summary>
     /// The Pico, keypad and hardware template types get their own parameters besides the common ones.

@@ -6,10 +6,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72 (slot c72m): the 120V DIN panel types the panel screen offers reach the model number's type letter.
+/// The 120V DIN panel types the panel screen offers reach the model number's type letter.
 /// </summary>
 [Collection("Configured")]
-public class EnumHandOffTests72_c72m
+public class DinPanelModelNumberTests
 {
     [Fact]
     public void OfferedPanelTypesGiveTheirModelNumberLetters()

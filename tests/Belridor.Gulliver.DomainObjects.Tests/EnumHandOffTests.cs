@@ -14,7 +14,7 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72, 029's enums: a value 007 sets under one of 029's enums reaches the branch 029 reads it with.
+/// 029's enums: a value 007 sets under one of 029's enums reaches the branch 029 reads it with.
 /// </summary>
 [Collection("Configured")]
 public class EnumHandOffTests

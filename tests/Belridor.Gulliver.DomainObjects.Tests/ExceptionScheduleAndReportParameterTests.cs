@@ -12,11 +12,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 114: a recurring exception schedule counts its start day and waits for its start, and a report parameter
+/// A recurring exception schedule counts its start day and waits for its start, and a report parameter
 /// reads back the value last set, each run through 007's own code as the program joins it.
 /// </summary>
 [Collection("Configured")]
-public class Issue114MendsTests_h1
+public class ExceptionScheduleAndReportParameterTests
 {
     private const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
 

@@ -6,11 +6,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 110: the snapshots that a multi-zone fixture replacement takes (ReplacingObjectInfo), grouped into circuits by
+/// The snapshots that a multi-zone fixture replacement takes (ReplacingObjectInfo), grouped into circuits by
 /// ReplaceableGroupObjectInfo.
 /// </summary>
 [Collection("Configured")]
-public class Issue110MendsTests_h3
+public class FixtureReplacementSnapshotTests
 {
     [Fact]
     public void A_switch_leg_without_fixtures_is_snapshotted_and_a_fixture_assignment_opens_its_own_circuit()

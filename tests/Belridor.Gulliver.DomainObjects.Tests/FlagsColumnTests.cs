@@ -9,11 +9,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 89, the flags enums with no free bit: a manual control type and an HVAC load's operating modes that the jobs
+/// The flags enums with no free bit: a manual control type and an HVAC load's operating modes that the jobs
 /// set are saved by 007's writers and come back through their readers as themselves.
 /// </summary>
 [Collection("Configured")]
-public class Issue89FlagsColumnTests_m89
+public class FlagsColumnTests
 {
     private const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
 
@@ -35,7 +35,7 @@ public class Issue89FlagsColumnTests_m89
         typeof(ManualControlTemplateSetting).GetField("controlType", Instance)!.SetValue(saved, ManualControlType.ColorTemperature);
 
         var row = new List<IMockDBTableField>();
-        saved.WriteProperties(Issue89ColumnTests_d89b.RecordingWriter.Into(row));
+        saved.WriteProperties(SavedValueColumnTests.RecordingWriter.Into(row));
         using var reader = new MockBelridorDataReader([new MockDBTableRow(row)]);
         reader.Read();
 
@@ -58,7 +58,7 @@ public class Issue89FlagsColumnTests_m89
         saved.AvailableOperatingModes = Modes;
 
         var row = new List<IMockDBTableField>();
-        saved.WriteProperties(Issue89ColumnTests_d89b.RecordingWriter.Into(row));
+        saved.WriteProperties(SavedValueColumnTests.RecordingWriter.Into(row));
         // The load's select names its columns with an Fhvac prefix.
         using var reader = new MockBelridorDataReader([new MockDBTableRow(row.Select(field => (IMockDBTableField)new MockDBTableField("Fhvac" + field.FieldName, field.FieldValue)).ToList())]);
         reader.Read();

@@ -8,12 +8,12 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 90: the integration device's mTLS tick (033 ThirdPartyDeviceModelView, WPF here) stores SecureElementBasedmTLS when
+/// The integration device's mTLS tick (033 ThirdPartyDeviceModelView, WPF here) stores SecureElementBasedmTLS when
 /// ticked and RawTCPConnection when unticked; 007's rule, as ThirdPartyDevice registers it, takes the socket connection on
 /// any product and the secure element on a QSProcessor alone.
 /// </summary>
 [Collection("Configured")]
-public class Issue90ConnectionTypeTests_e90a
+public class IntegrationConnectionTypeTests
 {
     [Fact]
     public void TheTickedAndUntickedConnectionTypesPassTheRuleWhereTheirProductsAllow()

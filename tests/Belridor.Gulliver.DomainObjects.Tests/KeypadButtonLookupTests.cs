@@ -3,10 +3,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 87: a programming model finds the keypad button above it under the object type every keypad button carries.
+/// A programming model finds the keypad button above it under the object type every keypad button carries.
 /// </summary>
 [Collection("Configured")]
-public class Issue87KeypadButtonLookupTests_k87
+public class KeypadButtonLookupTests
 {
     /// <summary>
     /// A voice command button's dual-action model, loaded as the cache loader builds it (parameterless, then its parent

@@ -8,10 +8,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 112: the loads-per-link limit on assigning an LED classic fixture.
+/// The loads-per-link limit on assigning an LED classic fixture.
 /// </summary>
 [Collection("Configured")]
-public class Issue112MendsTests_h3
+public class LedClassicLinkLimitTests
 {
     [Fact]
     public void Assigning_an_led_classic_fixture_runs_the_loads_per_link_limit()

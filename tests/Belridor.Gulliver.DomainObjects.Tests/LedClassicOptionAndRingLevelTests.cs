@@ -8,11 +8,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72: the LED classic options 036 reports (each dimension's type, the default fixture's keys) reach the
+/// The LED classic options 036 reports (each dimension's type, the default fixture's keys) reach the
 /// calculator's column map and colour pair, and a ring level that matches no Darter preset is the custom level
 /// 036 gives any custom number.
 /// </summary>
-public class EnumHandOffTests72_c72n
+public class LedClassicOptionAndRingLevelTests
 {
     [Fact]
     public void DimensionTypesAndRingLevelsReachTheirReaders()

@@ -4,10 +4,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72: a load's properties object reports the properties type that Fixture's factory builds it for.
+/// A load's properties object reports the properties type that Fixture's factory builds it for.
 /// </summary>
 [Collection("Configured")]
-public class EnumHandOffTests72_c72k
+public class LoadTypePropertiesTypeTests
 {
     /// <summary>
     /// The motor properties report the type that the load type requires, so SetLoadTypeProperties keeps them instead of rebuilding them.

@@ -8,11 +8,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 98: the uniqueness rules on a name edit, run by the rule manager as each class's static constructor registers
+/// The uniqueness rules on a name edit, run by the rule manager as each class's static constructor registers
 /// them, on objects joined as the loader joins them (parent set, list filled by LoadItem).
 /// </summary>
 [Collection("Configured")]
-public class Issue98MendsTests_h6
+public class NameUniquenessRuleTests
 {
     private const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
 

@@ -10,9 +10,9 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72 (slot c72e): values 007 sets under a name of its own enums and reads elsewhere, now under one member.
+/// Values 007 sets under a name of its own enums and reads elsewhere, now under one member.
 /// </summary>
-public class EnumHandOffTests72_c72e
+public class NaturalShowDemoAndDraftStatusTests
 {
     private sealed class QaEnvironment : ICloudEnvironmentProvider
     {

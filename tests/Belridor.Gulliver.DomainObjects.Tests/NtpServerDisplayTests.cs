@@ -4,11 +4,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72: the NTP configuration the processor settings screen gives a typed host name (Static) is the one the
+/// The NTP configuration the processor settings screen gives a typed host name (Static) is the one the
 /// time-source display shows with that host name.
 /// </summary>
 [Collection("Configured")]
-public class EnumHandOffTests72_c72f
+public class NtpServerDisplayTests
 {
     [Fact]
     public void AStaticTimeServerIsShownByItsHostName()

@@ -6,10 +6,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72 (slot c72r): an override-settings fetch looks the cache up under the types the four override classes carry.
+/// An override-settings fetch looks the cache up under the types the four override classes carry.
 /// </summary>
 [Collection("Configured")]
-public class EnumHandOffTests72_c72r
+public class OverrideSettingsFetchTests
 {
     /// <summary>
     /// Indirect-brightness and hold-visor settings held in the cache are found there by id, not asked of the database.

@@ -8,11 +8,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 112: a cached panel table keeps its obsolete rows out, shades that differ in draw side are no clones, and
+/// A cached panel table keeps its obsolete rows out, shades that differ in draw side are no clones, and
 /// setting a note's status to the status it has changes nothing.
 /// </summary>
 [Collection("Configured")]
-public class Issue112MendsTests_h6
+public class PanelTableShadeCloneAndNoteStatusTests
 {
     [Fact]
     public void A_cached_panel_table_leaves_out_its_obsolete_rows()

@@ -7,11 +7,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 112: the partition tool's hit-test distance and a stored preference out of its type's range, each run
+/// The partition tool's hit-test distance and a stored preference out of its type's range, each run
 /// through 007's own code.
 /// </summary>
 [Collection("Configured")]
-public class Issue112MendsTests_h5
+public class PartitionHitTestAndPreferenceTests
 {
     [Fact]
     public void A_point_beside_the_middle_of_a_wall_segment_is_measured_square_to_the_segment()

@@ -9,11 +9,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 112: a family placeholder with no selected model saves, and a floor count moved off a floor never wraps,
+/// A family placeholder with no selected model saves, and a floor count moved off a floor never wraps,
 /// each run through 007's own code as the program joins it.
 /// </summary>
 [Collection("Configured")]
-public class Issue112MendsTests_h1
+public class PlaceholderSaveAndFloorMoveTests
 {
     private const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
 
@@ -34,7 +34,7 @@ public class Issue112MendsTests_h1
         placeholder.SetParent(new(bucket));
 
         var row = new List<IMockDBTableField>();
-        placeholder.WriteProperties(Issue89ColumnTests_d89b.RecordingWriter.Into(row));
+        placeholder.WriteProperties(SavedValueColumnTests.RecordingWriter.Into(row));
 
         Assert.Null(Assert.Single(row, field => string.Equals(field.FieldName, "SelectedModelInfoId", StringComparison.OrdinalIgnoreCase)).FieldValue);
         Assert.Equal(112_101u, Assert.Single(row, field => string.Equals(field.FieldName, "FamilyCategoryInfoId", StringComparison.OrdinalIgnoreCase)).FieldValue);

@@ -2,9 +2,9 @@ using Xunit;
 
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
-/// <summary>Issue 110: mends of 007, run through SetPropertyInternal as a property set reaches it.</summary>
+/// <summary>007's properties, run through SetPropertyInternal as a property set reaches it.</summary>
 [Collection("Configured")]
-public class Issue110MendsTests_h5
+public class PowerOnStateChangeTests
 {
     [Fact]
     public void APowerOnStateChangeBetweenTwoStatesWithoutAFixedLevelTakesTheNewState()

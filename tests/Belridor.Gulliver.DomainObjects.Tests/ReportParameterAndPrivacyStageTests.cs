@@ -9,11 +9,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72: a report request's parameters, typed as the catalogue types them, reach the accessors that read them; a
+/// A report request's parameters, typed as the catalogue types them, reach the accessors that read them; a
 /// natural light optimizer's privacy stage, as the stage and the screens name it, gets the privacy tilt as its default.
 /// </summary>
 [Collection("Configured")]
-public class EnumHandOffTests72_c72c
+public class ReportParameterAndPrivacyStageTests
 {
     [Fact]
     public void RequestParametersOfTheCataloguesTypesAreRead()

@@ -7,11 +7,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 114: a report total's missing-data message when only one of cost or lead time is partial, and the
+/// A report total's missing-data message when only one of cost or lead time is partial, and the
 /// up-to-date check of a device for which no firmware is available, each run through 007's own code.
 /// </summary>
 [Collection("Configured")]
-public class Issue114MendsTests_h2
+public class ReportTotalMessageAndFirmwareTests
 {
     [Fact]
     public void Only_one_partial_side_gives_that_sides_missing_data_message_when_cost_is_shown()

@@ -10,10 +10,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 82, reports: a template-based report's data comes from the runtime report writers when its function row says RuntimeReport.
+/// Reports: a template-based report's data comes from the runtime report writers when its function row says RuntimeReport.
 /// </summary>
 [Collection("Configured")]
-public class Issue82ReportTests_h82c
+public class RuntimeReportSourceTests
 {
     /// <summary>A row of the reference table's report functions, as sel_ReportFunctionInfo gives it: a type, a source, no parameters.</summary>
     private sealed class ReportFunctionRow(ReportFunctionType functionType, ReportSourceType sourceType) : ReportFunctionInfo

@@ -11,11 +11,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 89: the values the jobs set into 007's byte and 16-bit columns (the writers' `(byte)`, `Convert.ToByte` and
+/// The values the jobs set into 007's byte and 16-bit columns (the writers' `(byte)`, `Convert.ToByte` and
 /// `(ushort)`, read back with `GetByte`/`GetUInt16`) are members those columns hold, so they reload as themselves.
 /// </summary>
 [Collection("Configured")]
-public class Issue89ColumnTests_d89b
+public class SavedValueColumnTests
 {
     // (value a job sets, the column's largest number): the fixture and switch leg's LoadType, the HVAC properties'
     // ZoneConfigurationType, the manual control setting's ControlType, the project's ProductType (bytes), the HVAC

@@ -4,12 +4,12 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 98: a fixed schedule time just after midnight in the change log's 12-hour string (016's
+/// A fixed schedule time just after midnight in the change log's 12-hour string (016's
 /// NaturalShowStepMockObject), and a generic power panel's feed size and comments on the copy that
 /// pasting an enclosure (Enclosure.5) and each panel edit (Enclosure.6, PowerPanelCalculator) work on.
 /// </summary>
 [Collection("Configured")]
-public class Issue98MendsTests_h4
+public class ScheduleTimeTextAndPanelCopyTests
 {
     [Fact]
     public void A_fixed_time_five_minutes_after_midnight_reads_twelve_oh_five_AM()

@@ -4,10 +4,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72: a security-mode sequence is created with the type that Sequence's own security branches test.
+/// A security-mode sequence is created with the type that Sequence's own security branches test.
 /// </summary>
 [Collection("Configured")]
-public class EnumHandOffTests72_c72h
+public class SecurityModeSequenceTests
 {
     /// <summary>
     /// Cloning detaches and reattaches the terminate-step listeners only of a security-mode sequence.

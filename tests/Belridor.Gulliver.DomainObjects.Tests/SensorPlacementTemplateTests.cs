@@ -6,10 +6,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72 (slot c72s): readers that tested a type no object carries now test the type that arrives.
+/// Readers that tested a type no object carries now test the type that arrives.
 /// </summary>
 [Collection("Configured")]
-public class EnumHandOffTests72_c72s
+public class SensorPlacementTemplateTests
 {
     /// <summary>
     /// A sensor placed on a floor plan is sized from its own device template (the switch tested a sensor type no sensor

@@ -5,10 +5,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72 (slot c72o): a sequence condition finds its properties under the type a sequence carries.
+/// A sequence condition finds its properties under the type a sequence carries.
 /// </summary>
 [Collection("Configured")]
-public class EnumHandOffTests72_c72o
+public class SequenceConditionPropertyTests
 {
     [Fact]
     public void ASequenceConditionOffersTheSequenceStates()

@@ -12,7 +12,7 @@ namespace Belridor.Gulliver.DomainObjects.Tests;
 /// soft-sheer zone the area creates, and the save writes the changed zone with the shade zone's procedures.
 /// </summary>
 [Collection("Configured")]
-public class NamesTests_s47
+public class ShadeZoneTypeTests
 {
     private const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
 

@@ -3,10 +3,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72: the programming model's own switches read the types its classes carry.
+/// The programming model's own switches read the types its classes carry.
 /// </summary>
 [Collection("Configured")]
-public class EnumHandOffTests72_lead
+public class SimpleConditionalProgrammingModelTests
 {
     /// <summary>
     /// A simple conditional model, created as the fetch and create switches build it, counts as variable programming.

@@ -8,11 +8,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 110: a size kept in thousandths, a CSV value with a line break, and the loads-per-link limit on assigning an
+/// A size kept in thousandths, a CSV value with a line break, and the loads-per-link limit on assigning an
 /// ecosystem embedded fixture.
 /// </summary>
 [Collection("Configured")]
-public class Issue110MendsTests_h6
+public class SizeRoundingCsvQuotingAndLinkLimitTests
 {
     [Fact]
     public void A_size_kept_in_thousandths_is_rounded_not_cut()

@@ -5,10 +5,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72: a smart lamp, asked for under the type the lamp list passes, meets the auto-link provider's device case.
+/// A smart lamp, asked for under the type the lamp list passes, meets the auto-link provider's device case.
 /// </summary>
 [Collection("Configured")]
-public class EnumHandOffTests72_c72i
+public class SmartLampAutoLinkTests
 {
     [Fact]
     public void ASmartLampGetsTheDeviceAutoLinkHandler()

@@ -6,10 +6,10 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 98: business rules of 007 run as the command framework runs them, on the commands the program builds.
+/// Business rules of 007 run as the command framework runs them, on the commands the program builds.
 /// </summary>
 [Collection("Configured")]
-public class Issue98MendsTests_h8
+public class SplitFixtureZoneLimitTests
 {
     [Fact]
     public void SplittingFixturesOffALoadWithoutAZoneIsNotRefusedByTheZoneLimit()

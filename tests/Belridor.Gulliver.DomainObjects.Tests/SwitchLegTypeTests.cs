@@ -14,7 +14,7 @@ namespace Belridor.Gulliver.DomainObjects.Tests;
 /// fixture assignment, a venetian leg's copy takes the shade branch, and a preset assignment to a HyperionInfo reopens.
 /// </summary>
 [Collection("Configured")]
-public class SwitchLegTypesTests_sl07
+public class SwitchLegTypeTests
 {
     private const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
 
@@ -50,7 +50,7 @@ public class SwitchLegTypesTests_sl07
         Assert.Equal(shadeCase, CaseAfter(clone, "GetNextAvailableNameInList", ObjectType.VenetianBlindSwitchLeg));
 
         // The preset assignment load: a HyperionInfo (the type its class carries) takes a case, not the default's throw.
-        Assert.NotEqual(ZoneTypesTests_z07.CaseFor(ObjectType.Dummy), ZoneTypesTests_z07.CaseFor(ObjectType.HyperionInfo));
+        Assert.NotEqual(ZoneTypeTests.CaseFor(ObjectType.Dummy), ZoneTypeTests.CaseFor(ObjectType.HyperionInfo));
     }
 
     [Fact]
@@ -79,7 +79,7 @@ public class SwitchLegTypesTests_sl07
         while (calls < 1)
         {
             short code = il[at] == 0xFE ? unchecked((short)(0xFE00 | il[at + 1])) : il[at];
-            OpCode opCode = Issue87ProjectSaveTests_p87.OpCodesByValue[code];
+            OpCode opCode = ProjectSaveRowTests.OpCodesByValue[code];
             at += opCode.Size;
             if (opCode == OpCodes.Call || opCode == OpCodes.Callvirt)
             {
@@ -94,8 +94,8 @@ public class SwitchLegTypesTests_sl07
                     calls = 0;
                 }
             }
-            at += Issue87ProjectSaveTests_p87.OperandSize(opCode, il, at);
+            at += ProjectSaveRowTests.OperandSize(opCode, il, at);
         }
-        return Issue87ProjectSaveTests_p87.SwitchTarget(il, at, new Stack<long>([(uint)value]), null);
+        return ProjectSaveRowTests.SwitchTarget(il, at, new Stack<long>([(uint)value]), null);
     }
 }

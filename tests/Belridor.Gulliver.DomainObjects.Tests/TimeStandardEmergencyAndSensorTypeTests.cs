@@ -7,11 +7,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 72: values one file sets under a name of 036's or 007's enums and another file reads, now under the same
+/// Values one file sets under a name of 036's or 007's enums and another file reads, now under the same
 /// first-commit member.
 /// </summary>
 [Collection("Configured")]
-public class EnumHandOffTests72
+public class TimeStandardEmergencyAndSensorTypeTests
 {
     private static RentableSpaceProgrammingCriteria CriteriaStartingAt(int startTime, int offset)
     {

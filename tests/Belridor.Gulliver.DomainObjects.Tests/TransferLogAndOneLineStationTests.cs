@@ -9,11 +9,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 112: a CSV transfer log row holding an empty value (Logger), and the active devices of a one-line
+/// A CSV transfer log row holding an empty value (Logger), and the active devices of a one-line
 /// control station (OneLineControlStation).
 /// </summary>
 [Collection("Configured")]
-public class Issue112MendsTests_h4
+public class TransferLogAndOneLineStationTests
 {
     [Fact]
     public void A_csv_log_row_with_an_empty_value_before_the_last_is_written()

@@ -11,11 +11,11 @@ using UploadType = Belridor.Gulliver.Infrastructure.CommunicationFramework.Actio
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 91: the processor's upload progress. The upload type is the processor's byte (0x02 a device, 0x04 its presets,
+/// The processor's upload progress. The upload type is the processor's byte (0x02 a device, 0x04 its presets,
 /// 0x06 the compressed database); the monitor client hands each on to the transfer screen under that type.
 /// </summary>
 [Collection("Configured")]
-public class Issue91UploadProgressTests_g91a
+public class UploadProgressTests
 {
     [Fact]
     public void TheDevicePresetAndCompressedDatabaseProgressOfTheProcessorReachTheTransferScreen()

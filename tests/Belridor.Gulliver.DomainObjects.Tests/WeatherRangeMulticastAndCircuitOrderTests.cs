@@ -12,11 +12,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 110: a weather range's save, the multicast rule on a cleared address, and the circuit renumbering check on a
+/// A weather range's save, the multicast rule on a cleared address, and the circuit renumbering check on a
 /// load with no fixtures, each run through 007's own code as the program joins it.
 /// </summary>
 [Collection("Configured")]
-public class Issue110MendsTests_h2
+public class WeatherRangeMulticastAndCircuitOrderTests
 {
     private const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
 
@@ -38,7 +38,7 @@ public class Issue110MendsTests_h2
         typeof(ProgrammingModelContainer).GetField("programmingModel", Instance)!.SetValue(bucket.ProgrammingModelContainer, model);
 
         var row = new List<IMockDBTableField>();
-        bucket.WriteProperties(Issue89ColumnTests_d89b.RecordingWriter.Into(row));
+        bucket.WriteProperties(SavedValueColumnTests.RecordingWriter.Into(row));
 
         IMockDBTableField written = Assert.Single(row, field => string.Equals(field.FieldName, CloudCoverageBucket.ProgrammingModelDbField, StringComparison.OrdinalIgnoreCase));
         Assert.Equal(110_203u, written.FieldValue);

@@ -7,11 +7,11 @@ using Xunit;
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>
-/// Issue 114: zone control clones are told apart by all their settings, and generated names keep their digits and
+/// Zone control clones are told apart by all their settings, and generated names keep their digits and
 /// the space before the count, each run through 007's own code.
 /// </summary>
 [Collection("Configured")]
-public class Issue114MendsTests_h5
+public class ZoneControlCloneAndGeneratedNameTests
 {
     private const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
 

@@ -3,9 +3,9 @@ using Xunit;
 
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
-/// <summary>Issue 98: mends of 007's business rules, run as the domain objects register and reach them.</summary>
+/// <summary>007's business rules, run as the domain objects register and reach them.</summary>
 [Collection("Configured")]
-public class Issue98MendsTests_h5
+public class ZoneControlFadeRuleTests
 {
     [Fact]
     public void AZoneControlFadeAboveTheRangeIsRefusedWithTheMaximumTheRuleChecks()

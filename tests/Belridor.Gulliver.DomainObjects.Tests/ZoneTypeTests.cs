@@ -13,7 +13,7 @@ namespace Belridor.Gulliver.DomainObjects.Tests;
 /// turns venetian or soft sheer (RecalculateShadeType) carries VenetianBlindSwitchLeg, which the save visits.
 /// </summary>
 [Collection("Configured")]
-public class ZoneTypesTests_z07
+public class ZoneTypeTests
 {
     private const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
 
@@ -29,9 +29,9 @@ public class ZoneTypesTests_z07
         Assert.All(zoneTypes, type => Assert.Equal(zoneCase, CaseFor(type)));
         // Its twin in the project sync (016's preset assignment mock objects keep the object's own type).
         MethodInfo syncFetch = typeof(Factory.DomainObjectFactory).GetMethod(nameof(Factory.DomainObjectFactory.GetAssignableObject))!;
-        int syncZoneCase = Issue87ProjectSaveTests_p87.SwitchTarget(syncFetch, ObjectType.Zone);
-        Assert.NotEqual(Issue87ProjectSaveTests_p87.SwitchTarget(syncFetch, ObjectType.Dummy), syncZoneCase);
-        Assert.All(zoneTypes, type => Assert.Equal(syncZoneCase, Issue87ProjectSaveTests_p87.SwitchTarget(syncFetch, type)));
+        int syncZoneCase = ProjectSaveRowTests.SwitchTarget(syncFetch, ObjectType.Zone);
+        Assert.NotEqual(ProjectSaveRowTests.SwitchTarget(syncFetch, ObjectType.Dummy), syncZoneCase);
+        Assert.All(zoneTypes, type => Assert.Equal(syncZoneCase, ProjectSaveRowTests.SwitchTarget(syncFetch, type)));
 
         // The HVAC zone the open already loaded is the one the fetch returns (the cache holds it under HVACZone).
         var zone = new HVACZone();
@@ -90,7 +90,7 @@ public class ZoneTypesTests_z07
         while (calls < 2)
         {
             short code = il[at] == 0xFE ? unchecked((short)(0xFE00 | il[at + 1])) : il[at];
-            OpCode opCode = Issue87ProjectSaveTests_p87.OpCodesByValue[code];
+            OpCode opCode = ProjectSaveRowTests.OpCodesByValue[code];
             at += opCode.Size;
             if (opCode == OpCodes.Ldstr && method.Module.ResolveString(BitConverter.ToInt32(il, at)) == "AssignableObjectType")
             {
@@ -100,9 +100,9 @@ public class ZoneTypesTests_z07
             {
                 calls++;
             }
-            at += Issue87ProjectSaveTests_p87.OperandSize(opCode, il, at);
+            at += ProjectSaveRowTests.OperandSize(opCode, il, at);
         }
         // The case's first instruction is its `this.assignableObject = ...` (or the default's throw).
-        return Issue87ProjectSaveTests_p87.SwitchTarget(il, at, new Stack<long>([(uint)value]), null);
+        return ProjectSaveRowTests.SwitchTarget(il, at, new Stack<long>([(uint)value]), null);
     }
 }
