@@ -6,11 +6,11 @@ using Xunit;
 namespace Belridor.Gulliver.InfoObjects.Tests;
 
 /// <summary>
-/// Issue 83, programming: the commands the assignment tree sets are ones the table offers their group, that come back
+/// Programming: the commands the assignment tree sets are ones the table offers their group, that come back
 /// from the preset assignment's byte column as themselves, and that the processor table maps.
 /// </summary>
 [Collection("Configured")]
-public class Issue83ProgrammingTests_w83a
+public class AssignmentCommandGroupTests
 {
     private static ControlTypeCommandTypeParameterTypeReference Table => ControlTypeCommandTypeParameterTypeReference.Instance;
 

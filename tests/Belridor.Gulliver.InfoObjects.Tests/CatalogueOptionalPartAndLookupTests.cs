@@ -8,12 +8,12 @@ using CatalogueModel = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo;
 namespace Belridor.Gulliver.InfoObjects.Tests;
 
 /// <summary>
-/// Issue 122: catalogue objects that lack an optional part, the appearance cache, the store's kit lookup, and the
+/// Catalogue objects that lack an optional part, the appearance cache, the store's kit lookup, and the
 /// report filter that selects every category. The parts come from SQL Server, so they are handed over as the loaders
 /// leave them.
 /// </summary>
 [Collection("Configured")]
-public class Issue122MendsTests_h6
+public class CatalogueOptionalPartAndLookupTests
 {
     private static readonly BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 

@@ -5,13 +5,13 @@ using Xunit;
 namespace Belridor.Gulliver.InfoObjects.Tests;
 
 /// <summary>
-/// Issue 83: the Design tab's actions for the product in use. RadioRA2 (the RadioRA3 product) gets the list that holds
+/// The Design tab's actions for the product in use. RadioRA2 (the RadioRA3 product) gets the list that holds
 /// DefineLights, the key of its loads tab; StandaloneQS gets the list with DefineAreaScenes, whose tabs its composer alone
 /// registers; QuantumResi, the one design-tool product without area functions (029's IsAreaFunctionsSupported), gets the list
 /// without them; Quantum and MyRoom the lists with them.
 /// </summary>
 [Collection("Configured")]
-public class Issue83DesignActionTests_j83b
+public class DesignActionTests
 {
     [Fact]
     public void EachProductGetsItsDesignActionsInItsOrder()

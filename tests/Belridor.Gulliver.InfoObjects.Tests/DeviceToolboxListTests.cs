@@ -9,12 +9,12 @@ using CatalogueModel = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo;
 namespace Belridor.Gulliver.InfoObjects.Tests;
 
 /// <summary>
-/// Issue 80: the list the device toolbox editor's picker asks the catalogue for (047's DevicePickerViewModel:
+/// The list the device toolbox editor's picker asks the catalogue for (047's DevicePickerViewModel:
 /// the control-station devices and the sensors; its view model is WPF's, so the list type is written here as it
 /// names it). ProductInfo files each model under the lists its row holds; the lists come from SQL Server, so they
 /// are handed to the catalogue as its loader leaves them.
 /// </summary>
-public class Issue80ToolboxTests
+public class DeviceToolboxListTests
 {
     private static readonly BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 

@@ -6,9 +6,9 @@ using Xunit;
 
 namespace Belridor.Gulliver.InfoObjects.Tests;
 
-/// <summary>Issue 124 (h1): the dropdown row order and the time-clock grid colours.</summary>
+/// <summary>The dropdown row order and the time-clock grid colours.</summary>
 [Collection("Configured")]
-public class Issue124MendsTests_h1
+public class DropdownOrderAndTimeClockColourTests
 {
     [Fact]
     public void RowsOutsideTheValueOrderCompareAlikeBothWaysAndANullRowSortsFirst()

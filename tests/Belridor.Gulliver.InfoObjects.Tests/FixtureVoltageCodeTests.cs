@@ -3,8 +3,8 @@ using Xunit;
 
 namespace Belridor.Gulliver.InfoObjects.Tests;
 
-/// <summary>Issue 122 (h5): lookups of the catalogue's fixture options.</summary>
-public class Issue122MendsTests_h5
+/// <summary>Lookups of the catalogue's fixture options.</summary>
+public class FixtureVoltageCodeTests
 {
     [Fact]
     public void AVoltageCodeThatSeveralVoltagesShareGivesTheFirstOfThem()

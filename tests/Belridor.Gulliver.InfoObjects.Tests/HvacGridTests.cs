@@ -10,7 +10,7 @@ namespace Belridor.Gulliver.InfoObjects.Tests;
 /// the HVAC handler match an entry by the row's command) and UpdateHVACData (the schedule states, as the tree asks).
 /// </summary>
 [Collection("Configured")]
-public class HvacGridTests_hg47
+public class HvacGridTests
 {
     [Fact]
     public void TheGridsHvacLookUpsReturnTheGreenOffsetsAndTheScheduleStates()

@@ -4,10 +4,10 @@ using Xunit;
 namespace Belridor.Gulliver.InfoObjects.Tests;
 
 /// <summary>
-/// Issue 80, item 1: the licences and services a project holds are flag sets; what the program adds to one must leave
+/// The licences and services a project holds are flag sets; what the program adds to one must leave
 /// the others as they were, and no appended member may read as held from the bits of another.
 /// </summary>
-public class Issue80FlagsTests_h80a
+public class LicenceAndServiceFlagTests
 {
     /// <summary>The licences the program adds to a project (the licence manager, fixtures, servers, the processors' BACnet switch).</summary>
     private static readonly RentaTiawareLicenseType[] Added =

@@ -4,9 +4,9 @@ using Xunit;
 
 namespace Belridor.Gulliver.InfoObjects.Tests;
 
-/// <summary>Issue 81: the catalogue's link rules take their HomeWorks QS branch for QuantumResi ("Homeworks" in 029's labels).</summary>
+/// <summary>The catalogue's link rules take their HomeWorks QS branch for QuantumResi ("Homeworks" in 029's labels).</summary>
 [Collection("Configured")]
-public class Issue81ProductTests_w81b
+public class LinkSplittingTests
 {
     [Fact]
     public void PegasusLinksAreSplitForQuantumResiAndQsLinksForTheQuantumFamily()

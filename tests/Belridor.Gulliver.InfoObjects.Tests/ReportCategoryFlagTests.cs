@@ -4,11 +4,11 @@ using Xunit;
 namespace Belridor.Gulliver.InfoObjects.Tests;
 
 /// <summary>
-/// Issue 80, item 1: a report's category selection is tested with a bitwise AND (the bill of materials' and quotes'
+/// A report's category selection is tested with a bitwise AND (the bill of materials' and quotes'
 /// filters), so a category appended after the first commit must not read as selected when only first-commit
 /// categories are, nor make one of them read as selected.
 /// </summary>
-public class Issue80ReportCategoryTests
+public class ReportCategoryFlagTests
 {
     [Fact]
     public void AppendedReportCategoriesCarryNoFirstCommitCategoryBit()

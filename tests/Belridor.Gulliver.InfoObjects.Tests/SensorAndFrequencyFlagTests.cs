@@ -4,10 +4,10 @@ using Xunit;
 namespace Belridor.Gulliver.InfoObjects.Tests;
 
 /// <summary>
-/// Issue 80, item 1: a catalogue sensor's types and a region's radio frequencies are flag sets of first-commit bits;
+/// A catalogue sensor's types and a region's radio frequencies are flag sets of first-commit bits;
 /// the appended kinds the program tests them against must not read as set from those bits.
 /// </summary>
-public class Issue80FlagsTests_w80c
+public class SensorAndFrequencyFlagTests
 {
     [Fact]
     public void CatalogueSensorTypesReadNoAppendedKindTheCodeTests()

@@ -6,9 +6,9 @@ using Xunit;
 namespace Belridor.Gulliver.InfoObjects.Tests;
 
 /// <summary>
-/// Issue 72 (slot c72o): a sensor device, typed as the Sensor class carries it, gets the sensor models' control type.
+/// A sensor device, typed as the Sensor class carries it, gets the sensor models' control type.
 /// </summary>
-public class EnumHandOffTests72_c72o
+public class SensorControlTypeTests
 {
     [Fact]
     public void ASensorDeviceGetsTheSensorModelsControlType()
