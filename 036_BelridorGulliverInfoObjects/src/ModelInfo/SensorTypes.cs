@@ -47,7 +47,7 @@ public enum SensorTypes
     SlabSensor = 8388608,
     RemoteTemperatureSensor = 16777216,
     // members named by 007, written here; numbers not in the first commit
-    // those set, combined or tested as flags carry only bits 25-31, which no first-commit member has; several share them (issue 80)
+    // those set, combined or tested as flags carry only bits 25-31, which no first-commit member has; several share them
     SeeTouch4Button = 469762048,
     SeeTouchMinimizer = 637534208,
     AIR_TEMPERATURE_SENSOR = 704643072,
