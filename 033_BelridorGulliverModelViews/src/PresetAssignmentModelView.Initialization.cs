@@ -321,7 +321,7 @@ namespace Belridor.Gulliver.ModelViews
 						// assignment as well as locally, so the stored data matches the view.
 						if(hvacZoneModelView != null && hvacZoneModelView.AvailableSetPointValueForHVACZones == AvailableSetPointValueForHVACZones.None)
 						{
-							this.PresetAssignment.UpdateParameter(AssignableObjectModelView.AdjustSetPointsParameterType, (int)0);
+							this.PresetAssignment.UpdateParameter(AssignableObjectModelView.AdjustSetPointsParameterType, 0);
 							this.adjustSetPoints = false;
 						}
 						break;
