@@ -71,8 +71,7 @@ namespace Belridor.Gulliver.ModelViews
         /// <summary>
         /// Adds the models of every family category of the enclosure's current model and sorts them
         /// by Id. A model listed under several categories appears once per category, since nothing
-        /// removes duplicates. The local ModelCollection only shadows the property and leaves it
-        /// unchanged.
+        /// removes duplicates.
         /// </summary>
         private static List<ModelInfo> GetModelInfoByFamilyCategoryType(EnclosureDeviceModelView enclosureDeviceModelView)
         {
@@ -81,8 +80,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 modelInfos.AddRange(familyCategoryInfo.AllModelInfos);
             }
-            var ModelCollection = modelInfos.OrderBy(modelInfo => modelInfo.Id).ToList();
-            return ModelCollection;
+            return modelInfos.OrderBy(modelInfo => modelInfo.Id).ToList();
         }
 
         /// <summary>
