@@ -599,8 +599,7 @@ namespace Belridor.Gulliver.ModelViews {
         /// </summary>
         public Tuple<DateTime, string>? GetProcessorUTCTime()
         {
-            var processTimeStamp = new SystemDefinitionRequestHandler().ReadSystemTime(this);
-            return processTimeStamp;
+            return new SystemDefinitionRequestHandler().ReadSystemTime(this);
         }
 
         public ProcessorStatus CheckLeapVersionCompatiblity(int compatibleLeapMajorVersion, int compatibleLeapMinorVersion)
