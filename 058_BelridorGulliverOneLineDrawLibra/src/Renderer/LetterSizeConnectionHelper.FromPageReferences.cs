@@ -173,8 +173,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                     return DecorateTTapConnectionLine(ReferenceType.InSystem, physicalPoints, connectionLine, page);
                 }
             }
-            IConnectionLine result = new ConnectionLinePhysicalPointsDecorator(connectionLine, physicalPoints.AsReadOnly(), ReferenceType.OutOtherLocation, ConnectionLineType.UpRight);
-            return result;
+            return new ConnectionLinePhysicalPointsDecorator(connectionLine, physicalPoints.AsReadOnly(), ReferenceType.OutOtherLocation, ConnectionLineType.UpRight);
         }
 
         /// <summary>

@@ -530,8 +530,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             // Applied to the connection returned by either reference call, after the reference
             // text has been added.
             connectionLine.AddTextReplacement("for additional inputs", string.Empty);
-            var connectionLinepoints = new ConnectionLinePhysicalPointsDecorator(connectionLine, points.AsReadOnly(), reference, ConnectionLineType.UpRight);
-            return connectionLinepoints;
+            return new ConnectionLinePhysicalPointsDecorator(connectionLine, points.AsReadOnly(), reference, ConnectionLineType.UpRight);
         }
 
         private static IConnectionLine AddToSectionReference(IConnectionLine connectionLine, string replaceTo, string replaceWith)
