@@ -461,7 +461,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             // The link line gives the count of QS devices on the link and goes on a second line
             // under the legend.
             wireLegendText += System.Environment.NewLine + zoneOrLinkInfo;
-            ((ITextReplacementContextAware)decoratedConnectionLineWithWireLegend).AddTextReplacement(@"To {Model #}", wireLegendText);
+            decoratedConnectionLineWithWireLegend.AddTextReplacement(@"To {Model #}", wireLegendText);
             return decoratedConnectionLineWithWireLegend;
         }
 
@@ -672,9 +672,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
         {
             // The zone's parent must be a processor, and First throws if no loop contains the
             // zone.
-            IOneLineProcessor currentProcessor = ((IOneLineItem)ballastZoneToPlace).Parent as IOneLineProcessor;
+            IOneLineProcessor currentProcessor = ballastZoneToPlace.Parent as IOneLineProcessor;
 
-            IOneLineLoop currentLoop = currentProcessor.EcosystemLoops.First((loop) => loop.Zones.Contains((IOneLineZone)ballastZoneToPlace));
+            IOneLineLoop currentLoop = currentProcessor.EcosystemLoops.First((loop) => loop.Zones.Contains(ballastZoneToPlace));
 
             // Returns a 1-based position that counts empty loops too. Example: a zone in the third
             // loop gives 3, even if the first two loops are empty.
@@ -720,7 +720,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                     }
 
                     if (switchLeg.OneLineBallastInterface != null &&
-                        (((IOneLineItem)switchLeg).Parent as IOneLineBallastZone).BallastInterfaces != BallastInterfaces.None &&
+                        (switchLeg.Parent as IOneLineBallastZone).BallastInterfaces != BallastInterfaces.None &&
                         !switchLeg.OneLineBallastInterface.IsBMF)
                     {
                         extraColumnsInRow++;
@@ -736,7 +736,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                         extraColumnsInRow++;
                     }
 
-                    if (((IOneLineZone)triacZone).ChildSwitchLegs[0].OneLineELCD != null)
+                    if (triacZone.ChildSwitchLegs[0].OneLineELCD != null)
                     {
                         extraColumnsInRow++;
                     }
@@ -750,7 +750,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                     {
                         IOneLineSwitchLeg parentSwitchLeg = decoratedItem.ObjToDecorate.Parent as IOneLineSwitchLeg;
                         if (parentSwitchLeg.OneLineBallastInterface != null &&
-                            (((IOneLineItem)parentSwitchLeg).Parent as IOneLineBallastZone).BallastInterfaces != BallastInterfaces.None &&
+                            (parentSwitchLeg.Parent as IOneLineBallastZone).BallastInterfaces != BallastInterfaces.None &&
                             !parentSwitchLeg.OneLineBallastInterface.IsBMF)
                         {
                             extraColumnsInRow++;

@@ -203,10 +203,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
         /// <returns></returns>
         internal static IConnectionLine AddToSectionReference(this IConnectionLine connectionLine, string replaceTo, string replaceWith)
         {
-            ((ITextReplacementContextAware)connectionLine).AddTextReplacement(replaceTo, replaceWith, true);
-            // The cast assumes the line implements ITextReplacementContextAware. The third
-            // argument, true, is passed for section references, while the from-page text uses the
-            // two-argument overload. The same instance is returned so that calls can be chained.
+            connectionLine.AddTextReplacement(replaceTo, replaceWith, true);
+            // The third argument, true, is passed for section references, while the from-page text
+            // uses the two-argument overload. The same instance is returned so that calls can be chained.
             return connectionLine;
         }
 
@@ -273,7 +272,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             // The horizontal wire factor depends on the zone and the source. All three out values
             // are always assigned here, so whatever the caller put in them beforehand is
             // discarded.
-            horizontalFactor = DSizeDrawingHelper.GetHorizontalLoadWireFactor((IOneLineTriacZone)zone, connectionLine.FromSource);
+            horizontalFactor = DSizeDrawingHelper.GetHorizontalLoadWireFactor(zone, connectionLine.FromSource);
             insertionRow = OneLineDrawingConstants.DeviceRowIndex;
 
             // The vertical factor is derived from the horizontal factor just computed, so this
@@ -475,7 +474,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             {
                 sourceString = VisualIdManager.GetManager().GetString(OneLineACBI18NResourceId.FromPageString, ReportUtilities.ReportCultureInfo, referredPage.PageNumber) +
                                 Environment.NewLine +
-                                string.Format("{0}-{1}-", ((IOneLineDevice)device).AreaName, ((IOneLineItem)device).DisplayName) +
+                                string.Format("{0}-{1}-", device.AreaName, device.DisplayName) +
                                 Environment.NewLine + string.Format("{0} ({1})", ((connectionLine.ToDestination) as IOneLineDevice).Link.LinkNumber, VisualIdManager.GetManager().GetString(OneLineACBI18NResourceId.OneLineACB_WireLegend_QsDevices_Summary, ReportUtilities.ReportCultureInfo, qsDeviceCountOnLink));
             }
             else if (device is IOneLineTLink)
@@ -509,7 +508,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                                         Environment.NewLine +
                                         (string.Format("{0}-{1}-", (device.Link.Parent as IOneLineDevice).AreaName, device.Link.Parent.DisplayName)) +
                                         Environment.NewLine + (string.Format("{0} ({1})", device.Link.LinkNumber, VisualIdManager.GetManager().GetString(OneLineACBI18NResourceId.OneLineACB_WireLegend_QsDevices_Summary, ReportUtilities.ReportCultureInfo, qsDeviceCountOnLink))) + Environment.NewLine +
-                                        (string.Format("{0}-{1}{2}", device.AreaName, ((IOneLineItem)device).DisplayName, deviceNumberString));
+                                        (string.Format("{0}-{1}{2}", device.AreaName, device.DisplayName, deviceNumberString));
 
 
                 }
@@ -521,7 +520,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                                         Environment.NewLine +
                                         device.Link.LinkType.ToString() +
                                         Environment.NewLine + string.Format("{0} ({1})", device.Link.LinkNumber, VisualIdManager.GetManager().GetString(OneLineACBI18NResourceId.OneLineACB_WireLegend_QsDevices_Summary, ReportUtilities.ReportCultureInfo, device.Link.Devices.Count)) + Environment.NewLine +
-                                        string.Format("{0}-{1}{2}", device.AreaName, ((IOneLineItem)device).DisplayName, deviceNumberString);
+                                        string.Format("{0}-{1}{2}", device.AreaName, device.DisplayName, deviceNumberString);
                 }
                 else
                 {
@@ -531,7 +530,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 }
             }
 
-            ((ITextReplacementContextAware)connectionLine).AddTextReplacement("From Page ###", sourceString);
+            connectionLine.AddTextReplacement("From Page ###", sourceString);
             return connectionLine;
         }
 

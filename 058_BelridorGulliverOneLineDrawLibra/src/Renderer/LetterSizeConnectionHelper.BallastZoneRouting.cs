@@ -321,7 +321,7 @@ public static partial class LetterSizeConnectionHelper
                         page.AddConnection(new ConnectionLinePhysicalPointsDecorator(connectionLine, nextPagepoints.AsReadOnly(),
                             ReferenceType.ReferenceToPhysicalAreaWithoutPhysicalPositionInformation,
                             ConnectionLineType.Horizontal));
-                        ((ITextReplacementContextAware)connectionLine).AddTextReplacement("Output {##} - To Page {###}", VisualIdManager.GetManager().
+                        connectionLine.AddTextReplacement("Output {##} - To Page {###}", VisualIdManager.GetManager().
                             GetString(I18NStringKey.To_Page_Number, page.PageNumber + 1));
                     }
                 }

@@ -442,7 +442,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                     // Only concrete OneLineSensor destinations take this path; each load wire
                     // lowers the height by 2, so load wire 3 gives
                     // BaseVerticalFactorForWirelessSensor - 6.
-                    verticalFactor = OneLineDrawingConstants.BaseVerticalFactorForWirelessSensor - (((IOneLineSensor)sensor).ConnectedToLoadWire * 2);
+                    verticalFactor = OneLineDrawingConstants.BaseVerticalFactorForWirelessSensor - (sensor.ConnectedToLoadWire * 2);
                 }
             }
 

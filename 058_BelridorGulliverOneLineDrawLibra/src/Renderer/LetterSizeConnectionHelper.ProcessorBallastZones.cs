@@ -164,7 +164,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                                                                                 bool isEmptyText , bool isConnFromPreviousSection , int sectionNumber)
         {
 
-            var ballastZoneFromProcessor = GetZoneInOneLineItem(connectionLine.ToDestination) as IOneLineBallastZone;
+            var ballastZoneFromProcessor = GetZoneInOneLineItem(connectionLine.ToDestination);
             // Loop holding the destination zone; it is compared below with the loop of the page's
             // first item.
             var currentLoop = (ballastZoneFromProcessor.Parent as IOneLineProcessor).EcosystemLoops.First(ecoLoop => ecoLoop.Zones.Contains(ballastZoneFromProcessor));
@@ -190,7 +190,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 }
             }
 
-            var zoneInFirstItem = GetZoneInOneLineItem((firstItem as PhysicalPositionAwareDecorator).ObjToDecorate) as IOneLineBallastZone;
+            var zoneInFirstItem = GetZoneInOneLineItem((firstItem as PhysicalPositionAwareDecorator).ObjToDecorate);
             // Only a processor-owned ballast zone yields a loop; otherwise ballastLoop stays null
             // and so differs from currentLoop.
             if (zoneInFirstItem != null && (zoneInFirstItem.Parent) is IOneLineProcessor)
@@ -343,7 +343,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 var pointsToZoneCount = pointsToZone.Count;
                 // A remotely assigned zone under this parent type also gets a dashed line over the
                 // last two points, added directly to the page.
-                if (ballastZone != null && ballastZone.Parent is IOneLineGrafikEye && ((IOneLineZone)ballastZone).IsZoneRemotelyAssigned && pointsToZoneCount >= 2)
+                if (ballastZone != null && ballastZone.Parent is IOneLineGrafikEye && ballastZone.IsZoneRemotelyAssigned && pointsToZoneCount >= 2)
                 {
                     var no = 2;
                     var remoteConnLine = GetDottedConnectionLineForRemoteZones(pointsToZone.GetRange(pointsToZoneCount - 2, no), connectionLine, LineType.Dashed);

@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                     verticalFactor = -1;
                     verticalLoadWire = OneLineDrawingConstants.RightMostHorizontalLoadWireForQSM;
                 }
-                else if (((IOneLineItem)signalItem).OneLineItemType == OneLineItemType.MicroProcessor)
+                else if (signalItem.OneLineItemType == OneLineItemType.MicroProcessor)
                 {
                     verticalLoadWire = OneLineDrawingConstants.ProcessorToEmergencyHorizontalOffset;
                     verticalFactor = OneLineDrawingConstants.TelneriaEliVerticalFactorForQP2;
@@ -109,17 +109,17 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             // pack also matched an enclosure branch, the values set here replace the earlier ones.
             if (signalItem is IOneLineStandalonePowerPack)
             {
-                if (((IOneLineItem)signalItem).OneLineItemType == OneLineItemType.PowPakCCOEIntSensor || ((IOneLineItem)signalItem).OneLineItemType == OneLineItemType.PowPakCCOEMotor
-                   || ((IOneLineItem)signalItem).OneLineItemType == OneLineItemType.PowPakCCOERelaySensor || ((IOneLineItem)signalItem).OneLineItemType == OneLineItemType.PowPakCCOEExtSensor
-                   || ((IOneLineItem)signalItem).OneLineItemType == OneLineItemType.PowPakRIntSensor || ((IOneLineItem)signalItem).OneLineItemType == OneLineItemType.PowPakRMotor
-                   || ((IOneLineItem)signalItem).OneLineItemType == OneLineItemType.PowPakROneWayModule || ((IOneLineItem)signalItem).OneLineItemType == OneLineItemType.PowPakRTwoWayModule)
+                if (signalItem.OneLineItemType == OneLineItemType.PowPakCCOEIntSensor || signalItem.OneLineItemType == OneLineItemType.PowPakCCOEMotor
+                   || signalItem.OneLineItemType == OneLineItemType.PowPakCCOERelaySensor || signalItem.OneLineItemType == OneLineItemType.PowPakCCOEExtSensor
+                   || signalItem.OneLineItemType == OneLineItemType.PowPakRIntSensor || signalItem.OneLineItemType == OneLineItemType.PowPakRMotor
+                   || signalItem.OneLineItemType == OneLineItemType.PowPakROneWayModule || signalItem.OneLineItemType == OneLineItemType.PowPakRTwoWayModule)
                 {
                     // For these PowPak relay, sensor, motor and module types, the PowPak wire
                     // value is also passed to GetVerticalFactor in place of the default factor.
                     verticalLoadWire = OneLineDrawingConstants.PowPakCCOECORelaySensorLoadWire;
                     verticalFactor = GetVerticalFactor(destinationLoad, signalItem, verticalLoadWire);
                 }
-                else if (((IOneLineItem)signalItem).OneLineItemType == OneLineItemType.PowPakPowerSupplyUnit)
+                else if (signalItem.OneLineItemType == OneLineItemType.PowPakPowerSupplyUnit)
                 {
                     verticalFactor = OneLineDrawingConstants.VerticalFactorForPowerPackSensor;
                     verticalLoadWire = OneLineDrawingConstants.HorizontalFactorForPowerPackSensor;

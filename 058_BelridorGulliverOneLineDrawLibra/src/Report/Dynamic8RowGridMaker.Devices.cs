@@ -156,7 +156,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                     }
                     // This runs for every device, apart from the link-type filter above, and joins
                     // the first repeater on a wired processor to the previous device column.
-                    if (Belridor.Gulliver.DomainObjects.OneLine.OneLineUtils.IsFirstRepeaterOnWiredProc((Belridor.Gulliver.DomainObjects.OneLine.IOneLineDevice)oneLineDevice))
+                    if (Belridor.Gulliver.DomainObjects.OneLine.OneLineUtils.IsFirstRepeaterOnWiredProc(oneLineDevice))
                     {
                         IConnectionLine composeConnection = new ConnectionLine(RowIndex.DeviceRow, previousDeviceColumn, RowIndex.DeviceRow, currentGridColumn, grid, LineType.Solid, 0, reference);
                         grid.Connections.Add(composeConnection);
