@@ -437,7 +437,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             IShapeHandler handler = SelectedHandler as IShapeHandler;
             if (IsPanShortcutActive == false && handler != null && !IsPointInRistrictedArea(Singleton<ServiceLocator>.Instance.GetMouseOperationService().GetPosition(this)))
             {
-                ((IHandler)handler).HandleCanvasStateChange(scaleLevel, opacity, this);
+                handler.HandleCanvasStateChange(scaleLevel, opacity, this);
                 SetCursor(handler.Cursor);
             }
             SelectedShapes.ToList().ForEach(shape => shape.RefreshDrawing());
