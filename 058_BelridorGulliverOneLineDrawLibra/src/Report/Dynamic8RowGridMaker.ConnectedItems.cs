@@ -197,7 +197,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                 grid.AddItemInCellContent(availableOptions[0], availableOptionRow, insertAtColumn);
                 // A solid connection line is added in the same column to link the placed option,
                 // built from row 7 and availableOptionRow.
-                grid.Connections.Add(new ConnectionLine(7, insertAtColumn, availableOptionRow, insertAtColumn, grid, LineType.Solid));
+                grid.Connections.Add(new ConnectionLine(DeviceInsertionRow, insertAtColumn, availableOptionRow, insertAtColumn, grid, LineType.Solid));
             }
         }
 
@@ -638,7 +638,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                 else
                 {
                     // The dashed line starts and ends at row 7 of the device's own column.
-                    ConnectionLine connectionLine = new ConnectionLine(7, deviceInsertedAtColumn, 7, deviceInsertedAtColumn, grid, LineType.Dashed);
+                    ConnectionLine connectionLine = new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, DeviceInsertionRow, deviceInsertedAtColumn, grid, LineType.Dashed);
                     grid.Connections.Add(connectionLine);
                     if (oneLineControlStationDeviceToPlace != null)
                     {

@@ -253,7 +253,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                     if (sensors[i].OneLineControlStationDevice.IsActive && !sensors[i].IsBallastZoneSensor)
                     {
                         LineType connectionType = sensors[i].IsWireLess ? LineType.Dashed : LineType.Solid;
-                        ConnectionLine sensorconnection = new ConnectionLine(7, deviceInsertedAtColumn, insertAtRow, insertAtColumn, grid, connectionType,
+                        ConnectionLine sensorconnection = new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, insertAtRow, insertAtColumn, grid, connectionType,
                             controlStation.ControlStationDevices.IndexOf(sensors[i].OneLineControlStationDevice));
                         grid.Connections.Add(sensorconnection);
                     }
@@ -395,20 +395,20 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                                     // 0 and 1; the second of these is added after the branch.
                                     if (sensorGroup.IndexOfAssignedSensor == -1)
                                     {
-                                        sensorconnection = new ConnectionLine(7, deviceInsertedAtColumn, insertAtRow, insertAtColumn, grid, connectionType, 0);
+                                        sensorconnection = new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, insertAtRow, insertAtColumn, grid, connectionType, 0);
                                         grid.Connections.Add(sensorconnection);
-                                        sensorconnection = new ConnectionLine(7, deviceInsertedAtColumn, insertAtRow, insertAtColumn, grid, connectionType, 1); //1 means that the spanned sensor (upper one) should go to on board conected sensor
+                                        sensorconnection = new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, insertAtRow, insertAtColumn, grid, connectionType, 1); //1 means that the spanned sensor (upper one) should go to on board conected sensor
                                     }
                                     else
                                     {
-                                        sensorconnection = new ConnectionLine(7, deviceInsertedAtColumn, insertAtRow, insertAtColumn,
+                                        sensorconnection = new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, insertAtRow, insertAtColumn,
                                              grid, connectionType, sensorGroup.IndexOfAssignedSensor);
                                     }
                                     
                                 }
                                 else
                                 {
-                                    sensorconnection = new ConnectionLine(7, deviceInsertedAtColumn, insertAtRow,
+                                    sensorconnection = new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, insertAtRow,
                                         insertAtColumn, grid, connectionType, 0);
                                 }
                                 grid.Connections.Add(sensorconnection);
@@ -485,7 +485,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
             grid.AddItemInCellContent(load, insertAtRow, insertAtColumn);
             if (shouldAddConnection)
             {
-                ConnectionLine connection = new ConnectionLine(7, deviceInsertedAtColumn, insertAtRow, insertAtColumn, grid, connLineType);
+                ConnectionLine connection = new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, insertAtRow, insertAtColumn, grid, connLineType);
                 grid.Connections.Add(connection);
             }
 
@@ -500,7 +500,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
         {
             IOneLineItem powerSupply = new HighVoltagePowerInput();
             grid.AddItemInCellContent(powerSupply, insertAtRow, insertAtColumn);
-            IConnectionLine connection = new ConnectionLine(7, deviceInsertedAtColumn, insertAtRow, insertAtColumn, grid);
+            IConnectionLine connection = new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, insertAtRow, insertAtColumn, grid);
             grid.Connections.Add(connection);
         }
 
@@ -570,7 +570,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                     placeZoneAtColumn--;
                     grid.AddItemInCellContent(powerBooster, insertAtRow + noOfRowsAdded, placeZoneAtColumn);
 
-                    grid.Connections.Add(new ConnectionLine(7, deviceInsertedAtColumn, insertAtRow + noOfRowsAdded, placeZoneAtColumn,
+                    grid.Connections.Add(new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, insertAtRow + noOfRowsAdded, placeZoneAtColumn,
                         grid, connectionType)); //POWER BOOSTER has no horizontal span, they are always in linebus.
 
                     // Only these two booster interfaces get a zone power feed. The integral supply
@@ -620,7 +620,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                 // reportReference; other zones start at loadSpanForZone. The line ends at the
                 // leftmost item placed for the zone.
                 if(IsConnectedToProcessor(zone))
-                    grid.Connections.Add(new ConnectionLine(7, deviceInsertedAtColumn, insertAtRow + noOfRowsAdded, placeZoneAtColumn,
+                    grid.Connections.Add(new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, insertAtRow + noOfRowsAdded, placeZoneAtColumn,
                         grid, connectionType, 0, reportReference));
                 else
                 {
@@ -643,7 +643,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
         private static void PlaceCCXConnectableInGrid(IOneLineCCXConnectable cCXConnectable, IGrid grid, int parentDeviceColumnColumn, int insertAtRow, int insertAtColumn)
         {
             grid.AddItemInCellContent(cCXConnectable, insertAtRow, insertAtColumn);
-            grid.Connections.Add(new ConnectionLine(7, parentDeviceColumnColumn, insertAtRow, insertAtColumn, grid,LineType.Dashed,0,0));
+            grid.Connections.Add(new ConnectionLine(DeviceInsertionRow, parentDeviceColumnColumn, insertAtRow, insertAtColumn, grid,LineType.Dashed,0,0));
         }
 
         /// <summary>
@@ -669,7 +669,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                     // The feed sits in the device's own column on the zone's row, and its line
                     // runs straight up that column from row 7 with the feed as destination.
                     grid.AddItemInCellContent(zoneInputPowerFeed, insertAtRow + noOfRowsAdded, deviceInsertedAtColumn); //spot mounted power supply is drawn below each zone
-                    ConnectionLine zonePowerConnectionLine = new ConnectionLine(7, deviceInsertedAtColumn, insertAtRow + noOfRowsAdded, deviceInsertedAtColumn, grid, zonnectionType);
+                    ConnectionLine zonePowerConnectionLine = new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, insertAtRow + noOfRowsAdded, deviceInsertedAtColumn, grid, zonnectionType);
                     zonePowerConnectionLine.ToDestination = zoneInputPowerFeed;
                     grid.Connections.Add(zonePowerConnectionLine);
                 }
@@ -704,11 +704,11 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
             // Processor-connected switch legs pass reportReference on their line; the others use
             // the default line.
             if (IsConnectedToProcessor(switchLeg))
-                grid.Connections.Add(new ConnectionLine(7, deviceInsertedAtColumn, insertAtRow, placeSwitchLegAtColumn,
+                grid.Connections.Add(new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, insertAtRow, placeSwitchLegAtColumn,
                     grid, LineType.Solid, 0, reportReference));
             else
             {
-                grid.Connections.Add(new ConnectionLine(7, deviceInsertedAtColumn,
+                grid.Connections.Add(new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn,
                     insertAtRow, placeSwitchLegAtColumn, grid));
             }
         }

@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                 grid.AddItemInCellContent(oneLineEmergencyLightingInterface, 0, currentColumn);
                 // Ties the interface to the device that owns this call, from row 7 of the device's
                 // column.
-                grid.Connections.Add(new ConnectionLine(7, deviceInsertedAtColumn, 0, currentColumn, grid));
+                grid.Connections.Add(new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, 0, currentColumn, grid));
 
                 if ((oneLineEmergencyLightingInterface.PowerSupply != null))
                 {
@@ -68,7 +68,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                 if (oneLineEmergencyLightingInterface.AllDeviceAssociations.Count > 1)
                 {
                     grid.AddItemInCellContent(oneLineEmergencyLightingInterface.ToReferenceItem, 6, currentColumn);
-                    grid.Connections.Add(new ConnectionLine(7, deviceInsertedAtColumn, 6, currentColumn, grid));
+                    grid.Connections.Add(new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, 6, currentColumn, grid));
                 }
 
                 oneLineEmergencyLightingInterface.IsItemPlaced = true;
@@ -84,7 +84,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                     reportReference += 1;
                 }
                 grid.AddItemInCellContent(oneLineEmergencyLightingInterface.FromReferenceItem, 6, currentColumn);
-                grid.Connections.Add(new ConnectionLine(7, deviceInsertedAtColumn, 6, currentColumn, grid));
+                grid.Connections.Add(new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, 6, currentColumn, grid));
             }
 
             noOfColumnsAdded += 1;
@@ -427,7 +427,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                         grid.AddItemInCellContent(hiddenBallastReferece, row, placedInColumn);
                         // The reference is wired from row 7 of the device's column with a solid
                         // line tagged with the current reportReference value.
-                        grid.Connections.Add(new ConnectionLine(7, deviceInsertedAtColumn, row, placedInColumn, grid, LineType.Solid, 0, reportReference));
+                        grid.Connections.Add(new ConnectionLine(DeviceInsertionRow, deviceInsertedAtColumn, row, placedInColumn, grid, LineType.Solid, 0, reportReference));
                         row += 1;
                         if (row >= maxZonesInColumn)
                         {
