@@ -1,5 +1,5 @@
 /*
- * Written here from the callers (Fixture.9.cs raises and passes on its change): the fixture's validation status is
+ * Written here from the callers (Fixture.Dimensions.cs raises and passes on its change): the fixture's validation status is
  * that of its product configuration information; a fixture without one has none.
  */
 namespace Belridor.Gulliver.DomainObjects

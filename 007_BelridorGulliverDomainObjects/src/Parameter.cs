@@ -1,6 +1,6 @@
 /*
  * Written for the build: the device templates' readers and writers (HardwareDeviceTemplate, KeypadDeviceTemplate,
- * PowerPanelDeviceTemplate, ...) name these columns through Parameter, whose piece in ITemplateParameters.cs
+ * PowerPanelDeviceTemplate, ...) name these columns through Parameter, whose piece in DeviceTemplateParameters.cs
  * lacks them. As there, each value is the same text as its field name.
  */
 namespace Belridor.Gulliver.DomainObjects

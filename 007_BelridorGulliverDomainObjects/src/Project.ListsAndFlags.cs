@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.DomainObjects
         }
         #endregion
 
-        /// <summary>Handed out once per project; CleanUp releases it (Project.15).</summary>
+        /// <summary>Handed out once per project; CleanUp releases it (Project.Operations.cs).</summary>
         public IAutoLinkAssigmentManager AutoLinkAssigmentManager
         {
             get

@@ -1,5 +1,5 @@
 /*
- * Written here from the callers in Zone.4.cs (UpdateAssignedFixtureInternal, AssignFixture, AssignFixtureGroup,
+ * Written here from the callers in Zone.LoadOperations.cs (UpdateAssignedFixtureInternal, AssignFixture, AssignFixtureGroup,
  * DeleteExtraSwitchlegsAndSetAssignedFixture): the zone puts a fixture or a fixture group on the given loads. The
  * fixture form hands the loads to UpdateMultiZoneFixtureAssignmentCommand's UpdateFixtureForGivenLoads, which does
  * that work; a null fixture clears the loads' fixture, as UpdateAssignedFixtureInternal documents.

@@ -1,6 +1,6 @@
 /*
  * Written here from the callers in Commands/UpdateAssignedFixtureCommand.cs (the graphical form of
- * UpdateAssignedFixtureInternal) and four business rules (CanAddLoadsToExistingZone), over Zone.5's helpers.
+ * UpdateAssignedFixtureInternal) and four business rules (CanAddLoadsToExistingZone), over Zone.ReplaceFixture.cs's helpers.
  */
 using System.Collections.Generic;
 using System.Linq;

@@ -14,7 +14,7 @@ namespace Belridor.Gulliver.DomainObjects.Tests;
 [Collection("Configured")]
 public class CommandByteColumnTests
 {
-    // Set by jobs: 007 Zone.8 (security mode), PresetAssignment (security level, shade toggle), InfraredSensorConnection,
+    // Set by jobs: 007 Zone.DerivedState.cs (security mode), PresetAssignment (security level, shade toggle), InfraredSensorConnection,
     // TimeClock, Preset, the shade toggle sequence, Sequence's step list, 016 ProjectSyncManager, 033 PresetModelView,
     // 047 ZoneAssignObjectTypeHandler, the occupancy grid, scenes.
     private static readonly AssignmentCommandType[] SetByJobs =

@@ -50,7 +50,7 @@ public class SavedValueColumnTests
     [Fact]
     public void A_project_with_no_RF_band_saves_as_the_value_with_no_bit()
     {
-        // Project.7's writer narrows with Convert.ToByte, which threw for the first commit's default; the wizard's city
+        // Project.WriteProperties.cs's writer narrows with Convert.ToByte, which threw for the first commit's default; the wizard's city
         // list, which walks Enum.GetValues, meets the value with no bit once.
         byte saved = Convert.ToByte(RFFrequencyType.None);
         Assert.Equal(RFFrequencyType.None, (RFFrequencyType)saved);

@@ -6,7 +6,7 @@ namespace Belridor.Gulliver.DomainObjects.Tests;
 /// <summary>
 /// A fixed schedule time just after midnight in the change log's 12-hour string (016's
 /// NaturalShowStepMockObject), and a generic power panel's feed size and comments on the copy that
-/// pasting an enclosure (Enclosure.5) and each panel edit (Enclosure.6, PowerPanelCalculator) work on.
+/// pasting an enclosure (Enclosure.ComponentsAndCloning.cs) and each panel edit (Enclosure.PanelSolution.cs, PowerPanelCalculator) work on.
 /// </summary>
 [Collection("Configured")]
 public class ScheduleTimeTextAndPanelCopyTests

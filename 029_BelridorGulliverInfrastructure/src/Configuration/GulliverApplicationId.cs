@@ -287,7 +287,7 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         // members named by 007, written here; numbers not in the first commit
         TimeClockCloud1011C = 0x4000000D,
         TimeClockCloud1011CSwitch = 0x4000000E,
-        // the time-clock application, which 007's PresetAssignment.2 compares with CurrentApplicationId; number not in the first commit
+        // the time-clock application, which 007's PresetAssignment.Database.cs compares with CurrentApplicationId; number not in the first commit
         TimeClock = 0x4000000F,
         // the cloud-services application, which 007's UserNameUnique compares with CurrentApplicationId (as ApplicationIdentifier); number not in the first commit
         PC_CLOUD_SERVICES = 0x40000010,
