@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from the callers: the names of the fixture properties under which the business
+ * Written here from the callers: the names of the fixture properties under which the business
  * rules are registered and matched (each equals the property name that SetProperty and the rules use).
  */
 namespace Belridor.Gulliver.DomainObjects

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, Fixture.SetProperty.cs's controller change: the devices of the group, the
+ * Written here from its one caller, Fixture.SetProperty.cs's controller change: the devices of the group, the
  * controllers added automatically for its fixtures' loads (inferred from FixtureAssignment.AutoAssociatedController).
  */
 using System.Collections.Generic;

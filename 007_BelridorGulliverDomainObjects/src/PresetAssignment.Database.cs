@@ -27,7 +27,7 @@ using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System.Globalization;
 using Microsoft.Extensions.Logging;
-// The application ids this piece compares with CurrentApplicationId under another name (fourth stage).
+// The application ids this piece compares with CurrentApplicationId under another name.
 using BelridorProductType = Belridor.Gulliver.Infrastructure.Configuration.GulliverApplicationId;
 
 namespace Belridor.Gulliver.DomainObjects;

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage): the ProcessorSystem class is marked [BelridorLogging] and logs through Log, which no piece
+ * Written here: the ProcessorSystem class is marked [BelridorLogging] and logs through Log, which no piece
  * declared (the base's Log is private); the logger is the class's own, as 029 writes it.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from the callers: the project's child lists, its detail objects and the flags
+ * Written here from the callers: the project's child lists, its detail objects and the flags
  * that the other pieces of Project, the model and 033/047 use and no piece declared. Lists are built and
  * fetched on first read, as ChildFixtures is; the feature flags are project preferences, as IsOnPremProject is.
  */

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, ShadeFixture's ShadeCommunicationType change, which reads the
+ * Written here from its one caller, ShadeFixture's ShadeCommunicationType change, which reads the
  * project's shade property data before it asks ShadeTypeCalculator for a default shade type; inferred: that data is
  * the calculator's shade details (shade type, communication type, technology) for this project, read on demand.
  */

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from InitializeFromDatabase: the schedule reads its database revision and sort
+ * Written here from InitializeFromDatabase: the schedule reads its database revision and sort
  * order from their columns, as the other domain objects read them.
  */
 using Belridor.PCDesigner.DatabaseAccessServices;

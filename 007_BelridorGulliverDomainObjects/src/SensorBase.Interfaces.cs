@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage): SensorBase holds every member of IConnectionOwner (GetConnections, GetAllConnections,
+ * Written here: SensorBase holds every member of IConnectionOwner (GetConnections, GetAllConnections,
  * GetConnectedObjects, GetAssignedGraphicalObject) without naming the interface, while GainGroup.ConnectionOwner hands
  * out its daylighting region's sensor as the owner of its connections; this piece joins the two. Likewise it holds
  * IMyProjectSyncable's members (GetMyProjectItemsToDomainObjectMap, DeleteMyProjectItemsToDomainObjectMap), and 009's

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from the callers: the names under which a load's end trims change (the fixture
+ * Written here from the callers: the names under which a load's end trims change (the fixture
  * assignment compares its fixture's change notices with them); each equals the property's own name.
  */
 namespace Belridor.Gulliver.DomainObjects

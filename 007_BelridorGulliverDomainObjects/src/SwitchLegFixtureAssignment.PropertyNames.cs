@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from the callers: the property names that the assignment raises and that it
+ * Written here from the callers: the property names that the assignment raises and that it
  * compares with the names its fixture and parent switch leg raise; each equals the property's own name.
  */
 namespace Belridor.Gulliver.DomainObjects

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from the switch-leg rules: the number of switch legs a zone takes, which the rules
+ * Written here from the switch-leg rules: the number of switch legs a zone takes, which the rules
  * compare a zone's count after an edit with; every zone takes up to MaxZonableCount (the limit the zone's own
  * grouping checks use).
  */

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, UserAlertConfiguration.WriteProperties, which leaves the sort order
+ * Written here from its one caller, UserAlertConfiguration.WriteProperties, which leaves the sort order
  * out for a type relation. Inferred: a configuration that is no item of its user's ordered child list has no sort
  * position of its own.
  */

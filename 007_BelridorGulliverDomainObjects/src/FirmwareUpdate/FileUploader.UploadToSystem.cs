@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from the callers: the uploader's worker threads send each file through
+ * Written here from the callers: the uploader's worker threads send each file through
  * UploadFileToSystem, which FirmwareFileUploader overrides; the base names no way of sending, so the step is
  * abstract and the uploader is used through its firmware kind (the only one the program creates).
  */
