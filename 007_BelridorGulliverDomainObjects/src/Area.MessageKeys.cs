@@ -1,7 +1,7 @@
 /*
  * Written here from the callers: the message key of the exception for a child that an area cannot move
  * (Area.MoveChildInternal), a string key equal to its own name as the I18N tables write them; and AssignedRFIs, the
- * property the area's RFI association list is named after (Area.21.cs), the RFIs GetAssociatedRFIs returns.
+ * property the area's RFI association list is named after (Area.Assignments.cs), the RFIs GetAssociatedRFIs returns.
  */
 using System.Collections.ObjectModel;
 

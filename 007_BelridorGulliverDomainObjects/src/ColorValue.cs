@@ -1,6 +1,6 @@
 /*
- * Written here (fourth stage): the name under which ControlStationDevice.9 compares a colour's catalogue id with
+ * Written here (fourth stage): the name under which ControlStationDevice.KeypadData compares a colour's catalogue id with
  * colours (ColorValue.Ceramic, ColorValue.Gloss): 036's BelridorColors, the enum of colour ids that
- * ControlStationDevice.3 casts ColorInfoId to; the two colours are appended there.
+ * ControlStationDevice.Fetch casts ColorInfoId to; the two colours are appended there.
  */
 global using ColorValue = Belridor.Gulliver.InfoObjects.ModelInfo.BelridorColors;
