@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from the callers: the area's child lists, associations and derived values that
+ * Written here from the callers: the area's child lists, associations and derived values that
  * the other pieces of Area, its lists and the model use and no piece declared. Each list is built and fetched
  * on first read, as the area's other child lists (ChildDaylightingRegions, ChildShadeGroups) are.
  */

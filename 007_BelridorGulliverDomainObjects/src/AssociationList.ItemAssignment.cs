@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from the callers: the list side of an association adds, loads and removes its
+ * Written here from the callers: the list side of an association adds, loads and removes its
  * items and clears itself when its owner is deleted. It follows the single association (Association.cs):
  * an added item is told its owner through its callbacks (SetAssignedObject), a loaded one only loads it
  * (LoadAssignedObject, no change raised), a removed one is told it has none; the owner hears of each change

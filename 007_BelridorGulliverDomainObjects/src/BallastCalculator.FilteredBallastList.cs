@@ -1,5 +1,5 @@
 /*
- * Second piece of BallastCalculator, written here: the one-argument GetFilteredBallastList that
+ * A piece of BallastCalculator, written here: the one-argument GetFilteredBallastList that
  * IsDimmingRangeAndWattageCompatibleWithBallastDriver calls (every candidate ballast for a load type).
  */
 using System.Collections.ObjectModel;

@@ -1,5 +1,5 @@
 /*
- * Fifth piece of ControlStation, written here: the two indexed overloads of AddNewChildInternal that
+ * A piece of ControlStation, written here: the two indexed overloads of AddNewChildInternal that
  * AddNewControlStationChildCommand calls (index with a name, index with a template). Each does what its
  * unindexed sibling in ControlStation.Constants.cs does, inserting the device at the index (InsertNew)
  * instead of appending it, as the indexed model overload there does.

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, Area.CloneAssociations's paste of integration devices: the device's catalogue
+ * Written here from its one caller, Area.CloneAssociations's paste of integration devices: the device's catalogue
  * device type, read from its model as 033 and 047 read it (ModelInfo.ControlStationDeviceInfo.DeviceType).
  */
 using Belridor.Gulliver.InfoObjects.ModelInfo;

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage): the constructor the first commit's DeviceConditionGenerator piece lacks (every
+ * Written here: the constructor the first commit's DeviceConditionGenerator piece lacks (every
  * generator is a Singleton built through a private constructor that names its condition type and, as the Fan,
  * Motor and PartitionWall generators do, fills possibleControlTypes). The list is inferred from the code that
  * handles Devices conditions: the keypads with active and inactive intensity (Alisse) and the EcoSystem devices

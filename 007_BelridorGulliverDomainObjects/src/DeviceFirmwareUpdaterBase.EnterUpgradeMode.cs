@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from the callers: TryEnterDeviceFirmwareUpgradeMode puts a link into device
+ * Written here from the callers: TryEnterDeviceFirmwareUpgradeMode puts a link into device
  * firmware upgrade mode through EnterDeviceFirmwareUpgradeMode, which the updaters by device class and by
  * serial number override; the base sends the On command and records a failure, as ExitDeviceFirmwareUpgradeMode
  * sends Exit.

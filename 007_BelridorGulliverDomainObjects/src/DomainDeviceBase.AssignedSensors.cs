@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from the callers: the device's assigned sensors of every type (SensorTypes.None is
+ * Written here from the callers: the device's assigned sensors of every type (SensorTypes.None is
  * no filter), with those on the links the device owns, as GetAssignedSensors(SensorTypes) gives them.
  */
 using System.Collections.ObjectModel;

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from the callers: members that code reaching an object through its
+ * Written here from the callers: members that code reaching an object through its
  * BelridorParent (typed DomainObjectBase) uses and the base did not declare.
  */
 namespace Belridor.Gulliver.DomainObjects

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from the callers: the design revision that the objects write with their rows. The
+ * Written here from the callers: the design revision that the objects write with their rows. The
  * hand-written objects write 1 as a literal; the others read it here.
  */
 namespace Belridor.Gulliver.DomainObjects

@@ -1,5 +1,5 @@
 /*
- * Second piece of CanSensorGroupBeAssignedToDevice, written here: the key table the rule names as
+ * A piece of CanSensorGroupBeAssignedToDevice, written here: the key table the rule names as
  * I18N.InsufficientSensorsMessage (absent from the first commit; the key equals its name, as 007's other tables).
  */
 namespace Belridor.Gulliver.DomainObjects.BusinessRules

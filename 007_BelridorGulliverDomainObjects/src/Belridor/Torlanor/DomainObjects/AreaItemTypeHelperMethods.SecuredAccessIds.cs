@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from their one caller, AreaItemsValidator.ValidateSecuredAccessOptionAndFilterButtonGroup:
+ * Written here from their one caller, AreaItemsValidator.ValidateSecuredAccessOptionAndFilterButtonGroup:
  * the catalogue ids of the secured-access functions it validates. The occupancy function is GulliverFunctionType's;
  * the catalogue is not in the first commit, so the other numbers are inferred, following FeedbackInfoObject's.
  */
