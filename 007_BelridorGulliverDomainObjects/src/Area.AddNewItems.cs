@@ -97,7 +97,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The explicit cast throws InvalidCastException if GetContents returns anything other
             // than a ReadOnlyCollection<Emitter>.
-            return (ReadOnlyCollection<Emitter>)ChildEmitters.GetContents();
+            return ChildEmitters.GetContents();
         }
 
         /// <summary>

@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.DomainObjects
             uint whereUsedId = reader.GetNotNullUInt32("WhereUsedId");
             this.SetWhereUsed(whereUsedId);
             name = reader.GetNotNullString("Name");
-            hierarchyLevel = (byte)reader.GetByte("HierarchyLevel");
+            hierarchyLevel = reader.GetByte("HierarchyLevel");
             userUniqueId = reader.GetNotNullString("UserUniqueID");
 
             // ParentType decides which fetch function will later resolve ParentID: Domain goes

@@ -697,7 +697,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // For example, an assignment holding 2 fixtures is set to 3. If no assignment
                     // matches, the switchleg is returned without changes.
                     uint numbefoFixture = assignment.NumberOfFixtures + 1;
-                    assignment.SetProperty("NumberOfFixtures", (uint)numbefoFixture);
+                    assignment.SetProperty("NumberOfFixtures", numbefoFixture);
                 }
                 addedSwitchLeg = switchleg;
             }

@@ -1033,7 +1033,7 @@ namespace Belridor.Gulliver.DomainObjects
 
 				if (number == null)
 				{
-					number = (ushort)DeviceLookup.GetNextComponentNumber(masterProcessor.Id);
+					number = DeviceLookup.GetNextComponentNumber(masterProcessor.Id);
 					if (masterProcessor.ProcessorSystemAssignedTo != null)
 					{
 						DeviceLookup.Add(Id, ObjectType, masterProcessor.Id, number.Value, masterProcessor.ProcessorSystemAssignedTo.Id);

@@ -119,7 +119,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // from a glass colour to a non-glass colour qualifies, because the old
                         // colour matches.
                         if (colorInfo != null && oldValue != null &&
-                            (((BelridorColors)((ColorInfo)colorInfo).Id).IsArchitecturalGlassColor() ||
+                            (((BelridorColors)colorInfo.Id).IsArchitecturalGlassColor() ||
                              ((BelridorColors)((ColorInfo)oldValue).Id).IsArchitecturalGlassColor()))
                         {
                             // Positions are rebuilt before the faceplate tally because that tally

@@ -282,7 +282,7 @@ namespace Belridor.Gulliver.DomainObjects
                 int newComponentNumber = existingButtons[counter].ComponentNumber;
                 if (!(this.ChildButtons).Any(btn => btn.ComponentNumber == newComponentNumber))
                 {
-                    targetControlStationDevice.DeleteButtonForCustomKeypad((int)newComponentNumber);
+                    targetControlStationDevice.DeleteButtonForCustomKeypad(newComponentNumber);
                 }
             }
             // The list is read again after deletion, then any source component number missing on

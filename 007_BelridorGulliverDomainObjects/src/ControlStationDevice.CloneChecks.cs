@@ -112,7 +112,7 @@ namespace Belridor.Gulliver.DomainObjects
                          (targetControlStationDeviceChildSensorConnection.ObjectType == this.ChildSensorConnections[i].ObjectType)
                          && ShouldInputsBeClonedAndAssigned()
                          && targetControlStationDeviceChildSensorConnection.ObservableAssignedSensors.Where(sensor => (((this.BelridorParent.BelridorParent) as Area).ObservableSensors).Contains(sensor)).Count() > 0
-                         && !targetControlStationDeviceChildSensorConnection.IsCloneOf((SensorConnection)((IDictionary<Object, Object>)ClipboardContext.Instance.Cache)[targetControlStationDeviceChildSensorConnection])
+                         && !targetControlStationDeviceChildSensorConnection.IsCloneOf((SensorConnection)ClipboardContext.Instance.Cache[targetControlStationDeviceChildSensorConnection])
                        )
                     {
                         return false;
@@ -230,12 +230,12 @@ namespace Belridor.Gulliver.DomainObjects
                                 // copy of it, which runs that device's own clone check.
                                 if ((currentDevicesSensor.BelridorParent) is Area)
                                 {
-                                    if (!currentDevicesSensor.IsCloneOf((Sensor)((IDictionary<Object, Object>)ClipboardContext.Instance.Cache)[currentDevicesSensor]))
+                                    if (!currentDevicesSensor.IsCloneOf((Sensor)ClipboardContext.Instance.Cache[currentDevicesSensor]))
                                         return false;                                    
                                 }
                                 else if (currentDevicesSensor.BelridorParent is ControlStationDevice)
                                 {
-                                    if (!(currentDevicesSensor.GetAncestorObject(ObjectType.ControlStationDevice).IsCloneOf((ControlStationDevice)((IDictionary<Object, Object>)ClipboardContext.Instance.Cache)[currentDevicesSensor.GetAncestorObject(ObjectType.ControlStationDevice)])))
+                                    if (!(currentDevicesSensor.GetAncestorObject(ObjectType.ControlStationDevice).IsCloneOf((ControlStationDevice)ClipboardContext.Instance.Cache[currentDevicesSensor.GetAncestorObject(ObjectType.ControlStationDevice)])))
                                         return false;
                                 }
                             }
@@ -250,7 +250,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 foreach (ButtonGroup buttonGroup in this.ChildButtonGroups)
                 {
-                    if (!buttonGroup.IsCloneOf((ButtonGroup)((IDictionary<Object, Object>)ClipboardContext.Instance.Cache)[buttonGroup]))
+                    if (!buttonGroup.IsCloneOf((ButtonGroup)ClipboardContext.Instance.Cache[buttonGroup]))
                         return false;
                 }
             }
@@ -308,15 +308,15 @@ namespace Belridor.Gulliver.DomainObjects
                                 {
                                     if (currentDevicesSensor.BelridorParent is Area)
                                     {
-                                        if (!currentDevicesSensor.IsCloneOf((Sensor)((IDictionary<Object, Object>)ClipboardContext.Instance.Cache)[currentDevicesSensor]))
+                                        if (!currentDevicesSensor.IsCloneOf((Sensor)ClipboardContext.Instance.Cache[currentDevicesSensor]))
                                             return false;
                                     }
                                     else if (currentDevicesSensor.BelridorParent is ControlStationDevice)
                                     {
-                                        if (!(currentDevicesSensor.GetAncestorObject(ObjectType.ControlStationDevice).IsCloneOf((ControlStationDevice)((IDictionary<Object, Object>)ClipboardContext.Instance.Cache)[currentDevicesSensor.GetAncestorObject(ObjectType.ControlStationDevice)])))
+                                        if (!(currentDevicesSensor.GetAncestorObject(ObjectType.ControlStationDevice).IsCloneOf((ControlStationDevice)ClipboardContext.Instance.Cache[currentDevicesSensor.GetAncestorObject(ObjectType.ControlStationDevice)])))
                                             return false;
                                     }
-                                    else if (currentDevicesSensor.BelridorParent is SensorGroup && !currentDevicesSensor.IsCloneOf((Sensor)((IDictionary<Object, Object>)ClipboardContext.Instance.Cache)[currentDevicesSensor]))
+                                    else if (currentDevicesSensor.BelridorParent is SensorGroup && !currentDevicesSensor.IsCloneOf((Sensor)ClipboardContext.Instance.Cache[currentDevicesSensor]))
                                     {
                                         return false;
                                     }

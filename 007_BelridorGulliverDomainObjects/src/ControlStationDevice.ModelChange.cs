@@ -555,9 +555,9 @@ namespace Belridor.Gulliver.DomainObjects
                 // With more than one device and a slider first, the slider gets a model-number
                 // change notification, since its displayed model number can depend on the other
                 // devices.
-                if(((ControlStation)controlStation).ObservableControlStationDevices.Count>1 && ((ControlStation)controlStation).ObservableControlStationDevices[0] is SliderControlStationDevice)
+                if(controlStation.ObservableControlStationDevices.Count>1 && controlStation.ObservableControlStationDevices[0] is SliderControlStationDevice)
                 {
-                    ((ControlStation)controlStation).ObservableControlStationDevices[0].OnPropertyChanged("BelridorModelNumber");
+                    controlStation.ObservableControlStationDevices[0].OnPropertyChanged("BelridorModelNumber");
 
                 }
 

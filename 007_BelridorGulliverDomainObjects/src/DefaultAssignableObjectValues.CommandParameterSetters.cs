@@ -159,7 +159,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // depend on the control type, while the warm-dim curve id is the same for
                     // every control type.
                     case AssignmentCommandParameterType.Vibrancy:
-                        parameterValue = (Int32)DomainObjectUtilities.GetDefaultVibrancy(controlType);
+                        parameterValue = DomainObjectUtilities.GetDefaultVibrancy(controlType);
                         break;
                     // The LED channel profile id always starts at 1.
                     case AssignmentCommandParameterType.AutoVibrancy:

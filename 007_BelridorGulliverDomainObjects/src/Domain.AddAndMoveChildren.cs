@@ -573,7 +573,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Only the first device's Area ancestor gets the link assigned; First requires a
             // non-empty sequence, and the cast requires that device to sit under an Area. Devices
             // in other areas are put on the link without their area being assigned to it.
-            DomainObjectBase areaObject = (DomainObjectBase)devicesListToAssignOnLink.First().GetAncestorObject(ObjectType.Area);
+            DomainObjectBase areaObject = devicesListToAssignOnLink.First().GetAncestorObject(ObjectType.Area);
             if (!((Area)areaObject).GetAssignedLinks().Any(l => l == myRoomPrimeLink))
             {
                 ((Area)areaObject).AssignLink(myRoomPrimeLink);

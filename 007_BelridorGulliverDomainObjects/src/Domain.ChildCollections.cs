@@ -25,20 +25,20 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Appends to the end of ChildTimeClockModes; the casts only restate the parameter
             // types and change no value.
-            return ChildTimeClockModes.AddNew((string)name, (int)randomizedMinutes, (TimeClockModeType)timeClockModeType);
+            return ChildTimeClockModes.AddNew(name, randomizedMinutes, timeClockModeType);
         }
 
         // member of ChildTimeClockModes list
         internal TimeClockMode AddNewTimeClockModeInternal(int randomizedMinutes)
         {
             // Takes no name and no mode type and leaves both to ChildTimeClockModes.AddNew.
-            return ChildTimeClockModes.AddNew((int)randomizedMinutes);
+            return ChildTimeClockModes.AddNew(randomizedMinutes);
         }
 
         // member of ChildFacades list
         internal Facade AddNewFacadeInternal(FacadeType facadeType)
         {
-            return ChildFacades.AddNew((FacadeType)facadeType);
+            return ChildFacades.AddNew(facadeType);
         }
 
         internal TimeClockMode AddNewTimeClockModeInternal()
@@ -93,7 +93,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Public despite the Internal suffix. Appends the link built from linkInfo to
             // ChildLinks, the list that LoadChildInternal and MoveChildInternal fill for both Link
             // and PegasusLink.
-            return ChildLinks.AddNew((LinkInfo)linkInfo);
+            return ChildLinks.AddNew(linkInfo);
         }
 
         // member of ChildTimeClocks list
@@ -336,30 +336,30 @@ namespace Belridor.Gulliver.DomainObjects
             switch (childObjectType)
             {
                 case ObjectType.Preset:
-                    return GlobalPresets.AddNew((string)name);
+                    return GlobalPresets.AddNew(name);
                 case ObjectType.Area:
                     return RootAreaSingleChild.SetNew();
                 case ObjectType.ProcessorSystem:
-                    return ChildProcessorSystems.AddNew((string)name);
+                    return ChildProcessorSystems.AddNew(name);
                 case ObjectType.OccupancyGroup:
-                    return ChildOccupancyGroups.AddNew((string)name);
+                    return ChildOccupancyGroups.AddNew(name);
                 case ObjectType.DaylightingGroup:
-                    return ChildDaylightingGroups.AddNew((string)name);
+                    return ChildDaylightingGroups.AddNew(name);
                 case ObjectType.DaylightingSetPointDefinition:
-                    return ChildDaylightingSetPointDefinitions.AddNew((string)name);
+                    return ChildDaylightingSetPointDefinitions.AddNew(name);
                 case ObjectType.TimeClock:
-                    return ChildTimeClocks.AddNew((string)name);
+                    return ChildTimeClocks.AddNew(name);
                 case ObjectType.IRControlGroup:
-                    return ChildIRControlGroups.AddNew((string)name);
+                    return ChildIRControlGroups.AddNew(name);
                 case ObjectType.Sequence:
                 case ObjectType.SecurityModeSequence:
-                    return ChildSequences.AddNew((string)name, childObjectType);
+                    return ChildSequences.AddNew(name, childObjectType);
                 case ObjectType.DaliEmergencyTestGroup:
-                    return ChildDaliEmergencyTestGroups.AddNew((string)name);
+                    return ChildDaliEmergencyTestGroups.AddNew(name);
                 case ObjectType.Variable:
-                    return ChildVariables.AddNew((string)name);
+                    return ChildVariables.AddNew(name);
                 case ObjectType.IntegrationCommandSet:
-                    return ChildIntegrationCommandSets.AddNew((string)name);
+                    return ChildIntegrationCommandSets.AddNew(name);
                 default:
                     // Only the message key and the Domain type name go into the exception; the
                     // rejected ObjectType is not included.
@@ -376,26 +376,26 @@ namespace Belridor.Gulliver.DomainObjects
             switch (childObjectType)
             {
                 case ObjectType.Preset:
-                    return GlobalPresets.InsertNew((int)index);
+                    return GlobalPresets.InsertNew(index);
                 case ObjectType.ProcessorSystem:
-                    return ChildProcessorSystems.InsertNew((int)index);
+                    return ChildProcessorSystems.InsertNew(index);
                 case ObjectType.OccupancyGroup:
-                    return ChildOccupancyGroups.InsertNew((int)index);
+                    return ChildOccupancyGroups.InsertNew(index);
                 case ObjectType.DaylightingGroup:
-                    return ChildDaylightingGroups.InsertNew((int)index);
+                    return ChildDaylightingGroups.InsertNew(index);
                 case ObjectType.DaylightingSetPointDefinition:
-                    return ChildDaylightingSetPointDefinitions.InsertNew((int)index);
+                    return ChildDaylightingSetPointDefinitions.InsertNew(index);
                 case ObjectType.TimeClock:
-                    return ChildTimeClocks.InsertNew((int)index);
+                    return ChildTimeClocks.InsertNew(index);
                 case ObjectType.IRControlGroup:
-                    return ChildIRControlGroups.InsertNew((int)index);
+                    return ChildIRControlGroups.InsertNew(index);
                 case ObjectType.Sequence:
                 case ObjectType.SecurityModeSequence:
-                    return ChildSequences.InsertNew((int)index, childObjectType);
+                    return ChildSequences.InsertNew(index, childObjectType);
                 case ObjectType.Variable:
-                    return ChildVariables.InsertNew((int)index);
+                    return ChildVariables.InsertNew(index);
                 case ObjectType.IntegrationCommandSet:
-                    return ChildIntegrationCommandSets.InsertNew((int)index);
+                    return ChildIntegrationCommandSets.InsertNew(index);
                 default:
                     throw new BelridorInvalidArgumentException(I18NStringKey.Framework_Domain_AddChild_Invalid_Child_ObjectType, typeof(Domain).ToString());
             }
@@ -410,26 +410,26 @@ namespace Belridor.Gulliver.DomainObjects
             switch (childObjectType)
             {
                 case ObjectType.Preset:
-                    return GlobalPresets.InsertNew((int)index, (string)name);
+                    return GlobalPresets.InsertNew(index, name);
                 case ObjectType.ProcessorSystem:
-                    return ChildProcessorSystems.InsertNew((int)index, (string)name);
+                    return ChildProcessorSystems.InsertNew(index, name);
                 case ObjectType.OccupancyGroup:
-                    return ChildOccupancyGroups.InsertNew((int)index, (string)name);
+                    return ChildOccupancyGroups.InsertNew(index, name);
                 case ObjectType.DaylightingGroup:
-                    return ChildDaylightingGroups.InsertNew((int)index, (string)name);
+                    return ChildDaylightingGroups.InsertNew(index, name);
                 case ObjectType.DaylightingSetPointDefinition:
-                    return ChildDaylightingSetPointDefinitions.InsertNew((int)index, (string)name);
+                    return ChildDaylightingSetPointDefinitions.InsertNew(index, name);
                 case ObjectType.TimeClock:
-                    return ChildTimeClocks.InsertNew((int)index, (string)name);
+                    return ChildTimeClocks.InsertNew(index, name);
                 case ObjectType.IRControlGroup:
-                    return ChildIRControlGroups.InsertNew((int)index, (string)name);
+                    return ChildIRControlGroups.InsertNew(index, name);
                 case ObjectType.Sequence:
                 case ObjectType.SecurityModeSequence:
-                    return ChildSequences.InsertNew((int)index, (string)name, childObjectType);
+                    return ChildSequences.InsertNew(index, name, childObjectType);
                 case ObjectType.Variable:
-                    return ChildVariables.InsertNew((int)index, (string)name);
+                    return ChildVariables.InsertNew(index, name);
                 case ObjectType.IntegrationCommandSet:
-                    return ChildIntegrationCommandSets.InsertNew((int)index, name);
+                    return ChildIntegrationCommandSets.InsertNew(index, name);
                 default:
                     throw new BelridorInvalidArgumentException(I18NStringKey.Framework_Domain_AddChild_Invalid_Child_ObjectType, typeof(Domain).ToString());
             }
