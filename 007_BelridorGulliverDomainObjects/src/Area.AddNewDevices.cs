@@ -507,8 +507,7 @@ namespace Belridor.Gulliver.DomainObjects
             var area = new Commands.AddNewAreaChildSensorCommand(this, GetSensorObjectType(modelInfo), modelInfo).Execute() as Area;
             // The as-cast yields null when the new child is a SensorBase of some other kind, so
             // callers must handle null for model numbers that do not produce a Sensor.
-            Sensor sensor = area.ChildSensors[area.ChildSensors.Count - 1] as Sensor;
-            return sensor;
+            return area.ChildSensors[area.ChildSensors.Count - 1] as Sensor;
         }
 
         /// <summary>
@@ -518,8 +517,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Named append. The result is narrowed to Sensor the same way.
             var area = new Commands.AddNewAreaChildSensorCommand(this, GetSensorObjectType(modelInfo), name, modelInfo).Execute() as Area;
-            Sensor sensor = area.ChildSensors[area.ChildSensors.Count - 1] as Sensor;
-            return sensor;
+            return area.ChildSensors[area.ChildSensors.Count - 1] as Sensor;
         }
 
         /// <summary>
@@ -529,8 +527,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Indexed insert. The sensor is read at index and then narrowed to Sensor.
             var area = new Commands.AddNewAreaChildSensorCommand(this, GetSensorObjectType(modelInfo), index, modelInfo).Execute() as Area;
-            Sensor sensor = area.ChildSensors[index] as Sensor;
-            return sensor;
+            return area.ChildSensors[index] as Sensor;
         }
 
         /// <summary>
@@ -541,8 +538,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Name and index both go to the command, in that order, and the result is read back at
             // index.
             var area = new Commands.AddNewAreaChildSensorCommand(this, GetSensorObjectType(modelInfo), name, index, modelInfo).Execute() as Area;
-            Sensor sensor = area.ChildSensors[index] as Sensor;
-            return sensor;
+            return area.ChildSensors[index] as Sensor;
         }
 
         /// <summary>

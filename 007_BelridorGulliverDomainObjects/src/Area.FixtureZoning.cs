@@ -553,8 +553,7 @@ namespace Belridor.Gulliver.DomainObjects
             // only if the command appended the new group at the end of ChildSwitchLegGroups.
             var tx = new AddNewSwitchLegGroupChildCommand(this, fixtureGroup, switchLegGroupToAppend, switchLegGroupGraphicalItem);
             tx.Execute();
-            var newSwitchLegGroup = ChildSwitchLegGroups.Last();
-            return newSwitchLegGroup;
+            return ChildSwitchLegGroups.Last();
         }
 
         // The fixture group's first fixture decides the zone and the first switchleg, and First

@@ -121,8 +121,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // ELCD models come first, followed by load and ballast interfaces; interfaces reported
             // as contained in a device are dropped, leaving only standalone ones.
-            List<ModelInfo> interfacesAndDrivers = [.. GetELCDModels(), .. GetLoadAndBallastInterfaces().Where(modelInfo => !modelInfo.IsInterfaceContainedInDevice())];
-            return interfacesAndDrivers;
+            return [.. GetELCDModels(), .. GetLoadAndBallastInterfaces().Where(modelInfo => !modelInfo.IsInterfaceContainedInDevice())];
         }
 
         /// <summary>

@@ -307,8 +307,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Keeps only template areas that have no TemplateUsedID value and are not children of
             // a multi-connected area.
-            List<Area> templates = RootArea.GetAllChildAreas(false).Where(a => a.IsTemplateArea && !a.TemplateUsedID.HasValue && !a.IsAreaIsChildOfMultiConnectedArea).ToList();
-            return templates;
+            return RootArea.GetAllChildAreas(false).Where(a => a.IsTemplateArea && !a.TemplateUsedID.HasValue && !a.IsAreaIsChildOfMultiConnectedArea).ToList();
         }
         
         /// <summary>
