@@ -4,9 +4,9 @@ using Xunit;
 namespace Belridor.CodeGen.ModelBridj.Tests;
 
 /// <summary>
-/// Issue 118: the generated scripts write fractional numbers with a point whatever the machine's culture.
+/// The generated scripts write fractional numbers with a point whatever the machine's culture.
 /// </summary>
-public class Issue118MendsTests_h4
+public class ScriptNumberCultureTests
 {
     [Fact]
     public void AFractionalValueIsWrittenWithAPointUnderACommaCulture()
