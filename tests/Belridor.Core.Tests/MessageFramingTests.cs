@@ -6,8 +6,8 @@ using System.Threading.Tasks;
 using Belridor.Core.Utils;
 using Xunit;
 
-/// <summary>Message framing on a stream, for the fault issue 118 mended.</summary>
-public class Issue118MendsTests_h3
+/// <summary>Message framing on a stream.</summary>
+public class MessageFramingTests
 {
     [Fact]
     public async Task AMessageWhoseCharacterArrivesInTwoReadsKeepsItsText()
