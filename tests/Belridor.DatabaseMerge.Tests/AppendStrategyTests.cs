@@ -5,9 +5,9 @@ using Xunit;
 
 namespace Belridor.DatabaseMerge.Tests
 {
-    // Issue 108: the append strategy merging after its status updater was reset, as at the end of a first StartMerge.
+    // The append strategy merging after its status updater was reset, as at the end of a first StartMerge.
     [Collection("Configured")]
-    public class Issue108MendsTests_h7
+    public class AppendStrategyTests
     {
         [Fact]
         public void AppendStrategyWithoutListenersStillTurnsAFailedMergeIntoFalse()
