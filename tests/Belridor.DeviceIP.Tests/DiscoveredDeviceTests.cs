@@ -4,10 +4,10 @@ using Xunit;
 namespace Belridor.DeviceIP.Tests
 {
     /// <summary>
-    /// Issue 124: a reply without a MAC address can be compared and hashed, and a firmware revision with a
+    /// A reply without a MAC address can be compared and hashed, and a firmware revision with a
     /// part that holds no digits still reads as a version.
     /// </summary>
-    public class Issue124MendsTests_h2
+    public class DiscoveredDeviceTests
     {
         private const string Reply = "<BELRIDOR=2><MACADDR=0011AABBCC01><PRODFAM=DeviceIP><PRODTYPE=Processor><CODEVER=4.2.1><DEVADDR=05><IPADDR=10.0.0.11></BELRIDOR>";
 
