@@ -6,9 +6,9 @@ using Xunit;
 
 namespace Belridor.Gulliver.AthenaMigration.Tests
 {
-    // Faults mended under issue 108 in the migration pipeline.
+    // Faults mended in the migration pipeline.
     [Collection("Configured")]
-    public class Issue108MendsTests_h3
+    public class PipelineRunStateTests
     {
         [Fact]
         public void ARefusedOrCancelledRunLeavesThePipelineOpenAndARunKeepsItClosedToItsLastStep()

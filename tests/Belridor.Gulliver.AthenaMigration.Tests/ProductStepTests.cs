@@ -6,9 +6,9 @@ using Xunit;
 
 namespace Belridor.Gulliver.AthenaMigration.Tests
 {
-    // Issue 81: the migration's first step switches the program to the product 029 labels "Athena", Quantum.
+    // The migration's first step switches the program to the product 029 labels "Athena", Quantum.
     [Collection("Configured")]
-    public class Issue81ProductTests_w81b
+    public class ProductStepTests
     {
         [Fact]
         public void ProductStepSwitchesTheProgramToQuantumBeforeItReadsTheProject()
