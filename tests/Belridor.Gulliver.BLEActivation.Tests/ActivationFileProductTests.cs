@@ -3,10 +3,10 @@ using Xunit;
 
 namespace Belridor.Gulliver.BLEActivation.Tests
 {
-    // Issue 81: the activation file names the project's product by the text 029's labels pin on each design-tool
+    // The activation file names the project's product by the text 029's labels pin on each design-tool
     // product ("Athena" is Quantum, "RadioRA3" is RadioRA2, HWQS is QuantumResi).
     [Collection("Configured")]
-    public class Issue81ProductTests_w81b
+    public class ActivationFileProductTests
     {
         [Fact]
         public void EachDesignToolProductIsNamedInTheActivationFileByItsOwnProjectText()

@@ -2,9 +2,9 @@ using Xunit;
 
 namespace Belridor.Gulliver.BLEActivation.Tests
 {
-    // Issue 98: a ping whose version is no version text (BleapVersionDataValidator).
+    // A ping whose version is no version text (BleapVersionDataValidator).
     [Collection("Configured")]
-    public class Issue98MendsTests_h1
+    public class PingVersionValidatorTests
     {
         [Fact]
         public void APingVersionThatIsNoVersionIsRefusedByTheVersionValidator()
