@@ -3,12 +3,12 @@ using Xunit;
 
 namespace Belridor.Gulliver.CommonServices.Tests;
 
-/// <summary>Faults mended under issue 108 in the REST base, through the services CommonServicesContainer.Init joins.</summary>
-public class Issue108MendsTests_h3 : IClassFixture<ServiceFolder>
+/// <summary>Faults mended in the REST base, through the services CommonServicesContainer.Init joins.</summary>
+public class RestDownloadCancellationTests : IClassFixture<ServiceFolder>
 {
     private readonly ServiceFolder folder;
 
-    public Issue108MendsTests_h3(ServiceFolder folder)
+    public RestDownloadCancellationTests(ServiceFolder folder)
     {
         this.folder = folder;
         CommonServicesContainer.Init();
