@@ -4,9 +4,9 @@ using Xunit;
 namespace Belridor.Gulliver.CommonWpfControls.Tests;
 
 /// <summary>
-/// Faults mended under issue 118 that a run can show without WPF.
+/// Mended faults that a run can show without WPF.
 /// </summary>
-public class Issue118MendsTests_h1
+public class ColorKeyAndChildrenSourceTests
 {
     [Fact]
     public void EditingTheKeyRecomputesHsl()
