@@ -7,14 +7,14 @@ using Xunit;
 namespace Belridor.Gulliver.DBDataProviders.Tests;
 
 /// <summary>
-/// Issue 108: a button's name and a control station's etag come from their rows, selected by 036's layout names as
+/// A button's name and a control station's etag come from their rows, selected by 036's layout names as
 /// 022's readers select them; a provider whose first load failed loads again on the next read.
 /// </summary>
-public sealed class Issue108MendsTests_h7 : IDisposable
+public sealed class RecordColumnAndReloadTests : IDisposable
 {
     private readonly SqliteConnection connection = new("Data Source=:memory:");
 
-    public Issue108MendsTests_h7() => connection.Open();
+    public RecordColumnAndReloadTests() => connection.Open();
 
     public void Dispose() => connection.Dispose();
 
