@@ -6,11 +6,11 @@ using Xunit;
 namespace Belridor.Gulliver.DataProviderObjects.Tests;
 
 /// <summary>
-/// Issue 80, item 1: the project record 014 hands to the processor reads each BACnet area property from the project's
+/// The project record 014 hands to the processor reads each BACnet area property from the project's
 /// flags, by the bit its column is paired with (the project table's columns follow the enum's bits).
 /// </summary>
 [Collection(nameof(ButtonSettingsFolder))]
-public class Issue80FlagsTests_w80c
+public class ProjectRecordFlagsTests
 {
     private static ProjectData ProjectWith(BACnetAreaPropertyType properties)
     {

@@ -5,10 +5,10 @@ using Xunit;
 namespace Belridor.Gulliver.DataProviderObjects.Tests;
 
 /// <summary>
-/// Issue 72: a provider reads the cache and the loader under its SourceDomainObjectType, so it serves its records only
+/// A provider reads the cache and the loader under its SourceDomainObjectType, so it serves its records only
 /// under the type the objects its record casts to are created with (the domain classes themselves need WPF here).
 /// </summary>
-public class EnumHandOffTests72_c72h
+public class ProviderSourceTypeTests
 {
     private static ObjectType SourceType<TProvider>() where TProvider : DataProviderBase =>
         ((TProvider)RuntimeHelpers.GetUninitializedObject(typeof(TProvider))).SourceDomainObjectType;
