@@ -4,13 +4,13 @@ using Xunit;
 
 namespace Belridor.Gulliver.DatabaseMockingFramework.Tests;
 
-/// <summary>Issue 98: a null parameter against a column that holds numbers (FilterFuncs).</summary>
-public class Issue98MendsTests_h1 : IDisposable
+/// <summary>A null parameter against a column that holds numbers (FilterFuncs).</summary>
+public class NullParameterFilterTests : IDisposable
 {
-    private readonly string store = $"{typeof(Issue98MendsTests_h1).FullName}.{Guid.NewGuid():N}";
+    private readonly string store = $"{typeof(NullParameterFilterTests).FullName}.{Guid.NewGuid():N}";
     private readonly MockDBProvider provider;
 
-    static Issue98MendsTests_h1()
+    static NullParameterFilterTests()
     {
         MockDBProvider.RegisterCommandInfo(new MockDBInsertCommandInfo("ins_Door", "tblDoor").Add("@DoorID", "DoorID").Add("@RoomID", "RoomID").Add("@Name", "Name"));
         MockDBProvider.RegisterCommandInfo(new MockDBSelectCommandInfo("sel_DoorByRoom", "tblDoor", FilterFuncs.SingleColumnMatch("@RoomID")).Add("@RoomID", "RoomID"));
@@ -18,7 +18,7 @@ public class Issue98MendsTests_h1 : IDisposable
             .Add("@RoomID", "RoomID").Add("@Name", "Name"));
     }
 
-    public Issue98MendsTests_h1()
+    public NullParameterFilterTests()
     {
         MockDBProvider.OnTestInitialize(store);
         provider = new MockDBProvider(store);
