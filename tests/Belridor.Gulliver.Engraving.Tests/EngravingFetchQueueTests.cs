@@ -4,10 +4,10 @@ using Xunit;
 
 namespace Belridor.Gulliver.Engraving.Tests;
 
-/// <summary>Faults mended under issue 108 in the queue of engraving fetches that EngravingServicesContainer.Init makes.</summary>
-public class Issue108MendsTests_h3 : IClassFixture<ServiceFolder>, IDisposable
+/// <summary>Faults mended in the queue of engraving fetches that EngravingServicesContainer.Init makes.</summary>
+public class EngravingFetchQueueTests : IClassFixture<ServiceFolder>, IDisposable
 {
-    public Issue108MendsTests_h3(ServiceFolder folder)
+    public EngravingFetchQueueTests(ServiceFolder folder)
     {
         Assert.Equal(AuthenticationResult.AuthenticationSuccess, UserManager.Instance.AuthenticateNewUser());
         EngravingServicesContainer.Init();
