@@ -8,10 +8,10 @@ using Xunit;
 namespace Belridor.Gulliver.FloorPlan.Tests;
 
 /// <summary>
-/// Issue 116: the layers that circuit reorder mode fades (LayerOpacityManager), and the trace of a delete built for
+/// The layers that circuit reorder mode fades (LayerOpacityManager), and the trace of a delete built for
 /// one shape (DeleteShapeCommandParameter).
 /// </summary>
-public class Issue116MendsTests_h4
+public class LayerOpacityAndDeleteTraceTests
 {
     [Fact]
     public void Circuit_reorder_mode_fades_shade_group_figures_and_cloud_labels_like_power_assignment()
