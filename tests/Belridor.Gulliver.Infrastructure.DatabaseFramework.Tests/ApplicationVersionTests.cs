@@ -4,9 +4,9 @@ using Xunit;
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.Tests;
 
 /// <summary>
-/// Issue 118: an application version hashes like any value, and a missing version sorts below a real one.
+/// An application version hashes like any value, and a missing version sorts below a real one.
 /// </summary>
-public class Issue118MendsTests_h6
+public class ApplicationVersionTests
 {
     [Fact]
     public void AnApplicationVersionHashesAndSortsAboveAMissingOne()

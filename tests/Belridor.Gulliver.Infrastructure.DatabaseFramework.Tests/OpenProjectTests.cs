@@ -10,7 +10,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.Tests;
 /// 007's ProjectTypeConversionManager, the recovery check at start and the command-line tool switch on.
 /// </summary>
 [Collection("configured folder")]
-public class Issue82OpenProjectTests
+public class OpenProjectTests
 {
     private sealed class ProjectConverter : SQLServerProjectDatabaseConverter
     {
