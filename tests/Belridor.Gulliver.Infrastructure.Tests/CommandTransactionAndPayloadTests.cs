@@ -12,9 +12,9 @@ using Xunit;
 
 namespace Belridor.Gulliver.Infrastructure.Tests;
 
-public class Issue118MendsTests_h5 : IClassFixture<ConfiguredFolder>
+public class CommandTransactionAndPayloadTests : IClassFixture<ConfiguredFolder>
 {
-    public Issue118MendsTests_h5(ConfiguredFolder configured) { }
+    public CommandTransactionAndPayloadTests(ConfiguredFolder configured) { }
 
     /// <summary>A model command whose change fails with an error that is not a command error.</summary>
     private sealed class BrokenRename : CommandBase

@@ -12,10 +12,10 @@ using Xunit;
 namespace Belridor.Gulliver.Infrastructure.Tests;
 
 /// <summary>
-/// Issue 120: the area counters follow every root, a daylight-saving rule finds its day, engraving lookups follow
+/// The area counters follow every root, a daylight-saving rule finds its day, engraving lookups follow
 /// removals and validation notices are not repeated.
 /// </summary>
-public class Issue120MendsTests_h2 : IClassFixture<ConfiguredFolder>
+public class DescendantCounterAndDaylightSavingTests : IClassFixture<ConfiguredFolder>
 {
     /// <summary>A root whose descendants are the names in its own list.</summary>
     private class Area : INotifyPropertyChanged

@@ -4,10 +4,10 @@ using Xunit;
 namespace Belridor.Gulliver.Infrastructure.Tests;
 
 /// <summary>
-/// Issue 80, item 1: 007's emergency test group marks a test that has run without a result NoData; that result reads
+/// 007's emergency test group marks a test that has run without a result NoData; that result reads
 /// as no failure.
 /// </summary>
-public class Issue80FlagsTests_w80c
+public class EmergencyTestResultTests
 {
     [Fact]
     public void ATestWithNoDataReadsNoFailure()

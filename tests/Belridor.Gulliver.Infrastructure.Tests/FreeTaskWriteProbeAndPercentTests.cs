@@ -5,12 +5,12 @@ using Xunit;
 namespace Belridor.Gulliver.Infrastructure.Tests;
 
 /// <summary>
-/// Issue 120: an async FreeTask method completes for its caller, the file system's write probe keeps an existing file,
+/// An async FreeTask method completes for its caller, the file system's write probe keeps an existing file,
 /// and a percent with an inexact binary form is formatted.
 /// </summary>
-public class Issue120MendsTests_h3 : IClassFixture<ConfiguredFolder>
+public class FreeTaskWriteProbeAndPercentTests : IClassFixture<ConfiguredFolder>
 {
-    public Issue120MendsTests_h3(ConfiguredFolder configured) { }
+    public FreeTaskWriteProbeAndPercentTests(ConfiguredFolder configured) { }
 
     private static async FreeTask<int> DoubleLaterAsync(int value)
     {

@@ -6,9 +6,9 @@ using Xunit;
 namespace Belridor.Gulliver.Infrastructure.Tests;
 
 /// <summary>
-/// Issue 118: an eight-byte configuration value goes to the processor behind a size of eight.
+/// An eight-byte configuration value goes to the processor behind a size of eight.
 /// </summary>
-public class Issue118MendsTests_h6 : IClassFixture<ConfiguredFolder>
+public class LampSettingsSizeTests : IClassFixture<ConfiguredFolder>
 {
     [Fact]
     public void LampSettingsAreWrittenBehindTheirEightByteSize()

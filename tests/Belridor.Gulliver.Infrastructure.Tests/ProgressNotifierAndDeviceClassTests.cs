@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Belridor.Gulliver.Infrastructure.Tests;
 
-public class Issue120MendsTests_h1
+public class ProgressNotifierAndDeviceClassTests
 {
     private class CountingNotifier : ProgressNotifier.ProgressNotifier
     {

@@ -5,9 +5,9 @@ using Xunit;
 namespace Belridor.Gulliver.Infrastructure.Tests;
 
 /// <summary>
-/// Issue 90: a jog-to-latch model's data byte carries the jog-to-latch bit and its direction (014 reads it by HasFlag).
+/// A jog-to-latch model's data byte carries the jog-to-latch bit and its direction (014 reads it by HasFlag).
 /// </summary>
-public class Issue90RaiseLowerTests_e90a
+public class RaiseLowerDataTests
 {
     [Fact]
     public void AJogToLatchModelsDataByteCarriesJogToLatchAndItsDirection()

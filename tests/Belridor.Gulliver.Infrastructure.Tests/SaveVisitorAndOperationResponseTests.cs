@@ -6,10 +6,10 @@ using Xunit;
 namespace Belridor.Gulliver.Infrastructure.Tests;
 
 /// <summary>
-/// Issue 118: the save's visitor hands each object type to its writer once, and a quote's operation response goes
+/// The save's visitor hands each object type to its writer once, and a quote's operation response goes
 /// through the data contract serializer.
 /// </summary>
-public class Issue118MendsTests_h4
+public class SaveVisitorAndOperationResponseTests
 {
     /// <summary>The save's writer as the visitor sees it: only the types it is set up for are recorded.</summary>
     public class TypesWritten : DispatchProxy

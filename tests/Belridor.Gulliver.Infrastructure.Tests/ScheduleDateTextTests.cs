@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Belridor.Gulliver.Infrastructure.Tests;
 
-public class Issue79ScheduleDateTextTests : IClassFixture<ConfiguredFolder>
+public class ScheduleDateTextTests : IClassFixture<ConfiguredFolder>
 {
     // The time clock and DALI date lists show a schedule's dates as CustomDate.ToLongDateString's text
     // (047's CustomDateListToStringConverter); RemoveDate parses the text it is handed back into the date.
