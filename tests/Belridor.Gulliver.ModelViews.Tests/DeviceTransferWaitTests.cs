@@ -5,10 +5,10 @@ using Xunit;
 namespace Belridor.Gulliver.ModelViews.Tests
 {
     /// <summary>
-    /// Issue 120: a device transfer's wait ends when the status event reports the last awaited operation finished, even
+    /// A device transfer's wait ends when the status event reports the last awaited operation finished, even
     /// when the status list also holds an empty entry.
     /// </summary>
-    public class Issue120MendsTests_h5
+    public class DeviceTransferWaitTests
     {
         [Fact]
         public void AFinishedAwaitedOperationEndsTheWaitBesideAnEmptyStatusEntry()

@@ -6,13 +6,13 @@ using Xunit;
 namespace Belridor.Gulliver.ModelViews.Tests
 {
     /// <summary>
-    /// Issue 122: the firmware status text of a CCX device that needs an upgrade is built even when one of its images
+    /// The firmware status text of a CCX device that needs an upgrade is built even when one of its images
     /// has nothing offered for upload, or an external module's image has no installed firmware.
     /// </summary>
     [Collection("Settings")]
-    public class Issue122MendsTests_h2 : IClassFixture<FirmwareFolder>, IClassFixture<ConfiguredFolder>
+    public class FirmwareUpgradeStatusTextTests : IClassFixture<FirmwareFolder>, IClassFixture<ConfiguredFolder>
     {
-        public Issue122MendsTests_h2(FirmwareFolder firmwareFolder, ConfiguredFolder configured) { }
+        public FirmwareUpgradeStatusTextTests(FirmwareFolder firmwareFolder, ConfiguredFolder configured) { }
 
         private static DeviceFirmware Image(string installed, string offered) => new()
         {

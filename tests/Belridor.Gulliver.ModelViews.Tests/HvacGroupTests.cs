@@ -5,10 +5,10 @@ using Xunit;
 namespace Belridor.Gulliver.ModelViews.Tests
 {
     /// <summary>
-    /// Issue 83: an HVAC group is placed on the zones the catalogue's rows make HVAC zones (the first commit's
+    /// An HVAC group is placed on the zones the catalogue's rows make HVAC zones (the first commit's
     /// HeatingVentilationAirConditioning), the control type the area's HVAC lists and the HVAC condition test.
     /// </summary>
-    public class Issue83HvacTests
+    public class HvacGroupTests
     {
         [Fact]
         public void AnHvacGroupTakesTheControlTypeHvacZonesCarry()

@@ -8,15 +8,15 @@ using Xunit;
 namespace Belridor.Gulliver.ModelViews.Tests
 {
     /// <summary>
-    /// Issue 95: activating a smart lamp writes a serial-number state to its SmartLamp; the model view's SerialNumberState
+    /// Activating a smart lamp writes a serial-number state to its SmartLamp; the model view's SerialNumberState
     /// case then reads the lamp's IsActivated to set DeviceStatus and add one to (or take one from) its link's activated
     /// count. The model view is a WPF type, so the state ActivateDevice writes is read from its built code and given to a
     /// real lamp.
     /// </summary>
     [Collection("Settings")]
-    public class Issue95LampActivationTests_h033 : IClassFixture<ConfiguredFolder>
+    public class LampActivationTests : IClassFixture<ConfiguredFolder>
     {
-        public Issue95LampActivationTests_h033(ConfiguredFolder configured) { }
+        public LampActivationTests(ConfiguredFolder configured) { }
 
         [Fact]
         public void ALampActivatedOnALinkCountsAsActivated()

@@ -8,10 +8,10 @@ using Xunit;
 namespace Belridor.Gulliver.ModelViews.Tests
 {
     /// <summary>
-    /// Issue 122: device log extraction still counts a processor's summary when one of its failed extractions lists
+    /// Device log extraction still counts a processor's summary when one of its failed extractions lists
     /// no devices, and a firmware upgrade whose devices reach no processor estimates no time instead of throwing.
     /// </summary>
-    public class Issue122MendsTests_h4
+    public class LogExtractionAndUpgradeTimeTests
     {
         [Fact]
         public void AFailedExtractionWithoutDevicesStillRaisesTheTotal()

@@ -5,12 +5,12 @@ using Xunit;
 
 namespace Belridor.Gulliver.ModelViews.Tests
 {
-    // Issue 81: the processor connection trusts the root certificates of the design-tool product in use
+    // The processor connection trusts the root certificates of the design-tool product in use
     // (RadioRA2 is "RadioRA3", QuantumResi "Homeworks", Quantum "Athena" in 029's labels).
     [Collection("Settings")]
-    public class Issue81ProductTests_w81b : IClassFixture<ConfiguredFolder>
+    public class ProductRootCertificateTests : IClassFixture<ConfiguredFolder>
     {
-        public Issue81ProductTests_w81b(ConfiguredFolder configured) { }
+        public ProductRootCertificateTests(ConfiguredFolder configured) { }
 
         static void WithProduct(ProductType productType, Action test)
         {

@@ -5,12 +5,12 @@ using Xunit;
 namespace Belridor.Gulliver.ModelViews.Tests
 {
     /// <summary>
-    /// Issue 91: the system transfer reads each SFTP upload as the sender reports it. 029's SftpSenderManager raises
+    /// The system transfer reads each SFTP upload as the sender reports it. 029's SftpSenderManager raises
     /// Successful for a file the loopback sshd took (tests/Belridor.Gulliver.Infrastructure.Tests, FileTransferTests);
     /// the transfer's handler finds its processor's manager through ProcessorModelView, a WPF type, so its reading is
     /// followed in the built code.
     /// </summary>
-    public class Issue91TransferStatusTests_g91a
+    public class SftpTransferStatusTests
     {
         [Fact]
         public void TheSystemTransferReadsAnUploadTheSenderReportsSuccessfulAsSent()

@@ -6,10 +6,10 @@ using Xunit;
 namespace Belridor.Gulliver.ModelViews.Tests
 {
     /// <summary>
-    /// Issue 122: a deployed cluster whose systems fail to page in after the first page gives no systems, so broker
+    /// A deployed cluster whose systems fail to page in after the first page gives no systems, so broker
     /// provisioning does not take the pages read so far for the whole list.
     /// </summary>
-    public class Issue122MendsTests_h3
+    public class SystemClusterPagingTests
     {
         [Fact]
         public async Task ASystemsPageThatFailsAfterTheFirstLeavesTheSystemClusterWithoutSystems()
