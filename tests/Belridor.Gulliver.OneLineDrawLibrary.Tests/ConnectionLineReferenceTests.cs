@@ -3,8 +3,8 @@ using Xunit;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Tests;
 
-/// <summary>Issue 108: mends of 058 that a run here can show.</summary>
-public class Issue108MendsTests_h4
+/// <summary>Mends of 058 that a run here can show.</summary>
+public class ConnectionLineReferenceTests
 {
     /// <summary>
     /// A wire's page reference is first written, then overwritten with the section text (as the letter-size

@@ -8,10 +8,10 @@ using Xunit;
 namespace Belridor.Gulliver.OneLineDrawLibrary.Tests;
 
 /// <summary>
-/// Issue 80: a GRAFIK Eye switch leg's label on the one-line drawing comes from the load type 007's switch leg
+/// A GRAFIK Eye switch leg's label on the one-line drawing comes from the load type 007's switch leg
 /// carries (the first commit's LoadType members), through the composer the factory builds for it.
 /// </summary>
-public class Issue80GrafikEyeSwitchLegTests
+public class GrafikEyeSwitchLegTests
 {
     private static void Set(object item, Type declaring, string property, object value) =>
         declaring.GetField($"<{property}>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(item, value);

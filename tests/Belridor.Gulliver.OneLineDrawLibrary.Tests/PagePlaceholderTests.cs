@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Tests;
 
-public class Issue108MendsTests_h5
+public class PagePlaceholderTests
 {
     /// <summary>
     /// A page's placeholder filled twice, as the footers fill {pageinfo} and {D7}: an overwrite replaces the

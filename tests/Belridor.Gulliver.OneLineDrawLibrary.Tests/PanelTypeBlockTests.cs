@@ -8,9 +8,9 @@ using Xunit;
 namespace Belridor.Gulliver.OneLineDrawLibrary.Tests;
 
 /// <summary>
-/// Issue 72 (slot c72m): the 120V DIN panel types the panel screen offers reach the one-line composer's block switch.
+/// The 120V DIN panel types the panel screen offers reach the one-line composer's block switch.
 /// </summary>
-public class EnumHandOffTests72_c72m
+public class PanelTypeBlockTests
 {
     [Fact]
     public void OfferedPanelTypesReachTheirPanelBlocks()

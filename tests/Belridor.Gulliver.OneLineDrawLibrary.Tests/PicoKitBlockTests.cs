@@ -9,10 +9,10 @@ using Xunit;
 namespace Belridor.Gulliver.OneLineDrawLibrary.Tests;
 
 /// <summary>
-/// Issue 72: the Pico button kit the catalogue's Pico filter gives a cord-mount station's sensor reaches the one-line
+/// The Pico button kit the catalogue's Pico filter gives a cord-mount station's sensor reaches the one-line
 /// composer's block switch under the kit names it tests.
 /// </summary>
-public class EnumHandOffTests72_c72d
+public class PicoKitBlockTests
 {
     private static T With<T>(string field, object value, T item = null) where T : class
     {
