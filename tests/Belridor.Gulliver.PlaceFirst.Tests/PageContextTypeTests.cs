@@ -6,10 +6,10 @@ using Xunit;
 namespace Belridor.Gulliver.PlaceFirst.Tests;
 
 /// <summary>
-/// Issue 72: the context the program hands the place-first page (PlaceFirstPwaContext sends type SetContext with a
+/// The context the program hands the place-first page (PlaceFirstPwaContext sends type SetContext with a
 /// SetContextDto) is read back by its type alone: the converter finds the payload class whose attribute names it.
 /// </summary>
-public class EnumHandOffTests72d
+public class PageContextTypeTests
 {
     [Fact]
     public void The_page_context_is_read_as_the_class_its_type_names()

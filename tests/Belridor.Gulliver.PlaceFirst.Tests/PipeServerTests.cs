@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Belridor.Gulliver.PlaceFirst.Tests;
 
-public class Issue108MendsTests_h6
+public class PipeServerTests
 {
     // The connect-sync end echoes the request's package path back to the program's pipe client.
     private static async Task<string> EchoAsync(bool restartServer, string packagePath)
