@@ -6,11 +6,11 @@ using Xunit;
 namespace Belridor.Gulliver.ProjectSyncManager.Tests;
 
 /// <summary>
-/// Issue 116: a second presync on the same manager drops the mock objects of the first, and two tweaks of one
+/// A second presync on the same manager drops the mock objects of the first, and two tweaks of one
 /// domain object hash alike, as they compare equal.
 /// </summary>
 [Collection("Sync")]
-public class Issue116MendsTests_h2
+public class PopulateAndTweakHashTests
 {
     [Fact]
     public void A_second_populate_with_nothing_to_build_drops_the_mocks_of_the_first()
