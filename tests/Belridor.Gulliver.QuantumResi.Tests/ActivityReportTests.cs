@@ -7,10 +7,10 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 102: mends of 047's activity report that a run shows without WPF, through the steps the shell takes
+/// Mends of 047's activity report that a run shows without WPF, through the steps the shell takes
 /// with an uploaded archive (LogStrategyFactory, ParseFiles, GetProcessorLogFilePaths, FetchProcessorLogs).
 /// </summary>
-public class Issue102MendsTests_h3
+public class ActivityReportTests
 {
     private static void WriteProcessorLog(ZipArchive zip, string entryName, string serialNumber)
     {

@@ -5,9 +5,9 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 104: mends of 047's report files that a run shows without WPF.
+/// Mends of 047's report files that a run shows without WPF.
 /// </summary>
-public class Issue104MendsTests_h5
+public class BallastLinkReportTests
 {
     [Fact]
     public void ABallastLinkWithAnEmptyFixtureCellStillGetsItsAreaRowSpan()

@@ -7,9 +7,9 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 100: mends of 047's Common folder that a run shows without WPF.
+/// Mends of 047's Common folder that a run shows without WPF.
 /// </summary>
-public class Issue100MendsTests_h3
+public class BootToolExitTests
 {
     [Fact]
     public void ClosingTheAppAfterTheBootToolFailedToStartDoesNotThrow()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
-/// <summary>Issue 49: the cloud calls under the project upload, against the design cloud stand-in.</summary>
+/// <summary>The cloud calls under the project upload, against the design cloud stand-in.</summary>
 [Collection("Cloud")]
 public class CloudAndWizardsTests : IDisposable
 {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
-/// <summary>Issue 47: the checks under the diagnostics screens, run against loopback and files made here.</summary>
+/// <summary>The checks under the diagnostics screens, run against loopback and files made here.</summary>
 public class CommissioningTests
 {
     [Fact]

@@ -5,10 +5,10 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 72: the session states the processor's connectivity client gives (042's Complete and Canceled) are the ones
+/// The session states the processor's connectivity client gives (042's Complete and Canceled) are the ones
 /// the connection tool's customer view reads, and its preview results are requests that succeeded.
 /// </summary>
-public class EnumHandOffTests72_c72f
+public class ConnectivitySessionStateTests
 {
     [Fact]
     public void TheConnectionToolsBannerReadsTheClientsCompleteAndCanceledSessions()

@@ -8,7 +8,7 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 74: the views a product's screens ask the service locator for, against the views its application context
+/// The views a product's screens ask the service locator for, against the views its application context
 /// registers. ServiceLocator.GetView reads RegisteredViews[view type][view name], filled by the context's RegisterView
 /// calls, and throws for a name no call gave. The views are WPF types, which do not load here, so the program's own
 /// code is read from the built assembly: which context Bootstrapper.SetApplicationContext makes, which composer the

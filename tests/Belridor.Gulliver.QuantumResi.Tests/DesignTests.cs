@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
-/// <summary>Issue 45: the product configurator's messages, as the loads screen's request handler joins the page to the service.</summary>
+/// <summary>The product configurator's messages, as the loads screen's request handler joins the page to the service.</summary>
 public class DesignTests
 {
     [Fact]

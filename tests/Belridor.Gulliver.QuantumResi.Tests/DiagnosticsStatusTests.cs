@@ -15,11 +15,11 @@ using DeviceStatus = Belridor.Gulliver.QuantumResi.Diagnostics.DeviceStatus;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 83, diagnostics: the status 033's LEAP reader writes on a radio device is the one 047's device export
+/// Diagnostics: the status 033's LEAP reader writes on a radio device is the one 047's device export
 /// filters by (the Verify screen's status drop-down: Connected, Not connected, Unknown).
 /// </summary>
 [Collection("Cloud")]
-public class Issue83DiagnosticsStatusTests
+public class DiagnosticsStatusTests
 {
     /// <summary>A radio device as the Verify screen hands it to the reader and the export (the model views are WPF types).</summary>
     private sealed class RadioDevice : IFirmwareUpgradableObject

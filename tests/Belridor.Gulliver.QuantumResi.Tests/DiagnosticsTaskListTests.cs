@@ -6,12 +6,12 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 83 item 4, the Diagnostics tasks: the task list (ActionSelectorViewModel and the hot key start from
+/// The Diagnostics tasks: the task list (ActionSelectorViewModel and the hot key start from
 /// TypeSafeEnum.GetValuesForCurrentProduct) offers DMX loads to the product whose toolbox holds DMX output links,
 /// Quantum (029's "Athena"), which the DMX loads tree lists.
 /// </summary>
 [Collection("Cloud")]
-public class Issue83DiagnosticsTasksTests_k83d
+public class DiagnosticsTaskListTests
 {
     [Fact]
     public void DmxLoadsAreOfferedToQuantumAndNotToHomeworks()

@@ -4,9 +4,9 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 72 (slot c72o): the link types the link nodes carry are counted under the family names analytics pairs them with.
+/// The link types the link nodes carry are counted under the family names analytics pairs them with.
 /// </summary>
-public class EnumHandOffTests72_c72o
+public class LinkFamilyCountTests
 {
     [Fact]
     public void LinkNodesTypesAreCountedUnderTheirFamilies()

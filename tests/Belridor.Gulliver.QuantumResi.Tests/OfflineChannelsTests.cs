@@ -6,11 +6,11 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 81, item 7: the offline sign-in (ShellViewModel.OnOpenOfflineServerModeProject) hands the user the four offline
+/// The offline sign-in (ShellViewModel.OnOpenOfflineServerModeProject) hands the user the four offline
 /// channels by their display names; the user manager reads them as the channels of no product.
 /// </summary>
 [Collection("Cloud")]
-public class Issue81OfflineChannelsTests_h80a
+public class OfflineChannelsTests
 {
     [Fact]
     public void TheOfflineSignInGivesTheUserTheOfflineChannelsWhichOfferNoProduct()

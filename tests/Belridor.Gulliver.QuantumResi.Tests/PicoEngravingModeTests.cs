@@ -5,10 +5,10 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 83: the engraving tab's mode for a 4-button Pico follows the engraving type 033 gives the device
+/// The engraving tab's mode for a 4-button Pico follows the engraving type 033 gives the device
 /// (Standard for a model that is not engravable, Custom for one that is, Suggestions as offered on the screen).
 /// </summary>
-public class Issue83EngravingTests
+public class PicoEngravingModeTests
 {
     [Fact]
     public void APicoEngravingTypeOpensTheEngravingModeOfItsName()

@@ -4,9 +4,9 @@ using Xunit;
 
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
-/// <summary>Issue 83 item 4: Tools > Merge database is offered only outside the place-first view.</summary>
+/// <summary>Tools > Merge database is offered only outside the place-first view.</summary>
 [Collection("Cloud")]
-public class Issue83MenuJobsTests_j83a
+public class PlaceFirstModeTests
 {
     [Fact]
     public void ThePlaceFirstViewTheSwitchSetsCountsAsPlaceFirstAndTheFileBasedViewDoesNot()

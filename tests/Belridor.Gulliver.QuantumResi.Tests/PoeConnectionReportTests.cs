@@ -7,9 +7,9 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 104: mends of 047's PoE connection report that a run shows without WPF.
+/// Mends of 047's PoE connection report that a run shows without WPF.
 /// </summary>
-public class Issue104MendsTests_h7
+public class PoeConnectionReportTests
 {
     [Fact]
     public void AConnectedDeviceWithoutAPortAssignmentIsLeftOutOfThePageTallies()

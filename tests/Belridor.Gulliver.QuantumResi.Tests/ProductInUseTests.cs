@@ -10,12 +10,12 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 81: the product in use. Which application context Bootstrapper.SetApplicationContext makes for each product
+/// The product in use. Which application context Bootstrapper.SetApplicationContext makes for each product
 /// the program can run (the contexts build WPF views and do not load here, so the switch is followed in the built
 /// program's code), and the workflow stage the shell reads before it offers the product choice.
 /// </summary>
 [Collection("Cloud")]
-public class Issue81ProductInUseTests
+public class ProductInUseTests
 {
     [Fact]
     public void EachDesignToolProductGetsItsOwnApplicationContextAndNoProductTheSharedOne()

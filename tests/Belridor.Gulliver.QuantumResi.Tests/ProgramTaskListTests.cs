@@ -7,12 +7,12 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 83 item 4: the Program tab's task list (ProgramActionSelectorViewModel starts from
+/// The Program tab's task list (ProgramActionSelectorViewModel starts from
 /// TypeSafeEnum.GetValuesForCurrentProduct) offers weather programming and the curated content library on the flags
 /// ProgrammingViewComposer registers their tabs on.
 /// </summary>
 [Collection("Cloud")]
-public class Issue83ActionTablesTests_j83c
+public class ProgramTaskListTests
 {
     [Fact]
     public void TheWeatherAndCuratedContentTasksAreOfferedOnTheFlagsTheirTabsAreRegisteredOn()

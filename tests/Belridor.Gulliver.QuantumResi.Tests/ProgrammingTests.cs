@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
-/// <summary>Issue 46: the BACnet integration screen's rule for which objects take a base address; group programming's default levels.</summary>
+/// <summary>The BACnet integration screen's rule for which objects take a base address; group programming's default levels.</summary>
 /// <remarks>In the cloud classes' collection: their settings folder moves the working directory, which the app-data folder is relative to.</remarks>
 [Collection("Cloud")]
 public class ProgrammingTests

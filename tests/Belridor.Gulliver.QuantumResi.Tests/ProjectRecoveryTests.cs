@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
-/// <summary>Issue 91: the recovery of a project left open by a crash (the reasons a failed remote transfer lists: Issue91StepFailuresTests_h91b).</summary>
-public class Issue91RecoveryAndRemoteTransferTests_g91a
+/// <summary>The recovery of a project left open by a crash (the reasons a failed remote transfer lists: RemoteTransferStepFailureTests).</summary>
+public class ProjectRecoveryTests
 {
     [Fact]
     public void AProjectLeftWithUnsavedChangesIsKeptForRecoveryNotDropped()
@@ -19,7 +19,7 @@ public class Issue91RecoveryAndRemoteTransferTests_g91a
 
         // The shell's decision (QueueForRecoveryOrDiscard) reads the stored state back from SQL Server: followed in the
         // built code, the one state it queues for recovery rather than dropping its database is that state.
-        var shell = new Issue81ProductInUseTests.SwitchFollower(typeof(RemoteTransferViaBackgroundService).Assembly.Location, "ShellViewModel", "QueueForRecoveryOrDiscard");
+        var shell = new ProductInUseTests.SwitchFollower(typeof(RemoteTransferViaBackgroundService).Assembly.Location, "ShellViewModel", "QueueForRecoveryOrDiscard");
         Assert.Equal([(int)stored], shell.ConstantsComparedWithCallTo("GetValueOrDefault"));
         Assert.Equal(ProjectRecoveryState.RecoveryNeeded, stored);
     }

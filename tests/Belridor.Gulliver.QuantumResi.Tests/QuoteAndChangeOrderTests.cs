@@ -9,10 +9,10 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 104: mends of 047's quotes and reports that a run shows without WPF.
+/// Mends of 047's quotes and reports that a run shows without WPF.
 /// </summary>
 [Collection("Cloud")]
-public class Issue104MendsTests_h4
+public class QuoteAndChangeOrderTests
 {
     [Fact]
     public async Task AQuoteUploadCancelledBeforeItStartsIsReportedAsCancelled()

@@ -7,11 +7,11 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 90: a user signed in with the RadioRA 2 channel ("RadioRA 3 All", RA2All) is offered the RadioRA2 product, and the
+/// A user signed in with the RadioRA 2 channel ("RadioRA 3 All", RA2All) is offered the RadioRA2 product, and the
 /// older-RA2 open (ShellViewModel.HandleRA2Upgarde) lets that user on and names the channel to a user without it.
 /// </summary>
 [Collection("Cloud")]
-public class Issue90ChannelsTests_e90a
+public class RadioRa2ChannelTests
 {
     [Fact]
     public void AUserWithTheRadioRa2ChannelIsOfferedRadioRa2AndTheUpgradeNamesItsChannel()

@@ -7,9 +7,9 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 91: the remote transfer (-rt) lists a failed 065 step under the error its own step type and data give.
+/// The remote transfer (-rt) lists a failed 065 step under the error its own step type and data give.
 /// </summary>
-public class Issue91StepFailuresTests_h91b
+public class RemoteTransferStepFailureTests
 {
     private static TransferStepResult Failed(TransferStepType stepType, Action<dynamic> fill = null)
     {

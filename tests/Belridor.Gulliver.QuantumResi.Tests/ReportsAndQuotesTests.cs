@@ -10,7 +10,7 @@ using ChangeOrders = Belridor.Gulliver.QuantumResi.ChangeOrderDataService.Change
 
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
-/// <summary>Issue 48: the quote screens' services, against the design cloud stand-in on loopback.</summary>
+/// <summary>The quote screens' services, against the design cloud stand-in on loopback.</summary>
 [Collection("Cloud")]
 public class ReportsAndQuotesTests : IDisposable
 {
@@ -65,7 +65,7 @@ public class ReportsAndQuotesTests : IDisposable
         await Assert.ThrowsAsync<ArgumentNullException>(() => changeOrders.GetRevisionsAsync("", default));
     }
 
-    // Issue 83 item 4: Quote > Generate quote sends through the sender the CreateQuote flag's value names.
+    // Quote > Generate quote sends through the sender the CreateQuote flag's value names.
     [Fact]
     public void EachValueOfTheQuoteFlagPicksItsSenderAndAnUnknownValueNone()
     {

@@ -5,10 +5,10 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Found with issue 89: the programming tree's room-state lists, asked under the parameters 033's rentable space stores
+/// The programming tree's room-state lists, asked under the parameters 033's rentable space stores
 /// (TurnDownSceneActivationPending, DoNotDisturbState, MakeUpRoomState). The tree itself needs WPF; its handler runs here.
 /// </summary>
-public class Issue89NamesTests_n47
+public class RoomStateHandlerTests
 {
     [Fact]
     public void TheRoomStateHandlerOffersActiveInactiveAndVaryUnderEachParameterTheTreeAsksFor()

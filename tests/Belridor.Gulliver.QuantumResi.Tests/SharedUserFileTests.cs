@@ -6,11 +6,11 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 102: mends of 047's Main folder that a run shows without WPF. Both stores keep every user's records in one
+/// Mends of 047's Main folder that a run shows without WPF. Both stores keep every user's records in one
 /// shared file; another process holding that file while this one loads it must not cost the other users their records.
 /// </summary>
 [Collection("Cloud")]
-public class Issue102MendsTests_h8
+public class SharedUserFileTests
 {
     private const string OtherUser = "another.user";
 

@@ -8,10 +8,10 @@ using Xunit;
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
 /// <summary>
-/// Issue 102: mends of 047's Main folder that a run shows without WPF.
+/// Mends of 047's Main folder that a run shows without WPF.
 /// </summary>
 [Collection("Cloud")]
-public class Issue102MendsTests_h7
+public class TutorialsFileTests
 {
     [Fact]
     public void ATutorialsFileWithoutAnXmlDeclarationListsItsTutorials()
