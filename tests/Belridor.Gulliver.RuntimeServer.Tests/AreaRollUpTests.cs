@@ -5,11 +5,11 @@ using Xunit;
 namespace Belridor.Gulliver.RuntimeServer.Tests;
 
 /// <summary>
-/// Issue 80: an area's rolled-up values as 007's AreaRuntimeDomainObject composes them (a non-leaf area over its
+/// An area's rolled-up values as 007's AreaRuntimeDomainObject composes them (a non-leaf area over its
 /// leaf areas, a leaf area over its processor enclosures' devices) with the calculator kinds it names, computed by
 /// 013's Aggregator.
 /// </summary>
-public class Issue80AreaRollUpTests : IClassFixture<ConfiguredFolder>
+public class AreaRollUpTests : IClassFixture<ConfiguredFolder>
 {
     private static LeafMonitorIdentifier Device(uint id, DeviceResponseStateEnum state)
     {

@@ -7,15 +7,15 @@ using Xunit;
 namespace Belridor.Gulliver.RuntimeServer.Tests;
 
 /// <summary>
-/// Issue 88: a DALI parameter query, built by 007 from the shipped ballast command map, is sent by 013's server to
+/// A DALI parameter query, built by 007 from the shipped ballast command map, is sent by 013's server to
 /// the processor that CommandAcknowledger plays, which acknowledges it (the property value comes later as its own
 /// message, which the stand-in does not send).
 /// </summary>
-public class Issue88BallastQueryTests_b88 : IClassFixture<ConfiguredFolder>
+public class BallastQueryTests : IClassFixture<ConfiguredFolder>
 {
     private const byte ProcessorId = 2;
 
-    public Issue88BallastQueryTests_b88() => CoreInfrastructureUtilities.IsInTestMode = true;
+    public BallastQueryTests() => CoreInfrastructureUtilities.IsInTestMode = true;
 
     [Fact]
     public void TheDeviceTypeQueryReachesTheProcessorAsItsDaliFrameAndIsAcknowledged()

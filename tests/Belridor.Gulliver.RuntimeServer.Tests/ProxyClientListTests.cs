@@ -4,11 +4,11 @@ using Xunit;
 namespace Belridor.Gulliver.RuntimeServer.Tests;
 
 /// <summary>
-/// Issue 108: 072's proxy lists the connected clients on its first call, connecting its own client first.
+/// 072's proxy lists the connected clients on its first call, connecting its own client first.
 /// </summary>
-public class Issue108MendsTests_h7 : IClassFixture<ConfiguredFolder>
+public class ProxyClientListTests : IClassFixture<ConfiguredFolder>
 {
-    public Issue108MendsTests_h7() => Belridor.Gulliver.CoreInfrastructure.CoreInfrastructureUtilities.IsInTestMode = true;
+    public ProxyClientListTests() => Belridor.Gulliver.CoreInfrastructure.CoreInfrastructureUtilities.IsInTestMode = true;
 
     [Fact]
     public void AFreshProxyListsTheConnectedClients()

@@ -18,7 +18,7 @@ using Xunit;
 namespace Belridor.Gulliver.RuntimeServer.Tests;
 
 /// <summary>
-/// 007's runtime objects meet 013's runtime server (issue 70): the commands that 007's factories and property
+/// 007's runtime objects meet 013's runtime server: the commands that 007's factories and property
 /// commands build are read by DeviceCommandServer under the names it switches on, and sent to the processor that
 /// CommandAcknowledger plays; the calculator kinds that 007's area composites name are computed by the Aggregator.
 /// The server's constructor first asks SQL Server whether the runtime database exists, so the server is taken

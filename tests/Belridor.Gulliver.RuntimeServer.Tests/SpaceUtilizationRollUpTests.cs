@@ -8,10 +8,10 @@ using OccupancyStatus = Belridor.Gulliver.Infrastructure.CommunicationFramework.
 namespace Belridor.Gulliver.RuntimeServer.Tests;
 
 /// <summary>
-/// Issue 116: 013's space utilization roll-ups, computed by the Aggregator from the values in its MonitorCache, and
+/// 013's space utilization roll-ups, computed by the Aggregator from the values in its MonitorCache, and
 /// the tolerator's check of a value against a client's tolerance.
 /// </summary>
-public class Issue116MendsTests_h1 : IClassFixture<ConfiguredFolder>
+public class SpaceUtilizationRollUpTests : IClassFixture<ConfiguredFolder>
 {
     private static LeafMonitorIdentifier Leaf(uint id, RuntimePropertyNumberEnum property, object? value)
     {

@@ -6,9 +6,9 @@ using Xunit;
 namespace Belridor.Gulliver.RuntimeServer.Tests;
 
 /// <summary>
-/// Issue 114: 013's status and count roll-ups, computed by the Aggregator from the values in its MonitorCache.
+/// 013's status and count roll-ups, computed by the Aggregator from the values in its MonitorCache.
 /// </summary>
-public class Issue114MendsTests_h6 : IClassFixture<ConfiguredFolder>
+public class StatusRollUpTests : IClassFixture<ConfiguredFolder>
 {
     private static LeafMonitorIdentifier Leaf(uint id, RuntimePropertyNumberEnum property, object value)
     {
