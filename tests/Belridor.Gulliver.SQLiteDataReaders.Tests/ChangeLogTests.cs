@@ -7,12 +7,12 @@ using Xunit;
 namespace Belridor.Gulliver.SQLiteDataReaders.Tests;
 
 /// <summary>Runs alone, after the other classes, as its folder becomes the process's configured folder.</summary>
-[CollectionDefinition(nameof(Issue118MendsTests_h3), DisableParallelization = true)]
-public sealed class Issue118MendsCollection_h3;
+[CollectionDefinition(nameof(ChangeLogTests), DisableParallelization = true)]
+public sealed class ChangeLogCollection;
 
-/// <summary>The processor's change log as the sync reads it, for the faults issue 118 mended.</summary>
-[Collection(nameof(Issue118MendsTests_h3))]
-public class Issue118MendsTests_h3 : IClassFixture<ConfiguredFolder>
+/// <summary>The processor's change log as the sync reads it.</summary>
+[Collection(nameof(ChangeLogTests))]
+public class ChangeLogTests : IClassFixture<ConfiguredFolder>
 {
     [Fact]
     public void AnObjectEditedAndThenDeletedSinceTheLastSyncIsSentAsADelete()
