@@ -2,12 +2,12 @@ using Xunit;
 
 namespace Belridor.Gulliver.TelsaTra.Tests;
 
-/// <summary>The local project inventory as TelsaTraContainer hands it out, for the faults issue 118 mended.</summary>
-public class Issue118MendsTests_h3 : IClassFixture<ServiceFolder>
+/// <summary>The local project inventory as TelsaTraContainer hands it out.</summary>
+public class ProjectInventoryTests : IClassFixture<ServiceFolder>
 {
     private readonly ServiceFolder folder;
 
-    public Issue118MendsTests_h3(ServiceFolder folder)
+    public ProjectInventoryTests(ServiceFolder folder)
     {
         this.folder = folder;
         TelsaTraContainer.Init();

@@ -5,7 +5,7 @@ using Xunit;
 namespace Belridor.Gulliver.TelsaTra.Tests;
 
 /// <summary>
-/// Issue 118: the last poll of an artifact version decides whether it is uploaded. Part of TelsaTraTests, whose
+/// The last poll of an artifact version decides whether it is uploaded. Part of TelsaTraTests, whose
 /// constructor signs a user in and builds the containers.
 /// </summary>
 public partial class TelsaTraTests
