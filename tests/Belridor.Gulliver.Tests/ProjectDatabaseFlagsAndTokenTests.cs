@@ -4,10 +4,10 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Xunit;
 
 /// <summary>
-/// Issue 124: the unique project database changes only the Database entry, a combined flags value with its
+/// The unique project database changes only the Database entry, a combined flags value with its
 /// sign bit set is named, and a token description under two indices is refused.
 /// </summary>
-public class Issue124MendsTests_h2 : IClassFixture<ConfiguredFolder>
+public class ProjectDatabaseFlagsAndTokenTests : IClassFixture<ConfiguredFolder>
 {
     [Flags]
     public enum Edge : sbyte
