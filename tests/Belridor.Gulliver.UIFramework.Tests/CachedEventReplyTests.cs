@@ -3,9 +3,9 @@ using Microsoft.Practices.Composite.Events;
 using Xunit;
 
 /// <summary>
-/// Issue 124: a cached event whose subscriber replies by publishing it again delivers every payload once, in order.
+/// A cached event whose subscriber replies by publishing it again delivers every payload once, in order.
 /// </summary>
-public class Issue124MendsTests_h4
+public class CachedEventReplyTests
 {
     public sealed class Reply : CachedEvent<string>
     {
