@@ -1,4 +1,4 @@
-// Issue 108: a session restored from a short saved stream, and a received packet cut short
+// A session restored from a short saved stream, and a received packet cut short
 // before its identifier.
 using System.Collections.Concurrent;
 using Belridor.Mqtt.Protocol;
@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Belridor.Mqtt.Tests;
 
-public class Issue108MendsTests_h7
+public class TruncatedStreamTests
 {
     [Fact]
     public void ASessionRestoredFromAStreamTooShortForItsIdentifierStillDeliversWhatArrives()
