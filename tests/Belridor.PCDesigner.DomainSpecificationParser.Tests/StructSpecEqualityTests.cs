@@ -4,8 +4,8 @@ using Xunit;
 
 namespace Belridor.PCDesigner.DomainSpecificationParser.Tests;
 
-/// <summary>Issue 124 (h1): struct specs that differ only in their optional fields.</summary>
-public class Issue124MendsTests_h1
+/// <summary>Struct specs that differ only in their optional fields.</summary>
+public class StructSpecEqualityTests
 {
     private const string Span = @"{ ""Name"": ""Span"", ""Docs"": """",
   ""Fields"": { ""Start"": { ""Docs"": """", ""Type"": ""uint32"" }, ""End"": { ""Docs"": """", ""Type"": ""uint32"" } },
