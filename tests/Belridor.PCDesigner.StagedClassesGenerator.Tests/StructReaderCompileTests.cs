@@ -8,8 +8,8 @@ using Xunit;
 
 namespace Belridor.PCDesigner.StagedClassesGenerator.Tests;
 
-/// <summary>Issue 108: the struct reader the generator emits compiles against the reader contracts.</summary>
-public class Issue108MendsTests_h7
+/// <summary>The struct reader the generator emits compiles against the reader contracts.</summary>
+public class StructReaderCompileTests
 {
     private sealed class SpecText(string path, string text) : AdditionalText
     {
