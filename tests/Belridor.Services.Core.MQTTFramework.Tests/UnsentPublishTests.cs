@@ -5,9 +5,9 @@ using Xunit;
 namespace Belridor.Services.Core.MQTTFramework.Tests;
 
 /// <summary>
-/// Issue 114: a publish that reaches no client is reported as not sent.
+/// A publish that reaches no client is reported as not sent.
 /// </summary>
-public class Issue114MendsTests_h5
+public class UnsentPublishTests
 {
     [Fact]
     public void APublishWithNoClientToSendItIsReportedAsNotSent()
