@@ -11,7 +11,7 @@ using Belridor.Services.Protocol.ProtocolDataContract.Communique.Update;
 using Belridor.Services.Protocol.ProtocolDataContract.LinkNodeResourceRepresentation;
 using Xunit;
 
-public class Issue106MendsTests_h3
+public class AlertAndAreaContractTests
 {
     private static readonly ISerializer Xml = Serializer.GetSerializer(MessageBodyFormat.Xml);
     private static readonly ISerializer Json = Serializer.GetSerializer(MessageBodyFormat.Json);

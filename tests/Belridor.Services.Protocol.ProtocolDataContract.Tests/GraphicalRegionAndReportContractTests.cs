@@ -10,7 +10,7 @@ using Belridor.Services.Protocol.ProtocolDataContract.SwitchLegResourceRepresent
 using Belridor.Services.Protocol.ProtocolDataContract.TemperatureResourceRepresentation;
 using Xunit;
 
-public class Issue106MendsTests_h5
+public class GraphicalRegionAndReportContractTests
 {
     private static readonly ISerializer Xml = Serializer.GetSerializer(MessageBodyFormat.Xml);
     private static readonly ISerializer Json = Serializer.GetSerializer(MessageBodyFormat.Json);

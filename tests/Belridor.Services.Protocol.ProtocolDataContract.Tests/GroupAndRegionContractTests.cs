@@ -11,7 +11,7 @@ using Belridor.Services.Protocol.ProtocolDataContract.LinkNodeResourceRepresenta
 using Belridor.Services.Protocol.ProtocolDataContract.SwitchLegResourceRepresentation;
 using Xunit;
 
-public class Issue106MendsTests_h4
+public class GroupAndRegionContractTests
 {
     [Fact]
     public void BodiesBuiltFromAnotherBodysValuesKeepItsLists()

@@ -9,7 +9,7 @@ using Belridor.Services.Protocol.ProtocolDataContract.ReportTemplateResourceRepr
 using Xunit;
 using ReportParameters = Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourceRepresentation.ReportParameters;
 
-public class Issue106MendsTests_h6
+public class ReportParameterContractTests
 {
     private static readonly ISerializer Json = Serializer.GetSerializer(MessageBodyFormat.Json);
 

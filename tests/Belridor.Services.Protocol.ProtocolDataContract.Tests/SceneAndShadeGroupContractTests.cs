@@ -12,7 +12,7 @@ using Belridor.Services.Protocol.ProtocolDataContract.SharedSceneResourceReprese
 using Belridor.Services.Protocol.ProtocolDataContract.SpaceTypeResourceRepresentation;
 using Xunit;
 
-public class Issue106MendsTests_h7
+public class SceneAndShadeGroupContractTests
 {
     private static readonly ISerializer Xml = Serializer.GetSerializer(MessageBodyFormat.Xml);
     private static readonly ISerializer Json = Serializer.GetSerializer(MessageBodyFormat.Json);

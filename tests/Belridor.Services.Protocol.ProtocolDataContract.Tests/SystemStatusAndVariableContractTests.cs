@@ -17,7 +17,7 @@ using Belridor.Services.Protocol.ProtocolDataContract.VariableStateResourceRepre
 using Belridor.Services.Protocol.ProtocolDataContract.ZoneCommandFeedbackResourceRepresentation;
 using Xunit;
 
-public class Issue106MendsTests_h8
+public class SystemStatusAndVariableContractTests
 {
     private static readonly ISerializer Xml = Serializer.GetSerializer(MessageBodyFormat.Xml);
     private static readonly ISerializer Json = Serializer.GetSerializer(MessageBodyFormat.Json);

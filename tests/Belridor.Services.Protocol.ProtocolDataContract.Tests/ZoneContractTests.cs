@@ -6,7 +6,7 @@ using Belridor.Services.Protocol.ProtocolDataContract.Communique.Update;
 using Belridor.Services.Protocol.ProtocolDataContract.ZoneResourceRepresentation;
 using Xunit;
 
-public class Issue108MendsTests_h1
+public class ZoneContractTests
 {
     private static readonly ISerializer Xml = Serializer.GetSerializer(MessageBodyFormat.Xml);
     private static readonly ISerializer Json = Serializer.GetSerializer(MessageBodyFormat.Json);
