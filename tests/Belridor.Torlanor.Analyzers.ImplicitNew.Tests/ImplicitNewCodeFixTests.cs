@@ -9,8 +9,8 @@ using Xunit;
 
 namespace Belridor.Torlanor.Analyzers.ImplicitNew.Tests;
 
-/// <summary>Faults mended under issue 108 in the code fix.</summary>
-public class Issue108MendsTests_h3
+/// <summary>Faults mended in the code fix.</summary>
+public class ImplicitNewCodeFixTests
 {
     [Fact]
     public async Task A_local_in_a_lambda_of_a_property_initializer_is_fixed_itself()
