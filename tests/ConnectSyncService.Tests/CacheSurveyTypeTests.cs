@@ -8,12 +8,12 @@ using Xunit;
 namespace ConnectSyncService.Tests;
 
 /// <summary>
-/// Issue 72: the connect-sync service's cache survey (PlaceFirstCacheService.GetCacheContents) answers under the type
+/// The connect-sync service's cache survey (PlaceFirstCacheService.GetCacheContents) answers under the type
 /// its payload class carries, so a reader that goes by the type alone finds the survey.
 /// </summary>
-public class EnumHandOffTests72d : IClassFixture<SignedInService>
+public class CacheSurveyTypeTests : IClassFixture<SignedInService>
 {
-    public EnumHandOffTests72d(SignedInService service)
+    public CacheSurveyTypeTests(SignedInService service)
     {
         PlaceFirstUtilities.IsInTestMode = true;
     }

@@ -9,10 +9,10 @@ using Xunit;
 namespace ConnectSyncService.Tests;
 
 /// <summary>
-/// Issue 90: the five requests the desktop program's own place-first code (066) sends, answered by the program started as
+/// The five requests the desktop program's own place-first code (066) sends, answered by the program started as
 /// its manager starts it, each read as 066 reads its reply.
 /// </summary>
-public class Issue90PlaceFirstMessagesTests_f90b(SignedInService service) : IClassFixture<SignedInService>
+public class DesktopPlaceFirstMessageTests(SignedInService service) : IClassFixture<SignedInService>
 {
     [Fact]
     public async Task TheDesktopsCacheSurveyAreasCacheFolderAndSignOutAreAnsweredUnderTheNamesItSends()

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace ConnectSyncService.Tests;
 
-public class Issue108MendsTests_h2(SignedInService service) : IClassFixture<SignedInService>
+public class TemplateRetryAndPackageCacheTests(SignedInService service) : IClassFixture<SignedInService>
 {
     [Fact]
     public async Task ATemplateLookedUpAloneDoesNotHideTheOtherTemplatesOfItsPlace()

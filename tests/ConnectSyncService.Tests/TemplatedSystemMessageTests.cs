@@ -9,10 +9,10 @@ using Xunit;
 namespace ConnectSyncService.Tests;
 
 /// <summary>
-/// Issue 83, item 3: the designer's templated-system requests (030), sent through 066's pipe client to the program
+/// The designer's templated-system requests (030), sent through 066's pipe client to the program
 /// started as its manager starts it, under the names the program handles, and its replies read as 066 maps them.
 /// </summary>
-public class Issue83PlaceFirstMessagesTests_w83d(SignedInService service) : IClassFixture<SignedInService>
+public class TemplatedSystemMessageTests(SignedInService service) : IClassFixture<SignedInService>
 {
     [Fact]
     public async Task ATemplatedSystemOpenIsAnsweredWithItsWorkflowAndItsDownloadAndAMissingSystemIsRefused()
