@@ -4,9 +4,9 @@ using Xunit;
 namespace InterProcessCommunicationClient.Tests
 {
     /// <summary>
-    /// Issue 114: once the server's event pipe is gone, the client's event listener stops instead of spinning.
+    /// Once the server's event pipe is gone, the client's event listener stops instead of spinning.
     /// </summary>
-    public class Issue114MendsTests_h5
+    public class EventListenerEndTests
     {
         [Fact]
         public void TheEventListenerStopsWhenTheEventStreamHasEnded()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace InterProcessCommunicationClient.Tests
 {
-    public class Issue108MendsTests_h2
+    public class PackagedStartTests
     {
         [Fact]
         public void APackagedStartWithoutPackageNameServesAndAClosedInputEndsTheReading()
