@@ -3,9 +3,9 @@ using Xunit;
 namespace InterProcessCommunicationUtility.Tests
 {
     /// <summary>
-    /// Issue 114: a serialized value whose type the receiving process cannot resolve is refused, not handed on untyped.
+    /// A serialized value whose type the receiving process cannot resolve is refused, not handed on untyped.
     /// </summary>
-    public class Issue114MendsTests_h5
+    public class UnresolvedTypeTests
     {
         [Fact]
         public void AValueOfATypeThisProcessCannotResolveIsRefused()
