@@ -4,7 +4,7 @@ using FlashTool = QS_Flash_Tool.QSFlashTool;
 
 namespace QSFlashTool.Tests;
 
-public class Issue108MendsTests_h6
+public class RepeatedFlashTests
 {
     // Static, as in QSFlashToolTests: finalizing an instance would close the shared port.
     static readonly FlashTool Tool = new FlashTool(true);
