@@ -93,7 +93,7 @@ namespace NWKTESTER.Tests
             Assert.True(dialog.IsDisposed);
         }
 
-        // Issue 124 (h1): coming to the front is no answer, so a dialog closed without a button answers cancel.
+        // Coming to the front is no answer, so a dialog closed without a button answers cancel.
         [Fact]
         public void MaskValueDialog_closed_without_a_button_answers_cancel()
         {
