@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller: ActionBase writes its DesignRevision column as
+ * Written here from its one caller: ActionBase writes its DesignRevision column as
  * BelridorMainVersionFileDBVersion.ACTION_TABLE ("the fixed ACTION_TABLE version"), which the first commit declares
  * nowhere. The number is inferred: 1, the design revision the other table writers store.
  */

@@ -120,7 +120,7 @@ namespace Belridor.Gulliver.DomainObjects
                 return string.Empty;
             }
 
-            // Written here (fourth stage; the base property is read-write): the text names one of the
+            // Written here (the base property is read-write): the text names one of the
             // model's colors by its abbreviation and selects it, as assigning BelridorColorInfo does;
             // an empty text clears the finish.
             set

@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.DomainObjects
 		[I18NName(nameof(I18NStringKey.Schedule_AfterSunset))]
 		public static readonly BelridorTime AfterSunset = new BelridorTime(6, TimeStandard.Astronomic, Utilities.AstronomicEventType.Sunset);
 
-		// Written here (fourth stage) from TimeCalculator, which switches on Id: the ids of the sun-relative
+		// Written here from TimeCalculator, which switches on Id: the ids of the sun-relative
 		// times above ("Suntime" is sunset).
 		public const byte Id_SunriseMinus = 1;
 		public const byte Id_Sunrise = 2;

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, Project.WriteProperties.cs's WriteProperties (the DBMajor/DBMinor columns, whose
+ * Written here from its one caller, Project.WriteProperties.cs's WriteProperties (the DBMajor/DBMinor columns, whose
  * DBBuild column gets the constant 13); inferred: the database version of this build, 029's
  * DatabaseVersionManager.commonMajorVersion/commonMinorVersion (its commonReleaseVersion is that 13).
  */

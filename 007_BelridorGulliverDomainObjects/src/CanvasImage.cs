@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Written here (fourth stage) from its caller: the frame is the bounds of the drawing named BoundingFrame
+        /// Written here from its caller: the frame is the bounds of the drawing named BoundingFrame
         /// (the transparent rectangle the icon providers add to an icon), searched through the nested groups. A
         /// group without one gives its own bounds, and no group gives an empty Rect.
         /// </summary>

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, ButtonGroup's default standalone QS template: the device class
+ * Written here from its one caller, ButtonGroup's default standalone QS template: the device class
  * identifiers it compares a device's DeviceClassType with, 029's DeviceClass members (CCAD appended there).
  */
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

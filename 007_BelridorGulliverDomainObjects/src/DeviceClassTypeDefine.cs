@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, AllSensorsAssignedToOccupancyTransmitterInSameAreaRule. Inferred from
+ * Written here from its one caller, AllSensorsAssignedToOccupancyTransmitterInSameAreaRule. Inferred from
  * 029's DeviceClass: the OCC class is the wireless occupancy transmitter (DeviceClass.OccupancyTransmitter).
  */
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, Area.CloneAssociations's paste of integration devices
+ * Written here from its one caller, Area.CloneAssociations's paste of integration devices
  * (ControlStationDevice.DeviceType.IsIntegrationDeviceType); inferred: the catalogue's device types through which
  * another system integrates, the RS-232 and the network interface.
  */

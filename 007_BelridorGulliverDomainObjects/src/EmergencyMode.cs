@@ -22,7 +22,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// </summary>
     public class EmergencyMode : AreaMode
     {
-        // Written here (fourth stage) from InitializeFromDatabase: the columns an area mode is read from, the names
+        // Written here from InitializeFromDatabase: the columns an area mode is read from, the names
         // the night-light mode reads (ConstDBColumnName).
         private const string AreaModeIdProperty = "AreaModeID";
         private const string NameProperty = "Name";

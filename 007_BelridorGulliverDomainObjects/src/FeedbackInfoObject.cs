@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, AreaItemsValidator: the catalogue ids of the touchscreen's light and
+ * Written here from its one caller, AreaItemsValidator: the catalogue ids of the touchscreen's light and
  * shade control functions (standalone QS template button group infos, named as I18NStringKey.FntTouchCtrlbtnLight).
  * The catalogue is not in the first commit: the numbers are inferred, following GulliverFunctionType's.
  */

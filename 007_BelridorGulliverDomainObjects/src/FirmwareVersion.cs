@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, Processor.IsProcessorTypeCompatible, which compares a
+ * Written here from its one caller, Processor.IsProcessorTypeCompatible, which compares a
  * ProcessorFirmwareInfo.Version (029's CommunicationManager.VersionNumber) with it; inferred: firmware info that
  * a processor reports carries a version above the file-path default Version1, so Version2 is the first checked.
  */

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its caller: DualActionProgrammingModel writes the firmware version last applied
+ * Written here from its caller: DualActionProgrammingModel writes the firmware version last applied
  * to the processor as FirmwareVersionProvider.Instance.GetLatestPublishedFirmwareVersion(BelridorParent), which the
  * first commit declares nowhere. The latest published version of a device's firmware is the application revision
  * that the firmware package on hand (029's FirmwareFileProvider) lists for the device class of the nearest device

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from Fixture.6's SetPropertyInternal, their one caller. CheckForLicenseUpdate is the
+ * Written here from Fixture.SetProperty.cs's SetPropertyInternal, their one caller. CheckForLicenseUpdate is the
  * designed system's licences in its bill of materials: a new phase control re-evaluates them for the fixture's load
  * type through QuantumLicenseManager, as Area does when a load changes (inferred). _deviceModelChangeAllowed is the
  * flag the controller change reads; nothing in the first commit sets it, so it stays false.

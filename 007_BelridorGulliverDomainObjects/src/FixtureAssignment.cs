@@ -34,18 +34,18 @@ namespace Belridor.Gulliver.DomainObjects
     public abstract class FixtureAssignment : ProjectDomainObjectBase, IAssociationObject<FixtureAssignment, Fixture>, IConnectable, 
                                                                        IConnectableOwner, IConnectionOwner, IBelridorCloudSyncable
     {
-        // Written here (fourth stage): the property names the assignment raises and the rules match.
+        // Written here: the property names the assignment raises and the rules match.
         internal const string AssignedFixturePropertyName = "AssignedFixture";
         internal const string NumberOfFixturesPropertyName = "NumberOfFixtures";
 
-        // Written here (fourth stage) from the callers: a zone that merges loads sets the combined quantity
+        // Written here from the callers: a zone that merges loads sets the combined quantity
         // through the property, as the fixture-replacement command does.
         internal void UpdateFixtureQty(int numberOfFixtures)
         {
             SetProperty(NumberOfFixturesPropertyName, (uint)numberOfFixtures);
         }
 
-        // Written here (fourth stage): the device added for the fixture's controller is drawn on a floor plan.
+        // Written here: the device added for the fixture's controller is drawn on a floor plan.
         internal bool IsDeviceAttachedToFloorplan()
         {
             return AutoAssociatedControllerDevice != null && AutoAssociatedControllerDevice.DefaultAssignedGraphicalObject != null;

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, FullBelridorModelNumber.GetFixtureDescription, which switches on a
+ * Written here from its one caller, FullBelridorModelNumber.GetFixtureDescription, which switches on a
  * fixture's product type id: the ids are 029's SmartLampFixtureId constants. The light bar is id 16 and the Lumaris
  * downlight (a form factor) id 17, the two ids OblaniaLightingLoadTypeProperties gives light-bar and Robin properties;
  * the linear is the Oblania linear, N3Linear (its LinearLampInfo is the Oblania lighting properties').

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, AreaTemplate.SequenceOfOperation's summary of the secured-access functions: the ids of
+ * Written here from its one caller, AreaTemplate.SequenceOfOperation's summary of the secured-access functions: the ids of
  * the standalone QS template button group infos (036's catalogue rows) of the functions it names. The catalogue is not
  * in the first commit, so the numbers are inferred: they follow the highest id 036 names (167, the "other" function).
  */

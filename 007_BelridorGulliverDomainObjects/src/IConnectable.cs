@@ -20,7 +20,7 @@ namespace Belridor.Gulliver.DomainObjects
     //HWUnitType is a ConnectedOwner.
     public interface IConnectable
     {
-        // Written here (fourth stage): the floor plan skips deleted ones (every implementer is a domain object).
+        // Written here: the floor plan skips deleted ones (every implementer is a domain object).
         bool IsDeleted { get; }
 
         ///<summary>

@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.DomainObjects
     // Area, Zone, RA2 Room, Area-wide SCENE, Individual SCENE etc.
     public interface IConnection
     {
-        // Written here (fourth stage): the floor plan skips deleted ones (every implementer is a domain object).
+        // Written here: the floor plan skips deleted ones (every implementer is a domain object).
         bool IsDeleted { get; }
 
         void Connect(IConnectionParameters connectionParameters);

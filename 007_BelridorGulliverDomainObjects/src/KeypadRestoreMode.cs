@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller: AssignmentCommandParameter compares a GroupKeypadRestoreMode
+ * Written here from its one caller: AssignmentCommandParameter compares a GroupKeypadRestoreMode
  * parameter value with KeypadRestoreMode.RestoreLEDsOnAssignmentCommands, which the first commit declares nowhere.
  * Only the named member is listed; its number (0, the first member) is inferred.
  */

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, PresetAssignment.CompileValues.cs (CanSetUnaffectedForDimmedAndSwitchedInSecurityMode,
+ * Written here from its one caller, PresetAssignment.CompileValues.cs (CanSetUnaffectedForDimmedAndSwitchedInSecurityMode,
  * which packs Switched in the high byte and Dimmed in the low byte); inferred: the two load modes take the
  * numbers of 029's ControlType.Dimmed (1) and ControlType.Switched (2).
  */

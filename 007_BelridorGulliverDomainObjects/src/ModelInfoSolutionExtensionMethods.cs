@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, DomainObjectUtilities.IsDeviceProgrammable, which tests whether a
+ * Written here from its one caller, DomainObjectUtilities.IsDeviceProgrammable, which tests whether a
  * model's solution is a PowerPanelModelSolution: a power panel's model has the calculator's default panel solution
  * (as DeviceTemplateParametersFactory gives a power-panel template), any other model none (inferred).
  */

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller: HvacDailySchedule reads its two schedule columns through
+ * Written here from its one caller: HvacDailySchedule reads its two schedule columns through
  * ModelObjectBase.DaysAssignedToKey and ModelObjectBase.ScheduleEnabledKey, which the first commit declares
  * nowhere. They are the columns the same class writes (SpParameterNames).
  */

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from the callers: the rules and runtime objects read a command parameter or an
+ * Written here from the callers: the rules and runtime objects read a command parameter or an
  * object's BelridorParent as the kind they know it to be through .As<T>(), which the first commit declares nowhere.
  * It is the cast itself (013 writes the same for its cached parameter values).
  */

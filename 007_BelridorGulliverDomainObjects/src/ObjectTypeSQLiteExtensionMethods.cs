@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its caller, SQLiteDBWriter.Initialize (objectType.GetSQLiteTableName(),
+ * Written here from its caller, SQLiteDBWriter.Initialize (objectType.GetSQLiteTableName(),
  * objectType.GetColumnNames()), which the first commit leaves without them: an object type is written to the
  * SQLite table of the same name (SQLiteTables), whose columns are the members of that table's <Table>TableColumns
  * enum in SQLiteDBInfo. A type without a table or column layout throws ArgumentException.

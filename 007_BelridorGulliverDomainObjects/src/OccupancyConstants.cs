@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, Scene's UpdateOccupancyLevelOnSceneDeletion (the level an
+ * Written here from its one caller, Scene's UpdateOccupancyLevelOnSceneDeletion (the level an
  * occupancy group falls back to when its scene is deleted); inferred: each kind is the off scene of 036's
  * OccupancyScenes, the code OccupancyScenesExtended gives area scene 0 and falls back to.
  */

@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.DomainObjects;
 [BelridorLogging]
 public abstract class ProjectDomainObjectBase : DomainObjectBase, IExtendedUniqueIdentifier
 {
-	// Written here (fourth stage): the property names that zone rules are registered under (HVACZone names them so).
+	// Written here: the property names that zone rules are registered under (HVACZone names them so).
 	public const string NAME = "Name";
 	public const string ZONENUMBER = "ZoneNumber";
 

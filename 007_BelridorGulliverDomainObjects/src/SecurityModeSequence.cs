@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.DomainObjects {
         public const int UnaffectedLevelValue = -1;
 
         /// <summary>
-        /// Written here (fourth stage) from its one use, the parameter value of the stop entry built in
+        /// Written here from its one use, the parameter value of the stop entry built in
         /// GetListOfDisplayParameterValues; the first commit declares it nowhere. Only the named member is listed;
         /// its number (0: apart from the no-change -1 and the step numbers from 1) is inferred.
         /// </summary>

@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// </summary>
     public class Sequence : AssignableObjectBase
 	{
-	    // Written here (fourth stage): the object type security-mode sequences are created with (SecurityModeSequence),
+	    // Written here: the object type security-mode sequences are created with (SecurityModeSequence),
 	    // by which the condition generator picks them out of a domain's sequences.
 	    internal const ObjectType SecurityModesObjectType = ObjectType.SecurityModeSequence;
 

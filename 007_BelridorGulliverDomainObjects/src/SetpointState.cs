@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its callers, PresetAssignment.Save.cs's GetHvacHeatSetPoint/GetHvacCoolSetPoint
+ * Written here from its callers, PresetAssignment.Save.cs's GetHvacHeatSetPoint/GetHvacCoolSetPoint
  * (the HvacSetpointStateEnum parameter); inferred: a set point is disabled (0) or enabled (1).
  */
 namespace Belridor.Gulliver.DomainObjects

@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.DomainObjects
 {
 	public class ShadeFixture : Fixture
 	{
-		// Written here (fourth stage): shade property names the fixture assignment compares change notices with.
+		// Written here: shade property names the fixture assignment compares change notices with.
 		internal const string DrawSidePropertyName = "DrawSide";
 		internal const string ShadeCommunicationTypePropertyName = "ShadeCommunicationType";
 

@@ -10,7 +10,7 @@ namespace Belridor.Gulliver.DomainObjects
 {
     public static class TimeCalculator
     {
-        // Written here (fourth stage) from the time-gap rules, which compare times in seconds.
+        // Written here from the time-gap rules, which compare times in seconds.
         public const int SecondsPerMinute = 60;
         public const int TwoMinutesGap = 2 * SecondsPerMinute;
 

@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// </summary>
     public class TimeClockMode : ProjectDomainObjectBase
     {
-        // Written here (fourth stage) from WriteProperties: the columns the mode is written to, the names its
+        // Written here from WriteProperties: the columns the mode is written to, the names its
         // InitializeFromDatabase reads back.
         private const string IDProp = "TimeClockModeID";
         private const string WhereUsedIdProp = "WhereUsedId";

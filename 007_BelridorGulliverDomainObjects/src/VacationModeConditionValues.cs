@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from their one caller, Condition.cs: a vacation-mode condition's stored operand (an
+ * Written here from their one caller, Condition.cs: a vacation-mode condition's stored operand (an
  * index) and the level value the processor is sent for it. Only "the timer has expired" is named; its numbers are not
  * in the first commit, so both are 0 (inferred) and the operand is sent as stored.
  */

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, CannotDeleteLastApplicationAdmin. A user's rights are stored as a
+ * Written here from its one caller, CannotDeleteLastApplicationAdmin. A user's rights are stored as a
  * set of 029's GulliverApplicationId (User.AccessType; User's log-in test needs every bit of the application's value).
  * Inferred from that test: full access to system configuration and security settings is the right to log in to the
  * security list application; advanced (area) access is the Design and Setup application.

@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, SwitchLegOfSameZoneAssignedToDiffrentDMXDevices. Inferred from
+ * Written here from its one caller, SwitchLegOfSameZoneAssignedToDiffrentDMXDevices. Inferred from
  * MaxChannelCountOnDMX and DMXChannelReport, which find the DMX device of a switch leg's channel controller the same way:
  * the lighting-control device class is 029's DEVICE_CLASS_DMX_INTERFACE.
  */

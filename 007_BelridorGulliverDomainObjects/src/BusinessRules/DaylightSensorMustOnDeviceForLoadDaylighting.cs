@@ -26,7 +26,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
    /// </summary>
    internal class DaylightSensorMustOnDeviceForLoadDaylighting : PreValidationBusinessRuleBase
    {
-      // Written here (fourth stage): the message key the gain group registers the rule with, the key named after the rule.
+      // Written here: the message key the gain group registers the rule with, the key named after the rule.
       internal static readonly I18NStringKey DaylightAssignError = I18NStringKey.DaylightSensorMustBeOnDeviceForLoadDaylighting;
 
       #region Ctors

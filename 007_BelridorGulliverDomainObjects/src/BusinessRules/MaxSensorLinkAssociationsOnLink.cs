@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules;
 
 class MaxSensorLinkAssociationsOnLink : PreValidationBusinessRuleBase
 {
-    // Written here (fourth stage): the message key the gain group registers the rule with (the one Create uses).
+    // Written here: the message key the gain group registers the rule with (the one Create uses).
     internal static readonly I18NStringKey MaxSensorLinkAssociationMessage = I18NStringKey.MaximumSensorLinkAssociationReached;
 
     /// <summary>

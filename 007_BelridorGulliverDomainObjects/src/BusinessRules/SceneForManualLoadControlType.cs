@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its one caller, AssignmentCommandParameterHasValidValue (level codes above 100 that a
+ * Written here from its one caller, AssignmentCommandParameterHasValidValue (level codes above 100 that a
  * preset may hold instead of a level). Inferred from OccupancyGroup, which stores the same ON/OFF codes in its levels:
  * ON and OFF are 036's OccupancyScenes.OccOn and OccOff.
  */

@@ -133,7 +133,7 @@ namespace Belridor.Gulliver.DomainObjects.ImportExportXml
         }
 
         /// <summary>
-        /// Written here (fourth stage) from its caller (IntegrationCommand.ReadFromXml): the format version of the
+        /// Written here from its caller (IntegrationCommand.ReadFromXml): the format version of the
         /// file this element was read from, held on the root element; 1 when the root carries none.
         /// </summary>
         internal int FileFormatVersion

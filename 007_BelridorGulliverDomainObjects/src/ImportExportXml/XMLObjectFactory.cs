@@ -16,7 +16,7 @@ namespace Belridor.Gulliver.DomainObjects.ImportExportXml
         internal const string IsNull = "IsNull";
         internal const string RootElementName = "RootImportExport";
         /// <summary>
-        /// Written here (fourth stage) for ImportXmlContent.FileFormatVersion, which IntegrationCommand reads: the
+        /// Written here for ImportXmlContent.FileFormatVersion, which IntegrationCommand reads: the
         /// root attribute that carries the format version, and the version this program writes (2: integration
         /// commands carry their direction and type). A file without the attribute is of version 1.
         /// </summary>

@@ -413,7 +413,7 @@ public class PreferenceManager : CoreInfrastructure.Singleton<PreferenceManager>
     }
 
     /// <summary>
-    /// Written here (fourth stage), the id forms the project's settings call: the preference at the level it
+    /// Written here, the id forms the project's settings call: the preference at the level it
     /// is kept at (its native level), or null for an id outside the current product.
     /// </summary>
     public PreferenceDomainObjectBase GetPreference(PreferenceInfoType infoType)

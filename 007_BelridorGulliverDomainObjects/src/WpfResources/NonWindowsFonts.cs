@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its callers, 007's EngravingTextLengthRule and 018's RealisticCustomPICOEngravingControl.
+ * Written here from its callers, 007's EngravingTextLengthRule and 018's RealisticCustomPICOEngravingControl.
  * The first commit ships no font file: each member is the installed family of that name (a plain family name).
  */
 namespace Belridor.Gulliver.WpfResources

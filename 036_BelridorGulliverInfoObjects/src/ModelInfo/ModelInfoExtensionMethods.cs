@@ -953,7 +953,7 @@ public static class ModelInfoExtensionMethods
         return modelInfo.SwitchLegControllerInfoList.Any(swlc => swlc.ControllableLoadTypeList.Any(loadType => loadType.RequiredLoadTypePropertiesType().IsLighting()));
     }
     /// <summary>
-    /// Written here (fourth stage) from its callers (007, 033, 047): a model of the legacy HWI families, that is an
+    /// Written here from its callers (007, 033, 047): a model of the legacy HWI families, that is an
     /// HWI keypad family or one of the other HWI families (GRAFIK Eye, wallbox power module, contact closure); like
     /// IsGRXLegacyDevice it reads the first family category and is null-safe.
     /// </summary>

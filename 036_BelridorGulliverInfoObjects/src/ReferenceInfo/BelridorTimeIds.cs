@@ -1,5 +1,5 @@
 /*
- * Written here (fourth stage) from its caller: 007's NaturalLightOptimizerSettingManager switches on a time clock
+ * Written here from its caller: 007's NaturalLightOptimizerSettingManager switches on a time clock
  * event time's Id through BelridorTimeIds, which the first commit declares nowhere. The numbers are those of 007's
  * BelridorTime: AtSunrise 2, AtSunset 5. Only the members that the callers name are listed.
  */

@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         }
 
         /// <summary>
-        /// Written here (fourth stage) for 007's callers that name a key as a member of a string-id enum
+        /// Written here for 007's callers that name a key as a member of a string-id enum
         /// (IDString): the key is the member's name.
         /// </summary>
         public static I18NStringKey Parse(Enum value)

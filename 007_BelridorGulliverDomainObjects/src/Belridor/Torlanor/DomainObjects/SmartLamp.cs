@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// </summary>
     public class SmartLamp : SmartLampBase, IConnectableOwner, IConnectionOwner, IBleapActivatableObject, IActivatableObject
     {
-        // Written here (fourth stage): the object type a smart lamp is created with, which link nodes compare their parent with.
+        // Written here: the object type a smart lamp is created with, which link nodes compare their parent with.
         internal const ObjectType TypeID = ObjectType.SmartLamp;
 
         /// <summary>

@@ -309,7 +309,7 @@ namespace Belridor.Gulliver.DomainObjects
             versionHistory = null;
         }
 
-        // Written here (fourth stage), the members DomainObjectBase requires: the manager has no row of its own
+        // Written here, the members DomainObjectBase requires: the manager has no row of its own
         // (its records are read by FetchVersionHistory on first use), no child objects, and is sent to no
         // processor, as the application objects are not.
         protected override void InitializeFromDatabase(IBelridorDataReader reader)

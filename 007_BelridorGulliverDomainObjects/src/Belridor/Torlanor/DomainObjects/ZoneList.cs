@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// CalculateItemIndex returns the caller's index unchanged only for ZoneSortingPaths.None.
         /// </summary>
         private const int invalidIndex = -1;
-        // Written here (fourth stage): the digits of the number in a new zone's default name, one as for the alias
+        // Written here: the digits of the number in a new zone's default name, one as for the alias
         // names renamed below (e.g. "Zone 1").
         private const int InitialObjectNumberForAliasName = 1;
 

@@ -196,7 +196,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             BallastCount = device.GetDigitalLinks().Sum(l => (int)l.GetMaximumNumberOfLinkNodes());
         }
 
-        // Written here (fourth stage): the appearance values of an integrated-control power pack,
+        // Written here: the appearance values of an integrated-control power pack,
         // named by the method below; their names are the ModelAppearanceValue strings it returns.
         internal enum ModelAppearanceType
         {
