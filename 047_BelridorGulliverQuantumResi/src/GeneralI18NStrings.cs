@@ -1,7 +1,7 @@
 /*
  * String key table GeneralI18NStrings, declared nowhere in the first commit: written here in its plainest working form, as
  * the other string tables of this program: each member is a string key equal to its own name (the I18N reader
- * turns it into text). Only the members that the callers name are listed (Transfer/TransferDetails/TransferDetailsViewModel.10.cs).
+ * turns it into text). Only the members that the callers name are listed (Transfer/TransferDetails/TransferDetailsViewModel.MajorProgress.cs).
  */
 namespace Belridor.Gulliver.QuantumResi
 {
