@@ -1,6 +1,6 @@
 /*
  * Members of ProcessorModelView and ProcessorSystemModelView that 047 reads and the first commit does
- * not declare, written from their callers (ActivateProcessorsRightViewModel.2 and .5). A processor
+ * not declare, written from their callers (ActivateProcessorsRightViewModel.ApplySettings and .ActivationCommands). A processor
  * migrated to another keeps the migration task's id and the records of the processors assigned in it;
  * nothing in the first commit creates such a record, so the collection stays empty and the migration
  * branch of the deactivation stays dormant. ActivationMode: the first commit names no type nor value
