@@ -136,7 +136,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             List<int> faceplateGroupIdList = new List<int>() { PicoGroupId };
             if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
             {
-                faceplateGroupIdList.Add(8);
+                faceplateGroupIdList.Add(SeeTouchMaestroGroupId);
                 faceplateGroupIdList.Add(TabletopGroupId);
             }
             // Products other than RadioRa3 add the SeeTouch International, Architrave and
@@ -155,7 +155,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 }
                 else
                 {
-                    faceplateGroupIdList.Add(9);                    
+                    faceplateGroupIdList.Add(SeeTouchGroupId);                    
                     if (GulliverConfiguration.Instance.ProductType == ProductType.RadioRa3Early)
                     {
                         faceplateGroupIdList.Add(MaestroGroupId);
@@ -303,16 +303,16 @@ namespace Belridor.Gulliver.QuantumResi.Main
         {
             switch (groupId)
             {
-                case 8:
+                case SeeTouchMaestroGroupId:
                     {
-                        var seetouchFaceplateSystemGroupInfo = FaceplateSystemGroupInfo.Fetch(8);
+                        var seetouchFaceplateSystemGroupInfo = FaceplateSystemGroupInfo.Fetch(SeeTouchMaestroGroupId);
                         // The style is read from the preference type passed in, so migrating
                         // project preferences reads the project's group 8 style.
                         var oldPreferenceType = GetPreferenceInfoTypeForSeetouchMaestroColor(FaceplateSystemGroupManager.GetManager().GetFaceplateStyle(seetouchFaceplateSystemGroupInfo, preferenceType));
                         UpdateColorForFaceplateSystemGroupInfo(groupId, oldPreferenceType, PreferenceInfoType.EQSTMaestroFaceplateGroupColorId, preferenceType);
                         break;
                     }
-                case 9:
+                case SeeTouchGroupId:
                     {
                         UpdateColorForFaceplateSystemGroupInfo(groupId, PreferenceInfoType.MaestroFaceplateGroupColorId, PreferenceInfoType.EQTabletopFaceplateGroupColorId, preferenceType);
                         break;
