@@ -166,7 +166,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 {
                     // Each id goes through the switch in MigrateColorFromOldToNewPreferance. An id
                     // that matches no case leaves preferences unchanged.
-                    MigrateColorFromOldToNewPreferance((int)groupId, PreferenceTypes.Project);
+                    MigrateColorFromOldToNewPreferance(groupId, PreferenceTypes.Project);
                 }
 
             }
