@@ -653,8 +653,8 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
                         // The version history record and the place-first save metadata are written
                         // with the same operation type before the file is saved.
-                        VersionHistoryManager.SaveVersionHistoryRecord(DatabaseVersionManager.CurrentProjectVersion, (VersionOperationTypes)HWISeeTouchGroupId);
-                        SetSaveMetaDataForPlaceFirst((VersionOperationTypes)HWISeeTouchGroupId);
+                        VersionHistoryManager.SaveVersionHistoryRecord(DatabaseVersionManager.CurrentProjectVersion, VersionOperationTypes.Repair);
+                        SetSaveMetaDataForPlaceFirst(VersionOperationTypes.Repair);
 
                         // The save targets filePath, which was captured before the project was
                         // closed, so the repaired data overwrites the file that was open.
