@@ -406,7 +406,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
                     // Retry budget for deletion; DeleteProject rethrows if the file still exists
                     // after the retries.
-                    var trialIndex = 5;
+                    var trialIndex = numberOfTrialsForProjectDelete;
                     if (File.Exists(projectDatabasePath))
                     {
                         DeleteProject(projectDatabasePath, trialIndex);
