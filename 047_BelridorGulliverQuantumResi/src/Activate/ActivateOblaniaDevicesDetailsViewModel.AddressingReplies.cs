@@ -201,14 +201,14 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
                     // The link assigned to the Pegasus node is expected to be a
                     // PegasusLinkModelView here. The null-forgiving operators below do not guard
                     // against it being something else.
-                    var linkNode = ((LinkNodeModelView)SelectedProcPegasusLinkNodeModelView).LinkAssignedTo as PegasusLinkModelView;
+                    var linkNode = SelectedProcPegasusLinkNodeModelView.LinkAssignedTo as PegasusLinkModelView;
                     if (completeDescription == CommandType.CompleteDescriptions.PEGASUS_SUBNET_DEFENSE_SUCCEEDED)
                     {
                         // The value of the COMPLETE_DESCRIPTION_PEGASUS_SUBNET_ADDRESS parameter
                         // is stored as the link's Channel, and no timer is stopped, so a later
                         // SUCCESS reply finishes entry.
                         linkNode!.Channel = (byte)incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.COMPLETE_DESCRIPTION_PEGASUS_SUBNET_ADDRESS);
-                        Log.LogInformation("{CompleteDescription} successfully updated for pegasus link {LinkName} of proc {ProcessorName}", completeDescription, linkNode!.Name, ((LinkNodeModelView)SelectedProcPegasusLinkNodeModelView).ControllingProcessor!.Name);
+                        Log.LogInformation("{CompleteDescription} successfully updated for pegasus link {LinkName} of proc {ProcessorName}", completeDescription, linkNode!.Name, SelectedProcPegasusLinkNodeModelView.ControllingProcessor!.Name);
                     }
                     else
                     {
@@ -219,7 +219,7 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
                         // earlier; this is only logged and entry still proceeds.
                         if (linkNode!.Channel == null)
                         {
-                            Log.LogInformation("Addressing mode entered but PEGASUS_SUBNET_DEFENSE_SUCCEEDED not updated for {LinkName} of proc {ProcessorName}", linkNode!.Name, ((LinkNodeModelView)SelectedProcPegasusLinkNodeModelView).ControllingProcessor!.Name);
+                            Log.LogInformation("Addressing mode entered but PEGASUS_SUBNET_DEFENSE_SUCCEEDED not updated for {LinkName} of proc {ProcessorName}", linkNode!.Name, SelectedProcPegasusLinkNodeModelView.ControllingProcessor!.Name);
                         }
                     }
                     // Both SUCCESS sub-cases mark unactivated devices InProcess, including the
@@ -270,7 +270,7 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
             IEnumerable<IActivatableObjectModelView> availableDevicesForActivation = null;
             if (selectedPegasusLinkNodeModelView != null)
             {
-                availableDevicesForActivation = ((LinkNodeModelView)SelectedProcPegasusLinkNodeModelView).DeviceNodesOnAssignedLinkFiltered.Where((LinkNodeModelView device) => device.ActivatableParentModelView.SerialNumber != 0 && !device.ActivatableParentModelView.IsActivated).Select((LinkNodeModelView device) => device.ActivatableParentModelView);
+                availableDevicesForActivation = SelectedProcPegasusLinkNodeModelView.DeviceNodesOnAssignedLinkFiltered.Where((LinkNodeModelView device) => device.ActivatableParentModelView.SerialNumber != 0 && !device.ActivatableParentModelView.IsActivated).Select((LinkNodeModelView device) => device.ActivatableParentModelView);
             }
             return availableDevicesForActivation;
         }
@@ -355,7 +355,7 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
     {
         if (SelectedProcPegasusLinkNodeModelView is not null)
         {
-            IEnumerable<LinkNodeModelView> devices = ((LinkNodeModelView)SelectedProcPegasusLinkNodeModelView).DeviceNodesOnAssignedLinkFiltered.Where((LinkNodeModelView device) => device.ActivatableParentModelView.SerialNumber != 0);
+            IEnumerable<LinkNodeModelView> devices = SelectedProcPegasusLinkNodeModelView.DeviceNodesOnAssignedLinkFiltered.Where((LinkNodeModelView device) => device.ActivatableParentModelView.SerialNumber != 0);
             if (isTimedOut || !devices.Any((LinkNodeModelView device) => device.ActivatableParentModelView.DeviceStatus != DeviceActivationStates.NotStarted && device.ActivatableParentModelView.DeviceStatus != DeviceActivationStates.DeviceActivationInterrupted))
             {
                 ExitActivation();
@@ -363,7 +363,7 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
                 // The all-activated message wins over the timeout message. For example, 4
                 // activated devices on the link against 4 counted devices shows it even when
                 // isTimedOut is true.
-                if (((LinkNodeModelView)SelectedProcPegasusLinkNodeModelView).LinkAssignedTo.NumberOfActivatedDevices == devices.Count())
+                if (SelectedProcPegasusLinkNodeModelView.LinkAssignedTo.NumberOfActivatedDevices == devices.Count())
                 {
                     MessageDialogService.ShowInformation(languageManager.GetString(I18NStringKey.LblAllDevicesActivatedMessage));
                 }
@@ -390,8 +390,8 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
         bool isUnactivatedDevicesAvailable = false;
         if (SelectedProcPegasusLinkNodeModelView is not null)
         {
-            int deviceCount = ((LinkNodeModelView)SelectedProcPegasusLinkNodeModelView).DeviceNodesOnAssignedLinkFiltered.Where((LinkNodeModelView device) => device.ActivatableParentModelView.SerialNumber != 0).Count();
-            isUnactivatedDevicesAvailable = (((LinkNodeModelView)SelectedProcPegasusLinkNodeModelView).LinkAssignedTo.NumberOfActivatedDevices != deviceCount);
+            int deviceCount = SelectedProcPegasusLinkNodeModelView.DeviceNodesOnAssignedLinkFiltered.Where((LinkNodeModelView device) => device.ActivatableParentModelView.SerialNumber != 0).Count();
+            isUnactivatedDevicesAvailable = (SelectedProcPegasusLinkNodeModelView.LinkAssignedTo.NumberOfActivatedDevices != deviceCount);
             if (!isUnactivatedDevicesAvailable)
             {
                 MessageDialogService.ShowInformation(languageManager.GetString(I18NStringKey.LblAllDevicesActivatedMessage));
