@@ -1,7 +1,7 @@
 /*
  * String key table QuantumResiI18NStringKeys, declared nowhere in the first commit: written here in its plainest working form, as
  * the other parts write their string tables: each member is a string key equal to its own name (the I18N reader
- * turns it into text). Only the members that the callers name are listed (Common/PegasusDeviceProcessorFirmwareUpgradeViewModel.cs, Design/AssignmentViewModel.2.cs).
+ * turns it into text). Only the members that the callers name are listed (Common/PegasusDeviceProcessorFirmwareUpgradeViewModel.cs, Design/AssignmentViewModel.Unassign.cs).
  */
 namespace Belridor.Gulliver.QuantumResi
 {

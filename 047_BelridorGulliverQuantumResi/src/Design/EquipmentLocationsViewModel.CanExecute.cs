@@ -1,5 +1,5 @@
 /*
- * Written here (not in the first commit): the can-execute checks that the first commit's RelayCommand_Init (piece 28)
+ * Written here (not in the first commit): the can-execute checks that the first commit's RelayCommand_Init (EquipmentLocationsViewModel.RelayCommands.cs)
  * names for 29 of the equipment screen's commands and that no file holds. Each is written from its name and the
  * handler it guards: it holds where the handler has something to act on (its parameter of the kind it takes, or the
  * pending object or selection it reads), and "assign or unassign" where one of the two is possible.

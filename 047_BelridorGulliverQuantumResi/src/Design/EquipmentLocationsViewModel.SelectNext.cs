@@ -1,7 +1,7 @@
 /*
  * Written for the build: the equipment screen's assignment loops call SelectNextAssignment after
  * each item, and the first commit declares it nowhere for this class. It does what the device
- * screen's and the link tree's SelectNextAssignment do (DeviceLocationsViewModel.6,
+ * screen's and the link tree's SelectNextAssignment do (DeviceLocationsViewModel.SelectNextAssignment.cs,
  * LinkAssignableItemsTreeViewModel): starting at the given entry, it scans the list that holds it
  * once round, wrapping at the end, and selects the first free entry, returning false when none is
  * free. What counts as free is what the callers test before advancing; the new entry is selected
