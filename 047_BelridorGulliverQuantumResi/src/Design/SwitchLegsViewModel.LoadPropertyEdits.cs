@@ -75,8 +75,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             // Always returns true, so the menu item stays available unless a derived class
             // overrides this method.
-            bool canShowCreeLoad = true;
-            return canShowCreeLoad;
+            return true;
         }
 
         /// <summary>
