@@ -243,7 +243,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             // Applies only to assign on a thermostat zone control whose parent device has
             // IsPalladiomThermostat set, and only when the row is a switch leg controller.
-            if (isAssignment == true && selectedModelView is HVACZoneControlUIModelView && ((HVACZoneControlUIModelView)((HVACZoneControlUIModelView)selectedModelView)).ParentControlStationDevice.IsPalladiomThermostat == true && selectedRow is SwitchLegControllerModelView)
+            if (isAssignment == true && selectedModelView is HVACZoneControlUIModelView && ((HVACZoneControlUIModelView)selectedModelView).ParentControlStationDevice.IsPalladiomThermostat == true && selectedRow is SwitchLegControllerModelView)
             {
                 SwitchLegControllerModelView switchLegControllerModelView = (SwitchLegControllerModelView)selectedRow;
                 var switchThirdPartyDevice = switchLegControllerModelView.DeviceModelView as ThirdPartyDeviceModelView;

@@ -185,7 +185,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         }
                         if (!isUpdateLastSelectedObject)
                         {
-                            lastSelectedObject = selectedModelView as DomainObjectModelViewBase;
+                            lastSelectedObject = selectedModelView;
                         }
                     }
                 }

@@ -333,7 +333,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // The sender is ignored; the check reads SelectedDeviceModelView only. Sensors and
             // sensor groups can always be deleted, while a control station can be deleted only
             // when it holds at least one device.
-            if (SelectedDeviceModelView != null && ((SelectedDeviceModelView is SensorModelView || SelectedDeviceModelView is SensorGroupModelView) || (SelectedDeviceModelView is ControlStationModelView && ((ControlStationModelView)((ControlStationModelView)SelectedDeviceModelView)).DeviceModelViewCollection.Count > 0)))
+            if (SelectedDeviceModelView != null && ((SelectedDeviceModelView is SensorModelView || SelectedDeviceModelView is SensorGroupModelView) || (SelectedDeviceModelView is ControlStationModelView && ((ControlStationModelView)SelectedDeviceModelView).DeviceModelViewCollection.Count > 0)))
             {
                 return true;
             }

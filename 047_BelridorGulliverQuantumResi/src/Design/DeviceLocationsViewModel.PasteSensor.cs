@@ -529,7 +529,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     
                     if (csdModelView.BackboxModelFromAddedOptions == null && oldAvailableOptionalModelInfo != null)
                     {
-                        csdModelView.AddNewBackBox(ModelInfoController.GetController().GetModelInfo(((AvailableOptionalModelInfo)oldAvailableOptionalModelInfo).AvailableOptionalModelInfoId));
+                        csdModelView.AddNewBackBox(ModelInfoController.GetController().GetModelInfo(oldAvailableOptionalModelInfo.AvailableOptionalModelInfoId));
                     }
                 }
             }
@@ -548,7 +548,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     AvailableOptionalModelInfo availableOptionModelInfoForBacklightColor = SelectedCSDModelView.PropertiesModelView.AvailableOptionModelInfoForBacklightColor;
                     if (availableOptionModelInfoForBacklightColor != null && SelectedCSDModelView.PropertiesModelView.AddedOptionForBacklightColor == null)
                     {
-                        SelectedCSDModelView.AddNewAvailableOption(ModelInfoController.GetController().GetModelInfo(((AvailableOptionalModelInfo)availableOptionModelInfoForBacklightColor).AvailableOptionalModelInfoId));
+                        SelectedCSDModelView.AddNewAvailableOption(ModelInfoController.GetController().GetModelInfo(availableOptionModelInfoForBacklightColor.AvailableOptionalModelInfoId));
                     }
                 }
             }

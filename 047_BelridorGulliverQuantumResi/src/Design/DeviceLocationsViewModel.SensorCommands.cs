@@ -107,7 +107,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
                         {
                             // Both casts require the selected device view to be a
                             // ControlStationModelView. Only its first device is inspected.
-                            DeviceModelViewBase deviceModelView = ((ControlStationModelView)(SelectedDeviceModelView as ControlStationModelView)!).DeviceModelViewCollection![0];
+                            DeviceModelViewBase deviceModelView = (SelectedDeviceModelView as ControlStationModelView)!.DeviceModelViewCollection![0];
                             // Net effect of the two nested checks: a replacement is refused with
                             // an information message only on a PowPak device that has no non-smart
                             // non-emergency load assigned but has at least one switch leg whose

@@ -319,7 +319,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
             {
                 // Picks the first wired input connection that already holds a sensor. If none
                 // holds one, WiredDevicePlaceholder is left as it was.
-                foreach (BelridorKeyValuePair<object, WiredDevicePlaceholder> wiredInputSensorConnection in ((WiredInputSensorAccessor)inputAccessor).WiredInputSensorConnectionCollection)
+                foreach (BelridorKeyValuePair<object, WiredDevicePlaceholder> wiredInputSensorConnection in inputAccessor.WiredInputSensorConnectionCollection)
                 {
                     if (wiredInputSensorConnection.Value.SensorModelViewCollection.Count > 0)
                     {

@@ -208,7 +208,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 // remote device.
                                 foreach (ControlStationDeviceModelView remoteMaestroDimmer in remoteMaestroOrSeeTouchDimmerModelViews)
                                 {
-                                    ((ControlStationDeviceModelView)remoteMaestroDimmer).ZoneControlUIModelViewCollection.ElementAt(0).UnassignZone();
+                                    remoteMaestroDimmer.ZoneControlUIModelViewCollection.ElementAt(0).UnassignZone();
                                     // The error code tells ChangeRemoteMaestroModelNumber which
                                     // kind of violation it is replacing the model for.
                                     remoteMaestroDimmer.ChangeRemoteMaestroModelNumber(pve.BusinessRulesErrorCodeEnum);
@@ -221,8 +221,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 //With the help of the new CSD modelview the zone is assigned to the remote dimmer too
                                 foreach (ControlStationDeviceModelView remoteMaestroDimmer in remoteMaestroOrSeeTouchDimmerModelViews)
                                 {
-                                    ((ControlStationDeviceModelView)remoteMaestroDimmer).ZoneControlUIModelViewCollection.ElementAt(0).AssignZone(AssignedZone);
-                                    (((ControlStationDeviceModelView)remoteMaestroDimmer).ParentModelView as ControlStationModelView).UpdateAllDevicesZoneControlUIPlaceHolderCollection();
+                                    remoteMaestroDimmer.ZoneControlUIModelViewCollection.ElementAt(0).AssignZone(AssignedZone);
+                                    (remoteMaestroDimmer.ParentModelView as ControlStationModelView).UpdateAllDevicesZoneControlUIPlaceHolderCollection();
                                 }
                             }
                             else

@@ -333,17 +333,17 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                     // kept while the ballast link still drives any zone of that
                                     // area. If another zone of the same area stays on the link,
                                     // nothing is removed.
-                                    var zonewithIR = irConnection.BallastLink.AssignedZoneNodes.Any((zone) => (switchLeg.AssociatedZone.AreaModelView as AreaModelView).ZoneModelViewCollection.Contains(zone));
+                                    var zonewithIR = irConnection.BallastLink.AssignedZoneNodes.Any((zone) => switchLeg.AssociatedZone.AreaModelView.ZoneModelViewCollection.Contains(zone));
                                     if (!zonewithIR)
                                     {
-                                        irConnection.RemoveIRPresetAssignment(((switchLeg.AssociatedZone as ZoneModelView).AreaModelView as AreaModelView));
+                                        irConnection.RemoveIRPresetAssignment(switchLeg.AssociatedZone.AreaModelView);
                                     }
                                 }
                                 else if (irCtrlType == InfraredSensorConnectionLightingControlType.Loadcontroller)
                                 {
                                     // For load-controller sensors, the preset is removed for the
                                     // zone itself.
-                                    irConnection.RemoveIRPresetAssignment(switchLeg.AssociatedZone as ZoneModelView);
+                                    irConnection.RemoveIRPresetAssignment(switchLeg.AssociatedZone);
                                 }
                             }
                         }
@@ -415,7 +415,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 QuantumResiUtilities.SetPhaseControl(switchLegController.DeviceModelView.ModelInfo, switchLeg);
                 switchLegController.AssignSwitchLeg(switchLeg);
                 RefreshSuccessfulAssignment(switchLeg);
-                var zone = switchLeg.AssociatedZone as ZoneModelView;
+                var zone = switchLeg.AssociatedZone;
                 // After a successful move, the zone's local zone controls are unassigned and
                 // remote ones are kept. The condition rechecks that the load actually landed on
                 // this controller.

@@ -494,7 +494,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // then read.
                 Enum.TryParse(activeValue.ToString(), out RingInactiveIntensityLevel value);
 
-                var valuement = ((RingInactiveIntensityLevel)value).GetAttribute<CCXDeviceRingIntensityLevelAttribute>();
+                var valuement = value.GetAttribute<CCXDeviceRingIntensityLevelAttribute>();
                 return valuement.IntensityValue;
             }
             return default(int?);

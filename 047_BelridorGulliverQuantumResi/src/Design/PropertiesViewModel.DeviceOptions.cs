@@ -219,7 +219,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             get
             {
                 return SelectedModel is InWallSensorFilterInfo ? 
-                    ((InWallSensorFilterInfo)InWallSensorFilterInfo.Fetch(((ControlStationDeviceModelView)SelectedCSD).ModelInfo.Id)).TechType : 
+                    InWallSensorFilterInfo.Fetch(SelectedCSD.ModelInfo.Id).TechType : 
                     SensorFilterInfo.Fetch(SelectedOccVacModel.Id).TechType;
             }
             set

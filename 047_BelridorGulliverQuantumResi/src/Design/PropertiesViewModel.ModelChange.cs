@@ -125,7 +125,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     if (selectedKeypadIsApplicableForLinkAssignment)
                     {
                         // Case 1 Changing the default link
-                        if (((KeypadFilterInfo)(value as KeypadFilterInfo)).ModelInfo.LinkNodeInfoList[0].DefaultLinkInfo.LinkType != SelectedCSD.LinkNodeResponsibleForLinkAssignment.LinkAssignedTo.LinkType)
+                        if ((value as KeypadFilterInfo).ModelInfo.LinkNodeInfoList[0].DefaultLinkInfo.LinkType != SelectedCSD.LinkNodeResponsibleForLinkAssignment.LinkAssignedTo.LinkType)
                         {
                             // When the new model's default link type differs from the link
                             // currently assigned, each programming-loss kind gets its own message.
