@@ -115,7 +115,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 CompositeAccessor accessor = eventArgs.Sender as CompositeAccessor;
 
-                SelectedEnclosureDeviceModelView = CompositeAccessor.GetEnclosureDevice(accessor.SelectedAccessor) as EnclosureDeviceModelView;
+                SelectedEnclosureDeviceModelView = CompositeAccessor.GetEnclosureDevice(accessor.SelectedAccessor);
             }
         }
 

@@ -482,7 +482,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             // The load type currently assigned is captured before any change, so
             // UpdateEmergencyAndNightlight can compare the previous and new types.
-            var switchLegVIewModelLoadType = ((ILoadViewModel)this.SelectedLoadViewModel).AssignedFixtureModelView.LoadType;
+            var switchLegVIewModelLoadType = this.SelectedLoadViewModel.AssignedFixtureModelView.LoadType;
             try
             {
                 var switchLegViewModel = (FixtureAssignmentViewModel)this.SelectedLoadViewModel;
