@@ -1,5 +1,5 @@
 /*
- * Written here from its one caller, the bill of materials (BillOfMaterialReport.5 adds each RGB emitter's model under the
+ * Written here from its one caller, the bill of materials (BillOfMaterialReport.EnclosureAndLoadItems adds each RGB emitter's model under the
  * Oblania cables category). Inferred: an emitter is an RGB zone when its load type is one of the RGB load types 029
  * declares, and its RGB model is the controller model of its fixtures, read as ELCDModelInfo reads it.
  */

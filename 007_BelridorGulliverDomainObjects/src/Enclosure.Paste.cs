@@ -1,6 +1,6 @@
 /*
- * Written here from their one caller, Area.8's paste of integration-system enclosures; inferred:
- * an enclosure that came in with a load is pasted with that load (Area.7's enclosure pass skips it so), and an
+ * Written here from their one caller, Area.CloneAssociations's paste of integration-system enclosures; inferred:
+ * an enclosure that came in with a load is pasted with that load (Area.Clone's enclosure pass skips it so), and an
  * advanced device is one that holds an advanced processor (Processor.IsAdvancedVive).
  */
 using System.Linq;

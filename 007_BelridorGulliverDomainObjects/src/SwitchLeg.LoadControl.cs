@@ -1,5 +1,5 @@
 /*
- * Written here from its one caller, Area.8's paste of integrated controllers and their loads;
+ * Written here from its one caller, Area.CloneAssociations's paste of integrated controllers and their loads;
  * inferred: the leg's load type is a lighting load, as 036's IsLightingLoadController classifies load types.
  */
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

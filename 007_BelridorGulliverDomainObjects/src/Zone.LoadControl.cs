@@ -1,5 +1,5 @@
 /*
- * Written here from its one caller, Area.8's paste of integrated controllers and their loads;
+ * Written here from its one caller, Area.CloneAssociations's paste of integrated controllers and their loads;
  * inferred: a zone is load control when one of its switch legs is.
  */
 using System.Linq;
