@@ -246,6 +246,24 @@ public class SftpFileTransferTests : IClassFixture<ConfiguredFolder>, IClassFixt
             SftpSenderManager.Instance.FileUploadStatusEvent -= handler;
         }
     }
+
+    [Fact]
+    public void AHostKeyWhoseFingerprintIsNotTheGivenOneFailsTheUploadAndTheMatchingOneSends()
+    {
+        string source = Path.Combine(configured.Folder, "checked.sqlite");
+        File.WriteAllBytes(source, new byte[] { 4, 5, 6 });
+        string target = Path.Combine(processor.Folder, "checked.sqlite");
+        byte[] hostKey = Convert.FromBase64String(File.ReadAllText(Path.Combine(processor.Folder, "host_key.pub")).Split(' ')[1]);
+        SftpConnectionInfo info = Destination(source, target, processor.AuthorizedKey.ExportPkcs8PrivateKey());
+
+        info.PublicKeyFingerprint = new byte[16];
+        Assert.False(SftpSenderManager.Instance.SendFile(info));
+        Assert.False(File.Exists(target));
+
+        info.PublicKeyFingerprint = MD5.HashData(hostKey);
+        Assert.True(SftpSenderManager.Instance.SendFile(info));
+        Assert.Equal(new byte[] { 4, 5, 6 }, File.ReadAllBytes(target));
+    }
 }
 
 /// <summary>

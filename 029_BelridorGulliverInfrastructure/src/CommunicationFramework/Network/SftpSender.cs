@@ -150,7 +150,8 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
 
         private void SftpClient_HostKeyReceived(object sender, HostKeyEventArgs args)
         {
-            args.CanTrust = true;
+            // A host key is trusted only when its MD5 fingerprint is the one the caller gives; without one, any key is.
+            args.CanTrust = sftpConnectionInfo.PublicKeyFingerprint == null || CryptographicOperations.FixedTimeEquals(args.FingerPrint, sftpConnectionInfo.PublicKeyFingerprint);
             Log.LogInformation("Host key received : {FingerPrint} | ServerKey: {HostKey} | KeyAlgorithm: {HostKeyName} | KeySize: {KeyLength}", BitConverter.ToString(args.FingerPrint), Convert.ToBase64String(args.HostKey), args.HostKeyName, args.KeyLength);
         }
 
