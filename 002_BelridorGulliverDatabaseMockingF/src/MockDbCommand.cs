@@ -68,13 +68,13 @@ namespace Belridor.Gulliver.DatabaseMockingFramework
         public void AddParameter(string parameterName, object value) => mockDbDataParameters.Add(new MockDbDataParameter(parameterName, value));
         public override void Cancel() => throw new System.NotImplementedException();
         /// <summary>
-        /// The provider carries out the command, and the result is always 0 rows affected, whatever
-        /// the command changed.
+        /// The provider carries out the command. Its handlers do not count the rows they change, so
+        /// the result is -1, ADO.NET's value for a count that is not known.
         /// </summary>
         public override int ExecuteNonQuery()
         {
             mockDBProvider.ExecuteNonQuery(this);
-            return 0;
+            return -1;
         }
         public override object ExecuteScalar() => throw new System.NotImplementedException();
         public override void Prepare() => throw new System.NotImplementedException();

@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.DatabaseMockingFramework
         public override byte Scale { get; set; }
         public override int Size { get; set; }
         public override DbType DbType { get; set; }
-        public override ParameterDirection Direction { get; set; }
+        public override ParameterDirection Direction { get; set; } = ParameterDirection.Input;
         public override bool IsNullable { get; set; }
         public override string ParameterName
         {
@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.DatabaseMockingFramework
         /// </summary>
         public override string SourceColumn { get; [param: AllowNull]set; }
         public override bool SourceColumnNullMapping { get; set; }
-        public override DataRowVersion SourceVersion { get; set; }
+        public override DataRowVersion SourceVersion { get; set; } = DataRowVersion.Current;
         /// <summary>
         /// May be null; an insert info copies whatever value is stored here into the new row's
         /// field.

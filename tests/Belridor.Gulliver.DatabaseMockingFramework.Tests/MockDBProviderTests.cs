@@ -232,4 +232,25 @@ public class MockDBProviderTests : IDisposable
         Assert.Empty(provider.DataAdapater.SelectCommand.Parameters);
         Assert.Throws<InvalidOperationException>(() => SqlDbType.Image.ToDbType());
     }
+
+    [Fact]
+    public void SavingATableRunsTheAdapterCommandsOnTheChangedRows()
+    {
+        provider.DataAdapater = new MockDbDataAdapter("del_Zone", "ins_Zone", "sel_ZoneAll", "upd_Zone", () => new MockDbCommand(provider));
+        var table = new DataTable();
+        table.Columns.Add("ZoneID", typeof(int));
+        table.Columns.Add("Name", typeof(string));
+        table.Rows.Add(1, "Lobby");
+        table.Rows.Add(2, "Hall");
+        table.Rows.Add(3, "Stairs");
+        table.AcceptChanges();
+        provider.AddColumnToDataSetCommands(table.Columns["ZoneID"], "@ZoneID", DataSetCommandTypes.UpdateDeleteInsert);
+        provider.AddColumnToDataSetCommands(table.Columns["Name"], "@Name", DataSetCommandTypes.Insert | DataSetCommandTypes.Update);
+
+        table.Rows[1]["Name"] = "Corridor";
+        table.Rows[2].Delete();
+        provider.SaveDataTable(table);
+
+        Assert.Equal(new[] { "Lobby", "Corridor" }, Names("sel_ZoneAll"));
+    }
 }
