@@ -203,10 +203,11 @@ namespace Belridor.Gulliver.BLEActivation
                 // before merging begins.
                 SwappedDevices.Clear();
                 BleapDTOProviderFactory dtoProviderFactory = new BleapDTOProviderFactory();
-                // OrderBy is stable, so DTOs with the same merge order keep their order from the
-                // file. Each DTO goes to the first adapter whose body type name matches its
-                // header, and unmatched DTOs are skipped.
-                bleapResponseDTOs.OrderBy(response => GetMergingOrder(response.Header.MessageBodyType)).ForEach(dto =>
+                // Device definitions (merge order 1) come first, so the devices exist before the
+                // zone design refers to them. OrderByDescending is stable, so DTOs with the same
+                // merge order keep their order from the file. Each DTO goes to the first adapter
+                // whose body type name matches its header, and unmatched DTOs are skipped.
+                bleapResponseDTOs.OrderByDescending(response => GetMergingOrder(response.Header.MessageBodyType)).ForEach(dto =>
                 {
                     IDOtoBleapDTOAdapter domainObjectTypeAdapter = dtoProviderFactory.GetRegistryProviders().FirstOrDefault(provider => provider.MessageBodyType.ToString() == dto.Header.MessageBodyType);
                     if (domainObjectTypeAdapter != null)
