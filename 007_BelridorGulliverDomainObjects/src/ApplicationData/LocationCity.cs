@@ -351,9 +351,11 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData
         internal static LocationCity CreateNewIfNotInCacheElseReturnCachedVersion(IBelridorDataReader reader, bool editable)
         {
             // The editable flag passed in is applied even to a cached instance, overriding
-            // whatever DBFetch set when that instance was first loaded.
+            // whatever DBFetch set when that instance was first loaded. A city queued for deletion
+            // comes back null, and the list skips it.
             var loc = FetchInternal(GetLocationCityIdFromReader(reader), reader);
-            loc.Editable = editable;
+            if (loc != null)
+                loc.Editable = editable;
             return loc;
         }
 
