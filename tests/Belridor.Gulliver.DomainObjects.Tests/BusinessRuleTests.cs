@@ -1,6 +1,11 @@
 using System.Net;
+using System.Reflection;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
+using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Xunit;
 
@@ -34,6 +39,32 @@ public class BusinessRuleTests
         // An IPv6 address is refused for the HTTPS proxy and taken for the SOCKS proxy.
         Assert.Throws<PreValidationException>(() => manager.PreValidate(typeof(ProcessorSystem), null, "HttpsProxyHostname", "fe80::1"));
         manager.PreValidate(typeof(ProcessorSystem), null, "SocksProxyHostname", "fe80::1");
+    }
+
+    [Fact]
+    public void A_daylighting_region_whose_sensor_misses_one_of_its_systems_gets_the_error()
+    {
+        const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
+        // The region goes to processors 8101 (system 81) and 8201 (system 82); its sensor only to 8101. The maps hold
+        // what the project's compile put there, with no project database to load from.
+        FieldInfo hash = typeof(ObjectToProcessorMap).GetField("objectToProcessorHash", Instance)!;
+        hash.SetValue(ObjectToProcessorMap.InstanceWithoutLoad, hash.GetValue(ObjectToProcessorMap.InstanceWithoutLoad) ?? Activator.CreateInstance(hash.FieldType));
+        ProcessorToSystemMap.InstanceWithoutLoad.AddItemToProcessorToSystemInfos(8101, 1, 81);
+        ProcessorToSystemMap.InstanceWithoutLoad.AddItemToProcessorToSystemInfos(8201, 1, 82);
+        var sensor = (Sensor)Activator.CreateInstance(typeof(Sensor), nonPublic: true)!;
+        typeof(DomainObjectBase).GetField("id", Instance)!.SetValue(sensor, 81_002u);
+        typeof(DomainObjectBase).GetField("name", Instance)!.SetValue(sensor, "Window sensor");
+        sensor.SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>((DomainObjectBase?)null));
+        ObjectToProcessorMap.Add(81_002u, [8101u], 8101u);
+        var region = (DaylightingRegion)Activator.CreateInstance(typeof(DaylightingRegion), nonPublic: true)!;
+        typeof(DomainObjectBase).GetField("id", Instance)!.SetValue(region, 81_001u);
+        typeof(DaylightingRegion).GetField("sensor1", Instance)!.SetValue(region, new ReferenceLazyLoad<uint, ObjectType, Sensor>(sensor));
+        ObjectToProcessorMap.Add(81_001u, [8101u, 8201u], 8101u);
+
+        ValidationError? error = null;
+        DefaultValuesTests.InEdition(ProductType.Quantum, () => error = ((IBusinessRule)DaylightingRegionSensorsSpanningMultipleSystem.Create()).Validate(region));
+
+        Assert.Equal(BusinessRulesErrorCodeEnum.SensorNotInSameGuillverSubsystem, error!.BusinessRulesErrorCode);
     }
 }
 

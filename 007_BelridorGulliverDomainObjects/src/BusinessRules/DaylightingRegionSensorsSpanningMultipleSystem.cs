@@ -52,6 +52,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         {
             // Error code attached to every ValidationError this rule builds.
             businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.SensorNotInSameGuillverSubsystem;
+            this.stringManager = BelridorI18NReader.GetReader().GetInstance();
         }
 
         /// <summary>
