@@ -1,5 +1,6 @@
 using System.Net;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
@@ -7,6 +8,8 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo;
 using Xunit;
 
 namespace Belridor.Gulliver.DomainObjects.Tests;
@@ -65,6 +68,33 @@ public class BusinessRuleTests
         DefaultValuesTests.InEdition(ProductType.Quantum, () => error = ((IBusinessRule)DaylightingRegionSensorsSpanningMultipleSystem.Create()).Validate(region));
 
         Assert.Equal(BusinessRulesErrorCodeEnum.SensorNotInSameGuillverSubsystem, error!.BusinessRulesErrorCode);
+    }
+
+    [Fact]
+    public void A_devices_accessory_is_checked_against_the_enclosure_it_stands_in()
+    {
+        const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
+        static ModelInfo Model(uint id)
+        {
+            var model = (ModelInfo)RuntimeHelpers.GetUninitializedObject(typeof(ModelInfo));
+            typeof(ModelInfoObjectBase).GetProperty(nameof(ModelInfoObjectBase.Id))!.SetValue(model, id);
+            return model;
+        }
+        // The catalogue lets device model 9302 in enclosure model 9301 take accessory 9303 alone.
+        object controller = ModelInfoController.GetController();
+        object catalogue = controller.GetType().GetProperty("InternalInstance", Instance)!.GetValue(controller)!;
+        catalogue.GetType().GetField("containerInfoToDeviceInfoToAccessoryInfoMap", Instance)!.SetValue(catalogue,
+            new Dictionary<uint, IDictionary<uint, List<uint?>>> { [9301] = new Dictionary<uint, List<uint?>> { [9302] = [9303] } });
+        var enclosure = (Enclosure)Activator.CreateInstance(typeof(Enclosure), nonPublic: true)!;
+        typeof(Enclosure).GetField("modelInfo", Instance)!.SetValue(enclosure, Model(9301));
+        // EnclosureDevice registers the accessory rule on SelectedAccessory in its static constructor.
+        var device = (EnclosureDevice)Activator.CreateInstance(typeof(EnclosureDevice), nonPublic: true)!;
+        typeof(DomainDeviceBase).GetField("modelInfo", Instance)!.SetValue(device, Model(9302));
+        device.SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(enclosure));
+        void Select(uint accessory) => BusinessRuleManager.Instance.PreValidate(typeof(EnclosureDevice), device, "SelectedAccessory", Model(accessory), typeof(IsAccessoryOfDeviceCompatibleWithParentDeviceGroup));
+
+        Select(9303);
+        Assert.Throws<PreValidationException>(() => Select(9304));
     }
 }
 

@@ -128,7 +128,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     ModelInfo accessoryModelInfo = (ModelInfo)propertyValue;
                     EnclosureDevice enclosureDevice = (EnclosureDevice)target;
                     // The result of the controller's compatibility check is the rule's result.
-                    isValid = ModelInfoController.GetController().IsAccessoryModelInfoCompatibleWithParentContainerAndDevice(enclosureDevice.ModelInfo, enclosureDevice.ModelInfo, accessoryModelInfo);
+                    isValid = ModelInfoController.GetController().IsAccessoryModelInfoCompatibleWithParentContainerAndDevice(enclosureDevice.ParentPanel.ModelInfo, enclosureDevice.ModelInfo, accessoryModelInfo);
                 }
             }
 
