@@ -4,7 +4,8 @@
  * value is a scene name and must not be blank; under a KeypadButton whose alias text is supported
  * and cannot be empty, either Text or Text2 must be non-blank; otherwise only the Text and
  * LargeText options need text. The first two branches replace errorMessageStringKey and clear
- * tokenReplacementValues so the message matches the branch taken.
+ * tokenReplacementValues, and the last puts back the key given at creation, so the message
+ * matches the branch taken.
  */
 using System;
 using Belridor.Gulliver.Infrastructure;
@@ -34,7 +35,13 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             : base( domainObjectType, propertyName, errorMessageStringKey )
         {
             businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.EngravingTextEmptyRule;
+            this.createdErrorMessageStringKey = errorMessageStringKey;
         }
+
+        /// <summary>
+        /// The key given at creation, put back by the last branch after the others replaced it.
+        /// </summary>
+        private readonly I18NStringKey createdErrorMessageStringKey;
         #endregion
 
         #region Methods
@@ -104,6 +111,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     }
                     else
                     {
+                        errorMessageStringKey = createdErrorMessageStringKey;
                         global::Belridor.Gulliver.InfoObjects.ModelInfo.ButtonEngravingOption buttonEngravingOption = engravingPosition.ButtonEngravingOption;
                         // SmallText, Icon and IconAndText pass even with blank text.
                         if ( buttonEngravingOption == global::Belridor.Gulliver.InfoObjects.ModelInfo.ButtonEngravingOption.TextOnly 
