@@ -4,7 +4,7 @@
  * position; when an EngravingStyle's font changes, every engraving on the affected devices is
  * rechecked and the first that no longer fits fails the rule. IsTextLengthValid puts the incoming
  * value in its slot, then either applies character caps for non-physical and homeowner buttons, or
- * measures the text in points with System.Drawing against the position's width, or with WPF
+ * measures the text in inches with System.Drawing against the position's width, or with WPF
  * FormattedText against the parent's engravable width. Devices for which IsOblaniaKeypad is true add
  * a character cap on top.
  */
@@ -304,9 +304,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         using ( Graphics g = global::System.Drawing.Graphics.FromImage( bitmap ) )
                         using ( Font font = new Font( fontFamily, fontSize, FontStyle.Regular ) )
                         {
-                            // Sets the page unit to points, so MeasureString reports width in
-                            // points.
-                            g.PageUnit = GraphicsUnit.Point;
+                            // Sets the page unit to inches, the unit of WidthLeftRightJustified,
+                            // so MeasureString reports width in inches.
+                            g.PageUnit = GraphicsUnit.Inch;
                             SizeF stringSize = g.MeasureString( engravingText, font );
 
                             // Add width of spaces at the end
@@ -403,7 +403,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             using Bitmap bitmap = new Bitmap( 1, 1 );
             using Graphics g = global::System.Drawing.Graphics.FromImage( bitmap );
             using Font font = new Font( fontFamily, fontSize, FontStyle.Regular );
-            g.PageUnit = GraphicsUnit.Point;
+            g.PageUnit = GraphicsUnit.Inch;
 
             // A space is measured between two bars because MeasureString drops trailing spaces;
             // the third argument is the maximum layout width.
@@ -411,7 +411,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             SizeF twoConsecutiveCharcaterSizeWithSpace = g.MeasureString( "| |", font,
                                                         fontSize);
 
-            // Example: if "||" measures 6.0 points and "| |" 8.5 points, a space is 2.5 points
+            // Example: if "||" measures 0.08 inches and "| |" 0.12 inches, a space is 0.04 inches
             // wide.
             return twoConsecutiveCharcaterSizeWithSpace.Width - twoConsecutiveCharcaterSize.Width;
         }
