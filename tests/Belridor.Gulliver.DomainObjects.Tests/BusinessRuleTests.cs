@@ -96,6 +96,16 @@ public class BusinessRuleTests
         Select(9303);
         Assert.Throws<PreValidationException>(() => Select(9304));
     }
+
+    [Fact]
+    public void TheSceneIconCommandIsPreValidatedOnTheNewIcon()
+    {
+        // The scene registers the 50-character rule on its icon command in its static constructor; Scene.SetIconProperty builds the command.
+        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Scene).TypeHandle);
+        var scene = (Scene)Activator.CreateInstance(typeof(Scene), nonPublic: true)!;
+
+        Assert.False(new Commands.SetIconBasedScenePropertiesCommand(scene, nameof(Scene.Icon), new string('x', 51), false).CanExecute());
+    }
 }
 
 [Collection("Configured")]

@@ -3,8 +3,8 @@
  * constructors leave stringLength at 0, which selects pattern matching, while the length
  * constructor sets a limit and leaves no pattern. Both property-level and command-level checks go
  * through ValidateRuleInternal or through Regex.IsMatch with the stored pattern. The command path
- * checks the name carried by child-adding and shade-fixture commands, and the target scene's Icon
- * for icon property changes.
+ * checks the name carried by child-adding and shade-fixture commands, and the new Icon carried by
+ * icon property changes.
  */
 using System;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -106,11 +106,11 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             {
                 var scenePropertiesCommand = (SetIconBasedScenePropertiesCommand)command;
                 var domainObjectScene = (Scene)target;
-                // nameof yields the text Icon, so only a change to that property is checked. The
-                // value read is the target scene's current Icon, not one carried by the command.
+                // nameof yields the text Icon, so only a change to that property is checked, and
+                // the value checked is the new one the command carries.
                 if (scenePropertiesCommand.PropertyName.Equals(nameof(domainObjectScene.Icon), StringComparison.InvariantCulture))
                 {
-                    result = ValidateRuleInternal(domainObjectScene.Icon);
+                    result = ValidateRuleInternal(scenePropertiesCommand.PropertyValue);
                 }
             }
             return result;
