@@ -130,9 +130,10 @@ namespace Belridor.Gulliver.DomainObjects
         /// branch converts the value with Convert.ToUInt32, so a null value becomes 0 and a
         /// non-numeric string throws. A name matching none of the three thresholds leaves
         /// everything unchanged. Setting a level to its current value does nothing: there is no
-        /// factory update and no dirty mark.
+        /// factory update and no dirty mark. Returns the level held before the call, or null for a
+        /// name matching none, so that the command can put it back on undo.
         /// </summary>
-        internal void SetPropertyInternal(string propertyName, object propertyValue)
+        internal object SetPropertyInternal(string propertyName, object propertyValue)
         {
             BusinessRuleManager.GetInstance().PreValidate(info.GetType(), info, propertyName, propertyValue);
             if (propertyName == Constants.PartiallyLightLevel)
@@ -149,6 +150,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // listeners see the new value.
                     info.RaisePropertyChangeAndMarkDirty(Constants.PartiallyLightLevel);                    
                 }
+                return oldValue;
             }
 
             if (propertyName == Constants.MostlyLightLevel)
@@ -163,6 +165,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                     info.RaisePropertyChangeAndMarkDirty(Constants.MostlyLightLevel);                    
                 }                
+                return oldValue;
             }
 
             if (propertyName == Constants.CompletelyLightLevel)
@@ -177,7 +180,9 @@ namespace Belridor.Gulliver.DomainObjects
 
                     info.RaisePropertyChangeAndMarkDirty(Constants.CompletelyLightLevel);                    
                 }
+                return oldValue;
             }
+            return null;
         }
 
         /// <summary>
