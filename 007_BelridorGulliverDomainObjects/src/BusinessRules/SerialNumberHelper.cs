@@ -209,7 +209,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 {
                     foreach (LinkNode node in enclosureDevicesLink)
                     {
-                        foreach (LinkNode linkNode in (node.BelridorParent as EnclosureDevice).GetLinkNodes().Where(p => (p.LinkAssignedTo.LinkInfo.LinkType == LinkType.NWK || p.LinkAssignedTo.LinkInfo.LinkType == LinkType.RadioRA2) && p.LinkAssignedTo.GetAssignedLinkNodes().Count > 1).ToList())
+                        foreach (LinkNode linkNode in (node.BelridorParent as EnclosureDevice).GetLinkNodes().Where(p => p.LinkAssignedTo != null && (p.LinkAssignedTo.LinkInfo.LinkType == LinkType.NWK || p.LinkAssignedTo.LinkInfo.LinkType == LinkType.RadioRA2) && p.LinkAssignedTo.GetAssignedLinkNodes().Count > 1).ToList())
                         {
                             // Only non-owner nodes are added; their parents are cast to
                             // DomainDeviceBase.
