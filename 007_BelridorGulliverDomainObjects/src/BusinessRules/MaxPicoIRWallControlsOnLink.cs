@@ -193,7 +193,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     }
                     else if (command is AddNewMyRoomPrimeLinkAndAssignDevicesCommand)
                     {
-                        linkInfo = ModelInfoController.GetController().GetLinkInfo(LinkType.HomeworksQS);
+                        linkInfo = ModelInfoController.GetController().GetLinkInfo(LinkType.MyRoomPrimeLink);
                         devicesToBeAssigned = ((AddNewMyRoomPrimeLinkAndAssignDevicesCommand)command).DevicesToAssignOnLink;
                     }
 
