@@ -157,16 +157,22 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 
         /// <summary>
         /// Fixture path: each zone group's legs are handled by UpdateLoadsForAZoneWithGivenFixture,
-        /// using the zone recorded at construction as the key.
+        /// using the zone recorded at construction as the key; legs that had no zone are given the
+        /// fixture by the static UpdateFixtureForGivenLoads.
         /// </summary>
         private void UpdateSwitchLegsAndSwitchLegGroupForGivenFixture()
         {
             foreach (IGrouping<Zone, SwitchLeg> zoneToSwlsMap in ZoneToSwitchLegsMapping)
             {
                 Zone zone = zoneToSwlsMap.Key;
+                // Switch legs that had no zone take the fixture without a zone's rebuild.
+                if (zone == null)
+                {
+                    UpdateFixtureForGivenLoads((Fixture)NewFixtureObject, zoneToSwlsMap.ToList());
+                }
                 // Zone groups whose zone has been deleted or is a Timeclock zone are passed over,
                 // leaving their switch legs as they were.
-                if (!zone.IsDeleted && zone.ControlType != ControlType.TimeClock)
+                else if (!zone.IsDeleted && zone.ControlType != ControlType.TimeClock)
                 {
                     // The cast holds because ExecuteDo takes this path only when NewFixtureObject
                     // is a Fixture.
@@ -1607,11 +1613,11 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         {
             // Predicts how many legs a zone will hold after the change. For a FixtureGroup, group
             // entries count the legs of the control type that reuses this zone, and leg entries
-            // count legs for the control type the leg keeps. For a Fixture, a Timeclock zone gives
-            // 0 and a fixture that allows multiple fixtures gives 1. Otherwise the result is the
-            // summed count of ungrouped selected assignments in the zone plus the distinct groups
-            // among the rest. Example: ungrouped counts 3 and 1 plus two assignments in one group
-            // give 5.
+            // count legs for the control type the leg keeps. For a Fixture, no zone or a Timeclock
+            // zone gives 0 and a fixture that allows multiple fixtures gives 1. Otherwise the
+            // result is the summed count of ungrouped selected assignments in the zone plus the
+            // distinct groups among the rest. Example: ungrouped counts 3 and 1 plus two
+            // assignments in one group give 5.
             int numberOfSwitchlegInZone = 0;
             FixtureGroup newFixtureGroup = this.NewFixtureObject as FixtureGroup;
             if (newFixtureGroup != null)
@@ -1651,7 +1657,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             }
             else if (NewFixtureObject is Fixture)
             {
-                if (zone.ControlType != ControlType.TimeClock)
+                if (zone != null && zone.ControlType != ControlType.TimeClock)
                 {
                     if (!((Fixture)NewFixtureObject).CanAllowMultipleFixtures)
                     {
@@ -1667,7 +1673,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             }
             else if (NewFixtureObject == null)
             {
-                if (zone.ControlType != ControlType.TimeClock)
+                if (zone != null && zone.ControlType != ControlType.TimeClock)
                 {
                     // GroupBy yields one group per zone, so for a null NewFixtureObject this is 1
                     // when the zone holds selected legs and 0 otherwise.
