@@ -65,9 +65,9 @@ namespace Belridor.Gulliver.DomainObjects
 
         private DMXChannelZoneControlUI(string name, ZoneControlUIInfo zoneControlUIInfo, DomainDeviceBase belridorParent) : base(name, zoneControlUIInfo, belridorParent, ObjectType.DMXChannelZoneControlUI)
         {
-            // Only control UI info of type HVAC is accepted; any other type throws after the base
-            // constructor has run.
-            if(zoneControlUIInfo.ZoneControlUIType != ZoneControlUIType.HVAC)
+            // Only control UI info of type DMXChannel is accepted; any other type throws after the
+            // base constructor has run.
+            if(zoneControlUIInfo.ZoneControlUIType != ZoneControlUIType.DMXChannel)
                 throw new BelridorInvalidArgumentException(I18NStringKey.Integration_Invalid_Analog_ZoneControlUIType);
             SliderLowEndType = LowEndType.SlideToOff;
         }
