@@ -196,8 +196,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             parameters.SetProperty(Parameter.ColorInfo, colorInfo);
             // GRAFIKEYE_QS models read their shade group count from their own filter info; every
-            // other model uses the configured count.
-            if (modelInfo.ControlStationDeviceInfo.ControlStationDeviceType ==  ControlStationDeviceType.GrafikEyeQS)
+            // other model, one without control station info included, uses the configured count.
+            if (modelInfo.ControlStationDeviceInfo?.ControlStationDeviceType ==  ControlStationDeviceType.GrafikEyeQS)
             {
                 parameters.SetProperty(Parameter.ShadeGroupCount, GrafikEyeFilterInfo.Fetch(modelInfo.Id).NumberOfShadeGroups);
             }
