@@ -35,13 +35,13 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             : base( domainObjectType, propertyName, errorMessageStringKey )
         {
             businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.EngravingTextEmptyRule;
-            this.createdErrorMessageStringKey = errorMessageStringKey;
+            this.defaultErrorMessageStringKey = errorMessageStringKey;
         }
 
         /// <summary>
         /// The key given at creation, put back by the last branch after the others replaced it.
         /// </summary>
-        private readonly I18NStringKey createdErrorMessageStringKey;
+        private readonly I18NStringKey defaultErrorMessageStringKey;
         #endregion
 
         #region Methods
@@ -111,7 +111,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     }
                     else
                     {
-                        errorMessageStringKey = createdErrorMessageStringKey;
+                        errorMessageStringKey = defaultErrorMessageStringKey;
                         global::Belridor.Gulliver.InfoObjects.ModelInfo.ButtonEngravingOption buttonEngravingOption = engravingPosition.ButtonEngravingOption;
                         // SmallText, Icon and IconAndText pass even with blank text.
                         if ( buttonEngravingOption == global::Belridor.Gulliver.InfoObjects.ModelInfo.ButtonEngravingOption.TextOnly 
