@@ -534,9 +534,9 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
                         row.EmergencyController = EmptyColumnValue;
                     }
 
-                    // The first output of a device starts a fresh list under its Position; later
-                    // outputs append to it.
-                    if (enclosureDevice.ChildSwitchLegControllers.IndexOf(switchLegController) == 0) {
+                    // The first output of a device starts a fresh list under its Position, unless its
+                    // link rows started one; later outputs append to it.
+                    if (enclosureDevice.ChildSwitchLegControllers.IndexOf(switchLegController) == 0 && !reportRowDict.ContainsKey(enclosureDevice.Position)) {
                         reportRowDict[enclosureDevice.Position] = new List<PanelScheduleReportRow>();
                     }
                     reportRowDict[enclosureDevice.Position].Add(row);
