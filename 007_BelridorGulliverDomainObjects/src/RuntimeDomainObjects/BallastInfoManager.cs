@@ -6,11 +6,13 @@
  * Devices still awaiting a response get a PropertyChanged handler and have their id parked in a
  * pending list. Each handler removes its device from that list once its state settles, and
  * whichever path finds the list empty delivers the result. The lists are instance fields reused by
- * every request, and both failed-ballast requests share one pair of them.
+ * every request, and both failed-ballast requests share one pair of them. The scans and the handlers
+ * hold this instance's lock, so a handler waits until the scan has listed every pending device.
  */
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 
@@ -121,6 +123,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         /// node and is added, B is NotResponding and is dropped, C is Unknown and stays
         /// pending, so no callback is made here and C's handler reports once C settles.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void GetAddressedBallasts(Area area)
         {
             enclosureDeviceIdsForAddressedBallasts.Clear();
@@ -167,6 +170,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         /// the addressed scan, only devices that already have an addressed child link node are
         /// checked, and a device counts as failed when its state is NotResponding.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void RequestFailedBallasts(Area area, PropertyChangedEventHandler updateHandler, RequestType requestType)
         {
             failedBallasts.Clear();
@@ -241,6 +245,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         /// to failedBallasts if the state is NotResponding. When no pending ids remain, the whole list
         /// goes to the callback.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void enclosureDeviceRuntimeDOFailedBallasts_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             EnclosureDeviceRuntimeDomainObject runtimeObject = sender as EnclosureDeviceRuntimeDomainObject;
@@ -269,6 +274,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         /// failed ballasts yields its parent device, and the area ancestor of each qualifying
         /// device is listed once. Example: nodes whose devices sit in areas 7, 7 and 9 give [7, 9].
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void enclosureDeviceRuntimeDOFailedBallasts_PropertyChangedForAffectedAreas(object sender, PropertyChangedEventArgs e)
         {
             EnclosureDeviceRuntimeDomainObject runtimeObject = sender as EnclosureDeviceRuntimeDomainObject;
@@ -309,6 +315,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         /// Finishes one pending device for the addressed request; the device is added only if it
         /// settles to Responding and has an addressed child link node at that moment.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void enclosureDeviceRuntimeDOAddressedBallasts_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             EnclosureDeviceRuntimeDomainObject runtimeObject = sender as EnclosureDeviceRuntimeDomainObject;
