@@ -181,8 +181,7 @@ public class SliderZoneControlUI : ZoneControlUI, IAnalogDeviceZoneControlUI {
     /// </summary>
     /// <param name="writer">The Database Writer.</param>
     internal static void WriteNullProperties(IWriter writer) {
-        // Writes 255 rather than a database null to mark the column unused.
-        writer.Write("SliderLowEndType", (byte?)255);
+        writer.Write("SliderLowEndType", (byte?)null);
     }
 
     #region ICompilable Methods

@@ -93,6 +93,18 @@ public class SavedValueColumnTests
         Assert.Equal(ZoneConfigurationTypes.Zone2, reloaded.ZoneConfigurationType);
     }
 
+    [Fact]
+    public void A_saved_HVAC_zone_control_leaves_the_slider_low_end_column_null()
+    {
+        // The HVAC zone control's own columns, then SliderZoneControlUI.WriteNullProperties for the slider's.
+        var saved = (HeatingVentilationAirConditioningZoneControlUI)RuntimeHelpers.GetUninitializedObject(typeof(HeatingVentilationAirConditioningZoneControlUI));
+        var row = new List<IMockDBTableField>();
+        typeof(HeatingVentilationAirConditioningZoneControlUI).GetMethod("WriteZoneControlUISpecificProperties", BindingFlags.NonPublic | BindingFlags.Instance)!
+            .Invoke(saved, [RecordingWriter.Into(row)]);
+
+        Assert.Null(Assert.Single(row, field => field.FieldName == "SLIDERLOWENDTYPE").FieldValue);
+    }
+
     /// <summary>The writer's calls as the row a database would hold.</summary>
     public class RecordingWriter : DispatchProxy
     {
