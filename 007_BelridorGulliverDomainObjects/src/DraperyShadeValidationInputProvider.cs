@@ -61,11 +61,11 @@ namespace Belridor.Gulliver.DomainObjects
                 case ShadeFullness.Glamorous:
                     return "120";
                 case ShadeFullness.Low:
-                    return "3X";
+                    return "2X";
                 case ShadeFullness.Medium:
                     return "25X";
                 case ShadeFullness.High:
-                    return "2X";
+                    return "3X";
             }
             return string.Empty;
         }
