@@ -181,7 +181,7 @@ namespace Belridor.Gulliver.DomainObjects
 			// from whether a QS interface is present.
 			LinkAssignContainedModelsForAPanel();
 			
-            if (linkPrev != null )
+            if (linkPrev != null && (qsInterface != null || domesticAthenaBreakerInterface != null))
             {
                 //We used to have a QS interface that has been deleted by user input. Now we have a new QS interface/Domestic Athena Breaker Interface. Move the Link to the new interface if we can assign it
 				//Since the QS interface would have been moved to the end of the enclosure device in the above call we can directly assign the link node
