@@ -2,7 +2,7 @@
  * Holds a project's faceplate group colour objects, loads the stored ones for a saved project in
  * one query, and creates new ones already attached to the owning project. New items are made
  * through FaceplateSystemGroupColor.Create and then added or inserted, so they start with their
- * group's default colour.
+ * group's default colour unless InsertNew is handed a colour.
  */
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
@@ -100,6 +100,7 @@ namespace Belridor.Gulliver.DomainObjects
         public FaceplateSystemGroupColor InsertNew(int index, string name, FaceplateSystemGroupInfo faceplateSystemGroupInfo, ColorInfo colorInfo)
         {
             FaceplateSystemGroupColor faceplateSystemGroupColor = FaceplateSystemGroupColor.Create(name, faceplateSystemGroupInfo, this.OwnerOfTheList);
+            faceplateSystemGroupColor.SetPropertyInternal(nameof(FaceplateSystemGroupColor.ColorInfo), colorInfo);
             this.Insert(index, faceplateSystemGroupColor);
 
             return faceplateSystemGroupColor;
