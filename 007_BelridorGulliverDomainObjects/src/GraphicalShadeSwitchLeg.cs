@@ -148,12 +148,12 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private static GraphicalShadeSwitchLeg FetchInternal(uint id, IBelridorDataReader reader)
         {
-            if (DeleteManager.IsContained(ObjectType.GraphicalSensor, id))
+            if (DeleteManager.IsContained(ObjectType.GraphicalShadeSwitchLeg, id))
             {
                 return null;
             }
 
-            GraphicalShadeSwitchLeg obj = Cache.GetCache().Get(ObjectType.GraphicalSensor, id) as GraphicalShadeSwitchLeg;
+            GraphicalShadeSwitchLeg obj = Cache.GetCache().Get(ObjectType.GraphicalShadeSwitchLeg, id) as GraphicalShadeSwitchLeg;
 
             if (obj == null)
             {
