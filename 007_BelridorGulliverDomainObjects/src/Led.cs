@@ -287,11 +287,12 @@ public class Led : ConditionDomainObjectBase
     /// </summary>
     public virtual ushort ComponentNumber {
         // When no LedInfo exists for ledNumber, the type, id and number are logged at information
-        // level before the component number is read from the info.
+        // level and the led number stands in, as DynamicLed does without a button.
         get {
             if (LedInfo == null) {
                 Log.LogInformation(null, "No corresponding LedInfo for {TypeName} led id {LedId}, led number {LedNumber} !",
                     GetType().Name, this.Id, this.ledNumber);
+                return (ushort)this.ledNumber;
             }
 
             return (ushort)LedInfo.ComponentNumber;
