@@ -374,9 +374,9 @@ namespace Belridor.Gulliver.DomainObjects
             writer.Write("Name", this.Name);
 
             writer.Write("LoadType", (byte)this.LoadType);
-            // These casts drop the fractional part: a boost of 12.75 is written as 12 here and in
-            // BoostPercentage_Processor, while the in-memory value keeps two decimals.
-            writer.Write("BoostPercentage", (ulong)this.BoostPercentage);
+            // The stored boost keeps its two decimals; BoostPercentage_Processor below drops the
+            // fractional part, so a boost of 12.75 reaches the processor as 12.
+            writer.WriteDouble("BoostPercentage", this.BoostPercentage);
 
             writer.Write("ParentProjectID", this.BelridorParent.Id);
             // DesignRevision is always written as 1, and the parent id and the sort order are each

@@ -105,6 +105,31 @@ public class SavedValueColumnTests
         Assert.Null(Assert.Single(row, field => field.FieldName == "SLIDERLOWENDTYPE").FieldValue);
     }
 
+    [Fact]
+    public void A_load_boost_with_decimals_saved_by_the_writer_reloads_as_itself()
+    {
+        const BindingFlags Instance = BindingFlags.NonPublic | BindingFlags.Instance;
+        var saved = (LoadTypeValues)Activator.CreateInstance(typeof(LoadTypeValues), true)!;
+        var project = (DomainObjectBase)RuntimeHelpers.GetUninitializedObject(typeof(Project));
+        typeof(DomainObjectBase).GetField("objectType", Instance)!.SetValue(project, ObjectType.Project);
+        saved.SetParent(new(project));
+        typeof(ProjectDomainObjectBase).GetField("whereUsed", Instance)!.SetValue(saved, WhereUsedFactory.DoNotCare);
+        typeof(DomainObjectBase).GetField("id", Instance)!.SetValue(saved, 91u);
+        typeof(DomainObjectBase).GetField("name", Instance)!.SetValue(saved, "Incandescent");
+        // The load boost screen's percentage, kept to two decimals.
+        typeof(LoadTypeValues).GetField("boostPercentage", Instance)!.SetValue(saved, 12.75);
+
+        var row = new List<IMockDBTableField>();
+        saved.WriteProperties(RecordingWriter.Into(row));
+        row.Add(new MockDBTableField("LoadTypeValuesId", 91u));
+        using var reader = new MockBelridorDataReader([new MockDBTableRow(row)]);
+        reader.Read();
+        var reloaded = (LoadTypeValues)Activator.CreateInstance(typeof(LoadTypeValues), true)!;
+        typeof(LoadTypeValues).GetMethod("InitializeFromDatabase", Instance)!.Invoke(reloaded, [reader]);
+
+        Assert.Equal(12.75, reloaded.BoostPercentage);
+    }
+
     /// <summary>The writer's calls as the row a database would hold.</summary>
     public class RecordingWriter : DispatchProxy
     {
