@@ -28,8 +28,8 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (commandSystemType != value)
                 {
-                    MarkParentDirtyAndRaisePropertyChange();
                     commandSystemType = value;
+                    MarkParentDirtyAndRaisePropertyChange();
                 }
             }
         }
@@ -44,8 +44,8 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (status != value)
                 {
-                    MarkParentDirtyAndRaisePropertyChange();
                     status = value;
+                    MarkParentDirtyAndRaisePropertyChange();
                 }
             }
         }
@@ -59,8 +59,8 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (direction != value)
                 {
-                    MarkParentDirtyAndRaisePropertyChange();
                     direction = value;
+                    MarkParentDirtyAndRaisePropertyChange();
                 }
             }
         }
