@@ -697,9 +697,8 @@ namespace Belridor.Gulliver.DomainObjects
                     break;
                 case "DefaultInitialState":
                     oldValue = DefaultInitialState;
-                    // Sets the field directly, so this branch raises no property-change
-                    // notification.
                     this.defaultInitialState = (TimeclockEnableStateEnum)propertyValue;
+                    RaisePropertyChangeAndMarkDirty("DefaultInitialState");
                     break;
                 default:
                     // Properties this class does not handle, such as Name, fall through to the

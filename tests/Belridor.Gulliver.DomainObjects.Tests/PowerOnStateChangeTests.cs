@@ -19,4 +19,18 @@ public class PowerOnStateChangeTests
         Assert.Null(emitterProperties.PowerOnLevel);
         Assert.True(emitterProperties.IsDirty);
     }
+
+    [Fact]
+    public void ATimeClocksNewDefaultInitialStateIsMarkedForSaving()
+    {
+        var timeClock = (TimeClock)Activator.CreateInstance(typeof(TimeClock), nonPublic: true)!;
+        timeClock.SuppressEvent = true;
+        // As after a load: the clock starts clean.
+        timeClock.MarkOld();
+
+        timeClock.SetPropertyInternal(nameof(TimeClock.DefaultInitialState), TimeclockEnableStateEnum.Disabled);
+
+        Assert.Equal(TimeclockEnableStateEnum.Disabled, timeClock.DefaultInitialState);
+        Assert.True(timeClock.IsDirty);
+    }
 }
