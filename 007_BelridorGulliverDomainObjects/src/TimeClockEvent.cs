@@ -1585,7 +1585,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // Walks each conditional state's own programming model through this same method,
                 // with the same master and list.
                 case ObjectType.SimpleConditionalProgrammingModel:
-                    foreach (var conditionalState in (this.ProgrammingModel as SimpleConditionalProgrammingModel).GetChildConditionalStates())
+                    foreach (var conditionalState in (programmingModel as SimpleConditionalProgrammingModel).GetChildConditionalStates())
                     {
                         CompileProcessorsToTransferTo(conditionalState.ProgrammingModel, ref masterProcessorId, processorToTransferToIds);
                     }
