@@ -696,7 +696,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         /// <summary>
         /// Change path: the old area's handler is removed first, so the old area can no longer
-        /// delete this screen. A null new area only removes that handler.
+        /// delete this screen. A null new area clears the link without a new handler.
         /// </summary>
         private void SetAssociatedArea(Area newAreaAssignedTo)
         {
@@ -706,14 +706,14 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     LazyLoadAreaAssignedTo.PropertyChanged -= AreaAssignedTo_PropertyChanged;
                 }
+                LazyLoadAreaAssignedTo = newAreaAssignedTo;
                 if (newAreaAssignedTo != null)
                 {
-                    LazyLoadAreaAssignedTo = newAreaAssignedTo;
                     LazyLoadAreaAssignedTo.PropertyChanged += AreaAssignedTo_PropertyChanged;
-                    // Raised only for a real change to a non-null area, so the next save writes
-                    // the new AreaAssignedToID.
-                    RaisePropertyChangeAndMarkDirty("AreaAssignedTo");
                 }
+                // Raised for every real change, null included, so the next save writes the new
+                // AreaAssignedToID.
+                RaisePropertyChangeAndMarkDirty("AreaAssignedTo");
             }
         }
 
