@@ -112,10 +112,11 @@ namespace Belridor.Gulliver.DomainObjects.PartitionToolDomainObjects
             base.InitializeFromDatabase(reader);
 
             // Events are suppressed while the area association is restored and switched back on
-            // afterwards. A fetched area that is already deleted is still stored but is not given
+            // afterwards. The ID column is null for a shape saved without an area, which then loads
+            // with no area. A fetched area that is already deleted is still stored but is not given
             // this shape. MarkOld comes last, after every change made during loading.
             this.SuppressEvent = true;
-            this.associatedArea = Area.Fetch(reader.GetNotNullUInt32("AssociatedDomainObjectID"));
+            this.associatedArea = reader.GetUInt32("AssociatedDomainObjectID") is uint areaId ? Area.Fetch(areaId) : null;
             if (this.associatedArea != null && !this.associatedArea.IsDeleted)
             {
                 this.associatedArea.AssignItemInternal(this);
