@@ -4,8 +4,8 @@
  * name and URL, a save flag and an operation type. Every property setter compares against the
  * current value and, on a change, marks the current Project dirty through Project.Fetch, so edits
  * to these details count as project changes. Write inserts the row, Fetch reads the first row back
- * through the six-value constructor and then its operation type, and Delete removes it. Each of the three logs a database
- * failure and throws a BelridorException with a fixed message.
+ * through the six-value constructor and then its operation type, and Delete removes it. Each of
+ * the three logs a database failure and throws a BelridorException with a fixed message.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
