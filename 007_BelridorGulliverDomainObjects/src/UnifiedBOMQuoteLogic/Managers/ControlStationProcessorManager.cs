@@ -41,7 +41,7 @@ public class ControlStationProcessorManager : IDomainObjectProcessorManager
     {
         // A null context skips the category filter, so everything counts as selected.
         if (processingContext is not null &&
-            !processingContext.IsCategoryIncluded(ReportControlCategoryTypeOptions.Accessories))
+            !processingContext.IsCategoryIncluded(DetermineCategory(controlStation)))
             return false;
         // Without a context, legacy devices are treated as hidden.
         var displayHWILegacyDevices = processingContext?.DisplayHWILegacyDevices ?? false;
