@@ -506,14 +506,16 @@ public class MyProjectsControlStationDeviceImport : MyProjectsBaseImport
         }
         catch (BusinessRuleException e)
         {
-            // For these business-rule codes the device cannot join this station, so it is retried
-            // through the overload that creates a separate station. Any other code is logged and
-            // leaves the result unchanged.
-            if (e.BusinessRulesErrorCodeEnum.Equals(BusinessRulesErrorCodeEnum.CannotFindComponentsOfEntireRequest)  //78
+            // For these business-rule codes the device cannot join a station that already holds
+            // devices, so it is retried through the overload that creates a separate station. On a
+            // station with no devices, as that overload makes, and for any other code, the error
+            // is logged and leaves the result unchanged.
+            if (controlStation.ObservableControlStationDevices.Count > 0
+                && (e.BusinessRulesErrorCodeEnum.Equals(BusinessRulesErrorCodeEnum.CannotFindComponentsOfEntireRequest)  //78
                 || e.BusinessRulesErrorCodeEnum.Equals(BusinessRulesErrorCodeEnum.CannotFindComponentsOfGangRequest) //77
                 || e.BusinessRulesErrorCodeEnum.Equals(BusinessRulesErrorCodeEnum.NoContactClosureBoxItemFound)    //12
                 || e.BusinessRulesErrorCodeEnum.Equals(BusinessRulesErrorCodeEnum.MissingInterfaceBoxSystemModelInfo) //86
-                || e.BusinessRulesErrorCodeEnum.Equals(BusinessRulesErrorCodeEnum.NotFoundControlStationModelImpactType))
+                || e.BusinessRulesErrorCodeEnum.Equals(BusinessRulesErrorCodeEnum.NotFoundControlStationModelImpactType)))
             {
                 //if we get these error codes then Device can never be gang-added. So add it as separate device.
                 Log.LogInformation("{DeviceName} (model # {ModelNumber}) could not be ganged because of {ErrorCode}. Will be added as a separate device.", itemDto.Name, modelInfo.BelridorModelNumberBase, e.BusinessRulesErrorCodeEnum);
