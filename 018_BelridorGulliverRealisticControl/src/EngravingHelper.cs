@@ -2,7 +2,7 @@
  * Keeps on-screen engraving text boxes in step with EngravingData. Typed, pasted or changed text
  * is normalized and written to the Text or Text2 slot. When the model's setter rejects it with a
  * PreValidationException of code ValidationRuleFailedDefault, characters are dropped and the write is retried until a
- * value is accepted. Caret moves are queued on the dispatcher at Render priority so they land
+ * value is accepted or no text is left. Caret moves are queued on the dispatcher at Render priority so they land
  * after the TextBox finishes its own update. Paste is allowed only if the would-be text, measured
  * in inches with System.Drawing, fits the slot's WidthLeftRightJustified. Other helpers select the
  * engraving slot or text box of the list box's selected device, record the active slot tag on the
@@ -82,7 +82,8 @@ namespace Belridor.Gulliver.RealisticControls
                         var flag = false;
                         // Caret at the end means the edit was at the tail. The setter is retried,
                         // cutting one trailing character after each ValidationRuleFailedDefault rejection, until a
-                        // value is accepted. Example: "ABCDE" with caret 5 where only four
+                        // value is accepted; a rejection of another code, or of empty text, ends the
+                        // loop and the model keeps its previous value. Example: "ABCDE" with caret 5 where only four
                         // characters fit is rejected once, then "ABCD" is stored and the caret
                         // goes to 4.
                         while (!flag)
@@ -101,10 +102,12 @@ namespace Belridor.Gulliver.RealisticControls
                             }
                             catch (PreValidationException wpfExc)
                             {
-                                if (wpfExc.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ValidationRuleFailedDefault)
+                                if (wpfExc.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ValidationRuleFailedDefault && text.Length > 0)
                                 {
                                     text = text.Substring(0, text.Length - 1);
                                 }
+                                else
+                                    flag = true;
                             }
                         }
                         SetCaretIndex(engravingTextBox, text.Length);

@@ -215,7 +215,8 @@ namespace Belridor.Gulliver.RealisticControls
                     bool isChanged = false;
 
                     // Each rejection (ValidationRuleFailedDefault) drops the last character and tries again. For
-                    // example, "ABCDE" is rejected, "ABCD" is accepted, and the caret is set to 4.
+                    // example, "ABCDE" is rejected, "ABCD" is accepted, and the caret is set to 4. A
+                    // rejection of another code, or of empty text, ends the loop; the model keeps its value.
                     while (!isChanged)
                     {
                         try
@@ -225,9 +226,13 @@ namespace Belridor.Gulliver.RealisticControls
                         }
                         catch (PreValidationException ex)
                         {
-                            if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ValidationRuleFailedDefault)
+                            if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ValidationRuleFailedDefault && textString.Length > 0)
                             {
                                 textString = textString.Substring(0, textString.Length - 1);
+                            }
+                            else
+                            {
+                                isChanged = true;
                             }
                         }
                     }
