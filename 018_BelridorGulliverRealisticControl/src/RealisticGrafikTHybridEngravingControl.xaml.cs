@@ -186,9 +186,9 @@ namespace Belridor.Gulliver.RealisticControls
                         }
                         catch (PreValidationException ex)
                         {
-                            // Empty text ends the loop even if the model refused it; the model
-                            // then keeps its previous value.
-                            if (string.IsNullOrEmpty(textString))
+                            // Empty text, or a rejection of another code, ends the loop even
+                            // though the model refused it; the model then keeps its previous value.
+                            if (string.IsNullOrEmpty(textString) || ex.BusinessRulesErrorCodeEnum != BusinessRulesErrorCodeEnum.ValidationRuleFailedDefault)
                             {
                                 isChanged = true;
                             }
@@ -278,7 +278,7 @@ namespace Belridor.Gulliver.RealisticControls
                         }
                         catch (PreValidationException ex)
                         {
-                            if (string.IsNullOrEmpty(textString))
+                            if (string.IsNullOrEmpty(textString) || ex.BusinessRulesErrorCodeEnum != BusinessRulesErrorCodeEnum.ValidationRuleFailedDefault)
                             {
                                 isChanged = true;
                             }
