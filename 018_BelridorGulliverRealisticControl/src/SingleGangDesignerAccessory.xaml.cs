@@ -273,7 +273,7 @@ public partial class SingleGangDesignerAccessory : RealisticControlBase
 
     /// <summary>
     /// Reacts only to changes of the Finish property and ignores every other notification. Each
-    /// finish puts its overlay image in FinishContentPresenter. Matte clears the overlay, so only
+    /// finish puts its overlay image in FinishContentPresenter. Gloss clears the overlay, so only
     /// the plain colored rectangles show. The "as Image" cast gives null content instead of
     /// throwing when a resource is not an Image, but FindResource still throws on a missing key. A
     /// finish with no case leaves the previous overlay in place.
@@ -283,10 +283,10 @@ public partial class SingleGangDesignerAccessory : RealisticControlBase
         if (e.PropertyName == nameof(Finish))
             switch (Finish)
             {
-                case InfoObjects.ModelInfo.ColorFinish.Gloss:
+                case InfoObjects.ModelInfo.ColorFinish.Matte:
                     FinishContentPresenter.Content = FindResource("1-Designer-MatteFinishImage") as Image;
                     break;
-                case InfoObjects.ModelInfo.ColorFinish.Matte:
+                case InfoObjects.ModelInfo.ColorFinish.Gloss:
                     FinishContentPresenter.Content = null;
                     break;
                 case InfoObjects.ModelInfo.ColorFinish.Stone:
