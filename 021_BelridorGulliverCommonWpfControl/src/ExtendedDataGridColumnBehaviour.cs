@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             return (ExtendedDataGrid)element.GetValue(ExtendedDataGridOwnerProperty);
         }
 
-        public static void SetExtendedDataGridOwner(DependencyObject element, bool value)
+        public static void SetExtendedDataGridOwner(DependencyObject element, ExtendedDataGrid value)
         {
             element.SetValue(ExtendedDataGridOwnerProperty, value);
         }
