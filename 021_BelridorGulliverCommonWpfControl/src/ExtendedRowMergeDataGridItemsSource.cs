@@ -511,7 +511,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                     // result.
                     if (columnFilteredCollection != null && columnFilteredCollection.Any())
                     {
-                        filteredCollection = columnFilteredCollection;
+                        filteredCollection = columnFilteredCollection.ToList();
                         selectedCollection.Clear();
                         selectedCollection.AddRange(filteredCollection);
                     }
