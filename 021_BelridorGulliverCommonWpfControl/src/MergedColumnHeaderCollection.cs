@@ -1,7 +1,7 @@
 /*
  * Builds MergedColumnHeader items from a grid's column collection, putting adjacent columns with
  * the same group name under one header. It exposes them for enumeration and raises a change
- * notification each time a column is placed. The constructor walks the existing columns in order,
+ * notification each time a new header is placed. The constructor walks the existing columns in order,
  * then listens for later additions. Dispose stops that listening. With a null column collection,
  * no headers are built and nothing is subscribed.
  */
@@ -64,7 +64,8 @@ namespace Belridor.Gulliver.CommonWpfControls
 
             MergedColumnHeader mergedColumnHeader = internalHeaderCollection.LastOrDefault();
 
-            if (mergedColumnHeader == null || mergedColumnHeader.MergedHeader != columnGroupName)
+            bool isNewHeader = mergedColumnHeader == null || mergedColumnHeader.MergedHeader != columnGroupName;
+            if (isNewHeader)
             {
                 mergedColumnHeader = new MergedColumnHeader();
                 mergedColumnHeader.MergedHeader = columnGroupName;
@@ -73,9 +74,10 @@ namespace Belridor.Gulliver.CommonWpfControls
 
             mergedColumnHeader.AddColumn(dgColumn);
 
-            // Raised for every column, including one that joined an existing header, so listeners
-            // may see the same header reported more than once.
-            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, mergedColumnHeader));
+            // Raised only for a new header; a column that joined an existing header is not
+            // reported again.
+            if (isNewHeader)
+                OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, mergedColumnHeader));
         }
 
         #region IEnumerable Members
