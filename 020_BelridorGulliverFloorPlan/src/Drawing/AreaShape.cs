@@ -198,6 +198,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             this.isOriginCalculationRequired = isOriginCalculationRequired;
             this.textForegroundColor = textForegroundColor;
             this.textBackgroungBrush = new SolidColorBrush(textBackgroungColor);
+            // The label data is set up before the text, because InitializeTextShape reads it when
+            // the inner shape already has a parent item.
+            this.areaShapeData = new AreaShapeData();
+            this.areaShapeData.SetParentGraphicalItem(shape.ParentGraphicalItem);
             // Builds the name pill and badges from the initial text; nothing is built for a null
             // or empty text.
             this.InitializeTextShape(text);
@@ -206,7 +210,6 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             // From here on, property changes raised by the inner shape reach
             // AreaShape_PropertyChanged, which drives almost all label and colour updates.
             this.HookShapePropertyChange();
-            this.areaShapeData = new AreaShapeData();
         }
 
         /// <summary>
