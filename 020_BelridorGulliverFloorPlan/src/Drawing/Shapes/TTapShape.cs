@@ -189,8 +189,12 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                     if (ParentConnectionShape.IsSelected)
                     {
                         base.IsSelected = true;
-                        this.ConnectedShape.IsSelected = true;
-                        this.UpdateSelectionConnectedShapeInParentCanvas(this.ConnectedShape, isRemoveShape: false);
+                        // A tap with no device, such as the stand-alone tap, selects only itself.
+                        if (this.ConnectedShape != null)
+                        {
+                            this.ConnectedShape.IsSelected = true;
+                            this.UpdateSelectionConnectedShapeInParentCanvas(this.ConnectedShape, isRemoveShape: false);
+                        }
                     }
                     else
                     {
@@ -198,8 +202,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                         // taken out of the canvas's selected list here; the list is only added to
                         // on select.
                         base.IsSelected = value;
-                        this.ConnectedShape.IsSelected = value;
-                        if (value)
+                        if (this.ConnectedShape != null)
+                        {
+                            this.ConnectedShape.IsSelected = value;
+                        }
+                        if (value && this.ConnectedShape != null)
                         {
                             this.UpdateSelectionConnectedShapeInParentCanvas(this.ConnectedShape, isRemoveShape: false);
                         }
