@@ -720,7 +720,8 @@ namespace Belridor.Gulliver.FloorPlan
                                         && connectableOwner.IsFirstRepeaterOnCCALink(link))
                                     {
                                         // The first repeater's shape is kept aside because
-                                        // ownerShape is reused inside the loop below.
+                                        // ownerShape is reused inside the loop below, and is put
+                                        // back after it for the connections that follow.
                                         IShape pointAOwnerShape = ownerShape;
                                         // Clear removes the pair added above, so only the repeater
                                         // pairs are sent in the next AddConnections call.
@@ -742,6 +743,7 @@ namespace Belridor.Gulliver.FloorPlan
                                             }
                                         }
                                         canvas.AddConnections(pointAOwnerShape, shapeConnectionList);
+                                        ownerShape = pointAOwnerShape;
                                     }
                                 }
                             }
