@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
         private NaturalShowStep underlyingDomainObject;
         /// <summary>
         /// Keeps the offset's sign, while TimeOffset below holds only its magnitude. Both start
-        /// from the same stored offset.
+        /// from the stored offset, negative here when the stored time is before its event.
         /// </summary>
         public TweakedProperty SignedTimeOffset { get; private set; }
         public TweakedProperty TimeOffset { get; private set; }
@@ -54,6 +54,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             : base(objectId, objectType, parentId, parentObjectType)
         {
             object timeOffset = null;
+            object signedTimeOffset = null;
             object astroEvent = null;
             object timeSettings = null;
             object stepNumber = null;
@@ -62,6 +63,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             {
                 NaturalShowStep underlyingNaturalShowStep = GetUnderlyingDomainObject() as NaturalShowStep;
                 timeOffset = underlyingNaturalShowStep.TimeOffset;
+                signedTimeOffset = underlyingNaturalShowStep.TimeSettings.IsBeforeEvent() ? -underlyingNaturalShowStep.TimeOffset : underlyingNaturalShowStep.TimeOffset;
                 timeSettings = underlyingNaturalShowStep.TimeSettings;
                 // The event type is read out of the stored time settings rather than from a
                 // separate step property.
@@ -71,7 +73,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             TimeOffset = new TweakedProperty(TweakType, timeOffset, timeOffset);
             AstronomicEventType = new TweakedProperty(TweakType, astroEvent, astroEvent);
             TimeSettings = new TweakedProperty(TweakType, timeSettings, timeSettings);
-            SignedTimeOffset = new TweakedProperty(TweakType, timeOffset, timeOffset);
+            SignedTimeOffset = new TweakedProperty(TweakType, signedTimeOffset, signedTimeOffset);
             StepNumber = new TweakedProperty(TweakType, stepNumber, stepNumber);
         }
 

@@ -1,10 +1,15 @@
+using Belridor.Gulliver.DatabaseMockingFramework;
+using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 using Xunit;
 
 namespace Belridor.Gulliver.ProjectSyncManager.Tests
 {
-    // How a mock object compares the processor's value with the design's, and refuses a catalogue id the catalogue
-    // lacks (the LED controller's and button group's model-info checks).
+    // How a mock object compares the processor's value with the design's, refuses a catalogue id the catalogue
+    // lacks (the LED controller's and button group's model-info checks), and rebuilds a show step's time.
     [Collection("Sync")]
     public class MockObjectTests
     {
@@ -31,6 +36,25 @@ namespace Belridor.Gulliver.ProjectSyncManager.Tests
             Assert.False(new ModelInfoObjectsTweakedProperty<ButtonInfo>(catalogue, TweakType.None, 4u, null).IsTweakedPropertyValid());
             // An unchanged id is not looked up.
             Assert.True(new ModelInfoObjectsTweakedProperty<ButtonInfo>(catalogue, TweakType.None, 13u, 13u).IsTweakedPropertyValid());
+        }
+
+        [Fact]
+        public void AStepWhoseEventTypeAloneIsSyncedKeepsItsSideOfTheEvent()
+        {
+            // A show's first step, stored as 30 minutes before sunrise, loaded as the project loader loads it.
+            NaturalShowStep.LoadAllObjectsFromDB(new MockBelridorDataReader([new MockDBTableRow(new[]
+            {
+                new MockDBTableField("NaturalShowStepID", 71u), new MockDBTableField("WhereUsedId", 0u), new MockDBTableField("Name", "Step 1"),
+                new MockDBTableField("ParentNaturalShowID", 70u), new MockDBTableField("StepNumber", (byte)BasicNaturalShowStepNumber.RampUpStartStepNumber),
+                new MockDBTableField("TimeOffset", (short)30), new MockDBTableField("TimeSettings", BelridorTime.BeforeSunrise.Id),
+            })]));
+            var step = new NaturalShowStepMockObject(71, ObjectType.NaturalShowStep, 70, ObjectType.NaturalShow);
+
+            step.MergeValueTweak(new SyncedObject(71, ConfigurationPropertyNumberEnum.AstronomicEventType, AstronomicEventType.Sunrise, AstronomicEventType.Sunrise, ObjectType.NaturalShowStep));
+            step.ValidateState();
+
+            Assert.Same(BelridorTime.BeforeSunrise, step.TimeSettings.NewValue);
+            Assert.True(step.IsValid);
         }
     }
 }
