@@ -614,8 +614,9 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 case ConfigurationPropertyNumberEnum.Level:
                     // The level property goes to the first parameter type that holds a level,
                     // scene number or enum level value, so whichever of these the command type
-                    // lists first receives it. First throws when the list has none of them.
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType =>
+                    // lists first receives it. When the list has none of them, FirstOrDefault
+                    // gives Unknown, which no command type lists, so the index is -1.
+                    parameterType = parameterTypesForCommandType.FirstOrDefault(assignmentCommandParameterType =>
                     {
                         switch (assignmentCommandParameterType)
                         {
@@ -635,39 +636,39 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 case ConfigurationPropertyNumberEnum.Fade:
                     // Fade in maps to the RaiseRateWithFlash position; fade out, below, maps to
                     // LowerRateWithFlash.
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.RaiseRateWithFlash);
+                    parameterType = parameterTypesForCommandType.FirstOrDefault(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.RaiseRateWithFlash);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
                 case ConfigurationPropertyNumberEnum.SwitchOffOrFadeOut:
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.LowerRateWithFlash);
+                    parameterType = parameterTypesForCommandType.FirstOrDefault(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.LowerRateWithFlash);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
                 case ConfigurationPropertyNumberEnum.CCTColor:
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.CCT);
+                    parameterType = parameterTypesForCommandType.FirstOrDefault(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.CCT);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
                 case ConfigurationPropertyNumberEnum.CIE1931X:
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.CIE1931X);
+                    parameterType = parameterTypesForCommandType.FirstOrDefault(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.CIE1931X);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
                 case ConfigurationPropertyNumberEnum.CIE1931Y:
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.CIE1931Y);
+                    parameterType = parameterTypesForCommandType.FirstOrDefault(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.CIE1931Y);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
                 case ConfigurationPropertyNumberEnum.Vibrancy:
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.Vibrancy);
+                    parameterType = parameterTypesForCommandType.FirstOrDefault(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.Vibrancy);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
                 case ConfigurationPropertyNumberEnum.ColorSwatchTemplateID:
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.ColorSwatchTemplateID);
+                    parameterType = parameterTypesForCommandType.FirstOrDefault(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.ColorSwatchTemplateID);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
                 case ConfigurationPropertyNumberEnum.WarmDimCurveID:
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.WarmDimCurveId);
+                    parameterType = parameterTypesForCommandType.FirstOrDefault(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.WarmDimCurveId);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
                 case ConfigurationPropertyNumberEnum.GUIAutoVibrancy:
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.AutoVibrancy);
+                    parameterType = parameterTypesForCommandType.FirstOrDefault(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.AutoVibrancy);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
             }
