@@ -586,10 +586,10 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     buttonText = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.KPDSTR_FavoriteButton, (CultureInfo)null);
                     break;
                 case PhysicalButtonType.PICOseeTouchOff:
-                    buttonText = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.KPDSTR_PicoOnButton, (CultureInfo)null);
+                    buttonText = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.KPDSTR_PicoOffButton, (CultureInfo)null);
                     break;
                 case PhysicalButtonType.PICOseeTouchOn:
-                    buttonText = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.KPDSTR_PicoOffButton, (CultureInfo)null);
+                    buttonText = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.KPDSTR_PicoOnButton, (CultureInfo)null);
                     break;
                 default:
                     break;
