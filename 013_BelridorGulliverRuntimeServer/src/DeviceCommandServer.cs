@@ -735,9 +735,14 @@ namespace Belridor.Gulliver.RuntimeServer
             //Check if the communication manager is in Sync with the Database
             if (systemIds.Count != committedSystemIds.Count)
             {
-                // The code below reads systemIds[0], so getting past this check needs at least one
-                // system in the database.
                 return true;
+            }
+
+            // With no system on either side there is nothing more to compare; the code below reads
+            // systemIds[0].
+            if (systemIds.Count == 0)
+            {
+                return false;
             }
 
             //Check if the multicast address is same as system Id

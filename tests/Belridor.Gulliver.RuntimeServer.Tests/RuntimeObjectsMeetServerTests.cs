@@ -89,6 +89,22 @@ public class RuntimeObjectsMeetServerTests : IClassFixture<ConfiguredFolder>
     }
 
     [Fact]
+    public void APingOnALayoutWithoutSystemsFindsTheTopologyUnchanged()
+    {
+        ProcessorToSystemMap.InstanceWithoutLoad.SetNonDatabaseMode(new());
+        var server = (DeviceCommandServer)RuntimeHelpers.GetUninitializedObject(typeof(DeviceCommandServer));
+        typeof(DeviceCommandServer).GetMethod("ResetCommunicator", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(server, null);
+        using (server)
+        {
+            MessageResult ping = server.Execute(DataTransferCommand.CreatePingCommand(new ReadOnlyCollection<uint>(new uint[0])), default);
+
+            // the empty layout matches the empty topology, so there is no system to ping
+            Assert.False(ping.Failed);
+            Assert.Empty(DeviceCommandTests.SentBuffers());
+        }
+    }
+
+    [Fact]
     public void ADaliEmergencyStopForAnObjectThatIsNoLineOrLinkIsRefused()
     {
         Assert.Throws<BelridorInvalidArgumentException>(() => DataTransferCommand.CreateDaliEmergencyTestStopCommand(ObjectType.Zone, new List<uint> { 7 }));
