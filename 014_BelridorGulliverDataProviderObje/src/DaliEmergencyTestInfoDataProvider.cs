@@ -1,7 +1,7 @@
 /*
- * Emits one DaliEmergencyTestInfoData record for each processor object, so these emergency test
- * settings are written at processor level rather than per group or controller. DomainDataProvider
- * reads the same processor objects and builds its own record kind from them, so each processor
+ * Emits one DaliEmergencyTestInfoData record for each domain object, so these emergency test
+ * settings are written at domain level rather than per group or controller. DomainDataProvider
+ * reads the same domain objects and builds its own record kind from them, so each domain
  * yields one record from each provider. No filter override exists here, so the base write filter
  * alone decides.
  */
@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // Shared with DomainDataProvider; changing it here moves only these records to
                 // another object type.
-                return ObjectType.Processor;
+                return ObjectType.Domain;
             }
         }
 
@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// <returns></returns>
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
         {
-            // The processor object is passed uncast, leaving any type handling to the record
+            // The domain object is passed uncast, leaving any type handling to the record
             // constructor.
             return new List<IDataObject>() { new DaliEmergencyTestInfoData(domainObject) };
         }

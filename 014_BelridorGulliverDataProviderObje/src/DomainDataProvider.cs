@@ -1,6 +1,6 @@
 /*
- * Builds one DomainData record for each processor object. DaliEmergencyTestInfoDataProvider also
- * reads processor objects and builds its own record kind, so each processor yields one record from
+ * Builds one DomainData record for each domain object. DaliEmergencyTestInfoDataProvider also
+ * reads domain objects and builds its own record kind, so each domain yields one record from
  * each of the two providers.
  */
 using System.Collections.Generic;
@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // Shared with DaliEmergencyTestInfoDataProvider; changing it here moves only the
                 // domain records.
-                return ObjectType.Processor;
+                return ObjectType.Domain;
             }
         }
 
@@ -53,7 +53,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// <returns></returns>
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
         {
-            // No filter override, so every processor the base accepts is written, and the domain
+            // No filter override, so every domain the base accepts is written, and the domain
             // object is passed uncast.
             return new List<IDataObject> { new DomainData(domainObject) };
         }

@@ -21,5 +21,7 @@ public class ProviderSourceTypeTests
         Assert.Equal(ObjectType.TouchscreenButtonUserInterface, SourceType<ButtonTouchScreenUserInterfaceDataProvider>());
         Assert.Equal(ObjectType.NaturalLightOptimizer, SourceType<NloWeatherManagerDataProvider>());
         Assert.Equal(ObjectType.VenetianBlindSwitchLegController, SourceType<VenetianSwitchLegControllerDataProvider>());
+        Assert.Equal(ObjectType.Domain, SourceType<DomainDataProvider>());
+        Assert.Equal(ObjectType.Domain, SourceType<DaliEmergencyTestInfoDataProvider>());
     }
 }
