@@ -205,10 +205,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                         if (this.ConnectedShape != null)
                         {
                             this.ConnectedShape.IsSelected = value;
-                        }
-                        if (value && this.ConnectedShape != null)
-                        {
-                            this.UpdateSelectionConnectedShapeInParentCanvas(this.ConnectedShape, isRemoveShape: false);
+                            if (value)
+                            {
+                                this.UpdateSelectionConnectedShapeInParentCanvas(this.ConnectedShape, isRemoveShape: false);
+                            }
                         }
                     }
                 }
