@@ -14,6 +14,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders
     using Belridor.Gulliver.CoreInfrastructure.Logging;
     using Belridor.Gulliver.DBDataProviders;
     using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
+    using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
     using Belridor.PCDesigner.DatabaseAccessServices;
 
     using Microsoft.Extensions.Logging;
@@ -65,14 +66,14 @@ namespace Belridor.Gulliver.SQLiteDataReaders
             // Delete has no case, so a deleted fixture sends only its parent.
             switch (databaseModificationsDBData.DatabaseUpdateAction)
             {
-                // A new fixture sends only load type and phase control, keyed by
-                // FixtureTableColumns values. Update keys the same two by FixtureObjectProperties
-                // instead.
+                // A new fixture sends only load type and phase control, keyed by their
+                // ConfigurationPropertyNumberEnum numbers, as the sync reads an insert's keys.
+                // Update keys the same two by FixtureObjectProperties instead.
                 case DatabaseUpdateActions.Insert:
                     // Load type and phase control go through Convert.ToInt32 in both cases, so the
                     // entry always receives them as Int32, whatever type FixtureDBData holds.
-                    databaseModificationsDBData.AddProperty((uint)FixtureTableColumns.GuiLoadType, Convert.ToInt32(fixtureDBData.LoadType));
-                    databaseModificationsDBData.AddProperty((uint)FixtureTableColumns.PhaseControl, Convert.ToInt32(fixtureDBData.PhaseControl));
+                    databaseModificationsDBData.AddProperty((uint)ConfigurationPropertyNumberEnum.LoadType, Convert.ToInt32(fixtureDBData.LoadType));
+                    databaseModificationsDBData.AddProperty((uint)ConfigurationPropertyNumberEnum.PhaseControl, Convert.ToInt32(fixtureDBData.PhaseControl));
                     break;
 
                 // Every tracked property is sent on each Update, whether or not it changed,

@@ -3,6 +3,7 @@ using Belridor.Gulliver.DBDataProviders;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
@@ -111,6 +112,26 @@ public class SQLiteDataReaderTests(ConfiguredFolder fixture) : IClassFixture<Con
         DatabaseModificationsDBData insert = DataFiles.Modification(file, 31, (int)ObjectType.Zone, (int)DatabaseUpdateActions.Insert);
         zones.PopulatePropertyData(insert);
         Assert.Equal(new Dictionary<uint, object> { [(uint)ObjectSQLiteColumns.Name] = "Foyer" }, insert.PropertyData);
+    }
+
+    [Fact]
+    public void FixtureReaderKeysAnInsertByTheLoadTypeAndPhaseControlPropertyNumbers()
+    {
+        const uint systemId = 15;
+        using var file = new SQLiteProcessorSystemDataFile(systemId);
+        File.Delete(file.FileName);
+        DataFiles.CreateTable(file, nameof(SQLiteTables.Fixture), Enum.GetNames<FixtureTableColumns>());
+        DataFiles.Write(file, nameof(SQLiteTables.Fixture), new Dictionary<string, object>
+        {
+            ["ObjectID"] = 91L, ["ParentID"] = 31L, ["ParentType"] = (long)ObjectType.Zone, ["ExtendedObjectID"] = "f91", ["GuiLoadType"] = 4L, ["PhaseControl"] = 2L,
+            ["HardStart"] = 0L, ["SoftStart"] = 0L, ["VoltageCompensationDisabled"] = 0L, ["LowEnd"] = 1L, ["HighEnd"] = 100L,
+            ["MinCoolSetpointQ87DegF"] = 0L, ["MaxCoolSetpointQ87DegF"] = 0L, ["MinHeatSetpointQ87DegF"] = 0L, ["MaxHeatSetpointQ87DegF"] = 0L,
+        });
+
+        using var fixtures = new FixtureSQLiteDataReader(systemId);
+        DatabaseModificationsDBData insert = DataFiles.Modification(file, 91, (int)ObjectType.Fixture, (int)DatabaseUpdateActions.Insert);
+        fixtures.PopulatePropertyData(insert);
+        Assert.Equal(new Dictionary<uint, object> { [(uint)ConfigurationPropertyNumberEnum.LoadType] = 4, [(uint)ConfigurationPropertyNumberEnum.PhaseControl] = 2 }, insert.PropertyData);
     }
 
     [Fact]
