@@ -42,16 +42,13 @@ namespace Belridor.Gulliver.CommonWpfControls
         {
             base.OnUnchecked(e);
 
-            // With CanUserUnCheck false, IsCheckedExt is not reset here and can stay true after
-            // another member of the group is checked.
-            if (CanUserUnCheck)
+            // Whatever CanUserUnCheck is, IsCheckedExt is reset here, so it does not stay true
+            // after another member of the group is checked.
+            // Only a true value is reset, so a null IsCheckedExt stays null when the base
+            // control clears IsChecked.
+            if (this.IsCheckedExt == true)
             {
-                // Only a true value is reset, so a null IsCheckedExt stays null when the base
-                // control clears IsChecked.
-                if (this.IsCheckedExt == true)
-                {
-                    this.IsCheckedExt = false;
-                }
+                this.IsCheckedExt = false;
             }
         }
 
