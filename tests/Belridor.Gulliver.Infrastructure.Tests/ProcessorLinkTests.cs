@@ -1,8 +1,10 @@
 using System.Net;
+using System.Net.Sockets;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Message;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Network;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -77,6 +79,36 @@ public class ProcessorLinkTests : IClassFixture<ServiceFolder>
         {
             CommunicationManager.Instance.Dispose();
             CommunicationManager.DeInitialize();
+            FeatureFlagServiceFactory.DisposeService();
+        }
+    }
+
+    [Fact]
+    public void AReceiverWhoseProcessorClosesTheLinkReportsTheDisconnection()
+    {
+        const ushort systemId = 5;
+        using var processor = new TcpListener(IPAddress.Loopback, 0);
+        processor.Start();
+        int port = ((IPEndPoint)processor.LocalEndpoint).Port;
+        ProcessorToSystemMap.InstanceWithoutLoad.SetNonDatabaseMode(new() { [systemId] = new SystemDefVO(IPAddress.Any, IPAddress.Loopback, port, true) });
+        FeatureFlagServiceConfiguration.Instance.CurrentServiceType = FeatureFlagServiceType.MockService;
+        var flags = (MockFeatureFlagService)FeatureFlagServiceFactory.GetService();
+        flags.Setup("test-env");
+        flags.SetFeatureFlagStatus(FeatureFlagType.EnableSecureIPL, false);
+        var receiver = (TcpReceiver)TCPClientManager.Instance.GetTCPReceiver(new IPEndPoint(IPAddress.Loopback, port), systemId);
+        var disconnected = new TaskCompletionSource();
+        receiver.DisconnectionEvent += (sender, e) => disconnected.TrySetResult();
+        try
+        {
+            receiver.Start();
+            // The processor closes the link as soon as it has taken it, so the receiver's read ends with no bytes.
+            processor.AcceptTcpClient().Dispose();
+
+            Assert.True(disconnected.Task.Wait(TimeSpan.FromSeconds(10)));
+        }
+        finally
+        {
+            TCPClientManager.Instance.Reset();
             FeatureFlagServiceFactory.DisposeService();
         }
     }

@@ -357,6 +357,12 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
                         // across several reads is joined up in the buffer.
                         int bytesRead = await iplClient.GetStream().ReadAsync(receiveBuffer, endByteIndex, receiveBuffer.Length - endByteIndex, cancelToken.Token).ConfigureAwait(false);
 
+                        // A read of zero bytes means the remote system closed the connection.
+                        if (bytesRead == 0)
+                        {
+                            throw new DisconnectionException(I18NStrings.TCPClientNotConnected);
+                        }
+
                         if (!cancelToken.IsCancellationRequested && !disposed)
                         {
                             // Marks parsing and dispatch as in progress so that Dispose waits for
