@@ -148,6 +148,25 @@ public class DomainModelTests : IClassFixture<ConfiguredFolder>
     }
 
     [Fact]
+    public void AParentsChildrenAreReadFromAFullyLoadedCacheEachTimeTheyAreAskedFor()
+    {
+        ICache cache = Cache.GetCache();
+        var stage = new Area(6901, 6900);
+        var foyer = new Area(6902, 6900);
+        cache.Add(stage);
+        cache.Add(foyer);
+        cache.SetAllObjectsLoaded(ObjectType.Area, true);
+
+        for (int read = 0; read < 2; read++)
+        {
+            CacheGetAllChildrenResult children = cache.GetAllChildren(6900, ObjectType.Area);
+            Assert.Equal(ObjectTypeLoadStatus.AllObjectsLoaded, children.ChildrenCacheStatus);
+            Assert.Equal(new uint[] { 6901, 6902 }, children.ChildIdCollection.Order());
+        }
+        cache.SetAllObjectsLoaded(ObjectType.Area, false);
+    }
+
+    [Fact]
     public void AShadeLevelWrittenForTheProcessorIsReadBackAndATruncatedOneIsRefused()
     {
         // RuntimePropertyConverter hands FutureShadeLevel to ShadeLevel both ways; the converter

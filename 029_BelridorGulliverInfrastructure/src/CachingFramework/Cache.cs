@@ -115,13 +115,9 @@ namespace Belridor.Gulliver.Infrastructure.CachingFramework
                 if (this.parentToChildrenMap.ContainsKey(parentID) && this.parentToChildrenMap[parentID].ContainsKey(objectType))
                 {
                     var returnChildren = new List<uint>(this.parentToChildrenMap[parentID][objectType]);
-                    // The stored list is emptied once it has been copied. A second call for the
-                    // same parent and type then finds an empty list and gets AllObjectsNotLoaded,
-                    // until Add registers the children again.
-                    this.parentToChildrenMap[parentID][objectType].Clear();
 
-                    // An empty list that is still present, as an earlier call leaves it, is
-                    // reported as not loaded rather than as having no children.
+                    // An empty list that is still present is reported as not loaded rather than
+                    // as having no children.
                     if (returnChildren.Count == 0)
                     {
                         return new CacheGetAllChildrenResult(null, ObjectTypeLoadStatus.AllObjectsNotLoaded);
@@ -150,8 +146,6 @@ namespace Belridor.Gulliver.Infrastructure.CachingFramework
             // For each objectType calculate all the children
             foreach (var objectType in objectTypes)
             {
-                // Each call also empties that type's stored list. Types handled before a
-                // not-loaded type are therefore already consumed when this method gives up.
                 var childrenResult = this.GetAllChildren(parentId, objectType);
                 var tempChildIdCollection = childrenResult.ChildIdCollection;
                 // One type that is not loaded makes the whole answer not loaded. Example: with
@@ -256,8 +250,7 @@ namespace Belridor.Gulliver.Infrastructure.CachingFramework
                 }
             }
 
-            // Runs for new and existing objects alike, which refills a parent's child list that
-            // GetAllChildren has emptied.
+            // Runs for new and existing objects alike.
             this.AddToParentChildMap(obj);
         }
 
