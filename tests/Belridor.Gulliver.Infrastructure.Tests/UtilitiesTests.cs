@@ -52,4 +52,11 @@ public class UtilitiesTests
         Assert.InRange(sunset, 20u * 60 + 5, 20u * 60 + 35);
         Assert.Equal((sunrise + 24 * 60 - 300) % (24 * 60), beforeSunrise);
     }
+
+    [Fact]
+    public void APercentIsScaledIntoAValueRangeThatItsOwnNumberLiesIn()
+    {
+        // 50 percent of the processor's 0 to 65279 range.
+        Assert.Equal(32639, Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.ConvertPercentToValue(65279, 0, 50, 0, 100));
+    }
 }

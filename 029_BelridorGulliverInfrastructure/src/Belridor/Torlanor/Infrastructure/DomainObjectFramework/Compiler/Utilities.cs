@@ -1386,10 +1386,10 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
             ushort maxValue, ushort minValue, ushort percent,
             ushort minPercent, ushort maxPercent)
         {
-            // An input that already lies within minValue..maxValue is returned unchanged before
-            // any scaling. Only inputs outside that range reach the clamps and the interpolation
-            // below.
-            if (percent >= minValue && percent <= maxValue)
+            // An input that lies within minValue..maxValue is returned unchanged when that range
+            // is also the percent range, as scaling would give the same number. Other inputs
+            // reach the clamps and the interpolation below.
+            if (percent >= minValue && percent <= maxValue && minValue == minPercent && maxValue == maxPercent)
             {
                 return percent;
             }
@@ -1402,8 +1402,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
             {
                 return maxValue;
             }
-            // Example: max 1000, min 200, and percent 50 on a 0–100 scale. 50 lies outside
-            // 200–1000, so the result is 200 + 50 × 800 / 100 = 600.
+            // Example: max 1000, min 200, and percent 50 on a 0–100 scale give
+            // 200 + 50 × 800 / 100 = 600.
             return Convert.ToUInt16(minValue + ((percent - minPercent) * (maxValue - minValue) / (maxPercent - minPercent)));
         }
 
