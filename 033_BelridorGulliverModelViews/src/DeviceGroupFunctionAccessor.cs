@@ -149,15 +149,15 @@ namespace Belridor.Gulliver.ModelViews
             {
                 var allButtonGroups = deviceModelView.ChildButtonGroupModelViewCollection.Where(buttongroup => buttongroup.ButtonGroup.LogicalButtonTypes == LogicalButtonTypes.Buttons).ToList();
                 // Worked example: ShadeGroupCount 2 and button-type groups [A, B, C, D] add A and
-                // B, then D as the last group. Having fewer groups than ShadeGroupCount, or none
-                // at all, throws ArgumentOutOfRangeException. When the count equals the number of
-                // groups, the last one is already listed and Contains skips it.
-                for (int i = 0; i < ((ControlStationModelView)Data).ShadeGroupCount; i++)
+                // B, then D as the last group. Having fewer groups than ShadeGroupCount adds them
+                // all, and none at all adds nothing. When the count equals the number of groups,
+                // the last one is already listed and Contains skips it.
+                for (int i = 0; i < ((ControlStationModelView)Data).ShadeGroupCount && i < allButtonGroups.Count; i++)
                 {
                     if (!AllButtonGroupCollection.Contains(allButtonGroups[i]))
                         AllButtonGroupCollection.Add(allButtonGroups[i]);
                 }
-                if(!AllButtonGroupCollection.Contains(allButtonGroups[allButtonGroups.Count - 1]))
+                if(allButtonGroups.Count > 0 && !AllButtonGroupCollection.Contains(allButtonGroups[allButtonGroups.Count - 1]))
                     AllButtonGroupCollection.Add(allButtonGroups[allButtonGroups.Count - 1]);
             }
             else
@@ -192,11 +192,11 @@ namespace Belridor.Gulliver.ModelViews
             else if (deviceModelView.DeviceFamilyType == DeviceFamily.ControlStationDevice)
             {
                 var allButtonGroups = deviceModelView.ChildButtonGroupModelViewCollection.Where(buttongroup => buttongroup.ButtonGroup.LogicalButtonTypes == LogicalButtonTypes.Buttons).ToList();
-                // The empty guard covers only the last-group lookup; the loop still indexes
-                // ShadeGroupCount entries, matching the add path.
+                // The loop stops at the last group when there are fewer than ShadeGroupCount,
+                // matching the add path.
                 if (allButtonGroups.Count > 0)
                 {
-                    for (int i = 0; i < ((ControlStationModelView)Data).ShadeGroupCount; i++)
+                    for (int i = 0; i < ((ControlStationModelView)Data).ShadeGroupCount && i < allButtonGroups.Count; i++)
                     {
                         AllButtonGroupCollection.Remove(allButtonGroups[i]);
                     }
