@@ -2,7 +2,7 @@
  * Wraps an AvailableOption domain object for the user interface and passes IsAuto and the optional
  * model info through to it. The model info getter returns a cached copy rather than reading the
  * domain object. That cache is filled at initialization and refreshed only when the domain object
- * reports a changed value. When such a change arrives and the parent device is a TelneriaELI, the
+ * reports a changed value. When the model info is set or cleared and the parent device is a TelneriaELI, the
  * owning area's count of link-assignable objects is moved up or down by one.
  */
 namespace Belridor.Gulliver.ModelViews
@@ -110,7 +110,9 @@ namespace Belridor.Gulliver.ModelViews
 
         private void UpdatePowerPanelLinkAssignableItemForLUTELI()
         {
-            if (this.AvailableOption.IsParentDeviceTelneriaELI)
+            // Only a change between null and a model info moves the count; replacing one model
+            // info with another leaves it as it is. The cache still holds the old value here.
+            if (this.AvailableOption.IsParentDeviceTelneriaELI && (this.availableOptionalModelInfo == null) != (this.AvailableOption.AvailableOptionalModelInfo == null))
             {
                 // Clearing the model info to null gives +1, and assigning one gives -1; setting
                 // and then clearing a value nets zero.
