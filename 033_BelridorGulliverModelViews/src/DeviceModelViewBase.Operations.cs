@@ -202,8 +202,7 @@ namespace Belridor.Gulliver.ModelViews
         public bool AllZoneControlUIsMatchProperty(ApplyToAllEnum property, int value)
         {
             // The result is true for an empty collection and for any property the switch does not
-            // handle. DelayedLongFadeToOff, for instance, is applied by ApplyToAllZoneControlUIs
-            // but always reports a match here.
+            // handle.
             switch (property)
             {
                 // Any zone control UI whose fade-on value differs from value makes the answer
@@ -252,6 +251,16 @@ namespace Belridor.Gulliver.ModelViews
                             {
                                 return false;
                             }
+                        }
+                    }
+                    break;
+                // The same check is made against the long fade-to-off prefade time.
+                case ApplyToAllEnum.DelayedLongFadeToOff:
+                    foreach (ZoneControlUIModelView item in ZoneControlUIModelViewCollection)
+                    {
+                        if (item.LongFadeToOffPrefadeTime != value)
+                        {
+                            return false;
                         }
                     }
                     break;

@@ -162,8 +162,7 @@ namespace Belridor.Gulliver.ModelViews
             var allDevices = GetApplyToAllDevices();
 
             // This pass can only switch a button on. When every device matches, the false written
-            // by the first switch stays. DelayedLongFadeToOff has no case here, so its state comes
-            // from the preference comparison alone.
+            // by the first switch stays.
             switch (applyToAll)
             {
                 case ApplyToAllEnum.FadeOnRate:
@@ -197,6 +196,13 @@ namespace Belridor.Gulliver.ModelViews
                         {
                             ApplyToAllEnabledDictionary[applyToAll] = true;
                         }
+                    }
+                    break;
+
+                case ApplyToAllEnum.DelayedLongFadeToOff:
+                    if (allDevices.Any(device => !device.AllZoneControlUIsMatchProperty(ApplyToAllEnum.DelayedLongFadeToOff, currentDelayedLongFadeToOffValue)))
+                    {
+                        ApplyToAllEnabledDictionary[applyToAll] = true;
                     }
                     break;
             }
