@@ -290,7 +290,7 @@ public class ShadeGroupModelView : AssignableObjectModelViewBase, IParentModelVi
 
     /// <summary>
     /// Gives the facade the first switch leg of each assigned zone. Zones without a leg are
-    /// skipped, and a null Facade assigns nothing.
+    /// skipped, a null Facade assigns nothing, and a null view takes each leg from its facade.
     /// </summary>
     private void AssignUnAssignFacadeToSwitchLeg(FacadeModelView facadeModelView)
     {
@@ -298,7 +298,11 @@ public class ShadeGroupModelView : AssignableObjectModelViewBase, IParentModelVi
         {
             ShadeSwitchLeg shadeSwitchLeg = shadeZone.GetAssignedShadeSwitchLegs().FirstOrDefault();
 
-            if (facadeModelView.Facade is not null && shadeSwitchLeg is not null)
+            if (facadeModelView is null)
+            {
+                shadeSwitchLeg?.FacadeAssignedTo?.UnassignShadeSwitchLeg(shadeSwitchLeg);
+            }
+            else if (facadeModelView.Facade is not null && shadeSwitchLeg is not null)
             {
                 facadeModelView.Facade.AssignShadeSwitchLeg(shadeSwitchLeg);
             }
