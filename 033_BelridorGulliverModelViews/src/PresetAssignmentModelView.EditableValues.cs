@@ -1135,10 +1135,11 @@ namespace Belridor.Gulliver.ModelViews
                         else
                         {
                             // Searches the programming ancestor's preset containers for the one
-                            // whose Preset is this step's PresetModelView. When none matches, the
+                            // whose Preset is this step's PresetModelView. When none matches, or
+                            // there is no programming ancestor (a scene's step), the
                             // null-conditional yields null, which is not HoldPreset, so the result
                             // is false.
-                            PresetContainerModelView presetContainerModelView = ((ProgrammingModelView)this.GetAncestorObject(ObjectType.ProgrammingModel)).PresetContainerModelViewCollection.FirstOrDefault(i => i.Preset == this.PresetModelView);
+                            PresetContainerModelView presetContainerModelView = (this.GetAncestorObject(ObjectType.ProgrammingModel) as ProgrammingModelView)?.PresetContainerModelViewCollection.FirstOrDefault(i => i.Preset == this.PresetModelView);
                             returnValue = presetContainerModelView?.PresetType == PresetType.HoldPreset;
                         }
                     }
@@ -1156,8 +1157,8 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
-                // A direct cast of the parent, so it holds only while the parent is a preset;
-                // under any other parent, such as a scene, it throws InvalidCastException.
+                // A direct cast of the parent; it holds under a scene too, since SceneModelView
+                // derives from PresetModelView.
                 return (PresetModelView)this.ParentModelView;
             }
         }
