@@ -181,7 +181,7 @@ namespace Belridor.Gulliver.ModelViews
                         this.PresetAssignment.UpdateParameter(this.AssignableObjectModelView.LevelCommandParameterType, value);
                     break;
                 case AssignmentCommandType.SpecificLevelWithFadeTime_LvlWFadeTm:
-                    this.PresetAssignment.UpdateParameter(AssignmentCommandParameterType.ActiveologyHue, value);
+                    this.PresetAssignment.UpdateParameter(AssignmentCommandParameterType.IntensityValue, value);
                     break;
                 // These commands carry no value parameter, so the value is dropped and nothing is
                 // written.
