@@ -948,15 +948,15 @@ namespace Belridor.Gulliver.ModelViews
                 }
                 else
                 {
+                    // When the type is unchanged, the setter would do nothing, so the FixedTime
+                    // cache is dropped first, to be rebuilt from the current TimeOfDay, and the
+                    // notifications are raised here.
+                    fixedTime = null;
                     OnPropertyChanged(nameof(TimeClockEventTimeType));
                     OnPropertyChanged(nameof(TimeClockEventTimeString));
                     OnPropertyChanged(nameof(Hours));
                     OnPropertyChanged(nameof(Minutes));
                     OnPropertyChanged(nameof(AMPM));
-                    // When the type is unchanged, the setter would do nothing, so notifications
-                    // are raised here and the FixedTime cache is dropped so it is rebuilt from the
-                    // current TimeOfDay.
-                    fixedTime = null;
                 }
             }
         }
