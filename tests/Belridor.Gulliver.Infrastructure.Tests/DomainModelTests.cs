@@ -127,6 +127,15 @@ public class DomainModelTests : IClassFixture<ConfiguredFolder>
     }
 
     [Fact]
+    public void ASetOfApplicationsPrintsAsTheApplicationsItHoldsAndGrantsNoOther()
+    {
+        // A user's rights are such a set; the log-in test (007) needs every bit of the application.
+        GulliverApplicationId rights = GulliverApplicationId.AlertServer | GulliverApplicationId.DesignAndSetup;
+        Assert.Equal("DesignAndSetup, AlertServer", rights.ToString());
+        Assert.NotEqual(GulliverApplicationId.CompositeServiceManagerUI, rights & GulliverApplicationId.CompositeServiceManagerUI);
+    }
+
+    [Fact]
     public void TheCacheHoldsObjectsByTypeAndParentAndKeepsChangedOnesStrongly()
     {
         ICache cache = Cache.GetCache();

@@ -4,7 +4,7 @@
  * opens, whether and how far it may reach the runtime server, the kind of sign-in secret, and its
  * index in a legacy database table. Attributes on enum members can only be read back by reflection
  * over the member, so a member's attribute set matters as much as its numeric value. Members from
- * DesignAndSetup through CompositeServiceManager each take the next single bit, which lets a set
+ * DesignAndSetup through CompositeServiceManagerUI each take the next single bit, which lets a set
  * of applications be held in one int.
  */
 using System;
@@ -265,13 +265,13 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         CompositeServiceManager = 0x40000000,
 
         [InstallerInfo("CompositeServiceManagerUI")]
-        CompositeServiceManagerUI = 0x4000001,
+        CompositeServiceManagerUI = int.MinValue,
 
         /// <summary>
         /// The id of a process that is none of the applications, for which GulliverConfiguration
-        /// reads no instance file. It takes bit 31, the one bit no application uses.
+        /// reads no instance file; a number after the appended members below.
         /// </summary>
-        DummyApp = int.MinValue,
+        DummyApp = 0x40000013,
         // members named by 007, written here; numbers not in the first commit
         SetupDataManager = 0x40000001,
         SetupDataManagerUnitLoader = 0x40000002,
