@@ -112,6 +112,12 @@ public class InfrastructureTests : IClassFixture<ConfiguredFolder>
     }
 
     [Fact]
+    public void DistinctKindsHaveDistinctTextKeys()
+    {
+        Assert.NotEqual(BelridorEnum.GetValueStringKey(WiringControlType.RobinBulb), BelridorEnum.GetValueStringKey(WiringControlType.Orvis));
+    }
+
+    [Fact]
     public void WeekdaysHaveAFullAndAnAbbreviatedKey()
     {
         FieldInfo monday = typeof(DayOfWeekTypes).GetField(nameof(DayOfWeekTypes.Monday))!;

@@ -136,7 +136,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         Rania = 44,
         [I18NInformation(ResourceIndex.WiringControlTypeRobinBulb)]
         RobinBulb = 45,
-        [I18NInformation(ResourceIndex.WiringControlTypeRobinBulb)]
+        [I18NInformation(ResourceIndex.WiringControlTypeOrvis)]
         Orvis = 46,
         // members named by 007, written here; numbers not in the first commit
         Invalid = 47,

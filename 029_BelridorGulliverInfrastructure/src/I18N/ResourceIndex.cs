@@ -85,6 +85,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const string WiringControlTypeNCC = "WiringControlTypeNCC";
         public const string WiringControlTypeOblania = "WiringControlTypeOblania";
         public const string WiringControlTypeOblaniaLinear = "WiringControlTypeOblaniaLinear";
+        public const string WiringControlTypeOrvis = "WiringControlTypeOrvis";
         public const string WiringControlTypePowerswitchreceptacle120V_ACrelay = "WiringControlTypePowerswitchreceptacle120V_ACrelay";
         public const string WiringControlTypeQSRA = "WiringControlTypeQSRA";
         public const string WiringControlTypeRania = "WiringControlTypeRania";
