@@ -6,6 +6,7 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.NetworkFramework;
 using Xunit;
 
@@ -115,6 +116,7 @@ public class InfrastructureTests : IClassFixture<ConfiguredFolder>
     public void DistinctKindsHaveDistinctTextKeys()
     {
         Assert.NotEqual(BelridorEnum.GetValueStringKey(WiringControlType.RobinBulb), BelridorEnum.GetValueStringKey(WiringControlType.Orvis));
+        Assert.NotEqual(BelridorEnum.GetValueStringKey(ReportFunctionType.BillOfMaterial), BelridorEnum.GetValueStringKey(ReportFunctionType.LoadSchedule));
     }
 
     [Fact]

@@ -24,6 +24,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const int HVACZoneIntegrationReport_20615 = 20615;
         public const int HvacScheduleTweaksReport_18315 = 18315;
         public const int KeypadProgrammingReport_15628 = 15628;
+        public const int LoadScheduleReport_14565 = 14565;
         public const int LoadWiring_Diagram_21449 = 21449;
         public const int OneLineReport_13419 = 13419;
         public const int PanelScheduleReport_19765 = 19765;

@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.Infrastructure.ReportingFramework
         /// BillOfMaterial is pinned at 13, leaving 12 unused, so LoadSchedule is 14 and Engraving
         /// is 15.
         /// </summary>
-        [I18NInformation(I18NResourceDefine.BillOfMaterial_ShortText_4145)]
+        [I18NInformation(I18NResourceDefine.LoadScheduleReport_14565)]
         LoadSchedule,
 
         [I18NInformation(I18NResourceDefine.EngravingReport_Text_805)] 
