@@ -5,6 +5,7 @@ using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.HVAC;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.NetworkFramework;
@@ -117,6 +118,8 @@ public class InfrastructureTests : IClassFixture<ConfiguredFolder>
     {
         Assert.NotEqual(BelridorEnum.GetValueStringKey(WiringControlType.RobinBulb), BelridorEnum.GetValueStringKey(WiringControlType.Orvis));
         Assert.NotEqual(BelridorEnum.GetValueStringKey(ReportFunctionType.BillOfMaterial), BelridorEnum.GetValueStringKey(ReportFunctionType.LoadSchedule));
+        // 013's calculated call status changes only when the key does, so heating to cooling must change it.
+        Assert.NotEqual(BelridorEnum.GetValueStringKey(HVACCallStatusEnum.HeatLast), BelridorEnum.GetValueStringKey(HVACCallStatusEnum.CoolLast));
     }
 
     [Fact]

@@ -18,7 +18,7 @@ namespace Belridor.Gulliver.Infrastructure.HVAC
         HeatOnePlusTwoPlusThree = 3,
         [I18NInformation(ResourceIndex.HVACCallStatusEnumHeatOne)]
         HeatThree = 4,
-        [I18NInformation(ResourceIndex.HVACCallStatusEnumHeatLast)]
+        [I18NInformation(ResourceIndex.HVACCallStatusEnumCoolLast)]
         CoolLast = 5,
         [I18NInformation(ResourceIndex.HVACCallStatusEnumCoolOne)]
         CoolOne = 6,

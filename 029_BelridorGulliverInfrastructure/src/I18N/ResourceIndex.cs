@@ -21,6 +21,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const string Finire2700String = "Finire2700String";
         public const string Finire3000String = "Finire3000String";
         public const string GenericDaylightString = "GenericDaylightString";
+        public const string HVACCallStatusEnumCoolLast = "HVACCallStatusEnumCoolLast";
         public const string HVACCallStatusEnumCoolOne = "HVACCallStatusEnumCoolOne";
         public const string HVACCallStatusEnumDry = "HVACCallStatusEnumDry";
         public const string HVACCallStatusEnumHeatLast = "HVACCallStatusEnumHeatLast";
