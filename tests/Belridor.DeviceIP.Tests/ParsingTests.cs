@@ -4,6 +4,10 @@ using System.Text;
 using Belridor.DeviceIP.Exceptions;
 using Xunit;
 
+// DeviceInfo's catalogue is loaded once per process on first use; the classes here run one at a time, so no two
+// threads load it at once and a tag keeps the device types it was loaded with.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Belridor.DeviceIP.Tests
 {
     /// <summary>

@@ -2,6 +2,10 @@ using System.Globalization;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
 
+// 029's TypeSafeEnum registers each value in one process-wide dictionary as its class is first used; the classes
+// here run one at a time, so no two threads register values at once.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Belridor.Gulliver.DomainObjects.Tests;
 
 /// <summary>The tests share one settings folder: the settings file's place is read once per process.</summary>
