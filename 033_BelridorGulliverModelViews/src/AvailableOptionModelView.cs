@@ -2,8 +2,8 @@
  * Wraps an AvailableOption domain object for the user interface and passes IsAuto and the optional
  * model info through to it. The model info getter returns a cached copy rather than reading the
  * domain object. That cache is filled at initialization and refreshed only when the domain object
- * reports a changed value. When the model info is set or cleared and the parent device is a TelneriaELI, the
- * owning area's count of link-assignable objects is moved up or down by one.
+ * reports a changed value. When the model info is set or cleared and the parent device is a
+ * TelneriaELI, the owning area's count of link-assignable objects is moved up or down by one.
  */
 namespace Belridor.Gulliver.ModelViews
 {
